@@ -1,0 +1,13 @@
+namespace _solrezo.Caseboard.Entities
+{
+    public enum FiltroCaso
+    {
+        Todos,
+        Atuais,
+        Atrasados,
+        Pausados,
+        Cancelados,
+        EmFinalizacao,
+        Finalizados
+    }
+}

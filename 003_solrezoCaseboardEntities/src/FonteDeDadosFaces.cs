@@ -1,0 +1,12 @@
+namespace _solrezo.Caseboard.Entities
+{
+    /// <summary>
+    /// BancoDeDados = 0 is the default.
+    /// </summary>
+    public enum FonteDeDadosFaces : int
+    {
+        BancoDeDados,
+        Pasta,
+        Video
+    }
+}

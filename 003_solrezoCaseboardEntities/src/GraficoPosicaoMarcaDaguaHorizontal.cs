@@ -1,0 +1,12 @@
+namespace _solrezo.Caseboard.Entities
+{
+    /// <summary>
+    /// Esquerda = 0 is the default.
+    /// </summary>
+    public enum GraficoPosicaoMarcaDaguaHorizontal
+    {
+        Esquerda,
+        Centro,
+        Direita
+    }
+}

@@ -1,0 +1,9 @@
+namespace _solrezo.Caseboard.Entities
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	class ListaHelper
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace _solrezo.Caseboard.Entities
+{
+    /// <summary>
+    /// A user tagged in a post, linked by IDPublicacao.
+    /// </summary>
+    [Serializable()]
+    public class MarcadoInstagram
+    {
+        public string IDPublicacao { get; set; }
+        public string IDInstagram { get; set; }
+        public string Usuario { get; set; }
+    }
+}

@@ -1,0 +1,43 @@
+using System.Net;
+using System.Windows.Media.Animation;
+
+namespace _solrezo.Caseboard.Entities
+{
+    [System.Serializable]
+    public class ProxyDeRede
+    {
+        public bool NaoUsarProxy { get; set; }
+
+        public bool DetectarAutomaticamente { get; set; }
+
+        public bool ProxyManual { get; set; }
+
+        public string Endereco { get; set; }
+
+        public int Porta { get; set; }
+
+        public string Usuario { get; set; }
+
+        public string Senha { get; set; }
+
+        /// <summary>
+        /// Manual takes precedence over auto-detect. Auto-detect and NaoUsarProxy both give a proxy
+        /// with no address, and only auto-detect adds the default credentials.
+        /// </summary>
+        public WebProxy GetWebProxy()
+        {
+            if (ProxyManual)
+            {
+                // The WebProxy constructor throws if Endereco is null or empty, or Porta is
+                // outside 0-65535.
+                return new WebProxy(Endereco, Porta) { Credentials = new NetworkCredential(this.Usuario, this.Senha) };
+            }
+            else if (DetectarAutomaticamente)
+            {
+                return new WebProxy() { UseDefaultCredentials = true};
+            }
+
+            return new WebProxy();
+        }
+    }
+}

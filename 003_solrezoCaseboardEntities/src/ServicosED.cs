@@ -1,0 +1,25 @@
+using System;
+using _solrezo.Languages;
+
+namespace _solrezo.Caseboard.Entities
+{
+    /// <summary>
+    /// Implicit values; Assertiva = 0, and these do not line up with the ProvedorItemPadrao
+    /// numbers.
+    /// </summary>
+    [Serializable]
+    public enum ServicosED : int
+    {
+        Assertiva,
+        Credilink,
+        Diretrix,
+        DMDataminer,
+        Natt,
+        OAB,
+        UnitFour,
+        PGMais,
+        Escavador,
+        PH3A,
+        Pipl
+    }
+}

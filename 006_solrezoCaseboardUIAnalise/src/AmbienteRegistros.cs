@@ -1,0 +1,9 @@
+namespace _solrezo.Caseboard.UI.Analise
+{
+    public enum AmbienteRegistros
+    {
+        Todos,
+        Licencas,
+        Analise,
+    }
+}

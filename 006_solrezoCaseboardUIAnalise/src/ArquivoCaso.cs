@@ -1,0 +1,11 @@
+namespace _solrezo.Caseboard.UI.Analise
+{
+    public enum ArquivoCaso
+    {
+        Todos,
+        Publico,
+        Conclusao,
+        Tarefa,
+        Outros
+    }
+}

@@ -1,0 +1,855 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Controls;
+using System.Windows.Input;
+using _solrezo.Caseboard.BLL;
+using _solrezo.Caseboard.Entities;
+using _solrezo.Languages;
+using _solrezo.UTILS;
+
+namespace _solrezo.Caseboard.UI.Analise;
+
+public partial class CarregaTreeviewIphone
+{
+	/// <summary>
+	/// Builds the "analysed data" root node for one iPhone extraction. It adds one child group per
+	/// data kind that has something to show. Each leaf opens its detail view on double-click. Each
+	/// populated leaf also adds its DadosCelular flag to dispositivo.ItensDisponiveis, so calling
+	/// this again never duplicates a flag, because every add is guarded by an Any check. Most
+	/// sections index ListaArquivosDados by fixed keys without ContainsKey, so a missing key throws
+	/// KeyNotFoundException rather than skipping the section.
+	/// </summary>
+	public static TreeViewItem CarregaMenusDadosAnalisados(EventoRequesicao eventoRequest, Dispositivo dispositivo)
+	{
+		TreeViewItem treeViewItem = new TreeViewItem();
+		((HeaderedItemsControl)treeViewItem).Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
+		TreeViewItem treeViewItem2 = new TreeViewItem();
+		int num = 0;
+		int num2 = 0;
+		// Only contacts whose Origem equals the localized "Nativo" label are counted. Matching
+		// depends on how the contacts were tagged in the current UI language.
+		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Nativo")))
+		{
+			int num3 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Nativo"));
+			// For native contacts the number count is the sum of each contact's Numeros. For app
+			// sources one contact counts as one number, so the parent "Numeros" total mixes both.
+			// Example: 2 native contacts with 3 numbers plus 4 WhatsApp contacts give "(6) (7
+			// Numeros)".
+			int num4 = dispositivo.Contatos.Where((ContatoExplorador x) => x.Origem == Lang.Label("Nativo")).Sum((ContatoExplorador x) => x.Numeros.Count);
+			if (num3 > 0)
+			{
+				num += num3;
+				num2 += num4;
+				TreeViewItem treeViewItem3 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem3).Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({num3}) ({num4} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
+				((Control)treeViewItem3).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviContatosTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem3);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseContatoTelefone))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseContatoTelefone);
+				}
+			}
+		}
+		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("WhatsApp")))
+		{
+			int num5 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("WhatsApp"));
+			if (num5 > 0)
+			{
+				num += num5;
+				num2 += num5;
+				TreeViewItem treeViewItem4 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem4).Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({num5})", "Ico_ContatosWhatsApp");
+				((Control)treeViewItem4).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviContatosWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem4);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosWhatsApp))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
+				}
+			}
+		}
+		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Snapchat")))
+		{
+			int num6 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Snapchat"));
+			if (num6 > 0)
+			{
+				num += num6;
+				num2 += num6;
+				TreeViewItem treeViewItem5 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem5).Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({num6})", "Ico_ContatosWhatsApp");
+				((Control)treeViewItem5).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviContatosSnapchat_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem5);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosSnapchat))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosSnapchat);
+				}
+			}
+		}
+		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Instagram")))
+		{
+			int num7 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Instagram"));
+			if (num7 > 0)
+			{
+				num += num7;
+				num2 += num7;
+				TreeViewItem treeViewItem6 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem6).Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({num7})", "Ico_ContatosInstagram");
+				((Control)treeViewItem6).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					tviContatosInstagram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem6);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosInstagram))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosInstagram);
+				}
+			}
+		}
+		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Telegram")))
+		{
+			int num8 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Telegram"));
+			if (num8 > 0)
+			{
+				num += num8;
+				num2 += num8;
+				TreeViewItem treeViewItem7 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem7).Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({num8})", "Ico_ContatosTelegram");
+				((Control)treeViewItem7).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					tviContatosTelegram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem7);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosTelegram))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelegram);
+				}
+			}
+		}
+		// The contacts parent is attached only after every source is processed, and only if any
+		// contact was counted. Otherwise no empty node is shown.
+		if (num > 0)
+		{
+			((HeaderedItemsControl)treeViewItem2).Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({num}) ({num2} {Lang.Label("Numeros")})", "Ico_Contatos");
+			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem2);
+		}
+		TreeViewItem treeViewItem8 = new TreeViewItem();
+		// Calls are read from the "Ligacoes" dictionary. It and its "Dispositivo" key must exist,
+		// or indexing throws.
+		Dictionary<string, List<FileInfo>> arquivosLigacao = dispositivo.ListaArquivosDados["Ligacoes"];
+		int num9 = 0;
+		int num10 = 0;
+		int num11 = 0;
+		int num12 = 0;
+		// The whole call group, including the WhatsApp CallLog files, depends on the device call
+		// list being non-null. The group is added even when the total is 0.
+		if (arquivosLigacao["Dispositivo"] != null)
+		{
+			int ligacoesDispositivoContador = IphoneBO.GetLigacoesDispositivoContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
+			if (ligacoesDispositivoContador > 0)
+			{
+				num12 += ligacoesDispositivoContador;
+				TreeViewItem treeViewItem9 = new TreeViewItem();
+				((Control)treeViewItem9).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviLigacoesTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((HeaderedItemsControl)treeViewItem9).Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + ligacoesDispositivoContador + ")", "Ico_RegistroLigacoesDispositivo");
+				((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem9);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseLigacoesDispositivo))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseLigacoesDispositivo);
+				}
+			}
+			// CallLog is optional, so it is guarded with ContainsKey. The counts from every
+			// CallLog file are summed into one leaf.
+			if (arquivosLigacao.ContainsKey("CallLog"))
+			{
+				foreach (FileInfo item in arquivosLigacao["CallLog"])
+				{
+					num9 += IphoneBO.GetLigacoesWhatsAppCallLogContador(item);
+				}
+				if (num9 > 0)
+				{
+					num12 += num9;
+					TreeViewItem treeViewItem10 = new TreeViewItem();
+					((Control)treeViewItem10).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						tviLigacoesWhatsAppCallLog_MouseDoubleClick(s, e, eventoRequest, arquivosLigacao["CallLog"], dispositivo);
+					};
+					((HeaderedItemsControl)treeViewItem10).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num9 + ")", "Ico_RegistroLigacoesWhatsApp");
+					((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem10);
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseLigacoesWhatsApp))
+					{
+						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseLigacoesWhatsApp);
+					}
+				}
+			}
+			// This repeats the outer check. "Dispositivo" is already known to be non-null here.
+			if (arquivosLigacao["Dispositivo"] != null)
+			{
+				// WhatsApp audio calls are counted from the device call store, not from the
+				// CallLog files. They get their own leaf and flag.
+				num10 = IphoneBO.GetLigacoesWhatsAppContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
+				if (num10 > 0)
+				{
+					num12 += num10;
+					TreeViewItem treeViewItem11 = new TreeViewItem();
+					((Control)treeViewItem11).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						TviLigacoesWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+					};
+					((HeaderedItemsControl)treeViewItem11).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + num10 + ")", "Ico_RegistroLigacoesWhatsApp");
+					((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem11);
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseLigacoesWhatsAppAudio))
+					{
+						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseLigacoesWhatsAppAudio);
+					}
+				}
+			}
+			// FaceTime is also counted from the device call store. num12 sums the device, CallLog,
+			// audio and FaceTime counts. Example: 40 + 3 + 2 + 1 gives "(46)".
+			num11 = IphoneBO.GetLigacoesFaceTimeContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
+			if (num11 > 0)
+			{
+				num12 += num11;
+				TreeViewItem treeViewItem12 = new TreeViewItem();
+				((Control)treeViewItem12).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviLigacoesFaceTime_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((HeaderedItemsControl)treeViewItem12).Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + num11 + ")", "Ico_Facetime");
+				((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem12);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseLigacoesFaceTime))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseLigacoesFaceTime);
+				}
+			}
+			((HeaderedItemsControl)treeViewItem8).Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + num12 + ")", "Ico_RegistroLigacoes");
+			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem8);
+		}
+		TreeViewItem treeViewItem13 = new TreeViewItem();
+		Dictionary<string, List<FileInfo>> arquivosChats = dispositivo.ListaArquivosDados["Chats"];
+		int num13 = 0;
+		if (arquivosChats["iMessage"] != null)
+		{
+			int chatsIMessageContador = IphoneBO.GetChatsIMessageContador(arquivosChats["iMessage"].FirstOrDefault());
+			if (chatsIMessageContador > 0)
+			{
+				num13 += chatsIMessageContador;
+				TreeViewItem treeViewItem14 = new TreeViewItem();
+				((Control)treeViewItem14).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					// The iMessage leaf is the only chat leaf that sets no ItensDisponiveis flag.
+					tviChatsiMessage_MouseDoubleClick(s, e, eventoRequest, arquivosChats["iMessage"].FirstOrDefault());
+				};
+				((HeaderedItemsControl)treeViewItem14).Header = new UCTreeViewItemEXC(Lang.Label("iMessage") + " (" + chatsIMessageContador + ")", "Ico_ChatWhatsApp");
+				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem14);
+			}
+		}
+		if (arquivosChats["WhatsApp"] != null)
+		{
+			// One leaf is created per WhatsApp database. Files with no conversations are skipped,
+			// and their messages are never counted.
+			foreach (FileInfo arquivo in arquivosChats["WhatsApp"])
+			{
+				int conversasWhatsAppContador = IphoneBO.GetConversasWhatsAppContador(arquivo);
+				if (conversasWhatsAppContador <= 0)
+				{
+					continue;
+				}
+				num13 += conversasWhatsAppContador;
+				int mensagensWhatsAppContador = IphoneBO.GetMensagensWhatsAppContador(arquivo);
+				TreeViewItem treeViewItem15 = new TreeViewItem();
+				((Control)treeViewItem15).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					// The foreach variable is captured per iteration, so each leaf opens its own
+					// file.
+					TviChatsWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo, arquivo);
+				};
+				((HeaderedItemsControl)treeViewItem15).Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({conversasWhatsAppContador})({mensagensWhatsAppContador})", "Ico_ChatWhatsApp");
+				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem15);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseWhatsAppChats))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseWhatsAppChats);
+				}
+			}
+		}
+		if (arquivosChats["Instagram"] != null)
+		{
+			// Both Instagram counters are handed the whole request file list as well as the first
+			// Instagram file. The message count is computed even when no leaf results.
+			int conversasInstagramContador = IphoneBO.GetConversasInstagramContador(eventoRequest.ListaArquivos, arquivosChats["Instagram"].FirstOrDefault());
+			int conversasInstagramMensagensContador = IphoneBO.GetConversasInstagramMensagensContador(eventoRequest.ListaArquivos, arquivosChats["Instagram"].FirstOrDefault());
+			if (conversasInstagramContador > 0)
+			{
+				num13 += conversasInstagramContador;
+				TreeViewItem treeViewItem16 = new TreeViewItem();
+				((Control)treeViewItem16).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviChatsInstagram_MouseDoubleClick(s, e, eventoRequest, arquivosChats["Instagram"].FirstOrDefault(), dispositivo);
+				};
+				((HeaderedItemsControl)treeViewItem16).Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({conversasInstagramContador})({conversasInstagramMensagensContador})", "Ico_ChatInstagram");
+				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem16);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseInstagramChats))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseInstagramChats);
+				}
+			}
+		}
+		// TikTok is the only chat source that also checks for an empty list before use.
+		if (arquivosChats["TikTok"] != null && arquivosChats["TikTok"].FirstOrDefault() != null)
+		{
+			FileInfo arquivoBD = arquivosChats["TikTok"].FirstOrDefault();
+			int conversasTikTokContador = IphoneBO.GetConversasTikTokContador(arquivoBD);
+			int mensagensTikTokContador = IphoneBO.GetMensagensTikTokContador(arquivoBD);
+			if (conversasTikTokContador > 0)
+			{
+				num13 += conversasTikTokContador;
+				TreeViewItem treeViewItem17 = new TreeViewItem();
+				((Control)treeViewItem17).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviChatsTikTok_MouseDoubleClick(s, e, eventoRequest, arquivoBD, dispositivo);
+				};
+				((HeaderedItemsControl)treeViewItem17).Header = new UCTreeViewItemEXC($"{Lang.Label("TikTok")} ({conversasTikTokContador})({mensagensTikTokContador})", "Ico_ChatInstagram");
+				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem17);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseTikTokChats))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseTikTokChats);
+				}
+			}
+		}
+		// Chat totals count conversations only. The message counts appear in the leaf headers but
+		// are not summed.
+		if (num13 > 0)
+		{
+			((HeaderedItemsControl)treeViewItem13).Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + num13 + ")", "Ico_Chat");
+			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem13);
+		}
+		TreeViewItem treeViewItem18 = new TreeViewItem();
+		Dictionary<string, List<FileInfo>> arquivosSMS = dispositivo.ListaArquivosDados["SMS"];
+		int num14 = 0;
+		if (arquivosSMS["Nativo"] != null)
+		{
+			int num15 = IphoneBO.GetMensagensRecebidasContador(arquivosSMS["Nativo"].FirstOrDefault());
+			// The SMS total is sent plus received. The SMS group and its single leaf are added
+			// together, only when that total is positive.
+			num14 = IphoneBO.GetMensagensEnviadasContador(arquivosSMS["Nativo"].FirstOrDefault()) + num15;
+			if (num14 > 0)
+			{
+				TreeViewItem treeViewItem19 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem19).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num14 + ")", "Ico_MensagensSMS");
+				((Control)treeViewItem19).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviMensagensTodas_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((ItemsControl)treeViewItem18).Items.Add((object)treeViewItem19);
+				((HeaderedItemsControl)treeViewItem18).Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + num14 + ")", "Ico_MensagensSMS");
+				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem18);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseMensagensTodas))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseMensagensTodas);
+				}
+			}
+		}
+		// Cookies come from the first request file whose full path ends in "Cookies", not from
+		// ListaArquivosDados. No availability flag is set for cookies.
+		string text = eventoRequest.ListaArquivos.FirstOrDefault((FileInfo arq) => arq.FullName.EndsWith("Cookies"))?.FullName;
+		if (!string.IsNullOrEmpty(text))
+		{
+			int cookiesContador = Iphone.GetCookiesContador(text);
+			if (cookiesContador > 0)
+			{
+				TreeViewItem treeViewItem20 = new TreeViewItem();
+				TreeViewItem treeViewItem21 = new TreeViewItem();
+				((Control)treeViewItem21).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviCookiesNavegador_MouseDoubleClick(s, e, eventoRequest);
+				};
+				((HeaderedItemsControl)treeViewItem21).Header = new UCTreeViewItemEXC(Lang.Label("Navegador") + "(" + cookiesContador + ")", "Ico_Cookies");
+				((ItemsControl)treeViewItem20).Items.Add((object)treeViewItem21);
+				((HeaderedItemsControl)treeViewItem20).Header = new UCTreeViewItemEXC(Lang.Label("Cookies") + "(" + cookiesContador + ")", "Ico_Cookies");
+				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem20);
+			}
+		}
+		TreeViewItem treeViewItem22 = new TreeViewItem();
+		int num16 = 0;
+		Dictionary<string, List<FileInfo>> arquivosHistoricoNavegacao = dispositivo.ListaArquivosDados["HistoricoNavegacao"];
+		// The history lists are flattened into one list, and each browser counter picks out its
+		// own files from it.
+		if (arquivosHistoricoNavegacao != null)
+		{
+			List<FileInfo> list = new List<FileInfo>();
+			foreach (List<FileInfo> value in arquivosHistoricoNavegacao.Values)
+			{
+				list.AddRange(value);
+			}
+			int historicoChromeContador = IphoneBO.GetHistoricoChromeContador(list);
+			int historicoOperaMiniContador = IphoneBO.GetHistoricoOperaMiniContador(list);
+			int historicoSafariContador = IphoneBO.GetHistoricoSafariContador(list);
+			if (historicoChromeContador > 0)
+			{
+				num16 += historicoChromeContador;
+				TreeViewItem treeViewItem23 = new TreeViewItem();
+				((Control)treeViewItem23).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((HeaderedItemsControl)treeViewItem23).Header = new UCTreeViewItemEXC("Chrome (" + historicoChromeContador + ")", "Explorador_Chrome");
+				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem23);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseHistoricoChrome))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseHistoricoChrome);
+				}
+			}
+			if (historicoOperaMiniContador > 0)
+			{
+				num16 += historicoOperaMiniContador;
+				TreeViewItem treeViewItem24 = new TreeViewItem();
+				((Control)treeViewItem24).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((HeaderedItemsControl)treeViewItem24).Header = new UCTreeViewItemEXC("Opera Mini (" + historicoOperaMiniContador + ")", "Explorador_OperaMini");
+				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem24);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseHistoricoOperaMini))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseHistoricoOperaMini);
+				}
+			}
+			if (historicoSafariContador > 0)
+			{
+				num16 += historicoSafariContador;
+				TreeViewItem treeViewItem25 = new TreeViewItem();
+				((Control)treeViewItem25).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((HeaderedItemsControl)treeViewItem25).Header = new UCTreeViewItemEXC("Safari (" + historicoSafariContador + ")", "Explorador_Safari");
+				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem25);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseHistoricoSafari))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseHistoricoSafari);
+				}
+			}
+			((HeaderedItemsControl)treeViewItem22).Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + num16 + ")", "Ico_HiscoricoWeb");
+		}
+		((ItemsControl)treeViewItem).Items.Add((object)treeViewItem22);
+		TreeViewItem treeViewItem26 = new TreeViewItem();
+		int num17 = 0;
+		// The "ItensPesquisados" dictionary and its "Nativo" key must exist, or indexing throws. A
+		// null or empty list only skips the native leaf.
+		if (dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"] != null && dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"].FirstOrDefault() != null)
+		{
+			int itensPesquisadosNativoContador = IphoneBO.GetItensPesquisadosNativoContador(dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"].FirstOrDefault());
+			if (itensPesquisadosNativoContador > 0)
+			{
+				num17 += itensPesquisadosNativoContador;
+				TreeViewItem treeViewItem27 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem27).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + itensPesquisadosNativoContador + ")", "Ico_ItensPesquisados");
+				((Control)treeViewItem27).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					tviItensPesquisadosNativo_MouseDoubleClick(s, e, eventoRequest, dispositivo);
+				};
+				((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem27);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseItensPesquisadosNativo))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseItensPesquisadosNativo);
+				}
+			}
+		}
+		// Browser searches come from device files whose lowercased name starts with "history". The
+		// same list is passed to the three counters and their handlers.
+		List<FileInfo> listaArquivosItensPesquisados = dispositivo.ListaArquivos.Where((FileInfo arq) => arq.Name.ToLower().StartsWith("history")).ToList();
+		int itensPesquisadosChromeContador = IphoneBO.GetItensPesquisadosChromeContador(listaArquivosItensPesquisados);
+		if (itensPesquisadosChromeContador > 0)
+		{
+			num17 += itensPesquisadosChromeContador;
+			TreeViewItem treeViewItem28 = new TreeViewItem();
+			((HeaderedItemsControl)treeViewItem28).Header = new UCTreeViewItemEXC("Chrome (" + itensPesquisadosChromeContador + ")", "Explorador_Chrome");
+			((Control)treeViewItem28).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			{
+				tviItensPesquisadosChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
+			};
+			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem28);
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseItensPesquisadosChrome))
+			{
+				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseItensPesquisadosChrome);
+			}
+		}
+		int itensPesquisadosSafariContador = IphoneBO.GetItensPesquisadosSafariContador(listaArquivosItensPesquisados);
+		if (itensPesquisadosSafariContador > 0)
+		{
+			num17 += itensPesquisadosSafariContador;
+			TreeViewItem treeViewItem29 = new TreeViewItem();
+			((HeaderedItemsControl)treeViewItem29).Header = new UCTreeViewItemEXC("Safari (" + itensPesquisadosSafariContador + ")", "Explorador_Safari");
+			((Control)treeViewItem29).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			{
+				tviItensPesquisadosSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
+			};
+			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem29);
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseItensPesquisadosSafari))
+			{
+				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseItensPesquisadosSafari);
+			}
+		}
+		int itensPesquisadosOperaMiniContador = IphoneBO.GetItensPesquisadosOperaMiniContador(listaArquivosItensPesquisados);
+		if (itensPesquisadosOperaMiniContador > 0)
+		{
+			num17 += itensPesquisadosOperaMiniContador;
+			TreeViewItem treeViewItem30 = new TreeViewItem();
+			((HeaderedItemsControl)treeViewItem30).Header = new UCTreeViewItemEXC("Opera (" + itensPesquisadosOperaMiniContador + ")", "Explorador_OperaMini");
+			((Control)treeViewItem30).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			{
+				tviItensPesquisadosOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
+			};
+			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem30);
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseItensPesquisadosOperaMini))
+			{
+				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseItensPesquisadosOperaMini);
+			}
+		}
+		// The searches group is attached only when some search is counted.
+		if (num17 > 0)
+		{
+			((HeaderedItemsControl)treeViewItem26).Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + num17 + ")", "Ico_ItensPesquisados");
+			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem26);
+		}
+		// The "Uber" key is read before the GPS count check. It must therefore exist even when GPS
+		// has no entries, or this line throws.
+		Dictionary<string, List<FileInfo>> arquivosGPS = dispositivo.ListaArquivosDados["GPS"];
+		Dictionary<string, List<FileInfo>> arquivosUber = dispositivo.ListaArquivosDados["Uber"];
+		int num18 = 0;
+		// The whole locations group, Uber included, is skipped when the GPS dictionary is empty,
+		// even if Uber files exist.
+		if (arquivosGPS.Count > 0)
+		{
+			TreeViewItem treeViewItem31 = new TreeViewItem();
+			if (arquivosGPS["Nativo"] != null)
+			{
+				int num19 = 0;
+				num19 += IphoneBO.GetLocalizacaoGPSContador(arquivosGPS["Nativo"].FirstOrDefault());
+				// "Nativo2" and "Calendario" are read without null checks, unlike "Nativo". A null
+				// list for either throws inside this block. Example: 10 + 5 + 0 records gives a
+				// "Nativo" leaf of 15.
+				num19 += IphoneBO.GetLocalizacaoGPSConsildatedContador(arquivosGPS["Nativo2"].FirstOrDefault());
+				num19 += IphoneBO.GetLocalizacaoGPSCalendarioContador(arquivosGPS["Calendario"].FirstOrDefault());
+				if (num19 > 0)
+				{
+					num18 += num19;
+					TreeViewItem treeViewItem32 = new TreeViewItem();
+					((HeaderedItemsControl)treeViewItem32).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num19 + ")", "Ico_LocalizacoesGPS");
+					((Control)treeViewItem32).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						tviLocaisGPSNativos_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
+					};
+					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem32);
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					{
+						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+					}
+				}
+			}
+			// Apple Maps results get a leaf also labelled "Nativo", and it reuses the
+			// AnaliseGPSNativo flag. Two sources can therefore show identical labels, with the
+			// first GPS source alone setting the flag.
+			if (arquivosGPS["AppleMaps"] != null)
+			{
+				int num20 = 0;
+				FileInfo arquivoAppleMaps = arquivosGPS["AppleMaps"].FirstOrDefault();
+				num20 += IphoneBO.GetLocalizacaoAppleMapsContador(arquivoAppleMaps);
+				if (num20 > 0)
+				{
+					num18 += num20;
+					TreeViewItem treeViewItem33 = new TreeViewItem();
+					((HeaderedItemsControl)treeViewItem33).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num20 + ")", "Ico_LocalizacoesGPS");
+					((Control)treeViewItem33).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						tviLocaisAppleMapsNativos_MouseDoubleClick(s, e, eventoRequest, arquivoAppleMaps);
+					};
+					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem33);
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					{
+						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+					}
+				}
+			}
+			if (arquivosUber != null)
+			{
+				List<FileInfo> list2 = new List<FileInfo>();
+				foreach (List<FileInfo> value2 in arquivosUber.Values)
+				{
+					list2.AddRange(value2);
+				}
+				int num21 = 0;
+				num21 = IphoneBO.GetLocalizacaoGPSUberContador(list2);
+				if (num21 > 0)
+				{
+					num18 += num21;
+					TreeViewItem treeViewItem34 = new TreeViewItem();
+					((HeaderedItemsControl)treeViewItem34).Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + num21 + ")", "Ico_LocalizacoesGPS");
+					((Control)treeViewItem34).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						tviLocaisGPSUber_MouseDoubleClick(s, e, eventoRequest, list2);
+					};
+					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem34);
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					{
+						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+					}
+				}
+			}
+			if (arquivosGPS["Waze"] != null)
+			{
+				int num22 = IphoneBO.GetLocalizacaoGPSWazeContador(arquivosGPS["Waze"].FirstOrDefault());
+				if (num22 > 0)
+				{
+					num18 += num22;
+					TreeViewItem treeViewItem35 = new TreeViewItem();
+					((HeaderedItemsControl)treeViewItem35).Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + num22 + ")", "Ico_LocalizacoesGPS");
+					((Control)treeViewItem35).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						tviLocaisGPSWaze_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
+					};
+					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem35);
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					{
+						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+					}
+				}
+			}
+			// The outer test accepts either key, but only the WhatsAppBiz file is counted.
+			// FirstOrDefault on a null "WhatsAppBiz" list throws ArgumentNullException. The Exists
+			// check avoids reading a file that was listed but is no longer on disk.
+			if (arquivosGPS["WhatsApp"] != null || arquivosGPS["WhatsAppBiz"] != null)
+			{
+				int num23 = 0;
+				if (arquivosGPS["WhatsAppBiz"].FirstOrDefault() != null && arquivosGPS["WhatsAppBiz"].FirstOrDefault().Exists)
+				{
+					num23 += IphoneBO.GetLocalizacaoGPSWhatsAppContador(arquivosGPS["WhatsAppBiz"].FirstOrDefault());
+				}
+				if (num23 > 0)
+				{
+					num18 += num23;
+					TreeViewItem treeViewItem36 = new TreeViewItem();
+					((HeaderedItemsControl)treeViewItem36).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num23 + ")", "Ico_LocalizacoesGPS");
+					((Control)treeViewItem36).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						tviLocaisGPSWhatsApp_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
+					};
+					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem36);
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					{
+						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+					}
+				}
+			}
+			// The group header and its own double-click handler are attached only when some source
+			// has records. With a total of zero the empty group node is discarded.
+			if (num18 > 0)
+			{
+				((HeaderedItemsControl)treeViewItem31).Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + num18 + ")", "Ico_LocalizacoesGPS");
+				((Control)treeViewItem31).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviLocaisGPS_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
+				};
+				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem31);
+			}
+		}
+		TreeViewItem treeViewItem37 = new TreeViewItem();
+		Dictionary<string, List<FileInfo>> arquivosBluetooth = dispositivo.ListaArquivosDados["Bluetooth"];
+		// The group appears when any one of the three lists is non-null, but each list is then
+		// dereferenced. A null list among the other two throws ArgumentNullException. Unlike most
+		// groups, this one is added even when the total is 0.
+		if (arquivosBluetooth["Outros"] != null || arquivosBluetooth["Pareados"] != null || arquivosBluetooth["PList"] != null)
+		{
+			int num24 = 0;
+			if (arquivosBluetooth["Outros"].FirstOrDefault() != null)
+			{
+				num24 += IphoneBO.GetDispositivosBluetoothQuantidadeOutros(arquivosBluetooth["Outros"].FirstOrDefault());
+			}
+			if (arquivosBluetooth["Pareados"].FirstOrDefault() != null)
+			{
+				num24 += IphoneBO.GetDispositivosBluetoothQuantidadePareados(arquivosBluetooth["Pareados"].FirstOrDefault());
+			}
+			if (arquivosBluetooth["PList"].FirstOrDefault() != null)
+			{
+				num24 += IphoneBO.GetDispositivosBluetoothPlistQuantidade(arquivosBluetooth["PList"].FirstOrDefault());
+			}
+			((HeaderedItemsControl)treeViewItem37).Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + num24 + ")", "Ico_DispositivosBluetooth");
+			((Control)treeViewItem37).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			{
+				TviDispositivosBluetooth_MouseDoubleClick(s, e, eventoRequest, arquivosBluetooth);
+			};
+			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem37);
+		}
+		// The calendar node is always added when the list is non-null, even with zero events. Its
+		// header uses the store's own count, which may differ from the sum of the category leaves.
+		if (dispositivo.ListaArquivosDados["Calendario"]["Dispositivo"] != null)
+		{
+			TreeViewItem treeViewItem38 = new TreeViewItem();
+			FileInfo calendarioDB = dispositivo.ListaArquivosDados["Calendario"]["Dispositivo"].FirstOrDefault();
+			int calendarioQuantidade = IphoneBO.GetCalendarioQuantidade(calendarioDB);
+			List<CalendarGrid> calendario = IphoneBO.GetCalendario(calendarioDB);
+			if (calendario.Any())
+			{
+				using IEnumerator<string> enumerator = (from x in calendario.Select((CalendarGrid x) => x.Categoria).OrderBy((string x) => x)
+					select x).Distinct().GetEnumerator();
+				while (enumerator.MoveNext())
+				{
+					string categoria = enumerator.Current;
+					// A per-iteration copy of the category is captured, so each leaf's handler
+					// receives its own filtered list rather than the last category's.
+					List<CalendarGrid> calendarioCategoria = calendario.Where((CalendarGrid x) => x.Categoria == categoria).ToList();
+					TreeViewItem treeViewItem39 = new TreeViewItem();
+					((HeaderedItemsControl)treeViewItem39).Header = new UCTreeViewItemEXC(categoria + " (" + calendarioCategoria.Count + ")", "Ico_Calendario");
+					((Control)treeViewItem39).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						TviCalendarioCategoria_MouseDoubleClick(s, e, eventoRequest, calendarioCategoria);
+					};
+					((ItemsControl)treeViewItem38).Items.Add((object)treeViewItem39);
+				}
+			}
+			((HeaderedItemsControl)treeViewItem38).Header = new UCTreeViewItemEXC(Lang.Label("Calendario") + " (" + calendarioQuantidade + ")", "Ico_Calendario");
+			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem38);
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseCalendario))
+			{
+				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseCalendario);
+			}
+		}
+		if (dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"] != null)
+		{
+			FileInfo arquivoGravacoes = dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"].FirstOrDefault();
+			int num25 = 0;
+			num25 = IphoneBO.GetGravacoesQuantidade(arquivoGravacoes);
+			if (num25 > 0)
+			{
+				TreeViewItem treeViewItem40 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem40).Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + num25 + ")", "Ico_Gravacoes");
+				((Control)treeViewItem40).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					TviGravacoes_MouseDoubleClick(s, e, eventoRequest, arquivoGravacoes);
+				};
+				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem40);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGravacoes))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGravacoes);
+				}
+			}
+		}
+		// Wi-Fi is the only section that checks ContainsKey before indexing. A device without a
+		// "Wireless/Dispositivo" entry simply gets no Wi-Fi node.
+		if (dispositivo.ListaArquivosDados["Wireless"].ContainsKey("Dispositivo"))
+		{
+			List<RedeWireless> list3 = new List<RedeWireless>();
+			// Every pass of this loop reads the first file of the list, not the loop variable. The
+			// result is the first file's networks, whether there is one file or several. With an
+			// empty list the loop never runs and count stays 0.
+			foreach (FileInfo item2 in dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"])
+			{
+				list3 = IphoneBO.GetRedesWireless(dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"].FirstOrDefault());
+			}
+			int count = list3.Count;
+			if (count > 0)
+			{
+				TreeViewItem treeViewItem41 = new TreeViewItem();
+				((HeaderedItemsControl)treeViewItem41).Header = new UCTreeViewItemEXC(Lang.Label("Redes_Wireless") + " (" + count + ")", "Ico_RedesWifi");
+				((Control)treeViewItem41).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					tviRedesWireless_MouseDoubleClick(s, e, eventoRequest, list3);
+				};
+				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem41);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseRedesWireless))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseRedesWireless);
+				}
+			}
+		}
+		TreeViewItem treeViewItem42 = new TreeViewItem();
+		Dictionary<string, List<FileInfo>> arquivosNotas = dispositivo.ListaArquivosDados["Notas"];
+		// The same either-or test as Bluetooth applies here. Both lists are dereferenced, so a
+		// null in one of them throws. A null file from an empty list is handed to the counters as
+		// is.
+		if (arquivosNotas["Dispositivo"] != null || arquivosNotas["Store"] != null)
+		{
+			int num26 = 0;
+			num26 += IphoneBO.GetNotasQuantidade(arquivosNotas["Dispositivo"].FirstOrDefault());
+			num26 += IphoneBO.GetNotasStoreQuantidade(arquivosNotas["Store"].FirstOrDefault());
+			if (num26 > 0)
+			{
+				((HeaderedItemsControl)treeViewItem42).Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + num26 + ")", "Ico_CapturaDeTelaNotas");
+				((Control)treeViewItem42).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				{
+					tviNotas_MouseDoubleClick(s, e, eventoRequest, arquivosNotas);
+				};
+				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem42);
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseNotas))
+				{
+					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseNotas);
+				}
+			}
+		}
+		// The catch only rethrows, so any failure in this block still propagates unchanged.
+		try
+		{
+			Dictionary<string, List<FileInfo>> arquivosAtividade = dispositivo.ListaArquivosDados["Atividades"];
+			// Activities are counted only from the "Security" list. The "Atividades" key must
+			// exist.
+			if (arquivosAtividade["Security"] != null)
+			{
+				int atividadesContador = IphoneBO.GetAtividadesContador(arquivosAtividade["Security"].FirstOrDefault());
+				if (atividadesContador > 0)
+				{
+					TreeViewItem treeViewItem43 = new TreeViewItem();
+					((Control)treeViewItem43).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					{
+						tviAtividades_MouseDoubleClick(s, e, eventoRequest, arquivosAtividade["Security"].FirstOrDefault());
+					};
+					((HeaderedItemsControl)treeViewItem43).Header = new UCTreeViewItemEXC(Lang.Label("Atividades") + " (" + atividadesContador + ")", "Ico_Atividades");
+					((ItemsControl)treeViewItem).Items.Add((object)treeViewItem43);
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseAtividades))
+					{
+						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseAtividades);
+					}
+				}
+			}
+		}
+		catch (Exception)
+		{
+			throw;
+		}
+		TreeViewItem treeViewItem44 = new TreeViewItem();
+		Dictionary<string, List<FileInfo>> arquivosContasUsuario = dispositivo.ListaArquivosDados["ContasUsuario"];
+		// The accounts node and its flag are added whenever the dictionary exists, even when the
+		// count is 0.
+		if (arquivosContasUsuario != null)
+		{
+			List<FileInfo> list4 = new List<FileInfo>();
+			foreach (List<FileInfo> value3 in arquivosContasUsuario.Values)
+			{
+				list4.AddRange(value3);
+			}
+			int contasUsuarioContador = IphoneBO.GetContasUsuarioContador(list4);
+			((Control)treeViewItem44).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			{
+				tviContasUsuario_MouseDoubleClick(s, e, eventoRequest, list4);
+			};
+			((HeaderedItemsControl)treeViewItem44).Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
+			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem44);
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseContasUsuario))
+			{
+				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseContasUsuario);
+			}
+		}
+		return treeViewItem;
+	}
+}

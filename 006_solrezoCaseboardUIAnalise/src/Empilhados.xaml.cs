@@ -1,0 +1,24 @@
+using System.Windows;
+using Syncfusion.UI.Xaml.Charts;
+using Syncfusion.Windows.Shared;
+
+namespace _solrezo.Caseboard.UI.Analise
+{
+    /// <summary>
+    /// Interação lógica para Empilhados.xaml
+    /// </summary>
+    public partial class Empilhados : ChromelessWindow
+    {
+        /// <summary>
+        /// InitializeComponent is not called here, so the controls declared in the XAML are never
+        /// created in this window.
+        /// </summary>
+        public Empilhados()
+        {
+        }
+
+        private void btnAplicar_Click(object sender, RoutedEventArgs e)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace _solrezo.Caseboard.UI.Analise
+{
+    public enum FiltroNaturezaTransacao
+    {
+        Todos,
+        Credito,
+        Debito,
+        CreditoOrigemDestino,
+        DebitoOrigemDestino
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Windows;
+using _solrezo.Caseboard.Entities;
+using _solrezo.Caseboard.Facade;
+using _solrezo.Caseboard.UI.Base;
+using _solrezo.UTILS;
+using _solrezo.UTILS.Language;
+
+namespace _solrezo.Caseboard.UI.Analise
+{
+    /// <summary>
+    /// Pairs a Grupo with a selection flag so the user can tick which groups apply.
+    /// </summary>
+    public class GrupoDoUsuario
+    {
+        public Grupo grupo { get; set; }
+        /// <summary>
+        /// Defaults to false, so a new instance starts unselected.
+        /// </summary>
+        public Boolean selecionado { get; set; } 
+
+
+
+
+        public GrupoDoUsuario()
+        { }
+    }
+}

@@ -1,0 +1,157 @@
+using System.Linq;
+using _solrezo.Caseboard.Entities;
+
+namespace _solrezo.Caseboard.UI.Analise
+{
+  /// <summary>
+  /// Wraps the licence controls on janelaBd, so every property reads or writes the live control.
+  /// janelaBd must be set before any property is used.
+  /// </summary>
+  public class LicencasBD
+  {
+
+    public ConfigurarBancosDeDados janelaBd { get; set; }
+
+    /// <summary>
+    /// Gives back the checkbox's nullable state as it is, so null comes through when the box is
+    /// indeterminate.
+    /// </summary>
+    public bool? SegurancaIntegrada 
+    { 
+      get
+      {
+        return janelaBd.ckSegurancaIntegradaLicencas.IsChecked;
+      } 
+      set
+      {
+        janelaBd.ckSegurancaIntegradaLicencas.IsChecked = value;
+      }
+    }
+
+    public BancoDeDados TipoBancodeDados 
+    {
+      get
+      {
+        // This throws if nothing is selected or the selected value is not a ProvedorCombobox. Any
+        // name other than the three below maps to PostgreSQL.
+        switch (((ProvedorCombobox)janelaBd.cbTipoBaseDeDadosLicencas.SelectedValue).Nome)
+        {
+          case "Oracle":
+            return BancoDeDados.Oracle;
+
+          case "SQL Server":
+            return BancoDeDados.SQLServer;
+
+          case "MySQL":
+            return BancoDeDados.MySql;
+
+          case "Postgres":
+          default:
+            return BancoDeDados.PostgreSQL;
+        }
+      }
+      set 
+      {
+        // The ItemsSource must be an ObservableCollection of ProvedorCombobox. First throws when
+        // no item has the matching Nome, and any enum value not listed here leaves the selection
+        // unchanged.
+        switch (value)
+        {
+          case BancoDeDados.Oracle:
+            janelaBd.cbTipoBaseDeDadosLicencas.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosLicencas.ItemsSource).First(p => p.Nome == "Oracle");
+            break;
+
+          case BancoDeDados.SQLServer:
+            janelaBd.cbTipoBaseDeDadosLicencas.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosLicencas.ItemsSource).First(p => p.Nome == "SQL Server");
+            break;
+          case BancoDeDados.PostgreSQL:
+            janelaBd.cbTipoBaseDeDadosLicencas.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosLicencas.ItemsSource).First(p => p.Nome == "PostgreSQL");
+            break;
+          case BancoDeDados.MySql:
+            janelaBd.cbTipoBaseDeDadosLicencas.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosLicencas.ItemsSource).First(p => p.Nome == "MySQL");
+            break;
+        }
+      }
+    }
+
+    public string Servidor 
+    { 
+      get
+      {
+        return janelaBd.txtServidorLicencas.Text;
+      }
+      set 
+      { 
+        janelaBd.txtServidorLicencas.Text = value; 
+      } 
+    }
+
+    /// <summary>
+    /// The port is kept as raw text; nothing here checks that it is a number or in range.
+    /// </summary>
+    public string Porta 
+    { 
+      get
+      {
+        return janelaBd.txtPortaLicencas.Text;
+      }
+      set 
+      { 
+        janelaBd.txtPortaLicencas.Text = value; 
+      } 
+    }
+
+    public string NomeBancoDeDados 
+    { 
+      get
+      {
+        return janelaBd.txtNomeDoBancoLicencas.Text;
+      }
+      set 
+      { 
+        janelaBd.txtNomeDoBancoLicencas.Text = value; 
+      } 
+    }
+
+    public string Usuario 
+    { 
+      get
+      {
+        return janelaBd.txtUsuarioLicencas.Text;
+      }
+      set 
+      { 
+        janelaBd.txtUsuarioLicencas.Text = value; 
+      } 
+    }
+    
+    /// <summary>
+    /// This goes through the Password property because a password box exposes no Text.
+    /// </summary>
+    public string Senha 
+    { 
+      get
+      {
+        return janelaBd.txtSenhaLicencas.Password;
+      }
+      set 
+      { 
+        janelaBd.txtSenhaLicencas.Password = value; 
+      } 
+    }
+    
+    public string Schema 
+    { 
+      get
+      {
+        return janelaBd.txtSchemaLicencas.Text;
+      }
+      set 
+      { 
+        janelaBd.txtSchemaLicencas.Text = value; 
+      } 
+    }
+
+  }
+
+}

@@ -1,0 +1,336 @@
+using _solrezo.Caseboard.DAL;
+using _solrezo.Caseboard.Entities;
+using _solrezo.Caseboard.UI.Components;
+using _solrezo.Caseboard.UI.Components.Dialogs;
+using _solrezo.Languages;
+using _solrezo.MDI;
+using _solrezo.SEC;
+using _solrezo.UTILS;
+using MaterialDesignThemes.Wpf;
+using Microsoft.Win32;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Syncfusion.PdfViewer.WPF;
+using Syncfusion.UI.Xaml.Grid;
+using Syncfusion.UI.Xaml.Spreadsheet;
+using Syncfusion.Windows.Shared;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Runtime.Intrinsics.Arm;
+using System.Text;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Color = System.Windows.Media.Color;
+using DataTable = System.Data.DataTable;
+using File = System.IO.File;
+using Path = System.IO.Path;
+using static System.Net.Mime.MediaTypeNames;
+
+namespace _solrezo.Caseboard.UI.Analise
+{
+    public partial class PesquisaVisual : ChromelessWindow
+    {
+        private string GetNomeTabelaComSchema(ConfiguracaoBaseIntegrada configuracaoBaseIntegrada, string nomeTabela)
+        {
+            return configuracaoBaseIntegrada.Conexao.GetSchema() + nomeTabela;
+        }
+        private string GerarJoinsTabelaAuxilar(ConfiguracaoBaseIntegrada configuracaoBaseIntegrada, BindProxyItem bindItem, string idSQLTabelaPrincipal, string qualificadorAbre, string qualificadorFecha, int contagemParentesesAccess, out int novaContagemParentesesAccess)
+        {
+            novaContagemParentesesAccess = contagemParentesesAccess;
+            string retorno = " ";
+
+            foreach (BindProxyTabelaAuxiliar tabelaAuxiliar in bindItem.BindTabelasAuxiliares)
+            {
+                retorno += " " + tabelaAuxiliar.TipoJoin + " " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaAuxiliar.NomeTabela) + " " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + " ON (";
+                novaContagemParentesesAccess = novaContagemParentesesAccess + 1;
+                int contagem = 0;
+                foreach (BindProxyRelacaoTabelaAuxiliar chaveConexao in tabelaAuxiliar.ChavesConexao)
+                {
+                    if (contagem > 0)
+                    {
+                        retorno += " AND ";
+                    }
+
+                    string tabelaPrincipal = !string.IsNullOrEmpty(chaveConexao.IdTabelaPrincipal) ? chaveConexao.IdTabelaPrincipal : idSQLTabelaPrincipal ;
+                    retorno += qualificadorAbre + tabelaPrincipal + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaPrincipal + qualificadorFecha + " = " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaLigada + qualificadorFecha;
+
+                    contagem++;
+                }
+                retorno += ") ";
+
+                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Access)
+                {
+                    retorno += ") ";
+                }
+            }
+
+            return retorno;
+        }
+
+        private string GerarJoinsTabelaAuxilarVirtual(ConfiguracaoBaseIntegrada configuracaoBaseIntegrada, BindProxyItem bindItem, string idSQLTabelaPrincipal, string qualificadorAbre, string qualificadorFecha, int contagemParentesesAccess, out int novaContagemParentesesAccess)
+        {
+            novaContagemParentesesAccess = contagemParentesesAccess;
+            string retorno = " ";
+
+            foreach (BindProxyTabelaAuxiliar tabelaAuxiliar in bindItem.BindTabelasAuxiliaresVirtuais)
+            {
+                retorno += " " + tabelaAuxiliar.TipoJoin + " " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaAuxiliar.NomeTabela) + " " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + " ON (";
+                novaContagemParentesesAccess = novaContagemParentesesAccess + 1;
+                int contagem = 0;
+                foreach (BindProxyRelacaoTabelaAuxiliar chaveConexao in tabelaAuxiliar.ChavesConexao)
+                {
+                    if (contagem > 0)
+                    {
+                        retorno += " AND ";
+                    }
+
+                    string tabelaPrincipal = !string.IsNullOrEmpty(chaveConexao.IdTabelaPrincipal) ? chaveConexao.IdTabelaPrincipal : idSQLTabelaPrincipal;
+                    retorno += qualificadorAbre + tabelaPrincipal + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaPrincipal + qualificadorFecha + " = " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaLigada + qualificadorFecha;
+
+                    contagem++;
+                }
+                retorno += ") ";
+
+                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Access)
+                {
+                    retorno += ") ";
+                }
+            }
+
+            return retorno;
+        }
+        public string RecuperarNomeCampo(PesquisaVisualCondicao condicao)
+        {
+            if (condicao.Objeto is Entidade)
+            {
+                return (condicao.Objeto as Entidade).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome)?.Nome;
+            }
+
+            if (condicao.Objeto is Ligacao)
+            {
+                return (condicao.Objeto as Ligacao).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome)?.Nome;
+            }
+
+            return "";
+        }
+
+        public string RecuperarNomeCampoProxy(string nomeCampoCondicao, BindProxyItem bindProxy)
+        {
+            BindProxyFields bindProxyField = bindProxy.BindAtributos.Where(bin => bin.NomeAtributoCaseboard == nomeCampoCondicao).FirstOrDefault();
+            if (bindProxyField != null)
+            {
+                return bindProxyField.CampoProxy.NomeCampoProxy;
+            }
+            return null;
+        }
+        public string RecuperarTipoCampoProxy(string nomeCampoCondicao, BindProxyItem bindProxy)
+        {
+            BindProxyFields bindProxyField = bindProxy.BindAtributos.Where(bin => bin.NomeAtributoCaseboard == nomeCampoCondicao).FirstOrDefault();
+            if (bindProxyField != null)
+            {
+                return bindProxyField.CampoProxy.TipoCampoProxy;
+            }
+            return null;
+        }
+        public string RecuperarNomeTabelaDoCampoProxy(string nomeCampoCondicao, BindProxyItem bindProxy)
+        {
+            BindProxyFields bindProxyField = bindProxy.BindAtributos.Where(bin => bin.NomeAtributoCaseboard == nomeCampoCondicao).FirstOrDefault();
+            if (bindProxyField != null)
+            {
+                return bindProxyField.CampoProxy.NomeTabelaProxy;
+            }
+            return null;
+        }
+
+        private string GerarCondicaoParaObjetosBasesIntegradas(BindProxyItem bindProxy, PesquisaVisualCondicao condicao, List<BindProxyItem> bindsProxy, string qualificadorAbre, string qualificadorFecha, bool bancoAccess)
+        {
+            string retorno = "";
+            string nomeCampoCondicao = condicao.Atributo.Nome;
+
+            string nomeCampoProxy = RecuperarNomeCampoProxy(nomeCampoCondicao, bindProxy);
+            string tipoCampoProxy = RecuperarTipoCampoProxy(nomeCampoCondicao, bindProxy); 
+
+            string aspas = "'";
+            if (tipoCampoProxy.ToLower().Contains("integer") ||
+                tipoCampoProxy.ToLower().Contains("tinyint") ||
+                tipoCampoProxy.ToLower().Contains("smallint") ||
+                tipoCampoProxy.ToLower().Contains("bigint") ||
+                tipoCampoProxy.ToLower().Contains("decimal") ||
+                tipoCampoProxy.ToLower().Contains("float") ||
+                tipoCampoProxy.ToLower().Contains("single") ||
+                tipoCampoProxy.ToLower().Contains("double") ||
+                tipoCampoProxy.ToLower().Contains("guid") ||
+                tipoCampoProxy.ToLower().Contains("numeric") ||
+                tipoCampoProxy.ToLower().Contains("currency") ||
+                tipoCampoProxy.ToLower().Contains("boolean") ||
+                tipoCampoProxy.ToLower().Contains("real") )
+            {
+                aspas = "";
+            }
+
+            OperadorPesquisa operador = condicao.Operador.GetEnumOperadorPesquisa();
+            if (aspas == "")
+            {
+                if (operador == OperadorPesquisa.Contendo ||
+                    operador == OperadorPesquisa.NaoContendo ||
+                    operador == OperadorPesquisa.NaoContendo_ ||
+                    operador == OperadorPesquisa.NaoContendo__ ||
+                    operador == OperadorPesquisa.NaoInicia ||
+                    operador == OperadorPesquisa.NaoTermina)
+                {
+                    //Cannot use % in conditions comparing to numeric field
+                    throw new Exception(_solrezo.Languages.Lang.Message("Atributo_do_tipo_p0_nao_aceita_operador_p1", tipoCampoProxy, condicao.Operador));
+                }
+            }
+
+            if ((tipoCampoProxy.Contains("Date") || tipoCampoProxy.Contains("Time")) & bancoAccess)
+            {
+                aspas = "#";
+            }
+
+            // *************************************** valores dos campos que ser[ao usados nas pesquisas
+            string id = "";
+            if (!String.IsNullOrEmpty(bindProxy.TabelaProxy))
+            {
+                string nomeTabelaProxyDoCampoCondicao = RecuperarNomeTabelaDoCampoProxy(nomeCampoCondicao, bindProxy);
+                if (nomeTabelaProxyDoCampoCondicao != bindProxy.TabelaProxy)
+                {
+                    id = bindProxy.BindTabelasAuxiliares.Where(table => table.NomeTabela == RecuperarNomeTabelaDoCampoProxy(nomeCampoCondicao, bindProxy)).Select(x => x.IdTabelaParaSQL).FirstOrDefault();
+                }
+                else 
+                {
+                    id = condicao.ObjetoGuid;
+                }
+            }
+            else
+            {
+
+                string nomeTabelaProxyDoCampoCondicao = RecuperarNomeTabelaDoCampoProxy(nomeCampoCondicao, bindProxy);
+
+                BindProxyItem bindProxyObjetoA = bindsProxy.Where(bin => bin.NomeObjeto == bindProxy.NomeEntidadeA).FirstOrDefault();
+                BindProxyItem bindProxyObjetoB = bindsProxy.Where(bin => bin.NomeObjeto == bindProxy.NomeEntidadeB).FirstOrDefault();
+
+                // Quem vai definir se vai ser A ou B é a condição e o NomeProxy dos objetos que fazem um Bind. Podendo estar repetidos.
+                LigacaoVisual ligacaoVisual = this.Board.GetLigacoesVisuais().FirstOrDefault(lig => lig.Ligacao.Guid == condicao.ObjetoGuid);
+                if (ligacaoVisual != null)
+                {
+                    if (nomeTabelaProxyDoCampoCondicao == bindProxyObjetoA.TabelaProxy)
+                    {
+                        id = ligacaoVisual.Ligacao.EntidadeA.Guid;
+                    } else if (nomeTabelaProxyDoCampoCondicao == bindProxyObjetoB.TabelaProxy)
+                    {
+                        id = ligacaoVisual.Ligacao.EntidadeB.Guid;
+                    }
+                }
+            }
+
+            string condicaoA = "";
+            string condicaoB = "";
+
+            AtributoModelo atributoModeloPesquisa = null;
+            if (condicao.Objeto is Entidade)
+            {
+                atributoModeloPesquisa = (condicao.Objeto as Entidade).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                if(atributoModeloPesquisa == null) atributoModeloPesquisa = AtributoHelper.GetAtributosPadraoEntidade().FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+            }
+            else if (condicao.Objeto is Ligacao)
+            {
+                atributoModeloPesquisa = (condicao.Objeto as Ligacao).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                if (atributoModeloPesquisa == null) atributoModeloPesquisa = AtributoHelper.GetAtributosPadraoLigacao().FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+
+            }
+
+            if (atributoModeloPesquisa != null) 
+            {
+                condicaoA = TransformarValorDeCondicao(atributoModeloPesquisa, condicao.Valor1);
+                condicaoB = TransformarValorDeCondicao(atributoModeloPesquisa, condicao.Valor2);
+            }
+
+            string caminhoLista = condicaoA;
+            if (aspas == "'")
+            {
+                condicaoA = condicaoA?.Replace("'", "''");
+                condicaoB = condicaoB?.Replace("'", "''");
+            }
+
+            switch (condicao.Operador.GetEnumOperadorPesquisa())
+            {
+                case OperadorPesquisa.Contendo:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + condicaoA + "%" + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.NaoContendo:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + "%" + condicaoA + "%" + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.Diferente:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " <> " + aspas + condicaoA + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.Entre:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " BETWEEN " + aspas + condicaoA + aspas + " AND " + aspas + condicaoB + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.Esta:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IN (" + GerarCondicaoParaLista(caminhoLista, aspas) + ")" + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.IguaisNulos:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NULL";
+                    break;
+                case OperadorPesquisa.Igual:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " = " + aspas + condicaoA + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.Maior:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " > " + aspas + condicaoA + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.Menor:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " < " + aspas + condicaoA + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.MaiorIgual:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " >= " + aspas + condicaoA + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.MenorIgual:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " <= " + aspas + condicaoA + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.NaoContendo_:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + condicaoA + "%" + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.NaoContendo__:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + "%" + condicaoA + "%" + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.NaoIguaisNulos:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NOT NULL";
+                    break;
+                case OperadorPesquisa.NaoInicia:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + "%" + condicaoA + aspas + condicao.FechaParenteses;
+                    break;
+                case OperadorPesquisa.NaoTermina:
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + "%" + condicaoA + aspas + condicao.FechaParenteses;
+                    break;
+                default:
+                    retorno = condicao.AbreParenteses + " similarity(" + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + ", " + aspas + condicaoA + aspas + ") > 0.5 " + condicao.FechaParenteses;
+                    break;
+            }
+
+            return retorno;
+        }
+
+
+        private string GerarCondicaoParaLista(string caminhoArquivo, string aspas)
+        {
+            string condicao = "";
+            using (var file = new StreamReader(new FileStream(caminhoArquivo, FileMode.Open, FileAccess.Read), Encoding.GetEncoding("ISO-8859-1")))
+            {
+                string linha;
+                int contador = 0;
+                while ((linha = file.ReadLine()) != null)
+                {
+                    if (contador > 0) condicao += ", ";
+                    condicao += aspas + (aspas == "'" ? linha.Replace("'", "''") : linha) + aspas;
+                    contador++;
+                }
+            }
+            return condicao;
+        }
+    }
+}

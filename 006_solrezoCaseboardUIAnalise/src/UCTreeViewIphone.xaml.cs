@@ -1,0 +1,54 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.IO;
+using Syncfusion.Windows.Tools.Controls;
+using System.Collections.ObjectModel;
+using _solrezo.Caseboard.Entities;
+using _solrezo.Caseboard.UI.Analise;
+using _solrezo.DAL;
+using _solrezo.Parser.Entities.CellebritePA;
+using static _solrezo.Caseboard.Entities.Enumeradores;
+using static _solrezo.Parser._solrezoPhoneAnalyser;
+using static _solrezo.Parser.Mobile.CellebritePA;
+using _solrezo.UTILS;
+using System.Text.Json;
+using static _solrezo.Parser.Mobile.CellebriteTreeview;
+using _solrezo.Parser.Mobile;
+using System.Security.Cryptography;
+using _solrezo.Caseboard.Analise;
+using _solrezo.Caseboard.Entities.Analise;
+
+namespace _solrezo.Caseboard.UI.Analise
+{
+    /// <summary>
+    /// Lógica interna para UCTreeViewIphone.xaml
+    /// </summary>
+    public partial class UCTreeViewIphone : UserControl
+    {
+        #region Propriedades
+
+        /// <summary>
+        /// The TabControlExt passed to the constructor is kept here for the tree to work with.
+        /// </summary>
+        public Syncfusion.Windows.Tools.Controls.TabControlExt tbcontrol;
+        public string pathBase { get; set; }        
+        public ObservableCollection<FileInfo> listaArquivos;
+
+        /// <summary>
+        /// Only this class can set ConversasSMSIphone.
+        /// </summary>
+        public object ConversasSMSIphone { get; private set; }
+        #endregion
+
+        #region Construtor
+        /// <summary>
+        /// The tab control must be passed in; this constructor does not create one.
+        /// </summary>
+        public UCTreeViewIphone(TabControlExt tab)
+        {
+            InitializeComponent();
+            tbcontrol = tab;
+        }
+        #endregion
+    }
+}
