@@ -205,7 +205,7 @@ namespace _solrezo.Caseboard.BLL
                     mensagem.Id = cnt;
                     // The stored value is taken as milliseconds since 1970. For example,
                     // 1600000000000 is divided by 1000 to give 1600000000 seconds.
-                    mensagem.DataMensagem = DataFromUnixEpochAndroid(Convert.ToDouble(linha["created_timestamp"]), 1000, 1970);
+                    mensagem.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["created_timestamp"]), 1970, 1000);
                     mensagem.MensagemLida = linha["is_read"]?.ToString() == "1" ? Lang.Label("Sim") : Lang.Label("Nao");
                     mensagem.TextoMensagem = linha["text"].ToString();
                     // The match is a substring test: a contact is found when any of its numbers
@@ -249,7 +249,7 @@ namespace _solrezo.Caseboard.BLL
                     SMSMensagens mensagem = new SMSMensagens();
                     mensagem.Id = cnt;
                     // Milliseconds since 1970, as in the message_content path.
-                    mensagem.DataMensagem = DataFromUnixEpochAndroid(Convert.ToDouble(linha["date"]), 1000, 1970);
+                    mensagem.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["date"]), 1970, 1000);
                     mensagem.MensagemLida = linha["read"]?.ToString() == "1" ? Lang.Label("Sim") : Lang.Label("Nao"); ;
                     mensagem.TextoMensagem = linha["body"].ToString();
                     // The address goes unchanged into the substring match, so formatting
@@ -292,12 +292,12 @@ namespace _solrezo.Caseboard.BLL
                     mensagem.Id = cnt;
                     // The sent time is used, not the time received. It is also in milliseconds
                     // since 1970.
-                    mensagem.DataMensagem = DataFromUnixEpochAndroid(Convert.ToDouble(linha["sent_timestamp"]), 1000, 1970);
+                    mensagem.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["sent_timestamp"]), 1970, 1000);
                     mensagem.MensagemLida = linha["read"]?.ToString() == "1" ? Lang.Label("Sim") : Lang.Label("Nao");
                     mensagem.TextoMensagem = linha["text"].ToString();
                     // The destination is normalized before the substring match. A null column
                     // gives a null number, and Contains then throws.
-                    string numero = linha["participant_normalized_destination"]?.ToString().SomenteNumeros();
+                    string numero = StringHelper.SomenteNumeros(linha["participant_normalized_destination"]?.ToString());
                     var contato = dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
                     if (contato != null)
                     {
@@ -366,12 +366,12 @@ namespace _solrezo.Caseboard.BLL
                     {
                         SMSMensagens mensagem = new SMSMensagens();
                         mensagem.Id = cnt;
-                        mensagem.DataMensagem = DataFromUnixEpochAndroid(Convert.ToDouble(linha["date"]), 1000, 1970);
+                        mensagem.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["date"]), 1970, 1000);
                         // from_me "1" means sent, and any other value means received.
                         mensagem.EnviadaRecebida = linha["from_me"]?.ToString() == "1" ? Lang.Label("Enviada") : Lang.Label("Recebida");
                         mensagem.MensagemLida = linha["is_read"]?.ToString() == "1" ? Lang.Label("Sim") : Lang.Label("Nao");
                         mensagem.TextoMensagem = linha["m_content"].ToString();
-                        string numero = linha["number"]?.ToString().SomenteNumeros();
+                        string numero = StringHelper.SomenteNumeros(linha["number"]?.ToString());
                         var contato = dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
                         if (contato != null)
                         {
@@ -440,8 +440,7 @@ namespace _solrezo.Caseboard.BLL
                     {
                         SMSMensagens smsIms = new SMSMensagens();
                         smsIms.Id = cnt;
-                        smsIms.DataMensagem = DataFromUnixEpochAndroid(Convert.ToDouble(linha["inserted_timestamp"]), 1000,
-                            1970);
+                        smsIms.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["inserted_timestamp"]), 1970, 1000);
                         // direction "1" means sent, and any other value means received.
                         smsIms.EnviadaRecebida = linha["direction"]?.ToString() == "1" ? Lang.Label("Enviada") : Lang.Label("Recebida");
                         smsIms.TextoMensagem = linha["body"].ToString();
@@ -560,7 +559,7 @@ namespace _solrezo.Caseboard.BLL
                     mensagemSMS.Id = cont;
                     mensagemSMS.TelefoneContato = Telefone;
                     mensagemSMS.NomeContato = nomeContato;
-                    mensagemSMS.DataMensagem = DataFromUnixEpochAndroid(Convert.ToDouble(linha["data"]), 1000, 1970);
+                    mensagemSMS.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["data"]), 1970, 1000);
                     // Here type "1" means received, the opposite of the Facebook tipo and IMS
                     // direction flags above.
                     mensagemSMS.EnviadaRecebida = Convert.ToString(linha["type"]) == "1" ? Lang.Label("Recebida") : Lang.Label("Enviada");
@@ -600,7 +599,7 @@ namespace _solrezo.Caseboard.BLL
                     var contatoExplorador = dispositivo.Contatos
                         .FirstOrDefault(c => c.Numeros.Any(x => x.Numero.Contains(mensagemSMS.TelefoneContato)))?.Nome;
                     mensagemSMS.NomeContato = contatoExplorador ?? mensagemSMS.TelefoneContato;
-                    mensagemSMS.DataMensagem = DataFromUnixEpochAndroid(Convert.ToDouble(linha["data"]), 1000, 1970);
+                    mensagemSMS.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["data"]), 1970, 1000);
                     mensagemSMS.EnviadaRecebida = Lang.Label("Enviada");
                     mensagemSMS.MensagemLida = Convert.ToString(linha["read"]) == "1" ? Lang.Label("Sim") : Lang.Label("Não");
                     mensagemSMS.TextoMensagem = Convert.ToString(linha["body"]);
@@ -638,7 +637,7 @@ namespace _solrezo.Caseboard.BLL
                     var contatoExplorador = dispositivo.Contatos
                         .FirstOrDefault(c => c.Numeros.Any(x => x.Numero.Contains(mensagemSMS.TelefoneContato)))?.Nome;
                     mensagemSMS.NomeContato = contatoExplorador ?? mensagemSMS.TelefoneContato;
-                    mensagemSMS.DataMensagem = DataFromUnixEpochAndroid(Convert.ToDouble(linha["data"]), 1000, 1970);
+                    mensagemSMS.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["data"]), 1970, 1000);
                     mensagemSMS.EnviadaRecebida = Lang.Label("Recebida");
                     mensagemSMS.MensagemLida = Convert.ToString(linha["read"]) == "1" ? Lang.Label("Sim") : Lang.Label("Não");
                     mensagemSMS.TextoMensagem = Convert.ToString(linha["body"]);

@@ -116,14 +116,14 @@ namespace _solrezo.Caseboard.BLL
                 {
                     var mensagem = new ChatMensagens();
                     mensagem.Id = id;
-                    mensagem.Tipo = row["Tipo"].ToString().Label();
-                    mensagem.Texto = row["Tipo"].ToString().Label();
+                    mensagem.Tipo = Lang.Label(row["Tipo"].ToString());
+                    mensagem.Texto = Lang.Label(row["Tipo"].ToString());
                     if (Convert.ToInt32(row["duration"]) == 0)
-                        mensagem.Texto = "\n" + "Perdida".Label();
+                        mensagem.Texto = "\n" + Lang.Label("Perdida");
                     // The duration is in whole seconds. For example, 125 shows as 00:02:05.
-                    mensagem.Texto += "\n " + "Duracao".Label() + ": " + (new TimeSpan(0, 0, Convert.ToInt32(row["duration"]))).ToString();
+                    mensagem.Texto += "\n " + Lang.Label("Duracao") + ": " + (new TimeSpan(0, 0, Convert.ToInt32(row["duration"]))).ToString();
                     // The timestamp is in milliseconds since 1970, hence the divisor of 1000.
-                    mensagem.Data = row["timestamp"] is DBNull ? null : DataFromUnixEpochAndroid(Convert.ToDouble(row["timestamp"]), 1000, 1970);
+                    mensagem.Data = row["timestamp"] is DBNull ? null : IphoneBO.DataFromUnixEpoch(Convert.ToDouble(row["timestamp"]), 1970, 1000);
                     mensagem.IsFromMe = !String.IsNullOrEmpty(Convert.ToString(row["from_me"])) ? Convert.ToString(row["from_me"]) : String.Empty;
                     mensagem.key = !String.IsNullOrEmpty(row["call_id"]?.ToString()) ? row["call_id"].ToString() : String.Empty;
 
@@ -323,7 +323,7 @@ namespace _solrezo.Caseboard.BLL
                                                                             chat.ListaMensagens.OrderBy(con => con.Data).First().Data;
                             chat.DataUltimaMensagem = chat.QuantidadeMensagens <= 0 ? null :
                                                                             chat.ListaMensagens.OrderByDescending(con => con.Data).First().Data;
-                            chat.Origem = "Facebook_Messenger".Label();
+                            chat.Origem = Lang.Label("Facebook_Messenger");
                             chat.ArquivoOrigem = arquivoDB;
                             // The thread key must contain ":". The part after the first colon is
                             // the contact id, and a key without a colon throws.
@@ -374,7 +374,7 @@ namespace _solrezo.Caseboard.BLL
                                                                             chat.ListaMensagens.OrderBy(con => con.Data).First().Data;
                             chat.DataUltimaMensagem = chat.QuantidadeMensagens <= 0 ? null :
                                                                             chat.ListaMensagens.OrderByDescending(con => con.Data).First().Data;
-                            chat.Origem = "Facebook_Messenger".Label();
+                            chat.Origem = Lang.Label("Facebook_Messenger");
                             chat.ArquivoOrigem = arquivoDB;
                             chat.ListaParticipantes = new List<ContatoExplorador>() { GetContatoCelularPeloIdentificador(chat.Identificador.Split(':')[1], dispositivo.Contatos) };
                             chat.QuantidadeParticipantes = chat.ListaParticipantes.Count;
@@ -420,7 +420,7 @@ namespace _solrezo.Caseboard.BLL
                                                                             chat.ListaMensagens.OrderBy(con => con.Data).First().Data;
                             chat.DataUltimaMensagem = chat.QuantidadeMensagens <= 0 ? null :
                                                                             chat.ListaMensagens.OrderByDescending(con => con.Data).First().Data;
-                            chat.Origem = "Facebook_Messenger".Label();
+                            chat.Origem = Lang.Label("Facebook_Messenger");
                             chat.ArquivoOrigem = arquivoDB;
                             chat.ListaParticipantes = new List<ContatoExplorador>() { GetContatoCelularPeloIdentificador(chat.Identificador.Split(':')[1], dispositivo.Contatos) };
                             chat.QuantidadeParticipantes = chat.ListaParticipantes.Count;
@@ -551,15 +551,15 @@ namespace _solrezo.Caseboard.BLL
 
                 // A contact only matches when its Origem is the Messenger label, so a phone
                 // contact with the same id is not used.
-                if (contatos.Any(con => con.Identificador == idContato && con.Origem == "Facebook_Messenger".Label()))
+                if (contatos.Any(con => con.Identificador == idContato && con.Origem == Lang.Label("Facebook_Messenger")))
                 {
-                    return contatos.First(con => con.Identificador == idContato && con.Origem == "Facebook_Messenger".Label()).Nome;
+                    return contatos.First(con => con.Identificador == idContato && con.Origem == Lang.Label("Facebook_Messenger")).Nome;
                 }
                 else
                 {
                     // Unknown contacts are shown with their raw id, so they can still be told
                     // apart.
-                    return "Desconhecido".Label() + " (" + idContato + ")";
+                    return Lang.Label("Desconhecido") + " (" + idContato + ")";
                 }
             }
             catch

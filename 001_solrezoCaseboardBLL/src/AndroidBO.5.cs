@@ -38,7 +38,7 @@ namespace _solrezo.Caseboard.BLL
         {
             if (arquivoBD == null)
                 return 0;
-            IDbConnection db = _solrezo.Caseboard.Entities.BancoDeDadosHelper.CriarConexaoSQLite(arquivoBD);
+            Conexao db = _solrezo.Caseboard.Entities.BancoDeDadosHelper.CriarConexaoSQLite(arquivoBD);
             DBHelper dbHelper = new DBHelper(db);
             try
             {
@@ -56,7 +56,7 @@ namespace _solrezo.Caseboard.BLL
         {
             if (arquivoBD == null)
                 return 0;
-            IDbConnection db = _solrezo.Caseboard.Entities.BancoDeDadosHelper.CriarConexaoSQLite(arquivoBD);
+            Conexao db = _solrezo.Caseboard.Entities.BancoDeDadosHelper.CriarConexaoSQLite(arquivoBD);
             DBHelper dbHelper = new DBHelper(db);
             try
             {

@@ -131,11 +131,11 @@ namespace _solrezo.Caseboard.BLL
                 // empty rather than as the epoch.
                 contato.UltimoContato = (item["last_time_contacted"] == DBNull.Value) ?
                     null :
-                    DataFromUnixEpoch(Convert.ToDouble(item["last_time_contacted"]));
+                    IphoneBO.DataFromUnixEpoch(Convert.ToDouble(item["last_time_contacted"]), 1970, 1000);
 
                 contato.UltimaAlteracao = (item["contact_last_updated_timestamp"] == DBNull.Value) ?
                     null :
-                    DataFromUnixEpoch(Convert.ToDouble(item["contact_last_updated_timestamp"]));
+                    IphoneBO.DataFromUnixEpoch(Convert.ToDouble(item["contact_last_updated_timestamp"]), 1970, 1000);
 
                 contato.Tipo = Lang.Label("Telefone");
                 contato.Origem = "Google";
@@ -163,7 +163,7 @@ namespace _solrezo.Caseboard.BLL
                 contato.Id = contador;
                 contato.Nome = item["full_name"]?.ToString();                
 
-                contato.Numero = item["normalized_destination"]?.ToString().SomenteNumeros();
+                contato.Numero = StringHelper.SomenteNumeros(item["normalized_destination"]?.ToString());
                 contato.Numeros.Add(new ContatoTelefones
                 {
                     Id =1,
@@ -276,7 +276,7 @@ namespace _solrezo.Caseboard.BLL
                     objContatoTelefones.NumeroOriginal = Convert.ToString(item["phone"]);
                     // The raw value is kept in NumeroOriginal; Numero keeps only the digits, which
                     // is the form the call matching searches.
-                    objContatoTelefones.Numero = objContatoTelefones.NumeroOriginal.SomenteNumeros();
+                    objContatoTelefones.Numero = StringHelper.SomenteNumeros(objContatoTelefones.NumeroOriginal);
                     objContatoTelefones.Tipo = Convert.ToString(item["label"]);
                     // The source file is taken from the connection's path, so each number records
                     // the full path of the database it came from.

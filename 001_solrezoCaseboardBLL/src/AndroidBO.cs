@@ -279,8 +279,8 @@ namespace _solrezo.Caseboard.BLL
                 {
                     return new ContatoDatas()
                     {
-                        UltContato = row["last_time_contacted"] == DBNull.Value ? null : DataFromUnixEpoch(Convert.ToDouble(row["last_time_contacted"])),
-                        UltAtualizacao = row["contact_last_updated_timestamp"] == DBNull.Value ? null : DataFromUnixEpoch(Convert.ToDouble(row["contact_last_updated_timestamp"])),
+                        UltContato = row["last_time_contacted"] == DBNull.Value ? null : IphoneBO.DataFromUnixEpoch(Convert.ToDouble(row["last_time_contacted"]), 1970, 1000),
+                        UltAtualizacao = row["contact_last_updated_timestamp"] == DBNull.Value ? null : IphoneBO.DataFromUnixEpoch(Convert.ToDouble(row["contact_last_updated_timestamp"]), 1970, 1000),
                     };
                 }
             }
@@ -332,7 +332,7 @@ namespace _solrezo.Caseboard.BLL
                         // The photo file name is the full jid plus ".j", searched in the whole
                         // extraction file list.
                         contato.Foto = contato.Identificador + ".j";
-                        contato.CaminhoFoto = GetFotoContato(dispositivo.ListaArquivos, contato.Foto);
+                        contato.CaminhoFoto = GetImagePathContato(dispositivo.ListaArquivos, contato.Foto);
                         contato.Origem = Lang.Label("WhatsApp");
                         contato.Tipo = Lang.Label("WhatsApp");
                         contato.ArquivoOrigem = arquivo.Name;
@@ -378,7 +378,7 @@ namespace _solrezo.Caseboard.BLL
                             }
                         }
                         contato.Foto = contato.Identificador + ".j";
-                        contato.CaminhoFoto = GetFotoContato(dispositivo.ListaArquivos, contato.Foto);
+                        contato.CaminhoFoto = GetImagePathContato(dispositivo.ListaArquivos, contato.Foto);
                         contato.Tipo = Lang.Label("Profissional");
                         contato.Origem = Lang.Label("WhatsApp");
                         contato.ArquivoOrigem = arquivo.Name;
@@ -410,7 +410,7 @@ namespace _solrezo.Caseboard.BLL
                         contato.Numeros.Add(new ContatoTelefones() { Id = 1, Tipo = Lang.Label("Bloqueado"), Numero = contato.Numero });
 
                         contato.Foto = contato.Identificador + ".j";
-                        contato.CaminhoFoto = GetFotoContato(dispositivo.ListaArquivos, contato.Foto);
+                        contato.CaminhoFoto = GetImagePathContato(dispositivo.ListaArquivos, contato.Foto);
                         contato.Tipo = Lang.Label("Bloqueado");
                         contato.Origem = Lang.Label("WhatsApp");
                         contato.ArquivoOrigem = arquivo.Name;
@@ -443,7 +443,7 @@ namespace _solrezo.Caseboard.BLL
                         contato.Numeros.Add(new ContatoTelefones() { Id = 1, Tipo = Lang.Label("Compartilhado"), Numero = contato.Numero });
 
                         contato.Foto = contato.Identificador + ".j";
-                        contato.CaminhoFoto = GetFotoContato(dispositivo.ListaArquivos, contato.Foto);
+                        contato.CaminhoFoto = GetImagePathContato(dispositivo.ListaArquivos, contato.Foto);
                         contato.Tipo = Lang.Label("Compartilhado");
                         contato.Origem = Lang.Label("WhatsApp");
                         contato.ArquivoOrigem = arquivo.Name;
@@ -489,7 +489,7 @@ namespace _solrezo.Caseboard.BLL
                             contato.ArquivoOrigem = arquivoFacebook.Name;
                             // Assumes "created" is never null; a DBNull here throws and the catch
                             // abandons this file and all later Facebook files.
-                            contato.DataCriacao = DataFromUnixEpoch(Convert.ToDouble(row["created"]));
+                            contato.DataCriacao = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(row["created"]), 1970, 1000);
 
                             contato.Numero = Convert.ToString(row["fbid"]);
                             contato.Numeros = new List<ContatoTelefones>() { new ContatoTelefones() { Id = 1, Numero = contato.Identificador, ArquivoOrigem = contato.ArquivoOrigem, Origem = contato.Origem, Tipo = Lang.Label("ID") } };
