@@ -208,8 +208,8 @@ namespace _solrezo.Caseboard.DAL
 
         // media_wa_type: 0 text, 1 image, 2 audio, 3 video, 4 contact, 5 location, 8 call, 9 document.
         public DataTable GetMensagensWhatsApp(string jid) =>
-            Tabela("SELECT CASE m.media_wa_type WHEN '1' THEN 'Imagem' WHEN '2' THEN 'Audio' WHEN '3' THEN 'Video' WHEN '4' THEN 'Contato' " +
-                   "WHEN '5' THEN 'Localizacao' WHEN '8' THEN 'Audio/Chamada de Video' WHEN '9' THEN 'Documento' ELSE 'Texto' END AS Tipo, " +
+            Tabela("SELECT CASE m.media_wa_type WHEN 1 THEN 'Imagem' WHEN 2 THEN 'Audio' WHEN 3 THEN 'Video' WHEN 4 THEN 'Contato' " +
+                   "WHEN 5 THEN 'Localizacao' WHEN 8 THEN 'Audio/Chamada de Video' WHEN 9 THEN 'Documento' ELSE 'Texto' END AS Tipo, " +
                    "m.data AS mensagem, m.media_url, datetime(m.timestamp / 1000, 'unixepoch') AS data, m.key_from_me, m.media_mime_type, m.key_id, " +
                    "m.thumb_image, t.thumbnail, m.media_name, m.remote_resource " +
                    "FROM messages m LEFT JOIN message_thumbnails t ON t.key_id = m.key_id WHERE m.key_remote_jid = @jid ORDER BY m.timestamp",
