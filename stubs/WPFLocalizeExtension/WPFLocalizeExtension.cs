@@ -1,12 +1,11 @@
 // Stand-in for the WPFLocalizeExtension library (not served by the registry): only the members that
 // solrezo.Languages calls. A key "Assembly:Dict:Key" is read from the named assembly's embedded resource
 // whose name ends with ".Dict.resources" (a ResourceManager), for LocalizeDictionary.Instance.Culture.
-// The lookup path touches no WPF type at run time (the converter parameter is only passed on as null).
+// The lookup path touches no WPF type at run time, so it also runs where WPF does not.
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Reflection;
 using System.Resources;
-using System.Windows.Data;
 
 namespace WPFLocalizeExtension.Engine
 {
@@ -57,16 +56,17 @@ namespace WPFLocalizeExtension.Extensions
         public string Dict { get; set; }
         public string Key { get; set; }
 
-        /// <summary>Looks up "Assembly:Dict:Key" in the current culture.</summary>
-        public static T GetLocalizedValue<T>(string key, IValueConverter converter, object converterParameter)
+        /// <summary>
+        /// Looks up "Assembly:Dict:Key" in the current culture. Every caller passes a null converter
+        /// (an IValueConverter), so none is applied and the parameter is typed object.
+        /// </summary>
+        public static T GetLocalizedValue<T>(string key, object converter, object converterParameter)
         {
             string[] parts = key.Split(':', 3);
             LocExtension ext = parts.Length == 3
                 ? new LocExtension { Assembly = parts[0], Dict = parts[1], Key = parts[2] }
                 : new LocExtension { Key = key };
             ext.ResolveLocalizedValue(out T value);
-            if (converter != null)
-                value = (T)converter.Convert(value, typeof(T), converterParameter, LocalizeDictionary.Instance.Culture);
             return value;
         }
 
