@@ -544,7 +544,7 @@ namespace _solrezo.UTILS
                 case 1:
                     return Lang.Label("Janeiro");
                 case 2:
-                    return Lang.Label("Feveveiro");
+                    return Lang.Label("Fevereiro");
                 case 3:
                     return Lang.Label("Marco");
                 case 4:

@@ -16,6 +16,7 @@ namespace Caseboard.Tests
             try
             {
                 Assert.Equal("11987654321", StringHelper.SomenteNumeros("(11) 98765-4321"));
+                Assert.Equal("Fevereiro", StringHelper.RetornaMes(2));
                 Assert.Equal("1,023 b", StringHelper.FormatarTamanhoDoArquivo(1023L));
                 Assert.Equal("1.50 kb", StringHelper.FormatarTamanhoDoArquivo(1536L));
                 Assert.Equal("3.00 Mb", StringHelper.FormatarTamanhoDoArquivo(3L * 1024 * 1024));
