@@ -28,6 +28,16 @@ namespace _solrezo.Caseboard.Entities
         LocalDB,        // Quando a instalação não é a em containeres docker, isto é, SqlServer na máquina local e não em containeres docker
         Impala,
         SybaseIQ,
-        Athena
+        Athena,
+        SqlServerProvider,
+        SqlServer_Client,
+        Oracle_Client,
+        SQLServer2012,
+        MySQL8,
+        MySQLODBC,
+        AzureSQL,
+        OpenEdge,
+        NETEZZA,
+        BigQuery
     }
 }
