@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.DBUtils;
 using _solrezo.Languages;
 using Newtonsoft.Json.Linq;
 using System;

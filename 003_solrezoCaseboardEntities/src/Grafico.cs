@@ -160,9 +160,9 @@ namespace _solrezo.Caseboard.Entities
             public GraficoPosicaoLegenda PosicaoLegenda { get; set; }
 
             /// <summary>
-            /// Null means no filter is applied; ValorFiltro only has meaning when Filtro is set.
+            /// SemFiltro means no filter is applied; ValorFiltro only has meaning with another filter.
             /// </summary>
-            public GraficoFiltro Filtro { get; set; } = null;
+            public GraficoFiltro Filtro { get; set; } = GraficoFiltro.SemFiltro;
             public double ValorFiltro { get; set; } = 0;
 
             public bool OperacaoMediaAtiva { get; set; } = false;

@@ -237,7 +237,7 @@ namespace _solrezo.Caseboard.Entities
                     Porta,
                     string.Join("", Ferramentas),
                     LicencaBancoDeLicencas.GetStringVersaoCaseboard(VersaoCaseboard),
-                    TipoContrato == TipoContrato.Premium ? "P" : (TipoContrato == TipoContrato.SaaS ? "S" : "T"),
+                    TipoContrato == TipoContrato.Perpetuo ? "P" : (TipoContrato == TipoContrato.SaaS ? "S" : "T"),
                     Gerada4Sec ? "T" : "F",
                     LicencaOrigem
             );

@@ -79,7 +79,7 @@ namespace _solrezo.Caseboard.Entities
 
             // The JSON is set before the entities and model are assigned, so anything triggered by
             // the set call cannot use them yet.
-            SetJAtributos(jLigacao, forcarSet: true);
+            SetJAtributos(jLigacao, atualizarHash: true);
 
             EntidadeA = entidadeA;
             EntidadeB = entidadeB;
@@ -101,7 +101,7 @@ namespace _solrezo.Caseboard.Entities
             jLiganoPackage["AtributosEspecificos"] = jLigacao["AtributosEspecificos"];
             jLiganoPackage["ChavesBasesIntegradas"] = jLigacao["ChavesBasesIntegradas"];
 
-            SetJAtributos(jLiganoPackage, forcarSet: true);
+            SetJAtributos(jLiganoPackage, atualizarHash: true);
             EntidadeA = entidadeA;
             // LigacaoModelo is left unset here, and Etiqueta and NomeExibicao will throw until the
             // caller assigns it.

@@ -8,8 +8,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using _solrezo.UTILS;
-using _solrezo.UTILS.Converters;
-using _solrezo.UTILS.Interfaces;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.Entities

@@ -1,5 +1,4 @@
 using _solrezo.Languages;
-using _solrezo.UTILS.Helpers;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
