@@ -862,12 +862,12 @@ namespace _solrezo.Caseboard.Entities
         {
             // The default attribute JSON is read from disk on every call, with the system ANSI
             // encoding. Callers that loop should cache the result.
-            return JObject.Parse(File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + @"Json\Entidade.json", System.Text.Encoding.Default));
+            return JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Json", "Entidade.json"), System.Text.Encoding.Default));
         }
 
         public static JObject GetJAtributosPadraoLigacao()
         {
-            return JObject.Parse(File.ReadAllText(AppDomain.CurrentDomain.BaseDirectory + @"Json\Ligacao.json", System.Text.Encoding.Default));
+            return JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Json", "Ligacao.json"), System.Text.Encoding.Default));
         }
 
         public static List<AtributoModelo> GetAtributosPadraoEntidade(bool somenteVisiveis = false, bool somenteEditaveis = false)

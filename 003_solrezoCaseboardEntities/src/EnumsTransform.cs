@@ -321,6 +321,7 @@ namespace _solrezo.Caseboard.Entities
                 case "Hive" : return BancoDeDados.Hive;
                 case "OleDb" : return BancoDeDados.OleDb;
                 case "Spark" : return BancoDeDados.Spark;
+                case "LocalDB" : return BancoDeDados.LocalDB;
                 case "Impala" : return BancoDeDados.Impala;
                 case "SybaseIQ" : return BancoDeDados.SybaseIQ;
                 case "Athena" : return BancoDeDados.Athena;
@@ -797,7 +798,7 @@ namespace _solrezo.Caseboard.Entities
                 case OperadorPesquisa.NaoEstaVazio: return Lang.Label("Nao_esta_vazio");
                 case OperadorPesquisa.NaoTerminaCom: return Lang.Label("Nao_termina_com");
                 case OperadorPesquisa.TerminaCom: return Lang.Label("Termina_com");
-                case OperadorPesquisa.ComparacaoSemantica: return Lang.Label("Comparacao_semantica");
+                case OperadorPesquisa.ComparacaoSemantica: return Lang.Label("Comparacao_Semantica");
             }
 
             return "";

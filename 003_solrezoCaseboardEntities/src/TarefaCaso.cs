@@ -228,7 +228,7 @@ namespace _solrezo.Caseboard.Entities
                 case StatusTarefa.Finalizada: return Lang.Label("Finalizado");
                 case StatusTarefa.Pausada: return Lang.Label("Pausado");
                 case StatusTarefa.Vencendo: return Lang.Label("Em_Espera");
-                case StatusTarefa.EmEsperaGateway: return  Lang.Label("Em_Espera_por_Gateway");
+                case StatusTarefa.EmEsperaGateway: return  Lang.Label("Em_Espera_Por_Gateway");
                 case StatusTarefa.FinalizadaComAtraso: return Lang.Label("Finalizado_com_Atraso");
                 default: return "";
             }
