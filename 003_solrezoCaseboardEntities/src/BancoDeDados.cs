@@ -38,6 +38,22 @@ namespace _solrezo.Caseboard.Entities
         AzureSQL,
         OpenEdge,
         NETEZZA,
-        BigQuery
+        BigQuery,
+        MSSQLServerAW,
+        AccessLocal,
+        MySQLDevart,
+        OracleODP,
+        Dameng,
+        Interbase,
+        INFORMIX,
+        MongoDb,
+        BIGDATA,
+        ODBC,
+        Generico,
+        Desconhecido,
+        CSV,
+        Web,
+        CaseReader,
+        MetaDados
     }
 }
