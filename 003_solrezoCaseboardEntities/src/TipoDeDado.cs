@@ -47,6 +47,6 @@ namespace _solrezo.Caseboard.Entities
         Formula = 35,
         NumericoCientifico = 36,
         Email = 37,
-        Booleano = 38
+        Logico = 38
     }
 }
