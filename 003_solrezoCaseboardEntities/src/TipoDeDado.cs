@@ -27,26 +27,6 @@ namespace _solrezo.Caseboard.Entities
         Binario = 15,
         Pasta = 16,
         Identificador = 17,
-        Digital = 18,
-        Real = 19,
-        Numerico = 20,
-        Double = 21,
-        Float = 22,
-        Monetaria = 23,
-        TextoPequeno = 24,
-        TextoTamanhoMenorQue255 = 25,
-        Digitavel = 26,
-        CPF = 27,
-        ChaveEstrangeira = 28,
-        Objeto = 29,
-        Objeto3 = 30,
-        Qualquer = 31,
-        TabelaExterna = 32,
-        EntidadeA = 33,
-        EntidadeB = 34,
-        Formula = 35,
-        NumericoCientifico = 36,
-        Email = 37,
-        Logico = 38
+        Digital = 18
     }
 }
