@@ -28,6 +28,32 @@ namespace _solrezo.Caseboard.Entities
         LocalDB,        // Quando a instalação não é a em containeres docker, isto é, SqlServer na máquina local e não em containeres docker
         Impala,
         SybaseIQ,
-        Athena
+        Athena,
+        SqlServerProvider,
+        SqlServer_Client,
+        Oracle_Client,
+        SQLServer2012,
+        MySQL8,
+        MySQLODBC,
+        AzureSQL,
+        OpenEdge,
+        NETEZZA,
+        BigQuery,
+        MSSQLServerAW,
+        AccessLocal,
+        MySQLDevart,
+        OracleODP,
+        Dameng,
+        Interbase,
+        INFORMIX,
+        MongoDb,
+        BIGDATA,
+        ODBC,
+        Generico,
+        Desconhecido,
+        CSV,
+        Web,
+        CaseReader,
+        MetaDados
     }
 }
