@@ -145,7 +145,7 @@ namespace _solrezo.Caseboard.SEC
                 Porta = c[10],
                 Ferramentas = c[11],
                 VersaoCaseboard = LicencaBancoDeLicencas.GetEnumVersaoCaseboard(c[12]),
-                TipoContrato = c[13] == "P" ? TipoContrato.Premium : (c[13] == "S" ? TipoContrato.SaaS : TipoContrato.Temporario),
+                TipoContrato = c[13] == "P" ? TipoContrato.Perpetuo : (c[13] == "S" ? TipoContrato.SaaS : TipoContrato.Temporario),
                 Gerada4Sec = c[14] == "T"
             });
         }
@@ -173,22 +173,11 @@ namespace _solrezo.Caseboard.SEC
         /// <summary>
         /// One cell of the licence tables: the encrypted JSON {"value…": type code, "content…":
         /// value}, with random suffixes on the names, as LicencasBO.GetRegistrosBanco reads it.
+        /// The type code is the member's value (io "0" user … om "4" decoy … pf "9").
         /// </summary>
         public static string GetJsonLicencaCifrada(string valorCriptografado, TipoRegistroBDLic tipo, Random rnd)
         {
-            string codigo = tipo switch
-            {
-                TipoRegistroBDLic.Usuario => "0",
-                TipoRegistroBDLic.LicencaBancoDeLicencas => "1",
-                TipoRegistroBDLic.Grupo => "2",
-                TipoRegistroBDLic.GrupoDeLicencas => "3",
-                TipoRegistroBDLic.RegistroFalso => "4",
-                TipoRegistroBDLic.LicencaOffline => "5",
-                TipoRegistroBDLic.PoliticaDeSenha => "7",
-                TipoRegistroBDLic.ParametrosSenha => "8",
-                TipoRegistroBDLic.ParametrosFerramentas => "9",
-                _ => throw new ArgumentOutOfRangeException(nameof(tipo))
-            };
+            string codigo = ((int)tipo).ToString(CultureInfo.InvariantCulture);
             var json = new JObject
             {
                 ["value" + StringHelper.retornaStringAleatoria(4, rnd)] = codigo,

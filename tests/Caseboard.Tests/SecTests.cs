@@ -77,7 +77,7 @@ namespace Caseboard.Tests
         [Fact]
         public void ChaveDoBancoDeLicencasEDeOutroServidorOuSemAssinaturaERecusada()
         {
-            var conexao = new Conexao { Tipo = BancoDeDados.PostgreSQL, Servidor = "licencas.local", Porta = "5432", BancoDeDados = "cblic" };
+            var conexao = new Conexao { Tipo = BancoDeDados.Postgre, Servidor = "licencas.local", Porta = "5432", BancoDeDados = "cblic" };
             var licenca = new LicencaBancoDeLicencas
             {
                 ID = "made-up",
@@ -101,8 +101,8 @@ namespace Caseboard.Tests
             var rnd = new Random(1);
             string conteudo = Crypto4sec.Cifrar("{\"Login\":\"joao\"}", "CHAVE_LICENCA_PLACEHOLDER");
 
-            var celula = JObject.Parse(Crypto4sec.Decifrar(Licenca.GetJsonLicencaCifrada(conteudo, TipoRegistroBDLic.Usuario, rnd), "CHAVE_LICENCA_PLACEHOLDER"));
-            var falsa = JObject.Parse(Crypto4sec.Decifrar(Licenca.GetJsonLicencaCifrada("x$y", TipoRegistroBDLic.RegistroFalso, rnd), "CHAVE_LICENCA_PLACEHOLDER"));
+            var celula = JObject.Parse(Crypto4sec.Decifrar(Licenca.GetJsonLicencaCifrada(conteudo, TipoRegistroBDLic.io, rnd), "CHAVE_LICENCA_PLACEHOLDER"));
+            var falsa = JObject.Parse(Crypto4sec.Decifrar(Licenca.GetJsonLicencaCifrada("x$y", TipoRegistroBDLic.om, rnd), "CHAVE_LICENCA_PLACEHOLDER"));
 
             Assert.Equal("0", celula.Properties().First(p => p.Name.StartsWith("value")).Value.ToString());
             Assert.Equal(conteudo, celula.Properties().First(p => p.Name.StartsWith("content")).Value.ToString());
