@@ -8,6 +8,9 @@ namespace _solrezo.Caseboard.Entities
         Pausados,
         Cancelados,
         EmFinalizacao,
-        Finalizados
+        Finalizados,
+        ConcluidoComErro,
+        Erro,
+        SemSaida
     }
 }

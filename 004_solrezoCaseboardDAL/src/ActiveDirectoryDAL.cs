@@ -67,7 +67,7 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Postgre:
                         sqlExecucao += $"INSERT INTO {this.Schema}cbusuario_ad ({colLocks}) VALUES ({parmsLocks})";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sqlExecucao += $"INSERT INTO {this.Schema}cbusuario_ad ({colLocks}) VALUES ({parmsLocks})";
                         break;
                     case BancoDeDados.Teradata:
@@ -91,7 +91,7 @@ namespace _solrezo.Caseboard.DAL
             try
             {
                 DBHelper db = new DBHelper(ConexaoAnalise);
-                string loginSeguro = db.Provider == BancoDeDados.MySql
+                string loginSeguro = db.Provider == BancoDeDados.MySQL
                     ? nomeUsuario?.Replace("\\", "\\\\").Replace("'", "''")
                     : nomeUsuario?.Replace("'", "''");
                 string sqlExecucao = string.Empty;
@@ -103,7 +103,7 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Postgre:
                         sqlExecucao = $"SELECT * FROM {this.Schema}cbusuario_ad WHERE login = '{loginSeguro}'";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sqlExecucao = $"SELECT * FROM {this.Schema}cbusuario_ad WHERE login = '{loginSeguro}'";
                         break;
                     case BancoDeDados.Teradata:

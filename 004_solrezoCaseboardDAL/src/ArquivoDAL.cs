@@ -120,9 +120,9 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Firebird:
                     query = $"SELECT * FROM {schema}CBARQUIVO WHERE ID = :pID";
                     break;
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
-                case BancoDeDados.MsSQL:
+                case BancoDeDados.SqlServer:
                     query = "SELECT * FROM CBARQUIVO WHERE ID = @pID";
                     break;
             }
@@ -163,7 +163,7 @@ namespace _solrezo.Caseboard.DAL
                 // The table name is placed into the SQL as given. The public column name and its
                 // yes value come from helpers keyed by the table and provider, so the engines can
                 // differ in column and flag format. The caller's own rows are excluded.
-                string strQuery = $"SELECT DISTINCT usuarioidcriacao FROM {strSchema}{nomeTabelaFerramenta} WHERE usuarioidcriacao != {usuarioID} AND {BancoDeDadosHelper.RetornaNomeColunaPublico(nomeTabelaFerramenta)} = {BancoDeDadosHelper.RetornaValorSimNao(_dalHelper.Provider)}";
+                string strQuery = $"SELECT DISTINCT usuarioidcriacao FROM {strSchema}{nomeTabelaFerramenta} WHERE usuarioidcriacao != {usuarioID} AND {BancoDeDadosHelper.RetornaNomeColunaPublico(nomeTabelaFerramenta)} = {BancoDeDadosHelper.RetornaValorSimNao(_dalHelper.Provider, true)}";
 
                 return _dalHelper.DataAdapter(strQuery).Tables[0];
             }
@@ -257,8 +257,8 @@ namespace _solrezo.Caseboard.DAL
                     }
                     break;
 
-                case BancoDeDados.MsSQL:
-                case BancoDeDados.MySql:
+                case BancoDeDados.SqlServer:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     try
                     {
@@ -390,10 +390,10 @@ namespace _solrezo.Caseboard.DAL
                     switch (_dalHelper.Provider)
                     {
                         case BancoDeDados.Oracle:
-                        case BancoDeDados.MySql:
+                        case BancoDeDados.MySQL:
                         case BancoDeDados.Firebird:
                         case BancoDeDados.Teradata:
-                        case BancoDeDados.MsSQL:
+                        case BancoDeDados.SqlServer:
                             // All providers share this statement. If Provider matches no case, the
                             // string stays empty and the execution fails, which triggers the
                             // rollback.

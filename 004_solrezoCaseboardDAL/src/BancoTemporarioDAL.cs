@@ -83,8 +83,8 @@ namespace _solrezo.Caseboard.DAL
             //Daqui pra baixo a estrutura é comum para todos os bancos
             try
             {
-                stSQL = "CREATE TABLE cbmodelo( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter)
-                + " , versao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro)
+                stSQL = "CREATE TABLE cbmodelo( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
+                + " , versao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                 + " NOT NULL, nome " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + " NOT NULL, descricao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", arquivo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario)
@@ -92,49 +92,49 @@ namespace _solrezo.Caseboard.DAL
                 + ",idguid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbparametros( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter) + ", pai " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro)
+                stSQL = "CREATE TABLE cbparametros( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", pai " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                 + ", nome " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", valor " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", descricao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbentidades( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter)
+                stSQL = "CREATE TABLE cbentidades( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
                 + ", nometabela " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
-                + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL )";
+                + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbligacoes( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter) + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL, nometabela "  + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, entidadeaid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL, entidadebid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, direcao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
+                stSQL = "CREATE TABLE cbligacoes( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, nometabela "  + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, entidadeaid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, entidadebid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, direcao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", corlinha " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbfotoface( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter) + ", datacriacao "
-                + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL, usuarioidcriacao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro)
-                +   " NOT NULL, dataalteracao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + ", usuarioidalteracao "
-                + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + ", foto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL, nomearquivo "
+                stSQL = "CREATE TABLE cbfotoface( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", datacriacao "
+                + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, usuarioidcriacao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
+                +   " NOT NULL, dataalteracao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", usuarioidalteracao "
+                + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", foto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL, nomearquivo "
                 + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL)";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbfaces( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter) + ", idfotoface "
-                    + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL, idobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro)
-                    + " NOT NULL, nomeatributo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + "  NOT NULL, tipoobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL, foto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL";
+                stSQL = "CREATE TABLE cbfaces( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", idfotoface "
+                    + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, idobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
+                    + " NOT NULL, nomeatributo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + "  NOT NULL, tipoobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, foto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL";
 
                 for (int i = 1; i < 129; i++)
                 {
-                    stSQL += ", f" + i.ToString("000") + " " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Decimal);
+                    stSQL += ", f" + i.ToString("000") + " " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroDecimal);
                 }
                 stSQL += ")";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbdigital( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter)
-                  + " NOT NULL, idtemplate " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.InteiroLongo) + " NOT NULL, idobjeto "
-                  + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.InteiroLongo) + " NOT NULL, nomeatributo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
-                  + "(255) NOT NULL, tipoobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL, imagem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL)";
+                stSQL = "CREATE TABLE cbdigital( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
+                  + " NOT NULL, idtemplate " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroLongo) + " NOT NULL, idobjeto "
+                  + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroLongo) + " NOT NULL, nomeatributo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
+                  + "(255) NOT NULL, tipoobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, imagem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL)";
 
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
-                stSQL = "CREATE TABLE cbdigital_templates( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter)
+                stSQL = "CREATE TABLE cbdigital_templates( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
                     + " NOT NULL, datacriacao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Data) + " NOT NULL, usuarioidcriacao "
-                    + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + " NOT NULL, dataalteracao "
-                    + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Data) + ", usuarioidalteracao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro) + ", imagem "
+                    + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, dataalteracao "
+                    + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Data) + ", usuarioidalteracao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", imagem "
                      + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL, nomearquivo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + "(150) NOT NULL, caminhocompleto "
                      + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + "(255) NOT NULL, template " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL)";
 
@@ -201,9 +201,9 @@ namespace _solrezo.Caseboard.DAL
                 foreach (EntidadeModelo entidadeModelo in modelo.Entidades)
                 {
                     List<string> campos = new List<string>();
-                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter));
-                    campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro));
-                    campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.TextoTamanhoMenorQue255));
+                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
+                    campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
+                    campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto));
 
                     foreach (AtributoModelo atributoModelo in entidadeModelo.Atributos) 
                     {
@@ -240,9 +240,9 @@ namespace _solrezo.Caseboard.DAL
                 foreach (LigacaoModelo ligacaoModelo in modelo.Ligacoes)
                 {
                     List<string> campos = new List<string>();
-                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter));
-                    campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro));
-                    campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.TextoTamanhoMenorQue255));
+                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
+                    campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
+                    campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto));
 
                     foreach (AtributoModelo atributoModelo in ligacaoModelo.Atributos)
                     {
@@ -271,8 +271,8 @@ namespace _solrezo.Caseboard.DAL
             {
                 string stSQL = string.Empty;
                 List<string> campos = new List<string>();
-                campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Caracter));
-                campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Inteiro));
+                campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
+                campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
 
                 foreach (AtributoModelo atributoModelo in AtributoHelper.GetAtributosPadraoLigacao(false, false))
                 {
@@ -803,24 +803,21 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
-                        case TipoDeDado.TextoTamanhoMenorQue255:
-                        case TipoDeDado.TextoMultiplasLinhas:
-                        case TipoDeDado.Opcoes:
+                        case TipoDeDado.Memorando:
+                        case TipoDeDado.Lista:
                             campos.Add($"a.{atributoModelo.Nome} LIKE '%' || :{atributoModelo.Nome} || '%'");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
 
-                        case TipoDeDado.Booleano:
-                        case TipoDeDado.Byte:
+                        case TipoDeDado.SimNao:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
-                        case TipoDeDado.Decimal:
-                        case TipoDeDado.Inteiro:
-                        case TipoDeDado.InteiroLongo:
-                        case TipoDeDado.Real:
-                        case TipoDeDado.Moeda:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
@@ -840,24 +837,21 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
-                        case TipoDeDado.TextoTamanhoMenorQue255:
-                        case TipoDeDado.TextoMultiplasLinhas:
-                        case TipoDeDado.Opcoes:
+                        case TipoDeDado.Memorando:
+                        case TipoDeDado.Lista:
                             campos.Add($"a.{atributoModelo.Nome} LIKE '%' || :{atributoModelo.Nome} || '%'");    
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
 
-                        case TipoDeDado.Booleano:
-                        case TipoDeDado.Byte:
+                        case TipoDeDado.SimNao:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
-                        case TipoDeDado.Decimal:
-                        case TipoDeDado.Inteiro:
-                        case TipoDeDado.InteiroLongo:
-                        case TipoDeDado.Real:
-                        case TipoDeDado.Moeda:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
@@ -1143,10 +1137,10 @@ namespace _solrezo.Caseboard.DAL
                     {
                         switch (aModelo.Tipo)
                         {
-                            case TipoDeDado.Objeto:
+                            case TipoDeDado.Arquivo:
                                 break;
 
-                            case TipoDeDado.ObjetoBinario:
+                            case TipoDeDado.Binario:
                                 aParametros.RetornarComoString = true;
                                 valor = Convert.ToBase64String(Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, aParametros).ToString()));
                                 aParametros.RetornarComoString = false;
@@ -1215,10 +1209,10 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (atributoModelo.Tipo)
                 {
-                    case TipoDeDado.Objeto:
+                    case TipoDeDado.Arquivo:
                         break;
 
-                    case TipoDeDado.Caracter:
+                    case TipoDeDado.Binario:
                         aParametros.RetornarComoString = true;
                         valor = Convert.ToBase64String(Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributoBancoTemporario(jAtributos, aParametros).ToString()));
                         aParametros.RetornarComoString = false;
@@ -1585,24 +1579,21 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
-                        case TipoDeDado.TextoTamanhoMenorQue255:
-                        case TipoDeDado.TextoMultiplasLinhas:
-                        case TipoDeDado.Opcoes:
+                        case TipoDeDado.Memorando:
+                        case TipoDeDado.Lista:
                             campos.Add($"a.{atributoModelo.Nome} LIKE '%' || :{atributoModelo.Nome} || '%'");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
 
-                        case TipoDeDado.Booleano:
-                        case TipoDeDado.Byte:
+                        case TipoDeDado.SimNao:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
-                        case TipoDeDado.Decimal:
-                        case TipoDeDado.Inteiro:
-                        case TipoDeDado.InteiroLongo:
-                        case TipoDeDado.Real:
-                        case TipoDeDado.Moeda:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
@@ -1622,24 +1613,21 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
-                        case TipoDeDado.TextoTamanhoMenorQue255:
-                        case TipoDeDado.TextoMultiplasLinhas:
-                        case TipoDeDado.Opcoes:
+                        case TipoDeDado.Memorando:
+                        case TipoDeDado.Lista:
                             campos.Add($"a.{atributoModelo.Nome} LIKE '%' || :{atributoModelo.Nome} || '%'");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
 
-                        case TipoDeDado.Booleano:
-                        case TipoDeDado.Byte:
+                        case TipoDeDado.SimNao:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
-                        case TipoDeDado.Decimal:
-                        case TipoDeDado.Inteiro:
-                        case TipoDeDado.InteiroLongo:
-                        case TipoDeDado.Real:
-                        case TipoDeDado.Moeda:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;

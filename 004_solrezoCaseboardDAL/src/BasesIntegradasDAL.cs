@@ -9,7 +9,6 @@ using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.Caseboard.SEC;
 using Teradata.Client.Provider;
-using Npgsql;
 
 namespace _solrezo.Caseboard.DAL
 {
@@ -87,7 +86,7 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     sql = "SELECT confBasesIntegradas FROM " + Schema + "CBBASESINTEGRADAS WHERE id = :pID";
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Sybase:
                 case BancoDeDados.OpenEdge:
                     sql = "SELECT confBasesIntegradas FROM " + Schema + "cbBasesIntegradas WHERE id = @pID";
@@ -124,7 +123,7 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     sql = String.Format("SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas FROM {0}CBBASESINTEGRADAS WHERE usuarioidcriacao <> :pUsuarioIDCriacao and configuracaopublica = '1' ORDER BY NOME", Schema);
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Sybase:
                 case BancoDeDados.OpenEdge:
                     sql = "SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas FROM cbbasesintegradas WHERE usuarioidcriacao <> @pUsuarioIDCriacao and configuracaopublica = '1' ORDER BY NOME";
@@ -159,7 +158,7 @@ namespace _solrezo.Caseboard.DAL
                     sql = $"SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas "
                         + $"FROM {Schema}CBBASESINTEGRADAS WHERE usuarioidcriacao <> :pUsuarioIDCriacao and configuracaopublica = '1' ORDER BY NOME";
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Sybase:
                 case BancoDeDados.OpenEdge:
                     sql = $"SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas "
@@ -288,7 +287,7 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     sql = string.Format("SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas FROM {0}CBBASESINTEGRADAS WHERE usuarioidcriacao = :pUsuarioIDCriacao ORDER BY NOME", Schema);
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Sybase:
                 case BancoDeDados.OpenEdge:
                     sql = "SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas FROM cbbasesintegradas WHERE usuarioidcriacao = @pUsuarioIDCriacao ORDER BY NOME";
@@ -351,7 +350,7 @@ namespace _solrezo.Caseboard.DAL
                         ID = Convert.ToInt32(helper.cmd.Parameters["pIDRetorno"].Value);
                         helper.cmd.Dispose();
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                     case BancoDeDados.Sybase:
                     case BancoDeDados.OpenEdge:
                         ID = Convert.ToInt32(helper.ExecuteScalar(sqlSQLServer, parametros, true));
@@ -383,7 +382,7 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = String.Format("DELETE FROM {0}CBBASESINTEGRADAS WHERE id = :pID and usuarioidcriacao = :pUsuarioIDCriacao", Schema);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                     case BancoDeDados.OpenEdge:
                         sql = String.Format("DELETE FROM {0}cbbasesintegradas WHERE id = @pID and usuarioidcriacao = @pUsuarioIDCriacao", Schema);
                         break;
@@ -426,7 +425,7 @@ namespace _solrezo.Caseboard.DAL
                         case BancoDeDados.Oracle:
                             sql = String.Format("UPDATE {0}CBBASESINTEGRADAS SET dataalteracao = :pDataAlteracao, nome = :pNome, usuarioidalteracao = :pUsuarioIDAlteracao, confbasesintegradas = :pConfBasesIntegradas, pastaid = :ppastaid WHERE id = :pID", Schema);
                             break;
-                        case BancoDeDados.SQLServer:
+                        case BancoDeDados.SqlServer:
                         case BancoDeDados.OpenEdge:
                             sql = "UPDATE cbbasesintegradas SET dataalteracao = @pDataAlteracao, nome = @pNome, usuarioidalteracao = @pUsuarioIDAlteracao, confbasesintegradas = @pConfBasesIntegradas, pastaid = @ppastaid WHERE id = @pID";
                             break;
@@ -443,7 +442,7 @@ namespace _solrezo.Caseboard.DAL
                         case BancoDeDados.Oracle:
                             sql = String.Format("UPDATE {0}CBBASESINTEGRADAS SET dataalteracao = :pDataAlteracao, nome = :pNome, usuarioidalteracao = :pUsuarioIDAlteracao, confbasesintegradas = :pConfBasesIntegradas, pastaid = :ppastaid WHERE id = :pID", Schema);
                             break;
-                        case BancoDeDados.SQLServer:
+                        case BancoDeDados.SqlServer:
                         case BancoDeDados.OpenEdge:
                             sql = "UPDATE cbbasesintegradas SET dataalteracao = @pDataAlteracao, nome = @pNome, usuarioidalteracao = @pUsuarioIDAlteracao, confbasesintegradas = @pConfBasesIntegradas, pastaid = @ppastaid WHERE id = @pID";
                             break;
@@ -490,7 +489,7 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     sql = string.Format("UPDATE {0}CBBASESINTEGRADAS SET configuracaopublica = :pPublico, configuracaoeditavel = :pEditavel, buscavisualpublica = :pPesquisaPublica, dataalteracao = :pDataAlteracao, usuarioidalteracao = :pUsuarioIDAlteracao WHERE id = :pID and usuarioidcriacao = :pUsuarioIDCriacao", Schema);
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.OpenEdge:
                     sql = "UPDATE cbbasesintegradas SET configuracaopublica = @pPublico, configuracaoeditavel = @pEditavel, buscavisualpublica = @pPesquisaPublica, dataalteracao = @pDataAlteracao, usuarioidalteracao = @pUsuarioIDAlteracao WHERE id = @pID and usuarioidcriacao = @pUsuarioIDCriacao";
                     break;
@@ -1140,7 +1139,7 @@ namespace _solrezo.Caseboard.DAL
                 var sql = string.Empty;
                 switch (Helper.Conexao.Tipo)
                 {
-                    case BancoDeDados.Db2:
+                    case BancoDeDados.DB2:
                         sql = "SELECT schemaname as nome_schema FROM syscat.schemata WHERE OWNERTYPE <> 'S' ORDER BY schemaname";
                         break;
                     case BancoDeDados.Oracle:

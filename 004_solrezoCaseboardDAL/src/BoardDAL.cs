@@ -169,13 +169,13 @@ namespace _solrezo.Caseboard.DAL
                     ret = Convert.ToInt32(dbHelper.cmd.Parameters["pIDRetorno"].Value);
                     dbHelper.cmd.Dispose();
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     ret = Convert.ToInt32(dbHelper.ExecuteScalar(queryPostgree, parametros, true));
                     break;
                 case BancoDeDados.Teradata:
                     ret = Convert.ToInt32(dbHelper.ExecuteScalar(queryTeradata, parametros, true));
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.MySQL:
                     // SQL Server and MySQL share the same @-parameter query here.
                     ret = Convert.ToInt32(dbHelper.ExecuteScalar(queryMSSQL, parametros, true));
@@ -213,7 +213,7 @@ namespace _solrezo.Caseboard.DAL
             {
                 switch (this.ConexaoAnalise.Tipo)
                 {
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         update = @"
                                 UPDATE CBBOARD SET 
                                     DATAALTERACAO = @pDataAlteracao, 
@@ -235,7 +235,7 @@ namespace _solrezo.Caseboard.DAL
                                 WHERE ID = @pID";
                         break;
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         update = string.Format(@"
                                 UPDATE {0}CBBOARD SET 
                                     DATAALTERACAO = :pDataAlteracao, 
@@ -251,7 +251,7 @@ namespace _solrezo.Caseboard.DAL
             {
                 switch (this.ConexaoAnalise.Tipo)
                 {
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                     case BancoDeDados.Teradata:
                     case BancoDeDados.MySQL:
                         update = @"
@@ -264,7 +264,7 @@ namespace _solrezo.Caseboard.DAL
                                 WHERE ID = @pID";
                         break;
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         update = string.Format(@"
                                 UPDATE {0}CBBOARD SET 
                                     DATAALTERACAO = :pDataAlteracao, 
@@ -307,7 +307,7 @@ namespace _solrezo.Caseboard.DAL
             string update = string.Empty;
             switch (this.ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
                     update = @"
@@ -320,7 +320,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     update = string.Format(@"
                         UPDATE {0}CBBOARD SET 
                             PUBLICO = :pPublico,
@@ -356,7 +356,7 @@ namespace _solrezo.Caseboard.DAL
             string delete = string.Empty;
             switch (this.ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
                     delete = @"
@@ -365,7 +365,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     delete = string.Format(@"
                         DELETE FROM {0}CBBOARD
                         WHERE ID = :pID AND USUARIOIDCRIACAO = :pUsuarioIDCriacao
@@ -395,7 +395,7 @@ namespace _solrezo.Caseboard.DAL
             string select = string.Empty;
             switch (this.ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
                     select = @"
@@ -405,7 +405,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     select = string.Format(@"
                         SELECT CANVAS 
                         FROM {0}CBBOARD 
@@ -443,7 +443,7 @@ namespace _solrezo.Caseboard.DAL
             string select = string.Empty;
             switch (this.ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
                     select = @"
@@ -453,7 +453,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     select = string.Format(@"
                         SELECT ID, PASTAID, NOME, DATACRIACAO, USUARIOIDCRIACAO, DATAALTERACAO, USUARIOIDALTERACAO, PUBLICO, EDITAVEL, CANVAS
                         FROM {0}CBBOARD 
@@ -486,7 +486,7 @@ namespace _solrezo.Caseboard.DAL
             string select = string.Empty;
             switch (this.ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
                     select = @"
@@ -496,7 +496,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     select = string.Format(@"
                         SELECT ID, PASTAID, NOME, DATACRIACAO, DATAALTERACAO, USUARIOIDCRIACAO, USUARIOIDALTERACAO, PUBLICO, EDITAVEL, CANVAS
                         FROM {0}CBBOARD
@@ -531,7 +531,7 @@ namespace _solrezo.Caseboard.DAL
             string select = string.Empty;
             switch (this.ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
                     select = @"
@@ -547,7 +547,7 @@ namespace _solrezo.Caseboard.DAL
                         WHERE USUARIOIDCRIACAO <> :pUsuarioIDCriacao AND PUBLICO = 1 ORDER BY DATACRIACAO DESC
                     ", this.Schema);
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     select = string.Format(@"
                         SELECT ID, PASTAID, NOME, DATACRIACAO, DATAALTERACAO, USUARIOIDCRIACAO, USUARIOIDALTERACAO, PUBLICO, EDITAVEL, CANVAS
                         FROM {0}CBBOARD
@@ -581,7 +581,7 @@ namespace _solrezo.Caseboard.DAL
             string select = string.Empty;
             switch (this.ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
                     select = @"SELECT DISTINCT USUARIOIDCRIACAO FROM cbBoard WHERE USUARIOIDCRIACAO <> @pUsuarioIDCriacao AND PUBLICO = 1";
@@ -589,7 +589,7 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     select = String.Format(@"SELECT DISTINCT USUARIOIDCRIACAO FROM {0}CBBOARD WHERE USUARIOIDCRIACAO <> :pUsuarioIDCriacao AND PUBLICO = 1", this.Schema);
                 break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     select = String.Format(@"SELECT DISTINCT USUARIOIDCRIACAO FROM {0}cbBoard WHERE USUARIOIDCRIACAO <> :pUsuarioIDCriacao AND PUBLICO = TRUE", this.Schema);
                     break;
             }
@@ -617,7 +617,7 @@ namespace _solrezo.Caseboard.DAL
             ArquivoCaseboard arq = new ArquivoCaseboard();
             // Every row from CBBOARD is tagged as a Board, because the table holds only that kind
             // of file.
-            arq.Tipo = Ferramenta.Board;
+            arq.Tipo = Ferramenta.PesquisaVisualBoard;
             arq.ID = Convert.ToInt32(dr["ID"]);
             arq.NomeArquivo = dr["NOME"].ToString();
             arq.IDPasta = Convert.ToInt32(dr["PASTAID"]);

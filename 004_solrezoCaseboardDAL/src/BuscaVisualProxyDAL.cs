@@ -109,7 +109,7 @@ namespace _solrezo.Caseboard.DAL
             switch (_conexao.Tipo)
             {
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     query = @"
                         SELECT ID, PASTAID, DATACRIACAO, USUARIOIDCRIACAO, DATAALTERACAO, USUARIOIDALTERACAO, NOME, PUBLICO, EDITAVEL
@@ -118,7 +118,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSql:
+                case BancoDeDados.Postgre:
                     query = $@"
                         SELECT ID, PASTAID, DATACRIACAO, USUARIOIDCRIACAO, DATAALTERACAO, USUARIOIDALTERACAO, NOME, PUBLICO, EDITAVEL
                         FROM {Schema}CBBUSCAVISUALPROXY 
@@ -162,7 +162,7 @@ namespace _solrezo.Caseboard.DAL
             switch (_conexao.Tipo)
             {
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     query = @"
                         SELECT BuscaVisual 
@@ -171,7 +171,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSql:
+                case BancoDeDados.Postgre:
                     query = $@"
                         SELECT BuscaVisual 
                         FROM {Schema}CBBUSCAVISUALPROXY 
@@ -230,7 +230,7 @@ namespace _solrezo.Caseboard.DAL
                         WHERE A.USUARIOIDCRIACAO <> @pUsuarioIDCriacao AND A.PUBLICO = '1' ORDER BY A.NOME
                     ";
                     break;
-                case BancoDeDados.PostgreSql:
+                case BancoDeDados.Postgre:
                     query = $@"
                         SELECT A.ID AS ID, A.PASTAID AS PASTAID, A.NOME AS NOME, A.DATACRIACAO AS DATACRIACAO, C.LOGIN AS USUARIOCRIACAO, A.DATAALTERACAO AS DATAALTERACAO, B.LOGIN AS USUARIOALTERACAO, A.PUBLICO AS PUBLICO, A.EDITAVEL AS EDITAVEL
                         FROM {Schema}CBBUSCAVISUALPROXY A 
@@ -271,7 +271,7 @@ namespace _solrezo.Caseboard.DAL
             switch (_conexao.Tipo)
             {
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     query = @"
                         SELECT A.ID AS ID, A.PASTAID AS PASTAID, A.NOME AS NOME, A.DATACRIACAO AS DATACRIACAO, C.LOGIN AS USUARIOCRIACAO, A.DATAALTERACAO AS DATAALTERACAO, B.LOGIN AS USUARIOALTERACAO, A.PUBLICO AS PUBLICO, A.EDITAVEL AS EDITAVEL
@@ -282,7 +282,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSql:
+                case BancoDeDados.Postgre:
                     query = $@"
                         SELECT A.ID AS ID, A.PASTAID AS PASTAID, A.NOME AS NOME, A.DATACRIACAO AS DATACRIACAO, C.LOGIN AS USUARIOCRIACAO, A.DATAALTERACAO AS DATAALTERACAO, B.LOGIN AS USUARIOALTERACAO, A.PUBLICO AS PUBLICO, A.EDITAVEL AS EDITAVEL
                         FROM {Schema}CBBUSCAVISUALPROXY A 
@@ -320,7 +320,7 @@ namespace _solrezo.Caseboard.DAL
             switch (_conexao.Tipo)
             {
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     query = @"
                         SELECT A.ID AS ID, A.PASTAID AS PASTAID, A.NOME AS NOME, A.DATACRIACAO AS DATACRIACAO, C.LOGIN AS USUARIOCRIACAO, A.DATAALTERACAO AS DATAALTERACAO, B.LOGIN AS USUARIOALTERACAO, A.PUBLICO AS PUBLICO, A.EDITAVEL AS EDITAVEL
@@ -331,7 +331,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSql:
+                case BancoDeDados.Postgre:
                     query = $@"
                         SELECT A.ID AS ID, A.PASTAID AS PASTAID, A.NOME AS NOME, A.DATACRIACAO AS DATACRIACAO, C.LOGIN AS USUARIOCRIACAO, A.DATAALTERACAO AS DATAALTERACAO, B.LOGIN AS USUARIOALTERACAO, A.PUBLICO AS PUBLICO, A.EDITAVEL AS EDITAVEL
                         FROM {Schema}CBBUSCAVISUALPROXY A 
@@ -452,13 +452,13 @@ namespace _solrezo.Caseboard.DAL
                     iIDBuscaVisual = Convert.ToInt32(helper.cmd.Parameters["pIDRetorno"].Value);
                     helper.cmd.Dispose();
                     break;
-                case BancoDeDados.PostgreSql:
+                case BancoDeDados.Postgre:
                     // The PostgreSQL statement ends in RETURNING ID, so the scalar result is the
                     // generated key and no sequence is named here.
                     iIDBuscaVisual = Convert.ToInt32(helper.ExecuteScalar(query_postgre, parametros, true));
                     break;
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     // This relies on the trailing SELECT @@IDENTITY in the same batch to yield the
                     // generated key as the scalar.
@@ -507,7 +507,7 @@ namespace _solrezo.Caseboard.DAL
                 switch (_conexao.Tipo)
                 {
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         query = @"
                             UPDATE CBBUSCAVISUALPROXY SET 
@@ -518,7 +518,7 @@ namespace _solrezo.Caseboard.DAL
                         ";
                         break;
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         query = $@"
                             UPDATE {Schema}CBBUSCAVISUALPROXY SET 
                                 DATAALTERACAO = @pDataAlteracao, 
@@ -534,7 +534,7 @@ namespace _solrezo.Caseboard.DAL
                 switch (_conexao.Tipo)
                 {
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         query = @"
                             UPDATE CBBUSCAVISUALPROXY SET 
                                 DATAALTERACAO = @pDataAlteracao, 
@@ -544,7 +544,7 @@ namespace _solrezo.Caseboard.DAL
                         ";
                         break;
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         query = $@"
                             UPDATE {Schema}CBBUSCAVISUALPROXY SET 
                                 DATAALTERACAO = :pDataAlteracao, 
@@ -588,7 +588,7 @@ namespace _solrezo.Caseboard.DAL
             switch (_conexao.Tipo)
             {
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     query = @"
                         UPDATE CBBUSCAVISUALPROXY SET 
@@ -599,7 +599,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.PostgreSql:
+                case BancoDeDados.Postgre:
                     query = $@"
                         UPDATE {Schema}CBBUSCAVISUALPROXY SET 
                             PUBLICO = :pPublico,

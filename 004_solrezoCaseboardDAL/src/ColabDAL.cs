@@ -87,7 +87,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (Helper.Provider)
                 {
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {						
 							sql = $"SELECT * FROM cbusuarios WHERE id = {iD.ToString()}";
                             
@@ -108,7 +108,7 @@ namespace _solrezo.Caseboard.DAL
                         {
                             break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                             break;
                         }
@@ -116,13 +116,13 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.TransacaoCommit();
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Chave_de_Acesso_Colab"), Lang.Label("Inserir"), Lang.Label("Gerando_nova_chave_de_acesso"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), iPMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Chave_de_Acesso_Colab"), Lang.Label("Inserir"), Lang.Label("Gerando_nova_chave_de_acesso"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), iPMaquina, string.Empty, true);
 
                 return pRetorno;
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Chave_de_Acesso_Colab"), Lang.Label("Inserir"), Lang.Label("Gerando_nova_chave_de_acesso"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), iPMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Chave_de_Acesso_Colab"), Lang.Label("Inserir"), Lang.Label("Gerando_nova_chave_de_acesso"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), iPMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -139,10 +139,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = $"SELECT * FROM {Schema}cbanexos WHERE idrequisicao = {requisicaoID}";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = $"SELECT * FROM {Schema}cbanexos WHERE idrequisicao = {requisicaoID}";
                         break;
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         sql = $"SELECT * FROM {Schema}cbanexos WHERE idrequisicao = {requisicaoID}";
                         break;
                 }
@@ -198,7 +198,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (Helper.Provider)
                 {
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {
                             sql = $"UPDATE {Schema}cbleitura SET {listaCamposUpdate.ToString()} WHERE objetoid = {objetoID} AND usuarioID = {usuarioID} AND objetocolab = :objetocolab";
                             break;
@@ -207,7 +207,7 @@ namespace _solrezo.Caseboard.DAL
                         {
                             break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                             break;
                         }
@@ -237,12 +237,12 @@ namespace _solrezo.Caseboard.DAL
                             sql = $"SELECT COUNT(id) FROM {Schema}cbleitura WHERE usuarioid = {usuarioColabID} AND leitura = 0 ";
                             break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                             sql = $"SELECT COUNT(id) FROM {Schema}cbleitura WHERE usuarioid = {usuarioColabID} AND leitura = 0 ";
                             break;
                         }
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {
                             sql = $"SELECT COUNT(id) FROM {Schema}cbleitura WHERE usuarioid = {usuarioColabID} AND leitura = FALSE ";
                             break;
@@ -267,11 +267,11 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.ExecuteNonQuery(sql, true);
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo_de_Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_todos_os_anexos_da_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo_de_Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_todos_os_anexos_da_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo_de_Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_todos_os_anexos_da_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo_de_Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_todos_os_anexos_da_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -288,10 +288,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = $"SELECT * FROM {Schema}cbrelacaorequisicoes WHERE idrequisicao = {idRequisicao}";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = $"SELECT * FROM {Schema}cbrelacaorequisicoes WHERE idrequisicao = {idRequisicao}";
                         break;
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         sql = $"SELECT * FROM {Schema}cbrelacaorequisicoes WHERE idrequisicao = {idRequisicao}";
                         break;
                 }
@@ -313,7 +313,7 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.ExecuteNonQuery(sql, true);
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, respostaID, Lang.Label("Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, respostaID, Lang.Label("Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
 
                 sql = $"DELETE FROM {Schema}cbleitura WHERE objetoid = {respostaID} AND objetocolab = 'Resposta'";
 
@@ -321,7 +321,7 @@ namespace _solrezo.Caseboard.DAL
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, respostaID, Lang.Label("Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, respostaID, Lang.Label("Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -338,10 +338,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = "SELECT * FROM cbmodelo ORDER BY versao DESC LIMIT 1";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = "SELECT top 1 * FROM cbmodelo ORDER BY versao DESC";
                         break;
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         sql = "SELECT * FROM cbmodelo ORDER BY versao DESC LIMIT 1";
                         break;
                 }
@@ -423,13 +423,13 @@ namespace _solrezo.Caseboard.DAL
                             Helper.cmd.Dispose();
                             break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                             sql = $"INSERT INTO {Schema}cbrespostas ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()}) SELECT @@IDENTITY";
                             respostaColab.ID = Convert.ToInt32(Helper.ExecuteScalar(sql, parametros, true));
                             break;
                         }
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {
                             sql = $"INSERT INTO {Schema}cbrespostas ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()}) returning id";
                             respostaColab.ID = Convert.ToInt32(Helper.ExecuteScalar(sql, parametros, true));
@@ -439,13 +439,13 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.TransacaoCommit();
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, respostaColab.ID, Lang.Label("Resposta_Colab"), Lang.Label("Inserir"), Lang.Label("Inserindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, respostaColab.ID, Lang.Label("Resposta_Colab"), Lang.Label("Inserir"), Lang.Label("Inserindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
 
                 return respostaColab.ID;
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Resposta_Colab"), Lang.Label("Inserir"), Lang.Label("Inserindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Resposta_Colab"), Lang.Label("Inserir"), Lang.Label("Inserindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -462,10 +462,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = $"SELECT * FROM {Schema}cbanexos WHERE idresposta = {respostaID}";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = $"SELECT * FROM {Schema}cbanexos WHERE idresposta = {respostaID}";
                         break;
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         sql = $"SELECT * FROM {Schema}cbanexos WHERE idresposta = {respostaID}";
                         break;
                 }
@@ -518,7 +518,7 @@ namespace _solrezo.Caseboard.DAL
                 var listaCamposUpdate = new CommaDelimitedStringCollection();
                 listaCamposUpdate.Add($"status=:status");
                 parametros.Add(new DBHelper.Parametro("status", Convert.ToInt32(status)));
-                if (status == StatusRequisicaoColab.Inativa)
+                if (status == StatusRequisicaoColab.Finalizada)
                 {
                     listaCamposUpdate.Add($"datafinalizado=:datafinalizado");
                     parametros.Add(new DBHelper.Parametro("datafinalizado", DateTime.Now));
@@ -527,7 +527,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (Helper.Provider)
                 {
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {
                             sql = $"UPDATE {Schema}cbrequisicoes SET {listaCamposUpdate.ToString()} WHERE id = {requisicaoID}";
                             break;
@@ -536,7 +536,7 @@ namespace _solrezo.Caseboard.DAL
                         {
                             break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                             break;
                         }
@@ -562,7 +562,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (Helper.Provider)
                 {
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {
                             sql = $"UPDATE {Schema}cbrelacaorequisicoes SET {listaCamposUpdate.ToString()} WHERE idcolaborador = {usuarioColabID} AND idrequisicao = {requisicaoID}";
                             break;
@@ -571,7 +571,7 @@ namespace _solrezo.Caseboard.DAL
                         {
                             break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                             break;
                         }
@@ -626,12 +626,12 @@ namespace _solrezo.Caseboard.DAL
                                 sql = $"INSERT INTO {Schema}cbleitura ({listaCampos.ToString()}) VALUES ({Schema}SEQUENCE_CBLEITURA.NextVal, {listaParametros.ToString()})";
                                 break;
                             }
-                        case BancoDeDados.MySql:
+                        case BancoDeDados.MySQL:
                             {
                                 sql = $"INSERT INTO {Schema}cbleitura ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()})";
                                 break;
                             }
-                        case BancoDeDados.PostGreSql:
+                        case BancoDeDados.Postgre:
                             {
                                 sql = $"INSERT INTO {Schema}cbleitura ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()})";
                                 break;
@@ -662,13 +662,13 @@ namespace _solrezo.Caseboard.DAL
                 var data = Helper.DataAdapter(sql, parametros, true);
                 data.Tables[0].TableName = entidade.EntidadeModelo.NomeTabelaBanco;
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdBanco, Lang.Label("Entidade"), Lang.Label("Pesquisar"), Lang.Label("Pesquisando_entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, sql, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdBanco, Lang.Label("Entidade"), Lang.Label("Pesquisar"), Lang.Label("Pesquisando_entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, sql, true);
 
                 return data;
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdBanco, Lang.Label("Entidade"), Lang.Label("Pesquisar"), Lang.Label("Pesquisando_entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdBanco, Lang.Label("Entidade"), Lang.Label("Pesquisar"), Lang.Label("Pesquisando_entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 throw;
             }
         }
@@ -701,8 +701,8 @@ namespace _solrezo.Caseboard.DAL
                                             listaWhere.Add($"UPPER (a.{atributoModelo.Nome}) LIKE UPPER (:{atributoModelo.Nome})");
                                             break;
                                         }
-                                    case BancoDeDados.MySql:
-                                    case BancoDeDados.PostGreSql:
+                                    case BancoDeDados.MySQL:
+                                    case BancoDeDados.Postgre:
                                         {
                                             listaWhere.Add($"UPPER (a.{atributoModelo.Nome}) LIKE UPPER (:{atributoModelo.Nome})");
                                             break;
@@ -722,13 +722,9 @@ namespace _solrezo.Caseboard.DAL
                             }
                             break;
 
-                        case TipoDeDado.Numerico:
-                        case TipoDeDado.NumericoMonetario:
-                        case TipoDeDado.NumericoCientifico:
-                        case TipoDeDado.EntidadeA:
-                        case TipoDeDado.EntidadeB:
-                        case TipoDeDado.Formula:
-                        case TipoDeDado.UIDCompartilhado:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Valor:
+                        case TipoDeDado.Identificador:
                             {
                                 listaWhere.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                                 parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valor));
@@ -760,8 +756,8 @@ namespace _solrezo.Caseboard.DAL
                                             listaWhere.Add($"UPPER (a.{picoletado.Nome}) LIKE UPPER (:{picoletado.Nome})");
                                             break;
                                         }
-                                    case BancoDeDados.MySql:
-                                    case BancoDeDados.PostGreSql:
+                                    case BancoDeDados.MySQL:
+                                    case BancoDeDados.Postgre:
                                         {
                                             listaWhere.Add($"UPPER (a.{picoletado.Nome}) LIKE UPPER (:{picoletado.Nome})");
                                             break;
@@ -781,13 +777,9 @@ namespace _solrezo.Caseboard.DAL
                             }
                             break;
 
-                        case TipoDeDado.Numerico:
-                        case TipoDeDado.NumericoMonetario:
-                        case TipoDeDado.NumericoCientifico:
-                        case TipoDeDado.EntidadeA:
-                        case TipoDeDado.EntidadeB:
-                        case TipoDeDado.Formula:
-                        case TipoDeDado.UIDCompartilhado:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Valor:
+                        case TipoDeDado.Identificador:
                             {
                                 listaWhere.Add($"a.{picoletado.Nome} = :{picoletado.Nome}");
                                 parametros.Add(new DBHelper.Parametro(picoletado.Nome, valor));
@@ -857,11 +849,11 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.ExecuteNonQuery(sql, parametros, false);
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdColab, Lang.Label("Entidade"), Lang.Label("Inserir"), Lang.Label("Inserindo_Entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdColab, Lang.Label("Entidade"), Lang.Label("Inserir"), Lang.Label("Inserindo_Entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdColab, Lang.Label("Entidade"), Lang.Label("Inserir"), Lang.Label("Inserindo_Entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdColab, Lang.Label("Entidade"), Lang.Label("Inserir"), Lang.Label("Inserindo_Entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 throw;
             }
         }
@@ -892,9 +884,8 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (atributoModelo.Tipo)
                 {
-                    case TipoDeDado.Imagem:
-                    case TipoDeDado.Objeto:
-                    case TipoDeDado.Objeto3:
+                    case TipoDeDado.FotoIdentificacao:
+                    case TipoDeDado.Arquivo:
                         {
                             parser.RetornarComoString = true;
                             valor = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parser).ToString());
@@ -923,7 +914,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (item.Tipo)
                 {
-                    case TipoDeDado.Imagem:
+                    case TipoDeDado.FotoIdentificacao:
                         {
                             parser.RetornarComoString = true;
                             valor = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parser).ToString());
@@ -982,13 +973,13 @@ namespace _solrezo.Caseboard.DAL
                             Helper.cmd.Dispose();
                             break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                             sql = $"INSERT INTO {Schema}cbentidades (NOMETABELA, HASH) VALUES ('{entidade.EntidadeModelo.NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') SELECT @@IDENTITY";
                             entidade.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(sql, false));
                             break;
                         }
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {
                             sql = $"INSERT INTO {Schema}cbentidades (nometabela, hash) VALUES ('{entidade.EntidadeModelo.NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') returning id";
                             entidade.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(sql, false));
@@ -1050,8 +1041,8 @@ namespace _solrezo.Caseboard.DAL
                                             listaWhere.Add($"UPPER (a.{atributoModelo.Nome}) LIKE UPPER (:{atributoModelo.Nome})");
                                             break;
                                         }
-                                    case BancoDeDados.MySql:
-                                    case BancoDeDados.PostGreSql:
+                                    case BancoDeDados.MySQL:
+                                    case BancoDeDados.Postgre:
                                         {
                                             listaWhere.Add($"UPPER (a.{atributoModelo.Nome}) LIKE UPPER (:{atributoModelo.Nome})");
                                             break;
@@ -1071,13 +1062,9 @@ namespace _solrezo.Caseboard.DAL
                             }
                             break;
 
-                        case TipoDeDado.Numerico:
-                        case TipoDeDado.NumericoMonetario:
-                        case TipoDeDado.NumericoCientifico:
-                        case TipoDeDado.EntidadeA:
-                        case TipoDeDado.EntidadeB:
-                        case TipoDeDado.Formula:
-                        case TipoDeDado.UIDCompartilhado:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Valor:
+                        case TipoDeDado.Identificador:
                             {
                                 listaWhere.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                                 parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valor));
@@ -1109,8 +1096,8 @@ namespace _solrezo.Caseboard.DAL
                                             listaWhere.Add($"UPPER (a.{picoletado.Nome}) LIKE UPPER (:{picoletado.Nome})");
                                             break;
                                         }
-                                    case BancoDeDados.MySql:
-                                    case BancoDeDados.PostGreSql:
+                                    case BancoDeDados.MySQL:
+                                    case BancoDeDados.Postgre:
                                         {
                                             listaWhere.Add($"UPPER (a.{picoletado.Nome}) LIKE UPPER (:{picoletado.Nome})");
                                             break;
@@ -1130,13 +1117,9 @@ namespace _solrezo.Caseboard.DAL
                             }
                             break;
 
-                        case TipoDeDado.Numerico:
-                        case TipoDeDado.NumericoMonetario:
-                        case TipoDeDado.NumericoCientifico:
-                        case TipoDeDado.EntidadeA:
-                        case TipoDeDado.EntidadeB:
-                        case TipoDeDado.Formula:
-                        case TipoDeDado.UIDCompartilhado:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Valor:
+                        case TipoDeDado.Identificador:
                             {
                                 listaWhere.Add($"a.{picoletado.Nome} = :{picoletado.Nome}");
                                 parametros.Add(new DBHelper.Parametro(picoletado.Nome, valor));
@@ -1185,22 +1168,22 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
 						sql = $"DELETE FROM {Schema}cbusuarios WHERE id IN ({string.Join(",", idsRemover)})";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = $"DELETE FROM {Schema}cbusuarios WHERE id IN ({string.Join(",", idsRemover.ToArray())})";
                         break;
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         sql = $"DELETE FROM {Schema}cbusuarios WHERE id IN ({string.Join(",", idsRemover)})";
                         break;
                 }
                 Helper.ExecuteNonQuery(sql, true);
                 foreach (var idremover in idsRemover)
                 {
-                    logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, idremover, Lang.Label("Chave_de_Acesso_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_chave_de_acesso"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                    logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, idremover, Lang.Label("Chave_de_Acesso_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_chave_de_acesso"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
                 }
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Chave_de_Acesso_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_chave_de_acesso"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Chave_de_Acesso_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_chave_de_acesso"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 throw;
             }
         }
@@ -1256,22 +1239,22 @@ namespace _solrezo.Caseboard.DAL
                         case BancoDeDados.Oracle:
                             sql = $"INSERT INTO {Schema}cbanexos ({listaCampos.ToString()}) VALUES ({Schema}SEQUENCE_CBANEXOS.NextVal, {listaParametros.ToString()})";
                             break;
-                        case BancoDeDados.MySql:
+                        case BancoDeDados.MySQL:
                             sql = $"INSERT INTO {Schema}cbanexos ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()})";
                             break;
-                        case BancoDeDados.PostGreSql:
+                        case BancoDeDados.Postgre:
                             sql = $"INSERT INTO {Schema}cbanexos ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()})";
                             break;
                     }
                     Helper.ExecuteNonQuery(sql, parametros, false);
 
-                    logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo"), Lang.Label("Inserir"), Lang.Label("Inserindo_anexo_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                    logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo"), Lang.Label("Inserir"), Lang.Label("Inserindo_anexo_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
                 }
                 Helper.TransacaoCommit();
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo"), Lang.Label("Inserir"), Lang.Label("Inserindo_anexo_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo"), Lang.Label("Inserir"), Lang.Label("Inserindo_anexo_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -1286,11 +1269,11 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.ExecuteNonQuery(sql, false);
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Resposta_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_resposta_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -1303,11 +1286,11 @@ namespace _solrezo.Caseboard.DAL
             {
                 var sql = $"DELETE FROM {Schema}cbanexos WHERE idrequisicao = {requisicaoColabID}";
                 Helper.ExecuteNonQuery(sql, false);
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo"), Lang.Label("Excluir"), Lang.Label("Excluindo_anexos_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo"), Lang.Label("Excluir"), Lang.Label("Excluindo_anexos_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo"), Lang.Label("Excluir"), Lang.Label("Excluindo_anexos_de_requisicao"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Anexo"), Lang.Label("Excluir"), Lang.Label("Excluindo_anexos_de_requisicao"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -1322,7 +1305,7 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.ExecuteNonQuery(sql, false);
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Requisicao_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_requisicao_colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Requisicao_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_requisicao_colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
 
                 sql = $"DELETE FROM {Schema}cbleitura WHERE objetoid = {requisicaoColabID} AND objetocolab = 'Requisicao'";
 
@@ -1330,7 +1313,7 @@ namespace _solrezo.Caseboard.DAL
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Requisicao_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_requisicao_colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null, Lang.Label("Requisicao_Colab"), Lang.Label("Excluir"), Lang.Label("Excluindo_requisicao_colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -1365,10 +1348,10 @@ namespace _solrezo.Caseboard.DAL
                         case BancoDeDados.Oracle:
                             sql = $"INSERT INTO {Schema}cbrelacaorequisicoes ({listaCampos.ToString()}) VALUES ({Schema}SEQUENCE_CBRELACAOREQUISICOES.NextVal, {listaParametros.ToString()})";
                             break;
-                        case BancoDeDados.MySql:
+                        case BancoDeDados.MySQL:
                             sql = $"INSERT INTO {Schema}cbrelacaorequisicoes ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()})";
                             break;
-                        case BancoDeDados.PostGreSql:
+                        case BancoDeDados.Postgre:
                             sql = $"INSERT INTO {Schema}cbrelacaorequisicoes ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()})";
                             break;
                     }
@@ -1406,11 +1389,11 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.ExecuteNonQuery(sql, false);
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdColab, Lang.Label("Entidade"), Lang.Label("Alterar"), Lang.Label("Alterando_entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdColab, Lang.Label("Entidade"), Lang.Label("Alterar"), Lang.Label("Alterando_entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdColab, Lang.Label("Entidade"), Lang.Label("Alterar"), Lang.Label("Alterando_entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdColab, Lang.Label("Entidade"), Lang.Label("Alterar"), Lang.Label("Alterando_entidade_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 throw;
             }
         }
@@ -1435,9 +1418,8 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (atributoModelo.Tipo)
                 {
-                    case TipoDeDado.Imagem:
-                    case TipoDeDado.Objeto:
-                    case TipoDeDado.Objeto3:
+                    case TipoDeDado.FotoIdentificacao:
+                    case TipoDeDado.Arquivo:
                         {
                             parser.RetornarComoString = true;
                             valor = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parser).ToString());
@@ -1477,7 +1459,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (item.Tipo)
                 {
-                    case TipoDeDado.Imagem:
+                    case TipoDeDado.FotoIdentificacao:
                         {
                             parser.RetornarComoString = true;
                             valor = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parser).ToString());
@@ -1597,13 +1579,13 @@ namespace _solrezo.Caseboard.DAL
 
 						break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                              sql = $"INSERT INTO {Schema}cbligacoes(nometabela, entidadeaid, entidadebid, hash) VALUES ('{ligacao.LigacaoModelo.NomeTabelaBanco}', '{ligacao.EntidadeA.IdBanco}', {ligacao.EntidadeB.IdBanco}, '{HashHelper.RetornaHashMD5(ligacao.HashDiscriminadores)}')  SELECT @@IDENTITY";
                             ligacao.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(sql, false));
                             break;
                         }
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {
                             sql = $"INSERT INTO {Schema}cbligacoes(nometabela, entidadeaid, entidadebid, hash) VALUES ('{ligacao.LigacaoModelo.NomeTabelaBanco}', {ligacao.EntidadeA.IdBanco}, {ligacao.EntidadeB.IdBanco}, '{HashHelper.RetornaHashMD5(ligacao.HashDiscriminadores)}') returning id";
                             ligacao.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(sql, false));
@@ -1633,11 +1615,11 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.ExecuteNonQuery(sql, false);
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacaoColab.IdColab, Lang.Label("Ligacao"), Lang.Label("Alterar"), Lang.Label("Alterando_ligacao_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacaoColab.IdColab, Lang.Label("Ligacao"), Lang.Label("Alterar"), Lang.Label("Alterando_ligacao_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacaoColab.IdColab, Lang.Label("Ligacao"), Lang.Label("Alterar"), Lang.Label("Alterando_ligacao_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacaoColab.IdColab, Lang.Label("Ligacao"), Lang.Label("Alterar"), Lang.Label("Alterando_ligacao_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 throw new Exception(ex.Message);
             }
         }
@@ -1703,12 +1685,12 @@ namespace _solrezo.Caseboard.DAL
                     (sql, parametros) = MontaScriptSQLInserirNovaLigacao(ligacao);
                     Helper.ExecuteNonQuery(sql, parametros, false);
 
-                    logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacao.IdColab, Lang.Label("Ligacao"), Lang.Label("Inserir"), Lang.Label("Inserindo_ligacao_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                    logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacao.IdColab, Lang.Label("Ligacao"), Lang.Label("Inserir"), Lang.Label("Inserindo_ligacao_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
                 }
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacao.IdColab, Lang.Label("Ligacao"), Lang.Label("Inserir"), Lang.Label("Inserindo_ligacao_na_base_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacao.IdColab, Lang.Label("Ligacao"), Lang.Label("Inserir"), Lang.Label("Inserindo_ligacao_na_base_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 throw new Exception(ex.Message);
             }
         }
@@ -1736,12 +1718,12 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (atributoModelo.Tipo)
                 {
-                    case TipoDeDado.Imagem:
+                    case TipoDeDado.FotoIdentificacao:
                         {
                             continue;
                         }
 
-                    case TipoDeDado.Objeto:
+                    case TipoDeDado.Arquivo:
                         {
                             parser.RetornarComoString = true;
                             valor = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parser).ToString());
@@ -1837,13 +1819,13 @@ namespace _solrezo.Caseboard.DAL
                             Helper.cmd.Dispose();
                             break;
                         }
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         {
                             sql = $"INSERT INTO {Schema}cbrequisicoes ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()}) SELECT @@IDENTITY";
                             requisicao.ID = Convert.ToInt32(Helper.ExecuteScalar(sql, parametros, true));
                             break;
                         }
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         {
                             sql = $"INSERT INTO {Schema}cbrequisicoes ({listaCampos.ToString()}) VALUES ({listaParametros.ToString()}) returning id";
                             requisicao.ID = Convert.ToInt32(Helper.ExecuteScalar(sql, parametros, true));
@@ -1854,13 +1836,13 @@ namespace _solrezo.Caseboard.DAL
 
                 Helper.TransacaoCommit();
 
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, requisicao.ID, Lang.Label("Requisicao_Colab"), Lang.Label("Inserir"), Lang.Label("Inserindo_requisicao_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, requisicao.ID, Lang.Label("Requisicao_Colab"), Lang.Label("Inserir"), Lang.Label("Inserindo_requisicao_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Sucesso"), ipMaquina, string.Empty, true);
 
                 return requisicao.ID;
             }
             catch (Exception ex)
             {
-                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, requisicao.ID, Lang.Label("Requisicao_Colab"), Lang.Label("Inserir"), Lang.Label("Inserindo_requisicao_Colab"), Convert.ToInt32(Ferramenta.Logs_UsoGeral), Lang.Label("Erro"), ipMaquina, ex.Message, true);
+                logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, requisicao.ID, Lang.Label("Requisicao_Colab"), Lang.Label("Inserir"), Lang.Label("Inserindo_requisicao_Colab"), Convert.ToInt32(Ferramenta.Log), Lang.Label("Erro"), ipMaquina, ex.Message, true);
                 Helper.TransacaoRollback();
                 throw;
             }
@@ -1892,10 +1874,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = $"SELECT * FROM {Schema}cbrequisicoes a INNER JOIN {Schema}cbrelacaorequisicoes b ON b.idrequisicao = a.id WHERE (a.usuariocolabid = {usuarioColabID} OR b.idcolaborador = {usuarioColabID}) AND b.visualizar = 1 ORDER BY a.nome";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = $"SELECT * FROM {Schema}cbrequisicoes a INNER JOIN {Schema}cbrelacaorequisicoes b ON b.idrequisicao = a.id WHERE (a.usuariocolabid = {usuarioColabID} OR b.idcolaborador = {usuarioColabID}) AND b.visualizar = 1 ORDER BY a.nome";
                         break;
-                    case BancoDeDados.PostGreSql:
+                    case BancoDeDados.Postgre:
                         sql = $"SELECT * FROM {Schema}cbrequisicoes a INNER JOIN {Schema}cbrelacaorequisicoes b ON b.idrequisicao = a.id WHERE (a.usuariocolabid = {usuarioColabID} OR b.idcolaborador = {usuarioColabID}) AND b.visualizar = TRUE ORDER BY a.nome";
                         break;
 

@@ -130,20 +130,19 @@ namespace _solrezo.Caseboard.DAL
                         conjunto.ID = Convert.ToInt32(Helper.cmd.Parameters["pIDRETORNO"].Value);
                         Helper.cmd.Dispose();
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         script += "; SELECT LAST_INSERT_ID();";
                         // The insert text is written with ':' placeholders. MySql and SQL Server
                         // take '@', so every colon in the script is swapped before it runs.
                         conjunto.ID = Convert.ToInt32(Helper.ExecuteScalar(script.Replace(':', '@'), parameters, false));
                         break;
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.SQLServer2012:
+                    case BancoDeDados.SqlServer:
                         // @@IDENTITY gives the last identity value created on this connection's
                         // session. That makes the scalar result the ID of the row just inserted.
                         script += " SELECT @@IDENTITY";
                         conjunto.ID = Convert.ToInt32(Helper.ExecuteScalar(script.Replace(':', '@'), parameters, false));
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         // With RETURNING id, the PostgreSQL insert itself yields the new ID, so
                         // ExecuteScalar reads it directly.
                         script += " returning id";
@@ -250,9 +249,8 @@ namespace _solrezo.Caseboard.DAL
                 // Oracle and PostgreSQL it is qualified with Schema.
                 switch (this.ConexaoAnalise.Tipo)
                 {
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.SQLServer2012:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                         script = @"UPDATE CBCONJUNTO SET 
                                       nome = @pNome, 
                                       usuarioidalteracao = @pusuarioidalteracao, 
@@ -261,7 +259,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         script = string.Format(@"
                                            UPDATE {0}CBCONJUNTO SET 
                                            nome = :pNome, 
@@ -299,7 +297,7 @@ namespace _solrezo.Caseboard.DAL
             {
                 // Oracle and PostgreSQL bind with ':'. The other engines bind with '@'. Only the
                 // name is passed as a parameter; the other values are written into the text.
-                string prefixo = Helper.Provider == BancoDeDados.Oracle || Helper.Provider == BancoDeDados.PostgreSQL ? ":" : "@";
+                string prefixo = Helper.Provider == BancoDeDados.Oracle || Helper.Provider == BancoDeDados.Postgre ? ":" : "@";
                 string script = $"UPDATE {Schema}CBCONJUNTO SET nome = {prefixo}pnome, " +
                     $"pastausuarioid = '{idNovaPasta}', " +
                     $"usuarioidalteracao = {usuarioId}, dataalteracao = '{DateTime.Now}' WHERE id = {conjunto.ID}";
@@ -367,7 +365,7 @@ namespace _solrezo.Caseboard.DAL
                 // This returns one row per member table (nometabela), with that table's entity IDs
                 // joined into one string. Only sets the user created, or public sets, are read.
                 // The filter on b.entidadeid drops entities hidden from the user's groups.
-                string script = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "b.entidadeid",textQualifierPostgreSQL: 10)} as ids, b.nometabela " +
+                string script = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "b.entidadeid",tamanho: 10)} as ids, b.nometabela " +
                     $"FROM {Schema}cbconjunto a " +
                     $"LEFT JOIN {Schema}cbconjunto_entidade b ON a.id = b.conjuntoid " +
                     $"WHERE a.id = {conjunto.ID} AND (usuarioidcriacao = {usuario.UsuarioID} or publico = {BancoDeDadosHelper.RetornaValorBooleanoParaInsert(ConexaoAnalise.Tipo, true)})" +
@@ -407,7 +405,7 @@ namespace _solrezo.Caseboard.DAL
         {
             try
             {
-                string query = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "entidadeid", textQualifierPostgreSQL: 10)} " +
+                string query = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "entidadeid", tamanho: 10)} " +
                     $"FROM {this.Schema}cbconjunto_entidade " +
                     $"WHERE conjuntoid = {conjuntoSelecionado.ID}";
                 // The aggregate returns one comma-separated string, for example "3,7,12" becomes
@@ -434,7 +432,7 @@ namespace _solrezo.Caseboard.DAL
         {
             try
             {
-                string query = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "ligacaoid", textQualifierPostgreSQL: 10)} " +
+                string query = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "ligacaoid", tamanho: 10)} " +
                     $"FROM {this.Schema}cbconjunto_ligacao " +
                     $"WHERE conjuntoid = {conjuntoSelecionado.ID}";
                 string ids = Helper.ExecuteScalar(query, true).ToString();
@@ -459,7 +457,7 @@ namespace _solrezo.Caseboard.DAL
             DataSet dsLigacoes = new DataSet();
             try
             {
-                string script = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "b.ligacaoid", textQualifierPostgreSQL: 10)} as ids, b.nometabela " +
+                string script = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "b.ligacaoid", tamanho: 10)} as ids, b.nometabela " +
                     $"FROM {Schema}cbconjunto a " +
                     $"LEFT JOIN {Schema}cbconjunto_ligacao b ON a.id = b.conjuntoid " +
                     $"WHERE a.id = {conjunto.ID} AND (a.usuarioidcriacao = {usuario.UsuarioID} OR a.publico = {BancoDeDadosHelper.RetornaValorBooleanoParaInsert(ConexaoAnalise.Tipo, true)}) " +
@@ -513,12 +511,11 @@ namespace _solrezo.Caseboard.DAL
                             script = $"INSERT INTO {Schema}cbconjunto_entidade (ID, conjuntoid, entidadeid, datadefinicao, nometabela) " +
                                      $"VALUES ({Schema}SEQUENCE_CBCONJUNTO.NEXTVAL, :conjuntoid, :entidadeid, :datadefinicao, :nometabela)";
                             break;
-                        case BancoDeDados.SQLServer:
-                        case BancoDeDados.SQLServer2012:
-                        case BancoDeDados.MySql:
+                        case BancoDeDados.SqlServer:
+                        case BancoDeDados.MySQL:
                             script = "INSERT INTO " + Schema + "cbconjunto_entidade (conjuntoid, entidadeid, datadefinicao, nometabela) VALUES (@conjuntoid, @entidadeid, @datadefinicao, @nometabela)";
                             break;
-                        case BancoDeDados.PostgreSQL:
+                        case BancoDeDados.Postgre:
                             script = "INSERT INTO " + Schema + "cbconjunto_entidade (conjuntoid, entidadeid, datadefinicao, nometabela) VALUES (:conjuntoid, :entidadeid, :datadefinicao, :nometabela)";
                             break;
                     }
@@ -536,7 +533,7 @@ namespace _solrezo.Caseboard.DAL
                     _log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, entidade.IdBanco,
                                                                         Lang.Label("Entidade"), Lang.Label("Inserir"),
                                                                         Lang.Label("Inserindo_entidade_ligacao_ao_conjunto_P0_P1", conjunto.Nome,conjunto.ID),
-                                                                        Convert.ToInt32(Ferramenta.Conjunto),
+                                                                        Convert.ToInt32(Ferramenta.Conjuntos),
                                                                         Lang.Label("Sucesso"), ipMaquina,
                                                                         string.Empty, true);
 
@@ -549,7 +546,7 @@ namespace _solrezo.Caseboard.DAL
                 _log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null,
                                                                          Lang.Label("Entidade"), Lang.Label("Inserir"),
                                                                          Lang.Label("Inserindo_entidade_ligacao_ao_conjunto_P0_P1", conjunto.Nome, conjunto.ID),
-                                                                         Convert.ToInt32(Ferramenta.Conjunto),
+                                                                         Convert.ToInt32(Ferramenta.Conjuntos),
                                                                          Lang.Label("Erro"), ipMaquina,
                                                                          e.Message, true);
                 throw;
@@ -591,7 +588,7 @@ namespace _solrezo.Caseboard.DAL
                     _log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, idObjeto,
                                                                        tipoObjeto, Lang.Label("Duplicar"),
                                                                        Lang.Label("Duplicando_entidade_ligacao_do_conjunto_P0_P1_para_o_conjunto_P2_P3", conjuntoOrigem.Nome, conjuntoOrigem.ID, conjuntoDestino.Nome, conjuntoDestino.ID),
-                                                                       Convert.ToInt32(Ferramenta.Conjunto),
+                                                                       Convert.ToInt32(Ferramenta.Conjuntos),
                                                                        Lang.Label("Sucesso"), ipMaquina,
                                                                        string.Empty, true);
                 }
@@ -621,7 +618,7 @@ namespace _solrezo.Caseboard.DAL
                     _log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, idObjeto,
                                                                        tipoObjeto, Lang.Label("Duplicar"),
                                                                        Lang.Label("Duplicando_entidade_ligacao_do_conjunto_P0_P1_para_o_conjunto_P2_P3", conjuntoOrigem.Nome, conjuntoOrigem.ID, conjuntoDestino.Nome, conjuntoDestino.ID),
-                                                                       Convert.ToInt32(Ferramenta.Conjunto),
+                                                                       Convert.ToInt32(Ferramenta.Conjuntos),
                                                                        Lang.Label("Sucesso"), ipMaquina,
                                                                        string.Empty, true);
                 }
@@ -633,7 +630,7 @@ namespace _solrezo.Caseboard.DAL
                 _log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, idObjeto,
                                                                       tipoObjeto, Lang.Label("Duplicar"),
                                                                       Lang.Label("Duplicando_entidade_ligacao_do_conjunto_P0_P1_para_o_conjunto_P2_P3", conjuntoOrigem.Nome, conjuntoOrigem.ID, conjuntoDestino.Nome, conjuntoDestino.ID),
-                                                                      Convert.ToInt32(Ferramenta.Conjunto),
+                                                                      Convert.ToInt32(Ferramenta.Conjuntos),
                                                                       Lang.Label("Erro"), ipMaquina,
                                                                       e.Message, true);
                 throw;
@@ -659,12 +656,11 @@ namespace _solrezo.Caseboard.DAL
                             script = $"INSERT INTO {Schema}cbconjunto_ligacao (ID, conjuntoid, ligacaoid, datadefinicao, nometabela) " +
                                 $"VALUES ({Schema}SEQUENCE_CBCONJUNTO.NEXTVAL, :conjuntoid, :ligacaoid, :datadefinicao, :nometabela)";
                             break;
-                        case BancoDeDados.SQLServer:
-                        case BancoDeDados.SQLServer2012:
-                        case BancoDeDados.MySql:
+                        case BancoDeDados.SqlServer:
+                        case BancoDeDados.MySQL:
                             script = "INSERT INTO " + Schema + "cbconjunto_ligacao (conjuntoid, ligacaoid, datadefinicao, nometabela) VALUES (@conjuntoid, @ligacaoid, @datadefinicao, @nometabela)";
                             break;
-                        case BancoDeDados.PostgreSQL:
+                        case BancoDeDados.Postgre:
                             script = "INSERT INTO " + Schema + "cbconjunto_ligacao (conjuntoid, ligacaoid, datadefinicao, nometabela) VALUES (:conjuntoid, :ligacaoid, :datadefinicao, :nometabela)";
                             break;
                     }
@@ -679,7 +675,7 @@ namespace _solrezo.Caseboard.DAL
                     _log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, ligacao.IdBanco,
                                                                        Lang.Label("Ligacao"), Lang.Label("Inserir"),
                                                                        Lang.Label("Inserindo_entidade_ligacao_ao_conjunto_P0_P1", conjunto.Nome, conjunto.ID),
-                                                                       Convert.ToInt32(Ferramenta.Conjunto),
+                                                                       Convert.ToInt32(Ferramenta.Conjuntos),
                                                                        Lang.Label("Sucesso"), ipMaquina,
                                                                        string.Empty, true);
                 }
@@ -692,7 +688,7 @@ namespace _solrezo.Caseboard.DAL
                 _log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null,
                                                                        Lang.Label("Ligacao"), Lang.Label("Inserir"),
                                                                        Lang.Label("Inserindo_entidade_ligacao_ao_conjunto_P0_P1", conjunto.Nome, conjunto.ID),
-                                                                       Convert.ToInt32(Ferramenta.Conjunto),
+                                                                       Convert.ToInt32(Ferramenta.Conjuntos),
                                                                        Lang.Label("Erro"), ipMaquina,
                                                                        string.Empty, true);
                 throw;

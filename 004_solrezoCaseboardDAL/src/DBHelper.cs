@@ -144,18 +144,18 @@ namespace _solrezo.Caseboard.DAL
             {
                 case BancoDeDados.Oracle: return ("Oracle_Factory");
                 case BancoDeDados.SqlServer: return ("SQLServer_Factory");
-                case BancoDeDados.Postgres: return ("PostgreSQL_Factory");
-                case BancoDeDados.MySql: return ("MySQL_Factory");
+                case BancoDeDados.Postgre: return ("PostgreSQL_Factory");
+                case BancoDeDados.MySQL: return ("MySQL_Factory");
                 case BancoDeDados.Firebird: return ("Firebird_Factory");
                 case BancoDeDados.Sybase: return ("Sybase_Factory");
                 case BancoDeDados.Teradata: return ("Teradata_Factory");
-                case BancoDeDados.MicrosoftOleDB: return ("System.Data.OleDb");
-                case BancoDeDados.MSAccess: return ("Access_Factory");
-                case BancoDeDados.SQLLite: return ("SQLite_Factory");
-                case BancoDeDados.IBMDB2: return ("DB2_Factory");
+                case BancoDeDados.OleDb: return ("System.Data.OleDb");
+                case BancoDeDados.Access: return ("Access_Factory");
+                case BancoDeDados.SQLite: return ("SQLite_Factory");
+                case BancoDeDados.DB2: return ("DB2_Factory");
                 case BancoDeDados.Hive: return ("Hive_Factory");
                 case BancoDeDados.Spark: return ("Spark_Factory");
-                case BancoDeDados.MariaDb: return ("MySQL_Factory");
+                case BancoDeDados.MariaDB: return ("MySQL_Factory");
                 case BancoDeDados.AzureSQL: return ("SQLServer_Factory");
                 case BancoDeDados.SybaseIQ: return ("SybaseIQ_Factory");
                 case BancoDeDados.Impala: return ("Impala_Factory");
@@ -332,8 +332,8 @@ namespace _solrezo.Caseboard.DAL
                         break;
                     }
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.Postgres:
-                case BancoDeDados.MySql:
+                case BancoDeDados.Postgre:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.AzureSQL:
                     {
                         if (comando.Contains(":"))
@@ -926,6 +926,14 @@ namespace _solrezo.Caseboard.DAL
         public void SetCancellationToken(CancellationToken token)
         {
             Token = token;
+        }
+
+        /// <summary>
+        /// True when a token was given, so DataAdapterAsync can run.
+        /// </summary>
+        public bool ValidarToken()
+        {
+            return Token != null;
         }
     }
 }

@@ -83,20 +83,20 @@ namespace _solrezo.Caseboard.DAL
                         Helper.cmd.Dispose();
 
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         script = $"INSERT INTO {Schema}cbdigital_templates (datacriacao, usuarioidcriacao, imagem, nomearquivo, caminhocompleto, template) VALUES (:pdatacriacao, :pusuarioidcriacao, :pimagem, :pnomearquivo, :pcaminhocompleto, :ptemplate)";
                         // The Postgres and MySql branches return the new id through ExecuteScalar.
                         script += " returning id";
                         resultadoLastInsertId = System.Convert.ToInt32(Helper.ExecuteScalar(script, parametros, fecharConexao));
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.AzureSQL:
                         script = $"INSERT INTO {Schema}cbdigital_templates (datacriacao, usuarioidcriacao, imagem, nomearquivo, caminhocompleto, template) ";
                         script += $" VALUES (@pdatacriacao, @pusuarioidcriacao, @pimagem, @pnomearquivo, @pcaminhocompleto, @ptemplate)";
                         // SqlServer uses @@IDENTITY, which can return an id produced by a trigger
                         // rather than this row's id.
-                        script += Helper.Provider == BancoDeDados.MySql ? "; SELECT LAST_INSERT_ID();" : " SELECT @@IDENTITY";
+                        script += Helper.Provider == BancoDeDados.MySQL ? "; SELECT LAST_INSERT_ID();" : " SELECT @@IDENTITY";
                         resultadoLastInsertId = System.Convert.ToInt32(Helper.ExecuteScalar(script, parametros, fecharConexao));
                         break;
                 }
@@ -119,7 +119,7 @@ namespace _solrezo.Caseboard.DAL
                         digital.ID = Convert.ToInt32(((System.Data.Common.DbParameter)Helper.cmd.Parameters["pIDRetorno"]).Value);
                         Helper.cmd.Dispose();
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         script += " returning id";
                         digital.ID = Convert.ToInt32(Helper.ExecuteScalar(script, parametros, fecharConexao));
                         break;
@@ -128,7 +128,7 @@ namespace _solrezo.Caseboard.DAL
                         script += " SELECT @@IDENTITY";
                         digital.ID = Convert.ToInt32(Helper.ExecuteScalar(script, parametros, fecharConexao));
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         script += "; SELECT LAST_INSERT_ID();";
                         digital.ID = System.Convert.ToInt32(Helper.ExecuteScalar(script, parametros, fecharConexao));
                         break;

@@ -35,7 +35,7 @@ namespace _solrezo.Caseboard.DAL
             switch (_conexao.Tipo)
             {
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                     query = @"
                         SELECT valor 
                         FROM cbparametros 
@@ -154,7 +154,7 @@ namespace _solrezo.Caseboard.DAL
                     // the same ":" parameter prefix as Oracle.
                     resultado = Convert.ToInt32(helper.ExecuteScalar(queryOraOdpNet, p, true));
                     break;
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                     resultado = Convert.ToInt32(helper.ExecuteScalar(queryMysql,p,true));
                     break;
                 case BancoDeDados.SqlServer:
@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.DAL
                 switch (_conexao.Tipo)
                 {
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     // Teradata is handled here but not in the read, insert or delete methods.
                     case BancoDeDados.Teradata:
                         query = @"
@@ -208,7 +208,7 @@ namespace _solrezo.Caseboard.DAL
                 switch (_conexao.Tipo)
                 {
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         query = @"
                             UPDATE cbparametros SET 
@@ -246,7 +246,7 @@ namespace _solrezo.Caseboard.DAL
             switch (_conexao.Tipo)
             {
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                     query = @"
                       DELETE FROM cbparametros
                       WHERE nome = @pNome

@@ -122,16 +122,16 @@ namespace _solrezo.Caseboard.DAL
             };
 
             #region Montar lista de atributos dinâmicos da entidade
-            foreach (EntidadeAtributoModelo atributo in entidade.EntidadeModelo.Atributos)
+            foreach (AtributoModelo atributo in entidade.EntidadeModelo.Atributos)
             {
                 parametrosGet.AtributoModelo = atributo;
                 object valorAtributo = null;
 
                 switch (atributo.Tipo)
                 {
-                    case TipoDeDado.TabelaExterna:
-                    case TipoDeDado.Decimal:
-                    case TipoDeDado.Imagem:
+                    case TipoDeDado.Binario:
+                    case TipoDeDado.NumeroDecimal:
+                    case TipoDeDado.FotoIdentificacao:
                         parametrosGet.RetornarComoString = true;
                         if (!string.IsNullOrEmpty(AtributoHelper.GetValorAtributo(jAtributos, parametrosGet).ToString()))
                             valorAtributo = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parametrosGet).ToString());
@@ -158,7 +158,7 @@ namespace _solrezo.Caseboard.DAL
                 parametrosGet.AtributoModelo = atrModelo;
 
                 object valorAtributo = null;
-                if (atrModelo.Tipo == TipoDeDado.Decimal)
+                if (atrModelo.Tipo == TipoDeDado.NumeroDecimal)
                 {
                     parametrosGet.RetornarComoString = true;
                     if (!string.IsNullOrEmpty(AtributoHelper.GetValorAtributo(jAtributos, parametrosGet).ToString()))
@@ -225,7 +225,7 @@ namespace _solrezo.Caseboard.DAL
             #region Montar lista de atributos dinâmicos da entidade
             foreach (var jAtributosEspecifico in (JObject)jAtributos["AtributosEspecificos"])
             {
-                EntidadeAtributoModelo atributo = entidade.EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == jAtributosEspecifico.Key);
+                AtributoModelo atributo = entidade.EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == jAtributosEspecifico.Key);
 
                 if (atributo is not null)
                 {
@@ -235,9 +235,9 @@ namespace _solrezo.Caseboard.DAL
 
                     switch (atributo.Tipo)
                     {
-                        case TipoDeDado.TabelaExterna:
-                        case TipoDeDado.Decimal:
-                        case TipoDeDado.Imagem:
+                        case TipoDeDado.Binario:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.FotoIdentificacao:
                             parametrosGet.RetornarComoString = true;
                             if (!string.IsNullOrEmpty(jAtributosEspecifico.Value.ToString()))
                                 valorAtributo = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parametrosGet).ToString());
@@ -271,7 +271,7 @@ namespace _solrezo.Caseboard.DAL
                     parametrosGet.AtributoModelo = atrModelo;
 
                     object valorAtributo = null;
-                    if (atrModelo.Tipo == TipoDeDado.Decimal)
+                    if (atrModelo.Tipo == TipoDeDado.NumeroDecimal)
                     {
                         parametrosGet.RetornarComoString = true;
                         if (!string.IsNullOrEmpty(AtributoHelper.GetValorAtributo(jAtributos, parametrosGet).ToString()))
@@ -351,21 +351,21 @@ namespace _solrezo.Caseboard.DAL
                         Helper.cmd.Dispose();
 
                         break;
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.SQLServerEmbarcado:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.LocalDB:
                         strSQL = $"INSERT INTO {Schema}cbentidades (NOMETABELA, HASH) " +
                                  $"VALUES ('{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') " + 
                                  $"SELECT @@IDENTITY";
                         entidade.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(strSQL, fecharConexao));
                         break;
-                    case BancoDeDados.MySql:                       
+                    case BancoDeDados.MySQL:                       
                         //Se houver erro neste script, rodar esse comando "SET GLOBAL sql_mode = '';", mas adicionar no começo do meu.ini tbm
                         strSQL = $"INSERT INTO {Schema}cbentidades (NOMETABELA, HASH) " +
                                  $"VALUES ('{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}'); " +
                                  $"SELECT LAST_INSERT_ID();";
                         entidade.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(strSQL, fecharConexao));
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         strSQL = $"INSERT INTO {Schema}cbentidades (nometabela, hash) " +
                                  $"VALUES ('{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') " + 
                                  $"returning id";
@@ -460,7 +460,7 @@ namespace _solrezo.Caseboard.DAL
             #region Montar lista de atributos dinâmicos da entidade
             foreach (var jAtributoEspecifico in (JObject)jAtributo["AtributosEspecificos"])
             {
-                EntidadeAtributoModelo atributoModelo = entidade.EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == jAtributoEspecifico.Key);
+                AtributoModelo atributoModelo = entidade.EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == jAtributoEspecifico.Key);
 
                 if (atributoModelo is not null && !string.IsNullOrEmpty(jAtributoEspecifico.Value.ToString()))
                 {
@@ -470,9 +470,9 @@ namespace _solrezo.Caseboard.DAL
 
                     switch (atributoModelo.Tipo)
                     {
-                        case TipoDeDado.TabelaExterna:
-                        case TipoDeDado.Decimal:
-                        case TipoDeDado.Imagem:
+                        case TipoDeDado.Binario:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.FotoIdentificacao:
                             parametrosGet.RetornarComoString = true;
                             valorAtributo = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributo, parametrosGet).ToString());
                             parametrosGet.RetornarComoString = false;
@@ -512,7 +512,7 @@ namespace _solrezo.Caseboard.DAL
 
                 object valorAtributo = null;
 
-                if (atrModelo.Tipo == TipoDeDado.Decimal)
+                if (atrModelo.Tipo == TipoDeDado.NumeroDecimal)
                 {
                     parametrosGet.RetornarComoString = true;
                     valorAtributo = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributo, parametrosGet).ToString());
@@ -687,10 +687,10 @@ namespace _solrezo.Caseboard.DAL
                 int nCount = 0;
                 switch (dbCaseboard.Provider)
                 {
-                    case BancoDeDados.SQLServerEmbarcado:
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.MySql:
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.LocalDB:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Postgre:
                         nCount = Convert.ToInt32(dbCaseboard.ExecuteScalar(scriptValidarSegmentacao, true));
                         break;
 
@@ -730,14 +730,14 @@ namespace _solrezo.Caseboard.DAL
                 switch (dbCaseboard.Provider)
                 {
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.SQLServerEmbarcado:
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.LocalDB:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
 
                         scriptValidarSegmentacao = string.Format("SELECT COUNT(*) AS cnt FROM {0} WHERE grupoid IN({1}) AND entidadeid IN({2}) AND naoalterar = 1",
                                                                  tabela_cbsegmentacaoentidade, string.Join(",", usuario.GruposUsuarioPertence), ids);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         scriptValidarSegmentacao = string.Format("SELECT COUNT(*) AS cnt FROM {0} WHERE grupoid IN({1}) AND entidadeid IN({2}) AND naoalterar = TRUE",
                                                                  tabela_cbsegmentacaoentidade, string.Join(",", usuario.GruposUsuarioPertence), ids);
                         break;
@@ -746,10 +746,10 @@ namespace _solrezo.Caseboard.DAL
                 int nCount = 0;
                 switch (dbCaseboard.Provider)
                 {
-                    case BancoDeDados.SQLServerEmbarcado:
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.MySql:
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.LocalDB:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Postgre:
                         nCount = Convert.ToInt32(dbCaseboard.ExecuteScalar(scriptValidarSegmentacao, true));
                         break;
 
@@ -796,8 +796,8 @@ namespace _solrezo.Caseboard.DAL
                     scriptValidarSegmentacao.Append(" and (grupoid = ");
                     scriptValidarSegmentacao.Append(grupoid.ToString());
 
-                    if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SQLServer ||
-                        dbCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+                    if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SqlServer ||
+                        dbCaseboard.Provider == BancoDeDados.LocalDB)
                     {
                         scriptValidarSegmentacao.Append(" and naoVisualizar = 0)");
                     }
@@ -838,8 +838,8 @@ namespace _solrezo.Caseboard.DAL
             scriptValidarSegmentacao.Append(" and (grupoid in (");
             scriptValidarSegmentacao.Append(listaGrupos);
 
-            if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SQLServer ||
-                dbCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+            if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SqlServer ||
+                dbCaseboard.Provider == BancoDeDados.LocalDB)
             {
                 scriptValidarSegmentacao.Append(") and naoRemover = 0)");
             }
@@ -876,8 +876,8 @@ namespace _solrezo.Caseboard.DAL
             scriptValidarSegmentacao.Append(" and (grupoid in (");
             scriptValidarSegmentacao.Append(listaGrupos);
 
-            if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SQLServer ||
-                dbCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+            if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SqlServer ||
+                dbCaseboard.Provider == BancoDeDados.LocalDB)
             {
                 scriptValidarSegmentacao.Append(") and naoAlterar = 0)");
             }
@@ -951,7 +951,7 @@ namespace _solrezo.Caseboard.DAL
                 strSQL = $"SELECT * FROM {Schema}{rowcbEntidades["nometabela"].ToString()} WHERE id = {idEntidade}";
                 var row = dbCaseboard.DataAdapter(strSQL, true).Tables[0].Rows[0];
 
-                return CriarEntidade(entidadeModelo, usuario.UsuarioID, row);
+                return CriarEntidade(entidadeModelo, usuario.UsuarioID, row, row["icone"].ToString());
             }
             catch
             {
@@ -1032,7 +1032,7 @@ namespace _solrezo.Caseboard.DAL
                     var entidadeModelo = modelo.Entidades.FirstOrDefault(ent => ent.NomeTabelaBanco == row["nometabela"].ToString());
                     var dtEntidade = Helper.DataAdapter(strSQL).Tables[0].Rows[0];
 
-                    entidades.Add(CriarEntidade(entidadeModelo, usuario.UsuarioID, dtEntidade));
+                    entidades.Add(CriarEntidade(entidadeModelo, usuario.UsuarioID, dtEntidade, dtEntidade["icone"].ToString()));
                 }
 
                 return entidades;
@@ -1062,7 +1062,7 @@ namespace _solrezo.Caseboard.DAL
                     var entidadeModelo = modelo.Entidades.FirstOrDefault(ent => ent.NomeTabelaBanco == row["nometabela"].ToString());
                     var dtEntidade = Helper.DataAdapter(strSQL).Tables[0].Rows[0];
 
-                    entidades.Add(id, CriarEntidade(entidadeModelo, usuario.UsuarioID, dtEntidade));
+                    entidades.Add(id, CriarEntidade(entidadeModelo, usuario.UsuarioID, dtEntidade, dtEntidade["icone"].ToString()));
                 }
 
                 return entidades;
@@ -1098,15 +1098,15 @@ namespace _solrezo.Caseboard.DAL
                              $"nometabela = '{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}' and " +
                              $"id NOT IN ({ScriptSegmentacaoEntidade}) AND ROWNUM = 1 ORDER BY id ";
                     break;
-                case BancoDeDados.SQLServer:
-                case BancoDeDados.SQLServerEmbarcado:
+                case BancoDeDados.SqlServer:
+                case BancoDeDados.LocalDB:
                     strSQL = $"SELECT TOP 1 id FROM {Schema}cbentidades " + 
                              $"WHERE hash = '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}' and " + 
                              $"nometabela = '{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}' and " +
                              $"id NOT IN ({ScriptSegmentacaoEntidade}) ORDER BY id ";
                     break;
-                case BancoDeDados.MySql:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.MySQL:
+                case BancoDeDados.Postgre:
                     strSQL = $"SELECT id FROM {Schema}cbentidades " + 
                              $"WHERE hash = '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}' and " + 
                              $"nometabela = '{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}' and " +
@@ -1215,7 +1215,7 @@ namespace _solrezo.Caseboard.DAL
                 string nomeTabela = tbEntidade["nometabela"].ToString();
 
                 string atributoNome = modelo.Entidades.First(ent => ent.NomeTabelaBanco == nomeTabela)
-                                                      .Atributos.FirstOrDefault(atr => atr.Tipo == TipoDeDado.Imagem).Nome;
+                                                      .Atributos.FirstOrDefault(atr => atr.Tipo == TipoDeDado.FotoIdentificacao).Nome;
                 List<DBHelper.Parametro> param = new List<DBHelper.Parametro>() { new DBHelper.Parametro(atributoNome, Encoding.UTF8.GetBytes(strFotoJSON)) };
 
                 Helper.ExecuteNonQuery($"UPDATE {Schema}{nomeTabela} SET {atributoNome}=:{atributoNome} WHERE id = {entidadeID}", param, false);
@@ -1278,18 +1278,16 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributo.Tipo)
                     {
                         case TipoDeDado.Texto:
-                        case TipoDeDado.Digitavel:
-                        case TipoDeDado.TextoPequeno:
 
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
                                 case BancoDeDados.Oracle:
                                     criterios.Add("TOUPPER (a." + atributo.Nome + ") LIKE :" + atributo.Nome);
                                     break;
-                                case BancoDeDados.SQLServerEmbarcado:
-                                case BancoDeDados.SQLServer:
-                                case BancoDeDados.MySql:
-                                case BancoDeDados.PostgreSQL:
+                                case BancoDeDados.LocalDB:
+                                case BancoDeDados.SqlServer:
+                                case BancoDeDados.MySQL:
+                                case BancoDeDados.Postgre:
                                     criterios.Add("UPPER (a." + atributo.Nome + ") LIKE UPPER (:" + atributo.Nome + ")");
 
                                     break;
@@ -1306,16 +1304,15 @@ namespace _solrezo.Caseboard.DAL
 
                             break;
 
-                        case TipoDeDado.ChaveAutomatica:
-                        case TipoDeDado.ChaveEstrangeira:
-                        case TipoDeDado.Monetário:
+                        case TipoDeDado.Identificador:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.Valor:
                         case TipoDeDado.NumeroInteiro:
-                        case TipoDeDado.CPF:
                             criterios.Add("a." + atributo.Nome + " = :" + atributo.Nome);
                             param.Add(new DBHelper.Parametro(atributo.Nome, valorAtributo));
                             break;
 
-                        case TipoDeDado.Booleano:
+                        case TipoDeDado.SimNao:
                             criterios.Add("a." + atributo.Nome + " = " + BancoDeDadosHelper.RetornaValorBooleanoParaInsert(Helper.Provider, (bool)valorAtributo));
                             param.Add(new DBHelper.Parametro(atributo.Nome, valorAtributo));
                             break;
@@ -1335,17 +1332,16 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
-                        case TipoDeDado.Digitavel:
 
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
                                 case BancoDeDados.Oracle:
                                     criterios.Add("TOUPPER (a." + atributoModelo.Nome + ") LIKE :" + atributoModelo.Nome);
                                     break;
-                                case BancoDeDados.SQLServerEmbarcado:
-                                case BancoDeDados.SQLServer:
-                                case BancoDeDados.MySql:
-                                case BancoDeDados.PostgreSQL:
+                                case BancoDeDados.LocalDB:
+                                case BancoDeDados.SqlServer:
+                                case BancoDeDados.MySQL:
+                                case BancoDeDados.Postgre:
                                     criterios.Add("UPPER (a." + atributoModelo.Nome + ") LIKE UPPER (:" + atributoModelo.Nome + ")");
                                     break;
                             }
@@ -1361,17 +1357,15 @@ namespace _solrezo.Caseboard.DAL
                             param.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
 
-                        case TipoDeDado.ChaveAutomatica:
-                        case TipoDeDado.ChaveEstrangeira:
-                        case TipoDeDado.Monetário:
+                        case TipoDeDado.Identificador:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.Valor:
                         case TipoDeDado.NumeroInteiro:
-                        case TipoDeDado.TextoPequeno:
-                        case TipoDeDado.CPF:
                             criterios.Add("a." + atributoModelo.Nome + " = :" + atributoModelo.Nome);
                             param.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
 
-                        case TipoDeDado.Booleano:
+                        case TipoDeDado.SimNao:
                             criterios.Add("a." + atributoModelo.Nome + " = " + BancoDeDadosHelper.RetornaValorBooleanoParaInsert(Helper.Provider, (bool)valorAtributo));
                             param.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
@@ -1385,14 +1379,14 @@ namespace _solrezo.Caseboard.DAL
             //Monta SQL a parte da segmentação
             switch (ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     strExclusaoSegmentacao = string.Format("SELECT entidadeid FROM {0}cbsegmentacaoentidade WHERE grupoid IN({1}) AND naovisualizar = TRUE",
                                                            Schema, string.Join(",", usuario.GruposUsuarioPertence));
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.SQLServerEmbarcado:
-                case BancoDeDados.SQLServer:
-                case BancoDeDados.MySql:
+                case BancoDeDados.LocalDB:
+                case BancoDeDados.SqlServer:
+                case BancoDeDados.MySQL:
                     strExclusaoSegmentacao = string.Format("SELECT entidadeid FROM {0}cbsegmentacaoentidade WHERE grupoid IN({1}) AND naovisualizar = 1",
                                                            Schema, string.Join(",", usuario.GruposUsuarioPertence));
                     break;
@@ -1465,9 +1459,9 @@ namespace _solrezo.Caseboard.DAL
                         bulkSegmentacao.Add(new Segmentacao
                         {
                             GrupoID = Convert.ToInt32(row["grupoid"]),
-                            NaoVisualizar = dalHelper.Provider == BancoDeDados.PostgreSQL ? Convert.ToBoolean(row["naovisualizar"]) : Convert.ToInt32(row["naovisualizar"]) == 1,
-                            NaoAlterar = dalHelper.Provider == BancoDeDados.PostgreSQL ? Convert.ToBoolean(row["naoalterar"]) : Convert.ToInt32(row["naoalterar"]) == 1,
-                            NaoRemover = dalHelper.Provider == BancoDeDados.PostgreSQL ? Convert.ToBoolean(row["naoremover"]) : Convert.ToInt32(row["naoremover"]) == 1
+                            NaoVisualizar = dalHelper.Provider == BancoDeDados.Postgre ? Convert.ToBoolean(row["naovisualizar"]) : Convert.ToInt32(row["naovisualizar"]) == 1,
+                            NaoAlterar = dalHelper.Provider == BancoDeDados.Postgre ? Convert.ToBoolean(row["naoalterar"]) : Convert.ToInt32(row["naoalterar"]) == 1,
+                            NaoRemover = dalHelper.Provider == BancoDeDados.Postgre ? Convert.ToBoolean(row["naoremover"]) : Convert.ToInt32(row["naoremover"]) == 1
                         });
                     }
                     return bulkSegmentacao;
@@ -1693,8 +1687,8 @@ namespace _solrezo.Caseboard.DAL
             temp.Append("WHERE ((cbsegmentacaoentidade.grupoID IN (");
             temp.Append(grupos);
 
-            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SQLServer ||
-                DBHelperCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SqlServer ||
+                DBHelperCaseboard.Provider == BancoDeDados.LocalDB)
             {
                 temp.Append(") AND cbsegmentacaoentidade.naoVisualizar = 0) OR cbsegmentacaoentidade.grupoID IS NULL OR cbsegmentacaoentidade.grupoID NOT IN (");
             }
@@ -1729,8 +1723,8 @@ namespace _solrezo.Caseboard.DAL
             temp2.Append("WHERE ((cbsegmentacaoentidade.grupoID in (");
             temp2.Append(grupos);
 
-            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SQLServer ||
-                DBHelperCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SqlServer ||
+                DBHelperCaseboard.Provider == BancoDeDados.LocalDB)
             {
                 temp2.Append(") AND cbsegmentacaoentidade.naoVisualizar = 0) OR cbsegmentacaoentidade.grupoID IS NULL OR cbsegmentacaoentidade.grupoID NOT IN (");
             }
@@ -1801,8 +1795,8 @@ namespace _solrezo.Caseboard.DAL
             temp.Append(" WHERE ((cbSegmentacaoObjeto.grupoID IN (");
             temp.Append(grupos);
 
-            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SQLServer ||
-                DBHelperCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SqlServer ||
+                DBHelperCaseboard.Provider == BancoDeDados.LocalDB)
             {
                 temp.Append(") AND cbSegmentacaoObjeto.naoVisualizar = 0) OR cbSegmentacaoObjeto.grupoID IS NULL OR cbSegmentacaoObjeto.grupoID NOT IN (");
             }
@@ -1821,8 +1815,8 @@ namespace _solrezo.Caseboard.DAL
             temp2.Append(" WHERE ((cbSegmentacaoObjeto.grupoID IN (");
             temp2.Append(grupos);
 
-            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SQLServer ||
-                DBHelperCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SqlServer ||
+                DBHelperCaseboard.Provider == BancoDeDados.LocalDB)
             {
                 temp2.Append(") AND cbSegmentacaoObjeto.naoVisualizar = 0) OR cbSegmentacaoObjeto.grupoID IS NULL OR cbSegmentacaoObjeto.grupoID NOT IN (");
             }
@@ -1852,8 +1846,8 @@ namespace _solrezo.Caseboard.DAL
             temp3.Append(" where ((cbSegmentacaoObjeto.grupoID in (");
             temp3.Append(grupos);
 
-            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SQLServer ||
-                DBHelperCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SqlServer ||
+                DBHelperCaseboard.Provider == BancoDeDados.LocalDB)
             {
                 temp3.Append(") and cbSegmentacaoObjeto.naoVisualizar = 0) or cbSegmentacaoObjeto.grupoID is null or cbSegmentacaoObjeto.grupoID not in (");
             }
@@ -1872,8 +1866,8 @@ namespace _solrezo.Caseboard.DAL
             temp4.Append(" where ((cbSegmentacaoObjeto.grupoID in (");
             temp4.Append(grupos);
 
-            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SQLServer ||
-                DBHelperCaseboard.Provider == BancoDeDados.SQLServerEmbarcado)
+            if (DBHelperCaseboard.Provider == BancoDeDados.Oracle || DBHelperCaseboard.Provider == BancoDeDados.SqlServer ||
+                DBHelperCaseboard.Provider == BancoDeDados.LocalDB)
             {
                 temp4.Append(") and cbSegmentacaoObjeto.naoVisualizar = 0) or cbSegmentacaoObjeto.grupoID is null or cbSegmentacaoObjeto.grupoID not in (");
             }
@@ -2320,7 +2314,7 @@ namespace _solrezo.Caseboard.DAL
                 throw new Exception(Lang.Message("Nome_da_tabela_nao_pode_ser_vazio_para_Recuperar_Objeto"));
             }
 
-            Entidade obj = new Entidade(null, 0);
+            Entidade obj = new Entidade(null, 0, null);
 
             DataTable dt = new DataTable();
 
@@ -2422,13 +2416,13 @@ namespace _solrezo.Caseboard.DAL
                 List<DBHelper.Parametro> param = new List<DBHelper.Parametro>() { new DBHelper.Parametro("pnometabela", nomeTabela.ToUpper()) };
                 quantidade = Convert.ToInt32(dal.ExecuteScalar(strSQL, param, true));
             }
-            else if (dal.Provider == BancoDeDados.SQLServer)
+            else if (dal.Provider == BancoDeDados.SqlServer)
             {
                 string strSQL = "select Count(*) from INFORMATION_SCHEMA.Tables where TABLE_NAME = :pnometabela";
                 List<DBHelper.Parametro> param = new List<DBHelper.Parametro>() { new DBHelper.Parametro("pnometabela", nomeTabela) };
                 quantidade = Convert.ToInt32(dal.ExecuteScalar(strSQL, param, true));
             }
-            else if (dal.Provider == BancoDeDados.PostgreSQL)
+            else if (dal.Provider == BancoDeDados.Postgre)
             {
                 string strSQL = "select count(relname) from pg_class where relname = :pnometabela and relkind='r'; ";
                 List<DBHelper.Parametro> param = new List<DBHelper.Parametro>() { new DBHelper.Parametro("pnometabela", nomeTabela.ToLower()) };

@@ -110,7 +110,7 @@ namespace _solrezo.Caseboard.DAL
 
             switch (helper.Provider)
             {
-                case Entities.BancoDeDados.ORACLE:
+                case Entities.BancoDeDados.Oracle:
                     // The output parameter must be in the list before execution so its value can
                     // be read back from helper.cmd.
                     parms.Add(new DBHelper.Parametro("pIDRetorno", 0, System.Data.ParameterDirection.Output));
@@ -120,12 +120,12 @@ namespace _solrezo.Caseboard.DAL
                     codigoPasta = Convert.ToInt32(helper.cmd.Parameters["pIDRetorno"].Value);
                     helper.cmd.Dispose();
                     break;
-                case Entities.BancoDeDados.POSTGRESQL:
+                case Entities.BancoDeDados.Postgre:
                     codigoPasta = Convert.ToInt32(helper.ExecuteScalar(sqlMySQLMT, parms, true));
                     break;
-                case Entities.BancoDeDados.MSSQLSERVER:
+                case Entities.BancoDeDados.SqlServer:
                 // Netezza uses the same T-SQL text as SQL Server.
-                case Entities.BancoDeDados.NETEZZA:
+                case Entities.BancoDeDados.Netezza:
                     codigoPasta = Convert.ToInt32(helper.ExecuteScalar(sqlTSQL, parms, true));
                     break;
                 case Entities.BancoDeDados.MySQL:

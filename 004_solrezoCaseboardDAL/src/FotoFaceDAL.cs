@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using Newtonsoft.Json;
-using MySqlX.XDevAPI.Relational;
-using static MySqlX.XDevAPI.Relational.Column;
 using System.Data.Common;
 using System.Linq;
 
@@ -62,18 +60,18 @@ namespace _solrezo.Caseboard.DAL
                 // Connection types missing from this switch leave sql empty.
                 switch (Helper.Conexao.Tipo)
                 {
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.SqlServer:
                         sql = "INSERT INTO " + Schema + "cbfotoface (foto, datacriacao, usuarioidcriacao, nomearquivo) VALUES (@pFoto, @pdatacriacao, @pusuarioidcriacao, @pnomearquivo) SELECT @@IDENTITY";
                         break;
                     case BancoDeDados.MySQL:
                         sql = "INSERT INTO " + Schema + "cbfotoface (foto, datacriacao, usuarioidcriacao, nomearquivo) VALUES (@pFoto, @pdatacriacao, @pusuarioidcriacao, @pnomearquivo); SELECT LAST_INSERT_ID();";
                         break;
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sql = $"INSERT INTO {Schema}CBFOTOFACE (ID, foto, datacriacao, usuarioidcriacao, nomearquivo) " +
                                 $"VALUES ({Schema}SEQUENCE_CBFOTOFACE.NextVal, :pFoto, :pdatacriacao, :pusuarioidcriacao, :pnomearquivo) " +
                                 "RETURNING ID INTO :pIDRetorno";
                         break;
-                    case BancoDeDados.POSTGRESQL:
+                    case BancoDeDados.Postgre:
                         sql = "INSERT INTO " + Schema + "CBFOTOFACE (foto, datacriacao, usuarioidcriacao, nomearquivo) VALUES (:pFoto, :pdatacriacao, :pusuarioidcriacao, :pnomearquivo) returning id";
                         break;
                 }
@@ -85,7 +83,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (Helper.Conexao.Tipo)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         lstParametrosBanco.Add(new DBHelper.Parametro("pIDRetorno", 0, System.Data.ParameterDirection.Output));
                         Helper.ExecuteNonQuery(sql.ToUpper(), lstParametrosBanco, fecharConexao);
                         // The id is read from the output parameter before the command is disposed.
@@ -93,8 +91,8 @@ namespace _solrezo.Caseboard.DAL
                         Helper.cmd.Dispose();
                         break;
 
-                    case BancoDeDados.POSTGRESQL:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                     case BancoDeDados.MySQL:
                         // These texts end with a SELECT or RETURNING clause, so the scalar result
                         // is the new id.
@@ -123,7 +121,7 @@ namespace _solrezo.Caseboard.DAL
                 lstParametrosBanco = new List<DBHelper.Parametro>();
                 lstParametrosBanco.Add(new DBHelper.Parametro("pnomeatributo", fotoFace.NomeAtributo));
                 lstParametrosBanco.Add(new DBHelper.Parametro("pfoto", fotoFace.Imagem));
-                if (Helper.Provider == BancoDeDados.ORACLE)
+                if (Helper.Provider == BancoDeDados.Oracle)
                 {
                     sql = sql.ToUpper();
                 }
@@ -142,7 +140,7 @@ namespace _solrezo.Caseboard.DAL
         {
             DBHelper helper = new DBHelper(ConexaoAnalise);
             string sql = string.Empty;
-            if (ConexaoAnalise.Tipo == BancoDeDados.ORACLE)
+            if (ConexaoAnalise.Tipo == BancoDeDados.Oracle)
             {
                 sql = string.Format("SELECT LISTAGG(CAST(idfotoface AS VARCHAR(10)), ',') as ids FROM {0}CBFACES WHERE idobjeto = {1} and nomeatributo = {2} ", Schema, entidade.IdBanco, atributoModelo.Nome);
             }
@@ -177,7 +175,7 @@ namespace _solrezo.Caseboard.DAL
             DBHelper helper = new DBHelper(ConexaoAnalise);
             string sql = string.Empty;
 
-            if (ConexaoAnalise.Tipo == BancoDeDados.ORACLE)
+            if (ConexaoAnalise.Tipo == BancoDeDados.Oracle)
             {
                 sql = string.Format("SELECT LISTAGG(CAST(idfotoface AS VARCHAR(10)), ',') as ids FROM {0}CBFACES WHERE idobjeto = {1} and nomeatributo = :pNomeAtributo ", Schema, fotoface.ObjetoID);
             }
@@ -239,19 +237,19 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (Helper.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         // corte is a percentage. For example, 85 becomes 0.85, and the decimal
                         // comma is replaced with '.' for the SQL text.
                         sql = "SELECT * FROM " + Schema + "fnfotoface_calcula_metrica('" + features + "', " + (corte / 100).ToString().Replace(',', '.') + ") FETCH FIRST " + limite.ToString() + " ROWS ONLY";
                         break;
-                    case BancoDeDados.MSSQLSERVER:
-                    case BancoDeDados.NETEZZA:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.Netezza:
                         // This text uses commas between the values, the same form used by the
                         // insert.
                         features = features.Replace('|', ',');
                         sql = "SELECT TOP " + limite + " * FROM " + Schema + "fnfotoface_calcula_metrica(" + "'" + features + "', " + (corte / 100).ToString().Replace(',', '.') + ")";
                         break;
-                    case BancoDeDados.POSTGRESQL:
+                    case BancoDeDados.Postgre:
                         sql = "SELECT * FROM " + Schema + "fnfotoface_calcula_metrica(" + "'" + features + "', " + (corte / 100).ToString().Replace(',', '.') + $") LIMIT {limite}";
                         break;
                     case BancoDeDados.MySQL:
@@ -285,16 +283,16 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (helper.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         // Oracle gets upper-case names; the other providers get lower-case names
                         // for the same columns.
                         sql = "SELECT ID, IDOBJETO, FOTO FROM " + Schema + "CBFACES";
                         break;
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.SqlServer:
                     case BancoDeDados.MySQL:
                         sql = "SELECT id, idobjeto, foto FROM " + Schema + "cbfaces";
                         break;
-                    case BancoDeDados.POSTGRESQL:
+                    case BancoDeDados.Postgre:
                         sql = "SELECT id, idobjeto, foto FROM " + Schema + "cbfaces";
                         break;
                 }

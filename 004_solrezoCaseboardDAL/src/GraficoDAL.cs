@@ -100,13 +100,13 @@ namespace _solrezo.Caseboard.DAL
                     IDRetorno = Convert.ToInt32(Helper.ExecuteScalar(sql, Parametros, true));
                     break;
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.SqlAzure:
+                case BancoDeDados.AzureSQL:
                     sql = $"INSERT INTO {Schema}cbGrafico (DataCriacao, UsuarioIDCriacao, Nome, Grafico, PastaId, Publico, Editavel) " +
                                $"VALUES (@pDataCriacao, @pUsuarioIdCriacao, @pNome, @pGrafico, @pPastaId, @pPublico, @pEditavel) " +
                                $"SELECT @@IDENTITY";
                     IDRetorno = Convert.ToInt32(Helper.ExecuteScalar(sql, Parametros, true));
                     break;
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                     sql = $"INSERT INTO {Schema}cbGrafico (DataCriacao, UsuarioIDCriacao, Nome, Grafico, PastaId, Publico, Editavel) " +
                                $"VALUES (@pDataCriacao, @pUsuarioIdCriacao, @pNome, @pGrafico, @pPastaId, @pPublico, @pEditavel); " +
                                $"SELECT LAST_INSERT_ID();";
@@ -162,7 +162,7 @@ namespace _solrezo.Caseboard.DAL
             // SQL Server and Azure SQL take "@" parameter markers, so every ':' in the text is
             // swapped. This swaps every colon in the statement, not only the markers, so a literal
             // colon added to this SQL would be changed too.
-            helper.ExecuteNonQuery((ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.SqlAzure) ? sql.Replace(':', '@') : sql, parametros, true);
+            helper.ExecuteNonQuery((ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.AzureSQL) ? sql.Replace(':', '@') : sql, parametros, true);
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper helper = new DBHelper(this.ConexaoAnalise);
             // The audit entry below is written even when the UPDATE matched no row.
-            helper.ExecuteNonQuery((ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.SqlAzure) ? updateSql.Replace(':', '@') : updateSql, Parametros, true);
+            helper.ExecuteNonQuery((ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.AzureSQL) ? updateSql.Replace(':', '@') : updateSql, Parametros, true);
 
             LogDAL logDAL = new LogDAL(this.ConexaoAnalise);
             logDAL.AdicionarLogAuditoria(usuario.UsuarioID,
@@ -255,7 +255,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuario.UsuarioID));
 
             DBHelper helper = new DBHelper(this.ConexaoAnalise);
-            helper.ExecuteNonQuery((ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.SqlAzure) ? sql.Replace(':', '@') : sql, parametros, true);
+            helper.ExecuteNonQuery((ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.AzureSQL) ? sql.Replace(':', '@') : sql, parametros, true);
 
             LogDAL logDAL = new LogDAL(this.ConexaoAnalise);
             logDAL.AdicionarLogAuditoria(usuario.UsuarioID,
@@ -327,7 +327,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioLogadoID));
 
             DBHelper helper = new DBHelper(this.ConexaoAnalise);
-            var dr = helper.ExecuteReader((ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.SqlAzure) ? sql.Replace(':', '@') : sql, parametros);
+            var dr = helper.ExecuteReader((ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.AzureSQL) ? sql.Replace(':', '@') : sql, parametros);
             while (dr.Read())
             {
                 arquivos.Add(PopulaGrafico(dr));
@@ -362,7 +362,7 @@ namespace _solrezo.Caseboard.DAL
             DBHelper helper = new DBHelper(this.ConexaoAnalise);
             // Checks helper.Provider where the other methods check ConexaoAnalise.Tipo; both come
             // from the same connection.
-            var dr = helper.ExecuteReader((helper.Provider == BancoDeDados.SqlServer || helper.Provider == BancoDeDados.SqlAzure) ? sql.Replace(':', '@') : sql, parametros);
+            var dr = helper.ExecuteReader((helper.Provider == BancoDeDados.SqlServer || helper.Provider == BancoDeDados.AzureSQL) ? sql.Replace(':', '@') : sql, parametros);
 
             while (dr.Read())
             {

@@ -61,8 +61,8 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     dbHelper.ExecuteNonQuery(command, parametros);
                     break;
-                case BancoDeDados.SQLServer:
-                case BancoDeDados.TeraData:
+                case BancoDeDados.SqlServer:
+                case BancoDeDados.Teradata:
                 case BancoDeDados.MariaDB:
                     dbHelper.ExecuteNonQuery(commandSqlServer, parametros);
                     break;
@@ -77,11 +77,11 @@ namespace _solrezo.Caseboard.DAL
             // left to DBHelper, which must convert them for that engine.
             switch (_conexao.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                     command = @"UPDATE CBGRUPO SET DataAlteracao = :pDataAlteracao, UsuarioIDAlteracao = :pUsuarioIDAlteracao, Nome = :pNome WHERE ID = :pID";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.TeraData:
+                case BancoDeDados.Teradata:
                 case BancoDeDados.MariaDB:
                     command = string.Format(@"UPDATE {0}CBGRUPO SET DataAlteracao = :pDataAlteracao, UsuarioIDAlteracao = :pUsuarioIDAlteracao, Nome = :pNome WHERE ID = :pID", Schema);
                     break;
@@ -119,7 +119,7 @@ namespace _solrezo.Caseboard.DAL
 
             // SQL Server needs '@' markers, so the ':' in each statement is swapped before it
             // runs.
-            if (dbHelper.Provider == BancoDeDados.SQLServer)
+            if (dbHelper.Provider == BancoDeDados.SqlServer)
             {
                 dbHelper.ExecuteNonQuery(command.Replace(':', '@'), parametros, true);
                 dbHelper.ExecuteNonQuery(comandoExcluirLigacoesGrupo.Replace(':', '@'), parametros, true);
@@ -172,11 +172,11 @@ namespace _solrezo.Caseboard.DAL
 
             switch (_conexao.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                     command = @"SELECT * FROM CBGRUPO WHERE ID = @pID";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.TeraData:
+                case BancoDeDados.Teradata:
                 case BancoDeDados.MariaDB:
                     command = string.Format(@"SELECT * FROM {0}CBGRUPO WHERE ID = :pID", Schema);
                     break;
@@ -187,7 +187,7 @@ namespace _solrezo.Caseboard.DAL
 
             var dbHelper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
             // Only the first row is read. Since ID is the key, there can be at most one.
-            var dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.SQLServer ? command.Replace(':','@') : command), parametros);
+            var dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.SqlServer ? command.Replace(':','@') : command), parametros);
 
             if (dr.HasRows)
             {
@@ -210,7 +210,7 @@ namespace _solrezo.Caseboard.DAL
 
             switch (_conexao.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 // MariaDB shares the '@' form with SQL Server here, unlike Inserir and Alterar. It
                 // also gets no schema prefix.
                 case BancoDeDados.MariaDB:
@@ -224,7 +224,7 @@ namespace _solrezo.Caseboard.DAL
                     break;
 
                 case BancoDeDados.Oracle:
-                case BancoDeDados.TeraData:
+                case BancoDeDados.Teradata:
                     command = string.Format(@"
                     SELECT 
                       * 
@@ -260,12 +260,12 @@ namespace _solrezo.Caseboard.DAL
             string command = string.Empty;
             switch (_conexao.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.MariaDB:
                     command = @"SELECT * FROM CBGRUPO ORDER BY NOME";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.TeraData:
+                case BancoDeDados.Teradata:
                     command = string.Format(@"SELECT * FROM {0}CBGRUPO ORDER BY NOME", Schema);
                     break;
             }
@@ -293,12 +293,12 @@ namespace _solrezo.Caseboard.DAL
 
             switch (_conexao.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.MariaDB:
                     command = @"SELECT * FROM CBGRUPO INNER JOIN CBGRUPO_USUARIO ON CBGRUPO_USUARIO.GrupoID = CBGRUPO.ID  WHERE CBGRUPO_USUARIO.UsuarioID = @pUsuarioID ORDER BY CBGRUPO.NOME";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.TeraData:
+                case BancoDeDados.Teradata:
                     // The join condition uses CBGRUPO.ID with no schema prefix. It must therefore
                     // resolve in the connection's default schema, or match the prefixed table
                     // name.
@@ -310,7 +310,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioID", usuarioID));
 
             var dbHelper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
-            var dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.SQLServer ? command.Replace(':', '@') : command), parametros);
+            var dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.SqlServer ? command.Replace(':', '@') : command), parametros);
 
             while (dr.Read())
             {
@@ -332,12 +332,12 @@ namespace _solrezo.Caseboard.DAL
 
             switch (_conexao.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.MariaDB:
                     command=  @"SELECT ID FROM CBGRUPO WHERE NOME = @pNome";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.TeraData:
+                case BancoDeDados.Teradata:
                     command = string.Format(@"SELECT ID FROM {0}CBGRUPO WHERE NOME = :pNome", Schema);
                     break;
             }
@@ -368,7 +368,7 @@ namespace _solrezo.Caseboard.DAL
 
             switch (_conexao.Tipo)
             {
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.MariaDB:
                     command = @"
                         SELECT 
@@ -383,7 +383,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.Oracle:
-                case BancoDeDados.TeraData:
+                case BancoDeDados.Teradata:
                     command = string.Format(@"
                         SELECT 
                           u.id

@@ -93,17 +93,17 @@ namespace _solrezo.Caseboard.DAL
                 switch (atributo.Tipo)
                 {
                     case TipoDeDado.Texto:
-                    case TipoDeDado.Hyperlink:
-                    case TipoDeDado.TextoFormatado:
+                    case TipoDeDado.Hiperlink:
+                    case TipoDeDado.Memorando:
                         parametroGet.RetornarComoString = true;
                         // Text-like values are stored as UTF-8 bytes. For example, "Olá" becomes 4
                         // bytes. RetornarComoString is reset afterwards because parametroGet is
                         // shared across loop passes.
-                        valorAtributo = System.Text.Encoding.UTF8.GetBytes(jDados.GetValorAtributo(parametroGet).ToString());
+                        valorAtributo = System.Text.Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jDados, parametroGet).ToString());
                         parametroGet.RetornarComoString = false;
                         break;
                     default:
-                        valorAtributo = jDados.GetValorAtributo(parametroGet);
+                        valorAtributo = AtributoHelper.GetValorAtributo(jDados, parametroGet);
                         break;
                 }
 
@@ -126,12 +126,12 @@ namespace _solrezo.Caseboard.DAL
                 if(atributo.Tipo == TipoDeDado.Texto)
                 {
                     parametroGet.RetornarComoString = true;
-                    valorAtributo = System.Text.Encoding.UTF8.GetBytes(jDados.GetValorAtributo(parametroGet).ToString());
+                    valorAtributo = System.Text.Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jDados, parametroGet).ToString());
                     parametroGet.RetornarComoString = false;
                 }
                 else
                 {
-                    valorAtributo = jDados.GetValorAtributo(parametroGet);
+                    valorAtributo = AtributoHelper.GetValorAtributo(jDados, parametroGet);
                 }
 
                 if (valorAtributo != null)
@@ -169,7 +169,7 @@ namespace _solrezo.Caseboard.DAL
 
             // SQL Server and PostgreSQL take '@' markers. Replace swaps every ':' in the marker
             // list, including any that appear inside attribute names.
-            if ( ConexaoHistorico.Tipo == BancoDeDados.SQLServer || ConexaoHistorico.Tipo == BancoDeDados.PostrgreSQL)
+            if ( ConexaoHistorico.Tipo == BancoDeDados.SqlServer || ConexaoHistorico.Tipo == BancoDeDados.Postgre)
             {
                 command.AppendFormat(
                     "INSERT INTO {0}{1} ({2}) VALUES ({3})",
@@ -259,13 +259,13 @@ namespace _solrezo.Caseboard.DAL
                 {
                     case TipoDeDado.Texto:
                         break;
-                    case TipoDeDado.Hyperlink:
+                    case TipoDeDado.Hiperlink:
                         parametroGet.RetornarComoString = true;
-                        valorAtributo = System.Text.Encoding.UTF8.GetBytes(jDados.GetValorAtributo(parametroGet).ToString());
+                        valorAtributo = System.Text.Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jDados, parametroGet).ToString());
                         parametroGet.RetornarComoString = false;
                         break;
                     default:
-                        valorAtributo = jDados.GetValorAtributo(parametroGet);
+                        valorAtributo = AtributoHelper.GetValorAtributo(jDados, parametroGet);
                         break;
                 }
 
@@ -283,7 +283,7 @@ namespace _solrezo.Caseboard.DAL
             {
                 parametroGet.AtributoModelo = atributo;
 
-                object valorAtributo = jDados.GetValorAtributo(parametroGet);
+                object valorAtributo = AtributoHelper.GetValorAtributo(jDados, parametroGet);
 
                 if (valorAtributo != null)
                 {
@@ -302,12 +302,12 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, arguments, novoArguments);
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.MariaDB:
-                case BancoDeDados.PostrgreSQL:
+                case BancoDeDados.Postgre:
                     script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, arguments, novoArguments.ToString().Replace(':', '@'));
                     break;
-                case BancoDeDados.TeraData:
+                case BancoDeDados.Teradata:
                     script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, arguments, novoArguments);
                     break;
             }

@@ -34,8 +34,8 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = string.Format("SELECT val01 from {0}VALIDATION", schema);
                         break;
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         sql = string.Format("select val01 from {0}validation", schema);
                         break;

@@ -37,8 +37,8 @@ namespace _solrezo.Caseboard.DAL
                         // MySQL positions are 1-based, so the start is 1 here.
                         sql = "select 'definition' as tabela, substring(def01, 1, 20) as chave, def01 as col1, def02 as col2, def03 as col3 from " + schema + "definition union select 'location' as tabela, substring(loc01, 1, 20) as chave, loc01 as col1, loc02 as col2, loc03 as col3 from " + schema + "location union select 'value' as tabela, substring(val01, 1, 20) as chave, val01 as col1, val02 as col2, val03 as col3 from " + schema + "value;";
                         break;
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.Postgre:
                         sql = "select 'definition' as tabela, substring(def01, 0, 20) as chave, def01 as col1, def02 as col2, def03 as col3 from " + schema + "definition union select 'location' as tabela, substring(loc01, 0, 20) as chave, loc01 as col1, loc02 as col2, loc03 as col3 from " + schema + "location union select 'value' as tabela, substring(val01, 0, 20) as chave, val01 as col1, val02 as col2, val03 as col3 from " + schema + "value;";
                         break;
                 }
@@ -75,10 +75,10 @@ namespace _solrezo.Caseboard.DAL
                         // connection's default schema.
                         sql = "SELECT SEQ_IDS.NEXTVAL FROM DUAL";
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         sql = "SELECT NEXT VALUE FOR seq_ids;";
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         sql = "SELECT nextval('seq_ids');";
                         break;
                 }

@@ -141,13 +141,13 @@ namespace _solrezo.Caseboard.DAL
                            $"ROWNUM = 1";
                     break;
                 case BancoDeDados.MySQL:
-                case BancoDeDados.MSSQL:
+                case BancoDeDados.SqlServer:
                     sql = $"SELECT TOP 1 id FROM {Schema}cbligacoes " +
                             $"WHERE hash = '{HashHelper.RetornaHashMD5(ligacao.HashDiscriminadores)}' " +
                             $"AND nometabela ='{ligacao.LigacaoModelo.NomeTabelaBanco}' " +
                             $"AND id NOT IN ({ScriptSegmentacaoLigacao}) ";
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                 case BancoDeDados.Teradata:
                     sql = $"SELECT id FROM {Schema}cbligacoes " +
                           $"WHERE hash = '{HashHelper.RetornaHashMD5(ligacao.HashDiscriminadores)}' " +
@@ -202,7 +202,7 @@ namespace _solrezo.Caseboard.DAL
                         ligacao.IdBanco = Convert.ToInt32(Helper.cmd.Parameters["pIDRETORNO"].Value);
                         break;
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.MSSQL:
+                    case BancoDeDados.SqlServer:
                         insertCbLigacoes = $"INSERT INTO {Schema}cbligacoes(nometabela, entidadeaid, entidadebid, hash) " +
                                   $"VALUES ('{ligacao.LigacaoModelo.NomeTabelaBanco}', {ligacao.EntidadeA.IdBanco}, {ligacao.EntidadeB.IdBanco}, '{HashHelper.RetornaHashMD5(ligacao.HashDiscriminadores)}')" +
                                   $" SELECT @@IDENTITY";
@@ -214,7 +214,7 @@ namespace _solrezo.Caseboard.DAL
                                      $" SELECT LAST_INSERT_ID();";
                         ligacao.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(insertCbLigacoes, fecharConexao));
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         insertCbLigacoes = $"INSERT INTO {Schema}cbligacoes(nometabela, entidadeaid, entidadebid, hash) " +
                                           $"VALUES ('{ligacao.LigacaoModelo.NomeTabelaBanco}', {ligacao.EntidadeA.IdBanco}, {ligacao.EntidadeB.IdBanco}, '{HashHelper.RetornaHashMD5(ligacao.HashDiscriminadores)}') " +
                                           $"returning id";
@@ -300,8 +300,8 @@ namespace _solrezo.Caseboard.DAL
                     object conteudo = null;
                     switch (atributoModelo.Tipo)
                     {
-                        case TipoDeDado.Imagem:
-                        case TipoDeDado.Qualquer:
+                        case TipoDeDado.FotoIdentificacao:
+                        case TipoDeDado.Binario:
                         case TipoDeDado.Arquivo:
                             // Image, generic and file attributes are read as a string and stored
                             // as UTF-8 bytes. The flag is reset right after, because
@@ -410,8 +410,8 @@ namespace _solrezo.Caseboard.DAL
                     object conteudo = null;
                     switch (atributoModelo.Tipo)
                     {
-                        case TipoDeDado.Imagem:
-                        case TipoDeDado.Qualquer:
+                        case TipoDeDado.FotoIdentificacao:
+                        case TipoDeDado.Binario:
                         case TipoDeDado.Arquivo:
                             getValueParams.RetornarComoString = true;
                             conteudo = System.Text.Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, getValueParams).ToString());
@@ -764,14 +764,14 @@ namespace _solrezo.Caseboard.DAL
             {
                 case BancoDeDados.Firebird:
                 case BancoDeDados.MySQL:
-                case BancoDeDados.MSSQL:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                     // This writes the literal 1 for true on these providers and true on
                     // PostgreSQL. Any provider not listed leaves the subquery empty.
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = 1", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     idsEntidadesNaoVisualizar = String.Format("SELECT entidadeid FROM {0}cbsegmentacaoentidade WHERE grupoid IN({1}) AND naovisualizar = 1", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = true", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     idsEntidadesNaoVisualizar = String.Format("SELECT entidadeid FROM {0}cbsegmentacaoentidade WHERE grupoid IN({1}) AND naovisualizar = TRUE", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
@@ -851,7 +851,6 @@ namespace _solrezo.Caseboard.DAL
                 {
                     switch (atributoModelo.Tipo)
                     {
-                        case TipoDeDado.Cadeia:
                         case TipoDeDado.Texto:
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
@@ -859,9 +858,9 @@ namespace _solrezo.Caseboard.DAL
                                     campos.Add("TOUPPER a." + atributoModelo.Nome + " LIKE :" + atributoModelo.Nome);
                                     break;
                                 case BancoDeDados.MySQL:
-                                case BancoDeDados.PostgreSQL:
+                                case BancoDeDados.Postgre:
                                 case BancoDeDados.Teradata:
-                                case BancoDeDados.MSSQL:
+                                case BancoDeDados.SqlServer:
                                     campos.Add("UPPER (a." + atributoModelo.Nome + ") LIKE UPPER (:" + atributoModelo.Nome + ")");
                                     break;
                             }
@@ -870,19 +869,15 @@ namespace _solrezo.Caseboard.DAL
                             // Firebird.
                             prms.Add(new DBHelper.Parametro(atributoModelo.Nome, "%" + conteudo + "%"));
                             break;
-                        case TipoDeDado.Inteiro:
-                        case TipoDeDado.Logico:
+                        case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.SimNao:
                         case TipoDeDado.Data:
                             campos.Add("a." + atributoModelo.Nome + "=:" + atributoModelo.Nome);
                             prms.Add(new DBHelper.Parametro(atributoModelo.Nome, conteudo));
                             break;
-                        case TipoDeDado.Decimal:
-                        case TipoDeDado.Dinheiro:
-                        case TipoDeDado.Double:
-                        case TipoDeDado.Float:
-                        case TipoDeDado.Monetaria:
-                        case TipoDeDado.Numerico:
-                        case TipoDeDado.Longo:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Valor:
+                        case TipoDeDado.NumeroLongo:
                             campos.Add("a." + atributoModelo.Nome + " = :" + atributoModelo.Nome);
                             prms.Add(new DBHelper.Parametro(atributoModelo.Nome, conteudo));
                             break;
@@ -899,7 +894,6 @@ namespace _solrezo.Caseboard.DAL
                 {
                     switch (atributoPadrao.Tipo)
                     {
-                        case TipoDeDado.Cadeia:
                         case TipoDeDado.Texto:
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
@@ -907,27 +901,23 @@ namespace _solrezo.Caseboard.DAL
                                     campos.Add("TOUPPER a." + atributoPadrao.Nome + " LIKE :" + atributoPadrao.Nome);
                                     break;
                                 case BancoDeDados.MySQL:
-                                case BancoDeDados.PostgreSQL:
+                                case BancoDeDados.Postgre:
                                 case BancoDeDados.Teradata:
-                                case BancoDeDados.MSSQL:
+                                case BancoDeDados.SqlServer:
                                     campos.Add("UPPER (a." + atributoPadrao.Nome + ") LIKE UPPER (:" + atributoPadrao.Nome + ")");
                                     break;
                             }
                             prms.Add(new DBHelper.Parametro(atributoPadrao.Nome, "%" + conteudo + "%"));
                             break;
-                        case TipoDeDado.Inteiro:
-                        case TipoDeDado.Logico:
+                        case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.SimNao:
                         case TipoDeDado.Data:
                             campos.Add("a." + atributoPadrao.Nome + "=:" + atributoPadrao.Nome);
                             prms.Add(new DBHelper.Parametro(atributoPadrao.Nome, conteudo));
                             break;
-                        case TipoDeDado.Decimal:
-                        case TipoDeDado.Dinheiro:
-                        case TipoDeDado.Double:
-                        case TipoDeDado.Float:
-                        case TipoDeDado.Monetaria:
-                        case TipoDeDado.Numerico:
-                        case TipoDeDado.Longo:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Valor:
+                        case TipoDeDado.NumeroLongo:
                             campos.Add("a." + atributoPadrao.Nome + " = :" + atributoPadrao.Nome);
                             prms.Add(new DBHelper.Parametro(atributoPadrao.Nome, conteudo));
                             break;
@@ -945,12 +935,12 @@ namespace _solrezo.Caseboard.DAL
             {
                 case BancoDeDados.Firebird:
                 case BancoDeDados.MySQL:
-                case BancoDeDados.MSSQL:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = 1", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     idsEntidadesNaoVisualizar = String.Format("SELECT entidadeid FROM {0}cbsegmentacaoentidade WHERE grupoid IN({1}) AND naovisualizar = 1", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = true", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     idsEntidadesNaoVisualizar = String.Format("SELECT entidadeid FROM {0}cbsegmentacaoentidade WHERE grupoid IN({1}) AND naovisualizar = TRUE", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
@@ -981,11 +971,11 @@ namespace _solrezo.Caseboard.DAL
             {
                 case BancoDeDados.Firebird:
                 case BancoDeDados.MySQL:
-                case BancoDeDados.MSSQL:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = 1", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = true", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
             }
@@ -1018,11 +1008,11 @@ namespace _solrezo.Caseboard.DAL
             {
                 case BancoDeDados.Firebird:
                 case BancoDeDados.MySQL:
-                case BancoDeDados.MSSQL:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = 1", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = true", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
             }
@@ -1054,13 +1044,13 @@ namespace _solrezo.Caseboard.DAL
                 {
                     case BancoDeDados.Firebird:
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.MSSQL:
+                    case BancoDeDados.SqlServer:
                     case BancoDeDados.Teradata:
                         sqlCountRegistroParaVerificarConsulta =
                             $"SELECT COUNT(*) AS cnt FROM {schema} WHERE grupoid IN ({string.Join(",", usuario.GruposUsuarioPertence)}) AND ligacaoid IN ({ids}) AND naoremover = 1";
                         break;
 
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         sqlCountRegistroParaVerificarConsulta =
                             $"SELECT COUNT(*) AS cnt FROM {schema} WHERE grupoid IN ({string.Join(",", usuario.GruposUsuarioPertence)}) AND ligacaoid IN ({ids}) AND naoremover = TRUE";
                         break;
@@ -1080,8 +1070,8 @@ namespace _solrezo.Caseboard.DAL
                         helper.cmd.Dispose();
                         break;
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.MSSQL:
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.Teradata:
                         cntRegistroParaVerificarConsulta = Convert.ToInt32(helper.ExecuteScalar(sqlCountRegistroParaVerificarConsulta, true));
                         break;
@@ -1117,11 +1107,11 @@ namespace _solrezo.Caseboard.DAL
             {
                 case BancoDeDados.Firebird:
                 case BancoDeDados.MySQL:
-                case BancoDeDados.MSSQL:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.Teradata:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = 1", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     idsLigacoesNaoVisualizar = String.Format("SELECT ligacaoid FROM {0}cbsegmentacaoligacao WHERE grupoid IN({1}) and naovisualizar = true", Schema, String.Join(",", usuario.GruposUsuarioPertence));
                     break;
             }

@@ -138,10 +138,10 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     helper.ExecuteNonQuery(queryOracle, parametros, true);
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                     helper.ExecuteNonQuery(queryMySql, parametros, true);
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     helper.ExecuteNonQuery(queryPostgre, parametros, true);
                     break;
                 default:
@@ -164,13 +164,13 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         query = string.Format("SELECT * FROM {0}CBLOG ORDER BY id DESC FETCH FIRST 100 ROWS ONLY", Schema);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         query = string.Format("SELECT TOP 100 * FROM cblog ORDER BY id DESC");
                         break;
                     case BancoDeDados.MySQL:
                         query = string.Format("SELECT * FROM {0}CBLOG WHERE data > '{1}' ORDER BY id DESC LIMIT 100", Schema, dataPeriodo.ToString("yyyy-MM-dd HH:mm:ss"));
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         query = string.Format("SELECT * FROM {0}CBLOG WHERE data > '{1}' ORDER BY id DESC LIMIT 100", Schema, dataPeriodo.ToString("yyyy-MM-dd HH:mm:ss"));
                         break;
                     default:
@@ -240,12 +240,12 @@ namespace _solrezo.Caseboard.DAL
                             switch (filtro.Operacao)
                             {
                                 // Igual a
-                                case OperadorPesquisa.Igual:
+                                case OperadorPesquisa.IgualA:
                                     sql = sql + "WHERE (data::date = '" + EscaparValor(filtro.DataInicio) + "' ";
                                     continue;
 
                                 // Diferente de
-                                case OperadorPesquisa.Diferente:
+                                case OperadorPesquisa.DiferenteDe:
                                     sql = sql + "WHERE (data::date != '" + EscaparValor(filtro.DataInicio) + "' ";
                                     continue;
 
@@ -260,12 +260,12 @@ namespace _solrezo.Caseboard.DAL
                                     continue;
 
                                 // Maior igual que
-                                case OperadorPesquisa.MaiorIgual:
+                                case OperadorPesquisa.MaiorOuIgualA:
                                     sql = sql + "WHERE (data::date >= '" + EscaparValor(filtro.DataInicio) + "' ";
                                     continue;
 
                                 // Menor igual que
-                                case OperadorPesquisa.MenorIgual:
+                                case OperadorPesquisa.MenorOuIgualA:
                                     sql = sql + "WHERE (data::date <= '" + EscaparValor(filtro.DataInicio) + "' ";
                                     continue;
 
@@ -286,7 +286,7 @@ namespace _solrezo.Caseboard.DAL
                             switch (filtro.Operacao)
                             {
                                 // Igual a
-                                case OperadorPesquisa.Igual: // "Igual a"
+                                case OperadorPesquisa.IgualA: // "Igual a"
                                     if (filtro.HoraInicio.Length <= 5 && filtro.HoraInicio.Contains(":00"))
                                     {
                                         sql = sql + "WHERE (data::time >= '" + EscaparValor(filtro.HoraInicio) + "' AND data::time <= '" + EscaparValor(filtro.HoraInicio.Remove(3)) + "59:59' ";
@@ -301,7 +301,7 @@ namespace _solrezo.Caseboard.DAL
                                     }
                                     continue;
 
-                                case OperadorPesquisa.Diferente: // "Diferente de"
+                                case OperadorPesquisa.DiferenteDe: // "Diferente de"
                                     if (filtro.HoraInicio.Length == 5 && filtro.HoraInicio.Contains(":00"))
                                     {
                                         sql = sql + "WHERE (data::time < '" + EscaparValor(filtro.HoraInicio) + "' OR data::time > '" + EscaparValor(filtro.HoraInicio.Remove(3)) + "59:59' ";
@@ -324,11 +324,11 @@ namespace _solrezo.Caseboard.DAL
                                     sql = sql + "WHERE (data::time < '" + EscaparValor(filtro.HoraInicio) + "' ";
                                     continue;
 
-                                case OperadorPesquisa.MaiorIgual: //"Maior igual que"
+                                case OperadorPesquisa.MaiorOuIgualA: //"Maior igual que"
                                     sql = sql + "WHERE (data::time >= '" + EscaparValor(filtro.HoraInicio) + "' ";
                                     continue;
 
-                                case OperadorPesquisa.MenorIgual: //"Menor igual que"
+                                case OperadorPesquisa.MenorOuIgualA: //"Menor igual que"
                                     sql = sql + "WHERE (data::time <= '" + EscaparValor(filtro.HoraInicio) + "' ";
                                     continue;
 
@@ -399,7 +399,7 @@ namespace _solrezo.Caseboard.DAL
                             switch (filtro.Operacao)
                             {
                                 // Igual a
-                                case OperadorPesquisa.Igual: // "Igual a"
+                                case OperadorPesquisa.IgualA: // "Igual a"
                                     if (sql.Contains("data::date"))
                                     {
                                         sql = sql + "OR data::date = '" + EscaparValor(filtro.DataInicio) + "' ";
@@ -411,7 +411,7 @@ namespace _solrezo.Caseboard.DAL
                                     continue;
 
                                 // Diferente de
-                                case OperadorPesquisa.Diferente: // "Diferente de"
+                                case OperadorPesquisa.DiferenteDe: // "Diferente de"
                                     if (sql.Contains("data::date"))
                                     {
                                         sql = sql + "OR data::date != '" + EscaparValor(filtro.DataInicio) + "' ";
@@ -447,7 +447,7 @@ namespace _solrezo.Caseboard.DAL
                                     continue;
 
                                 // Maior igual que
-                                case OperadorPesquisa.MaiorIgual: // "Maior igual que"
+                                case OperadorPesquisa.MaiorOuIgualA: // "Maior igual que"
                                     if (sql.Contains("data::date"))
                                     {
                                         sql = sql + "OR data::date >= '" + EscaparValor(filtro.DataInicio) + "' ";
@@ -459,7 +459,7 @@ namespace _solrezo.Caseboard.DAL
                                     continue;
 
                                 // Menor igual que
-                                case OperadorPesquisa.MenorIgual: // "Menor igual que"
+                                case OperadorPesquisa.MenorOuIgualA: // "Menor igual que"
                                     if (sql.Contains("data::date"))
                                     {
                                         sql = sql + "OR data::date <= '" + EscaparValor(filtro.DataInicio) + "' ";
@@ -494,7 +494,7 @@ namespace _solrezo.Caseboard.DAL
                             switch (filtro.Operacao)
                             {
                                 // Igual a
-                                case OperadorPesquisa.Igual: // "Igual a"
+                                case OperadorPesquisa.IgualA: // "Igual a"
                                     if (sql.Contains("data::time"))
                                     {
                                         if (filtro.HoraInicio.Length <= 5 && filtro.HoraInicio.Contains(":00"))
@@ -528,7 +528,7 @@ namespace _solrezo.Caseboard.DAL
                                     continue;
 
                                 // Diferente de
-                                case OperadorPesquisa.Diferente: // "Diferente de"
+                                case OperadorPesquisa.DiferenteDe: // "Diferente de"
                                     if (sql.Contains("data::time"))
                                     {
                                         if (filtro.HoraInicio.Length == 5 && filtro.HoraInicio.Contains(":00"))
@@ -586,7 +586,7 @@ namespace _solrezo.Caseboard.DAL
                                     continue;
 
                                 // Maior igual que
-                                case OperadorPesquisa.MaiorIgual: // "Maior igual que"
+                                case OperadorPesquisa.MaiorOuIgualA: // "Maior igual que"
                                     if (sql.Contains("data::time"))
                                     {
                                         sql = sql + "OR data::time >= '" + EscaparValor(filtro.HoraInicio) + "' ";
@@ -598,7 +598,7 @@ namespace _solrezo.Caseboard.DAL
                                     continue;
 
                                 // Menor igual que
-                                case OperadorPesquisa.MenorIgual: // "Menor igual que"
+                                case OperadorPesquisa.MenorOuIgualA: // "Menor igual que"
                                     if (sql.Contains("data::time"))
                                     {
                                         sql = sql + "OR data::time <= '" + EscaparValor(filtro.HoraInicio) + "' ";
@@ -714,7 +714,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (filtro.Operacao)
                     {
                         // Igual a
-                        case OperadorPesquisa.Igual: // "Igual a"
+                        case OperadorPesquisa.IgualA: // "Igual a"
                             sql = sql + "= '" + EscaparValor(filtro.ValorParametro1) + "' ";
                             break;
 
@@ -724,17 +724,17 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         // Não Contém
-                        case OperadorPesquisa.Diferente: // "Não Contém"
+                        case OperadorPesquisa.NaoContem: // "Não Contém"
                             sql = sql + " NOT LIKE '%" + EscaparValor(filtro.ValorParametro1) + "%' ";
                             break;
 
                         // Começa com
-                        case OperadorPesquisa.Iniciando: // "Começa com"
+                        case OperadorPesquisa.ComecaCom: // "Começa com"
                             sql = sql + " LIKE " + "'" + EscaparValor(filtro.ValorParametro1) + "%' ";
                             break;
 
                         // Termina com
-                        case OperadorPesquisa.Terminando: // "Termina com"
+                        case OperadorPesquisa.TerminaCom: // "Termina com"
                             sql = sql + " LIKE " + "'%" + EscaparValor(filtro.ValorParametro1) + "' ";
                             break;
 
@@ -743,11 +743,11 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         // Em
-                        case OperadorPesquisa.Em: // "Em"
+                        case OperadorPesquisa.EstaNaLista: // "Em"
                             break;
 
                         // Nulo
-                        case OperadorPesquisa.Nulo: // "Nulo"
+                        case OperadorPesquisa.EstaVazio: // "Nulo"
                             break;
 
                         default:
@@ -841,10 +841,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         query = string.Format("SELECT * FROM {0}CBLOG ORDER BY id DESC FETCH FIRST 100 ROWS ONLY", Schema);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         query = string.Format("SELECT TOP 100 * FROM cblog ORDER BY id DESC");
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         query = string.Format("SELECT * FROM {0}CBLOG ORDER BY id DESC LIMIT 100", Schema);
                         break;
@@ -985,10 +985,10 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     logCommand.Add(new LogCommand(parametros, query));
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                     logCommand.Add(new LogCommand(parametros, queryMySql));
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     logCommand.Add(new LogCommand(parametros, queryPostgreSql));
                     break;
                 default:
@@ -1041,10 +1041,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         helper.ExecuteNonQuery(queryOracle, parametros, false);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         helper.ExecuteNonQuery(queryMySql, parametros, false);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                     case BancoDeDados.MySQL:
                         helper.ExecuteNonQuery(queryPostgreSql, parametros, false);
                         break;
@@ -1093,12 +1093,12 @@ namespace _solrezo.Caseboard.DAL
                                   $@":pSUCESSO_ERRO, :pLOG)";
                         Helper.ExecuteNonQuery(queryOracle, parametros, fecharConexao);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         string queryMySql = "INSERT INTO " + Schema + @"cblog (data, usuarioid, usuarioLogin, objetoid, objetotipo, acao, descricao, ferramenta, ip, sucesso_erro, log) " +
                                                                     "VALUES (@pDATA, @pUSUARIOID, @pUSUARIOLOGIN, @pOBJETOID, @pOBJETOTIPO,  @pACAO, @pDESCRICAO, @pFERRAMENTA, @pIP, @pSUCESSO_ERRO, @pLOG )";
                         Helper.ExecuteNonQuery(queryMySql, parametros, fecharConexao);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                     case BancoDeDados.MySQL:
                         string queryPostgreSql = "INSERT INTO " + Schema + @"cblog (data, usuarioid, usuarioLogin, objetoid, objetotipo, acao, descricao, ferramenta, ip, sucesso_erro, log) " +
                                                                         "VALUES (@pDATA, @pUSUARIOID, @pUSUARIOLOGIN, @pOBJETOID, @pOBJETOTIPO,  @pACAO, @pDESCRICAO, @pFERRAMENTA, @pIP, @pSUCESSO_ERRO, @pLOG)";

@@ -125,7 +125,7 @@ namespace _solrezo.Caseboard.DAL
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
             // The query is written with ":" markers. SQL Server and Teradata need "@", so every
             // colon in the text is swapped, not only the ones in parameter markers.
-            DbDataReader rs = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.SQLServer || dbHelper.Provider == BancoDeDados.TERADATA ? query.Replace(':', '@') : query, parametros);
+            DbDataReader rs = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.SqlServer || dbHelper.Provider == BancoDeDados.Teradata ? query.Replace(':', '@') : query, parametros);
 
             while (rs.Read())
             {
@@ -267,7 +267,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (dBHelper.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         parametros.Add(new DBHelper.Parametro("pIDRetorno", 0, ParameterDirection.Output));
                         dBHelper.ExecuteNonQuery(sql, parametros, false, false);
                         // The value is read from dBHelper.cmd after the call, so the command is
@@ -275,14 +275,14 @@ namespace _solrezo.Caseboard.DAL
                         IDRetorno = Convert.ToInt32(dBHelper.cmd.Parameters["pIDRetorno"].Value);
                         dBHelper.cmd.Dispose();
                         break;
-                    case BancoDeDados.POSTGRE:
+                    case BancoDeDados.Postgre:
                         IDRetorno = Convert.ToInt32(dBHelper.ExecuteScalar(sqlPostgre, parametros));
                         break;
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.TERADATA:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.Teradata:
                         IDRetorno = Convert.ToInt32(dBHelper.ExecuteScalar(sqlSqlServer, parametros));
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         IDRetorno = Convert.ToInt32(dBHelper.ExecuteScalar(sqlMYSQL, parametros));
                         break;
                     default:
@@ -338,9 +338,9 @@ namespace _solrezo.Caseboard.DAL
                 {
                     switch (ConexaoAnalise.Tipo)
                     {
-                        case BancoDeDados.MYSQL: goto case BancoDeDados.SQLServer;
-                        case BancoDeDados.TERADATA: goto case BancoDeDados.SQLServer;
-                        case BancoDeDados.SQLServer:
+                        case BancoDeDados.MySQL: goto case BancoDeDados.SqlServer;
+                        case BancoDeDados.Teradata: goto case BancoDeDados.SqlServer;
+                        case BancoDeDados.SqlServer:
                             sql = @"
                             UPDATE CBMAPA SET 
                                 DATAALTERACAO = @pDataAlteracao, 
@@ -350,8 +350,8 @@ namespace _solrezo.Caseboard.DAL
                             WHERE ID = @pID
                         ";
                             break;
-                        case BancoDeDados.ORACLE: goto case BancoDeDados.POSTGRE;
-                        case BancoDeDados.POSTGRE:
+                        case BancoDeDados.Oracle: goto case BancoDeDados.Postgre;
+                        case BancoDeDados.Postgre:
                             sql = string.Format(@"
                             UPDATE {0}CBMAPA SET 
                                 DATAALTERACAO = :pDataAlteracao, 
@@ -367,9 +367,9 @@ namespace _solrezo.Caseboard.DAL
                 {
                     switch (ConexaoAnalise.Tipo)
                     {
-                        case BancoDeDados.MYSQL: goto case BancoDeDados.SQLServer;
-                        case BancoDeDados.TERADATA: goto case BancoDeDados.SQLServer;
-                        case BancoDeDados.SQLServer:
+                        case BancoDeDados.MySQL: goto case BancoDeDados.SqlServer;
+                        case BancoDeDados.Teradata: goto case BancoDeDados.SqlServer;
+                        case BancoDeDados.SqlServer:
                             sql = @"
                             UPDATE CBMAPA SET 
                                 DATAALTERACAO = @pDataAlteracao, 
@@ -380,8 +380,8 @@ namespace _solrezo.Caseboard.DAL
                             WHERE ID = @pID
                         ";
                             break;
-                        case BancoDeDados.ORACLE: goto case BancoDeDados.POSTGRE;
-                        case BancoDeDados.POSTGRE:
+                        case BancoDeDados.Oracle: goto case BancoDeDados.Postgre;
+                        case BancoDeDados.Postgre:
                             sql = string.Format(@"
                             UPDATE {0}CBMAPA SET 
                                 DATAALTERACAO = :pDataAlteracao, 
@@ -400,7 +400,7 @@ namespace _solrezo.Caseboard.DAL
                 parametros.Add(new DBHelper.Parametro("pUsuarioIDAlteracao", arquivoMapa.IDUsuarioAlteracao));
                 if (arquivoMapa.NomeArquivo != null)
                 {
-                    if (ConexaoAnalise.Tipo == BancoDeDados.ORACLE)
+                    if (ConexaoAnalise.Tipo == BancoDeDados.Oracle)
                     {
                         // On Oracle the name goes into the SQL text as a literal, with single
                         // quotes doubled, instead of being bound. For example O'Neil becomes
@@ -445,9 +445,9 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (ConexaoAnalise.Tipo)
                 {
-                    case BancoDeDados.MYSQL: goto case BancoDeDados.SQLServer;
-                    case BancoDeDados.TERADATA: goto case BancoDeDados.SQLServer;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.MySQL: goto case BancoDeDados.SqlServer;
+                    case BancoDeDados.Teradata: goto case BancoDeDados.SqlServer;
+                    case BancoDeDados.SqlServer:
                         // Also filtering on USUARIOIDCRIACAO means only the creator can delete.
                         // Any other user deletes 0 rows with no error and is still logged as a
                         // success.
@@ -456,8 +456,8 @@ namespace _solrezo.Caseboard.DAL
                       WHERE ID = @pID AND USUARIOIDCRIACAO = @pUsuarioIDCriacao
                     ";
                         break;
-                    case BancoDeDados.ORACLE: goto case BancoDeDados.POSTGRE;
-                    case BancoDeDados.POSTGRE:
+                    case BancoDeDados.Oracle: goto case BancoDeDados.Postgre;
+                    case BancoDeDados.Postgre:
                         sql = string.Format(@"
                       DELETE FROM {0}CBMAPA
                       WHERE ID = :pID AND USUARIOIDCRIACAO = :pUsuarioIDCriacao
@@ -500,9 +500,9 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (ConexaoAnalise.Tipo)
                 {
-                    case BancoDeDados.MYSQL: goto case BancoDeDados.SQLServer;
-                    case BancoDeDados.TERADATA: goto case BancoDeDados.SQLServer;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.MySQL: goto case BancoDeDados.SqlServer;
+                    case BancoDeDados.Teradata: goto case BancoDeDados.SqlServer;
+                    case BancoDeDados.SqlServer:
                         query = @"
                         UPDATE CBMAPA SET 
                             PUBLICO = @pPublico,
@@ -512,8 +512,8 @@ namespace _solrezo.Caseboard.DAL
                         WHERE ID = @pID AND USUARIOIDCRIACAO = @pUsuarioIDCriacao
                     ";
                         break;
-                    case BancoDeDados.ORACLE: goto case BancoDeDados.POSTGRE;
-                    case BancoDeDados.POSTGRE:
+                    case BancoDeDados.Oracle: goto case BancoDeDados.Postgre;
+                    case BancoDeDados.Postgre:
                         query = string.Format(@"
                         UPDATE {0}CBMAPA SET 
                             PUBLICO = :pPublico,
@@ -528,7 +528,7 @@ namespace _solrezo.Caseboard.DAL
                 List<DBHelper.Parametro> parametros = new List<DBHelper.Parametro>();
                 // SQL Server and Teradata get converted values. MySQL, PostgreSQL and Oracle get
                 // raw bool parameters.
-                if (ConexaoAnalise.Tipo == BancoDeDados.SQLServer || ConexaoAnalise.Tipo == BancoDeDados.TERADATA)
+                if (ConexaoAnalise.Tipo == BancoDeDados.SqlServer || ConexaoAnalise.Tipo == BancoDeDados.Teradata)
                 {
                     parametros.Add(new DBHelper.Parametro("pPublico", BancoDeDadosHelper.RetornaValorBooleanoSQLEOracle(publico)));
                     parametros.Add(new DBHelper.Parametro("pEditavel", BancoDeDadosHelper.RetornaValorBooleanoSQLEOracle(editavel)));
@@ -549,7 +549,7 @@ namespace _solrezo.Caseboard.DAL
                 DBHelper dBHelper = new DBHelper(ConexaoAnalise);
                 // This text already has "@" for SQL Server and Teradata, so the replace changes
                 // nothing there.
-                dBHelper.ExecuteNonQuery(dBHelper.Provider == BancoDeDados.SQLServer || dBHelper.Provider == BancoDeDados.TERADATA ? query.Replace(':', '@') : query, parametros);
+                dBHelper.ExecuteNonQuery(dBHelper.Provider == BancoDeDados.SqlServer || dBHelper.Provider == BancoDeDados.Teradata ? query.Replace(':', '@') : query, parametros);
             }
             catch (Exception)
             {
@@ -566,7 +566,7 @@ namespace _solrezo.Caseboard.DAL
         {
             // Every row is marked as a Caseboard file, whatever is in the database.
             ArquivoCaseboard arquivoMapa = new ArquivoCaseboard();
-            arquivoMapa.Tipo = Ferramenta.CASEBOARD_ARQUIVO;
+            arquivoMapa.Tipo = Ferramenta.Mapa;
             arquivoMapa.ID = Convert.ToInt32(dr["ID"]);
             arquivoMapa.NomeArquivo = dr["NOME"].ToString();
             arquivoMapa.IDPasta = Convert.ToInt32(dr["PASTAID"]);

@@ -31,7 +31,7 @@ namespace _solrezo.Caseboard.DAL
             // DBNull, and Convert.ToInt32 turns that into 0.
             string sql = "SELECT versao FROM " + Schema + "cbmodelo ORDER BY VERSAO DESC";
 
-            if (this._conexao.Tipo == BancoDeDados.ORACLE)
+            if (this._conexao.Tipo == BancoDeDados.Oracle)
             {
                 // Upper-cases the whole statement, including the schema prefix, so the names match
                 // Oracle's default upper-case identifiers.
@@ -101,15 +101,15 @@ namespace _solrezo.Caseboard.DAL
 
                 // Oracle has no row limit here, so the whole table comes back and row 0 is the
                 // newest version.
-                if (db.Provider == BancoDeDados.ORACLE)
+                if (db.Provider == BancoDeDados.Oracle)
                 {
                     sql = string.Format("SELECT * FROM {0}cbmodelo ORDER BY versao DESC", schema);
                 }
-                else if (db.Provider == BancoDeDados.SQLServer || db.Provider == BancoDeDados.TERADATA)
+                else if (db.Provider == BancoDeDados.SqlServer || db.Provider == BancoDeDados.Teradata)
                 {
                     sql = string.Format("SELECT top 1 * FROM {0}cbmodelo ORDER BY versao DESC", schema);
                 }
-                else if (db.Provider == BancoDeDados.MYSQL || db.Provider == BancoDeDados.POSTGRE)
+                else if (db.Provider == BancoDeDados.MySQL || db.Provider == BancoDeDados.Postgre)
                 {
                     sql = string.Format("SELECT * FROM {0}cbmodelo ORDER BY versao DESC LIMIT 1", schema);
                 }

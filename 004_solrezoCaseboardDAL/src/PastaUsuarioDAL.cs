@@ -66,8 +66,8 @@ namespace _solrezo.Caseboard.DAL
                         // parameter first; the other providers leave the command to the helper.
                         Helper.cmd.Dispose();
                         break;
-                    case BancoDeDados.SQLServer:
-                    case BancoDeDados.SQLAzure:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.AzureSQL:
                         query += " SELECT @@IDENTITY";
                         // SQL Server and Azure use '@' parameter markers, so every ':' in the
                         // query is swapped; any literal colon in the text would be swapped too.
@@ -79,7 +79,7 @@ namespace _solrezo.Caseboard.DAL
                         // comes from the same session as the insert.
                         id = Convert.ToInt32(Helper.ExecuteScalar(query.Replace(':', '@'), parametros, true));
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         query += " returning pastaid";
                         // Postgres keeps the ':' markers, so the query is not rewritten; the new
                         // key is read as the scalar from RETURNING.
@@ -105,7 +105,7 @@ namespace _solrezo.Caseboard.DAL
                 string query = $"UPDATE {Schema}cbpastasusuario SET nome = :nome WHERE pastaid = {pasta.ID}";
                 var parametros = new System.Collections.Generic.List<DBHelper.Parametro>();
                 parametros.Add(new DBHelper.Parametro("nome", pasta.Nome));
-                if (Helper.Provider == BancoDeDados.SQLServer || Helper.Provider == BancoDeDados.SQLAzure || Helper.Provider == BancoDeDados.MySQL)
+                if (Helper.Provider == BancoDeDados.SqlServer || Helper.Provider == BancoDeDados.AzureSQL || Helper.Provider == BancoDeDados.MySQL)
                     query = query.Replace(':', '@');
                 Helper.ExecuteScalar(query, parametros, true);
             }

@@ -168,14 +168,13 @@ namespace _solrezo.Caseboard.DAL
 
                     dbHelper.cmd.Dispose();
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                     idPesquisaVisualInserida = Convert.ToInt32(dbHelper.ExecuteScalar(instrucaoSqlSqlServer, parametros, true));
                     break;
-                case BancoDeDados.MySql:
-                case BancoDeDados.MySQL8:
+                case BancoDeDados.MySQL:
                     idPesquisaVisualInserida = Convert.ToInt32(dbHelper.ExecuteScalar(instrucaoSqlMySql, parametros, true));
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     idPesquisaVisualInserida = Convert.ToInt32(dbHelper.ExecuteScalar(instrucaoSqlTeradata, parametros, true));
                     break;
             }
@@ -249,7 +248,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pID", pesquisaVisual.ID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySql || dbHelper.Provider == BancoDeDados.MySQL8) ? nomePesquisa.Replace(':', '@') : nomePesquisa, parametros, true);
+            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? nomePesquisa.Replace(':', '@') : nomePesquisa, parametros, true);
 
             LogDAL logDAL = new LogDAL(ConexaoAnalise);
             logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, pesquisaVisual.ID,
@@ -273,7 +272,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuario.UsuarioID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySql || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSql.Replace(':', '@') : instrucaoSql, parametros, true);
+            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSql.Replace(':', '@') : instrucaoSql, parametros, true);
 
             LogDAL logDAL = new LogDAL(ConexaoAnalise);
             logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null,
@@ -288,7 +287,7 @@ namespace _solrezo.Caseboard.DAL
         private static ArquivoCaseboard PopulaPesquisaVisual(DbDataReader dr, BancoDeDados tipo)
         {
             ArquivoCaseboard pesquisaVisual = new ArquivoCaseboard();
-            pesquisaVisual.Tipo = Ferramenta.Busca;
+            pesquisaVisual.Tipo = Ferramenta.PesquisaVisual;
             pesquisaVisual.ID = Convert.ToInt32(dr["ID"]);
             pesquisaVisual.NomeArquivo = dr["NOME"].ToString();
             pesquisaVisual.IDPasta = Convert.ToInt32(dr["PASTAID"]);
@@ -356,7 +355,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pID", buscaVisualID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySql || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
+            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
             if (dr.HasRows)
             {
                 dr.Read();
@@ -386,7 +385,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioLogadoID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySql || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
+            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
             while (dr.Read())
             {
                 listArquivo.Add(PopulaPesquisaVisual(dr, dbHelper.Provider));
@@ -415,7 +414,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioLogadoID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySql || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
+            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
             while (dr.Read())
             {
                 listArquivo.Add(PopulaPesquisaVisual(dr, dbHelper.Provider));
@@ -440,12 +439,11 @@ namespace _solrezo.Caseboard.DAL
             switch (ConexaoAnalise.Tipo)
             {
                 case BancoDeDados.Oracle:
-                case BancoDeDados.MySql: 
-                case BancoDeDados.MySQL8:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.MySQL: 
+                case BancoDeDados.Postgre:
                     instrucaoSQL = $"SELECT DISTINCT USUARIOIDCRIACAO FROM {pSchemaCaseboardAnalise}CBPESQUISAVISUAL WHERE USUARIOIDCRIACAO <> :pUsuarioIDCriacao AND PUBLICO = 1";
                     break;
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                     instrucaoSQL = $"SELECT DISTINCT USUARIOIDCRIACAO FROM {pSchemaCaseboardAnalise}CBPESQUISAVISUAL WHERE USUARIOIDCRIACAO <> :pUsuarioIDCriacao AND PUBLICO = TRUE";
                     break;
             }
@@ -454,7 +452,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioLogadoID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySql || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
+            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
             while (dr.Read())
             {
                 listUsuarioID.Add(Convert.ToInt32(dr["USUARIOIDCRIACAO"]));
@@ -492,7 +490,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySql || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros, true);
+            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros, true);
         }
 
         #endregion
@@ -529,7 +527,7 @@ namespace _solrezo.Caseboard.DAL
                 if (dbHelper.Provider == BancoDeDados.Oracle)
                     VariaveisAmbienteOracle();
 
-                if (dbHelper.Provider == BancoDeDados.PostgreSQL)
+                if (dbHelper.Provider == BancoDeDados.Postgre)
                     instrucaoSQL = instrucaoSQL.Replace("\"", "");
 
                 query = dbHelper.DataAdapterAsync(instrucaoSQL, true).Result;

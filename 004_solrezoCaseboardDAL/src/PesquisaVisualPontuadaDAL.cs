@@ -110,17 +110,17 @@ namespace _solrezo.Caseboard.DAL
 
             switch (dbHelper.Provider)
             {
-                case BancoDeDados.ORACLE:
+                case BancoDeDados.Oracle:
                     lstParam.Add(new DBHelper.Parametro("pIDRetorno", 0, ParameterDirection.Output));
                     dbHelper.ExecuteNonQuery(cmdOracle, lstParam, false, false);
                     returnId = Convert.ToInt32(dbHelper.cmd.Parameters["pIDRetorno"].Value);
                     dbHelper.cmd.Dispose();
                     break;
-                case BancoDeDados.POSTGRESQL:
+                case BancoDeDados.Postgre:
                     returnId = Convert.ToInt32(dbHelper.ExecuteScalar(cmdPSQL.Replace(':', '@'), lstParam, true));
                     break;
-                case BancoDeDados.MSSQLSERVER:
-                case BancoDeDados.MYSQL:
+                case BancoDeDados.SqlServer:
+                case BancoDeDados.MySQL:
                     returnId = Convert.ToInt32(dbHelper.ExecuteScalar(cmdMSSQL, lstParam, true));
                     break;
             }
@@ -189,7 +189,7 @@ namespace _solrezo.Caseboard.DAL
             lstParam.Add(new DBHelper.Parametro("pUsuarioIDAlteracao", pesquisaVisual.IDUsuarioAlteracao));
             if (pesquisaVisual.NomeArquivo != null)
             {
-                if (ConexaoAnalise.Tipo == BancoDeDados.ORACLE)
+                if (ConexaoAnalise.Tipo == BancoDeDados.Oracle)
                     cmd = cmd.Replace(":pNome", "'" + pesquisaVisual.NomeArquivo.Replace("'", "''") + "'");
                 else
                     lstParam.Add(new DBHelper.Parametro("pNome", pesquisaVisual.NomeArquivo));
@@ -200,7 +200,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
             dbHelper.ExecuteNonQuery(
-                (dbHelper.Provider == BancoDeDados.MSSQLSERVER || dbHelper.Provider == BancoDeDados.MYSQL) ? cmd.Replace(':', '@') : cmd,
+                (dbHelper.Provider == BancoDeDados.SqlServer || dbHelper.Provider == BancoDeDados.MySQL) ? cmd.Replace(':', '@') : cmd,
                 lstParam,
                 true
                 );
@@ -233,7 +233,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
             dbHelper.ExecuteNonQuery(
-                (dbHelper.Provider == BancoDeDados.MSSQLSERVER || dbHelper.Provider == BancoDeDados.MYSQL) ? cmd.Replace(':', '@') : cmd,
+                (dbHelper.Provider == BancoDeDados.SqlServer || dbHelper.Provider == BancoDeDados.MySQL) ? cmd.Replace(':', '@') : cmd,
                 lstParam,
                 true
                 );
@@ -256,7 +256,7 @@ namespace _solrezo.Caseboard.DAL
         private static ArquivoCaseboard PopulaPesquisaVisual(DbDataReader dr, BancoDeDados tipo)
         {
             ArquivoCaseboard pesquisaVisual = new ArquivoCaseboard();
-            pesquisaVisual.Tipo = Ferramenta.PesquisaVisualPontuada;
+            pesquisaVisual.Tipo = Ferramenta.PesquisaPontuada;
             pesquisaVisual.ID = Convert.ToInt32(dr["ID"]);
             pesquisaVisual.NomeArquivo = dr["NOME"].ToString();
             pesquisaVisual.IDPasta = Convert.ToInt32(dr["PASTAID"]);            
@@ -296,7 +296,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
             DbDataReader dr = dbHelper.ExecuteReader(
-                (dbHelper.Provider == BancoDeDados.MSSQLSERVER || dbHelper.Provider == BancoDeDados.MYSQL) ? cmd.Replace(':', '@') : cmd,
+                (dbHelper.Provider == BancoDeDados.SqlServer || dbHelper.Provider == BancoDeDados.MySQL) ? cmd.Replace(':', '@') : cmd,
                 lstParam
                 );
             if (dr.HasRows)
@@ -350,7 +350,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
             DbDataReader dr = dbHelper.ExecuteReader(
-                (dbHelper.Provider == BancoDeDados.MSSQLSERVER || dbHelper.Provider == BancoDeDados.MYSQL) ? cmd.Replace(':', '@') : cmd,
+                (dbHelper.Provider == BancoDeDados.SqlServer || dbHelper.Provider == BancoDeDados.MySQL) ? cmd.Replace(':', '@') : cmd,
                 lstParam
                 );
 
@@ -377,7 +377,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);            
             DbDataReader dr = dbHelper.ExecuteReader(
-                (dbHelper.Provider == BancoDeDados.MSSQLSERVER || dbHelper.Provider == BancoDeDados.MYSQL) ? cmd.Replace(':', '@') : cmd,
+                (dbHelper.Provider == BancoDeDados.SqlServer || dbHelper.Provider == BancoDeDados.MySQL) ? cmd.Replace(':', '@') : cmd,
                 lstParam
                 );
 
@@ -396,15 +396,15 @@ namespace _solrezo.Caseboard.DAL
             string cmd = string.Empty;
             switch (ConexaoAnalise.Tipo)
             {
-                case BancoDeDados.ORACLE:
-                case BancoDeDados.MSSQLSERVER:
-                case BancoDeDados.TERADATA:
-                case BancoDeDados.MYSQL:
+                case BancoDeDados.Oracle:
+                case BancoDeDados.SqlServer:
+                case BancoDeDados.Teradata:
+                case BancoDeDados.MySQL:
                     cmd = string.Format(
                     "SELECT DISTINCT USUARIOIDCRIACAO FROM {0}CBPESQUISAVISUALPONTUADA WHERE USUARIOIDCRIACAO <> :pUsuarioIDCriacao AND PUBLICO = 1", Schema);
                     break;
 
-                case BancoDeDados.POSTGRESQL:
+                case BancoDeDados.Postgre:
                     cmd = string.Format(
                     "SELECT DISTINCT USUARIOIDCRIACAO FROM {0}CBPESQUISAVISUALPONTUADA WHERE USUARIOIDCRIACAO <> :pUsuarioIDCriacao AND PUBLICO = TRUE", Schema);
                     break;
@@ -416,7 +416,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
             DbDataReader dr = dbHelper.ExecuteReader(
-                (dbHelper.Provider == BancoDeDados.MSSQLSERVER || dbHelper.Provider == BancoDeDados.MYSQL) ? cmd.Replace(':', '@') : cmd,
+                (dbHelper.Provider == BancoDeDados.SqlServer || dbHelper.Provider == BancoDeDados.MySQL) ? cmd.Replace(':', '@') : cmd,
                 lstParam
                 );
 
@@ -450,7 +450,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
             dbHelper.ExecuteNonQuery(
-                (dbHelper.Provider == BancoDeDados.MSSQLSERVER || dbHelper.Provider == BancoDeDados.MYSQL || dbHelper.Provider == BancoDeDados.TERADATA) ? cmd.Replace(':', '@') : cmd,
+                (dbHelper.Provider == BancoDeDados.SqlServer || dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.Teradata) ? cmd.Replace(':', '@') : cmd,
                 lstParam,
                 true
                 );
@@ -466,7 +466,7 @@ namespace _solrezo.Caseboard.DAL
         {
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
             
-            if (dbHelper.Provider == BancoDeDados.ORACLE)
+            if (dbHelper.Provider == BancoDeDados.Oracle)
                 VariaveisAmbienteOracle();
 
             DataTable dtResults = new DataTable();

@@ -361,11 +361,11 @@ namespace _solrezo.Caseboard.DAL
                     dbHelper.cmd.Dispose();
                     break;
 
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     retorno = Convert.ToInt32(dbHelper.ExecuteScalar(sqlPostgre, parametros, true));
                     break;
 
-                case BancoDeDados.SQLServer:
+                case BancoDeDados.SqlServer:
                 case BancoDeDados.AzureSQL:
                     retorno = Convert.ToInt32(dbHelper.ExecuteScalar(sqlSQLServer, parametros, true));
                     break;

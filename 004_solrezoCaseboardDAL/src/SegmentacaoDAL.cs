@@ -70,7 +70,7 @@ namespace _solrezo.Caseboard.DAL
                     // Firebird and SQL Server take '@'-prefixed placeholders. The other providers
                     // keep ':'. Parameter names are added without any prefix, so only the SQL text
                     // changes.
-                    if (this.Helper.Provider == BancoDeDados.Firebird || this.Helper.Provider == BancoDeDados.SQLServer)
+                    if (this.Helper.Provider == BancoDeDados.Firebird || this.Helper.Provider == BancoDeDados.SqlServer)
                     {
                         valoresProjetoEGrupo = valoresProjetoEGrupo.Replace(':', '@');
                     }
@@ -84,7 +84,7 @@ namespace _solrezo.Caseboard.DAL
                     // provider gets the value from RetornaValorBooleanoSQLEOracle instead. This
                     // split must match the one in the read queries, which compare against 0 or
                     // False.
-                    if (this.Helper.Provider != BancoDeDados.PostgreSQL)
+                    if (this.Helper.Provider != BancoDeDados.Postgre)
                     {
                         parametrosProjetoEGrupo.Add(new DBHelper.Parametro("pnaovisualizar", BancoDeDadosHelper.RetornaValorBooleanoSQLEOracle(item.NaoVisualizar)));
                         parametrosProjetoEGrupo.Add(new DBHelper.Parametro("pnaoalterar", BancoDeDadosHelper.RetornaValorBooleanoSQLEOracle(item.NaoAlterar)));
@@ -127,9 +127,9 @@ namespace _solrezo.Caseboard.DAL
                 var sql = string.Empty;
                 switch (helper.Provider)
                 {
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.Firebird:
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         sql = $"SELECT * FROM {schema}cbsegmentacaoligacao WHERE grupoid = {grupoID}";
                         break;
                     case BancoDeDados.SQLite:
@@ -169,7 +169,7 @@ namespace _solrezo.Caseboard.DAL
                     camposProjetoEGrupo += "grupoid, datacriacao, usuarioidcriacao, naovisualizar, naoalterar, naoremover";
                     valoresProjetoEGrupo = ":pojetoid, :pgrupoid, :pdatacriacao, :pusuarioidcriacao, :pnaovisualizar, :pnaoalterar, :pnaoremover";
 
-                    if (helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.SQLServer)
+                    if (helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.SqlServer)
                     {
                         valoresProjetoEGrupo = valoresProjetoEGrupo.Replace(':', '@');
                     }
@@ -178,7 +178,7 @@ namespace _solrezo.Caseboard.DAL
                     parametrosProjetoEGrupo.Add(new DBHelper.Parametro("pgrupoid", item.Item2.GrupoID));
                     parametrosProjetoEGrupo.Add(new DBHelper.Parametro("pdatacriacao", DateTime.Now));
                     parametrosProjetoEGrupo.Add(new DBHelper.Parametro("pusuarioidcriacao", item.Item2.UsuarioIDCriacao));
-                    if (helper.Provider != BancoDeDados.PostgreSQL)
+                    if (helper.Provider != BancoDeDados.Postgre)
                     {
                         parametrosProjetoEGrupo.Add(new DBHelper.Parametro("pnaovisualizar", BancoDeDadosHelper.RetornaValorBooleanoSQLEOracle(item.Item2.NaoVisualizar)));
                         parametrosProjetoEGrupo.Add(new DBHelper.Parametro("pnaoalterar", BancoDeDadosHelper.RetornaValorBooleanoSQLEOracle(item.Item2.NaoAlterar)));
@@ -219,9 +219,9 @@ namespace _solrezo.Caseboard.DAL
                 var sql = string.Empty;
                 switch (helper.Provider)
                 {
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.Firebird:
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         sql = $"SELECT * FROM {schema}cbsegmentacaoentidade WHERE grupoid = {grupoID}";
                         break;
                     case BancoDeDados.SQLite:
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.DAL
                     parametros.Add(new DBHelper.Parametro("ojetoid", objeto.IdBanco));
                     parametros.Add(new DBHelper.Parametro("dataalteracao", DateTime.Now));
                     parametros.Add(new DBHelper.Parametro("usuarioidalteracao", usuario.UsuarioID));
-                    if (helper.Provider != BancoDeDados.PostgreSQL)
+                    if (helper.Provider != BancoDeDados.Postgre)
                     {
                         parametros.Add(new DBHelper.Parametro("naovisualizar", BancoDeDadosHelper.RetornaValorBooleanoSQLEOracle(item.NaoVisualizar)));
                         parametros.Add(new DBHelper.Parametro("naoalterar", BancoDeDadosHelper.RetornaValorBooleanoSQLEOracle(item.NaoAlterar)));
@@ -301,7 +301,7 @@ namespace _solrezo.Caseboard.DAL
             var sqlEntidades = new System.Text.StringBuilder();
             // These providers store the flag as a number, so a missing row defaults to 0. The
             // other branch uses a native boolean and defaults to False.
-            if (helper.Provider == BancoDeDados.SQLite || helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.Oracle || helper.Provider == BancoDeDados.SQLServer)
+            if (helper.Provider == BancoDeDados.SQLite || helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.Oracle || helper.Provider == BancoDeDados.SqlServer)
             {
                 // The group filter sits in the ON clause, not in WHERE. That way an entity with no
                 // flag row for the user's groups still comes back, with naoVisualizar 0 or False.
@@ -362,7 +362,7 @@ namespace _solrezo.Caseboard.DAL
             var sqlEntidades = new System.Text.StringBuilder();
             // Oracle is not in this list, unlike the visibility queries, so here it takes the
             // boolean False branch.
-            if (helper.Provider == BancoDeDados.SQLite || helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.SQLServer)
+            if (helper.Provider == BancoDeDados.SQLite || helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.SqlServer)
             {
                 sqlEntidades.Append($@"
                 SELECT {Schema}cbEntidades.ID AS ""ID"",  
@@ -411,7 +411,7 @@ namespace _solrezo.Caseboard.DAL
 
             var sqlEntidades = new System.Text.StringBuilder();
             // The numeric 0 default applies to these providers. All others get the boolean False.
-            if (helper.Provider == BancoDeDados.SQLite || helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.SQLServer)
+            if (helper.Provider == BancoDeDados.SQLite || helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.SqlServer)
             {
                 sqlEntidades.Append($@"
                 SELECT {Schema}cbligacoes.ID AS ""ID"",
@@ -458,7 +458,7 @@ namespace _solrezo.Caseboard.DAL
             DBHelper helper = new DBHelper(this.ConexaoAnalise);
 
             var sqlEntidades = new System.Text.StringBuilder();
-            if (helper.Provider == BancoDeDados.SQLite || helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.Oracle || helper.Provider == BancoDeDados.SQLServer)
+            if (helper.Provider == BancoDeDados.SQLite || helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.Oracle || helper.Provider == BancoDeDados.SqlServer)
             {
                 sqlEntidades.Append($@"
                 SELECT cbLigacoes.ID AS ""ID"",  

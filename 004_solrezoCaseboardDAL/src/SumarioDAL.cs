@@ -156,7 +156,7 @@ namespace _solrezo.Caseboard.DAL
 
                     // On Oracle the table name is cut to 30 characters to match the name under
                     // which it was created. The original name stays in nometabela.
-                    if (DalHelper.Provider == BancoDeDados.OracleDB && e.NomeTabelaBanco.Length > 30)
+                    if (DalHelper.Provider == BancoDeDados.Oracle && e.NomeTabelaBanco.Length > 30)
                     {
                         nomeTabela = e.NomeTabelaBanco.Substring(0, 30);
                     }
@@ -176,7 +176,7 @@ namespace _solrezo.Caseboard.DAL
                     dr["nometabela"] = l.NomeTabelaBanco;
 
                     var nomeTabela = l.NomeTabelaBanco;
-                    if (DalHelper.Provider == BancoDeDados.OracleDB && l.NomeTabelaBanco.Length > 30)
+                    if (DalHelper.Provider == BancoDeDados.Oracle && l.NomeTabelaBanco.Length > 30)
                     {
                         nomeTabela = l.NomeTabelaBanco.Substring(0, 30);
                     }

@@ -1,4 +1,5 @@
 using _solrezo.Caseboard.Entities;
+using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using System;
@@ -66,7 +67,7 @@ namespace _solrezo.Caseboard.DAL
 
             // SQL Server receives the flag as a char, '1' or '0'. Every other engine receives an
             // int, 1 or 0.
-            if (dbHelper.Provider == BancoDeDados.SQLSERVER)
+            if (dbHelper.Provider == BancoDeDados.SqlServer)
             {
                 pars.Add(new DBHelper.Parametro("pAdministrador", administrador ? '1' : '0'));
             }
@@ -76,7 +77,7 @@ namespace _solrezo.Caseboard.DAL
             // the provider that uses them, so edit the script by its case, not by its name.
             switch (dbHelper.Provider)
             {
-                case BancoDeDados.OracleDB:
+                case BancoDeDados.Oracle:
                     // Oracle returns the new ID through the output parameter filled by RETURNING
                     // INTO.
                     pars.Add(new DBHelper.Parametro("pIDRETORNO", 0, ParameterDirection.Output));
@@ -84,10 +85,10 @@ namespace _solrezo.Caseboard.DAL
                     usuarioId = Convert.ToInt32(dbHelper.cmd.Parameters["pIDRETORNO"].Value);
                     dbHelper.cmd.Dispose();
                     break;
-                case BancoDeDados.Tedadata:
+                case BancoDeDados.Teradata:
                     usuarioId = Convert.ToInt32(dbHelper.ExecuteScalar(scriptMysql, pars, false));
                     break;
-                case BancoDeDados.SQLSERVER:
+                case BancoDeDados.SqlServer:
                     usuarioId = Convert.ToInt32(dbHelper.ExecuteScalar(scriptTeradata, pars, false));
                     break;
                 case BancoDeDados.MySQL:
@@ -174,7 +175,7 @@ namespace _solrezo.Caseboard.DAL
                 new DBHelper.Parametro("pCelularSMS", usuario.Telefone)
             };
 
-            if (dbHelper.Provider == BancoDeDados.SQLSERVER)
+            if (dbHelper.Provider == BancoDeDados.SqlServer)
             {
                 pars.Add(new DBHelper.Parametro("pAdministrador", usuario.Administrador ? '1' : '0'));
             }
@@ -202,7 +203,7 @@ namespace _solrezo.Caseboard.DAL
         public void Bloquear(int usuarioParaBloquearID, int usuarioLogadoID)
         {
             var script = string.Format("UPDATE {0}CBUSUARIO SET DataAlteracao = :pDataAlteracao, UsuarioIDAlteracao = :pUsuarioIDAlteracao, \r\n                              " +
-                                       "INATIVO = {1} WHERE ID = :pID", Schema, _conexao.Tipo == BancoDeDados.SQLSERVER ? "TRUE" : 1.ToString());
+                                       "INATIVO = {1} WHERE ID = :pID", Schema, _conexao.Tipo == BancoDeDados.SqlServer ? "TRUE" : 1.ToString());
 
             var pars = new List<DBHelper.Parametro>
             {
@@ -312,7 +313,7 @@ namespace _solrezo.Caseboard.DAL
 
             // Teradata and MySQL scripts have ':' swapped for '@'. The Replace acts on every ':'
             // in the SQL, not only on the placeholders.
-            var dr = drH.ExecuteReader(drH.Provider == BancoDeDados.Tedadata || drH.Provider == BancoDeDados.MySQL
+            var dr = drH.ExecuteReader(drH.Provider == BancoDeDados.Teradata || drH.Provider == BancoDeDados.MySQL
                 ? script.Replace(':', '@')
                 : script, pars);
             if (dr.HasRows)
@@ -351,7 +352,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
 
-            var dr = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.Tedadata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars);
+            var dr = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.Teradata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars);
             if (dr.HasRows)
             {
                 dr.Read();
@@ -404,7 +405,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
 
-            var dr = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.Tedadata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars);
+            var dr = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.Teradata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars);
 
             while (dr.Read())
             {
@@ -437,7 +438,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
 
-            dbHelper.ExecuteNonQuery(dbHelper.Provider == BancoDeDados.Tedadata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars, true);
+            dbHelper.ExecuteNonQuery(dbHelper.Provider == BancoDeDados.Teradata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars, true);
         }
 
         /// <summary>
@@ -456,7 +457,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
 
-            var dr = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.Tedadata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars);
+            var dr = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.Teradata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars);
 
             if (dr.HasRows)
             {
@@ -482,7 +483,7 @@ namespace _solrezo.Caseboard.DAL
 
             DBHelper dbHelper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
 
-            var dr = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.Tedadata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars);
+            var dr = dbHelper.ExecuteReader(dbHelper.Provider == BancoDeDados.Teradata || dbHelper.Provider == BancoDeDados.MySQL ? script.Replace(':', '@') : script, pars);
             if (!dr.HasRows) return null;
 
             dr.Read();

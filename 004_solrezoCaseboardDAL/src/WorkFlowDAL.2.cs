@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using Npgsql;
 using System;
 using System.Collections.Generic;
 using System.Configuration;
@@ -43,8 +42,8 @@ namespace _solrezo.Caseboard.DAL
                         // engines omit ID from the column list.
                         comandoSQL = string.Format("INSERT INTO {0}CBWORKFLOW_CONCLUSAOEQUIPE (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_CONCLUSAOEQUIPE.Nextval, {2})", Schema, colunas.ToString(), valores.ToString());
                         break;
-                    case BancoDeDados.PostgreSQL:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         comandoSQL = string.Format("INSERT INTO {0}cbworkflow_conclusaoequipe ({1}) VALUES ({2})", Schema, colunas.ToString(), valores.ToString());
                         break;
@@ -73,8 +72,8 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = string.Format("SELECT count(a.id_tarefa) FROM {0}CBWORKFLOW_TAREFAUSUARIO a INNER JOIN {0}CBWORKFLOW_PROCESSOS b ON b.idtarefa = a.id_tarefa AND b.idcaso = a.id_caso WHERE usuarioid = {1} AND b.status = 2 GROUP BY id_tarefa ", schema, usuarioID);
                         break;
-                    case BancoDeDados.PostgreSQL:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql = string.Format("SELECT count(a.id_tarefa) FROM {0}cbworkflow_tarefausuario a INNER JOIN {0}cbworkflow_processos b ON b.idtarefa = a.id_tarefa AND b.idcaso = a.id_caso WHERE usuarioid = {1} AND b.status = 2 GROUP BY id_tarefa ", schema, usuarioID);
                         break;
@@ -122,8 +121,8 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = string.Format("SELECT count(a.id_tarefa) FROM {0}CBWORKFLOW_TAREFAUSUARIO a INNER JOIN {0}CBWORKFLOW_PROCESSOS b ON b.idtarefa = a.id_tarefa AND b.idcaso = a.id_caso WHERE usuarioid = {1} AND b.status = 5 GROUP BY id_tarefa ", schema, usuarioID);
                         break;
-                    case BancoDeDados.PostgreSQL:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql = string.Format("SELECT count(a.id_tarefa) FROM {0}cbworkflow_tarefausuario a INNER JOIN {0}cbworkflow_processos b ON b.idtarefa = a.id_tarefa AND b.idcaso = a.id_caso WHERE usuarioid = {1} AND b.status = 5 GROUP BY id_tarefa ", schema, usuarioID);
                         break;
@@ -207,8 +206,8 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = string.Format("SELECT count(a.id_tarefa) FROM {0}CBWORKFLOW_TAREFAUSUARIO a INNER JOIN {0}CBWORKFLOW_PROCESSOS b ON b.idtarefa = a.id_tarefa AND b.idcaso = a.id_caso WHERE usuarioid = {1} AND b.status = 6 GROUP BY id_tarefa ", schema, usuarioID);
                         break;
-                    case BancoDeDados.PostgreSQL:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql = string.Format("SELECT count(a.id_tarefa) FROM {0}cbworkflow_tarefausuario a INNER JOIN {0}cbworkflow_processos b ON b.idtarefa = a.id_tarefa AND b.idcaso = a.id_caso WHERE usuarioid = {1} AND b.status = 6 GROUP BY id_tarefa ", schema, usuarioID);
                         break;
@@ -262,8 +261,8 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("UPDATE {0}CBWORKFLOW SET {1} WHERE id = {2}", schema, sqlPartClause.ToString().Replace(':', '@'), idModelo);
                         break;
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.PostgreSQL:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("UPDATE {0}cbworkflow SET {1} WHERE id = {2}", schema, sqlPartClause.ToString(), idModelo);
                         break;
                 }
@@ -306,8 +305,8 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("UPDATE {0}{1} SET {2} WHERE id = {3}", schema, nomeTabela, sqlPartClause.ToString().Replace(':', '@'), idCaso);
                         break;
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.PostgreSQL:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("UPDATE {0}{1} SET {2} WHERE id = {3}", schema, nomeTabela, sqlPartClause.ToString(), idCaso);
                         break;
                 }
@@ -347,8 +346,8 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("UPDATE {0}{1} SET {2} WHERE id = {3}", schema, nomeTabela, sqlPartClause.ToString().Replace(':', '@'), idCaso);
                         break;
                     case BancoDeDados.Oracle:
-                    case BancoDeDados.PostgreSQL:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("UPDATE {0}{1} SET {2} WHERE id = {3}", schema, nomeTabela, sqlPartClause.ToString(), idCaso);
                         break;
                 }
@@ -385,13 +384,13 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Teradata:
                         sql = $"SELECT COUNT(id) as count, DATEADD(MONTH, DATEDIFF(MONTH, 0, {nomeColuna}), 0) as date_trunc FROM {schema}{nomeTabela} WHERE {colunaGestorDeCasos} = 1 GROUP BY DATEADD(MONTH, DATEDIFF(MONTH, 0, {nomeColuna}), 0)";
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         // PostgreSQL compares the flag column with TRUE, while the other engines
                         // compare it with 1, so this column is expected to be boolean here and
                         // numeric elsewhere.
                         sql = $"SELECT COUNT(id), DATE_TRUNC('month', {nomeColuna}) FROM {schema}{nomeTabela} WHERE {colunaGestorDeCasos} = TRUE GROUP BY DATE_TRUNC('month', {nomeColuna})";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         // MySQL returns the month as a "YYYY-MM-01" string, not a date value. For
                         // example, 2023-03-17 becomes "2023-03-01".
                         sql = $"SELECT COUNT(id), DATE_FORMAT({nomeColuna}, \"%Y-%m-01\") FROM {schema}{nomeTabela} WHERE {colunaGestorDeCasos} = 1 GROUP BY DATE_FORMAT({nomeColuna}, \"%Y-%m-01\")";
@@ -420,10 +419,10 @@ namespace _solrezo.Caseboard.DAL
                         sql = $"SELECT * FROM {schema}CBWORKFLOW_TAREFAUSUARIO WHERE USUARIOID = {usuarioID}";
                         break;
                     case BancoDeDados.Teradata:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1}", schema, usuarioID);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1}", schema, usuarioID);
                         break;
                 }
@@ -455,10 +454,10 @@ namespace _solrezo.Caseboard.DAL
                         query = string.Format("SELECT status FROM {0}CBWORKFLOW_PROCESSOS WHERE idcaso = {1} AND idtarefa = {2}", schema, idCaso, idTarefa);
                         break;
                     case BancoDeDados.Teradata:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         query = string.Format("SELECT status FROM {0}cbworkflow_processos WHERE idcaso = {1} AND idtarefa = {2}", schema, idCaso, idTarefa);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         query = string.Format("SELECT status FROM {0}cbworkflow_processos WHERE idcaso = {1} AND idtarefa = {2}", schema, idCaso, idTarefa);
                         break;
                 }
@@ -488,10 +487,10 @@ namespace _solrezo.Caseboard.DAL
                         query = string.Format("SELECT tipogateway FROM {0}CBWORKFLOW_PROCESSOS WHERE idcaso = {1} AND idtarefa = {2} AND tipo = 1", schema, idCaso, idItem);
                         break;
                     case BancoDeDados.Teradata:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         query = string.Format("SELECT tipogateway FROM {0}cbworkflow_processos WHERE idcaso = {1} AND idtarefa = {2} AND tipo = 1", schema, idCaso, idItem);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         query = string.Format("SELECT tipogateway FROM {0}cbworkflow_processos WHERE idcaso = {1} AND idtarefa = {2} AND tipo = 1", schema, idCaso, idItem);
                         break;
                 }
@@ -526,10 +525,10 @@ namespace _solrezo.Caseboard.DAL
                     query = string.Format("SELECT count(id_tarefa) FROM {0}CBWORKFLOW_TAREFAUSUARIO WHERE usuarioid = {1} GROUP BY id_tarefa ", schema, usuarioID);
                     break;
                 case BancoDeDados.Teradata:
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                     query = string.Format("SELECT count(id_tarefa) FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} GROUP BY id_tarefa ", schema, usuarioID);
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     query = string.Format("SELECT count(id_tarefa) FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} GROUP BY id_tarefa ", schema, usuarioID);
                     break;
             }
@@ -592,13 +591,13 @@ namespace _solrezo.Caseboard.DAL
                         // engines leave ID out and rely on the table to generate it.
                         sql = string.Format("INSERT INTO {0}CBWORKFLOW_NOTIFICACAO (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_NOTIFICACAO.Nextval, {2})", schema, sqlParte1.ToString(), sqlParte2.ToString());
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         // MySQL and Teradata get '@' markers in the VALUES list. The column list
                         // has no ':' so it is left as it is.
                         sql = string.Format("INSERT INTO {0}cbworkflow_notificacao ({1}) VALUES ({2})", schema, sqlParte1.ToString(), sqlParte2.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         // The PostgreSQL branch keeps the ':' markers as written.
                         sql = string.Format("INSERT INTO {0}cbworkflow_notificacao ({1}) VALUES ({2})", schema, sqlParte1.ToString(), sqlParte2.ToString());
                         break;
@@ -634,10 +633,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Teradata:
                         sql = string.Format("SELECT COUNT(a.id) as count, DATEADD(MONTH, DATEDIFF(MONTH, 0, a.{0}), 0) as date_trunc, b.status, DATEADD(MONTH, DATEDIFF(MONTH, 0, b.dataalteracao), 0) as dataalteracao FROM {1}{2} a INNER JOIN {1}cbworkflow_statuscaso b ON b.idcaso = a.id GROUP BY DATEADD(MONTH, DATEDIFF(MONTH, 0, a.{0}), 0), b.status, DATEADD(MONTH, DATEDIFF(MONTH, 0, b.dataalteracao), 0)", nomeColuna, schema, nomeTabela);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT COUNT(a.id), DATE_TRUNC('month', a.{0}), b.status, DATE_TRUNC('month',b.dataalteracao) AS dataalteracao FROM {1}{2} a INNER JOIN {1}cbworkflow_statuscaso b ON b.idcaso = a.id GROUP BY DATE_TRUNC('month', a.{0}), b.status, DATE_TRUNC('month',b.dataalteracao)", nomeColuna, schema, nomeTabela);
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("SELECT COUNT(a.id), DATE_FORMAT(a.{0}, \"%Y-%m-01\"), b.status, DATE_FORMAT(b.dataalteracao, \"%Y-%m-01\") AS dataalteracao FROM {1}{2} a INNER JOIN {1}cbworkflow_statuscaso b ON b.idcaso = a.id GROUP BY DATE_FORMAT(a.{0}, \"%Y-%m-01\"), b.status, DATE_FORMAT(b.dataalteracao, \"%Y-%m-01\")", nomeColuna, schema, nomeTabela);
                         break;
                 }
@@ -664,10 +663,10 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT count(id_caso) FROM {0}CBWORKFLOW_TAREFAUSUARIO WHERE usuarioid = {1} GROUP BY id_caso ", schema, usuarioID);
                         break;
                     case BancoDeDados.Teradata:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("SELECT count(id_caso) FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} GROUP BY id_caso ", schema, usuarioID);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT count(id_caso) FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} GROUP BY id_caso ", schema, usuarioID);
                         break;
                 }
@@ -750,10 +749,10 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT a.* FROM {0}CBWORKFLOW_PROCESSOS a INNER JOIN {0}CBWORKFLOW_TAREFAUSUARIO b ON b.id_tarefa = a.idtarefa AND b.id_caso = a.idcaso WHERE b.usuarioid = {1}", schema, usuarioID);
                         break;
                     case BancoDeDados.Teradata:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("SELECT a.* FROM {0}cbworkflow_processos a INNER JOIN {0}cbworkflow_tarefausuario b ON b.id_tarefa = a.idtarefa AND b.id_caso = a.idcaso WHERE b.usuarioid = {1}", schema, usuarioID);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT a.* FROM {0}cbworkflow_processos a INNER JOIN {0}cbworkflow_tarefausuario b ON b.id_tarefa = a.idtarefa AND b.id_caso = a.idcaso WHERE b.usuarioid = {1}", schema, usuarioID);
                         break;
                 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using static _solrezo.Caseboard.Entities.Conexao;
-using static _solrezo.UTILS.DBHelper;
+using static _solrezo.Caseboard.DAL.DBHelper;
 
 #endregion
 
@@ -50,7 +50,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         cmdText = string.Format("SELECT COUNT(a.*) " +
                             "FROM {0}cbworkflow_processos a " +
                             "INNER JOIN {0}cbworkflow_tarefausuario b " +
@@ -138,7 +138,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         cmdText = string.Format("SELECT COUNT(a.id), b.id , b.nome , c.status FROM {0}{1} a INNER JOIN {0}cbworkflow b ON b.id = CAST(a.{2} AS INTEGER)INNER JOIN {0}cbworkflow_statuscaso c ON c.idcaso = a.id WHERE b.id = CAST(a.{2} AS INTEGER) GROUP BY b.id, b.nome, c.status", schema, nomeTabela, nomeColuna);
                         break;
 
@@ -166,10 +166,10 @@ namespace _solrezo.Caseboard.DAL
                     case FiltroCaso.Todos:
                         cmdText += "";
                         break;
-                    case FiltroCaso.Andamento:
+                    case FiltroCaso.Atuais:
                         cmdText += "WHERE status IN (0,5)";
                         break;
-                    case FiltroCaso.Concluido:
+                    case FiltroCaso.Finalizados:
                         cmdText += "WHERE status = 1";
                         break;
                     case FiltroCaso.ConcluidoComErro:
@@ -181,7 +181,7 @@ namespace _solrezo.Caseboard.DAL
                     case FiltroCaso.SemSaida:
                         cmdText += "WHERE status = 8";
                         break;
-                    case FiltroCaso.Pausado:
+                    case FiltroCaso.Pausados:
                         cmdText += "WHERE status IN (3,6)";
                         break;
                 }
@@ -215,7 +215,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (helper.Provider)
                 {
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         // MySQL and SQL Server get '@' placeholders in place of ':'. Replace swaps
                         // every colon in the SET text, including any inside the column name.
@@ -263,7 +263,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         cmdText = string.Format("SELECT COUNT(a.id) as count, b.id , b.nome FROM {0}{1} a INNER JOIN {0}cbworkflow b ON b.id = CAST(a.{2} AS INTEGER)WHERE b.id = CAST(a.{2} AS INTEGER) GROUP BY b.id, b.nome", schema, nomeTabela, nomeColuna);
                         break;
 
@@ -300,7 +300,7 @@ namespace _solrezo.Caseboard.DAL
                         cmdText = string.Format("SELECT * FROM {0}CBWORKFLOW_LOG_TAREFAS WHERE idcaso = {1} AND idtarefa = {2}",
                                     schema, idCaso, idTarefa);
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         cmdText = string.Format("SELECT * FROM {0}cbworkflow_log_tarefas WHERE idcaso = {1} AND idtarefa = {2}",
                                     schema, idCaso, idTarefa);
@@ -337,7 +337,7 @@ namespace _solrezo.Caseboard.DAL
                         cmdText = string.Format("SELECT * FROM {0}CBINTEGRANTES_WORKFLOW WHERE id_ator = {1} AND lider = 1",
                                     schema, idEquipe);
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         cmdText = string.Format("SELECT * FROM {0}cbintegrantes_workflow WHERE id_ator = {1} AND lider = 1",
                                     schema, idEquipe);
@@ -375,7 +375,7 @@ namespace _solrezo.Caseboard.DAL
                         cmdText = string.Format("SELECT * FROM {0}CBWORKFLOW_COMENTARIOS WHERE idcaso = {1} AND idtarefa = {2}",
                                     schema, idCaso, idTarefa);
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         cmdText = string.Format("SELECT * FROM {0}cbworkflow_comentarios WHERE idcaso = {1} AND idtarefa = {2}",
                                     schema, idCaso, idTarefa);
@@ -404,7 +404,7 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (helper.Provider)
                 {
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         cmdText = string.Format("SELECT {0} FROM {1}{2} WHERE id = {3}",
                                     nomeColuna, schema, nomeTabela, idCaso);
@@ -491,7 +491,7 @@ namespace _solrezo.Caseboard.DAL
                         cmdText = string.Format("INSERT INTO {0}CBWORKFLOW_SOLICITACOES (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_SOLICITACOES.Nextval, {2})",
                                                 schema, _campos.ToString(), _values.ToString());
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         // Only the VALUES list is rewritten to '@' placeholders. The column list
                         // has no colons and stays as it is, and the Parametro names keep no
@@ -555,7 +555,7 @@ namespace _solrezo.Caseboard.DAL
                         cmdText = string.Format("INSERT INTO {0}CBWORKFLOW_STATUSCASO (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_STATUSCASO.Nextval, {2})",
                                                 schema, _campos.ToString(), _values.ToString());
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         cmdText = string.Format("INSERT INTO {0}cbworkflow_statuscaso ({1}) VALUES ({2})",
                                                 schema, _campos.ToString(), _values.ToString().Replace(':', '@'));
@@ -592,7 +592,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         cmdText = string.Format("SELECT a.id_caso, a.id_tarefa, a.usuarioid, a.equipeid, b.status FROM {0}cbworkflow_tarefausuario a INNER JOIN {0}cbworkflow_processos b ON b.idcaso = a.id_caso AND b.idtarefa = a.id_tarefa ", schema);
                         break;
 
@@ -648,7 +648,7 @@ namespace _solrezo.Caseboard.DAL
                         cmdText = string.Format("INSERT INTO {0}CBWORKFLOW_TAREFAUSUARIO (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_TAREFAUSUARIO.Nextval, {2})",
                                                 schema, _campos.ToString(), _values.ToString());
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         cmdText = string.Format("INSERT INTO {0}cbworkflow_tarefausuario ({1}) VALUES ({2})",
                                                 schema, _campos.ToString(), _values.ToString().Replace(':', '@'));
@@ -686,7 +686,7 @@ namespace _solrezo.Caseboard.DAL
                         cmdText = string.Format("SELECT equipeid FROM {0}CBWORKFLOW_TAREFAUSUARIO WHERE id_caso = {1} AND id_tarefa = {2}",
                                     schema, idCaso, idTarefa);
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         cmdText = string.Format("SELECT equipeid FROM {0}cbworkflow_tarefausuario WHERE id_caso = {1} AND id_tarefa = {2}",
                                     schema, idCaso, idTarefa);
@@ -719,7 +719,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         cmdText = string.Format("SELECT COUNT(*) FROM {0}cbworkflow_solicitacoes WHERE leitura = 0", schema);
                         break;
 
@@ -750,7 +750,7 @@ namespace _solrezo.Caseboard.DAL
                                     schema, idCaso, idTarefa);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         cmdText = string.Format("SELECT * FROM {0}cbworkflow_tarefa_documentos WHERE idcaso = {1} AND idtarefa = {2}",
                                     schema, idCaso, idTarefa);
                         break;
@@ -781,7 +781,7 @@ namespace _solrezo.Caseboard.DAL
                                     schema);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         cmdText = string.Format("SELECT id, nome FROM {0}cbworkflow ORDER BY nome",
                                     schema);
                         break;
@@ -811,7 +811,7 @@ namespace _solrezo.Caseboard.DAL
                                     nomeColuna, schema, nomeTabela, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         cmdText = string.Format("SELECT {0} FROM {1}{2} WHERE id = {3}",
                                     nomeColuna, schema, nomeTabela, idCaso);
                         break;

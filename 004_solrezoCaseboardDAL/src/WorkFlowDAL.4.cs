@@ -6,7 +6,6 @@ namespace _solrezo.Caseboard.DAL {
     using System.Linq;
     using _solrezo.Caseboard.Entities;
     using MySql.Data.MySqlClient;
-    using Npgsql;
     using System.Data.Common;
     using _solrezo.Caseboard.SEC;
     using Newtonsoft.Json;
@@ -29,7 +28,7 @@ namespace _solrezo.Caseboard.DAL {
                             Schema, idCaso, Convert.ToInt32(tipo));
 
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strselect = String.Format(@"SELECT entidadeid FROM {0}cbworkflow_envolvimento WHERE idcaso = {1} AND tipo = {2}", Schema, idCaso, Convert.ToInt32(tipo));
                         break;
@@ -95,7 +94,7 @@ namespace _solrezo.Caseboard.DAL {
                         strinsert = String.Format(@"INSERT INTO {0}CBWORKFLOW_LOG_TAREFAS (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_LOG_TAREFAS.Nextval, {2})",
                             strschema, campos.ToString(), values.ToString());
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         // Replace swaps every ':' in the VALUES text, not just placeholder
                         // prefixes. This works only because that text holds nothing but
@@ -132,7 +131,7 @@ namespace _solrezo.Caseboard.DAL {
                             Schema, string.Join(",", tarefasAnteriores), idCaso);
 
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strselect = String.Format(@"SELECT status FROM {0}cbworkflow_processos WHERE idtarefa IN ({1}) AND idcaso = {2}",
                             Schema, string.Join(",", tarefasAnteriores), idCaso);
@@ -167,7 +166,7 @@ namespace _solrezo.Caseboard.DAL {
                             Schema, idTarefa, idCaso);
 
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strselect = String.Format(@"SELECT * FROM {0}cbworkflow_processos WHERE idtarefa = {1} AND idcaso = {2}",
                             Schema, idTarefa, idCaso);
@@ -202,7 +201,7 @@ namespace _solrezo.Caseboard.DAL {
                     case BancoDeDados.SqlServer:
                         strselect = $"SELECT * FROM {Schema}CBWORKFLOW_PROCESSOS WHERE id = {idTarefa}";
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strselect = $"SELECT * FROM {Schema}cbworkflow_processos WHERE id = {idTarefa}";
                         break;
@@ -255,7 +254,7 @@ namespace _solrezo.Caseboard.DAL {
                         strupdate = String.Format(@"UPDATE {0}CBWORKFLOW_PROCESSOS SET {1} WHERE id = {2}",
                             strschema, campos.ToString(), tarefaCaso.IdBanco);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strupdate = String.Format(@"UPDATE {0}cbworkflow_processos SET {1} WHERE id = {2}",
                             strschema, campos.ToString().Replace(':', '@'), tarefaCaso.IdBanco);
@@ -329,7 +328,7 @@ namespace _solrezo.Caseboard.DAL {
                         strupdate = String.Format(@"UPDATE {0}CBWORKFLOW_PROCESSOS SET {1} WHERE id = {2}",
                             strschema, campos.ToString(), tarefaCaso.IdBanco);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strupdate = String.Format(@"UPDATE {0}cbworkflow_processos SET {1} WHERE id = {2}",
                             strschema, campos.ToString().Replace(':', '@'), tarefaCaso.IdBanco);
@@ -393,7 +392,7 @@ namespace _solrezo.Caseboard.DAL {
                         strupdate = String.Format(@"UPDATE {0}CBWORKFLOW_PROCESSOS SET {1} WHERE id = {2}",
                             strschema, campos.ToString(), tarefaID);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strupdate = String.Format(@"UPDATE {0}cbworkflow_processos SET {1} WHERE id = {2}",
                             strschema, campos.ToString().Replace(':', '@'), tarefaID);
@@ -442,7 +441,7 @@ namespace _solrezo.Caseboard.DAL {
                         strupdate = String.Format(@"UPDATE {0}CBWORKFLOW_TAREFA_DOCUMENTOS SET {1} WHERE id = {2}",
                             strschema, campos.ToString(), documentoWorkFlow.IdBanco);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strupdate = String.Format(@"UPDATE {0}cbworkflow_tarefa_documentos SET {1} WHERE id = {2}",
                             strschema, campos.ToString().Replace(':', '@'), documentoWorkFlow.IdBanco);
@@ -521,7 +520,7 @@ namespace _solrezo.Caseboard.DAL {
                         Schema, usuarioID);
 
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strselect = String.Format(@"SELECT a.id FROM {0}cbworkflow_processos a INNER JOIN {0}cbworkflow_tarefausuario b ON b.id_caso = a.idcaso AND b.id_tarefa = a.idtarefa WHERE b.usuarioid = {1} AND b.status = 1",
                         Schema, usuarioID);
@@ -560,7 +559,7 @@ namespace _solrezo.Caseboard.DAL {
                         Schema, idCaso);
 
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strselect = String.Format(@"SELECT usuarioid FROM {0}cbworkflow_tarefausuario WHERE id_caso = {1} GROUP BY usuarioid ",
                         Schema, idCaso);
@@ -618,7 +617,7 @@ namespace _solrezo.Caseboard.DAL {
                         strinsert = String.Format(@"INSERT INTO {0}CBWORKFLOW_LOG_TAREFAS (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_LOG_TAREFAS.Nextval, {2})",
                             strschema, campos.ToString(), values.ToString());
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strinsert = String.Format(@"INSERT INTO {0}cbworkflow_log_tarefas ({1}) VALUES ({2})",
                             strschema, campos.ToString(), values.ToString().Replace(':', '@'));
@@ -658,7 +657,7 @@ namespace _solrezo.Caseboard.DAL {
                         strupdate = String.Format(@"UPDATE {0}CBWORKFLOW_PROCESSOS SET {1} WHERE id = {2}",
                             strschema, campos.ToString(), idBanco);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strupdate = String.Format(@"UPDATE {0}cbworkflow_processos SET {1} WHERE id = {2}",
                             strschema, campos.ToString().Replace(':', '@'), idBanco);
@@ -685,7 +684,7 @@ namespace _solrezo.Caseboard.DAL {
                         // the schema prefix, to match the upper-case names used there.
                         strselect = $"SELECT MAX(idtarefa) FROM {Schema}cbworkflow_processos WHERE idcaso = {idCaso}".ToUpper();
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.MySQL:
                         strselect = $"SELECT MAX(idtarefa) FROM {Schema}cbworkflow_processos WHERE idcaso = {idCaso}";
                         break;

@@ -34,14 +34,14 @@ namespace _solrezo.Caseboard.DAL
                 string? comandUpdateSql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         comandUpdateSql = string.Format("UPDATE {0}CBWORKFLOW_PROCESSOS SET {1} WHERE id = {2}", sqlSchema, arraySetValues, idBanco);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_processos SET {1} WHERE id = {2}", sqlSchema, arraySetValues.ToString().Replace(':', '@'), idBanco);
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_processos SET {1} WHERE id = {2}", sqlSchema, arraySetValues, idBanco);
                         break;
                 }
@@ -102,14 +102,14 @@ namespace _solrezo.Caseboard.DAL
                 string? comandUpdateSql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         comandUpdateSql = string.Format("UPDATE {0}CBWORKFLOW_STATUSCASO SET {1} WHERE idcaso = {2}", sqlSchema, arraySetValues, idCaso);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_statuscaso SET {1} WHERE idcaso = {2}", sqlSchema, arraySetValues.ToString().Replace(':', '@'), idCaso);
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_statuscaso SET {1} WHERE idcaso = {2}", sqlSchema, arraySetValues, idCaso);
                         break;
                 }
@@ -134,13 +134,13 @@ namespace _solrezo.Caseboard.DAL
                 string sqlMensagens = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sqlMensagens = string.Format("SELECT COUNT(*) FROM {0}CBWORKFLOW_MENSAGEM WHERE usuarioiddestinatario = {1} AND datahoraleitura IS NULL",
                                                     sqlSchema, usuarioID);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                         sqlMensagens = string.Format("SELECT COUNT(*) FROM {0}cbworkflow_mensagem WHERE usuarioiddestinatario = {1} AND datahoraleitura IS NULL",
                                                     sqlSchema, usuarioID);
                         break;
@@ -148,13 +148,13 @@ namespace _solrezo.Caseboard.DAL
                 string sqlNotificacao = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sqlNotificacao = string.Format("SELECT COUNT(*) FROM {0}CBWORKFLOW_NOTIFICACAO WHERE usuarioid = {1} AND datahoraleitura IS NULL AND tipo = 4",
                                                     sqlSchema, usuarioID);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                         sqlNotificacao = string.Format("SELECT COUNT(*) FROM {0}cbworkflow_notificacao WHERE usuarioid = {1} AND datahoraleitura IS NULL AND tipo = 4",
                                                     sqlSchema, usuarioID);
                         break;
@@ -217,13 +217,13 @@ namespace _solrezo.Caseboard.DAL
                 string sql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sql = string.Format("SELECT status FROM {0}CBWORKFLOW_STATUSCASO WHERE idcaso = {1}",
                                                     sqlSchema, idCaso);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("SELECT status FROM {0}cbworkflow_statuscaso WHERE idcaso = {1}",
                                                     sqlSchema, idCaso);
                         break;
@@ -269,14 +269,14 @@ namespace _solrezo.Caseboard.DAL
                 string? comandUpdateSql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         comandUpdateSql = string.Format("UPDATE {0}CBWORKFLOW_PROCESSOS SET {1} WHERE id = {2}", sqlSchema, arraySetValues, tarefaCaso.IdBanco);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_processos SET {1} WHERE id = {2}", sqlSchema, arraySetValues.ToString().Replace(':', '@'), tarefaCaso.IdBanco);
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_processos SET {1} WHERE id = {2}", sqlSchema, arraySetValues, tarefaCaso.IdBanco);
                         break;
                 }
@@ -316,14 +316,14 @@ namespace _solrezo.Caseboard.DAL
                 string? comandUpdateSql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         comandUpdateSql = string.Format("UPDATE {0}CBWORKFLOW_NOTIFICACAO SET {1} WHERE id = {2}", sqlSchema, arraySetValues, idBanco);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_notificacao SET {1} WHERE id = {2}", sqlSchema, arraySetValues.ToString().Replace(':', '@'), idBanco);
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_notificacao SET {1} WHERE id = {2}", sqlSchema, arraySetValues, idBanco);
                         break;
                 }
@@ -355,14 +355,14 @@ namespace _solrezo.Caseboard.DAL
                 string? comandUpdateSql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         comandUpdateSql = string.Format("UPDATE {0}CBWORKFLOW_SOLICITACOES SET {1} WHERE id = {2}", sqlSchema, arraySetValues, idBanco);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_solicitacoes SET {1} WHERE id = {2}", sqlSchema, arraySetValues.ToString().Replace(':', '@'), idBanco);
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         comandUpdateSql = string.Format("UPDATE {0}cbworkflow_solicitacoes SET {1} WHERE id = {2}", sqlSchema, arraySetValues, idBanco);
                         break;
                 }
@@ -426,14 +426,14 @@ namespace _solrezo.Caseboard.DAL
                 string sql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sql = $"SELECT idnodeantecessor FROM {sqlSchema}CBWORKFLOW_NODE_SEQUENCIA WHERE idtarefa = {idTarefa} AND idcaso = {idCaso}";
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         sql = $"SELECT idnodeantecessor FROM {sqlSchema}cbworkflow_node_sequencia WHERE idtarefa = {idTarefa} AND idcaso = {idCaso}";
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         sql = $"SELECT idnodeantecessor FROM {sqlSchema}cbworkflow_node_sequencia WHERE idtarefa = {idTarefa} AND idcaso = {idCaso}";
                         break;
                 }
@@ -456,14 +456,14 @@ namespace _solrezo.Caseboard.DAL
                 string sql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sql = $"SELECT idnodesucessor FROM {sqlSchema}CBWORKFLOW_NODE_SEQUENCIA WHERE idtarefa = {idTarefa} AND idcaso = {idCaso}";
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         sql = $"SELECT idnodesucessor FROM {sqlSchema}cbworkflow_node_sequencia WHERE idtarefa = {idTarefa} AND idcaso = {idCaso}";
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         sql = $"SELECT idnodesucessor FROM {sqlSchema}cbworkflow_node_sequencia WHERE idtarefa = {idTarefa} AND idcaso = {idCaso}";
                         break;
                 }
@@ -505,16 +505,16 @@ namespace _solrezo.Caseboard.DAL
                 string? comandInsertSql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         comandInsertSql = string.Format("INSERT INTO {0}CBWORKFLOW_MENSAGEM (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_MENSAGEM.Nextval, {2})",
                             sqlSchema, arraySetValues, arraySetParameters);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         comandInsertSql = string.Format("INSERT INTO {0}cbworkflow_mensagem ({1}) VALUES ({2})",
                             sqlSchema, arraySetValues, arraySetParameters.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         comandInsertSql = string.Format("INSERT INTO {0}cbworkflow_mensagem ({1}) VALUES ({2})",
                             sqlSchema, arraySetValues, arraySetParameters);
                         break;
@@ -540,15 +540,15 @@ namespace _solrezo.Caseboard.DAL
                 string sql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sql = string.Format("SELECT a.* FROM {0}CBWORKFLOW_ARQUIVO a " +
                                                     "INNER JOIN {0}CBWORKFLOW_ENTIDADEARQUIVO b ON b.idcaso = a.idcaso AND b.idarquivo = a.id " +
                                                     "WHERE a.idcaso = {1} AND b.entidadeid = {2}",
                                                     sqlSchema, idCaso, entidadeid);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                         sql = string.Format("SELECT a.* FROM {0}cbworkflow_arquivo a " +
                                                     "INNER JOIN {0}cbworkflow_entidadearquivo b ON b.idcaso = a.idcaso AND b.idarquivo = a.id " +
                                                     "WHERE a.idcaso = {1} AND b.entidadeid = {2}",
@@ -593,16 +593,16 @@ namespace _solrezo.Caseboard.DAL
                 string? comandInsertSql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         comandInsertSql = string.Format("INSERT INTO {0}CBWORKFLOW_ENTIDADEARQUIVO (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_ENTIDADEARQUIVO.Nextval, {2})",
                             sqlSchema, arraySetValues, arraySetParameters);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
                         comandInsertSql = string.Format("INSERT INTO {0}cbworkflow_entidadearquivo ({1}) VALUES ({2})",
                             sqlSchema, arraySetValues, arraySetParameters.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.MySQL:
                         comandInsertSql = string.Format("INSERT INTO {0}cbworkflow_entidadearquivo ({1}) VALUES ({2})",
                             sqlSchema, arraySetValues, arraySetParameters);
                         break;
@@ -628,13 +628,13 @@ namespace _solrezo.Caseboard.DAL
                 string sql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sql += string.Format("SELECT COUNT(*) FROM {0}CBWORKFLOW_MENSAGEM WHERE usuarioid = {1} AND usuarioiddestinatario = {2} AND datahoraleitura IS NULL",
                             sqlSchema, usuarioID, usuarioIDDestinatario);
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                         sql += string.Format("SELECT COUNT(*) FROM {0}cbworkflow_mensagem WHERE usuarioid = {1} AND usuarioiddestinatario = {2} AND datahoraleitura IS NULL",
                             sqlSchema, usuarioID, usuarioIDDestinatario);
                         break;
@@ -658,13 +658,13 @@ namespace _solrezo.Caseboard.DAL
                 string sql = string.Empty;
                 switch (dbLocal.Provider)
                 {
-                    case BancoDeDados.ORACLE:
+                    case BancoDeDados.Oracle:
                         sql += string.Format("SELECT idcaso FROM {0}CBWORKFLOW_MENSAGEM WHERE idcaso IN ({1}) GROUP BY idcaso ",
                             sqlSchema, string.Join(",", casosUsuario));
                         break;
-                    case BancoDeDados.POSTGRE:
-                    case BancoDeDados.MSSQLSERVER:
-                    case BancoDeDados.MYSQL:
+                    case BancoDeDados.Postgre:
+                    case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                         sql += string.Format("SELECT idcaso FROM {0}cbworkflow_mensagem WHERE idcaso IN ({1}) GROUP BY idcaso ",
                             sqlSchema, string.Join(",", casosUsuario));
                         break;

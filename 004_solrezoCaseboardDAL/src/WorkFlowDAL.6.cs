@@ -44,11 +44,11 @@ namespace _solrezo.Caseboard.DAL
                             campos.ToString(), string.Join(",", mensagensNaoLidas.Select(x => x.idBanco)));
                         break;
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("UPDATE {0}cbworkflow_mensagem SET {1} WHERE id IN ({2})", schema,
                             campos.ToString().Replace(':', '@'), string.Join(",", mensagensNaoLidas.Select(x => x.idBanco)));
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString += string.Format("UPDATE {0}cbworkflow_mensagem SET {1} WHERE id IN ({2})", schema,
                             campos.ToString(), string.Join(",", mensagensNaoLidas.Select(x => x.idBanco)));
                         break;
@@ -88,10 +88,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_mensagem WHERE idcaso = {1} ", schema, idCaso);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_mensagem WHERE idcaso = {1} ", schema, idCaso);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_mensagem WHERE idcaso = {1} ", schema, idCaso);
                         break;
                 }
@@ -132,10 +132,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         comandoString = string.Format("SELECT usuarioid, usuarioiddestinatario FROM {0}cbworkflow_mensagem WHERE (usuarioid = {1} OR usuarioiddestinatario = {1}) AND idcaso IS NULL GROUP BY usuarioiddestinatario, usuarioid", schema, usuarioID);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString = string.Format("SELECT usuarioid, usuarioiddestinatario FROM {0}cbworkflow_mensagem WHERE (usuarioid = {1} OR usuarioiddestinatario = {1}) AND idcaso IS NULL GROUP BY usuarioiddestinatario, usuarioid", schema, usuarioID);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString = string.Format("SELECT usuarioid, usuarioiddestinatario FROM {0}cbworkflow_mensagem WHERE (usuarioid = {1} OR usuarioiddestinatario = {1}) AND idcaso IS NULL GROUP BY usuarioiddestinatario, usuarioid", schema, usuarioID);
                         break;
                 }
@@ -198,10 +198,10 @@ namespace _solrezo.Caseboard.DAL
                             comandoString = string.Format("INSERT INTO {0}CBWORKFLOW_MENSAGEM (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_MENSAGEM.Nextval, {2})", schema, campos.ToString(), valores.ToString());
                             break;
                         case BancoDeDados.MySQL:
-                        case BancoDeDados.SQLServer:
+                        case BancoDeDados.SqlServer:
                             comandoString = string.Format("INSERT INTO {0}cbworkflow_mensagem ({1}) VALUES ({2})", schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                             break;
-                        case BancoDeDados.Postgres:
+                        case BancoDeDados.Postgre:
                             comandoString = string.Format("INSERT INTO {0}cbworkflow_mensagem ({1}) VALUES ({2})", schema, campos.ToString(), valores.ToString());
                             break;
                     }
@@ -253,11 +253,11 @@ namespace _solrezo.Caseboard.DAL
                             campos.ToString(), tipoIdBanco);
                         break;
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("UPDATE {0}cbdocs_workflow SET {1} WHERE id = {2}", schema,
                             campos.ToString().Replace(':', '@'), tipoIdBanco);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString += string.Format("UPDATE {0}cbdocs_workflow SET {1} WHERE id = {2}", schema,
                             campos.ToString(), tipoIdBanco);
                         break;
@@ -332,11 +332,11 @@ namespace _solrezo.Caseboard.DAL
                             campos.ToString(), idBanco);
                         break;
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("UPDATE {0}cbworkflow_solicitacoes SET {1} WHERE id = {2}", schema,
                             campos.ToString().Replace(':', '@'), idBanco);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString += string.Format("UPDATE {0}cbworkflow_solicitacoes SET {1} WHERE id = {2}", schema,
                             campos.ToString(), idBanco);
                         break;
@@ -445,10 +445,10 @@ namespace _solrezo.Caseboard.DAL
                         comandoString = string.Format("INSERT INTO {0}CBWORKFLOW_COMENTARIOS (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_COMENTARIOS.Nextval, {2})", schema, campos.ToString(), valores.ToString());
                         break;
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString = string.Format("INSERT INTO {0}cbworkflow_comentarios ({1}) VALUES ({2})", schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString = string.Format("INSERT INTO {0}cbworkflow_comentarios ({1}) VALUES ({2})", schema, campos.ToString(), valores.ToString());
                         break;
                 }
@@ -485,10 +485,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_processos ", schema);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_processos ", schema);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_processos ", schema);
                         break;
                 }
@@ -624,10 +624,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_statuscaso ", schema);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_statuscaso ", schema);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_statuscaso ", schema);
                         break;
                 }
@@ -675,10 +675,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         comandoString = string.Format("SELECT a.id as caso, b.id as modelo , b.nome FROM {0}{1} a INNER JOIN {0}cbworkflow b ON b.id = CAST(a.{2} AS INTEGER)WHERE b.id = CAST(a.{2} AS INTEGER)", schema, nomeTabela, nomeColuna);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString = string.Format("SELECT a.id as caso, b.id as modelo , b.nome FROM {0}{1} a INNER JOIN {0}cbworkflow b ON b.id = CAST(a.{2} AS INTEGER)WHERE b.id = CAST(a.{2} AS INTEGER)", schema, nomeTabela, nomeColuna);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString = string.Format("SELECT a.id as caso, b.id as modelo , b.nome FROM {0}{1} a INNER JOIN {0}cbworkflow b ON b.id = CAST(a.{2} AS INTEGER)WHERE b.id = CAST(a.{2} AS INTEGER)", schema, nomeTabela, nomeColuna);
                         break;
                 }
@@ -723,11 +723,11 @@ namespace _solrezo.Caseboard.DAL
                         schema, campos.ToString().Replace(':', '@'), idCaso);
                         break;
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("UPDATE {0}cbworkflow_fluxocaso SET {1} WHERE idcaso = {2} AND subfluxo = 0",
                         schema, campos.ToString().Replace(':', '@'), idCaso);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         // Postgres stores subfluxo as a boolean, so the main flow is selected with
                         // false. The other databases compare it with 0.
                         comandoString += string.Format("UPDATE {0}cbworkflow_fluxocaso SET {1} WHERE idcaso = {2} AND subfluxo = false",
@@ -769,10 +769,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_arquivo WHERE idcaso = {1} AND idtarefa = {2} AND iddocumento = {3}", schema, idCaso, idTarefa, idDocumento);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_arquivo WHERE idcaso = {1} AND idtarefa = {2} AND iddocumento = {3}", schema, idCaso, idTarefa, idDocumento);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_arquivo WHERE idcaso = {1} AND idtarefa = {2} AND iddocumento = {3}", schema, idCaso, idTarefa, idDocumento);
                         break;
                 }
@@ -808,10 +808,10 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_log_tarefas WHERE idcaso = {1}", schema, idCaso);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_log_tarefas WHERE idcaso = {1}", schema, idCaso);
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         comandoString += string.Format("SELECT * FROM {0}cbworkflow_log_tarefas WHERE idcaso = {1}", schema, idCaso);
                         break;
                 }
@@ -881,14 +881,14 @@ namespace _solrezo.Caseboard.DAL
                         Helper.cmd.Dispose();
                         break;
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         // For MySQL and SQL Server the insert and "SELECT @@IDENTITY" run as one
                         // command. ExecuteScalar returns the first column of the first row, which
                         // is taken as the new id.
                         comandoString = string.Format("INSERT INTO {0}cbworkflow_arquivo ({1}) VALUES ({2}) SELECT @@IDENTITY", schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                         arquivoTarefa.IdBanco = Convert.ToInt32(helper.ExecuteScalar(comandoString, listaParametros));
                         break;
-                    case BancoDeDados.Postgres:
+                    case BancoDeDados.Postgre:
                         // For Postgres, "returning id" makes the insert yield the new key as a
                         // one-row result, which ExecuteScalar reads.
                         comandoString = string.Format("INSERT INTO {0}cbworkflow_arquivo ({1}) VALUES ({2}) returning id", schema, campos.ToString(), valores.ToString());

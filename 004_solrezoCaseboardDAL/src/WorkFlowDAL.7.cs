@@ -67,14 +67,14 @@ namespace _solrezo.Caseboard.DAL
                         // built.
                         sql += $"UPDATE {schema}CBWORKFLOW_ENVOLVIMENTO SET {campos1} WHERE idcaso = {idCaso} AND entidadeid = {entidadeId}";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         // MySQL and Teradata get the same SET list with every ':' turned into '@',
                         // so "tipo=:tipo" becomes "tipo=@tipo". The parameter names in the list
                         // stay the same.
                         sql += $"UPDATE {schema}cbworkflow_envolvimento SET {campos1.ToString().Replace(':', '@')} WHERE idcaso = {idCaso} AND entidadeid = {entidadeId}";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql += $"UPDATE {schema}cbworkflow_envolvimento SET {campos1.ToString()} WHERE idcaso = {idCaso} AND entidadeid = {entidadeId}";
                         break;
                 }
@@ -152,13 +152,13 @@ namespace _solrezo.Caseboard.DAL
                         // ID column out of the statement, so the database has to supply it.
                         sql = $"INSERT INTO {schema}CBWORKFLOW_ENVOLVIMENTO (ID, {campos1}) VALUES ({schema}SEQUENCE_CBWORKFLOW_ENVOLVIMENTO.NextVal, {campos2})";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         // MySQL and Teradata need '@' parameter markers, so each ':p' placeholder
                         // is rewritten, e.g. ":pidcaso" becomes "@pidcaso".
                         sql = $"INSERT INTO {schema}cbworkflow_envolvimento ({campos1}) VALUES ({campos2.ToString().Replace(':', '@')})";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql = $"INSERT INTO {schema}cbworkflow_envolvimento ({campos1}) VALUES ({campos2})";
                         break;
                 }
@@ -238,11 +238,11 @@ namespace _solrezo.Caseboard.DAL
                         case BancoDeDados.Oracle:
                             sql += $"INSERT INTO {schema}CBINTEGRANTES_WORKFLOW (ID, {campos1}) VALUES ({schema}SEQUENCE_CBINTEGRANTES_WORKFLOW.NextVal, {campos2})";
                             break;
-                        case BancoDeDados.MySql:
+                        case BancoDeDados.MySQL:
                         case BancoDeDados.Teradata:
                             sql += $"INSERT INTO {schema}cbintegrantes_workflow ({campos1}) VALUES ({campos2.ToString().Replace(':', '@')})";
                             break;
-                        case BancoDeDados.PostgreSql:
+                        case BancoDeDados.Postgre:
                             sql += $"INSERT INTO {schema}cbintegrantes_workflow ({campos1}) VALUES ({campos2})";
                             break;
                     }
@@ -309,11 +309,11 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql += $"INSERT INTO {schema}CBWORKFLOW_TAREFA_DOCUMENTOS (ID, {campos1}) VALUES ({schema}SEQUENCE_CBWORKFLOW_TAREFA_DOCUMENTOS.Nextval, {campos2})";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql += $"INSERT INTO {schema}cbworkflow_tarefa_documentos ({campos1}) VALUES ({campos2.ToString().Replace(':', '@')})";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql += $"INSERT INTO {schema}cbworkflow_tarefa_documentos ({campos1}) VALUES ({campos2})";
                         break;
                 }
@@ -355,11 +355,11 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql += $"INSERT INTO {schema}CBWORKFLOW_FLUXOCASO (ID, {campos1}) VALUES ({schema}SEQUENCE_CBWORKFLOW_FLUXOCASO.Nextval, {campos2})";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql += $"INSERT INTO {schema}cbworkflow_fluxocaso ({campos1}) VALUES ({campos2})";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql += $"INSERT INTO {schema}cbworkflow_fluxocaso ({campos1}) VALUES ({campos2})";
                         break;
                 }
@@ -390,11 +390,11 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql += $"SELECT * FROM {schema}CBWORKFLOW_NODE_SEQUENCIA WHERE idcaso = {idCaso}";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql += $"SELECT * FROM {schema}cbworkflow_node_sequencia WHERE idcaso = {idCaso}";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql += $"SELECT * FROM {schema}cbworkflow_node_sequencia WHERE idcaso = {idCaso}";
                         break;
                 }
@@ -424,11 +424,11 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql += $"SELECT tipo FROM {schema}CBWORKFLOW_PROCESSOS WHERE idcaso = {idCaso} AND idtarefa = {idPosterior}";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql += $"SELECT tipo FROM {schema}cbworkflow_processos WHERE idcaso = {idCaso} AND idtarefa = {idPosterior}";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql += $"SELECT tipo FROM {schema}cbworkflow_processos WHERE idcaso = {idCaso} AND idtarefa = {idPosterior}";
                         break;
                 }
@@ -459,11 +459,11 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql += $"SELECT tipo FROM {Schema}CBWORKFLOW_PROCESSOS WHERE id = {idTarefa}";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql += $"SELECT tipo FROM {Schema}cbworkflow_processos WHERE id = {idTarefa}";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql += $"SELECT tipo FROM {Schema}cbworkflow_processos WHERE id = {idTarefa}";
                         break;
                 }
@@ -515,11 +515,11 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql += $"INSERT INTO {schema}CBWORKFLOW_NODE_SEQUENCIA (ID, {campos1}) VALUES ({schema}SEQUENCE_CBWORKFLOW_NODE_SEQUENCIA.Nextval, {campos2})";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         sql += $"INSERT INTO {schema}cbworkflow_node_sequencia ({campos1}) VALUES ({campos2})";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql += $"INSERT INTO {schema}cbworkflow_node_sequencia ({campos1}) VALUES ({campos2})";
                         break;
                 }
@@ -657,13 +657,13 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Oracle:
                         sql = $"INSERT INTO {schema}CBWORKFLOW_PROCESSOS (ID, {campos1}) VALUES ({schema}SEQUENCE_CBWORKFLOW_PROCESSOS.NextVal, {campos2})";
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
                         // MySQL and Teradata need '@' markers, so every ':p' placeholder in the
                         // VALUES list is rewritten.
                         sql = $"INSERT INTO {schema}cbworkflow_processos ({campos1}) VALUES ({campos2.ToString().Replace(':', '@')})";
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql = $"INSERT INTO {schema}cbworkflow_processos ({campos1}) VALUES ({campos2})";
                         break;
                 }

@@ -61,7 +61,7 @@ namespace _solrezo.Caseboard.DAL
                         pasta.ID = Convert.ToInt32(helper.ExecuteScalar(sqlComando, lstParam, true));
                         break;
 
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                         // PostgreSQL keeps the ':' placeholders and gets the id back from
                         // RETURNING.
                         sqlComando = string.Format("INSERT INTO {0}cbworkflow_pastas ({1}) VALUES ({2}) returning id", schema, Campos.ToString(), Valores.ToString());
@@ -159,7 +159,7 @@ namespace _solrezo.Caseboard.DAL
                             idInseridoBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando, lstParam, true));
                             break;
 
-                        case BancoDeDados.Postgresql:
+                        case BancoDeDados.Postgre:
                             sqlComando = string.Format("INSERT INTO {0}cbnode_workflow ({1}) VALUES ({2}) returning id", schema, Campos.ToString(), Valores.ToString());
                             idInseridoBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando, lstParam, true));
                             break;
@@ -289,7 +289,7 @@ namespace _solrezo.Caseboard.DAL
                     sqlComando = string.Format("INSERT INTO {0}cbdocs_node ({1}) VALUES ({2})", schema, Campos.ToString().Replace(':', '@'), Valores.ToString().Replace(':', '@'));
                     break;
 
-                case BancoDeDados.Postgresql:
+                case BancoDeDados.Postgre:
                     sqlComando = string.Format("INSERT INTO {0}cbdocs_node ({1}) VALUES ({2})", schema, Campos.ToString(), Valores.ToString());
                     break;
             }
@@ -345,7 +345,7 @@ namespace _solrezo.Caseboard.DAL
                         ator.IdBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando.Replace(':', '@'), lstParam, true));
                         break;
 
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                         sqlComando += string.Format("INSERT INTO {0}cbequipe_workflow ({1}) VALUES ({2}) returning id", schema, Campos.ToString(), Valores.ToString());
                         ator.IdBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando, lstParam, true));
                         break;
@@ -452,7 +452,7 @@ namespace _solrezo.Caseboard.DAL
                         sqlUpdate += string.Format("UPDATE {0}cbequipe_workflow  SET {1} WHERE id = {2}", schema, Campos.ToString().Replace(':', '@'), ator.IdBanco);
                         break;
 
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                         sqlUpdate += string.Format("UPDATE {0}cbequipe_workflow  SET {1} WHERE id = {2}", schema, Campos.ToString(), ator.IdBanco);
                         break;
                 }
@@ -494,7 +494,7 @@ namespace _solrezo.Caseboard.DAL
                         sqlText += string.Format("SELECT fluxocaso FROM {0}cbworkflow_fluxocaso WHERE idcaso = {1} AND subfluxo = 0", schema, idCaso);
                         break;
 
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                         sqlText += string.Format("SELECT fluxocaso FROM {0}cbworkflow_fluxocaso WHERE idcaso = {1} AND subfluxo = false", schema, idCaso);
                         break;
                 }
@@ -564,7 +564,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.Teradata:
                         sqlSelect += string.Format("SELECT * FROM {0}cbintegrantes_workflow WHERE id_ator = {1} ORDER BY nome", schema, idAtor);
                         break;
@@ -595,7 +595,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.Teradata:
                         sqlSelect += string.Format("SELECT * FROM {0}cbintegrantes_workflow ORDER BY nome", schema);
                         break;
@@ -626,7 +626,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.Teradata:
                         sqlSelect += string.Format("SELECT * FROM {0}cbequipe_workflow ORDER BY nome", schema);
                         break;
@@ -684,7 +684,7 @@ namespace _solrezo.Caseboard.DAL
                         tipo.IdBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando.Replace(':', '@'), lstParam, true));
                         break;
 
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                         sqlComando += string.Format("INSERT INTO {0}cbdocs_workflow ({1}) VALUES ({2}) returning id", schema, Campos.ToString(), Valores.ToString());
                         tipo.IdBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando, lstParam, true));
                         break;
@@ -721,7 +721,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.Teradata:
                         sqlSelect += string.Format("SELECT * FROM {0}cbdocs_workflow ORDER BY tipo", schema);
                         break;
@@ -757,7 +757,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.MySQL:
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.Teradata:
                         sqlSelect += string.Format("SELECT extensao FROM {0}cbdocs_workflow WHERE id = {1}", schema, idTipo);
                         break;
@@ -795,7 +795,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
                     case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
 
                         //VERIFICA SE A TABELA POSSUI AS COLUNAS
                         /*
@@ -831,7 +831,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
                     case BancoDeDados.MySQL:
                     case BancoDeDados.Teradata:
-                    case BancoDeDados.Postgresql:
+                    case BancoDeDados.Postgre:
 
                         //VERIFICA SE A TABELA POSSUI AS COLUNAS
                         /*

@@ -16,7 +16,7 @@ namespace _solrezo.Caseboard.DAL
     /// call, while a few reuse the shared Helper property, so those share its connection and any
     /// state it holds.
     /// </summary>
-    public class WorkFlowDAL
+    public partial class WorkFlowDAL
     {
         public ConexaoCaseboard Conexoes { get; set; }
         public DBHelper Helper { get; set; }
@@ -150,7 +150,7 @@ namespace _solrezo.Caseboard.DAL
                                                             "SELECT @@IDENTITY", schema, coluna.ToString(), param.ToString().Replace(':', '@'));
                         arquivoModelo.ID = Convert.ToInt32(helper.ExecuteScalar(sql, parametros));
                         break;
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         // PostgreSQL returns the generated id straight from the INSERT, so
                         // ExecuteScalar yields it with no second query.
                         sql += string.Format("INSERT INTO {0}cbworkflow ({1}) VALUES ({2}) " +
@@ -247,7 +247,7 @@ namespace _solrezo.Caseboard.DAL
                                             "WHERE casoid = {1} AND gatewayid = {2} AND tarefaid = {3}", schema, idCaso, idGateway, idTarefa);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql += string.Format("SELECT * FROM {0}cbworkflow_selecao_gateway " +
                                             "WHERE casoid = {1} AND gatewayid = {2} AND tarefaid = {3}", schema, idCaso, idGateway, idTarefa);
                         break;
@@ -276,7 +276,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT entidadeid FROM {0}CBWORKFLOW_ENVOLVIMENTO WHERE idcaso = {1} AND tipo = {2}", schema, idCaso, Convert.ToInt32(tipo));
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql += string.Format("SELECT entidadeid FROM {0}cbworkflow_envolvimento WHERE idcaso = {1} AND tipo = {2}", schema, idCaso, Convert.ToInt32(tipo));
                         break;
                     default:
@@ -343,7 +343,7 @@ namespace _solrezo.Caseboard.DAL
                                             "WHERE usuarioid IN ({1}, {2}) AND usuarioiddestinatario IN ({1}, {2})", schema, usuarioID, usuarioDestinatario);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql += string.Format("SELECT * FROM {0}cbworkflow_mensagem " +
                                             "WHERE usuarioid IN ({1}, {2}) AND usuarioiddestinatario IN ({1}, {2})", schema, usuarioID, usuarioDestinatario);
                         break;
@@ -417,7 +417,7 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.SqlServer:
                         sql += string.Format("UPDATE {0}cbworkflow SET {1} WHERE id = {2}", schema, coluna.ToString().Replace(':', '@'), arquivoModelo.ID);
                         break;
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql += string.Format("UPDATE {0}cbworkflow SET {1} WHERE id = {2}", schema, coluna.ToString(), arquivoModelo.ID);
                         break;
                     default:
@@ -454,7 +454,7 @@ namespace _solrezo.Caseboard.DAL
                         sql += string.Format("SELECT * FROM {0}CBWORKFLOW_TAREFAUSUARIO", schema);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql += string.Format("SELECT * FROM {0}cbworkflow_tarefausuario", schema);
                         break;
                     default:
@@ -481,11 +481,7 @@ namespace _solrezo.Caseboard.DAL
                         sql += string.Format(@"SELECT * FROM {0}CBWORKFLOW ORDER BY nome", schema);
                         break;
                     case BancoDeDados.SqlServer:
-                    // This list also accepts SqlServer_Client and Oracle_Client, which fall under
-                    // the lowercase table name. Most other methods do not list these providers.
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
-                    case BancoDeDados.Oracle_Client:
+                    case BancoDeDados.Postgre:
                         sql += string.Format(@"SELECT * FROM {0}cbworkflow ORDER BY nome", schema);
                         break;
                     default:
@@ -512,7 +508,7 @@ namespace _solrezo.Caseboard.DAL
                         sql += string.Format("SELECT * FROM {0}CBWORKFLOW WHERE id = {1}", schema, idModelo);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql += string.Format("SELECT * FROM {0}cbworkflow WHERE id = {1}", schema, idModelo);
                         break;
                     default:
@@ -541,8 +537,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_PROCESSOS WHERE idtarefa = {1} AND idcaso = {2}", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_processos WHERE idtarefa = {1} AND idcaso = {2}", schema, idTarefa, idCaso);
                         break;
                     default:
@@ -573,8 +568,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_NOTIFICACAO WHERE usuarioid = {1} AND tipo = {2} ORDER BY datahora DESC", schema, usuarioID, Convert.ToInt32(tipo));
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_notificacao WHERE usuarioid = {1} AND tipo = {2} ORDER BY datahora DESC", schema, usuarioID, Convert.ToInt32(tipo));
                         break;
                     default:
@@ -603,8 +597,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT COUNT(*) FROM {0}CBWORKFLOW_MENSAGEM WHERE usuarioiddestinatario = {1} AND datahoraleitura IS NULL", schema, usuarioID);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT COUNT(*) FROM {0}cbworkflow_mensagem WHERE usuarioiddestinatario = {1} AND datahoraleitura IS NULL", schema, usuarioID);
                         break;
                     default:
@@ -634,8 +627,7 @@ namespace _solrezo.Caseboard.DAL
                                             "GROUP BY idnodesucessor", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT idnodesucessor FROM {0}cbworkflow_node_sequencia WHERE idtarefa = {1} AND idcaso = {2} AND idnodesucessor IS NOT NULL " +
                                             "GROUP BY idnodesucessor", schema, idTarefa, idCaso);
                         break;
@@ -663,10 +655,9 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_SOLICITACOES WHERE executado = 0 ", schema);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_solicitacoes WHERE executado = 0 ", schema);
                         break;
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         // PostgreSQL needs a boolean literal for executado, while the other
                         // providers compare it with the number 0.
                         sql = string.Format("SELECT * FROM {0}cbworkflow_solicitacoes WHERE executado = FALSE ", schema);
@@ -700,8 +691,7 @@ namespace _solrezo.Caseboard.DAL
                                             "WHERE b.idtarefa = {1} AND b.idcaso = {2} ", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT a.* FROM {0}cbworkflow_processos a INNER JOIN {0}cbworkflow_node_sequencia b ON b.idnodeantecessor = a.idtarefa AND b.idcaso = a.idcaso " +
                                             "WHERE b.idtarefa = {1} AND b.idcaso = {2} ", schema, idTarefa, idCaso);
                         break;
@@ -732,8 +722,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_TAREFAUSUARIO WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
                         break;
                     default:
@@ -761,8 +750,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBINTEGRANTES_WORKFLOW WHERE id_ator = {1} ", schema, equipeID);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbintegrantes_workflow WHERE id_ator = {1} ", schema, equipeID);
                         break;
                     default:
@@ -817,8 +805,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("INSERT INTO {0}CBWORKFLOW_SELECAO_GATEWAY (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_SELECAO_GATEWAY.Nextval, {2})", schema, coluna.ToString(), param.ToString());
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.SqlServer_Client:
-                    case BancoDeDados.Postgree:
+                    case BancoDeDados.Postgre:
                         // The ':' placeholders are not switched to '@' here, unlike the other SQL
                         // Server inserts in this class.
                         sql = string.Format("INSERT INTO {0}cbworkflow_selecao_gateway ({1}) VALUES ({2})", schema, coluna.ToString(), param.ToString());
