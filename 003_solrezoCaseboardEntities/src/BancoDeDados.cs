@@ -31,6 +31,6 @@ namespace _solrezo.Caseboard.Entities
         Athena,
         AzureSQL,
         OpenEdge,
-        Netezza
+        NETEZZA
     }
 }

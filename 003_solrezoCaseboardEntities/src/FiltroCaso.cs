@@ -8,9 +8,6 @@ namespace _solrezo.Caseboard.Entities
         Pausados,
         Cancelados,
         EmFinalizacao,
-        Finalizados,
-        ConcluidoComErro,
-        Erro,
-        SemSaida
+        Finalizados
     }
 }

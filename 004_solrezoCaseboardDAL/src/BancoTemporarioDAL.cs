@@ -810,12 +810,13 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case TipoDeDado.SimNao:
-                        case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.Binario:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
                         case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.NumeroLongo:
                         case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
@@ -844,12 +845,13 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case TipoDeDado.SimNao:
-                        case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.Binario:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
                         case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.NumeroLongo:
                         case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
@@ -1586,12 +1588,13 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case TipoDeDado.SimNao:
-                        case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.Binario:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
                         case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.NumeroLongo:
                         case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
@@ -1620,12 +1623,13 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case TipoDeDado.SimNao:
-                        case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.Binario:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;
                         case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.NumeroLongo:
                         case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");

@@ -162,5 +162,13 @@ namespace _solrezo.Caseboard.DAL
                 throw;
             }
         }
+
+        /// <summary>
+        /// Total of fingerprint templates stored in the base.
+        /// </summary>
+        public int GetQuantidadeDigitaisNoBanco()
+        {
+            return Convert.ToInt32(Helper.ExecuteScalar($"SELECT COUNT(*) FROM {Schema}cbdigital_templates"));
+        }
     }
 }

@@ -125,7 +125,7 @@ namespace _solrezo.Caseboard.DAL
                     break;
                 case Entities.BancoDeDados.SqlServer:
                 // Netezza uses the same T-SQL text as SQL Server.
-                case Entities.BancoDeDados.Netezza:
+                case Entities.BancoDeDados.NETEZZA:
                     codigoPasta = Convert.ToInt32(helper.ExecuteScalar(sqlTSQL, parms, true));
                     break;
                 case Entities.BancoDeDados.MySQL:

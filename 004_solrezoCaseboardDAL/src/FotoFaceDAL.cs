@@ -243,7 +243,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = "SELECT * FROM " + Schema + "fnfotoface_calcula_metrica('" + features + "', " + (corte / 100).ToString().Replace(',', '.') + ") FETCH FIRST " + limite.ToString() + " ROWS ONLY";
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.Netezza:
+                    case BancoDeDados.NETEZZA:
                         // This text uses commas between the values, the same form used by the
                         // insert.
                         features = features.Replace('|', ',');

@@ -851,6 +851,7 @@ namespace _solrezo.Caseboard.DAL
                 {
                     switch (atributoModelo.Tipo)
                     {
+                        case TipoDeDado.Memorando:
                         case TipoDeDado.Texto:
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
@@ -894,6 +895,7 @@ namespace _solrezo.Caseboard.DAL
                 {
                     switch (atributoPadrao.Tipo)
                     {
+                        case TipoDeDado.Memorando:
                         case TipoDeDado.Texto:
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {

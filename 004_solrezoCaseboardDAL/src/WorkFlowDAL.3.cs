@@ -169,19 +169,19 @@ namespace _solrezo.Caseboard.DAL
                     case FiltroCaso.Atuais:
                         cmdText += "WHERE status IN (0,5)";
                         break;
-                    case FiltroCaso.Finalizados:
+                    case FiltroCaso.Atrasados:
                         cmdText += "WHERE status = 1";
                         break;
-                    case FiltroCaso.ConcluidoComErro:
+                    case FiltroCaso.Pausados:
                         cmdText += "WHERE status = 4";
                         break;
-                    case FiltroCaso.Erro:
+                    case FiltroCaso.Cancelados:
                         cmdText += "WHERE status = 2";
                         break;
-                    case FiltroCaso.SemSaida:
+                    case FiltroCaso.EmFinalizacao:
                         cmdText += "WHERE status = 8";
                         break;
-                    case FiltroCaso.Pausados:
+                    case FiltroCaso.Finalizados:
                         cmdText += "WHERE status IN (3,6)";
                         break;
                 }
