@@ -1,0 +1,108 @@
+-- The Caseboard base on PostgreSQL: the cb* tables and columns that the DAL's SQL reads and writes.
+-- Each entity or link model also has its own table (named by the model), made when the model is.
+CREATE TABLE cblog (
+    id SERIAL PRIMARY KEY,
+    data TIMESTAMP NOT NULL,
+    usuarioid INTEGER,
+    usuariologin VARCHAR(100),
+    objetoid BIGINT,
+    objetotipo VARCHAR(100),
+    acao VARCHAR(100),
+    descricao VARCHAR(500),
+    ferramenta INTEGER,
+    ip VARCHAR(50),
+    sucesso_erro VARCHAR(50),
+    log TEXT
+);
+
+CREATE TABLE cbentidades (
+    id SERIAL PRIMARY KEY,
+    nometabela VARCHAR(100) NOT NULL,
+    hash VARCHAR(100)
+);
+
+CREATE TABLE cbligacoes (
+    id SERIAL PRIMARY KEY,
+    nometabela VARCHAR(100) NOT NULL,
+    entidadeaid INTEGER NOT NULL,
+    entidadebid INTEGER NOT NULL,
+    hash VARCHAR(100)
+);
+
+CREATE TABLE cbsegmentacaoentidade (
+    entidadeid INTEGER NOT NULL,
+    grupoid INTEGER NOT NULL,
+    naovisualizar BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbsegmentacaoligacao (
+    ligacaoid INTEGER NOT NULL,
+    grupoid INTEGER NOT NULL,
+    naovisualizar BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbconjunto (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastausuarioid INTEGER,
+    nome VARCHAR(200) NOT NULL,
+    publico BOOLEAN NOT NULL DEFAULT FALSE,
+    editavel BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbconjunto_entidade (
+    conjuntoid INTEGER NOT NULL,
+    entidadeid INTEGER NOT NULL,
+    datadefinicao TIMESTAMP,
+    nometabela VARCHAR(100)
+);
+
+CREATE TABLE cbconjunto_ligacao (
+    conjuntoid INTEGER NOT NULL,
+    ligacaoid INTEGER NOT NULL,
+    datadefinicao TIMESTAMP,
+    nometabela VARCHAR(100)
+);
+
+CREATE TABLE cbworkflow_fluxocaso (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    fluxocaso BYTEA,
+    subfluxo BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbworkflow_statuscaso (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    status INTEGER NOT NULL,
+    dataalteracao TIMESTAMP
+);
+
+CREATE TABLE cbworkflow_processos (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    idtarefa INTEGER NOT NULL,
+    automatico BOOLEAN NOT NULL DEFAULT FALSE,
+    nome VARCHAR(200),
+    descricao TEXT,
+    status INTEGER,
+    prazo DOUBLE PRECISION,
+    periodo INTEGER,
+    prazonotificar DOUBLE PRECISION,
+    periodonotificar INTEGER,
+    tipo INTEGER,
+    tipoequipe INTEGER,
+    tipotarefa INTEGER,
+    tipogateway INTEGER,
+    data_horainicio TIMESTAMP,
+    data_horanotificar TIMESTAMP,
+    data_horafimprevisto TIMESTAMP,
+    datacriacao TIMESTAMP,
+    usuarioidcriacao INTEGER,
+    definicaosubfluxo INTEGER,
+    idmodelosubfluxo INTEGER,
+    atributos BYTEA
+);

@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using _solrezo.Caseboard.DAL;
+using _solrezo.Caseboard.Entities;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Caseboard.Tests
+{
+    public class DalTests
+    {
+        [Fact]
+        public void DBHelper_BindsParametersAndKeepsTransactionsOnSQLite()
+        {
+            string arquivo = Path.Combine(Path.GetTempPath(), "cbteste_" + Guid.NewGuid().ToString("N") + ".db");
+            try
+            {
+                DBHelper db = DalBanco.SQLite(arquivo);
+                db.ExecuteNonQuery("CREATE TABLE cbparametros (id INTEGER PRIMARY KEY, nome TEXT, valor TEXT)");
+                var pars = new List<DBHelper.Parametro> { new("pid", 1), new("pnome", "Olá"), new("pvalor", null) };
+                const string insert = "INSERT INTO cbparametros (id, nome, valor) VALUES (:pid, :pnome, :pvalor)";
+
+                // Inside a transaction the connection stays open whatever fecharConexao says; a rollback undoes and closes.
+                db.TransacaoIniciar();
+                db.ExecuteNonQuery(insert, pars, true);
+                Assert.Equal(ConnectionState.Open, db.ConexaoStatus);
+                db.TransacaoRollback();
+                Assert.Equal(ConnectionState.Closed, db.ConexaoStatus);
+                Assert.Equal(0L, db.ExecuteScalar("SELECT COUNT(*) FROM cbparametros"));
+
+                db.TransacaoIniciar();
+                db.ExecuteNonQuery(insert, pars, true);
+                db.TransacaoCommit();
+
+                DataRow linha = db.DataAdapter("SELECT * FROM cbparametros WHERE nome = :pnome",
+                    new List<DBHelper.Parametro> { new("pnome", "Olá") }).Tables[0].Rows.Cast<DataRow>().Single();
+                Assert.Equal(1L, linha["id"]);
+                Assert.Equal(DBNull.Value, linha["valor"]);
+                Assert.Equal(ConnectionState.Closed, db.ConexaoStatus);
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                File.Delete(arquivo);
+            }
+        }
+
+        [Fact]
+        public void UsuarioDAL_SavesUserWithGroupAndLogsIn_LogDALReadsAuditBack()
+        {
+            using var banco = new DalBanco(BancoDeDados.MySQL);
+            var dal = new UsuarioDAL(banco.Conexao);
+
+            dal.Inserir(1, "maria", "Maria Souza", "perita", "maria@caso.br", "61999990000", "s3nha!", true, new List<int> { 7 });
+
+            Usuario usuario = dal.GetUsuario("maria", "s3nha!");
+            Assert.Equal("Maria Souza", usuario.NomeCompleto);
+            Assert.True(usuario.Administrador);
+            Assert.NotEqual("s3nha!", usuario.Senha);
+            Assert.Equal("maria", dal.GetUsuarios(7).Single().Login);
+            Assert.ThrowsAny<Exception>(() => dal.GetUsuario("maria", "outra"));
+
+            dal.Bloquear(usuario.UsuarioID, 1);
+            Assert.True(dal.GetUsuario(usuario.UsuarioID).Inativo);
+            Assert.ThrowsAny<Exception>(() => dal.GetUsuario("maria", "s3nha!"));
+
+            var log = new LogDAL(banco.Conexao);
+            log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, 42, "Entidade", "Inserir", "Inserindo entidade",
+                (int)Ferramenta.AnaliseDeVinculos, "Sucesso", "127.0.0.1", "", true);
+            DataTable registros = log.RecuperarTodosOsRegistros(usuario, Ferramenta.Log, "127.0.0.1", banco.Conexao).Tables[0];
+            DataRow registro = registros.Rows.Cast<DataRow>().Single(r => Convert.ToInt64(r["objetoid"]) == 42);
+            Assert.Equal("maria", registro["usuariologin"]);
+            Assert.Equal((int)Ferramenta.AnaliseDeVinculos, Convert.ToInt32(registro["ferramenta"]));
+        }
+
+        [Fact]
+        public void EntidadeDAL_LigacaoDAL_SaveEntitiesAndLinkAndReadThemBack()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            var nome = new AtributoModelo { Tipo = TipoDeDado.Texto, Tamanho = 100, Visivel = true, Discriminador = true };
+            nome.SetNome("nome");
+            var pessoa = new EntidadeModelo { NomeTabelaBanco = "pessoa", Atributos = { nome }, Icones = { "pessoa" } };
+            var conhece = new LigacaoModelo { NomeTabelaBanco = "conhece" };
+            pessoa.SetNome("Pessoa");
+            conhece.SetNome("Conhece");
+            banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
+            banco.CriarTabelaDoModelo(conhece, AtributoHelper.GetAtributosPadraoLigacao());
+
+            // As EntidadeBO/LigacaoBO join them: the cb* row first, then the model's table, in one transaction.
+            var helper = new DBHelper(banco.Conexao);
+            Entidade Salvar(string valor)
+            {
+                var entidade = new Entidade(pessoa, usuario.UsuarioID, "pessoa");
+                JObject j = entidade.GetJAtributos();
+                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(entidade) { AtributoModelo = nome, ValorAtributo = valor });
+                entidade.SetJAtributos(j, true);
+                helper.TransacaoIniciar();
+                var dal = new EntidadeDAL(helper, usuario);
+                dal.InserirNaCBEntidade(entidade);
+                dal.InserirEntidadeNasTabelasEspecificas(entidade, entidade.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1");
+                helper.TransacaoCommit();
+                return entidade;
+            }
+            Entidade ana = Salvar("Ana"), bia = Salvar("Bia");
+
+            Entidade lida = new EntidadeDAL(banco.Conexoes, usuario).RecuperarEntidadePeloID(pessoa, ana.IdBanco, usuario);
+            Assert.Equal("Ana", AtributoHelper.GetValorAtributo(lida.GetJAtributos(), new AtributoHelperGetParametros { AtributoModelo = nome }));
+
+            Ligacao ligacao = DalBanco.NovaLigacao(conhece, ana, bia, usuario.UsuarioID);
+            helper.TransacaoIniciar();
+            new LigacaoDAL(helper, usuario).InserirNaCBLigacoes(ligacao, usuario);
+            new LigacaoDAL(helper, usuario).InserirLigacaoNasTabelasEspecificas(ligacao, Ferramenta.AnaliseDeVinculos, "127.0.0.1", usuario);
+            helper.TransacaoCommit();
+
+            DataRow linha = new LigacaoDAL(banco.Conexoes, usuario).RecuperaPeloID(conhece, ligacao.IdBanco, usuario).Rows.Cast<DataRow>().Single();
+            Assert.Equal((ana.IdBanco, bia.IdBanco), (Convert.ToInt32(linha["entidadeaid"]), Convert.ToInt32(linha["entidadebid"])));
+
+            // A link marked not visible for a group is hidden from that group's users only.
+            new DBHelper(banco.Conexao).ExecuteNonQuery($"INSERT INTO cbsegmentacaoligacao (ligacaoid, grupoid, naovisualizar) VALUES ({ligacao.IdBanco}, 1, TRUE)");
+            Assert.Empty(new LigacaoDAL(banco.Conexoes, usuario).RecuperaPeloID(conhece, ligacao.IdBanco, usuario).Rows);
+            Usuario outroGrupo = DalBanco.Usuario(2);
+            outroGrupo.GruposUsuarioPertence[0] = 2;
+            Assert.Single(new LigacaoDAL(banco.Conexoes, outroGrupo).RecuperaPeloID(conhece, ligacao.IdBanco, outroGrupo).Rows);
+        }
+
+        [Fact]
+        public void ConjuntoDAL_SavesSetWithMembersSeenByItsOwnerOnly()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario dono = DalBanco.Usuario(1);
+            var modelo = new EntidadeModelo { NomeTabelaBanco = "pessoa" };
+            var membros = new List<Entidade> { new(modelo, 1, "pessoa") { IdBanco = 10 }, new(modelo, 1, "pessoa") { IdBanco = 11 } };
+            var conjunto = new Conjunto { Nome = "Suspeitos", DataCriacao = DateTime.Now, UsuarioIDCriacao = dono.UsuarioID };
+            var dal = new ConjuntoDAL(banco.Conexoes, dono);
+
+            int id = dal.Inserir(conjunto, membros, new List<Ligacao>(), dono, Ferramenta.Conjuntos, "127.0.0.1");
+
+            Assert.Equal(id, conjunto.ID);
+            Assert.Equal(new[] { 10, 11 }, dal.GetTodosIDSEntidadesDoConjunto(conjunto).OrderBy(x => x));
+            Assert.Equal("Suspeitos", dal.GetConjuntos(dono).Rows[0]["nome"]);
+            Assert.Empty(new ConjuntoDAL(banco.Conexoes, DalBanco.Usuario(2)).GetConjuntos(DalBanco.Usuario(2)).Rows);
+        }
+
+        [Fact]
+        public void WorkFlowDAL_SavesCaseFlowStatusAndTask()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var dal = new WorkFlowDAL(banco.Conexoes);
+            byte[] fluxo = Encoding.UTF8.GetBytes("<fluxo><tarefa id=\"2\"/></fluxo>");
+
+            dal.InserirFluxoDoCaso(fluxo, 5);
+            dal.InserirStatusDoCaso(5, StatusCaso.Vencendo);
+            dal.InserirTarefaDoCaso(new TarefaCaso { IdCaso = 5, IdTarefa = 2, Nome = "Ouvir testemunha", Prazo = 3, DataInicio = DateTime.Today }, 1);
+
+            Assert.Equal(fluxo, dal.GetFluxoDoCaso(5));
+            Assert.Equal((int)StatusCaso.Vencendo, dal.GetStatusDoCaso(5));
+            Assert.Equal("Ouvir testemunha", dal.GetTarefaDoCaso(2, 5)["nome"]);
+            // A case due soon (status 5) is a current case, not a finished one.
+            Assert.Equal(5, Convert.ToInt32(dal.GetCasosPorStatus(FiltroCaso.Atuais).Rows.Cast<DataRow>().Single()["idcaso"]));
+            Assert.Empty(dal.GetCasosPorStatus(FiltroCaso.Finalizados).Rows);
+        }
+    }
+}
