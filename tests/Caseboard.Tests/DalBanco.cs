@@ -56,13 +56,14 @@ namespace Caseboard.Tests
 
         /// <summary>
         /// A model's own table, as the model defines it: id, its attributes typed by the program's own mapping, and
-        /// text columns for the other names given.
+        /// text columns for the other names the DAL writes beside them.
         /// </summary>
         public void CriarTabelaDoModelo(ObjetoModelo modelo, IEnumerable<AtributoModelo> padroes, params string[] outras)
         {
+            var atributos = modelo.Atributos.Concat(padroes).ToList();
             var colunas = new List<string> { "id INTEGER PRIMARY KEY" };
-            colunas.AddRange(modelo.Atributos.Concat(padroes).Select(a => a.Nome + " " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(Conexao.Tipo, a.Tipo)));
-            colunas.AddRange(outras.Select(o => o + " VARCHAR(500)"));
+            colunas.AddRange(atributos.Select(a => a.Nome + " " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(Conexao.Tipo, a.Tipo)));
+            colunas.AddRange(outras.Where(o => !atributos.Any(a => a.Nome.Equals(o, StringComparison.OrdinalIgnoreCase))).Select(o => o + " VARCHAR(500)"));
             new DBHelper(Conexao).ExecuteNonQuery($"CREATE TABLE {modelo.NomeTabelaBanco} ({string.Join(", ", colunas)})");
         }
 

@@ -88,8 +88,8 @@ namespace Caseboard.Tests
             var conhece = new LigacaoModelo { NomeTabelaBanco = "conhece" };
             pessoa.SetNome("Pessoa");
             conhece.SetNome("Conhece");
-            banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
-            banco.CriarTabelaDoModelo(conhece, AtributoHelper.GetAtributosPadraoLigacao());
+            banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "etiquetapersonalizada", "icone", "imagemexibicao", "idsbancostemporarios", "chavesbasesintegradas");
+            banco.CriarTabelaDoModelo(conhece, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
 
             // As EntidadeBO/LigacaoBO join them: the cb* row first, then the model's table, in one transaction.
             var helper = new DBHelper(banco.Conexao);
