@@ -83,7 +83,7 @@ namespace _solrezo.Caseboard.DAL
             //Daqui pra baixo a estrutura é comum para todos os bancos
             try
             {
-                stSQL = "CREATE TABLE cbmodelo( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
+                stSQL = "CREATE TABLE cbmodelo( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao)
                 + " , versao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                 + " NOT NULL, nome " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + " NOT NULL, descricao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
@@ -92,29 +92,29 @@ namespace _solrezo.Caseboard.DAL
                 + ",idguid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbparametros( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", pai " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
+                stSQL = "CREATE TABLE cbparametros( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao) + ", pai " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                 + ", nome " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", valor " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", descricao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbentidades( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
+                stSQL = "CREATE TABLE cbentidades( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao)
                 + ", nometabela " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbligacoes( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, nometabela "  + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, entidadeaid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, entidadebid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, direcao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
+                stSQL = "CREATE TABLE cbligacoes( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao) + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, nometabela "  + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, entidadeaid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, entidadebid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, direcao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", corlinha " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbfotoface( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", datacriacao "
+                stSQL = "CREATE TABLE cbfotoface( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao) + ", datacriacao "
                 + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, usuarioidcriacao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                 +   " NOT NULL, dataalteracao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", usuarioidalteracao "
                 + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", foto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL, nomearquivo "
                 + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL)";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbfaces( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", idfotoface "
+                stSQL = "CREATE TABLE cbfaces( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao) + ", idfotoface "
                     + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, idobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                     + " NOT NULL, nomeatributo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + "  NOT NULL, tipoobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, foto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL";
 
@@ -125,13 +125,13 @@ namespace _solrezo.Caseboard.DAL
                 stSQL += ")";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbdigital( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
+                stSQL = "CREATE TABLE cbdigital( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao)
                   + " NOT NULL, idtemplate " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroLongo) + " NOT NULL, idobjeto "
                   + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroLongo) + " NOT NULL, nomeatributo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                   + "(255) NOT NULL, tipoobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, imagem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL)";
 
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
-                stSQL = "CREATE TABLE cbdigital_templates( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
+                stSQL = "CREATE TABLE cbdigital_templates( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao)
                     + " NOT NULL, datacriacao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Data) + " NOT NULL, usuarioidcriacao "
                     + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, dataalteracao "
                     + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Data) + ", usuarioidalteracao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", imagem "
@@ -201,9 +201,9 @@ namespace _solrezo.Caseboard.DAL
                 foreach (EntidadeModelo entidadeModelo in modelo.Entidades)
                 {
                     List<string> campos = new List<string>();
-                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
+                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao));
                     campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
-                    campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto));
+                    campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Hiperlink));
 
                     foreach (AtributoModelo atributoModelo in entidadeModelo.Atributos) 
                     {
@@ -240,9 +240,9 @@ namespace _solrezo.Caseboard.DAL
                 foreach (LigacaoModelo ligacaoModelo in modelo.Ligacoes)
                 {
                     List<string> campos = new List<string>();
-                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
+                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao));
                     campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
-                    campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto));
+                    campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Hiperlink));
 
                     foreach (AtributoModelo atributoModelo in ligacaoModelo.Atributos)
                     {
@@ -271,7 +271,7 @@ namespace _solrezo.Caseboard.DAL
             {
                 string stSQL = string.Empty;
                 List<string> campos = new List<string>();
-                campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
+                campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao));
                 campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
 
                 foreach (AtributoModelo atributoModelo in AtributoHelper.GetAtributosPadraoLigacao(false, false))
@@ -803,6 +803,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
+                        case TipoDeDado.Hiperlink:
                         case TipoDeDado.Memorando:
                         case TipoDeDado.Lista:
                             campos.Add($"a.{atributoModelo.Nome} LIKE '%' || :{atributoModelo.Nome} || '%'");
@@ -810,7 +811,7 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case TipoDeDado.SimNao:
-                        case TipoDeDado.Binario:
+                        case TipoDeDado.Hora:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
@@ -818,6 +819,7 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.NumeroDecimal:
                         case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.DataHora:
                         case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
@@ -838,6 +840,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
+                        case TipoDeDado.Hiperlink:
                         case TipoDeDado.Memorando:
                         case TipoDeDado.Lista:
                             campos.Add($"a.{atributoModelo.Nome} LIKE '%' || :{atributoModelo.Nome} || '%'");    
@@ -845,7 +848,7 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case TipoDeDado.SimNao:
-                        case TipoDeDado.Binario:
+                        case TipoDeDado.Hora:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
@@ -853,6 +856,7 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.NumeroDecimal:
                         case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.DataHora:
                         case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
@@ -1142,7 +1146,7 @@ namespace _solrezo.Caseboard.DAL
                             case TipoDeDado.Arquivo:
                                 break;
 
-                            case TipoDeDado.Binario:
+                            case TipoDeDado.FotoIdentificacao:
                                 aParametros.RetornarComoString = true;
                                 valor = Convert.ToBase64String(Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, aParametros).ToString()));
                                 aParametros.RetornarComoString = false;
@@ -1214,7 +1218,7 @@ namespace _solrezo.Caseboard.DAL
                     case TipoDeDado.Arquivo:
                         break;
 
-                    case TipoDeDado.Binario:
+                    case TipoDeDado.FotoIdentificacao:
                         aParametros.RetornarComoString = true;
                         valor = Convert.ToBase64String(Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributoBancoTemporario(jAtributos, aParametros).ToString()));
                         aParametros.RetornarComoString = false;
@@ -1581,6 +1585,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
+                        case TipoDeDado.Hiperlink:
                         case TipoDeDado.Memorando:
                         case TipoDeDado.Lista:
                             campos.Add($"a.{atributoModelo.Nome} LIKE '%' || :{atributoModelo.Nome} || '%'");
@@ -1588,7 +1593,7 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case TipoDeDado.SimNao:
-                        case TipoDeDado.Binario:
+                        case TipoDeDado.Hora:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
@@ -1596,6 +1601,7 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.NumeroDecimal:
                         case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.DataHora:
                         case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
@@ -1616,6 +1622,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
+                        case TipoDeDado.Hiperlink:
                         case TipoDeDado.Memorando:
                         case TipoDeDado.Lista:
                             campos.Add($"a.{atributoModelo.Nome} LIKE '%' || :{atributoModelo.Nome} || '%'");
@@ -1623,7 +1630,7 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case TipoDeDado.SimNao:
-                        case TipoDeDado.Binario:
+                        case TipoDeDado.Hora:
                         case TipoDeDado.Data:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
@@ -1631,6 +1638,7 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.NumeroDecimal:
                         case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.DataHora:
                         case TipoDeDado.Valor:
                             campos.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
                             parametros.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));

@@ -722,8 +722,12 @@ namespace _solrezo.Caseboard.DAL
                             }
                             break;
 
-                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.Valor:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.DataHora:
+                        case TipoDeDado.SimNao:
                         case TipoDeDado.Identificador:
                             {
                                 listaWhere.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
@@ -777,8 +781,12 @@ namespace _solrezo.Caseboard.DAL
                             }
                             break;
 
-                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.Valor:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.DataHora:
+                        case TipoDeDado.SimNao:
                         case TipoDeDado.Identificador:
                             {
                                 listaWhere.Add($"a.{picoletado.Nome} = :{picoletado.Nome}");
@@ -886,6 +894,7 @@ namespace _solrezo.Caseboard.DAL
                 {
                     case TipoDeDado.FotoIdentificacao:
                     case TipoDeDado.Arquivo:
+                    case TipoDeDado.Digital:
                         {
                             parser.RetornarComoString = true;
                             valor = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parser).ToString());
@@ -1062,8 +1071,12 @@ namespace _solrezo.Caseboard.DAL
                             }
                             break;
 
-                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.Valor:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.DataHora:
+                        case TipoDeDado.SimNao:
                         case TipoDeDado.Identificador:
                             {
                                 listaWhere.Add($"a.{atributoModelo.Nome} = :{atributoModelo.Nome}");
@@ -1117,8 +1130,12 @@ namespace _solrezo.Caseboard.DAL
                             }
                             break;
 
-                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroInteiro:
                         case TipoDeDado.Valor:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.NumeroLongo:
+                        case TipoDeDado.DataHora:
+                        case TipoDeDado.SimNao:
                         case TipoDeDado.Identificador:
                             {
                                 listaWhere.Add($"a.{picoletado.Nome} = :{picoletado.Nome}");
@@ -1420,6 +1437,7 @@ namespace _solrezo.Caseboard.DAL
                 {
                     case TipoDeDado.FotoIdentificacao:
                     case TipoDeDado.Arquivo:
+                    case TipoDeDado.Digital:
                         {
                             parser.RetornarComoString = true;
                             valor = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, parser).ToString());

@@ -137,6 +137,7 @@ namespace _solrezo.Caseboard.DAL
                         conjunto.ID = Convert.ToInt32(Helper.ExecuteScalar(script.Replace(':', '@'), parameters, false));
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SQLServer2012:
                         // @@IDENTITY gives the last identity value created on this connection's
                         // session. That makes the scalar result the ID of the row just inserted.
                         script += " SELECT @@IDENTITY";
@@ -250,6 +251,7 @@ namespace _solrezo.Caseboard.DAL
                 switch (this.ConexaoAnalise.Tipo)
                 {
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SQLServer2012:
                     case BancoDeDados.MySQL:
                         script = @"UPDATE CBCONJUNTO SET 
                                       nome = @pNome, 
@@ -512,6 +514,7 @@ namespace _solrezo.Caseboard.DAL
                                      $"VALUES ({Schema}SEQUENCE_CBCONJUNTO.NEXTVAL, :conjuntoid, :entidadeid, :datadefinicao, :nometabela)";
                             break;
                         case BancoDeDados.SqlServer:
+                        case BancoDeDados.SQLServer2012:
                         case BancoDeDados.MySQL:
                             script = "INSERT INTO " + Schema + "cbconjunto_entidade (conjuntoid, entidadeid, datadefinicao, nometabela) VALUES (@conjuntoid, @entidadeid, @datadefinicao, @nometabela)";
                             break;
@@ -657,6 +660,7 @@ namespace _solrezo.Caseboard.DAL
                                 $"VALUES ({Schema}SEQUENCE_CBCONJUNTO.NEXTVAL, :conjuntoid, :ligacaoid, :datadefinicao, :nometabela)";
                             break;
                         case BancoDeDados.SqlServer:
+                        case BancoDeDados.SQLServer2012:
                         case BancoDeDados.MySQL:
                             script = "INSERT INTO " + Schema + "cbconjunto_ligacao (conjuntoid, ligacaoid, datadefinicao, nometabela) VALUES (@conjuntoid, @ligacaoid, @datadefinicao, @nometabela)";
                             break;

@@ -129,8 +129,8 @@ namespace _solrezo.Caseboard.DAL
 
                 switch (atributo.Tipo)
                 {
-                    case TipoDeDado.Binario:
-                    case TipoDeDado.NumeroDecimal:
+                    case TipoDeDado.Digital:
+                    case TipoDeDado.Arquivo:
                     case TipoDeDado.FotoIdentificacao:
                         parametrosGet.RetornarComoString = true;
                         if (!string.IsNullOrEmpty(AtributoHelper.GetValorAtributo(jAtributos, parametrosGet).ToString()))
@@ -158,7 +158,7 @@ namespace _solrezo.Caseboard.DAL
                 parametrosGet.AtributoModelo = atrModelo;
 
                 object valorAtributo = null;
-                if (atrModelo.Tipo == TipoDeDado.NumeroDecimal)
+                if (atrModelo.Tipo == TipoDeDado.Arquivo)
                 {
                     parametrosGet.RetornarComoString = true;
                     if (!string.IsNullOrEmpty(AtributoHelper.GetValorAtributo(jAtributos, parametrosGet).ToString()))
@@ -235,8 +235,8 @@ namespace _solrezo.Caseboard.DAL
 
                     switch (atributo.Tipo)
                     {
-                        case TipoDeDado.Binario:
-                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Digital:
+                        case TipoDeDado.Arquivo:
                         case TipoDeDado.FotoIdentificacao:
                             parametrosGet.RetornarComoString = true;
                             if (!string.IsNullOrEmpty(jAtributosEspecifico.Value.ToString()))
@@ -271,7 +271,7 @@ namespace _solrezo.Caseboard.DAL
                     parametrosGet.AtributoModelo = atrModelo;
 
                     object valorAtributo = null;
-                    if (atrModelo.Tipo == TipoDeDado.NumeroDecimal)
+                    if (atrModelo.Tipo == TipoDeDado.Arquivo)
                     {
                         parametrosGet.RetornarComoString = true;
                         if (!string.IsNullOrEmpty(AtributoHelper.GetValorAtributo(jAtributos, parametrosGet).ToString()))
@@ -470,8 +470,8 @@ namespace _solrezo.Caseboard.DAL
 
                     switch (atributoModelo.Tipo)
                     {
-                        case TipoDeDado.Binario:
-                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Digital:
+                        case TipoDeDado.Arquivo:
                         case TipoDeDado.FotoIdentificacao:
                             parametrosGet.RetornarComoString = true;
                             valorAtributo = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributo, parametrosGet).ToString());
@@ -512,7 +512,7 @@ namespace _solrezo.Caseboard.DAL
 
                 object valorAtributo = null;
 
-                if (atrModelo.Tipo == TipoDeDado.NumeroDecimal)
+                if (atrModelo.Tipo == TipoDeDado.Arquivo)
                 {
                     parametrosGet.RetornarComoString = true;
                     valorAtributo = Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributo, parametrosGet).ToString());
@@ -1278,6 +1278,8 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributo.Tipo)
                     {
                         case TipoDeDado.Texto:
+                        case TipoDeDado.Memorando:
+                        case TipoDeDado.Hiperlink:
 
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
@@ -1308,6 +1310,7 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.NumeroLongo:
                         case TipoDeDado.Valor:
                         case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.NumeroDecimal:
                             criterios.Add("a." + atributo.Nome + " = :" + atributo.Nome);
                             param.Add(new DBHelper.Parametro(atributo.Nome, valorAtributo));
                             break;
@@ -1332,6 +1335,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.Texto:
+                        case TipoDeDado.Memorando:
 
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
@@ -1361,6 +1365,8 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.NumeroLongo:
                         case TipoDeDado.Valor:
                         case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.Hiperlink:
+                        case TipoDeDado.NumeroDecimal:
                             criterios.Add("a." + atributoModelo.Nome + " = :" + atributoModelo.Nome);
                             param.Add(new DBHelper.Parametro(atributoModelo.Nome, valorAtributo));
                             break;

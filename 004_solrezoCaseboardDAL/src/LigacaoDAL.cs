@@ -301,7 +301,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.FotoIdentificacao:
-                        case TipoDeDado.Binario:
+                        case TipoDeDado.Digital:
                         case TipoDeDado.Arquivo:
                             // Image, generic and file attributes are read as a string and stored
                             // as UTF-8 bytes. The flag is reset right after, because
@@ -411,7 +411,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (atributoModelo.Tipo)
                     {
                         case TipoDeDado.FotoIdentificacao:
-                        case TipoDeDado.Binario:
+                        case TipoDeDado.Digital:
                         case TipoDeDado.Arquivo:
                             getValueParams.RetornarComoString = true;
                             conteudo = System.Text.Encoding.UTF8.GetBytes(AtributoHelper.GetValorAtributo(jAtributos, getValueParams).ToString());
@@ -878,6 +878,10 @@ namespace _solrezo.Caseboard.DAL
                             break;
                         case TipoDeDado.NumeroDecimal:
                         case TipoDeDado.Valor:
+                        case TipoDeDado.DataHora:
+                        case TipoDeDado.Hora:
+                        case TipoDeDado.Identificador:
+                        case TipoDeDado.Lista:
                         case TipoDeDado.NumeroLongo:
                             campos.Add("a." + atributoModelo.Nome + " = :" + atributoModelo.Nome);
                             prms.Add(new DBHelper.Parametro(atributoModelo.Nome, conteudo));
@@ -919,6 +923,10 @@ namespace _solrezo.Caseboard.DAL
                             break;
                         case TipoDeDado.NumeroDecimal:
                         case TipoDeDado.Valor:
+                        case TipoDeDado.DataHora:
+                        case TipoDeDado.Hora:
+                        case TipoDeDado.Identificador:
+                        case TipoDeDado.Lista:
                         case TipoDeDado.NumeroLongo:
                             campos.Add("a." + atributoPadrao.Nome + " = :" + atributoPadrao.Nome);
                             prms.Add(new DBHelper.Parametro(atributoPadrao.Nome, conteudo));

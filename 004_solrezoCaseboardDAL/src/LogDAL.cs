@@ -724,7 +724,7 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         // Não Contém
-                        case OperadorPesquisa.NaoContem: // "Não Contém"
+                        case OperadorPesquisa.DiferenteDe: // "Não Contém"
                             sql = sql + " NOT LIKE '%" + EscaparValor(filtro.ValorParametro1) + "%' ";
                             break;
 

@@ -172,6 +172,7 @@ namespace _solrezo.Caseboard.DAL
                     idPesquisaVisualInserida = Convert.ToInt32(dbHelper.ExecuteScalar(instrucaoSqlSqlServer, parametros, true));
                     break;
                 case BancoDeDados.MySQL:
+                case BancoDeDados.MySQL8:
                     idPesquisaVisualInserida = Convert.ToInt32(dbHelper.ExecuteScalar(instrucaoSqlMySql, parametros, true));
                     break;
                 case BancoDeDados.Postgre:
@@ -248,7 +249,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pID", pesquisaVisual.ID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? nomePesquisa.Replace(':', '@') : nomePesquisa, parametros, true);
+            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL8) ? nomePesquisa.Replace(':', '@') : nomePesquisa, parametros, true);
 
             LogDAL logDAL = new LogDAL(ConexaoAnalise);
             logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, pesquisaVisual.ID,
@@ -272,7 +273,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuario.UsuarioID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSql.Replace(':', '@') : instrucaoSql, parametros, true);
+            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSql.Replace(':', '@') : instrucaoSql, parametros, true);
 
             LogDAL logDAL = new LogDAL(ConexaoAnalise);
             logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, null,
@@ -355,7 +356,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pID", buscaVisualID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
+            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
             if (dr.HasRows)
             {
                 dr.Read();
@@ -385,7 +386,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioLogadoID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
+            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
             while (dr.Read())
             {
                 listArquivo.Add(PopulaPesquisaVisual(dr, dbHelper.Provider));
@@ -414,7 +415,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioLogadoID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
+            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
             while (dr.Read())
             {
                 listArquivo.Add(PopulaPesquisaVisual(dr, dbHelper.Provider));
@@ -440,6 +441,7 @@ namespace _solrezo.Caseboard.DAL
             {
                 case BancoDeDados.Oracle:
                 case BancoDeDados.MySQL: 
+                case BancoDeDados.MySQL8:
                 case BancoDeDados.Postgre:
                     instrucaoSQL = $"SELECT DISTINCT USUARIOIDCRIACAO FROM {pSchemaCaseboardAnalise}CBPESQUISAVISUAL WHERE USUARIOIDCRIACAO <> :pUsuarioIDCriacao AND PUBLICO = 1";
                     break;
@@ -452,7 +454,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioLogadoID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
+            DbDataReader dr = dbHelper.ExecuteReader((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros);
             while (dr.Read())
             {
                 listUsuarioID.Add(Convert.ToInt32(dr["USUARIOIDCRIACAO"]));
@@ -490,7 +492,7 @@ namespace _solrezo.Caseboard.DAL
             parametros.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuarioID));
 
             DBHelper dbHelper = new DBHelper(ConexaoAnalise);
-            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros, true);
+            dbHelper.ExecuteNonQuery((dbHelper.Provider == BancoDeDados.MySQL || dbHelper.Provider == BancoDeDados.MySQL8) ? instrucaoSQL.Replace(':', '@') : instrucaoSQL, parametros, true);
         }
 
         #endregion

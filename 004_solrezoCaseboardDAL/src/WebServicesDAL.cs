@@ -162,6 +162,7 @@ namespace _solrezo.Caseboard.DAL
                     ID = Convert.ToInt32(helper.ExecuteScalar(pgInsert, parms, true));
                     break;
                 case BancoDeDados.MySQL:
+                case BancoDeDados.MySQLODBC:
                     // The insert and SELECT LAST_INSERT_ID() run as one batch, so the scalar is
                     // the ID generated on this same connection.
                     ID = Convert.ToInt32(helper.ExecuteScalar(mysqlInsert, parms, true));
@@ -205,7 +206,7 @@ namespace _solrezo.Caseboard.DAL
             DBHelper B = new DBHelper(this.ConexaoAnalise);
             // For MySQL the ':' parameter markers are turned into '@'; the other engines get the
             // text as written.
-            B.ExecuteNonQuery(B.Provider == BancoDeDados.MySQL || B.Provider == BancoDeDados.MySQL ? sql.Replace(':', '@') : sql, parms, true);
+            B.ExecuteNonQuery(B.Provider == BancoDeDados.MySQL || B.Provider == BancoDeDados.MySQLODBC ? sql.Replace(':', '@') : sql, parms, true);
         }
 
         /// <summary>
@@ -269,7 +270,7 @@ namespace _solrezo.Caseboard.DAL
             DBHelper B = new DBHelper(this.ConexaoAnalise);
             // MySQL and SQL Server take '@' markers, so every ':' is swapped; names and values are
             // passed as parameters, so the swap only touches the SQL text.
-            B.ExecuteNonQuery(B.Provider == BancoDeDados.MySQL || B.Provider == BancoDeDados.MySQL || B.Provider == BancoDeDados.SqlServer ? sql.Replace(':', '@') : sql, parms, true);
+            B.ExecuteNonQuery(B.Provider == BancoDeDados.MySQL || B.Provider == BancoDeDados.MySQLODBC || B.Provider == BancoDeDados.SqlServer ? sql.Replace(':', '@') : sql, parms, true);
 
             // The audit entry is written only after the update returns, so a failed update leaves
             // no log.
@@ -294,7 +295,7 @@ namespace _solrezo.Caseboard.DAL
             parms.Add(new DBHelper.Parametro("pUsuarioIDCriacao", usuario.UsuarioID));
 
             DBHelper B = new DBHelper(this.ConexaoAnalise);
-            B.ExecuteNonQuery(B.Provider == BancoDeDados.MySQL || B.Provider == BancoDeDados.MySQL || B.Provider == BancoDeDados.SqlServer ? sql.Replace(':', '@') : sql, parms, true);
+            B.ExecuteNonQuery(B.Provider == BancoDeDados.MySQL || B.Provider == BancoDeDados.MySQLODBC || B.Provider == BancoDeDados.SqlServer ? sql.Replace(':', '@') : sql, parms, true);
 
             // The audit entry is logged even when no row was deleted, because the row count is not
             // checked.

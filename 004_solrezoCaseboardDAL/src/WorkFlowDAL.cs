@@ -481,7 +481,11 @@ namespace _solrezo.Caseboard.DAL
                         sql += string.Format(@"SELECT * FROM {0}CBWORKFLOW ORDER BY nome", schema);
                         break;
                     case BancoDeDados.SqlServer:
+                    // This list also accepts SqlServer_Client and Oracle_Client, which fall under
+                    // the lowercase table name. Most other methods do not list these providers.
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
+                    case BancoDeDados.Oracle_Client:
                         sql += string.Format(@"SELECT * FROM {0}cbworkflow ORDER BY nome", schema);
                         break;
                     default:
@@ -537,6 +541,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_PROCESSOS WHERE idtarefa = {1} AND idcaso = {2}", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_processos WHERE idtarefa = {1} AND idcaso = {2}", schema, idTarefa, idCaso);
                         break;
@@ -568,6 +573,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_NOTIFICACAO WHERE usuarioid = {1} AND tipo = {2} ORDER BY datahora DESC", schema, usuarioID, Convert.ToInt32(tipo));
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_notificacao WHERE usuarioid = {1} AND tipo = {2} ORDER BY datahora DESC", schema, usuarioID, Convert.ToInt32(tipo));
                         break;
@@ -597,6 +603,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT COUNT(*) FROM {0}CBWORKFLOW_MENSAGEM WHERE usuarioiddestinatario = {1} AND datahoraleitura IS NULL", schema, usuarioID);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT COUNT(*) FROM {0}cbworkflow_mensagem WHERE usuarioiddestinatario = {1} AND datahoraleitura IS NULL", schema, usuarioID);
                         break;
@@ -627,6 +634,7 @@ namespace _solrezo.Caseboard.DAL
                                             "GROUP BY idnodesucessor", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT idnodesucessor FROM {0}cbworkflow_node_sequencia WHERE idtarefa = {1} AND idcaso = {2} AND idnodesucessor IS NOT NULL " +
                                             "GROUP BY idnodesucessor", schema, idTarefa, idCaso);
@@ -655,6 +663,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_SOLICITACOES WHERE executado = 0 ", schema);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_solicitacoes WHERE executado = 0 ", schema);
                         break;
                     case BancoDeDados.Postgre:
@@ -691,6 +700,7 @@ namespace _solrezo.Caseboard.DAL
                                             "WHERE b.idtarefa = {1} AND b.idcaso = {2} ", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT a.* FROM {0}cbworkflow_processos a INNER JOIN {0}cbworkflow_node_sequencia b ON b.idnodeantecessor = a.idtarefa AND b.idcaso = a.idcaso " +
                                             "WHERE b.idtarefa = {1} AND b.idcaso = {2} ", schema, idTarefa, idCaso);
@@ -722,6 +732,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_TAREFAUSUARIO WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
                         break;
@@ -750,6 +761,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBINTEGRANTES_WORKFLOW WHERE id_ator = {1} ", schema, equipeID);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbintegrantes_workflow WHERE id_ator = {1} ", schema, equipeID);
                         break;
@@ -805,6 +817,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("INSERT INTO {0}CBWORKFLOW_SELECAO_GATEWAY (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_SELECAO_GATEWAY.Nextval, {2})", schema, coluna.ToString(), param.ToString());
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         // The ':' placeholders are not switched to '@' here, unlike the other SQL
                         // Server inserts in this class.
