@@ -97,11 +97,11 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("INSERT INTO {0}CBOPERACOESTEL_CASORELACIONADO    (ID, {1}) VALUES (SEQUENCE_CBOPERACOES_CASORELACIONADO, {2})", Schema, campos.ToString(), valores.ToString());
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServerProvider:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_casorelacionado ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_casorelacionado ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString());
                         break;
                 }
@@ -150,11 +150,11 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("INSERT INTO {0}CBOPERACOESTEL_ENVOLVIMENTO (ID, {1}) VALUES (SEQUENCE_CBOPERACOES_ENVOLVIMENTO, {2})", Schema, campos.ToString(), valores.ToString());
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServerProvider:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_envolvimento ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_envolvimento ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString());
                         break;
                 }
@@ -201,11 +201,11 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("INSERT INTO {0}CBOPERACOESTEL_RELACOESENVOLVIMENTO (ID, {1}) VALUES (CBOPERACOESTEL_RELACOESENVOLVIMENTO, {2})", Schema, campos.ToString(), valores.ToString());
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServerProvider:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_relacaoenvolvimento ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_relacaoenvolvimento ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString());
                         break;
                 }
@@ -265,14 +265,14 @@ namespace _solrezo.Caseboard.DAL
                         // placeholders.
                         id = Convert.ToInt32(Helper.ExecuteScalar(sql.Replace(':', '@'), pms));
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         sql = $"INSERT INTO {Schema}cboperacoestel_pastas ({campos}) VALUES ({valores});";
                         // LAST_INSERT_ID is connection-scoped, so it must run in the same call as
                         // the insert to see this row's key.
                         sql += " SELECT LAST_INSERT_ID();";
                         id = Convert.ToInt32(Helper.ExecuteScalar(sql.Replace(':', '@'), pms));
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql = $"INSERT INTO {Schema}cboperacoestel_pastas ({campos}) VALUES ({valores})";
                         // PostgreSQL returns the new key directly, so ExecuteScalar yields
                         // pastaid.
@@ -316,8 +316,8 @@ namespace _solrezo.Caseboard.DAL
                         sql = $"INSERT INTO {Schema}cboperacoestel_status (ID, {campos}) VALUES ({Schema}SEQUENCE_CBOPERACOES_STATUS.NextVal, {valores})";
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.SqlServerProvider:
                         sql = $"INSERT INTO {Schema}cboperacoestel_status ({campos}) VALUES ({valores})";
                         break;
@@ -356,7 +356,7 @@ namespace _solrezo.Caseboard.DAL
 
                 string sql = $"UPDATE {Schema}cboperacoestel_pastas SET nome = :nome WHERE pastaid = {pasta.ID}";
                 // Oracle and PostgreSQL use ':' parameter markers. Every other provider gets '@'.
-                if (Helper.Provider != BancoDeDados.Oracle && Helper.Provider != BancoDeDados.PostgreSql)
+                if (Helper.Provider != BancoDeDados.Oracle && Helper.Provider != BancoDeDados.Postgre)
                     sql = sql.Replace(':', '@');
                 Helper.ExecuteNonQuery(sql, pms);
             }
@@ -431,8 +431,8 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT entidadeid FROM {0}CBOPERACOESTEL_ENVOLVIMENTO WHERE operacaoid = {1} AND tipoenvolvimento = {2}", Schema, operacaoID, Convert.ToInt32(tipo));
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.SqlServerProvider:
                         sql = string.Format("SELECT entidadeid FROM {0}cboperacoestel_envolvimento WHERE operacaoid = {1} AND tipoenvolvimento = {2}", Schema, operacaoID, Convert.ToInt32(tipo));
                         break;
@@ -457,7 +457,7 @@ namespace _solrezo.Caseboard.DAL
                 DataTable dt = Helper.DataAdapter(sql, false).Tables[0];
                 // An operation with no status rows is reported as CRIADO.
                 if (dt.Rows.Count == 0)
-                    return StatusOperacao.CRIADO;
+                    return StatusOperacao.EmEspera;
                 return (StatusOperacao)Convert.ToInt32(dt.Rows[0]["status"]);
             }
             catch (Exception ex)
@@ -508,8 +508,8 @@ namespace _solrezo.Caseboard.DAL
                         sql = $"INSERT INTO {Schema}cboperacoestel_relacoespasta (ID, {campos}) VALUES ({Schema}SEQUENCE_CBOPERACOES_RELACOESPASTA.NextVal, {valores})";
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.SqlServerProvider:
                         sql = $"INSERT INTO {Schema}cboperacoestel_relacoespasta ({campos}) VALUES ({valores})";
                         break;
@@ -567,11 +567,11 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("INSERT INTO {0}CBOPERACOESTEL_ENTIDADESIMPORTADAS (ID, {1}) VALUES (SEQUENCE_CBOPERACOES_ENVOLVIMENTO, {2})", Schema, campos.ToString(), valores.ToString());
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServerProvider:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_entidadesimportadas ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_entidadesimportadas ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString());
                         break;
                 }
@@ -621,7 +621,7 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.SqlServerProvider:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_ligacoesimportadas ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                         break;
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                         sql = string.Format("INSERT INTO {0}cboperacoestel_ligacoesimportadas ({1}) VALUES ({2})", Schema, campos.ToString(), valores.ToString());
                         break;
                 }
@@ -651,7 +651,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT entidadeid FROM {0}CBOPERACOESTEL_ENTIDADESIMPORTADAS WHERE operacaoid = {1}", Schema, operacaoID);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.SqlServerProvider:
 
                         sql = string.Format("SELECT entidadeid FROM {0}cboperacoestel_entidadesimportadas WHERE operacaoid = {1}", Schema, operacaoID);
@@ -681,7 +681,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT ligacaoid FROM {0}CBOPERACOESTEL_LIGACOESIMPORTADAS WHERE operacaoid = {1}", Schema, operacaoID);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.SqlServerProvider:
 
                         sql = string.Format("SELECT ligacaoid FROM {0}cboperacoestel_ligacoesimportadas WHERE operacaoid = {1}", Schema, operacaoID);
@@ -712,8 +712,8 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT entidadeid FROM {0}CBOPERACOESTEL_RELACAOENVOLVIMENTO WHERE operacaoid = {1} AND entidaderelacaoid = {2}", Schema, operacaoid, entidadeid);
                         break;
                     case BancoDeDados.SqlServer:
-                    case BancoDeDados.MySql:
-                    case BancoDeDados.PostgreSql:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Postgre:
                     case BancoDeDados.SqlServerProvider:
 
                         sql = string.Format("SELECT entidadeid FROM {0}cboperacoestel_relacaoenvolvimento WHERE operacaoid = {1} AND entidaderelacaoid = {2}", Schema, operacaoid, entidadeid);
