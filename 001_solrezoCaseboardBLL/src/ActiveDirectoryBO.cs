@@ -49,7 +49,7 @@ public static class ActiveDirectoryBO
                     Email = result["email"].ToString(),
                     Telefone = result["telefone"].ToString(),
                     GrupoADVinculado = Convert.ToInt32(result["grupoid"]),
-                    TipoUsuarioAD = ActiveDirectory.True,
+                    TipoUsuarioAD = ActiveDirectory.Usuario,
                     UsuarioID = Convert.ToInt32(result["usuarioid"])
 
                 };

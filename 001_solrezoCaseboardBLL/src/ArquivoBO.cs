@@ -283,7 +283,7 @@ namespace _solrezo.Caseboard.BLL
         {
             switch (ferramenta)
             {
-                case Ferramenta.Canvas:
+                case Ferramenta.AnaliseDeVinculos:
                     return "canvas";
                 case Ferramenta.PesquisaVisual:
                 case Ferramenta.ExportarInformacoesPesquisaVisual:
@@ -295,9 +295,9 @@ namespace _solrezo.Caseboard.BLL
                     return "grafico";
                 case Ferramenta.ManipulacaoDesign:
                     return "estrutura_xaml";
-                case Ferramenta.ConfiguracoesBasesIntegradas:
+                case Ferramenta.ConfiguracaoBasesIntegradas:
                     return "confbasesintegradas";
-                case Ferramenta.ConfiguracoesWebServices:
+                case Ferramenta.ConfiguracaoWebService:
                     return "confwebservice";
                 default:
                     return "";
@@ -311,7 +311,7 @@ namespace _solrezo.Caseboard.BLL
         {
             switch (ferramenta)
             {
-                case Ferramenta.Canvas:
+                case Ferramenta.AnaliseDeVinculos:
                 case Ferramenta.PesquisaVisual:
                 case Ferramenta.ExportarInformacoesPesquisaVisual:
                 case Ferramenta.ExportarInformacoesPesquisaVisualEmMapa:
@@ -320,8 +320,8 @@ namespace _solrezo.Caseboard.BLL
                 case Ferramenta.ManipulacaoDesign:
                 case Ferramenta.ExportarInformacoesPesquisaVisualEmGrafico:
                     return "editavel";
-                case Ferramenta.ConfiguracoesBasesIntegradas:
-                case Ferramenta.ConfiguracoesWebServices:
+                case Ferramenta.ConfiguracaoBasesIntegradas:
+                case Ferramenta.ConfiguracaoWebService:
                     return "configuracaoeditavel";
                 default:
                     return "";
@@ -335,7 +335,7 @@ namespace _solrezo.Caseboard.BLL
         {
             switch (ferramenta)
             {
-                case Ferramenta.Canvas:
+                case Ferramenta.AnaliseDeVinculos:
                 case Ferramenta.PesquisaVisual:
                 case Ferramenta.ExportarInformacoesPesquisaVisual:
                 case Ferramenta.ExportarInformacoesPesquisaVisualEmMapa:
@@ -344,8 +344,8 @@ namespace _solrezo.Caseboard.BLL
                 case Ferramenta.ManipulacaoDesign:
                 case Ferramenta.ExportarInformacoesPesquisaVisualEmGrafico:
                     return "publico";
-                case Ferramenta.ConfiguracoesBasesIntegradas:
-                case Ferramenta.ConfiguracoesWebServices:
+                case Ferramenta.ConfiguracaoBasesIntegradas:
+                case Ferramenta.ConfiguracaoWebService:
                     return "configuracaopublica";
                 default:
                     return "";

@@ -63,8 +63,8 @@ namespace _solrezo.Caseboard.BLL
 
                 List<long> idsModelo = tabelas.Where(tab => tab.Item1 == tabelaStr).Select(tab => tab.Item2).ToList();
 
-                List<PesquisaVisualCondicao> condsGeral = condsModelo.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Geral).ToList();
-                PesquisaVisualCondicao condSoma = condsModelo.FirstOrDefault(cond => cond.Tipo == TipoCondicaoPesquisa.Soma);
+                List<PesquisaVisualCondicao> condsGeral = condsModelo.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).ToList();
+                PesquisaVisualCondicao condSoma = condsModelo.FirstOrDefault(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoConjunto);
 
                 // The query runs only when this table has candidate ids and there is a general or
                 // sum condition. Without the id check the IN list below would be empty.
@@ -78,7 +78,7 @@ namespace _solrezo.Caseboard.BLL
                     
 
                     //Se existir alguma conidição geral, fazer a consulta inteira
-                    foreach (var condicao in condsModelo.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Geral))                   
+                    foreach (var condicao in condsModelo.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo))                   
                     {
                         string andOu = condicao.EOu == null ? null : condicao.EOu.ToLower();
                         // The first condition is always joined with AND so it attaches to the id
@@ -87,7 +87,7 @@ namespace _solrezo.Caseboard.BLL
                         if (PrimeiraCondicao) { SQLCondicoesGerais += " AND "; }
                         else if (string.IsNullOrEmpty(andOu) || andOu == "e" || andOu == "and") { SQLCondicoesGerais += " AND "; }
                         else if (andOu == "ou" || andOu == "or") { SQLCondicoesGerais += " OR "; }
-                        SQLCondicoesGerais += GerarCondicaoParaObjetos(condicao, BancoDeDados.MemoriaAccessCaseboard);
+                        SQLCondicoesGerais += GerarCondicaoParaObjetos(condicao, BancoDeDados.SQLite);
                         PrimeiraCondicao = false;
                     }
                     if (condSoma != null)
@@ -146,7 +146,7 @@ namespace _solrezo.Caseboard.BLL
                 }
                 
                 // Only the first child (Filho) condition of the group is used.
-                if (condsModelo.FirstOrDefault(cond => cond.Tipo == TipoCondicaoPesquisa.Filho) is PesquisaVisualCondicao condicaoDeFilho)
+                if (condsModelo.FirstOrDefault(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem) is PesquisaVisualCondicao condicaoDeFilho)
                 {
                     if (condicaoDeFilho.Objeto is Entidade)
                     {
@@ -277,7 +277,7 @@ namespace _solrezo.Caseboard.BLL
                     }
                 }
                 // Conditions on summed attributes of the linked items.
-                List<PesquisaVisualCondicao> condsParentesco = condsModelo.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Parente).ToList();
+                List<PesquisaVisualCondicao> condsParentesco = condsModelo.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma).ToList();
 
                 if (condsParentesco.Any())
                 {
@@ -349,13 +349,13 @@ namespace _solrezo.Caseboard.BLL
                                 switch (EnumsTransform.GetEnumOperadorPesquisa(condicaoDeSoma.Operador))
                                 {
 
-                                    case OperadorPesquisa.Diferente: SQLCondicoesDeSoma += " SUM(" + atiNome + ") <> " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
-                                    case OperadorPesquisa.Intervalo: SQLCondicoesDeSoma += " SUM(" + atiNome + ") BETWEEN " + ValorSqlSeguro(condicaoDeSoma.Valor1) + " AND " + ValorSqlSeguro(condicaoDeSoma.Valor2); break;
-                                    case OperadorPesquisa.Igual: SQLCondicoesDeSoma += " SUM(" + atiNome + ") = " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
+                                    case OperadorPesquisa.DiferenteDe: SQLCondicoesDeSoma += " SUM(" + atiNome + ") <> " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
+                                    case OperadorPesquisa.Entre: SQLCondicoesDeSoma += " SUM(" + atiNome + ") BETWEEN " + ValorSqlSeguro(condicaoDeSoma.Valor1) + " AND " + ValorSqlSeguro(condicaoDeSoma.Valor2); break;
+                                    case OperadorPesquisa.IgualA: SQLCondicoesDeSoma += " SUM(" + atiNome + ") = " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
                                     case OperadorPesquisa.MaiorQue: SQLCondicoesDeSoma += " SUM(" + atiNome + ") > " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
                                     case OperadorPesquisa.MenorQue: SQLCondicoesDeSoma += " SUM(" + atiNome + ") < " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
-                                    case OperadorPesquisa.MaiorOuIgual: SQLCondicoesDeSoma += " SUM(" + atiNome + ") >= " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
-                                    case OperadorPesquisa.MenorOuIgual: SQLCondicoesDeSoma += " SUM(" + atiNome + ") <= " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
+                                    case OperadorPesquisa.MaiorOuIgualA: SQLCondicoesDeSoma += " SUM(" + atiNome + ") >= " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
+                                    case OperadorPesquisa.MenorOuIgualA: SQLCondicoesDeSoma += " SUM(" + atiNome + ") <= " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
                                 }
                                 SQLCondicoesDeSoma += SomenteParenteses(condicaoDeSoma.FechaParenteses);
                                 
@@ -432,13 +432,13 @@ namespace _solrezo.Caseboard.BLL
                                 switch (EnumsTransform.GetEnumOperadorPesquisa(condicaoDeSoma.Operador))
                                 {
 
-                                    case OperadorPesquisa.Diferente: SQLCondicoesDeSoma += " " + atiNome + " <> " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
-                                    case OperadorPesquisa.Intervalo: SQLCondicoesDeSoma += " " + atiNome + " BETWEEN " + ValorSqlSeguro(condicaoDeSoma.Valor1) + " AND " + ValorSqlSeguro(condicaoDeSoma.Valor2); break;
-                                    case OperadorPesquisa.Igual: SQLCondicoesDeSoma += " " + atiNome + " = " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
+                                    case OperadorPesquisa.DiferenteDe: SQLCondicoesDeSoma += " " + atiNome + " <> " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
+                                    case OperadorPesquisa.Entre: SQLCondicoesDeSoma += " " + atiNome + " BETWEEN " + ValorSqlSeguro(condicaoDeSoma.Valor1) + " AND " + ValorSqlSeguro(condicaoDeSoma.Valor2); break;
+                                    case OperadorPesquisa.IgualA: SQLCondicoesDeSoma += " " + atiNome + " = " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
                                     case OperadorPesquisa.MaiorQue: SQLCondicoesDeSoma += " " + atiNome + " > " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
                                     case OperadorPesquisa.MenorQue: SQLCondicoesDeSoma += " " + atiNome + " < " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
-                                    case OperadorPesquisa.MaiorOuIgual: SQLCondicoesDeSoma += " " + atiNome + " >= " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
-                                    case OperadorPesquisa.MenorOuIgual: SQLCondicoesDeSoma += " " + atiNome + " <= " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
+                                    case OperadorPesquisa.MaiorOuIgualA: SQLCondicoesDeSoma += " " + atiNome + " >= " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
+                                    case OperadorPesquisa.MenorOuIgualA: SQLCondicoesDeSoma += " " + atiNome + " <= " + ValorSqlSeguro(condicaoDeSoma.Valor1); break;
                                 }
                                 SQLCondicoesDeSoma += SomenteParenteses(condicaoDeSoma.FechaParenteses);
                                 

@@ -104,11 +104,11 @@ namespace _solrezo.Caseboard.BLL
             // string is returned.
             switch (condicao.Operador.GetEnumOperadorPesquisa())
             {
-                case OperadorPesquisa.COMECA_COM:
+                case OperadorPesquisa.ComecaCom:
                     // On PostgreSql, ILIKE gives case-insensitive matching. On the other engine,
                     // LIKE is used. The trailing % makes this a prefix match: "Jo" becomes LIKE
                     // 'Jo%'.
-                    if (tipoBanco == BancoDeDados.PostgreSql)
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " ILIKE '" + valor1 + "%'" + fechaParenteses;
                     }
@@ -117,8 +117,8 @@ namespace _solrezo.Caseboard.BLL
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " LIKE '" + valor1 + "%'" + fechaParenteses;
                     }
                     break;
-                case OperadorPesquisa.CONTEM:
-                    if (tipoBanco == BancoDeDados.PostgreSql)
+                case OperadorPesquisa.Contem:
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " ILIKE '%" + valor1 + "%'" + fechaParenteses;
                     }
@@ -130,8 +130,8 @@ namespace _solrezo.Caseboard.BLL
                 // Only PostgreSql uses NOT ILIKE, which is case-insensitive. The other engine uses
                 // <>. Because valor1 is not escaped for LIKE, a % or _ in the value acts as a
                 // wildcard on the PostgreSql path only.
-                case OperadorPesquisa.DIFERENTE:
-                    if (tipoBanco == BancoDeDados.PostgreSql)
+                case OperadorPesquisa.DiferenteDe:
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " NOT ILIKE '" + valor1 + "'" + fechaParenteses;
                     }
@@ -143,26 +143,26 @@ namespace _solrezo.Caseboard.BLL
                 // Both bounds are compared as quoted text. For date attributes they are tick
                 // counts from TransformarValorDeCondicao, so the comparison depends on how the
                 // column stores and compares them.
-                case OperadorPesquisa.ENTRE:
+                case OperadorPesquisa.Entre:
                     condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " BETWEEN '" + valor1 + "' AND '" + valor2 + "'" + fechaParenteses;
                     break;
                 // The IN list is read from the file named by the unescaped value, and is not built
                 // from valor1 itself.
-                case OperadorPesquisa.IN:
+                case OperadorPesquisa.EstaNaLista:
                     condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " IN (" + GerarCondicaoParaLista(caminhoLista) + ")" + fechaParenteses;
                     break;
-                case OperadorPesquisa.IS_NULL:
+                case OperadorPesquisa.EstaVazio:
                     condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " IS NULL" + fechaParenteses;
                     break;
                 // For text-like attributes, PostgreSql equality becomes a case-insensitive ILIKE.
                 // Other types use plain =. atributoModelo must be non-null here, or the Tipo
                 // access throws.
-                case OperadorPesquisa.IGUAL:
-                    if (tipoBanco == BancoDeDados.PostgreSql)
+                case OperadorPesquisa.IgualA:
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
-                        if (atributoModelo.Tipo == TipoDeDado.Caracter ||
-                            atributoModelo.Tipo == TipoDeDado.CaracterGrande ||
-                            atributoModelo.Tipo == TipoDeDado.CaracterGrandeEditor ||
+                        if (atributoModelo.Tipo == TipoDeDado.Texto ||
+                            atributoModelo.Tipo == TipoDeDado.Memorando ||
+                            atributoModelo.Tipo == TipoDeDado.Memorando ||
                             atributoModelo.Tipo == TipoDeDado.Email)
                         {
                             condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " ILIKE '" + valor1 + "'" + fechaParenteses;
@@ -177,20 +177,20 @@ namespace _solrezo.Caseboard.BLL
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " = '" + valor1 + "'" + fechaParenteses;
                     }
                     break;
-                case OperadorPesquisa.MAIOR:
+                case OperadorPesquisa.MaiorQue:
                     condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " > '" + valor1 + "'" + fechaParenteses;
                     break;
-                case OperadorPesquisa.MENOR:
+                case OperadorPesquisa.MenorQue:
                     condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " < '" + valor1 + "'" + fechaParenteses;
                     break;
-                case OperadorPesquisa.MAIOR_OU_IGUAL:
+                case OperadorPesquisa.MaiorOuIgualA:
                     condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " >= '" + valor1 + "'" + fechaParenteses;
                     break;
-                case OperadorPesquisa.MENOR_OU_IGUAL:
+                case OperadorPesquisa.MenorOuIgualA:
                     condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " <= '" + valor1 + "'" + fechaParenteses;
                     break;
-                case OperadorPesquisa.NAO_COMECA_COM:
-                    if (tipoBanco == BancoDeDados.PostgreSql)
+                case OperadorPesquisa.NaoComecaCom:
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " NOT ILIKE '" + valor1 + "%'" + fechaParenteses;
                     }
@@ -199,8 +199,8 @@ namespace _solrezo.Caseboard.BLL
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " NOT LIKE '" + valor1 + "%'" + fechaParenteses;
                     }
                     break;
-                case OperadorPesquisa.NAO_CONTEM:
-                    if (tipoBanco == BancoDeDados.PostgreSql)
+                case OperadorPesquisa.NaoContem:
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " NOT ILIKE '%" + valor1 + "%'" + fechaParenteses;
                     }
@@ -209,11 +209,11 @@ namespace _solrezo.Caseboard.BLL
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " NOT LIKE '%" + valor1 + "%'" + fechaParenteses;
                     }
                     break;
-                case OperadorPesquisa.NOT_NULL:
+                case OperadorPesquisa.NaoEstaVazio:
                     condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " IS NOT NULL" + fechaParenteses;
                     break;
-                case OperadorPesquisa.NAO_TERMINA_COM:
-                    if (tipoBanco == BancoDeDados.PostgreSql)
+                case OperadorPesquisa.NaoTerminaCom:
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " NOT ILIKE '%" + valor1 + "'" + fechaParenteses;
                     }
@@ -222,8 +222,8 @@ namespace _solrezo.Caseboard.BLL
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " NOT LIKE '%" + valor1 + "'" + fechaParenteses;
                     }
                     break;
-                case OperadorPesquisa.TERMINA_COM:
-                    if (tipoBanco == BancoDeDados.PostgreSql)
+                case OperadorPesquisa.TerminaCom:
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
                         condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " ILIKE '%" + valor1 + "'" + fechaParenteses;
                     }
@@ -328,7 +328,7 @@ namespace _solrezo.Caseboard.BLL
                         condicaoRetorno = condicaoValor;
                     }
                     break;
-                case TipoDeDado.True_false:
+                case TipoDeDado.SimNao:
                     // condicaoValor must be non-null here, because ToUpper is called on it.
                     // Unrecognised words pass through unchanged.
                     switch (condicaoValor.ToUpper())

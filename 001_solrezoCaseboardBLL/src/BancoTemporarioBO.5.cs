@@ -24,7 +24,7 @@ namespace _solrezo.Caseboard.BLL
 				int alterou = 0;
 				// Only attributes the entity model declares as FotoFace are read. The null check
 				// below skips null entries in the model list.
-				foreach (AtributoModelo atrfoto in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoFace))
+				foreach (AtributoModelo atrfoto in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
 				{
 					if (atrfoto != null)
 					{
@@ -88,7 +88,7 @@ namespace _solrezo.Caseboard.BLL
 			{
 				JObject atributos = ligacao.GetJAtributos();
 				int alterou = 0;
-				foreach (AtributoModelo atrfoto in ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoFace))
+				foreach (AtributoModelo atrfoto in ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
 				{
 					if (atrfoto != null)
 					{
@@ -282,10 +282,10 @@ namespace _solrezo.Caseboard.BLL
 			switch (OpcaoCheckin)
 			{
 				//preencher campos de atributos específicos e padrões somente quando uma das entidades estiverem vazio
-				case OpcoesCheckin.PreencherCampoEntidadeDestino:
+				case OpcoesCheckin.checkinMesclar:
 				// Fill mode: an origin-specific attribute is copied only when the destination has
 				// no key with that name, so existing destination values always win.
-				case OpcoesCheckin.PreencherCampoEntidadeOrigem:
+				case OpcoesCheckin.bancoMesclar:
 					{
 						// para atributos específicos (não comuns as entidades)
 						foreach (var atributoEspecificoOrigem in atributosEspecificosOrigem.Children())
@@ -332,10 +332,10 @@ namespace _solrezo.Caseboard.BLL
 						break;
 					}
 				//atualiza com os campos preenchidos da entidade origem
-				case OpcoesCheckin.AtualizaCampoEntidadeDestino:
+				case OpcoesCheckin.checkinAtualizar:
 				// Update mode: every non-empty origin-specific value overwrites the destination.
 				// Empty or null origin values never clear destination data.
-				case OpcoesCheckin.AtualizaCampoEntidadeOrigem:
+				case OpcoesCheckin.bancoAtualizar:
 					{
 						foreach (var atributoEspecificoOrigem in atributosEspecificosOrigem.Children())
 						{
@@ -357,11 +357,11 @@ namespace _solrezo.Caseboard.BLL
 						break;
 					}
 				//sobrepor campos
-				case OpcoesCheckin.SubstituiCampoEntidadeDestino:
+				case OpcoesCheckin.checkinSubstituir:
 				// Replace mode: every attribute of the origin model is rewritten in the
 				// destination. Attributes missing from the origin-specific section are set to
 				// null, so the destination ends up mirroring the origin.
-				case OpcoesCheckin.SubstituiCampoEntidadeOrigem:
+				case OpcoesCheckin.bancoSubstituir:
 					{
 						foreach (AtributoModelo atr in entidadeOrigem.EntidadeModelo.Atributos)
 						{
@@ -472,7 +472,7 @@ namespace _solrezo.Caseboard.BLL
 				JObject atributos = entidade.GetJAtributos();
 
 				//fotofaces
-				foreach (AtributoModelo atrfoto in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoFace))
+				foreach (AtributoModelo atrfoto in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
 				{
 					if (atrfoto != null)
 					{
@@ -561,7 +561,7 @@ namespace _solrezo.Caseboard.BLL
 			// a helper from the caller.
 			Conexao conexao = new Conexao
 			{
-				Tipo = BancoDeDados.Sqlite,
+				Tipo = BancoDeDados.SQLite,
 				Servidor = banco.Path
 			};
 			DBHelper dbHelper = new DBHelper(conexao);
@@ -574,7 +574,7 @@ namespace _solrezo.Caseboard.BLL
 					{
 						// An entity's face photos are deleted before the entity itself, because
 						// they are found through the entity's temporary id.
-						foreach (AtributoModelo atr in entidade.EntidadeModelo.Atributos.Where(x => x.Tipo == TipoDeDado.FotoFace))
+						foreach (AtributoModelo atr in entidade.EntidadeModelo.Atributos.Where(x => x.Tipo == TipoDeDado.FotoIdentificacao))
 						{
 							if (atr != null)
 							{

@@ -307,7 +307,7 @@ namespace _solrezo.Caseboard.BLL
             int quantasVezesSalvou = 0;
 
             JObject atributosL = ligacao.GetJAtributos();
-            foreach (AtributoModelo atributoModelo in ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.DE_UTILS_structs_FotoFace))
+            foreach (AtributoModelo atributoModelo in ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
             {
                 if (atributoModelo != null)
                 {

@@ -51,8 +51,8 @@ namespace _solrezo.Caseboard.BLL
             bool foiAlterado = false;
             switch (OpcaoCheckin)
             {
-                case OpcoesCheckin.TODOS:
-                case OpcoesCheckin.PADRAO_INCREMENTAL:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.bancoMesclar:
                     foreach (JProperty attr in oJOrigemAtributosEspecificos.Children())
                     {
                         // A key counts as missing only when absent; a key present with a null or
@@ -114,8 +114,8 @@ namespace _solrezo.Caseboard.BLL
                         return true;
                     }
                     return false;
-                case OpcoesCheckin.ATRIBUTOS_PADRAO:
-                case OpcoesCheckin.ESPECIFICOS_INCREMENTAL:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.bancoAtualizar:
                     // Here origin values overwrite the destination, but empty specific values are
                     // skipped so they never erase data already in the destination.
                     foreach (JProperty attr in oJOrigemAtributosEspecificos.Children())
@@ -157,8 +157,8 @@ namespace _solrezo.Caseboard.BLL
                 // These options overwrite every model attribute with the origin value, or null
                 // when the origin lacks it, and always save and return true even if nothing
                 // differs.
-                case OpcoesCheckin.ATRIBUTOS_ESPECIFICOS:
-                case OpcoesCheckin.TODOS_INCREMENTAL:
+                case OpcoesCheckin.checkinSubstituir:
+                case OpcoesCheckin.bancoSubstituir:
                     foreach (AtributoModelo atributo in ligacaoOrigem.LigacaoModelo.Atributos)
                     {
                         setParam.AtributoModelo = atributo;
@@ -216,14 +216,14 @@ namespace _solrezo.Caseboard.BLL
         {
             // A new connection is built from the bank path for each call, and the DAL owns it for
             // the duration of the using block.
-            DBHelper helper = new DBHelper(new Conexao() { Tipo = BancoDeDados.MYSQL, Servidor = banco.Path });
+            DBHelper helper = new DBHelper(new Conexao() { Tipo = BancoDeDados.MySQL, Servidor = banco.Path });
             using (BancoTemporarioDAL dao = new BancoTemporarioDAL(helper))
             {
                 foreach (var ligacao in ligacoes)
                 {
                     // Face photos are removed before the link row, one call per FOTOFACE
                     // attribute, so their references are still readable when deleted.
-                    foreach (AtributoModelo atributo in ligacao.LigacaoModelo.Atributos.Where(x => x.Tipo == TipoDeDado.FOTOFACE))
+                    foreach (AtributoModelo atributo in ligacao.LigacaoModelo.Atributos.Where(x => x.Tipo == TipoDeDado.FotoIdentificacao))
                     {
                         if (atributo != null)
                         {

@@ -1046,7 +1046,7 @@ namespace _solrezo.Caseboard.BLL
             // The schema name is read from a different result column depending on the engine:
             // MySql rows carry "databaseName", all others "nome_schema". A row without the
             // expected column throws and drops into the catch, leaving only the names read so far.
-            string propName = conexao.Tipo == BancoDeDados.MySql ? "databaseName" : "nome_schema";
+            string propName = conexao.Tipo == BancoDeDados.MySQL ? "databaseName" : "nome_schema";
 
             try
             {

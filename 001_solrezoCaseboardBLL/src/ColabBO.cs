@@ -24,7 +24,7 @@ namespace _solrezo.Caseboard.BLL
                 {
                     Porta = "5432",
                     Servidor = "db.colab.example",
-                    Tipo = BancoDeDados.Postgres,
+                    Tipo = BancoDeDados.Postgre,
                     BancoDeDados = "postgres",
                     Usuario = "postgres",
                     Senha = "<DB_PASSWORD>"
@@ -798,8 +798,8 @@ namespace _solrezo.Caseboard.BLL
                     // Both merge options fill only the gaps. A local specific attribute is copied
                     // only when the shared copy lacks that key, so a value already present in the
                     // shared copy is kept.
-                    case OpcoesCheckin.MesclarPreservarNulosEProcessarFusao:
-                    case OpcoesCheckin.MesclarAdicionarDuplicados:
+                    case OpcoesCheckin.checkinMesclar:
+                    case OpcoesCheckin.bancoMesclar:
                         //Atualiza os atributos especificos que não existe
                         foreach (var atributosEspecificos in nodeAtributosEspecificosJ.Children())
                         {
@@ -881,8 +881,8 @@ namespace _solrezo.Caseboard.BLL
                     // The overwrite options copy every local specific attribute whose text is
                     // non-empty onto the shared copy. Nulls and empty strings never erase a shared
                     // value.
-                    case OpcoesCheckin.MesclarProcessarFusao:
-                    case OpcoesCheckin.MesclarSobreporNulos:
+                    case OpcoesCheckin.checkinAtualizar:
+                    case OpcoesCheckin.bancoAtualizar:
                         //Atualiza os atributos especificos que não existe
                         foreach (var atributosEspecificos in nodeAtributosEspecificosJ.Children())
                         {
@@ -930,8 +930,8 @@ namespace _solrezo.Caseboard.BLL
                         return false;
                     // Manter and Duplicar rewrite every attribute of the model on the shared JSON.
                     // A model attribute that is absent locally is written as null.
-                    case OpcoesCheckin.Manter:
-                    case OpcoesCheckin.Duplicar:
+                    case OpcoesCheckin.checkinSubstituir:
+                    case OpcoesCheckin.bancoSubstituir:
                         foreach (var atributosEspecificos in entidade.EntidadeModelo.Atributos)
                         {
                             paramsAtributo.AtributoModelo = atributosEspecificos;
@@ -1124,7 +1124,7 @@ namespace _solrezo.Caseboard.BLL
                 int alterou = 0;
                 //Percorre as fotos para buscar anexos alterados
                 var jChaves = ligacaoColab.GetJAtributos();
-                foreach (var fotoAtributo in ligacaoColab.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoFace))
+                foreach (var fotoAtributo in ligacaoColab.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
                 {
                     if (fotoAtributo != null)
                     {
@@ -1456,7 +1456,7 @@ namespace _solrezo.Caseboard.BLL
                 int alterou = 0;
                 //Percorre as fotos para buscar anexos alterados
                 var jChaves = entidade.GetJAtributos();
-                foreach (var fotoAtributo in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoFace))
+                foreach (var fotoAtributo in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
                 {
                     if (fotoAtributo != null)
                     {

@@ -110,7 +110,7 @@ namespace _solrezo.Caseboard.BLL
                     sql = $"SELECT * FROM ALL_TABLES WHERE TABLE_NAME = '{Escapar(nomeTabela.ToUpper())}' AND OWNER = '{Escapar(schema.ToUpper())}'";
                     break;
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                 case BancoDeDados.MySQL:
                 case BancoDeDados.Firebird:
                     sql = $"SELECT * FROM INFORMATION_SCHEMA.tables WHERE TABLE_SCHEMA = '{Escapar(schema)}' AND TABLE_NAME = '{Escapar(nomeTabela)}'";
@@ -168,7 +168,7 @@ namespace _solrezo.Caseboard.BLL
                     sql = $"SELECT * FROM ALL_TABLES WHERE OWNER = '{Escapar(conexao.Schema.ToUpper())}' AND TABLE_NAME = '{Escapar(nomeTabela.ToUpper())}'";
                     break;
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                 case BancoDeDados.Firebird:
                     // This queries the COLUMNS view, which returns one row per column. Any row at
                     // all means the table exists.
@@ -225,7 +225,7 @@ namespace _solrezo.Caseboard.BLL
                         string sqlSqlServer = "select Count(*) from INFORMATION_SCHEMA.Tables where TABLE_NAME in (" + listaTabelas.ToString() + ") AND TABLE_SCHEMA = '" + conexao.GetSchemaPadraoDoBanco() + "'";
                         quantidadeRows = Convert.ToInt32(helper.ExecuteScalar(sqlSqlServer));
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         // PostgreSQL folds unquoted names to lowercase, hence ToLower. relkind 'r'
                         // counts only ordinary tables.
                         string sqlPostgre = "select count(relname) from pg_class where relname in (" + listaTabelas.ToString().ToLower() + ") and relkind='r'; ";

@@ -481,7 +481,7 @@ namespace _solrezo.Caseboard.BLL
                 List<Entidade> entidades = new List<Entidade>();
                 List<Ligacao> ligacoes = new List<Ligacao>();
 
-                if (tipoRemocao == TipoRemocaoDadosConjunto.OnlySelected)
+                if (tipoRemocao == TipoRemocaoDadosConjunto.Selecionados)
                 {
                     foreach (object dado in dadosSelecionados)
                     {
@@ -529,7 +529,7 @@ namespace _solrezo.Caseboard.BLL
                 List<Entidade> entidades = new List<Entidade>();
                 List<Ligacao> ligacoes = new List<Ligacao>();
 
-                if (tipoRemocao == TipoRemocaoDadosConjunto.OnlySelected)
+                if (tipoRemocao == TipoRemocaoDadosConjunto.Selecionados)
                 {
                     foreach (object dado in dadosSelecionados)
                     {

@@ -43,7 +43,7 @@ namespace _solrezo.Caseboard.BLL
             {
                 InserirNaCBEntidade(entidade, helperAnalise, usuario);
 
-                if (entidade.EntidadeModelo.Atributos.Any(x => x.Tipo == TipoDeDado.Foto))
+                if (entidade.EntidadeModelo.Atributos.Any(x => x.Tipo == TipoDeDado.FotoIdentificacao))
                     jAtributos = FotoFaceBO.Inserir(entidade, jAtributos, usuario, helperAnalise);
 
                 if (entidade.EntidadeModelo.Atributos.Any(x => x.Tipo == TipoDeDado.Digital))
@@ -73,7 +73,7 @@ namespace _solrezo.Caseboard.BLL
             {
                 InserirNaCBEntidade(entidade, helper, usuario);
 
-                if (entidade.EntidadeModelo.Atributos.Any(x => x.Tipo == TipoDeDado.Foto))
+                if (entidade.EntidadeModelo.Atributos.Any(x => x.Tipo == TipoDeDado.FotoIdentificacao))
                     jAtributos = FotoFaceBO.Inserir(entidade, jAtributos, usuario, helper);
 
                 if (entidade.EntidadeModelo.Atributos.Any(x => x.Tipo == TipoDeDado.Digital))
@@ -119,7 +119,7 @@ namespace _solrezo.Caseboard.BLL
 
                 int fotoModificadaQtde = 0;
                 JObject jAtributos = entidade.GetJAtributos();
-                foreach (var itemAtributo in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.Foto))
+                foreach (var itemAtributo in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
                 {
                     if (itemAtributo != null)
                     {
@@ -231,7 +231,7 @@ namespace _solrezo.Caseboard.BLL
 
                 foreach (string item in listaIDS)
                 {
-                    FotoFaceBO.ExcluirPelosIdsDosObjetos(entidadesIDS, usuario, helpers[TipoConexao.Atualizavel], fecharConexao);
+                    FotoFaceBO.ExcluirPelosIdsDosObjetos(entidadesIDS, usuario, helpers[TipoConexao.Analise], fecharConexao);
                     EntidadeDAL.ExcluirLigacoes(entidadesIDS, usuario, ferramenta, ipMaquina, HistoricoDAL, fecharConexao);
                     EntidadeDAL.Excluir(entidadesIDS, usuario, ferramenta, ipMaquina, HistoricoDAL, fecharConexao);
                 }
@@ -441,8 +441,8 @@ namespace _solrezo.Caseboard.BLL
                 bool alterou = false;
                 switch (OpcaoCheckin)
                 {
-                    case OpcoesCheckin.segurarApenasCasoAusente:
-                    case OpcoesCheckin.segurarApenasCasoAusenteMudarDataHoraAlteracao:
+                    case OpcoesCheckin.checkinMesclar:
+                    case OpcoesCheckin.bancoMesclar:
                         #region segurarApenasCasoAusente e segurarApenasCasoAusenteMudarDataHoraAlteracao
                         foreach (JProperty aprOrigem in jaBetter.Children())
                         {
@@ -514,8 +514,8 @@ namespace _solrezo.Caseboard.BLL
                         }
                     #endregion
 
-                    case OpcoesCheckin.sobreporApenasCasoInformado:
-                    case OpcoesCheckin.sobreporApenasCasoInformadoMudarDataHoraAlteracao:
+                    case OpcoesCheckin.checkinAtualizar:
+                    case OpcoesCheckin.bancoAtualizar:
                         #region sobreporApenasCasoInformado
                         foreach (JProperty aprOrigem in jaBetter.Children())
                         {
@@ -561,8 +561,8 @@ namespace _solrezo.Caseboard.BLL
                         }
                     #endregion
 
-                    case OpcoesCheckin.sobreporSempre:
-                    case OpcoesCheckin.sobreporSempreMudarDataHoraAlteracao:
+                    case OpcoesCheckin.checkinSubstituir:
+                    case OpcoesCheckin.bancoSubstituir:
                         #region sobreporSempre
                         foreach (AtributoModelo atr in entidadeOrigem.EntidadeModelo.Atributos)
                         {
@@ -656,8 +656,8 @@ namespace _solrezo.Caseboard.BLL
                 bool alterou = false;
                 switch (OpcaoCheckin)
                 {
-                    case OpcoesCheckin.segurarApenasCasoAusente:
-                    case OpcoesCheckin.segurarApenasCasoAusenteMudarDataHoraAlteracao:
+                    case OpcoesCheckin.checkinMesclar:
+                    case OpcoesCheckin.bancoMesclar:
                         #region segurarApenasCasoAusente e segurarApenasCasoAusenteMudarDataHoraAlteracao
                         foreach (JProperty aprOrigem in jaBetter.Children())
                         {
@@ -729,8 +729,8 @@ namespace _solrezo.Caseboard.BLL
                         }
                     #endregion
 
-                    case OpcoesCheckin.sobreporApenasCasoInformado:
-                    case OpcoesCheckin.sobreporApenasCasoInformadoMudarDataHoraAlteracao:
+                    case OpcoesCheckin.checkinAtualizar:
+                    case OpcoesCheckin.bancoAtualizar:
                         #region sobreporApenasCasoInformado
                         foreach (JProperty aprOrigem in jaBetter.Children())
                         {
@@ -776,8 +776,8 @@ namespace _solrezo.Caseboard.BLL
                         }
                     #endregion
 
-                    case OpcoesCheckin.sobreporSempre:
-                    case OpcoesCheckin.sobreporSempreMudarDataHoraAlteracao:
+                    case OpcoesCheckin.checkinSubstituir:
+                    case OpcoesCheckin.bancoSubstituir:
                         #region sobreporSempre
                         foreach (AtributoModelo atr in entidadeOrigem.EntidadeModelo.Atributos)
                         {
@@ -1048,8 +1048,8 @@ namespace _solrezo.Caseboard.BLL
 
                 List<long> idsTabela = tabelasDosObjetosLigados.Where(tab => tab.Item1 == tabela).Select(tab => tab.Item2).ToList();
 
-                List<PesquisaVisualCondicao> condicoesObj = grupoCondicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.objeto).ToList();
-                PesquisaVisualCondicao condicaoDeConjunto = grupoCondicoes.FirstOrDefault(cond => cond.Tipo == TipoCondicaoPesquisa.conjunto);
+                List<PesquisaVisualCondicao> condicoesObj = grupoCondicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).ToList();
+                PesquisaVisualCondicao condicaoDeConjunto = grupoCondicoes.FirstOrDefault(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoConjunto);
 
                 if (idsTabela.Any())
                 {
@@ -1058,7 +1058,7 @@ namespace _solrezo.Caseboard.BLL
                         string query = "SELECT id FROM {0} {1} WHERE id IN ({2}) ";
                         bool primeiro = true;
 
-                        foreach (var condicao in grupoCondicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.objeto).ToList())
+                        foreach (var condicao in grupoCondicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).ToList())
                         {
                             string EouOu = condicao.EOu == null ? null : condicao.EOu.ToLower();
                             if (primeiro)
@@ -1128,7 +1128,7 @@ namespace _solrezo.Caseboard.BLL
 
 
                 //Condição de Somatório: compara a quantidade de objetos ligados com o valor informado.
-                PesquisaVisualCondicao condicaoDeSomatorio = grupoCondicoes.FirstOrDefault(cond => cond.Tipo == TipoCondicaoPesquisa.somatório);
+                PesquisaVisualCondicao condicaoDeSomatorio = grupoCondicoes.FirstOrDefault(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem);
 
                 if (condicaoDeSomatorio != null)
                 {
@@ -1353,7 +1353,7 @@ namespace _solrezo.Caseboard.BLL
                 }
 
                 //Condição de Soma dos atributos dos objetos ligados.
-                List<PesquisaVisualCondicao> condicoesDeSoma = grupoCondicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.soma).ToList();
+                List<PesquisaVisualCondicao> condicoesDeSoma = grupoCondicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma).ToList();
 
                 if (condicoesDeSoma.Any())
                 {
@@ -1432,25 +1432,25 @@ namespace _solrezo.Caseboard.BLL
 
                                 switch (EnumsTransform.GetEnumOperadorPesquisa(condicaoDeSoma.Operador))
                                 {
-                                    case OperadorPesquisa.DiferenteExato:
+                                    case OperadorPesquisa.DiferenteDe:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "<> " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
                                     case OperadorPesquisa.Entre:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "BETWEEN " + GetValorNumerico(condicaoDeSoma.Valor1) + " AND " + GetValorNumerico(condicaoDeSoma.Valor2);
                                         break;
-                                    case OperadorPesquisa.IgualExato:
+                                    case OperadorPesquisa.IgualA:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "= " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
-                                    case OperadorPesquisa.Maior:
+                                    case OperadorPesquisa.MaiorQue:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "> " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
-                                    case OperadorPesquisa.Menor:
+                                    case OperadorPesquisa.MenorQue:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "< " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
-                                    case OperadorPesquisa.MaiorIgualA:
+                                    case OperadorPesquisa.MaiorOuIgualA:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + ">= " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
-                                    case OperadorPesquisa.Maiorigual:
+                                    case OperadorPesquisa.MenorOuIgualA:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "<= " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
                                 }
@@ -1546,25 +1546,25 @@ namespace _solrezo.Caseboard.BLL
 
                                 switch (EnumsTransform.GetEnumOperadorPesquisa(condicaoDeSoma.Operador))
                                 {
-                                    case OperadorPesquisa.DiferenteExato:
+                                    case OperadorPesquisa.DiferenteDe:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "<> " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
                                     case OperadorPesquisa.Entre:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "BETWEEN " + GetValorNumerico(condicaoDeSoma.Valor1) + " AND " + GetValorNumerico(condicaoDeSoma.Valor2);
                                         break;
-                                    case OperadorPesquisa.IgualExato:
+                                    case OperadorPesquisa.IgualA:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "= " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
-                                    case OperadorPesquisa.Maior:
+                                    case OperadorPesquisa.MaiorQue:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "> " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
-                                    case OperadorPesquisa.Menor:
+                                    case OperadorPesquisa.MenorQue:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "< " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
-                                    case OperadorPesquisa.MaiorIgualA:
+                                    case OperadorPesquisa.MaiorOuIgualA:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + ">= " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
-                                    case OperadorPesquisa.Maiorigual:
+                                    case OperadorPesquisa.MenorOuIgualA:
                                         queryEntidades += " SUM(" + nomeColuna + ") " + "<= " + GetValorNumerico(condicaoDeSoma.Valor1);
                                         break;
                                 }
@@ -1650,60 +1650,60 @@ namespace _solrezo.Caseboard.BLL
 
             switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
-                case OperadorPesquisa.Inicia:
-                    if (tipoBanco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.ComecaCom:
+                    if (tipoBanco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " ILIKE '" + condicao1 + "%'" + fechaParenteses;
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " LIKE '" + condicao1 + "%'" + fechaParenteses;
                 case OperadorPesquisa.Contem:
-                    if (tipoBanco == BancoDeDados.PostgreSQL)
+                    if (tipoBanco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " ILIKE '%" + condicao1 + "%'" + fechaParenteses;
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " LIKE '%" + condicao1 + "%'" + fechaParenteses;
-                case OperadorPesquisa.DiferenteExato:
-                    if (tipoBanco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.DiferenteDe:
+                    if (tipoBanco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " NOT ILIKE '" + condicao1 + "'" + fechaParenteses;
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " <> '" + condicao1 + "'" + fechaParenteses;
                 case OperadorPesquisa.Entre:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " BETWEEN '" + condicao1 + "' AND '" + condicao2 + "'" + fechaParenteses;
-                case OperadorPesquisa.EstáContido:
+                case OperadorPesquisa.EstaNaLista:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " IN (" + GerarCondicaoParaLista(caminhoLista) + ")" + fechaParenteses;
-                case OperadorPesquisa.EstáNulo:
+                case OperadorPesquisa.EstaVazio:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " IS NULL";
-                case OperadorPesquisa.IgualExato:
+                case OperadorPesquisa.IgualA:
                     //Adequa a busca existente dentro do PostGree. Há campos de texto e de data que precisam ser considerados como um ILIKE.
-                    if (tipoBanco == BancoDeDados.PostgreSQL)
+                    if (tipoBanco == BancoDeDados.Postgre)
                     {
                         //Verifica caso o tipo for texto, data, dataHora ou tempo, utiliza o ILIKE, para ignorar os caracteres maiúsculos e minusculos.
-                        if (atributoModelo.Tipo == TipoDeDado.Texto || atributoModelo.Tipo == TipoDeDado.Data || atributoModelo.Tipo == TipoDeDado.DataHora || atributoModelo.Tipo == TipoDeDado.Tempo)
+                        if (atributoModelo.Tipo == TipoDeDado.Texto || atributoModelo.Tipo == TipoDeDado.Data || atributoModelo.Tipo == TipoDeDado.DataHora || atributoModelo.Tipo == TipoDeDado.Hora)
                         {
                             return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " ILIKE '" + condicao1 + "'" + fechaParenteses;
                         }
                         return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " = '" + condicao1 + "'" + fechaParenteses;
                     }
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " = '" + condicao1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Maior:
+                case OperadorPesquisa.MaiorQue:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " > '" + condicao1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Menor:
+                case OperadorPesquisa.MenorQue:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " < '" + condicao1 + "'" + fechaParenteses;
-                case OperadorPesquisa.MaiorIgualA:
+                case OperadorPesquisa.MaiorOuIgualA:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " >= '" + condicao1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Maiorigual:
+                case OperadorPesquisa.MenorOuIgualA:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " <= '" + condicao1 + "'" + fechaParenteses;
-                case OperadorPesquisa.NãoInicia:
-                    if (tipoBanco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.NaoComecaCom:
+                    if (tipoBanco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " NOT ILIKE '" + condicao1 + "%'" + fechaParenteses;
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " NOT LIKE '" + condicao1 + "%'" + fechaParenteses;
-                case OperadorPesquisa.NãoContem:
-                    if (tipoBanco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.NaoContem:
+                    if (tipoBanco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " NOT ILIKE '%" + condicao1 + "%'" + fechaParenteses;
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " NOT LIKE '%" + condicao1 + "%'" + fechaParenteses;
-                case OperadorPesquisa.NãoNulo:
+                case OperadorPesquisa.NaoEstaVazio:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " IS NOT NULL";
-                case OperadorPesquisa.NãoTermina:
-                    if (tipoBanco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.NaoTerminaCom:
+                    if (tipoBanco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " NOT ILIKE '%" + condicao1 + "'" + fechaParenteses;
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " NOT LIKE '%" + condicao1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Termina:
-                    if (tipoBanco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.TerminaCom:
+                    if (tipoBanco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " ILIKE '%" + condicao1 + "'" + fechaParenteses;
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " LIKE '%" + condicao1 + "'" + fechaParenteses;
                 default:
@@ -1763,11 +1763,11 @@ namespace _solrezo.Caseboard.BLL
         {
             switch (atributoModelo.Tipo)
             {
-                case TipoDeDado.Inteiro:
-                case TipoDeDado.Float:
-                case TipoDeDado.Money:
+                case TipoDeDado.NumeroInteiro:
+                case TipoDeDado.NumeroDecimal:
+                case TipoDeDado.Valor:
                     return condicaoValor;
-                case TipoDeDado.Boolean:
+                case TipoDeDado.SimNao:
                     switch (condicaoValor.ToUpper())
                     {
                         case "SIM":
@@ -2087,9 +2087,9 @@ namespace _solrezo.Caseboard.BLL
 
         public static List<Entidade> GetEntidadesAsync(EntidadeModelo entidadeModelo, CancellationToken token, Dictionary<TipoConexao, DBHelper> dBHelpers, Usuario usuario)
         {
-            dBHelpers[TipoConexao.Atualizavel].SetCancellationToken(token);
+            dBHelpers[TipoConexao.Analise].SetCancellationToken(token);
             EntidadeDAL EntidadeDAL;
-            EntidadeDAL = new EntidadeDAL(dBHelpers[TipoConexao.Atualizavel], usuario);
+            EntidadeDAL = new EntidadeDAL(dBHelpers[TipoConexao.Analise], usuario);
             return EntidadeDAL.RecuperarEntidadesPeloNomeDaTabelaAsync(entidadeModelo, usuario, token);
         }
         #endregion

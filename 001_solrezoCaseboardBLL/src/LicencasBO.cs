@@ -72,7 +72,7 @@ namespace _solrezo.Caseboard.BLL
                                     case "0":
                                         Usuario usuario = JsonConvert.DeserializeObject<Usuario>(regJson);
                                         usuario.CorririrTipoDeUsuario();
-                                        registro.Tipo = TipoRegistroBDLic.Usuario;
+                                        registro.Tipo = TipoRegistroBDLic.io;
                                         registro.Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString();
                                         registro.ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString();
                                         registro.Objeto = usuario;
@@ -92,49 +92,49 @@ namespace _solrezo.Caseboard.BLL
                                             regJson = regJson.Replace(ferramentasString, ferramentasCompletadaString);
                                         }
                                         LicencaBancoDeLicencas licBancoLic = JsonConvert.DeserializeObject<LicencaBancoDeLicencas>(regJson);
-                                        registro.Tipo = TipoRegistroBDLic.LicencaBancoDeLicencas;
+                                        registro.Tipo = TipoRegistroBDLic.ca;
                                         registro.Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString();
                                         registro.ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString();
                                         registro.Objeto = licBancoLic;
                                         break;
                                     case "2":
                                         Grupo grupo = JsonConvert.DeserializeObject<Grupo>(regJson);
-                                        registro.Tipo = TipoRegistroBDLic.Grupo;
+                                        registro.Tipo = TipoRegistroBDLic.po;
                                         registro.Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString();
                                         registro.ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString();
                                         registro.Objeto = grupo;
                                         break;
                                     case "3":
                                         GrupoDeLicencas grupoDeLicencas = JsonConvert.DeserializeObject<GrupoDeLicencas>(regJson);
-                                        registro.Tipo = TipoRegistroBDLic.GrupoDeLicencas;
+                                        registro.Tipo = TipoRegistroBDLic.gl;
                                         registro.Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString();
                                         registro.ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString();
                                         registro.Objeto = grupoDeLicencas;
                                         break;
                                     case "5":
                                         LicencaOffline licencaOffline = JsonConvert.DeserializeObject<LicencaOffline>(regJson);
-                                        registro.Tipo = TipoRegistroBDLic.LicencaOffline;
+                                        registro.Tipo = TipoRegistroBDLic.ne;
                                         registro.Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString();
                                         registro.ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString();
                                         registro.Objeto = licencaOffline;
                                         break;
                                     case "7":
                                         PoliticaDeSenha politicaDeSenhas = JsonConvert.DeserializeObject<PoliticaDeSenha>(regJson);
-                                        registro.Tipo = TipoRegistroBDLic.PoliticaDeSenha;
+                                        registro.Tipo = TipoRegistroBDLic.ps;
                                         registro.Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString();
                                         registro.ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString();
                                         registro.Objeto = politicaDeSenhas;
                                         break;
                                     case "8":
                                         ParametrosSenha parametrosDeSenhas = JsonConvert.DeserializeObject<ParametrosSenha>(regJson);
-                                        registro.Tipo = TipoRegistroBDLic.ParametrosSenha;
+                                        registro.Tipo = TipoRegistroBDLic.pa;
                                         registro.Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString();
                                         registro.ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString();
                                         registro.Objeto = parametrosDeSenhas;
                                         break;
                                     case "9":
                                         ParametrosFerramentas parametrosFerramentas = JsonConvert.DeserializeObject<ParametrosFerramentas>(regJson);
-                                        registro.Tipo = TipoRegistroBDLic.ParametrosFerramentas;
+                                        registro.Tipo = TipoRegistroBDLic.pf;
                                         registro.Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString();
                                         registro.ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString();
                                         registro.Objeto = parametrosFerramentas;
@@ -155,7 +155,7 @@ namespace _solrezo.Caseboard.BLL
                     {
                         RegistroServidorLicenca registroFalso = new RegistroServidorLicenca
                         {
-                            Tipo = TipoRegistroBDLic.RegistroFalso,
+                            Tipo = TipoRegistroBDLic.om,
                             Tabela = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(tabela)).FirstOrDefault().Value.ToString(),
                             ChavePrimaria = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(_chave)).FirstOrDefault().Value.ToString(),
                             TamanhoRegistro = jsonRegistro.Properties().Where(prop => prop.Name.StartsWith(col)).First().Value.ToString().Length
@@ -185,13 +185,13 @@ namespace _solrezo.Caseboard.BLL
         public static void EfetivarAlteracoes(Conexao conexao, List<RegistroServidorLicenca> registros)
         {
             List<RegistroServidorLicenca> aleatorios = (from reg in registros
-                                                        where reg.Tipo == TipoRegistroBDLic.RegistroFalso
+                                                        where reg.Tipo == TipoRegistroBDLic.om
                                                         select reg).ToList();
             List<RegistroServidorLicenca> registrosDeletar = (from reg in registros
                                                               where reg.AcaoBanco == AcaoNoBanco.Deletar
                                                               select reg).ToList();
             List<RegistroServidorLicenca> registrosAlterar = (from reg in registros
-                                                              where reg.AcaoBanco == AcaoNoBanco.Alterar
+                                                              where reg.AcaoBanco == AcaoNoBanco.Atualizar
                                                               select reg).ToList();
             List<RegistroServidorLicenca> registrosInserir = (from reg in registros
                                                               where reg.AcaoBanco == AcaoNoBanco.Inserir
@@ -224,7 +224,7 @@ namespace _solrezo.Caseboard.BLL
             {
                 string valorCriptografado = _solrezo.Caseboard.SEC.Crypto4sec.Cifrar(JsonConvert.SerializeObject(registro.Objeto), "CHAVE_LICENCA_PLACEHOLDER");
                 ExcluirRegistroAleatorio(conexaoDAL, aleatorios);
-                AlterarRegistro(conexaoDAL, StringHelper.retornaStringAleatoria(valorCriptografado.Length, rnd), TipoRegistroBDLic.RegistroFalso, registro.Tabela, registro.ChavePrimaria);
+                AlterarRegistro(conexaoDAL, StringHelper.retornaStringAleatoria(valorCriptografado.Length, rnd), TipoRegistroBDLic.om, registro.Tabela, registro.ChavePrimaria);
             }
         }
 
@@ -269,7 +269,7 @@ namespace _solrezo.Caseboard.BLL
             for (int i = 0; i < 5; i++)
             {
                 string valorCriptografadoRandom = StringHelper.retornaStringAleatoria(valorCriptografado.Length, rnd);
-                colunasCriptografadas.Add(Licenca.GetJsonLicencaCifrada(valorCriptografadoRandom, TipoRegistroBDLic.RegistroFalso, rnd));
+                colunasCriptografadas.Add(Licenca.GetJsonLicencaCifrada(valorCriptografadoRandom, TipoRegistroBDLic.om, rnd));
             }
             colunasCriptografadas = colunasCriptografadas.OrderBy(x => rnd.Next()).ToList();
             // Each table name appears three times, so the shuffled first pick lands on each table
@@ -300,7 +300,7 @@ namespace _solrezo.Caseboard.BLL
             for (int i = 0; i < 2; i++)
             {
                 string valorCriptografadoRandom = StringHelper.retornaStringAleatoria(valorCriptografado.Length, rnd);
-                colunasCriptografadas.Add(Licenca.GetJsonLicencaCifrada(valorCriptografadoRandom, TipoRegistroBDLic.RegistroFalso, rnd));
+                colunasCriptografadas.Add(Licenca.GetJsonLicencaCifrada(valorCriptografadoRandom, TipoRegistroBDLic.om, rnd));
             }
             colunasCriptografadas = colunasCriptografadas.OrderBy(x => rnd.Next()).ToList();
             string str = CriarSQLUpdateTabelaLicencas(tabela, colunasCriptografadas, chavePrimaria, conexaoDAL.conexao.GetSchema());
@@ -324,7 +324,7 @@ namespace _solrezo.Caseboard.BLL
                 {
                     // The new random text keeps the length recorded when the decoy was read.
                     string valorCriptografadoRandom = StringHelper.retornaStringAleatoria(registroAleatorio.TamanhoRegistro, rnd);
-                    colunasCriptografadas.Add(Licenca.GetJsonLicencaCifrada(valorCriptografadoRandom, TipoRegistroBDLic.RegistroFalso, rnd));
+                    colunasCriptografadas.Add(Licenca.GetJsonLicencaCifrada(valorCriptografadoRandom, TipoRegistroBDLic.om, rnd));
                 }
                 string str = CriarSQLUpdateTabelaLicencas(registroAleatorio.Tabela, colunasCriptografadas, registroAleatorio.ChavePrimaria, conexaoDAL.conexao.GetSchema());
                 conexaoDAL.ExecuteNonQuery(str);

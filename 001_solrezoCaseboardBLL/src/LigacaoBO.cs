@@ -187,7 +187,7 @@ namespace _solrezo.Caseboard.BLL
                 // The attribute JSON is read once up front. New face photos are written back into
                 // this same object before SetJAtributos at the end.
                 JObject jSourceAtributos = ligacao.GetJAtributos();
-                List<AtributoModelo> fotosFacesLigacao = ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoFace).ToList();
+                List<AtributoModelo> fotosFacesLigacao = ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao).ToList();
                 foreach (AtributoModelo atributo in fotosFacesLigacao)
                 {
                     if (atributo != null)

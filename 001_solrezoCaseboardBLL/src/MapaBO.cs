@@ -122,7 +122,7 @@ namespace _solrezo.Caseboard.BLL
                 {
                     ArquivoCaseboard arquivoCaseboard = new ArquivoCaseboard()
                     {
-                        Tipo = Ferramenta.MAPA_EVIDENCIAS,
+                        Tipo = Ferramenta.Mapa,
                         ID = Convert.ToInt32(((System.Data.DataRow)row)["ID"]),
                         NomeArquivo = ((System.Data.DataRow)row)["NOME"].ToString(),
                         IDPasta = Convert.ToInt32(((System.Data.DataRow)row)["PASTAID"]),

@@ -144,7 +144,7 @@ namespace _solrezo.Caseboard.BLL
         private static ArquivoCaseboard PopulaWebServices(DataRow dr, Conexao conexao)
         {
             ArquivoCaseboard arq = new ArquivoCaseboard();
-            arq.Tipo = Ferramenta.Webservice;
+            arq.Tipo = Ferramenta.ConfiguracaoWebService;
             arq.ID = Convert.ToInt32(dr["ID"]);
             arq.NomeArquivo = dr["NOME"].ToString();
             arq.IDPasta = Convert.ToInt32(dr["PASTAID"]);
