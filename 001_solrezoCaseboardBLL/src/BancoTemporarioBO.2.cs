@@ -331,7 +331,7 @@ namespace _solrezo.Caseboard.BLL
                                 idsValidoParaSomas = grupoentidadesLigadasPorTipo.Where(lig => lig.tab == tabelaStr).Select(lig => lig.id).ToList();
 
                                 List<AtributoModelo> atis = (condsParentesco.First().Objeto as Entidade)?.EntidadeModelo?.Atributos ?? (condsParentesco.First().Objeto as Ligacao)?.LigacaoModelo?.Atributos;
-                                string atiNome = atis.FirstOrDefault(cond => cond.TabelaBanco == condicaoDeSoma.atributo)?.Nome;
+                                string atiNome = atis.FirstOrDefault(cond => cond.Nome == condicaoDeSoma.Atributo.Nome)?.Nome;
                                 // Each attribute is summed once, under its own name as the alias,
                                 // even when several conditions use it.
                                 if (!string.IsNullOrEmpty(atiNome) && !atributosSomas.Contains($"SUM({atiNome}) {atiNome}")) { atributosSomas.Add($"SUM({atiNome}) {atiNome}"); }
@@ -419,7 +419,7 @@ namespace _solrezo.Caseboard.BLL
                                 idsValidoParaSomas = grupoentidadesLigadasPorTipo.Where(lig => lig.modelo == tabelaStr).Select(lig => lig.id).ToList();
 
                                 List<AtributoModelo> atis = (condsParentesco.First().Objeto as Entidade)?.EntidadeModelo?.Atributos ?? (condsParentesco.First().Objeto as Ligacao)?.LigacaoModelo?.Atributos;
-                                string atiNome = atis.FirstOrDefault(cond => cond.TabelaBanco == condicaoDeSoma.atributo)?.Nome;
+                                string atiNome = atis.FirstOrDefault(cond => cond.Nome == condicaoDeSoma.Atributo.Nome)?.Nome;
                                 // atributosParent collects the bare aliases for the outer SELECT,
                                 // in step with the SUM expressions.
                                 if (!string.IsNullOrEmpty(atiNome) && !atributosSomas.Contains($"SUM({atiNome}) {atiNome}")) { atributosSomas.Add($"SUM({atiNome}) {atiNome}"); atributosParent.Add(atiNome); }

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.Entities.Interface;
-using _solrezo.Caseboard.Entities.Busca;
 using System.Collections.ObjectModel;
 using System.Text;
 using _solrezo.Languages;
@@ -102,7 +100,7 @@ namespace _solrezo.Caseboard.BLL
             // Each branch writes "<table>".<field> <op> '<value>' between the filtered
             // parentheses. With an unknown operator condicaoRetorno stays empty, and the empty
             // string is returned.
-            switch (condicao.Operador.GetEnumOperadorPesquisa())
+            switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
                 case OperadorPesquisa.ComecaCom:
                     // On PostgreSql, ILIKE gives case-insensitive matching. On the other engine,

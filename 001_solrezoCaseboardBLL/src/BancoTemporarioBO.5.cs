@@ -298,7 +298,7 @@ namespace _solrezo.Caseboard.BLL
 						}
 
 						// para atributos padroes (em comum com as entidades)
-						foreach (AtributoModelo atr in AtributoHelper.GetAtributosPadraoEntidade(blnRetirarBanco: true, blnIgnorarCaseboard: true))
+						foreach (AtributoModelo atr in AtributoHelper.GetAtributosPadraoEntidade(true, true))
 						{
 							// A standard attribute is filled only when the target slot is null and
 							// the source has a value.
@@ -346,7 +346,7 @@ namespace _solrezo.Caseboard.BLL
 							}
 						}
 
-						foreach (AtributoModelo atr in AtributoHelper.GetAtributosPadraoEntidade(blnRetirarBanco: true, blnIgnorarCaseboard: true))
+						foreach (AtributoModelo atr in AtributoHelper.GetAtributosPadraoEntidade(true, true))
 						{
 							if (atributosPadraoDestino[atr.Nome] != null)
 							{
@@ -379,7 +379,7 @@ namespace _solrezo.Caseboard.BLL
 							AtributoHelper.SetValorAtributo(atributoEntidadeDestino, setAtrParam);
 						}
 
-						foreach (AtributoModelo atr in AtributoHelper.GetAtributosPadraoEntidade(blnRetirarBanco: true, blnIgnorarCaseboard: true))
+						foreach (AtributoModelo atr in AtributoHelper.GetAtributosPadraoEntidade(true, true))
 						{
 							setAtrParam.AtributoModelo = atr;
 							var ValorAtributo = AtributoHelper.GetValorAtributoBancoTemporario(atributoEntidadeDestino, paramGetAtributo);
@@ -410,12 +410,12 @@ namespace _solrezo.Caseboard.BLL
 			if (alterou == true) // atualizar a entidade origem
 			{
 				//propriedades para a manutenção
-				setAtrParam.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(blnRetirarBanco: false, blnIgnorarCaseboard: false).First(atr => atr.Nome == "UsuarioIdAlteracao");
+				setAtrParam.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == "UsuarioIdAlteracao");
 				// With no user, the null-conditional stores a null UsuarioIdAlteracao.
 				setAtrParam.ValorAtributo = usuario?.UsuarioID.ToString();
 				AtributoHelper.SetValorAtributo(atributoEntidadeDestino, setAtrParam);
 
-				setAtrParam.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(blnRetirarBanco: false, blnIgnorarCaseboard: false).First(atr => atr.Nome == "DataAlteracao");
+				setAtrParam.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == "DataAlteracao");
 				setAtrParam.ValorAtributo = DateTime.Now.ToString();
 				AtributoHelper.SetValorAtributo(atributoEntidadeDestino, setAtrParam);
 

@@ -1,8 +1,6 @@
 using Newtonsoft.Json.Linq;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Mensagens;
-using _solrezo.Utils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Languages.Services;
 using System;
 using System.Collections.Generic;
 using System.Configuration;

@@ -62,7 +62,7 @@ namespace _solrezo.Caseboard.BLL
             }
             finally
             {
-                if (helperAnalise.ConexaoStatus != ConexaoStatus.Fechada)
+                if (helperAnalise.ConexaoStatus != ConnectionState.Closed)
                     helperAnalise.ConexaoFechar();
             }
         }
@@ -934,7 +934,7 @@ namespace _solrezo.Caseboard.BLL
             }
             finally
             {
-                if (helperAnalise.ConexaoStatus != ConexaoStatus.Fechada)
+                if (helperAnalise.ConexaoStatus != ConnectionState.Closed)
                     helperAnalise.ConexaoFechar();
             }
         }
@@ -999,7 +999,7 @@ namespace _solrezo.Caseboard.BLL
             }
             finally
             {
-                if (helperAnalise.ConexaoStatus != ConexaoStatus.Fechada)
+                if (helperAnalise.ConexaoStatus != ConnectionState.Closed)
                     helperAnalise.ConexaoFechar();
             }
         }

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Dynamic;
 using System.Linq;
 using System.Xml.Serialization;
-using static _solrezo.UTILS.utilitarios;
 
 namespace _solrezo.Caseboard.BLL
 {
@@ -334,11 +333,11 @@ namespace _solrezo.Caseboard.BLL
                         jObjectDestino["AtributosEspecificos"] = jTokenEspecificoDestino;
                         jObjectDestino["AtributosPadrao"] = jTokenPadraoDestino;
 
-                        setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == AtributoModelo.AtributosPadroes.UsuarioIdAlteracao.ToString());
+                        setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == "UsuarioIdAlteracao");
                         setParametros.ValorAtributo = usuario != null ? usuario.UsuarioID.ToString() : null;
                         AtributoHelper.SetValorAtributo(jObjectDestino, setParametros);
 
-                        setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == AtributoModelo.AtributosPadroes.DataAlteracao.ToString());
+                        setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == "DataAlteracao");
                         setParametros.ValorAtributo = DateTime.Now.ToString();
                         AtributoHelper.SetValorAtributo(jObjectDestino, setParametros);
 
@@ -390,10 +389,10 @@ namespace _solrezo.Caseboard.BLL
                     }
                     if (atualizaLigacao)
                     {
-                        setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == AtributoModelo.AtributosPadroes.UsuarioIdAlteracao.ToString());
+                        setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == "UsuarioIdAlteracao");
                         setParametros.ValorAtributo = usuario != null ? usuario.UsuarioID.ToString() : null;
                         AtributoHelper.SetValorAtributo(jObjectDestino, setParametros);
-                        setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == AtributoModelo.AtributosPadroes.DataAlteracao.ToString());
+                        setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == "DataAlteracao");
                         setParametros.ValorAtributo = DateTime.Now.ToString();
                         AtributoHelper.SetValorAtributo(jObjectDestino, setParametros);
 
@@ -452,10 +451,10 @@ namespace _solrezo.Caseboard.BLL
                     //Atualiza a etiqueta personalizada para salvar na origem e ir para o destino posteriormente
                     ligacaoDestino.EtiquetaPersonalizada = ligacaoOrigem.EtiquetaPersonalizada;
                     //Atualiza usuarioID e DataAlteracao
-                    setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == AtributoModelo.AtributosPadroes.UsuarioIdAlteracao.ToString());
+                    setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == "UsuarioIdAlteracao");
                     setParametros.ValorAtributo = usuario != null ? usuario.UsuarioID.ToString() : null;
                     AtributoHelper.SetValorAtributo(jObjectDestino, setParametros);
-                    setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == AtributoModelo.AtributosPadroes.DataAlteracao.ToString());
+                    setParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).First(atr => atr.Nome == "DataAlteracao");
                     setParametros.ValorAtributo = DateTime.Now.ToString();
                     AtributoHelper.SetValorAtributo(jObjectDestino, setParametros);
 

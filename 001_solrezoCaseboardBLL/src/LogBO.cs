@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DAL.Interfaces;
 using _solrezo.Caseboard.Entities;
 
 namespace _solrezo.Caseboard.BLL

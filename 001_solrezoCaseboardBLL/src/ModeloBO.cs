@@ -2,7 +2,6 @@ using System;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.Entities.Enums;
 
 namespace _solrezo.Caseboard.BLL
 {

@@ -43,6 +43,11 @@ namespace _solrezo.Caseboard.Entities
         AdministradorDeLicencas,
         Log,
         ExploradorCelular,
-        OperacoesTelefonicas
+        OperacoesTelefonicas,
+        Relatorio,
+        ManipulacaoDesign,
+        ExportarInformacoesPesquisaVisual,
+        ExportarInformacoesPesquisaVisualEmGrafico,
+        ExportarInformacoesPesquisaVisualEmMapa
     }
 }

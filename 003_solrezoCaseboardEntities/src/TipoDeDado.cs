@@ -27,6 +27,7 @@ namespace _solrezo.Caseboard.Entities
         Binario = 15,
         Pasta = 16,
         Identificador = 17,
-        Digital = 18
+        Digital = 18,
+        Email = 19
     }
 }

@@ -11,6 +11,7 @@ namespace _solrezo.Caseboard.Entities
         Entidade,
         Ligacao,
         Canto,
-        Entidade_Ligacao
+        Entidade_Ligacao,
+        Documento
     }
 }
