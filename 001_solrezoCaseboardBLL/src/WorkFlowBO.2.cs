@@ -119,7 +119,9 @@ namespace _solrezo.Caseboard.BLL
         public static Dictionary<int, byte[]> GetByteArrayDosModelos(int[] idsModelos, ConexaoCaseboard conexao) =>
             Dal(conexao).GetByteArrayDosModelos(idsModelos).Rows.Cast<DataRow>().ToDictionary(r => Convert.ToInt32(r["id"]), r => (byte[])r["estrutura_xaml"]);
 
-        public static DataTable GetModeloPorCaso(string nomeTabela, string nomeColuna, ConexaoCaseboard conexao) => Dal(conexao).GetModeloPorCaso(nomeTabela, nomeColuna);
+        /// <summary>Each case (id) with the name of the model it follows.</summary>
+        public static Dictionary<int, string> GetModeloPorCaso(string nomeTabela, string nomeColuna, ConexaoCaseboard conexao) =>
+            Dal(conexao).GetModeloPorCaso(nomeTabela, nomeColuna).Rows.Cast<DataRow>().ToDictionary(r => Convert.ToInt32(r[0]), r => r[2].ToString());
 
         public static int InserirModeloWorkFlow(ArquivoCaseboard arquivoModelo, Usuario usuario, string ipMaquina, ConexaoCaseboard conexao) => Dal(conexao).InserirModeloWorkFlow(arquivoModelo, usuario);
 
@@ -387,7 +389,7 @@ namespace _solrezo.Caseboard.BLL
         /// <summary>Per model, the cases of every status ever reached: the status counts over the case history.</summary>
         public static List<Casos> GetCasosHistoricoPorModelo(string nomeTabela, string nomeColuna, ConexaoCaseboard conexao) => GetCasosStatusPorModelo(nomeTabela, nomeColuna, conexao);
 
-        public static DataTable GetCasosPorStatus(FiltroCaso filtro, ConexaoCaseboard conexao) => Dal(conexao).GetCasosPorStatus(filtro);
+        public static List<int> GetCasosPorStatus(FiltroCaso filtro, ConexaoCaseboard conexao) => Ids(Dal(conexao).GetCasosPorStatus(filtro));
 
         private static object Celula(DataRow row, EntidadePadrao entidade, string atributo)
         {
