@@ -28,7 +28,6 @@ namespace _solrezo.Caseboard.Entities
         LocalDB,        // Quando a instalação não é a em containeres docker, isto é, SqlServer na máquina local e não em containeres docker
         Impala,
         SybaseIQ,
-        Athena,
-        BigQuery
+        Athena
     }
 }

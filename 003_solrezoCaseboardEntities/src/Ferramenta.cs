@@ -43,11 +43,6 @@ namespace _solrezo.Caseboard.Entities
         AdministradorDeLicencas,
         Log,
         ExploradorCelular,
-        OperacoesTelefonicas,
-        Relatorio,
-        ManipulacaoDesign,
-        ExportarInformacoesPesquisaVisual,
-        ExportarInformacoesPesquisaVisualEmGrafico,
-        ExportarInformacoesPesquisaVisualEmMapa
+        OperacoesTelefonicas
     }
 }

@@ -27,7 +27,6 @@ namespace _solrezo.Caseboard.Entities
         Binario = 15,
         Pasta = 16,
         Identificador = 17,
-        Digital = 18,
-        Email = 19
+        Digital = 18
     }
 }

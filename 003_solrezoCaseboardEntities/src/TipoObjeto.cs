@@ -11,7 +11,6 @@ namespace _solrezo.Caseboard.Entities
         Entidade,
         Ligacao,
         Canto,
-        Entidade_Ligacao,
-        Documento
+        Entidade_Ligacao
     }
 }
