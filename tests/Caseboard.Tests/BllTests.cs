@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using _solrezo.Caseboard.BLL;
+using _solrezo.Caseboard.DAL;
+using _solrezo.Caseboard.Entities;
+using _solrezo.Caseboard.SEC;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Caseboard.Tests
+{
+    /// <summary>The BLL jobs, each through its BO as the program calls it, on a database the test makes (DalBanco).</summary>
+    public class BllTests
+    {
+        static AtributoModelo Atributo(string nome, TipoDeDado tipo, bool discriminador = false)
+        {
+            var atributo = new AtributoModelo { Tipo = tipo, Tamanho = 100, Visivel = true, Discriminador = discriminador };
+            atributo.SetNome(nome);
+            return atributo;
+        }
+
+        [Fact]
+        public void EntidadeBO_SavesEntitiesAndFindsThemByDiscriminator()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            AtributoModelo nome = Atributo("nome", TipoDeDado.Texto, discriminador: true);
+            var pessoa = new EntidadeModelo { NomeTabelaBanco = "pessoa", Atributos = { nome }, Icones = { "pessoa" } };
+            pessoa.SetNome("Pessoa");
+            banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
+
+            Entidade Nova(string valor)
+            {
+                var entidade = new Entidade(pessoa, usuario.UsuarioID, "pessoa");
+                JObject j = entidade.GetJAtributos();
+                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(entidade) { AtributoModelo = nome, ValorAtributo = valor });
+                entidade.SetJAtributos(j, true);
+                return entidade;
+            }
+            Entidade ana = Nova("Ana"), bia = Nova("Bia");
+            EntidadeBO.Inserir(ana, ana.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
+            EntidadeBO.Inserir(bia, bia.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
+
+            // Found again by its discriminating attribute: the saved row, not a new one.
+            Entidade achada = EntidadeBO.RecuperaPrimeiraPelosDiscriminadores(Nova("Ana"), usuario, banco.Conexoes);
+            Assert.Equal(ana.IdBanco, achada.IdBanco);
+            Assert.Null(EntidadeBO.RecuperaPrimeiraPelosDiscriminadores(Nova("Caio"), usuario, banco.Conexoes));
+        }
+
+        [Fact]
+        public void LogBO_WritesAuditAndReadsItBack()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            LogBO.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, 42, "Pessoa", "Inserir", "Entidade inserida", (int)Ferramenta.AnaliseDeVinculos, "Sucesso", "127.0.0.1", "", banco.Conexao);
+
+            Log log = LogBO.RecuperarTodosOsRegistros(usuario, Ferramenta.Log, "127.0.0.1", banco.Conexao).Single(l => l.Acao == "Inserir");
+            Assert.Equal((usuario.UsuarioID, 42, "Entidade inserida"), (log.UsuarioID, (int)log.ObjetoID, log.Descricao));
+        }
+
+        [Fact]
+        public void WorkFlowBO_CreatesCaseWithTaskAndReadsItBack()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbworkflow_tarefausuario (id SERIAL PRIMARY KEY, id_caso INTEGER, id_tarefa INTEGER, usuarioid INTEGER, equipeid INTEGER, status INTEGER)");
+            ConexaoCaseboard conexao = banco.Conexoes;
+            const int caso = 7;
+
+            WorkFlowBO.InserirStatusDoCaso(caso, StatusCaso.EmDia, conexao);
+            var tarefa = new TarefaCaso { IdCaso = caso, IdTarefa = 1, Nome = "Ouvir testemunha", Status = StatusTarefa.EmDia, Prazo = 2, Periodo = TipoPeriodo.Dias, DataInicio = DateTime.Today };
+            WorkFlowBO.InserirTarefaDoCaso(tarefa, 1, conexao);
+            WorkFlowBO.InserirUsuarioPorTarefa(new TarefaUsuarios { TarefaID = 1, UsuarioID = 5, EquipeID = 3 }, caso, conexao);
+
+            TarefaCaso lida = WorkFlowBO.GetTarefaDoCaso(1, caso, conexao);
+            Assert.Equal(("Ouvir testemunha", StatusTarefa.EmDia, 3, DateTime.Today), (lida.Nome, lida.Status, lida.EquipeID, lida.DataInicio.Value.Date));
+            Assert.Equal(StatusCaso.EmDia, WorkFlowBO.GetStatusDoCaso(caso, conexao));
+            Assert.Equal(2, WorkFlowBO.GetProximoIDDeTarefaNoCaso(caso, conexao));
+            // The task is not finished, so what follows it may not start yet.
+            Assert.False(WorkFlowBO.GetStatusDaTarefa(1, caso, conexao));
+            Assert.Equal(new[] { 5 }, WorkFlowBO.GetUsuariosDoCaso(caso, conexao));
+        }
+
+        [Fact]
+        public void LicencaDinamicaBO_ReadsOnlyLicencesCipheredHere_AndFreesThem()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE validation (val01 TEXT)");
+            var licenca = new LicencaDinamica { PKBanco = "a1b2c", Usuario = "analista", CodigoMaquina = "M1", GrupoDeLicencaID = 1, UltimaVerificacao = DateTime.Now };
+            LicencaDinamicaBO.InserirLicencaDinamica(banco.Conexao, licenca);
+            // A licence ciphered under another key was not issued here: it reads as a decoy.
+            string deFora = Crypto4sec.Cifrar(JsonConvert.SerializeObject(new LicencaDinamica { PKBanco = "zzzzz", Usuario = "intruso" }), "outra chave");
+            new DBHelper(banco.Conexao).ExecuteNonQuery("INSERT INTO validation (val01) VALUES (:pval)", new List<DBHelper.Parametro> { new DBHelper.Parametro("pval", deFora) });
+
+            List<RegistroServidorLicenca> registros = LicencaDinamicaBO.GetRegistrosBanco(banco.Conexao);
+            Assert.Equal("analista", registros.Select(r => r.Objeto).OfType<LicencaDinamica>().Single().Usuario);
+            Assert.Equal(TipoRegistroBDLic.om, registros.Single(r => r.ChavePrimaria == deFora).Tipo);
+
+            LicencaDinamicaBO.FinalizarUsoLicenca(banco.Conexao, licenca, new List<string>());
+            Assert.DoesNotContain(LicencaDinamicaBO.GetRegistrosBanco(banco.Conexao), r => r.Objeto is LicencaDinamica);
+        }
+
+        [Fact]
+        public void LicencasBO_RefusesCodeNotIssuedHere()
+        {
+            string deFora = Crypto4sec.Cifrar("1|2|ABC|01/01/2025|S|T", "outra chave");
+            Assert.ThrowsAny<Exception>(() => LicencasBO.TranscreveTextoParaCodigoExclusao(deFora));
+            Assert.ThrowsAny<Exception>(() => LicencasBO.TranscreveTextoParaCodigoExclusao("texto qualquer"));
+        }
+    }
+}
