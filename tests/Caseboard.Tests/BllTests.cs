@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.IO;
 using System.Linq;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
@@ -21,24 +23,31 @@ namespace Caseboard.Tests
             return atributo;
         }
 
+        /// <summary>The model "Pessoa", its table "pessoa" with the discriminating attribute "nome".</summary>
+        static EntidadeModelo Pessoa()
+        {
+            var pessoa = new EntidadeModelo { NomeTabelaBanco = "pessoa", Atributos = { Atributo("nome", TipoDeDado.Texto, discriminador: true) }, Icones = { "pessoa" } };
+            pessoa.SetNome("Pessoa");
+            return pessoa;
+        }
+
+        static Entidade Nova(EntidadeModelo modelo, string nome)
+        {
+            var entidade = new Entidade(modelo, 1, "pessoa");
+            JObject j = entidade.GetJAtributos();
+            AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(entidade) { AtributoModelo = modelo.Atributos[0], ValorAtributo = nome });
+            entidade.SetJAtributos(j, true);
+            return entidade;
+        }
+
         [Fact]
         public void EntidadeBO_SavesEntitiesAndFindsThemByDiscriminator()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
             Usuario usuario = DalBanco.Usuario();
-            AtributoModelo nome = Atributo("nome", TipoDeDado.Texto, discriminador: true);
-            var pessoa = new EntidadeModelo { NomeTabelaBanco = "pessoa", Atributos = { nome }, Icones = { "pessoa" } };
-            pessoa.SetNome("Pessoa");
+            EntidadeModelo pessoa = Pessoa();
             banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
-
-            Entidade Nova(string valor)
-            {
-                var entidade = new Entidade(pessoa, usuario.UsuarioID, "pessoa");
-                JObject j = entidade.GetJAtributos();
-                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(entidade) { AtributoModelo = nome, ValorAtributo = valor });
-                entidade.SetJAtributos(j, true);
-                return entidade;
-            }
+            Entidade Nova(string valor) => BllTests.Nova(pessoa, valor);
             Entidade ana = Nova("Ana"), bia = Nova("Bia");
             EntidadeBO.Inserir(ana, ana.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
             EntidadeBO.Inserir(bia, bia.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
@@ -47,6 +56,38 @@ namespace Caseboard.Tests
             Entidade achada = EntidadeBO.RecuperaPrimeiraPelosDiscriminadores(Nova("Ana"), usuario, banco.Conexoes);
             Assert.Equal(ana.IdBanco, achada.IdBanco);
             Assert.Null(EntidadeBO.RecuperaPrimeiraPelosDiscriminadores(Nova("Caio"), usuario, banco.Conexoes));
+        }
+
+        [Fact]
+        public void BancoTemporarioBO_CreatesBaseKeepsEntitiesAndSyncsMainBaseId()
+        {
+            Usuario usuario = DalBanco.Usuario();
+            string arquivo = Path.Combine(Path.GetTempPath(), "cbtemp_" + Guid.NewGuid().ToString("N") + ".db");
+            EntidadeModelo pessoa = Pessoa();
+            var modelo = new Modelo { Nome = "Investigacao", Versao = 3, GuID = Guid.NewGuid(), Entidades = { pessoa } };
+            var banco = new BancoTemporario("Operacao", arquivo, null, modelo.GuID.ToString());
+            try
+            {
+                BancoTemporarioBO.AplicarTabelas(banco, modelo);
+                banco.GuidBanco = BancoTemporarioBO.GetGuidBanco(banco);
+                Assert.Equal(10, banco.GuidBanco.Length);
+
+                var helper = DalBanco.SQLite(arquivo);
+                Entidade ana = Nova(pessoa, "Ana");
+                BancoTemporarioBO.InserirEntidade(ana, banco, helper);
+                Entidade achada = BancoTemporarioBO.GetEntidadesPelosDiscriminadores(Nova(pessoa, "Ana"), usuario, banco, helper);
+                Assert.Equal(ObjetoHelper.GetIdBancoTemporario(ana, banco.GuidBanco), ObjetoHelper.GetIdBancoTemporario(achada, banco.GuidBanco));
+
+                // Synced: the row in the temporary base now carries the entity's id in the main base.
+                ana.IdBanco = 4711;
+                BancoTemporarioBO.EntidadeInserirIDBancoCaseboard(ana, banco);
+                Assert.Equal(4711L, Convert.ToInt64(helper.DataAdapter("SELECT idbancoorigem FROM pessoa").Tables[0].Rows[0][0]));
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                File.Delete(arquivo);
+            }
         }
 
         [Fact]
