@@ -90,6 +90,40 @@ namespace Caseboard.Tests
             }
         }
 
+        static ArquivoCaseboard Arquivo(string nome, bool publico) => new ArquivoCaseboard
+        {
+            NomeArquivo = nome, ArquivoBinario = new byte[] { 1, 2, 3 }, IDPasta = 0, Publico = publico, Editavel = false, IDUsuarioCriacao = 1, DataCriacao = DateTime.Now
+        };
+
+        [Fact]
+        public void MapaBO_SavesMapsAndListsOthersPublicOnes()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbmapa (id SERIAL PRIMARY KEY, pastaid INTEGER, nome VARCHAR(200), mapa BYTEA, publico BOOLEAN, editavel BOOLEAN, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER)");
+            Usuario dono = DalBanco.Usuario(1);
+            MapaBO.InserirMapa(Arquivo("Rotas", publico: true), dono, Ferramenta.Mapa, "127.0.0.1", banco.Conexoes);
+            MapaBO.InserirMapa(Arquivo("Rascunho", publico: false), dono, Ferramenta.Mapa, "127.0.0.1", banco.Conexoes);
+
+            Assert.Equal(new[] { "Rascunho", "Rotas" }, MapaBO.GetMapasDoUsuario(1, banco.Conexoes).Select(m => m.NomeArquivo).OrderBy(n => n));
+            ArquivoCaseboard publico = MapaBO.GetMapasPublicos(2, banco.Conexoes).Single();
+            Assert.Equal(("Rotas", Ferramenta.Mapa), (publico.NomeArquivo, publico.Tipo));
+            Assert.Equal(new byte[] { 1, 2, 3 }, publico.ArquivoBinario);
+            Assert.Empty(MapaBO.GetMapasPublicos(1, banco.Conexoes));
+        }
+
+        [Fact]
+        public void GraficoBO_SavesChartsAndListsOthersPublicOnes()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbgrafico (id SERIAL PRIMARY KEY, pastaid INTEGER, nome VARCHAR(200), grafico BYTEA, publico BOOLEAN, editavel BOOLEAN, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER)");
+            Usuario dono = DalBanco.Usuario(1);
+            GraficoBO.InserirGrafico(Arquivo("Ligacoes por mes", publico: true), dono, Ferramenta.Grafico, "127.0.0.1", banco.Conexoes);
+
+            Assert.Equal("Ligacoes por mes", GraficoBO.GetGraficosDoUsuario(1, banco.Conexoes).Single().NomeArquivo);
+            Assert.Single(GraficoBO.GetGraficosPublicas(2, banco.Conexoes));
+            Assert.Empty(GraficoBO.GetGraficosPublicas(1, banco.Conexoes));
+        }
+
         [Fact]
         public void LogBO_WritesAuditAndReadsItBack()
         {
