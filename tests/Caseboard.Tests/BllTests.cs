@@ -125,6 +125,51 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void OperacaoTelefonicaBO_RecordsImportedEntitiesAndCountsThemPerModel()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var db = new DBHelper(banco.Conexao);
+            db.ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cboperacoestel_entidadesimportadas (id SERIAL PRIMARY KEY, operacaoid INTEGER, entidadeid INTEGER)");
+            db.ExecuteNonQuery("INSERT INTO cbentidades (id, nometabela) VALUES (1, 'telefone'), (2, 'telefone'), (3, 'pessoa')");
+            Usuario usuario = DalBanco.Usuario();
+            foreach (int entidade in new[] { 1, 2, 3 })
+                OperacaoTelefonicaBO.InserirEntidadesImportadas(9, entidade, banco.Conexoes);
+
+            Dictionary<string, int> contagem = OperacaoTelefonicaBO.GetContagemEntidadesImportadas(9, usuario, banco.Conexoes);
+            Assert.Equal((2, 1), (contagem["telefone"], contagem["pessoa"]));
+            Assert.Empty(OperacaoTelefonicaBO.GetContagemEntidadesImportadas(10, usuario, banco.Conexoes));
+        }
+
+        [Fact]
+        public void SimbaBO_ReadsCasesAndTheStatementOfTheirAccounts()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var db = new DBHelper(banco.Conexao);
+            // The SIMBA base (bank-secrecy data) as its tables are read: one case, one bank reply, one account, two statement lines.
+            db.ExecuteNonQuery(@"CREATE SCHEMA simba;
+                CREATE TABLE simba.caso (id INTEGER, numero INTEGER, nome TEXT, numero_processo TEXT, juiz_relator TEXT, vara_tribunal TEXT, data_cadastro TIMESTAMP, situacao TEXT, telefone_contato TEXT, data_ini_afastamento TIMESTAMP, data_fim_afastamento TIMESTAMP);
+                CREATE TABLE simba.atendimento (id INTEGER, id_caso INTEGER, numero_banco TEXT, nome_banco TEXT);
+                CREATE TABLE simba.agencia (id INTEGER, numero TEXT, nome TEXT);
+                CREATE TABLE simba.conta (id INTEGER, id_agencia INTEGER, numero TEXT, tipo INTEGER, data_abertura TIMESTAMP, data_encerramento TIMESTAMP);
+                CREATE TABLE simba.tipo_lancamento (codigo INTEGER, descricao TEXT);
+                CREATE TABLE simba.extrato (id INTEGER, id_conta INTEGER, id_atendimento INTEGER, natureza TEXT, data TIMESTAMP, descricao TEXT, valor NUMERIC, local_transacao TEXT, numero_documento TEXT, valor_saldo NUMERIC, natureza_saldo TEXT, linha_arquivo INTEGER, id_extrato_arq INTEGER, tipo_lancamento INTEGER);
+                INSERT INTO simba.caso VALUES (1, 2024001, 'Operacao Lastro', '0001', 'Relator', 'Vara 1', '2024-03-01', 'Ativo', '', '2023-01-01', '2023-12-31');
+                INSERT INTO simba.atendimento VALUES (10, 1, '001', 'Banco A');
+                INSERT INTO simba.agencia VALUES (20, '1234', 'Centro');
+                INSERT INTO simba.conta VALUES (30, 20, '5678', 1, '2020-01-01', NULL);
+                INSERT INTO simba.tipo_lancamento VALUES (110, 'PIX');
+                INSERT INTO simba.extrato VALUES (40, 30, 10, 'C', '2023-05-02', 'PIX recebido', 250.00, '', 'D1', 100000, 'C', 1, 1, 110),
+                                                 (41, 30, 10, 'D', '2023-05-03', 'Sem tipo', 10.00, '', 'D2', 99000, 'C', 2, 1, 999);");
+            var simba = new Conexao { Tipo = BancoDeDados.Postgre, Servidor = banco.Conexao.Servidor, Porta = banco.Conexao.Porta, BancoDeDados = banco.Conexao.BancoDeDados, Usuario = "caseboard", Senha = "caseboard", Schema = "simba" };
+
+            CasoSimba caso = SimbaBO.GetCasosSimba(simba).Single();
+            Assert.Equal((1, 2024001, "Operacao Lastro"), (caso.IdCaso, caso.NumeroCaso, caso.NomeCaso));
+            // A line whose type code is not in TIPO_LANCAMENTO is left out; the balance is kept in cents.
+            DataRow linha = SimbaBO.GetExtrato(new List<long> { 30 }, caso.IdCaso, simba).Rows.Cast<DataRow>().Single();
+            Assert.Equal(("PIX", 1000m, "CONTA CORRENTE"), (linha["tipo_lancamento"].ToString(), Convert.ToDecimal(linha["valor_saldo"]), linha["tipo_conta"].ToString()));
+        }
+
+        [Fact]
         public void LogBO_WritesAuditAndReadsItBack()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
