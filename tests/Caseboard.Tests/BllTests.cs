@@ -170,6 +170,52 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void ConjuntoBO_CreatesSetInItsOwnFolder_AndMergesASecondOfTheSameName()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbpastasusuario (pastaid SERIAL PRIMARY KEY, pastapaiid INTEGER, usuarioid INTEGER, nome VARCHAR(200), publico BOOLEAN DEFAULT FALSE)");
+            Usuario dono = DalBanco.Usuario(1);
+            EntidadeModelo pessoa = Pessoa();
+            var modelo = new Modelo { Entidades = { pessoa } };
+            List<Entidade> Membros(params int[] ids) => ids.Select(id => new Entidade(pessoa, 1, "pessoa") { IdBanco = id }).ToList();
+            Conjunto Novo() => new Conjunto { Nome = "Suspeitos", DataCriacao = DateTime.Now, UsuarioIDCriacao = dono.UsuarioID };
+
+            int id = ConjuntoBO.Inserir(modelo, Novo(), Membros(10, 11), new List<Ligacao>(), dono, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+            Conjunto salvo = ConjuntoBO.GetConjuntosSemObjetos(modelo, dono, banco.Conexoes).Single();
+            Assert.Equal((id, "Suspeitos"), (salvo.ID, salvo.Nome));
+            Assert.NotEqual(0, salvo.PastaUsuarioID);
+
+            // Same name in the same folder: the new members join the set, none twice.
+            Conjunto outro = Novo();
+            outro.ID = id;
+            outro.PastaUsuarioID = salvo.PastaUsuarioID;
+            ConjuntoBO.Inserir(modelo, outro, Membros(11, 12), new List<Ligacao>(), dono, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+            Assert.Single(ConjuntoBO.GetConjuntosSemObjetos(modelo, dono, banco.Conexoes));
+            Assert.Equal(new[] { 10, 11, 12 }, ConjuntoBO.GetTodosIDSEntidadesDoConjunto(salvo, new DBHelper(banco.Conexao), dono).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void PesquisaVisualBO_RunsAConditionalQueryAndAuditsIt()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
+            foreach (string nome in new[] { "Ana", "Alice", "Bia" })
+            {
+                Entidade entidade = Nova(pessoa, nome);
+                EntidadeBO.Inserir(entidade, entidade.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
+            }
+            // The program quotes its aliases; on PostgreSQL the quotes are taken out before it runs.
+            string sql = "SELECT \"p\".nome FROM pessoa \"p\" WHERE \"p\".nome ILIKE 'a%' AND \"p\".nome <> 'Alice'";
+
+            DataTable resultado = PesquisaVisualBO.ExecutarPesquisaVisual(sql, usuario, Ferramenta.PesquisaVisual, "127.0.0.1", banco.Conexoes);
+            Assert.Equal("Ana", resultado.Rows.Cast<DataRow>().Single()["nome"]);
+            Assert.Contains(LogBO.RecuperarTodosOsRegistros(usuario, Ferramenta.Log, "127.0.0.1", banco.Conexao), l => l.Ferramenta == Ferramenta.PesquisaVisual);
+            Assert.ThrowsAny<Exception>(() => PesquisaVisualBO.ExecutarPesquisaVisual("SELECT nada FROM pessoa", usuario, Ferramenta.PesquisaVisual, "127.0.0.1", banco.Conexoes));
+        }
+
+        [Fact]
         public void LogBO_WritesAuditAndReadsItBack()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
