@@ -216,6 +216,48 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void SegmentacaoBO_KeepsRestrictionsOnOtherGroupsOnly()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var db = new DBHelper(banco.Conexao);
+            db.ExecuteNonQuery("ALTER TABLE cbsegmentacaoentidade ADD COLUMN IF NOT EXISTS datacriacao TIMESTAMP, ADD COLUMN IF NOT EXISTS usuarioidcriacao INTEGER, ADD COLUMN IF NOT EXISTS naoalterar BOOLEAN, ADD COLUMN IF NOT EXISTS naoremover BOOLEAN");
+            db.ExecuteNonQuery("INSERT INTO cbentidades (id, nometabela) VALUES (5, 'pessoa')");
+            Usuario usuario = DalBanco.Usuario(); // in group 1
+            var entidade = new Entidade(Pessoa(), 1, "pessoa") { IdBanco = 5 };
+            var restricoes = new List<Segmentacao>
+            {
+                new Segmentacao { GrupoID = 1, NaoVisualizar = true, UsuarioIDCriacao = 1 },
+                new Segmentacao { GrupoID = 2, NaoAlterar = true, UsuarioIDCriacao = 1 }
+            };
+
+            SegmentacaoBO.Inserir(restricoes, entidade, usuario, banco.Conexoes);
+
+            // A user cannot restrict a group of their own: only group 2's restriction is kept.
+            Segmentacao guardada = SegmentacaoBO.GetPermissoesEntidade(new List<int> { 5 }, banco.Conexoes).Single();
+            Assert.Equal((2, true, false), (guardada.GrupoID, guardada.NaoAlterar, guardada.NaoVisualizar));
+            Assert.Empty(SegmentacaoBO.GetPermissoesEntidade(new List<int>(), banco.Conexoes));
+        }
+
+        [Fact]
+        public void DigitalBO_StoresFingerprintsAndOffersForComparisonOnlyThoseTheUserMaySee()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var db = new DBHelper(banco.Conexao);
+            db.ExecuteNonQuery(@"CREATE TABLE IF NOT EXISTS cbdigital_templates (id SERIAL PRIMARY KEY, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER, imagem BYTEA, nomearquivo TEXT, caminhocompleto TEXT, template BYTEA);
+                CREATE TABLE IF NOT EXISTS cbdigital (id BIGSERIAL PRIMARY KEY, idtemplate INTEGER, idobjeto INTEGER, nomeatributo TEXT, tipoobjeto INTEGER, imagem BYTEA)");
+            Usuario usuario = DalBanco.Usuario(); // in group 1
+            Digital Digital(int objeto) => new Digital { ObjetoID = objeto, TipoObjeto = TipoObjeto.Entidade, NomeAtributo = "polegar", Imagem = new byte[] { 9 }, Template = new byte[] { 1, (byte)objeto }, NomeArquivo = "d.png", CaminhoCompletoArquivo = "/d.png" };
+            DigitalBO.Inserir(Digital(7), usuario, banco.Conexao);
+            DigitalBO.Inserir(Digital(8), usuario, banco.Conexao);
+            db.ExecuteNonQuery("INSERT INTO cbsegmentacaoentidade (entidadeid, grupoid, naovisualizar) VALUES (8, 1, TRUE)");
+
+            Assert.Equal(2, DigitalBO.GetQuantidadeDigitaisNoBanco(usuario, banco.Conexao));
+            Digital comparavel = DigitalBO.GetDigitaisComparacao(usuario, Ferramenta.ReconhecimentoDigitais, "127.0.0.1", banco.Conexao).Single();
+            Assert.Equal(7, comparavel.ObjetoID);
+            Assert.Equal(new byte[] { 1, 7 }, comparavel.Template);
+        }
+
+        [Fact]
         public void LogBO_WritesAuditAndReadsItBack()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
