@@ -258,6 +258,23 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void FotoFaceBO_StoresAFaceWithItsFeaturesAndReadsItBack()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            string features = string.Join(", ", Enumerable.Range(1, 128).Select(i => $"f{i:000} REAL"));
+            new DBHelper(banco.Conexao).ExecuteNonQuery(@"CREATE TABLE IF NOT EXISTS cbfotoface (id SERIAL PRIMARY KEY, foto BYTEA, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER, nomearquivo TEXT);
+                CREATE TABLE IF NOT EXISTS cbfaces (id SERIAL PRIMARY KEY, idfotoface INTEGER, idobjeto INTEGER, nomeatributo TEXT, tipoobjeto INTEGER, foto BYTEA, " + features + ")");
+            var face = new FotoFace { ObjetoID = 3, TipoObjeto = TipoObjeto.Entidade, NomeAtributo = "foto", Imagem = new byte[] { 5, 6 }, NomeArquivo = "rosto.jpg", Features = Enumerable.Range(0, 128).Select(i => i / 4f).ToArray() };
+
+            FotoFaceBO.Inserir(face, DalBanco.Usuario(), new DBHelper(banco.Conexao));
+
+            FotoFace lida = FotoFaceBO.Recuperar(1, banco.Conexoes);
+            Assert.Equal((3, TipoObjeto.Entidade), (lida.ObjetoID, lida.TipoObjeto));
+            Assert.Equal(face.Features, lida.Features);
+            Assert.Null(FotoFaceBO.Recuperar(2, banco.Conexoes));
+        }
+
+        [Fact]
         public void LogBO_WritesAuditAndReadsItBack()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
