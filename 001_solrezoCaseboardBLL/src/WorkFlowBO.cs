@@ -79,10 +79,7 @@ namespace _solrezo.Caseboard.BLL
             TarefaCaso tarefa = Ler<TarefaCaso>(row);
             if (row.Table.Columns.Contains("atributos") && row["atributos"] is byte[] atributos && atributos.Length > 0)
                 tarefa.DesserializarConfiguracoes(Crypto4sec.Decifrar(Encoding.UTF8.GetString(atributos), ChaveAtributosTarefa));
-            DataTable equipe = dal.Helper.DataAdapter(string.Format("SELECT equipeid FROM {0}cbworkflow_tarefausuario WHERE id_caso = :pidcaso AND id_tarefa = :pidtarefa", dal.ConexaoAnalise.GetSchema()),
-                new List<DBHelper.Parametro> { new DBHelper.Parametro("pidcaso", tarefa.IdCaso), new DBHelper.Parametro("pidtarefa", tarefa.IdTarefa) }).Tables[0];
-            if (equipe.Rows.Count > 0 && equipe.Rows[0][0] != DBNull.Value)
-                tarefa.EquipeID = Convert.ToInt32(equipe.Rows[0][0]);
+            tarefa.EquipeID = dal.GetEquipeDaTarefa(tarefa.IdTarefa, tarefa.IdCaso);
             return tarefa;
         }
 
