@@ -160,8 +160,8 @@ namespace _solrezo.Caseboard.BLL
                     {
                         if (atributoModelo.Tipo == TipoDeDado.Texto ||
                             atributoModelo.Tipo == TipoDeDado.Memorando ||
-                            atributoModelo.Tipo == TipoDeDado.Memorando ||
-                            atributoModelo.Tipo == TipoDeDado.Email)
+                            atributoModelo.Tipo == TipoDeDado.Hiperlink ||
+                            atributoModelo.Tipo == TipoDeDado.Pasta)
                         {
                             condicaoRetorno = abreParenteses + "\"" + nomeTabela + "\"." + nomeCampoCondicao + " ILIKE '" + valor1 + "'" + fechaParenteses;
                         }

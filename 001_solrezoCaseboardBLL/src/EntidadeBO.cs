@@ -1764,7 +1764,7 @@ namespace _solrezo.Caseboard.BLL
             switch (atributoModelo.Tipo)
             {
                 case TipoDeDado.NumeroInteiro:
-                case TipoDeDado.Float:
+                case TipoDeDado.NumeroDecimal:
                 case TipoDeDado.Valor:
                     return condicaoValor;
                 case TipoDeDado.SimNao:
