@@ -85,7 +85,6 @@ namespace Caseboard.Tests
             }
             finally
             {
-                System.Data.SQLite.SQLiteConnection.ClearAllPools();
                 File.Delete(arquivo);
             }
         }
@@ -305,6 +304,21 @@ namespace Caseboard.Tests
             // The task is not finished, so what follows it may not start yet.
             Assert.False(WorkFlowBO.GetStatusDaTarefa(1, caso, conexao));
             Assert.Equal(new[] { 5 }, WorkFlowBO.GetUsuariosDoCaso(caso, conexao));
+        }
+
+        [Fact]
+        public void WorkFlowBO_KeepsOneValuePerCaseManagerSetting()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbparametros (id SERIAL PRIMARY KEY, nome VARCHAR(200), valor TEXT)");
+            Assert.Null(WorkFlowBO.GetParametrosPadraoDeNomesGestorDeCasos(banco.Conexoes));
+
+            WorkFlowBO.GravarParametrosPadraoNomesParaCaso("primeiro", banco.Conexoes);
+            WorkFlowBO.GravarParametrosPadraoNomesParaCaso("segundo", banco.Conexoes);
+            WorkFlowBO.GravarParametrosSequenciaNomesParaCaso("sequencia", banco.Conexoes);
+
+            Assert.Equal("segundo", WorkFlowBO.GetParametrosPadraoDeNomesGestorDeCasos(banco.Conexoes));
+            Assert.Equal("sequencia", WorkFlowBO.GetParametrosSequenciaDoPadraoDeNomosGestorDeCasos(banco.Conexoes));
         }
 
         [Fact]
