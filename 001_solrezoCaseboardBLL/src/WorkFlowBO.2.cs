@@ -137,7 +137,9 @@ namespace _solrezo.Caseboard.BLL
                 return;
             string schema = dal.ConexaoAnalise.GetSchema();
             string inteiro = dal.Helper.Provider == BancoDeDados.Oracle ? "NUMBER" : "INTEGER";
-            foreach (string alteracao in new[] { $"{schema}cbworkflow_fluxocaso ADD subfluxo {inteiro} DEFAULT 0", $"{schema}cbworkflow_fluxocaso ADD idsubfluxo {inteiro}",
+            // GetFluxoDoCaso reads subfluxo as a boolean on PostgreSQL and as 0/1 elsewhere.
+            string logico = dal.Helper.Provider == BancoDeDados.Postgre ? "BOOLEAN DEFAULT FALSE" : inteiro + " DEFAULT 0";
+            foreach (string alteracao in new[] { $"{schema}cbworkflow_fluxocaso ADD subfluxo {logico}", $"{schema}cbworkflow_fluxocaso ADD idsubfluxo {inteiro}",
                 $"{schema}cbworkflow_processos ADD definicaosubfluxo {inteiro}", $"{schema}cbworkflow_processos ADD idmodelosubfluxo {inteiro}" })
             {
                 try { dal.Helper.ExecuteNonQuery("ALTER TABLE " + alteracao); }
