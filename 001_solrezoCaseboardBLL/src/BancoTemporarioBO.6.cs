@@ -1,8 +1,6 @@
 using Newtonsoft.Json.Linq;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Mensagens;
-using _solrezo.Utils;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
@@ -307,7 +305,7 @@ namespace _solrezo.Caseboard.BLL
             int quantasVezesSalvou = 0;
 
             JObject atributosL = ligacao.GetJAtributos();
-            foreach (AtributoModelo atributoModelo in ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.DE_UTILS_structs_FotoFace))
+            foreach (AtributoModelo atributoModelo in ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
             {
                 if (atributoModelo != null)
                 {
