@@ -83,7 +83,7 @@ namespace _solrezo.Caseboard.DAL
             //Daqui pra baixo a estrutura é comum para todos os bancos
             try
             {
-                stSQL = "CREATE TABLE cbmodelo( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao)
+                stSQL = "CREATE TABLE cbmodelo( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
                 + " , versao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                 + " NOT NULL, nome " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + " NOT NULL, descricao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
@@ -92,29 +92,29 @@ namespace _solrezo.Caseboard.DAL
                 + ",idguid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbparametros( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao) + ", pai " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
+                stSQL = "CREATE TABLE cbparametros( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", pai " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                 + ", nome " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", valor " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", descricao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbentidades( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao)
+                stSQL = "CREATE TABLE cbentidades( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
                 + ", nometabela " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbligacoes( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao) + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, nometabela "  + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, entidadeaid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, entidadebid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, direcao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
+                stSQL = "CREATE TABLE cbligacoes( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, nometabela "  + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, entidadeaid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, entidadebid " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, hash " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL, direcao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                 + ", corlinha " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " )";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbfotoface( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao) + ", datacriacao "
+                stSQL = "CREATE TABLE cbfotoface( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", datacriacao "
                 + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, usuarioidcriacao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                 +   " NOT NULL, dataalteracao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", usuarioidalteracao "
                 + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", foto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL, nomearquivo "
                 + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + " NOT NULL)";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbfaces( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao) + ", idfotoface "
+                stSQL = "CREATE TABLE cbfaces( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador) + ", idfotoface "
                     + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, idobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro)
                     + " NOT NULL, nomeatributo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto) + "  NOT NULL, tipoobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, foto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL";
 
@@ -125,13 +125,13 @@ namespace _solrezo.Caseboard.DAL
                 stSQL += ")";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
 
-                stSQL = "CREATE TABLE cbdigital( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao)
+                stSQL = "CREATE TABLE cbdigital( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
                   + " NOT NULL, idtemplate " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroLongo) + " NOT NULL, idobjeto "
                   + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroLongo) + " NOT NULL, nomeatributo " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Texto)
                   + "(255) NOT NULL, tipoobjeto " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, imagem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Binario) + " NOT NULL)";
 
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL);
-                stSQL = "CREATE TABLE cbdigital_templates( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao)
+                stSQL = "CREATE TABLE cbdigital_templates( id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador)
                     + " NOT NULL, datacriacao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Data) + " NOT NULL, usuarioidcriacao "
                     + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + " NOT NULL, dataalteracao "
                     + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Data) + ", usuarioidalteracao " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro) + ", imagem "
@@ -201,7 +201,7 @@ namespace _solrezo.Caseboard.DAL
                 foreach (EntidadeModelo entidadeModelo in modelo.Entidades)
                 {
                     List<string> campos = new List<string>();
-                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao));
+                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
                     campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
                     campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Hiperlink));
 
@@ -240,7 +240,7 @@ namespace _solrezo.Caseboard.DAL
                 foreach (LigacaoModelo ligacaoModelo in modelo.Ligacoes)
                 {
                     List<string> campos = new List<string>();
-                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao));
+                    campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
                     campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
                     campos.Add("chavesbasesintegradas " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Hiperlink));
 
@@ -271,7 +271,7 @@ namespace _solrezo.Caseboard.DAL
             {
                 string stSQL = string.Empty;
                 List<string> campos = new List<string>();
-                campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.FotoIdentificacao));
+                campos.Add("id " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.Identificador));
                 campos.Add("idbancoorigem " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(ConexaoDB.Tipo, TipoDeDado.NumeroInteiro));
 
                 foreach (AtributoModelo atributoModelo in AtributoHelper.GetAtributosPadraoLigacao(false, false))
