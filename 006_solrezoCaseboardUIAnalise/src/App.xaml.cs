@@ -244,7 +244,7 @@ namespace _solrezo.Caseboard.UI.Analise
             DbProviderFactories.RegisterFactory("PostgreSQL_Factory", NpgsqlFactory.Instance);
             DbProviderFactories.RegisterFactory("SQLServer_Factory", SqlClientFactory.Instance);
             DbProviderFactories.RegisterFactory("Firebird_Factory", FirebirdClientFactory.Instance);
-            DbProviderFactories.RegisterFactory("DB2_Factory", IBM.Data.DB2.Core.DB2Factory.Instance);
+            DbProviderFactories.RegisterFactory("DB2_Factory", IBM.Data.Db2.DB2Factory.Instance);
             DbProviderFactories.RegisterFactory("MySQL_Factory", MySqlConnector.MySqlConnectorFactory.Instance);            
             DbProviderFactories.RegisterFactory("Sybase_Factory", AseClientFactory.Instance);
             DbProviderFactories.RegisterFactory("Oracle_Factory", OracleClientFactory.Instance);
