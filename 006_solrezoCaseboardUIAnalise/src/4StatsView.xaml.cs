@@ -1,8 +1,5 @@
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.Entities.DashBoard;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Dashboard;
-using _solrezo.Caseboard.UI.StatsDashboard;
 using _solrezo.UTILS;
 using Newtonsoft.Json;
 using Syncfusion.Windows.Shared;

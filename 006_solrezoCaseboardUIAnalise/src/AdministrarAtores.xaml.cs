@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Library;
 using _solrezo.Languages;
 using Syncfusion.SfSkinManager;
 using Syncfusion.Windows.Shared;
@@ -12,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Data;
-using _solrezo.Caseboard.UI.Analilse;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -11,8 +11,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using _solrezo.Caseboard.UI.Helpers;
-using _solrezo.Caseboard.UI.PlataformaUnica;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -16,7 +16,6 @@ using _solrezo.Caseboard.Entities;
 using _solrezo;
 using DlibDotNet;
 using _solrezo.Caseboard.UI;
-using _solrezo.Caseboard.Entities.Comparacao;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

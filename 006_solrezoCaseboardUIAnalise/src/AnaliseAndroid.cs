@@ -1,10 +1,7 @@
 using DlibDotNet;
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.BLL.Interfaces;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DAL.Helpers;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Helpers;
 using _solrezo.UTILS;
 using System;
 using System.Collections.Generic;

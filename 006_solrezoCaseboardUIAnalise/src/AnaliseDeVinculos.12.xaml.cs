@@ -13,7 +13,6 @@ using System.ComponentModel;
 using Syncfusion.Windows.Drawing;
 using System.Windows.Media;
 using Syncfusion.UI.Xaml.Grid;
-using _solrezo.Utils;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

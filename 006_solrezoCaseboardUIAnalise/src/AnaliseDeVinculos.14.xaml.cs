@@ -7,12 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Documentos;
-using _solrezo.Caseboard.UI.Geolocalizacao;
-using _solrezo.Caseboard.UI.Graficos;
-using _solrezo.Caseboard.UI.Properties;
-using _solrezo.Utils;
-using _solrezo.Utils.RedeSocial;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;
 

@@ -1,10 +1,8 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Exceptions;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using _solrezo.UTILS.Properties;
 using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -28,7 +26,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using _solrezo.Caseboard.Tools;
 using PESP = _solrezo.Caseboard.Entities.PermissoesEntidadePorPerfil;
 using GMap.NET.WindowsPresentation;
 using GMap.NET;

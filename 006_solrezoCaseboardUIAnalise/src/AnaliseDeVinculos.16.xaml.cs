@@ -1,23 +1,9 @@
 using Newtonsoft.Json.Linq;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Enumeracoes;
-using _solrezo.Caseboard.Entities.Workspace;
-using _solrezo.Caseboard.Entities.Workspace.Tabelas;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.SEC.Modelo;
 using _solrezo.Languages;
-using _solrezo.Trace;
-using _solrezo.UI.Analise.Anotacoes;
-using _solrezo.UI.Analise.EmLote;
-using _solrezo.UI.Analise.Filtros;
-using _solrezo.UI.Filtro;
-using _solrezo.UI.Modelos.Abstracoes;
-using _solrezo.UI.Modelos.Abstracoes.ConfiguracoesModelagem;
-using _solrezo.UI.Modelos.Atributos;
-using _solrezo.UI.Modelos.Graficos;
 using _solrezo.UTILS;
-using _solrezo.UI.Analise;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using _solrezo.Caseboard.Reports.CriarMarcacoesPorExpressao;
 using System.Text.RegularExpressions;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Views;
 using _solrezo.Languages;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -35,14 +34,9 @@ using DragDrop = System.Windows.DragDrop;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using System.Windows.Interop;
 using MathNet.Numerics;
-using _solrezo.Caseboard.UI.Analise.FiltroAnalise;
-using _solrezo.Caseboard.UI.Analise.ModalGerarIcones;
 using System.Drawing.Drawing2D;
-using _solrezo.Caseboard.UI.Analise.Modal_Config_De_Exibição_Entidades;
-using _solrezo.Caseboard.UI.Analise.Modal_Config_De_Exibição_Ligação;
 using System.Windows.Ink;
 using Brushes = System.Windows.Media.Brushes;
-using _solrezo.Caseboard.Entities.Analise.Modal_FiltroVisualizacao;
 using _solrezo.Caseboard.UI.Analise;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -1,33 +1,17 @@
-using _solrezo.Caseboard.UI.CustomControls;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.DAL;
 using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using _solrezo.Caseboard.UI.Util;
 using _solrezo.UTILS;
-using _solrezo.Caseboard.UI.Anotacao;
-using _solrezo.UTILS.Components;
 using System.Windows.Controls;
-using _solrezo.Caseboard.UI.CustomControls.SearchControl;
-using _solrezo.Caseboard.UI.WizardImportacao.Controles;
 using System.Collections.Generic;
-using _solrezo.Caseboard.Entities.Log;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using SelectionMode = Syncfusion.Windows.Shared.SelectionMode;
-using _solrezo.Caseboard.UI.Dialogos;
 using Syncfusion.Windows.Tools.Controls;
-using _solrezo.Caseboard.UI.Widgets.MeuChart;
-using _solrezo.Caseboard.UI.Unificacao;
-using _solrezo.Caseboard.UI.Analise.Comentario;
-using _solrezo.Caseboard.UI.Grafico;
 using Microsoft.Win32;
-using _solrezo.Caseboard.UI.BarraSuperior;
-using _solrezo.Caseboard.UI.CustomControls.BoardControl;
-using _solrezo.Caseboard.UI.CustomControls.BoardControl.MiniBoard;
 using _solrezo.Caseboard.SEC;
-using CaseBoard.UI.Widget;
 
 
 namespace _solrezo.Caseboard.UI.Analise

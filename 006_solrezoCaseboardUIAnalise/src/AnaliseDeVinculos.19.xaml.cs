@@ -13,20 +13,11 @@ using _solrezo.Caseboard.SEC;
 using System.Windows.Media.Animation;
 using System.Net.Http;
 using _solrezo.Caseboard.Entities.BancoDeDados;
-using _solrezo.Caseboard.UI.Etiqueta;
-using _solrezo.Caseboard.UI.Formatador;
-using _solrezo.Caseboard.UI.Controles;
 using Syncfusion.Windows.Shared;
 using Microsoft.Win32;
-using _solrezo.Caseboard.UI.Medidas;
 using _solrezo.UTILS;
-using _solrezo.Caseboard.UI.Analise.ProspecaoDeGrafos;
-using _solrezo.Caseboard.UI.Analise.PosicionamentoDeObjetos;
-using _solrezo.Caseboard.UI.ImportarExportar;
-using _solrezo.CaseboardSelecionarDataRangeCrimUI.Analise._solrezo.Caseboard.UI;
 using Syncfusion.Windows.Tools.Controls;
 using static _solrezo.Caseboard.Entities.BancoDeDados.AbordagemDeEmbaralhamentoOpcoes;
-using _solrezo.Caseboard.UI.Analise.FerramentasDaAnalise;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

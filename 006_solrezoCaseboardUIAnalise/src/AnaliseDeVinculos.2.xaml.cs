@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI;
-using _solrezo.Caseboard.UI.Indice;
 using Syncfusion.Windows.Shared;
 using System.Collections.Generic;
 using System.ComponentModel;

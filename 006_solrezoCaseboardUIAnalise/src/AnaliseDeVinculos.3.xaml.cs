@@ -1,16 +1,11 @@
-using _solrezo.Caseboard.Entities.Interface;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.UTILS;
 using _solrezo.Caseboard.BLL;
-using _solrezo.UTILS.Controles;
-using _solrezo.UTILS.Controles.Chart3D;
-using _solrezo.UTILS.ViewModel;
 using Alturos.Yolo.Model;
 using DlibDotNet;
 using GMap.NET;
 using GMap.NET.WindowsPresentation;
-using iTextSharp.text.pdf.parser;
 using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -31,7 +26,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Media.Media3D;
 using System.Windows.Threading;
-using TableDependency.Enums;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

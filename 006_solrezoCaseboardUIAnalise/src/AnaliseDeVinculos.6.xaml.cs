@@ -1,14 +1,6 @@
 #region usings
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Analise;
-using _solrezo.Caseboard.Entities.Analise.Enums;
-using _solrezo.Caseboard.Entities.Analise.FerramentaPredicao;
-using _solrezo.Caseboard.Entities.Analise.Metricas;
-using _solrezo.Caseboard.Entities.Analise.MetricasGrafico;
-using _solrezo.Caseboard.Enum;
-using _solrezo.Caseboard.UI.Helpers;
-using _solrezo.Caseboard.UI.Metricas;
-using _solrezo.Caseboard.UI.Metricas.Graficos;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using System.ComponentModel;

@@ -30,14 +30,9 @@ using System.Windows.Controls;
 using _solrezo.Caseboard.DAL;
 using System.Data.SQLite;
 using _solrezo.UTILS;
-using _solrezo.Caseboard.UI.Analise.GerenciarApoios;
 using _solrezo.Caseboard.SEC;
 using System.Windows.Threading;
-using _solrezo.Caseboard.UI.Modificacoes;
-using _solrezo.Caseboard.UI.Analise.AnaliseVideo;
-using _solrezo.Caseboard.UI.ParametrosAvancados;
 using _solrezo.Languages;
-using _solrezo.Caseboard.UI.Analise.Wizard;
 
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -2,7 +2,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using _solrezo.UI.Controls.Shortcut;
 using static _solrezo.Caseboard.UI.Utils.Funcoes;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DAL.Banco;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Mapa;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using DocumentFormat.OpenXml;
@@ -41,7 +39,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using System.Windows.Shapes;
 using ExcelDataReader;
-using FileFormatConverter;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,11 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Enuns;
-using _solrezo.Caseboard.UI.UserControls;
-using _solrezo.Caseboard.UI.Windows;
-using _solrezo.Global.Utils;
 using _solrezo.Languages;
-using _solrezo.SEC;
 using Microsoft.VisualBasic;
 using Syncfusion.Data;
 using Syncfusion.Windows.Controls.RichTextBoxAdv;

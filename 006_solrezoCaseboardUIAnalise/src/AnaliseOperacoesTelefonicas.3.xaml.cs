@@ -1,13 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Comunicacoes;
 using _solrezo.Caseboard.UI.Controls;
-using _solrezo.Caseboard.UI.Corretores;
-using _solrezo.Caseboard.UI.Diagramas;
-using _solrezo.Caseboard.UI.Grid.SyncfusionGrid;
-using _solrezo.Caseboard.UI.Importacoes;
-using _solrezo.Caseboard.UI.Navegacao;
-using _solrezo.Caseboard.UI.Rejeitadas;
-using _solrezo.Caseboard.UI.ResumoEntidades;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using GMap.NET;

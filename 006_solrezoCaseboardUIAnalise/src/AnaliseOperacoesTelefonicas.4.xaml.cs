@@ -6,9 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
-using _solrezo.Caseboard.Dependencias.OperacoesTelefonicas;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Dependencias;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -1,10 +1,5 @@
-using _solrezo.Caseboard.Controller;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Helper;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.Reports;
-using _solrezo.Caseboard.UI.Reports.ReportsController;
-using _solrezo.Helper;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using GMap.NET;

@@ -1,14 +1,6 @@
-using _solrezo.Analise.CDR.Entities;
-using _solrezo.Analise.CDR.Models;
-using _solrezo.Analise.CDR.Utilities;
-using _solrezo.Caseboard.Analise.labels.ColorDefine;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.misc;
-using _solrezo.Caseboard.UI.Usuarios.MeuUsuario;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using _solrezo.UTILS.Charts;
-using Caseboard8._1;
 using DocumentFormat.OpenXml.Drawing.Charts;
 using DocumentFormat.OpenXml.Presentation;
 using GMap.NET;

@@ -5,7 +5,6 @@ using System.Linq;
 using Entities = _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;
 using _solrezo.Languages;
-using _solrezo.Caseboard.UI.Analise.Entities;
 using _solrezo.Caseboard.BLL;
 using System.Dynamic;
 

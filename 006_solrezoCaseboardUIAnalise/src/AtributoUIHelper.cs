@@ -1,8 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Controls;
-using _solrezo.Caseboard.UI.Importacao;
-using _solrezo.Caseboard.UI.Operacao.Pessoa;
-using _solrezo.Caseboard.UI.Visualizacao.Mapa;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;

@@ -1,11 +1,7 @@
 namespace _solrezo.Caseboard.UI.Analise
 {
-    using _solrezo.Caseboard.Conversao;
     using _solrezo.Caseboard.Entities;
     using _solrezo.Caseboard.UI;
-    using _solrezo.Caseboard.UI.Dialogs;
-    using _solrezo.Caseboard.UI.Dialogs.SB;
-    using _solrezo.Caseboard.UI.UserControls.ToolTipObjetoVisual;
     using _solrezo.Caseboard.Utils;
     using _solrezo.Languages;
     using System;

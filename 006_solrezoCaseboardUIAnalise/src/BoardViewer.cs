@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo_UTILS;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Lib;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using System;

@@ -1,10 +1,7 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Either;
 using _solrezo.Caseboard.UI.UTILS;
-using _solrezo.Caseboard.UI.UTILS.Enumeradores;
 using _solrezo.Languages;
-using _solrezo.Windows;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using Syncfusion.UI.Xaml.TreeView;

@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Controls;
-using _solrezo.Caseboard.UI.Views.Dialog;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json;

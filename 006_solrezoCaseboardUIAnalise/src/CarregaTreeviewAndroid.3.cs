@@ -1,10 +1,7 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Detalhes;
 using _solrezo.Languages;
-using _solrezo.UTILS.FileControl;
-using _solrezo.UTILS.XMLParser;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI;
-using _solrezo.Caseboard.UI.UtilityClasses;
 using _solrezo.Languages;
 using Alturos.Yolo.Model;
 using Newtonsoft.Json.Linq;

@@ -1,6 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.CustonMessageBox;
-using _solrezo.Caseboard.UI.UserControls;
 using _solrezo.Languages;
 using Syncfusion.Windows.Tools.Controls;
 using System;

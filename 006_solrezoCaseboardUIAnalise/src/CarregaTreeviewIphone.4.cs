@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Parametros;
 using _solrezo.Languages;
 using Syncfusion.Windows.Tools.Controls;
 using System;

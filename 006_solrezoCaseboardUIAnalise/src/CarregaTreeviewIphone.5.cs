@@ -1,8 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Imagem;
 using _solrezo.Languages;
-using _solrezo.Utils;
 using Syncfusion.Windows.Tools.Controls;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.Cadastros;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json;

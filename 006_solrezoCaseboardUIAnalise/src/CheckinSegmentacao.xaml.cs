@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Windows;
-using _solrezo.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

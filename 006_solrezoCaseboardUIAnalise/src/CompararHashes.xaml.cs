@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Controls;
 using _solrezo.UTILS;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.MensagemCustomizada;
 using _solrezo.Languages;
 using System.Collections.ObjectModel;
 using System.Windows.Controls.Primitives;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using _solrezo.Utils.Entities.Consts;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Shared;
 using System.Windows;

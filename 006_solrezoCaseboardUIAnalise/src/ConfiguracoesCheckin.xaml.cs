@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UIComponents;
 using System;
 using System.Windows;
 using System.Windows.Controls;

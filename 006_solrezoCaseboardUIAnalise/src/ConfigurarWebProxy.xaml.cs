@@ -1,6 +1,5 @@
 using System;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Conversores;
 using _solrezo.UTILS;
 using Microsoft.Win32;
 using Newtonsoft.Json;

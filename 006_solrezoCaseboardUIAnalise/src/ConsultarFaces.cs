@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.DAL.DatabaseOperation;
 using _solrezo.Caseboard.Entities;
 using System.Collections.Generic;
 

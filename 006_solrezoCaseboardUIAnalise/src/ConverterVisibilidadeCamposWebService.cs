@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.ConectorBanco;
 using _solrezo.Caseboard.Entities;
 using System;
 using System.Collections.ObjectModel;

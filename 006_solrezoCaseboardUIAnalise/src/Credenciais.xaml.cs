@@ -3,7 +3,6 @@ using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using InstagramApiSharp.API;
-using JetBrains.Annotations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +11,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
-using _solrezo.Caseboard.UI.Classificacoes;
 using Syncfusion.Data.Extensions;
 using Syncfusion.Windows.Shared;
 

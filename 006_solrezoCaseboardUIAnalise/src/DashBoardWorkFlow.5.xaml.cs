@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Extensions.WPF;
 using _solrezo.Languages;
 using Microsoft.Win32;
 using Syncfusion.UI.Xaml.Charts;

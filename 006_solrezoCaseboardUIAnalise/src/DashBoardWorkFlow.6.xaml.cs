@@ -1,12 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.Custom;
-using _solrezo.Caseboard.UI.Controls.UCPesquisa;
-using _solrezo.Caseboard.UI.Controls.UCWorkFlow;
-using _solrezo.Caseboard.UI.Properties;
-using _solrezo.Caseboard.UI.Controls.UCConsulta;
-using _solrezo.Caseboard.UI.Controls.UCConfigurarPesquisa;
 using _solrezo.Languages;
 using Syncfusion.UI.Xaml.TreeGrid;
 using Syncfusion.Windows.Shared;
@@ -19,7 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Input;
-using _solrezo.Caseboard.UI.Controls.UCWorkFlow.UCHistoricoExecucao.Helper;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -9,11 +9,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using _solrezo.Caseboard.UI.Home;
 using _solrezo.UTILS;
 using System.Windows.Media;
-using _solrezo.Caseboard.UI.Configuration;
-using _solrezo.Caseboard.SEC.Criptografia;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise

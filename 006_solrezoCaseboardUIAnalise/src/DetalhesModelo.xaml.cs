@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.IO;
 using _solrezo.Languages;
 using Syncfusion.SfSkinManager;
 using Syncfusion.UI.Xaml.Diagram;

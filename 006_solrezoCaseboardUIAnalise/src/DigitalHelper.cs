@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Conversores;
 using _solrezo.UTILS;
 using SourceAFIS;
 using System;

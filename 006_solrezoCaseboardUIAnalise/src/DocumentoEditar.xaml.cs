@@ -8,7 +8,6 @@ using System.Linq;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.BLL;
 using System.Security.Principal;
-using _solrezo.Caseboard.Themes.CbMessageBox;
 using _solrezo.Caseboard.UI.Analise;
 
 

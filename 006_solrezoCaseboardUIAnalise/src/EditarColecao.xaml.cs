@@ -1,10 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Extensions;
-using _solrezo.Caseboard.UTILS;
-using _solrezo.Extensions;
-using _solrezo.Extensions.StringExtension;
 using _solrezo.Languages;
-using _solrezo.Windows;
 using Syncfusion.Pdf.Graphics;
 using System;
 using System.CodeDom;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Syncfusion.UI.Xaml.Diagram.Controls;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.Themes.CbMessageBox;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise

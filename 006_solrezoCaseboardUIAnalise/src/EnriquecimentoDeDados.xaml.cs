@@ -11,12 +11,9 @@ using System.Windows.Input;
 using System.Windows.Controls;
 using _solrezo.Caseboard.Entities;
 using Microsoft.Win32;
-using _solrezo.Caseboard.Entities.Cadastro.ED;
 using System.Threading.Tasks;
 using System.Windows.Media;
 using System.Text;
-using _solrezo.Caseboard.Entities.People;
-using _solrezo.Caseboard.UI.EnriquecimentoDeDados;
 using _solrezo.UTILS;
 
 

@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.TabelasPersonalizadas;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using System;

@@ -1,9 +1,6 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Fonetica;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Extensions;
 using _solrezo.Languages;
-using _solrezo.Software;
 using _solrezo.UTILS;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;

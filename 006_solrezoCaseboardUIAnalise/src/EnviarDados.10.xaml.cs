@@ -1,12 +1,7 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.BLL.InformacoesExtraidasBLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Funcoes;
-using _solrezo.Extensions.Windows;
 using _solrezo.Languages;
-using _solrezo.Sec;
-using _solrezo.Utils;
 using DlibDotNet;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;

@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using Newtonsoft.Json.Linq;
-using _solrezo.Caseboard.UI.Analise.Controles;
 using Syncfusion.Windows.Shared;
 using _solrezo.Languages;
 

@@ -1,22 +1,9 @@
-using _solrezo.Caseboard.Caching;
-using _solrezo.Caseboard.DAL.Comum.Clients;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Exploradores;
-using _solrezo.Caseboard.Helper.UI;
-using _solrezo.Caseboard.Interfaces.DAL;
-using _solrezo.Caseboard.UI.Analise.WebChrome;
-using _solrezo.Caseboard.UI.Base;
-using _solrezo.Caseboard.UI.Helpers;
-using _solrezo.Caseboard.UI.Page_Templates;
 using _solrezo.Languages;
-using _solrezo.UI_Base.Models;
-using _solrezo.UI_Base.Windows;
-using GenericParsing.Misc;
 using MetadataExtractor.Formats.Exif;
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using plistcil;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -37,9 +24,6 @@ using System.Windows.Input;
 using Path = System.IO.Path;
 using System.Collections.Concurrent;
 using GMap.NET.WindowsPresentation;
-using _solrezo.Caseboard.Helper;
-using _solrezo.Caseboard.DAL.Comum;
-using _solrezo.Caseboard.UI.Layout.Bases;
 using _solrezo.Caseboard.SEC;
 
 namespace _solrezo.Caseboard.UI.Analise

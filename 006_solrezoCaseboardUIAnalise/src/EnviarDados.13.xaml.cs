@@ -2,16 +2,8 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Metadata;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.ExploradorCelulares;
-using _solrezo.Caseboard.UI.Graficos;
-using _solrezo.Caseboard.UI.GPS;
-using _solrezo.Caseboard.UI.Investigacao;
 using _solrezo.Languages;
-using _solrezo.Utils.Image;
-using _solrezo.Utils.OpenWith;
-using _solrezo.Utils.Validacoes;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,14 +12,8 @@ using System.IO;
 using System.Linq;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Utils;
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.UI.ExploradorCelulares.Conversas;
-using _solrezo.Caseboard.UI.MenuRapido;
-using _solrezo.Caseboard.UI.ModuloMensagens;
-using _solrezo.Utils.Functions;
 using _solrezo.Caseboard.Entities.Analise;
-using _solrezo.Caseboard.BLL.Analise;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.UC;
 using _solrezo.UTILS;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;

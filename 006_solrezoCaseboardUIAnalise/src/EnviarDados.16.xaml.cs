@@ -6,8 +6,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using Newtonsoft.Json;
-using _solrezo.Caseboard.UI.Util;
-using ForensicProcessor;
 using Chat = _solrezo.Caseboard.Entities.Chat;
 
 namespace _solrezo.Caseboard.UI.Analise

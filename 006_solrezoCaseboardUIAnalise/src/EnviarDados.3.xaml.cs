@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Comunicacao;
 using System;
 using System.Linq;
 using System.Text.Json;

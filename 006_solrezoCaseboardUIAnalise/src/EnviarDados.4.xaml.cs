@@ -1,23 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DAL.Registry;
-using _solrezo.Caseboard.DAL.SQLite;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Extensions;
-using _solrezo.Caseboard.SEC.Security;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.Chats;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.Chats.UI;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.General.UI.CalendarioEvents;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.General.UI.ContaUsuario;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.General.UI.LigacaoWhatsApp;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.MidiaAudios;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.MidiaAudios.UI;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.Web;
-using _solrezo.Caseboard.UI.Analise.BasicAnalysesUI.Web.UI;
-using _solrezo.Caseboard.UI.Analise.Usuario.Email;
-using _solrezo.Caseboard.UI.Controles_de_Usuario;
-using _solrezo.Caseboard.UI.Controles_de_Usuario.UCMidiasDados;
-using _solrezo.Caseboard.UI.Controles_de_Usuario.UCWeb;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using System;
@@ -28,10 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.Linq;
-using _solrezo.Caseboard.BLL.BackupDBDSK;
-using _solrezo.Caseboard.BLL.BackupDBDSK.DataDB;
 using System.Windows.Markup;
-using _solrezo.Caseboard.BLL.AI;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -2,7 +2,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Analise.CriarVinculoSimples;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.Windows.Shared;

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using TableDependency.SqlClient.Resources;
 using System.Windows.Threading;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -8,7 +8,6 @@ using _solrezo.Languages;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;
-using _solrezo.Caseboard.UI.UserControls;
 
 
 namespace _solrezo.Caseboard.UI.Analise

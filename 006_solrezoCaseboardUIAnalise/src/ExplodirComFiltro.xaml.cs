@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using _solrezo.Languages;
-using _solrezo.Languages.Dictionaries;
 using _solrezo.UTILS;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Busca;
 using _solrezo.Languages;
 using _solrezo.Caseboard.DAL;
 using System.Diagnostics.Metrics;

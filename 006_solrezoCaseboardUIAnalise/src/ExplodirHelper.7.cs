@@ -1,14 +1,7 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.BND;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Ligacoes;
-using _solrezo.Caseboard.UI.Ligacoes.Cento_e_vinte_mil;
-using _solrezo.Caseboard.UI.MenuPrincipal;
-using _solrezo.Caseboard.UI.Pastas;
-using _solrezo.Caseboard.UI.Resources;
-using _solrezo.Caseboard.UI.Visao_geral.Resources;
 using Npgsql;
 using System;
 using System.Collections.Concurrent;

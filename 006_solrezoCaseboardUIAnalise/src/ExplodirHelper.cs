@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Dialogs;
 using _solrezo.Languages;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Utils;
 using System.Data.Common;
 using System.Windows.Media.Effects;
 using Syncfusion.Pdf.Interactive;

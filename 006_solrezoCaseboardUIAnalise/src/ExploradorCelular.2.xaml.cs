@@ -27,8 +27,6 @@ using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using static System.Environment;
-using _solrezo.Caseboard.QUERYRepository.Query;
-using _solrezo.Caseboard.Resources;
 using MessageBox = System.Windows.MessageBox;
 using Button = System.Windows.Controls.Button;
 using DataTable = System.Data.DataTable;
@@ -39,7 +37,6 @@ using System.Xml.XPath;
 using MathNet.Numerics.Distributions;
 using _solrezo.Caseboard.SEC;
 using System.Windows.Interop;
-using _solrezo.Caseboard.IOTools;
 using ListViewItem = System.Windows.Controls.ListViewItem;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
@@ -47,10 +44,7 @@ using CheckBox = System.Windows.Controls.CheckBox;
 using ListView = System.Windows.Controls.ListView;
 using Encoding = System.Text.Encoding;
 using Path = System.IO.Path;
-using _solrezo.Caseboard.UI.PainelDeConfiguracoes;
 using System.Windows.Shapes;
-using _solrezo.Caseboard.Widgets;
-using _solrezo.UTILS.Maps;
 using System.Windows.Documents;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -1,15 +1,5 @@
-using _solrezo.Analise.ApplePlist;
-using _solrezo.Analise.AppSamsung;
-using _solrezo.Analise.Coockies.AndroidCoockies;
-using _solrezo.Analise.Coockies.AppleCoockies;
-using _solrezo.Analise.Couch;
-using _solrezo.Analise.Facebook;
-using _solrezo.Analise.Google;
-using _solrezo.Caseboard.DAL.Servicos;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Analise;
-using _solrezo.Caseboard.UI.ViewModels;
-using _solrezo.Caseboard.UI.ViewModels.Analise;
 using _solrezo.UTILS;
 using Microsoft.VisualBasic;
 using Syncfusion.Windows.Shared;

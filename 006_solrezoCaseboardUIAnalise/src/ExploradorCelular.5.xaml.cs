@@ -1,6 +1,3 @@
-using Caseboard8._1.DAL;
-using Microsoft.Windows.Controls;
-using MobileMetadataParser;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Tools.Controls;
 using System;

@@ -1,9 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Colecao;
-using _solrezo.Caseboard.UI.Fichas;
-using _solrezo.Caseboard.UI.FormularioPadrao;
-using _solrezo.Caseboard.UI.Padrao;
-using _solrezo.Caseboard.UI.Relatorio;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using GenericParsing;

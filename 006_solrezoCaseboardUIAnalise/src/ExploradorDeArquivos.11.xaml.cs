@@ -20,7 +20,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
 using _solrezo.Caseboard.DAL.BancoDeDados.Entidades;
-using _solrezo.Caseboard.DAL.IO;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Ambiente = _solrezo.Caseboard.DAL.BancoDeDados.Entidades.Ambiente;

@@ -1,11 +1,8 @@
-using _solrezo.BibliotecaCMV.Helpers;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Exceptions;
 using _solrezo.Languages;
-using _solrezo.Security;
 using _solrezo.UTILS;
 using Microsoft.WindowsAPICodePack.Shell;
 using Syncfusion.Windows.Tools;

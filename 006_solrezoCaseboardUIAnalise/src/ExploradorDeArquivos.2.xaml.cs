@@ -1,7 +1,5 @@
-using _solrezo.Arquivo;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Extensions;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using _solrezo.UTILS.Integracao;

@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using DLib.DLibDotNetFake;
 using MetadataExtractor;
 using Newtonsoft.Json;
 using System;

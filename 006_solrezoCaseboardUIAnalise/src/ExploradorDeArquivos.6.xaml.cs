@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.Analise;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -20,10 +19,8 @@ using Microsoft.WindowsAPICodePack.Shell;
 using Alturos.Yolo;
 using Alturos.Yolo.Model;
 using Newtonsoft.Json;
-using _solrezo.Caseboard.UI.Visualizar;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using _solrezo.Utils;
 using Syncfusion.Windows.Tools.Controls;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -2,7 +2,6 @@ using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Taskbar;
 using Newtonsoft.Json.Linq;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;

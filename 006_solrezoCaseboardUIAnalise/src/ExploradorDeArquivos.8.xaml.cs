@@ -9,16 +9,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Enums;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Analise.Reconhecimentos;
-using _solrezo.Caseboard.UI.Conexao._Core;
-using _solrezo.Caseboard.UI.Conexao.Importacao;
-using _solrezo.Caseboard.UI.Entidades._Config;
-using _solrezo.Caseboard.UI.Entidades._Core;
-using _solrezo.Caseboard.UI.Entidades.Detalhes;
-using _solrezo.Caseboard.UI.Ligacoes._Config;
-using _solrezo.Caseboard.UI.Ligacoes.Detalhes;
 using _solrezo.Caseboard.UI.Utils;
 using _solrezo.Languages;
 using MetadataExtractor;
@@ -27,8 +18,6 @@ using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;
-using _solrezo.Sec._Utils;
-using Vrc.Libsec;
 using System.Windows.Controls;
 
 namespace _solrezo.Caseboard.UI.Analise

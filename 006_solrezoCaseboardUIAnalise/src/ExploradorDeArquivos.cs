@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Dados;
-using _solrezo.Caseboard.UI.Reconhecimento;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using System;
@@ -15,21 +13,14 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using MaterialDesignThemes.Wpf;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DAL.DataClass;
 using Syncfusion.Windows.Shared;
-using _solrezo.Geral;
 using Tesseract;
-using _solrezo.Audio;
 using MetadataExtractor;
-using _solrezo.Caseboard.UI.DAL;
 using System.Threading.Tasks;
 using System.Threading;
 using System.Net.Security;
 using System.IO.Compression;
-using _solrezo.DetectorDeConteudoSensivel;
 using ExcelDataReader;
-using _solrezo.Caseboard.DAL.DataClass.ModuloContatos;
-using _solrezo.UTILS.ModuloContatos;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

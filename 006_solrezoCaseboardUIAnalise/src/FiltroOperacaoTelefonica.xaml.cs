@@ -1,6 +1,4 @@
-using _solrezo.Extensions;
 using _solrezo.Languages;
-using _solrezo.Tools.ExtensionMethods;
 using Entities = _solrezo.Caseboard.Entities;
 using MaterialDesignThemes.Wpf;
 using Syncfusion.Windows.Shared;

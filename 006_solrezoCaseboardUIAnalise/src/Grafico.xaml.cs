@@ -1,9 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.Entities.Interfaces;
-using _solrezo.Caseboard.UI.Interfaces;
-using _solrezo.Caseboard.UI.Properties;
-using _solrezo.Caseboard.UI.Shared;
 using _solrezo.UTILS;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;

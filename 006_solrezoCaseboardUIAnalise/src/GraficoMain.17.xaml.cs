@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.UI.DashBoard;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.UI.Xaml.Charts;

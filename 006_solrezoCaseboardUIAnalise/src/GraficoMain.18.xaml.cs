@@ -4,15 +4,12 @@ using System.Windows;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.UI.Analise.GraficosEObjetos;
 using _solrezo.UTILS;
 using Npgsql;
 using Syncfusion.Windows.Shared;
-using hoLibrary;
 using System.Globalization;
 using Syncfusion.UI.Xaml.Charts;
 using System.Drawing.Imaging;
-using AD.Encrypt;
 using System.Windows.Controls;
 
 namespace _solrezo.Caseboard.UI.Analise

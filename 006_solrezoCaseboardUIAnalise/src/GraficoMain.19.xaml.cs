@@ -8,8 +8,6 @@ using System.Windows.Media;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Operacao;
-using _solrezo.Library.Exception;
 using _solrezo.UTILS;
 using Brushes = System.Windows.Media.Brushes;
 using Point = System.Windows.Point;
@@ -17,7 +15,6 @@ using SelectionChangedEventArgs = System.Windows.Controls.SelectionChangedEventA
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Shared;
-using WPFFolderBrowser;
 using Color = System.Drawing.Color;
 using FontFamily = System.Drawing.FontFamily;
 using FontStyle = System.Drawing.FontStyle;

@@ -1,8 +1,6 @@
-using _solrezo.Caseboard.BLL.Analise;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Analise.UserControls;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json.Linq;

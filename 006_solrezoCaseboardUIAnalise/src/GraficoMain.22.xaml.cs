@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.UI.Components;
-using _solrezo.UI.Converters;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -1,15 +1,5 @@
-using _solrezo.Admin.Paginas;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.BancoTemporario;
-using _solrezo.Caseboard.Entities.Enrichment;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.Graph.Auxiliar;
-using _solrezo.Caseboard.UI.BancoTemporario;
-using _solrezo.Caseboard.UI.Helper;
-using _solrezo.Caseboard.UI.Relatorios;
-using _solrezo.Caseboard.UI.Tela;
-using _solrezo.Caseboard.UI.UserControls;
-using _solrezo.Caseboard.UI.Util;
 using _solrezo.Languages;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra.Double;

@@ -2,7 +2,6 @@ using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.DevIntegration;
 using _solrezo.UTILS;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;

@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.Forms;
 using _solrezo.Caseboard.Entities;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;

@@ -1,11 +1,5 @@
-using _solrezo.Caseboard.DAL.Conexoes;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.AcessoDados;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.Entities.Utils;
-using _solrezo.caseboard.Inteligencia;
-using _solrezo.caseboard.Inteligencia.Analise.Topologia;
-using _solrezo.caseboard.Inteligencia.Indutiva;
 using _solrezo.Caseboard.SEC;
 using _solrezo.UTILS;
 using Syncfusion.UI.Xaml.Charts;

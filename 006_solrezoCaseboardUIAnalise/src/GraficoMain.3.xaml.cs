@@ -1,9 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.Metodos;
-using _solrezo.Caseboard.SEC.Model.Queryable.Filtering;
-using _solrezo.UI.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Linq;

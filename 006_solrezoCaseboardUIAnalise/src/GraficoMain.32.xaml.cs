@@ -1,8 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.AnaliseIA;
-using _solrezo.Caseboard.Entities.Arquivo;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.Entities.Utils;
 using _solrezo.Caseboard.DAL;
 using _solrezo.UTILS;
 using MathNet.Numerics.LinearAlgebra.Factorization;

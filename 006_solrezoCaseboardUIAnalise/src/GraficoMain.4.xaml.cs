@@ -1,10 +1,5 @@
 using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Common;
-using _solrezo.Caseboard.UI.Components.CbTour;
-using _solrezo.Caseboard.UI.Entidades;
-using _solrezo.Caseboard.UI.Ligacoes;
-using _solrezo.Caseboard.UI.Slider;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json;
@@ -15,12 +10,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using LigacaoAtributos = _solrezo.Caseboard.Entities.LigacaoAtributosDesserializados;
-using _solrezo.Caseboard.Entities.Filtros.Grafico;
-using _solrezo.Caseboard.UI.Filtros.Grafico;
 using System;
-using _solrezo.Caseboard.Entities.Entidades;
-using _solrezo.Caseboard.Entities.Ligacoes;
-using _solrezo.Caseboard.UI.Icones;
 using Syncfusion.Data.Extensions;
 
 namespace _solrezo.Caseboard.UI.Analise

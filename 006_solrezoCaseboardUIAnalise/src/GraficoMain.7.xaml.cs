@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.UI.Editor;
-using _solrezo.UTILS.WPF;
 using _solrezo.Languages;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;

@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DijkTools;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.EventArgsObject;
 using _solrezo.UTILS;
 using System;
 using System.Windows;

@@ -1,10 +1,7 @@
 using System;
 using System.Windows;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Facade;
-using _solrezo.Caseboard.UI.Base;
 using _solrezo.UTILS;
-using _solrezo.UTILS.Language;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,9 +1,6 @@
-using _solrezo.Api;
 
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Permission;
 using _solrezo.Caseboard.SEC;
-using Llaves;
 using MathNet.Numerics.LinearAlgebra.Factorization;
 using MetadataExtractor;
 
@@ -26,7 +23,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.UI.SubWindows;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise

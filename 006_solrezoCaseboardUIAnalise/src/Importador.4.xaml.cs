@@ -4,7 +4,6 @@ using GenericParsing;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.ControlsCustom;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using System;

@@ -16,7 +16,6 @@ using _solrezo.Languages;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using ExcelDataReader;
-using _solrezo.Caseboard.Entities.Componentes;
 using Path = System.IO.Path;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;

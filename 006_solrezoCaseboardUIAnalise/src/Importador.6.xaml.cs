@@ -1,11 +1,7 @@
 using _solrezo;
-using _solrezo.Caseboard.Business;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Acao;
-using _solrezo.Debug;
 using _solrezo.Languages;
-using _solrezo.Utils;
 using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;
 using System;

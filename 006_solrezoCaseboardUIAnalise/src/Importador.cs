@@ -1,12 +1,4 @@
-using _solrezo.Caseboard.ORM;
-using _solrezo.Caseboard.UI.Dispositivos;
-using _solrezo.Caseboard.UI.Enriquecimento;
-using _solrezo.Caseboard.UI.Visualizador_de_Resultados;
-using _solrezo.Controls;
 using _solrezo.Languages;
-using _solrezo.Mapa;
-using _solrezo.Utils;
-using _solrezo.Windows;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

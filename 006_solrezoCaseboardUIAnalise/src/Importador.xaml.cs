@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.SEC.BLL;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;

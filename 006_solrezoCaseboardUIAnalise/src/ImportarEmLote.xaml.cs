@@ -1,7 +1,5 @@
 using System.Windows;
-using _solrezo.Caseboard.UI.Analise.Controles;
 using _solrezo.Languages;
-using _solrezo.Utils;
 using System;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -17,7 +15,6 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Collections;
 using Newtonsoft.Json;
-using _solrezo.Caseboard.UI.Analise.Tabelas;
 using _solrezo.Caseboard.UI.Analise;
 using System.Windows.Documents;
 using Newtonsoft.Json.Linq;
@@ -27,7 +24,6 @@ using Application = System.Windows.Application;
 using DataFormats = System.Windows.DataFormats;
 using DragDropEffects = System.Windows.DragDropEffects;
 using Cursors = System.Windows.Input.Cursors;
-using _solrezo.Caseboard.UI.Analise.ObjetosVisuais;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Mediacao;
 using _solrezo.Languages;
 using MathNet.Numerics.Statistics.Mcmc;
 using Newtonsoft.Json;

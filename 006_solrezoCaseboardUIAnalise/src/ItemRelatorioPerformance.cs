@@ -1,7 +1,4 @@
-using _solrezo.Caseboard.ConfigManager;
-using _solrezo.Templates;
 using _solrezo.UTILS;
-using _solrezo.UTILS.Definitions;
 using System;
 using System.Drawing.Drawing2D;
 using System.Globalization;

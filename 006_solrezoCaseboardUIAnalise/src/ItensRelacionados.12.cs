@@ -2,16 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.FiltrosConectado;
 using Newtonsoft.Json.Linq;
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.UI.Controles;
 using System.Windows;
 using System.Windows.Controls;
 using System.Data;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Insercao;
-using _solrezo.Caseboard.UI.Ferramentas;
 using System.Windows.Threading;
 using System.IO.Packaging;
 

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
-using _solrezo.Caseboard.BLL.Integracao;
 using System.Collections;
 using useful = _solrezo.Caseboard.Entities;
 using System.Data;

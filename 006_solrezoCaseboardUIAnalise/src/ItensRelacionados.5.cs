@@ -1,8 +1,6 @@
 using System;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Dal;
 using System.Data;
-using _solrezo.Caseboard.Entities.EntidadeMensagem;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;

@@ -6,8 +6,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.Pesquisas;
-using _solrezo.Utils;
 
 namespace _solrezo.Caseboard.UI.Analise;
 public partial class ItensRelacionados

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.CM;
 using _solrezo.UTILS;
 using Newtonsoft.Json.Linq;
 using System;

@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using _solrezo.UTILS;
-using _solrezo.UTILS.Tree;
-using _solrezo.Caseboard.Client;
-using _solrezo.Caseboard.Comum;
 using _solrezo.Languages;
 using Label = _solrezo.Languages.Lang;
 using Message = _solrezo.Languages.Lang;
@@ -17,7 +14,6 @@ using DataObject = System.Windows.DataObject;
 using Orientation = System.Windows.Controls.Orientation;
 using Panel = System.Windows.Controls.Panel;
 using UserControl = System.Windows.Controls.UserControl;
-using _solrezo.Caseboard.UI.Comum;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

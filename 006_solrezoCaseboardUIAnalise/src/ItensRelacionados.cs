@@ -1,4 +1,3 @@
-using _solrezo.Configuracoes;
 using System;
 using System.Collections.Generic;
 using System.Linq;

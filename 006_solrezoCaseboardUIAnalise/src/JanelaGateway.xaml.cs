@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Cadastro;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.Windows.Shared;

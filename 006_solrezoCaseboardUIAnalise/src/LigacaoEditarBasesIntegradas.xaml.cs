@@ -1,11 +1,6 @@
-using Caseboard8;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.ClassesUteis;
-using _solrezo.Caseboard.UI.Loader;
-using _solrezo.Extensions;
 using _solrezo.Languages;
-using _solrezo.Model;
 using MaterialDesignThemes.Wpf;
 using System;
 using System.Collections.Generic;

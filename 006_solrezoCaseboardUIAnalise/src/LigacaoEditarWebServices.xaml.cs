@@ -1,6 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Import;
-using _solrezo.Caseboard.UI.Analise.ImportarDados;
 using _solrezo.Languages;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DAL.Analise;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.UTILS;

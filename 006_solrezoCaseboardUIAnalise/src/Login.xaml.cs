@@ -2,7 +2,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using _solrezo.Security;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -10,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using _solrezo.Caseboard.SEC;
 using Syncfusion.Windows.Shared;
-using _solrezo.Caseboard.UI.Comum;
 using Application = System.Windows.Application;
 
 namespace _solrezo.Caseboard.UI.Analise

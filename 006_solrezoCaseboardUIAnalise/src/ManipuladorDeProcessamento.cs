@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.Entities.Resources;
 using System.Threading;
 using System.Windows;
 

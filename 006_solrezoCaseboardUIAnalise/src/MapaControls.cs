@@ -6,7 +6,6 @@ using GMap.NET;
 using GMap.NET.WindowsPresentation;
 using System.Windows.Controls;
 using System.Linq;
-using _solrezo.Caseboard.UI.Cadastros;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -27,7 +27,6 @@ using Cursor = System.Windows.Input.Cursor;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.Entities.Enums;
 using _solrezo.Languages;
 using _solrezo.Caseboard.Utils;
 using _solrezo.Caseboard.SEC;
@@ -36,8 +35,6 @@ using MessageBox = System.Windows.MessageBox;
 using NotifyIcon = System.Windows.Forms.NotifyIcon;
 using MessageBoxButton = System.Windows.MessageBoxButton;
 using MessageBoxImage = System.Windows.MessageBoxImage;
-using _solrezo.Caseboard.UI.Controles.UCGrid;
-using _solrezo.Caseboard.Utils.Busca;
 using System.Data;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -1,8 +1,5 @@
-using _solrezo.Caseboard.DAL.Repositories;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Analise.Apoiadores;
-using _solrezo.Caseboard.UI.Common.Validacao;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using GMap.NET;

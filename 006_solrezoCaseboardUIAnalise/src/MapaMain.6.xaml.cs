@@ -1,12 +1,9 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.ViewPesquisa;
-using _solrezo.Caseboard.UI.ViewPesquisa.ViewPesquisa;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using GMap.NET;
 using GMap.NET.MapProviders;
-using HeatMap;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;

@@ -20,8 +20,6 @@ using System.Web;
 using System.Net.Http;
 using System.Threading.Tasks;
 using GMap.NET.MapProviders;
-using GMap.NET.Internals;
-using _solrezo.Caseboard.UI.Edicao;
 using _solrezo.Languages;
 using System.Windows.Markup;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Input;
 using Syncfusion.Windows.Shared;
 using _solrezo.Languages;
-using _solrezo.Caseboard.UI.Comum;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

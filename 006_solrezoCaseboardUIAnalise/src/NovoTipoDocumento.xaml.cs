@@ -2,7 +2,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
-using _solrezo.Util;
 using _solrezo.UTILS;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Syncfusion.Windows.Shared;

@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.CaseBoard;
-using _solrezo.Caseboard.UI.util;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;

@@ -1,10 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Controls;
-using _solrezo.Caseboard.UI.Editores;
-using _solrezo.Caseboard.UI.Entidades;
-using _solrezo.Caseboard.UI.Entidades.Editores;
-using _solrezo.Caseboard.UI.Entidades.Visualizadores;
 using _solrezo.Languages;
 using Microsoft.CSharp.RuntimeBinder;
 using Syncfusion.Windows.Shared;

@@ -11,34 +11,9 @@ using System.Windows.Media;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Enums;
-using _solrezo.Caseboard.UI.Pesquisa;
-using _solrezo.Caseboard.UI.PreferenciasSistema;
-using _solrezo.Caseboard.UI.ResultadoServico;
-using _solrezo.Caseboard.UI.Services;
-using _solrezo.Caseboard.UI.Services.Cloud;
 using _solrezo.Languages;
-using _solrezo.Caseboard.UI.Analise.Telefonia;
-using _solrezo.Caseboard.SEC.ExternalProcess;
 using System.Timers;
-using _solrezo.UTILS.DateAndTime;
 using Lang = _solrezo.Languages.Lang;
-using _solrezo.Caseboard.SEC.CDR.OperadoraMaxMax;
-using _solrezo.Caseboard.SEC.CDR.OperadoraCone;
-using _solrezo.Caseboard.SEC.CDR.OperadoraSercomtel;
-using _solrezo.Caseboard.SEC.ERB;
-using _solrezo.Caseboard.SEC.Meclabs;
-using _solrezo.Caseboard.SEC.UFED;
-using _solrezo.Caseboard.SEC.DADOS.SistemaAswModelo.MapeamentoDados;
-using _solrezo.Caseboard.SEC.DADOS.SistemaAswModelo;
-using _solrezo.Caseboard.SEC.CDR;
-using _solrezo.Caseboard.SEC.CDR.Exportacao;
-using _solrezo.Caseboard.SEC.CDR.MapeamentoDados;
-using _solrezo.Caseboard.SEC.CDR.Recarga.Exportacao;
-using _solrezo.Caseboard.SEC.CDR.Recarga.Exportacao.DTO;
-using _solrezo.Caseboard.SEC.CDR.Recarga.Exportacao.MapeamentoDados;
-using _solrezo.Caseboard.SEC.ERB.ExportarParaExcel;
-using _solrezo.Caseboard.SEC.ERB.ExportarParaExcel.DadosExportar;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

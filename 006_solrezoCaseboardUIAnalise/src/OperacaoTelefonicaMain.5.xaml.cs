@@ -1,10 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Compartilhado;
-using _solrezo.Caseboard.UI.Controles;
-using _solrezo.Caseboard.UI.Entidade;
-using _solrezo.Caseboard.UI.Modelos;
-using _solrezo.Caseboard.UI.Principais;
 using _solrezo.Caseboard.Utils;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;

@@ -3,26 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using _solrezo.Extractor;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.DAL;
 using Caseboard;
-using _solrezo.Caseboard.SMG;
-using _solrezo.Imaging;
 using _solrezo.UTILS;
-using _solrezo.DLL;
-using _solrezo.Handlers;
-using _solrezo.EntityAnalysis.BLL;
 using Syncfusion.Windows.Shared;
-using Caseboard.Converters;
-using _solrezo.Caseboard.DAL.DadosDBTableAdapters;
-using _solrezo.UI.Smg;
 using _solrezo.Languages;
-using _solrezo.Caseboard.Repositorio;
-using _solrezo.Caseboard.lib;
-using _solrezo.Geografia;
-using _solrezo.UI.Alerta;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,8 +1,5 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.DTO;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.ValueObjects;
-using _solrezo.Extensions;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using MathNet.Numerics.Statistics;

@@ -1,11 +1,8 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.CSV;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.Languages;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.Uploads;
-using _solrezo.Emulator;
 using _solrezo.UTILS;
 using Syncfusion.UI.Xaml.Grid;
 using System;

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Distribuicoes;
-using _solrezo.Caseboard.WPF.Infra;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise

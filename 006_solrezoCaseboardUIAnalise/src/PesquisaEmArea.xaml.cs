@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Syncfusion.Windows.Shared;
-using _solrezo.Caseboard.Properties;
 using _solrezo.Languages;
 using _solrezo.Caseboard.BLL;
 using System.Windows.Media.Animation;

@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Analise.Window.BuscarEmArquivos;
-using _solrezo.Caseboard.UI.Utilitarios;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json;

@@ -1,15 +1,7 @@
-using _solrezo.Caseboard.Analise.Estrutura;
-using _solrezo.Caseboard.Analise.Estrutura.Canvas;
-using _solrezo.Caseboard.Analise.Estrutura.Helpers;
-using _solrezo.Caseboard.Analise.Estrutura.Models;
-using _solrezo.Caseboard.Analise.Interface;
-using _solrezo.Caseboard.BasesIntegradas;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Extensions;
 using _solrezo.Languages;
-using _solrezo.UTILS.Images;
 using DlibDotNet;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,8 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.Analise.PesquisaVisualWindows;
-using _solrezo.Caseboard.UI.Analise.Telas;
-using _solrezo.Caseboard.UI.Services;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Data.Extensions;
 using Syncfusion.Windows.Shared;

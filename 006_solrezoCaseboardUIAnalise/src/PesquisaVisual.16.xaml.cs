@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using _solrezo.Caseboard.Controles;
-using _solrezo.Caseboard.UI.Analise.PesquisaVisualEditor;
 using System.Data;
 using _solrezo.Caseboard.SEC;
 

@@ -8,7 +8,6 @@ using System.Windows.Media;
 using _solrezo.Caseboard.DesignerServices;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using _solrezo.Tools;
 using Syncfusion.UI.Xaml.Shapes;
 using DropEventArgs = _solrezo.Caseboard.DesignerServices.DropEventArgs;
 using Button = System.Windows.Controls.Button;

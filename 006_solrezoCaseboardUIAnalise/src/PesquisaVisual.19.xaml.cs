@@ -3,8 +3,6 @@ using System.ComponentModel;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Languages;
-using _solrezo.Tools;
-using _solrezo.Tools.General;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

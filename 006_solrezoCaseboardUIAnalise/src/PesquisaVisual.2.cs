@@ -1,7 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Helpers;
-using _solrezo.Caseboard.SEC.UserControls;
-using _solrezo.Caseboard.SEC.Views.Controls;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using System;

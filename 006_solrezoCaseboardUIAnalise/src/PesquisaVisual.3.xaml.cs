@@ -1,16 +1,7 @@
 #region Usings
-using _solrezo.Caseboard.Analise;
-using _solrezo.Caseboard.Controller;
-using _solrezo.Caseboard.Controller.Transaction;
-using _solrezo.Caseboard.DAL.Db;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Analise;
-using _solrezo.Caseboard.Exports.Reports;
-using _solrezo.Caseboard.Properties;
-using _solrezo.Caseboard.UI.Analise.Resultados;
 using _solrezo.Languages;
-using _solrezo.Caseboard.UI.Conexoes;
-using _solrezo.Caseboard.UI.Controles;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Shared;
 using Syncfusion.XlsIO;

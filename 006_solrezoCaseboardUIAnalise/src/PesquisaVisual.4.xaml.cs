@@ -11,7 +11,6 @@ using _solrezo.Caseboard.UI.Analise;
 using System.Windows.Threading;
 using _solrezo.UTILS;
 using Syncfusion.UI.Xaml.Diagram;
-using _solrezo.Caseboard.UI.Analise.Edicao;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,10 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Components;
-using _solrezo.Caseboard.UI.Components.Dialogs;
 using _solrezo.Languages;
-using _solrezo.MDI;
-using _solrezo.SEC;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;

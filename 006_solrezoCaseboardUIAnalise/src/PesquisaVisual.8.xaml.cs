@@ -1,14 +1,5 @@
-using _solrezo.Caseboard.BIZ;
-using _solrezo.Caseboard.BO;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Task;
-using _solrezo.Caseboard.UI.Analise.Internas.Manipula;
-using _solrezo.Caseboard.UI.Classeaux;
-using _solrezo.Caseboard.UI.Controles;
-using _solrezo.Caseboard.UI.Manipula;
-using _solrezo.Caseboard.UI.Windows;
-using _solrezo.Caseboard.UI.Windows.Internas;
 using MaterialDesignThemes.Wpf;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;

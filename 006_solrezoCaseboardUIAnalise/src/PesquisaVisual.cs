@@ -17,7 +17,6 @@ using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using UniversalMessageBox;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,11 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.ExploradorDeArquivos.Base.Models;
 using _solrezo.Languages;
-using _solrezo.PlugIn;
-using _solrezo.PlugIn.Models;
-using _solrezo.Telas;
-using _solrezo.Telas.Efeitos;
 using _solrezo.UTILS;
 using Microsoft.Win32;
 using Newtonsoft.Json;
@@ -22,7 +17,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using SelectionMode = System.Windows.Controls.SelectionMode;
 using Application = System.Windows.Application;
-using Limbus.PlugIn;
 using System.Collections.ObjectModel;
 
 namespace _solrezo.Caseboard.UI.Analise

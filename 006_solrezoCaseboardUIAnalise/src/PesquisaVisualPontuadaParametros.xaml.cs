@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.BLL.Pesquisa;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
@@ -14,9 +13,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.PesquisaVisualPontuada;
 using System.Text.RegularExpressions;
-using FilteringData.Auxiliares;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

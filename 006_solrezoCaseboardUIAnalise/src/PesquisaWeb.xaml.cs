@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using _solrezo.Sec;
 using _solrezo.UTILS;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

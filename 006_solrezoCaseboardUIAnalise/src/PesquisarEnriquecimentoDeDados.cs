@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Entidades;
 using _solrezo.Languages;
 using Newtonsoft.Json.Linq;
 using System;
@@ -22,7 +21,6 @@ using Application = System.Windows.Application;
 using MessageBox = System.Windows.MessageBox;
 using System.Windows.Forms;
 using Syncfusion.UI.Xaml.Grid;
-using _solrezo.UTILS.Alerta;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -15,7 +15,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Documents;
 using _solrezo.Caseboard;
-using _solrezo.Caseboard.UI.Tabelas;
 using Syncfusion.Windows.Edit;
 using System.ComponentModel;
 using Syncfusion.Pdf.Parsing;

@@ -1,10 +1,6 @@
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.Desktop.Case;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.SEC;
 using _solrezo.Caseboard.UI;
-using _solrezo.Caseboard.UI.Editores.Relatorios;
-using _solrezo.Caseboard.Uteis;
 using _solrezo.Languages;
 using Microsoft.Win32;
 using Syncfusion.Windows.Shared;
@@ -23,7 +19,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using static _solrezo.Caseboard.UI.Exploradorde_arquivos.Modais.DialogExtrair;
 using static _solrezo.Caseboard.UI.Exploradorde_arquivos.ProgressBarHelper;
-using Caseboard8._1;
 using System.Windows.Media.Animation;
 using _solrezo.Caseboard.UI.Exploradorde_arquivos.Modais;
 using _solrezo.UTILS;

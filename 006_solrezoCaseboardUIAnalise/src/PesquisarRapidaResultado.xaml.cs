@@ -13,7 +13,6 @@ using Syncfusion.UI.Xaml.Grid;
 using _solrezo.UTILS;
 using _solrezo.Languages;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.RecuperarFotosCloud;
 using Brushes = System.Windows.Media.Brushes;
 using DataGridColumn = System.Windows.Controls.DataGridColumn;
 using Label = System.Windows.Controls.Label;

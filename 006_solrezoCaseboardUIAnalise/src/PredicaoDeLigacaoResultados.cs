@@ -6,14 +6,9 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.DAL.Helpers;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Debug;
 using Documento = _solrezo.Caseboard.Entities.Documento;
 using _solrezo.UI;
-using _solrezo.Caseboard.BLL.Threads;
-using _solrezo.Utils;
-using _solrezo.Caseboard.RepositorioDeEntidades;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
 using Syncfusion.Windows.Tools;
@@ -21,8 +16,6 @@ using Syncfusion.Windows.Tools.Controls;
 using System.Windows.Input;
 using _solrezo.Languages;
 using System.ComponentModel;
-using _solrezo.Caseboard.Repository;
-using _solrezo.Knn;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,6 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.CustomizedMessageBox;
-using _solrezo.Caseboard.UI.ExploradorCelular;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Alturos.Yolo.Model;

@@ -1,4 +1,3 @@
-using Caseboard.Converters;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

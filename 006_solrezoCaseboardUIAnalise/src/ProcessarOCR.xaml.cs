@@ -1,9 +1,7 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.DashBoardControles;
 using _solrezo.Languages;
-using _solrezo.SEC;
 using _solrezo.UTILS;
 using Syncfusion.UI.Xaml.Grid;
 using System;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using _solrezo.Caseboard.UI.ExploradorDeArquivos.Controles;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -14,17 +14,14 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Media;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Visuais.Nucleo.Helper;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Languages;
-using _solrezo.Caseboard.UI.Ferramentas.ReconhecimentoFacial;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;
 using _solrezo.Caseboard.UI.Visuais.Helper;
 using static _solrezo.Caseboard.UI.Visuais.Helper.MessageBoxCustomHelper;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
-using _solrezo.Caseboard.BLL.Import;
 using System.Data.Common;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -1,10 +1,5 @@
-using _solrezo.Caseboard.Core;
-using _solrezo.Caseboard.Core.Config;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Util;
-using _solrezo.Caseboard.Entities.Utils;
-using _solrezo.Caseboard.UI.Main;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using DlibDotNet;

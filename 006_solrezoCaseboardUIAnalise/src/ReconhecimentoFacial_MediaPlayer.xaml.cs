@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Classes;
 using MaterialDesignThemes.Wpf;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Container;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.UTILS.WPF;
 using Microsoft.Win32;
 using System;
 using System.Collections.Generic;

@@ -19,7 +19,6 @@ using System.Windows.Media;
 using MaterialDesignThemes.Wpf;
 using System.Windows.Markup;
 using _solrezo.Caseboard.DAL;
-using TableDependency.SqlClient.Base.Utilities;
 using Brushes = System.Windows.Media.Brushes;
 
 namespace _solrezo.Caseboard.UI.Analise

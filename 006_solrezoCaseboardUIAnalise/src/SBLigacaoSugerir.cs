@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using _solrezo.Caseboard.Analise;
 using System.Windows;
 using System.Windows.Controls;
 using _solrezo.Caseboard.Entities;

@@ -1,8 +1,5 @@
-using _solrezo.Caseboard.DAL.InventarioDB;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DAL.Board;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.SEC.Security;
 using _solrezo.UTILS;
 using MathNet.Numerics.LinearAlgebra;
 using MathNet.Numerics.LinearAlgebra.Double;

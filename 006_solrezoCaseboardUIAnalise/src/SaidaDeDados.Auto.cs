@@ -13,18 +13,13 @@ namespace _solrezo.Caseboard.UI.Analise
     using System.Collections.ObjectModel;
     using _solrezo.Caseboard.BLL;
     using _solrezo.Caseboard.Entities;
-    using _solrezo.Caseboard.Integracao;
     using Syncfusion.UI.Xaml.Grid;
     using Syncfusion.UI.Xaml.ScrollAxis;
     using Syncfusion.Windows.Shared;
     using Syncfusion.Data;
     using System.Data;
-    using Caseboard8._1.Windows;
-    using _solrezo.Slidebar;
     using _solrezo.Languages;
     using _solrezo.UTILS;
-    using _solrezo.Caseboard.SEC.DataAccess;
-    using _solrezo.Caseboard.SEC.Tools;
     using _solrezo.Caseboard.SEC;
     using Rectangle = Entities.Rectangle;
 

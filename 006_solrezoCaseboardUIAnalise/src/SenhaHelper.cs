@@ -1,13 +1,11 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Controles;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using _solrezo.Languages;
 using System.Globalization;
 using System.Windows;
-using CheckPasswordStrength;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Uteis;
-using _solrezo.Caseboard.UI.Uteis;
 using _solrezo.UTILS;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;

@@ -8,9 +8,7 @@ using System.Windows.Media;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using Newtonsoft.Json.Linq;
-using TableDependency.Converter;
 using _solrezo.UTILS;
-using _solrezo.Tools;
 using System.Text.RegularExpressions;
 
 namespace _solrezo.Caseboard.UI.Analise

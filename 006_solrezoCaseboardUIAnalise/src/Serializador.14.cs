@@ -1,5 +1,3 @@
-using _solrezo.Caseboard.BLL.Classes;
-using _solrezo.Caseboard.DAL.Model;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.Entities.Analise;
 using _solrezo.Caseboard.SEC;

@@ -4,15 +4,9 @@ using Newtonsoft.Json.Linq;
 using System.Linq;
 using System.Windows;
 using _solrezo.Languages;
-using _solrezo.Caseboard.Entities.UI;
 using _solrezo.UTILS;
-using _solrezo.Caseboard.Entities.UI.Eventos;
 using System.Collections.Generic;
-using _solrezo.Caseboard.Entities.Localizadores;
-using _solrezo.Caseboard.Entities.UI.Localizadores;
-using _solrezo.Caseboard.Entities.Enumeracoes;
 using System.Windows.Media;
-using _solrezo.Caseboard.Entities.UI.Anotacoes;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Banco;
 using _solrezo.Languages;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Data.Extensions;

@@ -1,12 +1,7 @@
 using System;
 using System.Windows.Media.Imaging;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.DataModels;
-using _solrezo.Caseboard.Entities.Diagrama;
-using _solrezo.Caseboard.Entities.EntidadesExtratoras;
 using _solrezo.Caseboard.Entities.Grafico;
-using _solrezo.Caseboard.Entities.InfoDocSS;
-using _solrezo.Caseboard.Entities.Visao;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.UTILS;
 using Newtonsoft.Json;

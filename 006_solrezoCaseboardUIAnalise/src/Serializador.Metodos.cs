@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Delegante;
 using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Languages;
 using GMap.NET;
@@ -10,7 +9,6 @@ using System.Linq;
 using System.Windows.Media;
 using _solrezo.UTILS;
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.Entities.Arquivos;
 using System.Windows;
 using GMap.NET.WindowsPresentation;
 

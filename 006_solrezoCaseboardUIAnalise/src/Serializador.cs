@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;
-using _solrezo.UTILS.Criptografia;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,11 +7,8 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
-using _solrezo.UTILS.Exceptions;
-using _solrezo.UTILS.ExtensionMethods;
 using System.Windows.Documents;
 using System.Windows.Controls;
-using _solrezo.Caseboard.UI.Processo.Especificos.Analise;
 using Newtonsoft.Json.Linq;
 
 namespace _solrezo.Caseboard.UI.Analise

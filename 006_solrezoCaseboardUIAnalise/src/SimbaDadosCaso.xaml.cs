@@ -2,7 +2,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using Simba;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections;

@@ -2,8 +2,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.ApropExames;
-using _solrezo.Caseboard.UI.Relatorio.VisaoInterna;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.Windows.Shared;

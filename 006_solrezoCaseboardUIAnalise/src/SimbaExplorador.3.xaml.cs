@@ -1,8 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.DocumentoDigital.controls;
 using _solrezo.Languages;
-using _solrezo.Utils;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections;

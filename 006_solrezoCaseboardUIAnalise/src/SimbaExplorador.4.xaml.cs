@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Documentos;
 using _solrezo.Languages;
 using DocumentFormat.OpenXml.Spreadsheet;
 using Microsoft.Win32;

@@ -1,8 +1,6 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.Data;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using _solrezo.Utils;
 using System;
 using System.Collections.Generic;
 using System.Data;

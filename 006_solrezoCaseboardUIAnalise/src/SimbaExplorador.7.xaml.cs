@@ -7,10 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Simba.Entities;
 using _solrezo.Languages;
-using _solrezo.Utils.Extensions;
-using _solrezo.Utils.Objects;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -2,7 +2,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
-using _solrezo.Util;
 using System;
 using System.Collections.Generic;
 using System.Windows;

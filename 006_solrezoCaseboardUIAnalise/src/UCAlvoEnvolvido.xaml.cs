@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Controles;
 using _solrezo.Languages;
 using MaterialDesignThemes.Wpf;
 using Newtonsoft.Json;

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Navigation;
 
 using _solrezo.Languages;
-using _solrezo.Caseboard.UI.Controles;
 using _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;
 

@@ -13,7 +13,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Board;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 

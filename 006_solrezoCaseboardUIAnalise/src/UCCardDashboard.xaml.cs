@@ -1,8 +1,6 @@
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Controles;
-using _solrezo.Caseboard.UI.Log;
 using _solrezo.Languages;
 using System;
 using System.Collections.Generic;

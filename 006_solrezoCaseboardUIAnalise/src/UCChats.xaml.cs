@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UTILS;
 using _solrezo.Languages;
 using Syncfusion.Windows.Tools.Controls;
 using System;

@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;
-using _solrezo.Font;
 using System;
 using System.Windows.Controls;
 using System.Linq;

@@ -1,10 +1,7 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Dictionaries;
-using _solrezo.Dictionaries.OracleCloudConfig;
 using _solrezo.Languages;
-using _solrezo.OCI;
 using _solrezo.UTILS;
 using MathNet.Numerics;
 using MathNet.Numerics.Distributions;

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Releases;
 using _solrezo.Languages;
 using MaterialDesignThemes.Wpf;
 using Syncfusion.UI.Xaml.Charts;

@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI._solrezoPc.DadosGrid;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 

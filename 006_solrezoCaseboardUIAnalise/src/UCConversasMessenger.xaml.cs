@@ -1,6 +1,4 @@
-using _solrezo.Caseboard.BLL.Message;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.ViewsMenu;
 using _solrezo.Languages;
 using Syncfusion.Data.Extensions;
 using System;

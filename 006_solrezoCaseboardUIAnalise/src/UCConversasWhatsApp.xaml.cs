@@ -11,9 +11,7 @@ using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI._solrezoPc.DadosGrid;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.Views.Views;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 

@@ -2,7 +2,6 @@ using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI._solrezoPc.DadosGrid;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.ExploradorCaseboard.Telas.Ferramentas;
 using _solrezo.UTILS;
 using System;
 using System.Collections.Generic;

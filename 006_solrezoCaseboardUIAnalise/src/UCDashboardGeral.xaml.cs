@@ -4,7 +4,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using Syncfusion.UI.Xaml.Charts;
 using MaterialDesignThemes.Wpf;
-using _solrezo.Caseboard.UI.Workflow.Controls;
 using Syncfusion.UI.Xaml.Grid;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;

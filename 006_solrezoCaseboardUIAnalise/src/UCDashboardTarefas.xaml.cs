@@ -7,7 +7,6 @@ using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Tools.Controls;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using _solrezo.Caseboard.UI.Workflow.Controls;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

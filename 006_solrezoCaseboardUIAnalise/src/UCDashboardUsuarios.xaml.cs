@@ -1,8 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Analytics;
-using _solrezo.Caseboard.UI.Components;
-using _solrezo.Caseboard.UI.Components.Dialogs;
-using _solrezo.Caseboard.UI.Components.PesquisarUsuario;
 using _solrezo.Languages;
 using System;
 using System.Collections.Generic;
@@ -10,9 +6,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Syncfusion.Windows.Controls.Gantt;
-using _solrezo.Caseboard.Entities.Analise.Externo;
 using Syncfusion.UI.Xaml.Charts;
-using _solrezo.Caseboard.UI.Analise.Analytics.Controls.Usuarios;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -1,10 +1,8 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Interface.Provider;
 using _solrezo.Caseboard.UI.Chat;
 using _solrezo.Languages;
 using Newtonsoft.Json;
-using SaveLoadDiagram;
 using Syncfusion.Windows.Controls.Gantt;
 using System;
 using System.Collections.Generic;

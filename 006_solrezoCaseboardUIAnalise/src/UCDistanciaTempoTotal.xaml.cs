@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.BO;
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using System.Windows;

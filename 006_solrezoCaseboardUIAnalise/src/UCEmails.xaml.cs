@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Pagamento;
 using _solrezo.UTILS;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.BLL.Message;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using Syncfusion.UI.Xaml.Grid;

@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.Business;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;

@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.Classes;
 using _solrezo.Caseboard.Entities;
 using System.Collections.Generic;
 using System.Numerics;

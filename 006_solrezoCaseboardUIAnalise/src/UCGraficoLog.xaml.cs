@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.UI.Log;
 using _solrezo.UTILS;
 using System;
 using System.Collections.Generic;

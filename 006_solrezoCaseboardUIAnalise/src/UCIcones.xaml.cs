@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.Entities;
 using System.Windows;
 using System.Windows.Controls;
-using _solrezo.Caseboard.UI.ModelagemCaseboard;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

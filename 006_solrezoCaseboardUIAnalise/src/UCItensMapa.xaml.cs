@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.AppNegocio;
 using _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;
 using GMap.NET;

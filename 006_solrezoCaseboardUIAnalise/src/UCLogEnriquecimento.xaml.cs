@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.UI.Analise.Helpers;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using System;

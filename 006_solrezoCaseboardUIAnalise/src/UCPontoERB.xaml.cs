@@ -1,4 +1,3 @@
-using _solrezo.UTILS.Enumeradores;
 using GMap.NET;
 using GMap.NET.WindowsPresentation;
 using Syncfusion.UI.Xaml.Grid;

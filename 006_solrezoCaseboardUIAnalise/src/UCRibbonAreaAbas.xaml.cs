@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using _solrezo.Caseboard.UI.MainCaseboard.Controls;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Interop;
 using _solrezo.Caseboard.Entities;
-using _solrezo.DAL;
 using _solrezo.Languages;
 using System.Globalization;
 

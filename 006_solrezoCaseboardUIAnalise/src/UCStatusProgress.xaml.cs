@@ -1,4 +1,3 @@
-using _solrezo.UI.WPF;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -1,8 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Helpers;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Util;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.UI.Xaml.Charts;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.SEC.DAL;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

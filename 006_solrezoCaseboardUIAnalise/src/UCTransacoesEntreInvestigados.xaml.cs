@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Modals.ADM;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.UI.Xaml.Charts;

@@ -5,8 +5,6 @@ using Syncfusion.Windows.Tools.Controls;
 using System.Collections.ObjectModel;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.DAL;
-using _solrezo.Parser.Entities.CellebritePA;
 using static _solrezo.Caseboard.Entities.Enumeradores;
 using static _solrezo.Parser._solrezoPhoneAnalyser;
 using static _solrezo.Parser.Mobile.CellebritePA;
@@ -15,7 +13,6 @@ using System.Text.Json;
 using static _solrezo.Parser.Mobile.CellebriteTreeview;
 using _solrezo.Parser.Mobile;
 using System.Security.Cryptography;
-using _solrezo.Caseboard.Analise;
 using _solrezo.Caseboard.Entities.Analise;
 
 namespace _solrezo.Caseboard.UI.Analise

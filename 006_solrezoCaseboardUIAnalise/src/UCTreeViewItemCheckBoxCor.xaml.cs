@@ -1,4 +1,3 @@
-using _solrezo.UTILS.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

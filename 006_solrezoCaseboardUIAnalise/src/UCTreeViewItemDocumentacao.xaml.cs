@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;
-using _solrezo.UTILS.Extensions;
 using MaterialDesignThemes.Wpf;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,4 @@
 using _solrezo.UTILS;
-using _solrezo.UTILS.Extensions;
 using System.Windows;
 using System.Windows.Controls;
 

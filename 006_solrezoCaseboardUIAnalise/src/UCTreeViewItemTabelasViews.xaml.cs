@@ -1,9 +1,4 @@
-using _solrezo.Caseboard.Arquivo;
-using _solrezo.Caseboard.BasesUFED;
 using _solrezo.Caseboard.UI;
-using _solrezo.Caseboard.UI.UIOperations;
-using _solrezo.Media.Decode;
-using _solrezo.Media.Play;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.Controles;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
 using _solrezo.UTILS;
@@ -10,8 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Newtonsoft.Json.Linq;
 using _solrezo.Languages;
-using _solrezo.Caseboard.Entities.AppleBackup;
-using _solrezo.Caseboard.SEC.Backup;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

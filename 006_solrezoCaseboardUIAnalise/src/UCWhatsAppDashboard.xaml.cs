@@ -1,8 +1,5 @@
-using _solrezo.Caseboard.Controles;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.SEC.BIZ;
-using _solrezo.Caseboard.SEC.Dialogues;
 using _solrezo.UTILS;
 using Syncfusion.Data.Extensions;
 using Syncfusion.UI.Xaml.Charts;

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
-using _solrezo.Caseboard.Core;
 using _solrezo.Languages;
 using Microsoft.Win32;
 

@@ -1,6 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.OSINT.Generic;
-using _solrezo.Caseboard.OSINT.OSINT.Facebook;
 using _solrezo.Languages;
 using Fizzler.Systems.HtmlAgilityPack;
 using HtmlAgilityPack;

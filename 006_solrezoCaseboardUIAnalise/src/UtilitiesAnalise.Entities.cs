@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.DataAccessLayer.Bridge;
 using System.Linq;
 using System.Collections.Generic;
 

@@ -1,11 +1,6 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.DiretorioComum;
-using _solrezo.Exceptions;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using _solrezo.UTILS.DAO.Entities;
-using _solrezo.UTILS.DAO.Interfaces;
-using _solrezo.UTILS.Entities;
 using DlibDotNet;
 using Microsoft.Win32;
 using Newtonsoft.Json;

@@ -1,11 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Provedor;
-using _solrezo.Caseboard.UI.Util;
-using _solrezo.Caseboard.UI.ViewModel;
-using _solrezo.DAL.Entidades;
-using _solrezo.DAL.Helper;
-using _solrezo.DAL.Regras;
-using _solrezo.DAL.Repositorio;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json;

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Extensions;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.IO;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using _solrezo.Caseboard.DAL;
 using System.Windows;
-using UTILS;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

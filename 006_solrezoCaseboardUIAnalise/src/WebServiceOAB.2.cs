@@ -9,7 +9,6 @@ using _solrezo.Caseboard.DAL;
 using static _solrezo.Caseboard.UI.DesignerBool;
 using System.Windows.Media.Animation;
 using Newtonsoft.Json.Linq;
-using _solrezo.Caseboard.Control;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

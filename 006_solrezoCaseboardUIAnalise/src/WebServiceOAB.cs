@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.PlugIns;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

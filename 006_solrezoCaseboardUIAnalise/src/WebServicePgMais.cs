@@ -1,8 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Analysis;
-using _solrezo.Caseboard.UI.Splash;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json.Linq;

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.UserControls;
 using _solrezo.Languages;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;

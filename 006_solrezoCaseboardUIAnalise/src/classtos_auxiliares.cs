@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.DAL.Relatorio;
 using _solrezo.Caseboard.Entities;
 using MetadataExtractor;
 using System.Collections.Generic;

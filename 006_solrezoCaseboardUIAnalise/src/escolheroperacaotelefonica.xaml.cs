@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Parsers.Parsers;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Linq;

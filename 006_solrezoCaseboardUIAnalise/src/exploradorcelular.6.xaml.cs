@@ -1,6 +1,4 @@
 using _solrezo.Caseboard.DAL;
-using _solrezo.Caseboard.DAL.Dados_Decodificados;
-using _solrezo.Caseboard.DAL.Relatorio;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.Languages;

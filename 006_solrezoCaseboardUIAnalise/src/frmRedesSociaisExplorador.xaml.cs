@@ -1,7 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Analise.Conjunto;
-using _solrezo.Caseboard.UI.Dialogs;
 using _solrezo.UTILS;
 using System;
 using System.Collections.Generic;
@@ -14,7 +12,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using _solrezo.Caseboard.Entities.Utils;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise

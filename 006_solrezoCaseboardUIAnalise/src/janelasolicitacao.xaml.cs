@@ -1,10 +1,5 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.Dados;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Componentes;
-using _solrezo.Caseboard.UI.FMX;
-using _solrezo.Caseboard.UI.Administracao;
-using _solrezo.Caseboard.UI.Admin;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.SfSkinManager;

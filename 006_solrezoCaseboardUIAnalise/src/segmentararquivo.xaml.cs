@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Services.ServiceMostrarDados;
-using _solrezo.Caseboard.UI.UI_Principal;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 

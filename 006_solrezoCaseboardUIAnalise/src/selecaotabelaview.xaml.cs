@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Controles;
-using _solrezo.Caseboard.VCL.DataBinding;
 using System.Windows.Controls;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Repositorio;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using _solrezo.UTILS;

@@ -6,12 +6,8 @@ using System.Windows.Controls;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.SEC.BLL;
-using _solrezo.Caseboard.SEC.Entities;
 using _solrezo.Caseboard.UI.Utils;
 using _solrezo.Languages;
-using _solrezo.Utils;
-using _solrezo.Caseboard.UI.Services;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -3,7 +3,6 @@ using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using ImageHandler;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Controls.Gantt;
 using System;

@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.DAL.Financeiro;
 using _solrezo.Languages;
 using Syncfusion.UI.Xaml.Charts;
 using System;

@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.Controles;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
 using _solrezo.UTILS;

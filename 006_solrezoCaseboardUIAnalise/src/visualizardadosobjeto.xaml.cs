@@ -1,6 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Services.ServiceMostrarDados;
-using _solrezo.Caseboard.UI.UI_Principal;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Windows;

@@ -16,6 +16,9 @@ namespace Alturos.Yolo.Model
         public int Y { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
+
+        /// <summary>The program's flag for an object found on an invalid or tampered file (read by the UI).</summary>
+        public bool InvalidoEAdulterado { get; set; }
     }
 }
 

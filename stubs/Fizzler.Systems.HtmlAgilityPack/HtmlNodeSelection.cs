@@ -1,6 +1,6 @@
-// Stand-in for Fizzler.Systems.HtmlAgilityPack (not served): QuerySelector and QuerySelectorAll over the
-// served HtmlAgilityPack. Selects for the CSS selectors the program passes: type (or *), #id and .class
-// compounds, joined by descendant (space) and child (>) combinators, in groups separated by commas.
+// Stand-in for Fizzler.Systems.HtmlAgilityPack (not served): QuerySelector, QuerySelectorAll and NodesAfterSelf
+// over the served HtmlAgilityPack. Selects for the CSS selectors the program passes: type (or *), #id and
+// .class compounds, joined by descendant (space) and child (>) combinators, in groups separated by commas.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,6 +20,12 @@ namespace Fizzler.Systems.HtmlAgilityPack
             if (node == null) throw new ArgumentNullException(nameof(node));
             var groups = selector.Split(',').Select(Parse).ToList();
             return node.Descendants().Where(e => e.NodeType == HtmlNodeType.Element && groups.Any(g => Matches(e, g, g.Count - 1))).ToList();
+        }
+
+        /// <summary>The nodes that follow <paramref name="node"/> under its parent, text nodes included.</summary>
+        public static IEnumerable<HtmlNode> NodesAfterSelf(this HtmlNode node)
+        {
+            for (var n = node.NextSibling; n != null; n = n.NextSibling) yield return n;
         }
 
         private sealed class Step

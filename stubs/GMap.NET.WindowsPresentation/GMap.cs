@@ -23,6 +23,10 @@ namespace GMap.NET
         public double Lat { get; set; }
         public double Lng { get; set; }
 
+        public static bool operator ==(PointLatLng a, PointLatLng b) => a.Lat == b.Lat && a.Lng == b.Lng;
+        public static bool operator !=(PointLatLng a, PointLatLng b) => !(a == b);
+        public override bool Equals(object obj) => obj is PointLatLng p && p == this;
+        public override int GetHashCode() => HashCode.Combine(Lat, Lng);
         public override string ToString() => $"{{Lat={Lat}, Lng={Lng}}}";
     }
 
@@ -48,6 +52,8 @@ namespace GMap.NET
         public double Lng { get; set; }
         public double WidthLng { get; set; }
         public double HeightLat { get; set; }
+        public PointLatLng LocationTopLeft => new PointLatLng(Lat, Lng);
+        public PointLatLng LocationRightBottom => new PointLatLng(Lat - HeightLat, Lng + WidthLng);
         public bool IsEmpty => WidthLng == 0 && HeightLat == 0 && Lat == 0 && Lng == 0;
 
         public bool Contains(PointLatLng p) => p.Lng >= Lng && p.Lng < Lng + WidthLng && p.Lat <= Lat && p.Lat > Lat - HeightLat;
@@ -132,6 +138,9 @@ namespace GMap.NET.WindowsPresentation
             get => shape;
             set { var old = shape; shape = value; Map?.ShapeChanged(this, old); }
         }
+
+        /// <summary>Drops the marker's shape.</summary>
+        public void Clear() => Shape = null;
     }
 
     public class GMapPolygon : GMapMarker

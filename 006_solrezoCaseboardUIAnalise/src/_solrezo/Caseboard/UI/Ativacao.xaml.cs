@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Registros;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using System.Windows;

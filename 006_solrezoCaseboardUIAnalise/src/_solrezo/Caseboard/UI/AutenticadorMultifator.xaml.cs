@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media;
-using _solrezo.Caseboard.UI.Registros;
 using _solrezo.Languages;
 using MessageBox = System.Windows.MessageBox;
 using Syncfusion.Windows.Shared;

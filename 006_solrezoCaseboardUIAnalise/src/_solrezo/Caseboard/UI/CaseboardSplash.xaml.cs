@@ -1,4 +1,3 @@
-using _solrezo.Caseboard.UI.Registros;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using System;

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Windows.Data;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Registros;
 
 namespace _solrezo.Caseboard.UI
 {

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Registros;
 using _solrezo.Languages;
 using System;
 using System.Collections.Generic;

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.SQLUtil;
-using _solrezo.Caseboard.UI.Registros;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI
