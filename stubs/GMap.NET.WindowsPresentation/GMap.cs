@@ -59,6 +59,14 @@ namespace GMap.NET
         public bool Contains(PointLatLng p) => p.Lng >= Lng && p.Lng < Lng + WidthLng && p.Lat <= Lat && p.Lat > Lat - HeightLat;
     }
 
+    /// <summary>Web Mercator, the projection of the map providers.</summary>
+    public class PureProjection
+    {
+        /// <summary>Metres on the ground per pixel at the zoom and latitude.</summary>
+        public double GetGroundResolution(int zoom, double latitude) =>
+            Math.Cos(latitude * Math.PI / 180) * 2 * Math.PI * 6378137 / (256 * Math.Pow(2, zoom));
+    }
+
     public enum AccessMode { ServerOnly, ServerAndCache, CacheOnly }
 
     public enum MouseWheelZoomType { MousePositionAndCenter, MousePositionWithoutCenter, ViewCenter }
@@ -83,6 +91,7 @@ namespace GMap.NET.MapProviders
         protected GMapProvider(string name) { Name = name; }
 
         public string Name { get; }
+        public PureProjection Projection { get; } = new PureProjection();
 
         public override string ToString() => Name;
     }
@@ -223,8 +232,8 @@ namespace GMap.NET.WindowsPresentation
             }
         }
 
-        /// <summary>Screen point of the map's centre.</summary>
-        public Point MapPoint => new Point(ActualWidth / 2, ActualHeight / 2);
+        /// <summary>The map's position as a point: X the latitude, Y the longitude.</summary>
+        public Point MapPoint => new Point(position.Lat, position.Lng);
 
         private double Scale => TileSize * Math.Pow(2, zoom);
 
