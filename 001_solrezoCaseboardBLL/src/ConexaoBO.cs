@@ -110,7 +110,7 @@ namespace _solrezo.Caseboard.BLL
                     sql = $"SELECT * FROM ALL_TABLES WHERE TABLE_NAME = '{Escapar(nomeTabela.ToUpper())}' AND OWNER = '{Escapar(schema.ToUpper())}'";
                     break;
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                 case BancoDeDados.MySQL:
                 case BancoDeDados.Firebird:
                     sql = $"SELECT * FROM INFORMATION_SCHEMA.tables WHERE TABLE_SCHEMA = '{Escapar(schema)}' AND TABLE_NAME = '{Escapar(nomeTabela)}'";
@@ -168,7 +168,7 @@ namespace _solrezo.Caseboard.BLL
                     sql = $"SELECT * FROM ALL_TABLES WHERE OWNER = '{Escapar(conexao.Schema.ToUpper())}' AND TABLE_NAME = '{Escapar(nomeTabela.ToUpper())}'";
                     break;
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                 case BancoDeDados.Firebird:
                     // This queries the COLUMNS view, which returns one row per column. Any row at
                     // all means the table exists.
@@ -225,7 +225,7 @@ namespace _solrezo.Caseboard.BLL
                         string sqlSqlServer = "select Count(*) from INFORMATION_SCHEMA.Tables where TABLE_NAME in (" + listaTabelas.ToString() + ") AND TABLE_SCHEMA = '" + conexao.GetSchemaPadraoDoBanco() + "'";
                         quantidadeRows = Convert.ToInt32(helper.ExecuteScalar(sqlSqlServer));
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         // PostgreSQL folds unquoted names to lowercase, hence ToLower. relkind 'r'
                         // counts only ordinary tables.
                         string sqlPostgre = "select count(relname) from pg_class where relname in (" + listaTabelas.ToString().ToLower() + ") and relkind='r'; ";
@@ -269,5 +269,88 @@ namespace _solrezo.Caseboard.BLL
         {
             return valor?.Replace("'", "''");
         }
+    }
+
+    /// <summary>
+    /// The analysis database's own tables, named as the SQL of the DAL names them; VerificaSeTabelasCBExistem counts them.
+    /// </summary>
+    public enum tabelasSistema
+    {
+        cbalerta,
+        cbalertadefinicao,
+        cbanexos,
+        cbarquivo,
+        cbbasesintegradas,
+        cbboard,
+        cbbuscavisualproxy,
+        cbconjunto,
+        cbconjunto_entidade,
+        cbconjunto_ligacao,
+        cbdigital,
+        cbdigital_templates,
+        cbdocs_node,
+        cbdocs_workflow,
+        cbentidades,
+        cbequipe_workflow,
+        cbfaces,
+        cbfotoface,
+        cbgrafico,
+        cbgrupo,
+        cbgrupo_usuario,
+        cbintegrantes_workflow,
+        cbleitura,
+        cbligacoes,
+        cblink,
+        cblog,
+        cblogerro,
+        cbmapa,
+        cbmodelo,
+        cbnode_workflow,
+        cbobjeto,
+        cboperacoes_pastas,
+        cboperacoestel_casorelacionado,
+        cboperacoestel_entidadesimportadas,
+        cboperacoestel_envolvimento,
+        cboperacoestel_ligacoesimportadas,
+        cboperacoestel_pastas,
+        cboperacoestel_relacaoenvolvimento,
+        cboperacoestel_relacoesenvolvimento,
+        cboperacoestel_relacoespasta,
+        cboperacoestel_status,
+        cbparametros,
+        cbparceiros,
+        cbpastasusuario,
+        cbpesquisavisual,
+        cbpesquisavisualpontuada,
+        cbproxyws,
+        cbrelacaorequisicoes,
+        cbrequisicoes,
+        cbrespostas,
+        cbsegmentacaoarquivo,
+        cbsegmentacaoentidade,
+        cbsegmentacaoligacao,
+        cbsegmentacaoobjeto,
+        cbusuario,
+        cbusuario_ad,
+        cbusuarios,
+        cbwebservice,
+        cbworkflow,
+        cbworkflow_arquivo,
+        cbworkflow_comentarios,
+        cbworkflow_conclusaoequipe,
+        cbworkflow_entidadearquivo,
+        cbworkflow_envolvimento,
+        cbworkflow_fluxocaso,
+        cbworkflow_log_tarefas,
+        cbworkflow_mensagem,
+        cbworkflow_node_sequencia,
+        cbworkflow_notificacao,
+        cbworkflow_pastas,
+        cbworkflow_processos,
+        cbworkflow_selecao_gateway,
+        cbworkflow_solicitacoes,
+        cbworkflow_statuscaso,
+        cbworkflow_tarefa_documentos,
+        cbworkflow_tarefausuario
     }
 }
