@@ -72,6 +72,31 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void IMessagesComeGroupedByChatWithTheirAttachments()
+        {
+            var sms = Banco("sms.db",
+                "CREATE TABLE message(ROWID INTEGER PRIMARY KEY, handle_id INTEGER, date INTEGER, is_from_me INTEGER, is_read INTEGER, text TEXT, service TEXT)",
+                "CREATE TABLE chat(ROWID INTEGER PRIMARY KEY, chat_identifier TEXT)",
+                "CREATE TABLE chat_message_join(chat_id INTEGER, message_id INTEGER)",
+                "CREATE TABLE attachment(ROWID INTEGER PRIMARY KEY, mime_type TEXT, transfer_name TEXT)",
+                "CREATE TABLE message_attachment_join(message_id INTEGER, attachment_id INTEGER)",
+                "INSERT INTO chat VALUES (1, 'ana@icloud.com'), (2, '+5521900001111')",
+                $"INSERT INTO message VALUES (1, 1, {T0}000000000, 0, 1, 'oi', 'iMessage'), (2, 1, {T0 + 60}000000000, 1, 0, 'foto', 'iMessage'), (3, 2, {T0}000000000, 0, 1, 'sms', 'SMS')",
+                "INSERT INTO chat_message_join VALUES (1, 1), (1, 2), (2, 3)",
+                "INSERT INTO attachment VALUES (1, 'image/jpeg', 'IMG_1.jpg')",
+                "INSERT INTO message_attachment_join VALUES (2, 1)");
+
+            var chat = Assert.Single(IphoneBO.GetChatsIMessage(sms));
+
+            Assert.Equal(new[] { "oi", "foto" }, chat.ListaMensagens.Select(m => m.Texto));
+            Assert.Equal(new[] { false, true }, chat.ListaMensagens.Select(m => m.Enviada));
+            Assert.Equal(new[] { "", "IMG_1.jpg" }, chat.ListaMensagens.Select(m => m.Anexo));
+            Assert.Equal(D0.ToLocalTime(), chat.DataPrimeiraMensagem);
+            Assert.Equal(D0.AddMinutes(1).ToLocalTime(), chat.DataUltimaMensagem);
+            Assert.Equal(1, IphoneBO.GetChatsIMessageContador(sms));
+        }
+
+        [Fact]
         public void ContactsComeFromAddressBookWithNumbersDeduplicatedAndEmailsApart()
         {
             var agenda = Banco("AddressBook.sqlitedb",
