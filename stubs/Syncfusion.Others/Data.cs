@@ -1,0 +1,22 @@
+// Stand-in for Syncfusion.Data.WPF (Syncfusion.Data): the grid's group and record entries.
+namespace Syncfusion.Data
+{
+    public class NodeEntry
+    {
+        public int Level { get; set; }
+    }
+
+    public class RecordEntry : NodeEntry
+    {
+        public RecordEntry(object data) { Data = data; }
+        public object Data { get; }
+    }
+
+    public class Group : NodeEntry
+    {
+        public object Key { get; set; }
+        public List<RecordEntry> Records { get; } = new List<RecordEntry>();
+    }
+
+    public class VirtualGroup : Group { }
+}

@@ -1,0 +1,156 @@
+// Stand-in for Syncfusion.SfGrid.WPF (Syncfusion.UI.Xaml.Grid): SfDataGrid as a plain WPF DataGrid, its columns as
+// DataGrid template columns showing the MappingName property, with only the members, events and enums the UI uses.
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Markup;
+
+[assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.UI.Xaml.Grid")]
+
+namespace Syncfusion.UI.Xaml.Grid
+{
+    public enum GridSelectionMode { None, Single, Multiple, Extended }
+    public enum GridSelectionUnit { Row, Cell, Any }
+    public enum GridLengthUnitType { None, Auto, AutoWithLastColumnFill, AutoLastColumnFill, SizeToCells, SizeToHeader, Star }
+    public enum FilterRowPosition { None, Top, Bottom, FixedTop }
+
+    public class GridSelectionChangedEventArgs : EventArgs
+    {
+        public GridSelectionChangedEventArgs(IList added, IList removed) { AddedItems = added; RemovedItems = removed; }
+        public IList AddedItems { get; }
+        public IList RemovedItems { get; }
+    }
+    public delegate void GridSelectionChangedEventHandler(object sender, GridSelectionChangedEventArgs e);
+
+    public class GridCellToolTipOpeningEventArgs : EventArgs
+    {
+        public ToolTip ToolTip { get; set; }
+        public object Record { get; set; }
+        public GridColumn Column { get; set; }
+    }
+    public class CurrentCellActivatedEventArgs : EventArgs { }
+    public class CurrentCellRequestNavigateEventArgs : EventArgs
+    {
+        public object NavigateText { get; set; }
+        public object RowData { get; set; }
+    }
+    public class GridDetailsViewCollapsingEventArgs : EventArgs
+    {
+        public bool Cancel { get; set; }
+        public object Record { get; set; }
+    }
+
+    /// <summary>Grid: a DataGrid with the Syncfusion names for selection, sizing and editing.</summary>
+    public class SfDataGrid : DataGrid
+    {
+        public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register(nameof(SelectionMode), typeof(GridSelectionMode), typeof(SfDataGrid),
+            new PropertyMetadata(GridSelectionMode.Single, (d, e) => ((DataGrid)d).SetValue(DataGrid.SelectionModeProperty,
+                (GridSelectionMode)e.NewValue is GridSelectionMode.Single or GridSelectionMode.None ? DataGridSelectionMode.Single : DataGridSelectionMode.Extended)));
+        public static readonly DependencyProperty ColumnSizerProperty = DependencyProperty.Register(nameof(ColumnSizer), typeof(GridLengthUnitType), typeof(SfDataGrid),
+            new PropertyMetadata(GridLengthUnitType.None, (d, e) => ((DataGrid)d).ColumnWidth = (GridLengthUnitType)e.NewValue switch
+            {
+                GridLengthUnitType.Star or GridLengthUnitType.AutoWithLastColumnFill or GridLengthUnitType.AutoLastColumnFill => new DataGridLength(1, DataGridLengthUnitType.Star),
+                GridLengthUnitType.SizeToHeader => DataGridLength.SizeToHeader,
+                GridLengthUnitType.SizeToCells => DataGridLength.SizeToCells,
+                _ => DataGridLength.Auto
+            }));
+
+        public SfDataGrid()
+        {
+            base.SelectionMode = DataGridSelectionMode.Single;
+            base.SelectionChanged += (s, e) => { if (ReferenceEquals(e.OriginalSource, this)) SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(e.AddedItems, e.RemovedItems)); };
+        }
+
+        public new GridSelectionMode SelectionMode { get => (GridSelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
+        public new GridSelectionUnit SelectionUnit
+        {
+            get => base.SelectionUnit == DataGridSelectionUnit.Cell ? GridSelectionUnit.Cell : GridSelectionUnit.Row;
+            set => base.SelectionUnit = value == GridSelectionUnit.Cell ? DataGridSelectionUnit.Cell : DataGridSelectionUnit.FullRow;
+        }
+        public new event GridSelectionChangedEventHandler SelectionChanged;
+        public GridLengthUnitType ColumnSizer { get => (GridLengthUnitType)GetValue(ColumnSizerProperty); set => SetValue(ColumnSizerProperty, value); }
+        public bool AllowEditing { get => !IsReadOnly; set => IsReadOnly = !value; }
+        public bool AllowSorting { get => CanUserSortColumns; set => CanUserSortColumns = value; }
+        public bool AllowGrouping { get; set; }
+        public bool AllowFiltering { get; set; }
+        public bool AllowDraggingRows { get; set; }
+        public bool ShowGroupDropArea { get; set; }
+        public bool ShowToolTip { get; set; }
+        public bool AutoGenerateRelations { get; set; }
+        public bool EnableDataVirtualization { get => EnableRowVirtualization; set => EnableRowVirtualization = value; }
+        public FilterRowPosition FilterRowPosition { get; set; }
+        public double HeaderRowHeight { get => ColumnHeaderHeight; set => ColumnHeaderHeight = value; }
+        public bool ShowRowHeader
+        {
+            get => HeadersVisibility.HasFlag(DataGridHeadersVisibility.Row);
+            set => HeadersVisibility = value ? DataGridHeadersVisibility.All : DataGridHeadersVisibility.Column;
+        }
+        public ObservableCollection<GridViewDefinition> DetailsViewDefinition { get; } = new ObservableCollection<GridViewDefinition>();
+        public ContextMenu GroupCaptionContextMenu { get; set; }
+        public ContextMenu RecordContextMenu { get; set; }
+
+        public event EventHandler<GridCellToolTipOpeningEventArgs> CellToolTipOpening;
+        public event EventHandler<CurrentCellActivatedEventArgs> CurrentCellActivated;
+        public event EventHandler<CurrentCellRequestNavigateEventArgs> CurrentCellRequestNavigate;
+        public event EventHandler<GridDetailsViewCollapsingEventArgs> DetailsViewCollapsing;
+
+        protected override void OnCurrentCellChanged(EventArgs e)
+        {
+            base.OnCurrentCellChanged(e);
+            CurrentCellActivated?.Invoke(this, new CurrentCellActivatedEventArgs());
+        }
+    }
+
+    /// <summary>Relation shown under a record: the property holding the child rows and the grid showing them.</summary>
+    [ContentProperty(nameof(DataGrid))]
+    public class GridViewDefinition : DependencyObject
+    {
+        public string RelationalColumn { get; set; }
+        public SfDataGrid DataGrid { get; set; }
+    }
+
+    /// <summary>Column: a DataGrid template column; with no CellTemplate it shows the MappingName property as text.</summary>
+    public class GridColumn : DataGridTemplateColumn
+    {
+        public static readonly DependencyProperty HeaderTextProperty = DependencyProperty.Register(nameof(HeaderText), typeof(string), typeof(GridColumn),
+            new PropertyMetadata(null, (d, e) => ((GridColumn)d).Header = e.NewValue));
+        public static readonly DependencyProperty MappingNameProperty = DependencyProperty.Register(nameof(MappingName), typeof(string), typeof(GridColumn),
+            new PropertyMetadata(null, (d, e) => ((GridColumn)d).SortMemberPath = (string)e.NewValue));
+
+        public string HeaderText { get => (string)GetValue(HeaderTextProperty); set => SetValue(HeaderTextProperty, value); }
+        public string MappingName { get => (string)GetValue(MappingNameProperty); set => SetValue(MappingNameProperty, value); }
+        public bool IsHidden { get => Visibility != Visibility.Visible; set => Visibility = value ? Visibility.Collapsed : Visibility.Visible; }
+        public bool ShowToolTip { get; set; }
+        public bool ShowHeaderToolTip { get; set; }
+        public bool AllowEditing { get => !IsReadOnly; set => IsReadOnly = !value; }
+        public TextAlignment TextAlignment { get; set; }
+        public string StringFormat { get; set; }
+
+        protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
+        {
+            if (CellTemplate != null || string.IsNullOrEmpty(MappingName)) return base.GenerateElement(cell, dataItem);
+            var text = new TextBlock { TextAlignment = TextAlignment, Margin = new Thickness(2, 0, 2, 0) };
+            text.SetBinding(TextBlock.TextProperty, new Binding(MappingName) { StringFormat = StringFormat });
+            return text;
+        }
+    }
+
+    public class GridTextColumn : GridColumn { }
+    public class GridTemplateColumn : GridColumn { }
+    public class GridHyperlinkColumn : GridColumn { }
+    public class GridDateTimeColumn : GridColumn { }
+    public class GridNumericColumn : GridColumn
+    {
+        public int NumberDecimalDigits { get => digits; set { digits = value; StringFormat = "N" + value; } }
+        private int digits;
+    }
+    public class GridCurrencyColumn : GridColumn
+    {
+        public GridCurrencyColumn() { StringFormat = "C"; }
+    }
+
+    /// <summary>Row header cell, a target of styles.</summary>
+    public class GridRowHeaderCell : ContentControl { }
+}

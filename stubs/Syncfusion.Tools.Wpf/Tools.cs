@@ -1,0 +1,186 @@
+// Stand-in for Syncfusion.Tools.Wpf (Syncfusion.Windows.Tools.Controls): TabControlExt, TabItemExt, DockingManager,
+// DropDownButtonAdv and ColorPickerPalette as plain WPF controls, with only the members the UI uses.
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+using System.Windows.Media;
+
+[assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.Windows.Tools.Controls")]
+
+namespace Syncfusion.Windows.Tools.Controls
+{
+    public enum CloseButtonType { Common, Individual, Both, Hide, IndividualOnMouseOver, Extended }
+
+    public class SelectedItemChangedEventArgs : EventArgs
+    {
+        public SelectedItemChangedEventArgs(object newItem, object oldItem) { NewSelectedItem = newItem; OldSelectedItem = oldItem; }
+        public object NewSelectedItem { get; }
+        public object OldSelectedItem { get; }
+    }
+
+    public delegate void SelectedItemChangedEventHandler(object sender, SelectedItemChangedEventArgs e);
+
+    public class CloseTabEventArgs : RoutedEventArgs
+    {
+        public TabItemExt TargetTabItem { get; set; }
+    }
+
+    /// <summary>Tab control: here a TabControl that also reports its selection through SelectedItemChangedEvent.</summary>
+    public class TabControlExt : TabControl
+    {
+        public CloseButtonType CloseButtonType { get; set; }
+        public bool ShowTabListContextMenu { get; set; }
+        public bool ShowTabItemContextMenu { get; set; }
+        public event SelectedItemChangedEventHandler SelectedItemChangedEvent;
+        public event SelectedItemChangedEventHandler SelectedIndexChanged;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            if (!ReferenceEquals(e.OriginalSource, this)) return;
+            var args = new SelectedItemChangedEventArgs(e.AddedItems.Count > 0 ? e.AddedItems[0] : null, e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null);
+            SelectedItemChangedEvent?.Invoke(this, args);
+            SelectedIndexChanged?.Invoke(this, args);
+        }
+
+        protected override DependencyObject GetContainerForItemOverride() => new TabItemExt();
+        protected override bool IsItemItsOwnContainerOverride(object item) => item is TabItem;
+    }
+
+    public class TabItemExt : TabItem
+    {
+    }
+
+    public enum DockState { Dock, Float, Hidden, AutoHidden, Document }
+    public enum DockSide { Left, Top, Right, Bottom, Tabbed, None }
+
+    /// <summary>Docking host: here a ContentControl that lays its children out in a Grid; State and
+    /// SideInDockedMode are kept on each child.</summary>
+    [ContentProperty(nameof(Children))]
+    public class DockingManager : ContentControl
+    {
+        private readonly Grid host = new Grid();
+        public DockingManager() { Content = host; }
+        public UIElementCollection Children => host.Children;
+        public bool UseDocumentContainer { get; set; }
+
+        public static readonly DependencyProperty StateProperty = DependencyProperty.RegisterAttached("State", typeof(DockState), typeof(DockingManager), new PropertyMetadata(DockState.Dock));
+        public static DockState GetState(DependencyObject o) => (DockState)o.GetValue(StateProperty);
+        public static void SetState(DependencyObject o, DockState v) => o.SetValue(StateProperty, v);
+
+        public static readonly DependencyProperty SideInDockedModeProperty = DependencyProperty.RegisterAttached("SideInDockedMode", typeof(DockSide), typeof(DockingManager), new PropertyMetadata(DockSide.Left));
+        public static DockSide GetSideInDockedMode(DependencyObject o) => (DockSide)o.GetValue(SideInDockedModeProperty);
+        public static void SetSideInDockedMode(DependencyObject o, DockSide v) => o.SetValue(SideInDockedModeProperty, v);
+    }
+
+    public enum SizeMode { Small, Normal, Large }
+    public enum DropDownPlacement { Left, Right, Top, Bottom }
+
+    /// <summary>Button with a drop-down: here a ToggleButton that shows its content in a popup below it.</summary>
+    [ContentProperty(nameof(DropDownContent))]
+    public class DropDownButtonAdv : ToggleButton
+    {
+        private readonly Popup popup = new Popup { StaysOpen = false };
+
+        public static readonly DependencyProperty LabelProperty = DependencyProperty.Register(nameof(Label), typeof(string), typeof(DropDownButtonAdv),
+            new PropertyMetadata(null, (d, e) => ((DropDownButtonAdv)d).UpdateFace()));
+        public static readonly DependencyProperty SmallIconProperty = DependencyProperty.Register(nameof(SmallIcon), typeof(ImageSource), typeof(DropDownButtonAdv),
+            new PropertyMetadata(null, (d, e) => ((DropDownButtonAdv)d).UpdateFace()));
+        public static readonly DependencyProperty LargeIconProperty = DependencyProperty.Register(nameof(LargeIcon), typeof(ImageSource), typeof(DropDownButtonAdv),
+            new PropertyMetadata(null, (d, e) => ((DropDownButtonAdv)d).UpdateFace()));
+        public static readonly DependencyProperty IsDropDownOpenProperty = DependencyProperty.Register(nameof(IsDropDownOpen), typeof(bool), typeof(DropDownButtonAdv),
+            new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((DropDownButtonAdv)d).OnIsDropDownOpenChanged((bool)e.NewValue)));
+
+        public DropDownButtonAdv()
+        {
+            popup.PlacementTarget = this;
+            popup.Closed += (s, e) => { IsDropDownOpen = false; DropDownClosed?.Invoke(this, new RoutedEventArgs()); };
+            Click += (s, e) => IsDropDownOpen = IsChecked == true;
+        }
+
+        public string Label { get => (string)GetValue(LabelProperty); set => SetValue(LabelProperty, value); }
+        public ImageSource SmallIcon { get => (ImageSource)GetValue(SmallIconProperty); set => SetValue(SmallIconProperty, value); }
+        public ImageSource LargeIcon { get => (ImageSource)GetValue(LargeIconProperty); set => SetValue(LargeIconProperty, value); }
+        public bool IsDropDownOpen { get => (bool)GetValue(IsDropDownOpenProperty); set => SetValue(IsDropDownOpenProperty, value); }
+        public SizeMode SizeMode { get; set; }
+        public DropDownPlacement DropDownContextMenuPlacement
+        {
+            get => popup.Placement == PlacementMode.Right ? DropDownPlacement.Right : DropDownPlacement.Bottom;
+            set => popup.Placement = value == DropDownPlacement.Right ? PlacementMode.Right : value == DropDownPlacement.Left ? PlacementMode.Left : value == DropDownPlacement.Top ? PlacementMode.Top : PlacementMode.Bottom;
+        }
+        public object DropDownContent { get => popup.Child; set => popup.Child = value as UIElement ?? new ContentControl { Content = value }; }
+        public event RoutedEventHandler DropDownClosed;
+
+        private void OnIsDropDownOpenChanged(bool open) { popup.IsOpen = open; IsChecked = open; }
+
+        private void UpdateFace()
+        {
+            var icon = SizeMode == SizeMode.Large ? LargeIcon ?? SmallIcon : SmallIcon ?? LargeIcon;
+            var panel = new StackPanel { Orientation = Orientation.Horizontal };
+            if (icon != null) panel.Children.Add(new Image { Source = icon, Width = 16, Height = 16, Margin = new Thickness(0, 0, 4, 0) });
+            if (Label != null) panel.Children.Add(new TextBlock { Text = Label, VerticalAlignment = VerticalAlignment.Center });
+            Content = panel;
+        }
+    }
+
+    public class SelectedBrushChangedEventArgs : EventArgs
+    {
+        public SelectedBrushChangedEventArgs(Brush newBrush, Brush oldBrush) { NewBrush = newBrush; OldBrush = oldBrush; }
+        public Brush NewBrush { get; }
+        public Brush OldBrush { get; }
+        public Color NewColor => (NewBrush as SolidColorBrush)?.Color ?? Colors.Transparent;
+    }
+
+    public delegate void SelectedBrushChangedEventHandler(object sender, SelectedBrushChangedEventArgs e);
+
+    /// <summary>Parameter of a colour-selection command: the brush chosen.</summary>
+    public class ColorSelectedCommandArgs
+    {
+        public ColorSelectedCommandArgs(Brush brush) { Brush = brush; }
+        public Brush Brush { get; }
+    }
+
+    /// <summary>Colour picker: here a ComboBox of the named colours; the chosen one is SelectedBrush/Color.</summary>
+    public class ColorPickerPalette : ComboBox
+    {
+        public static readonly DependencyProperty ColorProperty = DependencyProperty.Register(nameof(Color), typeof(Color), typeof(ColorPickerPalette),
+            new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ColorPickerPalette)d).OnColorChanged((Color)e.NewValue)));
+        public static readonly DependencyProperty SelectedBrushProperty = DependencyProperty.Register(nameof(SelectedBrush), typeof(Brush), typeof(ColorPickerPalette),
+            new PropertyMetadata(null, (d, e) => ((ColorPickerPalette)d).OnBrushChanged((Brush)e.NewValue, (Brush)e.OldValue)));
+
+        public ColorPickerPalette()
+        {
+            foreach (var p in typeof(Colors).GetProperties())
+            {
+                var c = (Color)p.GetValue(null);
+                var b = new SolidColorBrush(c);
+                Items.Add(new ComboBoxItem { Content = new Border { Background = b, Width = 40, Height = 14, ToolTip = p.Name }, Tag = c });
+            }
+        }
+
+        public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
+        public Brush SelectedBrush { get => (Brush)GetValue(SelectedBrushProperty); set => SetValue(SelectedBrushProperty, value); }
+        public event SelectedBrushChangedEventHandler SelectedBrushChanged;
+        public event SelectedBrushChangedEventHandler ColorChanged;
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            if (SelectedItem is ComboBoxItem { Tag: Color c }) Color = c;
+        }
+
+        private void OnColorChanged(Color c)
+        {
+            if ((SelectedBrush as SolidColorBrush)?.Color != c) SelectedBrush = new SolidColorBrush(c);
+        }
+
+        private void OnBrushChanged(Brush n, Brush o)
+        {
+            if (n is SolidColorBrush s && s.Color != Color) Color = s.Color;
+            var args = new SelectedBrushChangedEventArgs(n, o);
+            SelectedBrushChanged?.Invoke(this, args);
+            ColorChanged?.Invoke(this, args);
+        }
+    }
+}
