@@ -5,7 +5,9 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
+using System.IO;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 
 [assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.UI.Xaml.Charts")]
 
@@ -27,6 +29,17 @@ namespace Syncfusion.UI.Xaml.Charts
     public enum ChartSymbol { Custom, Ellipse, Cross, Diamond, Hexagon, HorizontalLine, InvertedTriangle, Pentagon, Plus, Square, Triangle, VerticalLine }
     public enum ChartColorPalette { None, Metro, Custom }
     public enum ChartLegendIcon { None, Circle, Rectangle }
+    public enum SelectionMode { MouseClick, MouseMove }
+
+    public static class ChartTooltip
+    {
+        public static readonly DependencyProperty HorizontalOffsetProperty = DependencyProperty.RegisterAttached("HorizontalOffset", typeof(double), typeof(ChartTooltip));
+        public static readonly DependencyProperty VerticalOffsetProperty = DependencyProperty.RegisterAttached("VerticalOffset", typeof(double), typeof(ChartTooltip));
+        public static readonly DependencyProperty ShowDurationProperty = DependencyProperty.RegisterAttached("ShowDuration", typeof(int), typeof(ChartTooltip));
+        public static void SetHorizontalOffset(UIElement o, double v) => o.SetValue(HorizontalOffsetProperty, v);
+        public static void SetVerticalOffset(UIElement o, double v) => o.SetValue(VerticalOffsetProperty, v);
+        public static void SetShowDuration(UIElement o, int v) => o.SetValue(ShowDurationProperty, v);
+    }
 
     /// <summary>Chart: a plain Control keeping its axes, series, legend, behaviours, annotations and watermark.</summary>
     [ContentProperty(nameof(Series))]
@@ -43,6 +56,18 @@ namespace Syncfusion.UI.Xaml.Charts
         public ChartColorPalette Palette { get; set; }
         public ChartColorModel ColorModel { get; set; }
         public event EventHandler<ChartSelectionChangedEventArgs> SelectionChanged;
+
+        /// <summary>Prints the chart as it is laid out on screen.</summary>
+        public void Print() => new PrintDialog().PrintVisual(this, Header as string ?? Name);
+
+        /// <summary>Writes the chart, as laid out on screen, as an image in the encoder's format.</summary>
+        public void Save(Stream stream, BitmapEncoder encoder)
+        {
+            var bmp = new RenderTargetBitmap(Math.Max(1, (int)ActualWidth), Math.Max(1, (int)ActualHeight), 96, 96, PixelFormats.Pbgra32);
+            bmp.Render(this);
+            encoder.Frames.Add(BitmapFrame.Create(bmp));
+            encoder.Save(stream);
+        }
     }
 
     public class ChartSeriesCollection : ObservableCollection<ChartSeries> { }
@@ -54,12 +79,33 @@ namespace Syncfusion.UI.Xaml.Charts
         public bool ShowGridLines { get; set; } = true;
         public bool EnableScrollBar { get; set; }
         public bool EnableAutoScrollingDelta { get; set; }
+        public double AutoScrollingDelta { get; set; }
+        public bool IsInversed { get; set; }
+        public double LabelExtent { get; set; }
+        public double LabelRotationAngle { get; set; }
+        public AxisElementPosition LabelsPosition { get; set; }
+        public bool OpposedPosition { get; set; }
+        public double PlotOffset { get; set; }
+        public ObservableCollection<object> VisibleLabels { get; } = new ObservableCollection<object>();
     }
-    public abstract class ChartAxisBase2D : ChartAxis { }
+    public abstract class ChartAxisBase2D : ChartAxis
+    {
+        public bool EnableTouchMode { get; set; }
+        public ChartStripLines StripLines { get; set; } = new ChartStripLines();
+    }
     public abstract class RangeAxisBase : ChartAxisBase2D { }
-    public class NumericalAxis : RangeAxisBase { }
+    public class NumericalAxis : RangeAxisBase
+    {
+        public double? Minimum { get; set; }
+        public double? Maximum { get; set; }
+        public NumericalPadding RangePadding { get; set; }
+    }
     public class CategoryAxis : ChartAxisBase2D { }
-    public class DateTimeAxis : RangeAxisBase { }
+    public class DateTimeAxis : RangeAxisBase
+    {
+        public DateTime? Minimum { get; set; }
+        public DateTime? Maximum { get; set; }
+    }
 
     public abstract class ChartSeries : Control
     {
@@ -69,6 +115,34 @@ namespace Syncfusion.UI.Xaml.Charts
         public Brush Interior { get; set; }
         public ChartColorPalette Palette { get; set; }
         public ChartColorModel ColorModel { get; set; }
+        public bool EnableAnimation { get; set; }
+        public string SegmentColorPath { get; set; }
+        public Brush SegmentSelectionBrush { get; set; }
+        public int SelectedIndex { get; set; } = -1;
+        public bool ShowTooltip { get; set; }
+        public DataTemplate TooltipTemplate { get; set; }
+        public DataTemplate CustomTemplate { get; set; }
+        public double SegmentSpacing { get; set; }
+        public ChartLegendIcon LegendIcon { get; set; }
+        public bool ListenPropertyChange { get; set; }
+        public bool IsSortData { get; set; }
+        public SortingAxis SortBy { get; set; }
+        public Direction SortDirection { get; set; }
+        public Visibility VisibilityOnLegend { get; set; }
+        public bool IsClosed { get; set; }
+        public ObservableCollection<Trendline> Trendlines { get; } = new ObservableCollection<Trendline>();
+        protected ObservableCollection<ChartSegment> Segments { get; } = new ObservableCollection<ChartSegment>();
+
+        /// <summary>Copies this series' settings onto the given series and returns it.</summary>
+        protected virtual DependencyObject CloneSeries(DependencyObject obj)
+        {
+            if (obj is ChartSeries c)
+            {
+                c.ItemsSource = ItemsSource; c.XBindingPath = XBindingPath; c.Label = Label; c.Interior = Interior;
+                if (c is XyDataSeries xy && this is XyDataSeries me) xy.YBindingPath = me.YBindingPath;
+            }
+            return obj;
+        }
     }
     public abstract class AdornmentSeries : ChartSeries
     {
@@ -90,20 +164,57 @@ namespace Syncfusion.UI.Xaml.Charts
     public class StackingColumn100Series : XyDataSeries { }
     public class StackingBar100Series : XyDataSeries { }
     public class StackingArea100Series : XyDataSeries { }
+    public class StackingColumnSeries : XyDataSeries { }
+    public class StackingBarSeries : XyDataSeries { }
+    public class StackingAreaSeries : XyDataSeries { }
+    public class AreaSeries : XyDataSeries { }
+    public class SplineSeries : XyDataSeries { }
+    public class SplineAreaSeries : XyDataSeries { }
+    public class StepLineSeries : XyDataSeries { }
+    public class StepAreaSeries : XyDataSeries { }
+    public class ScatterSeries : XyDataSeries { }
     public class PieSeries : AdornmentSeries
     {
         public string YBindingPath { get; set; }
     }
+    public class DoughnutSeries : PieSeries { }
+    public class FunnelSeries : AdornmentSeries
+    {
+        public string YBindingPath { get; set; }
+    }
+    public class PyramidSeries : FunnelSeries { }
 
-    public class ChartAdornmentInfo : FrameworkElement
+    public class Trendline : Control
+    {
+        public TrendlineType Type { get; set; }
+        public int PolynomialOrder { get; set; }
+        public Brush Stroke { get; set; }
+    }
+
+    public class ChartAdornmentInfo : Control
     {
         public bool ShowLabel { get; set; }
+        public bool ShowMarker { get; set; }
+        public bool ShowConnectorLine { get; set; }
+        public double ConnectorHeight { get; set; }
+        public AdornmentsPosition AdornmentsPosition { get; set; }
+        public AdornmentsLabelPosition LabelPosition { get; set; }
+        public DataTemplate LabelTemplate { get; set; }
+        public LabelContent SegmentLabelContent { get; set; }
+        public string SegmentLabelFormat { get; set; }
+        public ChartSymbol Symbol { get; set; }
+        public double SymbolHeight { get; set; }
+        public double SymbolWidth { get; set; }
+        public Brush SymbolInterior { get; set; }
+        public Brush SymbolStroke { get; set; }
+        public DataTemplate SymbolTemplate { get; set; }
     }
     public class ChartAdornment : FrameworkElement { }
 
-    public class ChartLegend : ContentControl
+    public class ChartLegend : ItemsControl
     {
         public ChartDock DockPosition { get; set; }
+        public Visibility CheckBoxVisibility { get; set; }
     }
 
     public abstract class ChartBehavior : FrameworkElement { }
@@ -111,11 +222,14 @@ namespace Syncfusion.UI.Xaml.Charts
     {
         public bool EnablePanning { get; set; }
         public bool EnableMouseWheelZooming { get; set; }
+        public bool EnableSelectionZooming { get; set; }
+        public ZoomMode ZoomMode { get; set; }
     }
     public class ChartSelectionBehavior : ChartBehavior
     {
         public bool EnableSegmentSelection { get; set; }
         public SelectionStyle SelectionStyle { get; set; }
+        public SelectionMode SelectionMode { get; set; }
     }
 
     public class ChartSegment : DependencyObject
@@ -123,23 +237,51 @@ namespace Syncfusion.UI.Xaml.Charts
         public object Item { get; set; }
         public ChartSeries Series { get; set; }
     }
-    public class ColumnSegment : ChartSegment { }
+    public class ColumnSegment : ChartSegment
+    {
+        public double YData { get; set; }
+    }
 
     public class ChartSelectionChangedEventArgs : EventArgs
     {
-        public IList<ChartSegment> SelectedSegments { get; set; } = new List<ChartSegment>();
+        public List<ChartSegment> SelectedSegments { get; set; } = new List<ChartSegment>();
     }
 
+    /// <summary>Brushes of a palette: the custom brushes, or a fixed set of plain colours for Metro.</summary>
     public class ChartColorModel : DependencyObject
     {
-        public ObservableCollection<Brush> CustomBrushes { get; set; } = new ObservableCollection<Brush>();
+        private static readonly Brush[] Metro = { Brushes.SteelBlue, Brushes.OrangeRed, Brushes.SeaGreen, Brushes.Goldenrod, Brushes.MediumPurple,
+            Brushes.IndianRed, Brushes.Teal, Brushes.SlateGray, Brushes.DarkKhaki, Brushes.CornflowerBlue };
+        public ChartColorModel() { }
+        public ChartColorModel(ChartColorPalette palette) { Palette = palette; }
+        public ChartColorPalette Palette { get; set; }
+        public List<Brush> CustomBrushes { get; set; } = new List<Brush>();
+        public List<Brush> GetBrushes(ChartColorPalette palette) => palette switch
+        {
+            ChartColorPalette.Custom => CustomBrushes,
+            ChartColorPalette.Metro => Metro.ToList(),
+            _ => new List<Brush>()
+        };
     }
 
-    public class ChartStripLine : DependencyObject { }
+    public class ChartStripLine : Control
+    {
+        public double Start { get; set; }
+        public bool IsPixelWidth { get; set; }
+    }
     public class ChartStripLines : ObservableCollection<ChartStripLine> { }
 
     public class Annotation : ContentControl { }
-    public class HorizontalLineAnnotation : Annotation { }
+    public class HorizontalLineAnnotation : Annotation
+    {
+        public object X1 { get; set; }
+        public object X2 { get; set; }
+        public object Y1 { get; set; }
+        public CoordinateUnit CoordinateUnit { get; set; }
+        public bool ShowAxisLabel { get; set; }
+        public Brush Stroke { get; set; }
+        public double StrokeThickness { get; set; }
+    }
 
     public class Watermark : ContentControl { }
 }

@@ -15,7 +15,11 @@ namespace Syncfusion.Data
     public class Group : NodeEntry
     {
         public object Key { get; set; }
+        public bool IsExpanded { get; set; } = true;
+        public List<Group> Groups { get; set; }
+        public object Source { get; set; }
         public List<RecordEntry> Records { get; } = new List<RecordEntry>();
+        public List<NodeEntry> DisplayElements { get; } = new List<NodeEntry>();
     }
 
     public class VirtualGroup : Group { }

@@ -31,6 +31,10 @@ namespace Syncfusion.UI.Xaml.Grid
         public GridColumn Column { get; set; }
     }
     public class CurrentCellActivatedEventArgs : EventArgs { }
+    public class GridDetailsViewExpandedEventArgs : EventArgs
+    {
+        public object Record { get; set; }
+    }
     public class CurrentCellRequestNavigateEventArgs : EventArgs
     {
         public object NavigateText { get; set; }
@@ -90,6 +94,30 @@ namespace Syncfusion.UI.Xaml.Grid
         public ObservableCollection<GridViewDefinition> DetailsViewDefinition { get; } = new ObservableCollection<GridViewDefinition>();
         public ContextMenu GroupCaptionContextMenu { get; set; }
         public ContextMenu RecordContextMenu { get; set; }
+        public GroupColumnDescriptions GroupColumnDescriptions { get; } = new GroupColumnDescriptions();
+        public GridSelectionController SelectionController { get; set; }
+        public GridRowDragDropController RowDragDropController { get; set; } = new GridRowDragDropController();
+        public GridQueryableCollectionView View => new GridQueryableCollectionView(Items);
+
+        /// <summary>Selects the rows from startRowIndex to endRowIndex (row indexes as GridIndexResolver gives them).</summary>
+        public void SelectRows(int startRowIndex, int endRowIndex)
+        {
+            var from = GridIndexResolver.ResolveToRecordIndex(this, Math.Min(startRowIndex, endRowIndex));
+            var to = GridIndexResolver.ResolveToRecordIndex(this, Math.Max(startRowIndex, endRowIndex));
+            UnselectAll();
+            for (int i = Math.Max(0, from); i <= to && i < Items.Count; i++)
+                if (base.SelectionMode == DataGridSelectionMode.Extended) SelectedItems.Add(Items[i]); else SelectedItem = Items[i];
+        }
+
+        public void ClearSelections(bool exceptCurrentRow)
+        {
+            var current = CurrentItem;
+            UnselectAll();
+            if (exceptCurrentRow && current != null) SelectedItem = current;
+        }
+
+        public void RefreshColumns() => Items.Refresh();
+        public void ExpandAllDetailsView() { }
 
         public event EventHandler<GridCellToolTipOpeningEventArgs> CellToolTipOpening;
         public event EventHandler<CurrentCellActivatedEventArgs> CurrentCellActivated;
@@ -127,12 +155,15 @@ namespace Syncfusion.UI.Xaml.Grid
         public bool AllowEditing { get => !IsReadOnly; set => IsReadOnly = !value; }
         public TextAlignment TextAlignment { get; set; }
         public string StringFormat { get; set; }
+        public GridLengthUnitType ColumnSizer { get; set; }
+        public bool UseBindingValue { get; set; }
+        public BindingBase ValueBinding { get; set; }
 
         protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
         {
-            if (CellTemplate != null || string.IsNullOrEmpty(MappingName)) return base.GenerateElement(cell, dataItem);
+            if (CellTemplate != null || (string.IsNullOrEmpty(MappingName) && ValueBinding == null)) return base.GenerateElement(cell, dataItem);
             var text = new TextBlock { TextAlignment = TextAlignment, Margin = new Thickness(2, 0, 2, 0) };
-            text.SetBinding(TextBlock.TextProperty, new Binding(MappingName) { StringFormat = StringFormat });
+            text.SetBinding(TextBlock.TextProperty, ValueBinding ?? new Binding(MappingName) { StringFormat = StringFormat });
             return text;
         }
     }
@@ -151,6 +182,79 @@ namespace Syncfusion.UI.Xaml.Grid
         public GridCurrencyColumn() { StringFormat = "C"; }
     }
 
+    public class GroupColumnDescription
+    {
+        public string ColumnName { get; set; }
+        public IValueConverter Converter { get; set; }
+    }
+    public class GroupColumnDescriptions : ObservableCollection<GroupColumnDescription> { }
+
+    /// <summary>The grid's records seen as one top-level group (the stand-in grid does not group).</summary>
+    public class GridQueryableCollectionView
+    {
+        public GridQueryableCollectionView(IEnumerable items)
+        {
+            var top = new Syncfusion.Data.Group();
+            foreach (var i in items) { var r = new Syncfusion.Data.RecordEntry(i); top.Records.Add(r); top.DisplayElements.Add(r); }
+            TopLevelGroup = top;
+        }
+        public Syncfusion.Data.Group TopLevelGroup { get; }
+        public IList<Syncfusion.Data.RecordEntry> Records => TopLevelGroup.Records;
+    }
+
+    public class GridRowInfo
+    {
+        public int RowIndex { get; set; }
+        public object RowData { get; set; }
+    }
+
+    public class GridPointerEventArgs : EventArgs
+    {
+        public RoutedEventArgs OriginalEventArgs { get; set; }
+    }
+
+    /// <summary>Selection logic of a grid: the selected rows of the DataGrid it serves.</summary>
+    public class GridSelectionController
+    {
+        public GridSelectionController(SfDataGrid dataGrid) { DataGrid = dataGrid; }
+        public SfDataGrid DataGrid { get; }
+        public List<GridRowInfo> SelectedRows => DataGrid.SelectedItems.Cast<object>()
+            .Select(o => new GridRowInfo { RowData = o, RowIndex = GridIndexResolver.ResolveToRowIndex(DataGrid, DataGrid.Items.IndexOf(o)) }).ToList();
+        public virtual void HandlePointerOperations(GridPointerEventArgs args, Syncfusion.UI.Xaml.ScrollAxis.RowColumnIndex rowColumnIndex) { }
+        public void SelectRows(int startRowIndex, int endRowIndex) => DataGrid.SelectRows(startRowIndex, endRowIndex);
+    }
+
+    /// <summary>Row index (counting the header row) to record index and back.</summary>
+    public static class GridIndexResolver
+    {
+        public static int ResolveToRecordIndex(SfDataGrid grid, int rowIndex) => rowIndex < 0 ? rowIndex : rowIndex - 1;
+        public static int ResolveToRowIndex(SfDataGrid grid, int recordIndex) => recordIndex < 0 ? recordIndex : recordIndex + 1;
+    }
+
+    public class GridRowDragStartEventArgs : EventArgs { public bool ShowDragUI { get; set; } = true; }
+    public class GridRowDragOverEventArgs : EventArgs { public bool ShowDragUI { get; set; } = true; }
+    public class GridRowDropEventArgs : EventArgs { public bool ShowDragUI { get; set; } = true; }
+    public class GridRowDroppedEventArgs : EventArgs { public bool ShowDragUI { get; set; } = true; }
+
+    /// <summary>Row drag-and-drop events; the stand-in grid does not start row drags, so they are not raised.</summary>
+    public class GridRowDragDropController
+    {
+        public event EventHandler<GridRowDragStartEventArgs> DragStart;
+        public event EventHandler<GridRowDragOverEventArgs> DragOver;
+        public event EventHandler<GridRowDropEventArgs> Drop;
+        public event EventHandler<GridRowDroppedEventArgs> Dropped;
+    }
+
     /// <summary>Row header cell, a target of styles.</summary>
     public class GridRowHeaderCell : ContentControl { }
+}
+
+namespace Syncfusion.UI.Xaml.ScrollAxis
+{
+    public struct RowColumnIndex
+    {
+        public RowColumnIndex(int rowIndex, int columnIndex) { RowIndex = rowIndex; ColumnIndex = columnIndex; }
+        public int RowIndex { get; set; }
+        public int ColumnIndex { get; set; }
+    }
 }

@@ -19,9 +19,15 @@ namespace Syncfusion.UI.Xaml.Scheduler
         public string AppointmentBackground { get; set; }
     }
 
+    public class ScheduleAppointment
+    {
+        public object Data { get; set; }
+    }
+
     public class AppointmentEditorOpeningEventArgs : EventArgs
     {
         public bool Cancel { get; set; }
+        public ScheduleAppointment Appointment { get; set; }
     }
 
     public class SfScheduler : Control

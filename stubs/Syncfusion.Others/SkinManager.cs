@@ -5,8 +5,9 @@ namespace Syncfusion.SfSkinManager
 {
     public class Theme
     {
+        public Theme() { }
         public Theme(string themeName) { ThemeName = themeName; }
-        public string ThemeName { get; }
+        public string ThemeName { get; set; }
     }
 
     public static class SfSkinManager

@@ -9,17 +9,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Markup;
+using Syncfusion.UI.Xaml.Diagram.Controls;
 
 [assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.UI.Xaml.Diagram")]
 [assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.UI.Xaml.Diagram.Stencil")]
+[assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.UI.Xaml.Diagram.Controls")]
 
 namespace Syncfusion.UI.Xaml.Diagram
 {
     public enum BpmnShapeType { Activity, Event, Gateway, Message, DataObject, DataSource, Group, TextAnnotation }
-    public enum TaskType { None, Service, Receive, Send, InstantiatingReceive, Manual, BusinessRule, User, Script }
-    public enum GatewayType { None, Exclusive, Inclusive, Parallel, Complex, EventBased, ExclusiveEventBased, ParallelEventBased }
-    public enum EventType { Start, Intermediate, End, NonInterruptingStart, NonInterruptingIntermediate }
-    public enum ActivityType { None, Task, SubProcess }
     [Flags] public enum SelectorConstraints { None = 0, Resizer = 1, Rotator = 2, ConnectorSourceThumb = 4, ConnectorTargetThumb = 8, EndThumb = 16, QuickCommands = 32, Tooltip = 64, All = 127 }
     [Flags] public enum ResizerConstraints { None = 0, ShowOnDemand = 1, Default = 2 }
     [Flags] public enum GraphConstraints { None = 0, Bridging = 1, DragOut = 2, Default = 4 }
@@ -111,6 +109,7 @@ namespace Syncfusion.UI.Xaml.Diagram
         public object SelectedItems { get; set; } = new SelectorViewModel();
         public PageSettings PageSettings { get; set; } = new PageSettings();
         public GraphConstraints Constraints { get; set; } = GraphConstraints.Default;
+        public ResizerConstraints ResizerConstraints { get; set; }
         public IEnumerable<Type> KnownTypes { get; set; }
         public object Info => this;
         public IGraphCommands Commands => this;
@@ -261,6 +260,7 @@ namespace Syncfusion.UI.Xaml.Diagram
     public class AnnotationEditorViewModel
     {
         [DataMember] public object Content { get; set; }
+        [DataMember] public double RotateAngle { get; set; }
         public AnnotationConstraints Constraints { get; set; }
     }
 
@@ -277,4 +277,12 @@ namespace Syncfusion.UI.Xaml.Diagram.Stencil
 {
     /// <summary>Palette of shapes to drag onto a diagram: here a plain ItemsControl.</summary>
     public class Stencil : ItemsControl { }
+}
+
+namespace Syncfusion.UI.Xaml.Diagram.Controls
+{
+    public enum TaskType { None, Default, Service, ServiceTask, Send, Manual, BusinessRule, User, Script }
+    public enum GatewayType { None, Exclusive, Inclusive, Parallel }
+    public enum EventType { Start, End }
+    public enum ActivityType { None, Task, SubProcess }
 }

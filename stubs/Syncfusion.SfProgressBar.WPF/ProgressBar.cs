@@ -8,5 +8,6 @@ namespace Syncfusion.UI.Xaml.ProgressBar
 {
     public class SfLinearProgressBar : System.Windows.Controls.ProgressBar
     {
+        public double Progress { get => Value; set => Value = value; }
     }
 }

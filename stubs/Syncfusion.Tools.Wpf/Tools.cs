@@ -3,6 +3,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 
@@ -33,7 +34,7 @@ namespace Syncfusion.Windows.Tools.Controls
         public bool ShowTabListContextMenu { get; set; }
         public bool ShowTabItemContextMenu { get; set; }
         public event SelectedItemChangedEventHandler SelectedItemChangedEvent;
-        public event SelectedItemChangedEventHandler SelectedIndexChanged;
+        public event PropertyChangedCallback SelectedIndexChanged;
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
@@ -41,7 +42,7 @@ namespace Syncfusion.Windows.Tools.Controls
             if (!ReferenceEquals(e.OriginalSource, this)) return;
             var args = new SelectedItemChangedEventArgs(e.AddedItems.Count > 0 ? e.AddedItems[0] : null, e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null);
             SelectedItemChangedEvent?.Invoke(this, args);
-            SelectedIndexChanged?.Invoke(this, args);
+            SelectedIndexChanged?.Invoke(this, new DependencyPropertyChangedEventArgs(SelectedIndexProperty, args.OldSelectedItem == null ? -1 : Items.IndexOf(args.OldSelectedItem), SelectedIndex));
         }
 
         protected override DependencyObject GetContainerForItemOverride() => new TabItemExt();
@@ -111,8 +112,15 @@ namespace Syncfusion.Windows.Tools.Controls
         }
         public object DropDownContent { get => popup.Child; set => popup.Child = value as UIElement ?? new ContentControl { Content = value }; }
         public event RoutedEventHandler DropDownClosed;
+        public event RoutedEventHandler DropDownOpened;
+        public bool StaysOpen { get => popup.StaysOpen; set => popup.StaysOpen = value; }
 
-        private void OnIsDropDownOpenChanged(bool open) { popup.IsOpen = open; IsChecked = open; }
+        private void OnIsDropDownOpenChanged(bool open)
+        {
+            popup.IsOpen = open;
+            IsChecked = open;
+            if (open) DropDownOpened?.Invoke(this, new RoutedEventArgs());
+        }
 
         private void UpdateFace()
         {
@@ -132,8 +140,6 @@ namespace Syncfusion.Windows.Tools.Controls
         public Color NewColor => (NewBrush as SolidColorBrush)?.Color ?? Colors.Transparent;
     }
 
-    public delegate void SelectedBrushChangedEventHandler(object sender, SelectedBrushChangedEventArgs e);
-
     /// <summary>Parameter of a colour-selection command: the brush chosen.</summary>
     public class ColorSelectedCommandArgs
     {
@@ -145,7 +151,7 @@ namespace Syncfusion.Windows.Tools.Controls
     public class ColorPickerPalette : ComboBox
     {
         public static readonly DependencyProperty ColorProperty = DependencyProperty.Register(nameof(Color), typeof(Color), typeof(ColorPickerPalette),
-            new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ColorPickerPalette)d).OnColorChanged((Color)e.NewValue)));
+            new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ColorPickerPalette)d).OnColorChanged((Color)e.NewValue, e)));
         public static readonly DependencyProperty SelectedBrushProperty = DependencyProperty.Register(nameof(SelectedBrush), typeof(Brush), typeof(ColorPickerPalette),
             new PropertyMetadata(null, (d, e) => ((ColorPickerPalette)d).OnBrushChanged((Brush)e.NewValue, (Brush)e.OldValue)));
 
@@ -161,8 +167,10 @@ namespace Syncfusion.Windows.Tools.Controls
 
         public Color Color { get => (Color)GetValue(ColorProperty); set => SetValue(ColorProperty, value); }
         public Brush SelectedBrush { get => (Brush)GetValue(SelectedBrushProperty); set => SetValue(SelectedBrushProperty, value); }
-        public event SelectedBrushChangedEventHandler SelectedBrushChanged;
-        public event SelectedBrushChangedEventHandler ColorChanged;
+        public event EventHandler<SelectedBrushChangedEventArgs> SelectedBrushChanged;
+        public event PropertyChangedCallback ColorChanged;
+        /// <summary>Executed with a ColorSelectedCommandArgs each time a brush is chosen.</summary>
+        public ICommand SelectedCommand { get; set; }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
@@ -170,17 +178,18 @@ namespace Syncfusion.Windows.Tools.Controls
             if (SelectedItem is ComboBoxItem { Tag: Color c }) Color = c;
         }
 
-        private void OnColorChanged(Color c)
+        private void OnColorChanged(Color c, DependencyPropertyChangedEventArgs e)
         {
+            ColorChanged?.Invoke(this, e);
             if ((SelectedBrush as SolidColorBrush)?.Color != c) SelectedBrush = new SolidColorBrush(c);
         }
 
         private void OnBrushChanged(Brush n, Brush o)
         {
             if (n is SolidColorBrush s && s.Color != Color) Color = s.Color;
-            var args = new SelectedBrushChangedEventArgs(n, o);
-            SelectedBrushChanged?.Invoke(this, args);
-            ColorChanged?.Invoke(this, args);
+            SelectedBrushChanged?.Invoke(this, new SelectedBrushChangedEventArgs(n, o));
+            var args = new ColorSelectedCommandArgs(n);
+            if (SelectedCommand?.CanExecute(args) == true) SelectedCommand.Execute(args);
         }
     }
 }
