@@ -86,7 +86,12 @@ namespace Syncfusion.UI.Xaml.Charts
         public AxisElementPosition LabelsPosition { get; set; }
         public bool OpposedPosition { get; set; }
         public double PlotOffset { get; set; }
-        public ObservableCollection<object> VisibleLabels { get; } = new ObservableCollection<object>();
+        public ObservableCollection<ChartAxisLabel> VisibleLabels { get; } = new ObservableCollection<ChartAxisLabel>();
+    }
+    public class ChartAxisLabel
+    {
+        public object LabelContent { get; set; }
+        public double Position { get; set; }
     }
     public abstract class ChartAxisBase2D : ChartAxis
     {

@@ -21,6 +21,4 @@ namespace Syncfusion.Data
         public List<RecordEntry> Records { get; } = new List<RecordEntry>();
         public List<NodeEntry> DisplayElements { get; } = new List<NodeEntry>();
     }
-
-    public class VirtualGroup : Group { }
 }

@@ -204,6 +204,7 @@ namespace Syncfusion.UI.Xaml.Grid
 
     public class GridRowInfo
     {
+        public Syncfusion.Data.NodeEntry NodeEntry { get; set; }
         public int RowIndex { get; set; }
         public object RowData { get; set; }
     }
@@ -219,7 +220,7 @@ namespace Syncfusion.UI.Xaml.Grid
         public GridSelectionController(SfDataGrid dataGrid) { DataGrid = dataGrid; }
         public SfDataGrid DataGrid { get; }
         public List<GridRowInfo> SelectedRows => DataGrid.SelectedItems.Cast<object>()
-            .Select(o => new GridRowInfo { RowData = o, RowIndex = GridIndexResolver.ResolveToRowIndex(DataGrid, DataGrid.Items.IndexOf(o)) }).ToList();
+            .Select(o => new GridRowInfo { RowData = o, NodeEntry = new Syncfusion.Data.RecordEntry(o), RowIndex = GridIndexResolver.ResolveToRowIndex(DataGrid, DataGrid.Items.IndexOf(o)) }).ToList();
         public virtual void HandlePointerOperations(GridPointerEventArgs args, Syncfusion.UI.Xaml.ScrollAxis.RowColumnIndex rowColumnIndex) { }
         public void SelectRows(int startRowIndex, int endRowIndex) => DataGrid.SelectRows(startRowIndex, endRowIndex);
     }
@@ -227,8 +228,8 @@ namespace Syncfusion.UI.Xaml.Grid
     /// <summary>Row index (counting the header row) to record index and back.</summary>
     public static class GridIndexResolver
     {
-        public static int ResolveToRecordIndex(SfDataGrid grid, int rowIndex) => rowIndex < 0 ? rowIndex : rowIndex - 1;
-        public static int ResolveToRowIndex(SfDataGrid grid, int recordIndex) => recordIndex < 0 ? recordIndex : recordIndex + 1;
+        public static int ResolveToRecordIndex(this SfDataGrid grid, int rowIndex) => rowIndex < 0 ? rowIndex : rowIndex - 1;
+        public static int ResolveToRowIndex(this SfDataGrid grid, int recordIndex) => recordIndex < 0 ? recordIndex : recordIndex + 1;
     }
 
     public class GridRowDragStartEventArgs : EventArgs { public bool ShowDragUI { get; set; } = true; }
@@ -244,6 +245,9 @@ namespace Syncfusion.UI.Xaml.Grid
         public event EventHandler<GridRowDropEventArgs> Drop;
         public event EventHandler<GridRowDroppedEventArgs> Dropped;
     }
+
+    /// <summary>Group of records built for a grouped view.</summary>
+    public class VirtualGroup : Syncfusion.Data.Group { }
 
     /// <summary>Row header cell, a target of styles.</summary>
     public class GridRowHeaderCell : ContentControl { }

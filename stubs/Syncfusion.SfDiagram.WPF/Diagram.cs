@@ -17,7 +17,6 @@ using Syncfusion.UI.Xaml.Diagram.Controls;
 
 namespace Syncfusion.UI.Xaml.Diagram
 {
-    public enum BpmnShapeType { Activity, Event, Gateway, Message, DataObject, DataSource, Group, TextAnnotation }
     [Flags] public enum SelectorConstraints { None = 0, Resizer = 1, Rotator = 2, ConnectorSourceThumb = 4, ConnectorTargetThumb = 8, EndThumb = 16, QuickCommands = 32, Tooltip = 64, All = 127 }
     [Flags] public enum ResizerConstraints { None = 0, ShowOnDemand = 1, Default = 2 }
     [Flags] public enum GraphConstraints { None = 0, Bridging = 1, DragOut = 2, Default = 4 }
@@ -56,6 +55,8 @@ namespace Syncfusion.UI.Xaml.Diagram
     }
     public class ChangeEventArgs<TItem, TValue> : DiagramEventArgs
     {
+        public bool Cancel { get; set; }
+        public TValue InitialValue { get; set; }
         public TValue NewValue { get; set; }
         public TValue OldValue { get; set; }
     }
@@ -281,6 +282,7 @@ namespace Syncfusion.UI.Xaml.Diagram.Stencil
 
 namespace Syncfusion.UI.Xaml.Diagram.Controls
 {
+    public enum BpmnShapeType { Activity, Event, Gateway, TextAnnotation }
     public enum TaskType { None, Default, Service, ServiceTask, Send, Manual, BusinessRule, User, Script }
     public enum GatewayType { None, Exclusive, Inclusive, Parallel }
     public enum EventType { Start, End }
