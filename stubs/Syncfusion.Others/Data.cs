@@ -4,6 +4,7 @@ namespace Syncfusion.Data
     public class NodeEntry
     {
         public int Level { get; set; }
+        public virtual bool IsGroups => false;
     }
 
     public class RecordEntry : NodeEntry
@@ -15,6 +16,7 @@ namespace Syncfusion.Data
     public class Group : NodeEntry
     {
         public object Key { get; set; }
+        public override bool IsGroups => true;
         public bool IsExpanded { get; set; } = true;
         public List<Group> Groups { get; set; }
         public object Source { get; set; }
