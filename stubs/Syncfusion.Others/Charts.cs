@@ -152,6 +152,7 @@ namespace Syncfusion.UI.Xaml.Charts
     public abstract class AdornmentSeries : ChartSeries
     {
         public ChartAdornmentInfo AdornmentsInfo { get; set; }
+        public ObservableCollection<ChartAdornment> Adornments { get; } = new ObservableCollection<ChartAdornment>();
     }
     public abstract class CartesianSeries : AdornmentSeries
     {
@@ -181,6 +182,7 @@ namespace Syncfusion.UI.Xaml.Charts
     public class PieSeries : AdornmentSeries
     {
         public string YBindingPath { get; set; }
+        public CircularSeriesLabelPosition LabelPosition { get; set; }
     }
     public class DoughnutSeries : PieSeries { }
     public class FunnelSeries : AdornmentSeries
@@ -194,6 +196,11 @@ namespace Syncfusion.UI.Xaml.Charts
         public TrendlineType Type { get; set; }
         public int PolynomialOrder { get; set; }
         public Brush Stroke { get; set; }
+        public double StrokeThickness { get; set; }
+        public DoubleCollection StrokeDashArray { get; set; }
+        public string Label { get; set; }
+        public double ForwardForecast { get; set; }
+        public double BackwardForecast { get; set; }
     }
 
     public class ChartAdornmentInfo : Control
@@ -214,7 +221,10 @@ namespace Syncfusion.UI.Xaml.Charts
         public Brush SymbolStroke { get; set; }
         public DataTemplate SymbolTemplate { get; set; }
     }
-    public class ChartAdornment : FrameworkElement { }
+    public class ChartAdornment : FrameworkElement
+    {
+        public int SegmentIndex { get; set; }
+    }
 
     public class ChartLegend : ItemsControl
     {

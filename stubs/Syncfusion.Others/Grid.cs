@@ -65,6 +65,12 @@ namespace Syncfusion.UI.Xaml.Grid
         {
             base.SelectionMode = DataGridSelectionMode.Single;
             base.SelectionChanged += (s, e) => { if (ReferenceEquals(e.OriginalSource, this)) SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(e.AddedItems, e.RemovedItems)); };
+            // In cell selection the DataGrid reports cells, not rows: they are handed on as GridCellInfo.
+            SelectedCellsChanged += (s, e) =>
+            {
+                if (base.SelectionUnit == DataGridSelectionUnit.Cell)
+                    SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(e.AddedCells.Select(c => new GridCellInfo(c)).ToList(), e.RemovedCells.Select(c => new GridCellInfo(c)).ToList()));
+            };
         }
 
         public new GridSelectionMode SelectionMode { get => (GridSelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
@@ -117,6 +123,7 @@ namespace Syncfusion.UI.Xaml.Grid
         }
 
         public void RefreshColumns() => Items.Refresh();
+        public List<GridCellInfo> GetSelectedCells() => SelectedCells.Select(c => new GridCellInfo(c)).ToList();
         public void ExpandAllDetailsView() { }
 
         public event EventHandler<GridCellToolTipOpeningEventArgs> CellToolTipOpening;
@@ -200,6 +207,14 @@ namespace Syncfusion.UI.Xaml.Grid
         }
         public Syncfusion.Data.Group TopLevelGroup { get; }
         public IList<Syncfusion.Data.RecordEntry> Records => TopLevelGroup.Records;
+    }
+
+    /// <summary>A selected cell: its column and the record of its row.</summary>
+    public class GridCellInfo
+    {
+        public GridCellInfo(DataGridCellInfo cell) { Column = cell.Column; RowData = cell.Item; }
+        public DataGridColumn Column { get; }
+        public object RowData { get; }
     }
 
     public class GridRowInfo

@@ -16,6 +16,7 @@ namespace Syncfusion.Windows.Shared
         public static readonly DependencyProperty TitleBarHeightProperty =
             DependencyProperty.Register(nameof(TitleBarHeight), typeof(double), typeof(ChromelessWindow), new PropertyMetadata(30d));
         public double TitleBarHeight { get => (double)GetValue(TitleBarHeightProperty); set => SetValue(TitleBarHeightProperty, value); }
+        public ControlTemplate CloseButtonTemplate { get; set; }
 
         /// <summary>Caption-button command: parameter "Minimize", "Maximize", "Restore" or "Close" on the button's window.</summary>
         public static ICommand DelegateCommand { get; } = new WindowCommand();
