@@ -212,8 +212,8 @@ namespace Syncfusion.UI.Xaml.Grid
     /// <summary>A selected cell: its column and the record of its row.</summary>
     public class GridCellInfo
     {
-        public GridCellInfo(DataGridCellInfo cell) { Column = cell.Column; RowData = cell.Item; }
-        public DataGridColumn Column { get; }
+        public GridCellInfo(DataGridCellInfo cell) { Column = cell.Column as GridColumn; RowData = cell.Item; }
+        public GridColumn Column { get; }
         public object RowData { get; }
     }
 
