@@ -61,9 +61,17 @@ namespace Syncfusion.UI.Xaml.Grid
                 _ => DataGridLength.Auto
             }));
 
+        private bool syncingColumns;
+        private GridQueryableCollectionView view;
+
         public SfDataGrid()
         {
             base.SelectionMode = DataGridSelectionMode.Single;
+            // Columns holds the grid columns; the DataGrid's own column list follows it, and the DataGrid's
+            // automatic columns are made grid columns too.
+            Columns.CollectionChanged += (s, e) => SyncColumns(() => { base.Columns.Clear(); foreach (var c in Columns) base.Columns.Add(c); });
+            base.Columns.CollectionChanged += (s, e) => SyncColumns(() => { Columns.Clear(); foreach (var c in base.Columns.OfType<GridColumn>()) Columns.Add(c); });
+            AutoGeneratingColumn += (s, e) => e.Column = new GridTextColumn { MappingName = e.PropertyName, HeaderText = e.PropertyName };
             base.SelectionChanged += (s, e) => { if (ReferenceEquals(e.OriginalSource, this)) SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(e.AddedItems, e.RemovedItems)); };
             // In cell selection the DataGrid reports cells, not rows: they are handed on as GridCellInfo.
             SelectedCellsChanged += (s, e) =>
@@ -73,6 +81,7 @@ namespace Syncfusion.UI.Xaml.Grid
             };
         }
 
+        public new Columns Columns { get; } = new Columns();
         public new GridSelectionMode SelectionMode { get => (GridSelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
         public new GridSelectionUnit SelectionUnit
         {
@@ -103,7 +112,7 @@ namespace Syncfusion.UI.Xaml.Grid
         public GroupColumnDescriptions GroupColumnDescriptions { get; } = new GroupColumnDescriptions();
         public GridSelectionController SelectionController { get; set; }
         public GridRowDragDropController RowDragDropController { get; set; } = new GridRowDragDropController();
-        public GridQueryableCollectionView View => new GridQueryableCollectionView(Items);
+        public GridQueryableCollectionView View => view ??= new GridQueryableCollectionView(Items);
 
         /// <summary>Selects the rows from startRowIndex to endRowIndex (row indexes as GridIndexResolver gives them).</summary>
         public void SelectRows(int startRowIndex, int endRowIndex)
@@ -131,12 +140,27 @@ namespace Syncfusion.UI.Xaml.Grid
         public event EventHandler<CurrentCellRequestNavigateEventArgs> CurrentCellRequestNavigate;
         public event EventHandler<GridDetailsViewCollapsingEventArgs> DetailsViewCollapsing;
 
+        private void SyncColumns(Action sync)
+        {
+            if (syncingColumns) return;
+            syncingColumns = true;
+            try { sync(); } finally { syncingColumns = false; }
+        }
+
+        protected override void OnItemsChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            base.OnItemsChanged(e);
+            view = null;
+        }
+
         protected override void OnCurrentCellChanged(EventArgs e)
         {
             base.OnCurrentCellChanged(e);
             CurrentCellActivated?.Invoke(this, new CurrentCellActivatedEventArgs());
         }
     }
+
+    public class Columns : ObservableCollection<GridColumn> { }
 
     /// <summary>Relation shown under a record: the property holding the child rows and the grid showing them.</summary>
     [ContentProperty(nameof(DataGrid))]

@@ -19,6 +19,7 @@ namespace Syncfusion.UI.Xaml.TreeGrid
         public string ChildPropertyName { get; set; }
         public string ParentPropertyName { get; set; }
         public AutoExpandMode AutoExpandMode { get; set; }
+        public new TreeGridColumn CurrentColumn => base.CurrentColumn as TreeGridColumn;
         public GridLengthUnitType ColumnSizer
         {
             get => ColumnWidth.IsStar ? GridLengthUnitType.Star : GridLengthUnitType.Auto;
