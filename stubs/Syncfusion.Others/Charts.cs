@@ -13,23 +13,23 @@ using System.Windows.Media.Imaging;
 
 namespace Syncfusion.UI.Xaml.Charts
 {
-    public enum AdornmentsLabelPosition { Auto, Inner, Outer, Default, Center }
+    public enum AdornmentsLabelPosition { Auto, Inner, Center }
     public enum AdornmentsPosition { Top, Bottom, TopAndBottom }
     public enum AxisElementPosition { Inside, Outside }
     public enum ChartDock { Left, Top, Right, Bottom, Floating }
-    public enum LabelContent { XValue, YValue, Percentage, YofTot, DateTime, LabelContentPath }
+    public enum LabelContent { YValue, LabelContentPath }
     public enum SelectionStyle { Single, Multiple, SingleSegment, MultipleSegment }
-    public enum CircularSeriesLabelPosition { Inside, Outside, OutsideExtended }
+    public enum CircularSeriesLabelPosition { OutsideExtended }
     public enum Direction { Ascending, Descending }
     public enum SortingAxis { X, Y }
-    public enum ZoomMode { X, Y, XY }
-    public enum NumericalPadding { Auto, None, Round, Additional, Normal }
-    public enum CoordinateUnit { Pixel, Axis, Data }
+    public enum ZoomMode { X, XY }
+    public enum NumericalPadding { Auto, None, Additional, Normal }
+    public enum CoordinateUnit { Data }
     public enum TrendlineType { Linear, Exponential, Power, Logarithmic, Polynomial }
-    public enum ChartSymbol { Custom, Ellipse, Cross, Diamond, Hexagon, HorizontalLine, InvertedTriangle, Pentagon, Plus, Square, Triangle, VerticalLine }
+    public enum ChartSymbol { Ellipse, Plus }
     public enum ChartColorPalette { None, Metro, Custom }
-    public enum ChartLegendIcon { None, Circle, Rectangle }
-    public enum SelectionMode { MouseClick, MouseMove }
+    public enum ChartLegendIcon { None, Circle }
+    public enum SelectionMode { MouseClick }
 
     public static class ChartTooltip
     {
@@ -86,6 +86,7 @@ namespace Syncfusion.UI.Xaml.Charts
         public AxisElementPosition LabelsPosition { get; set; }
         public bool OpposedPosition { get; set; }
         public double PlotOffset { get; set; }
+        public double ZoomFactor { get; set; } = 1;
         public ObservableCollection<ChartAxisLabel> VisibleLabels { get; } = new ObservableCollection<ChartAxisLabel>();
     }
     public class ChartAxisLabel

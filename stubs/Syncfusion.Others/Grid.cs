@@ -12,9 +12,9 @@ using System.Windows.Markup;
 namespace Syncfusion.UI.Xaml.Grid
 {
     public enum GridSelectionMode { None, Single, Multiple, Extended }
-    public enum GridSelectionUnit { Row, Cell, Any }
-    public enum GridLengthUnitType { None, Auto, AutoWithLastColumnFill, AutoLastColumnFill, SizeToCells, SizeToHeader, Star }
-    public enum FilterRowPosition { None, Top, Bottom, FixedTop }
+    public enum GridSelectionUnit { Row, Cell }
+    public enum GridLengthUnitType { None, Auto, AutoWithLastColumnFill, SizeToHeader, Star }
+    public enum FilterRowPosition { None, Top, Bottom }
 
     public class GridSelectionChangedEventArgs : EventArgs
     {
@@ -55,9 +55,8 @@ namespace Syncfusion.UI.Xaml.Grid
         public static readonly DependencyProperty ColumnSizerProperty = DependencyProperty.Register(nameof(ColumnSizer), typeof(GridLengthUnitType), typeof(SfDataGrid),
             new PropertyMetadata(GridLengthUnitType.None, (d, e) => ((DataGrid)d).ColumnWidth = (GridLengthUnitType)e.NewValue switch
             {
-                GridLengthUnitType.Star or GridLengthUnitType.AutoWithLastColumnFill or GridLengthUnitType.AutoLastColumnFill => new DataGridLength(1, DataGridLengthUnitType.Star),
+                GridLengthUnitType.Star or GridLengthUnitType.AutoWithLastColumnFill => new DataGridLength(1, DataGridLengthUnitType.Star),
                 GridLengthUnitType.SizeToHeader => DataGridLength.SizeToHeader,
-                GridLengthUnitType.SizeToCells => DataGridLength.SizeToCells,
                 _ => DataGridLength.Auto
             }));
 

@@ -9,7 +9,7 @@ using System.Windows.Markup;
 
 namespace Syncfusion.UI.Xaml.Scheduler
 {
-    public enum SchedulerViewType { Day, Week, WorkWeek, Month, Timeline }
+    public enum SchedulerViewType { Day, Week, Month }
 
     public class AppointmentMapping : DependencyObject
     {

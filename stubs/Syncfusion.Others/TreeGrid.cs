@@ -9,7 +9,7 @@ using Syncfusion.UI.Xaml.Grid;
 
 namespace Syncfusion.UI.Xaml.TreeGrid
 {
-    public enum AutoExpandMode { None, RootNodesExpanded, AllNodesExpanded }
+    public enum AutoExpandMode { None, AllNodesExpanded }
 
     public class SfTreeGrid : DataGrid
     {

@@ -17,11 +17,11 @@ using Syncfusion.UI.Xaml.Diagram.Controls;
 
 namespace Syncfusion.UI.Xaml.Diagram
 {
-    [Flags] public enum SelectorConstraints { None = 0, Resizer = 1, Rotator = 2, ConnectorSourceThumb = 4, ConnectorTargetThumb = 8, EndThumb = 16, QuickCommands = 32, Tooltip = 64, All = 127 }
-    [Flags] public enum ResizerConstraints { None = 0, ShowOnDemand = 1, Default = 2 }
-    [Flags] public enum GraphConstraints { None = 0, Bridging = 1, DragOut = 2, Default = 4 }
-    [Flags] public enum AnnotationConstraints { None = 0, Selectable = 1, Editable = 2, Default = 3 }
-    public enum NodeChangedInteractionState { Dragging, Dragged, Resizing, Resized }
+    [Flags] public enum SelectorConstraints { None = 0, EndThumb = 1, All = -1 }
+    [Flags] public enum ResizerConstraints { None = 0, ShowOnDemand = 1 }
+    [Flags] public enum GraphConstraints { None = 0, DragOut = 1, Default = 2 }
+    [Flags] public enum AnnotationConstraints { None = 0 }
+    public enum NodeChangedInteractionState { Dragging }
 
     public interface IGraphInfo
     {
@@ -77,12 +77,11 @@ namespace Syncfusion.UI.Xaml.Diagram
         public bool Cancel { get; set; }
     }
 
-    public enum ZoomCommand { Zoom, ZoomIn, ZoomOut, ZoomToFactor }
+    public enum ZoomCommand { ZoomToFactor }
     public class ZoomPositionParameter
     {
         public ZoomCommand ZoomCommand { get; set; }
         public double ZoomTo { get; set; }
-        public double ZoomFactor { get; set; }
     }
 
     public class PageSettings
@@ -178,14 +177,7 @@ namespace Syncfusion.UI.Xaml.Diagram
             public bool CanExecute(object parameter) => true;
             public void Execute(object parameter)
             {
-                if (parameter is not ZoomPositionParameter p) return;
-                diagram.zoom = p.ZoomCommand switch
-                {
-                    ZoomCommand.ZoomToFactor => p.ZoomTo,
-                    ZoomCommand.ZoomIn => diagram.zoom * (1 + p.ZoomFactor),
-                    ZoomCommand.ZoomOut => diagram.zoom / (1 + p.ZoomFactor),
-                    _ => diagram.zoom
-                };
+                if (parameter is ZoomPositionParameter { ZoomCommand: ZoomCommand.ZoomToFactor } p) diagram.zoom = p.ZoomTo;
             }
         }
     }
@@ -286,5 +278,5 @@ namespace Syncfusion.UI.Xaml.Diagram.Controls
     public enum TaskType { None, Default, Service, ServiceTask, Send, Manual, BusinessRule, User, Script }
     public enum GatewayType { None, Exclusive, Inclusive, Parallel }
     public enum EventType { Start, End }
-    public enum ActivityType { None, Task, SubProcess }
+    public enum ActivityType { None, Task }
 }

@@ -11,7 +11,7 @@ using System.Windows.Media;
 
 namespace Syncfusion.Windows.Tools.Controls
 {
-    public enum CloseButtonType { Common, Individual, Both, Hide, IndividualOnMouseOver, Extended }
+    public enum CloseButtonType { Hide, Extended }
 
     public class SelectedItemChangedEventArgs : EventArgs
     {
@@ -53,15 +53,15 @@ namespace Syncfusion.Windows.Tools.Controls
     {
     }
 
-    public enum DockState { Dock, Float, Hidden, AutoHidden, Document }
-    public enum DockSide { Left, Top, Right, Bottom, Tabbed, None }
+    public enum DockState { Dock, Document }
+    public enum DockSide { Left, Top, Right, Bottom }
 
-    /// <summary>Docking host: here a ContentControl that lays its children out in a Grid; State and
-    /// SideInDockedMode are kept on each child.</summary>
+    /// <summary>Docking host: here a ContentControl laying its children out in a DockPanel, each docked child on the
+    /// side given by SideInDockedMode and the last child (the document) filling the rest.</summary>
     [ContentProperty(nameof(Children))]
     public class DockingManager : ContentControl
     {
-        private readonly Grid host = new Grid();
+        private readonly DockPanel host = new DockPanel { LastChildFill = true };
         public DockingManager() { Content = host; }
         public UIElementCollection Children => host.Children;
         public bool UseDocumentContainer { get; set; }
@@ -70,12 +70,19 @@ namespace Syncfusion.Windows.Tools.Controls
         public static DockState GetState(DependencyObject o) => (DockState)o.GetValue(StateProperty);
         public static void SetState(DependencyObject o, DockState v) => o.SetValue(StateProperty, v);
 
-        public static readonly DependencyProperty SideInDockedModeProperty = DependencyProperty.RegisterAttached("SideInDockedMode", typeof(DockSide), typeof(DockingManager), new PropertyMetadata(DockSide.Left));
+        public static readonly DependencyProperty SideInDockedModeProperty = DependencyProperty.RegisterAttached("SideInDockedMode", typeof(DockSide), typeof(DockingManager),
+            new PropertyMetadata(DockSide.Left, (d, e) => DockPanel.SetDock((UIElement)d, (DockSide)e.NewValue switch
+            {
+                DockSide.Top => Dock.Top,
+                DockSide.Right => Dock.Right,
+                DockSide.Bottom => Dock.Bottom,
+                _ => Dock.Left
+            })));
         public static DockSide GetSideInDockedMode(DependencyObject o) => (DockSide)o.GetValue(SideInDockedModeProperty);
         public static void SetSideInDockedMode(DependencyObject o, DockSide v) => o.SetValue(SideInDockedModeProperty, v);
     }
 
-    public enum SizeMode { Small, Normal, Large }
+    public enum SizeMode { Normal, Large }
     public enum DropDownPlacement { Left, Right, Top, Bottom }
 
     /// <summary>Button with a drop-down: here a ToggleButton that shows its content in a popup below it.</summary>
