@@ -3,6 +3,7 @@
 // and Save/Load writing the view models with a DataContractSerializer.
 using System.Collections;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Windows;
@@ -100,9 +101,28 @@ namespace Syncfusion.UI.Xaml.Diagram
         public SfDiagram()
         {
             Zoom = new ZoomCommandHandler(this);
+            Nodes = new NodeCollection();
         }
 
-        public IEnumerable Nodes { get; set; } = new NodeCollection();
+        private IEnumerable nodes;
+
+        /// <summary>The nodes; each node added is told its diagram, so that it can find its neighbours through the connectors.</summary>
+        public IEnumerable Nodes
+        {
+            get => nodes;
+            set
+            {
+                nodes = value;
+                if (value is INotifyCollectionChanged changes)
+                    changes.CollectionChanged += (s, e) => { if (ReferenceEquals(nodes, s)) Adopt(e.NewItems); };
+                Adopt(value);
+            }
+        }
+
+        private void Adopt(IEnumerable items)
+        {
+            foreach (var n in items?.OfType<NodeViewModel>() ?? Enumerable.Empty<NodeViewModel>()) n.Diagram = this;
+        }
         public IEnumerable Connectors { get; set; } = new ConnectorCollection();
         public IEnumerable Swimlanes { get; set; } = new SwimlaneCollection();
         public IEnumerable Groups { get; set; } = new GroupCollection();
@@ -162,7 +182,7 @@ namespace Syncfusion.UI.Xaml.Diagram
         });
 
         [DataContract]
-        private sealed class DiagramData
+        internal sealed class DiagramData
         {
             [DataMember] public List<object> Nodes { get; set; }
             [DataMember] public List<object> Connectors { get; set; }
@@ -205,8 +225,10 @@ namespace Syncfusion.UI.Xaml.Diagram
         public bool IsSelected { get; set; }
         public ResizerConstraints Constraints { get; set; }
         public object Info => this;
-        public IEnumerable<object> InNeighbors { get; set; } = new List<object>();
-        public IEnumerable<object> OutNeighbors { get; set; } = new List<object>();
+        internal SfDiagram Diagram { get; set; }
+        private IEnumerable<ConnectorViewModel> Links => Diagram?.Connectors?.OfType<ConnectorViewModel>() ?? Enumerable.Empty<ConnectorViewModel>();
+        public IEnumerable<object> InNeighbors => Links.Where(c => c.TargetNode == this && c.SourceNode != null).Select(c => c.SourceNode).ToList();
+        public IEnumerable<object> OutNeighbors => Links.Where(c => c.SourceNode == this && c.TargetNode != null).Select(c => c.TargetNode).ToList();
     }
 
     [DataContract(IsReference = true)]
