@@ -19,7 +19,7 @@ namespace Syncfusion.Data
         public override bool IsGroups => true;
         public bool IsExpanded { get; set; } = true;
         public List<Group> Groups { get; set; }
-        public object Source { get; set; }
+        public System.Collections.IEnumerable Source { get; set; }
         public List<RecordEntry> Records { get; } = new List<RecordEntry>();
         public List<NodeEntry> DisplayElements { get; } = new List<NodeEntry>();
     }

@@ -18,33 +18,23 @@ namespace Syncfusion.UI.Xaml.Grid
 
     public class GridSelectionChangedEventArgs : EventArgs
     {
-        public GridSelectionChangedEventArgs(IList added, IList removed) { AddedItems = added; RemovedItems = removed; }
-        public IList AddedItems { get; }
-        public IList RemovedItems { get; }
+        public GridSelectionChangedEventArgs(IEnumerable added, IEnumerable removed) { AddedItems = added.Cast<object>().ToList(); RemovedItems = removed.Cast<object>().ToList(); }
+        public IList<object> AddedItems { get; }
+        public IList<object> RemovedItems { get; }
     }
     public delegate void GridSelectionChangedEventHandler(object sender, GridSelectionChangedEventArgs e);
 
     public class GridCellToolTipOpeningEventArgs : EventArgs
     {
         public ToolTip ToolTip { get; set; }
-        public object Record { get; set; }
-        public GridColumn Column { get; set; }
     }
     public class CurrentCellActivatedEventArgs : EventArgs { }
-    public class GridDetailsViewExpandedEventArgs : EventArgs
-    {
-        public object Record { get; set; }
-    }
+    public class GridDetailsViewExpandedEventArgs : EventArgs { }
     public class CurrentCellRequestNavigateEventArgs : EventArgs
     {
-        public object NavigateText { get; set; }
         public object RowData { get; set; }
     }
-    public class GridDetailsViewCollapsingEventArgs : EventArgs
-    {
-        public bool Cancel { get; set; }
-        public object Record { get; set; }
-    }
+    public class GridDetailsViewCollapsingEventArgs : EventArgs { }
 
     /// <summary>Grid: a DataGrid with the Syncfusion names for selection, sizing and editing.</summary>
     public class SfDataGrid : DataGrid
@@ -60,7 +50,7 @@ namespace Syncfusion.UI.Xaml.Grid
                 _ => DataGridLength.Auto
             }));
 
-        private bool syncingColumns;
+        private bool syncing;
         private GridQueryableCollectionView view;
 
         public SfDataGrid()
@@ -68,19 +58,37 @@ namespace Syncfusion.UI.Xaml.Grid
             base.SelectionMode = DataGridSelectionMode.Single;
             // Columns holds the grid columns; the DataGrid's own column list follows it, and the DataGrid's
             // automatic columns are made grid columns too.
-            Columns.CollectionChanged += (s, e) => SyncColumns(() => { base.Columns.Clear(); foreach (var c in Columns) base.Columns.Add(c); });
-            base.Columns.CollectionChanged += (s, e) => SyncColumns(() => { Columns.Clear(); foreach (var c in base.Columns.OfType<GridColumn>()) Columns.Add(c); });
+            Columns.CollectionChanged += (s, e) => Sync(() => { base.Columns.Clear(); foreach (var c in Columns) base.Columns.Add(c); });
+            base.Columns.CollectionChanged += (s, e) => Sync(() => { Columns.Clear(); foreach (var c in base.Columns.OfType<GridColumn>()) Columns.Add(c); });
             AutoGeneratingColumn += (s, e) => e.Column = new GridTextColumn { MappingName = e.PropertyName, HeaderText = e.PropertyName };
-            base.SelectionChanged += (s, e) => { if (ReferenceEquals(e.OriginalSource, this)) SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(e.AddedItems, e.RemovedItems)); };
+            // SelectedItems follows the DataGrid's selection, and the DataGrid's selection follows SelectedItems.
+            SelectedItems.CollectionChanged += (s, e) => Sync(() =>
+            {
+                if (base.SelectionMode == DataGridSelectionMode.Single) { SelectedItem = SelectedItems.LastOrDefault(); return; }
+                base.SelectedItems.Clear();
+                foreach (var i in SelectedItems) base.SelectedItems.Add(i);
+            });
+            base.SelectionChanged += (s, e) =>
+            {
+                if (!ReferenceEquals(e.OriginalSource, this)) return;
+                Sync(() => { SelectedItems.Clear(); foreach (var i in base.SelectedItems) SelectedItems.Add(i); });
+                SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(e.AddedItems, e.RemovedItems));
+            };
             // In cell selection the DataGrid reports cells, not rows: they are handed on as GridCellInfo.
             SelectedCellsChanged += (s, e) =>
             {
                 if (base.SelectionUnit == DataGridSelectionUnit.Cell)
-                    SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(e.AddedCells.Select(c => new GridCellInfo(c)).ToList(), e.RemovedCells.Select(c => new GridCellInfo(c)).ToList()));
+                    SelectionChanged?.Invoke(this, new GridSelectionChangedEventArgs(e.AddedCells.Select(c => new GridCellInfo(c)), e.RemovedCells.Select(c => new GridCellInfo(c))));
             };
         }
 
         public new Columns Columns { get; } = new Columns();
+        private ObservableCollection<object> selectedItems = new ObservableCollection<object>();
+        public new ObservableCollection<object> SelectedItems
+        {
+            get => selectedItems;
+            set { selectedItems.Clear(); foreach (var i in value ?? new ObservableCollection<object>()) selectedItems.Add(i); }
+        }
         public new GridSelectionMode SelectionMode { get => (GridSelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
         public new GridSelectionUnit SelectionUnit
         {
@@ -120,7 +128,7 @@ namespace Syncfusion.UI.Xaml.Grid
             var to = GridIndexResolver.ResolveToRecordIndex(this, Math.Max(startRowIndex, endRowIndex));
             UnselectAll();
             for (int i = Math.Max(0, from); i <= to && i < Items.Count; i++)
-                if (base.SelectionMode == DataGridSelectionMode.Extended) SelectedItems.Add(Items[i]); else SelectedItem = Items[i];
+                SelectedItems.Add(Items[i]);
         }
 
         public void ClearSelections(bool exceptCurrentRow)
@@ -139,11 +147,12 @@ namespace Syncfusion.UI.Xaml.Grid
         public event EventHandler<CurrentCellRequestNavigateEventArgs> CurrentCellRequestNavigate;
         public event EventHandler<GridDetailsViewCollapsingEventArgs> DetailsViewCollapsing;
 
-        private void SyncColumns(Action sync)
+        /// <summary>Runs one side of a two-way copy, unless the other side's copy is what caused it.</summary>
+        private void Sync(Action sync)
         {
-            if (syncingColumns) return;
-            syncingColumns = true;
-            try { sync(); } finally { syncingColumns = false; }
+            if (syncing) return;
+            syncing = true;
+            try { sync(); } finally { syncing = false; }
         }
 
         protected override void OnItemsChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
@@ -151,6 +160,9 @@ namespace Syncfusion.UI.Xaml.Grid
             base.OnItemsChanged(e);
             view = null;
         }
+
+        internal void RaiseCellToolTipOpening(ToolTip toolTip) => CellToolTipOpening?.Invoke(this, new GridCellToolTipOpeningEventArgs { ToolTip = toolTip });
+        internal void RaiseRequestNavigate(object rowData) => CurrentCellRequestNavigate?.Invoke(this, new CurrentCellRequestNavigateEventArgs { RowData = rowData });
 
         protected override void OnCurrentCellChanged(EventArgs e)
         {
@@ -193,7 +205,24 @@ namespace Syncfusion.UI.Xaml.Grid
         {
             if (CellTemplate != null || (string.IsNullOrEmpty(MappingName) && ValueBinding == null)) return base.GenerateElement(cell, dataItem);
             var text = new TextBlock { TextAlignment = TextAlignment, Margin = new Thickness(2, 0, 2, 0) };
-            text.SetBinding(TextBlock.TextProperty, ValueBinding ?? new Binding(MappingName) { StringFormat = StringFormat });
+            var binding = ValueBinding ?? new Binding(MappingName) { StringFormat = StringFormat };
+            var grid = DataGridOwner as SfDataGrid;
+            if (this is GridHyperlinkColumn)
+            {
+                // A link cell asks its grid to navigate, handing on the row's record.
+                var run = new System.Windows.Documents.Run();
+                run.SetBinding(System.Windows.Documents.Run.TextProperty, binding);
+                var link = new System.Windows.Documents.Hyperlink(run);
+                link.Click += (s, e) => grid?.RaiseRequestNavigate(dataItem);
+                text.Inlines.Add(link);
+            }
+            else text.SetBinding(TextBlock.TextProperty, binding);
+            if (ShowToolTip || grid?.ShowToolTip == true)
+            {
+                var tip = new ToolTip();
+                text.ToolTip = tip;
+                text.ToolTipOpening += (s, e) => { tip.Content = text.Text; grid?.RaiseCellToolTipOpening(tip); };
+            }
             return text;
         }
     }
@@ -247,10 +276,7 @@ namespace Syncfusion.UI.Xaml.Grid
         public object RowData { get; set; }
     }
 
-    public class GridPointerEventArgs : EventArgs
-    {
-        public RoutedEventArgs OriginalEventArgs { get; set; }
-    }
+    public class GridPointerEventArgs : EventArgs { }
 
     /// <summary>Selection logic of a grid: the selected rows of the DataGrid it serves.</summary>
     public class GridSelectionController

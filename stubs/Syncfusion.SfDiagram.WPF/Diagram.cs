@@ -13,8 +13,6 @@ using System.Windows.Markup;
 using Syncfusion.UI.Xaml.Diagram.Controls;
 
 [assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.UI.Xaml.Diagram")]
-[assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.UI.Xaml.Diagram.Stencil")]
-[assembly: XmlnsDefinition("http://schemas.syncfusion.com/wpf", "Syncfusion.UI.Xaml.Diagram.Controls")]
 
 namespace Syncfusion.UI.Xaml.Diagram
 {
@@ -96,8 +94,6 @@ namespace Syncfusion.UI.Xaml.Diagram
     [ContentProperty(nameof(Nodes))]
     public class SfDiagram : Control, IGraphInfo, IGraphCommands
     {
-        private double zoom = 1;
-
         public SfDiagram()
         {
             Zoom = new ZoomCommandHandler(this);
@@ -130,11 +126,10 @@ namespace Syncfusion.UI.Xaml.Diagram
         public PageSettings PageSettings { get; set; } = new PageSettings();
         public GraphConstraints Constraints { get; set; } = GraphConstraints.Default;
         public ResizerConstraints ResizerConstraints { get; set; }
-        public IEnumerable<Type> KnownTypes { get; set; }
+        public Func<IEnumerable<Type>> KnownTypes { get; set; }
         public object Info => this;
         public IGraphCommands Commands => this;
         public ICommand Zoom { get; }
-        public double CurrentZoom => zoom;
 
         public event EventHandler<ChangeEventArgs<object, ConnectorChangedEventArgs>> ConnectorEditing;
         public new event EventHandler<ItemDropEventArgs> DragEnter;
@@ -177,7 +172,7 @@ namespace Syncfusion.UI.Xaml.Diagram
         private DataContractSerializer Serializer() => new DataContractSerializer(typeof(DiagramData), new DataContractSerializerSettings
         {
             KnownTypes = new[] { typeof(NodeViewModel), typeof(BpmnNodeViewModel), typeof(ConnectorViewModel), typeof(SwimlaneViewModel),
-                typeof(LaneViewModel), typeof(SwimlaneHeaderViewModel), typeof(AnnotationEditorViewModel), typeof(List<object>) }.Concat(KnownTypes ?? Enumerable.Empty<Type>()),
+                typeof(LaneViewModel), typeof(SwimlaneHeaderViewModel), typeof(AnnotationEditorViewModel), typeof(List<object>) }.Concat(KnownTypes?.Invoke() ?? Enumerable.Empty<Type>()),
             PreserveObjectReferences = true
         });
 
@@ -197,7 +192,7 @@ namespace Syncfusion.UI.Xaml.Diagram
             public bool CanExecute(object parameter) => true;
             public void Execute(object parameter)
             {
-                if (parameter is ZoomPositionParameter { ZoomCommand: ZoomCommand.ZoomToFactor } p) diagram.zoom = p.ZoomTo;
+                if (parameter is ZoomPositionParameter { ZoomCommand: ZoomCommand.ZoomToFactor } p) diagram.LayoutTransform = new System.Windows.Media.ScaleTransform(p.ZoomTo, p.ZoomTo);
             }
         }
     }
@@ -221,7 +216,6 @@ namespace Syncfusion.UI.Xaml.Diagram
         [DataMember] public object Annotations { get; set; }
         public Style ShapeStyle { get; set; }
         public object Shape { get; set; }
-        public object ContentTemplate { get; set; }
         public bool IsSelected { get; set; }
         public ResizerConstraints Constraints { get; set; }
         public object Info => this;

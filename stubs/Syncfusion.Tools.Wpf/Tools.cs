@@ -11,21 +11,13 @@ using System.Windows.Media;
 
 namespace Syncfusion.Windows.Tools.Controls
 {
-    public enum CloseButtonType { Hide, Extended }
+    public enum CloseButtonType { Hide }
 
-    public class SelectedItemChangedEventArgs : EventArgs
-    {
-        public SelectedItemChangedEventArgs(object newItem, object oldItem) { NewSelectedItem = newItem; OldSelectedItem = oldItem; }
-        public object NewSelectedItem { get; }
-        public object OldSelectedItem { get; }
-    }
+    public class SelectedItemChangedEventArgs : EventArgs { }
 
     public delegate void SelectedItemChangedEventHandler(object sender, SelectedItemChangedEventArgs e);
 
-    public class CloseTabEventArgs : RoutedEventArgs
-    {
-        public TabItemExt TargetTabItem { get; set; }
-    }
+    public class CloseTabEventArgs : RoutedEventArgs { }
 
     /// <summary>Tab control: here a TabControl that also reports its selection through SelectedItemChangedEvent.</summary>
     public class TabControlExt : TabControl
@@ -40,9 +32,9 @@ namespace Syncfusion.Windows.Tools.Controls
         {
             base.OnSelectionChanged(e);
             if (!ReferenceEquals(e.OriginalSource, this)) return;
-            var args = new SelectedItemChangedEventArgs(e.AddedItems.Count > 0 ? e.AddedItems[0] : null, e.RemovedItems.Count > 0 ? e.RemovedItems[0] : null);
-            SelectedItemChangedEvent?.Invoke(this, args);
-            SelectedIndexChanged?.Invoke(this, new DependencyPropertyChangedEventArgs(SelectedIndexProperty, args.OldSelectedItem == null ? -1 : Items.IndexOf(args.OldSelectedItem), SelectedIndex));
+            SelectedItemChangedEvent?.Invoke(this, new SelectedItemChangedEventArgs());
+            var oldIndex = e.RemovedItems.Count > 0 ? Items.IndexOf(e.RemovedItems[0]) : -1;
+            SelectedIndexChanged?.Invoke(this, new DependencyPropertyChangedEventArgs(SelectedIndexProperty, oldIndex, SelectedIndex));
         }
 
         protected override DependencyObject GetContainerForItemOverride() => new TabItemExt();
@@ -83,7 +75,7 @@ namespace Syncfusion.Windows.Tools.Controls
     }
 
     public enum SizeMode { Normal, Large }
-    public enum DropDownPlacement { Left, Right, Top, Bottom }
+    public enum DropDownPlacement { Bottom, Right }
 
     /// <summary>Button with a drop-down: here a ToggleButton that shows its content in a popup below it.</summary>
     [ContentProperty(nameof(DropDownContent))]
@@ -115,7 +107,7 @@ namespace Syncfusion.Windows.Tools.Controls
         public DropDownPlacement DropDownContextMenuPlacement
         {
             get => popup.Placement == PlacementMode.Right ? DropDownPlacement.Right : DropDownPlacement.Bottom;
-            set => popup.Placement = value == DropDownPlacement.Right ? PlacementMode.Right : value == DropDownPlacement.Left ? PlacementMode.Left : value == DropDownPlacement.Top ? PlacementMode.Top : PlacementMode.Bottom;
+            set => popup.Placement = value == DropDownPlacement.Right ? PlacementMode.Right : PlacementMode.Bottom;
         }
         public object DropDownContent { get => popup.Child; set => popup.Child = value as UIElement ?? new ContentControl { Content = value }; }
         public event RoutedEventHandler DropDownClosed;
@@ -141,9 +133,8 @@ namespace Syncfusion.Windows.Tools.Controls
 
     public class SelectedBrushChangedEventArgs : EventArgs
     {
-        public SelectedBrushChangedEventArgs(Brush newBrush, Brush oldBrush) { NewBrush = newBrush; OldBrush = oldBrush; }
+        public SelectedBrushChangedEventArgs(Brush newBrush) { NewBrush = newBrush; }
         public Brush NewBrush { get; }
-        public Brush OldBrush { get; }
         public Color NewColor => (NewBrush as SolidColorBrush)?.Color ?? Colors.Transparent;
     }
 
@@ -160,7 +151,7 @@ namespace Syncfusion.Windows.Tools.Controls
         public static readonly DependencyProperty ColorProperty = DependencyProperty.Register(nameof(Color), typeof(Color), typeof(ColorPickerPalette),
             new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, (d, e) => ((ColorPickerPalette)d).OnColorChanged((Color)e.NewValue, e)));
         public static readonly DependencyProperty SelectedBrushProperty = DependencyProperty.Register(nameof(SelectedBrush), typeof(Brush), typeof(ColorPickerPalette),
-            new PropertyMetadata(null, (d, e) => ((ColorPickerPalette)d).OnBrushChanged((Brush)e.NewValue, (Brush)e.OldValue)));
+            new PropertyMetadata(null, (d, e) => ((ColorPickerPalette)d).OnBrushChanged((Brush)e.NewValue)));
 
         public ColorPickerPalette()
         {
@@ -176,13 +167,16 @@ namespace Syncfusion.Windows.Tools.Controls
         public Brush SelectedBrush { get => (Brush)GetValue(SelectedBrushProperty); set => SetValue(SelectedBrushProperty, value); }
         public event EventHandler<SelectedBrushChangedEventArgs> SelectedBrushChanged;
         public event PropertyChangedCallback ColorChanged;
-        /// <summary>Executed with a ColorSelectedCommandArgs each time a brush is chosen.</summary>
+        /// <summary>Executed with a ColorSelectedCommandArgs each time the user picks a colour.</summary>
         public ICommand SelectedCommand { get; set; }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            if (SelectedItem is ComboBoxItem { Tag: Color c }) Color = c;
+            if (SelectedItem is not ComboBoxItem { Tag: Color c }) return;
+            Color = c;
+            var args = new ColorSelectedCommandArgs(SelectedBrush);
+            if (SelectedCommand?.CanExecute(args) == true) SelectedCommand.Execute(args);
         }
 
         private void OnColorChanged(Color c, DependencyPropertyChangedEventArgs e)
@@ -191,12 +185,10 @@ namespace Syncfusion.Windows.Tools.Controls
             if ((SelectedBrush as SolidColorBrush)?.Color != c) SelectedBrush = new SolidColorBrush(c);
         }
 
-        private void OnBrushChanged(Brush n, Brush o)
+        private void OnBrushChanged(Brush n)
         {
             if (n is SolidColorBrush s && s.Color != Color) Color = s.Color;
-            SelectedBrushChanged?.Invoke(this, new SelectedBrushChangedEventArgs(n, o));
-            var args = new ColorSelectedCommandArgs(n);
-            if (SelectedCommand?.CanExecute(args) == true) SelectedCommand.Execute(args);
+            SelectedBrushChanged?.Invoke(this, new SelectedBrushChangedEventArgs(n));
         }
     }
 }
