@@ -1,5 +1,6 @@
 // Stand-in for Syncfusion.SfTreeGrid.WPF (Syncfusion.UI.Xaml.TreeGrid): SfTreeGrid as a plain WPF DataGrid listing
-// its ItemsSource; the parent/child property names are kept.
+// its records with their children below them; the parent/child property names are kept.
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
@@ -20,6 +21,27 @@ namespace Syncfusion.UI.Xaml.TreeGrid
         public string ParentPropertyName { get; set; }
         public AutoExpandMode AutoExpandMode { get; set; }
         public new TreeGridColumn CurrentColumn => base.CurrentColumn as TreeGridColumn;
+
+        private IEnumerable source;
+
+        /// <summary>The root records; the grid lists each one followed by its child records (all nodes expanded) when
+        /// ChildPropertyName names a collection of children, else the records as given.</summary>
+        public new IEnumerable ItemsSource
+        {
+            get => source;
+            set { source = value; base.ItemsSource = value == null ? null : Flatten(value).ToList(); }
+        }
+
+        private IEnumerable<object> Flatten(IEnumerable items)
+        {
+            foreach (var item in items)
+            {
+                yield return item;
+                if (ParentPropertyName == null && ChildPropertyName != null
+                    && item?.GetType().GetProperty(ChildPropertyName)?.GetValue(item) is IEnumerable children and not string)
+                    foreach (var child in Flatten(children)) yield return child;
+            }
+        }
         public GridLengthUnitType ColumnSizer
         {
             get => ColumnWidth.IsStar ? GridLengthUnitType.Star : GridLengthUnitType.Auto;
