@@ -1,4 +1,4 @@
-// Stand-in for Syncfusion.Data.WPF (Syncfusion.Data): the grid's group and record entries.
+// Stand-in for Syncfusion.Data.WPF (Syncfusion.Data): the grid's group and record entries, and the ForEach extension.
 namespace Syncfusion.Data
 {
     public class NodeEntry
@@ -22,5 +22,17 @@ namespace Syncfusion.Data
         public System.Collections.IEnumerable Source { get; set; }
         public List<RecordEntry> Records { get; } = new List<RecordEntry>();
         public List<NodeEntry> DisplayElements { get; } = new List<NodeEntry>();
+    }
+}
+
+namespace Syncfusion.Data.Extensions
+{
+    public static class EnumerableExtensions
+    {
+        /// <summary>Runs the action on each item, in order.</summary>
+        public static void ForEach<T>(this IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source) action(item);
+        }
     }
 }
