@@ -241,7 +241,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 FileInfo fileInfo = new FileInfo(caminhoBanco);
 
-                using (new WaitCursor(TipoCursor.Security))
+                using (new WaitCursor(TipoCursor.BancoDeDados))
                 {
                     #region Gera Banco Temporario
 
@@ -299,7 +299,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 FileInfo fileInfo = new FileInfo(openFileDialog.FileName);
 
-                using (new WaitCursor(TipoCursor.Location))
+                using (new WaitCursor(TipoCursor.BancoDeDados))
                 {
                     BancoTemporario banco = new BancoTemporario
                     {

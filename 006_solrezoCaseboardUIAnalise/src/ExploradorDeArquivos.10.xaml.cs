@@ -30,8 +30,6 @@ namespace _solrezo.Caseboard.UI.Analise
     /// </summary>
     public partial class ExploradorDeArquivos : ChromelessWindow
     {
-        int BancoDeDados { get; set; }
-        int Outros { get; set; }
 
         #region Evidência
 
@@ -773,7 +771,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             }
 
-            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.LocalizadorDeArquivos, true))
+            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ExploradorArquivos, true))
                 return;
 
             if (!Colecoes.Any())

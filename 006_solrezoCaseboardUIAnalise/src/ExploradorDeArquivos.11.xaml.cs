@@ -1,6 +1,5 @@
 using Alturos.Yolo.Model;
 using Microsoft.Win32;
-using Syncfusion.UI.Xaml.Grid.Helpers;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Diagnostics;
@@ -19,10 +18,8 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Xml.Serialization;
-using _solrezo.Caseboard.DAL.BancoDeDados.Entidades;
 using _solrezo.Languages;
 using _solrezo.UTILS;
-using Ambiente = _solrezo.Caseboard.DAL.BancoDeDados.Entidades.Ambiente;
 using Point = System.Windows.Point;
 using Bitmap = System.Drawing.Bitmap;
 

@@ -262,7 +262,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             }
 
-            using (new WaitCursor(TipoCursor.Espera))
+            using (new WaitCursor(TipoCursor.Caseboard))
             {
                 if (!string.IsNullOrEmpty(Ambiente.Caminho))
                 {

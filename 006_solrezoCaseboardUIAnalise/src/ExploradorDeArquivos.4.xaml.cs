@@ -19,8 +19,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using Syncfusion.Windows.Shared;
 using Syncfusion.UI.Xaml.Grid;
-using Syncfusion.XlsIO.Parser.Biff_Records;
-using static _solrezo.Caseboard.Entities.CheckBoxFiltroAtributo;
 using System.Runtime.ExceptionServices;
 using GenericParsing;
 
@@ -128,7 +126,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 try
                 {
                     // Roda a função com os subDiretorios dos já criados.
-                    string[] subDiretoriosFilhos = Directory.GetDirectories(diretorio);
+                    string[] subDiretoriosFilhos = System.IO.Directory.GetDirectories(diretorio);
                     MontarDiretoriosFilhos(subDiretoriosFilhos, tviDiretorios, colecao, evidencia);
                 }
                 catch (Exception ex)
@@ -208,7 +206,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 // Deve montar toda a estrutura do array caso não seja remoção da coleção ou evidencia
-                string[] arrayArquivos = Directory.GetFiles(evidencia.CaminhoEvidencia, "*.*", SearchOption.AllDirectories);
+                string[] arrayArquivos = System.IO.Directory.GetFiles(evidencia.CaminhoEvidencia, "*.*", SearchOption.AllDirectories);
 
                 Application.Current.Dispatcher.Invoke(() =>
                 {

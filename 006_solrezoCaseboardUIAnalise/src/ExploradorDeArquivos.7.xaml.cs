@@ -166,7 +166,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     , MessageBoxImagem.Aviso);
                 return;
             }
-            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos, exibirMensagem: true))
+            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos, mostrarMensagemParaUsuario: true))
                 return;
 
             var enviarDadosFiltros =
@@ -207,7 +207,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     , MessageBoxImagem.Aviso);
                 return;
             }
-            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Mapa, exibirMensagem: true))
+            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Mapa, mostrarMensagemParaUsuario: true))
                 return;
 
             var enviarDadosFiltros =
@@ -246,11 +246,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     , MessageBoxImagem.Aviso);
                 return;
             }
-            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Graficos, exibirMensagem: true))
+            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Grafico, mostrarMensagemParaUsuario: true))
                 return;
 
             var enviarDadosFiltros =
-                 new EnviarDadosFiltros(this.Colecoes, Ferramenta.Graficos)
+                 new EnviarDadosFiltros(this.Colecoes, Ferramenta.Grafico)
                  {
                      Owner = this
                  };
@@ -285,7 +285,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     , MessageBoxImagem.Aviso);
                 return;
             }
-            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais, exibirMensagem: true))
+            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais, mostrarMensagemParaUsuario: true))
                 return;
 
             var enviarDadosFiltros =
@@ -324,7 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     , MessageBoxImagem.Aviso);
                 return;
             }
-            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjuntos, exibirMensagem: true))
+            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjuntos, mostrarMensagemParaUsuario: true))
                 return;
 
             var enviarDadosFiltros =
@@ -384,7 +384,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         var checkin = new Caseboard.Checkin(
                             listaEntidadesSemIdBanco, listaLigacoesSemIdBanco,
-                            Ferramenta.Planilha);
+                            Ferramenta.ExploradorArquivos);
 
                         checkin.Owner = this;
                         checkin.ShowDialog();
@@ -455,7 +455,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     , MessageBoxImagem.Aviso);
                 return;
             }
-            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoFacial, exibirMensagem: true))
+            else if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoFacial, mostrarMensagemParaUsuario: true))
                 return;
 
             var enviarDadosFiltros =
@@ -589,8 +589,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 var jAtributos = entidade.GetJAtributos();
 
                 CriarAtributoEntidade(jAtributos, arquivoFaces[(int)indice].Arquivo.FullName, entidadeConfigurada, entidadeModelo, "Caminho do Arquivo");
-                CriarAtributoEntidade(jAtributos, arquivoFaces[(int)indice].Face.ToJObject(mostrarImagensFace: false).ToString(), entidadeConfigurada, entidadeModelo, "Imagem com Rosto(s)");
-                CriarAtributoEntidade(jAtributos, ArquivoHelper.GetArquivoPathString(arquivoFaces[(int)indice].Arquivo.FullName, TipoObjeto.Binario).ToJObject(true).ToString(), entidadeConfigurada, entidadeModelo, "Arquivo");
+                CriarAtributoEntidade(jAtributos, arquivoFaces[(int)indice].Face.ToJObject(gravarImagemOriginal: false).ToString(), entidadeConfigurada, entidadeModelo, "Imagem com Rosto(s)");
+                CriarAtributoEntidade(jAtributos, ArquivoHelper.GetArquivoPathString(arquivoFaces[(int)indice].Arquivo.FullName, TipoObjeto.Documento).ToJObject(true).ToString(), entidadeConfigurada, entidadeModelo, "Arquivo");
 
                 //imagem exibição
                 Arquivo arquivo = new();
@@ -599,7 +599,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 arquivo.NomeArquivoCompleto = fileInfo.FullName;
                 arquivo.NomeArquivo = fileInfo.Name;
                 arquivo.Extensao = fileInfo.Extension;
-                arquivo.TipoObjeto = TipoObjeto.Binario;
+                arquivo.TipoObjeto = TipoObjeto.Documento;
                 entidade.ImagemExibicao = arquivo;
 
                 AtributoHelperGetParametros atributoHelperGetParametros = new AtributoHelperGetParametros

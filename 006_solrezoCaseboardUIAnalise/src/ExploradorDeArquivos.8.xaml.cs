@@ -10,7 +10,6 @@ using System.Windows.Media;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
-using _solrezo.Caseboard.UI.Utils;
 using _solrezo.Languages;
 using MetadataExtractor;
 using MetadataExtractor.Formats.Exif;

@@ -250,7 +250,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             ucProgressBar.FinalizarProgresso();
                             ucProgressBar.InicializarProgressBar(Lang.Label("Cancelando"), 0, true);
-                            WaitCursor wait = new WaitCursor(TipoCursor.Relogio);
+                            WaitCursor wait = new WaitCursor(TipoCursor.Caseboard);
                             System.Threading.Thread.Sleep(750);
                         });
                     }
@@ -352,7 +352,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             ucProgressBar.FinalizarProgresso();
                             ucProgressBar.InicializarProgressBar(Lang.Label("Cancelando"), 0, true);
-                            WaitCursor wait = new WaitCursor(TipoCursor.Relogio);
+                            WaitCursor wait = new WaitCursor(TipoCursor.Caseboard);
                             System.Threading.Thread.Sleep(750);
                         });
                     }

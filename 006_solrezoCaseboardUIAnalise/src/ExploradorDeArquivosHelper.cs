@@ -293,7 +293,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Walks collection, then evidence, then file, adding entities through
         /// AdicionarEntidadeNaLista so repeats are merged, and links each level to its parent.
         /// </summary>
-        public static (List<Entidade> entidades, List<Ligacao> ligacoes) AdicionarLigacoesEntreEntidades(List<Colecao> colecoes, EnviarDadosFiltros filtrosSelecionados)
+        public static (List<Entidade> listaEntidades, List<Ligacao> listaLigacoes) AdicionarLigacoesEntreEntidades(List<Colecao> colecoes, EnviarDadosFiltros filtrosSelecionados)
         {
             List<Entidade> entidades = new List<Entidade>();
             List<Ligacao> ligacoes = new List<Ligacao>();

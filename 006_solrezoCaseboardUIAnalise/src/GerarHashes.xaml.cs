@@ -259,6 +259,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
         #region Controles
 
+        // Every category and device checkbox rebuilds the filtered list and its count.
+        private void Checkbox_Checked(object sender, RoutedEventArgs e)
+        {
+            PrepararListaDeArquivos();
+        }
+
         private void ckMenoresQue_Checked(object sender, RoutedEventArgs e)
         {
             try
@@ -284,7 +290,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ucProgressBar.progressBar.Progress = 0;
             try
             {
-                var c = new WaitCursor(Entities.TipoCursor.Relatorio);
+                var c = new WaitCursor(Entities.TipoCursor.PesquisaExploradorCelular);
                 // The maximum is a file count, matching the per-file steps made in
                 // Worker_ProgressChanged.
                 ucProgressBar.progressBar.Maximum = TotalDeArquivos;

@@ -289,12 +289,12 @@ namespace _solrezo.Caseboard.UI.Analise
             cbOperacoes.Items.Clear();
 
             // Filtros com seleção de 01 calendário e 01 hora
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Igual_a"), Tag                 = OperadorPesquisa.ExatoCaseInsensitive });
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Diferente_de"), Tag            = OperadorPesquisa.Diferente });
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Maior_que"), Tag               = OperadorPesquisa.Maior });
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Menor_que"), Tag               = OperadorPesquisa.Menor });
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Maior_ou_igual_a"), Tag        = OperadorPesquisa.MaiorOUigual });
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Menor_ou_igual_a"), Tag        = OperadorPesquisa.MenorOUigual });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Igual_a"), Tag                 = OperadorPesquisa.IgualA });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Diferente_de"), Tag            = OperadorPesquisa.DiferenteDe });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Maior_que"), Tag               = OperadorPesquisa.MaiorQue });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Menor_que"), Tag               = OperadorPesquisa.MenorQue });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Maior_ou_igual_a"), Tag        = OperadorPesquisa.MaiorOuIgualA });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Menor_ou_igual_a"), Tag        = OperadorPesquisa.MenorOuIgualA });
             // Filtros com seleção de dois calendários e duas horas
             cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Entre"), Tag                   = OperadorPesquisa.Entre });
 
@@ -478,11 +478,11 @@ namespace _solrezo.Caseboard.UI.Analise
             cbOperacoes.Items.Clear();
 
             // Filtros com seleção de 01 calendário e 01 hora
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Igual_a"), Tag            = OperadorPesquisa.ExatoCaseInsensitive });
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Diferente_de"), Tag       = OperadorPesquisa.Diferente });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Igual_a"), Tag            = OperadorPesquisa.IgualA });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Diferente_de"), Tag       = OperadorPesquisa.DiferenteDe });
             cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Contem"), Tag             = OperadorPesquisa.Contem });
             cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Termina_com"), Tag        = OperadorPesquisa.TerminaCom });
-            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Comeca_com"), Tag          = OperadorPesquisa.InicioDaPalavra });
+            cbOperacoes.Items.Add(new ComboBoxItem { Content = Lang.Label("Comeca_com"), Tag          = OperadorPesquisa.ComecaCom });
 
             // Desativando campos da configuração que não serão utilizados
             cbUsuarios.Visibility             = Visibility.Collapsed;
@@ -981,14 +981,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     // matches only when the Tag holds that exact OperadorPesquisa value.
                     switch (cboSelecionado.Tag)
                     {
-                        case OperadorPesquisa.InicioDaPalavra:          // Começa com
+                        case OperadorPesquisa.ComecaCom:          // Começa com
                         case OperadorPesquisa.Contem:                   // Contem
-                        case OperadorPesquisa.Diferente:                // Diferente de
-                        case OperadorPesquisa.ExatoCaseInsensitive:     // Igual a
-                        case OperadorPesquisa.Maior:                    // Maior que
-                        case OperadorPesquisa.Menor:                    // Menor que
-                        case OperadorPesquisa.MaiorOUigual:             // Maior ou igual a
-                        case OperadorPesquisa.MenorOUigual:             // Menor ou igual a
+                        case OperadorPesquisa.DiferenteDe:                // Diferente de
+                        case OperadorPesquisa.IgualA:     // Igual a
+                        case OperadorPesquisa.MaiorQue:                    // Maior que
+                        case OperadorPesquisa.MenorQue:                    // Menor que
+                        case OperadorPesquisa.MaiorOuIgualA:             // Maior ou igual a
+                        case OperadorPesquisa.MenorOuIgualA:             // Menor ou igual a
                         case OperadorPesquisa.TerminaCom:               // Termina com
                             rotulo = Lang.Label("Data");
                             HintAssist.SetHint(tbDataInicio, rotulo);
@@ -1007,14 +1007,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (cboSelecionado.Tag)
                     {
-                        case OperadorPesquisa.InicioDaPalavra:          // Começa com
+                        case OperadorPesquisa.ComecaCom:          // Começa com
                         case OperadorPesquisa.Contem:                   // Contem
-                        case OperadorPesquisa.Diferente:                // Diferente de
-                        case OperadorPesquisa.ExatoCaseInsensitive:     // Igual a
-                        case OperadorPesquisa.Maior:                    // Maior que
-                        case OperadorPesquisa.Menor:                    // Menor que
-                        case OperadorPesquisa.MaiorOUigual:             // Maior ou igual a
-                        case OperadorPesquisa.MenorOUigual:             // Menor ou igual a
+                        case OperadorPesquisa.DiferenteDe:                // Diferente de
+                        case OperadorPesquisa.IgualA:     // Igual a
+                        case OperadorPesquisa.MaiorQue:                    // Maior que
+                        case OperadorPesquisa.MenorQue:                    // Menor que
+                        case OperadorPesquisa.MaiorOuIgualA:             // Maior ou igual a
+                        case OperadorPesquisa.MenorOuIgualA:             // Menor ou igual a
                         case OperadorPesquisa.TerminaCom:               // Termina com
                             rotulo = Lang.Label("Hora");
                             HintAssist.SetHint(tbHoraInicio, rotulo);
@@ -1031,10 +1031,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (cboSelecionado.Tag)
                     {
-                        case OperadorPesquisa.InicioDaPalavra:          // Começa com
+                        case OperadorPesquisa.ComecaCom:          // Começa com
                         case OperadorPesquisa.Contem:                   // Contem
-                        case OperadorPesquisa.Diferente:                // Diferente de
-                        case OperadorPesquisa.ExatoCaseInsensitive:     // Igual a
+                        case OperadorPesquisa.DiferenteDe:                // Diferente de
+                        case OperadorPesquisa.IgualA:     // Igual a
                         case OperadorPesquisa.TerminaCom:               // Termina com
                             // Every IP operator needs just the one value box.
                             ExibeCamposConfiguracaoOperacoesSimples();

@@ -174,18 +174,18 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (ExploradorCelularesHelper.GetTipoArquivo(file))
                     {
-                        case TiposArquivosExploradorCelulares.FOTO:
+                        case TiposArquivosExploradorCelulares.Imagem:
                             imgVisualizacao.Source = ImagemHelper.imagemBitmapDeUriString(file.FullName);
                             break;
-                        case TiposArquivosExploradorCelulares.VIDEO:
+                        case TiposArquivosExploradorCelulares.Video:
                             imgVisualizacao.Source = App.Current.Resources["Ico_ArquivosDeDadosVideos"] as ImageSource;
                             break;
-                        case TiposArquivosExploradorCelulares.AUDIO:
+                        case TiposArquivosExploradorCelulares.Audio:
                             imgVisualizacao.Source = App.Current.Resources["Arquivo_Audio"] as ImageSource;
                             break;
                         // DEFAULT leaves the preview empty; every other type not listed gets the
                         // text icon.
-                        case TiposArquivosExploradorCelulares.DEFAULT:
+                        case TiposArquivosExploradorCelulares.Nenhum:
                             break;
                         default:
                             imgVisualizacao.Source = App.Current.Resources["Arquivo_Texto"] as ImageSource;
