@@ -164,7 +164,7 @@ namespace _solrezo.Caseboard.DAL
                 parametros = new List<DBHelper.Parametro>();
                 parametros.Add(new DBHelper.Parametro("pPai", 0));
                 parametros.Add(new DBHelper.Parametro("pNome", "GuidBancoOrigem"));
-                parametros.Add(new DBHelper.Parametro("pValor", modelo.GuID));
+                parametros.Add(new DBHelper.Parametro("pValor", modelo.GuID.ToString()));
                 parametros.Add(new DBHelper.Parametro("pDescricao", "Guid do Banco de Dados Origem"));
                 stSQL = "INSERT INTO cbparametros (pai, nome,  valor, descricao) VALUES (:pPai, :pNome,  :pValor, :pDescricao)";
                 dbHelperCriarTabelas.ExecuteNonQuery(stSQL, parametros);
