@@ -44,7 +44,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Computed on each read from CorJanela, so it requires CorJanela to be set first.
         /// </summary>
-        public Brush _corJanelaEscura { get { return CorJanela.EscurecerCor(); } }
+        public Brush _corJanelaEscura { get { return ImagemHelper.EscurecerCor(CorJanela); } }
 
         #endregion
 
