@@ -324,7 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // An empty or whitespace term clears the highlights instead of searching, so
                 // deleting the text removes the old marks.
-                if (!tbPesquisaTexto.Text.IsNullOrWhiteSpace())
+                if (!string.IsNullOrWhiteSpace(tbPesquisaTexto.Text))
                     DestacarPalavraNoTexto(tbPesquisaTexto.Text);
                 else
                 {

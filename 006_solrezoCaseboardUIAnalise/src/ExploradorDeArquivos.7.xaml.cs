@@ -382,7 +382,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (!App.VerificaSeUsuarioEstaLogado())
                             return;
 
-                        var checkin = new Caseboard.Checkin(
+                        var checkin = new Checkin(
                             listaEntidadesSemIdBanco, listaLigacoesSemIdBanco,
                             Ferramenta.ExploradorArquivos);
 
