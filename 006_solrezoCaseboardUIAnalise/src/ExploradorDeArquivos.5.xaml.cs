@@ -407,8 +407,8 @@ public partial class ExploradorDeArquivos : Syncfusion.Windows.Shared.Chromeless
                 // lookup just above only proves the evidence is loaded.
                 string indexacaoDoArquivo = IndexacaoDosArquivos[arquivoSelecionado.Caminho];
                 rtbTextoIndexado.Document.Blocks.Clear();
-                ucProgressBar.InicializarProgressBar();
-                ucProgressBar.AtualizarProgresso();
+                ucProgressBar.InicializarProgressBar(Lang.Label("Carregando"), 1);
+                ucProgressBar.AtualizarProgresso(Lang.Label("Carregando"));
                 RichTextBoxHelper.InserirParagrafo(rtbTextoIndexado, indexacaoDoArquivo);
                 // Blocks the UI thread for 745 ms between updating and finishing the progress bar,
                 // so the window does not respond during that time.

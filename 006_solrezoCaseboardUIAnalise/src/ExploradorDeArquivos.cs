@@ -266,7 +266,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
 
                     var fileInfo = new FileInfo(arquivo);
-                    ArquivoEvidencia arquivoDaEvidencia = new ArquivoEvidencia(arquivo);
+                    ArquivoEvidencia arquivoDaEvidencia = new ArquivoEvidencia(arquivo, evidencia.EntidadeEvidencia.Guid, evidencia.LetraIdentificadora, colecao.Cor);
                     Application.Current.Dispatcher.Invoke(delegate ()
                     {
                         if (!manipuladorDeProcessamento.FoiCancelado)

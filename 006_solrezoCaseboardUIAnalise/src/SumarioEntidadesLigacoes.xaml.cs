@@ -72,7 +72,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                _solrezo.Caseboard.UI.CbMessageBox.Show(ex.Message, _solrezo.Caseboard.UI.MessageBoxImagem.Erro);
+                _solrezo.Caseboard.UI.CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 
                 return null;
             }

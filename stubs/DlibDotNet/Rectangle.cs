@@ -16,5 +16,7 @@ namespace DlibDotNet
         public int Top { get; set; }
         public int Right { get; set; }
         public int Bottom { get; set; }
+        public int Width => Right - Left;
+        public int Height => Bottom - Top;
     }
 }
