@@ -44,7 +44,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public AdicionarEvidencias()
         {
             InitializeComponent();
-            TituloJanela = "Nova_evidencia".Label();
+            TituloJanela = Lang.Label("Nova_evidencia");
             IconeJanela = "ExploradorDeArquivos";
             Topo = "Topo_Cadastro_Rapido";
             CorJanela = System.Windows.Application.Current.Resources["CorExploradorArquivos"] as SolidColorBrush;
@@ -65,7 +65,7 @@ namespace _solrezo.Caseboard.UI.Analise
             tviDaColecaoSelecionada = colecaoSelecionadaTvi;
             this.ExploradorDeArquivos = exploradorDeArquivos;
 
-            TituloJanela = "Nova_evidencia".Label();
+            TituloJanela = Lang.Label("Nova_evidencia");
             IconeJanela = "ExploradorDeArquivos";
             Topo = "Topo_WorkFlow";
             CorJanela = System.Windows.Application.Current.Resources["CorExploradorArquivos"] as SolidColorBrush;
@@ -141,7 +141,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The registered callback runs synchronously on whichever thread calls Cancel.
                 token.Register(() => this.CancelarOperacao());
 
-                ucProgressBarEvidencia.InicializarProgressBar("Carregando".Label(), 0, true);
+                ucProgressBarEvidencia.InicializarProgressBar(Lang.Label("Carregando"), 0, true);
                 ucProgressBarEvidencia.MostrarBotaoCancelar(new RoutedEventHandler(btnCancelar_Click));
 
                 // Passing the token to Task.Run only stops the task if cancellation comes before
@@ -169,7 +169,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // the lines around it.
                     System.Windows.Application.Current.Dispatcher.Invoke(new Action(() =>
                     {
-                        ucProgressBarEvidencia.AtualizarProgresso("Liberando_recursos".Label());
+                        ucProgressBarEvidencia.AtualizarProgresso(Lang.Label("Liberando_recursos"));
                     }));
 
                     // Blocks the UI thread for 2 seconds; the window does not respond during that
@@ -194,7 +194,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ucProgressBarEvidencia.FinalizarProgresso();
                     }));
 
-                    CbMessageBox.Show(ex.Message, "Explorador_Arquivos".Label(), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                    CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
                 }
 
             }
@@ -232,7 +232,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                CbMessageBox.Show(ex.Message, "Explorador_Arquivos".Label(), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -252,7 +252,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                CbMessageBox.Show(ex.Message, "Explorador_Arquivos".Label(), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -268,7 +268,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                CbMessageBox.Show(ex.Message, "Explorador_Arquivos".Label(), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 

@@ -147,7 +147,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     var item = grupo.First();                    
                     lvFaces.Items.Add(CriarVisualizacaoImagem(
-                        ArquivosFaces[(int)item].Face.ImagemFace.ByteArrayToBitmapImage(100, 100), grupo,
+                        ImagemHelper.ByteArrayToBitmapImage(ArquivosFaces[(int)item].Face.ImagemFace, 100, 100), grupo,
                         ArquivosFaces[(int)item].Arquivo.FullName, Brushes.Transparent));
                 }
             }
@@ -234,7 +234,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (var item in (List<uint>)((StackPanel)((Border)lvFaces.SelectedItem).Child).Tag)
                 {
                     wpFacesDoCluster.Children.Add(CriarVisualizacaoImagem(
-                        ArquivosFaces[(int)item].Face.ImagemFace.ByteArrayToBitmapImage(100, 100), null, 
+                        ImagemHelper.ByteArrayToBitmapImage(ArquivosFaces[(int)item].Face.ImagemFace, 100, 100), null, 
                         ArquivosFaces[(int)item].Arquivo.FullName, GetCorColecao(ArquivosFaces[(int)item].GuidDispositivo)));                    
                 };
             }

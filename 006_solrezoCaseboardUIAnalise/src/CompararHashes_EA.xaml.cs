@@ -273,6 +273,25 @@ namespace _solrezo.Caseboard.UI.Analise
             Close();
         }
 
+        /// <summary>
+        /// The worker may not touch controls, so the chosen categories are read into the
+        /// Processar* flags here, before it starts.
+        /// </summary>
+        private void btnProcessar_Click(object sender, RoutedEventArgs e)
+        {
+            ProcessarImagens = ckImagens.IsChecked == true;
+            ProcessarVideos = ckVideos.IsChecked == true;
+            ProcessarAudios = ckAudios.IsChecked == true;
+            ProcessarDocumentos = ckDocumentos.IsChecked == true;
+            ProcessarProgramas = ckProgramas.IsChecked == true;
+            ProcessarBancoDeDados = ckBancosDeDados.IsChecked == true;
+            ProcessarOutros = ckOutros.IsChecked == true;
+            ucProgressBar.Visibility = Visibility.Visible;
+            btnProcessar.Visibility = Visibility.Collapsed;
+            btnCancelar.Visibility = Visibility.Visible;
+            Worker.RunWorkerAsync();
+        }
+
         private void btnCancelar_Click(object sender, RoutedEventArgs e)
         {
             // This only sets CancellationPending. DoWork never reads that flag, so the run

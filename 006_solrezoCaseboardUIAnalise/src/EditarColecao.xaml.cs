@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using Syncfusion.Pdf.Graphics;
 using System;
 using System.CodeDom;
 using System.Collections.Generic;
@@ -73,7 +72,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (AtributoModelo atributoModelo in entidadeModelo.Atributos)
                 {
                     // A helper result that is not a UIElement becomes null here.
-                    stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo) as UIElement);
+                    stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Entidade) as UIElement);
                 }
 
 
@@ -82,7 +81,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (AtributoModelo atributoModelo in atributoPadrao)
                 {
-                    stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo) as UIElement);
+                    stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Entidade) as UIElement);
                 }
 
 

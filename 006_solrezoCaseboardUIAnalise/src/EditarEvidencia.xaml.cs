@@ -51,12 +51,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (var item in entidadeModelo.Atributos)
             {
-                stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(item, TipoObjeto.TextBox) as UIElement);
+                stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(item, TipoObjeto.Entidade) as UIElement);
             }
 
             foreach (var item in AtributoHelper.GetAtributosPadraoEntidade(true, true))
             {
-                stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(item, TipoObjeto.TextBox) as UIElement);
+                stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(item, TipoObjeto.Entidade) as UIElement);
             }
 
             // Assumes each child is a FrameworkElement; any other type gives a null and throws
@@ -100,7 +100,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // label, not from Evidencia.Nome.
                     if (!ReferenceEquals(item, Evidencia) && item.Nome == Evidencia.EntidadeEvidencia.Etiqueta)
                     {
-                        CbMessageBox.Show("Ja_existe_uma_evidencia_com_este_nome".Message());
+                        CbMessageBox.Show(Lang.Message("Ja_existe_uma_evidencia_com_este_nome"));
                         return;
                     }
                 }
@@ -110,7 +110,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                CbMessageBox.Show(ex.Message, "Explorador_Arquivos".Label(), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -123,7 +123,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                CbMessageBox.Show(ex.Message, "Explorador_Arquivos".Label(), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
         #endregion Metodos

@@ -15,7 +15,7 @@ namespace _solrezo.Caseboard.UI.Analise
     /// <summary>
     /// The dialog in which each tool opens and saves its files on the Caseboard server: the user's folders, the tool's
     /// files (the user's own and, with mostrarArquivosBasicos, the others' public ones), the file name, and whether the
-    /// file is public and editable. Closes with true once a name is given.
+    /// file is public and editable and its search public. Closes with true once a name is given.
     /// </summary>
     public partial class ExploradorCaseboard : ChromelessWindow
     {
@@ -43,6 +43,8 @@ namespace _solrezo.Caseboard.UI.Analise
         public bool Publico => ckPublico.IsChecked == true;
 
         public bool Editavel => ckEditavel.IsChecked == true;
+
+        public bool PesquisaPublica => ckPesquisaPublica.IsChecked == true;
 
         public List<SegmentacaoArquivo> SegmentacoesArquivo { get; set; } = new List<SegmentacaoArquivo>();
 
@@ -81,12 +83,28 @@ namespace _solrezo.Caseboard.UI.Analise
             tvPastas.Items.Add(raiz);
         }
 
-        /// <summary>The tool's files: the user's own, and the others' public ones when the basic files are shown.</summary>
-        private List<ArquivoCaseboard> GetArquivosDaFerramenta()
+        /// <summary>The tools whose files the Caseboard explorer itself shows.</summary>
+        private static readonly Ferramenta[] ferramentasComArquivos =
+        {
+            Ferramenta.AnaliseDeVinculos, Ferramenta.Mapa, Ferramenta.Grafico, Ferramenta.PesquisaVisual, Ferramenta.PesquisaPontuada,
+            Ferramenta.BasesIntegradas, Ferramenta.ConfiguracaoWebService, Ferramenta.Workflow
+        };
+
+        /// <summary>The tool's files (every tool's for the Caseboard explorer itself): the user's own, and the others'
+        /// public ones when the basic files are shown.</summary>
+        private List<ArquivoCaseboard> GetArquivosDaFerramenta() => ferramenta == Ferramenta.ExploradorCaseboard
+            ? ferramentasComArquivos.SelectMany(GetArquivos).ToList()
+            : GetArquivos(ferramenta);
+
+        private List<ArquivoCaseboard> GetArquivos(Ferramenta ferramentaDosArquivos)
         {
             int usuarioID = App.UsuarioLogado.UsuarioID;
             var conexao = App.ConfiguracaoCaseboard.Conexao;
-            (Func<List<ArquivoCaseboard>> doUsuario, Func<List<ArquivoCaseboard>> publicos) = ferramenta switch
+            // Workflow models are stored as models: each one is handed on as a file with the model as its original.
+            List<ArquivoCaseboard> Modelos(Func<ModeloWorkFlow, bool> filtro) => WorkFlowBO.GetModelosWorkFlow(conexao).Where(filtro)
+                .Select(m => new ArquivoCaseboard { ID = m.IdBanco, IDPasta = m.IdPasta, NomeArquivo = m.Nome, ArquivoBinario = m.Diagrama, ArquivoOriginal = m, Publico = m.Publico, Editavel = m.Editavel, Tipo = Ferramenta.Workflow })
+                .ToList();
+            (Func<List<ArquivoCaseboard>> doUsuario, Func<List<ArquivoCaseboard>> publicos) = ferramentaDosArquivos switch
             {
                 Ferramenta.AnaliseDeVinculos => (() => BoardBO.GetBoardsDoUsuario(usuarioID, conexao), () => BoardBO.GetBoardsPublicos(usuarioID, conexao)),
                 Ferramenta.Mapa => (() => MapaBO.GetMapasDoUsuario(usuarioID, conexao), () => MapaBO.GetMapasPublicos(usuarioID, conexao)),
@@ -95,6 +113,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Ferramenta.PesquisaPontuada => (() => PesquisaVisualPontuadaBO.GetPesquisasVisuaisDoUsuario(usuarioID, conexao), () => PesquisaVisualPontuadaBO.GetPesquisasVisuaisPublicas(usuarioID, conexao)),
                 Ferramenta.BasesIntegradas => (() => BasesIntegradasBO.GetBasesIntegradasDoUsuario(usuarioID, conexao.ConexaoServidorAnalise), () => BasesIntegradasBO.GetConfiguracoesBasesIntegradasPublicas(usuarioID, conexao.ConexaoServidorAnalise)),
                 Ferramenta.ConfiguracaoWebService => (() => WebServicesBO.GetWebServicesDoUsuario(usuarioID, conexao), () => WebServicesBO.GetWebServicesPublicas(usuarioID, conexao)),
+                Ferramenta.Workflow => (() => Modelos(m => m.UsuarioIdCriacao == usuarioID), () => Modelos(m => m.Publico && m.UsuarioIdCriacao != usuarioID)),
                 _ => ((Func<List<ArquivoCaseboard>>)(() => new List<ArquivoCaseboard>()), (Func<List<ArquivoCaseboard>>)(() => new List<ArquivoCaseboard>()))
             };
             var lista = doUsuario();
@@ -118,7 +137,8 @@ namespace _solrezo.Caseboard.UI.Analise
             txtNomeArquivo.Text = arquivo.NomeArquivo;
             ckPublico.IsChecked = arquivo.Publico;
             ckEditavel.IsChecked = arquivo.Editavel;
-            SegmentacoesArquivo = ArquivoBO.GetSegmentacoesDoArquivo(arquivo.ID, ferramenta, App.ConfiguracaoCaseboard.Conexao);
+            ckPesquisaPublica.IsChecked = arquivo.PesquisaPublica;
+            SegmentacoesArquivo = ArquivoBO.GetSegmentacoesDoArquivo(arquivo.ID, ferramenta == Ferramenta.ExploradorCaseboard ? arquivo.Tipo : ferramenta, App.ConfiguracaoCaseboard.Conexao);
         }
 
         private void lbArquivos_MouseDoubleClick(object sender, MouseButtonEventArgs e)

@@ -324,7 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // An empty or whitespace term clears the highlights instead of searching, so
                 // deleting the text removes the old marks.
-                if (!string.IsNullOrWhiteSpace(tbPesquisaTexto.Text))
+                if (!tbPesquisaTexto.Text.IsNullOrWhiteSpace())
                     DestacarPalavraNoTexto(tbPesquisaTexto.Text);
                 else
                 {

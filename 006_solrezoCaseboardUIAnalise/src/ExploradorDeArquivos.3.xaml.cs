@@ -674,11 +674,11 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public void DestacarItemDaBuscaNaSelecao()
         {
-            if (ucBuscaEA.rdbTexto.IsChecked == true && !string.IsNullOrWhiteSpace(ucBuscaEA.tbSideBarPalavraChaveDaPesquisa.Text))
+            if (ucBuscaEA.rdbTexto.IsChecked == true && !ucBuscaEA.tbSideBarPalavraChaveDaPesquisa.Text.IsNullOrWhiteSpace())
             {
                 DestacarPalavraNoTextoIndexado(ucBuscaEA.tbSideBarPalavraChaveDaPesquisa.Text);
             }
-            else if (ucBuscaEA.rdbRegex.IsChecked == true && !string.IsNullOrWhiteSpace(ucBuscaEA.tbSideBarPalavraChaveDaPesquisa.Text))
+            else if (ucBuscaEA.rdbRegex.IsChecked == true && !ucBuscaEA.tbSideBarPalavraChaveDaPesquisa.Text.IsNullOrWhiteSpace())
             {
                 DestacarPalavraNoTextoIndexadoRegex(ucBuscaEA.tbSideBarPalavraChaveDaPesquisa.Text);
             }

@@ -37,7 +37,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // With an empty box every search control is disabled and the counter cleared, so
                 // the navigation buttons never act on a stale result list.
-                if (string.IsNullOrWhiteSpace(tbPesquisaTextoIndexadoIndividual.Text))
+                if (tbPesquisaTextoIndexadoIndividual.Text.IsNullOrWhiteSpace())
                 {
                     btnBuscar.IsEnabled = false;
                     btnResultadoAnterior.IsEnabled = false;
@@ -77,7 +77,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (string.IsNullOrWhiteSpace(tbPesquisaTextoIndexadoRegex.Text))
+                if (tbPesquisaTextoIndexadoRegex.Text.IsNullOrWhiteSpace())
                 {
                     btnBuscarRegex.IsEnabled = false;
                     btnResultadoAnteriorRegex.IsEnabled = false;
@@ -206,7 +206,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Switches to the view tab unless a regex sidebar search with text is active,
                 // which keeps the regex results visible.
-                if (ucBuscaEA.rdbRegex.IsChecked == false || string.IsNullOrWhiteSpace(ucBuscaEA.tbSideBarPalavraChaveDaPesquisa.Text))
+                if (ucBuscaEA.rdbRegex.IsChecked == false || ucBuscaEA.tbSideBarPalavraChaveDaPesquisa.Text.IsNullOrWhiteSpace())
                     tbVisualizar.IsSelected = true;
             }
             catch (Exception ex)
@@ -367,7 +367,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (tbOCR.IsSelected)
                 {
-                    if (string.IsNullOrWhiteSpace(arquivoSelecionado.OCR))
+                    if (arquivoSelecionado.OCR.IsNullOrWhiteSpace())
                     {
                         imgArquivo.Visibility = Visibility.Collapsed;
                         rtbDados.Visibility = Visibility.Collapsed;

@@ -237,7 +237,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // This redraws the boxes for every detection in the file, of every type, not only
                 // the type selected on the left.
-                var img = DeteccaoDeObjetosHelper.DrawBoundingBoxes(evidenciaArq.IdentificaçãoDeObjetos, arquivo, null);
+                var img = DeteccaoDeObjetosHelper.DrawBoundingBoxes(evidenciaArq.IdentificaçãoDeObjetos, arquivo);
 
                 // The drawn image is copied into a new System.Drawing.Bitmap before conversion,
                 // and the WPF image source is built from that copy.

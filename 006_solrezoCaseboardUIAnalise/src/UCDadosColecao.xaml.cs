@@ -13,9 +13,6 @@ using File = System.IO.File;
 using System.Windows.Input;
 using Syncfusion.Windows.Shared;
 using _solrezo.Caseboard.SEC;
-using CbMessageBox = _solrezo.Caseboard.UI.Notification.CbMessageBox;
-using MessageBoxImagem = _solrezo.Caseboard.UI.Notification.MessageBoxImagem;
-using MessageBoxBotao = _solrezo.Caseboard.UI.Notification.MessageBoxBotao;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -438,7 +435,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The entity must define an attribute whose interface name is exactly "Nome". If it
             // does not, atributoNome is null and the next line throws instead of returning false.
             AtributoPadrao atributoNome = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
-            AtributoModelo atributoModelo = entidadeModelo.GetAtributoModelo(atributoNome.NomeNoCaseboard);
+            AtributoModelo atributoModelo = ModeloHelper.GetAtributoModelo(entidadeModelo, atributoNome.NomeNoCaseboard);
 
             if (atributoModelo == null) return false;
 
@@ -481,7 +478,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The evidence entity must define an attribute whose interface name is exactly
             // "Caminho". Otherwise the lookup below throws.
             AtributoPadrao atributoCaminho = _entidadePadraoEvidencia.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Caminho");
-            AtributoModelo atributoModelo = _entidadeModeloEvidencia.GetAtributoModelo(atributoCaminho.NomeNoCaseboard);
+            AtributoModelo atributoModelo = ModeloHelper.GetAtributoModelo(_entidadeModeloEvidencia, atributoCaminho.NomeNoCaseboard);
 
             if (atributoModelo == null) return false;
 

@@ -36,12 +36,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (var atributoModelo in entidadeModelo.Atributos)
             {
-                stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo) as UIElement);
+                stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Entidade) as UIElement);
             }
 
             foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, true))
             {
-                stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoPadrao) as UIElement);
+                stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoPadrao, TipoObjeto.Entidade) as UIElement);
             }
 
             // Every child is cast to FrameworkElement; a child that is not one would make the cast
@@ -95,7 +95,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The lookup depends on the interface name being exactly "Nome"; if no attribute has
             // it, atributoNome is null and the next line throws.
             AtributoPadrao atributoNome = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
-            AtributoModelo atributoModelo = entidadeModelo.GetAtributoModelo(atributoNome.NomeNoCaseboard);
+            AtributoModelo atributoModelo = ModeloHelper.GetAtributoModelo(entidadeModelo, atributoNome.NomeNoCaseboard);
 
             // Returning false without any message leaves the caller stopping silently when the
             // model lacks the attribute.
@@ -175,7 +175,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // Same rule as the name check, but keyed on the interface name "Caminho".
             AtributoPadrao atributoNome = _entidadePadraoEvidencia.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Caminho");
-            AtributoModelo atributoModelo = _entidadeModeloEvidencia.GetAtributoModelo(atributoNome.NomeNoCaseboard);
+            AtributoModelo atributoModelo = ModeloHelper.GetAtributoModelo(_entidadeModeloEvidencia, atributoNome.NomeNoCaseboard);
 
             if (atributoModelo is null)
             {
@@ -356,12 +356,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var atributoModelo in _entidadeModeloEvidencia.Atributos)
                 {
-                    stkCamposEvidencias.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo) as UIElement);
+                    stkCamposEvidencias.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Entidade) as UIElement);
                 }
 
                 foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, true))
                 {
-                    stkCamposEvidencias.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoPadrao) as UIElement);
+                    stkCamposEvidencias.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoPadrao, TipoObjeto.Entidade) as UIElement);
                 }
 
                 foreach (var prop in stkCamposEvidencias.Children)

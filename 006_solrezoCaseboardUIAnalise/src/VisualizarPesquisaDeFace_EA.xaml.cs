@@ -379,7 +379,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     CbMessageBox.Show(Lang.Label("Nenhuma_face_selecionada"), Lang.Label("Reconhecimento_Facial"));
                     return;
                 }
-                using (new WaitCursor(TipoCursor.Load))
+                using (new WaitCursor(TipoCursor.PesquisaFace))
                 {
                     Pesquisar();
                 }
