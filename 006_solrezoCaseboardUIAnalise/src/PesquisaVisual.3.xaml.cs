@@ -246,11 +246,6 @@ namespace _solrezo.Caseboard.UI.Analise
             return "";
         }
 
-        private static string FiltrarParenteses(string valor, char parentese)
-        {
-            return valor == null ? null : new string(valor.Where(c => c == parentese).ToArray());
-        }
-
         private static string EscaparValorSql(string valor)
         {
             // Single quotes are doubled so the value stays inside its '...' literal. For example

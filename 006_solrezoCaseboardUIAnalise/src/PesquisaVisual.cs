@@ -25,10 +25,6 @@ namespace _solrezo.Caseboard.UI.Analise
     /// </summary>
     public partial class PesquisaVisual : ChromelessWindow
     {
-        public ArquivoCaseboard ArquivoPesquisaVisual = null;
-        public string TituloJanela { get; set; }
-        ObservableCollection<PesquisaVisualCondicao> Condicoes;
-        object JanelaChamadora { get; set; }
         private void AdicionarConexaoBancosTemporarios()
         {
             TreeViewItem trvConexoesBancosTemporarios = new TreeViewItem() { Name = "tviBancosTemporarios", Header = new UCTreeViewItem(Lang.Label("Bases_Temporarias"), "BancoTemporario_Cor"), IsExpanded = true, Tag = Ferramenta.BancosTemporarios };

@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using _solrezo.Caseboard.BLL;
+using _solrezo.Caseboard.Entities;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Caseboard.Tests
+{
+    /// <summary>
+    /// Issue 21: the visual query, the scored visual query and the quick search, through the BOs the windows call, with
+    /// the arguments they pass, on a PostgreSQL base the test makes. The two visual-query windows build their SQL in the
+    /// UI (from the board and the condition grid, through App), which the tests cannot load; the tests hand the BO the
+    /// SQL in the form those builders write it (PesquisaVisual.2/.3, PesquisaVisualPontuada.GerarColunaDePontuacaoParaObjetos).
+    /// </summary>
+    public class Ui21Tests
+    {
+        const string Ip = "127.0.0.1";
+
+        static EntidadeModelo Pessoa()
+        {
+            var pessoa = new EntidadeModelo { NomeTabelaBanco = "pessoa", Icones = { "pessoa" } };
+            foreach (var (nome, discriminador) in new[] { ("nome", true), ("cidade", false) })
+            {
+                var atributo = new AtributoModelo { Tipo = TipoDeDado.Texto, Tamanho = 100, Visivel = true, Discriminador = discriminador };
+                atributo.SetNome(nome);
+                pessoa.Atributos.Add(atributo);
+            }
+            pessoa.SetNome("Pessoa");
+            return pessoa;
+        }
+
+        /// <summary>An entity with its attributes typed as the quick-search window fills them from its text boxes.</summary>
+        static Entidade Preencher(EntidadeModelo modelo, params string[] valores)
+        {
+            var entidade = new Entidade(modelo, 1, "pessoa");
+            JObject j = entidade.GetJAtributos();
+            var parametros = new AtributoHelperSetParametros { MascaraCustomizada = string.Empty, GerarHash = false };
+            for (int i = 0; i < valores.Length; i++)
+            {
+                parametros.AtributoModelo = modelo.Atributos[i];
+                parametros.ValorAtributo = valores[i];
+                AtributoHelper.SetValorAtributo(j, parametros);
+            }
+            AtributoHelper.SetHashDiscriminadores(j, new AtributoHelperGetParametros { RetornarComoString = true, NomeObjeto = modelo.Nome, AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade) });
+            entidade.SetJAtributos(j, true);
+            return entidade;
+        }
+
+        static (DalBanco banco, EntidadeModelo pessoa, Usuario usuario) Base()
+        {
+            var banco = new DalBanco(BancoDeDados.Postgre);
+            EntidadeModelo pessoa = Pessoa();
+            Usuario usuario = DalBanco.Usuario();
+            banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
+            foreach (var (nome, cidade) in new[] { ("Ana", "Rio"), ("Alice", "Lima"), ("Liz", "Rio"), ("Bia", null) })
+            {
+                Entidade entidade = Preencher(pessoa, nome, cidade);
+                EntidadeBO.Inserir(entidade, entidade.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, Ip, banco.Conexoes);
+            }
+            return (banco, pessoa, usuario);
+        }
+
+        static List<string> Nomes(IEnumerable<Entidade> entidades) =>
+            entidades.Select(e => e.GetJAtributos()["AtributosEspecificos"]["nome"].ToString()).OrderBy(n => n).ToList();
+
+        [Fact]
+        public void PesquisaVisual_RunsTwoConditionsJoinedByOrInParenthesesAndByAnd_AndLoadsTheEntities()
+        {
+            var (banco, pessoa, usuario) = Base();
+            using (banco)
+            {
+                // One entity on the board ("g"), its conditions grouped in parentheses: (nome starts with 'a' OR nome
+                // contains 'z') AND cidade = 'Rio'. PesquisaVisual.3 writes ILIKE on PostgreSQL.
+                string sql = "SELECT DISTINCT \"g\".ID FROM pessoa \"g\" WHERE  ( (\"g\".nome ILIKE 'a%' OR \"g\".nome ILIKE '%z%') AND \"g\".cidade ILIKE 'Rio' ) ";
+
+                DataTable resultado = PesquisaVisualBO.ExecutarPesquisaVisual(sql, usuario, Ferramenta.PesquisaVisual, Ip, banco.Conexoes);
+                List<long> ids = resultado.Rows.Cast<DataRow>().Select(r => System.Convert.ToInt64(r[0])).Distinct().ToList();
+                List<Entidade> entidades = EntidadeBO.RecuperaEntidadesPelosIDs(pessoa, ids, banco.Conexoes, usuario);
+
+                Assert.Equal(new[] { "Ana", "Liz" }, Nomes(entidades));
+            }
+        }
+
+        [Fact]
+        public void PesquisaVisualPontuada_RanksTheEntitiesByTheirPoints()
+        {
+            var (banco, pessoa, usuario) = Base();
+            using (banco)
+            {
+                // One CASE column per condition (GerarColunaDePontuacaoParaObjetos); the window adds every non-ID column
+                // of an entity's row into its score (SomarPontuacaoEntidades).
+                string sql = "SELECT DISTINCT \"g\".ID, CASE WHEN \"g\".nome ILIKE 'a%' THEN 10 ELSE 0 END AS \"gnome\", "
+                           + "CASE WHEN \"g\".cidade ILIKE 'Rio' THEN 5 ELSE 0 END AS \"gnome\" FROM pessoa \"g\"";
+
+                DataTable resultado = PesquisaVisualPontuadaBO.ExecutarPesquisaVisual(sql, usuario, Ferramenta.PesquisaPontuada, Ip, banco.Conexoes);
+                var pontos = resultado.Rows.Cast<DataRow>().ToDictionary(r => System.Convert.ToInt64(r[0]), r => System.Convert.ToDouble(r[1]) + System.Convert.ToDouble(r[2]));
+                var ranking = EntidadeBO.RecuperaEntidadesPelosIDs(pessoa, pontos.Keys.ToList(), banco.Conexoes, usuario)
+                    .Select(e => (nome: Nomes(new[] { e }).Single(), pontos: pontos[e.IdBanco]))
+                    .OrderByDescending(p => p.pontos).ToList();
+
+                Assert.Equal(new[] { ("Ana", 15d), ("Alice", 10d), ("Liz", 5d), ("Bia", 0d) }, ranking);
+            }
+        }
+
+        [Fact]
+        public void PesquisaRapida_FindsEntitiesByANameFragment_AndAnEmptyFieldFiltersNothing()
+        {
+            var (banco, pessoa, usuario) = Base();
+            using (banco)
+            {
+                var modelo = new Modelo { Entidades = { pessoa } };
+
+                List<Entidade> porFragmento = EntidadeBO.BuscaEntidadesPelosAtributos(Preencher(pessoa, "LI", ""), modelo, usuario, Ip, Ferramenta.PesquisaRapida, banco.Conexoes);
+                Assert.Equal(new[] { "Alice", "Liz" }, Nomes(porFragmento));
+
+                // A text box left empty adds no criterion for its attribute: every entity is found.
+                List<Entidade> semCondicao = EntidadeBO.BuscaEntidadesPelosAtributos(Preencher(pessoa, "", ""), modelo, usuario, Ip, Ferramenta.PesquisaRapida, banco.Conexoes);
+                Assert.Equal(new[] { "Alice", "Ana", "Bia", "Liz" }, Nomes(semCondicao));
+            }
+        }
+    }
+}
