@@ -11,6 +11,7 @@ namespace _solrezo.Caseboard.Entities
         CondicaoCampo,
         CondicaoSoma,
         CondicaoContagem,
-        CondicaoConjunto
+        CondicaoConjunto,
+        Media
     }
 }

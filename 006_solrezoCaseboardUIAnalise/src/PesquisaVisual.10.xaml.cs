@@ -458,7 +458,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
                 {
-                    case OperadorPesquisa.DIFERENTE:
+                    case OperadorPesquisa.DiferenteDe:
                         if (bancoAccess)
                         {
                             query += "<> " + FormatarValorNumerico(condicao.Valor1);
@@ -468,7 +468,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "<> " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.ENTRE:
+                    case OperadorPesquisa.Entre:
                         if (bancoAccess)
                         {
                             query += "BETWEEN " + FormatarValorNumerico(condicao.Valor1) + " AND " + FormatarValorNumerico(condicao.Valor2);
@@ -478,7 +478,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "BETWEEN " + FormatarValorTexto(condicao.Valor1) + " AND " + FormatarValorTexto(condicao.Valor2);
                         }
                         break;
-                    case OperadorPesquisa.IGUAL:
+                    case OperadorPesquisa.IgualA:
                         if (bancoAccess)
                         {
                             query += "= " + FormatarValorNumerico(condicao.Valor1);
@@ -488,7 +488,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "= " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.MAIOR:
+                    case OperadorPesquisa.MaiorQue:
                         if (bancoAccess)
                         {
                             query += "> " + FormatarValorNumerico(condicao.Valor1);
@@ -498,7 +498,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "> " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.MENOR:
+                    case OperadorPesquisa.MenorQue:
                         if (bancoAccess)
                         {
                             query += "< " + FormatarValorNumerico(condicao.Valor1);
@@ -508,7 +508,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "< " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.MAIOR_IGUAL:
+                    case OperadorPesquisa.MaiorOuIgualA:
                         if (bancoAccess)
                         {
                             query += ">= " + FormatarValorNumerico(condicao.Valor1);
@@ -518,7 +518,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += ">= " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.MENOR_IGUAL:
+                    case OperadorPesquisa.MenorOuIgualA:
                         if (bancoAccess)
                         {
                             query += "<= " + FormatarValorNumerico(condicao.Valor1);

@@ -53,7 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Only object and discriminator conditions on this entity are checked, and each
                 // must be mapped in every bind for the entity, not just one.
-                foreach (PesquisaVisualCondicao condicaoDaEntidade in Condicoes.Where(cond => cond.ObjetoGuid == entidadeVisual.Entidade.Guid && (cond.Tipo == TipoCondicaoPesquisa.CondicaoObjeto || cond.Tipo == TipoCondicaoPesquisa.Discriminador)).ToList())
+                foreach (PesquisaVisualCondicao condicaoDaEntidade in Condicoes.Where(cond => cond.ObjetoGuid == entidadeVisual.Entidade.Guid && (cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo || cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo)).ToList())
                 {
                     foreach (var item in binds)
                     {
@@ -90,7 +90,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Same rule as for entities: each link condition attribute must be mapped in every
                 // bind matched for the link.
-                foreach (PesquisaVisualCondicao condicaoDaLigacao in Condicoes.Where(cond => cond.ObjetoGuid == ligacaoVisual.Ligacao.Guid && (cond.Tipo == TipoCondicaoPesquisa.CondicaoObjeto || cond.Tipo == TipoCondicaoPesquisa.Discriminador)).ToList())
+                foreach (PesquisaVisualCondicao condicaoDaLigacao in Condicoes.Where(cond => cond.ObjetoGuid == ligacaoVisual.Ligacao.Guid && (cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo || cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo)).ToList())
                 {
                     foreach (var item in binds)
                     {

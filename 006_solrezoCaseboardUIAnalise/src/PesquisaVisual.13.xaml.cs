@@ -337,7 +337,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Without the database license, missing temporary database files are neither detected
             // nor removed.
-            if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoDados, false))
+            if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoTemporario, false))
             {
                 //iterando uma cópia pryra que esteja sendo adicionado ou removido itens ao mesmo tempo,
                 //a source era atualizado e gera erro -> era o que acontecia anteriormente usando ItemSource
@@ -419,7 +419,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // One connected group is required. Two entities with no chain of links between them
             // make two groups, and the search is refused.
-            if (SepararEntidadesEmGrupos(Board, TipoEntidade.Netural).Count > 1)
+            if (SepararEntidadesEmGrupos(Board, TipoEntidade.Icone).Count > 1)
             {
                 CbMessageBox.Show(Lang.Message("As_entidades_da_pesquisa_devem_estar_ligadas_de_maneira_que_somente_um_grupo_seja_formado"),
                 Lang.Label("Pesquisa_Visual"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
@@ -524,7 +524,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private bool ValidarEstruturaDasEntidadesComContagem()
         {
             List<PesquisaVisualCondicao> condicoesDeContagem = Condicoes
-                .Where((cond) => cond.Tipo == TipoCondicaoPesquisa.COUNT && cond.Objeto is Entidade)
+                .Where((cond) => cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem && cond.Objeto is Entidade)
                     .ToList();
 
             foreach (PesquisaVisualCondicao condicaoDeContagem in condicoesDeContagem)
@@ -550,7 +550,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         if (cond.ObjetoGuid == ligacaoDaEntidade.Ligacao.EntidadeA.Guid || cond.ObjetoGuid == ligacaoDaEntidade.Ligacao.EntidadeB.Guid)
                         {
-                            if (cond.Tipo is TipoCondicaoPesquisa.COUNT or TipoCondicaoPesquisa.SUM)
+                            if (cond.Tipo is TipoCondicaoPesquisa.CondicaoContagem or TipoCondicaoPesquisa.CondicaoSoma)
                             {
                                 // The counted entity's own conditions are ignored here. Only the
                                 // entity at the other end of the link matters.

@@ -19,7 +19,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // Only sum conditions placed on entities are checked; sums on other objects pass
             // untouched. Validation stops at the first failing entity, showing one message.
-            foreach (PesquisaVisualCondicao condicaoDeSoma in Condicoes.Where(cond => (cond.Tipo == TipoCondicaoPesquisa.Soma && cond.Objeto is Entidade)).ToList())
+            foreach (PesquisaVisualCondicao condicaoDeSoma in Condicoes.Where(cond => (cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma && cond.Objeto is Entidade)).ToList())
             {
                 // Every visual link touching the summed entity, from either end; an empty list
                 // means it is isolated.
@@ -39,7 +39,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // is ignored.
                     if (Condicoes.Where(cond =>
                             (cond.ObjetoGuid == ligacaoDaEntidade.Ligacao.EntidadeA.Guid || cond.ObjetoGuid == ligacaoDaEntidade.Ligacao.EntidadeB.Guid) &&
-                            (cond.Tipo == TipoCondicaoPesquisa.Soma || cond.Tipo == TipoCondicaoPesquisa.Contagem) && cond.ObjetoGuid != condicaoDeSoma.ObjetoGuid).Count() > 0)
+                            (cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma || cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem) && cond.ObjetoGuid != condicaoDeSoma.ObjetoGuid).Count() > 0)
                     {
                         CbMessageBox.Show(Lang.Message("As_entidades_com_soma_nao_podem_estar_ligadas_diretamente_a_outras_entidades_que_possuam_condicoes_de_soma_e_ou_contagem") + "\n\n" +
                             Lang.Message("Para_solucionar_este_problema_DP") + "\n" +
@@ -57,7 +57,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
 
             // Without a set condition, the base selection is not checked at all.
-            if (Condicoes.Any(cond => cond.Tipo == TipoCondicaoPesquisa.Conjunto))
+            if (Condicoes.Any(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoConjunto))
             {
                 // Any selected integrated base, selected temporary bank or the collaborative-base
                 // flag rejects the search, so set conditions only run on the intelligence base

@@ -219,9 +219,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            int countCondicoesEspecificas = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Condicao).Count();
-            int countCondicoesContagem = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Contagem).Count();
-            int countCondicoesSoma = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Soma).Count();
+            int countCondicoesEspecificas = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
+            int countCondicoesContagem = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem).Count();
+            int countCondicoesSoma = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma).Count();
             int countCondicoesMedia = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Media).Count();
             int countLigacoesComDirecao = ligacoesVisuaisPesquisa.Where(con => !string.IsNullOrEmpty(con.Ligacao.Direcao)).Count();
 
@@ -230,7 +230,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 sqlPesquisaEntidadeEntidade += " WHERE ";
             }
 
-            List<PesquisaVisualCondicao> condicoesEspecificas = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Condicao).ToList();
+            List<PesquisaVisualCondicao> condicoesEspecificas = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).ToList();
             bool primeiraCondicaoEspecifica = true;
 
             foreach (var grupoObjetos in condicoesEspecificas.GroupBy(cond => cond.Objeto.Guid))
@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
 
-            List<PesquisaVisualCondicao> condicoesContagem = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Contagem).ToList();
+            List<PesquisaVisualCondicao> condicoesContagem = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem).ToList();
             bool primeiraCondicaoDeContagem = true;
 
             if (countCondicoesEspecificas == 0 && countCondicoesContagem > 0)
@@ -311,15 +311,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (!sqlPesquisaEntidadeEntidade.Contains("DROP TABLE TempTable" + guidObjeto))
                     {
                         var tipo = App.ConfiguracaoCaseboard.ConexaoColab.Tipo;
-                        if (tipo == BancoDeDados.Oracle10Managed || tipo == BancoDeDados.Dameng)
+                        if (tipo == BancoDeDados.Oracle || tipo == BancoDeDados.Dameng)
                         {
                             idDropTabela += "; DROP TABLE TempTable" + guidObjeto + "; ";
                         }
-                        else if (tipo == BancoDeDados.MicrosoftSQLServerNativo)
+                        else if (tipo == BancoDeDados.SqlServer)
                         {
                             idDropTabela += "DROP TABLE TempTable" + guidObjeto + " ";
                         }
-                        else if (tipo == BancoDeDados.MicrosoftSQLServerOleDB || tipo == BancoDeDados.MicrosoftSQLServerManaged)
+                        else if (tipo == BancoDeDados.OleDb || tipo == BancoDeDados.SqlServer_Client)
                         {
                             idDropTabela += "DROP TABLE #TempTable" + guidObjeto + " ";
                         }
@@ -329,7 +329,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 primeiraCondicaoDeContagem = false;
             }
 
-            List<PesquisaVisualCondicao> condicoesSoma = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Soma).ToList();
+            List<PesquisaVisualCondicao> condicoesSoma = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma).ToList();
             List<PesquisaVisualCondicao> condicoesSomaJaAdicionadas = new List<PesquisaVisualCondicao>();
             bool primeiraCondicaoDeSoma = true;
 
@@ -380,15 +380,15 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (!sqlPesquisaEntidadeEntidade.Contains("DROP TABLE TempTable" + guidObjeto))
                         {
                             var tipo = App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo;
-                            if (tipo == BancoDeDados.Oracle10Managed || tipo == BancoDeDados.Dameng)
+                            if (tipo == BancoDeDados.Oracle || tipo == BancoDeDados.Dameng)
                             {
                                 idDropTabela += "; DROP TABLE TempTable" + guidObjeto + "; ";
                             }
-                            else if (tipo == BancoDeDados.MicrosoftSQLServerNativo)
+                            else if (tipo == BancoDeDados.SqlServer)
                             {
                                 idDropTabela += "DROP TABLE #TempTable" + guidObjeto + " ";
                             }
-                            else if (tipo == BancoDeDados.MicrosoftSQLServerOleDB || tipo == BancoDeDados.MicrosoftSQLServerManaged)
+                            else if (tipo == BancoDeDados.OleDb || tipo == BancoDeDados.SqlServer_Client)
                             {
                                 idDropTabela += "DROP TABLE #TempTable" + guidObjeto + " ";
                             }

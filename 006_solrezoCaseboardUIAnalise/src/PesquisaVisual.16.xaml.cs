@@ -72,7 +72,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var tipoBanco = App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo;
 
-            if (tipoBanco == BancoDeDados.SqlServer || tipoBanco == BancoDeDados.Sqlite)
+            if (tipoBanco == BancoDeDados.SqlServer || tipoBanco == BancoDeDados.SQLite)
             {
                 // The filter keeps a link only if its entity pair appears in a grouped subquery
                 // whose summed attributes meet the HAVING clause; the temp table built by
@@ -103,7 +103,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 sqlFiltro += "ELSE (CAST(cbLigacoes.EntidadeBID AS VARCHAR) + CAST(cbLigacoes.EntidadeAID AS VARCHAR)) ";
                 sqlFiltro += "END AS \"IdAgrupado\", ";
             }
-            else if (tipoBanco == BancoDeDados.MySql || tipoBanco == BancoDeDados.PostgreSQL)
+            else if (tipoBanco == BancoDeDados.MySQL || tipoBanco == BancoDeDados.Postgre)
             {
                 sqlFiltro = $"\"{guidLigacao}\".ID IN (";
                 sqlFiltro += $"SELECT DISTINCT idLigacao FROM #TempTable{guidLigacao} ";
@@ -185,7 +185,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
                     {
-                        case OperadorPesquisa.NaoIgual:
+                        case OperadorPesquisa.DiferenteDe:
                             // Values are always emitted as quoted literals, so the database
                             // compares the sum against a string and relies on its own conversion.
                             sqlFiltro += "<> '" + EscaparValorSql(condicao.Valor1) + "'";
@@ -193,19 +193,19 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.Entre:
                             sqlFiltro += "BETWEEN '" + EscaparValorSql(condicao.Valor1) + "' AND '" + EscaparValorSql(condicao.Valor2) + "'";
                             break;
-                        case OperadorPesquisa.Igual:
+                        case OperadorPesquisa.IgualA:
                             sqlFiltro += "= '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
-                        case OperadorPesquisa.Maior:
+                        case OperadorPesquisa.MaiorQue:
                             sqlFiltro += "> '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
-                        case OperadorPesquisa.Menor:
+                        case OperadorPesquisa.MenorQue:
                             sqlFiltro += "< '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
-                        case OperadorPesquisa.MaiorIgual:
+                        case OperadorPesquisa.MaiorOuIgualA:
                             sqlFiltro += ">= '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
-                        case OperadorPesquisa.MenorIgual:
+                        case OperadorPesquisa.MenorOuIgualA:
                             sqlFiltro += "<= '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
                     }
@@ -227,7 +227,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             sqlFiltro += ")) ";
                         }
-                        else if (tipoBanco == BancoDeDados.MySql || tipoBanco == BancoDeDados.PostgreSQL)
+                        else if (tipoBanco == BancoDeDados.MySQL || tipoBanco == BancoDeDados.Postgre)
                         {
                             sqlFiltro += ")) ";
                         }
@@ -432,25 +432,25 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
                     {
-                        case OperadorPesquisa.NaoIgual:
+                        case OperadorPesquisa.DiferenteDe:
                             sqlFiltro += "<> '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
                         case OperadorPesquisa.Entre:
                             sqlFiltro += "BETWEEN '" + EscaparValorSql(condicao.Valor1) + "' AND '" + EscaparValorSql(condicao.Valor2) + "'";
                             break;
-                        case OperadorPesquisa.Igual:
+                        case OperadorPesquisa.IgualA:
                             sqlFiltro += "= '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
-                        case OperadorPesquisa.Maior:
+                        case OperadorPesquisa.MaiorQue:
                             sqlFiltro += "> '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
-                        case OperadorPesquisa.Menor:
+                        case OperadorPesquisa.MenorQue:
                             sqlFiltro += "< '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
-                        case OperadorPesquisa.MaiorIgual:
+                        case OperadorPesquisa.MaiorOuIgualA:
                             sqlFiltro += ">= '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
-                        case OperadorPesquisa.MenorIgual:
+                        case OperadorPesquisa.MenorOuIgualA:
                             sqlFiltro += "<= '" + EscaparValorSql(condicao.Valor1) + "'";
                             break;
                     }
@@ -460,7 +460,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // This closes the "ID IN (" subquery; the trailing semicolon is only added for
             // SqlServer and Sqlite.
-            if (banco == BancoDeDados.SqlServer || banco == BancoDeDados.Sqlite)
+            if (banco == BancoDeDados.SqlServer || banco == BancoDeDados.SQLite)
             {
                 sqlFiltro += "); ";
             }
@@ -468,7 +468,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 sqlFiltro += ") ";
             }
-            else if (banco == BancoDeDados.MySql || banco == BancoDeDados.PostgreSQL)
+            else if (banco == BancoDeDados.MySQL || banco == BancoDeDados.Postgre)
             {
                 sqlFiltro += ") ";
             }

@@ -31,7 +31,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var bancoTipo = App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo;
             string grupos = string.Join(",", App.UsuarioLogado.GruposUsuarioPertence);
-            if (bancoTipo == BancoDeDados.PostgreSQL || bancoTipo == BancoDeDados.CitusDB)
+            if (bancoTipo == BancoDeDados.Postgre || bancoTipo == BancoDeDados.Postgre)
             {
                 condicao = "\"" + guid + "\".ID IN " +
                            "(SELECT DISTINCT idLigacao FROM TempTable" + guid + " " +
@@ -52,7 +52,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 condicao = condicao + "HAVING COUNT(*) " + operador + " " + condicaoDeContagem.Valor1 + ")) ";
             }
-            else if (bancoTipo == BancoDeDados.SQLServer)
+            else if (bancoTipo == BancoDeDados.SqlServer)
             {
                 condicao = "\"" + guid + "\".ID IN " +
                            "(SELECT DISTINCT idLigacao FROM #TempTable" + guid + " " +
@@ -260,22 +260,22 @@ namespace _solrezo.Caseboard.UI.Analise
             string strCondicao;
             switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
-                case OperadorPesquisa.Inicia:
-                    if (bancoDeDados == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.ComecaCom:
+                    if (bancoDeDados == BancoDeDados.Postgre)
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " ILIKE '" + valorCondicao1 + "%'" + condicao.FechaParenteses;
                     else
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " LIKE '" + valorCondicao1 + "%'" + condicao.FechaParenteses;
                     return strCondicao;
 
                 case OperadorPesquisa.Contem:
-                    if (bancoDeDados == BancoDeDados.PostgreSQL)
+                    if (bancoDeDados == BancoDeDados.Postgre)
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " ILIKE '%" + valorCondicao1 + "%'" + condicao.FechaParenteses;
                     else
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " LIKE '%" + valorCondicao1 + "%'" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.Diferente:
-                    if (bancoDeDados == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.DiferenteDe:
+                    if (bancoDeDados == BancoDeDados.Postgre)
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " NOT ILIKE '" + valorCondicao1 + "'" + condicao.FechaParenteses;
                     else
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " <> '" + valorCondicao1 + "'" + condicao.FechaParenteses;
@@ -285,18 +285,18 @@ namespace _solrezo.Caseboard.UI.Analise
                     strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " BETWEEN '" + valorCondicao1 + "' AND '" + valorCondicao2 + "'" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.ListaDeItens:
+                case OperadorPesquisa.EstaNaLista:
                     strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IN (" + GerarCondicaoParaLista(valorCondicao1) + ")" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.ValorNulo:
+                case OperadorPesquisa.EstaVazio:
                     strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NULL";
                     return strCondicao;
 
-                case OperadorPesquisa.Igual:
+                case OperadorPesquisa.IgualA:
                     {
-                        if (bancoDeDados == BancoDeDados.PostgreSQL)
-                            if (atributo.Tipo == TipoDeDado.Texto || atributo.Tipo == TipoDeDado.TextoGrande || atributo.Tipo == TipoDeDado.TextoLongo || atributo.Tipo == TipoDeDado.MemoTextoObjeto)
+                        if (bancoDeDados == BancoDeDados.Postgre)
+                            if (atributo.Tipo == TipoDeDado.Texto || atributo.Tipo == TipoDeDado.Memorando || atributo.Tipo == TipoDeDado.Memorando || atributo.Tipo == TipoDeDado.Hiperlink)
                             {
                                 strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " ILIKE '" + valorCondicao1 + "'" + condicao.FechaParenteses;
                             }
@@ -309,49 +309,49 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     return strCondicao;
 
-                case OperadorPesquisa.Maior:
+                case OperadorPesquisa.MaiorQue:
                     strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " > '" + valorCondicao1 + "'" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.Menor:
+                case OperadorPesquisa.MenorQue:
                     strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " < '" + valorCondicao1 + "'" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.MaiorOuIgual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " >= '" + valorCondicao1 + "'" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.MenorOuIgual:
+                case OperadorPesquisa.MenorOuIgualA:
                     strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " <= '" + valorCondicao1 + "'" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.NaoInicia:
-                    if (bancoDeDados == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.NaoComecaCom:
+                    if (bancoDeDados == BancoDeDados.Postgre)
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " NOT ILIKE '" + valorCondicao1 + "%'" + condicao.FechaParenteses;
                     else
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " NOT LIKE '" + valorCondicao1 + "%'" + condicao.FechaParenteses;
                     return strCondicao;
 
                 case OperadorPesquisa.NaoContem:
-                    if (bancoDeDados == BancoDeDados.PostgreSQL)
+                    if (bancoDeDados == BancoDeDados.Postgre)
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " NOT ILIKE '%" + valorCondicao1 + "%'" + condicao.FechaParenteses;
                     else
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " NOT LIKE '%" + valorCondicao1 + "%'" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.NaoNulo:
+                case OperadorPesquisa.NaoEstaVazio:
                     strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NOT NULL";
                     return strCondicao;
 
-                case OperadorPesquisa.NaoTermina:
-                    if (bancoDeDados == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.NaoTerminaCom:
+                    if (bancoDeDados == BancoDeDados.Postgre)
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " NOT ILIKE '%" + valorCondicao1 + "'" + condicao.FechaParenteses;
                     else
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " NOT LIKE '%" + valorCondicao1 + "'" + condicao.FechaParenteses;
                     return strCondicao;
 
-                case OperadorPesquisa.Termina:
-                    if (bancoDeDados == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.TerminaCom:
+                    if (bancoDeDados == BancoDeDados.Postgre)
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " ILIKE '%" + valorCondicao1 + "'" + condicao.FechaParenteses;
                     else
                         strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " LIKE '%" + valorCondicao1 + "'" + condicao.FechaParenteses;

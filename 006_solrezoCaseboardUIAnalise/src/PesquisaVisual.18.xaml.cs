@@ -110,7 +110,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // ID of an entry in App.ConexoesBasesIntegradas. Otherwise FirstOrDefault or First
             // throws.
             foreach (UCTreeViewItemCheckBox tviBase in tvConexoes.Items.OfType<TreeViewItem>()
-                .FirstOrDefault(tvi => (Ferramenta)tvi.Tag == Ferramenta.BaseIntegrada).Items.OfType<UCTreeViewItemCheckBox>())
+                .FirstOrDefault(tvi => (Ferramenta)tvi.Tag == Ferramenta.BasesIntegradas).Items.OfType<UCTreeViewItemCheckBox>())
             {
                 var idBaseIntegrada = (int)tviBase.Tag;
                 // This only syncs the checkboxes from the shared session flags. It is the reverse
@@ -223,8 +223,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 dgVisualizarCondicoes.ItemsSource = null;
                 // Conditions of type Conexao and OutrasProropriedades are kept in Condicoes but
                 // never shown in the grid.
-                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.Conexao &&
-                                                                            con.Tipo != TipoCondicaoPesquisa.OutrasProropriedades);
+                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoContagem &&
+                                                                            con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto);
             }
             catch (Exception l)
             {
@@ -373,8 +373,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 AtualizarEtiquetaLigacao(l.LigacaoVisual);
 
                 dgVisualizarCondicoes.ItemsSource = null;
-                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.Conexao &&
-                                                                           con.Tipo != TipoCondicaoPesquisa.OutrasProropriedades);
+                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoContagem &&
+                                                                           con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto);
             }
             catch (Exception ee)
             {

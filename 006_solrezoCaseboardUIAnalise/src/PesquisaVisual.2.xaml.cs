@@ -266,10 +266,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
-                var countBool = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Booleano).Count();
-                var countCont = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Contagem).Count();
-                var countSoma = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Soma).Count();
-                var countUnico = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Unico).Count();
+                var countBool = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
+                var countCont = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem).Count();
+                var countSoma = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma).Count();
+                var countUnico = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoConjunto).Count();
 
                 var countRelacaoUnicatoR = ligacoesVisuaisPesquisa.Where(con => !string.IsNullOrEmpty(con.Ligacao.Direcao)).Count();
 
@@ -302,7 +302,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 var condicoesSimples = Condicoes
-                    .Where(cond => cond.Tipo == TipoCondicaoPesquisa.Booleano)
+                    .Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo)
                     .ToList();
                 // Boolean conditions are grouped per object Guid, and each group is wrapped in
                 // parentheses. Inside a group, conditions are joined by their EOu value: null,
@@ -347,7 +347,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 // Set conditions are always joined with AND and take no EOu value.
                 var condicoesDeConjunto = Condicoes
-                    .Where(cond => cond.Tipo == TipoCondicaoPesquisa.Unico)
+                    .Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoConjunto)
                     .ToList();
 
                 var primeiroCondicaoWhere = true;
@@ -373,7 +373,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 var condicoesContagem = Condicoes
-                    .Where(cond => cond.Tipo == TipoCondicaoPesquisa.Contagem)
+                    .Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem)
                     .ToList();
 
                 var primeiraCondicaoContagem = true;
@@ -429,8 +429,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                         "DROP TABLE TempTable" + guid + " ";
                                     break;
 
-                                case BancoDeDados.SQLServer:
-                                case BancoDeDados.SQLServerAzure:
+                                case BancoDeDados.SqlServer:
+                                case BancoDeDados.AzureSQL:
                                     dropTable +=
                                         "DROP TABLE #TempTable" + guid + " ";
                                     break;
@@ -447,7 +447,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 var condicoesSoma = Condicoes
-                    .Where(cond => cond.Tipo == TipoCondicaoPesquisa.Soma)
+                    .Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma)
                     .ToList();
 
                 var condicoesSomaJaExecutadas = new List<PesquisaVisualCondicao>();
@@ -525,8 +525,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                             "DROP TABLE #TempTable" + guid + " ";
                                         break;
 
-                                    case BancoDeDados.SQLServer:
-                                    case BancoDeDados.SQLServerAzure:
+                                    case BancoDeDados.SqlServer:
+                                    case BancoDeDados.AzureSQL:
                                         dropTable +=
                                             "DROP TABLE #TempTable" + guid + " ";
                                         break;
@@ -581,7 +581,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (bancoTemporario == null)
                 {
-                    result = PesquisaVisualBO.ExecutarPesquisaVisual(selectClause, App.UsuarioLogado, Ferramenta.Caseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    result = PesquisaVisualBO.ExecutarPesquisaVisual(selectClause, App.UsuarioLogado, Ferramenta.PesquisaVisual, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                     // Segmentation is applied only on the analysis-server path and only when there
                     // are result rows.

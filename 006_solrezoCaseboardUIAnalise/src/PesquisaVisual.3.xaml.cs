@@ -115,7 +115,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The database dialect comes from the analysis server connection unless the temporary
             // database is requested, which overrides it.
             BancoDeDados banco = App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo;
-            if (bancoTemporario) banco = BancoDeDados.BancoTemporario;
+            if (bancoTemporario) banco = BancoDeDados.SQLite;
 
 
             string valor1 = "";
@@ -166,40 +166,40 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
-                case OperadorPesquisa.Começa_com:
-                    if (banco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.ComecaCom:
+                    if (banco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " ILIKE '" + valor1 + "%'" + fechaParenteses;
                     else
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " LIKE '" + valor1 + "%'" + fechaParenteses;
-                case OperadorPesquisa.Contém:
-                    if (banco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.Contem:
+                    if (banco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " ILIKE '%" + valor1 + "%'" + fechaParenteses;
                     else
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " LIKE '%" + valor1 + "%'" + fechaParenteses;
-                case OperadorPesquisa.Diferente_de:
+                case OperadorPesquisa.DiferenteDe:
                     // On PostgreSQL "different from" is a case-insensitive NOT ILIKE, so '%' and
                     // '_' in the value act as wildcards; other databases use a plain <>.
-                    if (banco == BancoDeDados.PostgreSQL)
+                    if (banco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " NOT ILIKE '" + valor1 + "'" + fechaParenteses;
                     else
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " <> '" + valor1 + "'" + fechaParenteses;
                 case OperadorPesquisa.Entre:
                     return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " BETWEEN '" + valor1 + "' AND '" + valor2 + "'" + fechaParenteses;
-                case OperadorPesquisa.Pertence_à_Lista:
+                case OperadorPesquisa.EstaNaLista:
                     // The IN list is built from the file named by the unescaped valor1; an empty
                     // file yields "IN ()".
                     return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " IN (" + GerarCondicaoParaLista(caminhoLista) + ")" + fechaParenteses;
-                case OperadorPesquisa.Vazio:
+                case OperadorPesquisa.EstaVazio:
                     // Empty and not-empty checks test only for NULL; an empty string counts as not
                     // empty.
                     return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " IS NULL" + fechaParenteses;
-                case OperadorPesquisa.Igual_a:
-                    if (banco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.IgualA:
+                    if (banco == BancoDeDados.Postgre)
                     {
                         // On PostgreSQL, numeric attribute types go through ILIKE rather than "=",
                         // while every other type uses "=" against a quoted literal. On other
                         // databases every type uses "=".
-                        if (atributoModelo.Tipo == TipoDeDado.Inteiro || atributoModelo.Tipo == TipoDeDado.DecimalNulo || atributoModelo.Tipo == TipoDeDado.AutoNumeracao || atributoModelo.Tipo == TipoDeDado.NumeroDecimal)
+                        if (atributoModelo.Tipo == TipoDeDado.NumeroInteiro || atributoModelo.Tipo == TipoDeDado.Valor || atributoModelo.Tipo == TipoDeDado.Identificador || atributoModelo.Tipo == TipoDeDado.NumeroDecimal)
                             return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " ILIKE '" + valor1 + "'" + fechaParenteses;
                         else
                             return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " = '" + valor1 + "'" + fechaParenteses;
@@ -208,33 +208,33 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " = '" + valor1 + "'" + fechaParenteses;
                     }
-                case OperadorPesquisa.Maior_que:
+                case OperadorPesquisa.MaiorQue:
                     return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " > '" + valor1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Menor_que:
+                case OperadorPesquisa.MenorQue:
                     return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " < '" + valor1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Maior_igual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " >= '" + valor1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Menor_igual:
+                case OperadorPesquisa.MenorOuIgualA:
                     return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " <= '" + valor1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Não_começa_com:
-                    if (banco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.NaoComecaCom:
+                    if (banco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " NOT ILIKE '" + valor1 + "%'" + fechaParenteses;
                     else
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " NOT LIKE '" + valor1 + "%'" + fechaParenteses;
-                case OperadorPesquisa.Não_contém:
-                    if (banco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.NaoContem:
+                    if (banco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " NOT ILIKE '%" + valor1 + "%'" + fechaParenteses;
                     else
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " NOT LIKE '%" + valor1 + "%'" + fechaParenteses;
-                case OperadorPesquisa.Não_vazio:
+                case OperadorPesquisa.NaoEstaVazio:
                     return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " IS NOT NULL" + fechaParenteses;
-                case OperadorPesquisa.Não_termina_com:
-                    if (banco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.NaoTerminaCom:
+                    if (banco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " NOT ILIKE '%" + valor1 + "'" + fechaParenteses;
                     else
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " NOT LIKE '%" + valor1 + "'" + fechaParenteses;
-                case OperadorPesquisa.Termina_com:
-                    if (banco == BancoDeDados.PostgreSQL)
+                case OperadorPesquisa.TerminaCom:
+                    if (banco == BancoDeDados.Postgre)
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " ILIKE '%" + valor1 + "'" + fechaParenteses;
                     else
                         return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " LIKE '%" + valor1 + "'" + fechaParenteses;
@@ -263,8 +263,8 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (atributoModelo.Tipo)
             {
                 case TipoDeDado.Data:
-                case TipoDeDado.DataTimeNulo:
-                case TipoDeDado.Tempo1Hora:
+                case TipoDeDado.DataHora:
+                case TipoDeDado.Hora:
                     // The temporary database stores dates as DateTime.Ticks, so a parseable date
                     // becomes its tick count. For example 0001-01-01 00:00:01 becomes "10000000".
                     // An unparseable text throws instead of producing a bad filter.
@@ -283,7 +283,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
                     break;
-                case TipoDeDado.Logico:
+                case TipoDeDado.SimNao:
                     // ToUpper throws on a null value, so a yes/no condition must have Valor1 and
                     // Valor2 set. Text outside these lists passes through unchanged.
                     switch (condicaoValor.ToUpper())
@@ -332,8 +332,8 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (atributoModelo.Tipo)
             {
                 case TipoDeDado.Data:
-                case TipoDeDado.DataTimeNulo:
-                case TipoDeDado.Tempo1Hora:
+                case TipoDeDado.DataHora:
+                case TipoDeDado.Hora:
                     if (BancoTemporario)
                     {
                         if (!string.IsNullOrEmpty(condicaoValor))
@@ -349,7 +349,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                         }
                     }
-                    else if (banco == BancoDeDados.Firebird_3)
+                    else if (banco == BancoDeDados.Firebird)
                     {
                         // Firebird 3 gets the date in the invariant general format, such as
                         // "01/31/2020 14:05:00", so the result does not depend on the machine
@@ -358,7 +358,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         condicaoValor = Convert.ToDateTime(condicaoValor).ToString("G", CultureInfo.InvariantCulture);
                     }
                     break;
-                case TipoDeDado.Logico:
+                case TipoDeDado.SimNao:
                     switch (condicaoValor.ToUpper())
                     {
                         case "SIM":

@@ -329,7 +329,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // An operator not listed here appends no comparison, leaving the SUM without one.
                 switch (EnumsTransform.GetEnumOperadorPesquisa(condDeSoma.Operador))
                 {
-                    case OperadorPesquisa.Diferente:
+                    case OperadorPesquisa.DiferenteDe:
                         // Values are compared as quoted, escaped literals. This relies on the
                         // database converting the text for comparison with the SUM.
                         condicaoRetornada += "<> '" + EscaparValorSQL(condDeSoma.Valor1) + "'";
@@ -346,10 +346,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     case OperadorPesquisa.MenorQue:
                         condicaoRetornada += "< '" + EscaparValorSQL(condDeSoma.Valor1) + "'";
                         break;
-                    case OperadorPesquisa.MaiorOuIgual:
+                    case OperadorPesquisa.MaiorOuIgualA:
                         condicaoRetornada += ">= '" + EscaparValorSQL(condDeSoma.Valor1) + "'";
                         break;
-                    case OperadorPesquisa.MenorOuIgual:
+                    case OperadorPesquisa.MenorOuIgualA:
                         condicaoRetornada += "<= '" + EscaparValorSQL(condDeSoma.Valor1) + "'";
                         break;
                 }
@@ -362,7 +362,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoRetornada += "); ";
             else if (tipoBanco == BancoDeDados.SQLite)
                 condicaoRetornada += ") ";
-            else if (tipoBanco == BancoDeDados.SQLServer || tipoBanco == BancoDeDados.SQLServerValentina)
+            else if (tipoBanco == BancoDeDados.SqlServer || tipoBanco == BancoDeDados.SqlServer)
             {
                 condicaoRetornada += ") ";
             }
@@ -391,7 +391,7 @@ namespace _solrezo.Caseboard.UI.Analise
             string valor1 = Convert.ToDecimal(condicao.Valor1, CultureInfo.CurrentCulture).ToString(CultureInfo.InvariantCulture);
             switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
-                case OperadorPesquisa.Diferente:
+                case OperadorPesquisa.DiferenteDe:
                     return "<> " + valor1;
                 case OperadorPesquisa.Entre:
                     // BETWEEN also reads Valor2, which must be filled in for this operator.
@@ -402,9 +402,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     return "> " + valor1;
                 case OperadorPesquisa.MenorQue:
                     return "< " + valor1;
-                case OperadorPesquisa.MaiorOuIgual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     return ">= " + valor1;
-                case OperadorPesquisa.MenorOuIgual:
+                case OperadorPesquisa.MenorOuIgualA:
                     return "<= " + valor1;
                 default:
                     // Unlike the sum conditions, an unknown count operator stops generation here
@@ -496,7 +496,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoRetornada += "AS \"agrupamento\" ";
                 condicaoRetornada += "GROUP BY idAgrupado ";
                 condicaoRetornada += "HAVING COUNT(*) " + GerarComparacaoDeContagem(condicaoDeContagem) + ")) ";
-            } else if (tipoBanco == BancoDeDados.SQLServer || tipoBanco == BancoDeDados.SQLServerValentina)
+            } else if (tipoBanco == BancoDeDados.SqlServer || tipoBanco == BancoDeDados.SqlServer)
             {
                 if (condicoesDeCampo.Count > 0)
                     condicaoRetornada += "AND ";

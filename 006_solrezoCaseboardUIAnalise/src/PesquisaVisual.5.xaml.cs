@@ -41,7 +41,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 createTempTable = GerarTempTableSQL(schema, guidLigacao, ligacao.LigacaoModelo.NomeTabelaBanco);
             }
-            if (bancoAnalise.Tipo == BancoDeDados.PostgreSQL || bancoAnalise.Tipo == BancoDeDados.Oracle)
+            if (bancoAnalise.Tipo == BancoDeDados.Postgre || bancoAnalise.Tipo == BancoDeDados.Oracle)
             {
                 // The key is built with the smaller entity ID first, so A→B and B→A give the same
                 // key. For example, IDs 12 and 7 both give "712". It must match the idsEntidades
@@ -55,7 +55,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicoes += "ELSE (CAST(" + schema + "cbLigacoes.EntidadeBID AS VARCHAR) || CAST(" + schema + "cbLigacoes.EntidadeAID AS VARCHAR)) ";
                 condicoes += "END AS \"idagrupado\", ";
             }
-            else if (bancoAnalise.Tipo == BancoDeDados.SQLServer)
+            else if (bancoAnalise.Tipo == BancoDeDados.SqlServer)
             {
                 condicoes = "\"" + guidLigacao + "\".ID IN (";
                 condicoes += "SELECT DISTINCT idLigacao FROM #TempTable" + guidLigacao + " ";
@@ -162,23 +162,23 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch (condicao.Operador.GetEnumOperadorPesquisa())
                 {
                     // Diferente de
-                    case OperadorPesquisa.Distinto:
+                    case OperadorPesquisa.DiferenteDe:
                         // Every value goes in as a literal in single quotes, already escaped, so
                         // numbers are compared as text literals that the database converts.
                         condicoes = condicoes + "<> '" + EscaparValorLiteralSQL(condicao.Valor1) + "'";
                         break;
 
                     // Intervalo de
-                    case OperadorPesquisa.IntervaloDe:
+                    case OperadorPesquisa.Entre:
                         condicoes = condicoes + "BETWEEN '" + EscaparValorLiteralSQL(condicao.Valor1) + "' AND '" + EscaparValorLiteralSQL(condicao.Valor2) + "'";
                         break;
                     // Igual a
-                    case OperadorPesquisa.MaiorQue:
+                    case OperadorPesquisa.IgualA:
                         condicoes = condicoes + "= '" + EscaparValorLiteralSQL(condicao.Valor1) + "'";
                         break;
 
                     // Maior que
-                    case OperadorPesquisa.MaiorQueOpcao:
+                    case OperadorPesquisa.MaiorQue:
                         condicoes = condicoes + "> '" + EscaparValorLiteralSQL(condicao.Valor1) + "'";
                         break;
 
@@ -188,12 +188,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
 
                     // Maior ou Igual a
-                    case OperadorPesquisa.MaiorOuIgualAOpcao:
+                    case OperadorPesquisa.MaiorOuIgualA:
                         condicoes = condicoes + ">= '" + EscaparValorLiteralSQL(condicao.Valor1) + "'";
                         break;
 
                     // Menor ou Igual a
-                    case OperadorPesquisa.MenorOuIgualAOpcao:
+                    case OperadorPesquisa.MenorOuIgualA:
                         condicoes = condicoes + "<= '" + EscaparValorLiteralSQL(condicao.Valor1) + "'";
                         break;
                 }
@@ -204,11 +204,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 // (idLigacao IN and idsEntidades IN). PostgreSQL also ends the statement with ";".
                 if (condicoesDeSoma.Last() == condicao)
                 {
-                    if (bancoAnalise.Tipo == BancoDeDados.PostgreSQL)
+                    if (bancoAnalise.Tipo == BancoDeDados.Postgre)
                     {
                         condicoes = condicoes + ")); ";
                     }
-                    else if (bancoAnalise.Tipo == BancoDeDados.SQLServer)
+                    else if (bancoAnalise.Tipo == BancoDeDados.SqlServer)
                     {
                         condicoes = condicoes + ")) ";
                     }
@@ -259,7 +259,7 @@ namespace _solrezo.Caseboard.UI.Analise
             BancoDeDados bancoAnalise = App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo;
             string idsDosGruposClienteSeparadosPorVirgula = String.Join(",", App.UsuarioLogado.GruposUsuarioPertence);
 
-            if (bancoAnalise == BancoDeDados.PostgreSQL || bancoAnalise == BancoDeDados.Oracle)
+            if (bancoAnalise == BancoDeDados.Postgre || bancoAnalise == BancoDeDados.Oracle)
             {
                 // idsEntidades holds two concatenated IDs, so its width limits how long the joined
                 // key can be.
@@ -285,7 +285,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicoesTempTable = condicoesTempTable + "OR " + schema + "cbSegmentacaoLigacao.grupoID IS NULL ";
                 condicoesTempTable = condicoesTempTable + "OR " + schema + "cbSegmentacaoLigacao.grupoID NOT IN (" + idsDosGruposClienteSeparadosPorVirgula + ")); ";
             }
-            else if (bancoAnalise == BancoDeDados.SQLServer)
+            else if (bancoAnalise == BancoDeDados.SqlServer)
             {
                 condicoesTempTable = "CREATE TABLE " + "#TempTable" + idLigacao + " (idLigacao INT, idsEntidades VARCHAR(18)) ";
 
@@ -425,7 +425,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Setting ItemsSource to null first makes the grid rebind. The grid shows only
             // conditions that are not of type Entidade or Ligacao.
             dgVisualizarCondicoes.ItemsSource = null;
-            dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.Entidade && con.Tipo != TipoCondicaoPesquisa.Ligacao);
+            dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoContagem && con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto);
         }
 
         /// <summary>

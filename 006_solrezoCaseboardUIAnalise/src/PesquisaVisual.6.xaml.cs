@@ -60,8 +60,8 @@ var PermiteAutoRelacionamento = false;
 var entityA_ID = string.Empty;
 var entityB_ID = string.Empty;
 //Só coloca quote no nome do campo, pois há casos onde que o campo é numérico.
-if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.SqlServer || configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySql ||
-configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.FirebirdSql || configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MongoDb || configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MetaDados)
+if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.SqlServer || configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySQL ||
+configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Firebird || configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MongoDb || configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MetaDados)
 {
 caractereEsquerdaCampo = "";
 caractereDireitaCampo = "";
@@ -72,8 +72,8 @@ caractereEsquerdaCampo = "[";
 caractereDireitaCampo = "]";
 isICustomSQLDatabaseType = true;
 }
-else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.PostGreSql ||
-configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.PostGreSql15)
+else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Postgre ||
+configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Postgre)
 {
 caractereEsquerdaCampo = "\"";
 caractereDireitaCampo = "\"";
@@ -87,7 +87,7 @@ caractereDireitaCampo = "\"";
 caractereDerivado = "NVL(";
 caractereDerivadoFim = ", 0)";
 }
-else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.IBMDB2 ||
+else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.DB2 ||
 configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.BIGDATA)
 {
 caractereEsquerdaCampo = "\"";
@@ -102,7 +102,7 @@ caractereDireitaCampo = "\"";
 caractereDerivado = "COALESCE(";
 caractereDerivadoFim = ", '0')";
 }
-else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Odbc)
+else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.ODBC)
 {
 caractereEsquerdaCampo = "\"";
 caractereDireitaCampo = "\"";
@@ -1307,7 +1307,7 @@ var data = new DBHelper(configuracaoBaseIntegrada.Conexao, App.CancellationToken
 LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login,
 configuracaoBaseIntegrada.ID, Lang.Label("Consulta"), Lang.Label("Pesquisar"),
 Lang.Label("Execução_de_pesquisa_em_base_integrada_P0",
-configuracaoBaseIntegrada.Nome), Convert.ToInt32(Ferramenta.CanvasVisualAnaliseCaseBoard),
+configuracaoBaseIntegrada.Nome), Convert.ToInt32(Ferramenta.AnaliseDeVinculos),
 Lang.Label("Sucesso"), App.IPMaquina, instrucaoSQL, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 // File output ends the search here: no entities or links are built.
 if (saidaParaArquivo)

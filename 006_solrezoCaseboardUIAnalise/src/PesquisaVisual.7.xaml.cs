@@ -171,12 +171,12 @@ namespace _solrezo.Caseboard.UI.Analise
             OperadorPesquisa operador = condicao.Operador.GetEnumOperadorPesquisa();
             if (aspas == "")
             {
-                if (operador == OperadorPesquisa.Contendo ||
-                    operador == OperadorPesquisa.NaoContendo ||
-                    operador == OperadorPesquisa.NaoContendo_ ||
-                    operador == OperadorPesquisa.NaoContendo__ ||
-                    operador == OperadorPesquisa.NaoInicia ||
-                    operador == OperadorPesquisa.NaoTermina)
+                if (operador == OperadorPesquisa.ComecaCom ||
+                    operador == OperadorPesquisa.Contem ||
+                    operador == OperadorPesquisa.NaoComecaCom ||
+                    operador == OperadorPesquisa.NaoContem ||
+                    operador == OperadorPesquisa.TerminaCom ||
+                    operador == OperadorPesquisa.NaoTerminaCom)
                 {
                     //Cannot use % in conditions comparing to numeric field
                     throw new Exception(_solrezo.Languages.Lang.Message("Atributo_do_tipo_p0_nao_aceita_operador_p1", tipoCampoProxy, condicao.Operador));
@@ -255,52 +255,52 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (condicao.Operador.GetEnumOperadorPesquisa())
             {
-                case OperadorPesquisa.Contendo:
+                case OperadorPesquisa.ComecaCom:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + condicaoA + "%" + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.NaoContendo:
+                case OperadorPesquisa.Contem:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + "%" + condicaoA + "%" + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.Diferente:
+                case OperadorPesquisa.DiferenteDe:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " <> " + aspas + condicaoA + aspas + condicao.FechaParenteses;
                     break;
                 case OperadorPesquisa.Entre:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " BETWEEN " + aspas + condicaoA + aspas + " AND " + aspas + condicaoB + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.Esta:
+                case OperadorPesquisa.EstaNaLista:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IN (" + GerarCondicaoParaLista(caminhoLista, aspas) + ")" + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.IguaisNulos:
+                case OperadorPesquisa.EstaVazio:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NULL";
                     break;
-                case OperadorPesquisa.Igual:
+                case OperadorPesquisa.IgualA:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " = " + aspas + condicaoA + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.Maior:
+                case OperadorPesquisa.MaiorQue:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " > " + aspas + condicaoA + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.Menor:
+                case OperadorPesquisa.MenorQue:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " < " + aspas + condicaoA + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.MaiorIgual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " >= " + aspas + condicaoA + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.MenorIgual:
+                case OperadorPesquisa.MenorOuIgualA:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " <= " + aspas + condicaoA + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.NaoContendo_:
+                case OperadorPesquisa.NaoComecaCom:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + condicaoA + "%" + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.NaoContendo__:
+                case OperadorPesquisa.NaoContem:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + "%" + condicaoA + "%" + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.NaoIguaisNulos:
+                case OperadorPesquisa.NaoEstaVazio:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NOT NULL";
                     break;
-                case OperadorPesquisa.NaoInicia:
+                case OperadorPesquisa.NaoTerminaCom:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + "%" + condicaoA + aspas + condicao.FechaParenteses;
                     break;
-                case OperadorPesquisa.NaoTermina:
+                case OperadorPesquisa.TerminaCom:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + "%" + condicaoA + aspas + condicao.FechaParenteses;
                     break;
                 default:

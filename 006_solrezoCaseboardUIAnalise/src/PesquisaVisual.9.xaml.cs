@@ -317,7 +317,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // parentheses follow the SUM.
                         switch (condicaoSoma.Operador.GetEnumOperadorPesquisa())
                         {
-                            case OperadorPesquisa.Diferente:
+                            case OperadorPesquisa.DiferenteDe:
                                 // Access receives numbers unquoted, while the other dialects
                                 // always get a quoted, escaped string and rely on the database to
                                 // convert it against SUM.
@@ -331,27 +331,27 @@ namespace _solrezo.Caseboard.UI.Analise
                                     condicaoDeSoma += "BETWEEN " + FormatarValorAccess(condicaoSoma.Valor1) + " AND " + FormatarValorAccess(condicaoSoma.Valor2);
                                 else condicaoDeSoma += "BETWEEN '" + EscaparAspas(condicaoSoma.Valor1) + "' AND '" + EscaparAspas(condicaoSoma.Valor2) + "'";
                                 break;
-                            case OperadorPesquisa.Igual:
+                            case OperadorPesquisa.IgualA:
                                 if (bancoAccess)
                                     condicaoDeSoma += "= " + FormatarValorAccess(condicaoSoma.Valor1);
                                 else condicaoDeSoma += "= '" + EscaparAspas(condicaoSoma.Valor1) + "'";
                                 break;
-                            case OperadorPesquisa.Maior:
+                            case OperadorPesquisa.MaiorQue:
                                 if (bancoAccess)
                                     condicaoDeSoma += "> " + FormatarValorAccess(condicaoSoma.Valor1);
                                 else condicaoDeSoma += "> '" + EscaparAspas(condicaoSoma.Valor1) + "'";
                                 break;
-                            case OperadorPesquisa.Menor:
+                            case OperadorPesquisa.MenorQue:
                                 if (bancoAccess)
                                     condicaoDeSoma += "< " + FormatarValorAccess(condicaoSoma.Valor1);
                                 else condicaoDeSoma += "< '" + EscaparAspas(condicaoSoma.Valor1) + "'";
                                 break;
-                            case OperadorPesquisa.MaiorIgual:
+                            case OperadorPesquisa.MaiorOuIgualA:
                                 if (bancoAccess)
                                     condicaoDeSoma += ">= " + FormatarValorAccess(condicaoSoma.Valor1);
                                 else condicaoDeSoma += ">= '" + EscaparAspas(condicaoSoma.Valor1) + "'";
                                 break;
-                            case OperadorPesquisa.MenorIgual:
+                            case OperadorPesquisa.MenorOuIgualA:
                                 if (bancoAccess)
                                     condicaoDeSoma += "<= " + FormatarValorAccess(condicaoSoma.Valor1);
                                 else condicaoDeSoma += "<= '" + EscaparAspas(condicaoSoma.Valor1) + "'";

@@ -27,7 +27,7 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         private void AdicionarConexaoBancosTemporarios()
         {
-            TreeViewItem trvConexoesBancosTemporarios = new TreeViewItem() { Name = "tviBancosTemporarios", Header = new UCTreeViewItem(Lang.Label("Bases_Temporarias"), "BancoTemporario_Cor"), IsExpanded = true, Tag = Ferramenta.BancosTemporarios };
+            TreeViewItem trvConexoesBancosTemporarios = new TreeViewItem() { Name = "tviBancosTemporarios", Header = new UCTreeViewItem(Lang.Label("Bases_Temporarias"), "BancoTemporario_Cor"), IsExpanded = true, Tag = Ferramenta.BancoTemporario };
 
             tvConexoes.Items.Add(trvConexoesBancosTemporarios);
 
@@ -63,7 +63,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         private void AdicionarConexaoBancoColab()
         {
-            TreeViewItem trvConexoesBancoColab = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Colab"), "BaseDeInteligenciaCompartilhada_Cor"), IsExpanded = true, Tag = Ferramenta.Conexoes };
+            TreeViewItem trvConexoesBancoColab = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Colab"), "BaseDeInteligenciaCompartilhada_Cor"), IsExpanded = true, Tag = Ferramenta.Colab };
 
             tvConexoes.Items.Add(trvConexoesBancoColab);
             UCTreeViewItemCheckBox itemBancoTemporario;
@@ -88,7 +88,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         private void AdicionarConexaoInteligenciaCompartilhada()
         {
-            TreeViewItem trvConexoesBaseCompartilhada = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Inteligencia_Compartilhada"), "BaseDeInteligenciaCompartilhada_Cor"), IsExpanded = true, Tag = Ferramenta.Conexoes };
+            TreeViewItem trvConexoesBaseCompartilhada = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Inteligencia_Compartilhada"), "BaseDeInteligenciaCompartilhada_Cor"), IsExpanded = true, Tag = Ferramenta.Colab };
 
             tvConexoes.Items.Add(trvConexoesBaseCompartilhada);
         }
@@ -121,7 +121,7 @@ namespace _solrezo.Caseboard.UI.Analise
             dgVisualizarCondicoes.ItemsSource = null; //Limpa a fonte de dados do grid
             // Count and set filter conditions are left out of the grid; they still stay in
             // Condicoes and are still saved.
-            dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.Contagem && con.Tipo != TipoCondicaoPesquisa.FiltroConjunto);
+            dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoContagem && con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto);
         }
         /// <summary>
         /// Returns true only when something was written. An empty board or a cancelled dialog
@@ -142,7 +142,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (ArquivoPesquisaVisual == null)
             {
                 //Salvar como
-                ExploradorCaseboard xpl = new ExploradorCaseboard(Ferramenta.Visualizacao, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
+                ExploradorCaseboard xpl = new ExploradorCaseboard(Ferramenta.PesquisaVisual, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
                 xpl.Owner = this;
                 var resultado = xpl.ShowDialog();
 
@@ -167,11 +167,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // The insert returns the new ID, which is written back so later saves take the
                     // update path below.
-                    ArquivoPesquisaVisual.ID = PesquisaVisualBO.InserirPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.Visualizacao, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    ArquivoPesquisaVisual.ID = PesquisaVisualBO.InserirPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaVisual, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                     // Segmentations are written to the analysis server connection, not the main
                     // connection used for the search itself.
-                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoPesquisaVisual, Ferramenta.Visualizacao, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoPesquisaVisual, Ferramenta.PesquisaVisual, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 
                     Board.Editado = false;
                     return true;
@@ -189,7 +189,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 byte[] conteudoAserSalvo = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(conteudoArquivoVisual, "<chave-de-cifragem>"));
                 ArquivoPesquisaVisual.ArquivoBinario = conteudoAserSalvo;
 
-                PesquisaVisualBO.AlterarPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.Visualizacao, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                PesquisaVisualBO.AlterarPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaVisual, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                 Board.Editado = false;
                 return true;
@@ -211,7 +211,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 return false;
             }
 
-            ExploradorCaseboard xpl = new ExploradorCaseboard(Ferramenta.Visualizacao, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
+            ExploradorCaseboard xpl = new ExploradorCaseboard(Ferramenta.PesquisaVisual, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
             xpl.txtNomeArquivo.Text = ArquivoPesquisaVisual.NomeArquivo;
 
             var resultado = xpl.ShowDialog();
@@ -239,9 +239,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 ArquivoPesquisaVisual.ArquivoBinario = conteudoAserSalvo;
 
                 // Always inserts a new record; the file it was copied from is left as it was.
-                ArquivoPesquisaVisual.ID = PesquisaVisualBO.InserirPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.Visualizacao, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                ArquivoPesquisaVisual.ID = PesquisaVisualBO.InserirPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaVisual, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
-                ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoPesquisaVisual, Ferramenta.Visualizacao, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoPesquisaVisual, Ferramenta.PesquisaVisual, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 
                 Board.Editado = false;
                 return true;
@@ -275,10 +275,10 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void AtualizarEtiquetaEntidade(EntidadeVisual entidadeVisual)
         {
-            var qtdCondicoesAtributo = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.Condicao).Count();
-            var qtdCondicoesSoma = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.Soma).Count();
-            var qtdConjunto = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.Contagem).Count();
-            var qtdFiltroConjunto = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.FiltroConjunto).Count();
+            var qtdCondicoesAtributo = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
+            var qtdCondicoesSoma = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CondicaoSoma).Count();
+            var qtdConjunto = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CondicaoContagem).Count();
+            var qtdFiltroConjunto = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CondicaoConjunto).Count();
 
             // An IdBanco of 1 marks the object as search output; any other value shows "No".
             if (entidadeVisual.Entidade.IdBanco == 1)
@@ -321,10 +321,10 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void AtualizarEtiquetaLigacao(LigacaoVisual ligacaoVisual)
         {
-            var qtdCondicoesAtributo = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.Condicao).Count();
-            var qtdCondicoesSoma = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.Soma).Count();
-            var qtdConjunto = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.Contagem).Count();
-            var qtdFiltroConjunto = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.FiltroConjunto).Count();
+            var qtdCondicoesAtributo = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
+            var qtdCondicoesSoma = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CondicaoSoma).Count();
+            var qtdConjunto = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CondicaoContagem).Count();
+            var qtdFiltroConjunto = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CondicaoConjunto).Count();
 
             if (ligacaoVisual.Ligacao.IdBanco == 1)
             {

@@ -151,7 +151,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // enumerable assigned again would not refresh. Conditions of type Tr and WorkFlow stay
             // out of the grid.
             this.dgVisualizarCondicoes.ItemsSource = null;
-            this.dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.Tr && con.Tipo != TipoCondicaoPesquisa.WorkFlow);
+            this.dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoContagem && con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto);
             // After insertion the board is re-measured and the objects repositioned, so that the
             // entity at (0,0) gets a place and the scroll area takes in the content.
             this.Board.InserirLote(new List<EntidadeVisual>() { entidadeVisual }, null, false);
@@ -282,7 +282,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 App.VerificaCancelamentoDeTarefa();
-                if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancosTemporarios, false))
+                if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoTemporario, false))
                 {
                     PesquisarBancosTemporarios(listaEntidades, listaLigacoes);
                 }
@@ -374,7 +374,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 AdicionarConexoesBasesIntegradas();
             }
 
-            if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancosTemporarios, false))
+            if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoTemporario, false))
             {
                 AdicionarConexaoBancosTemporarios();
             }
@@ -389,7 +389,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var tviConexaoCaseboard = new TreeViewItem();
             tviConexaoCaseboard.Header = new UCTreeViewItem(Lang.Label("Base_de_Inteligencia"), "PesquisaVisual_Cor");
             tviConexaoCaseboard.IsExpanded = true;
-            tviConexaoCaseboard.Tag = Ferramenta.CaseBoard;
+            tviConexaoCaseboard.Tag = Ferramenta.BancoDeInteligencia;
             tvConexoes.Items.Add(tviConexaoCaseboard);
 
             // An empty model name falls back to the label "Caseboard".

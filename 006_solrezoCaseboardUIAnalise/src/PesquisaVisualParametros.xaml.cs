@@ -52,7 +52,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             cbConjuntos.ItemsSource = Conjuntos;
 
-            var condicaoDeConjunto = Condicoes.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.Conjunto && con.ObjetoGuid == ObjetoAtual.Guid);
+            var condicaoDeConjunto = Condicoes.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.CondicaoConjunto && con.ObjetoGuid == ObjetoAtual.Guid);
 
             if (condicaoDeConjunto != null)
             {
@@ -80,11 +80,11 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (condicoesDoObjeto != null)
             {
-                CondicoesDeAtributos = new ObservableCollection<PesquisaVisualCondicao>(condicoesDoObjeto.Where(con => con.Tipo == TipoCondicaoPesquisa.Atributo));
+                CondicoesDeAtributos = new ObservableCollection<PesquisaVisualCondicao>(condicoesDoObjeto.Where(con => con.Tipo == TipoCondicaoPesquisa.CondicaoCampo));
 
-                CondicoesDeSoma = new ObservableCollection<PesquisaVisualCondicao>(condicoesDoObjeto.Where(con => con.Tipo == TipoCondicaoPesquisa.Soma));
+                CondicoesDeSoma = new ObservableCollection<PesquisaVisualCondicao>(condicoesDoObjeto.Where(con => con.Tipo == TipoCondicaoPesquisa.CondicaoSoma));
 
-                CondicaoDeContagem = condicoesDoObjeto.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.Contagem);
+                CondicaoDeContagem = condicoesDoObjeto.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.CondicaoContagem);
 
                 if (CondicaoDeContagem != null)
                 {
@@ -94,7 +94,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     this.tbContarValor.Text = CondicaoDeContagem.Valor1;
                 }
 
-                CondicaoDeConjunto = condicoesDoObjeto.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.Conjunto);
+                CondicaoDeConjunto = condicoesDoObjeto.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.CondicaoConjunto);
 
                 if (CondicaoDeConjunto != null)
                 {
@@ -523,7 +523,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (PesquisaVisualCondicao condicao in CondicoesDeAtributos)
             {
                 condicao.Objeto = ObjetoAtual;
-                condicao.Tipo = TipoCondicaoPesquisa.Atributo;
+                condicao.Tipo = TipoCondicaoPesquisa.CondicaoCampo;
 
                 // The first condition of each list gets no connector, because nothing comes before
                 // it. Later rows with an empty connector default to the localized "E".
@@ -548,7 +548,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (PesquisaVisualCondicao condicao in CondicoesDeSoma)
             {
                 condicao.Objeto = ObjetoAtual;
-                condicao.Tipo = TipoCondicaoPesquisa.Soma;
+                condicao.Tipo = TipoCondicaoPesquisa.CondicaoSoma;
 
                 if (primeiro)
                 {
@@ -571,7 +571,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 CondicaoDeContagem = new PesquisaVisualCondicao(NomesAtributos, NomesAtributosNumericos)
                 {
                     Objeto = ObjetoAtual,
-                    Tipo = TipoCondicaoPesquisa.Contagem,
+                    Tipo = TipoCondicaoPesquisa.CondicaoContagem,
                     Operador = this.cbContarSinal.Text,
                     Valor1 = this.tbContarValor.Text
                 };
@@ -599,7 +599,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     CondicaoDeConjunto = new PesquisaVisualCondicao(NomesAtributos, NomesAtributosNumericos)
                     {
                         Objeto = ObjetoAtual,
-                        Tipo = TipoCondicaoPesquisa.Conjunto,
+                        Tipo = TipoCondicaoPesquisa.CondicaoConjunto,
                         Valor1 = ((Conjunto)this.cbConjuntos.SelectedItem).Nome,
                         IdCondicao = ((Conjunto)this.cbConjuntos.SelectedItem).ID
                     };
@@ -614,7 +614,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // The set condition is matched by ObjetoGuid here, while the loop above
                     // matches by object reference.
-                    var condicaoDeConjunto = Condicoes.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.Conjunto && con.ObjetoGuid == ObjetoAtual.Guid);
+                    var condicaoDeConjunto = Condicoes.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.CondicaoConjunto && con.ObjetoGuid == ObjetoAtual.Guid);
 
                     if(condicaoDeConjunto != null)
                     {

@@ -124,7 +124,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ucProgressBar.Visibility = Visibility.Collapsed;
             if (EntidadesResultadoBusca.Any() || LigacoesResultadoBusca.Any())
             {
-                Window janela = new SaidaDeDados(EntidadesResultadoBusca.OrderByDescending(ent => ent.Tag).ToList(), LigacoesResultadoBusca.OrderByDescending(ent => ent.Tag).ToList(), Ferramenta.PesquisaVisualPontuada, JanelaChamadora)
+                Window janela = new SaidaDeDados(EntidadesResultadoBusca.OrderByDescending(ent => ent.Tag).ToList(), LigacoesResultadoBusca.OrderByDescending(ent => ent.Tag).ToList(), Ferramenta.PesquisaPontuada, JanelaChamadora)
                 {
                     Owner = this
                 };
@@ -198,7 +198,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void AdicionarConexaoCaseboard()
         {
-            var tviBaseCaseboard = new TreeViewItem { Header = new UCTreeViewItem(Lang.Label("Base_de_Inteligencia"), "PesquisaVisual_Cor"), IsExpanded = true, Tag = Ferramenta.BaseInteligenciaAtiva };
+            var tviBaseCaseboard = new TreeViewItem { Header = new UCTreeViewItem(Lang.Label("Base_de_Inteligencia"), "PesquisaVisual_Cor"), IsExpanded = true, Tag = Ferramenta.BancoDeInteligencia };
             tvConexoes.Items.Add(tviBaseCaseboard);
 
             UCTreeViewItemCheckBox tviConexaoCaseboard;
@@ -221,7 +221,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void AdicionarConexaoBancosTemporarios()
         {
-            TreeViewItem tviBancosTemporarios = new TreeViewItem { Name = "tviBancosTemporarios", Header = new UCTreeViewItem(Lang.Label("Bases_Temporarias"), "BancoTemporario_Cor"), IsExpanded = true, Tag = Ferramenta.BancoTemporarioAtivo };
+            TreeViewItem tviBancosTemporarios = new TreeViewItem { Name = "tviBancosTemporarios", Header = new UCTreeViewItem(Lang.Label("Bases_Temporarias"), "BancoTemporario_Cor"), IsExpanded = true, Tag = Ferramenta.BancoTemporario };
             tvConexoes.Items.Add(tviBancosTemporarios);
 
             bool arquivoPesquisaAlterado = false;
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
             Board.Editado = false;
 
             dgVisualizarCondicoes.ItemsSource = null;
-            dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CONJUNTO && con.Tipo != TipoCondicaoPesquisa.COUNT).ToList();
+            dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto && con.Tipo != TipoCondicaoPesquisa.CondicaoContagem).ToList();
         }
 
         /// <summary>
@@ -279,7 +279,7 @@ namespace _solrezo.Caseboard.UI.Analise
             //Se a pesquisa ainda não foi salva
             if (ArquivoPesquisaVisual == null)
             {
-                ExploradorCaseboard objPesquisaSalvar = new ExploradorCaseboard(Ferramenta.PesquisaVisualPontuada, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this }; //Para escolher onde irá salvar
+                ExploradorCaseboard objPesquisaSalvar = new ExploradorCaseboard(Ferramenta.PesquisaPontuada, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this }; //Para escolher onde irá salvar
 
                 var dialogResult = objPesquisaSalvar.ShowDialog();
                 if (dialogResult == true)
@@ -303,8 +303,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         var pesquisaDeserializada = Serializador.SerializarPesquisaVisual(Board, Condicoes).ToString();
                         byte[] pesquisaCifradaEmByteArray = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(pesquisaDeserializada, "CHAVE_CRIPTOGRAFIA_PLACEHOLDER"));
                         ArquivoPesquisaVisual.ArquivoBinario = pesquisaCifradaEmByteArray;
-                        ArquivoPesquisaVisual.ID = PesquisaVisualPontuadaBO.InserirPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaVisualPontuada, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
-                        ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoPesquisaVisual, Ferramenta.PesquisaVisualPontuada, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                        ArquivoPesquisaVisual.ID = PesquisaVisualPontuadaBO.InserirPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaPontuada, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                        ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoPesquisaVisual, Ferramenta.PesquisaPontuada, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 
                         Board.Editado = false;
                         return true;
@@ -323,7 +323,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 byte[] pesquisaVisualCifradatoByteArray = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(pesquisaVisualSerializada, "CHAVE_CRIPTOGRAFIA_PLACEHOLDER"));
                 ArquivoPesquisaVisual.ArquivoBinario = pesquisaVisualCifradatoByteArray;
 
-                PesquisaVisualPontuadaBO.AlterarPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaVisualPontuada, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                PesquisaVisualPontuadaBO.AlterarPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaPontuada, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                 Board.Editado = false;
                 return true;
@@ -343,7 +343,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 return false;
             }
 
-            ExploradorCaseboard objPesquisaSalvar = new ExploradorCaseboard(Ferramenta.PesquisaVisualPontuada, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this }; //Para escolher onde irá salvar
+            ExploradorCaseboard objPesquisaSalvar = new ExploradorCaseboard(Ferramenta.PesquisaPontuada, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this }; //Para escolher onde irá salvar
             objPesquisaSalvar.txtNomeArquivo.Text = ArquivoPesquisaVisual.NomeArquivo;
             var dialogResult = objPesquisaSalvar.ShowDialog();
             if (dialogResult == true)
@@ -365,8 +365,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     var pesquisaDeserializada = Serializador.SerializarPesquisaVisual(Board, Condicoes).ToString();
                     byte[] pesquisaCifradaEmByteArray = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(pesquisaDeserializada, "CHAVE_CRIPTOGRAFIA_PLACEHOLDER"));
                     ArquivoPesquisaVisual.ArquivoBinario = pesquisaCifradaEmByteArray;
-                    ArquivoPesquisaVisual.ID = PesquisaVisualPontuadaBO.InserirPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaVisualPontuada, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
-                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoPesquisaVisual, Ferramenta.PesquisaVisualPontuada, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    ArquivoPesquisaVisual.ID = PesquisaVisualPontuadaBO.InserirPesquisaVisual(ArquivoPesquisaVisual, App.UsuarioLogado, Ferramenta.PesquisaPontuada, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoPesquisaVisual, Ferramenta.PesquisaPontuada, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                     Board.Editado = false;
                     return true;
                 }
@@ -393,10 +393,10 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <param name="entidadeVisual">A entidade visual que será atualizada.</param>
         private void AtualizarEtiquetaEntidade(EntidadeVisual entidadeVisual)
         {
-            int qtdAtributo = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.ATRIBUTO).Count();
-            int qtdSoma = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.SOMA).Count();
-            int qtdCount = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.COUNT).Count();
-            int qtdConjunto = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CONJUNTO).Count();
+            int qtdAtributo = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
+            int qtdSoma = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CondicaoSoma).Count();
+            int qtdCount = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CondicaoContagem).Count();
+            int qtdConjunto = Condicoes.Where(con => con.Objeto == entidadeVisual.Entidade && con.Tipo == TipoCondicaoPesquisa.CondicaoConjunto).Count();
 
             var objeto = (Objeto)entidadeVisual.Entidade;
             var entidade = entidadeVisual.Entidade;
@@ -429,10 +429,10 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <param name="ligacaoVisual">A ligação visual que será configurada.</param>
         private void AtualizarEtiquetaLigacao(LigacaoVisual ligacaoVisual)
         {
-            int qtdAtributo = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.ATRIBUTO).Count();
-            int qtdSoma = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.SOMA).Count();
-            int qtdCount = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.COUNT).Count();
-            int qtdConjunto = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CONJUNTO).Count();
+            int qtdAtributo = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
+            int qtdSoma = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CondicaoSoma).Count();
+            int qtdCount = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CondicaoContagem).Count();
+            int qtdConjunto = Condicoes.Where(con => con.Objeto == ligacaoVisual.Ligacao && con.Tipo == TipoCondicaoPesquisa.CondicaoConjunto).Count();
 
             var objeto = (Objeto)ligacaoVisual.Ligacao;
             var ligacao = ligacaoVisual.Ligacao;
@@ -594,7 +594,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <returns></returns>
         private bool ValidarGruposNaPesquisa()
         {
-            var grupoEntidades = SepararEntidadesEmGrupos(Board, TipoEntidade.ENTIDADE);
+            var grupoEntidades = SepararEntidadesEmGrupos(Board, TipoEntidade.Icone);
             if (grupoEntidades.Count > 1)
             {
                 CbMessageBox.Show(Lang.Message("As_entidades_da_pesquisa_devem_estar_ligadas_de_maneira_que_somente_um_grupo_seja_formado"), Lang.Label("Pesquisa_Visual_Pontuada"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
@@ -627,7 +627,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private bool ValidarCondicoesDeConjuntos()
         {
             //Validação de pesquisas com conjuntos na base selecionada
-            if (Condicoes.Any(cond => cond.Tipo == TipoCondicaoPesquisa.CONJUNTO))
+            if (Condicoes.Any(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoConjunto))
             {
                 if (App.ConfiguracaoCaseboard.BancosTemporarios.Any(ban => ban.SelecionadoSessaoCaseboard))
                 {
@@ -758,7 +758,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public void AtualizarBasesIntegradasConectadas()
         {
-            foreach (var tviConexoes in tvConexoes.Items.OfType<TreeViewItem>().Where(tvi => (Ferramenta)tvi.Tag == Ferramenta.BaseIntegradaAtiva).ToList())
+            foreach (var tviConexoes in tvConexoes.Items.OfType<TreeViewItem>().Where(tvi => (Ferramenta)tvi.Tag == Ferramenta.BasesIntegradas).ToList())
             {
                 foreach (var tviBaseIntegrada in tviConexoes.Items.OfType<UCTreeViewItemCheckBox>().ToList())
                 {
@@ -780,7 +780,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public void AtualizarBancosTemporariosConectados()
         {
-            foreach (var tviConexoes in tvConexoes.Items.OfType<TreeViewItem>().Where(tvi => (Ferramenta)tvi.Tag == Ferramenta.BancoTemporarioAtivo).ToList())
+            foreach (var tviConexoes in tvConexoes.Items.OfType<TreeViewItem>().Where(tvi => (Ferramenta)tvi.Tag == Ferramenta.BancoTemporario).ToList())
             {
                 foreach (var tviBancoTemporario in tviConexoes.Items.OfType<UCTreeViewItemCheckBox>().ToList())
                 {
@@ -846,7 +846,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     else
                         query += ", " + "\"" + guidEntidade + "\"" + ".ID";
 
-                    var lstCondicoes = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.ATRIBUTO && cond.ObjetoGuid == entidadeVisualPesquisa.Entidade.Guid);
+                    var lstCondicoes = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo && cond.ObjetoGuid == entidadeVisualPesquisa.Entidade.Guid);
                     if (lstCondicoes.Count() > 0)
                         query += ", ";
                     foreach (var condicao in lstCondicoes)
@@ -881,7 +881,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     else
                         query += ", " + "\"" + guidLigacao + "\"" + ".ID";
 
-                    var lstCondicoes = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.ATRIBUTO && cond.ObjetoGuid == ligacaoVisualPesquisa.Ligacao.Guid);
+                    var lstCondicoes = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo && cond.ObjetoGuid == ligacaoVisualPesquisa.Ligacao.Guid);
                     if (lstCondicoes.Count() > 0)
                         query += ", ";
                     foreach (var condicao in lstCondicoes)
@@ -1012,13 +1012,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
-                int idxCondicaoObjeto = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.ATRIBUTO).Count();
-                int idxCondicaoObjetoConjunto = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CONJUNTO).Count();
+                int idxCondicaoObjeto = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
+                int idxCondicaoObjetoConjunto = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoConjunto).Count();
                 if (idxCondicaoObjeto > 0)
                     query += " WHERE ";
 
                 // Estrutura da cláusula WHERE,   todas as condições de objetos  OR  todas as condições de conjunto
-                List<PesquisaVisualCondicao> lstCondicoesObjetos = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.ATRIBUTO).ToList();
+                List<PesquisaVisualCondicao> lstCondicoesObjetos = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).ToList();
                 bool firstConditionObjeto = true;
                 foreach (PesquisaVisualCondicao condicao in lstCondicoesObjetos)
                 {
@@ -1031,7 +1031,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     firstConditionObjeto = false;
                 }
 
-                List<PesquisaVisualCondicao> lstCondicoesConjuntos = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CONJUNTO).ToList();
+                List<PesquisaVisualCondicao> lstCondicoesConjuntos = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoConjunto).ToList();
                 bool firstConditionConjunto = true;
                 if (idxCondicaoObjeto == 0 && idxCondicaoObjetoConjunto > 0)
                 {
@@ -1055,7 +1055,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 dtResultados = new DataTable();
                 if (bancoTemporario == null)
                 {
-                    dtResultados = PesquisaVisualPontuadaBO.ExecutarPesquisaVisual(query, App.UsuarioLogado, Ferramenta.PesquisaVisualPontuada, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    dtResultados = PesquisaVisualPontuadaBO.ExecutarPesquisaVisual(query, App.UsuarioLogado, Ferramenta.PesquisaPontuada, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                     // Verifica se na pesquisa retornou algo antes de tentar aplicar a segmentação.
                     if (dtResultados.Rows.Count > 0)
@@ -1272,7 +1272,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (condicao.Operador.GetEnumOperadorPesquisa())
             {
-                case OperadorPesquisa.INICIA_COM: //inicia com
+                case OperadorPesquisa.ComecaCom: //inicia com
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " ILIKE '" + valor1 + "%'";
@@ -1281,7 +1281,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " LIKE '" + valor1 + "%'";
                     }
-                case OperadorPesquisa.CONTEM: //contém
+                case OperadorPesquisa.Contem: //contém
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " ILIKE '%" + valor1 + "%'";
@@ -1290,7 +1290,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " LIKE '%" + valor1 + "%'";
                     }
-                case OperadorPesquisa.DIFERENTE: //diferente
+                case OperadorPesquisa.DiferenteDe: //diferente
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " NOT ILIKE '" + valor1 + "'";
@@ -1299,17 +1299,17 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " <> '" + valor1 + "'";
                     }
-                case OperadorPesquisa.INTERVALO: //intervalo
+                case OperadorPesquisa.Entre: //intervalo
                     return "\"" + guidObjeto + "\"" + "." + nomeCampo + " BETWEEN '" + valor1 + "' AND '" + valor2 + "'";
-                case OperadorPesquisa.LISTA: //lista
+                case OperadorPesquisa.EstaNaLista: //lista
                     return "\"" + guidObjeto + "\"" + "." + nomeCampo + " IN (" + GerarCondicaoParaLista(caminhoLista) + ")";
-                case OperadorPesquisa.NULO: //nulo
+                case OperadorPesquisa.EstaVazio: //nulo
                     return "\"" + guidObjeto + "\"" + "." + nomeCampo + " IS NULL";
-                case OperadorPesquisa.IGUAL: //igual
+                case OperadorPesquisa.IgualA: //igual
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
-                        if (atributoModelo.Tipo == TipoDeDado.String || atributoModelo.Tipo == TipoDeDado.Texto
-                            || atributoModelo.Tipo == TipoDeDado.Link || atributoModelo.Tipo == TipoDeDado.Email)
+                        if (atributoModelo.Tipo == TipoDeDado.Memorando || atributoModelo.Tipo == TipoDeDado.Texto
+                            || atributoModelo.Tipo == TipoDeDado.Hiperlink || atributoModelo.Tipo == TipoDeDado.Hiperlink)
                         {
                             return "\"" + guidObjeto + "\"" + "." + nomeCampo + " ILIKE '" + valor1 + "'";
 
@@ -1323,15 +1323,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " = '" + valor1 + "'";
                     }
-                case OperadorPesquisa.MAIOR_QUE: //maior que
+                case OperadorPesquisa.MaiorQue: //maior que
                     return "\"" + guidObjeto + "\"" + "." + nomeCampo + " > '" + valor1 + "'";
-                case OperadorPesquisa.MENOR_QUE: //menor que
+                case OperadorPesquisa.MenorQue: //menor que
                     return "\"" + guidObjeto + "\"" + "." + nomeCampo + " < '" + valor1 + "'";
-                case OperadorPesquisa.MAIOR_IGUAL_A: //maior ou igual a
+                case OperadorPesquisa.MaiorOuIgualA: //maior ou igual a
                     return "\"" + guidObjeto + "\"" + "." + nomeCampo + " >= '" + valor1 + "'";
-                case OperadorPesquisa.MENOR_IGUAL_A: //menor ou igual a
+                case OperadorPesquisa.MenorOuIgualA: //menor ou igual a
                     return "\"" + guidObjeto + "\"" + "." + nomeCampo + " <= '" + valor1 + "'";
-                case OperadorPesquisa.NAO_INICIA_COM: //não começa com
+                case OperadorPesquisa.NaoComecaCom: //não começa com
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " NOT ILIKE '" + valor1 + "%'";
@@ -1340,7 +1340,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " NOT LIKE '" + valor1 + "%'";
                     }
-                case OperadorPesquisa.NAO_CONTEM: //não contém
+                case OperadorPesquisa.NaoContem: //não contém
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " NOT ILIKE '%" + valor1 + "%'";
@@ -1349,9 +1349,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " NOT LIKE '%" + valor1 + "%'";
                     }
-                case OperadorPesquisa.NAO_NULO: //não nulo
+                case OperadorPesquisa.NaoEstaVazio: //não nulo
                     return "\"" + guidObjeto + "\"" + "." + nomeCampo + " IS NOT NULL";
-                case OperadorPesquisa.NAO_TERMINA_COM: //não termina com
+                case OperadorPesquisa.NaoTerminaCom: //não termina com
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " NOT ILIKE '%" + valor1 + "'";
@@ -1360,7 +1360,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " NOT LIKE '%" + valor1 + "'";
                     }
-                case OperadorPesquisa.TERMINA_COM: //termina com
+                case OperadorPesquisa.TerminaCom: //termina com
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         return "\"" + guidObjeto + "\"" + "." + nomeCampo + " ILIKE '%" + valor1 + "'";
@@ -1447,7 +1447,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (condicao.Operador.GetEnumOperadorPesquisa())
             {
-                case OperadorPesquisa.INICIA_COM:
+                case OperadorPesquisa.ComecaCom:
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " ILIKE '" + valor1 + "%' THEN " + condicao.Pontuacao + " ";
@@ -1457,7 +1457,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " LIKE '" + valor1 + "%' THEN " + condicao.Pontuacao + " ";
                     }
                     break;
-                case OperadorPesquisa.CONTEM:
+                case OperadorPesquisa.Contem:
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " ILIKE '%" + valor1 + "%' THEN " + condicao.Pontuacao + " ";
@@ -1467,7 +1467,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " LIKE '%" + valor1 + "%' THEN " + condicao.Pontuacao + " ";
                     }
                     break;
-                case OperadorPesquisa.DIFERENTE:
+                case OperadorPesquisa.DiferenteDe:
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " NOT ILIKE '" + valor1 + "' THEN " + condicao.Pontuacao + " ";
@@ -1477,21 +1477,21 @@ namespace _solrezo.Caseboard.UI.Analise
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " <> '" + valor1 + "' THEN " + condicao.Pontuacao + " ";
                     }
                     break;
-                case OperadorPesquisa.INTERVALO:
+                case OperadorPesquisa.Entre:
                     sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " BETWEEN '" + valor1 + "' AND '" + valor2 + "' THEN " + condicao.Pontuacao + " ";
                     break;
-                case OperadorPesquisa.LISTA:
+                case OperadorPesquisa.EstaNaLista:
                     string condicaoCorrigida = GerarCondicaoParaLista(caminhoLista);
                     sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " IN (" + condicaoCorrigida + ") THEN " + condicao.Pontuacao + " ";
                     break;
-                case OperadorPesquisa.NULO:
+                case OperadorPesquisa.EstaVazio:
                     sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " IS NULL THEN " + condicao.Pontuacao + " ";
                     break;
-                case OperadorPesquisa.IGUAL:
+                case OperadorPesquisa.IgualA:
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
-                        if (atributoModelo.Tipo == TipoDeDado.String || atributoModelo.Tipo == TipoDeDado.Texto
-                            || atributoModelo.Tipo == TipoDeDado.Link || atributoModelo.Tipo == TipoDeDado.Email)
+                        if (atributoModelo.Tipo == TipoDeDado.Memorando || atributoModelo.Tipo == TipoDeDado.Texto
+                            || atributoModelo.Tipo == TipoDeDado.Hiperlink || atributoModelo.Tipo == TipoDeDado.Hiperlink)
                         {
                             sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " ILIKE '" + valor1 + "' THEN " + condicao.Pontuacao + " ";
                         }
@@ -1505,19 +1505,19 @@ namespace _solrezo.Caseboard.UI.Analise
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " = '" + valor1 + "' THEN " + condicao.Pontuacao + " ";
                     }
                     break;
-                case OperadorPesquisa.MAIOR_QUE:
+                case OperadorPesquisa.MaiorQue:
                     sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " > '" + valor1 + "' THEN " + condicao.Pontuacao + " ";
                     break;
-                case OperadorPesquisa.MENOR_QUE:
+                case OperadorPesquisa.MenorQue:
                     sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " < '" + valor1 + "' THEN " + condicao.Pontuacao + " ";
                     break;
-                case OperadorPesquisa.MAIOR_IGUAL_A:
+                case OperadorPesquisa.MaiorOuIgualA:
                     sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " >= '" + valor1 + "' THEN " + condicao.Pontuacao + " ";
                     break;
-                case OperadorPesquisa.MENOR_IGUAL_A:
+                case OperadorPesquisa.MenorOuIgualA:
                     sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " <= '" + valor1 + "' THEN " + condicao.Pontuacao + " ";
                     break;
-                case OperadorPesquisa.NAO_INICIA_COM:
+                case OperadorPesquisa.NaoComecaCom:
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " NOT ILIKE '" + valor1 + "%' THEN " + condicao.Pontuacao + " ";
@@ -1527,7 +1527,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " NOT LIKE '" + valor1 + "%' THEN " + condicao.Pontuacao + " ";
                     }
                     break;
-                case OperadorPesquisa.NAO_CONTEM:
+                case OperadorPesquisa.NaoContem:
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " NOT ILIKE '%" + valor1 + "%' THEN " + condicao.Pontuacao + " ";
@@ -1537,10 +1537,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " NOT LIKE '%" + valor1 + "%' THEN " + condicao.Pontuacao + " ";
                     }
                     break;
-                case OperadorPesquisa.NAO_NULO:
+                case OperadorPesquisa.NaoEstaVazio:
                     sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " IS NOT NULL THEN " + condicao.Pontuacao + " ";
                     break;
-                case OperadorPesquisa.NAO_TERMINA_COM:
+                case OperadorPesquisa.NaoTerminaCom:
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " NOT ILIKE '%" + valor1 + "' THEN " + condicao.Pontuacao + " ";
@@ -1550,7 +1550,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " NOT LIKE '%" + valor1 + "' THEN " + condicao.Pontuacao + " ";
                     }
                     break;
-                case OperadorPesquisa.TERMINA_COM:
+                case OperadorPesquisa.TerminaCom:
                     if (bancoDeDados == BancoDeDados.Postgre)
                     {
                         sql += "WHEN \"" + guidObjeto + "\"" + "." + nomeCampo + " ILIKE '%" + valor1 + "' THEN " + condicao.Pontuacao + " ";
@@ -1661,7 +1661,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 case TipoDeDado.DataHora:
                 case TipoDeDado.Data:
-                case TipoDeDado.Tempo:
+                case TipoDeDado.Hora:
                     if (BancoTemporario && !String.IsNullOrEmpty(condicaoValor))
                     {
                         DateTime conversao;
@@ -1673,7 +1673,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         throw new Exception(Lang.Message("Erro_ao_converter_data_hora"));
                     }
                     break;
-                case TipoDeDado.Bool:
+                case TipoDeDado.SimNao:
                     switch (condicaoValor.ToUpper())
                     {
                         case "SIM":
@@ -2000,7 +2000,7 @@ namespace _solrezo.Caseboard.UI.Analise
             Board.ExcluirSelecionados();
             Board.Editado = true;
             dgVisualizarCondicoes.ItemsSource = null;
-            dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CONJUNTO && con.Tipo != TipoCondicaoPesquisa.COUNT).ToList();
+            dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto && con.Tipo != TipoCondicaoPesquisa.CondicaoContagem).ToList();
         }
         #endregion Metodos
 
@@ -2066,7 +2066,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Atualiza o grid da lista de condições
                 dgVisualizarCondicoes.ItemsSource = null;
-                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CONJUNTO && con.Tipo != TipoCondicaoPesquisa.COUNT).ToList();
+                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto && con.Tipo != TipoCondicaoPesquisa.CondicaoContagem).ToList();
             }
             catch (Exception ex)
             {
@@ -2199,7 +2199,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 dgVisualizarCondicoes.ItemsSource = null;
-                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CONJUNTO && con.Tipo != TipoCondicaoPesquisa.COUNT).ToList();
+                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto && con.Tipo != TipoCondicaoPesquisa.CondicaoContagem).ToList();
             }
             catch (Exception ex)
             {
@@ -2356,7 +2356,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
-                ExploradorCaseboard objExplorador = new ExploradorCaseboard(Ferramenta.PesquisaVisualPontuada, true, true) { TituloJanela = Lang.Label("Abrir"), Owner = this }; //Abrir explorador
+                ExploradorCaseboard objExplorador = new ExploradorCaseboard(Ferramenta.PesquisaPontuada, true, true) { TituloJanela = Lang.Label("Abrir"), Owner = this }; //Abrir explorador
                 objExplorador.Owner = this;
 
                 var dialogResult = objExplorador.ShowDialog();

@@ -62,7 +62,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // A saved set condition whose IdCondicao no longer matches a listed set is dropped
             // from the shared list, so the board item does not keep a filter that cannot be shown.
-            Entities.PesquisaVisualCondicao condicaoDeConjunto = Condicoes.FirstOrDefault(con => con.Tipo == Entities.TipoCondicaoPesquisa.Conjunto && con.ObjetoGuid == ObjetoAtual.Guid);
+            Entities.PesquisaVisualCondicao condicaoDeConjunto = Condicoes.FirstOrDefault(con => con.Tipo == Entities.TipoCondicaoPesquisa.CondicaoConjunto && con.ObjetoGuid == ObjetoAtual.Guid);
 
             if (condicaoDeConjunto != null)
             {
@@ -88,8 +88,8 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (condicoesDoObjeto != null)
             {
-                CondicoesDeAtributos = new ObservableCollection<PesquisaVisualCondicao>(condicoesDoObjeto.Where(con => con.Tipo == Entities.TipoCondicaoPesquisa.Atributo));
-                CondicaoDeConjunto = condicoesDoObjeto.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.Conjunto);
+                CondicoesDeAtributos = new ObservableCollection<PesquisaVisualCondicao>(condicoesDoObjeto.Where(con => con.Tipo == Entities.TipoCondicaoPesquisa.CondicaoCampo));
+                CondicaoDeConjunto = condicoesDoObjeto.FirstOrDefault(con => con.Tipo == TipoCondicaoPesquisa.CondicaoConjunto);
 
                 if (CondicaoDeConjunto != null)
                 {
@@ -312,7 +312,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (PesquisaVisualCondicao condicao in CondicoesDeAtributos)
             {
                 condicao.Objeto = ObjetoAtual;
-                condicao.Tipo = Entities.TipoCondicaoPesquisa.Atributo;
+                condicao.Tipo = Entities.TipoCondicaoPesquisa.CondicaoCampo;
 
                 // The first saved row gets an empty connector. Later rows with no connector
                 // default to the localized "E" label.
@@ -336,7 +336,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 CondicaoDeConjunto = new PesquisaVisualCondicao(Atributos, AtributosNumericos)
                 {
                     Objeto = ObjetoAtual,
-                    Tipo = TipoCondicaoPesquisa.Conjunto,
+                    Tipo = TipoCondicaoPesquisa.CondicaoConjunto,
                     Valor1 = cbConjuntos.SelectedValue.ToString()
                 };
                 Condicoes.Add(CondicaoDeConjunto);

@@ -270,7 +270,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 stack.Children.Clear();
 
-                foreach (var atributoModelo in entidadeModelo.Atributos.Where(atr => atr.Tipo != TipoDeDado.Lista && atr.Tipo != TipoDeDado.Arquivo && atr.Tipo != TipoDeDado.Texto && atr.Tipo != TipoDeDado.Proveniencia))
+                foreach (var atributoModelo in entidadeModelo.Atributos.Where(atr => atr.Tipo != TipoDeDado.Lista && atr.Tipo != TipoDeDado.Arquivo && atr.Tipo != TipoDeDado.Texto && atr.Tipo != TipoDeDado.FotoIdentificacao))
                 {
                     stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Entidade) as UIElement);
                 }
@@ -300,7 +300,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 stack.Children.Clear();
 
-                foreach (var atributoModelo in ligacaoModelo.Atributos.Where(atr => atr.Tipo != TipoDeDado.Lista && atr.Tipo != TipoDeDado.Arquivo && atr.Tipo != TipoDeDado.Texto && atr.Tipo != TipoDeDado.Proveniencia))
+                foreach (var atributoModelo in ligacaoModelo.Atributos.Where(atr => atr.Tipo != TipoDeDado.Lista && atr.Tipo != TipoDeDado.Arquivo && atr.Tipo != TipoDeDado.Texto && atr.Tipo != TipoDeDado.FotoIdentificacao))
                 {
                     stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Ligacao) as UIElement);
                 }
@@ -463,7 +463,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
                 {
                     usuarioEscolheuUmBanco = true;
-                    var entidadesDoBancoAtual = EntidadeBO.BuscaEntidadesPelosAtributos(Entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.Pesquisa_Rapida, bancoAtual);
+                    var entidadesDoBancoAtual = EntidadeBO.BuscaEntidadesPelosAtributos(Entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.PesquisaRapida, bancoAtual);
 
                     if (entidadesDoBancoAtual.Count != 0)
                     {
@@ -607,7 +607,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
                 {
                     usuarioEscolheuUmBanco = true;
-                    var ligacoesDoBancoAtual = LigacaoBO.RecuperaPelosAtributos(Ligacao, App.Modelo, App.UsuarioLogado, GruposDoUsuario, bancoAtual, Ferramenta.Pesquisa_Rapida, App.IPMaquina);
+                    var ligacoesDoBancoAtual = LigacaoBO.RecuperaPelosAtributos(Ligacao, App.Modelo, App.UsuarioLogado, GruposDoUsuario, bancoAtual, Ferramenta.PesquisaRapida, App.IPMaquina);
 
                     if (ligacoesDoBancoAtual.Count != 0)
                     {
@@ -1193,7 +1193,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 else if (opcaoCheckin.rbRealizarCheckin.IsChecked == true)
                 {
                     if (!App.VerificaSeUsuarioEstaLogado()) return;
-                    Checkin Checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco, Ferramenta.Analise_de_Vinculos);
+                    Checkin Checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco, Ferramenta.AnaliseDeVinculos);
                     Checkin.ShowDialog();
 
                     foreach (var ligacao in ligacoesSemIdBanco)
@@ -1328,7 +1328,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Analise_de_Vinculos)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos)) return;
 
                 if (dtDados.SelectedItems.Count == 0)
                 {
@@ -1378,7 +1378,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Padroes_Temporais)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais)) return;
 
                 if (dtDados.SelectedItems.Count == 0)
                 {
@@ -1451,7 +1451,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Graficos)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Grafico)) return;
                 if (dtDados.SelectedItems.Count == 0)
                 {
                     if (CbMessageBox.Show(Lang.Message("Selecione_pelo_menos_um_dos_resultados_da_pesquisa")) == MessageBoxResult.OK)
@@ -1490,7 +1490,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Mapas)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Mapa)) return;
 
                 if (dtDados.SelectedItems.Count == 0)
                 {

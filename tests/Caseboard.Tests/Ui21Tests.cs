@@ -23,7 +23,7 @@ namespace Caseboard.Tests
             var pessoa = new EntidadeModelo { NomeTabelaBanco = "pessoa", Icones = { "pessoa" } };
             foreach (var (nome, discriminador) in new[] { ("nome", true), ("cidade", false) })
             {
-                var atributo = new AtributoModelo { Tipo = TipoDeDado.Texto, Tamanho = 100, Visivel = true, Discriminador = discriminador };
+                var atributo = new AtributoModelo { Tipo = TipoDeDado.Memorando, Tamanho = 100, Visivel = true, Discriminador = discriminador };
                 atributo.SetNome(nome);
                 pessoa.Atributos.Add(atributo);
             }
