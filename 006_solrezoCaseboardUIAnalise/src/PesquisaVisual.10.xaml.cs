@@ -43,8 +43,8 @@ namespace _solrezo.Caseboard.UI.Analise
             string query = "";
             LigacaoVisual ligacaoComContagem = Board.GetLigacoesVisuais().FirstOrDefault(ligVis => ((Objeto)ligVis.Ligacao).Guid == condicaoDeContagem.ObjetoGuid);
 
-            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.GuidEntVis_A);
-            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.GuidEntVis_B);
+            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.Ligacao.EntidadeA.Guid);
+            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.Ligacao.EntidadeB.Guid);
 
             string guidLigacao = ((Objeto)ligacaoComContagem.Ligacao).Guid;
             string guidEntidadeA = ((Objeto)entidadeA.Entidade).Guid;
@@ -93,7 +93,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             bool primeiraVez = true;
 
-            foreach(BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.GuidEntidadeLigacao == guidEntidadeA).FirstOrDefault().ConnectionKeys)
+            foreach(BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.entidadeLigadaID == guidEntidadeA).FirstOrDefault().ConnectionKeys)
             {
                 if (primeiraVez)
                 {
@@ -119,7 +119,7 @@ namespace _solrezo.Caseboard.UI.Analise
             query += "INNER JOIN " + tabelaEntidadeB + " " + qualificadorAbre + guidEntidadeB + qualificadorFecha + " ON (";
 
             primeiraVez = true;
-            foreach(BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.GuidEntidadeLigacao == guidEntidadeB).FirstOrDefault().ConnectionKeys)
+            foreach(BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.entidadeLigadaID == guidEntidadeB).FirstOrDefault().ConnectionKeys)
             {
                 if (primeiraVez)
                 {
@@ -250,8 +250,8 @@ namespace _solrezo.Caseboard.UI.Analise
             string query = "";
             LigacaoVisual ligacaoComSoma = Board.GetLigacoesVisuais().FirstOrDefault(ligVis => ((Objeto)ligVis.Ligacao).Guid == condicoesDeSoma.First().ObjetoGuid);
 
-            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.GuidEntVis_A).First();
-            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.GuidEntVis_B).First();
+            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.Ligacao.EntidadeA.Guid).First();
+            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.Ligacao.EntidadeB.Guid).First();
 
             string guidLigacao = ((Objeto)ligacaoComSoma.Ligacao).Guid;
             string guidEntidadeA = ((Objeto)entidadeA.Entidade).Guid;
@@ -315,7 +315,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             bool primeiraVez = true;
 
-            foreach (BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.GuidEntidadeLigacao == guidEntidadeA).FirstOrDefault().ConnectionKeys)
+            foreach (BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.entidadeLigadaID == guidEntidadeA).FirstOrDefault().ConnectionKeys)
             {
                 if (primeiraVez)
                 {
@@ -341,7 +341,7 @@ namespace _solrezo.Caseboard.UI.Analise
             query += "INNER JOIN " + tabelaEntidadeB + " " + qualificadorAbre + guidEntidadeB + qualificadorFecha + " ON (";
 
             primeiraVez = true;
-            foreach (BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.GuidEntidadeLigacao == guidEntidadeB).FirstOrDefault().ConnectionKeys)
+            foreach (BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.entidadeLigadaID == guidEntidadeB).FirstOrDefault().ConnectionKeys)
             {
                 if (primeiraVez)
                 {
@@ -438,7 +438,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (PesquisaVisualCondicao condicao in condicoesDeSoma)
             {
                 string nomeCampo = RecuperarNomeCampo(condicao);
-                string nomeCampoProxy = proxyLigacao.BindAtributos.Where(binAtr => binAtr.NomeAtributo == nomeCampo).FirstOrDefault().CampoProxy.NomeCampoProxy;
+                string nomeCampoProxy = proxyLigacao.BindAtributos.Where(binAtr => binAtr.NomeAtributoCaseboard == nomeCampo).FirstOrDefault().CampoProxy.NomeCampoProxy;
 
                 if (condicoesDeSoma.First() == condicao)
                 {

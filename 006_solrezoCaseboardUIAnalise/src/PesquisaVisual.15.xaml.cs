@@ -209,7 +209,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    if (Condicoes.Any(cond => cond.Objeto.Guid == ligacoesVisuaisPesquisa[i].Ligacao.Guid) && !string.IsNullOrEmpty(tabelaAtualLigacao))
+                    if (Condicoes.Any(cond => cond.ObjetoGuid == ligacoesVisuaisPesquisa[i].Ligacao.Guid) && !string.IsNullOrEmpty(tabelaAtualLigacao))
                     {
                         sqlPesquisaEntidadeEntidade += " INNER JOIN " + tabelaAtualLigacao + " \"" + guidLigacao + "lig\"";
                         sqlPesquisaEntidadeEntidade += " ON \"" + guidLigacao + "\".ID = \"" + guidLigacao + "lig\".ID ";
@@ -233,7 +233,7 @@ namespace _solrezo.Caseboard.UI.Analise
             List<PesquisaVisualCondicao> condicoesEspecificas = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).ToList();
             bool primeiraCondicaoEspecifica = true;
 
-            foreach (var grupoObjetos in condicoesEspecificas.GroupBy(cond => cond.Objeto.Guid))
+            foreach (var grupoObjetos in condicoesEspecificas.GroupBy(cond => cond.ObjetoGuid))
             {
                 if (primeiraCondicaoEspecifica)
                 {
@@ -306,7 +306,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     sqlPesquisaEntidadeEntidade = GerarCondicaoDeContagemParaLigacaoSemantica(schema, condicao, condicoesEspecificas, sqlPesquisaEntidadeEntidade, modeloColab);
 
-                    string guidObjeto = condicao.Objeto.Guid;
+                    string guidObjeto = condicao.ObjetoGuid;
 
                     if (!sqlPesquisaEntidadeEntidade.Contains("DROP TABLE TempTable" + guidObjeto))
                     {
@@ -363,7 +363,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    List<PesquisaVisualCondicao> condicoesSomaAtual = condicoesSoma.Where(cond => cond.Objeto.Guid == condicao.Objeto.Guid).ToList();
+                    List<PesquisaVisualCondicao> condicoesSomaAtual = condicoesSoma.Where(cond => cond.ObjetoGuid == condicao.ObjetoGuid).ToList();
                     condicoesSomaJaAdicionadas = condicoesSomaJaAdicionadas.Union(condicoesSomaAtual).ToList();
 
 
@@ -375,7 +375,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         sqlPesquisaEntidadeEntidade = GerarCondicaoDeSomaParaLigacaoSemantica(schema, condicoesSomaAtual, sqlPesquisaEntidadeEntidade, modeloColab);
 
-                        string guidObjeto = condicao.Objeto.Guid;
+                        string guidObjeto = condicao.ObjetoGuid;
 
                         if (!sqlPesquisaEntidadeEntidade.Contains("DROP TABLE TempTable" + guidObjeto))
                         {

@@ -6,19 +6,10 @@ using DocumentFormat.OpenXml.Wordprocessing;
 using ExcelDataReader;
 using Npgsql;
 using Oracle.ManagedDataAccess.Client;
-using Syncfusion.Edit.Wpf;
-using Syncfusion.PdfViewer.WPF;
-using Syncfusion.SfRichTextBoxAdv.WPF;
-using Syncfusion.SfSpreadsheet.Watermark;
-using Syncfusion.SfSpreadsheet.WPF;
 using Syncfusion.UI.Xaml.Grid;
-using Syncfusion.UI.Xaml.ListView;
-using Syncfusion.UI.Xaml.TreeView.Engine;
-using Syncfusion.UI.Xaml.TreeView;
 using Syncfusion.Windows.PdfViewer;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
-using Syncfusion.XlsIO;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -253,7 +244,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // A link that has conditions also joins its own model table, aliased
                             // as its Guid plus "lig" and matched by ID, so that condition code can
                             // read the link's own columns.
-                            if (Condicoes.Any(cond => cond.Objeto.Guid == ligacoesVisuaisPesquisa[i].Ligacao.Guid)
+                            if (Condicoes.Any(cond => cond.ObjetoGuid == ligacoesVisuaisPesquisa[i].Ligacao.Guid)
                                 && !string.IsNullOrEmpty(nomeTabelaLigacao))
                             {
                                 selectClause += " INNER JOIN " + nomeTabelaLigacao + " \"" + aliasLigacao + "lig\"";
@@ -309,7 +300,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // empty, "e" or "and" gives AND, and "ou" or "or" gives OR. The comparison ignores
                 // case. Any other value adds no connector. Separate groups are always joined with
                 // AND.
-                foreach (var condicaoPorObjeto in condicoesSimples.GroupBy(cond => cond.Objeto.Guid))
+                foreach (var condicaoPorObjeto in condicoesSimples.GroupBy(cond => cond.ObjetoGuid))
                 {
                     if (primeiraCondicao)
                     {
@@ -338,7 +329,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                         }
 
-                        selectClause += GerarCondicaoParaObjetos(condicao, isBancoTemporario: bancoTemporario != null);
+                        selectClause += GerarCondicaoParaObjetos(condicao, bancoTemporario: bancoTemporario != null);
 
                         primeiroWhereDoEntidade = false;
                     }
@@ -398,7 +389,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // Entity count conditions are appended to the query. The link branch below
                         // replaces the whole query instead.
-                        selectClause += GerarCondicaoDeContagemParaEntidade(schema, condicaoContagem, condicoesSimples, isBancoTemporario: bancoTemporario != null);
+                        selectClause += GerarCondicaoDeContagemParaEntidade(schema, condicaoContagem, condicoesSimples, bancoTemporario: bancoTemporario != null);
                     }
                     else if (condicaoContagem.Objeto is Ligacao)
                     {
@@ -407,7 +398,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // the query with nothing but the DROP statements added later.
                         var clauseLigacaoCondicaoContagem = GerarCondicaoDeContagemParaLigacao(schema, condicaoContagem, condicoesSimples, selectClause);
 
-                        var guid = condicaoContagem.Objeto.Guid;
+                        var guid = condicaoContagem.ObjetoGuid;
                         // dropTable gathers one DROP per link Guid that uses a temporary table.
                         // The Contains check avoids dropping the same table twice when several
                         // conditions point at one link. The statement form depends on the server
@@ -492,7 +483,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
 
                         var outrasCondicoesDoObjeto = condicoesSoma
-                            .Where(cond => cond.Objeto.Guid == condicao.Objeto.Guid)
+                            .Where(cond => cond.ObjetoGuid == condicao.ObjetoGuid)
                             .ToList();
 
                         condicoesSomaJaExecutadas = condicoesSomaJaExecutadas
@@ -501,7 +492,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         if (condicao.Objeto is Entidade)
                         {
-                            selectClause += GerarCondicaoDeSomaParaEntidade(outrasCondicoesDoObjeto, condicoesSimples, isBancoTemporario: bancoTemporario != null);
+                            selectClause += GerarCondicaoDeSomaParaEntidade(outrasCondicoesDoObjeto, condicoesSimples, bancoTemporario: bancoTemporario != null);
                         }
                         else if (condicao.Objeto is Ligacao)
                         {
@@ -509,7 +500,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // replacement.
                             selectClause = GerarCondicaoDeSomaParaLigacao(schema, outrasCondicoesDoObjeto, selectClause);
 
-                            var guid = condicao.Objeto.Guid;
+                            var guid = condicao.ObjetoGuid;
                             if (!dropTable.Contains("DROP TABLE TempTable" + guid) && !dropTable.Contains("DROP TABLE #TempTable" + guid))
                             {
                                 switch (App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo)
@@ -601,9 +592,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (var objVis in entidadesVisual)
                 {
                     App.VerificaCancelamentoDeTarefa();
-                    // Only entities from TipoDeBanco.Caseboard are loaded here. The column comes
+                    // Only entities marked IdBancoTemporario.Saida are loaded here. The column comes
                     // from the alias-to-column map built while writing the SELECT.
-                    if (objVis.Entidade.IdBanco == (short)TipoDeBanco.Caseboard)
+                    if (objVis.Entidade.IdBanco == (short)IdBancoTemporario.Saida)
                     {
                         int colunaEntidade = (int)selecoesPersonalizadasPorAlias[objVis.Entidade.Guid];
 
@@ -650,7 +641,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     List<long> idsEntidadesA = new();
                     List<long> idsEntidadesB = new();
 
-                    if (ligacaoVisual.Ligacao.IdBanco == (short)TipoDeBanco.Caseboard)
+                    if (ligacaoVisual.Ligacao.IdBanco == (short)IdBancoTemporario.Saida)
                     {
                         EntidadeVisual entVisA = ligacaoVisual.EntidadeVisualA;
                         EntidadeVisual entVisB = ligacaoVisual.EntidadeVisualB;

@@ -1,17 +1,14 @@
 #region Usings
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Analise;
 using _solrezo.Languages;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Shared;
-using Syncfusion.XlsIO;
 using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using ListaHelper = _solrezo.Caseboard.Entities.Analise.ListaHelper;
 #endregion
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -159,7 +159,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     condicoes = condicoes + " OR " + abreParenteses + "SUM(\"" + nomeDaPropriedadeDaCondicao + "\") ";
                 }
 
-                switch (condicao.Operador.GetEnumOperadorPesquisa())
+                switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
                 {
                     // Diferente de
                     case OperadorPesquisa.DiferenteDe:
@@ -398,13 +398,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // ToList takes a snapshot, so Condicoes is not changed while the Where query
                     // is being enumerated.
-                    List<PesquisaVisualCondicao> condicoesARemover = Condicoes.Where(con => con.Objeto.Guid == ligacaoExcluir.Ligacao.Guid).ToList();
+                    List<PesquisaVisualCondicao> condicoesARemover = Condicoes.Where(con => con.ObjetoGuid == ligacaoExcluir.Ligacao.Guid).ToList();
                     for (int i = 0; i < condicoesARemover.Count; i++)
                     {
                         Condicoes.Remove(condicoesARemover[i]);
                     }
                 }
-                List<PesquisaVisualCondicao> condicoesARemoverDaLigacao = Condicoes.Where(con => con.Objeto.Guid == entidadeVisualSelecionada.Entidade.Guid).ToList();
+                List<PesquisaVisualCondicao> condicoesARemoverDaLigacao = Condicoes.Where(con => con.ObjetoGuid == entidadeVisualSelecionada.Entidade.Guid).ToList();
                 for (int i = 0; i < condicoesARemoverDaLigacao.Count; i++)
                 {
                     Condicoes.Remove(condicoesARemoverDaLigacao[i]);
@@ -414,7 +414,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // removed above does nothing.
             foreach(LigacaoVisual ligacaoVisualSelecionada in Board.GetLigacoesVisuaisSelecionadas(true))
             {
-                List<PesquisaVisualCondicao> condicoesARemover = Condicoes.Where(con => con.Objeto.Guid == ligacaoVisualSelecionada.Ligacao.Guid).ToList();
+                List<PesquisaVisualCondicao> condicoesARemover = Condicoes.Where(con => con.ObjetoGuid == ligacaoVisualSelecionada.Ligacao.Guid).ToList();
                 for (int i = 0; i < condicoesARemover.Count; i++)
                 {
                     Condicoes.Remove(condicoesARemover[i]);

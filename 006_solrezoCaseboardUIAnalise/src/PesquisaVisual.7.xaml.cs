@@ -6,7 +6,6 @@ using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Syncfusion.PdfViewer.WPF;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.UI.Xaml.Spreadsheet;
 using Syncfusion.Windows.Shared;
@@ -168,7 +167,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 aspas = "";
             }
 
-            OperadorPesquisa operador = condicao.Operador.GetEnumOperadorPesquisa();
+            OperadorPesquisa operador = EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador);
             if (aspas == "")
             {
                 if (operador == OperadorPesquisa.ComecaCom ||
@@ -242,8 +241,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (atributoModeloPesquisa != null) 
             {
-                condicaoA = TransformarValorDeCondicao(atributoModeloPesquisa, condicao.Valor1);
-                condicaoB = TransformarValorDeCondicao(atributoModeloPesquisa, condicao.Valor2);
+                condicaoA = TransformarValorDeCondicao(atributoModeloPesquisa, condicao.Valor1, false);
+                condicaoB = TransformarValorDeCondicao(atributoModeloPesquisa, condicao.Valor2, false);
             }
 
             string caminhoLista = condicaoA;
@@ -253,7 +252,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoB = condicaoB?.Replace("'", "''");
             }
 
-            switch (condicao.Operador.GetEnumOperadorPesquisa())
+            switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
                 case OperadorPesquisa.ComecaCom:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + condicaoA + "%" + aspas + condicao.FechaParenteses;

@@ -3,7 +3,6 @@ using _solrezo.Caseboard.Entities;
 using MaterialDesignThemes.Wpf;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
-using Syncfusion.Windows.Tools.Controls.ContextMenu;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -315,7 +315,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // Operators outside these cases add no comparison, and only the closing
                         // parentheses follow the SUM.
-                        switch (condicaoSoma.Operador.GetEnumOperadorPesquisa())
+                        switch (EnumsTransform.GetEnumOperadorPesquisa(condicaoSoma.Operador))
                         {
                             case OperadorPesquisa.DiferenteDe:
                                 // Access receives numbers unquoted, while the other dialects

@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public string Topo { get; set; }
         public ArquivoCaseboard ArquivoPesquisaVisual = null;
         public Brush CorJanela { get; set; }
-        public Brush _corJanelaEscura => CorJanela.EscurecerCor();
+        public Brush _corJanelaEscura => ImagemHelper.EscurecerCor(CorJanela);
         public List<Entidade> EntidadesDistintas { get; set; }
         public List<Ligacao> LigacoesDistintas { get; set; }
         private object JanelaChamadora { get; set; }
@@ -189,12 +189,12 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             var abaCor = new Aba("", false, true);
             _ = BotaoRibbonHelper.CriarBotao(abaCor, "PesquisaVisual_Nova", Lang.Label("Nova"), Lang.Label("Nova_Pesquisa"), btnNovaPesquisa);
-            _ = BotaoRibbonHelper.CriarSeparador(abaCor);
+            BotaoRibbonHelper.CriarSeparador(abaCor);
 
             _ = BotaoRibbonHelper.CriarBotao(abaCor, "PesquisaVisual_Abrir", Lang.Label("Pesquisa_Visual"), Lang.Label("Abrir"), btnAbrir);
             _ = BotaoRibbonHelper.CriarBotao(abaCor, "Salvar_Importacao", Lang.Label("Pesquisa_Visual"), Lang.Label("Salvar"), btnSalvar);
             _ = BotaoRibbonHelper.CriarBotao(abaCor, "Salvar_Como_Importacao", Lang.Label("Pesquisa_Visual"), Lang.Label("Salvar_como"), btnSalvarComo);
-            _ = BotaoRibbonHelper.CriarSeparador(abaCor);
+            BotaoRibbonHelper.CriarSeparador(abaCor);
 
             ucBotaoPesquisar = BotaoRibbonHelper.CriarBotao(abaCor, "PesquisaVisual_Pesquisar", Lang.Label("Pesquisar"), Lang.Label("Pesquisar"), btnPesquisar) as UCRibbonButton;
             ucBotaoCancelarPesquisa = BotaoRibbonHelper.CriarBotao(abaCor, "Cancelar_WorkFlow", Lang.Label("Pesquisar"), Lang.Label("Cancelar"), btnCancelarPesquisa) as UCRibbonButton;
@@ -278,7 +278,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // is passed through to that check with no other handling here.
                 if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BasesIntegradas, false))
                 {
-                    PesquisarBasesIntegradas(listaEntidades, listaLigacoes, false);
+                    PesquisarBasesIntegradas(listaEntidades, listaLigacoes, false, null);
                 }
 
                 App.VerificaCancelamentoDeTarefa();

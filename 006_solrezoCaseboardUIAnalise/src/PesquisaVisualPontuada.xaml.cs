@@ -1252,7 +1252,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    atributoModelo = AtributoHelper.GetAtributosPadraoLigacao(exibirApenasVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                    atributoModelo = AtributoHelper.GetAtributosPadraoLigacao(somenteVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                     if (atributoModelo != null)
                     {
                         guidObjeto = ((Ligacao)(object)condicao.Objeto).Guid;
@@ -1270,7 +1270,7 @@ namespace _solrezo.Caseboard.UI.Analise
             valor1 = EscaparValorSql(valor1);
             valor2 = EscaparValorSql(valor2);
 
-            switch (condicao.Operador.GetEnumOperadorPesquisa())
+            switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
                 case OperadorPesquisa.ComecaCom: //inicia com
                     if (bancoDeDados == BancoDeDados.Postgre)
@@ -1427,7 +1427,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    atributoModelo = AtributoHelper.GetAtributosPadraoLigacao(exibirApenasVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                    atributoModelo = AtributoHelper.GetAtributosPadraoLigacao(somenteVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                     if (atributoModelo != null)
                     {
                         guidObjeto = ((Ligacao)(object)condicao.Objeto).Guid;
@@ -1445,7 +1445,7 @@ namespace _solrezo.Caseboard.UI.Analise
             valor1 = EscaparValorSql(valor1);
             valor2 = EscaparValorSql(valor2);
 
-            switch (condicao.Operador.GetEnumOperadorPesquisa())
+            switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
                 case OperadorPesquisa.ComecaCom:
                     if (bancoDeDados == BancoDeDados.Postgre)
@@ -1594,7 +1594,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    atributoModelo = AtributoHelper.GetAtributosPadraoEntidade(exibirApenasVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                    atributoModelo = AtributoHelper.GetAtributosPadraoEntidade(somenteVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                     if (atributoModelo != null)
                     {
                         nomeCampo = atributoModelo.Nome;
@@ -1610,7 +1610,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    atributoModelo = AtributoHelper.GetAtributosPadraoLigacao(exibirApenasVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                    atributoModelo = AtributoHelper.GetAtributosPadraoLigacao(somenteVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                     if (atributoModelo != null)
                     {
                         nomeCampo = atributoModelo.Nome;
@@ -1629,7 +1629,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     return "Schema";
                 }
-                else if (AtributoHelper.GetAtributosPadraoEntidade(exibirApenasVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome) != null)
+                else if (AtributoHelper.GetAtributosPadraoEntidade(somenteVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome) != null)
                 {
                     return "Padrão";
                 }
@@ -1640,7 +1640,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     return "Schema";
                 }
-                else if (AtributoHelper.GetAtributosPadraoLigacao(exibirApenasVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome) != null)
+                else if (AtributoHelper.GetAtributosPadraoLigacao(somenteVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome) != null)
                 {
                     return "Padrão";
                 }

@@ -1224,7 +1224,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (adicionarDadosNoConjunto.ShowDialog() == true)
             {
-                Window Conjuntos = new _solrezo.Caseboard.UI.Conjunto.Conjuntos(-1);
+                Window Conjuntos = new Conjuntos(-1);
                 Conjuntos.Owner = Application.Current.MainWindow;
                 Conjuntos.Show();
             }
