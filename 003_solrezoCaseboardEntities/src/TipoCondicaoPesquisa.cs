@@ -11,7 +11,6 @@ namespace _solrezo.Caseboard.Entities
         CondicaoCampo,
         CondicaoSoma,
         CondicaoContagem,
-        CondicaoConjunto,
-        Media
+        CondicaoConjunto
     }
 }

@@ -222,7 +222,7 @@ namespace _solrezo.Caseboard.UI.Analise
             int countCondicoesEspecificas = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
             int countCondicoesContagem = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem).Count();
             int countCondicoesSoma = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoSoma).Count();
-            int countCondicoesMedia = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Media).Count();
+            int countCondicoesMedia = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).Count();
             int countLigacoesComDirecao = ligacoesVisuaisPesquisa.Where(con => !string.IsNullOrEmpty(con.Ligacao.Direcao)).Count();
 
             if (countCondicoesEspecificas > 0)
