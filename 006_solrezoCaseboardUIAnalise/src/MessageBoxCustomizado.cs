@@ -1,6 +1,6 @@
 using System.Windows;
 
-namespace _solrezo.Caseboard.UI.Analise
+namespace _solrezo.Caseboard.UI
 {
     /// <summary>
     /// Members number from 0, so OK is the default value.
