@@ -48,6 +48,8 @@ namespace _solrezo.Caseboard.Entities
         ExportarInformacoesPesquisaVisualEmGrafico,
         ExportarInformacoesPesquisaVisualEmMapa,
         ManipulacaoDesign,
-        Relatorio
+        Relatorio,
+        Logar,
+        Logout
     }
 }

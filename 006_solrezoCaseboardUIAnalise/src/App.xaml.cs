@@ -129,7 +129,7 @@ namespace _solrezo.Caseboard.UI.Analise
             set
             {
                 Application.Current.Properties["usuario"] = value;
-                if (Application.Current.MainWindow is Caseboard mainWindow)
+                if (Application.Current.MainWindow is CellphoneExplorer mainWindow)
                 {
                     if (value == null)
                     {
@@ -270,8 +270,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         internal static void AtualizarConexoes()
         {
-            DBHelpers[TipoConexao.ConexaoCaseboard] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorAnalise);
-            DBHelpers[TipoConexao.ConexaoLicencas] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorLicencas);
+            DBHelpers[TipoConexao.Analise] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorAnalise);
+            DBHelpers[TipoConexao.Licenca] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorLicencas);
         }
 
         #region Arquivos de Configuração
@@ -352,8 +352,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (ConfiguracaoCaseboard.ConexaoServidorAnalise != null && !string.IsNullOrEmpty(ConfiguracaoCaseboard.ConexaoServidorAnalise.BancoDeDados))
                 {
-                    DBHelpers[TipoConexao.ConexaoCaseboard] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorAnalise);
-                    DBHelpers[TipoConexao.ConexaoHistorico] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorHistorico);
+                    DBHelpers[TipoConexao.Analise] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    DBHelpers[TipoConexao.Historico] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorHistorico);
                 }
             }
             catch (Exception e)
@@ -841,7 +841,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 GrupoDeLicencaID = 0,
                 CodigoAtivacao = ConfiguracaoCaseboard.ChaveAtivacaoMaquina.CodigoAtivacao,
                 CodigoMaquina = Licenca.GeraCodigoAtivacao(),
-                LicencaID = ShortID.Generate(size: 10, useNumbers: false, useSpecialCharacters: false),
+                LicencaID = ShortID.Generate(10, false, false),
                 DataCriacao = DateTime.Now,
                 DataExpiracao = GetDataExpiracaoLicencaLiteEducational(),
                 FerramentasDisponiveis = GetFerramentasDisponiveisLiteEducational(),
@@ -888,7 +888,7 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (ConfiguracaoCaseboard.VersaoCaseboard)
             {
                 case VersaoCaseboard.Educacional:
-                case VersaoCaseboard.Lite:
+                case VersaoCaseboard.Light:
                 case VersaoCaseboard.Academico:
                     return true;
                 default:
@@ -1223,12 +1223,12 @@ namespace _solrezo.Caseboard.UI.Analise
                     case BancoDeDados.Oracle:
                         OracleLicencas = null;
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         dependencyLicencas.Stop();
                         break;
                 }
 
-                if (ConfiguracaoCaseboard.ConexaoServidorAnalise.Tipo == BancoDeDados.SQLServer)
+                if (ConfiguracaoCaseboard.ConexaoServidorAnalise.Tipo == BancoDeDados.SqlServer)
                 {
                     DependencyMensagem.Stop();
                     DependencyNotificacao.Stop();
@@ -1473,7 +1473,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private static void AtivarVersaoLite()
         {
             ConfiguracaoCaseboard.ChaveAtivacaoMaquina.DataValidade = null;
-            ConfiguracaoCaseboard.ChaveAtivacaoMaquina.VersaoCaseboard = LicencaBancoDeLicencas.GetStringVersaoCaseboard(VersaoCaseboard.Lite);
+            ConfiguracaoCaseboard.ChaveAtivacaoMaquina.VersaoCaseboard = LicencaBancoDeLicencas.GetStringVersaoCaseboard(VersaoCaseboard.Light);
             SalvarArquivoConfiguracao();
         }
 
@@ -1487,19 +1487,19 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 BancoDeDados = CaminhoDefaultBaseLocal,
                 Servidor = @"(LocalDB)\MSSQLLocalDB",
-                Tipo = BancoDeDados.SQLServerLocalDB,
+                Tipo = BancoDeDados.LocalDB,
                 UsarSegurancaIntegrada = true
             };
             conexao.ConexaoServidorHistorico = new Conexao
             {
                 BancoDeDados = CaminhoDefaultHistoricoLocal,
                 Servidor = @"(LocalDB)\MSSQLLocalDB",
-                Tipo = BancoDeDados.SQLServerLocalDB,
+                Tipo = BancoDeDados.LocalDB,
                 UsarSegurancaIntegrada = true
             };
 
-            DBHelpers[TipoConexao.ConexaoCaseboard] = new DBHelper(conexao.ConexaoServidorAnalise);
-            DBHelpers[TipoConexao.ConexaoHistorico] = new DBHelper(conexao.ConexaoServidorHistorico);
+            DBHelpers[TipoConexao.Analise] = new DBHelper(conexao.ConexaoServidorAnalise);
+            DBHelpers[TipoConexao.Historico] = new DBHelper(conexao.ConexaoServidorHistorico);
 
             ConfiguracaoCaseboard.MinhasConexoesCaseboard.Clear();
             ConfiguracaoCaseboard.MinhasConexoesCaseboard.Add(conexao);
@@ -1616,7 +1616,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         protected void StartCaseboard()
         {
-            var mainWindow = new Caseboard();
+            var mainWindow = new CellphoneExplorer();
             MainWindow = mainWindow;
             if (!ValidarChaveMaquina())
                 return;
@@ -1732,7 +1732,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 wrequisicoes.AtualizarTela();
                             }
                         }
-                         (Application.Current.MainWindow as Caseboard).CarregarQuantidadeDeNotificacoesColab();
+                         (Application.Current.MainWindow as CellphoneExplorer).CarregarQuantidadeDeNotificacoesColab();
                     });
 
                 }
@@ -1766,16 +1766,16 @@ namespace _solrezo.Caseboard.UI.Analise
                 var schema = ConfiguracaoCaseboard.ConexaoServidorLicencas.GetSchema();
                 switch (ConfiguracaoCaseboard.ConexaoServidorLicencas.Tipo)
                 {
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         IniciarEscutaMySqlLicencas();
                         break;
                     case BancoDeDados.Oracle:
                         IniciarEscutaOracleLicencas(ConfiguracaoCaseboard.ConexaoServidorLicencas, OracleLicencas_OnChange);
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         IniciarEscutaSQLServer(connection);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         ThreadLicenca(connection);
                         break;
                     default:
@@ -2048,13 +2048,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     case BancoDeDados.Oracle:
                         IniciarEscutaDeCasosOracle();
                         break;
-                    case BancoDeDados.SQLServer:
+                    case BancoDeDados.SqlServer:
                         IniciarEscutaGestorDeCasosSQLServer(connectionString, ConfiguracaoCaseboard.ConexaoServidorAnalise.GetSchema());
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         Main(connectionString);
                         break;
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         break;
                     default:
                         break;
@@ -2089,7 +2089,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 OracleGestorDeCasos = new OracleDependency(cmd);
             }
 
-            OracleGestorDeCasos.RowidInfo = OracleRowidInfo.Row;
+            OracleGestorDeCasos.RowidInfo = OracleRowidInfo.Include;
 
             cmd.Notification.IsNotifiedOnce = false;
             cmd.Notification.IsPersistent = true;
@@ -2344,8 +2344,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     }
 
                                     //Adiciona uma notificação no WorkFlow por logica de quando é verdadeiro a treeView do Workflow
-                                    ((Application.Current.MainWindow as Caseboard).btnGestorDeCasos.brdNotificacao).Visibility = Visibility.Visible;
-                                    (Application.Current.MainWindow as Caseboard).btnGestorDeCasos.tbQuantidade.Text = (Convert.ToInt32((Application.Current.MainWindow as Caseboard).btnGestorDeCasos.tbQuantidade.Text) + 1).ToString();
+                                    ((Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.brdNotificacao).Visibility = Visibility.Visible;
+                                    (Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.tbQuantidade.Text = (Convert.ToInt32((Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.tbQuantidade.Text) + 1).ToString();
                                 }
                             }
                         });
@@ -2431,8 +2431,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     }
 
                                     //Adiciona uma notificação no WorkFlow por logica de quando é verdadeiro a treeView do Workflow
-                                    ((Application.Current.MainWindow as Caseboard).btnGestorDeCasos.brdNotificacao).Visibility = Visibility.Visible;
-                                    (Application.Current.MainWindow as Caseboard).btnGestorDeCasos.tbQuantidade.Text = (Convert.ToInt32((Application.Current.MainWindow as Caseboard).btnGestorDeCasos.tbQuantidade.Text) + 1).ToString();
+                                    ((Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.brdNotificacao).Visibility = Visibility.Visible;
+                                    (Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.tbQuantidade.Text = (Convert.ToInt32((Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.tbQuantidade.Text) + 1).ToString();
                                 }
                             }
                         });
@@ -2477,8 +2477,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     }
 
                                     //Adiciona uma notificação no WorkFlow por logica de quando é verdadeiro a treeView do Workflow
-                                    ((Application.Current.MainWindow as Caseboard).btnGestorDeCasos.brdNotificacao).Visibility = Visibility.Visible;
-                                    (Application.Current.MainWindow as Caseboard).btnGestorDeCasos.tbQuantidade.Text = (Convert.ToInt32((Application.Current.MainWindow as Caseboard).btnGestorDeCasos.tbQuantidade.Text) + 1).ToString();
+                                    ((Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.brdNotificacao).Visibility = Visibility.Visible;
+                                    (Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.tbQuantidade.Text = (Convert.ToInt32((Application.Current.MainWindow as CellphoneExplorer).btnGestorDeCasos.tbQuantidade.Text) + 1).ToString();
                                 }
                             }
                         });

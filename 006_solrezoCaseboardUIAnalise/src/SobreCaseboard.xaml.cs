@@ -191,7 +191,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 tbAtivacaoCaseboard.Text = EnumsTransform.RetornaStringVersaoCaseboard(App.ConfiguracaoCaseboard.VersaoCaseboard.Value);
                 tbDataValidadeAtivacao.Text = LicencaBancoDeLicencas.GetStringValidadeAtivacao(App.ConfiguracaoCaseboard.ChaveAtivacaoMaquina);
 
-                ((Caseboard)Application.Current.MainWindow).ChromelessWindow_Loaded(null, new RoutedEventArgs());
+                ((CellphoneExplorer)Application.Current.MainWindow).ChromelessWindow_Loaded(null, new RoutedEventArgs());
 
                 // The main window is reloaded first so it reflects the new activation before the
                 // success message appears.

@@ -28,13 +28,13 @@ namespace _solrezo.Caseboard.UI
             {
                 case Entities.VersaoCaseboard.Enterprise:
                     return System.Windows.Application.Current.Resources["Caseboard_Enterprise"] as ImageSource;
-                case Entities.VersaoCaseboard.Professional:
+                case Entities.VersaoCaseboard.Pro:
                     return System.Windows.Application.Current.Resources["Caseboard_Pro"] as ImageSource;
                 case Entities.VersaoCaseboard.Custom:
                     return System.Windows.Application.Current.Resources["Caseboard_Custom"] as ImageSource;
-                case Entities.VersaoCaseboard.Education:
+                case Entities.VersaoCaseboard.Educacional:
                     return System.Windows.Application.Current.Resources["Caseboard_Education"] as ImageSource;
-                case Entities.VersaoCaseboard.Lite:
+                case Entities.VersaoCaseboard.Light:
                     return System.Windows.Application.Current.Resources["Caseboard_Lite"] as ImageSource;
                 default:
                     return null;

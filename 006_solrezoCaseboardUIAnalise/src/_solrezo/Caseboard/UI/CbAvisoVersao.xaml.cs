@@ -85,7 +85,7 @@ namespace _solrezo.Caseboard.UI
         private string GetDescricaoDaVersaoCasboardInstalada()
         {
             // Any edition other than Education gets the Lite description.
-            return ((App.ConfiguracaoCaseboard.VersaoCaseboard == VersaoCaseboard.Education) ?
+            return ((App.ConfiguracaoCaseboard.VersaoCaseboard == VersaoCaseboard.Educacional) ?
                 Lang.Label("A_versao_da_licenca_atualmente_em_uso_nesta_maquina_Educacional_permite_o_uso_de_algumas_ferramentas_de_analise_de_dados_consultas_e_persistencia_em_base_de_inteligencia_local_e_o_uso_de_um_modelo_de_dados_personalizavel_nao_sendo_possivel_a_administracao_do_servidor_de_licencas_e_usuarios_Caseboard") :
                 Lang.Label("A_versao_Lite_do_Caseboard_permite_o_uso_de_poucas_ferramentas_de_analise_e_o_uso_de_um_modelo_de_dados_padrao_nao_sendo_possivel_a_consulta_e_persistencia_em_base_de_inteligencia_nem_o_uso_das_demais_ferramentas_administrativas"));
         }
