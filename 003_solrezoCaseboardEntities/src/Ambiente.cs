@@ -11,6 +11,10 @@ namespace _solrezo.Caseboard.Entities
         Analise,
         GestorDeCasos,
         AdministracaoDeUsuarios,
-        AdministradorDeLicencas
+        AdministradorDeLicencas,
+        Producao,
+        Homologacao,
+        Desenvolvimento,
+        Treinamento
     }
 }

@@ -1713,7 +1713,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
-        private async void ChromelessWindow_Loaded(object sender, RoutedEventArgs e)
+        internal async void ChromelessWindow_Loaded(object sender, RoutedEventArgs e)
         {
             try
             {

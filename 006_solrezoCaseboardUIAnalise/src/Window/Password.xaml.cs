@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Syncfusion.Windows.Shared;
 
-namespace _solrezo.Caseboard.UI.Analise.Window
+namespace _solrezo.Caseboard.UI.Analise
 {
     /// <summary>
     /// Interaction logic for Password.xaml
