@@ -21,7 +21,7 @@ namespace _solrezo.UTILS;
 /// Static helpers shared by the interface. The three icon caches are plain dictionaries with no
 /// locking, so they are meant to be used from one thread, normally the UI thread.
 /// </summary>
-public class ImagemHelper
+public static class ImagemHelper
 {
     private static readonly Dictionary<string, ImageSource> _smallIconCache
         = new Dictionary<string, ImageSource>();
@@ -614,7 +614,7 @@ public class ImagemHelper
             Convert.ToByte(myColor.Substring(7, 2), 16)));
     }
 
-    public static Brush GetBrushFromHex(string color)
+    public static Brush GetBrushFromHex(this string color)
     {
         if (string.IsNullOrEmpty(color))
         {

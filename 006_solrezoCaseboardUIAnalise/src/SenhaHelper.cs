@@ -53,7 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				parametros.HistoricoSenhas[usuarioID] = tmp.ToArray();
 				if(_politicaDeSenha.AplicarValidade && parametros.ValidadeSenhas.ContainsKey(usuarioID))
 					parametros.ValidadeSenhas.Remove(usuarioID);
-				_licencaHelper.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Alterar);
+				_licencaHelper.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Atualizar);
 				_licencaHelper.EfetivarAlteracoes();
 				return true;
 			}
@@ -202,6 +202,17 @@ namespace _solrezo.Caseboard.UI.Analise
 			return false;
 		}
 
+		/// <summary>
+		/// The password's strength from how many of length (8+), digit, upper case, lower case and other character
+		/// it has: up to 2 "Weak", 3 or 4 "Medium", all 5 "Strong" (the key is that count).
+		/// </summary>
+		private static KeyValuePair<int, string> PasswordStrength(this string password)
+		{
+			int pontos = (password.Length >= 8 ? 1 : 0) + (password.Any(Char.IsDigit) ? 1 : 0) + (password.Any(Char.IsUpper) ? 1 : 0)
+				+ (password.Any(Char.IsLower) ? 1 : 0) + (password.Any(c => !Char.IsLetterOrDigit(c)) ? 1 : 0);
+			return new KeyValuePair<int, string>(pontos, pontos <= 2 ? "Weak" : pontos < 5 ? "Medium" : "Strong");
+		}
+
 		internal static string GetForcaDaSenha(string password)
 		{
 			switch(password.PasswordStrength().Value)
@@ -290,7 +301,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				if(result == true)
 				{
 					parametros.PrimeiroLogin[usuario.UsuarioID] = false;
-					_licencaHelper.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Alterar);
+					_licencaHelper.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Atualizar);
 					_licencaHelper.EfetivarAlteracoes();
 					return true;
 				}
@@ -310,7 +321,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			{
 				dataValidadeStr = GetDataValidade(_politicaDeSenha.Prazo, _politicaDeSenha.Periodo);
 				parametros.ValidadeSenhas.Add(usuario.UsuarioID, dataValidadeStr);
-				_licencaHelper.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Alterar);
+				_licencaHelper.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Atualizar);
 				_licencaHelper.EfetivarAlteracoes();
 				return true;
 			}

@@ -256,23 +256,23 @@ namespace _solrezo.Caseboard.UI.Analise
             List<string> hexads = new List<string>();
 
             ImageSource padrao = Application.Current.Resources["EA_Tag"] as ImageSource;
-            ImageSource iconeVermelho = padrao.AlterarCorDoIcone(new BrushConverter().ConvertFrom("#FF0000") as Brush);
+            ImageSource iconeVermelho = ImagemHelper.AlterarCorDrawingImage(padrao, new BrushConverter().ConvertFrom("#FF0000") as Brush);
             icones.Add(iconeVermelho);
             hexads.Add("#FF0000");
 
-            ImageSource iconeVerde = padrao.AlterarCorDoIcone(new BrushConverter().ConvertFrom("#00FF00") as Brush);
+            ImageSource iconeVerde = ImagemHelper.AlterarCorDrawingImage(padrao, new BrushConverter().ConvertFrom("#00FF00") as Brush);
             icones.Add(iconeVerde);
             hexads.Add("#00FF00");
 
-            ImageSource iconeAzul = padrao.AlterarCorDoIcone(new BrushConverter().ConvertFrom("#0000FF") as Brush);
+            ImageSource iconeAzul = ImagemHelper.AlterarCorDrawingImage(padrao, new BrushConverter().ConvertFrom("#0000FF") as Brush);
             icones.Add(iconeAzul);
             hexads.Add("#0000FF");
 
-            ImageSource iconeCiano = padrao.AlterarCorDoIcone(new BrushConverter().ConvertFrom("#00FFFF") as Brush);
+            ImageSource iconeCiano = ImagemHelper.AlterarCorDrawingImage(padrao, new BrushConverter().ConvertFrom("#00FFFF") as Brush);
             icones.Add(iconeCiano);
             hexads.Add("#00FFFF");
 
-            ImageSource iconeMagenta = padrao.AlterarCorDoIcone(new BrushConverter().ConvertFrom("#FF00FF") as Brush);
+            ImageSource iconeMagenta = ImagemHelper.AlterarCorDrawingImage(padrao, new BrushConverter().ConvertFrom("#FF00FF") as Brush);
             icones.Add(iconeMagenta);
             hexads.Add("#FF00FF");
 

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Analise;
 using _solrezo.Caseboard.SEC;
 using _solrezo.UTILS;
 using Alturos.Yolo.Model;
@@ -22,7 +21,7 @@ using System.Xml.Linq;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
-    public static class Serializador
+    public static partial class Serializador
     {
         public static TipoSemantico DesserializarTipoSemantico(JObject jTipoSemantico)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Media.Imaging;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.UTILS;
 using Newtonsoft.Json;

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json.Linq;

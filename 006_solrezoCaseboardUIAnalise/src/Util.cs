@@ -317,23 +317,23 @@ namespace _solrezo.Caseboard.UI.Analise
                     Mouse.OverrideCursor = new System.Windows.Input.Cursor(
                         System.AppDomain.CurrentDomain.BaseDirectory + @"Cursores\CursorPesquisa.ani");
                     break;
-                case TipoCursor.Facial:
+                case TipoCursor.PesquisaFace:
                     Mouse.OverrideCursor = new System.Windows.Input.Cursor(
                         System.AppDomain.CurrentDomain.BaseDirectory + @"Cursores\CursorFacial.ani");
                     break;
-                case TipoCursor.Digital:
+                case TipoCursor.PesquisaDigital:
                     Mouse.OverrideCursor = new System.Windows.Input.Cursor(
                         System.AppDomain.CurrentDomain.BaseDirectory + @"Cursores\CursorDigital.ani");
                     break;
-                case TipoCursor.Enriquecimento:
+                case TipoCursor.PesquisaEnriquecimento:
                     Mouse.OverrideCursor = new System.Windows.Input.Cursor(
                         System.AppDomain.CurrentDomain.BaseDirectory + @"Cursores\CursorEnriquecimento.ani");
                     break;
-                case TipoCursor.ExploradorCelular:
+                case TipoCursor.PesquisaExploradorCelular:
                     Mouse.OverrideCursor = new System.Windows.Input.Cursor(
                         System.AppDomain.CurrentDomain.BaseDirectory + @"Cursores\CursorExploradorCelular.ani");
                     break;
-                case TipoCursor.WebService:
+                case TipoCursor.PesquisaWebService:
                     Mouse.OverrideCursor = new System.Windows.Input.Cursor(
                         System.AppDomain.CurrentDomain.BaseDirectory + @"Cursores\CursorWebService.ani");
                     break;

@@ -3,6 +3,7 @@ using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using System.Windows;
+using _solrezo.Caseboard.UI.Analise;
 
 namespace _solrezo.Caseboard.UI
 {

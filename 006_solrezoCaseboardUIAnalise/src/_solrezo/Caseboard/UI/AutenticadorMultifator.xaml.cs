@@ -6,6 +6,7 @@ using _solrezo.Languages;
 using MessageBox = System.Windows.MessageBox;
 using Syncfusion.Windows.Shared;
 using _solrezo.UTILS;
+using _solrezo.Caseboard.UI.Analise;
 
 namespace _solrezo.Caseboard.UI
 {

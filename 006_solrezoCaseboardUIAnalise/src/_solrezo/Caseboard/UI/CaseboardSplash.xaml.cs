@@ -4,6 +4,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using _solrezo.Caseboard.UI.Analise;
 
 namespace _solrezo.Caseboard.UI
 {

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using Syncfusion.Windows.Shared;
+using _solrezo.Caseboard.UI.Analise;
 
 namespace _solrezo.Caseboard.UI
 {

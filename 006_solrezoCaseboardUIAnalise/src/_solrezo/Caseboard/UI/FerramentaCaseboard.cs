@@ -12,12 +12,12 @@ namespace _solrezo.Caseboard.UI
     public class FerramentaCaseboard
     {
         public Ferramenta Ferramenta { get; set; }
-        public string NomeFerramenta { get { return Ferramenta.RetornaStringFerramenta(); } }
+        public string NomeFerramenta { get { return EnumsTransform.RetornaStringFerramenta(Ferramenta); } }
         /// <summary>
         /// Null when the resource key is missing or the resource is not an ImageSource; the list
         /// then shows the name only.
         /// </summary>
-        public ImageSource Icone { get { return Application.Current.Resources[Ferramenta.RetornaStringIconeFerramenta()] as ImageSource; } }
+        public ImageSource Icone { get { return Application.Current.Resources[EnumsTransform.RetornaStringIconeFerramenta(Ferramenta)] as ImageSource; } }
     }
 
 }

@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using _solrezo.Caseboard.Entities;
 
-namespace _solrezo.Caseboard.UI.Chat
+namespace _solrezo.Caseboard.UI
 {
 	public partial class UCItemMensagemUsuario : UserControl
 	{
