@@ -1,4 +1,5 @@
 using _solrezo.Caseboard.SEC;
+using Google.Authenticator;
 using System;
 using System.IO;
 

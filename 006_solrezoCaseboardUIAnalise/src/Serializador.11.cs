@@ -408,10 +408,10 @@ namespace _solrezo.Caseboard.UI.Analise
             // Restoring the next-ID counter lets new items continue numbering after the saved ones
             // instead of reusing IDs.
             modelo.SetProximoIDAtual(Convert.ToInt32(jModelo["_proximoID"]));
-            // Files that have no "TipoModelo" key are loaded as Investigativo. Newer files store
+            // Files that have no "TipoModelo" key are loaded as Analise. Newer files store
             // the enum as an int, so the enum values must not be renumbered.
             if (jModelo["TipoModelo"] == null)
-                modelo.Tipo = TipoModelo.Investigativo;
+                modelo.Tipo = TipoModelo.Analise;
             else
                 modelo.Tipo = (TipoModelo)Convert.ToInt32(jModelo["TipoModelo"]);
             // Each sub-collection is cast directly. A missing key passes null to the deserializer,
