@@ -616,7 +616,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ExploradorDeCelular))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ExploradorCelular))
                 {
                     return;
                 }
@@ -717,7 +717,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoDigital))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoDigitais))
                 {
                     return;
                 }
@@ -885,7 +885,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Pesquisas))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaEmArquivos))
                 {
                     return;
                 }
@@ -906,7 +906,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Pesquisas))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaWeb))
                 {
                     return;
                 }
@@ -974,7 +974,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.WorkFlow))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Workflow))
                 {
                     return;
                 }
@@ -1021,7 +1021,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BaseDeInteligenciaCompartilhada))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Colab))
                 {
                     return;
                 }
@@ -1224,7 +1224,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.IntegracaoDeBancosDeDados))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ConfiguracaoBasesIntegradas))
                 {
                     return;
                 }
@@ -1800,7 +1800,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void IniciarReprocessamentoDeFaces()
         {
             Dictionary<int, FotoFace> faces = new Dictionary<int, FotoFace>();
-            var imagens = FotoFaceBO.GetImagensParaReprocessar(App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+            var imagens = FotoFaceBO.GetImagensParaReprocessar(App.ConfiguracaoCaseboard.Conexao);
 
             foreach (var imagem in imagens)
             {

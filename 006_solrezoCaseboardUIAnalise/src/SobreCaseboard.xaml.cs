@@ -11,6 +11,7 @@ using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Diagnostics;
 using _solrezo.Languages;
+using Syncfusion.Windows.Shared;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
