@@ -50,6 +50,7 @@ namespace _solrezo.Caseboard.Entities
         ManipulacaoDesign,
         Relatorio,
         Logar,
-        Logout
+        Logout,
+        ToolsContainer
     }
 }

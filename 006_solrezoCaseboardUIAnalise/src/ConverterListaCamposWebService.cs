@@ -26,7 +26,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case "params":
                     // The result is a lazy query, so it is re-evaluated each time it is
                     // enumerated, but it does not raise change events when the collection changes.
-                    return lista.Where(x => x.Tipo == TipoDeChave.Padrao || x.Tipo == TipoDeChave.Params);
+                    return lista.Where(x => x.Tipo == TipoDeChave.UrlParams || x.Tipo == TipoDeChave.Params);
                 case "authKeyValue":
                     return lista.Where(x => x.Tipo == TipoDeChave.ChaveApiKey || x.Tipo == TipoDeChave.ValorApiKey);
                 case "authToken":

@@ -25,10 +25,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (parameter?.ToString())
             {
-                // Items of kind Padrao are counted with Params, so they appear in the params
+                // Items of kind UrlParams are counted with Params, so they appear in the params
                 // section.
                 case "params":
-                    return lista.Any(x => x.Tipo == TipoDeChave.Padrao || x.Tipo == TipoDeChave.Params) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+                    return lista.Any(x => x.Tipo == TipoDeChave.UrlParams || x.Tipo == TipoDeChave.Params) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
                 case "authKeyValue":
                     return lista.Any(x => x.Tipo == TipoDeChave.ChaveApiKey || x.Tipo == TipoDeChave.ValorApiKey) ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
                 case "authToken":

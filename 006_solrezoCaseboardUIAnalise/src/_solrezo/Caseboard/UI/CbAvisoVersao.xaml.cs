@@ -44,11 +44,11 @@ namespace _solrezo.Caseboard.UI
                 // unavailable.
                 for (int i = 0; i < ferramentas.Length; i++)
                 {
-                    // ToolsContainer is always skipped, and positions after CifrarDecifrarArquivos
+                    // ToolsContainer is always skipped, and positions after Relatorio (the last tool)
                     // end the scan, whatever the string still holds.
                     if (i == (int)Ferramenta.ToolsContainer)
                         continue;
-                    else if (i > (int)Ferramenta.CifrarDecifrarArquivos)
+                    else if (i > (int)Ferramenta.Relatorio)
                         break;
                     else if (ferramentas[i] != '0')
                     {

@@ -54,7 +54,7 @@ namespace _solrezo.Caseboard.UI
                     {
                         // Image contents are replaced with a "filled" label so no image data
                         // appears as text.
-                        if ((attr.Tipo == TipoDeDado.IMAGEM) || (attr.Tipo == TipoDeDado.COLECAO_DE_IMAGENS) || (attr.Tipo == TipoDeDado.IMAGEM_SEM_TAMANHO_DEFINIDO))
+                        if ((attr.Tipo == TipoDeDado.FotoIdentificacao) || (attr.Tipo == TipoDeDado.Arquivo) || (attr.Tipo == TipoDeDado.Digital))
                             data = Lang.Label("Preenchido");
                         Run nome = new Run(attr.NomeExibicao) { FontWeight = FontWeights.Bold };
                         extraInfo = extraInfo + nome.Text + ": " + data + "\n";
