@@ -135,7 +135,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ent.ImagemExibicao = img;
 
             // TipoSemantico is required. It links the request entity to the loaded data model.
-            string tipoSemantico = jEntidade[nameof(Entidade.TipoSemantico)].ToString();
+            string tipoSemantico = jEntidade[nameof(EntidadeModelo.TipoSemantico)].ToString();
 
             // The first model entity with the same semantic type becomes the template. Duplicates
             // later in the model are never used.

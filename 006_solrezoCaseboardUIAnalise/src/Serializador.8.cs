@@ -291,7 +291,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (PesquisaVisualCondicao condicao in pesquisaVisualCondicoes)
             {
                 Newtonsoft.Json.Linq.JObject jCondicao = new Newtonsoft.Json.Linq.JObject();
-                jCondicao["GuidObjeto"] = condicao.Objeto.Guid;
+                jCondicao["GuidObjeto"] = ((Objeto)condicao.Objeto).Guid;
                 jCondicao["IdCondicao"] = condicao.IdCondicao;
                 jCondicao["NomeObjeto"] = condicao.NomeObjeto;
                 // This enum is written as its name string, unlike the integer enums in the entity
