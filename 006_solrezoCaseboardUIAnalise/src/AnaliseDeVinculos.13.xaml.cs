@@ -337,9 +337,9 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (btnClicarComMouse.IsChecked == true)
-                    DefinideMouseHandlingMode(MouseHandlingMode.Drag);
+                    DefinideMouseHandlingMode(MouseHandlingMode.Panning);
                 else if (btnArrastarComMouse.IsChecked == true)
-                    DefinideMouseHandlingMode(MouseHandlingMode.Clique);
+                    DefinideMouseHandlingMode(MouseHandlingMode.Arrow);
             }
             catch (Exception ex)
             {
@@ -381,16 +381,16 @@ namespace _solrezo.Caseboard.UI.Analise
             // unchanged.
             switch (mode)
             {
-                case MouseHandlingMode.Clique:
-                    Board.MouseHandlingMode = MouseHandlingMode.Clique;
+                case MouseHandlingMode.Arrow:
+                    Board.MouseHandlingMode = MouseHandlingMode.Arrow;
                     btnClicarComMouse.IsChecked = true;
                     iconClique.Kind = MaterialDesignThemes.Wpf.PackIconKind.CursorDefault;
                     btnClicarComMouse.Content = iconClique;
                     iconMove.Kind = MaterialDesignThemes.Wpf.PackIconKind.HandBackRightOutline;
                     btnArrastarComMouse.Content = iconMove;
                     break;
-                case MouseHandlingMode.Drag:
-                    Board.MouseHandlingMode = MouseHandlingMode.Drag;
+                case MouseHandlingMode.Panning:
+                    Board.MouseHandlingMode = MouseHandlingMode.Panning;
                     btnArrastarComMouse.IsChecked = true;
                     iconClique.Kind = MaterialDesignThemes.Wpf.PackIconKind.CursorDefaultOutline;
                     btnClicarComMouse.Content = iconClique;

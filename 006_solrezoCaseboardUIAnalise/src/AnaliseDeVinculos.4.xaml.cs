@@ -222,7 +222,7 @@ namespace _solrezo.Caseboard.UI.Analise
             panel.Cursor = Cursors.Hand;
         }
 
-        private static void TreeViewItemEntidadeOnMouseMove(object sender, MouseEventArgs e)
+        private void TreeViewItemEntidadeOnMouseMove(object sender, MouseEventArgs e)
         {
             try
             {

@@ -380,6 +380,49 @@ namespace _solrezo.Caseboard.UI.Analise
         {
 
         }
+
+        /// <summary>
+        /// The ribbon's "extend the selection" buttons: each runs its selection with the direction,
+        /// shape and name options ticked in its drop-down (no name ticked: every name).
+        /// </summary>
+        private void ExecutarSelecao(UCRibbonButtonDropDown opcoes, Action<bool, bool, bool, bool, List<string>> selecionar)
+        {
+            try
+            {
+                selecionar(opcoes.SemDirecao, opcoes.Entrada, opcoes.Saida, opcoes.Bidirecional, opcoes.objetosSelecioandos.Any() ? opcoes.objetosSelecioandos : null);
+            }
+            catch (Exception err)
+            {
+                CbMessageBox.Show(err.Message, MessageBoxImagem.Erro);
+            }
+        }
+
+        private void btnSelecionarLigacoesDasEntidades_Executed(object sender, ExecutedRoutedEventArgs e) =>
+            ExecutarSelecao(ucRibbonButtonDropDownSelecionarLigacoesDasEntidades, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarLigacoesDasEntidades(semDirecao, entrada, saida, bidirecional, nomes));
+
+        private void btnSelecionarLigacoesEntreEntidades_Executed(object sender, ExecutedRoutedEventArgs e) =>
+            ExecutarSelecao(ucRibbonButtonDropDownSelecionarLigacoesEntreEntidades, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarLigacoesEntreSelecionados(semDirecao, entrada, saida, bidirecional, nomes));
+
+        private void btnSelecionarLigacoesEEntidadesLigadas_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            var opcoes = ucRibbonButtonDropDownSelecionarLigacoesEEntidadesLigadas;
+            ExecutarSelecao(opcoes, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarLigacoesETerminacoesDasEntidades(semDirecao, entrada, saida, bidirecional,
+                opcoes.Icone, opcoes.LinhaDeTema, opcoes.CaixaDeEvento, opcoes.FormeGeometrica, null, nomes));
+        }
+
+        private void btnSelecionarVizinhosEmComum_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            var opcoes = ucRibbonButtonDropDownSelecionarVizinhosEmComum;
+            ExecutarSelecao(opcoes, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarVizinhosEmComum(semDirecao, entrada, saida, bidirecional,
+                opcoes.Icone, opcoes.LinhaDeTema, opcoes.CaixaDeEvento, opcoes.FormeGeometrica, null, nomes));
+        }
+
+        private void btnSelecionarVizinhosEmComumCompleto_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            var opcoes = ucRibbonButtonDropDownSelecionarVizinhosEmComumCompleto;
+            ExecutarSelecao(opcoes, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarVizinhosEmComumCompleto(semDirecao, entrada, saida, bidirecional,
+                opcoes.Icone, opcoes.LinhaDeTema, opcoes.CaixaDeEvento, opcoes.FormeGeometrica, null, nomes));
+        }
         #endregion
 
         #region [ Selecionar ]

@@ -509,6 +509,31 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
+                //Relatório Word: the parameters window chooses the standard attributes, empty data and the letterhead
+                private void btnRelatorioWord_Executed(object sender, ExecutedRoutedEventArgs e)
+                {
+                    try
+                    {
+                        RelatorioWordParametros parametros = new RelatorioWordParametros { Owner = this };
+                        if (parametros.ShowDialog() != true) return;
+
+                        // The report covers the selection, or the whole board when nothing is selected.
+                        List<EntidadeVisual> entidadesVisuais = Board.GetEntidadesVisuaisSelecionadas();
+                        List<LigacaoVisual> ligacoesVisuais = Board.GetLigacoesVisuaisSelecionadas();
+                        if (!entidadesVisuais.Any() && !ligacoesVisuais.Any())
+                        {
+                            entidadesVisuais = Board.GetEntidadesVisuais();
+                            ligacoesVisuais = Board.GetLigacoesVisuais();
+                        }
+                        WordHelper.CreateDocument(string.IsNullOrEmpty(Board.Nome) ? TituloJanela : Board.Nome, BoardToBitmap(), entidadesVisuais, ligacoesVisuais,
+                            parametros.cbDadosVazios.IsChecked == true, parametros.GetAtributosPadraoSelecionados(), parametros.tbArquivoModelo.Text);
+                    }
+                    catch (Exception ex)
+                    {
+                        CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
+                    }
+                }
+
                 //Função utilizada para transformar o Board em bitmap (Exportar imagem)
                 private System.Windows.Media.Imaging.RenderTargetBitmap BoardToBitmap()
                 {

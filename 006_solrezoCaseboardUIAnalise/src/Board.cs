@@ -61,7 +61,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private bool _estouMovendoEntidadesVisuaisSelecionadas = false;
         private bool _estouMovendoLigacoesVisuaisSelecionadas = false;
         private bool _estouMovendoCantosVisuaisSelecionados = false;
-        private MouseHandlingMode _mouseHandlingMode = MouseHandlingMode.None;
+        private MouseHandlingMode _mouseHandlingMode = MouseHandlingMode.Arrow;
 
         private EntidadeVisual _entidadeVisualOrigem = null;
 
@@ -108,10 +108,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 _mouseHandlingMode = value;
                 switch (_mouseHandlingMode)
                 {
-                    case MouseHandlingMode.None:
+                    case MouseHandlingMode.Arrow:
                         this.Cursor = Cursors.Arrow;
                         break;
-                    case MouseHandlingMode.Pan:
+                    case MouseHandlingMode.Panning:
                         this.Cursor = Cursors.Hand;
                         break;
                 }
@@ -2975,7 +2975,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 String keySKeyStateAsString;
                 if (this.IsMouseCaptured)
                 {
-                    if (_mouseHandlingMode == MouseHandlingMode.None)
+                    if (_mouseHandlingMode == MouseHandlingMode.Arrow)
                     {
                         if (_estouMovendoEntidadesVisuaisSelecionadas)
                         {
@@ -3118,7 +3118,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             _rectParaSelecaoEmArea.Desenhar(_pontoMouseLeftButtonDown, e.GetPosition(this));
                         }
                     }
-                    else if (_mouseHandlingMode == MouseHandlingMode.Pan)
+                    else if (_mouseHandlingMode == MouseHandlingMode.Panning)
                     {
                         // Panning translates by the raw screen delta, with no division by the
                         // zoom, because the matrix offset is in screen pixels.
@@ -3134,7 +3134,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    if (_mouseHandlingMode == MouseHandlingMode.None)
+                    if (_mouseHandlingMode == MouseHandlingMode.Arrow)
                     {
                         PontoAtualMouse = e.GetPosition(this);
                         ItemPosicionadoMouse = GetItemVisual(PontoAtualMouse);
@@ -3213,7 +3213,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                         }
                     }
-                    else if (_mouseHandlingMode == MouseHandlingMode.Pan)
+                    else if (_mouseHandlingMode == MouseHandlingMode.Panning)
                     {
                         PontoAtualMouse = e.GetPosition(this);
                         ItemPosicionadoMouse = GetItemVisual(PontoAtualMouse);
@@ -3247,7 +3247,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 base.Focus();
                 _pontoMouseLeftButtonDown = e.GetPosition(this);
                 _pontoInicialMovimentacao = _pontoMouseLeftButtonDown;
-                if (_mouseHandlingMode == MouseHandlingMode.None)
+                if (_mouseHandlingMode == MouseHandlingMode.Arrow)
                 {
                     if (this.Cursor == Cursors.Cross) // Se o mouse já estiver em forma de cruz iniciar a Criação de uma ligação
                     {
@@ -3453,7 +3453,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
                 }
-                else if (_mouseHandlingMode == MouseHandlingMode.Pan)
+                else if (_mouseHandlingMode == MouseHandlingMode.Panning)
                 {
                     base.CaptureMouse();
                 }
@@ -3476,7 +3476,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 Point pontoClique = e.GetPosition(this);
-                if (this._mouseHandlingMode == MouseHandlingMode.None)
+                if (this._mouseHandlingMode == MouseHandlingMode.Arrow)
                 {
                     if (_estouMovendoEntidadesVisuaisSelecionadas)
                     {
@@ -3736,7 +3736,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (_mouseHandlingMode == MouseHandlingMode.None)
+                if (_mouseHandlingMode == MouseHandlingMode.Arrow)
                 {
                     object item = GetItemVisual(e.GetPosition(this));
                     if (item is EntidadeVisual)

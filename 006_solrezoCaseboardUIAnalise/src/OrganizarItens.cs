@@ -15,7 +15,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Fruchterman-Reingold style layout of the whole board, unbounded
         /// (InternalCompute(false)).
         /// </summary>
-        public static void OrganizarLeque(Caseboard.WPF.Board board)
+        public static void OrganizarLeque(Board board)
         {
             var entidadesVisuaisClonadas = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList();
             if (!entidadesVisuaisClonadas.Any())
@@ -73,7 +73,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Same layout with InternalCompute(true), which the name indicates is the bounded variant.
         /// </summary>
-        public static void OrganizarLequeDelimitado(Caseboard.WPF.Board board)
+        public static void OrganizarLequeDelimitado(Board board)
         {
             var entidadesVisuaisClonadas = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList();
             if (!entidadesVisuaisClonadas.Any())
@@ -123,7 +123,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Kamada-Kawai style layout applied to each group, largest first.
         /// </summary>
-        public static void OrganizarLequeCompacto(Caseboard.WPF.Board board)
+        public static void OrganizarLequeCompacto(Board board)
         {
             List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
             if (!grupos.Any())
@@ -199,7 +199,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Force layout of all items except theme lines. Items with most connections go first, so
         /// they are updated earliest in every sweep.
         /// </summary>
-        public static void OrganizarCircularCheio(Caseboard.WPF.Board board)
+        public static void OrganizarCircularCheio(Board board)
         {
             List<EntidadeVisual> entidadesVisuaisClonadas = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList();
             if (!entidadesVisuaisClonadas.Any())
@@ -461,7 +461,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// corner lands at (left+10, 10). Example: group minimum x -50 and an item at 30 give left
         /// + 90.
         /// </summary>
-        public static void OrganizarCircularCheioPorGrupos(Caseboard.WPF.Board board)
+        public static void OrganizarCircularCheioPorGrupos(Board board)
         {
             Diagrama.ExcluirCantos(board.GetEntidadesVisuais(), board);
 
@@ -528,7 +528,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Circle layout of all items except theme lines.
         /// </summary>
-        public static void OrganizarCircular(Caseboard.WPF.Board board)
+        public static void OrganizarCircular(Board board)
         {
             var entidadesVisuaisClonadas = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList();
             if (!entidadesVisuaisClonadas.Any())
@@ -551,7 +551,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Example: 4 items 50 wide with spacing 30 give 350 and a radius of about 55.7. The first
         /// item sits at the top and the rest follow clockwise, in steps of 360/n degrees.
         /// </summary>
-        public static void OrganizarCircular(Caseboard.WPF.Board board, List<EntidadeVisual> entidadesVisuais, decimal top, decimal left)
+        public static void OrganizarCircular(Board board, List<EntidadeVisual> entidadesVisuais, decimal top, decimal left)
         {
             Double distancianciaItens = App.ParametrosDistribuicao.Circular.DistanciaItens;
 
@@ -598,7 +598,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         #region +OrganizarCircularGrupos
         //Desenha os grupos em circulo
-        public static void OrganizarCircularGrupos(Caseboard.WPF.Board board)
+        public static void OrganizarCircularGrupos(Board board)
         {
             var grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
             if (!grupos.Any())
@@ -643,7 +643,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Same circle for one group, with items in ascending connection count. Returns the next
         /// left offset: left + diameter + group spacing.
         /// </summary>
-        public static Decimal OrganizarCircularGrupos(Caseboard.WPF.Board board, List<EntidadeVisual> entidadesVisuais, Decimal top, Decimal left)
+        public static Decimal OrganizarCircularGrupos(Board board, List<EntidadeVisual> entidadesVisuais, Decimal top, Decimal left)
         {
             Caseboard.UI.Analise.Diagrama.ExcluirCantos(entidadesVisuais, board);
 
@@ -691,7 +691,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Radial layout per group, largest first, side by side. The next group starts at this
         /// group's rightmost edge plus twice the group spacing.
         /// </summary>
-        public static void OrganizarCircularHierarquico(Caseboard.WPF.Board board)
+        public static void OrganizarCircularHierarquico(Board board)
         {
             Caseboard.UI.Analise.Diagrama.ExcluirCantos(board.GetEntidadesVisuais(), board);
 
@@ -980,7 +980,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarArvore
-        public static void OrganizarArvore(Caseboard.WPF.Board board)
+        public static void OrganizarArvore(Board board)
         {
             var grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
             if (!grupos.Any())
@@ -1015,7 +1015,7 @@ namespace _solrezo.Caseboard.UI.Analise
             board.ZoomFit();
         }
 
-        public static Double OrganizarArvoreDoGrupo(List<EntidadeVisual> entidadesVisuais, Double left, Caseboard.WPF.Board board)
+        public static Double OrganizarArvoreDoGrupo(List<EntidadeVisual> entidadesVisuais, Double left, Board board)
         {
             Diagrama.ExcluirCantos(entidadesVisuais, board);
 
@@ -1214,7 +1214,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarHierarquia
-        public static void OrganizarHierarquia(Caseboard.WPF.Board board)
+        public static void OrganizarHierarquia(Board board)
         {
             List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
             if (!grupos.Any())
@@ -1249,7 +1249,7 @@ namespace _solrezo.Caseboard.UI.Analise
             board.ZoomFit();
         }
 
-        public static Double OrganizarHierarquiaDoGrupo(List<EntidadeVisual> entidadesVisuais, Double left, Caseboard.WPF.Board board)
+        public static Double OrganizarHierarquiaDoGrupo(List<EntidadeVisual> entidadesVisuais, Double left, Board board)
         {
             Diagrama.ExcluirCantos(entidadesVisuais, board);
 
@@ -1339,7 +1339,7 @@ namespace _solrezo.Caseboard.UI.Analise
             return largura;
         }
 
-        public static void OrganizarNivelHierarquiaNoBoard(Caseboard.WPF.Board board, List<EntidadeArvore> entidadesArvore, Int32 nivelAtual, Double leftReferencia, Double topReferencia)
+        public static void OrganizarNivelHierarquiaNoBoard(Board board, List<EntidadeArvore> entidadesArvore, Int32 nivelAtual, Double leftReferencia, Double topReferencia)
         {
             List<EntidadeArvore> entidadesDoNivelAtual = new List<EntidadeArvore>();
             Double left = leftReferencia;
@@ -1433,7 +1433,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// child's centre. Example: spacing 100 and child level at 200 put the corners at y 160.
         /// topReferencia starts at 0, matching the top used when the levels were placed.
         /// </summary>
-        private static void RealinharEntidadesHierarquia(Caseboard.WPF.Board board, EntidadeVisual entidadeAcima, List<EntidadeArvore> entidadesArvore, Int32 nivelAtual, Double topReferencia)
+        private static void RealinharEntidadesHierarquia(Board board, EntidadeVisual entidadeAcima, List<EntidadeArvore> entidadesArvore, Int32 nivelAtual, Double topReferencia)
         {
             foreach (var entidadeArvore in entidadesArvore)
             {
@@ -1477,7 +1477,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
-        private static void ReorganizarLigacoesSemCantoHierarquia(Caseboard.WPF.Board board)
+        private static void ReorganizarLigacoesSemCantoHierarquia(Board board)
         {
             var ligacoesSemCantos = board.GetLigacoesVisuais().Where(lig => lig.CantosVisuais.Count == 0).ToList();
             foreach (var lig in ligacoesSemCantos)
@@ -1521,7 +1521,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarMapaMental
-        public static void OrganizarMapaMental(Caseboard.WPF.Board board)
+        public static void OrganizarMapaMental(Board board)
         {
             List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
             if (!grupos.Any())
@@ -1556,7 +1556,7 @@ namespace _solrezo.Caseboard.UI.Analise
             board.ZoomFit();
         }
 
-        public static Double OrganizarMapaMentalDoGrupo(List<EntidadeVisual> entidadesVisuais, Double left, Caseboard.WPF.Board board)
+        public static Double OrganizarMapaMentalDoGrupo(List<EntidadeVisual> entidadesVisuais, Double left, Board board)
         {
             Diagrama.ExcluirCantos(entidadesVisuais, board);
 
@@ -1713,7 +1713,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// so every leaf takes one row. A leaf has AlturaFilhos 0, so it sits at the current
         /// reference of its side.
         /// </summary>
-        public static (Int32, Double, Double) OrganizarNivelMapaMentalNoBoard(Caseboard.WPF.Board board, EntidadeMapaMental entidadeMapaMental, Int32 nivelAtual, Double leftReferencia, Double topReferenciaEsquerda, Double topReferenciaDireita)
+        public static (Int32, Double, Double) OrganizarNivelMapaMentalNoBoard(Board board, EntidadeMapaMental entidadeMapaMental, Int32 nivelAtual, Double leftReferencia, Double topReferenciaEsquerda, Double topReferenciaDireita)
         {
             Int32 proximoNivel = nivelAtual + 1;
             Int32 topoNovoNivel = proximoNivel;
@@ -1836,7 +1836,7 @@ namespace _solrezo.Caseboard.UI.Analise
             return valor;
         }
 
-        private static void RealinharEntidadesMapaMental(Caseboard.WPF.Board board, EntidadeMapaMental entidadeMapaMentalAtual)
+        private static void RealinharEntidadesMapaMental(Board board, EntidadeMapaMental entidadeMapaMentalAtual)
         {
             foreach (EntidadeMapaMental entidadeMapaMental in entidadeMapaMentalAtual.EntidadesFilhas)
             {
@@ -1863,7 +1863,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarIdentado
-        public static void OrganizarIdentado(Caseboard.WPF.Board board)
+        public static void OrganizarIdentado(Board board)
         {
             List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
             if (!grupos.Any())
@@ -1900,7 +1900,7 @@ namespace _solrezo.Caseboard.UI.Analise
             board.ZoomFit();
         }
 
-        public static Double OrganizarIdentacaoDoGrupo(List<EntidadeVisual> entidadesVisuais, Double left, Caseboard.WPF.Board board)
+        public static Double OrganizarIdentacaoDoGrupo(List<EntidadeVisual> entidadesVisuais, Double left, Board board)
         {
             Diagrama.ExcluirCantos(entidadesVisuais, board);
 
@@ -1996,7 +1996,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// 40, spacing 20 puts the first child at 60. The horizontal offset is level*spacing, to
         /// the right or to the left depending on Direcao.
         /// </summary>
-        public static (Int32, Double) OrganizarNivelIdentacaoNoBoard(Caseboard.WPF.Board board, EntidadeIdentacao entidadeIdentada, Int32 nivelAtual, Double leftReferencia, Double topReferencia)
+        public static (Int32, Double) OrganizarNivelIdentacaoNoBoard(Board board, EntidadeIdentacao entidadeIdentada, Int32 nivelAtual, Double leftReferencia, Double topReferencia)
         {
             List<EntidadeIdentacao> entidadesDoNivelAtual = new List<EntidadeIdentacao>();
             Double top = topReferencia;
@@ -2054,7 +2054,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// without corners are changed, so repeating the loop for each child leaves already bent
         /// connections alone.
         /// </summary>
-        private static void RealinharEntidadesIdentacao(Caseboard.WPF.Board board, EntidadeIdentacao entidadeIdentadaAtual)
+        private static void RealinharEntidadesIdentacao(Board board, EntidadeIdentacao entidadeIdentadaAtual)
         {
             foreach (EntidadeIdentacao entidadeIdentacao in entidadeIdentadaAtual.EntidadesFilhas)
             {
@@ -2079,7 +2079,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
-        private static void ReorganizarLigacoesSemCantoIdentacao(Caseboard.WPF.Board board)
+        private static void ReorganizarLigacoesSemCantoIdentacao(Board board)
         {
             var ligacoesSemCantos = board.GetLigacoesVisuais().Where(lig => lig.CantosVisuais.Count == 0).ToList();
             foreach (var lig in ligacoesSemCantos)
@@ -2127,7 +2127,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Grid of the selected items, or of all items when nothing is selected. Theme lines are
         /// excluded either way.
         /// </summary>
-        public static void OrganizarBloco(Caseboard.WPF.Board board)
+        public static void OrganizarBloco(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList();
             if (!entidadesVisuais.Any())
@@ -2198,7 +2198,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarBlocoHorizontal
-        public static void OrganizarBlocoHorizontal(Caseboard.WPF.Board board)
+        public static void OrganizarBlocoHorizontal(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList();
             if (!entidadesVisuais.Any())
@@ -2264,7 +2264,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarBlocoVertical
-        public static void OrganizarBlocoVertical(Caseboard.WPF.Board board)
+        public static void OrganizarBlocoVertical(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList();
             if (!entidadesVisuais.Any())
@@ -2336,7 +2336,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// top line. The gap is measured from the line's own height or from the item height,
         /// depending on the setting. When neither setting is on, nothing moves.
         /// </summary>
-        public static void OrganizarLinhaDeTemaVerticalmente(Caseboard.WPF.Board board)
+        public static void OrganizarLinhaDeTemaVerticalmente(Board board)
         {
             var entidades = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == Caseboard.Entities.TipoEntidade.LinhaDeTema).OrderBy(ent => ent.PosicaoTopLeftAbsoluto.Y);
             if (!entidades.Any())
@@ -2382,7 +2382,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Stacks each group of theme lines, largest first, starting at the top of the first group
         /// found.
         /// </summary>
-        public static void OrganizarLinhaDeTemaVerticalmentePorGrupos(Caseboard.WPF.Board board)
+        public static void OrganizarLinhaDeTemaVerticalmentePorGrupos(Board board)
         {
             var grupos = Diagrama.SepararEntidadesEmGrupos(board, Caseboard.Entities.TipoEntidade.LinhaDeTema);
             if (grupos.Count > 0)
@@ -2418,7 +2418,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ReorganizarLigacoes(board);
         }
 
-        public static Double OrganizarLinhaDeTemaVerticalmentePorGrupos(Caseboard.WPF.Board designerCanvas, List<EntidadeVisual> entidadesVisuais, Double topInicial)
+        public static Double OrganizarLinhaDeTemaVerticalmentePorGrupos(Board designerCanvas, List<EntidadeVisual> entidadesVisuais, Double topInicial)
         {
             Double distancia = App.ParametrosDistribuicao.VerticalPorGrupos.DistanciaItens;
 
@@ -2458,7 +2458,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
         //*******************Organizar Linha de Tema Por Ligações
         #region +OrganizarLinhaDeTemaHorizontalmente
-        public static void OrganizarLinhaDeTemaHorizontalmente(Caseboard.WPF.Board board)
+        public static void OrganizarLinhaDeTemaHorizontalmente(Board board)
         {
             // Places the items of theme-line connections left to right, starting 25 right of the
             // leftmost right edge of the lines. A connection between two theme lines moves by a
@@ -2515,7 +2515,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Same placement in date order. Links without a date keep the default DateTime value.
         /// </summary>
-        public static void OrganizarLinhaDeTemaHorizontalmentePorDataEHora(Caseboard.WPF.Board board)
+        public static void OrganizarLinhaDeTemaHorizontalmentePorDataEHora(Board board)
         {
             Int32 ligacoesSemConfiguracaoDataHora = 0;
             Int32 ligacoesSemDataHora = 0;
@@ -2572,7 +2572,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 entidade.Desenhar(menorX, maiorX);
         }
 
-        public static void OrganizarAgrupamentoTemporal(Caseboard.WPF.Board board)
+        public static void OrganizarAgrupamentoTemporal(Board board)
         {
             Int32 ligacoesSemConfiguracaoDataHora = 0;
             Int32 ligacoesSemDataHora = 0;
@@ -2706,7 +2706,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
-        public static void ReorganizarLigacoes(Caseboard.WPF.Board board)
+        public static void ReorganizarLigacoes(Board board)
         {
             foreach (var ligacao in board.GetLigacoesVisuais())
                 ligacao.Desenhar();
@@ -2718,7 +2718,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// connection's own attribute when both ends are theme lines, otherwise the attribute of
         /// the end that is not a theme line.
         /// </summary>
-        private static List<OrdenarLigacoes> PrepararDadosTemporais(Caseboard.WPF.Board board, out Int32 ligacoesSemConfiguracaoDataHora, out Int32 ligacoesSemDataHora)
+        private static List<OrdenarLigacoes> PrepararDadosTemporais(Board board, out Int32 ligacoesSemConfiguracaoDataHora, out Int32 ligacoesSemDataHora)
         {
             List<OrdenarLigacoes> entidadesOrdenadas = new List<OrdenarLigacoes>();
             List<LigacaoVisual> ligacoesTemaPossiveis = new List<LigacaoVisual>();
@@ -2828,7 +2828,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Needs at least two selected items. Each item's left anchor is its event box, its
         /// highlight rectangle, its label when wider, or its image.
         /// </summary>
-        public static void AlinharAEsquerda(Caseboard.WPF.Board board)
+        public static void AlinharAEsquerda(Board board)
         {
             List<EntidadeVisual> entidadesVisuais = board.GetEntidadesVisuaisSelecionadas();
             if (entidadesVisuais.Count() > 1)
@@ -2878,7 +2878,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Centres every selected item on the midpoint of the selection's horizontal extent, using
         /// the same anchor rules.
         /// </summary>
-        public static void AlinharCentralizar(Caseboard.WPF.Board board)
+        public static void AlinharCentralizar(Board board)
         {
             List<EntidadeVisual> entidadesVisuais = board.GetEntidadesVisuaisSelecionadas();
             if (entidadesVisuais.Count() > 1)
@@ -2930,7 +2930,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Aligns right edges to the selection's rightmost edge, using the same anchor rules.
         /// </summary>
-        public static void AlinharADireita(Caseboard.WPF.Board board)
+        public static void AlinharADireita(Board board)
         {
             List<EntidadeVisual> entidadesVisuais = board.GetEntidadesVisuaisSelecionadas();
             if (entidadesVisuais.Count() > 1)
@@ -2979,7 +2979,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Aligns the top of each item's anchor rectangle to the selection's top.
         /// </summary>
-        public static void AlinharAcima(Caseboard.WPF.Board board)
+        public static void AlinharAcima(Board board)
         {
             List<EntidadeVisual> entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().ToList();
             if (entidadesVisuais.Count() > 1)
@@ -3020,7 +3020,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Uses absolute position and item height for every type, without the anchor rules.
         /// </summary>
-        public static void AlinharAoMeio(Caseboard.WPF.Board board)
+        public static void AlinharAoMeio(Board board)
         {
             List<EntidadeVisual> entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().ToList();
             if (entidadesVisuais.Count() > 1)
@@ -3048,7 +3048,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarAlinharAbaixo
-        public static void AlinharAbaixo(Caseboard.WPF.Board board)
+        public static void AlinharAbaixo(Board board)
         {
             List<EntidadeVisual> entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().ToList();
             if (entidadesVisuais.Count() > 1)
@@ -3077,7 +3077,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Packs items left to right from the leftmost one with a 25-unit gap. Positions are read
         /// after each move.
         /// </summary>
-        public static void EspacarHorizontalmente(Caseboard.WPF.Board board)
+        public static void EspacarHorizontalmente(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().OrderBy(ent => ent.PosicaoTopLeftAbsoluto.X);
             if (!entidadesVisuais.Any())
@@ -3103,7 +3103,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Shifts successive items right by 0, 5, 10 and so on, widening each gap by 5.
         /// </summary>
-        public static void EspacarHorizontalmenteMais(Caseboard.WPF.Board board)
+        public static void EspacarHorizontalmenteMais(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().OrderBy(ent => ent.PosicaoTopLeftAbsoluto.X);
             if (!entidadesVisuais.Any())
@@ -3131,7 +3131,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// right of the previous item's moved centre. Example: previous centre 100, current centre
         /// 108 and a shift of 5 would give 103, so the item moves to 110 instead.
         /// </summary>
-        public static void EspacarHorizontalmenteMenos(Caseboard.WPF.Board board)
+        public static void EspacarHorizontalmenteMenos(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().OrderBy(ent => ent.PosicaoTopLeftAbsoluto.X);
             if (!entidadesVisuais.Any())
@@ -3166,7 +3166,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Packs items top to bottom with a 15-unit gap.
         /// </summary>
-        public static void EspacarVerticalmente(Caseboard.WPF.Board board)
+        public static void EspacarVerticalmente(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().OrderBy(ent => ent.PosicaoTopLeftAbsoluto.Y);
             if (!entidadesVisuais.Any())
@@ -3192,7 +3192,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Shifts successive items down by 0, 5, 10 and so on.
         /// </summary>
-        public static void EspacarVerticalmenteMais(Caseboard.WPF.Board board)
+        public static void EspacarVerticalmenteMais(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().OrderBy(ent => ent.PosicaoTopLeftAbsoluto.Y);
             if (!entidadesVisuais.Any())
@@ -3219,7 +3219,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Vertical counterpart of the horizontal narrowing, using the image rectangle's vertical
         /// centre.
         /// </summary>
-        public static void EspacarVerticalmenteMenos(Caseboard.WPF.Board board)
+        public static void EspacarVerticalmenteMenos(Board board)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().OrderBy(ent => ent.PosicaoTopLeftAbsoluto.Y);
             if (!entidadesVisuais.Any())
@@ -3251,7 +3251,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarAlinharLinhaDeTemaAEsquerda
-        public static void AlinharLinhaDeTemaEsquerda(Caseboard.WPF.Board board)
+        public static void AlinharLinhaDeTemaEsquerda(Board board)
         {
             var linhasDeTemaSelecionadas = board.GetEntidadesVisuaisSelecionadas().Where(ent => ent.TipoDeEntidade == Caseboard.Entities.TipoEntidade.LinhaDeTema);
             var linhasDeTemaNoBoard = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == Caseboard.Entities.TipoEntidade.LinhaDeTema);
@@ -3267,7 +3267,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarAlinharLinhaDeTemaPorCentro
-        public static void AlinharLinhaDeTemaCentro(Caseboard.WPF.Board board)
+        public static void AlinharLinhaDeTemaCentro(Board board)
         {
             var linhasDeTemaSelecionadas = board.GetEntidadesVisuaisSelecionadas().Where(ent => ent.TipoDeEntidade == Caseboard.Entities.TipoEntidade.LinhaDeTema);
             var linhasDeTemaNoBoard = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == Caseboard.Entities.TipoEntidade.LinhaDeTema);
@@ -3285,7 +3285,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarAlinharLinhaDeemaADireita
-        public static void AlinharLinhaDeTemaDireita(Caseboard.WPF.Board board)
+        public static void AlinharLinhaDeTemaDireita(Board board)
         {
             var linhasDeTemaSelecionadas = board.GetEntidadesVisuaisSelecionadas().Where(ent => ent.TipoDeEntidade == Caseboard.Entities.TipoEntidade.LinhaDeTema);
             var linhasDeTemaNoBoard = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == Caseboard.Entities.TipoEntidade.LinhaDeTema);
@@ -3301,7 +3301,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         #region +OrganizarAlinharLinhaDeTemaPelaSelecao
-        public static void AlinharLinhaDeTemaPelaSelecao(Caseboard.WPF.Board board)
+        public static void AlinharLinhaDeTemaPelaSelecao(Board board)
         {
             var linhasDeTemaSelecionada = board.GetEntidadesVisuaisSelecionadas().FirstOrDefault(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema);
             var linhasDeTemaNoBoard = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema);
@@ -3319,7 +3319,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Centres each line on the given x, so aligning to the board's left edge puts half of each
         /// line beyond it.
         /// </summary>
-        private static void AlinharLinhasDeTema(Caseboard.WPF.Board board, IEnumerable<EntidadeVisual> linhasDeTema, Double left)
+        private static void AlinharLinhasDeTema(Board board, IEnumerable<EntidadeVisual> linhasDeTema, Double left)
         {
             foreach (var linhaDeTema in linhasDeTema)
             {
@@ -3331,7 +3331,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         //Redesenha as Linhas de Tema considerando suas Ligações
-        public static void AtulizarDesenhosLinhaDetema(Caseboard.WPF.Board board)
+        public static void AtulizarDesenhosLinhaDetema(Board board)
         {
             Double menorX = board.BoardVisual.BoardVirtual.GetCoordenadaXMaisAEsquerda();
             Double maiorX = board.BoardVisual.BoardVirtual.GetCoordenadaXMaisADireita();
@@ -3339,7 +3339,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 linhaDeTema.Desenhar(menorX, maiorX);
         }
 
-        public static void AtualizarLigacoesAoAlinhar(Caseboard.WPF.Board board, EntidadeVisual entidade)
+        public static void AtualizarLigacoesAoAlinhar(Board board, EntidadeVisual entidade)
         {
             var ligacoes = board.GetLigacoesVisuais();
             foreach (var lig in ligacoes.Where(lig => lig.EntidadeVisualA.Equals(entidade) || lig.EntidadeVisualB.Equals(entidade)))
@@ -3351,7 +3351,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// The order does not affect the result, since every item gets the same offset. The board
         /// is flagged as edited.
         /// </summary>
-        public static void MovimentarSelecionados(Caseboard.WPF.Board board, Double deltaX, Double deltaY)
+        public static void MovimentarSelecionados(Board board, Double deltaX, Double deltaY)
         {
             var entidadesVisuais = board.GetEntidadesVisuaisSelecionadas().OrderBy(ent => ent.PosicaoTopLeftAbsoluto.X);
             if (!entidadesVisuais.Any())
