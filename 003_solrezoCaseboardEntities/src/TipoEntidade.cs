@@ -11,6 +11,8 @@ namespace _solrezo.Caseboard.Entities
         Icone,
         LinhaDeTema,
         CaixaDeEvento,
-        FormaGeometrica
+        FormaGeometrica,
+        // A label with an upper and a lower line besides the main one (EtiquetaVisual.FormatarTexto).
+        EtiquetaEntreEntidades
     }
 }

@@ -14,7 +14,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Microsoft.WindowsAPICodePack.Shell;
-using Grafo = _solrezo.Caseboard.Utils.Grafo;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -51,11 +50,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.LinhaDeTema)
                     {
-                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Detalhamento && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
+                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
                     }
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.CaixaDeEvento)
                     {
-                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Evento && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
+                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.CaixaDeEvento && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
                     }
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.FormeGeometrica)
                     {
@@ -413,10 +412,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Mapa, true))
                     return;
 
-                // Only links with Multiplicidade.Simples are sent. Grouped links are left out, and
+                // Only links with Multiplicidade.Multipla are sent. Grouped links are left out, and
                 // the map receives the underlying entities and links rather than their visual
                 // objects.
-                Window telaMapa = new MapaMain(null, Board.GetEntidadesVisuais().Select(ent => ent.Entidade).ToList(), Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Simples).Select(lig => lig.Ligacao).ToList(), "");
+                Window telaMapa = new MapaMain(null, Board.GetEntidadesVisuais().Select(ent => ent.Entidade).ToList(), Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList(), "");
                 telaMapa.Show();
             }
             catch (Exception ex)
@@ -432,7 +431,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.GraficoAnaliseElemento, true))
                     return;
 
-                Window telaGrafico = new GraficoMain(Board.GetEntidadesVisuais().Select(ent => ent.Entidade).ToList(), Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Simples).Select(lig => lig.Ligacao).ToList());
+                Window telaGrafico = new GraficoMain(Board.GetEntidadesVisuais().Select(ent => ent.Entidade).ToList(), Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList());
                 telaGrafico.Show();
             }
             catch (Exception ex)
@@ -448,7 +447,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais, true))
                     return;
 
-                Window telaPadroesTemporais = new PadroesTemporais(Board.GetEntidadesVisuais().Select(ent => ent.Entidade).ToList(), Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Simples).Select(lig => lig.Ligacao).ToList(), this);
+                Window telaPadroesTemporais = new PadroesTemporais(Board.GetEntidadesVisuais().Select(ent => ent.Entidade).ToList(), Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList(), this);
                 telaPadroesTemporais.Show();
             }
             catch (Exception ex)

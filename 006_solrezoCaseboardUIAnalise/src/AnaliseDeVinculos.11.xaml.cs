@@ -332,7 +332,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (tipoEntidade)
             {
-                case TipoEntidade.LinhaDeTempo:
+                case TipoEntidade.LinhaDeTema:
                     if (grdFormatarLinhaDeTema != null)
                         grdFormatarLinhaDeTema.Visibility = Visibility.Visible;
                     if (grdFormatarCaixaDeEvento != null)
@@ -457,7 +457,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var entidadeVisual in entidadesVisuais)
                 {
-                    entidadeVisual.TipoDeEntidade = TipoEntidade.LinhaDeTempo;
+                    entidadeVisual.TipoDeEntidade = TipoEntidade.LinhaDeTema;
                     entidadeVisual.IniciarVisual();
                     entidadeVisual.Desenhar();
                     foreach (var ligacaoVisual in entidadeVisual.LigacoesVisuais)
@@ -465,7 +465,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoVisual.Desenhar();
                     }
                 }
-                MostarOcultarBotoesFormatacaoTipoDeEntidade(TipoEntidade.LinhaDeTempo);
+                MostarOcultarBotoesFormatacaoTipoDeEntidade(TipoEntidade.LinhaDeTema);
 
                 ucTipoEntidade.btnIcone.Background = Brushes.Transparent;
                 ucTipoEntidade.btnLinhaDeTema.Background = Brushes.LightGray;

@@ -481,7 +481,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // the license does not allow the target tool. The map and time-pattern senders
                 // below follow the same rule.
                 new GraficoMain(Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade).ToList(),
-                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.LigacaoSimples).Select(lig => lig.Ligacao).ToList()).Show();
+                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList()).Show();
 
             }
             catch (Exception ex)
@@ -501,7 +501,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 new MapaMain(null,
                     Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade).ToList(),
-                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.LigacaoSimples).Select(lig => lig.Ligacao).ToList(), "").Show();
+                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList(), "").Show();
 
             }
             catch (Exception ex)
@@ -520,7 +520,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais, true)) return;
 
                 new PadroesTemporais(Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade).ToList(),
-                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.LigacaoSimples).Select(lig => lig.Ligacao).ToList(), this).Show();
+                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList(), this).Show();
 
             }
             catch (Exception ex)
@@ -589,7 +589,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
 
                 List<Ligacao> listaLigacoes =
-                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.LigacaoSimples).Select(lig => lig.Ligacao).ToList();
+                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList();
                 Checkin checkin = new Checkin(Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade), listaLigacoes, Ferramenta.ConstrucaoDeDiagramas) { Owner = this };
                 checkin.ShowDialog();
 
@@ -621,7 +621,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Only simple links are sent. The list is kept in a variable so the same Ligacao
                 // objects can receive their database ids after the dialog closes.
                 List<Ligacao> listaLigacoes =
-                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.LigacaoSimples).Select(lig => lig.Ligacao).ToList();
+                    Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList();
                 // The trailing true sends the data to the temporary database. Unlike the regular
                 // check-in, this path does not check whether the user is logged in first.
                 Checkin checkin = new Checkin(Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade), listaLigacoes, Ferramenta.ConstrucaoDeDiagramas, null, true) { Owner = this };

@@ -258,11 +258,11 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 continue;
                             }
-                            else if (!selecionarLinhaDeTema && ligacaoVisual.EntidadeVisualB.TipoDeEntidade == TipoEntidade.LinhaDeTempo)
+                            else if (!selecionarLinhaDeTema && ligacaoVisual.EntidadeVisualB.TipoDeEntidade == TipoEntidade.LinhaDeTema)
                             {
                                 continue;
                             }
-                            else if (!selecionarCaixaDeEvento && ligacaoVisual.EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaEvento)
+                            else if (!selecionarCaixaDeEvento && ligacaoVisual.EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                             {
                                 continue;
                             }
@@ -277,11 +277,11 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 continue;
                             }
-                            else if (!selecionarLinhaDeTema && ligacaoVisual.EntidadeVisualA.TipoDeEntidade == TipoEntidade.LinhaDeTempo)
+                            else if (!selecionarLinhaDeTema && ligacaoVisual.EntidadeVisualA.TipoDeEntidade == TipoEntidade.LinhaDeTema)
                             {
                                 continue;
                             }
-                            else if (!selecionarCaixaDeEvento && ligacaoVisual.EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaEvento)
+                            else if (!selecionarCaixaDeEvento && ligacaoVisual.EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                             {
                                 continue;
                             }
@@ -446,8 +446,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (ligacao.EntidadeVisualA == entidade)
                         {
                             if ((!selecionarIcones && ligacao.EntidadeVisualB.TipoDeEntidade == TipoEntidade.Icone) ||
-                                (!selecionarLinhaDeTema && ligacao.EntidadeVisualB.TipoDeEntidade == TipoEntidade.LinhaDeTempo) ||
-                                (!selecionarCaixaDeEvento && ligacao.EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaEvento) ||
+                                (!selecionarLinhaDeTema && ligacao.EntidadeVisualB.TipoDeEntidade == TipoEntidade.LinhaDeTema) ||
+                                (!selecionarCaixaDeEvento && ligacao.EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaDeEvento) ||
                                 (!selecionarFormaGeometrica && ligacao.EntidadeVisualB.TipoDeEntidade == TipoEntidade.FormaGeometrica))
                             {
                                 continue;
@@ -486,8 +486,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         else
                         {
                             if ((!selecionarIcones && ligacao.EntidadeVisualA.TipoDeEntidade == TipoEntidade.Icone) ||
-                                (!selecionarLinhaDeTema && ligacao.EntidadeVisualA.TipoDeEntidade == TipoEntidade.LinhaDeTempo) ||
-                                (!selecionarCaixaDeEvento && ligacao.EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaEvento) ||
+                                (!selecionarLinhaDeTema && ligacao.EntidadeVisualA.TipoDeEntidade == TipoEntidade.LinhaDeTema) ||
+                                (!selecionarCaixaDeEvento && ligacao.EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaDeEvento) ||
                                 (!selecionarFormaGeometrica && ligacao.EntidadeVisualA.TipoDeEntidade == TipoEntidade.FormaGeometrica))
                             {
                                 continue;
@@ -637,11 +637,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     return false;
                 }
-                else if (!selecionarLinhaDeTema && ligacaoVisual.EntidadeVisualB.TipoDeEntidade == TipoEntidade.LinhaDeTempo)
+                else if (!selecionarLinhaDeTema && ligacaoVisual.EntidadeVisualB.TipoDeEntidade == TipoEntidade.LinhaDeTema)
                 {
                     return false;
                 }
-                else if (!selecionarCaixaDeEvento && ligacaoVisual.EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaEvento)
+                else if (!selecionarCaixaDeEvento && ligacaoVisual.EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                 {
                     return false;
                 }
@@ -660,11 +660,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     return false;
                 }
-                else if (!selecionarLinhaDeTema && ligacaoVisual.EntidadeVisualA.TipoDeEntidade == TipoEntidade.LinhaDeTempo)
+                else if (!selecionarLinhaDeTema && ligacaoVisual.EntidadeVisualA.TipoDeEntidade == TipoEntidade.LinhaDeTema)
                 {
                     return false;
                 }
-                else if (!selecionarCaixaDeEvento && ligacaoVisual.EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaEvento)
+                else if (!selecionarCaixaDeEvento && ligacaoVisual.EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                 {
                     return false;
                 }

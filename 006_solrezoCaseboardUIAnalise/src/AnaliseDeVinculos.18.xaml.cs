@@ -33,7 +33,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // Existing summed links between the same two entities are collected, so a
                     // fresh collapse replaces them instead of stacking new ones on top.
-                    var ligacoesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Ligacao.Guid != ligacaoAtual.Ligacao.Guid && lig.Multiplicidade != Multiplicidade.Simples).ToList();
+                    var ligacoesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Ligacao.Guid != ligacaoAtual.Ligacao.Guid && lig.Multiplicidade != Multiplicidade.Multipla).ToList();
 
                     for (var j = ligacoesMesmaEntidade.Count - 1; j >= 0; j--)
                     {
@@ -49,7 +49,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // This is queried again after the deletions, so only the simple links remain
                     // as the source of the sums.
-                    var ligacoesSimplesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Multiplicidade == Multiplicidade.Simples).ToList();
+                    var ligacoesSimplesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).ToList();
                     foreach (var ligacao in ligacoesSimplesMesmaEntidade)
                     {
                         // Simple links are only hidden, not deleted, and they keep the sum
@@ -91,7 +91,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoBA.EtiquetaInferiorPersonalizada = atributoModelo.NomeExibicao;
                         var ligacaoVisualBA = new LigacaoVisual(ligacaoBA, ligacaoAtual.EntidadeVisualA, ligacaoAtual.EntidadeVisualB);
                         ligacaoVisualBA.Visivel = true;
-                        ligacaoVisualBA.Multiplicidade = Multiplicidade.Somatoria;
+                        ligacaoVisualBA.Multiplicidade = Multiplicidade.DirecionadaComSoma;
                         // The new link is registered on both entities so later same-entity lookups
                         // find it. The next collapse then deletes it as a non-simple link.
                         ligacaoVisualBA.EntidadeVisualA.LigacoesVisuais.Add(ligacaoVisualBA);
@@ -117,7 +117,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoBAaB.EtiquetaInferiorPersonalizada = atributoModelo.NomeExibicao;
                         var ligacaoVisualBAaB = new LigacaoVisual(ligacaoBAaB, ligacaoAtual.EntidadeVisualA, ligacaoAtual.EntidadeVisualB);
                         ligacaoVisualBAaB.Visivel = true;
-                        ligacaoVisualBAaB.Multiplicidade = Multiplicidade.Somatoria;
+                        ligacaoVisualBAaB.Multiplicidade = Multiplicidade.DirecionadaComSoma;
                         ligacaoVisualBAaB.EntidadeVisualA.LigacoesVisuais.Add(ligacaoVisualBAaB);
                         ligacaoVisualBAaB.EntidadeVisualB.LigacoesVisuais.Add(ligacaoVisualBAaB);
                         ligacaoVisualBAaB.Posicao = ligacoesSimples[contagemLigacoesSimples];
@@ -138,7 +138,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoBmaisAssimetricaA.EtiquetaInferiorPersonalizada = atributoModelo.NomeExibicao;
                         var ligacaoVisualBmaisAssimetricaA = new LigacaoVisual(ligacaoBmaisAssimetricaA, ligacaoAtual.EntidadeVisualA, ligacaoAtual.EntidadeVisualB);
                         ligacaoVisualBmaisAssimetricaA.Visivel = true;
-                        ligacaoVisualBmaisAssimetricaA.Multiplicidade = Multiplicidade.Somatoria;
+                        ligacaoVisualBmaisAssimetricaA.Multiplicidade = Multiplicidade.DirecionadaComSoma;
                         ligacaoVisualBmaisAssimetricaA.EntidadeVisualA.LigacoesVisuais.Add(ligacaoVisualBmaisAssimetricaA);
                         ligacaoVisualBmaisAssimetricaA.EntidadeVisualB.LigacoesVisuais.Add(ligacaoVisualBmaisAssimetricaA);
                         ligacaoVisualBmaisAssimetricaA.Posicao = ligacoesSimples[contagemLigacoesSimples];
@@ -159,7 +159,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoBmaisBA.EtiquetaInferiorPersonalizada = atributoModelo.NomeExibicao;
                         var ligacaoVisualBmaisBA = new LigacaoVisual(ligacaoBmaisBA, ligacaoAtual.EntidadeVisualA, ligacaoAtual.EntidadeVisualB);
                         ligacaoVisualBmaisBA.Visivel = true;
-                        ligacaoVisualBmaisBA.Multiplicidade = Multiplicidade.Somatoria;
+                        ligacaoVisualBmaisBA.Multiplicidade = Multiplicidade.DirecionadaComSoma;
                         ligacaoVisualBmaisBA.EntidadeVisualA.LigacoesVisuais.Add(ligacaoVisualBmaisBA);
                         ligacaoVisualBmaisBA.EntidadeVisualB.LigacoesVisuais.Add(ligacaoVisualBmaisBA);
                         // The counter is not advanced after the last group, because nothing is
@@ -175,7 +175,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     // When the current link was itself a summed link, it is removed here. When it
                     // was simple, it was already hidden above.
-                    if (ligacaoAtual.Multiplicidade != Multiplicidade.Simples)
+                    if (ligacaoAtual.Multiplicidade != Multiplicidade.Multipla)
                     {
                         Board.ExcluirLigacaoVisual(ligacaoAtual);
                     }
@@ -193,7 +193,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var ligacaoAtual = ligacoesSelecionadasNaoUnicas[i];
                 if (ligacaoAtual.Visivel)
                 {
-                    var ligacoesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Ligacao.Guid != ligacaoAtual.Ligacao.Guid && lig.Multiplicidade != Multiplicidade.Simples).ToList();
+                    var ligacoesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Ligacao.Guid != ligacaoAtual.Ligacao.Guid && lig.Multiplicidade != Multiplicidade.Multipla).ToList();
 
                     for (var j = ligacoesMesmaEntidade.Count - 1; j >= 0; j--)
                     {
@@ -204,7 +204,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         Board.ExcluirLigacaoVisual(ligacoesMesmaEntidade[j]);
                     }
 
-                    var ligacoesSimplesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Multiplicidade == Multiplicidade.Simples).ToList();
+                    var ligacoesSimplesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).ToList();
                     foreach (var ligacao in ligacoesSimplesMesmaEntidade)
                     {
                         ligacao.Visivel = false;
@@ -279,7 +279,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     ligacaoVisualSomada.Desenhar();
                     Board.AdicionarASelecao(ligacaoVisualSomada);
 
-                    if (ligacaoAtual.Multiplicidade != Multiplicidade.Simples)
+                    if (ligacaoAtual.Multiplicidade != Multiplicidade.Multipla)
                     {
                         Board.ExcluirLigacaoVisual(ligacaoAtual);
                     }

@@ -40,7 +40,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 entidades = Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade).ToList();
                 // Only simple links are collected, in both the selected and the full-board case;
                 // other multiplicities are left out of the data set.
-                ligacoes = Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Simples).Select(lig => lig.Ligacao).ToList();
+                ligacoes = Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList();
 
                 // Nothing selected means there is nothing to send, so warn and stop before any
                 // check-in prompt.
@@ -53,7 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise
             else
             {
                 entidades = Board.GetEntidadesVisuais().Select(ent => ent.Entidade).ToList();
-                ligacoes = Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Simples).Select(lig => lig.Ligacao).ToList();
+                ligacoes = Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList();
             }
 
             // IdBanco == 0 marks an object that has never been saved to the database.

@@ -393,10 +393,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             ucTipoEntidade.btnLinhaDeTema.Background = System.Windows.Media.Brushes.LightGray;
                             break;
                         // CaixaDeTexto is shown on the event-box button.
-                        case TipoEntidade.CaixaDeTexto:
+                        case TipoEntidade.CaixaDeEvento:
                             ucTipoEntidade.btnCaixaDeEvento.Background = System.Windows.Media.Brushes.LightGray;
                             break;
-                        case TipoEntidade.Forma:
+                        case TipoEntidade.FormaGeometrica:
                             ucTipoEntidade.btnForma.Background = System.Windows.Media.Brushes.LightGray;
                             break;
                         // A type not listed leaves every type button un-highlighted but still sets

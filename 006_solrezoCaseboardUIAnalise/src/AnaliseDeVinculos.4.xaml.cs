@@ -149,7 +149,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Only basic links open the single-link editor; grouped links open the grouped
                 // view, and any pending change there reapplies the sum-multiplicity formatting to
                 // the whole group.
-                if (e.LigacaoVisual.Multiplicidade == Multiplicidade.Basica)
+                if (e.LigacaoVisual.Multiplicidade == Multiplicidade.Multipla)
                 {
                     Window window = new LigacaoEditar(e.LigacaoVisual) { Owner = this };
                     window.ShowDialog();

@@ -234,7 +234,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     entidadeVisual.EtiquetaVisual.Alinhamento = Alinhamento.Esquerda;
 
                     //Destaca o texto
-                    if (entidadeVisual.TipoDeEntidade != TipoEntidade.EventoFinanceiro)
+                    if (entidadeVisual.TipoDeEntidade != TipoEntidade.EtiquetaEntreEntidades)
                         entidadeVisual.EtiquetaVisual.FormatarTexto();
                     else
                         entidadeVisual.EtiquetaVisual.FormatarTexto(entidadeVisual.EtiquetaVisual.TextoFormatado.Text,true, entidadeVisual.TipoDeEntidade, entidadeVisual.EtiquetaVisual.TextoFormatadoSuperior.Text, entidadeVisual.EtiquetaVisual.TextoFormatadoInferior.Text);
@@ -290,7 +290,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     entidadeVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centro;
 
                     //Destaca o texto
-                    if (entidadeVisual.TipoDeEntidade != TipoEntidade.EventoFinanceiro)
+                    if (entidadeVisual.TipoDeEntidade != TipoEntidade.EtiquetaEntreEntidades)
                         entidadeVisual.EtiquetaVisual.FormatarTexto();
                     else
                         entidadeVisual.EtiquetaVisual.FormatarTexto(entidadeVisual.EtiquetaVisual.TextoFormatado.Text,true, entidadeVisual.TipoDeEntidade, entidadeVisual.EtiquetaVisual.TextoFormatadoSuperior.Text, entidadeVisual.EtiquetaVisual.TextoFormatadoInferior.Text);
@@ -346,7 +346,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     entidadeVisual.EtiquetaVisual.Alinhamento = Alinhamento.Direita;
 
                     //Destaca o texto
-                    if (entidadeVisual.TipoDeEntidade != TipoEntidade.EventoFinanceiro)
+                    if (entidadeVisual.TipoDeEntidade != TipoEntidade.EtiquetaEntreEntidades)
                         entidadeVisual.EtiquetaVisual.FormatarTexto();
                     else
                         entidadeVisual.EtiquetaVisual.FormatarTexto(entidadeVisual.EtiquetaVisual.TextoFormatado.Text,true, entidadeVisual.TipoDeEntidade, entidadeVisual.EtiquetaVisual.TextoFormatadoSuperior.Text, entidadeVisual.EtiquetaVisual.TextoFormatadoInferior.Text);

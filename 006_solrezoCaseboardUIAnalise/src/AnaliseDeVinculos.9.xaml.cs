@@ -2,7 +2,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using static _solrezo.Caseboard.UI.Utils.Funcoes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +12,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.ComponentModel;
 using System.Windows.Resources;
-using _solrezo.Caseboard.UI.Utils;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -215,10 +213,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.Icone)
-                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Entidade).ToList());
+                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone).ToList());
 
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.LinhaDeTema)
-                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTempo).ToList());
+                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema).ToList());
 
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.CaixaDeEvento)
                         Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.CaixaDeEvento).ToList());
@@ -267,10 +265,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.Icone)
-                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Entidade && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
+                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
 
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.LinhaDeTema)
-                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTempo && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
+                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
 
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.CaixaDeEvento)
                         Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.CaixaDeEvento && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
@@ -488,10 +486,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.Icone)
-                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Entidade).ToList());
+                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone).ToList());
 
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.LinhaDeTema)
-                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTempo).ToList());
+                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema).ToList());
 
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.CaixaDeEvento)
                         Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.CaixaDeEvento).ToList());

@@ -618,7 +618,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // The first typeface of the chosen family is used, so style variants
                             // within the family are not chosen here.
                             ev.EtiquetaVisual.Fonte = fontFamily.FontFamily.GetTypefaces().First();
-                            ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Normal, "", "");
+                            ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                             // IniciarVisual runs before Desenhar so the entity is rebuilt around
                             // the reformatted label before it is drawn again.
                             ev.IniciarVisual();
@@ -627,7 +627,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         foreach (var lv in ligacoesVisualSelecionadas)
                         {
                             lv.EtiquetaVisual.Fonte = fontFamily.FontFamily.GetTypefaces().First();
-                            lv.EtiquetaVisual.FormatarTexto(lv.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Normal, "", "");
+                            lv.EtiquetaVisual.FormatarTexto(lv.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                             lv.Desenhar(false);
                         }
 
@@ -670,14 +670,14 @@ namespace _solrezo.Caseboard.UI.Analise
                             // and the message box reports the error; items processed before the
                             // throw may already be changed.
                             ev.EtiquetaVisual.TamanhoFonte = Convert.ToInt32(tamanhoFonteString.Content.ToString());
-                            ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Normal, "", "");
+                            ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                             ev.IniciarVisual();
                             ev.Desenhar();
                         }
                         foreach (var lv in ligacoesVisualSelecionadas)
                         {
                             lv.EtiquetaVisual.TamanhoFonte = Convert.ToInt32(tamanhoFonteString.Content.ToString());
-                            lv.EtiquetaVisual.FormatarTexto(lv.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Normal, "", "");
+                            lv.EtiquetaVisual.FormatarTexto(lv.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                             lv.Desenhar(false);
                         }
 
@@ -720,8 +720,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             // Emblem entities have upper and lower text lines, so those lines are
                             // passed through when the label is rebuilt. Other entities are rebuilt
                             // as Normal with both extra lines empty.
-                            if(ev.TipoDeEntidade != TipoEntidade.Emblema)
-                                ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Normal, "", "");
+                            if(ev.TipoDeEntidade != TipoEntidade.EtiquetaEntreEntidades)
+                                ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                             else
                                 ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, ev.TipoDeEntidade, ev.EtiquetaVisual.TextoFormatadoSuperior.Text, ev.EtiquetaVisual.TextoFormatadoInferior.Text);
                             ev.IniciarVisual();
@@ -730,7 +730,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         foreach (var lv in ligacoesVisualSelecionadas)
                         {
                             lv.EtiquetaVisual.Cor = colorPicker.SelectedBrush;
-                            lv.EtiquetaVisual.FormatarTexto(lv.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Normal, "", "");
+                            lv.EtiquetaVisual.FormatarTexto(lv.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
 
                             lv.Desenhar(false);
                         }
@@ -784,8 +784,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 ev.EtiquetaVisual.Cor = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)parametro).Brush;
                                 // Same emblem rule as the palette handler: emblems keep their
                                 // upper and lower text when the label is reformatted.
-                                if (ev.TipoDeEntidade != TipoEntidade.Emblema)
-                                    ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Normal, "", "");
+                                if (ev.TipoDeEntidade != TipoEntidade.EtiquetaEntreEntidades)
+                                    ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                                 else
                                     ev.EtiquetaVisual.FormatarTexto(ev.EtiquetaVisual.TextoFormatado.Text, true, ev.TipoDeEntidade, ev.EtiquetaVisual.TextoFormatadoSuperior.Text, ev.EtiquetaVisual.TextoFormatadoInferior.Text);
 
@@ -795,7 +795,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             foreach (var lv in ligacoesVisualSelecionadas)
                             {
                                 lv.EtiquetaVisual.Cor = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)parametro).Brush;
-                                lv.EtiquetaVisual.FormatarTexto(lv.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Normal, "", "");
+                                lv.EtiquetaVisual.FormatarTexto(lv.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                                 lv.Desenhar(false);
                             }
 
@@ -841,7 +841,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             ev.EtiquetaVisual.Negrito = novoNegrito;
 
                             //Forma o texto novamente para remontar o texto formatado baseando-se no texto formatado novo
-                            ev.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Normal, "", "");
+                            ev.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
 
                             ev.IniciarVisual();
                             ev.Desenhar();
@@ -851,7 +851,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             lv.EtiquetaVisual.Negrito = novoNegrito;
 
                             //Forma o texto novamente para remontar o texto formatado baseando-se no texto formatado novo
-                            lv.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Normal, "", "");
+                            lv.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
 
 
                             lv.Desenhar(false);  

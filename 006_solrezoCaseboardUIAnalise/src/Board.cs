@@ -476,7 +476,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // New entities start at the origin. The circular layout applied at the end
                         // places them. When aplicarFormatoAoFinal is false they stay stacked until
                         // arranged by hand.
-                        entidadeVisual = new EntidadeVisual(entidade, new Point(0, 0), TipoEntidade.Externa, true);
+                        entidadeVisual = new EntidadeVisual(entidade, new Point(0, 0), TipoEntidade.Icone, true);
                         InserirEntidadeVisual(entidadeVisual);
                         entidadesVisuais.Add(entidadeVisual);
                     }
@@ -496,7 +496,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // An endpoint missing from both the board and the entity list is created
                         // at (10,10), so the link has two real visuals to join.
-                        entidadeA = new EntidadeVisual(ligacao.EntidadeA, new Point(10, 10), TipoEntidade.Externa, true);
+                        entidadeA = new EntidadeVisual(ligacao.EntidadeA, new Point(10, 10), TipoEntidade.Icone, true);
 
                         InserirEntidadeVisual(entidadeA);
                         entidadesVisuais.Add(entidadeA);
@@ -504,7 +504,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (entidadeB == null)
                     {
-                        entidadeB = new EntidadeVisual(ligacao.EntidadeB, new Point(10, 10), TipoEntidade.Externa, true);
+                        entidadeB = new EntidadeVisual(ligacao.EntidadeB, new Point(10, 10), TipoEntidade.Icone, true);
                         InserirEntidadeVisual(entidadeB);
                         entidadesVisuais.Add(entidadeB);
                     }
@@ -620,7 +620,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// speed, so the caller must not pass duplicates. Any TipoEntidade other than the three
         /// handled ones returns null. A NaoConectada entity does not mark the board as edited.
         /// </summary>
-        public EntidadeVisual InserirEntidadeVisual(Entidade entidade, Point posicaoObjeto, Boolean destacado, TipoEntidade tipoEntidade = TipoEntidade.Externa, Boolean dadosEmMassa = false, Boolean inserirChildren = true)
+        public EntidadeVisual InserirEntidadeVisual(Entidade entidade, Point posicaoObjeto, Boolean destacado, TipoEntidade tipoEntidade = TipoEntidade.Icone, Boolean dadosEmMassa = false, Boolean inserirChildren = true)
         {
             if (!dadosEmMassa)
             {
@@ -633,14 +633,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            if (tipoEntidade == TipoEntidade.Externa || tipoEntidade == TipoEntidade.Semantica)
+            if (tipoEntidade == TipoEntidade.Icone || tipoEntidade == TipoEntidade.Icone)
             {
                 EntidadeVisual entidadeVisualNova = new EntidadeVisual(entidade, posicaoObjeto, tipoEntidade);
                 BoardVisual.BoardVirtual.InserirEntidadeVisual(entidadeVisualNova, inserirChildren);
                 Editado = true;
                 return entidadeVisualNova;
             }
-            else if (tipoEntidade == TipoEntidade.NaoConectada)
+            else if (tipoEntidade == TipoEntidade.LinhaDeTema)
             {
                 EntidadeVisual entidadeVisualNova = new EntidadeVisual(entidade, posicaoObjeto, tipoEntidade, true);
                 BoardVisual.BoardVirtual.InserirEntidadeVisual(entidadeVisualNova, inserirChildren);
@@ -843,7 +843,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // dadosEmMassa is true and inserirChildren is false here. No duplicate lookup
                     // runs, and visual children are added in the final loop instead.
-                    entidadesVisuais.Add(InserirEntidadeVisual(ent, new Point(posicaoX, 150), false, TipoEntidade.Externa, true, false));
+                    entidadesVisuais.Add(InserirEntidadeVisual(ent, new Point(posicaoX, 150), false, TipoEntidade.Icone, true, false));
                     posicaoX += 60;
                 });
             }
@@ -859,12 +859,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (entidadeReferenciaA is null)
                     {
-                        entidadeReferenciaA = InserirEntidadeVisual(ligacao.EntidadeA, new Point(posicaoX, 150), false, TipoEntidade.Externa, true, false);
+                        entidadeReferenciaA = InserirEntidadeVisual(ligacao.EntidadeA, new Point(posicaoX, 150), false, TipoEntidade.Icone, true, false);
                         posicaoX += 60;
                     }
                     if (entidadeReferenciaB is null)
                     {
-                        entidadeReferenciaB = InserirEntidadeVisual(ligacao.EntidadeB, new Point(posicaoX, 150), false, TipoEntidade.Externa, true, false);
+                        entidadeReferenciaB = InserirEntidadeVisual(ligacao.EntidadeB, new Point(posicaoX, 150), false, TipoEntidade.Icone, true, false);
                         posicaoX += 60;
                     }
 
@@ -920,7 +920,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 rand = new Random();
                 entidades.ForEach(ent =>
                 {
-                    InserirEntidadeVisual(ent, new Point(rand.Next(15, 2000), rand.Next(15, 2000)), false, TipoEntidade.Semantica, true);
+                    InserirEntidadeVisual(ent, new Point(rand.Next(15, 2000), rand.Next(15, 2000)), false, TipoEntidade.Icone, true);
                 });
             }
             if (ligacoes != null && ligacoes.Count > 0)
@@ -2922,7 +2922,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         novaPosicaoEntidadeVisual.Y -= 16;
                     }
 
-                    EntidadeVisual entidadeVisual = new EntidadeVisual(new Entidade(imagemEntidade.EntidadeModelo, App.UsuarioLogado?.UsuarioID, imagemEntidade.NomeIcone), novaPosicaoEntidadeVisual, TipoEntidade.Externa, true);
+                    EntidadeVisual entidadeVisual = new EntidadeVisual(new Entidade(imagemEntidade.EntidadeModelo, App.UsuarioLogado?.UsuarioID, imagemEntidade.NomeIcone), novaPosicaoEntidadeVisual, TipoEntidade.Icone, true);
 
                     EntidadeVisualEventArgs entidadeEventArg = new EntidadeVisualEventArgs(entidadeVisual);
 
@@ -3028,7 +3028,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 // NaoConectada entities are redrawn against the new horizontal
                                 // extent of the board.
-                                foreach (EntidadeVisual entidadeVisual in GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.NaoConectada))
+                                foreach (EntidadeVisual entidadeVisual in GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema))
                                 {
                                     entidadeVisual.Desenhar(boardMenorX, boardMenorMaiorX);
                                 }
@@ -3069,7 +3069,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 double boardMenorX = BoardVisual.BoardVirtual.GetCoordenadaXMaisAEsquerda();
                                 double boardMenorMaiorX = BoardVisual.BoardVirtual.GetCoordenadaXMaisADireita();
 
-                                foreach (EntidadeVisual entidadeVisual in GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.NaoConectada))
+                                foreach (EntidadeVisual entidadeVisual in GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema))
                                 {
                                     entidadeVisual.Desenhar(boardMenorX, boardMenorMaiorX);
                                 }
@@ -3092,7 +3092,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             double boardMenorX = this.BoardVisual.BoardVirtual.GetCoordenadaXMaisAEsquerda();
                             double boardMenorMaiorX = this.BoardVisual.BoardVirtual.GetCoordenadaXMaisADireita();
 
-                            foreach (EntidadeVisual entidadeVisual in GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.NaoConectada))
+                            foreach (EntidadeVisual entidadeVisual in GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema))
                             {
                                 entidadeVisual.Desenhar(boardMenorX, boardMenorMaiorX);
                             }

@@ -25,7 +25,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ent,
                         new Point(rand.Next(15, 300), rand.Next(15, 300)),
                         false,
-                        TipoEntidade.Default,
+                        TipoEntidade.Icone,
                         false,
                         true));
             }

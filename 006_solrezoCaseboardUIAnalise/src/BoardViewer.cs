@@ -220,7 +220,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 double valor = (double)1000000;
                 switch (item.TipoDeEntidade)
                 {
-                    case TipoEntidade.Event:
+                    case TipoEntidade.CaixaDeEvento:
                         // Example: a centre X of 100 and a box width of 40 give a left edge of 80.
                         valor = item.PontoCentral.X - item.RectCaixaDeEvento.Width / 2;
                         break;
@@ -278,7 +278,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 double valor = (double)-1000000;
                 switch (item.TipoDeEntidade)
                 {
-                    case TipoEntidade.Event:
+                    case TipoEntidade.CaixaDeEvento:
                         valor = item.PontoCentral.X + item.RectCaixaDeEvento.Width / 2;
                         break;
                     default:

@@ -565,7 +565,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             switch (cbDestacarPor.SelectedIndex)
                             {
                                 case 0:
-                                    centralidadeItem.EntidadeVisual.TipoDeEntidade = TipoEntidade.FormaSimplificada;
+                                    centralidadeItem.EntidadeVisual.TipoDeEntidade = TipoEntidade.FormaGeometrica;
                                     // These indices follow the order of the items built in
                                     // CarregarFormas (circle, square, triangle). A square maps to
                                     // Retangulo.
@@ -603,9 +603,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 case 2:
                                     // A simplified shape shows no icon, so the entity is switched
                                     // back to Caso for the icon colour to be seen.
-                                    if (centralidadeItem.EntidadeVisual.TipoDeEntidade == TipoEntidade.FormaSimplificada)
+                                    if (centralidadeItem.EntidadeVisual.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                     {
-                                        centralidadeItem.EntidadeVisual.TipoDeEntidade = TipoEntidade.Caso;
+                                        centralidadeItem.EntidadeVisual.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
                                     centralidadeItem.EntidadeVisual.EstiloDeIcone = EstiloIcone.Logotipo;
@@ -616,9 +616,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                     centralidadeItem.EntidadeVisual.Destacado = false;
                                     break;
                                 case 3:
-                                    if (centralidadeItem.EntidadeVisual.TipoDeEntidade == TipoEntidade.FormaSimplificada)
+                                    if (centralidadeItem.EntidadeVisual.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                     {
-                                        centralidadeItem.EntidadeVisual.TipoDeEntidade = TipoEntidade.Caso;
+                                        centralidadeItem.EntidadeVisual.TipoDeEntidade = TipoEntidade.Icone;
                                     }
                                 
                                     centralidadeItem.EntidadeVisual.EstiloDeIcone = EstiloIcone.Quadridado;

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
-    public static class ExplodirHelper
+    public static partial class ExplodirHelper
     {
         /// <summary>
         /// Expands the selected entities against the main database and returns only the entities

@@ -77,7 +77,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public bool ExibirEtiqueta { get; set; } = true;
 
         public MultiplicidadeParametros MultiplicidadeParametros { get; set; }
-        public Multiplicidade Multiplicidade { get; set; } = Multiplicidade.Um;
+        public Multiplicidade Multiplicidade { get; set; } = Multiplicidade.Multipla;
 
         public Point PontoInicial;
         public Point PontoFinal;
@@ -295,7 +295,7 @@ namespace _solrezo.Caseboard.UI.Analise
             #endregion
 
             //Desenhar
-            if (EntidadeVisualA.TipoDeEntidade == TipoEntidade.Caixa && EntidadeVisualB.TipoDeEntidade == TipoEntidade.Caixa)
+            if (EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaDeEvento && EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
             {
                 // RenderOpen replaces everything previously drawn in this visual, so the line,
                 // circles, arrows and caption must all be drawn again before Close.
@@ -714,7 +714,7 @@ namespace _solrezo.Caseboard.UI.Analise
             #endregion Obter informações
 
             #region DesenharSegmento
-            if (EntidadeVisualA.TipoDeEntidade != TipoEntidade.Caixa && EntidadeVisualB.TipoDeEntidade != TipoEntidade.Caixa)
+            if (EntidadeVisualA.TipoDeEntidade != TipoEntidade.CaixaDeEvento && EntidadeVisualB.TipoDeEntidade != TipoEntidade.CaixaDeEvento)
             {
 
                 // Exactly equal X or Y values fall into the else branches, which attach at the box
@@ -1381,7 +1381,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 #endregion
 
                 //Desenhar
-                if (EntidadeVisualA.TipoDeEntidade == TipoEntidade.Caixa && EntidadeVisualB.TipoDeEntidade == TipoEntidade.Caixa)
+                if (EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaDeEvento && EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                 {
 
                     //entidade A
@@ -1571,7 +1571,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                 }
-                else if (EntidadeVisualA.TipoDeEntidade == TipoEntidade.Caixa && EntidadeVisualB.TipoDeEntidade != TipoEntidade.Caixa)
+                else if (EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaDeEvento && EntidadeVisualB.TipoDeEntidade != TipoEntidade.CaixaDeEvento)
                 {
                     PontoInicial = EntidadeVisualA.PontoCentral;
                     PontoFinal = EntidadeVisualB.PontoCentral;
@@ -1586,7 +1586,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     double alturaMetadeEntidade2 = 0;
                     double alturaTexto2 = 0;
                     // A CaixaEvento has no caption below it, so its text height stays 0.
-                    if (EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaEvento)
+                    if (EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                     {
                         alturaMetadeEntidade2 = EntidadeVisualB.RectCaixaDeEvento.Height / 2;
                     }
@@ -1708,7 +1708,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
                 }
-                else if (EntidadeVisualA.TipoDeEntidade != TipoEntidade.Caixa && EntidadeVisualB.TipoDeEntidade == TipoEntidade.Caixa)
+                else if (EntidadeVisualA.TipoDeEntidade != TipoEntidade.CaixaDeEvento && EntidadeVisualB.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                 {
                     PontoInicial = EntidadeVisualA.PontoCentral;
                     PontoFinal = EntidadeVisualB.PontoCentral;
@@ -1721,7 +1721,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     double alturaMetadeEntidade2 = 0;
                     double alturaTexto2 = 0;
-                    if (EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaEvento)
+                    if (EntidadeVisualA.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                     {
                         alturaMetadeEntidade2 = EntidadeVisualA.RectCaixaDeEvento.Height / 2;
                     }
@@ -1872,7 +1872,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (angulo != 0 && angulo != 90)
             {
 
-                if (entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaEvento)
+                if (entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                 {
                     double metadeAlturaCx = entidadeVisual.RectCaixaDeEvento.Height / 2;
                     double metadeLarguraCx = entidadeVisual.RectCaixaDeEvento.Width / 2;
@@ -1927,7 +1927,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (angulo != 0 && angulo != 90)
             {
 
-                if (entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaEvento)
+                if (entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                 {
                     double metadeAlturaCx = entidadeVisual.RectCaixaDeEvento.Height / 2;
                     double metadeLarguraCx = entidadeVisual.RectCaixaDeEvento.Width / 2;
@@ -1982,7 +1982,7 @@ namespace _solrezo.Caseboard.UI.Analise
             double metadeAlturaEntidade = ((entidadeVisual.Destacado ? entidadeVisual.RectDestaque.Height : entidadeVisual.RectImagemExibicao.Height) / 2);
             double metadeLarguraTexto = ((entidadeVisual.ExibirEtiqueta ? entidadeVisual.EtiquetaVisual.TextoFormatado.Width : 0) / 2);
             double alturaTexto = entidadeVisual.ExibirEtiqueta ? entidadeVisual.EtiquetaVisual.TextoFormatado.Height : 0;
-            if (entidadeVisual.ExibirEtiqueta && entidadeVisual.TipoDeEntidade != TipoEntidade.CaixaEvento)
+            if (entidadeVisual.ExibirEtiqueta && entidadeVisual.TipoDeEntidade != TipoEntidade.CaixaDeEvento)
             {
                 if (angulo_beta != 0 && angulo_beta != 90)
                 {
@@ -2021,7 +2021,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
             }
-            else if (entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaEvento)
+            else if (entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
             {
                 metadeAlturaEntidade = entidadeVisual.RectCaixaDeEvento.Height / 2;
                 metadeLarguraEntidade = entidadeVisual.RectCaixaDeEvento.Width / 2;
@@ -2072,7 +2072,7 @@ namespace _solrezo.Caseboard.UI.Analise
             double metadeAlturaEntidade = ((entidadeVisual.Destacado ? entidadeVisual.RectDestaque.Height : entidadeVisual.RectImagemExibicao.Height) / 2);
             double metadeLarguraTexto = ((entidadeVisual.ExibirEtiqueta ? entidadeVisual.EtiquetaVisual.TextoFormatado.Width : 0) / 2);
             double alturaTexto = entidadeVisual.ExibirEtiqueta ? entidadeVisual.EtiquetaVisual.TextoFormatado.Height : 0;
-            if (entidadeVisual.ExibirEtiqueta && entidadeVisual.TipoDeEntidade != TipoEntidade.CaixaEvento)
+            if (entidadeVisual.ExibirEtiqueta && entidadeVisual.TipoDeEntidade != TipoEntidade.CaixaDeEvento)
             {
                 if (theta_beta != 0 && theta_beta != 90)
                 {
@@ -2108,7 +2108,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
             }
-            else if (entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaEvento)
+            else if (entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
             {
                 metadeAlturaEntidade = entidadeVisual.RectCaixaDeEvento.Height / 2;
                 metadeLarguraEntidade = entidadeVisual.RectCaixaDeEvento.Width / 2;

@@ -125,7 +125,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public static void OrganizarLequeCompacto(Board board)
         {
-            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
             if (!grupos.Any())
             {
                 CbMessageBox.Show(Lang.Message("O_diagrama_nao_possui_entidades_do_tipo_Icone_Linha_de_Tema_ou_Forma_Geometrica"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -465,7 +465,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             Diagrama.ExcluirCantos(board.GetEntidadesVisuais(), board);
 
-            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
             if (!grupos.Any())
             {
                 CbMessageBox.Show(Lang.Message("O_diagrama_nao_possui_entidades_do_tipo_Icone_Linha_de_Tema_ou_Forma_Geometrica"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -575,7 +575,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Int32 i = 0;
                 // The order comes from the groups of the whole board, not from the list passed in,
                 // while the angle step uses the list's count.
-                List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+                List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
                 foreach (var grupo in grupos)
                 {
                     foreach (var entidade in grupo.OrderByDescending(ent => ent.LigacoesVisuais.Count))
@@ -600,7 +600,7 @@ namespace _solrezo.Caseboard.UI.Analise
         //Desenha os grupos em circulo
         public static void OrganizarCircularGrupos(Board board)
         {
-            var grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+            var grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
             if (!grupos.Any())
             {
                 CbMessageBox.Show(Lang.Message("O_diagrama_nao_possui_entidades_do_tipo_Icone_Linha_de_Tema_ou_Forma_Geometrica"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -695,7 +695,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             Caseboard.UI.Analise.Diagrama.ExcluirCantos(board.GetEntidadesVisuais(), board);
 
-            var grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+            var grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
             if (!grupos.Any())
             {
                 CbMessageBox.Show(Lang.Message("O_diagrama_nao_possui_entidades_do_tipo_Icone_Linha_de_Tema_ou_Forma_Geometrica"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -982,7 +982,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #region +OrganizarArvore
         public static void OrganizarArvore(Board board)
         {
-            var grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+            var grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
             if (!grupos.Any())
             {
                 CbMessageBox.Show(Lang.Message("O_diagrama_nao_possui_entidades_do_tipo_Icone_Linha_de_Tema_ou_Forma_Geometrica"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -1063,7 +1063,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 double movimentarX = 0;
                 double movimentarY = 0;
-                if (entidadeArvore.EntidadeVisual.TipoDeEntidade == TipoEntidade.Eventos)
+                if (entidadeArvore.EntidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                 {
                     movimentarX = leftCentral - (entidadeArvore.EntidadeVisual.RectCaixaDeEvento.X + entidadeArvore.EntidadeVisual.RectCaixaDeEvento.Width / 2);
                     movimentarY = topReferencia - entidadeArvore.EntidadeVisual.RectCaixaDeEvento.TopLeft.Y;
@@ -1110,7 +1110,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     Double meioX = (xMenor + xMaior) / 2;
 
-                    if (entidadeArvore.EntidadeVisual.TipoDeEntidade == TipoEntidade.Eventos)
+                    if (entidadeArvore.EntidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                     {
                         movimentarX = meioX - (entidadeArvore.EntidadeVisual.RectCaixaDeEvento.X + entidadeArvore.EntidadeVisual.RectCaixaDeEvento.Width / 2);
                     }
@@ -1216,7 +1216,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #region +OrganizarHierarquia
         public static void OrganizarHierarquia(Board board)
         {
-            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
             if (!grupos.Any())
             {
                 CbMessageBox.Show(Lang.Message("O_diagrama_nao_possui_entidades_do_tipo_Icone_Linha_de_Tema_ou_Forma_Geometrica"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -1350,7 +1350,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 double movimentarX = 0;
                 double movimentarY = 0;
-                if (entidadeArvore.EntidadeVisual.TipoDeEntidade == TipoEntidade.Eventos)
+                if (entidadeArvore.EntidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                 {
                     movimentarX = leftCentral - (entidadeArvore.EntidadeVisual.RectCaixaDeEvento.X + entidadeArvore.EntidadeVisual.RectCaixaDeEvento.Width / 2);
                     movimentarY = topReferencia - entidadeArvore.EntidadeVisual.RectCaixaDeEvento.TopLeft.Y;
@@ -1395,7 +1395,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     Double meioX = (xMenor + xMaior) / 2;
 
-                    if (entidadeArvore.EntidadeVisual.TipoDeEntidade == TipoEntidade.Eventos)
+                    if (entidadeArvore.EntidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                     {
                         movimentarX = meioX - (entidadeArvore.EntidadeVisual.RectCaixaDeEvento.X + entidadeArvore.EntidadeVisual.RectCaixaDeEvento.Width / 2);
                     }
@@ -1523,7 +1523,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #region +OrganizarMapaMental
         public static void OrganizarMapaMental(Board board)
         {
-            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
             if (!grupos.Any())
             {
                 CbMessageBox.Show(Lang.Message("O_diagrama_nao_possui_entidades_do_tipo_Icone_Linha_de_Tema_ou_Forma_Geometrica"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -1756,7 +1756,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             double movX = 0;
             double movY = 0;
-            if (entidadeMapaMental.EntidadeVisual.TipoDeEntidade == TipoEntidade.Eventos)
+            if (entidadeMapaMental.EntidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
             {
                 movX = movimentarX - entidadeMapaMental.EntidadeVisual.RectCaixaDeEvento.TopLeft.X;
                 movY = movimentarY - entidadeMapaMental.EntidadeVisual.RectCaixaDeEvento.TopLeft.Y;
@@ -1865,7 +1865,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #region +OrganizarIdentado
         public static void OrganizarIdentado(Board board)
         {
-            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.Formas);
+            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(board, TipoEntidade.FormaGeometrica);
             if (!grupos.Any())
             {
                 CbMessageBox.Show(Lang.Message("O_diagrama_nao_possui_entidades_do_tipo_Icone_Linha_de_Tema_ou_Forma_Geometrica"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -2013,7 +2013,7 @@ namespace _solrezo.Caseboard.UI.Analise
             double movimentarX = 0;
             double movimentarY = 0;
 
-            if (entidadeIdentada.EntidadeVisual.TipoDeEntidade == TipoEntidade.Eventos)
+            if (entidadeIdentada.EntidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
             {
                 movimentarX = leftReferenciaItem - (entidadeIdentada.EntidadeVisual.RectCaixaDeEvento.TopLeft.X);
                 movimentarY = top - (entidadeIdentada.EntidadeVisual.RectCaixaDeEvento.TopLeft.Y);
@@ -2840,7 +2840,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var entidade in entidadesVisuais)
                 {
-                    if (entidade.TipoDeEntidade == TipoEntidade.Eventos)
+                    if (entidade.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                     {
                         movimentarX = minX - entidade.RectCaixaDeEvento.TopLeft.X;
                     }
@@ -2893,7 +2893,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var entidade in entidadesVisuais)
                 {
-                    if (entidade.TipoDeEntidade == TipoEntidade.Eventos)
+                    if (entidade.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                     {
                         movimentarX = meioItens - entidade.RectCaixaDeEvento.Width / 2 - entidade.RectCaixaDeEvento.X;
                     }
@@ -2942,7 +2942,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var entidade in entidadesVisuais)
                 {
-                    if (entidade.TipoDeEntidade == TipoEntidade.Eventos)
+                    if (entidade.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                     {
                         movimentarX = maxX - entidade.RectCaixaDeEvento.Width - entidade.RectCaixaDeEvento.X;
                     }
@@ -2991,7 +2991,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var entidade in entidadesVisuais)
                 {
-                    if (entidade.TipoDeEntidade == TipoEntidade.Eventos)
+                    if (entidade.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
                     {
                         movimentarY = minY - entidade.RectCaixaDeEvento.TopLeft.Y;
                     }

@@ -339,7 +339,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void Betweenness()
         {
-            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(CentralidadesCalculadas.Select(cen => cen.EntidadeVisual).ToList(), TipoEntidade.Todas, true);
+            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(CentralidadesCalculadas.Select(cen => cen.EntidadeVisual).ToList(), TipoEntidade.Icone, true);
 
             // With no groups the method returns before normalizing, so earlier Betweenness values
             // stay as they were.
@@ -407,7 +407,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void Stress()
         {
-            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(CentralidadesCalculadas.Select(cen => cen.EntidadeVisual).ToList(), TipoEntidade.Todas, true);
+            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(CentralidadesCalculadas.Select(cen => cen.EntidadeVisual).ToList(), TipoEntidade.Icone, true);
 
             if (!grupos.Any())
             {

@@ -593,9 +593,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 // A selected entity's label is drawn with its unselected formatting, and then the
                 // selected formatting is put back, so the on-screen diagram is left unchanged
                 // after the export.
-                etiquetavisual.FormatarTexto(etiquetavisual.TextoFormatado.Text, false, TipoEntidade.Entidade);
+                etiquetavisual.FormatarTexto(etiquetavisual.TextoFormatado.Text, false, TipoEntidade.Icone);
                 drawingContext.DrawText(etiquetavisual.TextoFormatado, point);
-                etiquetavisual.FormatarTexto(etiquetavisual.TextoFormatado.Text, true, TipoEntidade.Entidade);
+                etiquetavisual.FormatarTexto(etiquetavisual.TextoFormatado.Text, true, TipoEntidade.Icone);
             }
 
             drawingContext.Close();
@@ -866,7 +866,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private static Size GetTamanhoEntidadeVisual(EntidadeVisual entidadeVisual)
         {
-            if(entidadeVisual.TipoDeEntidade == TipoEntidade.Evento)
+            if(entidadeVisual.TipoDeEntidade == TipoEntidade.CaixaDeEvento)
             {
                 return new Size(entidadeVisual.RectCaixaDeEvento.Width, entidadeVisual.RectCaixaDeEvento.Height);
             }

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using _solrezo.Caseboard.BLL;
+using _solrezo.Caseboard.DAL;
+using _solrezo.Caseboard.Entities;
+using _solrezo.Caseboard.SEC;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Caseboard.Tests
+{
+    /// <summary>
+    /// The link-analysis board (issue 14) through the backend paths the window calls: saving and opening a board
+    /// (BoardBO, Crypto4sec) and exploding an entity into its linked ones (the temporary base's search).
+    /// The board's visuals, centrality and Word report are WPF code in the UI, which the tests can't run.
+    /// </summary>
+    public class Ui14Tests
+    {
+        static AtributoModelo Atributo(string nome)
+        {
+            var atributo = new AtributoModelo { Tipo = TipoDeDado.Texto, Tamanho = 100, Visivel = true, Discriminador = true };
+            atributo.SetNome(nome);
+            return atributo;
+        }
+
+        static EntidadeModelo Modelo(string nome, string tabela)
+        {
+            var modelo = new EntidadeModelo { NomeTabelaBanco = tabela, Atributos = { Atributo("nome") }, Icones = { tabela } };
+            modelo.SetNome(nome);
+            return modelo;
+        }
+
+        static LigacaoModelo ModeloLigacao(string nome, string tabela)
+        {
+            var modelo = new LigacaoModelo { NomeTabelaBanco = tabela };
+            modelo.SetNome(nome);
+            return modelo;
+        }
+
+        static Entidade Nova(EntidadeModelo modelo, string nome)
+        {
+            var entidade = new Entidade(modelo, 1, modelo.NomeTabelaBanco);
+            JObject j = entidade.GetJAtributos();
+            AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(entidade) { AtributoModelo = modelo.Atributos[0], ValorAtributo = nome });
+            entidade.SetJAtributos(j, true);
+            return entidade;
+        }
+
+        static string Nome(Entidade entidade) =>
+            AtributoHelper.GetValorAtributo(entidade.GetJAtributos(), new AtributoHelperGetParametros { AtributoModelo = entidade.EntidadeModelo.Atributos[0] })?.ToString();
+
+        [Fact]
+        public void Board_EntitiesAndLinksSavedThroughBoardBO_AreReadBack()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbboard (id SERIAL PRIMARY KEY, pastaid INTEGER, nome VARCHAR(200), canvas BYTEA, publico BOOLEAN, editavel BOOLEAN, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER)");
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Modelo("Pessoa", "pessoa");
+            Entidade ana = Nova(pessoa, "Ana"), bia = Nova(pessoa, "Bia");
+            Ligacao conhece = DalBanco.NovaLigacao(ModeloLigacao("Conhece", "conhece"), ana, bia, usuario.UsuarioID);
+
+            // The board as the window saves it (AnaliseDeVinculos.SalvarNoBanco): its JSON, ciphered with the board key.
+            var jBoard = new JObject
+            {
+                ["EntidadesVisuais"] = new JArray(new[] { ana, bia }.Select(e => new JObject { ["Entidade"] = Json(e), ["RectImagemExibicao"] = "10;20;32;32" })),
+                ["LigacoesVisuais"] = new JArray(new JObject { ["Ligacao"] = conhece.GetJAtributos(), ["GuidEntidadeA"] = ana.Guid, ["GuidEntidadeB"] = bia.Guid })
+            };
+            var arquivo = new ArquivoCaseboard
+            {
+                NomeArquivo = "Operacao", IDUsuarioCriacao = usuario.UsuarioID, DataCriacao = DateTime.Now, IDPasta = 0,
+                ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(jBoard.ToString(), "<CHAVE_CRIPTOGRAFIA_BOARD>"))
+            };
+            arquivo.ID = BoardBO.InserirBoard(arquivo, usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
+
+            // Opened again as the window opens a board from the database.
+            ArquivoCaseboard lido = BoardBO.GetBoard(arquivo.ID, banco.Conexoes);
+            JObject jLido = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(lido.ArquivoBinario), "<CHAVE_CRIPTOGRAFIA_BOARD>"));
+            List<Entidade> entidades = jLido["EntidadesVisuais"].Select(j => new Entidade(j["Entidade"]) { EntidadeModelo = pessoa, Guid = j["Entidade"]["Guid"].ToString() }).ToList();
+            Assert.Equal(new[] { "Ana", "Bia" }, entidades.Select(Nome));
+            JToken jLigacao = jLido["LigacoesVisuais"].Single();
+            Assert.Equal((ana.Guid, bia.Guid), (jLigacao["GuidEntidadeA"].ToString(), jLigacao["GuidEntidadeB"].ToString()));
+            Assert.Equal(conhece.GetJAtributos().ToString(), jLigacao["Ligacao"].ToString());
+            Assert.Equal("Operacao", BoardBO.GetBoardsDoUsuario(usuario.UsuarioID, banco.Conexoes).Single().NomeArquivo);
+        }
+
+        static JObject Json(Entidade entidade)
+        {
+            JObject j = entidade.GetJAtributos();
+            j["Guid"] = entidade.Guid;
+            return j;
+        }
+
+        [Fact]
+        public void Explodir_FindsTheEntitiesLinkedToTheSelectedOne_InTheFilteredTables()
+        {
+            Usuario usuario = DalBanco.Usuario();
+            string arquivo = Path.Combine(Path.GetTempPath(), "cbexplodir_" + Guid.NewGuid().ToString("N") + ".db");
+            EntidadeModelo pessoa = Modelo("Pessoa", "pessoa"), veiculo = Modelo("Veiculo", "veiculo");
+            LigacaoModelo conhece = ModeloLigacao("Conhece", "conhece"), possui = ModeloLigacao("Possui", "possui");
+            var modelo = new Modelo { Nome = "Investigacao", Versao = 3, GuID = Guid.NewGuid(), Entidades = { pessoa, veiculo }, Ligacoes = { conhece, possui } };
+            var banco = new BancoTemporario("Operacao", arquivo, null, modelo.GuID.ToString());
+            try
+            {
+                BancoTemporarioBO.AplicarTabelas(banco, modelo);
+                banco.GuidBanco = BancoTemporarioBO.GetGuidBanco(banco);
+                DBHelper helper = DalBanco.SQLite(arquivo);
+                Entidade ana = Nova(pessoa, "Ana"), bia = Nova(pessoa, "Bia"), caio = Nova(pessoa, "Caio"), carro = Nova(veiculo, "ABC1234");
+                foreach (Entidade entidade in new[] { ana, bia, caio, carro })
+                    BancoTemporarioBO.InserirEntidade(entidade, banco, helper);
+                // The links' rows as BancoTemporarioBO.InserirLigacao writes them in cbligacoes (its own code reads the
+                // links' WPF brushes, which don't load here).
+                void Ligar(string tabela, Entidade a, Entidade b) => helper.ExecuteNonQuery(
+                    "INSERT INTO cbligacoes (idbancoorigem, nometabela, entidadeaid, entidadebid, hash) VALUES (0, :t, :a, :b, 'h')",
+                    new List<DBHelper.Parametro> { new("t", tabela), new("a", ObjetoHelper.GetIdBancoTemporario(a, banco.GuidBanco)), new("b", ObjetoHelper.GetIdBancoTemporario(b, banco.GuidBanco)) });
+                Ligar("conhece", ana, bia);
+                Ligar("possui", ana, carro);
+                var dal = new BancoTemporarioDAL(helper);
+                long idAna = ObjetoHelper.GetIdBancoTemporario(ana, banco.GuidBanco);
+
+                // The search that Expandir runs for the selected entity: every link of Ana, then only people known to her.
+                Assert.Equal(2, dal.BuscarEntidadesLigadas(idAna.ToString()).Rows.Count);
+                DataRow linha = dal.BuscarEntidadesLigadas(idAna.ToString(), "'pessoa'", "'conhece'").Rows.Cast<DataRow>().Single();
+                long idLigada = Convert.ToInt64(linha["entidadeaid"]) == idAna ? Convert.ToInt64(linha["entidadebid"]) : Convert.ToInt64(linha["entidadeaid"]);
+                Entidade ligada = BancoTemporarioBO.GetEntidadePeloID((int)idLigada, pessoa, usuario, banco, helper);
+                Assert.Equal("Bia", Nome(ligada));
+                Assert.Empty(dal.BuscarEntidadesLigadas(ObjetoHelper.GetIdBancoTemporario(caio, banco.GuidBanco).ToString()).Rows);
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                File.Delete(arquivo);
+            }
+        }
+    }
+}
