@@ -20,7 +20,7 @@ namespace _solrezo.UTILS
         /// </summary>
         /// <typeparam name="T">parent esperado</typeparam>
         /// <param name="child">win</param>
-        public static T LocalizarParent<T>(DependencyObject child)
+        public static T LocalizarParent<T>(this DependencyObject child)
             where T : DependencyObject
         {
 
@@ -79,7 +79,7 @@ namespace _solrezo.UTILS
         /// Looks only at direct children, not deeper, and returns the first match in child index
         /// order. It returns null when nothing matches.
         /// </summary>
-        public static T LocalizaChild<T>(DependencyObject objeto)
+        public static T LocalizaChild<T>(this DependencyObject objeto)
             where T : DependencyObject
         {
 
@@ -173,7 +173,7 @@ namespace _solrezo.UTILS
         /// Lazy, pre-order walk of the whole subtree. Matches nested under other matches are also
         /// yielded.
         /// </summary>
-        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject depObj) where T : DependencyObject
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject depObj) where T : DependencyObject
         {
             if (depObj != null)
             {

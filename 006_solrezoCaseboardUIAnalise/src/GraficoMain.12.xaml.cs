@@ -10,7 +10,7 @@ using System.Windows.Shapes;
 using System.Xml.Linq;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.Languages;
 using _solrezo.UTILS;

@@ -10,7 +10,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using Microsoft.Win32;

@@ -2,7 +2,7 @@ using _solrezo.UTILS;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using MathNet.Numerics;

@@ -1,6 +1,6 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.UI.Xaml.Charts;
@@ -16,7 +16,7 @@ using TextBox = System.Windows.Controls.TextBox;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
-    public partial class GraficoMain : ChromelessWindow, IComponentConnector, IStyleConnector
+    public partial class GraficoMain : ChromelessWindow
     {
         /// <summary>
         /// Fills the visual-settings panel of one chart from the configuration stored on that

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Windows;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.UTILS;
 using Npgsql;
 using Syncfusion.Windows.Shared;

@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

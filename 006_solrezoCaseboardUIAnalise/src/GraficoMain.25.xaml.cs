@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;
 using System.Windows.Controls;

@@ -18,7 +18,7 @@ using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Tools.Controls;
 using System.Windows.Markup;
 using MathNet.Numerics.LinearAlgebra;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using System.Windows.Media.Media3D;
 using Newtonsoft.Json;
 using GenericParsing;

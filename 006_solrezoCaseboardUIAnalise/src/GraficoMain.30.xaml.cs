@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;
 using System;
@@ -48,8 +48,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     // dropped.
                     var atributoValor = ligacao.AtributosDesserializados.FirstOrDefault(x => x.AtributoModelo.Nome == config.AtributoModeloEixoXPrimeriaSerie.Nome);
                     var valor = AgrupamentoValor(atributoValor?.Valor, config.AgrupamentoEixoXPrimeriaSerie, atributoModeloXa);
-                    var valorExibicao = valor.ValorParaExibicao;
-                    var valorOriginal = valor.ValorNumericoParaGrafico;
+                    var valorExibicao = valor.value;
+                    var valorOriginal = valor.valorLabel;
 
                     if (!valoresXaGrafico.ContainsKey((valorExibicao, valorOriginal)))
                     {
@@ -82,8 +82,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         var atributoValor = ligacao.AtributosDesserializados.FirstOrDefault(x => x.AtributoModelo.Nome == config.AtributoModeloEixoXSegundaSerie.Nome);
                         var valor = AgrupamentoValor(atributoValor?.Valor, config.AgrupamentoEixoXSegundaSerie, atributoModeloXb);
-                        var valorExibicao = valor.ValorParaExibicao;
-                        var valorOriginal = valor.ValorNumericoParaGrafico;
+                        var valorExibicao = valor.value;
+                        var valorOriginal = valor.valorLabel;
                         // The filter is matched against the display text, not the numeric value. A
                         // removed value is never added to the totals list, so it is not padded
                         // back in below.
@@ -167,7 +167,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // The final true argument is passed only for the Y axis. The same call
                             // for the X axes omits it.
                             var valorAgrupadoY = AgrupamentoValor(atributoNoMomento?.Valor, config.AgrupamentoEixoY, atributoModeloY, true);
-                            valorY = valorAgrupadoY.ValorParaExibicao;
+                            valorY = valorAgrupadoY.value;
                             // The count includes every link in the group, even when the Y value is
                             // null. Only non-null values add to the non-null counter and the sum.
                             // For example, values 2, null and 5 give a count of 3, 2 non-null and
@@ -227,8 +227,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     var atributoValor = ligacao.AtributosDesserializados.FirstOrDefault(x => x.AtributoModelo.Nome == config.AtributoModeloEixoXPrimeriaSerie.Nome);
                     var valor = AgrupamentoValor(atributoValor?.Valor, config.AgrupamentoEixoXPrimeriaSerie, atributoModeloXa);
-                    var valorExibicao = valor.ValorParaExibicao;
-                    var valorOriginal = valor.ValorNumericoParaGrafico;
+                    var valorExibicao = valor.value;
+                    var valorOriginal = valor.valorLabel;
 
                     if (!valoresXaGrafico.ContainsKey((valorExibicao, valorOriginal)))
                     {
@@ -256,8 +256,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         var atributoValor = ligacao.AtributosDesserializados.FirstOrDefault(x => x.AtributoModelo.Nome == config.AtributoModeloEixoXSegundaSerie.Nome);
                         var valor = AgrupamentoValor(atributoValor?.Valor, config.AgrupamentoEixoXSegundaSerie, atributoModeloXb);
-                        var valorExibicao = valor.ValorParaExibicao;
-                        var valorOriginal = valor.ValorNumericoParaGrafico;
+                        var valorExibicao = valor.value;
+                        var valorOriginal = valor.valorLabel;
                         if (!config.FiltrosRemocao.Any() || !config.FiltrosRemocao.Contains(valorExibicao.ToString()))
                         {
                             if (!duasListas.ContainsKey((valorExibicao, valorOriginal)))
@@ -332,7 +332,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             EntidadeAtributosDesserializados? entidadeAtributosDesserializados = EntidadesDesserializadas.FirstOrDefault(ent => ent.Entidade.Guid == entidade.Guid);
                             var atributoNoMomento = entidadeAtributosDesserializados.AtributosDesserializados.FirstOrDefault(atr => atr.AtributoModelo.Nome == atributoModeloY.Nome);
                             var valorAgrupadoY = AgrupamentoValor(atributoNoMomento?.Valor, config.AgrupamentoEixoY, atributoModeloY, true);
-                            valorY = valorAgrupadoY.ValorParaExibicao;
+                            valorY = valorAgrupadoY.value;
                             // As in the link variant, every link counts, and only non-null Y
                             // values feed the non-null counter and the sum.
                             calculo.ValorYContagem++;

@@ -4,7 +4,7 @@ using System.Linq;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

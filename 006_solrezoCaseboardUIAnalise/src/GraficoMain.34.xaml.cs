@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;
 using System;
@@ -11,7 +11,7 @@ namespace _solrezo.Caseboard.UI.Analise
     /// <summary>
     /// Interaction logic for GraficoMain.xaml
     /// </summary>
-    public partial class GraficoMain : ChromelessWindow, System.Windows.Markup.IComponentConnector
+    public partial class GraficoMain : ChromelessWindow
     {
 
         // Aqui eu quero montar de forma genérica uma monta de montar grafico para Eixo X sendo uma entidade ou o outro sendo uma entidade também, sendo a entidade Y uma Ligação

@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using MathNet.Numerics.Statistics;
 using MaterialDesignThemes.Wpf;
 using Syncfusion.UI.Xaml.Charts;

@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using _solrezo.UTILS;
@@ -49,7 +49,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// the key orders the categories chronologically; for other groupings it is the plain
         /// numeric value.
         /// </summary>
-        private (object, double) AgrupamentoValor(object valor, GraficoAgrupamentoEixos agrupamento, AtributoModelo atributoModelo, bool retornaNull = false)
+        private (object value, double valorLabel) AgrupamentoValor(object valor, GraficoAgrupamentoEixos agrupamento, AtributoModelo atributoModelo, bool retornaNull = false)
         {
             if (valor is null)
             {

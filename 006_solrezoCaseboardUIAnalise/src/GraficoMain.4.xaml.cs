@@ -1,4 +1,4 @@
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.UTILS;

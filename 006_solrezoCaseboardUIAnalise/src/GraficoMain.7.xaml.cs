@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Languages;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;
@@ -24,7 +24,7 @@ namespace _solrezo.Caseboard.UI.Analise;
 /// <summary>
 /// Lógica interna para GraficoMain.xaml
 /// </summary>
-public partial class GraficoMain : ChromelessWindow, IComponentConnector, IStyleConnector
+public partial class GraficoMain : ChromelessWindow
 {
     /// <summary>
     /// Reads only the first series of the chart, so any other series are ignored. First() throws if

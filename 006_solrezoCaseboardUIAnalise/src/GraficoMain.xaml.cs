@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.UTILS;
 using Alturos.Yolo;
 using DlibDotNet;
@@ -189,62 +189,6 @@ namespace _solrezo.Caseboard.UI.Analise
         public string Tempos { get; set; }
 
         public Syncfusion.UI.Xaml.Charts.ChartColorModel colorModel { get; set; }
-
-        /// <summary>
-        /// The commands are static, so every window of this type shares the same command objects.
-        /// Each window still needs its own CommandBindings to supply the handlers.
-        /// </summary>
-        public static RoutedCommand btnNovo = new RoutedCommand();
-        public static RoutedCommand btnAbrir = new RoutedCommand();
-        public static RoutedCommand btnSalvar = new RoutedCommand();
-        public static RoutedCommand btnSalvarComo = new RoutedCommand();
-        public static RoutedCommand btnAbrirDoBanco = new RoutedCommand();
-        public static RoutedCommand btnSalvarNoBanco = new RoutedCommand();
-        public static RoutedCommand btnSalvarNoBancoComo = new RoutedCommand();
-        public static RoutedCommand btnAbrirModelo = new RoutedCommand();
-        public static RoutedCommand btnSalvarModelo = new RoutedCommand();
-        public static RoutedCommand btnSalvarModeloComo = new RoutedCommand();
-        public static RoutedCommand btnAbrirModelodoBanco = new RoutedCommand();
-        public static RoutedCommand btnSalvarModeloNoBanco = new RoutedCommand();
-        public static RoutedCommand btnSalvarModeloNoBancoComo = new RoutedCommand();
-        public static RoutedCommand btnExcluirGraficoSelecionado = new RoutedCommand();
-        public static RoutedCommand btnConfiguracaoVisualColetiva = new RoutedCommand();
-        public static RoutedCommand btnImprimirGraficos = new RoutedCommand();
-        public static RoutedCommand btnExportarParaClipBoard = new RoutedCommand();
-        public static RoutedCommand btnExportarImagemSalvar = new RoutedCommand();
-        public static RoutedCommand btnCanvasMarcaDaguaImagem = new RoutedCommand();
-        public static RoutedCommand btnCanvasMarcaDaguaTexto = new RoutedCommand();
-        public static RoutedCommand btnCanvasMarcaDaguaRemover = new RoutedCommand();
-        public static RoutedCommand btnColunas = new RoutedCommand();
-        public static RoutedCommand btnBarras = new RoutedCommand();
-        public static RoutedCommand btnPizza = new RoutedCommand();
-        public static RoutedCommand btnDoughut = new RoutedCommand();
-        public static RoutedCommand btnLinhas = new RoutedCommand();
-        public static RoutedCommand btnCurvas = new RoutedCommand();
-        public static RoutedCommand btnDegraus = new RoutedCommand();
-        public static RoutedCommand btnArea = new RoutedCommand();
-        public static RoutedCommand btnAreaCurvas = new RoutedCommand();
-        public static RoutedCommand btnAreaDegraus = new RoutedCommand();
-        public static RoutedCommand btnColunasEmpilhadas = new RoutedCommand();
-        public static RoutedCommand btnBarrasEmpilhadas = new RoutedCommand();
-        public static RoutedCommand btnAreaEmpilhadas = new RoutedCommand();
-        public static RoutedCommand btnColunasEmpilhadas100 = new RoutedCommand();
-        public static RoutedCommand btnBarrasEmpilhadas100 = new RoutedCommand();
-        public static RoutedCommand btnAreaEmpilhadas100 = new RoutedCommand();
-        public static RoutedCommand btnPiramide = new RoutedCommand();
-        public static RoutedCommand btnFunil = new RoutedCommand();
-        public static RoutedCommand btnDispersao = new RoutedCommand();
-        public static RoutedCommand btnMedia = new RoutedCommand();
-        public static RoutedCommand btnMediana = new RoutedCommand();
-        public static RoutedCommand btnModa = new RoutedCommand();
-        public static RoutedCommand btnDesvioPadrao = new RoutedCommand();
-        public static RoutedCommand btnRegrassaoLinear = new RoutedCommand();
-
-        public static RoutedCommand btnAbrirPesquisaVisual = new RoutedCommand();
-        public static RoutedCommand btnAbrirPesquisaVisualPontuada = new RoutedCommand();
-        public static RoutedCommand btnAbrirPesquisaRapida = new RoutedCommand();
-        public static RoutedCommand btnAbrirConjuntos = new RoutedCommand();
-        public static RoutedCommand btnAbrirImportador = new RoutedCommand();
 
         public UCRibbonButton botaoMedia { get; set; }
         public UCRibbonButton botaoMediana { get; set; }

@@ -10,7 +10,7 @@ using Syncfusion.Windows.Tools.Controls;
 using Syncfusion.Windows.Shared;
 using System.Windows.Media.Imaging;
 
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using Microsoft.Win32;
 
 using System.Windows.Media;
