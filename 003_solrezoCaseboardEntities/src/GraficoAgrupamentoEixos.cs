@@ -29,6 +29,18 @@ namespace _solrezo.Caseboard.Entities
         Trimestre,
         TrimestreAno,
         Semestre,
-        SemestreAno
+        SemestreAno,
+        Nenhum,
+        ValorExato,
+        Valor,
+        Intervalos,
+        CategoriaDerivada,
+        DataExata,
+        MEDIANA,
+        DESVIO_PADRAO,
+        VARIANCIA,
+        PERCENTIL_25,
+        PERCENTIL_50,
+        PERCENTIL_75
     }
 }

@@ -14,5 +14,8 @@ namespace _solrezo.Caseboard.Entities
         RegressaoPower,
         RegressaoLogaritmica,
         RegressaoPolinomial,
+        GraficoAdornmentEstatisticaSoma,
+        GraficoAdornmentEstatisticaMaximo,
+        GraficoAdornmentEstatisticaMinimo,
     }
 }

@@ -27,6 +27,8 @@ namespace _solrezo.Caseboard.Entities
         Binario = 15,
         Pasta = 16,
         Identificador = 17,
-        Digital = 18
+        Digital = 18,
+        Latitude = 19,
+        Longitude = 20
     }
 }

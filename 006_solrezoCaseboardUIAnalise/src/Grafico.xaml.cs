@@ -13,9 +13,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using static _solrezo.Caseboard.Entities.Objeto;
-using static _solrezo.Caseboard.UI.Analise.GrupoDeFiltros;
-using static _solrezo.Caseboard.UI.Analise.Mapa;
-using static _solrezo.Caseboard.UI.Analise.TabelaLigacoesGrafico;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

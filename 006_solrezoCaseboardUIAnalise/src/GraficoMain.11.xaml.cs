@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.Common;
 using _solrezo.Caseboard.Entities;
 using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.SEC;
@@ -25,7 +24,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using MessageBoxBotao = _solrezo.Caseboard.Common.MessageBoxBotao;
+using MessageBoxBotao = _solrezo.Caseboard.UI.MessageBoxBotao;
 using Keyboard = System.Windows.Input.Keyboard;
 using TiposGraficos = _solrezo.Caseboard.Entities.TiposGraficos;
 
@@ -253,10 +252,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                     configuracoesGrafico.AgrupamentoEixoXPrimeriaSerie = ListaAgrupamentoTexto.First().Agrupamento;
 
-                configuracoesGrafico.AgrupamentoEixoY = GraficoAgrupamentoEixos.SemAgrupamento;
+                configuracoesGrafico.AgrupamentoEixoY = GraficoAgrupamentoEixos.Contagem;
                 configuracoesGrafico.EixoOrdenacao = "X"; // Ordenação no Eixo X
-                configuracoesGrafico.Ordenacao = GraficoOrdenacaoEixos.Ascendente;
-                configuracoesGrafico.TipoGrafico = TiposGraficos.Coluna;
+                configuracoesGrafico.Ordenacao = GraficoOrdenacaoEixos.Crescente;
+                configuracoesGrafico.TipoGrafico = TiposGraficos.Colunas;
                 configuracoesGrafico.PosicaoX = e.GetPosition(cnvAreaGraficos).X;
                 configuracoesGrafico.PosicaoY = e.GetPosition(cnvAreaGraficos).Y;
 
@@ -332,7 +331,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                     configuracoesGrafico.AgrupamentoEixoXSegundaSerie = ListaAgrupamentoTexto.First().Agrupamento;
 
-                using (new WaitCursor(TipoCursor.Espera))
+                using (new WaitCursor(TipoCursor.Grafico))
                 {
                     // Rebuilding with true redraws the chart with the added series.
                     RemontarGrafico(sfChart, configuracoesGrafico.TipoGrafico, true);
@@ -359,7 +358,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Espera))
+                using (new WaitCursor(TipoCursor.Grafico))
                 {
                     SfChart sfChart = ObjetoVisualHelper.LocalizaChild<SfChart>(((Polygon)sender).LocalizarParent<UCGrafico>().grdPrincipal);
 
@@ -382,7 +381,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         configuracoesGrafico.ObjetoEixoY = null;
                         configuracoesGrafico.AtributoModeloEixoY = null;
-                        configuracoesGrafico.AgrupamentoEixoY = GraficoAgrupamentoEixos.SemAgrupamento;
+                        configuracoesGrafico.AgrupamentoEixoY = GraficoAgrupamentoEixos.Contagem;
                         throw new Exception(Lang.Message("Somente_Entidades_Ligacoes_que_possuam_conexao_entre_si_podem_ser_utilizadas"));
                     }
                     configuracoesGrafico.ObjetoEixoY = objetoModelo;

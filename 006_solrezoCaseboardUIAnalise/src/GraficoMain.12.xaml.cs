@@ -636,7 +636,7 @@ public partial class GraficoMain : ChromelessWindow
                 return;
             // The wait cursor is reset to Arrow in finally, so it is cleared on success, on cancel
             // after this point, and on a failed read.
-            new WaitCursor(TipoCursor.Espera);
+            new WaitCursor(TipoCursor.Grafico);
             ArquivoGraficoPath = openFileDialog.FileName;
             // The file is decrypted with the fixed key and parsed as JSON. Any failure here,
             // including a wrong key or bad JSON, shows a generic "wrong or corrupted file" message

@@ -104,7 +104,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeUsuarioEstaLogado())
                     return;
 
-                var arquivoCaseboardWindow = new ExploradorCaseboard(Ferramenta.grafico_de_entidades, true, true)
+                var arquivoCaseboardWindow = new ExploradorCaseboard(Ferramenta.Grafico, true, true)
                 {
                     TituloJanela = Lang.Label("Abrir"),
                     Owner = this
@@ -122,7 +122,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The user may confirm without picking a file. The placeholder is already removed
                 // by then, so the canvas is left without it.
                 if (arquivoCaseboardWindow.ArquivoSelecionado is null) return;
-                _ = new WaitCursor(TipoCursor.STARTUP);
+                _ = new WaitCursor(TipoCursor.Grafico);
                 ArquivoBancoDeDados = arquivoCaseboardWindow.ArquivoSelecionado;
 
                 // The database stores the encrypted text as UTF-8 bytes, so the bytes are turned
@@ -177,7 +177,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // refresh the change date and user.
                 if (ArquivoBancoDeDados == null)
                 {
-                    var exploradorCaseboard = new ExploradorCaseboard(Ferramenta.grafico_de_entidades, false, false)
+                    var exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Grafico, false, false)
                     {
                         TituloJanela = Lang.Label("Salvar"),
                         Owner = this
@@ -211,11 +211,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     ArquivoBancoDeDados.ArquivoBinario = valorByte;
                     // The ID returned by the insert is stored so the next plain save takes the
                     // update branch instead of inserting a duplicate.
-                    ArquivoBancoDeDados.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDados, App.UsuarioLogado, Ferramenta.grafico_de_entidades, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    ArquivoBancoDeDados.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDados, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     // Segmentation rows go through a separate connection (ConexaoServidorAnalise).
                     // If that call throws after the insert succeeded, the chart record still
                     // exists and the ID is already set.
-                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDados, Ferramenta.grafico_de_entidades, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDados, Ferramenta.Grafico, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 
                     CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
                 }
@@ -230,7 +230,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var valorByte = @System.Text.Encoding.UTF8.GetBytes(valorCifrado);
 
                     ArquivoBancoDeDados.ArquivoBinario = valorByte;
-                    GraficoBO.AlterarGrafico(ArquivoBancoDeDados, App.UsuarioLogado, Ferramenta.grafico_de_entidades, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    GraficoBO.AlterarGrafico(ArquivoBancoDeDados, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                     CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
                 }
@@ -269,7 +269,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                var exploradorCaseboard = new ExploradorCaseboard(Ferramenta.grafico_de_entidades, false, false)
+                var exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Grafico, false, false)
                 {
                     TituloJanela = Lang.Label("Salvar"),
                     Owner = this
@@ -299,8 +299,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ArquivoBancoDeDados.ArquivoBinario = valorByte;
 
-                ArquivoBancoDeDados.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDados, App.UsuarioLogado, Ferramenta.grafico_de_entidades, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
-                ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDados, Ferramenta.grafico_de_entidades, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                ArquivoBancoDeDados.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDados, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDados, Ferramenta.Grafico, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 
                 CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
             }
@@ -590,7 +590,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!stDialog.ShowDialog().Value)
                     return;
 
-                using (new WaitCursor(TipoCursor.STARTUP))
+                using (new WaitCursor(TipoCursor.Grafico))
                 {
                     ArquivoModeloGraficoPath = stDialog.FileName;
 

@@ -89,7 +89,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeUsuarioEstaLogado())
                     return;
 
-                var explorer = new ExploradorCaseboard(Ferramenta.AnaliseEstatistica, true, true) { TituloJanela = Lang.Label("Abrir"), Owner = this };
+                var explorer = new ExploradorCaseboard(Ferramenta.GraficoModelo, true, true) { TituloJanela = Lang.Label("Abrir"), Owner = this };
 
                 explorer.Owner = this;
                 if (explorer.ShowDialog() != true)
@@ -148,7 +148,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // The two false flags open the explorer in save mode, unlike the open call,
                     // which passes true for both.
-                    var explorer = new ExploradorCaseboard(Ferramenta.AnaliseEstatistica, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
+                    var explorer = new ExploradorCaseboard(Ferramenta.GraficoModelo, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
 
                     if (explorer.ShowDialog() != true)
                         return;
@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Segmentation goes through ConexaoServidorAnalise, a different connection
                     // from the chart insert. If it fails, the chart record already exists and the
                     // error is only shown.
-                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.AnaliseEstatistica, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.GraficoModelo, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                     CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
                 }
                 else
@@ -233,7 +233,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Config.Largura = Grafico.ActualWidth;
                 }
 
-                var explorer = new ExploradorCaseboard(Ferramenta.AnaliseEstatistica, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
+                var explorer = new ExploradorCaseboard(Ferramenta.GraficoModelo, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
 
                 if (explorer.ShowDialog() != true)
                     return;
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ArquivoBancoDeDadosModelo.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDadosModelo, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
-                ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.AnaliseEstatistica, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.GraficoModelo, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                 CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
             }
             catch (Exception ex)
@@ -283,7 +283,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The wait cursor is disposed even when the rebuild throws, so the normal cursor
                 // comes back before the message is shown.
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.Barra, false);
+                    RemontarGrafico(grafico, TiposGraficos.Colunas, false);
             }
             catch (Exception)
             {
@@ -304,7 +304,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // BarraHorizontal backs the bars button, while the columns button uses Barra.
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.BarraHorizontal, false);
+                    RemontarGrafico(grafico, TiposGraficos.Barras, false);
             }
             catch (Exception)
             {
@@ -340,7 +340,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.PizzaOca, false);
+                    RemontarGrafico(grafico, TiposGraficos.Rosca, false);
             }
             catch (Exception)
             {
@@ -358,7 +358,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.Linha, false);
+                    RemontarGrafico(grafico, TiposGraficos.Linhas, false);
             }
             catch (Exception)
             {
@@ -394,7 +394,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.Degrau, false);
+                    RemontarGrafico(grafico, TiposGraficos.Degraus, false);
             }
             catch (Exception)
             {
@@ -412,7 +412,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.Area, false);
+                    RemontarGrafico(grafico, TiposGraficos.AreaLinha, false);
             }
             catch (Exception)
             {
@@ -466,7 +466,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.ColunaEmpilhada, false);
+                    RemontarGrafico(grafico, TiposGraficos.ColunasEmpilhadas, false);
 
             }
             catch (Exception)
@@ -485,7 +485,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.BarraEmpilhada, false);
+                    RemontarGrafico(grafico, TiposGraficos.BarrasEmpilhadas, false);
             }
             catch (Exception)
             {
@@ -503,7 +503,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.AreaEmpilhada, false);
+                    RemontarGrafico(grafico, TiposGraficos.AreasEmpilhadas, false);
             }
             catch (Exception)
             {
@@ -575,7 +575,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.ColunaEmpilhada100, false);
+                    RemontarGrafico(grafico, TiposGraficos.ColunasEmpilhadas100, false);
             }
             catch (Exception)
             {
@@ -593,7 +593,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.BarraEmpilhada100, false);
+                    RemontarGrafico(grafico, TiposGraficos.BarrasEmpilhadas100, false);
             }
             catch (Exception)
             {
@@ -611,7 +611,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.AreaEmpilhada100, false);
+                    RemontarGrafico(grafico, TiposGraficos.AreasEmpilhadas100, false);
             }
             catch (Exception)
             {

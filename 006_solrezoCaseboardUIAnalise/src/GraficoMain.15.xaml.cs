@@ -373,7 +373,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The licence is checked before the login, so an unlicensed user is stopped
                 // without being asked about the session.
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjunto))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjuntos))
                     return;
 
                 if (!App.VerificaSeUsuarioEstaLogado())
@@ -445,7 +445,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.SaidaDeDados))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoTemporario))
                     return;
 
                 (List<Entidade> entidades1, List<Ligacao> ligacoes1) = GetListasEntidadeELigacoesSelecionadas(grafico);
@@ -458,7 +458,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception Ex)
             {
-                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), _solrezo.Languages.MessageBoxBotao.OK, _solrezo.Languages.MessageBoxImagem.Erro);
+                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -475,7 +475,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception Ex)
             {
-                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), _solrezo.Languages.MessageBoxBotao.OK, _solrezo.Languages.MessageBoxImagem.Erro);
+                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -483,7 +483,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjunto))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjuntos))
                     return;
 
                 (List<Entidade> entidades1, List<Ligacao> ligacoes1) = GetListasEntidadeELigacoesSelecionadas(grafico);
@@ -492,7 +492,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // selection holding just one kind is still sent.
                 if (!entidades1.Any() && !ligacoes1.Any())
                 {
-                    CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), _solrezo.Languages.MessageBoxImagem.Aviso);
+                    CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), MessageBoxImagem.Aviso);
                     return;
                 }
 
@@ -521,7 +521,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception Ex)
             {
-                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), _solrezo.Languages.MessageBoxBotao.OK, _solrezo.Languages.MessageBoxImagem.Erro);
+                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
 
 
@@ -532,14 +532,14 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadraoTemporal))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais))
                     return;
 
                 (List<Entidade> entidades1, List<Ligacao> ligacoes1) = GetListasEntidadeELigacoesSelecionadas(grafico);
 
                 if (!entidades1.Any() && !ligacoes1.Any())
                 {
-                    CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), _solrezo.Languages.MessageBoxImagem.Aviso);
+                    CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), MessageBoxImagem.Aviso);
                     return;
                 }
 
@@ -561,7 +561,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception Ex)
             {
-                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), _solrezo.Languages.MessageBoxBotao.OK, _solrezo.Languages.MessageBoxImagem.Erro);
+                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -576,7 +576,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (!entidades1.Any() && !ligacoes1.Any())
                 {
-                    CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), _solrezo.Languages.MessageBoxImagem.Aviso);
+                    CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), MessageBoxImagem.Aviso);
                     return;
                 }
 
@@ -598,7 +598,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception Ex)
             {
-                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), _solrezo.Languages.MessageBoxBotao.OK, _solrezo.Languages.MessageBoxImagem.Erro);
+                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -606,14 +606,14 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Board))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos))
                     return;
 
                 (List<Entidade> entidades1, List<Ligacao> ligacoes1) = GetListasEntidadeELigacoesSelecionadas(grafico);
 
                 if (!entidades1.Any() && !ligacoes1.Any())
                 {
-                    CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), _solrezo.Languages.MessageBoxImagem.Aviso);
+                    CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), MessageBoxImagem.Aviso);
                     return;
                 }
 
@@ -639,7 +639,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception Ex)
             {
-                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), _solrezo.Languages.MessageBoxBotao.OK, _solrezo.Languages.MessageBoxImagem.Erro);
+                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -662,7 +662,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception Ex)
             {
-                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), _solrezo.Languages.MessageBoxBotao.OK, _solrezo.Languages.MessageBoxImagem.Erro);
+                CbMessageBox.Show(Ex.Message, Lang.Label("Grafico"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 

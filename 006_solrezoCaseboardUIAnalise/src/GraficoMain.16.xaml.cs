@@ -19,7 +19,6 @@ using Newtonsoft.Json;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Shared;
-using Constantes = _solrezo.Caseboard.SEC.Constantes;
 
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -152,7 +151,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         CbMessageBox.Show(Lang.Message("Nenhum_valor_informado_para_o_filtro"));
                         return;
                     }
-                    config.Filtro = GraficoFiltro.MaioresQue;
+                    config.Filtro = GraficoFiltro.MaiorQueX;
                     // Convert.ToInt32 throws on text the input handler still lets through, such as
                     // pasted text or a value beyond the Int32 range; the catch turns that into a
                     // message.
@@ -167,7 +166,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         return;
                     }
 
-                    config.Filtro = GraficoFiltro.MenoresQue;
+                    config.Filtro = GraficoFiltro.MenorQueX;
                     config.ValorFiltro = Convert.ToInt32(ucFiltro.tbMenoresQue.Text);
                     this.AplicarFiltros(grafico);
                 }
@@ -197,7 +196,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // With no option checked, the filter is reset in the config but the chart is
                     // not redrawn here.
-                    config.Filtro = GraficoFiltro.Nenhum;
+                    config.Filtro = GraficoFiltro.SemFiltro;
                     config.ValorFiltro = 0;
                 }
 
@@ -224,7 +223,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Clearing the shared list, instead of replacing it, keeps the same list object
                 // that the rest of the code holds through the config.
                 config.FiltrosRemocao.Clear();
-                config.Filtro = GraficoFiltro.Nenhum;
+                config.Filtro = GraficoFiltro.SemFiltro;
                 config.ValorFiltro = 0;
                 foreach (RadioButton rd in ucFiltro.stkRadios.Children.OfType<RadioButton>())
                 {

@@ -171,19 +171,19 @@ namespace _solrezo.Caseboard.UI.Analise
                             serie.AdornmentsInfo.SegmentLabelFormat = EixoYEtiquetaCasasDecimaisString;
                         }
                         break;
-                    case TiposGraficos.Colunas100:
+                    case TiposGraficos.ColunasEmpilhadas100:
                         foreach (StackingColumn100Series series in grafico.Series)
                         {
                             series.AdornmentsInfo.SegmentLabelFormat = EixoYEtiquetaCasasDecimaisString;
                         }
                         break;
-                    case TiposGraficos.Barras100:
+                    case TiposGraficos.BarrasEmpilhadas100:
                         foreach (StackingBar100Series series in grafico.Series)
                         {
                             series.AdornmentsInfo.SegmentLabelFormat = EixoYEtiquetaCasasDecimaisString;
                         }
                         break;
-                    case TiposGraficos.Areas100:
+                    case TiposGraficos.AreasEmpilhadas100:
                         foreach (StackingArea100Series series in grafico.Series)
                         {
                             series.AdornmentsInfo.SegmentLabelFormat = EixoYEtiquetaCasasDecimaisString;
@@ -364,19 +364,19 @@ namespace _solrezo.Caseboard.UI.Analise
                             serie.AdornmentsInfo.SegmentLabelFormat = EixoYEtiquetaCasasDecimaisString;
                         }
                         break;
-                    case TiposGraficos.Colunas100:
+                    case TiposGraficos.ColunasEmpilhadas100:
                         foreach (StackingColumn100Series series in grafico.Series)
                         {
                             series.AdornmentsInfo.SegmentLabelFormat = EixoYEtiquetaCasasDecimaisString;
                         }
                         break;
-                    case TiposGraficos.Barras100:
+                    case TiposGraficos.BarrasEmpilhadas100:
                         foreach (StackingBar100Series series in grafico.Series)
                         {
                             series.AdornmentsInfo.SegmentLabelFormat = EixoYEtiquetaCasasDecimaisString;
                         }
                         break;
-                    case TiposGraficos.Areas100:
+                    case TiposGraficos.AreasEmpilhadas100:
                         foreach (StackingArea100Series series in grafico.Series)
                         {
                             series.AdornmentsInfo.SegmentLabelFormat = EixoYEtiquetaCasasDecimaisString;

@@ -31,7 +31,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void AplicarConfiguracoesVisuaisNoGrafico(SfChart grafico, ConfiguracoesGrafico config)
         {
             double maximoGrafico = 0;
-            if(config.TipoGrafico == TiposGraficos.Barra)
+            if(config.TipoGrafico == TiposGraficos.Barras)
             {
                 foreach(var item in grafico.Series)
                 {
@@ -58,7 +58,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
             }
-            else if(config.TipoGrafico == TiposGraficos.Coluna)
+            else if(config.TipoGrafico == TiposGraficos.Colunas)
             {
                 foreach(var item in grafico.Series)
                 {
@@ -125,13 +125,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     case GraficoPosicaoLegenda.Esquerda:
                         legenda.DockPosition = ChartDock.Left;
                         break;
-                    case GraficoPosicaoLegenda.Superior:
+                    case GraficoPosicaoLegenda.Acima:
                         legenda.DockPosition = ChartDock.Top;
                         break;
-                    case GraficoPosicaoLegenda.Inferior:
+                    case GraficoPosicaoLegenda.Abaixo:
                         legenda.DockPosition = ChartDock.Bottom;
                         break;
-                    case GraficoPosicaoLegenda.Invisivel:
+                    case GraficoPosicaoLegenda.Flutuante:
                         // Invisivel has no hidden dock value, so the legend is made floating
                         // instead.
                         legenda.DockPosition = ChartDock.Floating;
@@ -157,19 +157,19 @@ namespace _solrezo.Caseboard.UI.Analise
             // case leaves both as they were.
             switch(config.EixoXRotuloPosicao)
             {
-                case GraficoPosicaoVertical.InferiorOposto:
+                case GraficoPosicaoVertical.AcimaInterno:
                     grafico.PrimaryAxis.OpposedPosition = true;
                     grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
                     break;
-                case GraficoPosicaoVertical.SuperiorInterno:
+                case GraficoPosicaoVertical.AcimaExterno:
                     grafico.PrimaryAxis.OpposedPosition = true;
                     grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
                     break;
-                case GraficoPosicaoVertical.InferiorParalelo:
+                case GraficoPosicaoVertical.AbaixoInterno:
                     grafico.PrimaryAxis.OpposedPosition = false;
                     grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
                     break;
-                case GraficoPosicaoVertical.SuperiorParalelo:
+                case GraficoPosicaoVertical.AbaixoExterno:
                     grafico.PrimaryAxis.OpposedPosition = false;
                     grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
                     break;
@@ -187,7 +187,7 @@ namespace _solrezo.Caseboard.UI.Analise
             eixoY.EnableScrollBar = config.EixoYRolagem;
             eixoY.EnableScrollBar = config.EixoYRolagem;
             // The Y axis goes to the opposed side for every position except InferiorOposto.
-            eixoY.OpposedPosition = config.EixoYRotuloPosicao != GraficoPosicaoVertical.InferiorOposto;
+            eixoY.OpposedPosition = config.EixoYRotuloPosicao != GraficoPosicaoHorizontal.Esquerda;
             eixoY.IsInversed = config.EixoYRotuloInvertido;
 
             var eixoYCategoria = new TextBlock();
@@ -261,11 +261,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // format its series already had.
             switch(config.TipoGrafico)
             {
-                case TiposGraficos.Barra:
+                case TiposGraficos.Barras:
                     foreach(var serie in grafico.Series)
                         ((SerieBarras)serie).AdornmentsInfo.SegmentLabelFormat = stringNumerica;
                     break;
-                case TiposGraficos.Coluna:
+                case TiposGraficos.Colunas:
                     foreach(var serie in grafico.Series)
                         ((SerieColunas)serie).AdornmentsInfo.SegmentLabelFormat = stringNumerica;
                     break;
@@ -325,11 +325,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     foreach(var serie in grafico.Series)
                         ((SerieAreasEmpilhadas)serie).AdornmentsInfo.SegmentLabelFormat = stringNumerica;
                     break;
-                case TiposGraficos.Colunas100:
+                case TiposGraficos.ColunasEmpilhadas100:
                     foreach(var serie in grafico.Series)
                         ((StackingColumn100Series)serie).AdornmentsInfo.SegmentLabelFormat = stringNumerica;
                     break;
-                case TiposGraficos.Barras100:
+                case TiposGraficos.BarrasEmpilhadas100:
                     foreach(var serie in grafico.Series)
                         ((StackingBar100Series)serie).AdornmentsInfo.SegmentLabelFormat = stringNumerica;
                     break;

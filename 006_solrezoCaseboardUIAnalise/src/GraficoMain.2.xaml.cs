@@ -170,7 +170,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // This wait cursor is not disposed here. The finally block resets
                 // Mouse.OverrideCursor to Arrow, so the cursor is restored whether loading
                 // succeeds or fails.
-                new WaitCursor(TipoCursor.Wait);
+                new WaitCursor(TipoCursor.Grafico);
                 // The stored bytes are read as UTF-8 text, decrypted, and only then parsed as
                 // JSON. A wrong encoding, a failed decryption or malformed JSON all throw, and the
                 // catch below reports them as an incorrect or corrupted file.
@@ -194,7 +194,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Wait);
+                new WaitCursor(TipoCursor.Grafico);
                 // This follows the same decrypt-then-parse path as the database constructor, but
                 // the bytes come from the local file path instead of the stored record.
                 var CanvasStringSerializado = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(File.ReadAllBytes(arquivoMaquina)), "CHAVE_ARQUIVO_PLACEHOLDER"));
@@ -349,7 +349,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
 
-            using (var x = new WaitCursor(TipoCursor.Wait))
+            using (var x = new WaitCursor(TipoCursor.Grafico))
             {
                 chart.Behaviors.Add(selection);
                 // The tree view selection is cleared before the chart is built, so a previous
@@ -392,7 +392,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ucProgress.progressBar.IsIndeterminate = true;
             ucProgress.SetLabel(Lang.Label("Processando_TP"));
             ucProgress.Visibility = Visibility.Visible;
-            new WaitCursor(TipoCursor.Wait);
+            new WaitCursor(TipoCursor.Grafico);
             #endregion
 
             // The first load takes the given lists as they are. Once either list already has

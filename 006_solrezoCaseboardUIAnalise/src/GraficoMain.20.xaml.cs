@@ -241,13 +241,13 @@ namespace _solrezo.Caseboard.UI.Analise
                         case GraficoPosicaoLegenda.Direita:
                             ((ChartLegend)grafico.Legend).DockPosition = ChartDock.Right;
                             return;
-                        case GraficoPosicaoLegenda.Topo:
+                        case GraficoPosicaoLegenda.Acima:
                             ((ChartLegend)grafico.Legend).DockPosition = ChartDock.Top;
                             return;
-                        case GraficoPosicaoLegenda.Inferior:
+                        case GraficoPosicaoLegenda.Abaixo:
                             ((ChartLegend)grafico.Legend).DockPosition = ChartDock.Bottom;
                             return;
-                        case GraficoPosicaoLegenda.Flutuando:
+                        case GraficoPosicaoLegenda.Flutuante:
                             ((ChartLegend)grafico.Legend).DockPosition = ChartDock.Floating;
                             break;
                         default:
@@ -492,19 +492,19 @@ namespace _solrezo.Caseboard.UI.Analise
                 // A value outside the four listed is stored but leaves the axis as it was.
                 switch (configuracoesGrafico.EixoXRotuloPosicao)
                 {
-                    case GraficoPosicaoVertical.SuperiorInterno:
+                    case GraficoPosicaoVertical.AcimaInterno:
                         grafico.PrimaryAxis.OpposedPosition = true;
                         grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
                         break;
-                    case GraficoPosicaoVertical.SuperiorExterno:
+                    case GraficoPosicaoVertical.AcimaExterno:
                         grafico.PrimaryAxis.OpposedPosition = true;
                         grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
                         break;
-                    case GraficoPosicaoVertical.InferiorInterno:
+                    case GraficoPosicaoVertical.AbaixoInterno:
                         grafico.PrimaryAxis.OpposedPosition = false;
                         grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
                         break;
-                    case GraficoPosicaoVertical.InferiorExterno:
+                    case GraficoPosicaoVertical.AbaixoExterno:
                         grafico.PrimaryAxis.OpposedPosition = false;
                         grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
                         break;

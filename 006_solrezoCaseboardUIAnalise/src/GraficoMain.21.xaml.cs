@@ -509,31 +509,31 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (grf.AgrupamentoEixoY)
             {
-                case GraficoAgrupamentoEixos.NenhumCumulativo:
+                case GraficoAgrupamentoEixos.Contagem:
                     ProcessarValoresContagem(grafico);
                     break;
-                case GraficoAgrupamentoEixos.PorCategoriaCumulativoPercentual:
+                case GraficoAgrupamentoEixos.ContagemPerc:
                     ProcessarValoresContagemPercentualCategoria(grafico);
                     break;
-                case GraficoAgrupamentoEixos.PorGrupoCumulativoPercentual:
+                case GraficoAgrupamentoEixos.ContagemPercGrupo:
                     ProcessarValoresContagemPercentualGrupo(grafico);
                     break;
-                case GraficoAgrupamentoEixos.TodosCumulativoPercentual:
+                case GraficoAgrupamentoEixos.ContagemPercGeral:
                     ProcessarValoresContagemPercentualGeral(grafico);
                     break;
-                case GraficoAgrupamentoEixos.NenhumSomatoria:
+                case GraficoAgrupamentoEixos.Soma:
                     ProcessarValoresSoma(grafico);
                     break;
-                case GraficoAgrupamentoEixos.PorCategoriaSomatoriaPercentual:
+                case GraficoAgrupamentoEixos.SomaPerc:
                     ProcessarValoresSomaPercentualCategoria(grafico);
                     break;
-                case GraficoAgrupamentoEixos.PorGrupoSomatoriaPercentual:
+                case GraficoAgrupamentoEixos.SomaPercGrupo:
                     ProcessarValoresSomaPercentualGrupo(grafico);
                     break;
-                case GraficoAgrupamentoEixos.TodosSomatoriaPercentual:
+                case GraficoAgrupamentoEixos.SomaPercGeral:
                     ProcessarValoresSomaPercentualGeral(grafico);
                     break;
-                case GraficoAgrupamentoEixos.NenhumMedia:
+                case GraficoAgrupamentoEixos.Media:
                     ProcessarValoresMedia(grafico);
                     break;
                 // Grouping values with no case here leave the current plotted values unchanged.

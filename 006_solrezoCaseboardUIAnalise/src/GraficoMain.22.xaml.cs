@@ -131,21 +131,21 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     switch (config.Filtro)
                     {
-                        case GraficoFiltro.Maiores:
+                        case GraficoFiltro.MaiorQueX:
                             // In this branch ValorFiltro is zero or below. Maiores therefore keeps
                             // every count at or above it, and Menores keeps only counts at or
                             // below it, so a value of 0 keeps only zero counts.
                             valores = valores.Where(x => x.ValorYContagem >= config.ValorFiltro).ToList();
                             break;
-                        case GraficoFiltro.Menores:
+                        case GraficoFiltro.MenorQueX:
                             valores = valores.Where(x => x.ValorYContagem <= config.ValorFiltro).ToList();
                             break;
-                        case GraficoFiltro.Top:
+                        case GraficoFiltro.XMaiores:
                             // Take with zero or a negative number returns nothing, so Top and
                             // Ultimos always leave an empty series in this branch.
                             valores = valores.OrderByDescending(x => x.ValorYContagem).Take((int)config.ValorFiltro).ToList();
                             break;
-                        case GraficoFiltro.Ultimos:
+                        case GraficoFiltro.XMenores:
                             valores = valores.OrderBy(x => x.ValorYContagem).Take((int)config.ValorFiltro).ToList();
                             break;
                         default:
@@ -178,18 +178,18 @@ namespace _solrezo.Caseboard.UI.Analise
                 List<ValoresGrafico> valores = (List<ValoresGrafico>)serie.Tag;
                 switch (config.Filtro)
                 {
-                    case GraficoFiltro.Maiores:
+                    case GraficoFiltro.MaiorQueX:
                         valores = valores.Where(x => x.ValorYSoma >= config.ValorFiltro).ToList();
                         break;
-                    case GraficoFiltro.Menores:
+                    case GraficoFiltro.MenorQueX:
                         valores = valores.Where(x => x.ValorYSoma <= config.ValorFiltro).ToList();
                         break;
-                    case GraficoFiltro.Top:
+                    case GraficoFiltro.XMaiores:
                         // ValorFiltro is truncated to an int for Top and Ultimos. A value of zero
                         // or below keeps nothing.
                         valores = valores.OrderByDescending(x => x.ValorYSoma).Take((int)config.ValorFiltro).ToList();
                         break;
-                    case GraficoFiltro.Ultimos:
+                    case GraficoFiltro.XMenores:
                         valores = valores.OrderBy(x => x.ValorYSoma).Take((int)config.ValorFiltro).ToList();
                         break;
                     default:

@@ -182,7 +182,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Selection is read before the wait cursor is set. Links are discarded because
                 // expansion starts from entities only.
                 var (listaEntidadesSelecionadas, _) = GetListasEntidadeELigacoesSelecionadas(grafico);
-                using (new WaitCursor(TipoCursor.Wait))
+                using (new WaitCursor(TipoCursor.Grafico))
                 {
                     // The handler needs the parent submenu to read the checkbox states. If the
                     // parent is not a MenuItem, nothing is expanded.
@@ -196,13 +196,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     // With several sources checked, only the last one's entities and links reach
                     // InserirDados.
                     if (buscarBaseDeInteligencia)
-                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionados(listaEntidadesSelecionadas);
+                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionados(listaEntidadesSelecionadas, "", "", Multiplicidade.Todas, false, false, false, false);
                     // Empty lists are passed as the two filter arguments, so this call runs
                     // without filters.
                     if (buscarBasesIntegradas)
-                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionadosBasesIntegradas(listaEntidadesSelecionadas, new List<string>(), new List<string>());
+                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionadosBasesIntegradas(listaEntidadesSelecionadas, new List<string>(), new List<string>(), Multiplicidade.Todas, false, false, false, false);
                     if (buscarBancosTemporarios)
-                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(listaEntidadesSelecionadas, "", "");
+                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(listaEntidadesSelecionadas, "", "", Multiplicidade.Todas, false, false, false, false);
 
                     InserirDados(listaNovasEntidades, listaNovasLigacoes);
                     // Hidden only on success. After an exception the progress control stays

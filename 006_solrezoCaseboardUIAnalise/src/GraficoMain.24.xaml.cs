@@ -32,7 +32,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var lstEntidadesSelecionadas = listas.Item1;
                 var lstEntidadesExplodir = new List<Entidade>();
                 var lstLigacoesExplodir = new List<Ligacao>();
-                using (new WaitCursor(TipoCursor.Explodir))
+                using (new WaitCursor(TipoCursor.Grafico))
                 {
                     // Builds a quoted, comma-separated list for the Caseboard and
                     // temporary-database queries, e.g. A and B become 'A','B'. An empty selection
@@ -52,12 +52,12 @@ namespace _solrezo.Caseboard.UI.Analise
                             // selected, the query runs with empty filters and the last flag false.
                             // Otherwise the filter lists are sent with the flag true.
                             if (!App.CondicoesExplodir.Any(con => con.Selecionado))
-                                (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionados(lstEntidadesSelecionadas, "", "", Multiplicidade.SemFiltro, false, false, false, false);
+                                (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionados(lstEntidadesSelecionadas, "", "", Multiplicidade.Todas, false, false, false, false);
                             else
-                                (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionados(lstEntidadesSelecionadas, entidadesFiltrados, ligacoesFiltrados, Multiplicidade.SemFiltro, false, false, false, true);
+                                (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionados(lstEntidadesSelecionadas, entidadesFiltrados, ligacoesFiltrados, Multiplicidade.Todas, false, false, false, true);
                         }
                         else
-                            (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionados(lstEntidadesSelecionadas, entidadesFiltrados, ligacoesFiltrados, Multiplicidade.SemFiltro, false, false, false, true);
+                            (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionados(lstEntidadesSelecionadas, entidadesFiltrados, ligacoesFiltrados, Multiplicidade.Todas, false, false, false, true);
                         // Items are deduplicated by HashDiscriminadores, so the first copy seen
                         // wins and later sources cannot replace it.
                         foreach (var entidade in lstEntidades)
@@ -94,7 +94,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         List<Entidade> lstEntidades = new List<Entidade>();
                         List<Ligacao> lstLigacoes = new List<Ligacao>();
-                        (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionadosBasesIntegradas(lstEntidadesSelecionadas, wndFiltro.EntidadesFiltradas, wndFiltro.LigacoesFiltradas, Multiplicidade.SemFiltro, false, false, false, App.CondicoesExplodir.Any(con => con.Selecionado));
+                        (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionadosBasesIntegradas(lstEntidadesSelecionadas, wndFiltro.EntidadesFiltradas, wndFiltro.LigacoesFiltradas, Multiplicidade.Todas, false, false, false, App.CondicoesExplodir.Any(con => con.Selecionado));
                         foreach (var entidade in lstEntidades)
                             if (!lstEntidadesExplodir.Any(x => x.HashDiscriminadores == entidade.HashDiscriminadores))
                                 lstEntidadesExplodir.Add(entidade);
@@ -128,12 +128,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (wndFiltro.EntidadesFiltradas.Count == App.Modelo.Entidades.Count && wndFiltro.LigacoesFiltradas.Count == App.Modelo.Ligacoes.Count)
                         {
                             if (!App.CondicoesExplodir.Any(con => con.Selecionado))
-                                (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(lstEntidadesSelecionadas, "", "", Multiplicidade.SemFiltro, false, false, false, false);
+                                (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(lstEntidadesSelecionadas, "", "", Multiplicidade.Todas, false, false, false, false);
                             else
-                                (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(lstEntidadesSelecionadas, entidadesFiltrados, ligacoesFiltrados, Multiplicidade.SemFiltro, false, false, false, true);
+                                (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(lstEntidadesSelecionadas, entidadesFiltrados, ligacoesFiltrados, Multiplicidade.Todas, false, false, false, true);
                         }
                         else
-                            (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(lstEntidadesSelecionadas, entidadesFiltrados, ligacoesFiltrados, Multiplicidade.SemFiltro, false, false, false, true);
+                            (lstEntidades, lstLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(lstEntidadesSelecionadas, entidadesFiltrados, ligacoesFiltrados, Multiplicidade.Todas, false, false, false, true);
                         foreach (var entidade in lstEntidades)
                             if (!lstEntidadesExplodir.Any(x => x.HashDiscriminadores == entidade.HashDiscriminadores))
                                 lstEntidadesExplodir.Add(entidade);

@@ -9,10 +9,8 @@ using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Shared;
 using System.Windows.Controls;
 using _solrezo.UTILS;
-using _solrezo.Caseboard.UI.Grid;
 using Color = System.Windows.Media.Color;
 using Colors = System.Windows.Media.Colors;
-using VirtualizingWrapPanel = _solrezo.Caseboard.UI.Grid.VirtualizingWrapPanel;
 
 namespace _solrezo.Caseboard.UI.Analise;
 
@@ -107,14 +105,14 @@ public partial class GraficoMain : ChromelessWindow
                     valores.Add(valoresGrafico);
                 }
 
-                if (config.Filtro == GraficoFiltro.ORDENAR_MAIORES)
+                if (config.Filtro == GraficoFiltro.XMaiores)
                 {
                     // ValorFiltro is truncated to int, so 2.9 keeps 2 groups. The sort is stable,
                     // so tied counts keep their grouping order.
                     valores = valores.OrderByDescending(x => x.ValorYLabel).Take((int)config.ValorFiltro).ToList();
                 }
 
-                if (config.Filtro == GraficoFiltro.ORDENAR_MENORES)
+                if (config.Filtro == GraficoFiltro.XMenores)
                 {
                     valores = valores.OrderBy(x => x.ValorYLabel).Take((int)config.ValorFiltro).ToList();
                 }
@@ -177,12 +175,12 @@ public partial class GraficoMain : ChromelessWindow
                     valores.Add(valoresGrafico);
                 }
 
-                if (config.Filtro == GraficoFiltro.ORDENAR_MAIORES)
+                if (config.Filtro == GraficoFiltro.XMaiores)
                 {
                     valores = valores.OrderByDescending(x => x.ValorYLabel).Take((int)config.ValorFiltro).ToList();
                 }
 
-                if (config.Filtro == GraficoFiltro.ORDENAR_MENORES)
+                if (config.Filtro == GraficoFiltro.XMenores)
                 {
                     valores = valores.OrderBy(x => x.ValorYLabel).Take((int)config.ValorFiltro).ToList();
                 }

@@ -10,7 +10,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Interop;
-using _solrezo.Caseboard.Entities.Analise;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Tools.Windows.Buttons;
 using Syncfusion.UI.Xaml.Charts;

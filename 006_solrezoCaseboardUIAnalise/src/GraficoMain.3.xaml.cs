@@ -151,7 +151,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void RedimensionarEMover(object sender, MouseEventArgs e)
         {
             if (!redimensionando) { return; }
-            if (tipoBorda == GraficoTipoBorda.Padrao) { return; }
+            if (tipoBorda == GraficoTipoBorda.Nenhuma) { return; }
             if (GraficoSelecionado == null) { return; }
             if (e.LeftButton != MouseButtonState.Pressed) { redimensionando = false; return; }
 
@@ -175,7 +175,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 default:
                     return;
-                case GraficoTipoBorda.Maximizado:
+                case GraficoTipoBorda.Maximizar:
                     // Fills the canvas with a 2-pixel margin on each side, hence the 4 taken from
                     // each dimension.
                     Canvas.SetTop(GraficoSelecionado, 2);
@@ -185,7 +185,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
                 // This corner only moves the panel and leaves its size unchanged.
-                case GraficoTipoBorda.CantoNO: //noroeste
+                case GraficoTipoBorda.Movimentacao:
                     lt = Canvas.GetLeft(GraficoSelecionado) + eixoX;
                     tt = Canvas.GetTop(GraficoSelecionado) + eixoY;
                     // Top and Left are only set while positive, so a panel cannot be dragged past
@@ -199,7 +199,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     sizing_Offset_X += eixoX;
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
-                case GraficoTipoBorda.CantoSO: //sudoeste
+                case GraficoTipoBorda.SuperiorEsquerda:
                     // The height shrinks by the same delta that moves Top down, so the opposite
                     // edge of the panel stays where it is.
                     at = GraficoSelecionado.ActualHeight - eixoY;
@@ -221,7 +221,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     sizing_Offset_X += eixoX;
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
-                case GraficoTipoBorda.CantoNE: //nordeste
+                case GraficoTipoBorda.SuperiorDireita:
                     at = GraficoSelecionado.ActualHeight - eixoY;
                     lat = GraficoSelecionado.ActualWidth + eixoX;
                     if (at > 10)
@@ -237,7 +237,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     sizing_Offset_X += eixoX;
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
-                case GraficoTipoBorda.CantoSE: //sudeste
+                case GraficoTipoBorda.InferiorEsquerda:
                     at = GraficoSelecionado.ActualHeight + eixoY;
                     lat = GraficoSelecionado.ActualWidth - eixoX;
                     if (at > 10)
@@ -253,7 +253,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     sizing_Offset_X += eixoX;
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
-                case GraficoTipoBorda.CantoCOMPLETO: //todos
+                case GraficoTipoBorda.InferiorDireita:
                     at = GraficoSelecionado.ActualHeight + eixoY;
                     lat = GraficoSelecionado.ActualWidth + eixoX;
                     if (at > 10)
@@ -265,7 +265,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     sizing_Offset_X += eixoX;
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
-                case GraficoTipoBorda.COima:
+                case GraficoTipoBorda.Superior:
                     at = GraficoSelecionado.ActualHeight - eixoY;
                     if (at > 10)
                         GraficoSelecionado.Height = at;
@@ -277,7 +277,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     sizing_Offset_Y += eixoY;
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
-                case GraficoTipoBorda.CBAIXO:
+                case GraficoTipoBorda.Inferior:
                     at = GraficoSelecionado.ActualHeight + eixoY;
                     if (at > 10)
                         GraficoSelecionado.Height = at;
@@ -285,7 +285,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     sizing_Offset_Y += eixoY;
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
-                case GraficoTipoBorda.CLADODIREITO:
+                case GraficoTipoBorda.Direita:
                     lat = GraficoSelecionado.ActualWidth + eixoX;
                     if (lat > 10)
                         GraficoSelecionado.Width = lat;
@@ -293,7 +293,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     sizing_Offset_X += eixoX;
                     TesteMaximosDoCanvas(GraficoSelecionado);
                     break;
-                case GraficoTipoBorda.CLADOESQUERDO:
+                case GraficoTipoBorda.Esquerda:
                     lat = GraficoSelecionado.ActualWidth - eixoX;
                     lt = Canvas.GetLeft(GraficoSelecionado) + eixoX;
                     // Left only moves when the width change was accepted, so a panel at minimum

@@ -229,9 +229,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         foreach (var ligacaoEixoY in registroEixoXSegundaSerie.Value)
                         {
                             AtributoDesserializado atributoEixoY = ligacaoEixoY.AtributosDesserializados.FirstOrDefault(x => x.AtributoModelo.Nome == config.AtributoModeloEixoY.Nome);
-                            // exibicao: true asks AgrupamentoValor for the value form used for
-                            // display, which is the one summed below.
-                            var (valorAgrupamentoEixoY, valorOriginal) = AgrupamentoValor(atributoEixoY?.Valor, config.AgrupamentoEixoY, atributoY, exibicao: true);
+                            // retornaNull: true, as for every Y axis, so a missing value stays
+                            // null instead of becoming a placeholder.
+                            var (valorAgrupamentoEixoY, valorOriginal) = AgrupamentoValor(atributoEixoY?.Valor, config.AgrupamentoEixoY, atributoY, retornaNull: true);
 
 
                             // Every link in the category is counted, including those whose Y

@@ -260,11 +260,11 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (config.AgrupamentoEixoY)
             {
-                case GraficoAgrupamentoEixos.QUANTIDADE:
+                case GraficoAgrupamentoEixos.Contagem:
                     return "ValorYContagem";
-                case GraficoAgrupamentoEixos.SOMA:
+                case GraficoAgrupamentoEixos.Soma:
                     return "ValorYSoma";
-                case GraficoAgrupamentoEixos.MEDIA:
+                case GraficoAgrupamentoEixos.Media:
                 // All of the statistical aggregations share ValorYCalculado. That value is left at
                 // 0 in this method, so it must be filled in elsewhere before it is meaningful.
                 case GraficoAgrupamentoEixos.MEDIANA:

@@ -73,7 +73,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // type with no matching case adds no series and raises no error.
                 switch (tipo)
                 {
-                    case TiposGraficos.ColunasAgrupadas:
+                    case TiposGraficos.Colunas:
                         var seriesColunas = new SerieColunas();
                         // These four model fields come from the first item after any X sort above.
                         // If the items differed, a different sort could copy different metadata.

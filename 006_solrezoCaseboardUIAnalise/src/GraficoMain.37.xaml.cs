@@ -60,21 +60,21 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (atributoModelo.Tipo)
                     {
-                        case TipoDeDado.Date:
-                        case TipoDeDado.Time:
-                        case TipoDeDado.DateTime:
+                        case TipoDeDado.Data:
+                        case TipoDeDado.Hora:
+                        case TipoDeDado.DataHora:
                             valor = new DateTime(1901, 1, 1);
                             break;
                         case TipoDeDado.Latitude:
                         case TipoDeDado.Longitude:
-                        case TipoDeDado.Currency:
+                        case TipoDeDado.Valor:
                             valor = 0;
                             break;
-                        case TipoDeDado.Logic:
+                        case TipoDeDado.SimNao:
                             valor = false;
                             break;
-                        case TipoDeDado.Numeric:
-                        case TipoDeDado.UFLocalidade:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Texto:
                         default:
                             valor = Lang.Label("Nao_informado");
                             break;
@@ -86,7 +86,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             // Only date/time, coordinate and currency values go through grouping. Every other type
             // is returned unchanged with a key of 0, including Numeric.
-            if (atributoModelo.Tipo is not (TipoDeDado.Date or TipoDeDado.Time or TipoDeDado.DateTime or TipoDeDado.Latitude or TipoDeDado.Longitude or TipoDeDado.Currency))
+            if (atributoModelo.Tipo is not (TipoDeDado.Data or TipoDeDado.Hora or TipoDeDado.DataHora or TipoDeDado.Latitude or TipoDeDado.Longitude or TipoDeDado.Valor))
                 return (valor, 0);
             switch (agrupamento)
             {
@@ -108,7 +108,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case GraficoAgrupamentoEixos.Dia:
                     var dia = Convert.ToDateTime(valor);
                     return (dia.Day.ToString("00"), Convert.ToDouble(dia.Day));
-                case GraficoAgrupamentoEixos.DiaDaSemana:
+                case GraficoAgrupamentoEixos.DiaSemana:
                     return (StringHelper.RetornaDiaDaSemana((int)Convert.ToDateTime(valor).DayOfWeek), Convert.ToDouble((int)Convert.ToDateTime(valor).DayOfWeek));
                 case GraficoAgrupamentoEixos.Mes:
                     return (StringHelper.RetornaMesAbreviado(Convert.ToDateTime(valor).Month), Convert.ToDouble(Convert.ToDateTime(valor).Month));
@@ -186,7 +186,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void CalculaMedia(SfChart grafico)
         {
-            using (new WaitCursor(TipoCursor.Wait))
+            using (new WaitCursor(TipoCursor.Grafico))
             {
                 ConfiguracoesGrafico config = ((ConfiguracoesGrafico)grafico.Tag);
 
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void CalculaMediana(SfChart grafico)
         {
-            using (new WaitCursor(TipoCursor.Wait))
+            using (new WaitCursor(TipoCursor.Grafico))
             {
                 ConfiguracoesGrafico config = ((ConfiguracoesGrafico)grafico.Tag);
 
@@ -336,7 +336,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void CalculaModa(SfChart grafico)
         {
-            using (new WaitCursor(TipoCursor.Wait))
+            using (new WaitCursor(TipoCursor.Grafico))
             {
                 ConfiguracoesGrafico config = ((ConfiguracoesGrafico)grafico.Tag);
 
@@ -427,7 +427,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void CalculaDesvioPadrao(SfChart grafico)
         {
-            using (new WaitCursor(TipoCursor.Wait))
+            using (new WaitCursor(TipoCursor.Grafico))
             {
                 ConfiguracoesGrafico config = ((ConfiguracoesGrafico)grafico.Tag);
                 // The buttons are refreshed here, before the old lines are removed, unlike the
@@ -521,7 +521,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void RemoveOperacoes(SfChart grafico)
         {
-            using (new WaitCursor(TipoCursor.Wait))
+            using (new WaitCursor(TipoCursor.Grafico))
             {
                 grafico.Annotations.Clear();
                 this.RemoverRegressao(grafico);

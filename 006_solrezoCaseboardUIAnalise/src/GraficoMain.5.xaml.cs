@@ -101,13 +101,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (Configuracoes.MarcaDagua.PosicaoVertical)
             {
-                case GraficoPosicaoMarcaDaguaVertical.Topo:
+                case GraficoPosicaoMarcaDaguaVertical.Acima:
                     Canvas.SetTop(marcaDagua, 4);
                     break;
                 case GraficoPosicaoMarcaDaguaVertical.Centro:
                     Canvas.SetTop(marcaDagua, cnvAreaGraficos.ActualHeight / 2 - marcaDagua.ActualHeight / 2);
                     break;
-                case GraficoPosicaoMarcaDaguaVertical.Fundo:
+                case GraficoPosicaoMarcaDaguaVertical.Abaixo:
                     // Bottom alignment keeps a 4-unit gap, matching the 4-unit offset used for Top
                     // and Left.
                     Canvas.SetTop(marcaDagua, cnvAreaGraficos.ActualHeight - marcaDagua.ActualHeight - 4);
@@ -138,13 +138,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (Configuracoes.MarcaDagua.PosicaoVertical)
             {
-                case GraficoPosicaoMarcaDaguaVertical.Topo:
+                case GraficoPosicaoMarcaDaguaVertical.Acima:
                     Canvas.SetTop(marcaDagua, 4);
                     break;
                 case GraficoPosicaoMarcaDaguaVertical.Centro:
                     Canvas.SetTop(marcaDagua, cnvAreaGraficos.ActualHeight / 2 - marcaDagua.ActualHeight / 2);
                     break;
-                case GraficoPosicaoMarcaDaguaVertical.Fundo:
+                case GraficoPosicaoMarcaDaguaVertical.Abaixo:
                     Canvas.SetTop(marcaDagua, cnvAreaGraficos.ActualHeight - marcaDagua.ActualHeight - 4);
                     break;
             }
@@ -212,19 +212,19 @@ namespace _solrezo.Caseboard.UI.Analise
             // default.
             switch (configuracoesGrafico.PosicaoLegenda)
             {
-                case GraficoPosicaoLegenda.Right:
+                case GraficoPosicaoLegenda.Direita:
                     chartLegend.DockPosition = ChartDock.Right;
                     break;
-                case GraficoPosicaoLegenda.Left:
+                case GraficoPosicaoLegenda.Esquerda:
                     chartLegend.DockPosition = ChartDock.Left;
                     break;
-                case GraficoPosicaoLegenda.Top:
+                case GraficoPosicaoLegenda.Acima:
                     chartLegend.DockPosition = ChartDock.Top;
                     break;
-                case GraficoPosicaoLegenda.Bottom:
+                case GraficoPosicaoLegenda.Abaixo:
                     chartLegend.DockPosition = ChartDock.Bottom;
                     break;
-                case GraficoPosicaoLegenda.Float:
+                case GraficoPosicaoLegenda.Flutuante:
                     chartLegend.DockPosition = ChartDock.Floating;
                     break;
             }
@@ -258,7 +258,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Image-bank attributes are excluded for entities. Only editable, visible
                     // attributes are shown.
-                    foreach (AtributoModelo atributoModelo in entidadeModelo.Atributos.Where(x => x.Editavel && x.Visivel && x.Tipo != TipoDeDado.ImagemBanco).ToList())
+                    foreach (AtributoModelo atributoModelo in entidadeModelo.Atributos.Where(x => x.Editavel && x.Visivel && x.Tipo != TipoDeDado.FotoIdentificacao).ToList())
                     {
                         TreeViewItem tviAtributo = new TreeViewItem { Header = new UCTreeviewItemHeader(atributoModelo.NomeExibicao, "AtributoEspecifico"), Tag = atributoModelo };
                         tviAtributo.MouseMove += TviAtributo_MouseMove;

@@ -21,13 +21,13 @@ namespace _solrezo.Caseboard.UI.Analise
             // The chart's Tag must hold a ConfiguracoesGrafico, or this cast throws.
             ConfiguracoesGrafico configuracoesGrafico = (ConfiguracoesGrafico)grafico.Tag;
 
-            ObjetoModelo objetoEixoXPrimeiraSerie = configuracoesGrafico.ObjetoEixoXPrimeiraSerie;
+            ObjetoModelo objetoEixoXPrimeiraSerie = (ObjetoModelo)configuracoesGrafico.ObjetoEixoXPrimeiraSerie;
             AtributoModelo atributoModeloEixoXPrimeriaSerie = configuracoesGrafico.AtributoModeloEixoXPrimeriaSerie;
 
-            ObjetoModelo objetoEixoXSegundaSerie = configuracoesGrafico.ObjetoEixoXSegundaSerie;
+            ObjetoModelo objetoEixoXSegundaSerie = (ObjetoModelo)configuracoesGrafico.ObjetoEixoXSegundaSerie;
             AtributoModelo atributoModeloEixoXSegundaSerie = configuracoesGrafico.AtributoModeloEixoXSegundaSerie;
 
-            ObjetoModelo objetoEixoY = configuracoesGrafico.ObjetoEixoY;
+            ObjetoModelo objetoEixoY = (ObjetoModelo)configuracoesGrafico.ObjetoEixoY;
             AtributoModelo atributoModeloEixoY = configuracoesGrafico.AtributoModeloEixoY;
 
             UCDropDownAdministrarSeries ucDDA = (UCDropDownAdministrarSeries)ucGrafico.ddwAdministrarSeries.Content;

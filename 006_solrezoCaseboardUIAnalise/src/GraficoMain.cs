@@ -5,7 +5,6 @@ using System.Windows.Input;
 using System.Windows.Media.Media3D;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI;
-using _solrezo.Caseboard.UI.Utils;
 using Alturos.Yolo;
 using DlibDotNet;
 using DocumentFormat.OpenXml.Wordprocessing;

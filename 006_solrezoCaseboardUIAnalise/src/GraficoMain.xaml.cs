@@ -1,5 +1,6 @@
 using _solrezo.Caseboard.Entities;
 using static _solrezo.Caseboard.Entities.Grafico;
+using _solrezo.Languages;
 using _solrezo.UTILS;
 using Alturos.Yolo;
 using DlibDotNet;
@@ -48,7 +49,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public bool AbrindoPropriedades { get; set; }
         public bool redimensionando = false;
-        public GraficoTipoBorda tipoBorda = GraficoTipoBorda.TemAlturaLargura;
+        public GraficoTipoBorda tipoBorda = GraficoTipoBorda.Nenhuma;
 
         /// <summary>
         /// The first overload takes the rectangle by reference because the native function expects
@@ -105,37 +106,27 @@ namespace _solrezo.Caseboard.UI.Analise
         /// as numeric here alongside whole numbers. Adding a type to TiposData without adding it
         /// here keeps it off numeric axes.
         /// </summary>
-        public List<TipoDeDado> TiposNumericos = new List<TipoDeDado>() { new TipoDeDado(TipoDeDado._TIPO_DATA_GREGORIANO, Icones.data_1), new TipoDeDado(TipoDeDado._TIPO_DATAHORA_COMPLETA, Icones.DataHora_2), new TipoDeDado(TipoDeDado._TIPO_HORA, Icones.data_3), new TipoDeDado(TipoDeDado._TIPO_NUMERO_INTEIRO, Icones.datatype_numeric_2) };
+        public List<TipoDeDado> TiposNumericos = new List<TipoDeDado>() { TipoDeDado.Data, TipoDeDado.DataHora, TipoDeDado.Hora, TipoDeDado.NumeroInteiro };
         /// <summary>
         /// This holds the date and time types only. It is a subset of TiposNumericos minus the
         /// whole number type.
         /// </summary>
-        public List<TipoDeDado> TiposData = new List<TipoDeDado>() { new TipoDeDado(TipoDeDado._TIPO_DATA_GREGORIANO, Icones.data_1), new TipoDeDado(TipoDeDado._TIPO_DATAHORA_COMPLETA, Icones.DataHora_2), new TipoDeDado(TipoDeDado._TIPO_HORA, Icones.data_3) };
+        public List<TipoDeDado> TiposData = new List<TipoDeDado>() { TipoDeDado.Data, TipoDeDado.DataHora, TipoDeDado.Hora };
 
         /// <summary>
-        /// Text fields offer only the single grouping or the alphabetical grouping. The unique
-        /// grouping is listed first in every grouping list.
+        /// The grouping lists of Entities' GraficoAgrupamentos: text fields are counted; the first
+        /// item of each list is the default grouping.
         /// </summary>
-        public List<GraficoAgrupamentos> ListaAgrupamentoTexto = new List<GraficoAgrupamentos>() {
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_UNICO),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_ORDENS_ALFABETICAS) };
+        public List<GraficoAgrupamentos> ListaAgrupamentoTexto = GraficoAgrupamentos.GetAgrupamentosTexto();
 
         /// <summary>
-        /// Numeric fields add regular and irregular value intervals to the unique grouping.
+        /// Numeric fields add sums, percentages and the average to the count.
         /// </summary>
-        public List<GraficoAgrupamentos> ListaAgrupamentoNumerico = new List<GraficoAgrupamentos>() {
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_UNICO),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_INTERVALOS_REGULARES_DE_VALORES),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_INTERVALOS_IRREGULARES_DE_VALORES) };
+        public List<GraficoAgrupamentos> ListaAgrupamentoNumerico = GraficoAgrupamentos.GetAgrupamentosNumericos();
         /// <summary>
-        /// Date fields mirror the numeric options but use date intervals instead of value
-        /// intervals.
+        /// Date fields group by date, hour, day, month, year and their combinations.
         /// </summary>
-        public List<GraficoAgrupamentos> ListaAgrupamentoData = new List<GraficoAgrupamentos>() {
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_UNICO),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_INTERVALOS_REGULARES_DE_DATAS),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_INTERVALOS_IRREGULARES_DE_DATAS)
-        };
+        public List<GraficoAgrupamentos> ListaAgrupamentoData = GraficoAgrupamentos.GetAgrupamentosData();
 
         /// <summary>
         /// These are the two fixed root nodes of the tree, one for entities and one for links. They
@@ -234,6 +225,26 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
         public GraficoConfiguracoesGerais Configuracoes { get; set; }
+
+        /// <summary>
+        /// The constructor that the others chain to: the view, the window's look, an empty chart
+        /// set, the shared drop polygons, the command bindings and the drop-down fields.
+        /// </summary>
+        public GraficoMain()
+        {
+            InitializeComponent();
+            TituloJanela = Lang.Label("Grafico");
+            IconeJanela = "Grafico";
+            Topo = "Topo_Grafico";
+            CorJanela = Application.Current.Resources["CorGrafico"] as SolidColorBrush;
+            Background = CorJanela;
+            Configuracoes = new GraficoConfiguracoesGerais();
+            _objetosTemp = new List<Objeto>();
+            PoligonoEixoX = new Polygon();
+            PoligonoEixoY = new Polygon();
+            CarregarEventosRoteados();
+            AdicionarEventosAosComponentesDeDrop();
+        }
 
         /// <summary>
         /// This must run before the ribbon and menus try to execute these commands. A routed

@@ -377,10 +377,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     case GraficoPosicaoMarcaDaguaVertical.Centro:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Center;
                         break;
-                    case GraficoPosicaoMarcaDaguaVertical.Superior:
+                    case GraficoPosicaoMarcaDaguaVertical.Acima:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Top;
                         break;
-                    case GraficoPosicaoMarcaDaguaVertical.Inferior:
+                    case GraficoPosicaoMarcaDaguaVertical.Abaixo:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Bottom;
                         break;
                 }

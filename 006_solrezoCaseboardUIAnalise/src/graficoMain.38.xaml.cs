@@ -97,7 +97,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // The wait cursor lasts only as long as this using block and is restored when the
             // block exits, including on the early returns and on exceptions.
-            using (new WaitCursor(TipoCursor.Aguarde))
+            using (new WaitCursor(TipoCursor.Grafico))
             {
                 var config = (ConfiguracoesGrafico)grafico.Tag;
 
@@ -124,16 +124,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     case GraficoTipoRegressao.Linear:
                         trendline.Type = TrendlineType.Linear;
                         break;
-                    case GraficoTipoRegressao.Exponential:
+                    case GraficoTipoRegressao.Exponencial:
                         trendline.Type = TrendlineType.Exponential;
                         break;
-                    case GraficoTipoRegressao.Polynomial:
+                    case GraficoTipoRegressao.Polinomial:
                         trendline.Type = TrendlineType.Polynomial;
                         break;
-                    case GraficoTipoRegressao.Logarithmic:
+                    case GraficoTipoRegressao.Logaritmica:
                         trendline.Type = TrendlineType.Logarithmic;
                         break;
-                    case GraficoTipoRegressao.Power:
+                    case GraficoTipoRegressao.Potencia:
                         trendline.Type = TrendlineType.Power;
                         break;
                     default:
@@ -310,7 +310,7 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (operacao)
             {
                 case GraficoOperacoes.GraficoAdornmentEstatisticaSoma:
-                case GraficoOperacoes.GraficoAdornmentEstatisticaMedia:
+                case GraficoOperacoes.Media:
                 case GraficoOperacoes.GraficoAdornmentEstatisticaMaximo:
                 case GraficoOperacoes.GraficoAdornmentEstatisticaMinimo:
                     ador.AdornmentsPosition = Syncfusion.UI.Xaml.Charts.AdornmentsPosition.Top;
