@@ -541,7 +541,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (ArquivoBancoDeDados != null)
             {
                 //Le o array byte de banco de dados transforma em string, decifra a string, passa para Json e deserealiza o gráfico.
-                var graficoConfiguracoesGerais = Serializador.DesserializarGrafico(JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoBancoDeDados.ArquivoBinario), "<cipher-key>")), App.ConfiguracaoCaseboard.PaletasPersonalizadas, false);
+                var graficoConfiguracoesGerais = Serializador.DesserializarGrafico(JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoBancoDeDados.ArquivoBinario), ChaveCriptografia)), App.ConfiguracaoCaseboard.PaletasPersonalizadas, false);
                 AbrirGraficos(graficoConfiguracoesGerais, false);
             }
 

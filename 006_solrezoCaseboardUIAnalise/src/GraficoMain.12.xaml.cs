@@ -641,7 +641,7 @@ public partial class GraficoMain : ChromelessWindow
             // The file is decrypted with the fixed key and parsed as JSON. Any failure here,
             // including a wrong key or bad JSON, shows a generic "wrong or corrupted file" message
             // with the path.
-            JObject retorno = JObject.Parse(_solrezo.Caseboard.SEC.Crypto4sec.Decifrar(File.ReadAllText(ArquivoGraficoPath), "<CHAVE_ARQUIVO_GRAFICO>"));
+            JObject retorno = JObject.Parse(_solrezo.Caseboard.SEC.Crypto4sec.Decifrar(File.ReadAllText(ArquivoGraficoPath), ChaveCriptografia));
             AbrirGraficos(Serializador.DesserializarGrafico(retorno, App.ConfiguracaoCaseboard.PaletasPersonalizadas, false), false);
             return;
         }
@@ -695,7 +695,7 @@ public partial class GraficoMain : ChromelessWindow
                 ArquivoGraficoPath = saveFileDialog.FileName;
             }
 
-            string retorno = _solrezo.Caseboard.SEC.Crypto4sec.Cifrar(Serializador.SerializarGrafico(Configuracoes, false).ToString(), "<CHAVE_ARQUIVO_GRAFICO>");
+            string retorno = _solrezo.Caseboard.SEC.Crypto4sec.Cifrar(Serializador.SerializarGrafico(Configuracoes, false).ToString(), ChaveCriptografia);
             File.WriteAllText(ArquivoGraficoPath, retorno);
             CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
         }

@@ -174,7 +174,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The stored bytes are read as UTF-8 text, decrypted, and only then parsed as
                 // JSON. A wrong encoding, a failed decryption or malformed JSON all throw, and the
                 // catch below reports them as an incorrect or corrupted file.
-                var CanvasStringSerializado = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoBancoDeDados.ArquivoBinario), "CHAVE_ARQUIVO_PLACEHOLDER"));
+                var CanvasStringSerializado = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoBancoDeDados.ArquivoBinario), ChaveCriptografia));
                 AbrirGraficos(Serializador.DesserializarGrafico(CanvasStringSerializado, App.ConfiguracaoCaseboard.PaletasPersonalizadas));
             }
             catch (Exception ex)
@@ -197,7 +197,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 new WaitCursor(TipoCursor.Grafico);
                 // This follows the same decrypt-then-parse path as the database constructor, but
                 // the bytes come from the local file path instead of the stored record.
-                var CanvasStringSerializado = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(File.ReadAllBytes(arquivoMaquina)), "CHAVE_ARQUIVO_PLACEHOLDER"));
+                var CanvasStringSerializado = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(File.ReadAllBytes(arquivoMaquina)), ChaveCriptografia));
                 AbrirGraficos(Serializador.DesserializarGrafico(CanvasStringSerializado, App.ConfiguracaoCaseboard.PaletasPersonalizadas));
             }
             catch (Exception ex)

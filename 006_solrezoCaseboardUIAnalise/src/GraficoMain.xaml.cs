@@ -66,6 +66,12 @@ namespace _solrezo.Caseboard.UI.Analise
         [DllImport("user32.dll")]
         static extern void ClipCursor(IntPtr rect);
 
+        /// <summary>
+        /// The one key of the chart sets, in files and in the database: what a save writes, an
+        /// open reads.
+        /// </summary>
+        private const string ChaveCriptografia = "CHAVE_ARQUIVO_PLACEHOLDER";
+
         public object JanelaChamadora { get; set; }
 
         private List<LigacaoAtributosDesserializados> LigacoesDesserializadas { get; set; }
