@@ -5,7 +5,6 @@ using _solrezo.UTILS;
 using Syncfusion.Data;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
-using Syncfusion.UI.Xaml.Grid.Helpers;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;

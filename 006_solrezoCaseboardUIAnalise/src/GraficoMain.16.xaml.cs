@@ -243,6 +243,29 @@ namespace _solrezo.Caseboard.UI.Analise
 
       
         /// <summary>
+        /// A series box of the filter drop-down: unchecking puts its label in FiltrosRemocao,
+        /// checking takes it out, and the chart is rebuilt without the removed labels.
+        /// </summary>
+        private void CkSerie_Checked(object sender, RoutedEventArgs e, SfChart grafico, UCDropDownGraficoFiltros ucFiltros)
+        {
+            try
+            {
+                ConfiguracoesGrafico config = (ConfiguracoesGrafico)grafico.Tag;
+                CheckBox caixa = (CheckBox)sender;
+                string rotulo = caixa.Content.ToString();
+                if (caixa.IsChecked == true)
+                    config.FiltrosRemocao.Remove(rotulo);
+                else if (!config.FiltrosRemocao.Contains(rotulo))
+                    config.FiltrosRemocao.Add(rotulo);
+                this.RemontarGrafico(grafico, config.TipoGrafico, false);
+            }
+            catch (Exception exception)
+            {
+                CbMessageBox.Show(exception.Message);
+            }
+        }
+
+        /// <summary>
         /// Threshold filters only need the calculated values reprocessed on the existing chart,
         /// without rebuilding it.
         /// </summary>

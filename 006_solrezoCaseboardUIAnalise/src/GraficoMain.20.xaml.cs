@@ -292,6 +292,23 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
+        private void CkEixoYVisivel_Checked(object sender, RoutedEventArgs e, SfChart grafico)
+        {
+            try
+            {
+                if (this.AbrindoPropriedades)
+                    return;
+
+                ConfiguracoesGrafico configuracoesGrafico = grafico.Tag as ConfiguracoesGrafico;
+                configuracoesGrafico.EixoYVisivel = (sender as System.Windows.Controls.CheckBox).IsChecked == true;
+                grafico.SecondaryAxis.Visibility = configuracoesGrafico.EixoYVisivel ? Visibility.Visible : Visibility.Collapsed;
+            }
+            catch (Exception ex)
+            {
+                CbMessageBox.Show(ex.Message);
+            }
+        }
+
         private void CkEixoXLinhasVisiveis_Checked(object sender, RoutedEventArgs e, SfChart grafico, UCGraficoConfiguracoes ucConfiguracoes)
         {
             try

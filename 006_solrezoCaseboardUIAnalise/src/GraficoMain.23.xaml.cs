@@ -116,11 +116,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 ContextMenuHelper.CriarItem(Lang.Label("Duplicar"), cmContexto, "Checkin_Banco_Temporario", (s, e) => cmDuplicar_Click(s, e, grafico));
                 ContextMenuHelper.CriarSeparador(cmContexto);
                 MenuItem miExplodir = ContextMenuHelper.CriarItem(Lang.Label("Explodir"), cmContexto, "Explodir", null);
-                // Data-source checkboxes start checked, so by default all three sources are
-                // queried.
-                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Base_de_Inteligencia"), "BaseInteligencia", miExplodir, "Logomarca_Caseboard", null, true, new RoutedEventHandler(CbBaseDeInteligencia_Checked));
-                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Bases_Integradas"), "BasesIntegradas", miExplodir, "BasesIntegradas_Cor", null, true, new RoutedEventHandler(CbBaseIntegrada_Checked));
-                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Banco_Temporario"), "BancoTemporario", miExplodir, "BancoTemporario_Cor", null, true, new RoutedEventHandler(CbBancosTemporarios_Checked));
+                // The data-source checkboxes keep their own state, which
+                // GetOpcoesSelecionarBancosExplodir reads when the expand runs.
+                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Base_de_Inteligencia"), "BaseInteligencia", miExplodir, "Logomarca_Caseboard", null, true);
+                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Bases_Integradas"), "BasesIntegradas", miExplodir, "BasesIntegradas_Cor", null, true);
+                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Banco_Temporario"), "BancoTemporario", miExplodir, "BancoTemporario_Cor", null, true);
                 ContextMenuHelper.CriarSeparador(miExplodir);
                 ContextMenuHelper.CriarItem(Lang.Label("Explodir"), miExplodir, "Explodir", (s, e) => MiExecutarExplodir_Click(s, e, grafico));
                 // The filtered expand sits at the top level rather than under the expand submenu,

@@ -5,8 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
-using Syncfusion.UI.Xaml.Grid.RowFilter;
-using Syncfusion.UI.Xaml.TreeGrid.Filtering;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;

@@ -11,7 +11,6 @@ using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.UI.Xaml.TreeGrid;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
-using Syncfusion.XlsIO;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -9,7 +9,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
-using Syncfusion.UI.Xaml.PropertyGrid;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -22,8 +21,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Syncfusion.PdfViewer.Windows;
-using Syncfusion.Windows.Controls.Notification;
 using Path = System.IO.Path;
 using Bitmap = System.Drawing.Bitmap;
 using Syncfusion.Windows.Tools.Controls;
@@ -32,8 +29,6 @@ using System.Drawing;
 using Point = System.Windows.Point;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using Brush = System.Windows.Media.Brush;
-using Syncfusion.PdfViewer.Base;
-using Syncfusion.WPF.Controls.PdfViewer;
 using Syncfusion.Windows.PdfViewer;
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -65,12 +60,6 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         [DllImport("user32.dll")]
         static extern void ClipCursor(IntPtr rect);
-
-        /// <summary>
-        /// The one key of the chart sets, in files and in the database: what a save writes, an
-        /// open reads.
-        /// </summary>
-        private const string ChaveCriptografia = "CHAVE_ARQUIVO_PLACEHOLDER";
 
         public object JanelaChamadora { get; set; }
 
