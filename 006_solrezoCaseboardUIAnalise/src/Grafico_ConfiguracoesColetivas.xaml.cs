@@ -300,15 +300,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 switch (posicao)
                 {
-                    case GraficoPosicaoMarcaDaguaVertical.Embaixo:
+                    case GraficoPosicaoMarcaDaguaVertical.Acima:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Top;
                         break;
 
-                    case GraficoPosicaoMarcaDaguaVertical.Meio:
+                    case GraficoPosicaoMarcaDaguaVertical.Centro:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Center;
                         break;
 
-                    case GraficoPosicaoMarcaDaguaVertical.Topo:
+                    case GraficoPosicaoMarcaDaguaVertical.Abaixo:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Bottom;
                         break;
                 }
@@ -452,23 +452,23 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (posicao)
                     {
-                        case GraficoPosicaoLegenda.Topo:
+                        case GraficoPosicaoLegenda.Acima:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Top;                            
                             break;
 
-                        case GraficoPosicaoLegenda.Embaixo:
+                        case GraficoPosicaoLegenda.Abaixo:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Bottom;
                             break;
 
-                        case GraficoPosicaoLegenda.Esquerdo:
+                        case GraficoPosicaoLegenda.Direita:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Right;
                             break;
 
-                        case GraficoPosicaoLegenda.Direito:
+                        case GraficoPosicaoLegenda.Esquerda:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Left;
                             break;
 
-                        case GraficoPosicaoLegenda.Nenhum:
+                        case GraficoPosicaoLegenda.Flutuante:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Floating;
                             break;
                     }
@@ -715,22 +715,22 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Values not listed leave the axis unchanged, though the setting is still stored.
                 switch (cfgGrafico.EixoXRotuloPosicao)
                 {
-                    case GraficoPosicaoVertical.Topo:
+                    case GraficoPosicaoVertical.AcimaInterno:
                         ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = true;
                         ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Inside;
                         break;
 
-                    case GraficoPosicaoVertical.TopoInterno:
+                    case GraficoPosicaoVertical.AcimaExterno:
                         ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = true;
                         ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Outside;
                         break;
 
-                    case GraficoPosicaoVertical.Embaixo:
+                    case GraficoPosicaoVertical.AbaixoInterno:
                         ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = false;
                         ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Inside;
                         break;
 
-                    case GraficoPosicaoVertical.EmbaixoInterno:
+                    case GraficoPosicaoVertical.AbaixoExterno:
                         ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = false;
                         ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Outside;
                         break;

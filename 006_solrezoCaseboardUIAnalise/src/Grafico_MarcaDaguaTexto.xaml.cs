@@ -243,18 +243,18 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             cbMarcaDaguaPosicaoVertical.Items.Clear();
             ComboBoxItem top = new ComboBoxItem();
-            top.Content = Lang.Label(GraficoPosicaoMarcaDaguaVertical.Top.ToString());
-            top.Tag = GraficoPosicaoMarcaDaguaVertical.Top;
+            top.Content = Lang.Label(GraficoPosicaoMarcaDaguaVertical.Acima.ToString());
+            top.Tag = GraficoPosicaoMarcaDaguaVertical.Acima;
             cbMarcaDaguaPosicaoVertical.Items.Add(top);
 
             ComboBoxItem middle = new ComboBoxItem();
-            middle.Content = Lang.Label(GraficoPosicaoMarcaDaguaVertical.Middle.ToString());
-            middle.Tag = GraficoPosicaoMarcaDaguaVertical.Middle;
+            middle.Content = Lang.Label(GraficoPosicaoMarcaDaguaVertical.Centro.ToString());
+            middle.Tag = GraficoPosicaoMarcaDaguaVertical.Centro;
             cbMarcaDaguaPosicaoVertical.Items.Add(middle);
 
             ComboBoxItem bottom = new ComboBoxItem();
-            bottom.Content = Lang.Label(GraficoPosicaoMarcaDaguaVertical.Bottom.ToString());
-            bottom.Tag = GraficoPosicaoMarcaDaguaVertical.Bottom;
+            bottom.Content = Lang.Label(GraficoPosicaoMarcaDaguaVertical.Abaixo.ToString());
+            bottom.Tag = GraficoPosicaoMarcaDaguaVertical.Abaixo;
             cbMarcaDaguaPosicaoVertical.Items.Add(bottom);
         }
 
@@ -266,18 +266,18 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             cbMarcaDaguaPosicaoHorizontal.Items.Clear();
             ComboBoxItem left = new ComboBoxItem();
-            left.Content = Lang.Label(GraficoPosicaoMarcaDaguaHorizontal.Left.ToString());
-            left.Tag = GraficoPosicaoMarcaDaguaHorizontal.Left;
+            left.Content = Lang.Label(GraficoPosicaoMarcaDaguaHorizontal.Esquerda.ToString());
+            left.Tag = GraficoPosicaoMarcaDaguaHorizontal.Esquerda;
             cbMarcaDaguaPosicaoHorizontal.Items.Add(left);
 
             ComboBoxItem center = new ComboBoxItem();
-            center.Content = Lang.Label(GraficoPosicaoMarcaDaguaHorizontal.Center.ToString());
-            center.Tag = GraficoPosicaoMarcaDaguaHorizontal.Center;
+            center.Content = Lang.Label(GraficoPosicaoMarcaDaguaHorizontal.Centro.ToString());
+            center.Tag = GraficoPosicaoMarcaDaguaHorizontal.Centro;
             cbMarcaDaguaPosicaoHorizontal.Items.Add(center);
 
             ComboBoxItem right = new ComboBoxItem();
-            right.Content = Lang.Label(GraficoPosicaoMarcaDaguaHorizontal.Right.ToString());
-            right.Tag = GraficoPosicaoMarcaDaguaHorizontal.Right;
+            right.Content = Lang.Label(GraficoPosicaoMarcaDaguaHorizontal.Direita.ToString());
+            right.Tag = GraficoPosicaoMarcaDaguaHorizontal.Direita;
             cbMarcaDaguaPosicaoHorizontal.Items.Add(right);
         }
         /// <summary>
@@ -311,15 +311,15 @@ namespace _solrezo.Caseboard.UI.Analise
             MarcaDagua.InvalidateMeasure();
 
             switch (ConfigMarcaDagua.PosicaoHorizontal) {
-                case GraficoPosicaoMarcaDaguaHorizontal.Left:
+                case GraficoPosicaoMarcaDaguaHorizontal.Esquerda:
                     Canvas.SetLeft(MarcaDagua, 4);
                     break;
-                case GraficoPosicaoMarcaDaguaHorizontal.Center:
+                case GraficoPosicaoMarcaDaguaHorizontal.Centro:
                     // Centres the text. For example, a canvas 800 wide and text 200 wide gives a
                     // left of 800/2 - 200/2 = 300.
                     Canvas.SetLeft(MarcaDagua, CanvasGraficos.ActualWidth/2 - MarcaDagua.ActualWidth/2);
                     break;
-                case GraficoPosicaoMarcaDaguaHorizontal.Right:
+                case GraficoPosicaoMarcaDaguaHorizontal.Direita:
                     // Right edge with a 30 unit gap. For example, 800 - 30 - 200 = 570.
                     Canvas.SetLeft(MarcaDagua, CanvasGraficos.ActualWidth - 30 - MarcaDagua.ActualWidth);
                     break;
@@ -327,13 +327,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (ConfigMarcaDagua.PosicaoVertical)
             {
-                case GraficoPosicaoMarcaDaguaVertical.Top:
+                case GraficoPosicaoMarcaDaguaVertical.Acima:
                     Canvas.SetTop(MarcaDagua, 4);
                     break;
-                case GraficoPosicaoMarcaDaguaVertical.Middle:
+                case GraficoPosicaoMarcaDaguaVertical.Centro:
                     Canvas.SetTop(MarcaDagua, CanvasGraficos.ActualHeight/2 - MarcaDagua.ActualHeight/2);
                     break;
-                case GraficoPosicaoMarcaDaguaVertical.Bottom:
+                case GraficoPosicaoMarcaDaguaVertical.Abaixo:
                     // Bottom edge with a 4 unit gap. For example, a canvas 400 high and text 50
                     // high gives 400 - 50 - 4 = 346.
                     Canvas.SetTop(MarcaDagua, CanvasGraficos.ActualHeight - MarcaDagua.ActualHeight - 4);

@@ -71,90 +71,90 @@ namespace _solrezo.Caseboard.UI.Analise
         private void bordaSuperior_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (e.ClickCount == 2)
-                DefineMaximo(GraficoTipoBorda.EspacoSuperior);
+                DefineMaximo(GraficoTipoBorda.Superior);
             else
             {
                 // The position is taken relative to the canvas, not this control, so JanelaGrafico
                 // gets canvas coordinates.
                 Point ponto = e.GetPosition(CanvasAtual);
-                DefinePontoNoCanvas(ponto, GraficoTipoBorda.EspacoSuperior);
+                DefinePontoNoCanvas(ponto, GraficoTipoBorda.Superior);
             }
         }
 
         private void bordaInferior_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (e.ClickCount == 2)
-                DefineMaximo(GraficoTipoBorda.EspacoInferior);
+                DefineMaximo(GraficoTipoBorda.Inferior);
             else
             {
                 Point ponto = e.GetPosition(CanvasAtual);
-                DefinePontoNoCanvas(ponto, GraficoTipoBorda.EspacoInferior);
+                DefinePontoNoCanvas(ponto, GraficoTipoBorda.Inferior);
             }
         }
 
         private void bordaEsquerda_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (e.ClickCount == 2)
-                DefineMaximo(GraficoTipoBorda.EspacoEsquerdo);
+                DefineMaximo(GraficoTipoBorda.Esquerda);
             else
             {
                 Point ponto = e.GetPosition(CanvasAtual);
-                DefinePontoNoCanvas(ponto, GraficoTipoBorda.EspacoEsquerdo);
+                DefinePontoNoCanvas(ponto, GraficoTipoBorda.Esquerda);
             }
         }
 
         private void bordaDireita_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (e.ClickCount == 2)
-                DefineMaximo(GraficoTipoBorda.EspacoDireito);
+                DefineMaximo(GraficoTipoBorda.Direita);
             else
             {
                 Point ponto = e.GetPosition(CanvasAtual);
-                DefinePontoNoCanvas(ponto, GraficoTipoBorda.EspacoDireito);
+                DefinePontoNoCanvas(ponto, GraficoTipoBorda.Direita);
             }
         }
 
         private void CantoSuperiorEsquerdo_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (e.ClickCount == 2)
-                DefineMaximo(GraficoTipoBorda.EspacoSuperiorEsquerdo);
+                DefineMaximo(GraficoTipoBorda.SuperiorEsquerda);
             else
             {
                 Point ponto = e.GetPosition(CanvasAtual);
-                DefinePontoNoCanvas(ponto, GraficoTipoBorda.EspacoSuperiorEsquerdo);
+                DefinePontoNoCanvas(ponto, GraficoTipoBorda.SuperiorEsquerda);
             }
         }
 
         private void CantoSuperiorDireito_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (e.ClickCount == 2)
-                DefineMaximo(GraficoTipoBorda.EspacoSuperiorDireito);
+                DefineMaximo(GraficoTipoBorda.SuperiorDireita);
             else
             {
                 Point ponto = e.GetPosition(CanvasAtual);
-                DefinePontoNoCanvas(ponto, GraficoTipoBorda.EspacoSuperiorDireito);
+                DefinePontoNoCanvas(ponto, GraficoTipoBorda.SuperiorDireita);
             }
         }
 
         private void CantoInferiorEsquerdo_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (e.ClickCount == 2)
-                DefineMaximo(GraficoTipoBorda.EspacoInferiorEsquerdo);
+                DefineMaximo(GraficoTipoBorda.InferiorEsquerda);
             else
             {
                 Point ponto = e.GetPosition(CanvasAtual);
-                DefinePontoNoCanvas(ponto, GraficoTipoBorda.EspacoInferiorEsquerdo);
+                DefinePontoNoCanvas(ponto, GraficoTipoBorda.InferiorEsquerda);
             }
         }
 
         private void CantoInferiorDireito_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             if (e.ClickCount == 2)
-                DefineMaximo(GraficoTipoBorda.EspacoInferiorDireito);
+                DefineMaximo(GraficoTipoBorda.InferiorDireita);
             else
             {
                 Point ponto = e.GetPosition(CanvasAtual);
-                DefinePontoNoCanvas(ponto, GraficoTipoBorda.EspacoInferiorDireito);
+                DefinePontoNoCanvas(ponto, GraficoTipoBorda.InferiorDireita);
             }
         }
 
@@ -295,7 +295,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Grows by the current top and left offsets, then moves to (2,2). Example: top 50,
                 // height 200 gives height 248 at top 2, so the bottom stays at 250.
-                case GraficoTipoBorda.EspacoSuperiorEsquerdo:
+                case GraficoTipoBorda.SuperiorEsquerda:
                     toTop = System.Windows.Controls.Canvas.GetTop(this);
                     toleft = System.Windows.Controls.Canvas.GetLeft(this);
                     this.Height = this.ActualHeight + toTop - 2;
@@ -308,7 +308,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 #region TopRight
 
-                case GraficoTipoBorda.EspacoSuperiorDireito:
+                case GraficoTipoBorda.SuperiorDireita:
                     // The 2 is taken off the offset first, so height plus new top keeps the bottom
                     // edge fixed. Example: top 50, height 200 gives 248 at top 2.
                     toTop = System.Windows.Controls.Canvas.GetTop(this) - 2;
@@ -323,7 +323,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 #region BottomLeft
 
-                case GraficoTipoBorda.EspacoInferiorEsquerdo:
+                case GraficoTipoBorda.InferiorEsquerda:
                     toleft = System.Windows.Controls.Canvas.GetLeft(this) - 2;
                     this.Width = this.ActualWidth + toleft;
                     // Bottom fills to the canvas height less the current top and a 2-pixel margin.
@@ -335,7 +335,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 #region BottomRight
 
-                case GraficoTipoBorda.EspacoInferiorDireito:
+                case GraficoTipoBorda.InferiorDireita:
                     // Only size changes here; the top-left corner stays where it is.
                     this.Height = CanvasAtual.ActualHeight - System.Windows.Controls.Canvas.GetTop(this) - 2;
                     this.Width = CanvasAtual.ActualWidth - System.Windows.Controls.Canvas.GetLeft(this) - 2;
@@ -348,7 +348,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Unlike the corner cases, the full top offset is added with no 2 taken off.
                 // Example: top 50, height 200 gives height 250 at top 2, so the bottom moves down
                 // by 2.
-                case GraficoTipoBorda.EspacoSuperior:
+                case GraficoTipoBorda.Superior:
                     toTop = System.Windows.Controls.Canvas.GetTop(this);
                     this.Height = this.ActualHeight + toTop;
                     Canvas.SetTop(this, 2);
@@ -358,7 +358,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 #region Bottom
 
-                case GraficoTipoBorda.EspacoInferior:
+                case GraficoTipoBorda.Inferior:
                     this.Height = CanvasAtual.ActualHeight - System.Windows.Controls.Canvas.GetTop(this) - 2;
                     break;
 
@@ -368,7 +368,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Same as the top case: the full left offset is added before moving to left 2, so
                 // the right edge shifts 2 pixels further right.
-                case GraficoTipoBorda.EspacoEsquerdo:
+                case GraficoTipoBorda.Esquerda:
                     toleft = System.Windows.Controls.Canvas.GetLeft(this);
                     this.Width = this.ActualWidth + toleft;
                     Canvas.SetLeft(this, 2);
@@ -380,7 +380,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Example: canvas 1000, left 100, width 500 leaves 400 free, so the width becomes
                 // 898 and the right edge ends 2 pixels short.
-                case GraficoTipoBorda.EspacoDireito:
+                case GraficoTipoBorda.Direita:
                     //Quantos pixels estou distante do final de meu canvas
                     double remainingSpace = CanvasAtual.ActualWidth -
                                          (this.ActualWidth + System.Windows.Controls.Canvas.GetLeft(this));
@@ -393,7 +393,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Unlike btnResize_Click, this adds 4 to the canvas size, so the chart runs past
                 // the canvas edges.
-                case GraficoTipoBorda.EspacoTotal:
+                case GraficoTipoBorda.Maximizar:
                     Canvas.SetTop(this, 2);
                     Canvas.SetLeft(this, 2);
                     this.Width = CanvasAtual.ActualWidth + 4;

@@ -53,11 +53,11 @@ namespace _solrezo.Caseboard.UI.Analise
             cbTipo.Items.Clear();
             // The empty first entry with the nenhum tag is selected by default and stands for
             // having no trend line.
-            cbTipo.Items.Add(new ComboBoxItem { Content = "", Tag = GraficoTipoRegressao.nenhum, IsSelected = true });
+            cbTipo.Items.Add(new ComboBoxItem { Content = "", Tag = GraficoTipoRegressao.Nenhuma, IsSelected = true });
             // The Tag holds the enum value, so code that reads the choice should use it rather
             // than the translated text.
             cbTipo.Items.Add(new ComboBoxItem { Content = Lang.Label(GraficoTipoRegressao.Linear.ToString()), Tag = GraficoTipoRegressao.Linear });
-            cbTipo.Items.Add(new ComboBoxItem { Content = Lang.Label(GraficoTipoRegressao.Log.ToString()), Tag = GraficoTipoRegressao.Log });
+            cbTipo.Items.Add(new ComboBoxItem { Content = Lang.Label(GraficoTipoRegressao.Logaritmica.ToString()), Tag = GraficoTipoRegressao.Logaritmica });
             cbTipo.Items.Add(new ComboBoxItem { Content = Lang.Label(GraficoTipoRegressao.Potencia.ToString()), Tag = GraficoTipoRegressao.Potencia });
             cbTipo.Items.Add(new ComboBoxItem { Content = Lang.Label(GraficoTipoRegressao.Polinomial.ToString()), Tag = GraficoTipoRegressao.Polinomial });
             cbTipo.Items.Add(new ComboBoxItem { Content = Lang.Label(GraficoTipoRegressao.Exponencial.ToString()), Tag = GraficoTipoRegressao.Exponencial });
