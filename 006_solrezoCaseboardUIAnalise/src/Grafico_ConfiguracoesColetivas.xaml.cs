@@ -596,6 +596,91 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
+        /// The axis check boxes: each one sets its option in every chart's settings and on its axis.
+        /// </summary>
+        private void CkEixoXVisivel_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoXVisivel = marcado;
+                Grafico.PrimaryAxis.Visibility = marcado ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        private void CkEixoXInverter_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoXRotuloInvertido = marcado;
+                Grafico.PrimaryAxis.IsInversed = marcado;
+            }
+        }
+
+        private void CkEixoXBarradeRolagem_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoXRolagem = marcado;
+                Grafico.PrimaryAxis.EnableScrollBar = marcado;
+                Grafico.PrimaryAxis.EnableTouchMode = false;
+            }
+        }
+
+        private void CkEixoXLinhasVisiveis_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoXExibirLinhas = marcado;
+                Grafico.PrimaryAxis.ShowGridLines = marcado;
+            }
+        }
+
+        private void CkEixoYVisivel_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoYVisivel = marcado;
+                Grafico.SecondaryAxis.Visibility = marcado ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        private void CkEixoYInverter_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoYRotuloInvertido = marcado;
+                ((ChartAxis)Grafico.SecondaryAxis).IsInversed = marcado;
+            }
+        }
+
+        private void CkEixoYBarradeRolagem_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoYRolagem = marcado;
+                ((ChartAxisBase2D)Grafico.SecondaryAxis).EnableScrollBar = marcado;
+                ((ChartAxisBase2D)Grafico.SecondaryAxis).EnableTouchMode = false;
+            }
+        }
+
+        private void CkEixoYLinhasVisiveis_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoYExibirLinhas = marcado;
+                ((ChartAxis)Grafico.SecondaryAxis).ShowGridLines = marcado;
+            }
+        }
+
+        /// <summary>
         /// An empty description is ignored and the axis keeps its last title.
         /// </summary>
         private void TbEixoXDescricao_TextChanged(object sender, TextChangedEventArgs e)
