@@ -100,9 +100,40 @@ CREATE TABLE cbworkflow_processos (
     data_horainicio TIMESTAMP,
     data_horanotificar TIMESTAMP,
     data_horafimprevisto TIMESTAMP,
+    data_horafim TIMESTAMP,
     datacriacao TIMESTAMP,
     usuarioidcriacao INTEGER,
     definicaosubfluxo INTEGER,
     idmodelosubfluxo INTEGER,
     atributos BYTEA
+);
+
+CREATE TABLE cbworkflow (
+    id SERIAL PRIMARY KEY,
+    nome VARCHAR(200),
+    pastaid INTEGER,
+    estrutura_xaml BYTEA,
+    publico BOOLEAN,
+    editavel BOOLEAN,
+    usuarioidcriacao INTEGER,
+    datacriacao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    dataalteracao TIMESTAMP
+);
+
+CREATE TABLE cbworkflow_node_sequencia (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    idtarefa INTEGER NOT NULL,
+    idnodeantecessor INTEGER,
+    idnodesucessor INTEGER
+);
+
+CREATE TABLE cbworkflow_tarefausuario (
+    id SERIAL PRIMARY KEY,
+    id_caso INTEGER,
+    id_tarefa INTEGER,
+    usuarioid INTEGER,
+    equipeid INTEGER,
+    status INTEGER
 );

@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using _solrezo.Caseboard.BLL;
+using _solrezo.Caseboard.DAL;
+using _solrezo.Caseboard.Entities;
+using _solrezo.Caseboard.SEC;
+using Newtonsoft.Json.Linq;
+using Npgsql;
+using Xunit;
+
+namespace Caseboard.Tests
+{
+    /// <summary>Issue 23: the case manager's workflow (Workflow, IniciarCaso, UsuarioWorkFlow, DashBoardWorkFlow) and the Colab requests.</summary>
+    public class Ui23Tests
+    {
+        [Fact]
+        public void WorkFlow_ModelSaved_CaseStarted_TaskAssignedAndCompleted()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            ConexaoCaseboard conexao = banco.Conexoes;
+            Usuario usuario = DalBanco.Usuario();
+
+            // Workflow.Salvar: the model (with its diagram) is serialized, ciphered and stored as UTF-8 bytes.
+            var modelo = new JObject { ["Nome"] = "Inquerito", ["Diagrama"] = Encoding.UTF8.GetBytes("<bpmn><tarefa id=\"1\"/><gateway id=\"2\"/></bpmn>"), ["Tipo"] = 0 };
+            var arquivo = new ArquivoCaseboard { NomeArquivo = "Inquerito", IDUsuarioCriacao = usuario.UsuarioID, DataCriacao = DateTime.Now,
+                ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(modelo.ToString(), "CHAVE_DE_CIFRAGEM")) };
+            arquivo.ID = WorkFlowBO.InserirModeloWorkFlow(arquivo, usuario, "127.0.0.1", conexao);
+
+            // Workflow.Abrir / NovoCaso: the stored model reads back as it was saved.
+            ModeloWorkFlow lido = WorkFlowBO.GetModelosWorkFlow(conexao).Single();
+            Assert.Equal((arquivo.ID, "Inquerito"), (lido.IdBanco, lido.Nome));
+            Assert.Equal(modelo.ToString(), Crypto4sec.Decifrar(Encoding.UTF8.GetString(WorkFlowBO.GetByteArrayDosModelos(new[] { arquivo.ID }, conexao)[arquivo.ID]), "CHAVE_DE_CIFRAGEM"));
+
+            // IniciarCaso: the case's flow, status, the task and the gateway after it, and their sequence.
+            const int caso = 11;
+            WorkFlowBO.InserirFluxoDoCaso(lido.Diagrama, caso, conexao);
+            WorkFlowBO.InserirStatusDoCaso(caso, StatusCaso.EmDia, conexao);
+            var tarefa = new TarefaCaso { IdCaso = caso, IdTarefa = 1, Nome = "Ouvir testemunha", Tipo = TipoNode.Tarefa, Status = StatusTarefa.EmDia, Prazo = 1, Periodo = TipoPeriodo.Dias, DataInicio = DateTime.Today };
+            var gateway = new TarefaCaso { IdCaso = caso, IdTarefa = 2, Nome = "Indiciar?", Tipo = TipoNode.Gateway, TipoGateway = TipoGateway.Exclusivo, Status = StatusTarefa.EmEspera };
+            WorkFlowBO.InserirTarefaDoCaso(tarefa, usuario.UsuarioID, conexao);
+            WorkFlowBO.InserirTarefaDoCaso(gateway, usuario.UsuarioID, conexao);
+            WorkFlowBO.InserirSequenciaDaTarefa(new ItemSequencia { IdItem = 1, IdPosterior = 2 }, caso, conexao);
+            WorkFlowBO.InserirSequenciaDaTarefa(new ItemSequencia { IdItem = 2, IdAnterior = 1 }, caso, conexao);
+
+            // UsuarioWorkFlow: the task is given to user 5 of team 3; the dashboard then lists it under that user.
+            WorkFlowBO.AlterarUsuariosDaTarefa(new List<TarefaUsuarios> { new TarefaUsuarios { UsuarioID = 5 } }, 3, 1, caso, conexao);
+            TarefaCaso doUsuario = WorkFlowBO.GetTarefasPorUsuario(5, conexao).Single();
+            Assert.Equal(("Ouvir testemunha", 3), (doUsuario.Nome, doUsuario.EquipeID));
+            Assert.False(WorkFlowBO.GetStatusDaTarefa(1, caso, conexao));
+
+            // JanelaTarefa: the task is finished; the gateway that follows it may now be decided.
+            doUsuario.Status = StatusTarefa.Finalizada;
+            doUsuario.DataFim = DateTime.Now;
+            WorkFlowBO.AlterarStatusDaTarefa(doUsuario, conexao);
+            Assert.True(WorkFlowBO.GetStatusDaTarefa(1, caso, conexao));
+            Assert.Equal(new[] { 2 }, WorkFlowBO.GetIdTarefaPosterior(1, caso, conexao));
+            Assert.Equal(TipoGateway.Exclusivo, WorkFlowBO.GetTipoDeGateway(2, caso, conexao));
+            Assert.True(WorkFlowBO.GetStatusDoGatewayParalelo(2, caso, conexao));
+        }
+
+        [Fact]
+        public void Colab_RequestCreatedAndAnswered_NotifiesTheListener()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            new DBHelper(banco.Conexao).ExecuteNonQuery(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema", "colab.postgres.sql")));
+            Conexao colab = banco.Conexao;
+            Usuario usuario = DalBanco.Usuario();
+
+            // App.TaskColab: one connection LISTENs on both channels.
+            var avisos = new List<(string Canal, JObject Dados)>();
+            using var escuta = new NpgsqlConnection(colab.ConnectionString);
+            escuta.Open();
+            escuta.Notification += (o, e) => { lock (avisos) avisos.Add((e.Channel, JObject.Parse(e.Payload))); };
+            new NpgsqlCommand("LISTEN atualizarequisicao; LISTEN atualizaresposta;", escuta).ExecuteNonQuery();
+
+            // NovaRequisicao -> ColabHelper.InserirRequisicaoColab: the request, then its addressees (users 7 and 8).
+            var requisicao = new RequisicaoColab { UsuarioColabID = 1, Nome = "Placa ABC1234", Descricao = "Quem conhece?", DataCriacao = DateTime.Now,
+                PesquisaVisual = new ArquivoCaseboard { ArquivoBinario = Encoding.UTF8.GetBytes("pesquisa") } };
+            int id = ColabBO.InserirRequisicaoColab(requisicao, usuario, "127.0.0.1", colab);
+            ColabBO.InserirRelacaoRequisicaoUsuario(new List<int> { 7, 8 }, id, requisicao.UsuarioColabID, colab);
+            Esperar(escuta, avisos, 1);
+
+            // App.NotificaColab: a new request is shown to its addressees.
+            var (canal, dados) = avisos.First();
+            Assert.Equal(("atualizarequisicao", "cbrequisicoes", "INSERT", id), (canal, (string)dados["cbrequisicoes"], (string)dados["action"], (int)dados["data"]));
+            Assert.Equal(new[] { 7, 8 }, ColabBO.GetRemetentesRequisicao(id, colab).OrderBy(x => x));
+
+            // RequisicaoResponder -> ColabHelper.InserirResposta: user 7 answers; the request is then closed.
+            int resposta = ColabBO.InserirRespostaColab(new RespostaColab { RequisicaoID = id, UsuarioRespostaID = 7, Resposta = "Veiculo do alvo", DataCriacao = DateTime.Now }, requisicao.UsuarioColabID, usuario, "127.0.0.1", colab);
+            ColabBO.AlterarStatusRequisicaoColab(id, StatusRequisicaoColab.Finalizada, colab);
+            Esperar(escuta, avisos, 3);
+
+            Assert.Contains(avisos, a => a.Canal == "atualizaresposta" && a.Dados["cbrequisicoes"] == null && (int)a.Dados["data"] == id);
+            Assert.Contains(avisos, a => a.Canal == "atualizarequisicao" && (string)a.Dados["action"] == "UPDATE" && (int)a.Dados["data"] == id);
+            Assert.Equal(StatusRequisicaoColab.Finalizada, ColabBO.GetStatusRequisicaoColab(id, colab));
+            RespostaColab lida = ColabBO.GetRespostasRequisicaoColab(id, 1, colab).Single();
+            Assert.Equal((resposta, 7, "Veiculo do alvo"), (lida.ID, lida.UsuarioRespostaID, lida.Resposta));
+        }
+
+        static void Esperar(NpgsqlConnection escuta, List<(string, JObject)> avisos, int quantos)
+        {
+            for (int i = 0; i < 50 && avisos.Count < quantos; i++)
+                escuta.Wait(100);
+            Assert.Equal(quantos, avisos.Count);
+        }
+    }
+}
