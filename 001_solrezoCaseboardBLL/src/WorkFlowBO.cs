@@ -87,10 +87,10 @@ namespace _solrezo.Caseboard.BLL
 
         #region Tarefas
 
-        public static TarefaCaso GetTarefaDoCaso(int idTarefa, int idCaso, ConexaoCaseboard conexao)
+        public static TarefaCaso GetTarefaDoCaso(int? idTarefa, int idCaso, ConexaoCaseboard conexao)
         {
             var dal = Dal(conexao);
-            return LerTarefa(dal.GetTarefaDoCaso((int?)idTarefa, idCaso), dal);
+            return LerTarefa(dal.GetTarefaDoCaso(idTarefa, idCaso), dal);
         }
 
         public static void InserirTarefaDoCaso(TarefaCaso tarefaCaso, int usuarioId, ConexaoCaseboard conexao) => Dal(conexao).InserirTarefaDoCaso(tarefaCaso, usuarioId);
@@ -204,17 +204,13 @@ namespace _solrezo.Caseboard.BLL
 
         public static void InserirUsuarioPorTarefa(TarefaUsuarios item, int idCaso, ConexaoCaseboard conexao) => Dal(conexao).InserirUsuarioPorTarefa(item, idCaso);
 
-        /// <summary>Replaces the users of a task of the case by the given ones.</summary>
-        public static void AlterarUsuariosDaTarefa(List<TarefaUsuarios> usuarios, int equipeID, int idTarefa, int idCaso, ConexaoCaseboard conexao)
+        /// <summary>Replaces the users of a task of the case by the checked ones (user id -> checked), as TrocarUsuario and JanelaSolicitacao give them.</summary>
+        public static void AlterarUsuariosDaTarefa(IDictionary<int, bool> usuarios, int equipeID, int idTarefa, int idCaso, ConexaoCaseboard conexao)
         {
             var dal = Dal(conexao);
             dal.ExcluirUsuariosDaTarefa(idTarefa, idCaso);
-            foreach (TarefaUsuarios usuario in usuarios)
-            {
-                usuario.EquipeID = equipeID;
-                usuario.TarefaID = idTarefa;
-                dal.InserirUsuarioPorTarefa(usuario, idCaso);
-            }
+            foreach (int usuarioID in usuarios.Where(u => u.Value).Select(u => u.Key))
+                dal.InserirUsuarioPorTarefa(new TarefaUsuarios { UsuarioID = usuarioID, EquipeID = equipeID, TarefaID = idTarefa }, idCaso);
         }
 
         public static List<int> GetUsuariosDoCaso(int idCaso, ConexaoCaseboard conexao) => Ids(Dal(conexao).GetUsuariosDoCaso(idCaso));

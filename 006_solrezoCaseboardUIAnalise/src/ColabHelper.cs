@@ -181,7 +181,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			// but as text from Oracle. Any other database type leaves ary empty.
 			switch (App.ConfiguracaoCaseboard.ConexaoColab.Tipo)
 			{
-				case BancoDeDados.SQLServer:
+				case BancoDeDados.SqlServer:
 				case BancoDeDados.SQLite:
 					// Only the first row is read; an empty table throws here.
 					ary = Encoding.UTF8.GetString(modelo.Rows[0]["arquivo"] as byte[]);

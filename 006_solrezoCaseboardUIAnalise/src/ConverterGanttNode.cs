@@ -34,24 +34,24 @@ namespace _solrezo.Caseboard.UI.Analise
                     // box.
                     if (parameter.Equals("TaskNode"))
                     {
-                        if (objeto.Status == StatusTarefa.NaoIniciada)
+                        if (objeto.Status == StatusTarefa.EmEspera)
                         {
                             return (SolidColorBrush)new BrushConverter().ConvertFrom("#d9d9d9");
 
                         }
 
                         // Finished and interrupted tasks share one colour.
-                        if (objeto.Status == StatusTarefa.Finalizada || objeto.Status == StatusTarefa.Interrompida)
+                        if (objeto.Status == StatusTarefa.Finalizada || objeto.Status == StatusTarefa.FinalizadaComAtraso)
                         {
                             return (SolidColorBrush)new BrushConverter().ConvertFrom("#abecca");
 
                         }
 
-                        if (objeto.Status == StatusTarefa.Executando)
+                        if (objeto.Status == StatusTarefa.EmDia)
                         {
                             return (SolidColorBrush)new BrushConverter().ConvertFrom("#75baec");
                         }
-                        if (objeto.Status == StatusTarefa.Aguardando)
+                        if (objeto.Status == StatusTarefa.EmEspera)
                         {
                             return (SolidColorBrush)new BrushConverter().ConvertFrom("#fdcbcc");
                         }
@@ -59,11 +59,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             return (SolidColorBrush)new BrushConverter().ConvertFrom("#ffecb2");
                         }
-                        if (objeto.Status == StatusTarefa.NaoPodeSerIniciada)
+                        if (objeto.Status == StatusTarefa.EmEsperaGateway)
                         {
                             return (SolidColorBrush)new BrushConverter().ConvertFrom("#6c7c96");
                         }
-                        if (objeto.Status == StatusTarefa.Paralisada)
+                        if (objeto.Status == StatusTarefa.Pausada)
                         {
                             return Brushes.Tomato;
                         }

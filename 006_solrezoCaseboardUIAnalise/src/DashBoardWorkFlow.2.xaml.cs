@@ -42,7 +42,7 @@ namespace _solrezo.Caseboard.UI.Analise {
 				// kept task costs one database call for the case name.
 				foreach (var dr in usuario) {
 					// Recupera a tarefa conforme o id do Tarefa no data row e o id do caso
-					var tarefaCaso = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status != StatusTarefa.Aguardando && x.Status != StatusTarefa.Iniciando).FirstOrDefault(t => t.IdCaso == Convert.ToInt32(dr["id_caso"]) && t.IdTarefa == Convert.ToInt32(dr["id_tarefa"]));
+					var tarefaCaso = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status != StatusTarefa.EmEspera && x.Status != StatusTarefa.EmEsperaGateway).FirstOrDefault(t => t.IdCaso == Convert.ToInt32(dr["id_caso"]) && t.IdTarefa == Convert.ToInt32(dr["id_tarefa"]));
 
 					// Rows whose task is Aguardando, Iniciando, not a task node, or absent from
 					// ListaTarefas add no history entry. They still count towards Casos.
@@ -63,19 +63,19 @@ namespace _solrezo.Caseboard.UI.Analise {
 					Nome = ListaDeUsuarios.FirstOrDefault(x => x.UsuarioID == usuario.Key).NomeCompleto,
 					Casos = usuario.GroupBy(x => x["id_caso"]).Count(),
 					TarefasEmAndamento = ListaTarefas
-						.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.ParaIniciar)
+						.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmEspera)
 						.Select(t => usuario.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x == true).Count(),
 					TarefasVencendo = ListaTarefas
 						.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.Vencendo)
 						.Select(t => usuario.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x == true).Count(),
 					TarefasVencidas = ListaTarefas
-						.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmAndamento)
+						.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmDia)
 						.Select(t => usuario.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x == true).Count(),
 					TotalTarefas = ListaTarefas
 						.Where(x => x.Tipo == TipoNode.Tarefa)
 						.Select(t => usuario.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x == true).Count(),
 					TarefasAgendadas = ListaTarefas
-						.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmAndamento)
+						.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmDia)
 						.Select(t => usuario.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x == true).Count(),
 					TarefasUsuario = tarefasUsuario,
 					TarefasConcluidas = CalcularTarefasTerminadasNoPrazo(tarefasUsuario)
@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise {
 				if (!listaDeUsuariosComTarefasAtrasadas.Contains(Convert.ToInt32(dr["usuarioid"]))) {
 					// Users with late tasks are those holding an EmAndamento task. TarefasVencidas
 					// and TarefasAgendadas in the grid count this same status.
-					var contador = ListaTarefas.Where(x => x.Status == StatusTarefa.EmAndamento).Where(x =>
+					var contador = ListaTarefas.Where(x => x.Status == StatusTarefa.EmDia).Where(x =>
 							x.IdCaso == Convert.ToInt32(dr["id_caso"]) && x.IdTarefa == Convert.ToInt32(dr["id_tarefa"])).Count();
 					if (contador != 0) {
 						listaDeUsuariosComTarefasAtrasadas.Add(Convert.ToInt32(dr["usuarioid"]));

@@ -38,7 +38,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var caso = new Entities.Casos
                 {
                     Equipe = ListaDeEquipes.Where(x => x.IdBanco == item.Key).Select(x => x.Nome).FirstOrDefault(),
-                    EmAndamento = GetCasosPorStatus(item.Value, statusCasos, Entities.StatusCaso.EmAndamento),
+                    EmAndamento = GetCasosPorStatus(item.Value, statusCasos, Entities.StatusCaso.EmDia),
                     Vencendo = GetCasosPorStatus(item.Value, statusCasos, Entities.StatusCaso.Vencendo),
                     Atrasadas = GetCasosPorStatus(item.Value, statusCasos, Entities.StatusCaso.Atrasado),
                 };
@@ -101,9 +101,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 var tarefa = new Tarefas
                 {
                     Equipe = ListaDeEquipes.Where(x => x.IdBanco == item.Key).Select(x => x.Nome).FirstOrDefault(),
-                    EmAndamento = GetTarefasPorStatus(item.Value, Entities.StatusTarefa.EmAndamento),
+                    EmAndamento = GetTarefasPorStatus(item.Value, Entities.StatusTarefa.EmDia),
                     Vencendo = GetTarefasPorStatus(item.Value, Entities.StatusTarefa.Vencendo),
-                    Atrasadas = GetTarefasPorStatus(item.Value, Entities.StatusTarefa.Atrasado),
+                    Atrasadas = GetTarefasPorStatus(item.Value, Entities.StatusTarefa.Atrasada),
                 };
                 tarefasPorEquipe.Add(tarefa);
             }
@@ -134,7 +134,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // A task counts only if ListaTarefas holds a TarefaCaso node with this status and
                 // the same case and task ids; pairs with no such node add nothing.
-                var tarefa = ListaTarefas.Where(t => t.Tipo == TipoNode.TarefaCaso && t.Status == status).FirstOrDefault(t => t.IdCaso == item.Item1 && t.IdTarefa == item.Item2);
+                var tarefa = ListaTarefas.Where(t => t.Tipo == TipoNode.Tarefa && t.Status == status).FirstOrDefault(t => t.IdCaso == item.Item1 && t.IdTarefa == item.Item2);
 
                 if (tarefa != null)
                 {
@@ -157,10 +157,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 var tarefa = new Tarefas
                 {
                     Usuario = ListaDeUsuarios.Where(x => x.UsuarioID == usuarioGroup.Key).Select(x => x.NomeCompleto).FirstOrDefault(),
-                    EmAndamento = ListaTarefas.Where(x => x.Tipo == TipoNode.TarefaCaso && x.Status == StatusTarefa.EmAndamento).Select(t => usuarioGroup.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x).Count(),
-                    Vencendo = ListaTarefas.Where(x => x.Tipo == TipoNode.TarefaCaso && x.Status == StatusTarefa.Vencendo).Select(t => usuarioGroup.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x).Count(),
-                    Atrasadas = ListaTarefas.Where(x => x.Tipo == TipoNode.TarefaCaso && x.Status == StatusTarefa.Atrasado).Select(t => usuarioGroup.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x).Count(),
-                    Pausadas = ListaTarefas.Where(x => x.Tipo == TipoNode.TarefaCaso && x.Status == StatusTarefa.Pausado).Select(t => usuarioGroup.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x).Count(),
+                    EmAndamento = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmDia).Select(t => usuarioGroup.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x).Count(),
+                    Vencendo = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.Vencendo).Select(t => usuarioGroup.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x).Count(),
+                    Atrasadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.Atrasada).Select(t => usuarioGroup.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x).Count(),
+                    Pausadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.Pausada).Select(t => usuarioGroup.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Where(x => x).Count(),
                 };
                 tarefasPorUsuario.Add(tarefa);
             }
@@ -199,27 +199,27 @@ namespace _solrezo.Caseboard.UI.Analise
             lista.Add(new ComboBoxItem()
             {
                 Content = Lang.Label("Todas_as_Tarefas"),
-                Tag = FiltroTarefasPorUsuario.Todos,
+                Tag = FiltroTarefasPorUsuario.TodasAsTarefas,
             });
             lista.Add(new ComboBoxItem()
             {
                 Content = Lang.Label("Tarefas_em_Andamento"),
-                Tag = FiltroTarefasPorUsuario.EmAndamento,
+                Tag = FiltroTarefasPorUsuario.Atuais,
             });
             lista.Add(new ComboBoxItem()
             {
                 Content = Lang.Label("Tarefas_Concluidas_Dentro_do_Prazo"),
-                Tag = FiltroTarefasPorUsuario.ConcluidosDentroDoPrazo,
+                Tag = FiltroTarefasPorUsuario.ConcluidasDentroDoPrazo,
             });
             lista.Add(new ComboBoxItem()
             {
                 Content = Lang.Label("Tarefas_Concluidas_Fora_do_Prazo"),
-                Tag = FiltroTarefasPorUsuario.ConcluidosForaDoPrazo,
+                Tag = FiltroTarefasPorUsuario.ConcluidasForaDoPrazo,
             });
             lista.Add(new ComboBoxItem()
             {
                 Content = Lang.Label("Tarefas_Vencidas"),
-                Tag = FiltroTarefasPorUsuario.Vencidas,
+                Tag = FiltroTarefasPorUsuario.Atrasadas,
             });
             lista.Add(new ComboBoxItem()
             {
@@ -242,17 +242,17 @@ namespace _solrezo.Caseboard.UI.Analise
             lista.Add(new ComboBoxItem()
             {
                 Content = Lang.Label("Todos_os_Usuarios"),
-                Tag = FiltroUsuarios.Todos,
+                Tag = FiltroUsuarios.TodosOsUsuarios,
             });
             lista.Add(new ComboBoxItem()
             {
                 Content = Lang.Label("Somente_Internos"),
-                Tag = FiltroUsuarios.Interno,
+                Tag = FiltroUsuarios.SomenteInternos,
             });
             lista.Add(new ComboBoxItem()
             {
                 Content = Lang.Label("Somente_Externos"),
-                Tag = FiltroUsuarios.Externo,
+                Tag = FiltroUsuarios.SomenteExternos,
             });
             grdDashboardTarefas.cbFiltrosUsuarios.ItemsSource = lista;
             grdDashboardTarefas.cbFiltrosUsuarios.SelectedIndex = 0;

@@ -18,10 +18,10 @@ namespace _solrezo.Caseboard.UI.Analise
         private void PreencherFiltroOrderarUsuariosPorTarefa()
         {
             List<UCComboBoxItemImagem> lista = new List<UCComboBoxItemImagem>() {
-            new UCComboBoxItemImagem(PackIconKind.SortAscending, Lang.Label("Quantidade_de_Tarefas_Crescente")){Tag = OrdenarPor.QtdCrescente },
-            new UCComboBoxItemImagem(PackIconKind.SortDescending, Lang.Label("Qunatidade_de_Tarefas_Decrescente")){Tag = OrdenarPor.QtdDecrescente},
-            new UCComboBoxItemImagem(PackIconKind.SortAlphabeticalAscending, Lang.Label("Nome_de_Usuario_Crescente")){Tag = OrdenarPor.NomeCrescente},
-            new UCComboBoxItemImagem(PackIconKind.SortAlphabeticalDescending, Lang.Label("Nome_de_Usuario_Decrescente")){Tag = OrdenarPor.NomeDecrescente },
+            new UCComboBoxItemImagem(PackIconKind.SortAscending, Lang.Label("Quantidade_de_Tarefas_Crescente")){Tag = OrdenarPor.QuantidadeDeTarefasCrescente },
+            new UCComboBoxItemImagem(PackIconKind.SortDescending, Lang.Label("Qunatidade_de_Tarefas_Decrescente")){Tag = OrdenarPor.QuantidadeDeTarefasDecrescente},
+            new UCComboBoxItemImagem(PackIconKind.SortAlphabeticalAscending, Lang.Label("Nome_de_Usuario_Crescente")){Tag = OrdenarPor.NomeDeUsuarioCrescente},
+            new UCComboBoxItemImagem(PackIconKind.SortAlphabeticalDescending, Lang.Label("Nome_de_Usuario_Decrescente")){Tag = OrdenarPor.NomeDeUsuarioDecrescente },
         };
             grdDashboardUsuarios.cbFiltroOrdenar.ItemsSource = lista;
             // Index 0 makes ascending task count the default sort, and it ensures
@@ -62,7 +62,7 @@ namespace _solrezo.Caseboard.UI.Analise
             OrdenarPor itemSelecionado = (OrdenarPor)((UCComboBoxItemImagem)grdDashboardUsuarios.cbFiltroOrdenar.SelectedItem).Tag;
             switch (itemSelecionado)
             {
-                case OrdenarPor.QtdCrescente:
+                case OrdenarPor.QuantidadeDeTarefasCrescente:
                     {
                         // Each chart is ordered by its own count, so the same user can sit at a
                         // different position in each of the four charts.
@@ -72,7 +72,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         grdDashboardUsuarios.grfTarefasPausadasPorUsuario.ItemsSource = source.OrderBy(x => x.Pausadas);
                         return;
                     }
-                case OrdenarPor.QtdDecrescente:
+                case OrdenarPor.QuantidadeDeTarefasDecrescente:
                     {
                         grdDashboardUsuarios.grfTarefasEmAndamentoPorUsuario.ItemsSource = source.OrderByDescending(x => x.EmAndamento);
                         grdDashboardUsuarios.grfTarefasVencendoPorUsuario.ItemsSource = source.OrderByDescending(x => x.Vencendo);
@@ -80,7 +80,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         grdDashboardUsuarios.grfTarefasPausadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Pausadas);
                         return;
                     }
-                case OrdenarPor.NomeCrescente:
+                case OrdenarPor.NomeDeUsuarioCrescente:
                     {
                         // Sorts by Usuario descending under the NomeCrescente option; see the
                         // NomeDecrescente case below, which holds the opposite direction.
@@ -90,7 +90,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         grdDashboardUsuarios.grfTarefasPausadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
                         return;
                     }
-                case OrdenarPor.NomeDecrescente:
+                case OrdenarPor.NomeDeUsuarioDecrescente:
                     {
                         // Sorts by Usuario ascending under the NomeDecrescente option, while the
                         // NomeCrescente case above sorts descending; the option label and the
@@ -159,11 +159,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // Counts as started every status except NaoIniciada and Excluida. The window is
             // measured from the current time, for example at 10:00 it goes back to 10:00 seven
             // days earlier, not to midnight.
-            grdDashboardTarefas.tbTarefasIniciadasUltimos7Dias.Text = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).Where(x => x.Status != StatusTarefa.NaoIniciada && x.Status != StatusTarefa.Excluida).Where(x => x.DataInicio >= DateTime.Now.AddDays(-7)).Count().ToString();
-            grdDashboardTarefas.tbTarefasIniciadasUltimos30Dias.Text = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).Where(x => x.Status != StatusTarefa.NaoIniciada && x.Status != StatusTarefa.Excluida).Where(x => x.DataInicio >= DateTime.Now.AddDays(-30)).Count().ToString();
+            grdDashboardTarefas.tbTarefasIniciadasUltimos7Dias.Text = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).Where(x => x.Status != StatusTarefa.EmEspera && x.Status != StatusTarefa.Cancelada).Where(x => x.DataInicio >= DateTime.Now.AddDays(-7)).Count().ToString();
+            grdDashboardTarefas.tbTarefasIniciadasUltimos30Dias.Text = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).Where(x => x.Status != StatusTarefa.EmEspera && x.Status != StatusTarefa.Cancelada).Where(x => x.DataInicio >= DateTime.Now.AddDays(-30)).Count().ToString();
             // Both Finalizada and FinalizadaComForcaMaior count as finished, dated by DataFim.
-            grdDashboardTarefas.tbTarefasFinalizadasUltimos7Dias.Text = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).Where(x => x.Status == StatusTarefa.Finalizada || x.Status == StatusTarefa.FinalizadaComForcaMaior).Where(x => x.DataFim >= DateTime.Now.AddDays(-7)).Count().ToString();
-            grdDashboardTarefas.tbTarefasFinalizadasUltimos30Dias.Text = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).Where(x => x.Status == StatusTarefa.Finalizada || x.Status == StatusTarefa.FinalizadaComForcaMaior).Where(x => x.DataFim >= DateTime.Now.AddDays(-30)).Count().ToString();
+            grdDashboardTarefas.tbTarefasFinalizadasUltimos7Dias.Text = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).Where(x => x.Status == StatusTarefa.Finalizada || x.Status == StatusTarefa.FinalizadaComAtraso).Where(x => x.DataFim >= DateTime.Now.AddDays(-7)).Count().ToString();
+            grdDashboardTarefas.tbTarefasFinalizadasUltimos30Dias.Text = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).Where(x => x.Status == StatusTarefa.Finalizada || x.Status == StatusTarefa.FinalizadaComAtraso).Where(x => x.DataFim >= DateTime.Now.AddDays(-30)).Count().ToString();
         }
 
 

@@ -22,18 +22,18 @@ public partial class DashBoardWorkFlow : Syncfusion.Windows.Shared.ChromelessWin
 
         // Grouping reads DataInicio.Value, so every Case task must have a start date or this
         // throws. Only Case tasks are grouped, so other node types may have none.
-        foreach (var tarefa in ListaTarefas.Where(x => x.Tipo == TipoNode.Case).GroupBy(
+        foreach (var tarefa in ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).GroupBy(
                      x => new {x.DataInicio.Value.Year, x.DataInicio.Value.Month}))
         {
             var tarefa1 = new Tarefas()
             {
                 Mes = new DateTime(tarefa.Key.Year, tarefa.Key.Month, 1),
-                EmAndamento = tarefa.ToList().Where(x => x.Tipo == TipoNode.Case)
-                    .Where(x => (x.Status != StatusTarefa.Concluida) & (x.Status != StatusTarefa.Cancelada)).Count(),
-                Finalizadas = tarefa.ToList().Where(x => x.Tipo == TipoNode.Case)
-                    .Where(x => x.Status == StatusTarefa.NoPrazo).Count(),
-                Atrasadas = tarefa.ToList().Where(x => x.Tipo == TipoNode.Case)
-                    .Where(x => x.Status == StatusTarefa.ConcluidaComAtraso).Count()
+                EmAndamento = tarefa.ToList().Where(x => x.Tipo == TipoNode.Tarefa)
+                    .Where(x => (x.Status != StatusTarefa.Finalizada) & (x.Status != StatusTarefa.Cancelada)).Count(),
+                Finalizadas = tarefa.ToList().Where(x => x.Tipo == TipoNode.Tarefa)
+                    .Where(x => x.Status == StatusTarefa.Finalizada).Count(),
+                Atrasadas = tarefa.ToList().Where(x => x.Tipo == TipoNode.Tarefa)
+                    .Where(x => x.Status == StatusTarefa.FinalizadaComAtraso).Count()
             };
 
             tarefas.Add(tarefa1);
@@ -85,13 +85,13 @@ public partial class DashBoardWorkFlow : Syncfusion.Windows.Shared.ChromelessWin
             var tarefa = new Tarefas()
             {
                 Modelo = modelo.Key,
-                EmAndamento = ListaTarefas.Where(x => x.Tipo == TipoNode.Case)
+                EmAndamento = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa)
                     .Where(t => modelo.Any(i => i.Key == t.IdCaso))
-                    .Where(t => t.Status == StatusTarefa.EmAndamento).Count(),
-                Vencendo = ListaTarefas.Where(x => x.Tipo == TipoNode.Case)
+                    .Where(t => t.Status == StatusTarefa.EmDia).Count(),
+                Vencendo = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa)
                     .Where(t => modelo.Any(i => i.Key == t.IdCaso))
                     .Where(t => t.Status == StatusTarefa.Vencendo).Count(),
-                Atrasadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Case)
+                Atrasadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa)
                     .Where(t => modelo.Any(i => i.Key == t.IdCaso))
                     .Where(t => t.Status == StatusTarefa.Atrasada).Count()
             };
@@ -129,7 +129,7 @@ public partial class DashBoardWorkFlow : Syncfusion.Windows.Shared.ChromelessWin
     }
 
     /// <summary>
-    /// Unlike the other charts, this one does not filter on TipoNode.Case, so tasks of every node
+    /// Unlike the other charts, this one does not filter on TipoNode.Tarefa, so tasks of every node
     /// type count toward a model's slice.
     /// </summary>
     private void CarregarGraficoPizzaTarefasAtuaisPorModelo(Dictionary<int, string> modelosPorCaso)
@@ -145,7 +145,7 @@ public partial class DashBoardWorkFlow : Syncfusion.Windows.Shared.ChromelessWin
                 Modelo = modelo.Key,
                 EmAndamento = ListaTarefas
                     .Where(t => modelo.Any(i => i.Key == t.IdCaso))
-                    .Where(t => t.Status == StatusTarefa.EmAndamento || t.Status == StatusTarefa.Vencendo ||
+                    .Where(t => t.Status == StatusTarefa.EmDia || t.Status == StatusTarefa.Vencendo ||
                                 t.Status == StatusTarefa.Atrasada).Count()
             };
             tarefas.Add(tarefa);
@@ -184,15 +184,15 @@ public partial class DashBoardWorkFlow : Syncfusion.Windows.Shared.ChromelessWin
             var tarefa = new Tarefas()
             {
                 Modelo = modelo.Key,
-                EmAndamento = ListaTarefas.Where(x => x.Tipo == TipoNode.Case)
+                EmAndamento = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa)
                     .Where(t => modelo.Any(i => i.Key == t.IdCaso))
-                    .Where(t => (t.Status != StatusTarefa.Concluida) & (t.Status != StatusTarefa.Cancelada)).Count(),
-                Finalizadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Case)
+                    .Where(t => (t.Status != StatusTarefa.Finalizada) & (t.Status != StatusTarefa.Cancelada)).Count(),
+                Finalizadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa)
                     .Where(t => modelo.Any(i => i.Key == t.IdCaso))
-                    .Where(t => t.Status == StatusTarefa.NoPrazo).Count(),
-                Atrasadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Case)
+                    .Where(t => t.Status == StatusTarefa.Finalizada).Count(),
+                Atrasadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa)
                     .Where(t => modelo.Any(i => i.Key == t.IdCaso))
-                    .Where(t => t.Status == StatusTarefa.ConcluidaComAtraso).Count()
+                    .Where(t => t.Status == StatusTarefa.FinalizadaComAtraso).Count()
             };
             tarefas.Add(tarefa);
         }

@@ -49,8 +49,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Waiting tasks are excluded here and listed in the second pass. Automatic tasks
                 // appear in neither grid.
                 var Tarefas = this.ListaTarefas.Where(t => t.Tipo == TipoNode.Tarefa)
-                    .Where(t => t.Status != StatusTarefa.Aguardando)
-                    .Where(t => t.Status != StatusTarefa.Automatico)
+                    .Where(t => t.Status != StatusTarefa.EmEspera)
+                    .Where(t => t.Status != StatusTarefa.EmEsperaGateway)
                     .Where(t => item.Any(x => x.Key == t.IdCaso))
                     .GroupBy(t => t.IdTarefa);
 
@@ -113,7 +113,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (var item in modelos)
             {
                 var Tarefas = this.ListaTarefas.Where(t => t.Tipo == TipoNode.Tarefa)
-                    .Where(t => t.Status == StatusTarefa.Aguardando)
+                    .Where(t => t.Status == StatusTarefa.EmEspera)
                     .Where(t => item.Any(x => x.Key == t.IdCaso))
                     .GroupBy(t => t.IdTarefa);
 
@@ -166,7 +166,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // both numerator and denominator. Example: 3 finished, 2 on time gives 66.67 on time
             // and 33.33 late.
             double TarefasTerminadasNoPrazo = ( ( double )historicoExecucao.Where(t => t.TarefaCaso.DataFim.HasValue)
-                .Where(t => t.TarefaCaso.Atrasada == false)
+                .Where(t => t.TarefaCaso.Status != StatusTarefa.FinalizadaComAtraso)
                 .Count()
                 / ( double )historicoExecucao.Where(t => t.TarefaCaso.DataFim.HasValue).Count() * 100);
 
@@ -363,7 +363,7 @@ namespace _solrezo.Caseboard.UI.Analise
             CarregarQuantidadeDeCasos(todosOsCasos);
 
             // Only active cases are counted as late.
-            grdDashboard.txtProcessosAtrasados.Text = casosAtivos.Count(c => c.ConclusaoDoCaso == StatusCaso.Atrazado).ToString();
+            grdDashboard.txtProcessosAtrasados.Text = casosAtivos.Count(c => c.ConclusaoDoCaso == StatusCaso.Atrasado).ToString();
         }
 
         private void CarregarQuantidadeDeCasos(ObservableCollection<CasosDataGrid> source)
@@ -376,11 +376,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // are consistent with each other.
             DateTime data = new DateTime(DateTime.Now.Ticks);
 
-            grdDashboardCasos.tbIniciadosUltimos7Dias.Text = source.Where(c => c.DataHoraInicioDoCaso >= data.AddDays(-7)).Count().ToString();
-            grdDashboardCasos.tbIniciadosUltimos30Dias.Text = source.Where(c => c.DataHoraInicioDoCaso >= data.AddDays(-30)).Count().ToString();
-            grdDashboardCasos.tbFinalizadosUltimos7Dias.Text = source.Where(c => c.DataHoraInicioDoCaso != null).Where(c => c.DataHoraInicioDoCaso >= data.AddDays(-7)).Count().ToString();
-            grdDashboardCasos.tbFinalizadosUltimos30Dias.Text = source.Where(c => c.DataHoraInicioDoCaso != null).Where(c => c.DataHoraInicioDoCaso >= data.AddDays(-30)).Count().ToString();
-            grdDashboardCasos.tbCasosPausados.Text = source.Where(c => c.Pausado == true).Count().ToString();
+            grdDashboardCasos.tbIniciadosUltimos7Dias.Text = source.Where(c => c.DataInicio >= data.AddDays(-7)).Count().ToString();
+            grdDashboardCasos.tbIniciadosUltimos30Dias.Text = source.Where(c => c.DataInicio >= data.AddDays(-30)).Count().ToString();
+            grdDashboardCasos.tbFinalizadosUltimos7Dias.Text = source.Where(c => c.DataFim != null).Where(c => c.DataFim >= data.AddDays(-7)).Count().ToString();
+            grdDashboardCasos.tbFinalizadosUltimos30Dias.Text = source.Where(c => c.DataFim != null).Where(c => c.DataFim >= data.AddDays(-30)).Count().ToString();
+            grdDashboardCasos.tbCasosPausados.Text = source.Where(c => c.ConclusaoDoCaso == StatusCaso.Pausado).Count().ToString();
 
         }
 

@@ -213,15 +213,15 @@ namespace _solrezo.Caseboard.UI.Analise
         private void CarregarDadosTarefasAtivas()
         {
             //Consultando dados de tarefas em Aberto
-            grdDashboard.txtTarefasAtivas.Text = ListaTarefas.Where(x => x.Status == StatusTarefa.EmAndamento || x.Status == StatusTarefa.Atrasada || x.Status == StatusTarefa.Vencendo).Count().ToString();
+            grdDashboard.txtTarefasAtivas.Text = ListaTarefas.Where(x => x.Status == StatusTarefa.EmDia || x.Status == StatusTarefa.Atrasada || x.Status == StatusTarefa.Vencendo).Count().ToString();
             //Consultando dados de tarefas em Aberto Internas
-            grdDashboard.txtTarefasInternas.Text = ListaTarefas.Where(x => x.TipoEquipe == TipoAtor.Interno && (x.Status == StatusTarefa.EmAndamento || x.Status == StatusTarefa.Vencendo || x.Status == StatusTarefa.Atrasada)).Count().ToString();
+            grdDashboard.txtTarefasInternas.Text = ListaTarefas.Where(x => x.TipoEquipe == TipoAtor.Interno && (x.Status == StatusTarefa.EmDia || x.Status == StatusTarefa.Vencendo || x.Status == StatusTarefa.Atrasada)).Count().ToString();
             //Consultando dados de tarefas em Aberto Externas
-            grdDashboard.txtTarefasExternas.Text = ListaTarefas.Where(x => x.TipoEquipe == TipoAtor.Externo && (x.Status == StatusTarefa.EmAndamento || x.Status == StatusTarefa.Vencendo || x.Status == StatusTarefa.Atrasada)).Count().ToString();
+            grdDashboard.txtTarefasExternas.Text = ListaTarefas.Where(x => x.TipoEquipe == TipoAtor.Externo && (x.Status == StatusTarefa.EmDia || x.Status == StatusTarefa.Vencendo || x.Status == StatusTarefa.Atrasada)).Count().ToString();
 
             //Carregando dados cliente  interno
             //em andamento
-            grdDashboard.tbInternaEmAndamento.Text = ListaTarefas.Where(x => x.Status == StatusTarefa.EmAndamento && x.TipoEquipe == TipoAtor.Interno).Count().ToString();
+            grdDashboard.tbInternaEmAndamento.Text = ListaTarefas.Where(x => x.Status == StatusTarefa.EmDia && x.TipoEquipe == TipoAtor.Interno).Count().ToString();
             //Atrasadas
             grdDashboard.tbInternaAtrasada.Text = ListaTarefas.Where(x => x.Status == StatusTarefa.Atrasada && x.TipoEquipe == TipoAtor.Interno).Count().ToString();
             //Vencendo
@@ -229,7 +229,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             //Carregando dados cliente Externo
             //em andamento
-            grdDashboard.tbExternaEmAndamento.Text = ListaTarefas.Where(x => x.Status == StatusTarefa.EmAndamento && x.TipoEquipe == TipoAtor.Externo).Count().ToString();
+            grdDashboard.tbExternaEmAndamento.Text = ListaTarefas.Where(x => x.Status == StatusTarefa.EmDia && x.TipoEquipe == TipoAtor.Externo).Count().ToString();
             //Atrasadas
             grdDashboard.tbExternaAtrasada.Text = ListaTarefas.Where(x => x.Status == StatusTarefa.Atrasada && x.TipoEquipe == TipoAtor.Externo).Count().ToString();
             //Vencendo

@@ -48,7 +48,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 //Encarregados
                 var encarregado = new Encarregado();
                 encarregado.Nome = usuario.NomeCompleto;
-                encarregado.Ativas = tarefas.Where(x => x.Status == StatusTarefa.Ativa).Count();
+                encarregado.Ativas = tarefas.Where(x => x.Status == StatusTarefa.EmDia).Count();
                 encarregado.Atrasadas = tarefas.Where(x => x.Status == StatusTarefa.Atrasada).Count();
                 encarregado.Vencendo = tarefas.Where(x => x.Status == StatusTarefa.Vencendo).Count();
 
@@ -187,13 +187,13 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The "status" column is converted to int and compared with the StatusCaso enum
                 // values. Each status is counted in its own pass over the table.
-                grdDashboard.txtProcessosEmAndamento.Text = casosDataTable.AsEnumerable().Where(dr => Convert.ToInt32(dr["status"]) == (int)StatusCaso.EmAndamento).Count().ToString();
+                grdDashboard.txtProcessosEmAndamento.Text = casosDataTable.AsEnumerable().Where(dr => Convert.ToInt32(dr["status"]) == (int)StatusCaso.EmDia).Count().ToString();
                 grdDashboard.txtProcessosVencendo.Text = casosDataTable.AsEnumerable().Where(dr => Convert.ToInt32(dr["status"]) == (int)StatusCaso.Vencendo).Count().ToString();
                 grdDashboard.txtProcessosAtrasados.Text = casosDataTable.AsEnumerable().Where(dr => Convert.ToInt32(dr["status"]) == (int)StatusCaso.Atrasado).Count().ToString();
                 grdDashboard.txtProcessosCancelados.Text = casosDataTable.AsEnumerable().Where(dr => Convert.ToInt32(dr["status"]) == (int)StatusCaso.Cancelado).Count().ToString();
                 grdDashboard.txtProcessosPausados.Text = casosDataTable.AsEnumerable().Where(dr => Convert.ToInt32(dr["status"]) == (int)StatusCaso.Pausado).Count().ToString();
                 // The "Finalizados" total also includes cases in AguardandoInicio.
-                grdDashboard.txtProcessosFinalizados.Text = casosDataTable.AsEnumerable().Where(dr => Convert.ToInt32(dr["status"]) == (int)StatusCaso.Finalizado || Convert.ToInt32(dr["status"]) == (int)StatusCaso.AguardandoInicio).Count().ToString();
+                grdDashboard.txtProcessosFinalizados.Text = casosDataTable.AsEnumerable().Where(dr => Convert.ToInt32(dr["status"]) == (int)StatusCaso.Finalizado || Convert.ToInt32(dr["status"]) == (int)StatusCaso.FinalizadoComAtraso).Count().ToString();
             }
 
         }
@@ -414,7 +414,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Opens the explorer for workflow files. The editor opens only when a file was
                 // chosen and the dialog returned true.
-                ExploradorCaseboard janelaExplorador = new ExploradorCaseboard(Ferramenta.WorkFlow, true, true);
+                ExploradorCaseboard janelaExplorador = new ExploradorCaseboard(Ferramenta.Workflow, true, true);
                 janelaExplorador.ShowDialog();
 
                 if (janelaExplorador.DialogResult == true)
@@ -475,7 +475,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 grdDashboardCasos.dtDados.ItemsSource = null;
                 // The filtered sequence is bound without materialising it, so it is re-evaluated
                 // against the Tag list whenever the grid enumerates it.
-                grdDashboardCasos.dtDados.ItemsSource = listaTodosOsProcessos.Where(c => c.ConclusaoDoCaso == StatusCaso.EmAndamento);
+                grdDashboardCasos.dtDados.ItemsSource = listaTodosOsProcessos.Where(c => c.ConclusaoDoCaso == StatusCaso.EmDia);
             }
             catch (Exception ex)
             {

@@ -239,7 +239,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Only in-progress task nodes match a row; the row's case id and task id must
                     // both match. Rows with no matching node add nothing to the user's history but
                     // still count toward Casos below.
-                    TarefaCaso tarefaCaso = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmAndamento).Where(t => t.IdCaso == Convert.ToInt32(dr["id_caso"]) && t.IdTarefa == Convert.ToInt32(dr["id_tarefa"])).FirstOrDefault();
+                    TarefaCaso tarefaCaso = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmDia).Where(t => t.IdCaso == Convert.ToInt32(dr["id_caso"]) && t.IdTarefa == Convert.ToInt32(dr["id_tarefa"])).FirstOrDefault();
                     if (tarefaCaso != null)
                     {
                         TarefasUsuario.Add(new HistoricoTarefasUsuario()
@@ -255,7 +255,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     Nome = ListaDeUsuarios.FirstOrDefault(x => x.UsuarioID == usuario.Key).NomeCompleto,
                     Casos = usuario.GroupBy(x=>x["id_caso"]).Count(),
-                    TarefasAgendadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.PendenteAgendamento).Select(t => usuario.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Count(x=>x),
+                    TarefasAgendadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmEspera).Select(t => usuario.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Count(x=>x),
                     TarefasUsuario = TarefasUsuario
                 };
 

@@ -65,11 +65,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Derived state, never saved: a pending task past its notify date is shown
                         // as due soon. This check must come before the overdue check so that due
                         // soon can still be promoted to overdue.
-                        if (tarefa.TarefaCaso.Status == StatusTarefa.Pendente)
+                        if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia)
                         {
                             if (DateTime.Now > tarefa.TarefaCaso.DataNotificar)
                             {
-                                tarefa.TarefaCaso.Status = StatusTarefa.Notificado;
+                                tarefa.TarefaCaso.Status = StatusTarefa.Vencendo;
                             }
                         }
 
@@ -79,35 +79,35 @@ namespace _solrezo.Caseboard.UI.Analise
                         // their state whatever the dates.
                         if (DateTime.Now > tarefa.TarefaCaso.DataFimPrevisto)
                         {
-                            if (tarefa.TarefaCaso.Status == StatusTarefa.Pendente || tarefa.TarefaCaso.Status == StatusTarefa.Notificado)
+                            if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia || tarefa.TarefaCaso.Status == StatusTarefa.Vencendo)
                             {
-                                tarefa.TarefaCaso.Status = StatusTarefa.Atrasado;
+                                tarefa.TarefaCaso.Status = StatusTarefa.Atrasada;
                             }
                         }
 
                         // Statuses not listed keep the style the helper gave the node.
                         switch (tarefa.TarefaCaso.Status)
                         {
-                            case StatusTarefa.EditLock:
+                            case StatusTarefa.EmEspera:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style;
                                 break;
-                            case StatusTarefa.Pendente:
+                            case StatusTarefa.EmDia:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style;
                                 break;
-                            case StatusTarefa.Atrasado:
+                            case StatusTarefa.Atrasada:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style;
                                 break;
-                            case StatusTarefa.ConcluidaManual:
-                            case StatusTarefa.ConcluidaAutomatica:
+                            case StatusTarefa.Finalizada:
+                            case StatusTarefa.FinalizadaComAtraso:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style;
                                 break;
-                            case StatusTarefa.Pausado:
+                            case StatusTarefa.Pausada:
                                 node.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style;
                                 break;
-                            case StatusTarefa.Notificado:
+                            case StatusTarefa.Vencendo:
                                 node.ShapeStyle = Application.Current.Resources["styleNodesVencendo"] as Style;
                                 break;
-                            case StatusTarefa.Cancelado:
+                            case StatusTarefa.Cancelada:
                                 node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style;
                                 break;
                             default:
@@ -121,44 +121,44 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         var subfluxo = node.Key as SubFluxoWorkFlow;
                         subfluxo.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(subfluxo.Id, subfluxo.TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
-                        if (subfluxo.TarefaCaso.Status == StatusTarefa.Pendente)
+                        if (subfluxo.TarefaCaso.Status == StatusTarefa.EmDia)
                         {
                             if (DateTime.Now > subfluxo.TarefaCaso.DataNotificar)
                             {
-                                subfluxo.TarefaCaso.Status = StatusTarefa.Notificado;
+                                subfluxo.TarefaCaso.Status = StatusTarefa.Vencendo;
                             }
                         }
 
                         if (DateTime.Now > subfluxo.TarefaCaso.DataFimPrevisto)
                         {
-                            if (subfluxo.TarefaCaso.Status == StatusTarefa.Pendente || subfluxo.TarefaCaso.Status == StatusTarefa.Notificado)
+                            if (subfluxo.TarefaCaso.Status == StatusTarefa.EmDia || subfluxo.TarefaCaso.Status == StatusTarefa.Vencendo)
                             {
-                                subfluxo.TarefaCaso.Status = StatusTarefa.Atrasado;
+                                subfluxo.TarefaCaso.Status = StatusTarefa.Atrasada;
                             }
                         }
 
                         switch (subfluxo.TarefaCaso.Status)
                         {
-                            case StatusTarefa.EditLock:
+                            case StatusTarefa.EmEspera:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style;
                                 break;
-                            case StatusTarefa.Pendente:
+                            case StatusTarefa.EmDia:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style;
                                 break;
-                            case StatusTarefa.Atrasado:
+                            case StatusTarefa.Atrasada:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style;
                                 break;
-                            case StatusTarefa.ConcluidaManual:
-                            case StatusTarefa.ConcluidaAutomatica:
+                            case StatusTarefa.Finalizada:
+                            case StatusTarefa.FinalizadaComAtraso:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style;
                                 break;
-                            case StatusTarefa.Pausado:
+                            case StatusTarefa.Pausada:
                                 node.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style;
                                 break;
-                            case StatusTarefa.Notificado:
+                            case StatusTarefa.Vencendo:
                                 node.ShapeStyle = Application.Current.Resources["styleNodesVencendo"] as Style;
                                 break;
-                            case StatusTarefa.Cancelado:
+                            case StatusTarefa.Cancelada:
                                 node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style;
                                 break;
                             default:
@@ -177,17 +177,17 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         switch (gateway.TarefaCaso.Status)
                         {
-                            case StatusTarefa.EditLock:
+                            case StatusTarefa.EmEspera:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style;
                                 break;
-                            case StatusTarefa.Pendente:
+                            case StatusTarefa.EmDia:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style;
                                 break;
-                            case StatusTarefa.Atrasado:
+                            case StatusTarefa.Atrasada:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style;
                                 break;
-                            case StatusTarefa.ConcluidaManual:
-                            case StatusTarefa.ConcluidaAutomatica:
+                            case StatusTarefa.Finalizada:
+                            case StatusTarefa.FinalizadaComAtraso:
                                 node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style;
                                 break;
                             default:
@@ -207,29 +207,29 @@ namespace _solrezo.Caseboard.UI.Analise
                         var tarefa = nodeOrigem.Key as TarefaWorkFlow;
                         switch (tarefa.TarefaCaso.Status)
                         {
-                            case StatusTarefa.EditLock:
+                            case StatusTarefa.EmEspera:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                                 break;
-                            case StatusTarefa.Pendente:
+                            case StatusTarefa.EmDia:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                                 break;
                             // Overdue sets only the line style; the arrow head keeps whatever
                             // style it already had.
-                            case StatusTarefa.Atrasado:
+                            case StatusTarefa.Atrasada:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style;
                                 break;
-                            case StatusTarefa.Pausado:
+                            case StatusTarefa.Pausada:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connectorPausado"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorPausado"] as Style;
                                 break;
-                            case StatusTarefa.Notificado:
+                            case StatusTarefa.Vencendo:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connectorVencendo"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorVencendo"] as Style;
                                 break;
                             // Cancelled arrows are drawn like edit-locked ones.
-                            case StatusTarefa.Cancelado:
+                            case StatusTarefa.Cancelada:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                                 break;
@@ -243,26 +243,26 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         switch (subfluxo.TarefaCaso.Status)
                         {
-                            case StatusTarefa.EditLock:
+                            case StatusTarefa.EmEspera:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                                 break;
-                            case StatusTarefa.Pendente:
+                            case StatusTarefa.EmDia:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                                 break;
-                            case StatusTarefa.Atrasado:
+                            case StatusTarefa.Atrasada:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style;
                                 break;
-                            case StatusTarefa.Pausado:
+                            case StatusTarefa.Pausada:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connectorPausado"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorPausado"] as Style;
                                 break;
-                            case StatusTarefa.Notificado:
+                            case StatusTarefa.Vencendo:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connectorVencendo"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorVencendo"] as Style;
                                 break;
-                            case StatusTarefa.Cancelado:
+                            case StatusTarefa.Cancelada:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                                 break;
@@ -277,23 +277,23 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         switch (gateway.TarefaCaso.Status)
                         {
-                            case StatusTarefa.EditLock:
+                            case StatusTarefa.EmEspera:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                                 break;
-                            case StatusTarefa.Pendente:
+                            case StatusTarefa.EmDia:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                                 connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                                 break;
-                            case StatusTarefa.Atrasado:
+                            case StatusTarefa.Atrasada:
                                 connector.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style;
                                 break;
                             // Finished, paused or cancelled gateways leave their outgoing arrows
                             // unstyled.
-                            case StatusTarefa.ConcluidaManual:
-                            case StatusTarefa.ConcluidaAutomatica:
-                            case StatusTarefa.Pausado:
-                            case StatusTarefa.Cancelado:
+                            case StatusTarefa.Finalizada:
+                            case StatusTarefa.FinalizadaComAtraso:
+                            case StatusTarefa.Pausada:
+                            case StatusTarefa.Cancelada:
                                 break;
                             default:
                                 break;

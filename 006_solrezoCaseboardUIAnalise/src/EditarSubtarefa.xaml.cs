@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // This runs for every model returned, including those the type filter below drops.
             foreach (var m in modelos)
                 GestorHelper.GetByteArrayModelo(m);
-            var modelosOrdenados = modelos.Where(m => m.Tipo == TipoWorkflow.EntradaSubfluxo).OrderBy(m => m.Nome);
+            var modelosOrdenados = modelos.Where(m => m.Tipo == TipoWorkflow.Subfluxo).OrderBy(m => m.Nome);
             foreach (var modelo in modelosOrdenados)
             {
                 // The Tag holds the model's IdBanco. It is read back with Convert.ToInt32 for
@@ -158,7 +158,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                DefinicaoSubfluxo definicaoSubfluxo = this.rbDeterminarNoModelo.IsChecked == true ? DefinicaoSubfluxo.EntradaSubfluxo : DefinicaoSubfluxo.NoCaso;
+                DefinicaoSubfluxo definicaoSubfluxo = this.rbDeterminarNoModelo.IsChecked == true ? DefinicaoSubfluxo.Modelo : DefinicaoSubfluxo.Caso;
                 // The cast assumes the check above ran, so a model is always selected when the
                 // model option is checked. If neither option is checked, the result is NoCaso with
                 // no model id.

@@ -64,17 +64,17 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 switch (TarefaCaso.TipoTarefa)
                 {
-                    case Entities.TipoTarefa.tarefaSimples:
+                    case Entities.TipoTarefa.Generico:
                         return Syncfusion.UI.Xaml.Diagram.Controls.TaskType.None;
-                    case Entities.TipoTarefa.subFluxo:
+                    case Entities.TipoTarefa.Servico:
                         return Syncfusion.UI.Xaml.Diagram.Controls.TaskType.Service;
-                    case Entities.TipoTarefa.tarefaFluxo:
+                    case Entities.TipoTarefa.Manual:
                         return Syncfusion.UI.Xaml.Diagram.Controls.TaskType.Manual;
-                    case Entities.TipoTarefa.pergunta:
+                    case Entities.TipoTarefa.RegraDeNegocio:
                         return Syncfusion.UI.Xaml.Diagram.Controls.TaskType.BusinessRule;
-                    case Entities.TipoTarefa.decisao:
+                    case Entities.TipoTarefa.Usuario:
                         return Syncfusion.UI.Xaml.Diagram.Controls.TaskType.User;
-                    case Entities.TipoTarefa.informacao:
+                    case Entities.TipoTarefa.Script:
                         return Syncfusion.UI.Xaml.Diagram.Controls.TaskType.Script;
                     default:
                         return Syncfusion.UI.Xaml.Diagram.Controls.TaskType.None;

@@ -49,9 +49,9 @@ namespace _solrezo.Caseboard.UI.Analise
             // Collects the start tasks of defined subflows so they are not offered as separate
             // options beside the subflow itself. Only the last defined subflow's list is kept,
             // because each pass replaces list.
-            foreach (var tarefa in proximasTarefas.Where(x => x.Tipo == TipoNode.Subfluxo && x.DefinicaoSubfluxo == DefinicaoSubfluxo.Definido)) 
+            foreach (var tarefa in proximasTarefas.Where(x => x.Tipo == TipoNode.Subfluxo && x.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)) 
             {
-                if (tarefa.Tipo == TipoNode.Subfluxo && tarefa.DefinicaoSubfluxo == DefinicaoSubfluxo.Definido)
+                if (tarefa.Tipo == TipoNode.Subfluxo && tarefa.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)
                 {
                     list = GestorHelper.GetTarefasInicioDoFluxo(GestorHelper.CarregarEstruturaDeSubfluxo(tarefa));
                 } 
@@ -125,7 +125,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case StatusTarefa.Vencendo:
                     tbStatus.Text = Lang.Label("Vencendo");
                     break;
-                case StatusTarefa.EsperandoGateway:
+                case StatusTarefa.EmEsperaGateway:
                     tbStatus.Text = Lang.Label("Em_Espera_Por_Gateway");
                     break;
             }
@@ -200,7 +200,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if(anteriorGatewayRestritivo)
                 {
-                    tarefaCaso.Status = StatusTarefa.EsperandoGateway;
+                    tarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
                 else
                 {
@@ -218,7 +218,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else if (ValidarInicioDaTarefa(tarefaCaso))
                     {
-                        GestorHelper.GerarNotificacao(tarefaCaso, TipoNotificacao.Atencao, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome), false);
+                        GestorHelper.GerarNotificacao(tarefaCaso, TipoNotificacao.Alerta, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome), false);
                     }
                 }
                 else
@@ -236,12 +236,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else if (ValidarInicioDaTarefa(tarefaCaso))
                         {
-                            GestorHelper.GerarNotificacao(tarefaCaso, TipoNotificacao.Atencao, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome), false);
+                            GestorHelper.GerarNotificacao(tarefaCaso, TipoNotificacao.Alerta, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome), false);
                         }
                     }
                     else if (ValidarInicioDaTarefa(tarefaCaso))
                     {
-                        GestorHelper.GerarNotificacao(tarefaCaso, TipoNotificacao.Atencao, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome), false);
+                        GestorHelper.GerarNotificacao(tarefaCaso, TipoNotificacao.Alerta, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome), false);
                     }
                 }
                 idsPercorridos.Add(tarefaCaso.IdTarefa);
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 idsPercorridos.Add(tarefaCaso.IdTarefa);
                 if (anteriorGatewayRestritivo)
                 {
-                    tarefaCaso.Status = StatusTarefa.EsperandoGateway;
+                    tarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
                 else
                 {
@@ -268,18 +268,18 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 // An undefined subflow has no inner tasks yet, so its users are only asked to
                 // define it. A defined one starts right away when its predecessors are ready.
-                if (tarefaCaso.DefinicaoSubfluxo == DefinicaoSubfluxo.Indefinido)
+                if (tarefaCaso.DefinicaoSubfluxo == DefinicaoSubfluxo.Caso)
                 {
-                    if (ValidarInicioDaTarefa(tarefaCaso) && tarefaCaso.Status != StatusTarefa.EsperandoGateway)
+                    if (ValidarInicioDaTarefa(tarefaCaso) && tarefaCaso.Status != StatusTarefa.EmEsperaGateway)
                     {
-                        GerarNotificacao(tarefaCaso, TipoNotificacao.Atencao, Lang.Message("O_subfluxo_P0_precisa_ser_definido_para_incluir_novas_tarefas_ao_caso_P1_Verifique_sua_agenda", tarefaCaso.Nome, GatewayCaso.Caso), false);
+                        GerarNotificacao(tarefaCaso, TipoNotificacao.Alerta, Lang.Message("O_subfluxo_P0_precisa_ser_definido_para_incluir_novas_tarefas_ao_caso_P1_Verifique_sua_agenda", tarefaCaso.Nome, GatewayCaso.Caso), false);
                     }
                     dataFim = tarefaCaso.DataFimPrevisto.Value;
                     WorkFlowBO.AlterarDatasDaTarefa(tarefaCaso, App.ConfiguracaoCaseboard.Conexao);
                 }
                 else
                 {
-                    if (ValidarInicioDaTarefa(tarefaCaso) && tarefaCaso.Status != StatusTarefa.EsperandoGateway)
+                    if (ValidarInicioDaTarefa(tarefaCaso) && tarefaCaso.Status != StatusTarefa.EmEsperaGateway)
                     {
                         tarefaCaso.DataInicio = DateTime.Now;
                         tarefaCaso.Status = StatusTarefa.EmDia;
@@ -309,11 +309,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     gatewayCaso.Status = StatusTarefa.EmDia;
                     WorkFlowBO.AlterarStatusDaTarefa(gatewayCaso, App.ConfiguracaoCaseboard.Conexao);
-                    GerarNotificacao(gatewayCaso, TipoNotificacao.Atencao, Lang.Message("O_gateway_P0_no_caso_P1_esta_pendente_de_uma_tomada_de_decisao_Clique_duas_vezes_para_visualizar", gatewayCaso.Nome, GatewayCaso.Caso));
+                    GerarNotificacao(gatewayCaso, TipoNotificacao.Alerta, Lang.Message("O_gateway_P0_no_caso_P1_esta_pendente_de_uma_tomada_de_decisao_Clique_duas_vezes_para_visualizar", gatewayCaso.Nome, GatewayCaso.Caso));
                 }
                 else if (anteriorGatewayRestritivo)
                 {
-                    gatewayCaso.Status = StatusTarefa.EsperandoGateway;
+                    gatewayCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
                 else
                 {
@@ -365,7 +365,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private bool VerificaCondicaoParaFinalizarCaso(List<ItemSequencia> sequencias)
         {
             // caso a tarefa atual esteja com o status de esperando gateway, significa que o fluxo seguirá em outro caminho
-            if (GatewayCaso.Status == StatusTarefa.EsperandoGateway)
+            if (GatewayCaso.Status == StatusTarefa.EmEsperaGateway)
                 return false;
 
             // Collects the ids of every item that leads to the end of the flow; with none, the
@@ -393,7 +393,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             // A single end item that is still waiting for a gateway means the flow has not reached
             // its end.
-            if (ultimosIds.Count.Equals(1) && WorkFlowBO.GetStatusTarefa(ultimosIds[0], GatewayCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao) == StatusTarefa.EsperandoGateway)
+            if (ultimosIds.Count.Equals(1) && WorkFlowBO.GetStatusTarefa(ultimosIds[0], GatewayCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao) == StatusTarefa.EmEsperaGateway)
             {
                 return false;
             }
@@ -412,7 +412,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void IniciarProcessoDeEncerramentoDoCaso()
         {
             WorkFlowBO.InserirPendenciaDeConclusaoDoCaso(GatewayCaso.IdCaso, GatewayCaso.EquipeID, App.ConfiguracaoCaseboard.Conexao);
-            WorkFlowBO.AlterarStatusDoCaso(GatewayCaso.IdCaso, StatusCaso.Finalizando, App.ConfiguracaoCaseboard.Conexao);
+            WorkFlowBO.AlterarStatusDoCaso(GatewayCaso.IdCaso, StatusCaso.EmFinalizacao, App.ConfiguracaoCaseboard.Conexao);
             if (CbMessageBox.Show(Lang.Message("O_fluxo_de_tarefas_do_caso_P0_esta_sendo_finalizado_Deseja_incluir_informacoes_sobre_a_conclusao_do_caso", GatewayCaso.Caso), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.Confirmacao, MessageBoxImagem.Pergunta) == MessageBoxResult.No)
             {
                 return;
@@ -431,7 +431,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // FinalizadoAtrasado and Finalizado.
             if (WorkFlowBO.GetDataFimPrevistoDoCaso(GatewayCaso.IdCaso, atributo.Nome, casoEntidade.NomeTabelaBanco, App.ConfiguracaoCaseboard.Conexao) < DateTime.Now)
             {
-                WorkFlowBO.AlterarStatusDoCaso(GatewayCaso.IdCaso, StatusCaso.FinalizadoAtrasado, App.ConfiguracaoCaseboard.Conexao);
+                WorkFlowBO.AlterarStatusDoCaso(GatewayCaso.IdCaso, StatusCaso.FinalizadoComAtraso, App.ConfiguracaoCaseboard.Conexao);
             }
             else
             {
@@ -485,7 +485,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // EsperandoGateway and at least one is Finalizada. For example, statuses {Finalizada,
             // EsperandoGateway} pass, {EsperandoGateway, EsperandoGateway} fail, and {Finalizada,
             // EmDia} fail.
-            if (status.Where(x => x == (int)StatusTarefa.Finalizada).Count() + status.Where(x => x == (int)StatusTarefa.EsperandoGateway).Count() != status.Count || (status.Where(x => x == (int)StatusTarefa.EsperandoGateway).Count() == status.Count && status.Where(x => x == (int)StatusTarefa.Finalizada).Count() != status.Count || !status.Contains((int)StatusTarefa.Finalizada)))
+            if (status.Where(x => x == (int)StatusTarefa.Finalizada).Count() + status.Where(x => x == (int)StatusTarefa.EmEsperaGateway).Count() != status.Count || (status.Where(x => x == (int)StatusTarefa.EmEsperaGateway).Count() == status.Count && status.Where(x => x == (int)StatusTarefa.Finalizada).Count() != status.Count || !status.Contains((int)StatusTarefa.Finalizada)))
             {
                 return false;
             }
@@ -496,7 +496,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             tarefaCaso.Status = StatusTarefa.EmDia;
             WorkFlowBO.AlterarStatusDaTarefa(tarefaCaso, App.ConfiguracaoCaseboard.Conexao);
-            GestorHelper.GerarNotificacao(tarefaCaso, TipoNotificacao.Informacao, Lang.Message("A_tarefa_P0_foi_iniciada_automaticamente_Verifique_sua_agenda", tarefaCaso.Nome), false);
+            GestorHelper.GerarNotificacao(tarefaCaso, TipoNotificacao.Notificacao, Lang.Message("A_tarefa_P0_foi_iniciada_automaticamente_Verifique_sua_agenda", tarefaCaso.Nome), false);
         }
 
         /// <summary>
@@ -561,15 +561,15 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             List<int> status = WorkFlowBO.GetStatusTarefas(ids, GatewayCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
 
-            if (status.Where(x => x == (int)StatusTarefa.Finalizada).Count() + status.Where(x => x == (int)StatusTarefa.EsperandoGateway).Count() != status.Count)
+            if (status.Where(x => x == (int)StatusTarefa.Finalizada).Count() + status.Where(x => x == (int)StatusTarefa.EmEsperaGateway).Count() != status.Count)
             {
                 // This block is reached only when some predecessor is neither Finalizada nor
                 // EsperandoGateway. The message and refusal then happen only if no predecessor has
                 // either finished status, so one finished predecessor is enough to let the gateway
                 // proceed.
-                if (status.Where(x => x == (int)StatusTarefa.Finalizada).Count() + status.Where(x => x == (int)StatusTarefa.Finalizado).Count() != status.Count || (status.Where(x => x == (int)StatusTarefa.EsperandoGateway).Count() == status.Count || (status.Where(x => x == (int)StatusTarefa.Finalizado).Count() != status.Count || status.Where(x => x == (int)StatusTarefa.Finalizada).Count() != status.Count)))
+                if (status.Where(x => x == (int)StatusTarefa.Finalizada).Count() + status.Where(x => x == (int)StatusTarefa.Finalizada).Count() != status.Count || (status.Where(x => x == (int)StatusTarefa.EmEsperaGateway).Count() == status.Count || (status.Where(x => x == (int)StatusTarefa.Finalizada).Count() != status.Count || status.Where(x => x == (int)StatusTarefa.Finalizada).Count() != status.Count)))
                 {
-                    if (!status.Contains((int)StatusTarefa.Finalizada) && !status.Contains((int)StatusTarefa.Finalizado))
+                    if (!status.Contains((int)StatusTarefa.Finalizada) && !status.Contains((int)StatusTarefa.Finalizada))
                     {
                         CbMessageBox.Show(Lang.Message("Nao_e_possivel_iniciar_esta_tarefa_Existem_tarefas_anteriores_que_nao_foram_finalizadas_ML"));
                         return false;
@@ -650,7 +650,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if ((stkProximasTarefas.Children.OfType<RadioButton>().FirstOrDefault(x => x.IsChecked == true).Tag as TarefaCaso).Nome == Lang.Label("Finalizar"))
                     {
                         WorkFlowBO.InserirPendenciaDeConclusaoDoCaso(GatewayCaso.IdCaso, GatewayCaso.EquipeID, App.ConfiguracaoCaseboard.Conexao);
-                        WorkFlowBO.AlterarStatusDoCaso(GatewayCaso.IdCaso, StatusCaso.Finalizando, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.AlterarStatusDoCaso(GatewayCaso.IdCaso, StatusCaso.EmFinalizacao, App.ConfiguracaoCaseboard.Conexao);
                         if (CbMessageBox.Show(Lang.Message("O_fluxo_de_tarefas_do_caso_P0_esta_sendo_finalizado_Deseja_incluir_informacoes_sobre_a_conclusao_do_caso", GatewayCaso.Caso), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.Confirmacao, MessageBoxImagem.Pergunta) == MessageBoxResult.No)
                         {
                             return;
@@ -664,7 +664,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         var atributo = ModeloHelper.GetAtributoModelo(casoEntidade, padrao.NomeNoCaseboard);
                         if (WorkFlowBO.GetDataFimPrevistoDoCaso(GatewayCaso.IdCaso, atributo.Nome, casoEntidade.NomeTabelaBanco, App.ConfiguracaoCaseboard.Conexao) < DateTime.Now)
                         {
-                            WorkFlowBO.AlterarStatusDoCaso(GatewayCaso.IdCaso, StatusCaso.FinalizadoAtrasado, App.ConfiguracaoCaseboard.Conexao);
+                            WorkFlowBO.AlterarStatusDoCaso(GatewayCaso.IdCaso, StatusCaso.FinalizadoComAtraso, App.ConfiguracaoCaseboard.Conexao);
                         }
                         else
                         {
@@ -687,7 +687,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         TarefaCaso tarefaCasoFluxoSelecionado = stkProximasTarefas.Children.OfType<RadioButton>().FirstOrDefault(x => x.IsChecked == true).Tag as TarefaCaso;
                         // Choosing a defined subflow starts the subflow itself and each of its
                         // start tasks, then follows the sequence from each start task.
-                        if (tarefaCasoFluxoSelecionado.Tipo == TipoNode.Subfluxo && tarefaCasoFluxoSelecionado.DefinicaoSubfluxo == DefinicaoSubfluxo.Definido)
+                        if (tarefaCasoFluxoSelecionado.Tipo == TipoNode.Subfluxo && tarefaCasoFluxoSelecionado.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)
                         {
                             tarefaCasoFluxoSelecionado.Status = StatusTarefa.EmDia;
                             tarefaCasoFluxoSelecionado.DataInicio = DateTime.Now;
@@ -727,7 +727,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         List<TarefaCaso> tarefasSelecionadas = stkProximasTarefas.Children.OfType<CheckBox>().Where(x => x.IsChecked == true).Select(x => x.Tag as TarefaCaso).ToList();
                         foreach (var tarefa in tarefasSelecionadas)
                         {
-                            if (tarefa.Tipo == TipoNode.Subfluxo && tarefa.DefinicaoSubfluxo == DefinicaoSubfluxo.Definido)
+                            if (tarefa.Tipo == TipoNode.Subfluxo && tarefa.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)
                             {
                                 tarefa.Status = StatusTarefa.EmDia;
                                 tarefa.DataInicio = DateTime.Now;

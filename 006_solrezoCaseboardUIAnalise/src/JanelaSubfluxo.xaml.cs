@@ -100,7 +100,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 // Confirm is enabled only for a step that has no template yet and uses the default
                 // subflow definition. Otherwise the template can be previewed but not applied.
-                if(SubFluxoCaso.IdModeloSubfluxo == null && SubFluxoCaso.DefinicaoSubfluxo == DefinicaoSubfluxo.Padrao)
+                if(SubFluxoCaso.IdModeloSubfluxo == null && SubFluxoCaso.DefinicaoSubfluxo == DefinicaoSubfluxo.Caso)
                     btnConfirmar.IsEnabled = true;
 
             }
@@ -209,15 +209,15 @@ namespace _solrezo.Caseboard.UI.Analise
                         // becomes notified, and a waiting or notified task past its planned end
                         // becomes late. The notify check runs first, so a task past both dates
                         // ends up late.
-                        if (tarefa.TarefaCaso.Status == StatusTarefa.Aguardando)
+                        if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia)
                         {
-                            if (DateTime.Now > tarefa.TarefaCaso.DataNotificar) tarefa.TarefaCaso.Status = StatusTarefa.Notificado;
+                            if (DateTime.Now > tarefa.TarefaCaso.DataNotificar) tarefa.TarefaCaso.Status = StatusTarefa.Vencendo;
                         }
 
                         if (DateTime.Now > tarefa.TarefaCaso.DataFimPrevisto)
-                            if (tarefa.TarefaCaso.Status == StatusTarefa.Aguardando || tarefa.TarefaCaso.Status == StatusTarefa.Notificado)
+                            if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia || tarefa.TarefaCaso.Status == StatusTarefa.Vencendo)
                             {
-                                tarefa.TarefaCaso.Status = StatusTarefa.Atrasado;
+                                tarefa.TarefaCaso.Status = StatusTarefa.Atrasada;
 
                             }
 
@@ -228,15 +228,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         SubFluxoWorkFlow sub = (node as NodeViewModel).Key as SubFluxoWorkFlow;
                         sub.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(sub.Id, sub.TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
-                        if (sub.TarefaCaso.Status == StatusTarefa.Aguardando)
+                        if (sub.TarefaCaso.Status == StatusTarefa.EmDia)
                         {
-                            if (DateTime.Now > sub.TarefaCaso.DataNotificar) sub.TarefaCaso.Status = StatusTarefa.Notificado;
+                            if (DateTime.Now > sub.TarefaCaso.DataNotificar) sub.TarefaCaso.Status = StatusTarefa.Vencendo;
                         }
 
                         if (DateTime.Now > sub.TarefaCaso.DataFimPrevisto)
-                            if (sub.TarefaCaso.Status == StatusTarefa.Aguardando || sub.TarefaCaso.Status == StatusTarefa.Notificado)
+                            if (sub.TarefaCaso.Status == StatusTarefa.EmDia || sub.TarefaCaso.Status == StatusTarefa.Vencendo)
                             {
-                                sub.TarefaCaso.Status = StatusTarefa.Atrasado;
+                                sub.TarefaCaso.Status = StatusTarefa.Atrasada;
 
                             }
                         (diagram.Nodes as NodeCollection).Add(node);
@@ -305,7 +305,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void AlterarDataFimPrevistoDeSubfluxo(int ultimoIdTarefaSubfluxo)
         {
             DateTime datafimPrevistoUltimaTarefa = WorkFlowBO.GetDataFimPrevistoDaTarefa(ultimoIdTarefaSubfluxo, SubFluxoCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
-            SubFluxoCaso.Status = StatusTarefa.Aguardando;
+            SubFluxoCaso.Status = StatusTarefa.EmDia;
             SubFluxoCaso.DataFimPrevisto = datafimPrevistoUltimaTarefa;
             WorkFlowBO.AlterarDatasDaTarefa(SubFluxoCaso, App.ConfiguracaoCaseboard.Conexao);
             WorkFlowBO.AlterarStatusDaTarefa(SubFluxoCaso, App.ConfiguracaoCaseboard.Conexao);

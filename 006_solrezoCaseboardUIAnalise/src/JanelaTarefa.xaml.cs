@@ -155,9 +155,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 // date. Only EmAndamento is moved to Proxima_do_Prazo. This changes the status in
                 // memory only, and nothing is saved here.
                 if (DateTime.Now >= TarefaCaso.DataNotificar.Value &&
-                    TarefaCaso.Status == StatusTarefa.EmAndamento)
+                    TarefaCaso.Status == StatusTarefa.EmDia)
                 {
-                    TarefaCaso.Status = StatusTarefa.Proxima_do_Prazo;
+                    TarefaCaso.Status = StatusTarefa.Vencendo;
                 }
             }            
             tbStatus.Text = TarefaHelper.GetStringStatus(TarefaCaso.Status);
@@ -165,7 +165,7 @@ namespace _solrezo.Caseboard.UI.Analise
             tbPrevisaoFim.Text = TarefaCaso.DataFimPrevisto.Value.ToString("G", System.Globalization.CultureInfo.CurrentCulture);
 
             
-            if (TarefaCaso.Status == StatusTarefa.NaoIniciada || TarefaCaso.Status == StatusTarefa.Pendente)
+            if (TarefaCaso.Status == StatusTarefa.EmEspera || TarefaCaso.Status == StatusTarefa.EmEsperaGateway)
             {
                 labelDataInicio.Text = Lang.Label("Data_Prevista_de_Inicio");
                 tbTempoRestante.Text = Lang.Label("Nao_Iniciada");
@@ -201,10 +201,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (TarefaCaso.Periodo)
             {
-                case TipoPeriodo.Hora: tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + Lang.Label("Horas"); break;
-                case TipoPeriodo.Dia: tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + Lang.Label("Dias"); break;
-                case TipoPeriodo.Semana: tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + Lang.Label("Semanas"); break;
-                case TipoPeriodo.Mes: tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + Lang.Label("Meses"); break;
+                case TipoPeriodo.Horas: tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + Lang.Label("Horas"); break;
+                case TipoPeriodo.Dias: tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + Lang.Label("Dias"); break;
+                case TipoPeriodo.Semanas: tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + Lang.Label("Semanas"); break;
+                case TipoPeriodo.Meses: tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + Lang.Label("Meses"); break;
                
             }
         }
@@ -425,7 +425,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
-                        tarefaCaso.Status = StatusTarefa.NaoIniciada;
+                        tarefaCaso.Status = StatusTarefa.EmEspera;
                     }
 
                     WorkFlowBO.AlterarStatusDaTarefa(tarefaCaso, App.ConfiguracaoCaseboard.Conexao);
@@ -448,7 +448,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         if (ValidarInicioDaTarefa(tarefaCaso))
                         {
-                            GerarNotificacao(tarefaCaso, TipoNotificacao.Informacao, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome));
+                            GerarNotificacao(tarefaCaso, TipoNotificacao.Notificacao, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome));
                         }
                     }
                 }
@@ -462,16 +462,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else if (ValidarInicioDaTarefa(tarefaCaso) &&
                              statusTarefa &&
-                             tarefaCaso.Status != StatusTarefa.Pendente)
+                             tarefaCaso.Status != StatusTarefa.EmEsperaGateway)
                     {
-                        GerarNotificacao(tarefaCaso, TipoNotificacao.Informacao, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome));
+                        GerarNotificacao(tarefaCaso, TipoNotificacao.Notificacao, Lang.Message("A_tarefa_P0_esta_pronta_para_ser_iniciada_Clique_para_visualizar_a_tarefa", tarefaCaso.Nome));
                     }
                 }
 
                 // When the successor may start but its predecessor is not yet done, the walk stops
                 // on this branch and leaves the dates unsaved. Its successors are updated later,
                 // once that predecessor finishes.
-                if (ValidarInicioDaTarefa(tarefaCaso) && !statusTarefa && tarefaCaso.Status != StatusTarefa.Pendente)
+                if (ValidarInicioDaTarefa(tarefaCaso) && !statusTarefa && tarefaCaso.Status != StatusTarefa.EmEsperaGateway)
                 {
                     dataFimPrevistoDaTarefa = dataFimPrevisto.Value;
                     return;
@@ -495,11 +495,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // A subflow still A_Definir cannot produce tasks yet, so the code only warns the
                 // team and saves the new dates.
-                if (tarefaCaso.DefinicaoSubfluxo == DefinicaoSubfluxo.A_Definir)
+                if (tarefaCaso.DefinicaoSubfluxo == DefinicaoSubfluxo.Caso)
                 {
-                    if (ValidarInicioDaTarefa(tarefaCaso) && tarefaCaso.Status != StatusTarefa.Pendente)
+                    if (ValidarInicioDaTarefa(tarefaCaso) && tarefaCaso.Status != StatusTarefa.EmEsperaGateway)
                     {
-                        GerarNotificacao(tarefaCaso, TipoNotificacao.Informacao, Lang.Message("O_subfluxo_P0_precisa_ser_definido_para_incluir_novas_tarefas_ao_caso_P1_Verifique_sua_agenda", tarefaCaso.Nome, TarefaCaso.Caso));
+                        GerarNotificacao(tarefaCaso, TipoNotificacao.Notificacao, Lang.Message("O_subfluxo_P0_precisa_ser_definido_para_incluir_novas_tarefas_ao_caso_P1_Verifique_sua_agenda", tarefaCaso.Nome, TarefaCaso.Caso));
                     }
 
                     dataFimPrevistoDaTarefa = tarefaCaso.DataFimPrevisto.Value;
@@ -509,10 +509,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // A subflow that is already defined is itself marked EmAndamento as soon as
                     // its predecessors allow it. The tasks inside it carry the real work.
-                    if (ValidarInicioDaTarefa(tarefaCaso) && tarefaCaso.Status != StatusTarefa.Pendente)
+                    if (ValidarInicioDaTarefa(tarefaCaso) && tarefaCaso.Status != StatusTarefa.EmEsperaGateway)
                     {
                         tarefaCaso.DataInicio = DateTime.Now;
-                        tarefaCaso.Status = StatusTarefa.EmAndamento;
+                        tarefaCaso.Status = StatusTarefa.EmDia;
                         WorkFlowBO.AlterarStatusDaTarefa(tarefaCaso, App.ConfiguracaoCaseboard.Conexao);
                     }
 
@@ -543,9 +543,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 // user decision. It is set EmAndamento and the team is notified.
                 if (itemProximo.IdItem == TarefaCaso.IdTarefa && TarefaCaso.Status == StatusTarefa.Finalizada && gatewayCaso.TipoGateway != TipoGateway.Paralelo)
                 {
-                    gatewayCaso.Status = StatusTarefa.EmAndamento;
+                    gatewayCaso.Status = StatusTarefa.EmDia;
                     WorkFlowBO.AlterarStatusDaTarefa(gatewayCaso, App.ConfiguracaoCaseboard.Conexao);
-                    GerarNotificacao(gatewayCaso, TipoNotificacao.Informacao, Lang.Message("O_gateway_P0_no_caso_P1_esta_pendente_de_uma_tomada_de_decisao_Clique_duas_vezes_para_visualizar", gatewayCaso.Nome, TarefaCaso.Caso));
+                    GerarNotificacao(gatewayCaso, TipoNotificacao.Notificacao, Lang.Message("O_gateway_P0_no_caso_P1_esta_pendente_de_uma_tomada_de_decisao_Clique_duas_vezes_para_visualizar", gatewayCaso.Nome, TarefaCaso.Caso));
                 }
 
 
@@ -586,7 +586,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             WorkFlowBO.InserirPendenciaDeConclusaoDoCaso(TarefaCaso.IdCaso, TarefaCaso.EquipeID, App.ConfiguracaoCaseboard.Conexao);
 
-            WorkFlowBO.AlterarStatusDoCaso(TarefaCaso.IdCaso, StatusCaso.PendenciasFinalizacao, App.ConfiguracaoCaseboard.Conexao);
+            WorkFlowBO.AlterarStatusDoCaso(TarefaCaso.IdCaso, StatusCaso.EmFinalizacao, App.ConfiguracaoCaseboard.Conexao);
             
             if (CbMessageBox.Show(Lang.Message("O_fluxo_de_tarefas_do_caso_P0_esta_sendo_finalizado_Deseja_incluir_informacoes_sobre_a_conclusao_do_caso", TarefaCaso.Caso),
                                   Lang.Label("Gestor_de_Casos"),
@@ -618,11 +618,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // earlier than now.
             if (WorkFlowBO.GetDataFimPrevistoDoCaso(TarefaCaso.IdCaso, attModeloDtFimPrevisto.Nome, entidadeModeloCaso.NomeTabelaBanco, App.ConfiguracaoCaseboard.Conexao) < DateTime.Now)
             {
-                WorkFlowBO.AlterarStatusDoCaso(TarefaCaso.IdCaso, StatusCaso.ConcluidoComAtraso, App.ConfiguracaoCaseboard.Conexao);
+                WorkFlowBO.AlterarStatusDoCaso(TarefaCaso.IdCaso, StatusCaso.FinalizadoComAtraso, App.ConfiguracaoCaseboard.Conexao);
             }
             else
             {
-                WorkFlowBO.AlterarStatusDoCaso(TarefaCaso.IdCaso, StatusCaso.Concluido, App.ConfiguracaoCaseboard.Conexao);
+                WorkFlowBO.AlterarStatusDoCaso(TarefaCaso.IdCaso, StatusCaso.Finalizado, App.ConfiguracaoCaseboard.Conexao);
             }
 
             AtributoPadrao attPadraoDtFim = App.Modelo.ItensPadrao.FirstOrDefault(x => x.Provedor == "Gestor de Caso")
@@ -650,14 +650,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
             TarefaCaso tarefaCasoSubfluxo = WorkFlowBO.GetTarefaDoCaso(idSubfluxo, this.TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
 
-            if (tarefaCasoSubfluxo.Status == StatusTarefa.NaoIniciada ||
-                tarefaCasoSubfluxo.Status == StatusTarefa.Pendente)
+            if (tarefaCasoSubfluxo.Status == StatusTarefa.EmEspera ||
+                tarefaCasoSubfluxo.Status == StatusTarefa.EmEsperaGateway)
             {
                 return;
             }
 
             tarefaCasoSubfluxo.DataFim = DateTime.Now;
-            tarefaCasoSubfluxo.Status = (tarefaCasoSubfluxo.DataFimPrevisto < DateTime.Now ? StatusTarefa.ConcluidaComAtraso : StatusTarefa.Finalizada);
+            tarefaCasoSubfluxo.Status = (tarefaCasoSubfluxo.DataFimPrevisto < DateTime.Now ? StatusTarefa.FinalizadaComAtraso : StatusTarefa.Finalizada);
 
             WorkFlowBO.AlterarStatusDaTarefa(tarefaCasoSubfluxo, App.ConfiguracaoCaseboard.Conexao);
         }
@@ -696,9 +696,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void IniciarTarefaAutomatica(TarefaCaso tarefaCaso)
         {
-            tarefaCaso.Status = StatusTarefa.EmAndamento;
+            tarefaCaso.Status = StatusTarefa.EmDia;
             WorkFlowBO.AlterarStatusDaTarefa(tarefaCaso, App.ConfiguracaoCaseboard.Conexao);
-            GerarNotificacao(tarefaCaso, TipoNotificacao.IniciadoAutomatico, Lang.Message("A_tarefa_P0_foi_iniciada_automaticamente_Verifique_sua_agenda", tarefaCaso.Nome));
+            GerarNotificacao(tarefaCaso, TipoNotificacao.Notificacao, Lang.Message("A_tarefa_P0_foi_iniciada_automaticamente_Verifique_sua_agenda", tarefaCaso.Nome));
         }
 
         private bool VerificaStatusGatewayParalelo(int idItem)
@@ -783,7 +783,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // This checks the window's own task, not the tarefaCaso argument, so a Pendente task
             // open in this window blocks every successor checked from here.
-            if (TarefaCaso.Status == StatusTarefa.Pendente)
+            if (TarefaCaso.Status == StatusTarefa.EmEsperaGateway)
             {
                 return false;
             }
@@ -846,7 +846,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private bool VerificaCondicaoParaFinalizarCaso(List<ItemSequencia> sequencias)
         {
-            if (TarefaCaso.Status == StatusTarefa.Pendente)
+            if (TarefaCaso.Status == StatusTarefa.EmEsperaGateway)
             {
                 return false;
             }
@@ -877,7 +877,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 return false;
             }
 
-            if (tarefasSemSaida.Count.Equals(1) && WorkFlowBO.GetStatusTarefa(tarefasSemSaida[0], TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao) == StatusTarefa.Pendente)
+            if (tarefasSemSaida.Count.Equals(1) && WorkFlowBO.GetStatusTarefa(tarefasSemSaida[0], TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao) == StatusTarefa.EmEsperaGateway)
             {
                 return false;
             }
@@ -913,15 +913,15 @@ namespace _solrezo.Caseboard.UI.Analise
             // state has to be set before finishing.
             if (TarefaCaso.Status == StatusTarefa.Atrasada)
             {
-                TarefaCaso.Status = StatusTarefa.ConcluidaComAtraso;
-                GerarNotificacao(TarefaCaso, TipoNotificacao.IniciadoAutomatico, Lang.Message("Tarefa_P0_finalizada_com_atraso_no_caso_P1_pelo_usuario_P2",
+                TarefaCaso.Status = StatusTarefa.FinalizadaComAtraso;
+                GerarNotificacao(TarefaCaso, TipoNotificacao.Notificacao, Lang.Message("Tarefa_P0_finalizada_com_atraso_no_caso_P1_pelo_usuario_P2",
                         TarefaCaso.Nome, TarefaCaso.Caso, App.UsuarioLogado.NomeCompleto), true);
                 GerarRegistroLogDaTarefa(Lang.Message("Tarefa_P0_finalizada_com_atraso", TarefaCaso.Nome), TarefaCaso.IdCaso, TarefaCaso.IdTarefa);
             }
             else
             {
                 TarefaCaso.Status = StatusTarefa.Finalizada;
-                GerarNotificacao(TarefaCaso, TipoNotificacao.IniciadoAutomatico, Lang.Message("Tarefa_P0_finalizada_no_caso_P1_pelo_usuario_P2",
+                GerarNotificacao(TarefaCaso, TipoNotificacao.Notificacao, Lang.Message("Tarefa_P0_finalizada_no_caso_P1_pelo_usuario_P2",
                         TarefaCaso.Nome, TarefaCaso.Caso, App.UsuarioLogado.NomeCompleto), true);
                 GerarRegistroLogDaTarefa(Lang.Message("Tarefa_P0_finalizada_com_sucesso", TarefaCaso.Nome), TarefaCaso.IdCaso, TarefaCaso.IdTarefa);
             }
@@ -936,7 +936,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void AtualizarStatusDaTarefaIniciada()
         {
-            TarefaCaso.Status = StatusTarefa.EmAndamento;
+            TarefaCaso.Status = StatusTarefa.EmDia;
             TarefaCaso.DataInicio = DateTime.Now;
 
             AtualizarStatusDaTarefa();
@@ -945,7 +945,7 @@ namespace _solrezo.Caseboard.UI.Analise
             GerarNotificacaoParaOsAdministradores(Lang.Message("Tarefa_P0_inicializada_no_caso_P1_pelo_usuario_P2",
                                                        TarefaCaso.Nome, TarefaCaso.Caso, App.UsuarioLogado.NomeCompleto));
 
-            GerarNotificacao(TarefaCaso, TipoNotificacao.IniciadoAutomatico, Lang.Message("Tarefa_P0_inicializada_no_caso_P1_pelo_usuario_P2",
+            GerarNotificacao(TarefaCaso, TipoNotificacao.Notificacao, Lang.Message("Tarefa_P0_inicializada_no_caso_P1_pelo_usuario_P2",
                        TarefaCaso.Nome, TarefaCaso.Caso, App.UsuarioLogado.NomeCompleto), true);
 
             CbMessageBox.Show(Lang.Message("Tarefa_iniciada_com_sucesso"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
@@ -963,7 +963,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     IdCaso = TarefaCaso.IdCaso,
                     IdTarefa = TarefaCaso.IdTarefa,
                     Notificacao = notificacao,
-                    Tipo = TipoNotificacao.IniciadoAutomatico,
+                    Tipo = TipoNotificacao.Notificacao,
                     UsuarioIDNotificado = administrador.UsuarioID
                 }, App.ConfiguracaoCaseboard.Conexao);
             }
@@ -992,9 +992,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 return false;
             }
 
-            if (TarefaCaso.Status == StatusTarefa.EmAndamento ||
+            if (TarefaCaso.Status == StatusTarefa.EmDia ||
                 TarefaCaso.Status == StatusTarefa.Atrasada ||
-                TarefaCaso.Status == StatusTarefa.Proxima_do_Prazo)
+                TarefaCaso.Status == StatusTarefa.Vencendo)
             {
                 CbMessageBox.Show(Lang.Message("Nao_e_possivel_iniciar_uma_tarefa_ja_inicializada"));
                 return false;
@@ -1019,7 +1019,7 @@ namespace _solrezo.Caseboard.UI.Analise
                  statusAnteriores.Where(x => x == 4).Count() != statusAnteriores.Count &&
                  statusAnteriores.Where(x => x == 8).Count() != statusAnteriores.Count) ||
                 (!statusAnteriores.Contains(4) && !statusAnteriores.Contains(8)) ||
-                TarefaCaso.Status == StatusTarefa.Pendente)
+                TarefaCaso.Status == StatusTarefa.EmEsperaGateway)
             {
                 CbMessageBox.Show(Lang.Message("Nao_e_possivel_iniciar_esta_tarefa_Existem_tarefas_anteriores_que_nao_foram_finalizadas"));
                 return false;
@@ -1043,11 +1043,11 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (DateTime.Now >= TarefaCaso.DataNotificar)
                 {
-                    TarefaCaso.Status = StatusTarefa.Proxima_do_Prazo;
+                    TarefaCaso.Status = StatusTarefa.Vencendo;
                 }
                 else if (DateTime.Now < TarefaCaso.DataNotificar)
                 {
-                    TarefaCaso.Status = StatusTarefa.EmAndamento;
+                    TarefaCaso.Status = StatusTarefa.EmDia;
                 }
             }
 
@@ -1109,13 +1109,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private Boolean ValidarAcaoDaTarefa()
         {
-            if (TarefaCaso.Status == StatusTarefa.Finalizada || TarefaCaso.Status == StatusTarefa.ConcluidaComAtraso)
+            if (TarefaCaso.Status == StatusTarefa.Finalizada || TarefaCaso.Status == StatusTarefa.FinalizadaComAtraso)
             {
                 CbMessageBox.Show(Lang.Message("Esta_tarefa_ja_foi_finalizada"),Lang.Label("Gestor_de_Casos"),MessageBoxBotao.OK,MessageBoxImagem.Informacao);
                 return false;
             }
 
-            if (TarefaCaso.Status == StatusTarefa.NaoIniciada)
+            if (TarefaCaso.Status == StatusTarefa.EmEspera)
             {
                 CbMessageBox.Show(Lang.Message("Esta_tarefa_ainda_nao_foi_iniciada"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                 return false;
@@ -1221,19 +1221,19 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (TarefaCaso.Status == StatusTarefa.Finalizada ||
-                    TarefaCaso.Status == StatusTarefa.ConcluidaComAtraso)
+                    TarefaCaso.Status == StatusTarefa.FinalizadaComAtraso)
                 {
                     CbMessageBox.Show(Lang.Message("Esta_tarefa_ja_foi_finalizada"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                     return;
                 }
 
-                if (TarefaCaso.Status == StatusTarefa.Pendente)
+                if (TarefaCaso.Status == StatusTarefa.EmEsperaGateway)
                 {
                     CbMessageBox.Show(Lang.Message("Esta_tarefa_esta_aguardando_pela_resposta_de_um_gateway_no_caso_P0", TarefaCaso.Caso), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                     return;
                 }
 
-                if (TarefaCaso.Status == StatusTarefa.NaoIniciada)
+                if (TarefaCaso.Status == StatusTarefa.EmEspera)
                 {
                     CbMessageBox.Show(Lang.Message("A_tarefa_nao_pode_ser_finalizada_enquanto_nao_for_inicializada"),
                         Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -1328,7 +1328,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (MessageBoxResult.Yes == CbMessageBox.Show(Lang.Message("Esta_acao_ira_abortar_a_tarefa_e_restaurar_o_estado_de_espera_Deseja_continuar"),
                                                                     Lang.Label("Gestor_de_Casos"), MessageBoxBotao.Confirmacao, MessageBoxImagem.Pergunta))
                         {
-                            TarefaCaso.Status = StatusTarefa.NaoIniciada;
+                            TarefaCaso.Status = StatusTarefa.EmEspera;
                             TarefaCaso.DataInicio = DateTime.Now;
 
                             this.AtualizarStatusDaTarefa();
@@ -1398,20 +1398,20 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if(TarefaCaso.Status == StatusTarefa.Finalizada ||
-                    TarefaCaso.Status == StatusTarefa.ConcluidaComAtraso)
+                    TarefaCaso.Status == StatusTarefa.FinalizadaComAtraso)
                 {
                     CbMessageBox.Show(Lang.Message("Esta_tarefa_ja_foi_finalizada"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                     return;
                 }
 
-                if (TarefaCaso.Status == StatusTarefa.EmAndamento ||
+                if (TarefaCaso.Status == StatusTarefa.EmDia ||
                     TarefaCaso.Status == StatusTarefa.Atrasada ||
-                    TarefaCaso.Status == StatusTarefa.Proxima_do_Prazo)
+                    TarefaCaso.Status == StatusTarefa.Vencendo)
                 {
                     if (this.VerificaSeUsuarioEhAdministrador() == false)
                     {
                         this.EnviarSolicitacao(Lang.Message("O_usuario_P0_esta_solicitando_prioridade_para_a_tarefa_P1", App.UsuarioLogado.NomeCompleto, TarefaCaso.Nome),
-                                            TipoSolicitacao.Prioridade);
+                                            TipoSolicitacao.Priorizar);
                         this.GerarRegistroLogDaTarefa(Lang.Message("Solicitacao_de_prioridade_enviada"), TarefaCaso.IdCaso, TarefaCaso.IdTarefa);
                         CbMessageBox.Show(Lang.Message("Solicitacao_prioridade_enviada_aos_administradores"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                         this.CarregarHistoricoDeAcoesDaTarefa();
@@ -1461,15 +1461,15 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (TarefaCaso.Status == StatusTarefa.Finalizada ||
-                    TarefaCaso.Status == StatusTarefa.ConcluidaComAtraso)
+                    TarefaCaso.Status == StatusTarefa.FinalizadaComAtraso)
                 {
                     CbMessageBox.Show(Lang.Message("Esta_tarefa_ja_foi_finalizada"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                     return;
                 }
 
-                if (TarefaCaso.Status == StatusTarefa.EmAndamento ||
+                if (TarefaCaso.Status == StatusTarefa.EmDia ||
                     TarefaCaso.Status == StatusTarefa.Atrasada ||
-                    TarefaCaso.Status == StatusTarefa.Proxima_do_Prazo)
+                    TarefaCaso.Status == StatusTarefa.Vencendo)
                 {
                     AlterarPrazo janelaAlterarPrazo = new AlterarPrazo(tbPrazo.Text);
                     janelaAlterarPrazo.ShowDialog();
@@ -1480,7 +1480,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             this.EnviarSolicitacaoDePrazo(Lang.Message("O_usuario_P0_esta_solicitando_alteracao_de_prazo_para_a_tarefa_P1",
                                                                         App.UsuarioLogado.NomeCompleto, TarefaCaso.Nome),
-                                                          TipoSolicitacao.ReajustarEstimativa,
+                                                          TipoSolicitacao.AlterarPrazo,
                                                           janelaAlterarPrazo.Prazo, janelaAlterarPrazo.Periodo);
                             this.GerarRegistroLogDaTarefa(Lang.Message("Solicitacao_de_alteracao_de_prazo_enviada"), TarefaCaso.IdCaso, TarefaCaso.IdTarefa);
                             CbMessageBox.Show(Lang.Message("Solicitacao_de_alteracao_de_prazo_enviada_aos_administradores"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
@@ -1499,10 +1499,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             switch (TarefaCaso.Periodo)
                             {
-                                case TipoPeriodo.Hora: periodoDoPrazo = Lang.Label("Horas"); break;
-                                case TipoPeriodo.Dia: periodoDoPrazo = Lang.Label("Dias"); break;
-                                case TipoPeriodo.Semana: periodoDoPrazo = Lang.Label("Semanas"); break;
-                                case TipoPeriodo.Mes: periodoDoPrazo = Lang.Label("Meses"); break;
+                                case TipoPeriodo.Horas: periodoDoPrazo = Lang.Label("Horas"); break;
+                                case TipoPeriodo.Dias: periodoDoPrazo = Lang.Label("Dias"); break;
+                                case TipoPeriodo.Semanas: periodoDoPrazo = Lang.Label("Semanas"); break;
+                                case TipoPeriodo.Meses: periodoDoPrazo = Lang.Label("Meses"); break;
                             }
 
                             tbPrazo.Text = TarefaCaso.Prazo.ToString() + " " + periodoDoPrazo;
@@ -1528,20 +1528,20 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (TarefaCaso.Status == StatusTarefa.Finalizada ||
-                    TarefaCaso.Status == StatusTarefa.ConcluidaComAtraso)
+                    TarefaCaso.Status == StatusTarefa.FinalizadaComAtraso)
                 {
                     CbMessageBox.Show(Lang.Message("Esta_tarefa_ja_foi_finalizada"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                     return;
                 }
 
-                if (TarefaCaso.Status == StatusTarefa.EmAndamento ||
-                    TarefaCaso.Status == StatusTarefa.Proxima_do_Prazo ||
+                if (TarefaCaso.Status == StatusTarefa.EmDia ||
+                    TarefaCaso.Status == StatusTarefa.Vencendo ||
                     TarefaCaso.Status == StatusTarefa.Atrasada)
                 {
                     if (this.VerificaSeUsuarioEhAdministrador() == false)
                     {
                         this.EnviarSolicitacao(Lang.Message("O_usuario_P0_esta_solicitando_uma_troca_de_usuario_para_a_tarefa_P1", App.UsuarioLogado.NomeCompleto, TarefaCaso.Nome),
-                                          TipoSolicitacao.Transferir);
+                                          TipoSolicitacao.AlterarResponsavel);
                         this.GerarRegistroLogDaTarefa(Lang.Message("Solicitacao_de_troca_de_usuario_enviada"), TarefaCaso.IdCaso, TarefaCaso.IdTarefa);
                         CbMessageBox.Show(Lang.Message("Solicitacao_de_troca_de_usuario_enviada_aos_administradores"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                         this.CarregarHistoricoDeAcoesDaTarefa();
@@ -1669,8 +1669,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
                 // Only tasks in progress, near their deadline or late accept files.
-                if (this.TarefaCaso.Status != StatusTarefa.EmAndamento &&
-                    this.TarefaCaso.Status != StatusTarefa.Proxima_do_Prazo &&
+                if (this.TarefaCaso.Status != StatusTarefa.EmDia &&
+                    this.TarefaCaso.Status != StatusTarefa.Vencendo &&
                     this.TarefaCaso.Status != StatusTarefa.Atrasada)
                 {
                     CbMessageBox.Show(Lang.Message("A_tarefa_deve_ser_iniciada_para_adicionar_documentos"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -1678,7 +1678,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 if (this.TarefaCaso.Status == StatusTarefa.Finalizada ||
-                    this.TarefaCaso.Status == StatusTarefa.ConcluidaComAtraso)
+                    this.TarefaCaso.Status == StatusTarefa.FinalizadaComAtraso)
                 {
                     CbMessageBox.Show(Lang.Message("A_tarefa_ja_foi_finalizada"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;
@@ -1702,7 +1702,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (ofd.ShowDialog() == true)
                 {
-                    List<int> idEnvolvidoCaso = WorkFlowBO.GetEnvolvimentoDoCaso(this.TarefaCaso.IdCaso, TipoEnvolvimento.Alvo_Envolvido, App.ConfiguracaoCaseboard.Conexao);
+                    List<int> idEnvolvidoCaso = WorkFlowBO.GetEnvolvimentoDoCaso(this.TarefaCaso.IdCaso, TipoEnvolvimento.Envolvido, App.ConfiguracaoCaseboard.Conexao);
                     List<int> idAlvoCaso = WorkFlowBO.GetEnvolvimentoDoCaso(this.TarefaCaso.IdCaso, TipoEnvolvimento.Alvo, App.ConfiguracaoCaseboard.Conexao);
 
                     SelecionarAlvoEnvolvido selecionarAlvo = null;

@@ -236,7 +236,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                ExploradorCaseboard explorador = new ExploradorCaseboard(Ferramenta.PesquisaAvancada, ativarLixeira: false, mostrarArquivosBasicos: true);
+                ExploradorCaseboard explorador = new ExploradorCaseboard(Ferramenta.PesquisaVisual, ativarLixeira: false, mostrarArquivosBasicos: true);
 
                 if (explorador.ShowDialog() != true)
                 {

@@ -307,7 +307,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return Application.Current.Resources["styleNodesPausado"] as Style;
                 case StatusTarefa.Vencendo:
                     return Application.Current.Resources["styleNodesVencendo"] as Style;
-                case StatusTarefa.EmEsperaPorGateway:
+                case StatusTarefa.EmEsperaGateway:
                     return Application.Current.Resources["styleNodesHachura"] as Style;
                 default:
                     return null;
@@ -335,7 +335,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return Lang.Label("Pausada");
                 case StatusTarefa.Vencendo:
                     return Lang.Label("Vencendo");
-                case StatusTarefa.EmEsperaPorGateway:
+                case StatusTarefa.EmEsperaGateway:
                     return Lang.Label("Em_Espera_Por_Gateway");
                 case StatusTarefa.FinalizadaComAtraso:
                     return Lang.Label("Finalizada_com_Atraso");
@@ -348,7 +348,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (tipo)
             {
-                case TipoTarefa.Generica:
+                case TipoTarefa.Generico:
                     return Lang.Label("Generica");
                 case TipoTarefa.Servico:
                     return Lang.Label("Servico");

@@ -57,7 +57,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// status arguments are ignored; otherwise those arguments are used as they are. Without a
         /// configuration the panel shows the empty placeholder instead of fields.
         /// </summary>
-        internal void InicializarControle(ConfiguracaoAtributos configuracaoAtributos, int? idEntidade, JanelaTarefa janelaTarefa, int idCaso = 0, StatusTarefa status = StatusTarefa.NaoIniciado)
+        internal void InicializarControle(ConfiguracaoAtributos configuracaoAtributos, int? idEntidade, JanelaTarefa janelaTarefa, int idCaso = 0, StatusTarefa status = StatusTarefa.EmEspera)
         {
             stkCampos.Children.Clear();
 
@@ -246,12 +246,12 @@ namespace _solrezo.Caseboard.UI.Analise
             
             switch (_status)
             {
-                case StatusTarefa.NaoIniciado:
-                case StatusTarefa.Pausado:
-                case StatusTarefa.Rejeitado:
-                case StatusTarefa.Aguardando:
-                case StatusTarefa.Transferido:
-                case StatusTarefa.Suspenso:
+                case StatusTarefa.EmEspera:
+                case StatusTarefa.Pausada:
+                case StatusTarefa.Cancelada:
+                case StatusTarefa.EmEsperaGateway:
+                case StatusTarefa.Finalizada:
+                case StatusTarefa.FinalizadaComAtraso:
                     CbMessageBox.Show(Lang.Message("A_tarefa_deve_estar_em_execucao_para_inserir_atributos"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return false;
                 default:

@@ -72,13 +72,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 //CRIAR ATRIBUTOS EM TELA
                 foreach (var atributo in entidadeSelecionada.Atributos)
                 {
-                    stkCampos.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributo, TipoObjeto.Atributo) as UIElement);
+                    stkCampos.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributo, TipoObjeto.Entidade) as UIElement);
                 }
 
                 //CRIAR ATRIBUTOS PADRAO EM TELAS
                 foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, true))
                 {
-                    stkCampos.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoPadrao, TipoObjeto.Atributo) as UIElement);
+                    stkCampos.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoPadrao, TipoObjeto.Entidade) as UIElement);
                 }
 
                 // Search only becomes possible once an entity instance exists to receive the field
@@ -106,7 +106,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 var listaEntidades = BLL.EntidadeBO.BuscaEntidadesPelosAtributos
                                         (  _entidade, App.Modelo, App.UsuarioLogado, 
-                                            App.IPMaquina, Ferramenta.Analise, App.ConfiguracaoCaseboard.Conexao   );
+                                            App.IPMaquina, Ferramenta.AnaliseDeVinculos, App.ConfiguracaoCaseboard.Conexao   );
 
                 if (listaEntidades.Count == 0)
                 {

@@ -67,8 +67,8 @@ namespace _solrezo.Caseboard.UI.Analise
             // so this must run after CarregarDadosDoCalendario has stored the full task list
             // there. The counts cover every loaded task and ignore the case and status filters.
             txtTarefasVencendo.Text = (((schCalendarioUsuario.Tag) as List<TarefaCalendario>).Select(x => x.TarefaCaso).Where(tar => tar.Status == StatusTarefa.Vencendo)).Count().ToString();
-            txtTarefasAtrasadas.Text = ((schCalendarioUsuario.Tag) as List<TarefaCalendario>).Select(x => x.TarefaCaso).Where(tar => tar.Status == StatusTarefa.Atrasado).Count().ToString();
-            txtTarefasPausadas.Text = ((schCalendarioUsuario.Tag) as List<TarefaCalendario>).Select(x => x.TarefaCaso).Where(tar => tar.Status == StatusTarefa.Pausado).Count().ToString();
+            txtTarefasAtrasadas.Text = ((schCalendarioUsuario.Tag) as List<TarefaCalendario>).Select(x => x.TarefaCaso).Where(tar => tar.Status == StatusTarefa.Atrasada).Count().ToString();
+            txtTarefasPausadas.Text = ((schCalendarioUsuario.Tag) as List<TarefaCalendario>).Select(x => x.TarefaCaso).Where(tar => tar.Status == StatusTarefa.Pausada).Count().ToString();
         }
 
         private void CarregarDadosDoCalendario()
@@ -78,7 +78,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Both alert lists are cleared before each reload so that reopening a task does not
             // add duplicate alerts for the same task.
             AlertasAtrasoWorkFlow.Clear();
-            CarregarAlertasDeTarefas(tarefasUsuario, StatusTarefa.Atrasado, AlertasAtrasoWorkFlow);
+            CarregarAlertasDeTarefas(tarefasUsuario, StatusTarefa.Atrasada, AlertasAtrasoWorkFlow);
 
             AlertasVencendoWorkFlow.Clear();
             CarregarAlertasDeTarefas(tarefasUsuario, StatusTarefa.Vencendo, AlertasVencendoWorkFlow);
@@ -113,8 +113,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     IdCaso = tar.IdCaso,
                     IdTarefa = tar.IdTarefa,
-                    Notificacao = status == StatusTarefa.Atrasado ? Lang.Message("A_tarefa_P0_esta_atrasada_Clique_para_visualizar_a_tarefa", tar.Nome) : Lang.Message("A_tarefa_P0_esta_proxima_de_vencer_seu_prazo_de_execucao_Clique_para_visualizar_a_tarefa", tar.Nome),
-                    Tipo = TipoNotificacao.WorkFlow,
+                    Notificacao = status == StatusTarefa.Atrasada ? Lang.Message("A_tarefa_P0_esta_atrasada_Clique_para_visualizar_a_tarefa", tar.Nome) : Lang.Message("A_tarefa_P0_esta_proxima_de_vencer_seu_prazo_de_execucao_Clique_para_visualizar_a_tarefa", tar.Nome),
+                    Tipo = TipoNotificacao.Alerta,
                     DataHora = DateTime.Now,
                     UsuarioIDNotificado = UsuarioID
                 };
@@ -331,7 +331,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Name = "tviAlertas",
                 IsExpanded = true
             };
-            AdicionarAlertasENotificacoes(tviAlertas, TipoNotificacao.WorkFlow, null);
+            AdicionarAlertasENotificacoes(tviAlertas, TipoNotificacao.Alerta, null);
             // The alert count is the total number of alert items, not the unread ones as for the
             // other nodes.
             tviAlertas.Header = new UCTreeViewItemNotificacao(Lang.Label("Alertas"), "Exclamacao", (tviAlertas.Tag as ObservableCollection<TreeViewItem>).Count);
@@ -342,7 +342,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Name = "tviNotificacoes",
                 IsExpanded = true
             };
-            AdicionarAlertasENotificacoes(tviNotificacoes, TipoNotificacao.Administrativo, "Notificacoes_WorkFlow");
+            AdicionarAlertasENotificacoes(tviNotificacoes, TipoNotificacao.Notificacao, "Notificacoes_WorkFlow");
             tvNotificacoes.Items.Add(tviNotificacoes);
 
             // The unread-message badge is read from the database once and is not updated later
@@ -398,7 +398,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Fills a node's Tag with notification items. For TipoNotificacao.WorkFlow it builds
+        /// Fills a node's Tag with notification items. For TipoNotificacao.Alerta it builds
         /// alerts in memory from the calendar tasks and the near-due and overdue lists. For any
         /// other type it shows the Administrativo notifications from the database, with an unread
         /// count in the header. When icone is null the type-specific default icons are used.
@@ -408,7 +408,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // For the WorkFlow type this query result is not used below.
             var notificacoes = WorkFlowBO.GetNotificacoesDoUsuario(UsuarioID, tipo, App.ConfiguracaoCaseboard.Conexao);
 
-            if (tipo == TipoNotificacao.WorkFlow)
+            if (tipo == TipoNotificacao.Alerta)
             {
                 var tarefasUsuario = schCalendarioUsuario.Tag as List<TarefaCalendario>;
 
@@ -425,7 +425,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             IdCaso = tarefa.TarefaCaso.IdCaso,
                             IdTarefa = tarefa.TarefaCaso.IdTarefa,
                             Notificacao = Lang.Message("A_tarefa_P0_esta_proxima_de_iniciar_Verifique_sua_agenda", tarefa.Nome),
-                            Tipo = TipoNotificacao.WorkFlow,
+                            Tipo = TipoNotificacao.Alerta,
                             DataHora = DateTime.Now,
                             UsuarioIDNotificado = UsuarioID
                         };
@@ -487,7 +487,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // The type check repeats the filter already passed to the query. It keeps only
                 // Administrativo items even if the query returns other types.
-                foreach (var not in notificacoes.Where(x => x.Tipo == TipoNotificacao.Administrativo).OrderByDescending(x => x.DataHora))
+                foreach (var not in notificacoes.Where(x => x.Tipo == TipoNotificacao.Notificacao).OrderByDescending(x => x.DataHora))
                 {
                     var tvi = new TreeViewItem()
                     {
@@ -975,7 +975,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (janela.Aceitar)
                             {
                                 var tarefa = janela.TarefaCaso;
-                                tarefa.Status = StatusTarefa.Pausado;
+                                tarefa.Status = StatusTarefa.Pausada;
 
                                 // The request is marked as handled before the status change is
                                 // saved, and the two calls are not in a transaction. If the second
@@ -985,7 +985,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 WorkFlowBO.AlterarStatusDaTarefa(tarefa, App.ConfiguracaoCaseboard.Conexao);
                                 GerarRegistroLogDaTarefa(Lang.Message("A_tarefa_P0_foi_pausada_com_sucesso", tarefa.Nome), tarefa.IdCaso, tarefa.IdTarefa);
 
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_de_pausa_da_tarefa_P0_aceita", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_de_pausa_da_tarefa_P0_aceita", tarefa.Nome), false);
 
                                 CbMessageBox.Show(Lang.Message("Tarefa_pausada_com_sucesso"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
 
@@ -995,7 +995,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 var tarefa = janela.TarefaCaso;
                                 GerarRegistroLogDaTarefa(Lang.Message("Solicitacao_para_pausar_a_tarefa_rejeitada"), tarefa.IdCaso, tarefa.IdTarefa);
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_pausar_a_tarefa_P0_rejeitada", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_pausar_a_tarefa_P0_rejeitada", tarefa.Nome), false);
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                             }
@@ -1009,13 +1009,13 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (janela2.Aceitar)
                             {
                                 var tarefa = janela2.TarefaCaso;
-                                tarefa.Status = StatusTarefa.Cancelado;
+                                tarefa.Status = StatusTarefa.Cancelada;
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                                 WorkFlowBO.AlterarStatusDaTarefa(tarefa, App.ConfiguracaoCaseboard.Conexao);
                                 GerarRegistroLogDaTarefa(Lang.Message("A_tarefa_P0_foi_cancelada_com_sucesso", tarefa.Nome), tarefa.IdCaso, tarefa.IdTarefa);
 
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_de_cancelamento_da_tarefa_P0_aceita", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_de_cancelamento_da_tarefa_P0_aceita", tarefa.Nome), false);
 
                                 CbMessageBox.Show(Lang.Message("Tarefa_cancelada_com_sucesso"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
 
@@ -1025,7 +1025,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 var tarefa = janela2.TarefaCaso;
                                 GerarRegistroLogDaTarefa(Lang.Message("Solicitacao_para_cancelar_a_tarefa_rejeitada"), tarefa.IdCaso, tarefa.IdTarefa);
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_cancelar_a_tarefa_P0_rejeitada", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_cancelar_a_tarefa_P0_rejeitada", tarefa.Nome), false);
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                             }
@@ -1041,14 +1041,14 @@ namespace _solrezo.Caseboard.UI.Analise
                                 var tarefa = janela3.TarefaCaso;
                                 // Accepting an abort resets the task to Aberto and restarts it
                                 // from the current time instead of ending it.
-                                tarefa.Status = StatusTarefa.Aberto;
+                                tarefa.Status = StatusTarefa.EmDia;
                                 tarefa.DataInicio = DateTime.Now;
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                                 WorkFlowBO.AlterarStatusDaTarefa(tarefa, App.ConfiguracaoCaseboard.Conexao);
                                 GerarRegistroLogDaTarefa(Lang.Message("A_tarefa_P0_foi_abortada_com_sucesso", tarefa.Nome), tarefa.IdCaso, tarefa.IdTarefa);
 
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_abortar_a_tarefa_P0_aceita", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_abortar_a_tarefa_P0_aceita", tarefa.Nome), false);
 
                                 CbMessageBox.Show(Lang.Message("Tarefa_abortada_com_sucesso"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
 
@@ -1058,7 +1058,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 var tarefa = janela3.TarefaCaso;
                                 GerarRegistroLogDaTarefa(Lang.Message("Solicitacao_para_abortar_a_tarefa_rejeitada"), tarefa.IdCaso, tarefa.IdTarefa);
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_abortar_a_tarefa_P0_rejeitada", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_abortar_a_tarefa_P0_rejeitada", tarefa.Nome), false);
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                             }
@@ -1084,7 +1084,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     GerarRegistroLogDaTarefa(Lang.Message("Tarefa_designada_ao_usuario_P0", registroServidorLicencaHelper.GetUsuario(us.Key).NomeCompleto), tarefa.IdCaso, tarefa.IdTarefa);
                                 }
 
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("A_tarefa_P0_foi_atribuida_Verifique_sua_agenda", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("A_tarefa_P0_foi_atribuida_Verifique_sua_agenda", tarefa.Nome), false);
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
 
@@ -1096,7 +1096,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 var tarefa = janela4.TarefaCaso;
                                 GerarRegistroLogDaTarefa(Lang.Message("Alteracao_de_usuario_da_tarefa_rejeitada"), tarefa.IdCaso, tarefa.IdTarefa);
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_alterar_usuario_da_tarefa_P0_rejeitada", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_alterar_usuario_da_tarefa_P0_rejeitada", tarefa.Nome), false);
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                             }
@@ -1117,7 +1117,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tarefa.Periodo = notificacao.TipoPeriodo.Value;
 
                                 GerarRegistroLogDaTarefa(Lang.Message("Prazo_de_execucao_da_tarefa_alterado"), tarefa.IdCaso, tarefa.IdTarefa);
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_alterar_prazo_da_tarefa_P0_aceita", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_alterar_prazo_da_tarefa_P0_aceita", tarefa.Nome), false);
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                                 WorkFlowBO.AlterarPrazoDaTarefa(tarefa.IdBanco, tarefa.Prazo, tarefa.Periodo, tarefa.DataFimPrevisto, App.ConfiguracaoCaseboard.Conexao);
@@ -1130,7 +1130,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 var tarefa = janela5.TarefaCaso;
                                 GerarRegistroLogDaTarefa(Lang.Message("Alteracao_de_prazo_de_execucao_rejeitado"), tarefa.IdCaso, tarefa.IdTarefa);
-                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_alterar_prazo_da_tarefa_P0_rejeitada", tarefa.Nome), false);
+                                GestorHelper.GerarNotificacao(tarefa, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_alterar_prazo_da_tarefa_P0_rejeitada", tarefa.Nome), false);
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                             }
@@ -1149,7 +1149,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 WorkFlowBO.AlterarPrioridadeDaTarefa(janela6.TarefaCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
 
                                 GerarRegistroLogDaTarefa(Lang.Message("A_tarefa_P0_foi_priorizada_com_sucesso", janela6.TarefaCaso.Nome), janela6.TarefaCaso.IdCaso, janela6.TarefaCaso.IdTarefa);
-                                GestorHelper.GerarNotificacao(janela6.TarefaCaso, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_priorizar_a_tarefa_P0_aceita", janela6.TarefaCaso.Nome), false);
+                                GestorHelper.GerarNotificacao(janela6.TarefaCaso, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_priorizar_a_tarefa_P0_aceita", janela6.TarefaCaso.Nome), false);
 
                                 CbMessageBox.Show(Lang.Message("Tarefa_priorizada_com_sucesso"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                                 CarregarArvoreDeNotificacoes();
@@ -1157,7 +1157,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             else if (janela6.Rejeitar)
                             {
                                 GerarRegistroLogDaTarefa(Lang.Message("Alteracao_de_prioridade_da_tarefa_rejeitada"), janela6.TarefaCaso.IdCaso, janela6.TarefaCaso.IdTarefa);
-                                GestorHelper.GerarNotificacao(janela6.TarefaCaso, TipoNotificacao.Administrativo, Lang.Message("Solicitacao_para_alterar_prioridade_da_tarefa_P0_rejeitada", janela6.TarefaCaso.Nome), false);
+                                GestorHelper.GerarNotificacao(janela6.TarefaCaso, TipoNotificacao.Notificacao, Lang.Message("Solicitacao_para_alterar_prioridade_da_tarefa_P0_rejeitada", janela6.TarefaCaso.Nome), false);
 
                                 WorkFlowBO.AlterarSolicitacaoWorkFlow(notificacao.IdBanco, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
                             }
@@ -1454,11 +1454,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     // while one concluded at 09:55 gets Concluido.
                     if (dataFimPrevisto < DateTime.Now)
                     {
-                        WorkFlowBO.AlterarStatusDoCaso(item.EntidadeCaso.IdBanco, StatusCaso.Concluido_Atrasado, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.AlterarStatusDoCaso(item.EntidadeCaso.IdBanco, StatusCaso.FinalizadoComAtraso, App.ConfiguracaoCaseboard.Conexao);
                     }
                     else
                     {
-                        WorkFlowBO.AlterarStatusDoCaso(item.EntidadeCaso.IdBanco, StatusCaso.Concluido, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.AlterarStatusDoCaso(item.EntidadeCaso.IdBanco, StatusCaso.Finalizado, App.ConfiguracaoCaseboard.Conexao);
                     }
 
                     AtributoPadrao atrDataHoraFimCaso = itemPadraoGestorCaso.Entidades.FirstOrDefault(x => x.NomeNaInterface == "Caso").Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Data Hora Fim");

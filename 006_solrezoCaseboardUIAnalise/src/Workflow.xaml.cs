@@ -200,13 +200,13 @@ public partial class Workflow : ChromelessWindow
 
 	private void PreencherAbasERibbons()
 	{
-		Aba aba = new Aba(Lang.Label("Pagina_Inicial"), padrao: true, visivel: true);
-		BotaoRibbonHelper.CriarBotao(aba, "Novo2", Lang.Label("Arquivo"), Lang.Label("Novo"), btnNovoModelo, hide: false, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Abrir_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Abrir"), btnAbrirModelo, hide: false, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Salvar_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Salvar"), btnSalvarModelo, hide: false, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Salvar_Como_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Salvar_como"), btnSalvarComoModelo, hide: false, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Exportar_Conexao", Lang.Label("Arquivo"), Lang.Label("Exportar"), btnExportarModelo, hide: true, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Importar_Conexao", Lang.Label("Arquivo"), Lang.Label("Importar"), btnImportarModelo, hide: true, 0.0, null);
+		Aba aba = new Aba(Lang.Label("Pagina_Inicial"), true, true);
+		BotaoRibbonHelper.CriarBotao(aba, "Novo2", Lang.Label("Arquivo"), Lang.Label("Novo"), btnNovoModelo, false, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Abrir_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Abrir"), btnAbrirModelo, false, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Salvar_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Salvar"), btnSalvarModelo, false, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Salvar_Como_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Salvar_como"), btnSalvarComoModelo, false, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Exportar_Conexao", Lang.Label("Arquivo"), Lang.Label("Exportar"), btnExportarModelo, true, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Importar_Conexao", Lang.Label("Arquivo"), Lang.Label("Importar"), btnImportarModelo, true, 0.0, null);
 		BotaoRibbonHelper.CriarSeparador(aba);
 		BotaoRibbonHelper.CriarBotao(aba, "Pasta", Lang.Label("Modelo"), Lang.Label("Estrutura_de_Pastas_ML"), btnEstruturaDePastas);
 		BotaoRibbonHelper.CriarBotao(aba, "AtributoEspecifico", Lang.Label("Modelo"), Lang.Label("Configurar_Atributos_ML"), btnDefinirCampos);
@@ -366,7 +366,7 @@ public partial class Workflow : ChromelessWindow
 		// folder and inserts a new record. With a record, it updates that record in place.
 		if (ArquivoCaseboardModeloWorkFlow == null)
 		{
-			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.WorkFlow, isSalvar: true, showAbas: false)
+			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: true, showAbas: false)
 			{
 				TituloJanela = Lang.Label("Salvar"),
 				Owner = this
@@ -403,7 +403,7 @@ public partial class Workflow : ChromelessWindow
 				// The segmentation insert depends on the ID returned by this insert, so the order
 				// must stay as it is.
 				ArquivoCaseboardModeloWorkFlow.ID = WorkFlowBO.InserirModeloWorkFlow(ArquivoCaseboardModeloWorkFlow, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
-				ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.WorkFlow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+				ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.Workflow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 				TituloJanela = ArquivoCaseboardModeloWorkFlow.NomeArquivo;
 				Salvo = true;
 			}
@@ -451,7 +451,7 @@ public partial class Workflow : ChromelessWindow
 		}
 		// Save-as always creates a new record and leaves the existing one untouched. Unlike
 		// Salvar, it does not update the window title.
-		ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.WorkFlow, isSalvar: false, showAbas: false)
+		ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: false, showAbas: false)
 		{
 			TituloJanela = Lang.Label("Salvar_como"),
 			Owner = this
@@ -479,7 +479,7 @@ public partial class Workflow : ChromelessWindow
 			string s = Serializador.SerializarWorkFlow(ModeloWorkFlow).ToString();
 			ArquivoCaseboardModeloWorkFlow.ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(s, "CHAVE_DE_CIFRAGEM"));
 			ArquivoCaseboardModeloWorkFlow.ID = WorkFlowBO.InserirModeloWorkFlow(ArquivoCaseboardModeloWorkFlow, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
-			ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.WorkFlow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+			ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.Workflow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 			Salvo = true;
 		}
 	}
@@ -602,10 +602,10 @@ public partial class Workflow : ChromelessWindow
 			{
 				switch (item.Tipo)
 				{
-				case TipoIntegrante.USU_CASEBOARD:
+				case TipoIntegrante.UsuarioCaseboard:
 					InserirParagrafo(item.Nome + " (" + Lang.Label("Usuario_Caseboard") + ")");
 					break;
-				case TipoIntegrante.EXTERNO:
+				case TipoIntegrante.Externo:
 					InserirParagrafo(item.Nome + " (" + Lang.Label("Externo") + ")");
 					break;
 				}
@@ -788,7 +788,7 @@ public partial class Workflow : ChromelessWindow
 					return;
 				}
 			}
-			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.WorkFlow, isSalvar: true, showAbas: true)
+			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: true, showAbas: true)
 			{
 				TituloJanela = Lang.Label("Abrir"),
 				Owner = this

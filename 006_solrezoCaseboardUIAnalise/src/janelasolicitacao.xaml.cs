@@ -56,12 +56,12 @@ namespace _solrezo.Caseboard.UI.Analise
             // Configurar os campos a partir do tipo:
             switch (tipo)
             {
-                case TipoSolicitacao.PausarTarefa: CarregarCamposPausarTarefa(); break;
-                case TipoSolicitacao.CancelarTarefa: CarregarCamposCancelarTarefa(); break;
-                case TipoSolicitacao.AbortarTarefa: CarregarCamposAbortarTarefa(); break;
-                case TipoSolicitacao.AlterarUsuarioDaTarefa: CarregarCamposTrocarDeUsuarioTarefa(); break;
-                case TipoSolicitacao.AlterarPrazoDaTarefa: CarregarCamposAlterarPrazoTarefa(); break;
-                case TipoSolicitacao.AlterarPrioridadeDaTarefa: CarregarCamposAlterarPrioridadeTarefa(); break;
+                case TipoSolicitacao.Pausar: CarregarCamposPausarTarefa(); break;
+                case TipoSolicitacao.Cancelar: CarregarCamposCancelarTarefa(); break;
+                case TipoSolicitacao.Abortar: CarregarCamposAbortarTarefa(); break;
+                case TipoSolicitacao.AlterarResponsavel: CarregarCamposTrocarDeUsuarioTarefa(); break;
+                case TipoSolicitacao.AlterarPrazo: CarregarCamposAlterarPrazoTarefa(); break;
+                case TipoSolicitacao.Priorizar: CarregarCamposAlterarPrioridadeTarefa(); break;
             }
 
             // The page is sized to the single task node, 200 by 120 in the XAML, so the diagram
@@ -90,12 +90,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 case StatusTarefa.Finalizada: this.tbStatus.Text = Lang.Label("Finalizada"); break;
                 case StatusTarefa.Pausada: this.tbStatus.Text = Lang.Label("Pausada"); break;
                 case StatusTarefa.Vencendo: this.tbStatus.Text = Lang.Label("Vencendo"); break;
-                case StatusTarefa.EmEsperaPorGateway: this.tbStatus.Text = Lang.Label("Em_Espera_Por_Gateway"); break;
+                case StatusTarefa.EmEsperaGateway: this.tbStatus.Text = Lang.Label("Em_Espera_Por_Gateway"); break;
             }
             // Definir o tipo da tarefa
             switch (TarefaCaso.TipoTarefa)
             {
-                case TipoTarefa.Generica: this.tbTipo.Text = Lang.Label("Generica"); break;
+                case TipoTarefa.Generico: this.tbTipo.Text = Lang.Label("Generica"); break;
                 case TipoTarefa.Servico: this.tbTipo.Text = Lang.Label("Servico"); break;
                 case TipoTarefa.Manual: this.tbTipo.Text = Lang.Label("Manual"); break;
                 case TipoTarefa.RegraDeNegocio: this.tbTipo.Text = Lang.Label("Regra_de_Negocio"); break;
@@ -295,7 +295,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (this.TipoSolicitacao == TipoSolicitacao.AlterarUsuarioDaTarefa)
+                if (this.TipoSolicitacao == TipoSolicitacao.AlterarResponsavel)
                 {
                     var grb = this.stkAtributos.FindChild("grbUsuarios", typeof(GroupBox)) as GroupBox;
                     var stk = grb.FindChild("stkUsuarios", typeof(StackPanel)) as StackPanel;
@@ -313,7 +313,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // ToDictionary returns a Dictionary<int, bool>, so this cast always succeeds.
                     this.UsuariosSelecionados = (Dictionary<int, bool>)usuariosSelecionados;
                 }
-                else if (this.TipoSolicitacao == TipoSolicitacao.AlterarPrazoDaTarefa)
+                else if (this.TipoSolicitacao == TipoSolicitacao.AlterarPrazo)
                 {
                     // With the box unchecked, the suggested Prazo and TipoPeriodo stay as they
                     // came in, and accepting keeps the requested deadline.

@@ -203,14 +203,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Only subflow tasks open a details window. Standard tasks do nothing.
                 switch (item.Tipo)
                 {
-                    case TipoNode.SubFluxo:
+                    case TipoNode.Subfluxo:
                         {
                             var janelaDetalhes = new DetalhesSubfluxo(item);
                             janelaDetalhes.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                             janelaDetalhes.Show();
                             break;
                         }
-                    case TipoNode.TarefaPadrao:
+                    case TipoNode.Tarefa:
                         {                           
                             break;
                         }
@@ -281,7 +281,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         private void PreencherResultadoDaPesquisa(Entidade entidade)
         {
-           List<Entidade> resultados =  EntidadeBO.BuscaEntidadesPelosAtributos(entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.GestorDeCasos, App.ConfiguracaoCaseboard.Conexao);
+           List<Entidade> resultados =  EntidadeBO.BuscaEntidadesPelosAtributos(entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.Workflow, App.ConfiguracaoCaseboard.Conexao);
             ObservableCollection<CasoPesquisa> lista = new ObservableCollection<CasoPesquisa>();
             foreach (Entidade e in resultados)
             {
@@ -363,11 +363,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Model-specific attributes come first, followed by the standard entity
                 // attributes. The read side in InserirAtributosNaEntidade walks the same children
                 // in this order.
-                stkCamposPesquisa.Children.Add(Caseboard.UI.AtributoUIHelper.CriarCampoAtributo(atributo, TipoObjeto.Geral) as UIElement);
+                stkCamposPesquisa.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributo, TipoObjeto.Entidade) as UIElement);
             }
             foreach (AtributoModelo atributo in AtributoHelper.GetAtributosPadraoEntidade(true, true))
             {
-                stkCamposPesquisa.Children.Add(Caseboard.UI.AtributoUIHelper.CriarCampoAtributo(atributo, TipoObjeto.Geral) as UIElement);
+                stkCamposPesquisa.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributo, TipoObjeto.Entidade) as UIElement);
             }
             foreach (FrameworkElement element in stkCamposPesquisa.Children)
             {

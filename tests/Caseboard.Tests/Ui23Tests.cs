@@ -47,7 +47,7 @@ namespace Caseboard.Tests
             WorkFlowBO.InserirSequenciaDaTarefa(new ItemSequencia { IdItem = 2, IdAnterior = 1 }, caso, conexao);
 
             // UsuarioWorkFlow: the task is given to user 5 of team 3; the dashboard then lists it under that user.
-            WorkFlowBO.AlterarUsuariosDaTarefa(new List<TarefaUsuarios> { new TarefaUsuarios { UsuarioID = 5 } }, 3, 1, caso, conexao);
+            WorkFlowBO.AlterarUsuariosDaTarefa(new Dictionary<int, bool> { [5] = true }, 3, 1, caso, conexao);
             TarefaCaso doUsuario = WorkFlowBO.GetTarefasPorUsuario(5, conexao).Single();
             Assert.Equal(("Ouvir testemunha", 3), (doUsuario.Nome, doUsuario.EquipeID));
             Assert.False(WorkFlowBO.GetStatusDaTarefa(1, caso, conexao));
