@@ -57,7 +57,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (tvProcessos.SelectedItem == null)
                     return;
-                using (new WaitCursor(Caseboard.Entities.TipoCursor.AppStarting))
+                using (new WaitCursor(Caseboard.Entities.TipoCursor.Caseboard))
                 {
                     // The four views are chosen by the x:Name of the selected TreeViewItem;
                     // renaming an item in XAML silently leaves every panel unchanged.

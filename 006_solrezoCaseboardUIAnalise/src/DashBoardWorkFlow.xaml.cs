@@ -114,7 +114,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void PreencherAbasERibbons()
         {
-            Aba tabHome = new Aba("");
+            Aba tabHome = new Aba("", false, true);
             BotaoRibbonHelper.CriarBotao(tabHome, "Pasta_Nova", Lang.Label("Casos"), Lang.Label("Novo_Caso_ML"), btnNovoCaso, false);
             BotaoRibbonHelper.CriarBotao(tabHome, "Minhas_Tarefas_WorkFlow", Lang.Label("Casos"), Lang.Label("Minhas_Tarefas_ML"), btnGerenciarCasosDoUsuario, false);
             BotaoRibbonHelper.CriarSeparador(tabHome);

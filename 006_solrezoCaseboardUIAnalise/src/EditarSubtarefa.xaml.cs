@@ -51,6 +51,18 @@ namespace _solrezo.Caseboard.UI.Analise
             return cbModeloSubfluxo.Items.OfType<ComboBoxItem>().FirstOrDefault(cbi => Convert.ToInt32(cbi.Tag) == id);
         }
 
+        /// <summary>
+        /// Puts the sub-flow being edited into the fields, the reverse of btnConfirmar_Click.
+        /// </summary>
+        private void CarregarDadosDoSubfluxo()
+        {
+            this.txtNome.Text = SubFluxoWorkFlow.Nome;
+            this.txtDescricao.Text = SubFluxoWorkFlow.Descricao;
+            this.rbDeterminarNoModelo.IsChecked = SubFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo;
+            this.rbDeterminarNoCaso.IsChecked = SubFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Caso;
+            this.cbModeloSubfluxo.SelectedItem = GetModeloSelecionado(SubFluxoWorkFlow.IdModelo);
+        }
+
         #endregion Metodos
 
         #region Eventos

@@ -109,6 +109,31 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
+        /// Puts the task being edited into the fields, the reverse of btnConfirmar_Click. Choosing its entity runs
+        /// cbEntidadesModelo_SelectionChanged, which reapplies the saved attributes while Abertura is set.
+        /// </summary>
+        private void PreencherCampos()
+        {
+            this.txtNome.Text = TarefaWorkFlow.Nome;
+            this.txtDescricao.Text = TarefaWorkFlow.Descricao;
+            this.txtPrazo.Text = TarefaWorkFlow.PrazoTarefa.ToString();
+            this.cbTipoPeriodo.SelectedItem = this.cbTipoPeriodo.Items.OfType<ComboBoxItem>().FirstOrDefault(i => (TipoPeriodo)i.Tag == TarefaWorkFlow.TipoPeriodo);
+            this.txtPrazoNotificacao.Text = TarefaWorkFlow.PrazoNotificacao.ToString();
+            this.cbPeriodoNotificacao.SelectedItem = this.cbPeriodoNotificacao.Items.OfType<ComboBoxItem>().FirstOrDefault(i => (TipoPeriodo)i.Tag == TarefaWorkFlow.PeriodoNotificacao);
+            this.cbTipoTarefa.SelectedItem = this.cbTipoTarefa.Items.OfType<ItemTipoTarefa>().FirstOrDefault(i => i.GetTipoTarefa() == TarefaWorkFlow.TipoTarefa);
+            if (TarefaWorkFlow.Atributos != null)
+                this.cbEntidadesModelo.SelectedItem = this.cbEntidadesModelo.Items.OfType<EntidadeModelo>().FirstOrDefault(ent => ent.Nome == TarefaWorkFlow.Atributos.Nome);
+            foreach (DocumentoWorkFlow documento in TarefaWorkFlow.DocumentosProduzidos ?? new List<DocumentoWorkFlow>())
+            {
+                var tipoDocumento = TiposDeDocumento.FirstOrDefault(x => x.IdBanco == documento.IdTipoDocumento);
+                ListBoxItem item = new ListBoxItem { Content = new UCDocumentoItem(documento.Nome, tipoDocumento.Extensao, tipoDocumento.Icone, documento.Quantidade), Tag = documento };
+                item.MouseDoubleClick += NovoItem_MouseDoubleClick;
+                ((UCDocumentoItem)item.Content).btnRemover.Click += BtnRemover_Click;
+                this.lbDocumentosProduzidos.Items.Add(item);
+            }
+        }
+
+        /// <summary>
         /// Apenas recarrega a configuração de atributos da tarefa caso o caso esteja em edição
         /// </summary>
         private void CarregarAtributosConfigurados(ConfiguracaoAtributos atributos)

@@ -88,26 +88,26 @@ namespace _solrezo.Caseboard.UI.Analise
                 // user can sit at a different position in each chart. Example: counts EmAndamento
                 // A=5, B=2 and Pausadas A=1, B=4 put B first in the in-progress chart and A first
                 // in the paused chart.
-                case OrdenarPor.Crescente:
+                case OrdenarPor.QuantidadeDeTarefasCrescente:
                     grfTarefasEmAndamentoPorUsuario.ItemsSource = source.OrderBy(x => x.EmAndamento);
                     grfTarefasVencendoPorUsuario.ItemsSource = source.OrderBy(x => x.Vencendo);
                     grfTarefasAtrasadasPorUsuario.ItemsSource = source.OrderBy(x => x.Atrasadas);
                     grfTarefasPausadasPorUsuario.ItemsSource = source.OrderBy(x => x.Pausadas);
                     break;
-                case OrdenarPor.Decrescente:
+                case OrdenarPor.QuantidadeDeTarefasDecrescente:
                     grfTarefasEmAndamentoPorUsuario.ItemsSource = source.OrderByDescending(x => x.EmAndamento);
                     grfTarefasVencendoPorUsuario.ItemsSource = source.OrderByDescending(x => x.Vencendo);
                     grfTarefasAtrasadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Atrasadas);
                     grfTarefasPausadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Pausadas);
                     break;
                 // Name orders are the same for all four charts, so users line up across them.
-                case OrdenarPor.ZA:
+                case OrdenarPor.NomeDeUsuarioDecrescente:
                     grfTarefasEmAndamentoPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
                     grfTarefasVencendoPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
                     grfTarefasAtrasadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
                     grfTarefasPausadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
                     break;
-                case OrdenarPor.AZ:
+                case OrdenarPor.NomeDeUsuarioCrescente:
                     grfTarefasEmAndamentoPorUsuario.ItemsSource = source.OrderBy(x => x.Usuario);
                     grfTarefasVencendoPorUsuario.ItemsSource = source.OrderBy(x => x.Usuario);
                     grfTarefasAtrasadasPorUsuario.ItemsSource = source.OrderBy(x => x.Usuario);

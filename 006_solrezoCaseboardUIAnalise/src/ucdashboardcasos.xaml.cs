@@ -243,7 +243,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // This depends on _entidadeModelo having been set on Loaded, and on the model
                 // having at least one icon. Otherwise it throws before any search runs.
                 Entidade entidade = new Entidade(_entidadeModelo, App.UsuarioLogado?.UsuarioID, _entidadeModelo.Icones[0]);
-                using (new WaitCursor(TipoCursor.Wait))
+                using (new WaitCursor(TipoCursor.Caseboard))
                 {
                     //filtra entidade para pesquisa
                     InserirAtributosNaEntidade(entidade, stkCamposPesquisa);
