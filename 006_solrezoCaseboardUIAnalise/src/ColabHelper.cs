@@ -7,7 +7,6 @@ using DocumentFormat.OpenXml.VariantTypes;
 using DocumentFormat.OpenXml.Wordprocessing;
 using MetadataExtractor.Formats.FileSystem;
 using Newtonsoft.Json.Linq;
-using Syncfusion.Pdf.Lists;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;

@@ -16,10 +16,8 @@ using Syncfusion.Windows.Shared;
 using System.IO.Compression;
 using System.ComponentModel;
 using System.IO.Packaging;
-using Syncfusion.UI.Xaml.Gantt;
 using System.Collections.ObjectModel;
 using System.Data.SQLite;
-using Syncfusion.UI.Xaml.CellGrid;
 using Syncfusion.UI.Xaml.TreeGrid;
 
 namespace _solrezo.Caseboard.UI.Analise

@@ -1,5 +1,4 @@
 using _solrezo.UTILS;
-using Syncfusion.UI.Xaml.GridCommon.ScrollAxis;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.ObjectModel;

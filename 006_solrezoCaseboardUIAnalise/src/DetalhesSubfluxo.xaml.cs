@@ -7,7 +7,6 @@ using Oracle.ManagedDataAccess.Client;
 using Syncfusion.SfSkinManager;
 using Syncfusion.UI.Xaml.Diagram;
 using Syncfusion.UI.Xaml.Diagram.Controls;
-using Syncfusion.UI.Xaml.Diagram.Layout;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
 using System;
@@ -326,6 +325,19 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 CbMessageBox.Show(ex.Message, Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
+        }
+
+        /// <summary>
+        /// The sub-flow's name in the header, its status and definition beside its node (as UCTituloSubFluxo shows
+        /// them), the node in the style of its status.
+        /// </summary>
+        private void PreencherDetalhesDoSubfluxo()
+        {
+            tbNomeEntidade.Text = SubFluxo.Nome;
+            RichTextBoxHelper.LimparTexto(rtbDetalhes);
+            RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Status"), SubFluxo.GetStringStatus(), 3);
+            RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Definicao_de_Subfluxo"), SubFluxo.GetTextoDefinicaoDoSubfluxo(), 3);
+            (nodeTarefa as NodeViewModel).ShapeStyle = TarefaHelper.GetStyle(SubFluxo.Status);
         }
 
         /// <summary>

@@ -153,6 +153,13 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
+        /// <summary>Enter in the name confirms, as the Confirmar button does.</summary>
+        private void txtNome_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (e.Key == System.Windows.Input.Key.Enter)
+                btnConfirmar_Click(sender, e);
+        }
+
         private void btnConfirmar_Click(object sender, RoutedEventArgs e)
         {
             try

@@ -51,6 +51,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 cbModeloSubfluxo.Items.Add(cbi);
             }
         }
+
+        /// <summary>The sub-flow's name, description, case, status and definition, its node in the style of its status.</summary>
+        private void CarregarDetalhesDoSubfluxo()
+        {
+            txtTitulo.Text = SubFluxoCaso.Nome;
+            tbDescricao.Text = SubFluxoCaso.Descricao;
+            tbCaso.Text = SubFluxoCaso.GetNomeCaso();
+            tbStatus.Text = TarefaHelper.GetStringStatus(SubFluxoCaso.Status);
+            tbDefinicaoSubfluxo.Text = SubFluxoCaso.GetTextoDefinicaoDoSubfluxo();
+            nodeTarefa.ShapeStyle = TarefaHelper.GetStyle(SubFluxoCaso.Status);
+        }
         #endregion
 
         #region ======================================================================== Eventos ========================================================================

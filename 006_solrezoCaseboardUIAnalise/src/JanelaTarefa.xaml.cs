@@ -141,6 +141,12 @@ namespace _solrezo.Caseboard.UI.Analise
         }     
         #endregion
 
+        /// <summary>Draws the task's node in the style of its status (the same styles as the case's lanes).</summary>
+        private void PreencherNodeTarefa()
+        {
+            nodeTarefa.ShapeStyle = TarefaHelper.GetStyle(TarefaCaso.Status);
+        }
+
         private void PreencherCamposDaTarefa()
         {
             tbNomeTarefa.Text = TarefaCaso.Nome;

@@ -1209,6 +1209,144 @@ public partial class Workflow : ChromelessWindow
 		}
 	}
 
+	/// <summary>Styles every node and swimlane of the diagram (after a model is opened or a new one prepared).</summary>
+	private void AplicarEstilos()
+	{
+		foreach (NodeViewModel item in (dgFluxograma.Nodes as NodeCollection).ToList())
+		{
+			AplicarEstiloNo(item);
+		}
+		foreach (SwimlaneViewModel item in (dgFluxograma.Swimlanes as SwimlaneCollection).ToList())
+		{
+			AplicarEstiloSwimlane(item);
+		}
+	}
+
+	private void Workflow_ConnectorEditing(object sender, ChangeEventArgs<object, ConnectorChangedEventArgs> args)
+	{
+		// Any connector change marks the model as unsaved, as node changes do.
+		Salvo = false;
+	}
+
+	/// <summary>A node or swimlane put on the diagram gets the diagram's style; Workflow_ItemDropEvent then defines it.</summary>
+	private void Workflow_ItemAdded(object sender, ItemAddedEventArgs args)
+	{
+		try
+		{
+			itemAdicionado = args.Item;
+			if (args.Item is SwimlaneViewModel)
+			{
+				AplicarEstiloSwimlane(args.Item as SwimlaneViewModel);
+			}
+			else if (args.Item is NodeViewModel)
+			{
+				AplicarEstiloNo(args.Item as NodeViewModel);
+			}
+			Salvo = false;
+		}
+		catch (Exception ex)
+		{
+			CbMessageBox.Show(ex.Message);
+		}
+	}
+
+	/// <summary>
+	/// A task or gateway dropped from the stencil (Workflow_DragEnter set adicionandoItem) is defined at once in its
+	/// editor; a drop whose editor is cancelled is taken off the diagram again.
+	/// </summary>
+	private void Workflow_ItemDropEvent(object sender, ItemDropEventArgs args)
+	{
+		try
+		{
+			if (!adicionandoItem)
+			{
+				return;
+			}
+			adicionandoItem = false;
+			if (!(itemAdicionado is BpmnNodeViewModel node))
+			{
+				return;
+			}
+			bool definido = true;
+			if (node.Type == BpmnShapeType.Activity)
+			{
+				definido = node.Key is SubFluxoWorkFlow ? AbrirDefinicoesSubtarefaSelecionada(node) : AbrirDefinicoesTarefaSelecionada(node);
+			}
+			else if (node.Type == BpmnShapeType.Gateway)
+			{
+				definido = AbrirDefinicoesGatewaySelecionado(node);
+			}
+			if (!definido)
+			{
+				_nodes.Remove(node);
+			}
+		}
+		catch (Exception ex)
+		{
+			CbMessageBox.Show(ex.Message);
+		}
+	}
+
+	/// <summary>Opens the task's editor; a new task takes the next id of the model. False when cancelled.</summary>
+	private bool AbrirDefinicoesTarefaSelecionada(BpmnNodeViewModel node)
+	{
+		EditarTarefa editarTarefa = node.Key is TarefaWorkFlow tarefa ? new EditarTarefa(tarefa, TiposDeDocumento, ModeloWorkFlow.PastasWorkFlow) : new EditarTarefa(TiposDeDocumento, ModeloWorkFlow.PastasWorkFlow);
+		editarTarefa.Owner = this;
+		editarTarefa.ShowDialog();
+		if (!editarTarefa.Continuar)
+		{
+			return false;
+		}
+		if (!(node.Key is TarefaWorkFlow))
+		{
+			editarTarefa.TarefaWorkFlow.Id = ++IdTarefa;
+		}
+		node.Key = editarTarefa.TarefaWorkFlow;
+		ModeloWorkFlow.PastasWorkFlow = editarTarefa.PastasEstrutura;
+		MostrarDetalhesTarefa(node);
+		Salvo = false;
+		return true;
+	}
+
+	/// <summary>Opens the sub-flow's editor; a new sub-flow takes the next id of the model. False when cancelled.</summary>
+	private bool AbrirDefinicoesSubtarefaSelecionada(BpmnNodeViewModel node)
+	{
+		EditarSubtarefa editarSubtarefa = new EditarSubtarefa(node.Key as SubFluxoWorkFlow)
+		{
+			Owner = this
+		};
+		if (editarSubtarefa.ShowDialog() != true)
+		{
+			return false;
+		}
+		if (!(node.Key is SubFluxoWorkFlow))
+		{
+			editarSubtarefa.SubFluxoWorkFlow.Id = ++IdTarefa;
+		}
+		node.Key = editarSubtarefa.SubFluxoWorkFlow;
+		Salvo = false;
+		return true;
+	}
+
+	/// <summary>Opens the gateway's editor; a new gateway takes the next id of the model. False when cancelled.</summary>
+	private bool AbrirDefinicoesGatewaySelecionado(BpmnNodeViewModel node)
+	{
+		EditarGateway editarGateway = node.Key is GatewayWorkFlow gateway ? new EditarGateway(gateway) : new EditarGateway();
+		editarGateway.Owner = this;
+		editarGateway.ShowDialog();
+		if (!editarGateway.Continuar)
+		{
+			return false;
+		}
+		if (!(node.Key is GatewayWorkFlow))
+		{
+			editarGateway.Gateway.ID = ++IdTarefa;
+		}
+		node.Key = editarGateway.Gateway;
+		Salvo = false;
+		return true;
+	}
+
 	private void AplicarEstiloNo(NodeViewModel item)
 	{
 		// The style is looked up from grdMaster's resources, so the key must be reachable from

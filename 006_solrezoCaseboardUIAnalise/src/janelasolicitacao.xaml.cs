@@ -75,6 +75,12 @@ namespace _solrezo.Caseboard.UI.Analise
             PreencherCamposDaTarefa();
         }
 
+        /// <summary>Draws the task's node in the style of its status (the same styles as the case's lanes).</summary>
+        private void PreencherNodeTarefa(TarefaCaso tarefaCaso)
+        {
+            nodeTarefa.ShapeStyle = TarefaHelper.GetStyle(tarefaCaso.Status);
+        }
+
         private void PreencherCamposDaTarefa()
         {
             this.txtTitulo.Text = TarefaCaso.Nome;
