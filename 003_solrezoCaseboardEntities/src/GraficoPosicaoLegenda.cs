@@ -9,6 +9,10 @@ namespace _solrezo.Caseboard.Entities
         Abaixo,
         Direita,
         Esquerda,
-        Flutuante
+        Flutuante,
+        EsquerdaInferior,
+        DireitaInferior,
+        DireitaSuperior,
+        EsquerdaSuperior
     }
 }

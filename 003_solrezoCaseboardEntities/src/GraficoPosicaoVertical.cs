@@ -8,6 +8,7 @@ namespace _solrezo.Caseboard.Entities
         AcimaInterno,
         AcimaExterno,
         AbaixoInterno,
-        AbaixoExterno
+        AbaixoExterno,
+        Oculto
     }
 }

@@ -99,7 +99,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (explorer.ArquivoSelecionado == null)
                     return;
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                 {
                     // The reference is set before decrypting. If decrypting or parsing throws, the
                     // window still points at the chosen record, and a later database save
@@ -282,7 +282,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // The wait cursor is disposed even when the rebuild throws, so the normal cursor
                 // comes back before the message is shown.
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Colunas, false);
             }
             catch (Exception)
@@ -303,7 +303,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 // BarraHorizontal backs the bars button, while the columns button uses Barra.
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Barras, false);
             }
             catch (Exception)
@@ -321,7 +321,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Pizza, false);
             }
             catch (Exception)
@@ -339,7 +339,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Rosca, false);
             }
             catch (Exception)
@@ -357,7 +357,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Linhas, false);
             }
             catch (Exception)
@@ -375,7 +375,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Curvas, false);
             }
             catch (Exception)
@@ -393,7 +393,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Degraus, false);
             }
             catch (Exception)
@@ -411,7 +411,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.AreaLinha, false);
             }
             catch (Exception)
@@ -429,7 +429,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.AreaCurva, false);
             }
             catch (Exception)
@@ -447,7 +447,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.AreaDegrau, false);
             }
             catch (Exception)
@@ -465,7 +465,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.ColunasEmpilhadas, false);
 
             }
@@ -484,7 +484,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.BarrasEmpilhadas, false);
             }
             catch (Exception)
@@ -502,7 +502,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.AreasEmpilhadas, false);
             }
             catch (Exception)
@@ -520,7 +520,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Piramide, false);
             }
             catch (Exception)
@@ -538,7 +538,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Funil, false);
             }
             catch (Exception)
@@ -556,7 +556,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Dispersao, false);
             }
             catch (Exception)
@@ -574,7 +574,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.ColunasEmpilhadas100, false);
             }
             catch (Exception)
@@ -592,7 +592,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.BarrasEmpilhadas100, false);
             }
             catch (Exception)
@@ -610,7 +610,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.AreasEmpilhadas100, false);
             }
             catch (Exception)

@@ -95,19 +95,19 @@ namespace _solrezo.Caseboard.UI.Analise
             // enum value itself. Renaming a member changes the lookup key.
             comboBox.Items.Add(new ComboBoxItem()
             {
-                Content = Lang.Label(GraficoPosicaoVertical.Embaixo.ToString()),
-                Tag = GraficoPosicaoVertical.Embaixo,
+                Content = Lang.Label(GraficoPosicaoVertical.AbaixoExterno.ToString()),
+                Tag = GraficoPosicaoVertical.AbaixoExterno,
                 IsSelected = true,
             });
             comboBox.Items.Add(new ComboBoxItem()
             {
-                Content = Lang.Label(GraficoPosicaoVertical.Acima.ToString()),
-                Tag = GraficoPosicaoVertical.Acima,
+                Content = Lang.Label(GraficoPosicaoVertical.AcimaExterno.ToString()),
+                Tag = GraficoPosicaoVertical.AcimaExterno,
             });
             comboBox.Items.Add(new ComboBoxItem()
             {
-                Content = Lang.Label(GraficoPosicaoVertical.ProximoEixo.ToString()),
-                Tag = GraficoPosicaoVertical.ProximoEixo,
+                Content = Lang.Label(GraficoPosicaoVertical.AbaixoInterno.ToString()),
+                Tag = GraficoPosicaoVertical.AbaixoInterno,
             });
             comboBox.Items.Add(new ComboBoxItem()
             {
@@ -124,14 +124,14 @@ namespace _solrezo.Caseboard.UI.Analise
             comboBox.Items.Clear();
             comboBox.Items.Add(new ComboBoxItem()
             {
-                Content = Lang.Label(GraficoPosicaoHorizontal.AEsquerda.ToString()),
-                Tag = GraficoPosicaoHorizontal.AEsquerda,
+                Content = Lang.Label(GraficoPosicaoHorizontal.Esquerda.ToString()),
+                Tag = GraficoPosicaoHorizontal.Esquerda,
                 IsSelected = true,
             });
             comboBox.Items.Add(new ComboBoxItem()
             {
-                Content = Lang.Label(GraficoPosicaoHorizontal.AoLado.ToString()),
-                Tag = GraficoPosicaoHorizontal.AoLado,
+                Content = Lang.Label(GraficoPosicaoHorizontal.Direita.ToString()),
+                Tag = GraficoPosicaoHorizontal.Direita,
             });
         }
 
@@ -143,8 +143,8 @@ namespace _solrezo.Caseboard.UI.Analise
             comboBox.Items.Clear();
             comboBox.Items.Add(new ComboBoxItem()
             {
-                Content = Lang.Label(GraficoPosicaoLegenda.EsquerdaCentralVertical.ToString()),
-                Tag = GraficoPosicaoLegenda.EsquerdaCentralVertical,
+                Content = Lang.Label(GraficoPosicaoLegenda.Esquerda.ToString()),
+                Tag = GraficoPosicaoLegenda.Esquerda,
                 IsSelected = true
             });
             comboBox.Items.Add(new ComboBoxItem()
