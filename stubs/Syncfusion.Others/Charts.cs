@@ -117,7 +117,7 @@ namespace Syncfusion.UI.Xaml.Charts
     {
         public IEnumerable ItemsSource { get; set; }
         public string XBindingPath { get; set; }
-        public object Label { get; set; }
+        public string Label { get; set; }
         public Brush Interior { get; set; }
         public ChartColorPalette Palette { get; set; }
         public ChartColorModel ColorModel { get; set; }
