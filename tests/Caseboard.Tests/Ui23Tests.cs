@@ -51,6 +51,7 @@ namespace Caseboard.Tests
             TarefaCaso doUsuario = WorkFlowBO.GetTarefasPorUsuario(5, conexao).Single();
             Assert.Equal(("Ouvir testemunha", 3), (doUsuario.Nome, doUsuario.EquipeID));
             Assert.False(WorkFlowBO.GetStatusDaTarefa(1, caso, conexao));
+            Assert.False(WorkFlowBO.GetStatusDoGatewayParalelo(2, caso, conexao));
 
             // JanelaTarefa: the task is finished; the gateway that follows it may now be decided.
             doUsuario.Status = StatusTarefa.Finalizada;
@@ -88,6 +89,8 @@ namespace Caseboard.Tests
             var (canal, dados) = avisos.First();
             Assert.Equal(("atualizarequisicao", "cbrequisicoes", "INSERT", id), (canal, (string)dados["cbrequisicoes"], (string)dados["action"], (int)dados["data"]));
             Assert.Equal(new[] { 7, 8 }, ColabBO.GetRemetentesRequisicao(id, colab).OrderBy(x => x));
+            // CaseboardColab: the request is in the list of each addressee.
+            Assert.Equal(id, ColabBO.GetRequisicoesDoUsuarioColab(7, colab).Values.Single().ID);
 
             // RequisicaoResponder -> ColabHelper.InserirResposta: user 7 answers; the request is then closed.
             int resposta = ColabBO.InserirRespostaColab(new RespostaColab { RequisicaoID = id, UsuarioRespostaID = 7, Resposta = "Veiculo do alvo", DataCriacao = DateTime.Now }, requisicao.UsuarioColabID, usuario, "127.0.0.1", colab);
