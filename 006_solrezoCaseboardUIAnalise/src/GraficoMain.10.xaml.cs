@@ -1,11 +1,10 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.Data;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
-using Syncfusion.UI.Xaml.Grid.Helpers;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;

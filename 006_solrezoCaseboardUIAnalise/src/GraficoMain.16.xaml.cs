@@ -10,7 +10,7 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using _solrezo.UTILS;
@@ -19,7 +19,6 @@ using Newtonsoft.Json;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.Windows.Shared;
-using Constantes = _solrezo.Caseboard.SEC.Constantes;
 
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -152,7 +151,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         CbMessageBox.Show(Lang.Message("Nenhum_valor_informado_para_o_filtro"));
                         return;
                     }
-                    config.Filtro = GraficoFiltro.MaioresQue;
+                    config.Filtro = GraficoFiltro.MaiorQueX;
                     // Convert.ToInt32 throws on text the input handler still lets through, such as
                     // pasted text or a value beyond the Int32 range; the catch turns that into a
                     // message.
@@ -167,7 +166,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         return;
                     }
 
-                    config.Filtro = GraficoFiltro.MenoresQue;
+                    config.Filtro = GraficoFiltro.MenorQueX;
                     config.ValorFiltro = Convert.ToInt32(ucFiltro.tbMenoresQue.Text);
                     this.AplicarFiltros(grafico);
                 }
@@ -197,7 +196,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // With no option checked, the filter is reset in the config but the chart is
                     // not redrawn here.
-                    config.Filtro = GraficoFiltro.Nenhum;
+                    config.Filtro = GraficoFiltro.SemFiltro;
                     config.ValorFiltro = 0;
                 }
 
@@ -224,7 +223,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Clearing the shared list, instead of replacing it, keeps the same list object
                 // that the rest of the code holds through the config.
                 config.FiltrosRemocao.Clear();
-                config.Filtro = GraficoFiltro.Nenhum;
+                config.Filtro = GraficoFiltro.SemFiltro;
                 config.ValorFiltro = 0;
                 foreach (RadioButton rd in ucFiltro.stkRadios.Children.OfType<RadioButton>())
                 {
@@ -243,6 +242,29 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
       
+        /// <summary>
+        /// A series box of the filter drop-down: unchecking puts its label in FiltrosRemocao,
+        /// checking takes it out, and the chart is rebuilt without the removed labels.
+        /// </summary>
+        private void CkSerie_Checked(object sender, RoutedEventArgs e, SfChart grafico, UCDropDownGraficoFiltros ucFiltros)
+        {
+            try
+            {
+                ConfiguracoesGrafico config = (ConfiguracoesGrafico)grafico.Tag;
+                CheckBox caixa = (CheckBox)sender;
+                string rotulo = caixa.Content.ToString();
+                if (caixa.IsChecked == true)
+                    config.FiltrosRemocao.Remove(rotulo);
+                else if (!config.FiltrosRemocao.Contains(rotulo))
+                    config.FiltrosRemocao.Add(rotulo);
+                this.RemontarGrafico(grafico, config.TipoGrafico, false);
+            }
+            catch (Exception exception)
+            {
+                CbMessageBox.Show(exception.Message);
+            }
+        }
+
         /// <summary>
         /// Threshold filters only need the calculated values reprocessed on the existing chart,
         /// without rebuilding it.

@@ -1,5 +1,6 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
+using _solrezo.Languages;
 using _solrezo.UTILS;
 using Alturos.Yolo;
 using DlibDotNet;
@@ -8,7 +9,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
-using Syncfusion.UI.Xaml.PropertyGrid;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -21,8 +21,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Syncfusion.PdfViewer.Windows;
-using Syncfusion.Windows.Controls.Notification;
 using Path = System.IO.Path;
 using Bitmap = System.Drawing.Bitmap;
 using Syncfusion.Windows.Tools.Controls;
@@ -31,8 +29,6 @@ using System.Drawing;
 using Point = System.Windows.Point;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using Brush = System.Windows.Media.Brush;
-using Syncfusion.PdfViewer.Base;
-using Syncfusion.WPF.Controls.PdfViewer;
 using Syncfusion.Windows.PdfViewer;
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -48,7 +44,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public bool AbrindoPropriedades { get; set; }
         public bool redimensionando = false;
-        public GraficoTipoBorda tipoBorda = GraficoTipoBorda.TemAlturaLargura;
+        public GraficoTipoBorda tipoBorda = GraficoTipoBorda.Nenhuma;
 
         /// <summary>
         /// The first overload takes the rectangle by reference because the native function expects
@@ -105,37 +101,27 @@ namespace _solrezo.Caseboard.UI.Analise
         /// as numeric here alongside whole numbers. Adding a type to TiposData without adding it
         /// here keeps it off numeric axes.
         /// </summary>
-        public List<TipoDeDado> TiposNumericos = new List<TipoDeDado>() { new TipoDeDado(TipoDeDado._TIPO_DATA_GREGORIANO, Icones.data_1), new TipoDeDado(TipoDeDado._TIPO_DATAHORA_COMPLETA, Icones.DataHora_2), new TipoDeDado(TipoDeDado._TIPO_HORA, Icones.data_3), new TipoDeDado(TipoDeDado._TIPO_NUMERO_INTEIRO, Icones.datatype_numeric_2) };
+        public List<TipoDeDado> TiposNumericos = new List<TipoDeDado>() { TipoDeDado.Data, TipoDeDado.DataHora, TipoDeDado.Hora, TipoDeDado.NumeroInteiro };
         /// <summary>
         /// This holds the date and time types only. It is a subset of TiposNumericos minus the
         /// whole number type.
         /// </summary>
-        public List<TipoDeDado> TiposData = new List<TipoDeDado>() { new TipoDeDado(TipoDeDado._TIPO_DATA_GREGORIANO, Icones.data_1), new TipoDeDado(TipoDeDado._TIPO_DATAHORA_COMPLETA, Icones.DataHora_2), new TipoDeDado(TipoDeDado._TIPO_HORA, Icones.data_3) };
+        public List<TipoDeDado> TiposData = new List<TipoDeDado>() { TipoDeDado.Data, TipoDeDado.DataHora, TipoDeDado.Hora };
 
         /// <summary>
-        /// Text fields offer only the single grouping or the alphabetical grouping. The unique
-        /// grouping is listed first in every grouping list.
+        /// The grouping lists of Entities' GraficoAgrupamentos: text fields are counted; the first
+        /// item of each list is the default grouping.
         /// </summary>
-        public List<GraficoAgrupamentos> ListaAgrupamentoTexto = new List<GraficoAgrupamentos>() {
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_UNICO),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_ORDENS_ALFABETICAS) };
+        public List<GraficoAgrupamentos> ListaAgrupamentoTexto = GraficoAgrupamentos.GetAgrupamentosTexto();
 
         /// <summary>
-        /// Numeric fields add regular and irregular value intervals to the unique grouping.
+        /// Numeric fields add sums, percentages and the average to the count.
         /// </summary>
-        public List<GraficoAgrupamentos> ListaAgrupamentoNumerico = new List<GraficoAgrupamentos>() {
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_UNICO),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_INTERVALOS_REGULARES_DE_VALORES),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_INTERVALOS_IRREGULARES_DE_VALORES) };
+        public List<GraficoAgrupamentos> ListaAgrupamentoNumerico = GraficoAgrupamentos.GetAgrupamentosNumericos();
         /// <summary>
-        /// Date fields mirror the numeric options but use date intervals instead of value
-        /// intervals.
+        /// Date fields group by date, hour, day, month, year and their combinations.
         /// </summary>
-        public List<GraficoAgrupamentos> ListaAgrupamentoData = new List<GraficoAgrupamentos>() {
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_UNICO),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_INTERVALOS_REGULARES_DE_DATAS),
-            new GraficoAgrupamentos(GraficoAgrupamentos._TIPO_AGRUPAMENTO_POR_INTERVALOS_IRREGULARES_DE_DATAS)
-        };
+        public List<GraficoAgrupamentos> ListaAgrupamentoData = GraficoAgrupamentos.GetAgrupamentosData();
 
         /// <summary>
         /// These are the two fixed root nodes of the tree, one for entities and one for links. They
@@ -190,62 +176,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public Syncfusion.UI.Xaml.Charts.ChartColorModel colorModel { get; set; }
 
-        /// <summary>
-        /// The commands are static, so every window of this type shares the same command objects.
-        /// Each window still needs its own CommandBindings to supply the handlers.
-        /// </summary>
-        public static RoutedCommand btnNovo = new RoutedCommand();
-        public static RoutedCommand btnAbrir = new RoutedCommand();
-        public static RoutedCommand btnSalvar = new RoutedCommand();
-        public static RoutedCommand btnSalvarComo = new RoutedCommand();
-        public static RoutedCommand btnAbrirDoBanco = new RoutedCommand();
-        public static RoutedCommand btnSalvarNoBanco = new RoutedCommand();
-        public static RoutedCommand btnSalvarNoBancoComo = new RoutedCommand();
-        public static RoutedCommand btnAbrirModelo = new RoutedCommand();
-        public static RoutedCommand btnSalvarModelo = new RoutedCommand();
-        public static RoutedCommand btnSalvarModeloComo = new RoutedCommand();
-        public static RoutedCommand btnAbrirModelodoBanco = new RoutedCommand();
-        public static RoutedCommand btnSalvarModeloNoBanco = new RoutedCommand();
-        public static RoutedCommand btnSalvarModeloNoBancoComo = new RoutedCommand();
-        public static RoutedCommand btnExcluirGraficoSelecionado = new RoutedCommand();
-        public static RoutedCommand btnConfiguracaoVisualColetiva = new RoutedCommand();
-        public static RoutedCommand btnImprimirGraficos = new RoutedCommand();
-        public static RoutedCommand btnExportarParaClipBoard = new RoutedCommand();
-        public static RoutedCommand btnExportarImagemSalvar = new RoutedCommand();
-        public static RoutedCommand btnCanvasMarcaDaguaImagem = new RoutedCommand();
-        public static RoutedCommand btnCanvasMarcaDaguaTexto = new RoutedCommand();
-        public static RoutedCommand btnCanvasMarcaDaguaRemover = new RoutedCommand();
-        public static RoutedCommand btnColunas = new RoutedCommand();
-        public static RoutedCommand btnBarras = new RoutedCommand();
-        public static RoutedCommand btnPizza = new RoutedCommand();
-        public static RoutedCommand btnDoughut = new RoutedCommand();
-        public static RoutedCommand btnLinhas = new RoutedCommand();
-        public static RoutedCommand btnCurvas = new RoutedCommand();
-        public static RoutedCommand btnDegraus = new RoutedCommand();
-        public static RoutedCommand btnArea = new RoutedCommand();
-        public static RoutedCommand btnAreaCurvas = new RoutedCommand();
-        public static RoutedCommand btnAreaDegraus = new RoutedCommand();
-        public static RoutedCommand btnColunasEmpilhadas = new RoutedCommand();
-        public static RoutedCommand btnBarrasEmpilhadas = new RoutedCommand();
-        public static RoutedCommand btnAreaEmpilhadas = new RoutedCommand();
-        public static RoutedCommand btnColunasEmpilhadas100 = new RoutedCommand();
-        public static RoutedCommand btnBarrasEmpilhadas100 = new RoutedCommand();
-        public static RoutedCommand btnAreaEmpilhadas100 = new RoutedCommand();
-        public static RoutedCommand btnPiramide = new RoutedCommand();
-        public static RoutedCommand btnFunil = new RoutedCommand();
-        public static RoutedCommand btnDispersao = new RoutedCommand();
-        public static RoutedCommand btnMedia = new RoutedCommand();
-        public static RoutedCommand btnMediana = new RoutedCommand();
-        public static RoutedCommand btnModa = new RoutedCommand();
-        public static RoutedCommand btnDesvioPadrao = new RoutedCommand();
-        public static RoutedCommand btnRegrassaoLinear = new RoutedCommand();
-
-        public static RoutedCommand btnAbrirPesquisaVisual = new RoutedCommand();
-        public static RoutedCommand btnAbrirPesquisaVisualPontuada = new RoutedCommand();
-        public static RoutedCommand btnAbrirPesquisaRapida = new RoutedCommand();
-        public static RoutedCommand btnAbrirConjuntos = new RoutedCommand();
-        public static RoutedCommand btnAbrirImportador = new RoutedCommand();
-
         public UCRibbonButton botaoMedia { get; set; }
         public UCRibbonButton botaoMediana { get; set; }
         public UCRibbonButton botaoModa { get; set; }
@@ -290,6 +220,26 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
         public GraficoConfiguracoesGerais Configuracoes { get; set; }
+
+        /// <summary>
+        /// The constructor that the others chain to: the view, the window's look, an empty chart
+        /// set, the shared drop polygons, the command bindings and the drop-down fields.
+        /// </summary>
+        public GraficoMain()
+        {
+            InitializeComponent();
+            TituloJanela = Lang.Label("Grafico");
+            IconeJanela = "Grafico";
+            Topo = "Topo_Grafico";
+            CorJanela = Application.Current.Resources["CorGrafico"] as SolidColorBrush;
+            Background = CorJanela;
+            Configuracoes = new GraficoConfiguracoesGerais();
+            _objetosTemp = new List<Objeto>();
+            PoligonoEixoX = new Polygon();
+            PoligonoEixoY = new Polygon();
+            CarregarEventosRoteados();
+            AdicionarEventosAosComponentesDeDrop();
+        }
 
         /// <summary>
         /// This must run before the ribbon and menus try to execute these commands. A routed
