@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using System;
 using System.Collections.Generic;
 using System.Net.Mail;
@@ -241,13 +241,13 @@ namespace _solrezo.Caseboard.UI.Analise
                         case GraficoPosicaoLegenda.Direita:
                             ((ChartLegend)grafico.Legend).DockPosition = ChartDock.Right;
                             return;
-                        case GraficoPosicaoLegenda.Topo:
+                        case GraficoPosicaoLegenda.Acima:
                             ((ChartLegend)grafico.Legend).DockPosition = ChartDock.Top;
                             return;
-                        case GraficoPosicaoLegenda.Inferior:
+                        case GraficoPosicaoLegenda.Abaixo:
                             ((ChartLegend)grafico.Legend).DockPosition = ChartDock.Bottom;
                             return;
-                        case GraficoPosicaoLegenda.Flutuando:
+                        case GraficoPosicaoLegenda.Flutuante:
                             ((ChartLegend)grafico.Legend).DockPosition = ChartDock.Floating;
                             break;
                         default:
@@ -285,6 +285,23 @@ namespace _solrezo.Caseboard.UI.Analise
                     configuracoesGrafico.EixoXVisivel = false;
                     grafico.PrimaryAxis.Visibility = Visibility.Collapsed;
                 }
+            }
+            catch (Exception ex)
+            {
+                CbMessageBox.Show(ex.Message);
+            }
+        }
+
+        private void CkEixoYVisivel_Checked(object sender, RoutedEventArgs e, SfChart grafico)
+        {
+            try
+            {
+                if (this.AbrindoPropriedades)
+                    return;
+
+                ConfiguracoesGrafico configuracoesGrafico = grafico.Tag as ConfiguracoesGrafico;
+                configuracoesGrafico.EixoYVisivel = (sender as System.Windows.Controls.CheckBox).IsChecked == true;
+                grafico.SecondaryAxis.Visibility = configuracoesGrafico.EixoYVisivel ? Visibility.Visible : Visibility.Collapsed;
             }
             catch (Exception ex)
             {
@@ -492,19 +509,19 @@ namespace _solrezo.Caseboard.UI.Analise
                 // A value outside the four listed is stored but leaves the axis as it was.
                 switch (configuracoesGrafico.EixoXRotuloPosicao)
                 {
-                    case GraficoPosicaoVertical.SuperiorInterno:
+                    case GraficoPosicaoVertical.AcimaInterno:
                         grafico.PrimaryAxis.OpposedPosition = true;
                         grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
                         break;
-                    case GraficoPosicaoVertical.SuperiorExterno:
+                    case GraficoPosicaoVertical.AcimaExterno:
                         grafico.PrimaryAxis.OpposedPosition = true;
                         grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
                         break;
-                    case GraficoPosicaoVertical.InferiorInterno:
+                    case GraficoPosicaoVertical.AbaixoInterno:
                         grafico.PrimaryAxis.OpposedPosition = false;
                         grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
                         break;
-                    case GraficoPosicaoVertical.InferiorExterno:
+                    case GraficoPosicaoVertical.AbaixoExterno:
                         grafico.PrimaryAxis.OpposedPosition = false;
                         grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
                         break;

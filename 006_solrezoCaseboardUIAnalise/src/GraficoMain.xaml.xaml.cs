@@ -10,7 +10,7 @@ using Syncfusion.Windows.Tools.Controls;
 using Syncfusion.Windows.Shared;
 using System.Windows.Media.Imaging;
 
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using Microsoft.Win32;
 
 using System.Windows.Media;
@@ -377,10 +377,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     case GraficoPosicaoMarcaDaguaVertical.Centro:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Center;
                         break;
-                    case GraficoPosicaoMarcaDaguaVertical.Superior:
+                    case GraficoPosicaoMarcaDaguaVertical.Acima:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Top;
                         break;
-                    case GraficoPosicaoMarcaDaguaVertical.Inferior:
+                    case GraficoPosicaoMarcaDaguaVertical.Abaixo:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Bottom;
                         break;
                 }

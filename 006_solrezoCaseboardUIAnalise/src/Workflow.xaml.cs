@@ -200,13 +200,13 @@ public partial class Workflow : ChromelessWindow
 
 	private void PreencherAbasERibbons()
 	{
-		Aba aba = new Aba(Lang.Label("Pagina_Inicial"), padrao: true, visivel: true);
-		BotaoRibbonHelper.CriarBotao(aba, "Novo2", Lang.Label("Arquivo"), Lang.Label("Novo"), btnNovoModelo, hide: false, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Abrir_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Abrir"), btnAbrirModelo, hide: false, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Salvar_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Salvar"), btnSalvarModelo, hide: false, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Salvar_Como_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Salvar_como"), btnSalvarComoModelo, hide: false, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Exportar_Conexao", Lang.Label("Arquivo"), Lang.Label("Exportar"), btnExportarModelo, hide: true, 0.0, null);
-		BotaoRibbonHelper.CriarBotao(aba, "Importar_Conexao", Lang.Label("Arquivo"), Lang.Label("Importar"), btnImportarModelo, hide: true, 0.0, null);
+		Aba aba = new Aba(Lang.Label("Pagina_Inicial"), true, true);
+		BotaoRibbonHelper.CriarBotao(aba, "Novo2", Lang.Label("Arquivo"), Lang.Label("Novo"), btnNovoModelo, false, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Abrir_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Abrir"), btnAbrirModelo, false, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Salvar_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Salvar"), btnSalvarModelo, false, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Salvar_Como_WorkFlow", Lang.Label("Arquivo"), Lang.Label("Salvar_como"), btnSalvarComoModelo, false, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Exportar_Conexao", Lang.Label("Arquivo"), Lang.Label("Exportar"), btnExportarModelo, true, 0.0, null);
+		BotaoRibbonHelper.CriarBotao(aba, "Importar_Conexao", Lang.Label("Arquivo"), Lang.Label("Importar"), btnImportarModelo, true, 0.0, null);
 		BotaoRibbonHelper.CriarSeparador(aba);
 		BotaoRibbonHelper.CriarBotao(aba, "Pasta", Lang.Label("Modelo"), Lang.Label("Estrutura_de_Pastas_ML"), btnEstruturaDePastas);
 		BotaoRibbonHelper.CriarBotao(aba, "AtributoEspecifico", Lang.Label("Modelo"), Lang.Label("Configurar_Atributos_ML"), btnDefinirCampos);
@@ -366,7 +366,7 @@ public partial class Workflow : ChromelessWindow
 		// folder and inserts a new record. With a record, it updates that record in place.
 		if (ArquivoCaseboardModeloWorkFlow == null)
 		{
-			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.WorkFlow, isSalvar: true, showAbas: false)
+			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: true, showAbas: false)
 			{
 				TituloJanela = Lang.Label("Salvar"),
 				Owner = this
@@ -403,7 +403,7 @@ public partial class Workflow : ChromelessWindow
 				// The segmentation insert depends on the ID returned by this insert, so the order
 				// must stay as it is.
 				ArquivoCaseboardModeloWorkFlow.ID = WorkFlowBO.InserirModeloWorkFlow(ArquivoCaseboardModeloWorkFlow, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
-				ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.WorkFlow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+				ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.Workflow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 				TituloJanela = ArquivoCaseboardModeloWorkFlow.NomeArquivo;
 				Salvo = true;
 			}
@@ -451,7 +451,7 @@ public partial class Workflow : ChromelessWindow
 		}
 		// Save-as always creates a new record and leaves the existing one untouched. Unlike
 		// Salvar, it does not update the window title.
-		ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.WorkFlow, isSalvar: false, showAbas: false)
+		ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: false, showAbas: false)
 		{
 			TituloJanela = Lang.Label("Salvar_como"),
 			Owner = this
@@ -479,7 +479,7 @@ public partial class Workflow : ChromelessWindow
 			string s = Serializador.SerializarWorkFlow(ModeloWorkFlow).ToString();
 			ArquivoCaseboardModeloWorkFlow.ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(s, "CHAVE_DE_CIFRAGEM"));
 			ArquivoCaseboardModeloWorkFlow.ID = WorkFlowBO.InserirModeloWorkFlow(ArquivoCaseboardModeloWorkFlow, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
-			ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.WorkFlow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+			ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.Workflow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 			Salvo = true;
 		}
 	}
@@ -602,10 +602,10 @@ public partial class Workflow : ChromelessWindow
 			{
 				switch (item.Tipo)
 				{
-				case TipoIntegrante.USU_CASEBOARD:
+				case TipoIntegrante.UsuarioCaseboard:
 					InserirParagrafo(item.Nome + " (" + Lang.Label("Usuario_Caseboard") + ")");
 					break;
-				case TipoIntegrante.EXTERNO:
+				case TipoIntegrante.Externo:
 					InserirParagrafo(item.Nome + " (" + Lang.Label("Externo") + ")");
 					break;
 				}
@@ -788,7 +788,7 @@ public partial class Workflow : ChromelessWindow
 					return;
 				}
 			}
-			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.WorkFlow, isSalvar: true, showAbas: true)
+			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: true, showAbas: true)
 			{
 				TituloJanela = Lang.Label("Abrir"),
 				Owner = this
@@ -1207,6 +1207,144 @@ public partial class Workflow : ChromelessWindow
 		{
 			CbMessageBox.Show(ex.Message);
 		}
+	}
+
+	/// <summary>Styles every node and swimlane of the diagram (after a model is opened or a new one prepared).</summary>
+	private void AplicarEstilos()
+	{
+		foreach (NodeViewModel item in (dgFluxograma.Nodes as NodeCollection).ToList())
+		{
+			AplicarEstiloNo(item);
+		}
+		foreach (SwimlaneViewModel item in (dgFluxograma.Swimlanes as SwimlaneCollection).ToList())
+		{
+			AplicarEstiloSwimlane(item);
+		}
+	}
+
+	private void Workflow_ConnectorEditing(object sender, ChangeEventArgs<object, ConnectorChangedEventArgs> args)
+	{
+		// Any connector change marks the model as unsaved, as node changes do.
+		Salvo = false;
+	}
+
+	/// <summary>A node or swimlane put on the diagram gets the diagram's style; Workflow_ItemDropEvent then defines it.</summary>
+	private void Workflow_ItemAdded(object sender, ItemAddedEventArgs args)
+	{
+		try
+		{
+			itemAdicionado = args.Item;
+			if (args.Item is SwimlaneViewModel)
+			{
+				AplicarEstiloSwimlane(args.Item as SwimlaneViewModel);
+			}
+			else if (args.Item is NodeViewModel)
+			{
+				AplicarEstiloNo(args.Item as NodeViewModel);
+			}
+			Salvo = false;
+		}
+		catch (Exception ex)
+		{
+			CbMessageBox.Show(ex.Message);
+		}
+	}
+
+	/// <summary>
+	/// A task or gateway dropped from the stencil (Workflow_DragEnter set adicionandoItem) is defined at once in its
+	/// editor; a drop whose editor is cancelled is taken off the diagram again.
+	/// </summary>
+	private void Workflow_ItemDropEvent(object sender, ItemDropEventArgs args)
+	{
+		try
+		{
+			if (!adicionandoItem)
+			{
+				return;
+			}
+			adicionandoItem = false;
+			if (!(itemAdicionado is BpmnNodeViewModel node))
+			{
+				return;
+			}
+			bool definido = true;
+			if (node.Type == BpmnShapeType.Activity)
+			{
+				definido = node.Key is SubFluxoWorkFlow ? AbrirDefinicoesSubtarefaSelecionada(node) : AbrirDefinicoesTarefaSelecionada(node);
+			}
+			else if (node.Type == BpmnShapeType.Gateway)
+			{
+				definido = AbrirDefinicoesGatewaySelecionado(node);
+			}
+			if (!definido)
+			{
+				_nodes.Remove(node);
+			}
+		}
+		catch (Exception ex)
+		{
+			CbMessageBox.Show(ex.Message);
+		}
+	}
+
+	/// <summary>Opens the task's editor; a new task takes the next id of the model. False when cancelled.</summary>
+	private bool AbrirDefinicoesTarefaSelecionada(BpmnNodeViewModel node)
+	{
+		EditarTarefa editarTarefa = node.Key is TarefaWorkFlow tarefa ? new EditarTarefa(tarefa, TiposDeDocumento, ModeloWorkFlow.PastasWorkFlow) : new EditarTarefa(TiposDeDocumento, ModeloWorkFlow.PastasWorkFlow);
+		editarTarefa.Owner = this;
+		editarTarefa.ShowDialog();
+		if (!editarTarefa.Continuar)
+		{
+			return false;
+		}
+		if (!(node.Key is TarefaWorkFlow))
+		{
+			editarTarefa.TarefaWorkFlow.Id = ++IdTarefa;
+		}
+		node.Key = editarTarefa.TarefaWorkFlow;
+		ModeloWorkFlow.PastasWorkFlow = editarTarefa.PastasEstrutura;
+		MostrarDetalhesTarefa(node);
+		Salvo = false;
+		return true;
+	}
+
+	/// <summary>Opens the sub-flow's editor; a new sub-flow takes the next id of the model. False when cancelled.</summary>
+	private bool AbrirDefinicoesSubtarefaSelecionada(BpmnNodeViewModel node)
+	{
+		EditarSubtarefa editarSubtarefa = new EditarSubtarefa(node.Key as SubFluxoWorkFlow)
+		{
+			Owner = this
+		};
+		if (editarSubtarefa.ShowDialog() != true)
+		{
+			return false;
+		}
+		if (!(node.Key is SubFluxoWorkFlow))
+		{
+			editarSubtarefa.SubFluxoWorkFlow.Id = ++IdTarefa;
+		}
+		node.Key = editarSubtarefa.SubFluxoWorkFlow;
+		Salvo = false;
+		return true;
+	}
+
+	/// <summary>Opens the gateway's editor; a new gateway takes the next id of the model. False when cancelled.</summary>
+	private bool AbrirDefinicoesGatewaySelecionado(BpmnNodeViewModel node)
+	{
+		EditarGateway editarGateway = node.Key is GatewayWorkFlow gateway ? new EditarGateway(gateway) : new EditarGateway();
+		editarGateway.Owner = this;
+		editarGateway.ShowDialog();
+		if (!editarGateway.Continuar)
+		{
+			return false;
+		}
+		if (!(node.Key is GatewayWorkFlow))
+		{
+			editarGateway.Gateway.ID = ++IdTarefa;
+		}
+		node.Key = editarGateway.Gateway;
+		Salvo = false;
+		return true;
 	}
 
 	private void AplicarEstiloNo(NodeViewModel item)

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Navigation;
 using Syncfusion.Windows.Shared;
+using _solrezo.Caseboard.UI.Analise;
 
 namespace _solrezo.Caseboard.UI
 {
@@ -43,11 +44,11 @@ namespace _solrezo.Caseboard.UI
                 // unavailable.
                 for (int i = 0; i < ferramentas.Length; i++)
                 {
-                    // ToolsContainer is always skipped, and positions after CifrarDecifrarArquivos
+                    // ToolsContainer is always skipped, and positions after Relatorio (the last tool)
                     // end the scan, whatever the string still holds.
                     if (i == (int)Ferramenta.ToolsContainer)
                         continue;
-                    else if (i > (int)Ferramenta.CifrarDecifrarArquivos)
+                    else if (i > (int)Ferramenta.Relatorio)
                         break;
                     else if (ferramentas[i] != '0')
                     {
@@ -85,7 +86,7 @@ namespace _solrezo.Caseboard.UI
         private string GetDescricaoDaVersaoCasboardInstalada()
         {
             // Any edition other than Education gets the Lite description.
-            return ((App.ConfiguracaoCaseboard.VersaoCaseboard == VersaoCaseboard.Education) ?
+            return ((App.ConfiguracaoCaseboard.VersaoCaseboard == VersaoCaseboard.Educacional) ?
                 Lang.Label("A_versao_da_licenca_atualmente_em_uso_nesta_maquina_Educacional_permite_o_uso_de_algumas_ferramentas_de_analise_de_dados_consultas_e_persistencia_em_base_de_inteligencia_local_e_o_uso_de_um_modelo_de_dados_personalizavel_nao_sendo_possivel_a_administracao_do_servidor_de_licencas_e_usuarios_Caseboard") :
                 Lang.Label("A_versao_Lite_do_Caseboard_permite_o_uso_de_poucas_ferramentas_de_analise_e_o_uso_de_um_modelo_de_dados_padrao_nao_sendo_possivel_a_consulta_e_persistencia_em_base_de_inteligencia_nem_o_uso_das_demais_ferramentas_administrativas"));
         }
