@@ -172,7 +172,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     ((Objeto)e.EntidadeVisual.Entidade).IDAux = idMaior + 1;
                 }
 
-                ((Objeto)e.EntidadeVisual.Entidade).EtiquetaPersonalizada = $"{((Objeto)e.EntidadeVisual.Entidade).EntidadeModelo.NomeExibicao} {((Objeto)e.EntidadeVisual.Entidade).IDAux}\n" +
+                ((Objeto)e.EntidadeVisual.Entidade).EtiquetaPersonalizada = $"{e.EntidadeVisual.Entidade.EntidadeModelo.NomeExibicao} {((Objeto)e.EntidadeVisual.Entidade).IDAux}\n" +
                                                                                $"{Lang.Label("Saida_da_Pesquisa")}: {Lang.Label("Sim")}";
 
                 // The label must be inserted before the visual is initialised and drawn, so that
