@@ -71,9 +71,10 @@ namespace Caseboard.Tests
             var (banco, pessoa, usuario) = Base();
             using (banco)
             {
-                // One entity on the board ("g"), its conditions grouped in parentheses: (nome starts with 'a' OR nome
-                // contains 'z') AND cidade = 'Rio'. PesquisaVisual.3 writes ILIKE on PostgreSQL.
-                string sql = "SELECT DISTINCT \"g\".ID FROM pessoa \"g\" WHERE  ( (\"g\".nome ILIKE 'a%' OR \"g\".nome ILIKE '%z%') AND \"g\".cidade ILIKE 'Rio' ) ";
+                // One entity on the board, aliased by its Guid; its conditions (nome starts with 'a' OR, closing the
+                // parenthesis, nome contains 'z') AND cidade equals 'Rio', as PesquisaVisual.2/.3 write them on PostgreSQL.
+                string g = new Entidade(pessoa, 1, "pessoa").Guid;
+                string sql = $"SELECT DISTINCT \"{g}\".ID FROM pessoa \"{g}\" WHERE  ( (\"{g}\".nome ILIKE 'a%' OR \"{g}\".nome ILIKE '%z%') AND \"{g}\".cidade = 'Rio' ) ";
 
                 DataTable resultado = PesquisaVisualBO.ExecutarPesquisaVisual(sql, usuario, Ferramenta.PesquisaVisual, Ip, banco.Conexoes);
                 List<long> ids = resultado.Rows.Cast<DataRow>().Select(r => System.Convert.ToInt64(r[0])).Distinct().ToList();
@@ -91,8 +92,9 @@ namespace Caseboard.Tests
             {
                 // One CASE column per condition (GerarColunaDePontuacaoParaObjetos); the window adds every non-ID column
                 // of an entity's row into its score (SomarPontuacaoEntidades).
-                string sql = "SELECT DISTINCT \"g\".ID, CASE WHEN \"g\".nome ILIKE 'a%' THEN 10 ELSE 0 END AS \"gnome\", "
-                           + "CASE WHEN \"g\".cidade ILIKE 'Rio' THEN 5 ELSE 0 END AS \"gnome\" FROM pessoa \"g\"";
+                string g = new Entidade(pessoa, 1, "pessoa").Guid;
+                string sql = $"SELECT DISTINCT \"{g}\".ID, CASE WHEN \"{g}\".nome ILIKE 'a%' THEN 10 ELSE 0 END AS \"{g}nome\", "
+                           + $"CASE WHEN \"{g}\".cidade ILIKE 'Rio' THEN 5 ELSE 0 END AS \"{g}nome\" FROM pessoa \"{g}\"";
 
                 DataTable resultado = PesquisaVisualPontuadaBO.ExecutarPesquisaVisual(sql, usuario, Ferramenta.PesquisaPontuada, Ip, banco.Conexoes);
                 var pontos = resultado.Rows.Cast<DataRow>().ToDictionary(r => System.Convert.ToInt64(r[0]), r => System.Convert.ToDouble(r[1]) + System.Convert.ToDouble(r[2]));
