@@ -8,7 +8,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// The same Tag is set on both the checkbox and this control, so handlers can read it from
         /// either the event source or the tree entry.
         /// </summary>
-        public UCTreeViewItemCheckBox(object Content, bool isChecked ,object Tag)
+        public UCTreeViewItemCheckBox(object Content, bool isChecked ,object Tag = null)
         {
             InitializeComponent();
 
