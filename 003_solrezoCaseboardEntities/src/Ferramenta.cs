@@ -48,6 +48,9 @@ namespace _solrezo.Caseboard.Entities
         ExportarInformacoesPesquisaVisualEmGrafico,
         ExportarInformacoesPesquisaVisualEmMapa,
         ManipulacaoDesign,
-        Relatorio
+        Relatorio,
+        Logar,
+        Logout,
+        AbaConexao
     }
 }

@@ -347,7 +347,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // The audit entry is written before the update is persisted, so it records
                     // success even if AtualizarLicenca later throws.
-                    LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, null, Lang.Label("Licenca_Dinamica"), Lang.Label("Derrubar"), Lang.Message("Derrubando_Licenca_do_usuario"), Convert.ToInt32(Ferramenta.Removendo_Licenca_Dinâmica), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                    LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, null, Lang.Label("Licenca_Dinamica"), Lang.Label("Derrubar"), Lang.Message("Derrubando_Licenca_do_usuario"), Convert.ToInt32(Ferramenta.AdministradorDeLicencas), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 
                     // When the revoked license belongs to this machine, the in-memory session
                     // license is flagged as well, so this process sees its own revocation.

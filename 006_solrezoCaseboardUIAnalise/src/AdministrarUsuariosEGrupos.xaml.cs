@@ -462,7 +462,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     var registro = new RegistroServidorLicenca
                     {
-                        Tipo = TipoRegistroBDLic.Grupo,
+                        Tipo = TipoRegistroBDLic.po,
                         Objeto = grupo,
                         AcaoBanco = AcaoNoBanco.Inserir
                     };
@@ -471,7 +471,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     App.LicencaHelper.EfetivarAlteracoes();
 
-                    LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Inserir"), Lang.Message("Inserindo_Grupo_de_Usuarios"), (int)Ferramenta.AdministrarUsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                    LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Inserir"), Lang.Message("Inserindo_Grupo_de_Usuarios"), (int)Ferramenta.UsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 
                     CarregaTreeViewGrupos();
                     // Moves the selection to the groups root after rebuilding. If the root is
@@ -536,11 +536,11 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The group is marked for update before its name changes and the change is
                 // committed.
-                App.LicencaHelper.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Alterar);
+                App.LicencaHelper.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Atualizar);
                 grupo.Nome = novoNome.Item2;
                 App.LicencaHelper.EfetivarAlteracoes();
 
-                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Alterar"), Lang.Message("Alterando_Grupo_de_Usuarios"), (int)Ferramenta.AdministrarUsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Alterar"), Lang.Message("Alterando_Grupo_de_Usuarios"), (int)Ferramenta.UsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
                 CarregaTreeViewGrupos();
                 if (tviTodosGrupos.IsSelected)
                     CarregarTodosGrupos();
@@ -578,10 +578,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                       MessageBoxImagem.Pergunta) == MessageBoxResult.No) return;
 
                 // The deletion is committed and audited, and only then is the tree rebuilt.
-                App.LicencaHelper.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Excluir);
+                App.LicencaHelper.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Deletar);
                 App.LicencaHelper.EfetivarAlteracoes();
 
-                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Excluir"), Lang.Message("Excluindo_Grupo_de_Usuarios"), (int)Ferramenta.AdministrarUsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Excluir"), Lang.Message("Excluindo_Grupo_de_Usuarios"), (int)Ferramenta.UsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 
                 CarregaTreeViewGrupos();
                 if (tviTodosGrupos.IsSelected)

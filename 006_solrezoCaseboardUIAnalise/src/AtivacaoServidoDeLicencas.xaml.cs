@@ -57,7 +57,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // The change is only queued here; nothing is written until EfetivarAlteracoes
                 // runs.
-                Registro.AlterarAcaoNoBanco(licenca, AcaoNoBanco.CopiarLicencaNoBanco);
+                Registro.AlterarAcaoNoBanco(licenca, AcaoNoBanco.Atualizar);
 
                 Registro.EfetivarAlteracoes();
             }

@@ -40,14 +40,14 @@ namespace _solrezo.Caseboard.UI.Analise
             return BancoDeDados.Oracle;
 
           case "SQL Server":
-            return BancoDeDados.SQLServer;
+            return BancoDeDados.SqlServer;
 
           case "MySQL":
-            return BancoDeDados.MySql;
+            return BancoDeDados.MySQL;
 
           case "Postgres":
           default:
-            return BancoDeDados.PostgreSQL;
+            return BancoDeDados.Postgre;
         }
       }
       set 
@@ -61,13 +61,13 @@ namespace _solrezo.Caseboard.UI.Analise
             janelaBd.cbTipoBaseDeDadosCaseboard.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosCaseboard.ItemsSource).First(p => p.Nome == "Oracle");
             break;
 
-          case BancoDeDados.SQLServer:
+          case BancoDeDados.SqlServer:
             janelaBd.cbTipoBaseDeDadosCaseboard.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosCaseboard.ItemsSource).First(p => p.Nome == "SQL Server");
             break;
-          case BancoDeDados.PostgreSQL:
+          case BancoDeDados.Postgre:
             janelaBd.cbTipoBaseDeDadosCaseboard.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosCaseboard.ItemsSource).First(p => p.Nome == "PostgreSQL");
             break;
-          case BancoDeDados.MySql:
+          case BancoDeDados.MySQL:
             janelaBd.cbTipoBaseDeDadosCaseboard.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosCaseboard.ItemsSource).First(p => p.Nome == "MySQL");
             break;
         }

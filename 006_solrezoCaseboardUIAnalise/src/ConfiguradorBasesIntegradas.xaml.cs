@@ -470,7 +470,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 DBHelper helper = new DBHelper(ConfiguracaoBaseIntegrada.Conexao);
 
-                using (new WaitCursor(TipoCursor.WaitCursor))
+                using (new WaitCursor(TipoCursor.BancoDeDados))
                 {
                     // Each branch fills dgDados with up to 50 sample rows and returns the SQL text
                     // used, or "" when it failed. A type with no case leaves sql empty.
@@ -479,15 +479,15 @@ namespace _solrezo.Caseboard.UI.Analise
                         case BancoDeDados.Oracle:
                             sql = CarregaDadosTabelasOracle(TabelaSelecionada);
                             break;
-                        case BancoDeDados.SQLServer:
+                        case BancoDeDados.SqlServer:
                         case BancoDeDados.MSSQLServerAW:
                             sql = BasesIntegradasBO.CarregaDadosTabelasSQLServer(helper, TabelaSelecionada,dgDados);
                             break;
-                        case BancoDeDados.MySql:
+                        case BancoDeDados.MySQL:
                         case BancoDeDados.MariaDB:
                             sql = CarregaDadosTabelasMySQL(TabelaSelecionada);
                             break;
-                        case BancoDeDados.PostgreSQL:
+                        case BancoDeDados.Postgre:
                             sql = BasesIntegradasBO.CarregaDadosTabelasPostgreSQL(helper,TabelaSelecionada, dgDados);
                             break;
                         case BancoDeDados.SQLite:
@@ -865,7 +865,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			if (fileDialogResult == null) return;
 			if ((bool)fileDialogResult)
 			{
-				new WaitCursor(TipoCursor.AppStarting);
+				new WaitCursor(TipoCursor.BancoDeDados);
 				
                 // The whole file is decrypted and parsed before the board is cleared, so a file
                 // that fails here leaves the current board as it was.
@@ -992,7 +992,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 			try
 			{
-				using (new WaitCursor(TipoCursor.WaitCursor))
+				using (new WaitCursor(TipoCursor.BancoDeDados))
 				{
 					tviTabelas.Items.Clear();
 					tviViews.Items.Clear();
@@ -1085,12 +1085,12 @@ namespace _solrezo.Caseboard.UI.Analise
 						return BasesIntegradasBO.GetTabelasOracle(helper);
 
 					// SQL Server and MSSQLServerAW use the same table query as PostgreSQL.
-					case BancoDeDados.SQLServer:
-					case BancoDeDados.PostgreSQL:
+					case BancoDeDados.SqlServer:
+					case BancoDeDados.Postgre:
 					case BancoDeDados.MSSQLServerAW:
 						return BasesIntegradasBO.GetTabelasPostgreSQL(helper);
 
-					case BancoDeDados.MySql:
+					case BancoDeDados.MySQL:
 					case BancoDeDados.MariaDB:
 						return BasesIntegradasBO.GetTabelasMariaDB(helper);
 
@@ -1144,12 +1144,12 @@ namespace _solrezo.Caseboard.UI.Analise
 					return BasesIntegradasBO.GetViewsOracle(helper);
 
 				// SQL Server types share the PostgreSQL view query, as with tables.
-				case BancoDeDados.SQLServer:
-				case BancoDeDados.PostgreSQL:
+				case BancoDeDados.SqlServer:
+				case BancoDeDados.Postgre:
 				case BancoDeDados.MSSQLServerAW:
 					return BasesIntegradasBO.GetViewsPostgreSQL(helper);
 
-				case BancoDeDados.MySql:
+				case BancoDeDados.MySQL:
 				case BancoDeDados.MariaDB:
 					return BasesIntegradasBO.GetViewsMariaDB(helper);
 

@@ -1449,21 +1449,21 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 switch (conexao.ConexaoServidorAnalise.Tipo)
                 {
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         this.cbTipoBaseDeDadosCaseboard.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "MySQL");
-                        CaseboardDadosBD.TipoBancodeDados = BancoDeDados.MySql;
+                        CaseboardDadosBD.TipoBancodeDados = BancoDeDados.MySQL;
                         break;
 
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         this.cbTipoBaseDeDadosCaseboard.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "PostgreSQL");
-                        CaseboardDadosBD.TipoBancodeDados = BancoDeDados.PostgreSQL;
+                        CaseboardDadosBD.TipoBancodeDados = BancoDeDados.Postgre;
                         break;
 
                     // SomenteODBC is shown in the combo as the Oracle entry.
-                    case BancoDeDados.SomenteODBC:
+                    case BancoDeDados.ODBC:
 
                         this.cbTipoBaseDeDadosCaseboard.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "Oracle");
-                        CaseboardDadosBD.TipoBancodeDados = BancoDeDados.SomenteODBC;
+                        CaseboardDadosBD.TipoBancodeDados = BancoDeDados.ODBC;
                         break;
 
                     case BancoDeDados.SqlServer:
@@ -1490,22 +1490,22 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 switch (conexao.ConexaoServidorHistorico.Tipo)
                 {
-                    case BancoDeDados.MySql:
+                    case BancoDeDados.MySQL:
                         // The Caseboard combo's source is used here. It is the same collection
                         // that the history combo is bound to, so the selected item matches.
                         this.cbTipoBaseDeDadosHistorico.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "MySQL");
-                        HistoricoDadosBD.TipoBancodeDados = BancoDeDados.MySql;
+                        HistoricoDadosBD.TipoBancodeDados = BancoDeDados.MySQL;
                         break;
 
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         this.cbTipoBaseDeDadosHistorico.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "PostgreSQL");
-                        HistoricoDadosBD.TipoBancodeDados = BancoDeDados.PostgreSQL;
+                        HistoricoDadosBD.TipoBancodeDados = BancoDeDados.Postgre;
                         break;
 
-                    case BancoDeDados.SomenteODBC:
+                    case BancoDeDados.ODBC:
 
                         this.cbTipoBaseDeDadosHistorico.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "Oracle");
-                        HistoricoDadosBD.TipoBancodeDados = BancoDeDados.SomenteODBC;
+                        HistoricoDadosBD.TipoBancodeDados = BancoDeDados.ODBC;
                         break;
 
                     case BancoDeDados.SqlServer:
@@ -1537,20 +1537,20 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             switch (conexao.Tipo)
             {
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                     this.cbTipoBaseDeDadosLicencas.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "MySQL");
-                    LicencasDadosBD.TipoBancodeDados = BancoDeDados.MySql;
+                    LicencasDadosBD.TipoBancodeDados = BancoDeDados.MySQL;
                     break;
 
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     this.cbTipoBaseDeDadosLicencas.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "PostgreSQL");
-                    LicencasDadosBD.TipoBancodeDados = BancoDeDados.PostgreSQL;
+                    LicencasDadosBD.TipoBancodeDados = BancoDeDados.Postgre;
                     break;
 
-                case BancoDeDados.SomenteODBC:
+                case BancoDeDados.ODBC:
 
                     this.cbTipoBaseDeDadosLicencas.SelectedItem = (this.cbTipoBaseDeDadosCaseboard.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "Oracle");
-                    LicencasDadosBD.TipoBancodeDados = BancoDeDados.SomenteODBC;
+                    LicencasDadosBD.TipoBancodeDados = BancoDeDados.ODBC;
                     break;
 
                 case BancoDeDados.SqlServer:
@@ -1583,15 +1583,15 @@ namespace _solrezo.Caseboard.UI.Analise
             // other type leaves the combo and TipoBancodeDados unchanged.
             switch (conexao.Tipo)
             {
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     this.cbTipoBaseDeDadosSimba.SelectedItem = (this.cbTipoBaseDeDadosSimba.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "PostgreSQL");
-                    SimbaDadosBD.TipoBancodeDados = BancoDeDados.PostgreSQL;
+                    SimbaDadosBD.TipoBancodeDados = BancoDeDados.Postgre;
                     break;
 
-                case BancoDeDados.SomenteODBC:
+                case BancoDeDados.ODBC:
 
                     this.cbTipoBaseDeDadosSimba.SelectedItem = (this.cbTipoBaseDeDadosSimba.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "Oracle");
-                    SimbaDadosBD.TipoBancodeDados = BancoDeDados.SomenteODBC;
+                    SimbaDadosBD.TipoBancodeDados = BancoDeDados.ODBC;
                     break;
 
                 case BancoDeDados.SqlServer:
@@ -1622,15 +1622,15 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             switch (conexao.Tipo)
             {
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     this.cbTipoBaseDeDadosSittel.SelectedItem = (this.cbTipoBaseDeDadosSittel.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "PostgreSQL");
-                    SittelDadosBD.TipoBancodeDados = BancoDeDados.PostgreSQL;
+                    SittelDadosBD.TipoBancodeDados = BancoDeDados.Postgre;
                     break;
 
-                case BancoDeDados.SomenteODBC:
+                case BancoDeDados.ODBC:
 
                     this.cbTipoBaseDeDadosSittel.SelectedItem = (this.cbTipoBaseDeDadosSittel.ItemsSource as ObservableCollection<ProvedorCombobox>).First(p => p.Nome == "Oracle");
-                    SittelDadosBD.TipoBancodeDados = BancoDeDados.SomenteODBC;
+                    SittelDadosBD.TipoBancodeDados = BancoDeDados.ODBC;
                     break;
 
                 case BancoDeDados.SqlServer:

@@ -149,7 +149,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    Registro.Add(lic, AcaoNoBanco.Adicionar);
+                    Registro.Add(lic, AcaoNoBanco.Inserir);
                     Registro.EfetivarAlteracoes();
                     LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, 
                         App.UsuarioLogado.Login, 
@@ -157,7 +157,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         Lang.Label("Lincenca_Offline"), 
                         Lang.Label("Gerar"), 
                         Lang.Message("Gerando_Licenca_Offline"), 
-                        Convert.ToInt32(Ferramenta.Administradorlicenca), 
+                        Convert.ToInt32(Ferramenta.AdministradorDeLicencas), 
                         Lang.Label("Sucesso"), 
                         App.IPMaquina, 
                         "", 

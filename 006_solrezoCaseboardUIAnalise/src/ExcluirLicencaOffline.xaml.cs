@@ -90,7 +90,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         Lang.Label("Lincenca_Offline"),
                         Lang.Label("Excluir"),
                         Lang.Message("Excluindo_Licenca_Offline"),
-                        Convert.ToInt32(Ferramenta.Administradorlicenca),
+                        Convert.ToInt32(Ferramenta.AdministradorDeLicencas),
                         Lang.Label("Sucesso"),
                         App.IPMaquina,
                         "",

@@ -54,7 +54,7 @@ namespace _solrezo.Caseboard.UI.Analise
 					// either is only shown as a message.
 					Registro.EfetivarAlteracoes();
 					
-					LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, null, Lang.Label("Licenca_Offline"), Lang.Label("Exclusao_Forcada"), Lang.Message("Exclusao_Forcada_de_Licenca_Offline"), Convert.ToInt32(Ferramenta.AdministradorLicencas), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+					LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, null, Lang.Label("Licenca_Offline"), Lang.Label("Exclusao_Forcada"), Lang.Message("Exclusao_Forcada_de_Licenca_Offline"), Convert.ToInt32(Ferramenta.AdministradorDeLicencas), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 					// The field gets a fresh helper, but the caller keeps its own instance.
 					Registro = new RegistroServidorLicencaHelper();
 					this.Close();

@@ -29,7 +29,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 			// Uses the first LicencaDados record from the licence server; First throws when there
 			// is none.
-			var registroLicenca = LicencasBO.GetRegistrosBanco(App.ConfiguracaoCaseboard.ConexaoServidorLicencas).Where(c => c.Tipo == TipoRegistroBDLic.LicencaDados).First();
+			var registroLicenca = LicencasBO.GetRegistrosBanco(App.ConfiguracaoCaseboard.ConexaoServidorLicencas).Where(c => c.Tipo == TipoRegistroBDLic.ld).First();
 
 			var licenca = (registroLicenca).Objeto as LicencaBancoDeLicencas;
 
@@ -37,7 +37,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			txtChaveAtivacao.Text = ChaveAtivacaoBO.GerarChaveAtivacaoMaquinaFromJson(txtCodigoAtivacao.Text, licenca);
 
 			// The audit entry is written only once the key has been generated.
-			LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, null, Lang.Label("Chave_de_Ativacao"), Lang.Label("Gerar"), Lang.Message("Gerando_Chave_de_Ativacao_do_Caseboard"), System.Convert.ToInt32(Ferramenta.AdministradorLicencas), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+			LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, null, Lang.Label("Chave_de_Ativacao"), Lang.Label("Gerar"), Lang.Message("Gerando_Chave_de_Ativacao_do_Caseboard"), System.Convert.ToInt32(Ferramenta.AdministradorDeLicencas), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 		}
 	}
 }

@@ -289,7 +289,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
 
-					Registro.Add(new RegistroServidorLicenca() { Objeto = grupo, Tipo = TipoRegistroBDLic.GrupoDeLicenca, AcaoBanco = AcaoNoBanco.Inserir });
+					Registro.Add(new RegistroServidorLicenca() { Objeto = grupo, Tipo = TipoRegistroBDLic.gl, AcaoBanco = AcaoNoBanco.Inserir });
 					AdicionarAlteracaoDeLog(AcaoNoBanco.Inserir, grupo.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Inserindo_Grupo_de_licenca"));
 					// The cached list is refreshed so that deleting this new group before saving
 					// can still find it by name.
@@ -369,8 +369,8 @@ namespace _solrezo.Caseboard.UI.Analise
 						GruposLic.Remove(grupoFiltrado);
 						// The group is marked for deletion in the registry rather than removed
 						// from it, so the delete is carried out on commit.
-						Registro.AlterarAcaoNoBanco(grupoFiltrado, AcaoNoBanco.Excluir);
-						AdicionarAlteracaoDeLog(AcaoNoBanco.Excluir, grupoFiltrado.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Excluindo_Grupo_de_licenca"));
+						Registro.AlterarAcaoNoBanco(grupoFiltrado, AcaoNoBanco.Deletar);
+						AdicionarAlteracaoDeLog(AcaoNoBanco.Deletar, grupoFiltrado.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Excluindo_Grupo_de_licenca"));
 					}
 				}
 			}
@@ -593,7 +593,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				case AcaoNoBanco.Inserir:
 					tipo = Lang.Label("Inserir");
 					break;
-				case AcaoNoBanco.Excluir:
+				case AcaoNoBanco.Deletar:
 					tipo = Lang.Label("Excluir");
 					break;
 				case AcaoNoBanco.Atualizar:
@@ -601,7 +601,7 @@ namespace _solrezo.Caseboard.UI.Analise
 					break;
 				// An action with no label leaves the key as an empty string. Those entries are
 				// grouped under it and still written.
-				case AcaoNoBanco.Nulo:
+				case AcaoNoBanco.None:
 					break;
 			}
 
@@ -622,7 +622,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			{
 				foreach (var alteracao in kvp.Value.OrderBy(x => x.DataHora))
 				{
-					LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, alteracao.ObjetoID, alteracao.Objeto, kvp.Key, alteracao.Descricao, Convert.ToInt32(Ferramenta.GerenciarLicencas),
+					LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, alteracao.ObjetoID, alteracao.Objeto, kvp.Key, alteracao.Descricao, Convert.ToInt32(Ferramenta.AdministradorDeLicencas),
 						Lang.Label("Sucesso"), App.IPMaquina, string.Empty, App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 				}
 			}

@@ -37,7 +37,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public List<string> GetRegistrosAleatorios()
         {
-            return registros.Where(reg => reg.Tipo == TipoRegistroBDLic.Aleatorio).Select(ram => ram.ChavePrimaria).ToList();
+            return registros.Where(reg => reg.Tipo == TipoRegistroBDLic.om).Select(ram => ram.ChavePrimaria).ToList();
         }
 
         public string GetRegistroAleatorio()
@@ -45,7 +45,7 @@ namespace _solrezo.Caseboard.UI.Analise
             Random rnd = new Random();
             // Shuffles with random sort keys and takes the first primary key; returns null when no
             // record has the Aleatorio type.
-            var registrosAleatorios = registros.Where(reg => reg.Tipo == TipoRegistroBDLic.Aleatorio).Select(ram => ram.ChavePrimaria).OrderBy(x => rnd.Next()).FirstOrDefault();
+            var registrosAleatorios = registros.Where(reg => reg.Tipo == TipoRegistroBDLic.om).Select(ram => ram.ChavePrimaria).OrderBy(x => rnd.Next()).FirstOrDefault();
             return registrosAleatorios;
         }
         public LicencaDinamica GetLicencaDinamica()

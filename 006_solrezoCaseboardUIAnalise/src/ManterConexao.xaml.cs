@@ -32,22 +32,12 @@ namespace _solrezo.Caseboard.UI.Analise
         public RoutedCommand comandoImportar = new RoutedCommand();
         public RoutedCommand comandoExportar = new RoutedCommand();
 
-        /// <summary>
-        /// Classe interna para os provedores no combobox
-        /// </summary>
-        private class ProvedorCombobox
-        {
-            public string Nome { get; set; }
-            public ImageSource Icone { get; set; }
-            public BancoDeDados Tipo { get; set; }
-        }
-
         public ManterConexao()
         {
             InitializeComponent();
             CarregaProvedores();
             cbProviders.SelectedItem = ((ObservableCollection<ProvedorCombobox>)cbProviders.ItemsSource).First(p => p.Nome == "PostgreSQL");
-            this.BancoSelecionado = BancoDeDados.POSTGRESQL;
+            this.BancoSelecionado = BancoDeDados.Postgre;
             // vincular eventos de teclado
             comandoImportar.InputGestures.Add(new KeyGesture(Key.I, ModifierKeys.Control | ModifierKeys.Shift));
             this.CommandBindings.Add(new CommandBinding(comandoImportar, comandoImportar_Executed));
@@ -63,7 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise
             this.Configuracao = _configuracao;
             this.BancoSelecionado = _configuracao.Conexao.Tipo;
             CarregaControlesComConexao(Configuracao.Conexao);
-            if (BancoSelecionado != BancoDeDados.HIVE && BancoSelecionado != BancoDeDados.ACCESS && BancoSelecionado != BancoDeDados.IMPALA )
+            if (BancoSelecionado != BancoDeDados.Hive && BancoSelecionado != BancoDeDados.Access && BancoSelecionado != BancoDeDados.Impala )
             {
                 this.cbSchema.ItemsSource = BasesIntegradasBO.GetSchemaBancos(_configuracao.Conexao);
             }
@@ -160,10 +150,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     //e deve ir até listar os schemas
                     CarregaConexaoComControleSemBancoDeDados(conexao);
-                    if (TestarConexao(conexao, true) && conexao.Tipo != BancoDeDados.SQLITE && conexao.Tipo!= BancoDeDados.ACCESS)
+                    if (TestarConexao(conexao, true) && conexao.Tipo != BancoDeDados.SQLite && conexao.Tipo!= BancoDeDados.Access)
                     {
                         CarregaConexoesNoCombobox(conexao);
-                        if (conexao.Tipo != BancoDeDados.TERADATA)
+                        if (conexao.Tipo != BancoDeDados.Teradata)
                         {
                             this.cbSchema.ItemsSource = BasesIntegradasBO.GetSchemaBancos(conexao);
                         }
@@ -186,13 +176,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     this.tbUsuario.Text = string.Empty;
                     this.tbSenha.Password = string.Empty;
                     this.tbCaminhoHTTP.Visibility = Visibility.Collapsed;
-                    if (BancoSelecionado == BancoDeDados.SPARK)
+                    if (BancoSelecionado == BancoDeDados.Spark)
                     {
                         this.tbUsuario.IsEnabled = true;
                         this.tbSenha.IsEnabled = true;
                         this.tbPorta.IsEnabled = false;
                     }
-                    else if (BancoSelecionado == BancoDeDados.IMPALA || BancoSelecionado == BancoDeDados.ATHENA)
+                    else if (BancoSelecionado == BancoDeDados.Impala || BancoSelecionado == BancoDeDados.Athena)
                     {
                         this.tbUsuario.IsEnabled = false;
                         this.tbSenha.IsEnabled = false;
@@ -210,7 +200,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     this.tbUsuario.IsEnabled = true;
                     this.tbSenha.IsEnabled = true;
                     this.tbPorta.IsEnabled = true;
-                    if (BancoSelecionado == BancoDeDados.SPARK)
+                    if (BancoSelecionado == BancoDeDados.Spark)
                     {
 
                         this.tbCaminhoHTTP.Visibility = Visibility.Visible;
@@ -246,7 +236,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 this.cbNomeBanco.ItemsSource = null;
 
                 this.BancoSelecionado = ((ProvedorCombobox)this.cbProviders.SelectedItem).Tipo;
-                if (this.BancoSelecionado == BancoDeDados.SQLITE || this.BancoSelecionado == BancoDeDados.ACCESS)
+                if (this.BancoSelecionado == BancoDeDados.SQLite || this.BancoSelecionado == BancoDeDados.Access)
                 {
                     //5 = SQLite
                     this.tbCaminhoHTTP.Visibility = Visibility.Collapsed;
@@ -259,7 +249,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     this.tbServidor.Width = 240;
                     this.btnArquivo.Visibility = Visibility.Visible;
                 }
-                else if (this.BancoSelecionado == BancoDeDados.SPARK)
+                else if (this.BancoSelecionado == BancoDeDados.Spark)
                 {
                     bool isSel = ckSegurancaIntegradaCaseboard.IsChecked.Value;
                     this.tbCaminhoHTTP.Visibility = (isSel ? Visibility.Collapsed : Visibility.Visible);
@@ -300,7 +290,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!string.IsNullOrEmpty(this.cbNomeBanco.Text))
                 {
                     this.CarregaConexaoComControle(conexao);
-                    if (conexao.Tipo != BancoDeDados.TERADATA && conexao.Tipo != BancoDeDados.ATHENA)
+                    if (conexao.Tipo != BancoDeDados.Teradata && conexao.Tipo != BancoDeDados.Athena)
                     {
                         this.cbSchema.ItemsSource = BasesIntegradasBO.GetSchemaBancos(conexao);
                     }
@@ -308,10 +298,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
                     this.CarregaConexaoComControleSemBancoDeDados(conexao);
-                    if (conexao.Tipo != BancoDeDados.SQLITE && conexao.Tipo != BancoDeDados.ACCESS)
+                    if (conexao.Tipo != BancoDeDados.SQLite && conexao.Tipo != BancoDeDados.Access)
                     {
                         CarregaConexoesNoCombobox(conexao);
-                        if (conexao.Tipo != BancoDeDados.TERADATA && conexao.Tipo != BancoDeDados.ATHENA)
+                        if (conexao.Tipo != BancoDeDados.Teradata && conexao.Tipo != BancoDeDados.Athena)
                         {
                             this.cbSchema.ItemsSource = BasesIntegradasBO.GetSchemaBancos(conexao);
                         }
@@ -329,7 +319,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 FileInfo arquivo = null;
-                if (BancoSelecionado == BancoDeDados.ACCESS)
+                if (BancoSelecionado == BancoDeDados.Access)
                 {
                     OpenFileDialog op = new OpenFileDialog
                     {
@@ -401,14 +391,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     //e deve ir até listar os schemas
                     CarregaConexaoComControleSemBancoDeDados(conexao);
-                    if (await Task.Run(()=>TestarConexao(conexao,true)) && conexao.Tipo != BancoDeDados.SQLITE && conexao.Tipo != BancoDeDados.ACCESS)
+                    if (await Task.Run(()=>TestarConexao(conexao,true)) && conexao.Tipo != BancoDeDados.SQLite && conexao.Tipo != BancoDeDados.Access)
                     {
                        await Task.Run(() =>
                         {
                             CarregaConexoesNoCombobox(conexao);
                         });
 
-                        if (conexao.Tipo != BancoDeDados.TERADATA && conexao.Tipo !=BancoDeDados.ATHENA)
+                        if (conexao.Tipo != BancoDeDados.Teradata && conexao.Tipo !=BancoDeDados.Athena)
                         {
                             this.cbSchema.ItemsSource = BasesIntegradasBO.GetSchemaBancos(conexao);
                         }
@@ -447,8 +437,8 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (BancoSelecionado)
             {
-                case BancoDeDados.IMPALA:
-                case BancoDeDados.ATHENA:
+                case BancoDeDados.Impala:
+                case BancoDeDados.Athena:
                     return Lang.Label("Utilizar_DSN_Data_Source_Name");
                 default:
                     return Lang.Label("Usar_Seguranca_Integrada");
@@ -466,22 +456,22 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             ListaProvedores = new ObservableCollection<ProvedorCombobox>()
             {
-                new ProvedorCombobox() { Nome = "Access", Icone = Application.Current.Resources["ico_Access"] as ImageSource, Tipo = BancoDeDados.ACCESS },
-                new ProvedorCombobox() { Nome = "Athena", Icone = Application.Current.Resources["ico_Athena"] as ImageSource, Tipo = BancoDeDados.ATHENA },
+                new ProvedorCombobox() { Nome = "Access", Icone = Application.Current.Resources["ico_Access"] as ImageSource, Tipo = BancoDeDados.Access },
+                new ProvedorCombobox() { Nome = "Athena", Icone = Application.Current.Resources["ico_Athena"] as ImageSource, Tipo = BancoDeDados.Athena },
                 new ProvedorCombobox() { Nome = "DB2", Icone = Application.Current.Resources["ico_DB2"] as ImageSource, Tipo = BancoDeDados.DB2 },
-                new ProvedorCombobox() { Nome = "Firebird", Icone = Application.Current.Resources["ico_Firebird"] as ImageSource, Tipo = BancoDeDados.FIREBIRD },
-                new ProvedorCombobox() { Nome = "Hive", Icone = Application.Current.Resources["ico_Hive"] as ImageSource, Tipo = BancoDeDados.HIVE },
-                new ProvedorCombobox() { Nome = "Impala", Icone = Application.Current.Resources["ico_Impala"] as ImageSource, Tipo = BancoDeDados.IMPALA },
-                new ProvedorCombobox() { Nome = "MariaDB", Icone = Application.Current.Resources["ico_MariaDB"] as ImageSource, Tipo = BancoDeDados.MARIADB },
-                new ProvedorCombobox() { Nome = "MySQL", Icone = Application.Current.Resources["ico_MySQL"] as ImageSource, Tipo = BancoDeDados.MYSQL },
-                new ProvedorCombobox() { Nome = "Oracle", Icone = Application.Current.Resources["ico_Oracle"] as ImageSource, Tipo = BancoDeDados.ORACLE },
-                new ProvedorCombobox() { Nome = "PostgreSQL", Icone = Application.Current.Resources["ico_PostgreSQL"] as ImageSource, Tipo = BancoDeDados.POSTGRESQL },
-                new ProvedorCombobox() { Nome = "Spark", Icone = Application.Current.Resources["ico_Spark"] as ImageSource, Tipo = BancoDeDados.SPARK },
-                new ProvedorCombobox() { Nome = "SQLite", Icone = Application.Current.Resources["ico_SQLite"] as ImageSource, Tipo = BancoDeDados.SQLITE },
-                new ProvedorCombobox() { Nome = "SQL Server", Icone = Application.Current.Resources["ico_SQLServer"] as ImageSource, Tipo = BancoDeDados.SQLSERVER },
-                new ProvedorCombobox() { Nome = "Sybase", Icone = Application.Current.Resources["ico_Sybase"] as ImageSource, Tipo = BancoDeDados.SYBASE },
-                new ProvedorCombobox() { Nome = "Sybase IQ", Icone = Application.Current.Resources["ico_SybaseIQ"] as ImageSource, Tipo = BancoDeDados.SYBASE_IQ },
-                new ProvedorCombobox() { Nome = "Teradata", Icone = Application.Current.Resources["ico_Teradata"] as ImageSource, Tipo = BancoDeDados.TERADATA }
+                new ProvedorCombobox() { Nome = "Firebird", Icone = Application.Current.Resources["ico_Firebird"] as ImageSource, Tipo = BancoDeDados.Firebird },
+                new ProvedorCombobox() { Nome = "Hive", Icone = Application.Current.Resources["ico_Hive"] as ImageSource, Tipo = BancoDeDados.Hive },
+                new ProvedorCombobox() { Nome = "Impala", Icone = Application.Current.Resources["ico_Impala"] as ImageSource, Tipo = BancoDeDados.Impala },
+                new ProvedorCombobox() { Nome = "MariaDB", Icone = Application.Current.Resources["ico_MariaDB"] as ImageSource, Tipo = BancoDeDados.MariaDB },
+                new ProvedorCombobox() { Nome = "MySQL", Icone = Application.Current.Resources["ico_MySQL"] as ImageSource, Tipo = BancoDeDados.MySQL },
+                new ProvedorCombobox() { Nome = "Oracle", Icone = Application.Current.Resources["ico_Oracle"] as ImageSource, Tipo = BancoDeDados.Oracle },
+                new ProvedorCombobox() { Nome = "PostgreSQL", Icone = Application.Current.Resources["ico_PostgreSQL"] as ImageSource, Tipo = BancoDeDados.Postgre },
+                new ProvedorCombobox() { Nome = "Spark", Icone = Application.Current.Resources["ico_Spark"] as ImageSource, Tipo = BancoDeDados.Spark },
+                new ProvedorCombobox() { Nome = "SQLite", Icone = Application.Current.Resources["ico_SQLite"] as ImageSource, Tipo = BancoDeDados.SQLite },
+                new ProvedorCombobox() { Nome = "SQL Server", Icone = Application.Current.Resources["ico_SQLServer"] as ImageSource, Tipo = BancoDeDados.SqlServer },
+                new ProvedorCombobox() { Nome = "Sybase", Icone = Application.Current.Resources["ico_Sybase"] as ImageSource, Tipo = BancoDeDados.Sybase },
+                new ProvedorCombobox() { Nome = "Sybase IQ", Icone = Application.Current.Resources["ico_SybaseIQ"] as ImageSource, Tipo = BancoDeDados.SybaseIQ },
+                new ProvedorCombobox() { Nome = "Teradata", Icone = Application.Current.Resources["ico_Teradata"] as ImageSource, Tipo = BancoDeDados.Teradata }
             };
 
             this.cbProviders.ItemsSource = null;
@@ -492,15 +482,15 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (BancoSelecionado)
             {
-                case BancoDeDados.SQLITE:
-                case BancoDeDados.ACCESS:
+                case BancoDeDados.SQLite:
+                case BancoDeDados.Access:
                     if (string.IsNullOrEmpty(this.tbServidor.Text))
                     {
                         CbMessageBox.Show(Lang.Message("Dados_de_conexao_incompletos_Revisar_conexao_para_continuar."));
                         return false;
                     }
                     break;
-                case BancoDeDados.TERADATA:
+                case BancoDeDados.Teradata:
                     if (string.IsNullOrEmpty(this.tbServidor.Text) || string.IsNullOrEmpty(this.cbNomeBanco.Text) ||
                         (ckSegurancaIntegradaCaseboard.IsChecked == false && (string.IsNullOrEmpty(this.tbUsuario.Text) || string.IsNullOrEmpty(this.tbSenha.Password))))
                     {
@@ -508,7 +498,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         return false;
                     }
                     break;
-                case BancoDeDados.SPARK:
+                case BancoDeDados.Spark:
                     if (ckSegurancaIntegradaCaseboard.IsChecked == true)
                     {
                         if (string.IsNullOrEmpty(this.tbUsuario.Text) || string.IsNullOrEmpty(this.tbSenha.Password) || string.IsNullOrEmpty(this.tbServidor.Text))
@@ -526,9 +516,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
                     break;
-                case BancoDeDados.IMPALA:
-                case BancoDeDados.SYBASE_IQ:
-                case BancoDeDados.ATHENA:
+                case BancoDeDados.Impala:
+                case BancoDeDados.SybaseIQ:
+                case BancoDeDados.Athena:
                     if (ckSegurancaIntegradaCaseboard.IsChecked == true)
                     {
                         if (string.IsNullOrEmpty(this.tbServidor.Text))
@@ -564,15 +554,15 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (BancoSelecionado)
             {
                 case BancoDeDados.DB2:
-                case BancoDeDados.FIREBIRD:
-                case BancoDeDados.ORACLE:
-                case BancoDeDados.SQLSERVER:
-                case BancoDeDados.MARIADB:
-                case BancoDeDados.MYSQL:
-                case BancoDeDados.POSTGRESQL:
-                case BancoDeDados.SYBASE:
+                case BancoDeDados.Firebird:
+                case BancoDeDados.Oracle:
+                case BancoDeDados.SqlServer:
+                case BancoDeDados.MariaDB:
+                case BancoDeDados.MySQL:
+                case BancoDeDados.Postgre:
+                case BancoDeDados.Sybase:
                 case BancoDeDados.INFORMIX:
-                case BancoDeDados.HIVE:
+                case BancoDeDados.Hive:
                     if (string.IsNullOrEmpty(this.tbServidor.Text) || string.IsNullOrEmpty(this.tbPorta.Text) ||
                         (ckSegurancaIntegradaCaseboard.IsChecked == false && (string.IsNullOrEmpty(this.tbUsuario.Text) || string.IsNullOrEmpty(this.tbSenha.Password))))
                     {
@@ -583,9 +573,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         return false;
                     }
                     break;
-                case BancoDeDados.IMPALA:
-                case BancoDeDados.SYBASE_IQ:
-                case BancoDeDados.ATHENA:
+                case BancoDeDados.Impala:
+                case BancoDeDados.SybaseIQ:
+                case BancoDeDados.Athena:
                     if (ckSegurancaIntegradaCaseboard.IsChecked == true)
                     {
                         if (string.IsNullOrEmpty(this.tbServidor.Text))
@@ -610,8 +600,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
                     break;
-                case BancoDeDados.SQLITE:
-                case BancoDeDados.ACCESS:
+                case BancoDeDados.SQLite:
+                case BancoDeDados.Access:
                     if (string.IsNullOrEmpty(this.tbServidor.Text))
                     {
                         if (mostraMsg)
@@ -621,7 +611,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         return false;
                     }
                     break;
-                case BancoDeDados.TERADATA:
+                case BancoDeDados.Teradata:
                     if (string.IsNullOrEmpty(this.tbServidor.Text) ||
                         (ckSegurancaIntegradaCaseboard.IsChecked == false && (string.IsNullOrEmpty(this.tbUsuario.Text) || string.IsNullOrEmpty(this.tbSenha.Password))))
                     {
@@ -632,7 +622,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         return false;
                     }
                     break;
-                case BancoDeDados.SPARK:
+                case BancoDeDados.Spark:
                     if (ckSegurancaIntegradaCaseboard.IsChecked == true)
                     {
                         if (string.IsNullOrEmpty(this.tbUsuario.Text) || string.IsNullOrEmpty(this.tbSenha.Password) || string.IsNullOrEmpty(this.tbServidor.Text))
@@ -719,32 +709,32 @@ namespace _solrezo.Caseboard.UI.Analise
             string sql = string.Empty;
             switch (conexao.Tipo)
             {
-                case BancoDeDados.SQLSERVER:
+                case BancoDeDados.SqlServer:
                     sql = "SELECT name as base FROM sys.databases";
                     break;
-                case BancoDeDados.POSTGRESQL:
+                case BancoDeDados.Postgre:
                     sql = "SELECT datname as base FROM pg_database ORDER BY datname";
                     break;
-                case BancoDeDados.MYSQL:
-                case BancoDeDados.MARIADB:
+                case BancoDeDados.MySQL:
+                case BancoDeDados.MariaDB:
                     sql = @"SELECT schema_name as base FROM information_schema.schemata WHERE (schema_name NOT LIKE 'world%' and schema_name NOT LIKE '%schema' and schema_name <> 'sys')ORDER BY schema_name; ";
                     break;
-                case BancoDeDados.SYBASE:
+                case BancoDeDados.Sybase:
                     sql = "SELECT name as base FROM dbo.sysdatabases ";
                     break;
-                case BancoDeDados.SYBASE_IQ:
+                case BancoDeDados.SybaseIQ:
                     sql = "Select name as base from sysusers ";
                     break;
-                case BancoDeDados.TERADATA:
+                case BancoDeDados.Teradata:
                     sql = "SELECT DatabaseName as base FROM dbc.databases ORDER BY DatabaseName";
                     break;
-                case BancoDeDados.IMPALA:
-                case BancoDeDados.ATHENA:
+                case BancoDeDados.Impala:
+                case BancoDeDados.Athena:
                     sql = @"SHOW DATABASES";
                     break;
-                case BancoDeDados.SQLITE:
+                case BancoDeDados.SQLite:
                 case BancoDeDados.DB2:
-                case BancoDeDados.FIREBIRD:
+                case BancoDeDados.Firebird:
                 default:
                     break;
             }
@@ -755,7 +745,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var listaBancos = new ObservableCollection<string>();
                     using (var reader = new DAL.DBHelper(conexao).ExecuteReader(sql))
                     {
-                        string campoBancoDados = conexao.Tipo == BancoDeDados.IMPALA ? "name" : (conexao.Tipo == BancoDeDados.ATHENA) ? "database_name" : "base";
+                        string campoBancoDados = conexao.Tipo == BancoDeDados.Impala ? "name" : (conexao.Tipo == BancoDeDados.Athena) ? "database_name" : "base";
                         while (reader.Read())
                         {
                             listaBancos.Add(Convert.ToString(reader[campoBancoDados]));
@@ -785,9 +775,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 case BancoDeDados.DB2:
                     sql = "SELECT schemaname as nome_schema FROM syscat.schemata WHERE OWNERTYPE <> 'S' ORDER BY schemaname";
                     break;
-                case BancoDeDados.ORACLE:
+                case BancoDeDados.Oracle:
                     return;
-                case BancoDeDados.SYBASE:
+                case BancoDeDados.Sybase:
                     sql = "select name as nome_schema from dbo.sysusers where uid < 16384 order by name";
                     break;
                 default:
@@ -862,5 +852,15 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
         #endregion
+    }
+
+    /// <summary>
+    /// Classe para os provedores no combobox
+    /// </summary>
+    public class ProvedorCombobox
+    {
+        public string Nome { get; set; }
+        public ImageSource Icone { get; set; }
+        public BancoDeDados Tipo { get; set; }
     }
 }

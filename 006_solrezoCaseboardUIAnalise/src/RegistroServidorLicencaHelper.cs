@@ -36,7 +36,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// The record type is chosen from the runtime class name. An object of any other class is
         /// still added, but its Tipo is left at its default value.
         /// </summary>
-        public void Add(object objeto, AcaoNoBanco acaoNoBanco = AcaoNoBanco.Adicionar)
+        public void Add(object objeto, AcaoNoBanco acaoNoBanco = AcaoNoBanco.Inserir)
         {
             var novoRegistro = new RegistroServidorLicenca();
             novoRegistro.Objeto = objeto;
@@ -47,28 +47,28 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (objeto.GetType().Name)
             {
                 case "LicencaBancoDeLicencas":
-                    novoRegistro.Tipo = TipoRegistroBDLic.LicencaBanco;
+                    novoRegistro.Tipo = TipoRegistroBDLic.ca;
                     break;
                 case "Usuario":
-                    novoRegistro.Tipo = TipoRegistroBDLic.Usuario;
+                    novoRegistro.Tipo = TipoRegistroBDLic.io;
                     break;
                 case "Grupo":
-                    novoRegistro.Tipo = TipoRegistroBDLic.Grupo;
+                    novoRegistro.Tipo = TipoRegistroBDLic.po;
                     break;
                 case "GrupoDeLicencas":
-                    novoRegistro.Tipo = TipoRegistroBDLic.GrupoDeLicencas;
+                    novoRegistro.Tipo = TipoRegistroBDLic.gl;
                     break;
                 case "LicencaOffline":
-                    novoRegistro.Tipo = TipoRegistroBDLic.LicencaOffline;
+                    novoRegistro.Tipo = TipoRegistroBDLic.ne;
                     break;
                 case "PoliticaDeSenha":
-                    novoRegistro.Tipo = TipoRegistroBDLic.PoliticaDeSenha;
+                    novoRegistro.Tipo = TipoRegistroBDLic.ps;
                     break;
                 case "ParametrosSenha":
-                    novoRegistro.Tipo = TipoRegistroBDLic.ParametrosSenha;
+                    novoRegistro.Tipo = TipoRegistroBDLic.pa;
                     break;
                 case "ParametrosFerramentas":
-                    novoRegistro.Tipo = TipoRegistroBDLic.ParametrosFerramentas;
+                    novoRegistro.Tipo = TipoRegistroBDLic.pf;
                     break;
             }
 
@@ -282,11 +282,11 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 switch (registro.AcaoBanco)
                 {
-                    case AcaoNoBanco.NenhumaAcao:
+                    case AcaoNoBanco.None:
                         registro.AcaoBanco = acaoBanco;
                         break;
-                    case AcaoNoBanco.Alterar:
-                        if (acaoBanco == AcaoNoBanco.Remover)
+                    case AcaoNoBanco.Atualizar:
+                        if (acaoBanco == AcaoNoBanco.Deletar)
                         {
                             registro.AcaoBanco = acaoBanco;
                         }
@@ -308,12 +308,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (registro != null)
             {
-                if (registro.AcaoBanco == AcaoNoBanco.Adicionar)
+                if (registro.AcaoBanco == AcaoNoBanco.Inserir)
                 {
                     registros.Remove(registro);
                     return true;
                 }
-                registro.AcaoBanco = AcaoNoBanco.Remover;
+                registro.AcaoBanco = AcaoNoBanco.Deletar;
             }
             return false;
         }
@@ -324,7 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public bool PossuiAlteracoesPendentes()
         {
-            if (registros.Where(reg => reg.AcaoBanco != AcaoNoBanco.NenhumaAcao).Count() > 0)
+            if (registros.Where(reg => reg.AcaoBanco != AcaoNoBanco.None).Count() > 0)
             {
                 return true;
             }

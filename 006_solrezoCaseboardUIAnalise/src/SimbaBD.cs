@@ -33,8 +33,8 @@ namespace _solrezo.Caseboard.UI.Analise
         if(((ProvedorCombobox)janelaBd.cbTipoBaseDeDadosSimba.SelectedValue).Nome=="Oracle")
           return BancoDeDados.Oracle;
         if(((ProvedorCombobox)janelaBd.cbTipoBaseDeDadosSimba.SelectedValue).Nome=="SQL Server")
-          return BancoDeDados.SQLServer;
-        return BancoDeDados.PostgreSQL;
+          return BancoDeDados.SqlServer;
+        return BancoDeDados.Postgre;
       }
       set 
       {
@@ -42,7 +42,7 @@ namespace _solrezo.Caseboard.UI.Analise
         // PostgreSQL. First throws if that item is absent.
         if(value == BancoDeDados.Oracle)
           janelaBd.cbTipoBaseDeDadosSimba.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosSimba.ItemsSource).First(p => p.Nome == "Oracle");
-        else if(value == BancoDeDados.SQLServer)
+        else if(value == BancoDeDados.SqlServer)
           janelaBd.cbTipoBaseDeDadosSimba.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosSimba.ItemsSource).First(p => p.Nome == "SQL Server");
         else
           janelaBd.cbTipoBaseDeDadosSimba.SelectedItem = ((System.Collections.ObjectModel.ObservableCollection<ProvedorCombobox>)janelaBd.cbTipoBaseDeDadosSimba.ItemsSource).First(p => p.Nome == "PostgreSQL");

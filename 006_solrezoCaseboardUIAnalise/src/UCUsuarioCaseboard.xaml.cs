@@ -214,7 +214,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (!grupo.IDUsuarios.Contains(_usuario.UsuarioID))
                         {
                             grupo.IDUsuarios.Add(_usuario.UsuarioID);
-                            _registros.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Alterar);
+                            _registros.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Atualizar);
                         }
                     }
                     else
@@ -222,7 +222,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (grupo.IDUsuarios.Contains(_usuario.UsuarioID))
                         {
                             grupo.IDUsuarios.Remove(_usuario.UsuarioID);
-                            _registros.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Alterar);
+                            _registros.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Atualizar);
                         }
                     }
                 }
@@ -318,7 +318,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             string segmentacao = ucFerramentas.GetSegmentacaoDeFerramentas(FerramentasCarregadas);
             parametros.Parametros.FirstOrDefault(x => x.UsuarioID == _usuario.UsuarioID).Ferramentas = segmentacao;
-            _registros.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Alterar);
+            _registros.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Atualizar);
             _registros.EfetivarAlteracoes();
         }
         #region Funcionalidades dos botões
@@ -355,13 +355,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 _usuario.Senha = txtSenha.Password;
                 _usuario.UsuarioIDAlteracao = App.UsuarioLogado.UsuarioID;
                 _usuario.DataAlteracao = DateTime.Now;
-                _registros.AlterarAcaoNoBanco(_usuario, AcaoNoBanco.Alterar);
+                _registros.AlterarAcaoNoBanco(_usuario, AcaoNoBanco.Atualizar);
 
                 _registros.EfetivarAlteracoes();
                 AplicarParametrosDeSegmentacaoDeFerramentas();
 
                 LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, _usuario.UsuarioID,
-                                          Lang.Label("Usuario"), Lang.Label("Alterar"), Lang.Message("Alterando_Usuario"), Convert.ToInt32(Ferramenta.AdministradorDeUsuario),
+                                          Lang.Label("Usuario"), Lang.Label("Alterar"), Lang.Message("Alterando_Usuario"), Convert.ToInt32(Ferramenta.UsuariosEGrupos),
                                          Lang.Label("Sucesso"), App.IPMaquina, Lang.Message("Usuario_alterado_com_sucesso"), App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 
                 DesabilitarCamposDeEdicao();

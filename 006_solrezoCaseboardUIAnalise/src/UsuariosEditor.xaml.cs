@@ -160,7 +160,7 @@ public partial class UsuariosEditor : ChromelessWindow
         {
             usuario.Inativo = true;
 
-            registros.AlterarAcaoNoBanco(usuario, AcaoNoBanco.Update);
+            registros.AlterarAcaoNoBanco(usuario, AcaoNoBanco.Atualizar);
             registros.EfetivarAlteracoes();
 
             CbMessageBox.Show(Lang.Message("Usuario_bloqueado_com_sucesso"), Lang.Label("Editar_Usuario"));
@@ -171,7 +171,7 @@ public partial class UsuariosEditor : ChromelessWindow
                 Lang.Label("Usuario"),
                 Lang.Label("Bloquear"),
                 Lang.Message("Bloqueando_Usuario"),
-                Convert.ToInt32(Ferramenta.Grupos),
+                Convert.ToInt32(Ferramenta.UsuariosEGrupos),
                 Lang.Label("Sucesso"),
                 App.IPMaquina,
                 Lang.Message("Usuario_bloqueado_com_sucesso"),
@@ -191,7 +191,7 @@ public partial class UsuariosEditor : ChromelessWindow
         {
             usuario.Inativo = false;
 
-            registros.AlterarAcaoNoBanco(usuario, AcaoNoBanco.Update);
+            registros.AlterarAcaoNoBanco(usuario, AcaoNoBanco.Atualizar);
             registros.EfetivarAlteracoes();
 
             CbMessageBox.Show(Lang.Message("Usuario_desbloqueado_com_sucesso"), Lang.Label("Editar_Usuario"));
@@ -202,7 +202,7 @@ public partial class UsuariosEditor : ChromelessWindow
                 Lang.Label("Usuario"),
                 Lang.Label("Desbloquear"),
                 Lang.Message("Desbloqueando_Usuario"),
-                Convert.ToInt32(Ferramenta.Grupos),
+                Convert.ToInt32(Ferramenta.UsuariosEGrupos),
                 Lang.Label("Sucesso"),
                 App.IPMaquina,
                 Lang.Message("Usuario_desbloqueado_com_sucesso"),
@@ -239,14 +239,14 @@ public partial class UsuariosEditor : ChromelessWindow
                 usuario.UsuarioIDCriacao = App.UsuarioLogado.UsuarioID;
                 usuario.DataCriacao = DateTime.Now;
 
-                registros.Add(usuario, AcaoNoBanco.New);
+                registros.Add(usuario, AcaoNoBanco.Inserir);
             }
             else
             {
                 usuario.UsuarioIDAlteracao = App.UsuarioLogado.UsuarioID;
                 usuario.DataAlteracao = DateTime.Now;
 
-                registros.AlterarAcaoNoBanco(usuario, AcaoNoBanco.Update);
+                registros.AlterarAcaoNoBanco(usuario, AcaoNoBanco.Atualizar);
             }
 
             registros.EfetivarAlteracoes();
@@ -262,7 +262,7 @@ public partial class UsuariosEditor : ChromelessWindow
                     Lang.Label("Usuario"),
                     Lang.Label("Inserir"),
                     Lang.Message("Adicionando_Usuario"),
-                    Convert.ToInt32(Ferramenta.Grupos),
+                    Convert.ToInt32(Ferramenta.UsuariosEGrupos),
                     Lang.Label("Sucesso"),
                     App.IPMaquina,
                     Lang.Message("Usuario_adicionado_com_sucesso"),
@@ -274,7 +274,7 @@ public partial class UsuariosEditor : ChromelessWindow
                     Lang.Label("Usuario"),
                     Lang.Label("Alterar"),
                     Lang.Message("Alterando_Usuario"),
-                    Convert.ToInt32(Ferramenta.Grupos),
+                    Convert.ToInt32(Ferramenta.UsuariosEGrupos),
                     Lang.Label("Sucesso"),
                     App.IPMaquina,
                     Lang.Message("Usuario_alterado_com_sucesso"),
@@ -302,7 +302,7 @@ public partial class UsuariosEditor : ChromelessWindow
                 Lang.Label("Usuario"),
                 Lang.Label("Alterar"),
                 Lang.Message("Alterando_privilegio_do_Usuario"),
-                Convert.ToInt32(Ferramenta.Grupos),
+                Convert.ToInt32(Ferramenta.UsuariosEGrupos),
                 Lang.Label("Sucesso"),
                 App.IPMaquina,
                 (sender as CheckBox).IsChecked == true
@@ -634,7 +634,7 @@ public partial class UsuariosEditor : ChromelessWindow
 
         parametros.Parametros.FirstOrDefault(x => x.UsuarioID == usuario.UsuarioID).Ferramentas = ferramentas;
 
-        registros.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Update);
+        registros.AlterarAcaoNoBanco(parametros, AcaoNoBanco.Atualizar);
 
         registros.EfetivarAlteracoes();
     }
@@ -657,7 +657,7 @@ public partial class UsuariosEditor : ChromelessWindow
         if(politicaSenha.AplicarValidade)
             parametrosSenha.AtualizarValidadeDeSenhaDoUsuario(usuario, politicaSenha.Prazo, politicaSenha.Periodo);
 
-        registros.AlterarAcaoNoBanco(parametrosSenha, AcaoNoBanco.Update);
+        registros.AlterarAcaoNoBanco(parametrosSenha, AcaoNoBanco.Atualizar);
 
         registros.EfetivarAlteracoes();
     }
@@ -686,7 +686,7 @@ public partial class UsuariosEditor : ChromelessWindow
                     if (!gru.IDUsuarios.Contains(usuario.UsuarioID))
                     {
                         gru.IDUsuarios.Add(usuario.UsuarioID);
-                        registros.AlterarAcaoNoBanco(gru, AcaoNoBanco.Update);
+                        registros.AlterarAcaoNoBanco(gru, AcaoNoBanco.Atualizar);
                     }
                 }
                 else
@@ -694,7 +694,7 @@ public partial class UsuariosEditor : ChromelessWindow
                     if (gru.IDUsuarios.Contains(usuario.UsuarioID))
                     {
                         gru.IDUsuarios.Remove(usuario.UsuarioID);
-                        registros.AlterarAcaoNoBanco(gru, AcaoNoBanco.Update);
+                        registros.AlterarAcaoNoBanco(gru, AcaoNoBanco.Atualizar);
                     }
                 }
             }

@@ -76,7 +76,7 @@ namespace _solrezo.Caseboard.UI.Analise.AdministradorDeLicencas.Controls
                     grupo.IDUsuarios.Add(usuario.UsuarioID);
                     // Saved before the list changes, so a failed save leaves the name out of the
                     // list.
-                    Registro.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Alterar);
+                    Registro.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Atualizar);
                     List<string> temp = Usuarios;
                     temp.Add(dragObject);
                     Usuarios = temp;
@@ -152,7 +152,7 @@ namespace _solrezo.Caseboard.UI.Analise.AdministradorDeLicencas.Controls
                 Usuario u = Registro.GetUsuarioPorNome(nomeEliminar);
                 GrupoDeLicencas grupo = Registro.GetGruposDeLicencas().Where(g => g.Nome == NomeGrupo).First();
                 grupo.IDUsuarios.Remove(u.UsuarioID);
-                Registro.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Alterar);
+                Registro.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Atualizar);
                 // The item leaves the list only after its save has run.
                 this.lstUsuarios.Items.Remove(listaItens[idx]);
             }
