@@ -356,6 +356,7 @@ namespace _solrezo.Caseboard.DAL
                         ID = Convert.ToInt32(helper.ExecuteScalar(sqlSQLServer, parametros, true));
                         break;
                     case BancoDeDados.Access:
+                    case BancoDeDados.Postgre:
                         ID = Convert.ToInt32(helper.ExecuteScalar(sqlAccess, parametros, true));
                         break;
                 }

@@ -52,7 +52,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var cor = convertFromString as Brush;
 
                 this._corJanela = cor;
-                this._corJanelaEscura = cor.EscurecerCor();
+                this._corJanelaEscura = ImagemHelper.EscurecerCor(cor);
                 this.Background = _corJanela;
                 borderTopo.Background = _corJanela;
                 sbStatusBar.Background = _corJanela;

@@ -93,7 +93,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void CarregarTreeViewUsuariosServidorDeLicencas()
         {
             RegistroServidorLicencaHelper colabHelper = new RegistroServidorLicencaHelper();
-            List<Usuario> usuarios = colabHelper.GetUsuarios();
+            List<Usuario> usuarios = colabHelper.GetUsuarios().ToList();
 
             foreach (var i in usuarios)
             {

@@ -663,6 +663,29 @@ namespace _solrezo.Caseboard.UI.Analise
             this.ckSegurancaIntegradaCaseboard.IsChecked = conexao.UsarSegurancaIntegrada == true ? true : false;
         }
 
+        /// <summary>
+        /// The connection typed in the form, down to its database and schema.
+        /// </summary>
+        private void CarregaConexaoComControle(Conexao conexao)
+        {
+            CarregaConexaoComControleSemBancoDeDados(conexao);
+            conexao.BancoDeDados = this.cbNomeBanco.Text;
+            conexao.Schema = this.cbSchema.Text;
+        }
+
+        /// <summary>
+        /// The server part of the form, before a database is chosen (the test then lists the server's databases).
+        /// </summary>
+        private void CarregaConexaoComControleSemBancoDeDados(Conexao conexao)
+        {
+            conexao.Tipo = this.BancoSelecionado;
+            conexao.Servidor = this.tbServidor.Text;
+            conexao.Porta = this.tbPorta.Text;
+            conexao.Usuario = this.tbUsuario.Text;
+            conexao.Senha = this.tbSenha.Password;
+            conexao.UsarSegurancaIntegrada = this.ckSegurancaIntegradaCaseboard.IsChecked == true;
+        }
+
         private bool TestarConexao(Conexao conexao, bool mostrarMensagem = false)
         {
             Application.Current.Dispatcher.Invoke(new Action(() =>
