@@ -2,7 +2,6 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using static _solrezo.Caseboard.UI.Utils.Funcoes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +12,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.ComponentModel;
 using System.Windows.Resources;
-using _solrezo.Caseboard.UI.Utils;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -215,10 +213,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.Icone)
-                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Entidade).ToList());
+                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone).ToList());
 
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.LinhaDeTema)
-                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTempo).ToList());
+                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema).ToList());
 
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.CaixaDeEvento)
                         Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.CaixaDeEvento).ToList());
@@ -267,10 +265,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.Icone)
-                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Entidade && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
+                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
 
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.LinhaDeTema)
-                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTempo && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
+                        Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
 
                     if (ucRibbonButtonDropDownSelecionarTodasEntidades.CaixaDeEvento)
                         Board.AdicionarASelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.CaixaDeEvento && ent.Entidade.EntidadeModelo.NomeExibicao == nomeEntidade).ToList());
@@ -380,6 +378,49 @@ namespace _solrezo.Caseboard.UI.Analise
         {
 
         }
+
+        /// <summary>
+        /// The ribbon's "extend the selection" buttons: each runs its selection with the direction,
+        /// shape and name options ticked in its drop-down (no name ticked: every name).
+        /// </summary>
+        private void ExecutarSelecao(UCRibbonButtonDropDown opcoes, Action<bool, bool, bool, bool, List<string>> selecionar)
+        {
+            try
+            {
+                selecionar(opcoes.SemDirecao, opcoes.Entrada, opcoes.Saida, opcoes.Bidirecional, opcoes.objetosSelecioandos.Any() ? opcoes.objetosSelecioandos : null);
+            }
+            catch (Exception err)
+            {
+                CbMessageBox.Show(err.Message, MessageBoxImagem.Erro);
+            }
+        }
+
+        private void btnSelecionarLigacoesDasEntidades_Executed(object sender, ExecutedRoutedEventArgs e) =>
+            ExecutarSelecao(ucRibbonButtonDropDownSelecionarLigacoesDasEntidades, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarLigacoesDasEntidades(semDirecao, entrada, saida, bidirecional, nomes));
+
+        private void btnSelecionarLigacoesEntreEntidades_Executed(object sender, ExecutedRoutedEventArgs e) =>
+            ExecutarSelecao(ucRibbonButtonDropDownSelecionarLigacoesEntreEntidades, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarLigacoesEntreSelecionados(semDirecao, entrada, saida, bidirecional, nomes));
+
+        private void btnSelecionarLigacoesEEntidadesLigadas_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            var opcoes = ucRibbonButtonDropDownSelecionarLigacoesEEntidadesLigadas;
+            ExecutarSelecao(opcoes, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarLigacoesETerminacoesDasEntidades(semDirecao, entrada, saida, bidirecional,
+                opcoes.Icone, opcoes.LinhaDeTema, opcoes.CaixaDeEvento, opcoes.FormeGeometrica, null, nomes));
+        }
+
+        private void btnSelecionarVizinhosEmComum_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            var opcoes = ucRibbonButtonDropDownSelecionarVizinhosEmComum;
+            ExecutarSelecao(opcoes, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarVizinhosEmComum(semDirecao, entrada, saida, bidirecional,
+                opcoes.Icone, opcoes.LinhaDeTema, opcoes.CaixaDeEvento, opcoes.FormeGeometrica, null, nomes));
+        }
+
+        private void btnSelecionarVizinhosEmComumCompleto_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            var opcoes = ucRibbonButtonDropDownSelecionarVizinhosEmComumCompleto;
+            ExecutarSelecao(opcoes, (semDirecao, entrada, saida, bidirecional, nomes) => SelecionarVizinhosEmComumCompleto(semDirecao, entrada, saida, bidirecional,
+                opcoes.Icone, opcoes.LinhaDeTema, opcoes.CaixaDeEvento, opcoes.FormeGeometrica, null, nomes));
+        }
         #endregion
 
         #region [ Selecionar ]
@@ -445,10 +486,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.Icone)
-                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Entidade).ToList());
+                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone).ToList());
 
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.LinhaDeTema)
-                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTempo).ToList());
+                        Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.LinhaDeTema).ToList());
 
                     if (ucRibbonButtonDropDownRemoverSelecaoDasEntidades.CaixaDeEvento)
                         Board.RemoverDaSelecao(Board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.CaixaDeEvento).ToList());

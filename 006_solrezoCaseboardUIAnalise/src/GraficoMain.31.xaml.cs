@@ -1,12 +1,10 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.UI;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.UI.Xaml.Grid;
-using Syncfusion.UI.Xaml.Grid.RowFilter;
-using Syncfusion.UI.Xaml.TreeGrid.Filtering;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;
