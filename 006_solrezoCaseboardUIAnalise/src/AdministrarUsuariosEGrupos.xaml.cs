@@ -149,6 +149,7 @@ namespace _solrezo.Caseboard.UI.Analise
             tviTodosGrupos = new TreeViewItem();
             tviTodosGrupos.Header = new UCTreeviewItemHeader(Lang.Label("Grupos_de_Usuarios"), "Grupos_Usuarios_Azul");
             tviTodosGrupos.IsExpanded = true;
+            tviTodosGrupos.Selected += TviTodosGrupos_Selected;
             tviTodosGrupos.MouseRightButtonUp += TviTodosGrupos_MouseRightButtonUp;
             tvGruposEUsuarios.Items.Add(tviTodosGrupos);
 
@@ -331,8 +332,24 @@ namespace _solrezo.Caseboard.UI.Analise
             ucUsuario.CarregarDadosDoUsuario(usuario, App.LicencaHelper);
         }
 
+        /// <summary>
+        /// One card per group with its users; double-clicking a user opens him in UsuariosEditor.
+        /// </summary>
         private void CarregarTodosGrupos()
         {
+            grdGruposDeUsuario.Visibility = Visibility.Collapsed;
+            grbDetalhesUsuario.Visibility = Visibility.Collapsed;
+            grdSplash.Visibility = Visibility.Collapsed;
+            svGrupos.Visibility = Visibility.Visible;
+
+            wpGrupos.Children.Clear();
+            foreach (var grupo in ListaGrupos)
+            {
+                var card = new UCCardGrupo(grupo, App.LicencaHelper.GetUsuariosDoGrupo(grupo.GrupoID).ToList());
+                foreach (UCCardGrupoItem item in card.lbUsuarios.Items)
+                    item.MouseDoubleClick += Usuario_MouseDoubleClick;
+                wpGrupos.Children.Add(card);
+            }
         }
 
         private void CarregarUsuariosPorGrupo(int grupoID)
@@ -364,6 +381,7 @@ namespace _solrezo.Caseboard.UI.Analise
             grdGruposDeUsuario.Visibility = Visibility.Visible;
             grbDetalhesUsuario.Visibility = Visibility.Collapsed;
             grdSplash.Visibility = Visibility.Collapsed;
+            svGrupos.Visibility = Visibility.Collapsed;
         }
 
         private void AlterarVisibilidadeControleUsuario()
@@ -371,6 +389,7 @@ namespace _solrezo.Caseboard.UI.Analise
             grdGruposDeUsuario.Visibility = Visibility.Collapsed;
             grbDetalhesUsuario.Visibility = Visibility.Visible;
             grdSplash.Visibility = Visibility.Collapsed;
+            svGrupos.Visibility = Visibility.Collapsed;
         }
 
         private void AdicionarUsuario(Grupo grupo)
