@@ -48,6 +48,10 @@ namespace _solrezo.Caseboard.Entities
         ExportarInformacoesPesquisaVisualEmGrafico,
         ExportarInformacoesPesquisaVisualEmMapa,
         ManipulacaoDesign,
-        Relatorio
+        Relatorio,
+        Logar,
+        Logout,
+        ToolsContainer,
+        AbaConexao
     }
 }

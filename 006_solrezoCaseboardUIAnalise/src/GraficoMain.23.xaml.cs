@@ -1,5 +1,5 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Languages;
 using MathNet.Numerics;
 using MathNet.Numerics.LinearAlgebra.Double;
@@ -116,11 +116,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 ContextMenuHelper.CriarItem(Lang.Label("Duplicar"), cmContexto, "Checkin_Banco_Temporario", (s, e) => cmDuplicar_Click(s, e, grafico));
                 ContextMenuHelper.CriarSeparador(cmContexto);
                 MenuItem miExplodir = ContextMenuHelper.CriarItem(Lang.Label("Explodir"), cmContexto, "Explodir", null);
-                // Data-source checkboxes start checked, so by default all three sources are
-                // queried.
-                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Base_de_Inteligencia"), "BaseInteligencia", miExplodir, "Logomarca_Caseboard", null, true, new RoutedEventHandler(CbBaseDeInteligencia_Checked));
-                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Bases_Integradas"), "BasesIntegradas", miExplodir, "BasesIntegradas_Cor", null, true, new RoutedEventHandler(CbBaseIntegrada_Checked));
-                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Banco_Temporario"), "BancoTemporario", miExplodir, "BancoTemporario_Cor", null, true, new RoutedEventHandler(CbBancosTemporarios_Checked));
+                // The data-source checkboxes keep their own state, which
+                // GetOpcoesSelecionarBancosExplodir reads when the expand runs.
+                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Base_de_Inteligencia"), "BaseInteligencia", miExplodir, "Logomarca_Caseboard", null, true);
+                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Bases_Integradas"), "BasesIntegradas", miExplodir, "BasesIntegradas_Cor", null, true);
+                ContextMenuHelper.CriarItemCheckBox(Lang.Label("Banco_Temporario"), "BancoTemporario", miExplodir, "BancoTemporario_Cor", null, true);
                 ContextMenuHelper.CriarSeparador(miExplodir);
                 ContextMenuHelper.CriarItem(Lang.Label("Explodir"), miExplodir, "Explodir", (s, e) => MiExecutarExplodir_Click(s, e, grafico));
                 // The filtered expand sits at the top level rather than under the expand submenu,
@@ -182,7 +182,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Selection is read before the wait cursor is set. Links are discarded because
                 // expansion starts from entities only.
                 var (listaEntidadesSelecionadas, _) = GetListasEntidadeELigacoesSelecionadas(grafico);
-                using (new WaitCursor(TipoCursor.Wait))
+                using (new WaitCursor(TipoCursor.Grafico))
                 {
                     // The handler needs the parent submenu to read the checkbox states. If the
                     // parent is not a MenuItem, nothing is expanded.
@@ -196,13 +196,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     // With several sources checked, only the last one's entities and links reach
                     // InserirDados.
                     if (buscarBaseDeInteligencia)
-                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionados(listaEntidadesSelecionadas);
+                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionados(listaEntidadesSelecionadas, "", "", Multiplicidade.Todas, false, false, false, false);
                     // Empty lists are passed as the two filter arguments, so this call runs
                     // without filters.
                     if (buscarBasesIntegradas)
-                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionadosBasesIntegradas(listaEntidadesSelecionadas, new List<string>(), new List<string>());
+                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionadosBasesIntegradas(listaEntidadesSelecionadas, new List<string>(), new List<string>(), Multiplicidade.Todas, false, false, false, false);
                     if (buscarBancosTemporarios)
-                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(listaEntidadesSelecionadas, "", "");
+                        (listaNovasEntidades, listaNovasLigacoes) = ExplodirHelper.ExplodirSelecionadosBancoTemporario(listaEntidadesSelecionadas, "", "", Multiplicidade.Todas, false, false, false, false);
 
                     InserirDados(listaNovasEntidades, listaNovasLigacoes);
                     // Hidden only on success. After an exception the progress control stays
