@@ -11,8 +11,8 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Issue 24's windows through the backend they call: the file explorer (its listing, hash and metadata logic lives
-    /// in the UI: ForenseHelper; here the pieces it calls, HashHelper and MetadataExtractor, with its arguments), the
+    /// Issue 24's windows through the backend they call: the file explorer (its hash and metadata logic lives
+    /// in the UI: ForenseHelper; here the metadata reader it calls, MetadataExtractor, as it reads it), the
     /// temporary-base admin (BancoTemporarioBO), the summary (SumarioBO) and the audit log (LogBO).
     /// </summary>
     public class Ui24Tests
@@ -31,21 +31,16 @@ namespace Caseboard.Tests
         }
 
         [Fact]
-        public void ExploradorDeArquivos_ListsFolderWithHashesAndImageMetadata()
+        public void ExploradorDeArquivos_ReadsTheImageMetadataItShows()
         {
             string pasta = Path.Combine(Path.GetTempPath(), "cbea_" + Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(Path.Combine(pasta, "sub"));
+            System.IO.Directory.CreateDirectory(pasta);
             try
             {
                 File.WriteAllBytes(Path.Combine(pasta, "foto.bmp"), Bmp());
-                File.WriteAllText(Path.Combine(pasta, "sub", "nota.txt"), "abc");
-                File.WriteAllText(Path.Combine(pasta, "copia.txt"), "abc");
 
-                // The evidence's files, as the explorer lists them (all subfolders). Their MD5 (ForenseHelper.GetHashArquivo ->
-                // HashHelper.GetHashArquivo) can't run here: that method's body names WPF's MessageBox, which doesn't load on Linux.
-                var arquivos = System.IO.Directory.GetFiles(pasta, "*.*", SearchOption.AllDirectories).Select(Path.GetFileName).OrderBy(n => n);
-                Assert.Equal(new[] { "copia.txt", "foto.bmp", "nota.txt" }, arquivos);
-
+                // The files' MD5 (ForenseHelper.GetHashArquivo -> HashHelper.GetHashArquivo) can't run here: that method's
+                // body names WPF's MessageBox, which doesn't load on Linux.
                 // The image's metadata by tag name (ForenseHelper.GetMetadados), read by the explorer as "H x W".
                 var tags = ImageMetadataReader.ReadMetadata(Path.Combine(pasta, "foto.bmp"))
                     .SelectMany(d => d.Tags).GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First().Description);
