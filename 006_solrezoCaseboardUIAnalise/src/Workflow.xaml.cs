@@ -366,7 +366,7 @@ public partial class Workflow : ChromelessWindow
 		// folder and inserts a new record. With a record, it updates that record in place.
 		if (ArquivoCaseboardModeloWorkFlow == null)
 		{
-			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: true, showAbas: false)
+			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, ativarLixeira: true, mostrarArquivosBasicos: false)
 			{
 				TituloJanela = Lang.Label("Salvar"),
 				Owner = this
@@ -451,7 +451,7 @@ public partial class Workflow : ChromelessWindow
 		}
 		// Save-as always creates a new record and leaves the existing one untouched. Unlike
 		// Salvar, it does not update the window title.
-		ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: false, showAbas: false)
+		ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, ativarLixeira: false, mostrarArquivosBasicos: false)
 		{
 			TituloJanela = Lang.Label("Salvar_como"),
 			Owner = this
@@ -788,7 +788,7 @@ public partial class Workflow : ChromelessWindow
 					return;
 				}
 			}
-			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, isSalvar: true, showAbas: true)
+			ExploradorCaseboard exploradorCaseboard = new ExploradorCaseboard(Ferramenta.Workflow, ativarLixeira: true, mostrarArquivosBasicos: true)
 			{
 				TituloJanela = Lang.Label("Abrir"),
 				Owner = this
