@@ -17,12 +17,6 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class EnviarDados : ChromelessWindow
     {
         /// <summary>
-        /// Supplies the UI-name lookups ("Telefone", "Pessoa x Telefone", "Grupo WhatsApp" and
-        /// others) used by the creators. It must be set before any of them run.
-        /// </summary>
-        private ItemPadrao ItemPadrao { get; set; }
-
-        /// <summary>
         /// Builds a note entity with its attributes and discriminator hash. Returns null when no
         /// attribute could be set.
         /// </summary>

@@ -17,7 +17,7 @@ using Window = Syncfusion.Windows.Shared.ChromelessWindow;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
-    public partial class EnviarDados : Window
+    public partial class EnviarDados : ChromelessWindow
     {
         /// <summary>
         /// Sends only the contacts whose Origem equals the localised "Telegram" label, so the

@@ -19,6 +19,8 @@ namespace Syncfusion.Windows.Tools.Controls
 
     public class CloseTabEventArgs : RoutedEventArgs { }
 
+    public delegate void CloseTabEventHandler(object sender, CloseTabEventArgs e);
+
     /// <summary>Tab control: here a TabControl that also reports its selection through SelectedItemChangedEvent.</summary>
     public class TabControlExt : TabControl
     {
@@ -27,6 +29,8 @@ namespace Syncfusion.Windows.Tools.Controls
         public bool ShowTabItemContextMenu { get; set; }
         public event SelectedItemChangedEventHandler SelectedItemChangedEvent;
         public event PropertyChangedCallback SelectedIndexChanged;
+        /// <summary>Raised by the real control when a tab's close button is clicked; this stand-in's tabs have no close button.</summary>
+        public event CloseTabEventHandler TabClosed;
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
