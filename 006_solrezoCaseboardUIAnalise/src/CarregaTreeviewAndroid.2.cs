@@ -72,9 +72,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 // sources map to the same flag, and the method may also run over
                                 // several decodedData elements, so the same flag can be reached
                                 // more than once.
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_WhatsAppContatos))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_WhatsAppContatos);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
                                 }
                             }
 
@@ -89,9 +89,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviContatosWhatsBusiness.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp_Businness")} ({contatosWhatsBusiness})", "Ico_ContatosWhatsApp");
                                 tviContatosWhatsBusiness.MouseDoubleClick += (s, e) => tviContatosWhatsAppBusinness_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviContatos.Items.Add(tviContatosWhatsBusiness);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_WhatsAppContatos))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_WhatsAppContatos);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
                                 }
                             }
 
@@ -106,9 +106,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviContatosWhatsGb.MouseDoubleClick += (s, e) => tviContatosWhatsAppGB_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviContatos.Items.Add(tviContatosWhatsGb);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_WhatsAppContatos))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_WhatsAppContatos);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
                                 }
                             }
 
@@ -122,9 +122,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviContatosWhatsParallelSpace.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp_Parallel_Space")} ({contatosWhatsParallelSpace})", "Ico_ContatosWhatsApp");
                                 tviContatosWhatsParallelSpace.MouseDoubleClick += (s, e) => tviContatosWhatsAppParallelSpace_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviContatos.Items.Add(tviContatosWhatsParallelSpace);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_WhatsAppContatos))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_WhatsAppContatos);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
                                 }
                             }
 
@@ -139,9 +139,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 // Facebook and Messenger contacts each record their own flag,
                                 // unlike the WhatsApp variants, which share one.
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ContatosFacebook))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosFacebook))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ContatosFacebook);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosFacebook);
                                 }
                             }
 
@@ -154,9 +154,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviContatosFacebookMessenge.MouseDoubleClick += (s, e) => tviContatosFacebookMessenger_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviContatos.Items.Add(tviContatosFacebookMessenge);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ContatosFbMessenger))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosFacebookMessenger))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ContatosFbMessenger);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosFacebookMessenger);
                                 }
                             }
 
@@ -173,9 +173,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviContatosSimCard.MouseDoubleClick += (s, e) => tviContatosSIMCard_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviContatos.Items.Add(tviContatosSimCard);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ContatosDispositivo))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosTelefone))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ContatosDispositivo);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
                                 }
                             }
 
@@ -188,9 +188,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviContatosDispositivo.MouseDoubleClick += (s, e) => tviContatosDispositivo_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviContatos.Items.Add(tviContatosDispositivo);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ContatosDispositivo))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosTelefone))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ContatosDispositivo);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
                                 }
                             }
                             // Entries not matched by a named source are counted separately and
@@ -204,9 +204,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviContatosTranferidosMigracao.MouseDoubleClick += (s, e) => tviContatosDispositivo_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviContatosTranferidosMigracao.Header = new UCTreeViewItemEXC($"{Lang.Label("Nao_Identificadas")} ({contatosErro})", "Ico_RegistroLigacoesDispositivo");
                                 tviContatos.Items.Add(tviContatosTranferidosMigracao);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ContatosDispositivo))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosTelefone))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ContatosDispositivo);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
                                 }
                             }
 
@@ -221,9 +221,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviContatosPlayServicos.MouseDoubleClick += (s, e) => tviContatosNativo_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviContatos.Items.Add(tviContatosPlayServicos);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ContatosDispositivo))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosTelefone))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ContatosDispositivo);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
                                 }
                             }
                         }
@@ -262,9 +262,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviLigacoesTabelaLog.Header = new UCTreeViewItemEXC($"{Lang.Label("Tabela_de_Log")} ({TabelaDeLog})", "Ico_RegistroLigacoesDispositivo");
                                 tviLigacoes.Items.Add(tviLigacoesTabelaLog);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ChamadasLogs))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesTelefone))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ChamadasLogs);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesTelefone);
                                 }
                             }
 
@@ -279,9 +279,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviLigWhatsApp.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({ligWhatsApp})", "Ico_RegistroLigacoesWhatsApp");
                                 tviLigacoes.Items.Add(tviLigWhatsApp);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ChamadasWhatsApp))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ChamadasWhatsApp);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
                                 }
                             }
 
@@ -297,9 +297,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 // so it does not change with the interface language.
                                 tviLigWhatsAppBusiness.Header = new UCTreeViewItemEXC($"WhatsApp Business ({ligWhatsAppBusiness})", "Ico_RegistroLigacoesWhatsApp");
                                 tviLigacoes.Items.Add(tviLigWhatsAppBusiness);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ChamadasWhatsApp))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ChamadasWhatsApp);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
                                 }
                             }
 
@@ -312,9 +312,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviLigWhatsAppGB.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp_GB")} ({ligWhatsAppGB})", "Ico_RegistroLigacoesWhatsApp");
                                 tviLigacoes.Items.Add(tviLigWhatsAppGB);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ChamadasWhatsApp))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ChamadasWhatsApp);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
                                 }
                             }
 
@@ -327,9 +327,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviLigWhatsAppParallelSpace.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp_Parallel_Space")} ({ligWhatsAppParallelSpace})", "Ico_RegistroLigacoesWhatsApp");
                                 tviLigacoes.Items.Add(tviLigWhatsAppParallelSpace);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ChamadasWhatsApp))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ChamadasWhatsApp);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
                                 }
                             }
 
@@ -343,9 +343,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviLigacoesNaoIdentificadas.MouseDoubleClick += (s, e) => TviLigacoesNaoIdentificadas_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviLigacoesNaoIdentificadas.Header = new UCTreeViewItemEXC($"{Lang.Label("Nao_Identificadas")} ({ligNaoIdentificado})", "Ico_RegistroLigacoesDispositivo");
                                 tviLigacoes.Items.Add(tviLigacoesNaoIdentificadas);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ChamadasLogs))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesTelefone))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ChamadasLogs);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesTelefone);
                                 }
                             }
                         }
@@ -381,9 +381,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                     tviSMSCallLog.Header = new UCTreeViewItemEXC($"{Lang.Label("Tabela_de_Log")} ({countSmsTabelaLog})", "Ico_MensagensSMS");
                                     tviSMS.Items.Add(tviSMSCallLog);
 
-                                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_SMSLog))
+                                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.SMSTabelaLog))
                                     {
-                                        dispositivo.ItensDisponiveis.Add(DadosCelular.Android_SMSLog);
+                                        dispositivo.ItensDisponiveis.Add(DadosCelular.SMSTabelaLog);
                                     }
                                 }
                             }
@@ -398,9 +398,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviSMSNativas.Header = new UCTreeViewItemEXC($"{Lang.Label("Cartao_SIM")} ({countSmsNativas})", "Ico_MensagensSMS");
                                 tviSMS.Items.Add(tviSMSNativas);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_SMSNativas))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.SMSNativo))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_SMSNativas);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.SMSNativo);
                                 }
                             }
                         }
@@ -421,9 +421,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviSmsIMS.Header = new UCTreeViewItemEXC($"{Lang.Label("IMS_Service")} ({countSmsIMS})", "Ico_MensagensSMS");
                                 tviSMS.Items.Add(tviSmsIMS);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_SMSIMS))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.SMSIMS))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_SMSIMS);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.SMSIMS);
                                 }
                             }
                         }
@@ -464,9 +464,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviConversasNativas.Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({countConversasNativas}) ({countMessages} {Lang.Label("Mensagens")})", "Ico_ChatDispositivo");
                                 tviConversas.Items.Add(tviConversasNativas);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ConversasNativo))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensNativo))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ConversasNativo);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensNativo);
                                 }
                             }
 
@@ -483,9 +483,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 // Every WhatsApp variant records the single
                                 // Android_ConversasWhatsApp flag, so one flag covers all of them.
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ConversasWhatsApp))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ConversasWhatsApp);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
                                 }
                             }
 
@@ -502,9 +502,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviConversasWhatsBusiness.MouseDoubleClick += (s, e) => TviChatsWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo, null);
                                 tviConversasWhatsBusiness.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp_Businness")} ({countConversasWhatsBusiness}) ({countMessagesWhatsBusiness} {Lang.Label("Mensagens")})", "Ico_ChatWhatsApp");
                                 tviConversas.Items.Add(tviConversasWhatsBusiness);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ConversasWhatsApp))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ConversasWhatsApp);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
                                 }
                             }
 
@@ -519,9 +519,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviConversasWhatsGB.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp_GB")} ({countConversasWhatsGB}) ({countMessagesWhatsGB} {Lang.Label("Mensagens")})", "Ico_ChatWhatsApp");
                                 tviConversas.Items.Add(tviConversasWhatsGB);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ConversasWhatsApp))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ConversasWhatsApp);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
                                 }
                             }
 
@@ -536,9 +536,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviConversasWhatsParallelSpace.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp_Parallel_Space")} ({countConversasWhatsParallelSpace}) ({countMessagesWhatsParallelSpace} {Lang.Label("Mensagens")})", "Ico_ChatWhatsApp");
                                 tviConversas.Items.Add(tviConversasWhatsParallelSpace);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ConversasWhatsApp))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensWhatsApp))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ConversasWhatsApp);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
                                 }
                             }
 
@@ -554,9 +554,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviConversasInstagram.MouseDoubleClick += (s, e) => TviChatsInstagram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviConversasInstagram.Header = new UCTreeViewItemEXC(Lang.Label("Instagram") + " (" + countConversasInstagram + ")", "Ico_ChatInstagram");
                                 tviConversas.Items.Add(tviConversasInstagram);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ConversasInstagram))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensInstagram))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ConversasInstagram);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensInstagram);
                                 }
                             }
 
@@ -573,9 +573,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviConversasFbMessenger.Header = new UCTreeViewItemEXC($"{Lang.Label("Messenger")} ({countConversasFbMessenger})", "Ico_ChatMessenger");
                                 tviConversas.Items.Add(tviConversasFbMessenger);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ConversasFacebookMessenger))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensMessenger))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ConversasFacebookMessenger);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensMessenger);
                                 }
                             }
                         }
@@ -629,9 +629,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 }
                                 // The e-mail flag is recorded once whatever the number of
                                 // accounts.
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_Emails))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Email))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_Emails);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Email);
                                 }
                             }
 
@@ -739,9 +739,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviLocalizacoes.Header = new UCTreeViewItemEXC($"{Lang.Label("Localizacoes")} ({totalLocalizacoes})", "Ico_Localizacoes");
                                 tviDadosAnalisados.Items.Add(tviLocalizacoes);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_Localizacoes))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Localizacao))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_Localizacoes);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Localizacao);
                                 }
                             }
 
@@ -770,9 +770,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviCalendarios.Items.Add(tviCalendariosGoogle);
 
                                 // The flag is recorded as soon as there is at least one entry.
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_Calendarios))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Calendario))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_Calendarios);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Calendario);
                                 }
                             }
                         }
@@ -798,9 +798,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviNavNativa.Header = new UCTreeViewItemEXC($"{Lang.Label("Android")} ({countNavegacaoNativo})", "Ico_HiscoricoWeb");
                                 tviHistNavegacao.Items.Add(tviNavNativa);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_HistoricoNavegacao))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.HistoricoDeNavegacao))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_HistoricoNavegacao);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoDeNavegacao);
                                 }
                             }
 
@@ -813,9 +813,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviNavChrome.Header = new UCTreeViewItemEXC($"{Lang.Label("Chrome")} ({countNavegacaoChrome})", "Explorador_Chrome");
                                 tviHistNavegacao.Items.Add(tviNavChrome);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_HistoricoChrome))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.HistoricoChrome))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_HistoricoChrome);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoChrome);
                                 }
                             }
 
@@ -831,9 +831,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tvinavChromeSinc.Header = new UCTreeViewItemEXC($"{Lang.Label("Chrome")}:{Lang.Label("Sincronizado")} ({countNavegacaoChromeSinc})", "Explorador_Chrome");
                                 tviHistNavegacao.Items.Add(tvinavChromeSinc);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_HistoricoChrome))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.HistoricoChrome))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_HistoricoChrome);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoChrome);
                                 }
                             }
 
@@ -846,9 +846,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviNavGmail.Header = new UCTreeViewItemEXC($"{Lang.Label("Gmail")} ({countNavegacaoGmail})", "Ico_CapturaDeTelaEmails");
                                 tviHistNavegacao.Items.Add(tviNavGmail);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_HitoricoGMail))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.HistoricoGmail))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_HitoricoGMail);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoGmail);
                                 }
                             }
                         }
@@ -938,9 +938,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tvidadosWifi.MouseDoubleClick += (s, e) => tviWireless_MouseDoubleClick(s, e, eventoRequest, dispositivo, null);
                                 tviDadosAnalisados.Items.Add(tvidadosWifi);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_RedesWifi))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.RedesWireless))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_RedesWifi);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.RedesWireless);
                                 }
                             }
                         }
@@ -961,9 +961,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tvidadosUserAccount.MouseDoubleClick += (s, e) => tviContasDoUsuario_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviDadosAnalisados.Items.Add(tvidadosUserAccount);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ContasUsuario))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContasUsuario))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ContasUsuario);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ContasUsuario);
                                 }
                             }
                         }
@@ -990,9 +990,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviItenPesquisadoChrome.MouseDoubleClick += (s, e) => tviItensPesquisadosChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tvidadosItensPesquisados.Items.Add(tviItenPesquisadoChrome);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ItensPesquisados))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisados))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ItensPesquisados);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisados);
                                 }
                             }
 
@@ -1007,9 +1007,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviItenPesquisadoWebView.MouseDoubleClick += (s, e) => tviItensPesquisadosWebBrowser_MouseDoubleClick(s, e, eventoRequest, null, dispositivo);
                                 tvidadosItensPesquisados.Items.Add(tviItenPesquisadoWebView);
 
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ItensPesquisadosWebBrowser))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisadosNativo))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ItensPesquisadosWebBrowser);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosNativo);
                                 }
                             }
 
@@ -1021,9 +1021,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviItenPesquisadoPlayStore.Header = new UCTreeViewItemEXC($"{Lang.Label("Play_Store")} ({countItensPesPlayStore})", "Ico_HiscoricoWeb");
                                 tviItenPesquisadoPlayStore.MouseDoubleClick += (s, e) => tviItensPesquisadosPlayStore_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tvidadosItensPesquisados.Items.Add(tviItenPesquisadoPlayStore);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ItensPesquisados))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisados))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ItensPesquisados);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisados);
                                 }
                             }
 
@@ -1035,9 +1035,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviItenPesquisaodMaps.Header = new UCTreeViewItemEXC($"{Lang.Label("Google_Maps")} ({countItensPesMaps})", "Ico_HiscoricoWeb");
                                 tviItenPesquisaodMaps.MouseDoubleClick += (s, e) => tviItensPesquisadosMaps_MouseDoubleClick(s, e, eventoRequest, dispositivo, null);
                                 tvidadosItensPesquisados.Items.Add(tviItenPesquisaodMaps);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ItensPesquisados))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisados))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ItensPesquisados);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisados);
                                 }
                             }
 
@@ -1049,9 +1049,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviItemGmail.Header = new UCTreeViewItemEXC($"{Lang.Label("Gmail")} ({countPesGmail})", "Ico_HiscoricoWeb");
                                 tviItemGmail.MouseDoubleClick += (s, e) => tviItensPesquisadosGmail_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tvidadosItensPesquisados.Items.Add(tviItemGmail);
-                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Android_ItensPesquisados))
+                                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisados))
                                 {
-                                    dispositivo.ItensDisponiveis.Add(DadosCelular.Android_ItensPesquisados);
+                                    dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisados);
                                 }
                             }
                         }

@@ -52,11 +52,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviContatosGoogle.MouseDoubleClick += (s, e) => { tviContatosNativo_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviContatos.Items.Add(tviContatosGoogle);
 
-                    // This adds DadosCelular.EXCContatos, a different flag from the
-                    // DadosCelular.Contatos added for device contacts below.
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.EXCContatos))
+                    // This adds DadosCelular.ContatosNativo, a different flag from the
+                    // DadosCelular.ContatosTelefone added for device contacts below.
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosNativo))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.EXCContatos);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosNativo);
                     }
                 }
             }
@@ -78,9 +78,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviContatosDispositivo.MouseDoubleClick += (s, e) => { tviContatosDispositivo_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviContatos.Items.Add(tviContatosDispositivo);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Contatos))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosTelefone))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Contatos);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
                     }
                 }
             }
@@ -138,9 +138,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviContatosWhatsApp.MouseDoubleClick += (s, e) => { tviContatosWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                         tviContatos.Items.Add(tviContatosWhatsApp);
 
-                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Whatsapp))
+                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosWhatsApp))
                         {
-                            dispositivo.ItensDisponiveis.Add(DadosCelular.Whatsapp);
+                            dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
                         }
                     }
 
@@ -164,9 +164,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviContatosInstagram.MouseDoubleClick += (s, e) => { tviContatosInstagram_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviContatos.Items.Add(tviContatosInstagram);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Instagram))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosInstagram))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Instagram);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosInstagram);
                     }
                 }
             }
@@ -185,9 +185,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviContatosFacebook.MouseDoubleClick += (s, e) => { tviContatosFacebook_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviContatos.Items.Add(tviContatosFacebook);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Facebook))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosFacebook))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Facebook);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosFacebook);
                     }
                 }
             }
@@ -206,9 +206,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviContatosFacebookMessenger.MouseDoubleClick += (s, e) => { tviContatosFacebookMessenger_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviContatos.Items.Add(tviContatosFacebookMessenger);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Facebook_Messenger))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosFacebookMessenger))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Facebook_Messenger);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosFacebookMessenger);
                     }
                 }
             }
@@ -227,9 +227,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviContatosTelegram.MouseDoubleClick += (s, e) => { tviContatosTelegram_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviContatos.Items.Add(tviContatosTelegram);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Telegram))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContatosTelegram))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Telegram);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelegram);
                     }
                 }
             }
@@ -288,9 +288,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviLigacoesTelefone.Header = new UCTreeViewItemEXC($"{Lang.Label("Telefone")} ({qtdLigacoes})", "Ico_RegistroLigacoesDispositivo");
                     tviLigacoes.Items.Add(tviLigacoesTelefone);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.RegistroLigacoes))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesTelefone))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.RegistroLigacoes);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesTelefone);
                     }
                 }
             }
@@ -319,9 +319,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviLigacoes.Items.Add(tviLigacoesLogTable);
 
                     // LogTable and native calls set the same RegistroLigacoes flag.
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.RegistroLigacoes))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesTelefone))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.RegistroLigacoes);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesTelefone);
                     }
                 }
             }
@@ -352,9 +352,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             tviLigacoeWhatsApp.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({qtdLigacoes})", "Ico_RegistroLigacoesWhatsApp");
                             tviLigacoes.Items.Add(tviLigacoeWhatsApp);
 
-                            if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Ligacoes_Whatsapp))
+                            if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesWhatsApp))
                             {
-                                dispositivo.ItensDisponiveis.Add(DadosCelular.Ligacoes_Whatsapp);
+                                dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
                             }
                         }
                     }
@@ -384,9 +384,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviLigacoeFacebook.Header = new UCTreeViewItemEXC($"{Lang.Label("Facebook")} ({qtdLigacoes})", "Ico_RegistroLigacoesMessenger");
                         tviLigacoes.Items.Add(tviLigacoeFacebook);
 
-                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Ligacoes_Facebook))
+                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.LigacoesFacebook))
                         {
-                            dispositivo.ItensDisponiveis.Add(DadosCelular.Ligacoes_Facebook);
+                            dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesFacebook);
                         }
                     }
                 }
@@ -429,9 +429,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviSMSNativas.Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({qtdSMS})", "Ico_MensagensSMS");
                         tviSMS.Items.Add(tviSMSNativas);
 
-                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Mensagens_SMS))
+                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.SMSNativo))
                         {
-                            dispositivo.ItensDisponiveis.Add(DadosCelular.Mensagens_SMS);
+                            dispositivo.ItensDisponiveis.Add(DadosCelular.SMSNativo);
                         }
                     }
                 }
@@ -460,9 +460,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviSMSCallLog.Header = new UCTreeViewItemEXC($"{Lang.Label("Tabela_de_Log")} ({qtdSMS})", "Ico_MensagensSMS");
                         tviSMS.Items.Add(tviSMSCallLog);
 
-                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Log_SMS))
+                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.SMSTabelaLog))
                         {
-                            dispositivo.ItensDisponiveis.Add(DadosCelular.Log_SMS);
+                            dispositivo.ItensDisponiveis.Add(DadosCelular.SMSTabelaLog);
                         }
                     }
                 }
@@ -489,9 +489,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviSMSIMS.Header = new UCTreeViewItemEXC($"{Lang.Label("IMS_Service")} ({qtdSMS})", "Ico_MensagensSMS");
                         tviSMS.Items.Add(tviSMSIMS);
 
-                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.IMS_SMS))
+                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.SMSIMS))
                         {
-                            dispositivo.ItensDisponiveis.Add(DadosCelular.IMS_SMS);
+                            dispositivo.ItensDisponiveis.Add(DadosCelular.SMSIMS);
                         }
                     }
                 }
@@ -541,9 +541,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             tviChatsWhatsApp.Header = new UCTreeViewItemEXC($"{(Lang.Label("WhatsApp"))} ({qtdConversas}) ({qtdMensagensW} {Lang.Label("Mensagens")})", "Ico_ChatWhatsApp");
                             tviConversas.Items.Add(tviChatsWhatsApp);
 
-                            if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Conversas_Whatsapp))
+                            if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensWhatsApp))
                             {
-                                dispositivo.ItensDisponiveis.Add(DadosCelular.Conversas_Whatsapp);
+                                dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
                             }
                         }
                     }
@@ -576,9 +576,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviChatsFacebookMessenger.Header = new UCTreeViewItemEXC($"{Lang.Label("Messenger")} ({qtdConversas})", "Ico_ChatMessenger");
                         tviConversas.Items.Add(tviChatsFacebookMessenger);
 
-                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Conversas_Facebook_Messenger))
+                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensMessenger))
                         {
-                            dispositivo.ItensDisponiveis.Add(DadosCelular.Conversas_Facebook_Messenger);
+                            dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensMessenger);
                         }
                     }
                 }
@@ -611,9 +611,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviChatsTelegram.Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({qtdConversas})({qtdMensagensT})", "Ico_ChatTelegram");
                         tviConversas.Items.Add(tviChatsTelegram);
 
-                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Conversas_Telegram))
+                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensTelegram))
                         {
-                            dispositivo.ItensDisponiveis.Add(DadosCelular.Conversas_Telegram);
+                            dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensTelegram);
                         }
                     }
                 }
@@ -646,9 +646,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             tviChatsInstagram.Header = new UCTreeViewItemEXC(Lang.Label("Instagram") + " (" + qtdConversas.ToString() + ")", "Ico_ChatInstagram");
                             tviConversas.Items.Add(tviChatsInstagram);
 
-                            if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Conversas_Instagram))
+                            if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.MensagensInstagram))
                             {
-                                dispositivo.ItensDisponiveis.Add(DadosCelular.Conversas_Instagram);
+                                dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensInstagram);
                             }
                         }
                     }
@@ -717,9 +717,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviEmails.MouseDoubleClick += (s, e) => { TviEmailsGMail_MouseDoubleClick(s, e, eventoRequest, dispositivo, contaEmail, arquivo); };
                         tviEmail.Items.Add(tviEmails);
 
-                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.E_Mail))
+                        if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Email))
                         {
-                            dispositivo.ItensDisponiveis.Add(DadosCelular.E_Mail);
+                            dispositivo.ItensDisponiveis.Add(DadosCelular.Email);
                         }
                     }
                 }
@@ -839,9 +839,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 tviLocalizacoes.Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes") + " (" + totalLocalizacao.ToString() + ")", "Ico_Localizacoes");
                 tviDadosAnalisados.Items.Add(tviLocalizacoes);
 
-                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Localizacoes))
+                if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Localizacao))
                 {
-                    dispositivo.ItensDisponiveis.Add(DadosCelular.Localizacoes);
+                    dispositivo.ItensDisponiveis.Add(DadosCelular.Localizacao);
                 }
             }
 
@@ -905,9 +905,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Both Chrome sources set Historico_De_Pesquisas, while the native and Samsung
                     // browsers set Historico_De_Navegacao.
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Historico_De_Pesquisas))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.HistoricoChrome))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Historico_De_Pesquisas);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoChrome);
                     }
                 }
             }
@@ -926,9 +926,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviNavSincronizado.Header = new UCTreeViewItemEXC($"{Lang.Label("Chrome")}:{Lang.Label("Sincronizado")} ({qtdNavegadores})", "Explorador_Chrome");
                     tviNavegadores.Items.Add(tviNavSincronizado);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Historico_De_Pesquisas))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.HistoricoChrome))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Historico_De_Pesquisas);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoChrome);
                     }
                 }
             }
@@ -947,9 +947,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviNavNativo.Header = new UCTreeViewItemEXC($"{Lang.Label("Android")} ({qtdNavegadores})", "Ico_HiscoricoWeb");
                     tviNavegadores.Items.Add(tviNavNativo);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Historico_De_Navegacao))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.HistoricoDeNavegacao))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Historico_De_Navegacao);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoDeNavegacao);
                     }
                 }
             }
@@ -968,9 +968,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviNavSamsung.Header = new UCTreeViewItemEXC(Lang.Label("Samsung") + " (" + qtdNavegadores.ToString() + ")", "Ico_HiscoricoWeb");
                     tviNavegadores.Items.Add(tviNavSamsung);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Historico_De_Navegacao))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.HistoricoDeNavegacao))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Historico_De_Navegacao);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoDeNavegacao);
                     }
                 }
             }
@@ -1093,9 +1093,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviRedesWireless.Header = new UCTreeViewItemEXC($"{Lang.Label("Redes_Wireless")} ({qtdRedesWirelessDispositivo})", "Ico_RedesWifi");
                     tviDadosAnalisados.Items.Add(tviRedesWireless);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Redes_WiFi))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.RedesWireless))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Redes_WiFi);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.RedesWireless);
                     }
                 }
             }
@@ -1118,9 +1118,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     TviContasUsuario.MouseDoubleClick += (s, e) => { tviContasDoUsuario_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviDadosAnalisados.Items.Add(TviContasUsuario);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Contas_Do_Usuario))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ContasUsuario))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Contas_Do_Usuario);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ContasUsuario);
                     }
                 }
             }
@@ -1146,9 +1146,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviItensPesquisadosChrome.MouseDoubleClick += (s, e) => { tviItensPesquisadosChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviItensPesquisados.Items.Add(tviItensPesquisadosChrome);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Itens_Pesquisados))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisados))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Itens_Pesquisados);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisados);
                     }
                 }
             }
@@ -1170,9 +1170,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviItensPesquisadosMaps.MouseDoubleClick += (s, e) => { tviItensPesquisadosMaps_MouseDoubleClick(s, e, eventoRequest, dispositivo, arquivoBD); };
                     tviItensPesquisados.Items.Add(tviItensPesquisadosMaps);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Itens_Pesquisados))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisados))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Itens_Pesquisados);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisados);
                     }
                 }
             }
@@ -1198,9 +1198,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviItensPesquisadosWebBrowser.MouseDoubleClick += (s, e) => { tviItensPesquisadosWebBrowser_MouseDoubleClick(s, e, eventoRequest, arquivoBD, null); };
                     tviItensPesquisados.Items.Add(tviItensPesquisadosWebBrowser);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Itens_Pesquisados_WebBrowser))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisadosNativo))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Itens_Pesquisados_WebBrowser);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosNativo);
                     }
                 }
             }
@@ -1221,9 +1221,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviItensPesquisadosPlayStore.MouseDoubleClick += (s, e) => { tviItensPesquisadosPlayStore_MouseDoubleClick(s, e, eventoRequest, dispositivo); };
                     tviItensPesquisados.Items.Add(tviItensPesquisadosPlayStore);
 
-                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Itens_Pesquisados))
+                    if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.ItensPesquisados))
                     {
-                        dispositivo.ItensDisponiveis.Add(DadosCelular.Itens_Pesquisados);
+                        dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisados);
                     }
                 }
             }

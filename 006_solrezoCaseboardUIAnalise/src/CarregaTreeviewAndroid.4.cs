@@ -109,9 +109,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Locations is marked as available even when no image had coordinates. The Any check
             // keeps the list free of duplicates across repeated loads.
-            if (!dispositivo.ItensDisponiveis.Any(x => x == DadosCelular.Localizacoes))
+            if (!dispositivo.ItensDisponiveis.Any(x => x == DadosCelular.Localizacao))
             {
-                dispositivo.ItensDisponiveis.Add(DadosCelular.Localizacoes);
+                dispositivo.ItensDisponiveis.Add(DadosCelular.Localizacao);
             }
         }
 

@@ -49,9 +49,9 @@ public partial class CarregaTreeviewIphone
 					TviContatosTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
 				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem3);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseContatoTelefone))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosTelefone))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseContatoTelefone);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
 				}
 			}
 		}
@@ -165,9 +165,9 @@ public partial class CarregaTreeviewIphone
 				};
 				((HeaderedItemsControl)treeViewItem9).Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + ligacoesDispositivoContador + ")", "Ico_RegistroLigacoesDispositivo");
 				((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem9);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseLigacoesDispositivo))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesTelefone))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseLigacoesDispositivo);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesTelefone);
 				}
 			}
 			// CallLog is optional, so it is guarded with ContainsKey. The counts from every
@@ -188,9 +188,9 @@ public partial class CarregaTreeviewIphone
 					};
 					((HeaderedItemsControl)treeViewItem10).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num9 + ")", "Ico_RegistroLigacoesWhatsApp");
 					((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem10);
-					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseLigacoesWhatsApp))
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsApp))
 					{
-						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseLigacoesWhatsApp);
+						dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
 					}
 				}
 			}
@@ -210,9 +210,9 @@ public partial class CarregaTreeviewIphone
 					};
 					((HeaderedItemsControl)treeViewItem11).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + num10 + ")", "Ico_RegistroLigacoesWhatsApp");
 					((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem11);
-					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseLigacoesWhatsAppAudio))
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsAppAudio))
 					{
-						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseLigacoesWhatsAppAudio);
+						dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsAppAudio);
 					}
 				}
 			}
@@ -229,9 +229,9 @@ public partial class CarregaTreeviewIphone
 				};
 				((HeaderedItemsControl)treeViewItem12).Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + num11 + ")", "Ico_Facetime");
 				((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem12);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseLigacoesFaceTime))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesFaceTime))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseLigacoesFaceTime);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesFaceTime);
 				}
 			}
 			((HeaderedItemsControl)treeViewItem8).Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + num12 + ")", "Ico_RegistroLigacoes");
@@ -278,9 +278,9 @@ public partial class CarregaTreeviewIphone
 				};
 				((HeaderedItemsControl)treeViewItem15).Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({conversasWhatsAppContador})({mensagensWhatsAppContador})", "Ico_ChatWhatsApp");
 				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem15);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseWhatsAppChats))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensWhatsApp))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseWhatsAppChats);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
 				}
 			}
 		}
@@ -300,9 +300,9 @@ public partial class CarregaTreeviewIphone
 				};
 				((HeaderedItemsControl)treeViewItem16).Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({conversasInstagramContador})({conversasInstagramMensagensContador})", "Ico_ChatInstagram");
 				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem16);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseInstagramChats))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensInstagram))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseInstagramChats);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensInstagram);
 				}
 			}
 		}
@@ -322,9 +322,9 @@ public partial class CarregaTreeviewIphone
 				};
 				((HeaderedItemsControl)treeViewItem17).Header = new UCTreeViewItemEXC($"{Lang.Label("TikTok")} ({conversasTikTokContador})({mensagensTikTokContador})", "Ico_ChatInstagram");
 				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem17);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseTikTokChats))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensTikTok))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseTikTokChats);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensTikTok);
 				}
 			}
 		}
@@ -355,9 +355,9 @@ public partial class CarregaTreeviewIphone
 				((ItemsControl)treeViewItem18).Items.Add((object)treeViewItem19);
 				((HeaderedItemsControl)treeViewItem18).Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + num14 + ")", "Ico_MensagensSMS");
 				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem18);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseMensagensTodas))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.SMSNativo))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseMensagensTodas);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.SMSNativo);
 				}
 			}
 		}
@@ -406,9 +406,9 @@ public partial class CarregaTreeviewIphone
 				};
 				((HeaderedItemsControl)treeViewItem23).Header = new UCTreeViewItemEXC("Chrome (" + historicoChromeContador + ")", "Explorador_Chrome");
 				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem23);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseHistoricoChrome))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoChrome))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseHistoricoChrome);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoChrome);
 				}
 			}
 			if (historicoOperaMiniContador > 0)
@@ -421,9 +421,9 @@ public partial class CarregaTreeviewIphone
 				};
 				((HeaderedItemsControl)treeViewItem24).Header = new UCTreeViewItemEXC("Opera Mini (" + historicoOperaMiniContador + ")", "Explorador_OperaMini");
 				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem24);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseHistoricoOperaMini))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoOperaMini))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseHistoricoOperaMini);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoOperaMini);
 				}
 			}
 			if (historicoSafariContador > 0)
@@ -436,9 +436,9 @@ public partial class CarregaTreeviewIphone
 				};
 				((HeaderedItemsControl)treeViewItem25).Header = new UCTreeViewItemEXC("Safari (" + historicoSafariContador + ")", "Explorador_Safari");
 				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem25);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseHistoricoSafari))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoSafari))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseHistoricoSafari);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoSafari);
 				}
 			}
 			((HeaderedItemsControl)treeViewItem22).Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + num16 + ")", "Ico_HiscoricoWeb");
@@ -461,9 +461,9 @@ public partial class CarregaTreeviewIphone
 					tviItensPesquisadosNativo_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
 				((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem27);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseItensPesquisadosNativo))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosNativo))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseItensPesquisadosNativo);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosNativo);
 				}
 			}
 		}
@@ -481,9 +481,9 @@ public partial class CarregaTreeviewIphone
 				tviItensPesquisadosChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
 			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem28);
-			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseItensPesquisadosChrome))
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosGoogle))
 			{
-				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseItensPesquisadosChrome);
+				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosGoogle);
 			}
 		}
 		int itensPesquisadosSafariContador = IphoneBO.GetItensPesquisadosSafariContador(listaArquivosItensPesquisados);
@@ -497,9 +497,9 @@ public partial class CarregaTreeviewIphone
 				tviItensPesquisadosSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
 			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem29);
-			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseItensPesquisadosSafari))
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosSafari))
 			{
-				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseItensPesquisadosSafari);
+				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosSafari);
 			}
 		}
 		int itensPesquisadosOperaMiniContador = IphoneBO.GetItensPesquisadosOperaMiniContador(listaArquivosItensPesquisados);
@@ -513,9 +513,9 @@ public partial class CarregaTreeviewIphone
 				tviItensPesquisadosOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
 			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem30);
-			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseItensPesquisadosOperaMini))
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosOperaMini))
 			{
-				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseItensPesquisadosOperaMini);
+				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosOperaMini);
 			}
 		}
 		// The searches group is attached only when some search is counted.
@@ -553,9 +553,9 @@ public partial class CarregaTreeviewIphone
 						tviLocaisGPSNativos_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
 					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem32);
-					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
-						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
 					}
 				}
 			}
@@ -577,9 +577,9 @@ public partial class CarregaTreeviewIphone
 						tviLocaisAppleMapsNativos_MouseDoubleClick(s, e, eventoRequest, arquivoAppleMaps);
 					};
 					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem33);
-					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
-						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
 					}
 				}
 			}
@@ -602,9 +602,9 @@ public partial class CarregaTreeviewIphone
 						tviLocaisGPSUber_MouseDoubleClick(s, e, eventoRequest, list2);
 					};
 					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem34);
-					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
-						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
 					}
 				}
 			}
@@ -621,9 +621,9 @@ public partial class CarregaTreeviewIphone
 						tviLocaisGPSWaze_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
 					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem35);
-					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
-						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
 					}
 				}
 			}
@@ -647,9 +647,9 @@ public partial class CarregaTreeviewIphone
 						tviLocaisGPSWhatsApp_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
 					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem36);
-					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGPSNativo))
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
-						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGPSNativo);
+						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
 					}
 				}
 			}
@@ -721,9 +721,9 @@ public partial class CarregaTreeviewIphone
 			}
 			((HeaderedItemsControl)treeViewItem38).Header = new UCTreeViewItemEXC(Lang.Label("Calendario") + " (" + calendarioQuantidade + ")", "Ico_Calendario");
 			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem38);
-			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseCalendario))
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Calendario))
 			{
-				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseCalendario);
+				dispositivo.ItensDisponiveis.Add(DadosCelular.Calendario);
 			}
 		}
 		if (dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"] != null)
@@ -740,9 +740,9 @@ public partial class CarregaTreeviewIphone
 					TviGravacoes_MouseDoubleClick(s, e, eventoRequest, arquivoGravacoes);
 				};
 				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem40);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseGravacoes))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Gravacoes))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseGravacoes);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.Gravacoes);
 				}
 			}
 		}
@@ -768,9 +768,9 @@ public partial class CarregaTreeviewIphone
 					tviRedesWireless_MouseDoubleClick(s, e, eventoRequest, list3);
 				};
 				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem41);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseRedesWireless))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.RedesWireless))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseRedesWireless);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.RedesWireless);
 				}
 			}
 		}
@@ -792,9 +792,9 @@ public partial class CarregaTreeviewIphone
 					tviNotas_MouseDoubleClick(s, e, eventoRequest, arquivosNotas);
 				};
 				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem42);
-				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseNotas))
+				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Notas))
 				{
-					dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseNotas);
+					dispositivo.ItensDisponiveis.Add(DadosCelular.Notas);
 				}
 			}
 		}
@@ -816,9 +816,9 @@ public partial class CarregaTreeviewIphone
 					};
 					((HeaderedItemsControl)treeViewItem43).Header = new UCTreeViewItemEXC(Lang.Label("Atividades") + " (" + atividadesContador + ")", "Ico_Atividades");
 					((ItemsControl)treeViewItem).Items.Add((object)treeViewItem43);
-					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseAtividades))
+					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Atividades))
 					{
-						dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseAtividades);
+						dispositivo.ItensDisponiveis.Add(DadosCelular.Atividades);
 					}
 				}
 			}
@@ -845,9 +845,9 @@ public partial class CarregaTreeviewIphone
 			};
 			((HeaderedItemsControl)treeViewItem44).Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
 			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem44);
-			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.AnaliseContasUsuario))
+			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContasUsuario))
 			{
-				dispositivo.ItensDisponiveis.Add(DadosCelular.AnaliseContasUsuario);
+				dispositivo.ItensDisponiveis.Add(DadosCelular.ContasUsuario);
 			}
 		}
 		return treeViewItem;

@@ -354,7 +354,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // case, rather than from ListaArquivosDados.
             var listaArqHistory = dispositivo.ListaArquivos.Where(arq => arq.Name.ToLower().StartsWith("history")).ToList();
 
-            if (dados == DadosCelular.ItensPesquisadosChrome)
+            if (dados == DadosCelular.ItensPesquisadosGoogle)
                 return IphoneBO.GetItensPesquisadosChromeContador(listaArqHistory);
 
             if (dados == DadosCelular.ItensPesquisadosSafari)

@@ -25,8 +25,6 @@ namespace _solrezo.Caseboard.UI.Analise
     /// </summary>
     public partial class EnviarDados : ChromelessWindow
     {
-        private ItemPadrao ItemPadrao { get; set; }
-
         #region Ligacoes
         
         private void CriarLigacaoGravacaoDispositivo(Gravacao gravacao, LigacaoModelo ligacaoModelo, Entidade entidadeDispositivo, ObservableCollection<FileInfo> listaArquivos)

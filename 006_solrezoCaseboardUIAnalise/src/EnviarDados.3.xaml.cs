@@ -24,13 +24,13 @@ namespace _solrezo.Caseboard.UI.Analise
             // repeatedly for the same or different data types is harmless.
             switch (dados)
             {
-                case DadosCelular.Contatos:
+                case DadosCelular.ContatosTelefone:
                     AlternarDisponibilidadeDoItem(0, 0);
                     break;
-                case DadosCelular.Chamadas:
+                case DadosCelular.LigacoesTelefone:
                     AlternarDisponibilidadeDoItem(0, 1);
                     break;
-                case DadosCelular.MensagensSMS:
+                case DadosCelular.SMSNativo:
                     AlternarDisponibilidadeDoItem(0, 3);
                     break;
                 case DadosCelular.MensagensMMS:
@@ -39,7 +39,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case DadosCelular.MensagensNotificacao:
                     AlternarDisponibilidadeDoItem(0, 4);
                     break;
-                case DadosCelular.MensagensWhatsAppSingle:
+                case DadosCelular.MensagensWhatsApp:
                     AlternarDisponibilidadeDoItem(1, 0);
                     break;
                 // This shares item (1, 0) with MensagensWhatsAppSingle, so either type enables the
@@ -97,7 +97,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case DadosCelular.CallLog:
                     AlternarDisponibilidadeDoItem(7);
                     break;
-                case DadosCelular.Navegadores:
+                case DadosCelular.HistoricoDeNavegacao:
                     AlternarDisponibilidadeDoItem(14, 0);
                     break;
                 // This one data type enables two separate entries, under parents 2 and 14.
@@ -111,7 +111,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case DadosCelular.NavegadoresCombinedWithURLs:
                     AlternarDisponibilidadeDoItem(14, 3);
                     break;
-                case DadosCelular.RedesWiFi:
+                case DadosCelular.RedesWireless:
                     AlternarDisponibilidadeDoItem(9, 0);
                     break;
                 case DadosCelular.RedesWiFiCombinedGeo:

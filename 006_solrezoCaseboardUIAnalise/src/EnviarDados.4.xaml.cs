@@ -41,13 +41,13 @@ namespace _solrezo.Caseboard.UI.Analise
             // and ticking the box are handled separately.
             tvitemRegistroLigacoes.MouseLeftButtonUp += TvItem_Selected;
 
-            CriarTreeViewItemDados(Lang.Label("Dispositivo"), "Ico_RegistroLigacoesDispositivo", DadosCelular.Ligacao, tvitemRegistroLigacoes);
+            CriarTreeViewItemDados(Lang.Label("Dispositivo"), "Ico_RegistroLigacoesDispositivo", DadosCelular.LigacoesTelefone, tvitemRegistroLigacoes);
             // Video and audio WhatsApp calls are separate data kinds that share one icon. They
             // stay two nodes so each can be sent on its own.
-            CriarTreeViewItemDados(Lang.Label("WhatsApp"), "Ico_RegistroLigacoesWhatsApp", DadosCelular.WhatsApp_Video, tvitemRegistroLigacoes);
-            CriarTreeViewItemDados(Lang.Label("WhatsAppAudio"), "Ico_RegistroLigacoesWhatsApp", DadosCelular.WhatsApp_Audio, tvitemRegistroLigacoes);
-            CriarTreeViewItemDados(Lang.Label("FaceTime"), "Ico_Facetime", DadosCelular.FaceTime, tvitemRegistroLigacoes);
-            CriarTreeViewItemDados(Lang.Label("Facebook"), "Ico_RegistroLigacoesMessenger", DadosCelular.Facebook_Chamada, tvitemRegistroLigacoes);
+            CriarTreeViewItemDados(Lang.Label("WhatsApp"), "Ico_RegistroLigacoesWhatsApp", DadosCelular.LigacoesWhatsApp, tvitemRegistroLigacoes);
+            CriarTreeViewItemDados(Lang.Label("WhatsAppAudio"), "Ico_RegistroLigacoesWhatsApp", DadosCelular.LigacoesWhatsAppAudio, tvitemRegistroLigacoes);
+            CriarTreeViewItemDados(Lang.Label("FaceTime"), "Ico_Facetime", DadosCelular.LigacoesFaceTime, tvitemRegistroLigacoes);
+            CriarTreeViewItemDados(Lang.Label("Facebook"), "Ico_RegistroLigacoesMessenger", DadosCelular.LigacoesFacebook, tvitemRegistroLigacoes);
 
             tvItensParaEnviar.Items.Add(tvitemRegistroLigacoes);
             #endregion
@@ -64,15 +64,15 @@ namespace _solrezo.Caseboard.UI.Analise
             ((UCTreeViewItemDadosCheckBox)tvitemContatos.Header).ckItem.Unchecked += CkItemPai_Checked;
             tvitemContatos.MouseLeftButtonUp += TvItem_Selected;
 
-            CriarTreeViewItemDados(Lang.Label("Nativo"), "Ico_ContatosDispositivo", DadosCelular.Contatos_Android, tvitemContatos);
-            CriarTreeViewItemDados(Lang.Label("WhatsApp"), "Ico_ContatosWhatsApp", DadosCelular.Contatos_WhatsApp, tvitemContatos);
+            CriarTreeViewItemDados(Lang.Label("Nativo"), "Ico_ContatosDispositivo", DadosCelular.ContatosTelefone, tvitemContatos);
+            CriarTreeViewItemDados(Lang.Label("WhatsApp"), "Ico_ContatosWhatsApp", DadosCelular.ContatosWhatsApp, tvitemContatos);
             // Snapchat reuses the WhatsApp contacts icon; the data kind passed decides what is
             // sent, not the icon.
-            CriarTreeViewItemDados(Lang.Label("Snapchat"), "Ico_ContatosWhatsApp", DadosCelular.Contatos_Snapchat, tvitemContatos);
-            CriarTreeViewItemDados(Lang.Label("Facebook"), "Ico_ContatosFacebook", DadosCelular.Facebook_Contato, tvitemContatos);
-            CriarTreeViewItemDados(Lang.Label("Facebook_Messenger"), "Ico_ContatosMessenger", DadosCelular.Facebook_Messenger_Contato, tvitemContatos);
-            CriarTreeViewItemDados(Lang.Label("Instagram"), "Ico_ContatosInstagram", DadosCelular.Instagram, tvitemContatos);
-            CriarTreeViewItemDados(Lang.Label("Telegram"), "Ico_ContatosTelegram", DadosCelular.Telegram, tvitemContatos);
+            CriarTreeViewItemDados(Lang.Label("Snapchat"), "Ico_ContatosWhatsApp", DadosCelular.ContatosSnapchat, tvitemContatos);
+            CriarTreeViewItemDados(Lang.Label("Facebook"), "Ico_ContatosFacebook", DadosCelular.ContatosFacebook, tvitemContatos);
+            CriarTreeViewItemDados(Lang.Label("Facebook_Messenger"), "Ico_ContatosMessenger", DadosCelular.ContatosFacebookMessenger, tvitemContatos);
+            CriarTreeViewItemDados(Lang.Label("Instagram"), "Ico_ContatosInstagram", DadosCelular.ContatosInstagram, tvitemContatos);
+            CriarTreeViewItemDados(Lang.Label("Telegram"), "Ico_ContatosTelegram", DadosCelular.ContatosTelegram, tvitemContatos);
 
             tvItensParaEnviar.Items.Add(tvitemContatos);
 
@@ -89,8 +89,8 @@ namespace _solrezo.Caseboard.UI.Analise
             ((UCTreeViewItemDadosCheckBox)tvitemConversasGrupos.Header).ckItem.Unchecked += CkItemPai_Checked;
             tvitemConversasGrupos.MouseLeftButtonUp += TvItem_Selected;
 
-            CriarTreeViewItemDados(Lang.Label("WhatsApp"), "Ico_Chat_Grupo", DadosCelular.WhatsApp_Grupo, tvitemConversasGrupos);
-            CriarTreeViewItemDados(Lang.Label("Instagram"), "Ico_ChatInstagram", DadosCelular.Instagram_Grupo, tvitemConversasGrupos);
+            CriarTreeViewItemDados(Lang.Label("WhatsApp"), "Ico_Chat_Grupo", DadosCelular.GruposDeConversaWhatsApp, tvitemConversasGrupos);
+            CriarTreeViewItemDados(Lang.Label("Instagram"), "Ico_ChatInstagram", DadosCelular.GruposDeConversaInstagram, tvitemConversasGrupos);
 
             tvItensParaEnviar.Items.Add(tvitemConversasGrupos);
 
@@ -107,10 +107,10 @@ namespace _solrezo.Caseboard.UI.Analise
             ((UCTreeViewItemDadosCheckBox)tvitemSMS.Header).ckItem.Unchecked += CkItemPai_Checked;
             tvitemSMS.MouseLeftButtonUp += TvItem_Selected;
 
-            CriarTreeViewItemDados(Lang.Label("Nativo"), "Ico_MensagensSMS", DadosCelular.SMS, tvitemSMS);
+            CriarTreeViewItemDados(Lang.Label("Nativo"), "Ico_MensagensSMS", DadosCelular.SMSNativo, tvitemSMS);
             // All three SMS sources share one icon and differ only in the data kind passed.
-            CriarTreeViewItemDados(Lang.Label("Tabela_de_Log"), "Ico_MensagensSMS", DadosCelular.TableLog, tvitemSMS);
-            CriarTreeViewItemDados(Lang.Label("IMS_Service"), "Ico_MensagensSMS", DadosCelular.IMS_Service, tvitemSMS);
+            CriarTreeViewItemDados(Lang.Label("Tabela_de_Log"), "Ico_MensagensSMS", DadosCelular.SMSTabelaLog, tvitemSMS);
+            CriarTreeViewItemDados(Lang.Label("IMS_Service"), "Ico_MensagensSMS", DadosCelular.SMSIMS, tvitemSMS);
 
             tvItensParaEnviar.Items.Add(tvitemSMS);
 
@@ -128,8 +128,8 @@ namespace _solrezo.Caseboard.UI.Analise
             tvitemGPS.MouseLeftButtonUp += TvItem_Selected;
 
             // GPS data is offered from two sources: image data and stored locations.
-            CriarTreeViewItemDados(Lang.Label("Imagens"), "Ico_LocalizacoesGPS", DadosCelular.Imagem, tvitemGPS);
-            CriarTreeViewItemDados(Lang.Label("Localizacao"), "Ico_LocalizacoesGPS", DadosCelular.LocationStorage, tvitemGPS);
+            CriarTreeViewItemDados(Lang.Label("Imagens"), "Ico_LocalizacoesGPS", DadosCelular.Localizacao, tvitemGPS);
+            CriarTreeViewItemDados(Lang.Label("Localizacao"), "Ico_LocalizacoesGPS", DadosCelular.LocalizacaoGPS, tvitemGPS);
 
             tvItensParaEnviar.Items.Add(tvitemGPS);
 
@@ -354,13 +354,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Single-source categories have no parent node. They are created directly under the
             // tree root by passing tvItensParaEnviar as the parent.
-            CriarTreeViewItemDados(Lang.Label("Gravacoes"), "Ico_Gravacoes", DadosCelular.Gravacao, tvItensParaEnviar);
+            CriarTreeViewItemDados(Lang.Label("Gravacoes"), "Ico_Gravacoes", DadosCelular.Gravacoes, tvItensParaEnviar);
 
             #endregion
 
             #region Redes Wireless
 
-            CriarTreeViewItemDados(Lang.Label("Redes_Wireless"), "Ico_RedesWifi", DadosCelular.RedesWifi, tvItensParaEnviar);
+            CriarTreeViewItemDados(Lang.Label("Redes_Wireless"), "Ico_RedesWifi", DadosCelular.RedesWireless, tvItensParaEnviar);
 
             #endregion
 
@@ -374,11 +374,11 @@ namespace _solrezo.Caseboard.UI.Analise
             ((UCTreeViewItemDadosCheckBox)tvitemSearchs.Header).ckItem.Unchecked += CkItemPai_Checked;
             tvitemSearchs.MouseLeftButtonUp += TvItem_Selected;
 
-            CriarTreeViewItemDados(Lang.Label("Nativo_Android"), "Ico_HiscoricoWeb", DadosCelular.Android_History, tvitemSearchs);
+            CriarTreeViewItemDados(Lang.Label("Nativo_Android"), "Ico_HiscoricoWeb", DadosCelular.HistoricoDeNavegacao, tvitemSearchs);
             // Browser names are literal strings, not Lang labels, so they are not translated.
-            CriarTreeViewItemDados("Chrome", "Explorador_Chrome", DadosCelular.Google_History, tvitemSearchs);
-            CriarTreeViewItemDados("Opera Mini", "Explorador_OperaMini", DadosCelular.OperaMini_History, tvitemSearchs);
-            CriarTreeViewItemDados("Safari", "Explorador_Safari", DadosCelular.Safari_History, tvitemSearchs);
+            CriarTreeViewItemDados("Chrome", "Explorador_Chrome", DadosCelular.HistoricoChrome, tvitemSearchs);
+            CriarTreeViewItemDados("Opera Mini", "Explorador_OperaMini", DadosCelular.HistoricoOperaMini, tvitemSearchs);
+            CriarTreeViewItemDados("Safari", "Explorador_Safari", DadosCelular.HistoricoSafari, tvitemSearchs);
 
 
             tvItensParaEnviar.Items.Add(tvitemSearchs);
@@ -395,12 +395,12 @@ namespace _solrezo.Caseboard.UI.Analise
             ((UCTreeViewItemDadosCheckBox)tvitemitensPesquisados.Header).ckItem.Unchecked += CkItemPai_Checked;
             tvitemitensPesquisados.MouseLeftButtonUp += TvItem_Selected;
 
-            CriarTreeViewItemDados(Lang.Label("Nativo"), "Celular_Line", DadosCelular.Android_Search, tvitemitensPesquisados);
+            CriarTreeViewItemDados(Lang.Label("Nativo"), "Celular_Line", DadosCelular.ItensPesquisadosNativo, tvitemitensPesquisados);
             // Search sources mirror the history sources above but use their own data kinds.
             // Choosing a browser's history does not include its searches.
-            CriarTreeViewItemDados("Google", "Explorador_Chrome", DadosCelular.Google_Search, tvitemitensPesquisados);
-            CriarTreeViewItemDados("Opera Mini", "Explorador_OperaMini", DadosCelular.OperaMini_Search, tvitemitensPesquisados);
-            CriarTreeViewItemDados("Safari", "Explorador_Safari", DadosCelular.Safari_Search, tvitemitensPesquisados);
+            CriarTreeViewItemDados("Google", "Explorador_Chrome", DadosCelular.ItensPesquisadosGoogle, tvitemitensPesquisados);
+            CriarTreeViewItemDados("Opera Mini", "Explorador_OperaMini", DadosCelular.ItensPesquisadosOperaMini, tvitemitensPesquisados);
+            CriarTreeViewItemDados("Safari", "Explorador_Safari", DadosCelular.ItensPesquisadosSafari, tvitemitensPesquisados);
 
             tvItensParaEnviar.Items.Add(tvitemitensPesquisados);
 
@@ -414,12 +414,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             #region Atividades
 
-            CriarTreeViewItemDados(Lang.Label("Atividades"), "Ico_Atividades", DadosCelular.Atividade, tvItensParaEnviar);
+            CriarTreeViewItemDados(Lang.Label("Atividades"), "Ico_Atividades", DadosCelular.Atividades, tvItensParaEnviar);
 
             #endregion
 
             #region Contas
-            CriarTreeViewItemDados(Lang.Label("Contas_de_Usuario"), "Ico_ContasDoUsuario", DadosCelular.Contas, tvItensParaEnviar);
+            CriarTreeViewItemDados(Lang.Label("Contas_de_Usuario"), "Ico_ContasDoUsuario", DadosCelular.ContasUsuario, tvItensParaEnviar);
 
             #endregion
 
@@ -434,11 +434,11 @@ namespace _solrezo.Caseboard.UI.Analise
             ((UCTreeViewItemDadosCheckBox)tvitemChat.Header).ckItem.Unchecked += CkItemPai_Checked;
             tvitemChat.MouseLeftButtonUp += TvItem_Selected;
 
-            CriarTreeViewItemDados(Lang.Label("Instagram"), "Ico_ChatInstagram", DadosCelular.Instagram_Mensagem, tvitemChat);
-            CriarTreeViewItemDados(Lang.Label("WhatsApp"), "Ico_ChatWhatsApp", DadosCelular.WhatsApp, tvitemChat);
-            CriarTreeViewItemDados(Lang.Label("Facebook_Messenger"), "Ico_ChatMessenger", DadosCelular.Facebook_Messenger_Mensagem, tvitemChat);
+            CriarTreeViewItemDados(Lang.Label("Instagram"), "Ico_ChatInstagram", DadosCelular.MensagensInstagram, tvitemChat);
+            CriarTreeViewItemDados(Lang.Label("WhatsApp"), "Ico_ChatWhatsApp", DadosCelular.MensagensWhatsApp, tvitemChat);
+            CriarTreeViewItemDados(Lang.Label("Facebook_Messenger"), "Ico_ChatMessenger", DadosCelular.MensagensMessenger, tvitemChat);
             // TikTok reuses the Messenger chat icon.
-            CriarTreeViewItemDados(Lang.Label("TikTok"), "Ico_ChatMessenger", DadosCelular.TikTok_Mensagem, tvitemChat);
+            CriarTreeViewItemDados(Lang.Label("TikTok"), "Ico_ChatMessenger", DadosCelular.MensagensTikTok, tvitemChat);
 
             tvItensParaEnviar.Items.Add(tvitemChat);
 

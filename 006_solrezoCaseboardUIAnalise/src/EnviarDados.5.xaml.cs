@@ -32,25 +32,25 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (dadosCelular)
             {
-                case DadosCelular.Chamadas:
-                case DadosCelular.Atendidas:
-                case DadosCelular.NaoAtendidas:
-                case DadosCelular.Recebidas:
-                case DadosCelular.Efetuadas:
+                case DadosCelular.LigacoesTelefone:
+                case DadosCelular.LigacoesWhatsApp:
+                case DadosCelular.LigacoesFaceTime:
+                case DadosCelular.LigacoesWhatsAppAudio:
+                case DadosCelular.LigacoesFacebook:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroChamadaTelefonica();
                     break;
 
-                case DadosCelular.Mensagens:
+                case DadosCelular.MensagensNativo:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroMensagens();
                     break;
 
-                case DadosCelular.MensagensSMSRecebidas:
-                case DadosCelular.MensagensSMSEnviadas:
-                case DadosCelular.MensagensSMSRascunho:
+                case DadosCelular.SMSNativo:
+                case DadosCelular.SMSTabelaLog:
+                case DadosCelular.SMSIMS:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroSMS();
                     break;
 
-                case DadosCelular.GPS:
+                case DadosCelular.LocalizacaoGPS:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroGPS();
                     break;
 
@@ -58,16 +58,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroGravacoes();
                     break;
 
-                case DadosCelular.RedesWifi:
+                case DadosCelular.RedesWireless:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroRedesWifi();
                     break;
 
-                case DadosCelular.Historico:
+                case DadosCelular.HistoricoDeNavegacao:
                 case DadosCelular.HistoricoChrome:
                 case DadosCelular.HistoricoFirefox:
                 case DadosCelular.HistoricoInternetExplorer:
                 case DadosCelular.HistoricoSafari:
-                case DadosCelular.HistoricoOpera:
+                case DadosCelular.HistoricoOperaMini:
                 case DadosCelular.HistoricoUCBrowser:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroHistoricoNavegacao();
                     break;
@@ -76,10 +76,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroNotas();
                     break;
 
-                case DadosCelular.MensagensApp:
-                case DadosCelular.MensagensAppRecebida:
-                case DadosCelular.MensagensAppEnviada:
-                case DadosCelular.MensagensAppRascunho:
+                case DadosCelular.MensagensWhatsApp:
+                case DadosCelular.MensagensInstagram:
+                case DadosCelular.MensagensMessenger:
+                case DadosCelular.MensagensTikTok:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroMensagensWhatsApp(null);
                     break;
 

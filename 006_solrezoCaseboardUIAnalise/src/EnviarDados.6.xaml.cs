@@ -204,7 +204,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                             break;
 
-                        case DadosCelular.LigacoesFacetime:
+                        case DadosCelular.LigacoesFaceTime:
                             itemSelecionado = Lang.Label("Ligacoes_do_FaceTime");
                             if (dispositivo.Tipo == "IPhone")
                             {

@@ -171,19 +171,19 @@ namespace _solrezo.Caseboard.UI.Analise
                         #region 0, 1, 2, 3, 4 - Chamadas
                         // All call sources share one handler, which receives the category so it
                         // can tell the sources apart.
-                        case DadosCelular.Chamadas:
-                        case DadosCelular.ChamadasCallLogDat:
-                        case DadosCelular.ChamadasWhatsApp:
-                        case DadosCelular.ChamadasViber:
-                        case DadosCelular.TelecomphoneDB:
+                        case DadosCelular.LigacoesTelefone:
+                        case DadosCelular.LigacoesFaceTime:
+                        case DadosCelular.LigacoesWhatsApp:
+                        case DadosCelular.LigacoesWhatsAppAudio:
+                        case DadosCelular.LigacoesFacebook:
                             this.GetLigacoesTelefoneDosDispositivos(dadoSelecionado);
                             break;
                         #endregion
 
                         #region 6, 11 - Contatos Nativo/CallLogdat  
 
-                        case DadosCelular.Contatos:
-                        case DadosCelular.ContatosCallLogDat:
+                        case DadosCelular.ContatosTelefone:
+                        case DadosCelular.ContatosNativo:
                             this.GetContatosNativo();
                             break;
 
@@ -215,7 +215,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 10 - Contatos SnapChat
 
-                        case DadosCelular.ContatosSnapChat:
+                        case DadosCelular.ContatosSnapchat:
                             this.GetContatosSnapChat();
                             break;
 
@@ -223,7 +223,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 8 - Contatos Facebook
 
-                        case DadosCelular.ContatosMessenger:
+                        case DadosCelular.ContatosFacebook:
                             this.GetContatosFacebook();
                             break;
 
@@ -231,7 +231,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 9 - Contatos Facebook Messenger
 
-                        case DadosCelular.ContatosFaceChats:
+                        case DadosCelular.ContatosFacebookMessenger:
                             this.GetContatosFacebookMessenger();
                             break;
                         #endregion
@@ -270,7 +270,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 14 - Grupos de WhatsApp
 
-                        case DadosCelular.Grupos:
+                        case DadosCelular.GruposDeConversaWhatsApp:
                             this.GetGruposDoWhatsAppDosDispositivos();
                             break;
 
@@ -278,7 +278,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 15 - Chats do Instagram
 
-                        case DadosCelular.Chats:
+                        case DadosCelular.GruposDeConversaInstagram:
                             this.GetConversasInstagramDosDispositivos(ListaEntidades, ListaLigacoes);
                             break;
 
@@ -288,9 +288,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // SMS, Snapchat and Kik messages use the same extraction, keyed by the
                         // category passed in.
-                        case DadosCelular.MensagensSMS:
-                        case DadosCelular.MensagensSnapchat:
-                        case DadosCelular.MensagensKik:
+                        case DadosCelular.SMSNativo:
+                        case DadosCelular.SMSTabelaLog:
+                        case DadosCelular.SMSIMS:
                             this.GetMensagensSMS(ListaEntidades, ListaLigacoes, dadoSelecionado);
                             break;
 
@@ -298,7 +298,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 19 - E-mails
 
-                        case DadosCelular.Emails:
+                        case DadosCelular.Email:
                             GetEmailsDoDispositivo(ListaEntidades, ListaLigacoes);
                             break;
 
@@ -306,7 +306,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 20 - Localizações
 
-                        case DadosCelular.Localizacoes:
+                        case DadosCelular.Localizacao:
                             this.GetLocalizacoesDoDispositivo();
                             break;
 
@@ -314,7 +314,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 21 - GPS
 
-                        case DadosCelular.LocalizacoesGPS:
+                        case DadosCelular.LocalizacaoGPS:
                             this.GetLocalizacoesDoDispositivoGPS(ListaEntidades, ListaLigacoes);
                             break;
 
@@ -338,7 +338,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         #region 37 - Conexões Wireless
 
-                        case DadosCelular.ConexoesWireless:
+                        case DadosCelular.RedesWireless:
                             this.GetRedesWirelessDoDispositivo(ListaEntidades, ListaLigacoes);
                             break;
 
@@ -347,10 +347,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         #region 28, 29, 30, 31 - Histórico de Navegação
                         // The four browsers share one history routine, which is told the browser
                         // through the category.
-                        case DadosCelular.HistoricoNavegacaoChrome:
-                        case DadosCelular.HistoricoNavegacaoFirefox:
-                        case DadosCelular.HistoricoNavegacaoOpera:
-                        case DadosCelular.HistoricoNavegacaoSamsungNetBrowser:
+                        case DadosCelular.HistoricoChrome:
+                        case DadosCelular.HistoricoSafari:
+                        case DadosCelular.HistoricoOperaMini:
+                        case DadosCelular.HistoricoDeNavegacao:
                             this.GetHistoricoNavegacao(ListaEntidades, ListaLigacoes, dadoSelecionado);
                             break;
 
@@ -361,10 +361,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         // The search-history sources share one routine, which is given the
                         // category.
                         case DadosCelular.ItensPesquisados:
-                        case DadosCelular.ItensPesquisadosFirefox:
-                        case DadosCelular.ItensPesquisadosOpera:
-                        case DadosCelular.ItensPesquisadosSamsungBrowser:
-                        case DadosCelular.ItensPesquisadosUC:
+                        case DadosCelular.ItensPesquisadosSafari:
+                        case DadosCelular.ItensPesquisadosOperaMini:
+                        case DadosCelular.ItensPesquisadosNativo:
+                        case DadosCelular.ItensPesquisadosGoogle:
                             this.GetItensPesquisados(dadoSelecionado);
                             break;
 

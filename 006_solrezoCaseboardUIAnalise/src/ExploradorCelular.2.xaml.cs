@@ -166,7 +166,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ucProgressBar.SetLabel(Lang.Label("Recuperando_contatos_do_dispositivo_Android_P0", dispositivo.NomeInvestigado));
                     }));
 
-                    _solrezo.Caseboard.BLL.AnaliseAndroid.GetContatos(dispositivo);                   
+                    AnaliseAndroid.GetContatos(dispositivo);                   
                 }
 
                 Application.Current.Dispatcher.Invoke(new Action(() =>
