@@ -2,7 +2,7 @@ using _solrezo.UTILS;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using MathNet.Numerics;
@@ -89,7 +89,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeUsuarioEstaLogado())
                     return;
 
-                var explorer = new ExploradorCaseboard(Ferramenta.AnaliseEstatistica, true, true) { TituloJanela = Lang.Label("Abrir"), Owner = this };
+                var explorer = new ExploradorCaseboard(Ferramenta.GraficoModelo, true, true) { TituloJanela = Lang.Label("Abrir"), Owner = this };
 
                 explorer.Owner = this;
                 if (explorer.ShowDialog() != true)
@@ -99,7 +99,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (explorer.ArquivoSelecionado == null)
                     return;
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                 {
                     // The reference is set before decrypting. If decrypting or parsing throws, the
                     // window still points at the chosen record, and a later database save
@@ -148,7 +148,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // The two false flags open the explorer in save mode, unlike the open call,
                     // which passes true for both.
-                    var explorer = new ExploradorCaseboard(Ferramenta.AnaliseEstatistica, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
+                    var explorer = new ExploradorCaseboard(Ferramenta.GraficoModelo, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
 
                     if (explorer.ShowDialog() != true)
                         return;
@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Segmentation goes through ConexaoServidorAnalise, a different connection
                     // from the chart insert. If it fails, the chart record already exists and the
                     // error is only shown.
-                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.AnaliseEstatistica, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.GraficoModelo, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                     CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
                 }
                 else
@@ -233,7 +233,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Config.Largura = Grafico.ActualWidth;
                 }
 
-                var explorer = new ExploradorCaseboard(Ferramenta.AnaliseEstatistica, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
+                var explorer = new ExploradorCaseboard(Ferramenta.GraficoModelo, false, false) { TituloJanela = Lang.Label("Salvar"), Owner = this };
 
                 if (explorer.ShowDialog() != true)
                     return;
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ArquivoBancoDeDadosModelo.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDadosModelo, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
-                ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.AnaliseEstatistica, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.GraficoModelo, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                 CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
             }
             catch (Exception ex)
@@ -282,8 +282,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // The wait cursor is disposed even when the rebuild throws, so the normal cursor
                 // comes back before the message is shown.
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.Barra, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.Colunas, false);
             }
             catch (Exception)
             {
@@ -303,8 +303,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
                 // BarraHorizontal backs the bars button, while the columns button uses Barra.
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.BarraHorizontal, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.Barras, false);
             }
             catch (Exception)
             {
@@ -321,7 +321,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Pizza, false);
             }
             catch (Exception)
@@ -339,8 +339,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.PizzaOca, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.Rosca, false);
             }
             catch (Exception)
             {
@@ -357,8 +357,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.Linha, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.Linhas, false);
             }
             catch (Exception)
             {
@@ -375,7 +375,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Curvas, false);
             }
             catch (Exception)
@@ -393,8 +393,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.Degrau, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.Degraus, false);
             }
             catch (Exception)
             {
@@ -411,8 +411,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.Area, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.AreaLinha, false);
             }
             catch (Exception)
             {
@@ -429,7 +429,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.AreaCurva, false);
             }
             catch (Exception)
@@ -447,7 +447,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.AreaDegrau, false);
             }
             catch (Exception)
@@ -465,8 +465,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.ColunaEmpilhada, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.ColunasEmpilhadas, false);
 
             }
             catch (Exception)
@@ -484,8 +484,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.BarraEmpilhada, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.BarrasEmpilhadas, false);
             }
             catch (Exception)
             {
@@ -502,8 +502,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.AreaEmpilhada, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.AreasEmpilhadas, false);
             }
             catch (Exception)
             {
@@ -520,7 +520,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Piramide, false);
             }
             catch (Exception)
@@ -538,7 +538,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Funil, false);
             }
             catch (Exception)
@@ -556,7 +556,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Grafico))
                     RemontarGrafico(grafico, TiposGraficos.Dispersao, false);
             }
             catch (Exception)
@@ -574,8 +574,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.ColunaEmpilhada100, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.ColunasEmpilhadas100, false);
             }
             catch (Exception)
             {
@@ -592,8 +592,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.BarraEmpilhada100, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.BarrasEmpilhadas100, false);
             }
             catch (Exception)
             {
@@ -610,8 +610,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 SfChart grafico = GraficoSelecionado.grdPrincipal.LocalizaChild<SfChart>();
 
-                using (new WaitCursor())
-                    RemontarGrafico(grafico, TiposGraficos.AreaEmpilhada100, false);
+                using (new WaitCursor(TipoCursor.Grafico))
+                    RemontarGrafico(grafico, TiposGraficos.AreasEmpilhadas100, false);
             }
             catch (Exception)
             {

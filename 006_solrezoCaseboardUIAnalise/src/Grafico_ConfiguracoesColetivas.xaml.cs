@@ -11,7 +11,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
+using static _solrezo.Caseboard.Entities.Grafico;
 using Syncfusion.UI.Xaml.Charts;
 using Syncfusion.Windows.Tools.Controls;
 
@@ -300,15 +300,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 switch (posicao)
                 {
-                    case GraficoPosicaoMarcaDaguaVertical.Embaixo:
+                    case GraficoPosicaoMarcaDaguaVertical.Acima:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Top;
                         break;
 
-                    case GraficoPosicaoMarcaDaguaVertical.Meio:
+                    case GraficoPosicaoMarcaDaguaVertical.Centro:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Center;
                         break;
 
-                    case GraficoPosicaoMarcaDaguaVertical.Topo:
+                    case GraficoPosicaoMarcaDaguaVertical.Abaixo:
                         grafico.Watermark.VerticalAlignment = VerticalAlignment.Bottom;
                         break;
                 }
@@ -452,23 +452,23 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (posicao)
                     {
-                        case GraficoPosicaoLegenda.Topo:
+                        case GraficoPosicaoLegenda.Acima:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Top;                            
                             break;
 
-                        case GraficoPosicaoLegenda.Embaixo:
+                        case GraficoPosicaoLegenda.Abaixo:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Bottom;
                             break;
 
-                        case GraficoPosicaoLegenda.Esquerdo:
+                        case GraficoPosicaoLegenda.Direita:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Right;
                             break;
 
-                        case GraficoPosicaoLegenda.Direito:
+                        case GraficoPosicaoLegenda.Esquerda:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Left;
                             break;
 
-                        case GraficoPosicaoLegenda.Nenhum:
+                        case GraficoPosicaoLegenda.Flutuante:
                             ((ChartLegend)Grafico.Legend).DockPosition = ChartDock.Floating;
                             break;
                     }
@@ -596,6 +596,91 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
+        /// The axis check boxes: each one sets its option in every chart's settings and on its axis.
+        /// </summary>
+        private void CkEixoXVisivel_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoXVisivel = marcado;
+                Grafico.PrimaryAxis.Visibility = marcado ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        private void CkEixoXInverter_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoXRotuloInvertido = marcado;
+                Grafico.PrimaryAxis.IsInversed = marcado;
+            }
+        }
+
+        private void CkEixoXBarradeRolagem_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoXRolagem = marcado;
+                Grafico.PrimaryAxis.EnableScrollBar = marcado;
+                Grafico.PrimaryAxis.EnableTouchMode = false;
+            }
+        }
+
+        private void CkEixoXLinhasVisiveis_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoXExibirLinhas = marcado;
+                Grafico.PrimaryAxis.ShowGridLines = marcado;
+            }
+        }
+
+        private void CkEixoYVisivel_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoYVisivel = marcado;
+                Grafico.SecondaryAxis.Visibility = marcado ? Visibility.Visible : Visibility.Collapsed;
+            }
+        }
+
+        private void CkEixoYInverter_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoYRotuloInvertido = marcado;
+                ((ChartAxis)Grafico.SecondaryAxis).IsInversed = marcado;
+            }
+        }
+
+        private void CkEixoYBarradeRolagem_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoYRolagem = marcado;
+                ((ChartAxisBase2D)Grafico.SecondaryAxis).EnableScrollBar = marcado;
+                ((ChartAxisBase2D)Grafico.SecondaryAxis).EnableTouchMode = false;
+            }
+        }
+
+        private void CkEixoYLinhasVisiveis_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            foreach (SfChart Grafico in ListaGraficos)
+            {
+                ((ConfiguracoesGrafico)Grafico.Tag).EixoYExibirLinhas = marcado;
+                ((ChartAxis)Grafico.SecondaryAxis).ShowGridLines = marcado;
+            }
+        }
+
+        /// <summary>
         /// An empty description is ignored and the axis keeps its last title.
         /// </summary>
         private void TbEixoXDescricao_TextChanged(object sender, TextChangedEventArgs e)
@@ -715,22 +800,22 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Values not listed leave the axis unchanged, though the setting is still stored.
                 switch (cfgGrafico.EixoXRotuloPosicao)
                 {
-                    case GraficoPosicaoVertical.Topo:
+                    case GraficoPosicaoVertical.AcimaInterno:
                         ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = true;
                         ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Inside;
                         break;
 
-                    case GraficoPosicaoVertical.TopoInterno:
+                    case GraficoPosicaoVertical.AcimaExterno:
                         ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = true;
                         ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Outside;
                         break;
 
-                    case GraficoPosicaoVertical.Embaixo:
+                    case GraficoPosicaoVertical.AbaixoInterno:
                         ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = false;
                         ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Inside;
                         break;
 
-                    case GraficoPosicaoVertical.EmbaixoInterno:
+                    case GraficoPosicaoVertical.AbaixoExterno:
                         ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = false;
                         ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Outside;
                         break;
