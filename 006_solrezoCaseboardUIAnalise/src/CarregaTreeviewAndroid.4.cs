@@ -137,7 +137,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The working cursor set here is put back to the arrow in the finally block,
                 // whether the load succeeds or fails.
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 
@@ -187,7 +187,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 
@@ -230,7 +230,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 
@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 
@@ -315,7 +315,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 
@@ -355,7 +355,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 
@@ -396,7 +396,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 
@@ -440,7 +440,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 
@@ -520,7 +520,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Trabalhando);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var tvi = (TreeViewItem)sender;
 

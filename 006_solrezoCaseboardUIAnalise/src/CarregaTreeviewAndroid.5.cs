@@ -22,7 +22,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 
                 // The object only has to be created for the wait cursor to appear. The finally
                 // block returns the cursor to an arrow.
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 // The cast assumes the handler is wired only to TreeViewItem nodes; any other
                 // sender throws and is reported through the catch below.
@@ -82,7 +82,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);
@@ -124,7 +124,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);
@@ -162,7 +162,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);
@@ -203,7 +203,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);
@@ -243,7 +243,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);
@@ -283,7 +283,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);
@@ -321,7 +321,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);
@@ -359,7 +359,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);
@@ -397,7 +397,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
 
-                WaitCursor waitCursor = new WaitCursor(TipoCursor.Processando);
+                WaitCursor waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 System.Windows.Controls.TreeViewItem tvi = (System.Windows.Controls.TreeViewItem)sender;
                 string nomeNodo = Validacoes.GetNomeTabView(tvi, eventoRequest.Dispositivo);

@@ -33,7 +33,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 tabItem.Name = nomeTabItem;
                 // Only files of the database type are taken from the request's full file list. An
                 // empty result still opens a tab with an empty grid.
-                var lstMyBatch = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.BancoDados, eventoRequest.ListaArquivos);
+                var lstMyBatch = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.BancoDeDados, eventoRequest.ListaArquivos);
                 // The header carries the count of the filtered list. That count is taken once here
                 // and is not updated if the list changes later.
                 tabItem.Header = Validacoes.GetHeaderTabView(TreeViewItem, lstMyBatch.Count(), eventoRequest.Evidencia);

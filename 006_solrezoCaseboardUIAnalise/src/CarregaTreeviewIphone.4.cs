@@ -32,7 +32,7 @@ public partial class CarregaTreeviewIphone
                 // to one double-click.
                 if (!((TreeViewItem)sender).IsSelected)
                     return;
-                WaitCursor cursor_active = new WaitCursor(TipoCursor.Padrao);
+                WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 TreeViewItem item = (TreeViewItem)sender;
                 string tabItemName = Validacoes.GetNomeTabView(item, eventoRequest.Dispositivo);
 
@@ -118,7 +118,7 @@ public partial class CarregaTreeviewIphone
             try
             {
 
-                WaitCursor cursor_active = new WaitCursor(TipoCursor.CPU);
+                WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 TreeViewItem item = (TreeViewItem)sender;
                 string tabItemName = Validacoes.GetNomeTabView(item, eventoRequest.Dispositivo);
 
@@ -162,7 +162,7 @@ public partial class CarregaTreeviewIphone
             try
             {
 
-                WaitCursor cursor_active = new WaitCursor(TipoCursor.CPU);
+                WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 TreeViewItem item = (TreeViewItem)sender;
                 string tabItemName = Validacoes.GetNomeTabView(item, eventoRequest.Dispositivo);
 
@@ -203,7 +203,7 @@ public partial class CarregaTreeviewIphone
             try
             {
 
-                WaitCursor cursor_active = new WaitCursor(TipoCursor.CPU);
+                WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 TreeViewItem item = (TreeViewItem)sender;
                 string tabItemName = Validacoes.GetNomeTabView(item, eventoRequest.Dispositivo);
 
@@ -242,7 +242,7 @@ public partial class CarregaTreeviewIphone
             try
             {
 
-                WaitCursor cursor_active = new WaitCursor(TipoCursor.CPU);
+                WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 TreeViewItem item = (TreeViewItem)sender;
                 string tabItemName = Validacoes.GetNomeTabView(item, eventoRequest.Dispositivo);
 
@@ -282,7 +282,7 @@ public partial class CarregaTreeviewIphone
             try
             {
 
-                WaitCursor cursor_active = new WaitCursor(TipoCursor.CPU);
+                WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 TreeViewItem item = (TreeViewItem)sender;
                 string tabItemName = Validacoes.GetNomeTabView(item, eventoRequest.Dispositivo);
 
@@ -323,7 +323,7 @@ public partial class CarregaTreeviewIphone
             try
             {
 
-                WaitCursor cursor_active = new WaitCursor(TipoCursor.CPU);
+                WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 TreeViewItem item = (TreeViewItem)sender;
                 string tabItemName = Validacoes.GetNomeTabView(item, eventoRequest.Dispositivo);
 
@@ -380,7 +380,7 @@ public partial class CarregaTreeviewIphone
             {
                 // The using block disposes the wait cursor on every exit, including when an
                 // exception leaves early.
-                using (WaitCursor cursor_active = new WaitCursor(TipoCursor.Padrao))
+                using (WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
 
                     TreeViewItem item = (TreeViewItem)sender;
@@ -417,7 +417,7 @@ public partial class CarregaTreeviewIphone
         {
             try
             {
-                using (WaitCursor cursor_active = new WaitCursor(TipoCursor.Padrao))
+                using (WaitCursor cursor_active = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
 
                     TreeViewItem item = (TreeViewItem)sender;

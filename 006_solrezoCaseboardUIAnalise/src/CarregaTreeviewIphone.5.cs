@@ -18,7 +18,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var cursor = new WaitCursor(TipoCursor.Wait))
+                using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
 
                     // Each handler opens at most one tab per node: the tab name comes from the
@@ -57,7 +57,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var cursor = new WaitCursor(TipoCursor.WaitArrow))
+                using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     var treeSelecionado = (TreeViewItem)sender;
                     var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);
@@ -103,7 +103,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var cursor = new WaitCursor(TipoCursor.WaitArrow))
+                using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     var treeSelecionado = (TreeViewItem)sender;
                     var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);
@@ -138,7 +138,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var cursor = new WaitCursor(TipoCursor.WaitArrow))
+                using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     var treeSelecionado = (TreeViewItem)sender;
                     var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);
@@ -171,7 +171,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var cursor = new WaitCursor(TipoCursor.WaitArrow))
+                using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     var treeSelecionado = (TreeViewItem)sender;
                     var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);
@@ -203,7 +203,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var cursor = new WaitCursor(TipoCursor.WaitArrow))
+                using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     var treeSelecionado = (TreeViewItem)sender;
                     var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);
@@ -232,7 +232,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var cursor = new WaitCursor(TipoCursor.WaitArrow))
+                using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     var treeSelecionado = (TreeViewItem)sender;
                     var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);
@@ -267,7 +267,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // This WaitCursor is created and never disposed. The finally block below is what
                 // puts the pointer back.
-                new WaitCursor(TipoCursor.WaitArrow);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
                 var treeSelecionado = (TreeViewItem)sender;
                 var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);
@@ -356,7 +356,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private static void TviArquivosImagens_MouseDoubleClick(object sender, MouseButtonEventArgs e, EventoRequesicao eventoRequest)
         {
-            using (var cursor = new WaitCursor(TipoCursor.WaitArrow))
+            using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
             {
                 var treeSelecionado = (TreeViewItem)sender;
                 var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);
@@ -385,7 +385,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var cursor = new WaitCursor(TipoCursor.WaitArrow))
+                using (var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     var treeSelecionado = (TreeViewItem)sender;
                     var tabHeader = Validacoes.GetNomeTabView(treeSelecionado, eventoRequest.Dispositivo);

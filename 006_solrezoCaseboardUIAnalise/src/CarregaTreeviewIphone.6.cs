@@ -39,7 +39,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     TabItemExt newTable = new TabItemExt();
                     newTable.Name = nomeTabItem;
 
-                    var listaGrid = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.Musica, eventoRequest.ListaArquivos);
+                    var listaGrid = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.Audio, eventoRequest.ListaArquivos);
 
                     // The header takes the count of the filtered list, so it shows how many rows
                     // the grid will hold, including zero.
@@ -71,7 +71,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     TabItemExt newTable = new TabItemExt();
                     newTable.Name = nomeTabItem;
-                    var listaGrid = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.BancoDados, eventoRequest.ListaArquivos);
+                    var listaGrid = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.BancoDeDados, eventoRequest.ListaArquivos);
 
                     newTable.Header = Validacoes.GetHeaderTabView(tvi, listaGrid.Count(), eventoRequest.Evidencia);
 

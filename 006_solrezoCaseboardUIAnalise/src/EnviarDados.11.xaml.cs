@@ -213,7 +213,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // photo.
             if (System.IO.File.Exists(jItem["FotoPerfilPath"]?.ToString()))
             {
-                file = ArquivoHelper.GetArquivoPathString(jItem["FotoPerfilPath"]?.ToString(), TipoObjeto.Nulo);
+                file = ArquivoHelper.GetArquivoPathString(jItem["FotoPerfilPath"]?.ToString(), TipoObjeto.Entidade);
             }
 
             int i = 0;

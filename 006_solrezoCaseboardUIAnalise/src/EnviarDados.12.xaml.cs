@@ -162,7 +162,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // file whose name includes conversa.Imagem is taken.
                 var fileInfo = dispositivo.ListaArquivos.FirstOrDefault(x => x.Name.Contains(conversa.Imagem));
                 if (fileInfo != null)
-                    entidade.ImagemExibicao= ArquivoHelper.GetArquivoPathString(fileInfo.FullName, TipoObjeto.Imagem);
+                    entidade.ImagemExibicao= ArquivoHelper.GetArquivoPathString(fileInfo.FullName, TipoObjeto.Entidade);
             }
             return entidade;
         }
@@ -206,7 +206,7 @@ namespace _solrezo.Caseboard.UI.Analise
             Arquivo arq = null;
             if (!String.IsNullOrEmpty(mensagem.Midia))
             {
-                arq = ArquivoHelper.GetArquivoPathString(mensagem.Midia, TipoObjeto.LigacaoArquivo);
+                arq = ArquivoHelper.GetArquivoPathString(mensagem.Midia, TipoObjeto.Ligacao);
             }
             res += CriarAtributoLigacao(jAtributos, texto, ligacaoPadrao, ligacaoModelo, "Texto");
             // The date is written as dd/MM/yyyy HH:mm:ss. For example, 5 March 2021 at 14:07:09
@@ -325,7 +325,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 SetAtributoPadraoEntidades(jAtributos, Lang.Label("WhatsApp"), "Origem");
                 if (!string.IsNullOrEmpty(participant.CaminhoFoto))
-                    entidade.ImagemExibicao = ArquivoHelper.GetArquivoPathString(participant.CaminhoFoto, TipoObjeto.Imagem);
+                    entidade.ImagemExibicao = ArquivoHelper.GetArquivoPathString(participant.CaminhoFoto, TipoObjeto.Entidade);
 
                 SetHashDiscriminadoresEntidade(jAtributos, entidade.EntidadeModelo);
                 entidade.SetJAtributos(jAtributos, true);

@@ -374,7 +374,7 @@ namespace _solrezo.Caseboard.UI.Analise
                var imagemGrupo = dispositivo.ListaArquivos.FirstOrDefault(x => x.Name.Contains(item.Imagem));
                 // The image is only used as the display picture when the matched file is
                 // classified as a photo.
-                if(imagemGrupo != null && TiposArquivosExploradorCelulares.Fotos == ExploradorCelularesHelper.GetTipoArquivo(imagemGrupo))
+                if(imagemGrupo != null && TiposArquivosExploradorCelulares.Imagem == ExploradorCelularesHelper.GetTipoArquivo(imagemGrupo))
                 {
                     entidade.ImagemExibicao = ArquivoHelper.GetArquivoPathString(imagemGrupo.FullName, TipoObjeto.Entidade);
                 }
@@ -433,7 +433,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 entidade.SetJAtributos(atributosEntidadeJson, true);
 
                 var imagemGrupo = dispositivo.ListaArquivos.FirstOrDefault(x => x.Name.Contains(item.Imagem));
-                if (imagemGrupo != null && TiposArquivosExploradorCelulares.Fotos == ExploradorCelularesHelper.GetTipoArquivo(imagemGrupo))
+                if (imagemGrupo != null && TiposArquivosExploradorCelulares.Imagem == ExploradorCelularesHelper.GetTipoArquivo(imagemGrupo))
                 {
                     entidade.ImagemExibicao = ArquivoHelper.GetArquivoPathString(imagemGrupo.FullName, TipoObjeto.Entidade);
                 }

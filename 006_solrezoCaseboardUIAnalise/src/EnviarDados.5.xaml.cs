@@ -137,13 +137,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             switch (FerramentaEnviar)
             {
-                case Ferramenta.AnaliseVinculos:
+                case Ferramenta.AnaliseDeVinculos:
                     // Analysis windows are owned by this window's owner and shown modelessly. The
                     // set dialogs are owned by this window and shown modally.
                     AnaliseDeVinculos analise = new AnaliseDeVinculos(ListaEntidades, ListaLigacoes) { Owner = this.Owner };                    
                     analise.Show();
                     break;
-                case Ferramenta.Conjunto:
+                case Ferramenta.Conjuntos:
                     // IdBanco 0 marks an object that has not yet been saved to the database.
                     var ent = ListaEntidades.Where(ent => ent.IdBanco == 0).ToList();
                     var lig = ListaLigacoes.Where(lig=> lig.IdBanco == 0).ToList();
@@ -173,7 +173,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (!App.VerificaSeUsuarioEstaLogado())
                                 return;
 
-                            var janela = new Checkin(ent, lig, Ferramenta.ExploradorDeCelulares, null, false) { Owner = this };
+                            var janela = new Checkin(ent, lig, Ferramenta.ExploradorCelular, null, false) { Owner = this };
                             janela.ShowDialog();
                             foreach (var ligacao in ListaLigacoes)
                             {

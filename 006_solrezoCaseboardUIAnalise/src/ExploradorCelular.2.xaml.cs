@@ -200,7 +200,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     ucProgressBar.SetLabel(Lang.Label("Recuperando_arquivos_do_dispositivo_Iphone_P0", dispositivo.NomeInvestigado));
                 }));
-                dispositivo.ListaArquivosDados = GetArquivosPrincipaisDispositivo(dispositivo.ListaArquivos, DispositivosMoveis.Iphone);
+                dispositivo.ListaArquivosDados = GetArquivosPrincipaisDispositivo(dispositivo.ListaArquivos, DispositivosMoveis.IPhone);
                 EventoRequesicao request = null;
                 Application.Current.Dispatcher.Invoke(new Action(() =>
                 {
@@ -294,7 +294,7 @@ namespace _solrezo.Caseboard.UI.Analise
             caminhoArquivo.Multiselect = false;
             if (caminhoArquivo.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                using (new WaitCursor(TipoCursor.Cursor_Espera_30_segundos))
+                using (new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     var fileName = caminhoArquivo.FileName;                    
                     var fileJson = File.ReadAllText(fileName);
@@ -317,7 +317,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ucProgressBar.Visibility = Visibility.Collapsed;
                     });
 
-                    var cursor = new WaitCursor(TipoCursor.Cursor_Personalizado_5);
+                    var cursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                     // The token is checked only before the task starts. It does not stop a rebuild
                     // that is already running.
                     await Task.Run(() => IniciarProcessoDeMontagemDoAmbienteDeAnalise(), containersToken);

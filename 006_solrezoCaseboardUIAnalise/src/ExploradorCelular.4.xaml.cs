@@ -30,7 +30,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             Dictionary<string, Dictionary<string, List<FileInfo>>> resultado = new Dictionary<string, Dictionary<string, List<FileInfo>>>();
             #region Apple
-            if (tipo == DispositivosMoveis.Iphone)
+            if (tipo == DispositivosMoveis.IPhone)
             {
                 // In the Apple branch each labelled source is a one-element list built with
                 // FirstOrDefault. When the file is absent, that element is null rather than the

@@ -170,7 +170,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 arquivoExibicao.NomeArquivoCompleto = fileInfo.FullName;
                 arquivoExibicao.NomeArquivo = fileInfo.Name;
                 arquivoExibicao.Extensao = fileInfo.Extension;
-                arquivoExibicao.TipoObjeto = TipoObjeto.Imagem;
+                arquivoExibicao.TipoObjeto = TipoObjeto.Entidade;
                 entidade.ImagemExibicao = arquivoExibicao;
 
                 //Gerando a hash de discriminadores baseada na Entidade criada.

@@ -44,7 +44,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(_solrezo.Caseboard.Entities.TipoCursor.Loading))
+                using (new WaitCursor(_solrezo.Caseboard.Entities.TipoCursor.PesquisaExploradorCelular))
                 {
                     // Both lists are scrolled back to the top before the content is swapped, so a
                     // new chat does not open at the old scroll position.

@@ -33,7 +33,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Wait))
+                using (new WaitCursor(TipoCursor.PesquisaExploradorCelular))
                 {
                     // Scrolls the list back to its top before the new conversation's messages
                     // replace the current items.

@@ -92,7 +92,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The wait cursor covers the whole rebuild and is restored when the using block
                 // ends, even after an exception.
-                using (new WaitCursor(_solrezo.Caseboard.Entities.TipoCursor.Processar))
+                using (new WaitCursor(_solrezo.Caseboard.Entities.TipoCursor.PesquisaExploradorCelular))
                 {
                     scrlMessages.ScrollToTop();
                     // The "as" cast yields null for anything that is not a conversation, such as

@@ -159,7 +159,7 @@ namespace _solrezo.Caseboard.UI.Analise
       {
          try
          {
-            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporaisEDiariosPer, true))
+            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais, true))
                return;
 
             if (tvEvidencias.Items.Count == 0)
@@ -174,7 +174,7 @@ namespace _solrezo.Caseboard.UI.Analise
                return;
             }
 
-            Window form = new EnviarDados(GetDispositivos(), Ferramenta.PadroesTemporaisEDiariosPer);
+            Window form = new EnviarDados(GetDispositivos(), Ferramenta.PadroesTemporais);
             form.Owner = this;
             form.ShowDialog();
          }
