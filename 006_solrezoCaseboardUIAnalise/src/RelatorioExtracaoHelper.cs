@@ -43,7 +43,7 @@ namespace _solrezo.Caseboard.UI.Analise
             return contactsXml;
         }
 
-        internal static XElement GetElementoPorTipo(IEnumerable<XElement> elementos, string tipo)
+        internal static XElement GetElementoPorTipo(this IEnumerable<XElement> elementos, string tipo)
         {
             return elementos.FirstOrDefault(x => x.Attribute("type")?.Value == tipo);
 
@@ -61,7 +61,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
 
-        internal static int GetContagemItemPorFonteXml(XElement element, string item)
+        internal static int GetContagemItemPorFonteXml(this XElement element, string item)
         {
             return element.Elements().Count(x => x.Elements().FirstOrDefault(z => z.Attribute("name").Value == "Source")?.Value == item);
         }
@@ -71,7 +71,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // with 3 and 2 entries give 5.
             return elementos.SelectMany(x => x.Elements().Where(z => z.Attribute("name").Value == item)).Sum(x => x.Elements().Count());
         }
-        internal static int GetContagemItemPorFonteVazioXml(XElement element)
+        internal static int GetContagemItemPorFonteVazioXml(this XElement element)
         {
             // Counts items whose Source field has no child elements; an item with no Source field
             // is not counted.
