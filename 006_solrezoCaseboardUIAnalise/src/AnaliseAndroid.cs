@@ -754,7 +754,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // In report mode the chat source is whatever fonte names; the file argument is
                 // used only in raw-data mode.
-                return MontarChatsRelatorioXml(dispositivo, fonte: fonte, dataInicio: dataInicio, dataFim: dataFim);
+                return MontarChatsRelatorioXml(dispositivo, tipo: fonte, dataInicio: dataInicio, dataFim: dataFim);
             }
 
             return AndroidBO.GetConversasWhatsApp(dispositivo, arquivo, dataInicio, dataFim);

@@ -69,7 +69,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
             };
             // The discriminator hash is computed after all attributes are written and before
             // SetJAtributos. Duplicate checks compare HashDiscriminadores, so attributes added
@@ -144,7 +144,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
             };
             AtributoHelper.SetHashDiscriminadores(jattributos, helperParametros);
             entidade.SetJAtributos(jattributos);
@@ -169,7 +169,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var entidadeDispositivo = CriarEntidadeTelefoneInvestigado(dispositivo.NomeInvestigado);
             // The phone entity goes into the local list first, so e-mail entities added later are
             // checked against it too.
-            EntidadeHelper.AdicionarEntidadeNaLista(entidades, entidadeDispositivo);
+            EntidadeHelper.AdicionarEntidadeNaLista(entidades, entidadeDispositivo, dispositivo.NomeInvestigado);
 
             foreach (var email in listaEmails)
             {
@@ -239,7 +239,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
             };
             AtributoHelper.SetHashDiscriminadores(jattributos, helperParametros);
             entidade.SetJAtributos(jattributos);
@@ -320,7 +320,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = ligacaoModelo.Nome,
-                AtributosDiscriminadores = ligacao.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = LigacaoHelper.GetAtributosDiscriminadores(ligacao)
             };
             // The link's discriminator hash is computed from its own attributes, using the link
             // model's name.
@@ -347,7 +347,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
             };
             AtributoHelper.SetHashDiscriminadores(jattributos, helperParametros);
             entidade.SetJAtributos(jattributos);

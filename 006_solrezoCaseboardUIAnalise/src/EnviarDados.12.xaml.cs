@@ -31,7 +31,7 @@ namespace _solrezo.Caseboard.UI.Analise
     /// <summary>
     /// Interaction logic for EnviarDados.xaml
     /// </summary>
-    public partial class EnviarDados : ChromelessWindow
+    public partial class EnviarDados : Syncfusion.Windows.Shared.ChromelessWindow
     {
         #region CHAT
 

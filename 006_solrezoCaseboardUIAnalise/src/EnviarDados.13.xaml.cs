@@ -13,7 +13,6 @@ using System.Linq;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.Entities.Analise;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

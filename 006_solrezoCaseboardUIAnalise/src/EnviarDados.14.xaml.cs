@@ -24,7 +24,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 AtributoHelperSetParametros parametrosSetAtributo = new AtributoHelperSetParametros
                 {
-                    AtributosDiscriminadores = entidade.GetAtributosDiscriminadores(),
+                    AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade),
                     GerarHash = false,
                     NomeObjeto = entidade.EntidadeModelo.Nome
                 };
@@ -390,7 +390,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 AtributoHelperSetParametros parametrosSetAtributo = new AtributoHelperSetParametros()
                 {
-                    AtributosDiscriminadores = entidade.GetAtributosDiscriminadores(),
+                    AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade),
                     GerarHash = false,
                     NomeObjeto = entidade.EntidadeModelo.Nome
                 };
@@ -453,7 +453,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     RetornarComoString = true,
                     NomeObjeto = entidadeModelo.Nome,
-                    AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                    AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosGetAtributo);

@@ -21,7 +21,7 @@ using System.Net.NetworkInformation;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
-    public partial class ExploradorCelular : ChromelessWindow
+    public partial class ExploradorCelular : Syncfusion.Windows.Shared.ChromelessWindow
     {
         private void btnSalvarComo_Executed(object sender, ExecutedRoutedEventArgs e)
         {

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Analise;
 using _solrezo.UTILS;
 using Microsoft.VisualBasic;
 using Syncfusion.Windows.Shared;

@@ -12,7 +12,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using TreeView = System.Windows.Controls.TreeView;
 using DlibDotNet;
-using static _solrezo.Caseboard.Entities.LinqExtensions;
 using static _solrezo.Caseboard.Entities.AtributoHelper;
 using System.Threading;
 using System.Windows.Threading;

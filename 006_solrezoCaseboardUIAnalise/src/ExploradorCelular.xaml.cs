@@ -15,7 +15,6 @@ using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
 using Newtonsoft.Json.Linq;
-using AmbienteAnalise=_solrezo.Caseboard.Entities.AmbienteAnalise;
 using Microsoft.WindowsAPICodePack.Shell;
 using System.Threading;
 using Alturos.Yolo;

@@ -5,8 +5,6 @@ using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using MetadataExtractor;
 using Microsoft.Win32;
-using Syncfusion.ProcessIndicator.Themes;
-using Syncfusion.UI.Xaml.TreeView;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
 using System;

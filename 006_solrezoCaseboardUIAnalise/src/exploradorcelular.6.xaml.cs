@@ -6,8 +6,6 @@ using _solrezo.UTILS;
 using DlibDotNet;
 using MetadataExtractor;
 using Newtonsoft.Json;
-using Syncfusion.PdfViewer.Windows;
-using Syncfusion.PdfViewerRenderer;
 using Syncfusion.Windows.Tools.Controls;
 using System;
 using System.Collections.Generic;
