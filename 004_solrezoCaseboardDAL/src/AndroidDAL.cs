@@ -273,5 +273,46 @@ namespace _solrezo.Caseboard.DAL
             Tabela("SELECT phone, sphone FROM user_phones_v7 WHERE key = @key AND deleted = 0", new Parametro("@key", key));
 
         #endregion
+
+        #region Chrome (History, Web Data, Cookies), contas, calendário e aplicativos
+        // Chrome stores microseconds since 1601-01-01.
+        private static string DataChrome(string coluna) => $"datetime({coluna} / 1000000 - 11644473600, 'unixepoch', 'localtime')";
+
+        private const string SqlPesquisasChrome = "FROM keyword_search_terms k JOIN urls u ON u.id = k.url_id";
+
+        public int GetHistoricosChromeContador() => Contar("SELECT COUNT(*) FROM urls");
+
+        public DataTable GetHistoricosChrome() => Tabela($"SELECT title, url, {DataChrome("last_visit_time")} AS data FROM urls ORDER BY last_visit_time");
+
+        public int GetItensPesquisadosChromeContador() => Contar($"SELECT COUNT(*) {SqlPesquisasChrome}");
+
+        public DataTable GetItensPesquisadosChrome() => Tabela($"SELECT k.term, u.url, {DataChrome("u.last_visit_time")} AS data {SqlPesquisasChrome} ORDER BY u.last_visit_time");
+
+        public int GetAutoCompletarContador() => Contar("SELECT COUNT(*) FROM autofill");
+
+        public DataTable GetAutoCompletar() => Tabela("SELECT name, value, datetime(date_created, 'unixepoch', 'localtime') AS data FROM autofill ORDER BY date_created");
+
+        public int GetCookiesContador() => Contar("SELECT COUNT(*) FROM cookies");
+
+        public DataTable GetCookies() =>
+            Tabela($"SELECT host_key, name, value, {DataChrome("creation_utc")} AS criacao, {DataChrome("expires_utc")} AS expiracao, {DataChrome("last_access_utc")} AS acesso FROM cookies ORDER BY creation_utc");
+
+        public int GetContasDoUsuarioContador() => Contar("SELECT COUNT(*) FROM accounts");
+
+        public DataTable GetContasDoUsuario() => Tabela("SELECT name, type, password FROM accounts ORDER BY _id");
+
+        public int GetCaledarioGoogleContador() => Contar("SELECT COUNT(*) FROM Events");
+
+        // Events keep milliseconds since 1970.
+        public DataTable GetCaledarioGoogle() =>
+            Tabela("SELECT c.calendar_displayName AS categoria, e.title, e.description, e.eventLocation, datetime(e.dtstart / 1000, 'unixepoch', 'localtime') AS inicio, " +
+                   "datetime(e.dtend / 1000, 'unixepoch', 'localtime') AS fim, e.duration, e.allDay, e.hasAlarm, e.rrule FROM Events e LEFT JOIN Calendars c ON c._id = e.calendar_id ORDER BY e.dtstart");
+
+        public int GetAplicativosInstaladosContador() => Contar("SELECT COUNT(*) FROM appstate");
+
+        public DataTable GetAplicativosInstalados() =>
+            Tabela("SELECT package_name, datetime(first_download_ms / 1000, 'unixepoch', 'localtime') AS instalacao FROM appstate ORDER BY package_name");
+
+        #endregion
     }
 }

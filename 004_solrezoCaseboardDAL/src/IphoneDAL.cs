@@ -285,6 +285,11 @@ namespace _solrezo.Caseboard.DAL
         {
             return Contar("SELECT COUNT(*) FROM ZHISTORYITEM");
         }
+
+        public DataTable GetLocalizacaoAppleMaps()
+        {
+            return Tabela($"SELECT COALESCE(ZQUERY, ZLOCATIONDISPLAY) AS descricao, ZLATITUDE AS latitude, ZLONGITUDE AS longitude, {DataTexto("ZCREATETIME")} AS data FROM ZHISTORYITEM ORDER BY ZCREATETIME");
+        }
         #endregion
 
         #region Ligacoes (CallHistory.storedata)
