@@ -118,6 +118,113 @@ namespace _solrezo.Caseboard.BLL
             }).ToList();
         }
 
+        /// <summary>
+        /// The mail of one account's mailstore: a message the account sent is "Enviada", the others
+        /// "Recebida", as the report reader marks them.
+        /// </summary>
+        public static List<Emails> GetEmailsGmail(FileInfo arquivo, string email)
+        {
+            int id = 1;
+            return Linhas(new[] { arquivo }, dal => dal.GetEmailsGmail()).Select(l => new Emails
+            {
+                Id = id++, De = l.Linha["fromAddress"].ToString(), Para = l.Linha["toAddresses"].ToString(), Titulo = l.Linha["subject"].ToString(),
+                Corpo = l.Linha["snippet"].ToString(), DataEnvio = DataTexto(l.Linha["enviado"]), DataRecebimento = DataTexto(l.Linha["recebido"]),
+                Tipo = l.Linha["fromAddress"].ToString().Contains(email) ? Lang.Label("Enviada") : Lang.Label("Recebida"),
+                Origem = "Gmail", ArquivoOrigem = l.Arquivo.Name
+            }).ToList();
+        }
+
+        public static int GetLocalizacoesWhatsAppContador(FileInfo arquivo) => arquivo == null ? 0 : new AndroidDAL(arquivo).GetLocalizacoesWhatsAppContador();
+
+        /// <summary>The locations sent or received in WhatsApp chats, described by the place name or else the chat.</summary>
+        public static List<GpsLocations> GetLocalizacoesWhatsApp(FileInfo arquivo)
+        {
+            int id = 1;
+            return Linhas(new[] { arquivo }.Where(a => a != null), dal => dal.GetLocalizacoesWhatsApp()).Select(l => new GpsLocations
+            {
+                Id = id++, Descricao = string.IsNullOrEmpty(l.Linha["media_name"].ToString()) ? l.Linha["key_remote_jid"].ToString() : l.Linha["media_name"].ToString(),
+                Latitude = l.Linha["latitude"].ToString(), Longitude = l.Linha["longitude"].ToString(), Data = DataTexto(l.Linha["data"]),
+                Origem = Lang.Label("WhatsApp"), ArquivoOrigem = l.Arquivo.Name
+            }).ToList();
+        }
+
+        private static List<HistoricoWeb> Historicos(IEnumerable<FileInfo> arquivos, Func<AndroidDAL, DataTable> ler, string origem)
+        {
+            int id = 1;
+            return Linhas(arquivos, ler).Select(l => new HistoricoWeb
+            {
+                Id = id++, Titulo = l.Linha["title"].ToString(), Url = l.Linha["url"].ToString(),
+                Data = l.Linha.Table.Columns.Contains("data") ? DataTexto(l.Linha["data"]) : null, Origem = origem, ArquivoOrigem = l.Arquivo.Name
+            }).ToList();
+        }
+
+        public static int GetHistoricosSamsungContador(FileInfo arquivo) => arquivo == null ? 0 : new AndroidDAL(arquivo).GetHistoricosBrowserContador();
+
+        /// <summary>The history of the stock browser's browser2.db files.</summary>
+        public static List<HistoricoWeb> GetHistoricosSamsung(Dispositivo dispositivo) =>
+            Historicos(dispositivo.ListaArquivosDados["HistoricoNavegacao"].TryGetValue("Samsung", out var arquivos) ? arquivos : null, dal => dal.GetHistoricosBrowser(), Lang.Label("Samsung"));
+
+        /// <summary>The pages Chrome keeps in its Top Sites and Favicons files; they carry no visit time.</summary>
+        public static int GetHistoricosNativoContador(IEnumerable<FileInfo> arquivos) => GetHistoricosNativo(arquivos).Count;
+
+        public static List<HistoricoWeb> GetHistoricosNativo(IEnumerable<FileInfo> arquivos) =>
+            Historicos(arquivos, dal => { try { return dal.GetSitesMaisVisitados(); } catch { return dal.GetPaginasComIcone(); } }, Lang.Label("Nativo"));
+
+        public static int GetItensPesquisadosWebBrowserContador(FileInfo arquivo) => arquivo == null ? 0 : new AndroidDAL(arquivo).GetPesquisasBrowserContador();
+
+        public static List<ItensPesquisados> GetItensPesquisadosWebBrowser(FileInfo arquivo)
+        {
+            int id = 1;
+            return Linhas(new[] { arquivo }.Where(a => a != null), dal => dal.GetPesquisasBrowser()).Select(l => new ItensPesquisados
+            {
+                ID = id++, Valor = l.Linha["search"].ToString(), Data = DataTexto(l.Linha["data"]), Origem = Lang.Label("WebBrowser"), ArquivoOrigem = l.Arquivo.Name
+            }).ToList();
+        }
+
+        public static int GetItensPesquisadosPlayStoreContador(List<FileInfo> arquivos) => Somar(arquivos, dal => dal.GetSugestoesContador());
+
+        public static List<ItensPesquisados> GetItensPesquisadosPlayStore(List<FileInfo> arquivos)
+        {
+            int id = 1;
+            return Linhas(arquivos, dal => dal.GetSugestoes()).Select(l => new ItensPesquisados
+            {
+                ID = id++, Valor = l.Linha["query"].ToString(), Data = DataTexto(l.Linha["data"]), Origem = Lang.Label("Play_Store"), ArquivoOrigem = l.Arquivo.Name
+            }).ToList();
+        }
+
+        public static int GetRedesWirelessContador(IEnumerable<FileInfo> arquivos) => GetRedesWireless(arquivos).Count;
+
+        /// <summary>
+        /// The saved networks of WifiConfigStore.xml (one WifiConfiguration each) and of
+        /// wpa_supplicant.conf (one network block each); the other wireless files add nothing.
+        /// </summary>
+        public static List<RedeWireless> GetRedesWireless(IEnumerable<FileInfo> arquivos)
+        {
+            var lista = new List<RedeWireless>();
+            foreach (FileInfo arquivo in arquivos ?? Enumerable.Empty<FileInfo>())
+            {
+                if (arquivo.Name == "WifiConfigStore.xml")
+                {
+                    foreach (var rede in System.Xml.Linq.XDocument.Load(arquivo.FullName).Descendants("WifiConfiguration"))
+                    {
+                        string Valor(string nome) => rede.Elements().FirstOrDefault(e => (string)e.Attribute("name") == nome)?.Value.Trim('"');
+                        // ConfigKey is the quoted SSID followed by the security type, as in "casa"WPA_PSK.
+                        lista.Add(new RedeWireless { Id = lista.Count + 1, Ssid = Valor("SSID"), BSSId = Valor("BSSID"), Password = Valor("PreSharedKey"),
+                            Security = Valor("ConfigKey")?.Split('"').Last() });
+                    }
+                }
+                else if (arquivo.Name == "wpa_supplicant.conf")
+                {
+                    foreach (System.Text.RegularExpressions.Match bloco in System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(arquivo.FullName), @"network=\{([^}]*)\}"))
+                    {
+                        string Valor(string nome) => System.Text.RegularExpressions.Regex.Match(bloco.Groups[1].Value, @"^\s*" + nome + @"=(.*)$", System.Text.RegularExpressions.RegexOptions.Multiline).Groups[1].Value.Trim().Trim('"');
+                        lista.Add(new RedeWireless { Id = lista.Count + 1, Ssid = Valor("ssid"), BSSId = Valor("bssid"), Password = Valor("psk"), Security = Valor("key_mgmt") });
+                    }
+                }
+            }
+            return lista;
+        }
+
         public static int GetAplicativosInstaladosContador(FileInfo arquivo) => new AndroidDAL(arquivo).GetAplicativosInstaladosContador();
 
         /// <summary>The apps of the extraction's localappstate.db files.</summary>

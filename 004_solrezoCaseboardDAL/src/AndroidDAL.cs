@@ -308,6 +308,37 @@ namespace _solrezo.Caseboard.DAL
             Tabela("SELECT c.calendar_displayName AS categoria, e.title, e.description, e.eventLocation, datetime(e.dtstart / 1000, 'unixepoch', 'localtime') AS inicio, " +
                    "datetime(e.dtend / 1000, 'unixepoch', 'localtime') AS fim, e.duration, e.allDay, e.hasAlarm, e.rrule FROM Events e LEFT JOIN Calendars c ON c._id = e.calendar_id ORDER BY e.dtstart");
 
+        // Gmail's mailstore.<conta>.db.
+        public DataTable GetEmailsGmail() =>
+            Tabela("SELECT fromAddress, toAddresses, subject, snippet, datetime(dateSentMs / 1000, 'unixepoch', 'localtime') AS enviado, " +
+                   "datetime(dateReceivedMs / 1000, 'unixepoch', 'localtime') AS recebido FROM messages ORDER BY dateReceivedMs");
+
+        // WhatsApp's location messages (media type 5) in msgstore.db.
+        private const string SqlLocalizacoesWhatsApp = "FROM messages WHERE media_wa_type = '5'";
+
+        public int GetLocalizacoesWhatsAppContador() => Contar($"SELECT COUNT(*) {SqlLocalizacoesWhatsApp}");
+
+        public DataTable GetLocalizacoesWhatsApp() =>
+            Tabela($"SELECT key_remote_jid, media_name, latitude, longitude, datetime(timestamp / 1000, 'unixepoch', 'localtime') AS data {SqlLocalizacoesWhatsApp} ORDER BY timestamp");
+
+        // The stock browser's browser2.db and the recent-suggestion stores (Play Store suggestions.db) keep milliseconds since 1970.
+        public int GetHistoricosBrowserContador() => Contar("SELECT COUNT(*) FROM history");
+
+        public DataTable GetHistoricosBrowser() => Tabela("SELECT title, url, datetime(date / 1000, 'unixepoch', 'localtime') AS data FROM history ORDER BY date");
+
+        public int GetPesquisasBrowserContador() => Contar("SELECT COUNT(*) FROM searches");
+
+        public DataTable GetPesquisasBrowser() => Tabela("SELECT search, datetime(date / 1000, 'unixepoch', 'localtime') AS data FROM searches ORDER BY date");
+
+        public int GetSugestoesContador() => Contar("SELECT COUNT(*) FROM suggestions");
+
+        public DataTable GetSugestoes() => Tabela("SELECT query, datetime(date / 1000, 'unixepoch', 'localtime') AS data FROM suggestions ORDER BY date");
+
+        // Chrome's Top Sites and Favicons: the pages the browser keeps, with no visit time.
+        public DataTable GetSitesMaisVisitados() => Tabela("SELECT title, url FROM top_sites ORDER BY url_rank");
+
+        public DataTable GetPaginasComIcone() => Tabela("SELECT DISTINCT NULL AS title, page_url AS url FROM icon_mapping ORDER BY page_url");
+
         public int GetAplicativosInstaladosContador() => Contar("SELECT COUNT(*) FROM appstate");
 
         public DataTable GetAplicativosInstalados() =>
