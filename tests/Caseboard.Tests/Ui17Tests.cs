@@ -77,6 +77,15 @@ namespace Caseboard.Tests
                 "INSERT INTO message_vcard_jid VALUES (1, 1)",
                 "INSERT INTO chat_list(key_remote_jid) VALUES ('g1@g.us'), ('5511987654321@s.whatsapp.net')",
                 "INSERT INTO messages(key_remote_jid, data) VALUES ('g1@g.us', 'bom dia'), ('5511987654321@s.whatsapp.net', 'oi'), ('5511987654321@s.whatsapp.net', 'ola')");
+            // Chrome's History: 13245000000000000 us after 1601 is 2020-09-19 14:40:00 UTC.
+            var history = Banco("History",
+                "CREATE TABLE urls(id INTEGER PRIMARY KEY, url TEXT, title TEXT, last_visit_time INTEGER)",
+                "CREATE TABLE keyword_search_terms(keyword_id INTEGER, url_id INTEGER, term TEXT)",
+                "INSERT INTO urls VALUES (1, 'https://www.google.com/search?q=caseboard', 'caseboard', 13245000000000000), (2, 'https://x.org', 'X', 13245000001000000)",
+                "INSERT INTO keyword_search_terms VALUES (2, 1, 'caseboard')");
+            var wifi = new FileInfo(Path.Combine(pasta, "WifiConfigStore.xml"));
+            File.WriteAllText(wifi.FullName, "<WifiConfigStoreData><NetworkList><Network><WifiConfiguration><string name=\"ConfigKey\">&quot;casa&quot;WPA_PSK</string>" +
+                "<string name=\"SSID\">&quot;casa&quot;</string><string name=\"PreSharedKey\">&quot;segredo&quot;</string></WifiConfiguration></Network></NetworkList></WifiConfigStoreData>");
             return new Dispositivo
             {
                 Tipo = "Android", NomeInvestigado = "5511900000000", Contatos = new(), ItensDisponiveis = new(),
@@ -87,6 +96,9 @@ namespace Caseboard.Tests
                     ["Ligacoes"] = new() { ["Nativo"] = new() { contacts2, calllog } },
                     ["SMS"] = new() { ["Nativo"] = new() { mmssms } },
                     ["Chats"] = new() { ["WhatsApp"] = new() { msgstore } },
+                    ["HistoricoNavegacao"] = new() { ["Chrome"] = new() { history } },
+                    ["ItensPesquisados"] = new() { ["Chrome"] = new() { history } },
+                    ["Wireless"] = new() { ["Dispositivo"] = new() { wifi } },
                 }
             };
         }
@@ -110,6 +122,12 @@ namespace Caseboard.Tests
             Assert.Equal(3, AndroidBO.GetSMSNativoContador(dispositivo.ListaArquivosDados["SMS"]["Nativo"]));
             FileInfo msgstore = dispositivo.ListaArquivosDados["Chats"]["WhatsApp"].Single();
             Assert.Equal((2, 3), (AndroidBO.GetconversasWhatsAppContador(msgstore.FullName), AndroidBO.GetWhatsAppMensagensContador(msgstore)));
+            // Browsing, searches and saved networks.
+            Assert.Equal((2, 1), (AndroidBO.GetHistoricosChromeContador(dispositivo.ListaArquivosDados["HistoricoNavegacao"]["Chrome"]),
+                AndroidBO.GetItensPesquisadosChromeContador(dispositivo.ListaArquivosDados["ItensPesquisados"]["Chrome"])));
+            Assert.Equal(new DateTime(2020, 9, 19, 14, 40, 0), AndroidBO.GetHistoricosChrome(dispositivo.ListaArquivosDados["HistoricoNavegacao"]["Chrome"])[0].Data.Value.ToUniversalTime());
+            var rede = Assert.Single(AndroidBO.GetRedesWireless(dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"]));
+            Assert.Equal(("casa", "segredo", "WPA_PSK"), (rede.Ssid, rede.Password, rede.Security));
         }
 
         [Fact]
