@@ -158,6 +158,12 @@ namespace _solrezo.Caseboard.BLL
             }).ToList();
         }
 
+        public static int GetHistoricosChromeSincronizadoContador(IEnumerable<FileInfo> arquivos) => Somar(arquivos, dal => dal.GetHistoricosChromeSincronizadoContador());
+
+        /// <summary>The addresses Chrome synced from the account (SyncData.sqlite3).</summary>
+        public static List<HistoricoWeb> GetHistoricosChromeSincronizado(IEnumerable<FileInfo> arquivos) =>
+            Historicos(arquivos, dal => dal.GetHistoricosChromeSincronizado(), "Chrome");
+
         public static int GetHistoricosSamsungContador(FileInfo arquivo) => arquivo == null ? 0 : new AndroidDAL(arquivo).GetHistoricosBrowserContador();
 
         /// <summary>The history of the stock browser's browser2.db files.</summary>

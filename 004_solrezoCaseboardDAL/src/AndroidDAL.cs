@@ -334,6 +334,14 @@ namespace _solrezo.Caseboard.DAL
 
         public DataTable GetSugestoes() => Tabela("SELECT query, datetime(date / 1000, 'unixepoch', 'localtime') AS data FROM suggestions ORDER BY date");
 
+        // Chrome's SyncData.sqlite3: a synced typed URL keeps the address in non_unique_name, and mtime in milliseconds since 1970.
+        private const string SqlUrlsSincronizadas = "FROM metas WHERE non_unique_name LIKE 'http%'";
+
+        public int GetHistoricosChromeSincronizadoContador() => Contar($"SELECT COUNT(*) {SqlUrlsSincronizadas}");
+
+        public DataTable GetHistoricosChromeSincronizado() =>
+            Tabela($"SELECT NULL AS title, non_unique_name AS url, datetime(mtime / 1000, 'unixepoch', 'localtime') AS data {SqlUrlsSincronizadas} ORDER BY mtime");
+
         // Chrome's Top Sites and Favicons: the pages the browser keeps, with no visit time.
         public DataTable GetSitesMaisVisitados() => Tabela("SELECT title, url FROM top_sites ORDER BY url_rank");
 
