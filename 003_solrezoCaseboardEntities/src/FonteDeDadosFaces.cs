@@ -7,6 +7,7 @@ namespace _solrezo.Caseboard.Entities
     {
         BancoDeDados,
         Pasta,
-        Video
+        Video,
+        Pesquisa
     }
 }

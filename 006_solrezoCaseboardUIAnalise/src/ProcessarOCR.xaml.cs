@@ -134,7 +134,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ucProgressBar.Visibility = Visibility.Visible;
 
-                WaitCursor cursorEspera = new WaitCursor(TipoCursor.Relatorio);
+                WaitCursor cursorEspera = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 btnProcessar.Visibility = Visibility.Collapsed;
                 btnCancelar.Visibility = Visibility.Visible;
                 AlteracaoPendente = true;

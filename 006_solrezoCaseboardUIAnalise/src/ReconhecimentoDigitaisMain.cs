@@ -488,7 +488,7 @@ public partial class ReconhecimentoDigitaisMain : ChromelessWindow
     void Worker_DoWork(object sender, DoWorkEventArgs e)
     {
         worker.ReportProgress(1, Lang.Message("Recuperando_as_digitais_do_Banco_de_Inteligencia"));
-        var digitaisAComparar = DigitalBO.GetDigitaisComparacao(App.UsuarioLogado, Ferramenta.ReconhecimentoDeDigitais, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+        var digitaisAComparar = DigitalBO.GetDigitaisComparacao(App.UsuarioLogado, Ferramenta.ReconhecimentoDigitais, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 
         List<UCDigital_Selecionar> listaUCDigitais = new List<UCDigital_Selecionar>();
         // The selection is read on the UI thread because the user controls belong to it; the loop

@@ -235,7 +235,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var etapaSelecionada = itemsEtapas.Items.OfType<EtapaReconhecimentoFacial>().FirstOrDefault(x => x.Selecionado);
                 // Check this before clearing the steps. Returning here leaves the current step
                 // selected and the wizard where it was.
-                if (FuncaoSelecionada == FuncaoFaces.None)
+                if (FuncaoSelecionada == FuncaoFaces.Nenhum)
                 {
                     CbMessageBox.Show(Languages.Lang.Message("Selecione_uma_acao_para_continuar"), Languages.Lang.Label("Reconhecimento_Facial"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;

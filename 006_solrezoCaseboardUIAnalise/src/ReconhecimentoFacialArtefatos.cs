@@ -132,7 +132,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Intelligence-base items always report BaseDeInteligencia as their source.
         /// </summary>
-        public override Caseboard.Entities.FonteDeDadosFaces Tipo => Caseboard.Entities.FonteDeDadosFaces.BaseDeInteligencia;
+        public override Caseboard.Entities.FonteDeDadosFaces Tipo => Caseboard.Entities.FonteDeDadosFaces.BancoDeDados;
 
         public string DataCriacao { get; set; }
         public string DataAlteracao { get; set; }
@@ -165,7 +165,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 JObject especificosEntidade = atributosEntidade["AtributosEspecificos"] as JObject;
 
                 var modelosDeFace = entidade.EntidadeModelo.Atributos
-                    .Where(atr => atr.Tipo == Caseboard.Entities.TipoDeDado.FotoFace);
+                    .Where(atr => atr.Tipo == Caseboard.Entities.TipoDeDado.FotoIdentificacao);
 
                 foreach (var modelo in modelosDeFace)
                 {
@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 JObject especificosLigacao = atributosLigacao["AtributosEspecificos"] as JObject;
 
                 var modelosDeFace = ligacao.LigacaoModelo.Atributos
-                    .Where(atr => atr.Tipo == Caseboard.Entities.TipoDeDado.FotoFace);
+                    .Where(atr => atr.Tipo == Caseboard.Entities.TipoDeDado.FotoIdentificacao);
 
                 foreach (var modelo in modelosDeFace)
                 {
@@ -558,9 +558,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Tipo)
             {
-                case Caseboard.Entities.FonteDeDadosFaces.BaseDeInteligencia:
+                case Caseboard.Entities.FonteDeDadosFaces.BancoDeDados:
                     return Lang.Label("Base_de_Inteligencia");
-                case Caseboard.Entities.FonteDeDadosFaces.Pastas:
+                case Caseboard.Entities.FonteDeDadosFaces.Pasta:
                     return Lang.Label("Pastas");
                 case Caseboard.Entities.FonteDeDadosFaces.Video:
                     return Lang.Label("Video");
@@ -572,9 +572,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Tipo)
             {
-                case Caseboard.Entities.FonteDeDadosFaces.BaseDeInteligencia:
+                case Caseboard.Entities.FonteDeDadosFaces.BancoDeDados:
                     return "BasesIntegradas_Cor";
-                case Caseboard.Entities.FonteDeDadosFaces.Pastas:
+                case Caseboard.Entities.FonteDeDadosFaces.Pasta:
                     return "Abrir";
                 case Caseboard.Entities.FonteDeDadosFaces.Video:
                     return "RecFacCarregarVideo";

@@ -138,7 +138,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Dlib.DrawRectangle(img, item, new RgbPixel(0, 255, 50), 4);
             }
 
-            return img.ToBitmap().ConvertBitmapParaImageSource();
+            return ImagemHelper.ConvertBitmapParaImageSource(img.ToBitmap());
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            return imagem.ToBitmap().ConvertBitmapParaImageSource();
+            return ImagemHelper.ConvertBitmapParaImageSource(imagem.ToBitmap());
         }
 
         public static ImageSource GetFaceRecortada(FotoFace face)

@@ -523,7 +523,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The face image is attached for display after deduplication, so when an equal
                     // entity already exists, that instance's image is overwritten.
                     Arquivo arquivo = new Arquivo();
-                    arquivo.TipoObjeto = TipoObjeto.Imagem;
+                    arquivo.TipoObjeto = TipoObjeto.Entidade;
                     arquivo.Binario = fotoIdentificada.Face.ImagemFace;
 
                     entidadeA.ImagemExibicao = arquivo;
@@ -541,7 +541,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
 
                         Arquivo arquivotmp = new Arquivo();
-                        arquivotmp.TipoObjeto = TipoObjeto.Imagem;
+                        arquivotmp.TipoObjeto = TipoObjeto.Entidade;
                         arquivotmp.Binario = fotoSemelhante.Face.ImagemFace;
 
                         if (entidadeA != null && entidadeB != null)

@@ -121,7 +121,7 @@ namespace _solrezo.Caseboard.UI.Analise
 		{
 			try
 			{
-				using (WaitCursor wait = new WaitCursor(TipoCursor.Wait))
+				using (WaitCursor wait = new WaitCursor(TipoCursor.PesquisaFace))
 				{
 					base.OnDrop(e);
 					if (e.Data.GetDataPresent(DataFormats.FileDrop))
@@ -213,7 +213,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 					ImagemSelecionada = new FileInfo(open.FileName);
 
-					using (WaitCursor wait = new WaitCursor(TipoCursor.Wait))
+					using (WaitCursor wait = new WaitCursor(TipoCursor.PesquisaFace))
 					{
 						this.ProcessarImagem();
 					}
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				// the current Threshold.
 				FacesSelecionadas.Clear();
 
-				using (WaitCursor wait = new WaitCursor(TipoCursor.Wait))
+				using (WaitCursor wait = new WaitCursor(TipoCursor.PesquisaFace))
 				{
 					this.ProcessarImagem();
 				}
@@ -268,6 +268,33 @@ namespace _solrezo.Caseboard.UI.Analise
 			catch (Exception ex)
 			{
 				CbMessageBox.Show(ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// Detects the faces of ImagemSelecionada with the current Threshold (scaled by 1/100, as the
+		/// reprocessing in ReconhecimentoFacial_SelecionarFaces does), shows the image at its pixel size and
+		/// outlines each face with a red rectangle carrying the face in Tag; a click turns it green (selected).
+		/// </summary>
+		private void ProcessarImagem()
+		{
+			FacesEncontradas = ReconhecimentoFacialHelper.GetFacesDaImagem(ImagemSelecionada, Threshold / 100, false);
+			var imagem = ImagemHelper.imagemBitmapDeUriString(ImagemSelecionada.FullName);
+			imgFoto.Source = imagem;
+			imgFoto.Width = imagem.PixelWidth;
+			imgFoto.Height = imagem.PixelHeight;
+
+			foreach (var anterior in cnvFaces.Children.OfType<Rectangle>().ToList())
+			{
+				cnvFaces.Children.Remove(anterior);
+			}
+			foreach (var face in FacesEncontradas)
+			{
+				var retangulo = new Rectangle { Width = face.BoundingBox.Width, Height = face.BoundingBox.Height, Stroke = Brushes.Red, StrokeThickness = 2, Fill = Brushes.Transparent, Tag = face };
+				Canvas.SetLeft(retangulo, face.BoundingBox.Left);
+				Canvas.SetTop(retangulo, face.BoundingBox.Top);
+				retangulo.MouseLeftButtonUp += Retangulo_MouseLeftButtonUp;
+				cnvFaces.Children.Add(retangulo);
 			}
 		}
 

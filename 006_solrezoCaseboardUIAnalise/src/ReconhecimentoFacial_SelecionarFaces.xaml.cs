@@ -369,6 +369,44 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
+        /// <summary>
+        /// Shows the image of the list item at its pixel size and outlines each face found for it (the
+        /// item's Tag): green when the face is in the item's selection, red otherwise; each rectangle
+        /// carries its face in Tag. No item clears the canvas.
+        /// </summary>
+        private void MontarImagemComFacesProcessadas(ListViewItem listViewItem)
+        {
+            foreach (var anterior in cnvFaces.Children.OfType<System.Windows.Shapes.Rectangle>().ToList())
+            {
+                cnvFaces.Children.Remove(anterior);
+            }
+            imgFoto.Source = null;
+            if (listViewItem == null) return;
+
+            var itemMidia = listViewItem.Content as ItemMidia;
+            var imagem = ImagemHelper.imagemBitmapDeUriString(itemMidia.FileInfo.FullName);
+            imgFoto.Source = imagem;
+            imgFoto.Width = imagem.PixelWidth;
+            imgFoto.Height = imagem.PixelHeight;
+
+            foreach (var face in listViewItem.Tag as List<_solrezo.Caseboard.Entities.FotoFace>)
+            {
+                var retangulo = new System.Windows.Shapes.Rectangle
+                {
+                    Width = face.BoundingBox.Width,
+                    Height = face.BoundingBox.Height,
+                    Stroke = itemMidia.Selecao.Contains(face) ? Brushes.LimeGreen : Brushes.Red,
+                    StrokeThickness = 2,
+                    Fill = Brushes.Transparent,
+                    Tag = face
+                };
+                Canvas.SetLeft(retangulo, face.BoundingBox.Left);
+                Canvas.SetTop(retangulo, face.BoundingBox.Top);
+                retangulo.MouseLeftButtonUp += Retangulo_MouseLeftButtonUp;
+                cnvFaces.Children.Add(retangulo);
+            }
+        }
+
         private void Retangulo_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             try

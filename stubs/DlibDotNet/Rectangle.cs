@@ -12,11 +12,18 @@ namespace DlibDotNet
             Bottom = bottom;
         }
 
+        /// <summary>A one-pixel rectangle at a point (a landmark).</summary>
+        public Rectangle(Point p) : this(p.X, p.Y, p.X, p.Y) { }
+
         public int Left { get; set; }
         public int Top { get; set; }
         public int Right { get; set; }
         public int Bottom { get; set; }
         public int Width => Right - Left;
         public int Height => Bottom - Top;
+        public Point TopLeft => new Point(Left, Top);
+        public Point TopRight => new Point(Right, Top);
+        public Point BottomLeft => new Point(Left, Bottom);
+        public Point BottomRight => new Point(Right, Bottom);
     }
 }
