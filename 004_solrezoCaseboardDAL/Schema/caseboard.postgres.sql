@@ -137,3 +137,58 @@ CREATE TABLE cbworkflow_tarefausuario (
     equipeid INTEGER,
     status INTEGER
 );
+
+-- Fingerprints (DigitalDAL): the template with its image, and the attribute of the entity or link that holds it.
+CREATE TABLE cbdigital_templates (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP,
+    usuarioidcriacao INTEGER,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    imagem BYTEA,
+    nomearquivo VARCHAR(500),
+    caminhocompleto VARCHAR(1000),
+    template BYTEA
+);
+
+CREATE TABLE cbdigital (
+    id BIGSERIAL PRIMARY KEY,
+    idtemplate INTEGER,
+    idobjeto INTEGER,
+    nomeatributo VARCHAR(200),
+    tipoobjeto INTEGER,
+    imagem BYTEA
+);
+
+-- Face photos (FotoFaceDAL): the photo, then one row per face found in it with its 128-value descriptor f001..f128.
+CREATE TABLE cbfotoface (
+    id SERIAL PRIMARY KEY,
+    foto BYTEA,
+    datacriacao TIMESTAMP,
+    usuarioidcriacao INTEGER,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    nomearquivo VARCHAR(500)
+);
+
+DO $$ BEGIN
+    EXECUTE 'CREATE TABLE cbfaces (id SERIAL PRIMARY KEY, idfotoface INTEGER, idobjeto INTEGER, nomeatributo VARCHAR(200), tipoobjeto INTEGER, foto BYTEA, '
+        || (SELECT string_agg(format('f%s REAL', lpad(i::text, 3, '0')), ', ' ORDER BY i) FROM generate_series(1, 128) i) || ')';
+END $$;
+
+-- The stored faces like a face given as its descriptor ('v1|v2|...|v128'), as FotoFaceDAL.GetComparacaoComBancoDeFotos
+-- calls it: distancia is the Euclidean distance between the descriptors (soma its square), and a face is like it when
+-- 1 - distancia is above corte (a fraction); metrica is that similarity in percent. The most alike come first.
+CREATE FUNCTION fnfotoface_calcula_metrica(features TEXT, corte DOUBLE PRECISION)
+RETURNS TABLE (idface INTEGER, metrica DOUBLE PRECISION, distancia DOUBLE PRECISION, soma DOUBLE PRECISION, fotoface BYTEA)
+LANGUAGE sql STABLE AS $$
+    SELECT f.id, (1 - sqrt(d.soma)) * 100, sqrt(d.soma), d.soma, f.foto
+    FROM cbfaces f
+    CROSS JOIN LATERAL (
+        SELECT sum((c.value::DOUBLE PRECISION - p.v) ^ 2) AS soma
+        FROM jsonb_each_text(to_jsonb(f)) c
+        JOIN unnest(string_to_array(features, '|')::DOUBLE PRECISION[]) WITH ORDINALITY p(v, n) ON c.key = 'f' || lpad(p.n::text, 3, '0')
+    ) d
+    WHERE 1 - sqrt(d.soma) > corte
+    ORDER BY d.soma
+$$;

@@ -33,7 +33,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             //Chama banco geral passando limite como limite
-            return FotoFaceBO.GetComparacaoComBancoDeFotos(fotoFacePesquisa.Face, parametros.Tolerancia, parametros.Corte, parametros.Limite, App.Modelo, App.UsuarioLogado, Ferramenta.Resolver_identidades, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+            return FotoFaceBO.GetComparacaoComBancoDeFotos(fotoFacePesquisa.Face, parametros.Tolerancia, parametros.Corte, parametros.Limite, App.Modelo, App.UsuarioLogado, Ferramenta.ReconhecimentoFacial, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
         }
 
         #endregion
