@@ -3,6 +3,7 @@ using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.Languages;
 using _solrezo.UTILS;
+using WebPWrapper;
 using Syncfusion.UI.Xaml.Grid;
 using System;
 using System.Collections.Generic;

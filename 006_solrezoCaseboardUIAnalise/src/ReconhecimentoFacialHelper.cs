@@ -138,7 +138,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Dlib.DrawRectangle(img, item, new RgbPixel(0, 255, 50), 4);
             }
 
-            return ImagemHelper.ConvertBitmapParaImageSource(img.ToBitmap());
+            return ConvertBitmapParaImageSource(img.ToBitmap());
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            return ImagemHelper.ConvertBitmapParaImageSource(imagem.ToBitmap());
+            return ConvertBitmapParaImageSource(imagem.ToBitmap());
         }
 
         public static ImageSource GetFaceRecortada(FotoFace face)

@@ -19,8 +19,6 @@ using _solrezo.Languages;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;
-using _solrezo.Caseboard.UI.Visuais.Helper;
-using static _solrezo.Caseboard.UI.Visuais.Helper.MessageBoxCustomHelper;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
 using System.Data.Common;
 

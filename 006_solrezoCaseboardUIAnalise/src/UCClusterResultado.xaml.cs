@@ -259,12 +259,12 @@ namespace _solrezo.Caseboard.UI.Analise
             // a resource key is missing, the 'as' cast yields null.
             switch (this.FonteFace)
             {
-                case FonteDeDadosFaces.BancoDeDados:
+                case Caseboard.Entities.FonteDeDadosFaces.BancoDeDados:
                     //cor azul padrão caseboard
                     return (Application.Current.Resources["AzulEscuroCaseboard"]) as SolidColorBrush;
-                case FonteDeDadosFaces.Pesquisa:
+                case Caseboard.Entities.FonteDeDadosFaces.Pesquisa:
                     return (SolidColorBrush)new BrushConverter().ConvertFrom("#FFE4B31E");
-                case FonteDeDadosFaces.Pasta:
+                case Caseboard.Entities.FonteDeDadosFaces.Pasta:
                     return (Application.Current.Resources["AzulClaroCaseboard"]) as SolidColorBrush;
                 default:
                     return Brushes.Black;

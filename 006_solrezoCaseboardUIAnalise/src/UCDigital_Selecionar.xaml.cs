@@ -30,6 +30,12 @@ namespace _solrezo.Caseboard.UI.Analise
             Selecionado = selecionado;
         }
 
+        /// <summary>The check box is the selection the window reads through Selecionado.</summary>
+        private void ckSelecionado_Checked(object sender, RoutedEventArgs e)
+        {
+            Selecionado = ckSelecionado.IsChecked == true;
+        }
+
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             try

@@ -55,13 +55,13 @@ namespace _solrezo.Caseboard.UI.Analise
             bool esconder = false;
             switch (tipo)
             {
-                case FuncaoFaces.Suspeitos:
-                case FuncaoFaces.Vitimas:
+                case FuncaoFaces.Pesquisar:
+                case FuncaoFaces.Nenhum:
                     altura = 50;
                     esconder = false;
                     break;
-                case FuncaoFaces.Acompanhantes:
-                case FuncaoFaces.Identificadas:
+                case FuncaoFaces.Cluster:
+                case FuncaoFaces.AnaliseDeVinculos:
                     altura = 0;
                     esconder = true;
                     break;

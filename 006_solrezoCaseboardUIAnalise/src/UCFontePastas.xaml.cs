@@ -244,7 +244,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ItemFotoFace itemFotoFace;
             if (novoRegistro)
             {
-                itemFotoFace = new ItemFotoFace(item.FullPath, FonteDeDadosFaces.Pasta);
+                itemFotoFace = new ItemFotoFace(item.FullPath, Caseboard.Entities.FonteDeDadosFaces.Pasta);
 
             }
             else

@@ -34,6 +34,11 @@ namespace _solrezo.Caseboard.UI.Analise {
                 tbValor.Text = Math.Round(SliderValue, 0).ToString() + "%";
         }
 
+        /// <summary>The check box is the selection the window reads through Selecionado.</summary>
+        private void ckSelecionado_Checked(object sender, RoutedEventArgs e) {
+            Selecionado = ckSelecionado.IsChecked == true;
+        }
+
         private void UserControl_Loaded(object sender, RoutedEventArgs e) {
             tbValor.Text = SliderValue.ToString() + "%";
         }

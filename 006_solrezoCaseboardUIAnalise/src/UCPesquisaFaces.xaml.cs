@@ -145,17 +145,17 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Any Tipo not listed here adds nothing to the results.
                         switch (itemFotoFace.Tipo)
                         {
-                            case FonteDeDadosFaces.BancoDeDados:
+                            case Caseboard.Entities.FonteDeDadosFaces.BancoDeDados:
                                 {
                                     dados.AddRange(ConsultarFaces.CompararFacesDaBaseDeInteligencia(faceIdentificada, itemFotoFace, parametros));
                                     break;
                                 }
-                            case FonteDeDadosFaces.ArquivosEmPastas:
+                            case Caseboard.Entities.FonteDeDadosFaces.Pasta:
                                 {
                                     dados.AddRange(ConsultarFaces.CompararFacesDasPastas(faceIdentificada, itemFotoFace, parametros));
                                     break;
                                 }
-                            case FonteDeDadosFaces.VideoEmPastas:
+                            case Caseboard.Entities.FonteDeDadosFaces.Video:
                                 {
                                     dados.AddRange(ConsultarFaces.CompararFacesDosVideos(faceIdentificada, itemFotoFace, parametros));
                                     break;
@@ -217,11 +217,11 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 mensagem = Lang.Label("Comparando_faces_de_Conjuntos");
             }
-            else if (item.Tipo == FonteDeDadosFaces.ArquivosEmPastas)
+            else if (item.Tipo == Caseboard.Entities.FonteDeDadosFaces.Pasta)
             {
                 mensagem = Lang.Label("Comparando_faces_processadas_em_arquivos_locais");
             }
-            else if (item.Tipo == FonteDeDadosFaces.VideoEmPastas)
+            else if (item.Tipo == Caseboard.Entities.FonteDeDadosFaces.Video)
             {
                 mensagem = Lang.Label("Comparando_faces_processadas_em_videos");
             }
@@ -355,7 +355,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The link-analysis licence is checked before any entities are built. It shows its
                 // own message when it refuses.
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos, showMsg: true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos, mostrarMensagemParaUsuario: true))
                     return;
                 List<Entidade> listaDeEntidades = new List<Entidade>();
                 List<Ligacao> listaDeLigacoes = new List<Ligacao>();
@@ -371,7 +371,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         Entidade entidadeDeRef = EntidadeHelper.AdicionarEntidadeNaLista(listaDeEntidades, objPF, Lang.Label("Reconhecimento_Facial"));
                         Arquivo arquivo = new Arquivo()
                         {
-                            TipoObjeto = TipoObjeto.Imagem,
+                            TipoObjeto = TipoObjeto.Entidade,
                             Binario = faceSelecionada.Face.ImagemFace
                         };
                         // The reference entity is shown with the cropped face image, not any
@@ -383,7 +383,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             Entidade objPFitem = item.ObjetoFotoFace as Entidade;
                             Arquivo arquivoItem = new Arquivo()
                             {
-                                TipoObjeto = TipoObjeto.Imagem,
+                                TipoObjeto = TipoObjeto.Entidade,
                                 Binario = item.Face.ImagemFace
                             };
                             // A match whose object is not an Entidade is skipped. It adds no
