@@ -63,5 +63,10 @@ namespace _solrezo.Caseboard.UI.Analise {
 
         private void img_MouseRightButtonUp(object sender, MouseButtonEventArgs e) {
         }
+
+        /// <summary>The check box is the selection the window reads through Selecionado.</summary>
+        private void ckSelectionado_Checked(object sender, RoutedEventArgs e) {
+            Selecionado = ckSelectionado.IsChecked == true;
+        }
     }
 }
