@@ -167,7 +167,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
 
                     worker.ReportProgress(1, Lang.Message("Comparando_com_as_faces_do_Banco_de_Inteligencia"));
-                    List<FotoFaceSemelhanca> dados = new List<FotoFaceSemelhanca>();
+                    // The row's cut (percent) and the window's limit, with the tolerance the face search uses (UCPesquisaFaces).
+                    List<FotoFaceSemelhanca> dados = FotoFaceBO.GetComparacaoComBancoDeFotos(face, 0.06, percentualCorte, QuantidadeLimite, App.Modelo, App.UsuarioLogado, Ferramenta.ReconhecimentoFacial, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     worker.ReportProgress(1, Lang.Message("Montando_resultados"));
 
                     Application.Current.Dispatcher.Invoke(() =>
