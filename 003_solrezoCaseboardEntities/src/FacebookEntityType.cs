@@ -1,13 +1,14 @@
 namespace _solrezo.Caseboard.Entities
 {
     /// <summary>
-    /// Unknown comes last at value 3, not 0, so an uninitialised field reads as UserProfile.
+    /// Unknown is value 3, not 0, so an uninitialised field reads as UserProfile.
     /// </summary>
     public enum FacebookEntityType : int
     {
         UserProfile,
         Group,
         Event,
-        Unknown
+        Unknown,
+        FacebookPage
     }
 }

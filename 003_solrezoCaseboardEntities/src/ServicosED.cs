@@ -20,6 +20,19 @@ namespace _solrezo.Caseboard.Entities
         PGMais,
         Escavador,
         PH3A,
-        Pipl
+        Pipl,
+        // Appended: the providers EnriquecimentoDeDados lists, and the Analise default items (issue 19).
+        BigDataCorp,
+        DocFlex,
+        ECONECTA_PF,
+        ECONECTA_PJ,
+        ConsultaProcesso,
+        IPEMED,
+        ReceitaWS,
+        ReceitaCD,
+        MonitorMercantil,
+        DataValid,
+        INFOCARD,
+        Analise
     }
 }

@@ -20,6 +20,12 @@ namespace _solrezo.Caseboard.Entities
         contabancaria, imovel, alerta, pessoa, endereco, telefone, email, empresa, situacaoreceita, obito, ccf,
         veiculo, veiculocomunicacaodevenda, veiculodebito, veiculogravame, veiculoleilao, veiculosinistro,
         veiculorestricao, renda, veiculoOnline, foto, documento, movimentacao, inss, peca, mandadoprisao,
-        processo, tribunal, parente, advogado
+        processo, tribunal, parente, advogado,
+        // Appended for the enrichment services' result items (issue 19, docs/enum-names-ui-19.md).
+        Airplane, Anonymous, Bearing, General, Having, Ship, Profit, Request, Financial, Site, Company, Value, Relation, Auto,
+        SociedadeEmpresarioEntidadeEmpresarial, RelacaoDePessoas, Condutor, VeiculoProprietarioAtual, VeiculoProprietario,
+        NomeDeConsulta, RazaoSocial, Credencial, Servico, DetalheEnriquecimento, ConsultaEmpresaOuPessoaPorTelefone,
+        ConsultaPessoaPorTelefone, EntidadeCriada, NotaFiscalEletronicaDeServico, PESSOA_E_EMPRESA, PESSOA_EMPRESA, IOC,
+        THREAT_INTELLIGENCE, Empresa_Identificador, Endereco_Telefone, Endereco_Email, Telefone_Pessoa, Telefone_Empresa
     }
 }

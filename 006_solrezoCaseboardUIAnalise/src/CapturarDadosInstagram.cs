@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Controls;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json;
@@ -256,7 +255,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // The media type is compared by its enum name.
                         if (mediaItem.MediaType.ToString() == "Image")
                         {
-                            novaPublicacao.TipoDePublicacao = TipoPublicacao.Normal.ToString();
+                            novaPublicacao.TipoDePublicacao = TipoPublicacao.Imagem.ToString();
                             novaPublicacao.TipoDeMidia = "Imagem";
 
                             // Only the first image candidate is used.
@@ -281,7 +280,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // while 65 s and 1 s give Video.
                             if (mediaItem.VideoDuration > 1 && mediaItem.VideoDuration < 65)
                             {
-                                novaPublicacao.TipoDePublicacao = TipoPublicacao.Reel.ToString(); 
+                                novaPublicacao.TipoDePublicacao = TipoPublicacao.Reels.ToString(); 
                             }
                             else
                             {
@@ -312,7 +311,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else if (mediaItem.MediaType.ToString() == "Carousel")
                         {
-                            novaPublicacao.TipoDePublicacao = TipoPublicacao.Normal.ToString();
+                            novaPublicacao.TipoDePublicacao = TipoPublicacao.Imagem.ToString();
                             novaPublicacao.TipoDeMidia = "Imagem";
                             // Every carousel item is recorded as an image through its first image
                             // candidate, and all items share the post's Pk as IDMidia.

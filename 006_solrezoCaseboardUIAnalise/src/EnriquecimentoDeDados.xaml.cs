@@ -167,104 +167,104 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch (servico)
                 {
                     case ServicosED.BigDataCorp:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Obito, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.SituacaoReceita, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Veiculo, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.VeiculoDebito, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.VeiculoComunicacaoDeVenda, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.VeiculoGravame, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.VeiculoLeilao, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.VeiculoRestricao, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.VeiculoSinistro, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.obito, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.situacaoreceita, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculo, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculodebito, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculocomunicacaodevenda, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculogravame, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculoleilao, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculorestricao, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculosinistro, usuarioPossuiCredencial));
                         break;
                     case ServicosED.DocFlex:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Alerta, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.ContaBancaria, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Imovel, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.SituacaoReceita, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Obito, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.CCF, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Veiculo, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.alerta, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.contabancaria, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.imovel, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.situacaoreceita, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.obito, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.ccf, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculo, usuarioPossuiCredencial));
                         break;
                     case ServicosED.ECONECTA_PF:
                     case ServicosED.ECONECTA_PJ:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.SituacaoReceita, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Obito, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.situacaoreceita, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.obito, usuarioPossuiCredencial));
                         break;
                     case ServicosED.ConsultaProcesso:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Processo, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Tribunal, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Advogado, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.processo, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.tribunal, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.advogado, usuarioPossuiCredencial));
                         break;
                     case ServicosED.IPEMED:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.ContaBancaria, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.contabancaria, usuarioPossuiCredencial));
                         break;
                     case ServicosED.ReceitaWS:
                         // The ReceitaWS categories start checked whether or not a credential
                         // exists. The parent node is still disabled without one.
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, true));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, true));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, true));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, true));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, true));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, true));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, true));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, true));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, true));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, true));
                         break;
                     case ServicosED.ReceitaCD:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, usuarioPossuiCredencial));
                         break;
                     case ServicosED.MonitorMercantil:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Parente, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.SituacaoReceita, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.parente, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.situacaoreceita, usuarioPossuiCredencial));
                         break;
                     case ServicosED.DataValid:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.SituacaoReceita, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Veiculo, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.situacaoreceita, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculo, usuarioPossuiCredencial));
                         break;
                     case ServicosED.INFOCARD:
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Pessoa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Empresa, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Telefone, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Endereco, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Email, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.SituacaoReceita, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Obito, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.CCF, usuarioPossuiCredencial));
-                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.Veiculo, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.pessoa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.empresa, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.telefone, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.endereco, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.email, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.situacaoreceita, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.obito, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.ccf, usuarioPossuiCredencial));
+                        itemServico.Items.Add(CriarCheckBoxFonteDados(servico, TipoEntidadeED.veiculo, usuarioPossuiCredencial));
                         break;
                 }
                 tvFonteDeDados.Items.Add(itemServico);
@@ -276,6 +276,31 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 itemServico.IsEnabled = usuarioPossuiCredencial;
             }
+        }
+
+        /// <summary>
+        /// A provider node's check goes to all its category nodes.
+        /// </summary>
+        private void MarcarFilhos(MapaDeEnriquecimento pai)
+        {
+            TreeViewItem itemPai = tvFonteDeDados.Items.OfType<TreeViewItem>().FirstOrDefault(i => i.Header == pai);
+            if (itemPai == null)
+                return;
+            foreach (TreeViewItem filho in itemPai.Items.OfType<TreeViewItem>())
+                ((MapaDeEnriquecimento)filho.Header).Selecionado = pai.Selecionado;
+        }
+
+        /// <summary>
+        /// A provider node follows its category nodes: checked when all are, unchecked when none is, else undetermined.
+        /// </summary>
+        private void MarcarItemPai(MapaDeEnriquecimento filho)
+        {
+            TreeViewItem itemPai = tvFonteDeDados.Items.OfType<TreeViewItem>()
+                .FirstOrDefault(i => i.Items.OfType<TreeViewItem>().Any(f => f.Header == filho));
+            if (itemPai == null)
+                return;
+            var filhos = itemPai.Items.OfType<TreeViewItem>().Select(f => ((MapaDeEnriquecimento)f.Header).Selecionado == true).ToList();
+            ((MapaDeEnriquecimento)itemPai.Header).Selecionado = filhos.All(s => s) ? true : filhos.Any(s => s) ? null : false;
         }
 
         private TreeViewItem CriarCheckBoxFonteDados(ServicosED? servico, TipoEntidadeED? tipoEntidade, bool? selecionar)
@@ -341,76 +366,76 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         switch (((MapaDeEnriquecimento)((TreeViewItem)childItem).Header).TipoEntidade)
                         {
-                            case TipoEntidadeED.Imovel:
+                            case TipoEntidadeED.imovel:
                                 itensSelecionados.Imovel = true;
                                 break;
-                            case TipoEntidadeED.ContaBancaria:
+                            case TipoEntidadeED.contabancaria:
                                 itensSelecionados.ContaBancaria = true;
                                 break;
-                            case TipoEntidadeED.Alerta:
+                            case TipoEntidadeED.alerta:
                                 itensSelecionados.Alerta = true;
                                 break;
-                            case TipoEntidadeED.Pessoa:
+                            case TipoEntidadeED.pessoa:
                                 itensSelecionados.Pessoa = true;
                                 break;
-                            case TipoEntidadeED.Parente:
+                            case TipoEntidadeED.parente:
                                 itensSelecionados.Parente = true;
                                 break;
-                            case TipoEntidadeED.Empresa:
+                            case TipoEntidadeED.empresa:
                                 itensSelecionados.Empresa = true;
                                 break;
-                            case TipoEntidadeED.Endereco:
+                            case TipoEntidadeED.endereco:
                                 itensSelecionados.Endereco = true;
                                 break;
-                            case TipoEntidadeED.Telefone:
+                            case TipoEntidadeED.telefone:
                                 itensSelecionados.Telefone = true;
                                 break;
-                            case TipoEntidadeED.Email:
+                            case TipoEntidadeED.email:
                                 itensSelecionados.Email = true;
                                 break;
-                            case TipoEntidadeED.SituacaoReceita:
+                            case TipoEntidadeED.situacaoreceita:
                                 itensSelecionados.SituacaoReceita = true;
                                 break;
-                            case TipoEntidadeED.Obito:
+                            case TipoEntidadeED.obito:
                                 itensSelecionados.Obito = true;
                                 break;
-                            case TipoEntidadeED.CCF:
+                            case TipoEntidadeED.ccf:
                                 itensSelecionados.CCF = true;
                                 break;
-                            case TipoEntidadeED.Veiculo:
+                            case TipoEntidadeED.veiculo:
                                 itensSelecionados.Veiculo = true;
                                 break;
-                            case TipoEntidadeED.VeiculoLeilao:
+                            case TipoEntidadeED.veiculoleilao:
                                 itensSelecionados.VeiculoLeilao = true;
                                 break;
-                            case TipoEntidadeED.VeiculoDebito:
+                            case TipoEntidadeED.veiculodebito:
                                 itensSelecionados.VeiculoDebito = true;
                                 break;
-                            case TipoEntidadeED.VeiculoComunicacaoDeVenda:
+                            case TipoEntidadeED.veiculocomunicacaodevenda:
                                 itensSelecionados.VeiculoComunicacaoDeVenda = true;
                                 break;
-                            case TipoEntidadeED.VeiculoGravame:
+                            case TipoEntidadeED.veiculogravame:
                                 itensSelecionados.VeiculoGravame = true;
                                 break;
-                            case TipoEntidadeED.VeiculoRestricao:
+                            case TipoEntidadeED.veiculorestricao:
                                 itensSelecionados.VeiculoRestricao = true;
                                 break;
-                            case TipoEntidadeED.VeiculoSinistro:
+                            case TipoEntidadeED.veiculosinistro:
                                 itensSelecionados.VeiculoSinistro = true;
                                 break;
-                            case TipoEntidadeED.Renda:
+                            case TipoEntidadeED.renda:
                                 itensSelecionados.Renda = true;
                                 break;
-                            case TipoEntidadeED.VeiculoOnline:
+                            case TipoEntidadeED.veiculoOnline:
                                 itensSelecionados.VeiculoOnline = true;
                                 break;
-                            case TipoEntidadeED.Processo:
+                            case TipoEntidadeED.processo:
                                 itensSelecionados.Processo = true;
                                 break;
-                            case TipoEntidadeED.Tribunal:
+                            case TipoEntidadeED.tribunal:
                                 itensSelecionados.Tribunal = true;
                                 break;
-                            case TipoEntidadeED.Advogado:
+                            case TipoEntidadeED.advogado:
                                 itensSelecionados.Advogado = true;
                                 break;
                         }
@@ -630,7 +655,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // path is treated as a literal search value and does not raise an error.
                 listaValores = ListarValoresConsulta();
 
-                var cursao = new WaitCursor(TipoCursor.procurando);
+                var cursao = new WaitCursor(TipoCursor.PesquisaEnriquecimento);
                 btnPesquisar.IsEnabled = false;
 
                 foreach (int serv in servicosSelecionados.OrderBy(x => x))

@@ -89,36 +89,36 @@ namespace _solrezo.Caseboard.UI.Analise {
     public static string GetStringIconeTipoEntidadeED(TipoEntidadeED? tipoEntidade) {
       if (tipoEntidade != null) {
         switch (tipoEntidade) {
-          case TipoEntidadeED.Account: return "Conta_Bancaria_2D.png";
-          case TipoEntidadeED.Address: return "Casa_2D.png";
+          case TipoEntidadeED.contabancaria: return "Conta_Bancaria_2D.png";
+          case TipoEntidadeED.endereco: return "Casa_2D.png";
           case TipoEntidadeED.Airplane: return "Folha_Branco_2D.png";
           case TipoEntidadeED.Anonymous: return "Anonimo_M_2D.png";
           case TipoEntidadeED.Bearing: return "Mapa_Pin_2D.png";
-          case TipoEntidadeED.Call: return "Telefone_Simples5_2D.png";
-          case TipoEntidadeED.Email: return "Email_2D.png";
-          case TipoEntidadeED.Enterprise: return "Empresa1_2D.png";
-          case TipoEntidadeED.FederalCode: return "CPF_2D.png";
-          case TipoEntidadeED.Fund: return "Atestado_Obito_2D.png";
+          case TipoEntidadeED.telefone: return "Telefone_Simples5_2D.png";
+          case TipoEntidadeED.email: return "Email_2D.png";
+          case TipoEntidadeED.empresa: return "Empresa1_2D.png";
+          case TipoEntidadeED.situacaoreceita: return "CPF_2D.png";
+          case TipoEntidadeED.obito: return "Atestado_Obito_2D.png";
           case TipoEntidadeED.General: return "Cartao_Visita_2D.png";
           case TipoEntidadeED.Having: return "Hatch_2D.png";
           case TipoEntidadeED.Ship: return "Conhecimento_de_Transporte_2D.png";
           case TipoEntidadeED.Profit: return "Dinheiro2_2D.png";
           case TipoEntidadeED.Request: return "Proposta_2D.png";
-          case TipoEntidadeED.BusinessProcess: return "Martelo_Justica_2D.png";
-          case TipoEntidadeED.Document: return "Documento_Geral3_2D.png";
+          case TipoEntidadeED.processo: return "Martelo_Justica_2D.png";
+          case TipoEntidadeED.documento: return "Documento_Geral3_2D.png";
           case TipoEntidadeED.Financial: return "Documento_Geral2_2D.png";
-          case TipoEntidadeED.Return: return "Receita_Bancaria_2D.png";
+          case TipoEntidadeED.renda: return "Receita_Bancaria_2D.png";
           case TipoEntidadeED.Site: return "Internet_2D.png";
-          case TipoEntidadeED.Picture: return "Fotos2_2D.png";
-          case TipoEntidadeED.Identity: return "RG_M_2D.png";
+          case TipoEntidadeED.foto: return "Fotos2_2D.png";
+          case TipoEntidadeED.pessoa: return "RG_M_2D.png";
           case TipoEntidadeED.Company: return "Mao_Entregando_Dinheiro_2D.png";
           case TipoEntidadeED.Value: return "Moeda_2D.png";
           case TipoEntidadeED.Relation: return "Check_List_2D.png";
-          case TipoEntidadeED.FederalRecord: return "Mandado_Prisao_2D.png";
+          case TipoEntidadeED.mandadoprisao: return "Mandado_Prisao_2D.png";
           case TipoEntidadeED.Auto: return "Pasta6_2D.png";
-          case TipoEntidadeED.Court: return "Tribunal_2D.png";
-          case TipoEntidadeED.Family: return "Familia3_2D.png";
-          case TipoEntidadeED.Lawyer: return "Advogado_M_2D.png";
+          case TipoEntidadeED.tribunal: return "Tribunal_2D.png";
+          case TipoEntidadeED.parente: return "Familia3_2D.png";
+          case TipoEntidadeED.advogado: return "Advogado_M_2D.png";
         }
       }
 

@@ -20,10 +20,10 @@ namespace _solrezo.Caseboard.UI.Analise
             // Plain substring checks, so a group or event path anywhere in the address wins before
             // any request is made.
             if (url.Contains("/groups/"))
-                return FacebookEntityType.FacebookGroup;
+                return FacebookEntityType.Group;
 
             if (url.Contains("/events/"))
-                return FacebookEntityType.FacebookEvent;
+                return FacebookEntityType.Event;
             
             // Only addresses that survived the group and event checks are fetched, and the mobile
             // form is requested so the "div>a" link scan below runs on mobile markup.
@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var perfil = items.Where(link => link.InnerText == "Perfil" || link.InnerText=="Profile").Count();
 
             if (perfil > 0)
-                return FacebookEntityType.FacebookProfile;
+                return FacebookEntityType.UserProfile;
 
             return FacebookEntityType.FacebookPage;
         }

@@ -236,7 +236,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Depends on itemPadrao being set before this call. The send handler sets it before
             // building any entity.
             EntidadePadrao entidadeItemPadrao = itemPadrao.Entidades.FirstOrDefault(ent => ent.NomeNaInterface == "Pesquisa em Arquivos");
-            EntidadeModelo entidadeModelo = App.Modelo.GetEntidade(entidadeItemPadrao.NomeNoCaseboard);
+            EntidadeModelo entidadeModelo = ModeloHelper.GetEntidade(App.Modelo, entidadeItemPadrao.NomeNoCaseboard);
             Entidade entidade = new Entidade(entidadeModelo, App.UsuarioLogado?.UsuarioID, entidadeModelo.Icones.First());
             JObject jAtributos = entidade.GetJAtributos();
 
@@ -850,7 +850,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Caseboard.Entities.Ferramenta.Analise, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Caseboard.Entities.Ferramenta.AnaliseDeVinculos, true))
                     return;
 
                 IList selecionados = lstArquivosEncontrados.SelectedItems;

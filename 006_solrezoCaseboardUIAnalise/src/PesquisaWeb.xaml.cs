@@ -947,7 +947,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // This returns without any message here when the licence does not cover link
                 // analysis.
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ANALISE_DE_VINCULOS))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos))
                 {
                     return;
                 }
@@ -956,7 +956,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // the designer is picked up without reopening the window.
                 this.itemPadrao = App.Modelo.ItensPadrao.FirstOrDefault(ite => ite.Provedor == "Pesquisa Web");
 
-                using (new WaitCursor(TipoCursor.WAIT))
+                using (new WaitCursor(TipoCursor.Pesquisa))
                 {
                     if (this.itemPadrao != null)
                     {

@@ -130,7 +130,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // empty result shows an information message instead.
                 if (ents.Count > 0 || liga.Count > 0)
                 {
-                    new SaidaDeDados(ents, liga, Ferramenta.SERVIÇO_DE_DADOS).ShowDialog();
+                    new SaidaDeDados(ents, liga, Ferramenta.PesquisaWebServices).ShowDialog();
                 }
                 else
                 {

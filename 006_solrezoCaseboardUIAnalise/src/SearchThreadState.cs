@@ -7,6 +7,7 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         ready,
         running,
-        cancelled
+        cancelled,
+        stopped
     }
 }

@@ -57,7 +57,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Wait))
+                using (new WaitCursor(TipoCursor.Caseboard))
                 {
                     if (stacksPublicacao.Count > 0)
                     {
@@ -96,7 +96,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Wait))
+                using (new WaitCursor(TipoCursor.Caseboard))
                 {
                     if (stacksPerfisSeguidores.Count > 0)
                     {
@@ -128,7 +128,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Wait))
+                using (new WaitCursor(TipoCursor.Caseboard))
                 {
                     if (stacksPerfisSeguindo.Count > 0)
                     {

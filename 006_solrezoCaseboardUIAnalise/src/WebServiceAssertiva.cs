@@ -3310,24 +3310,24 @@ namespace _solrezo.Caseboard.UI.Analise
 						return Lang.Label("Para_consultar_pessoas_relacionadas_com_o_item_de_pesquisa_e_realizada_uma_consulta_encadeada_no_Webservice_consumindo_no_total_2_creditos_de_consulta");
 					case TipoEntidadeED.RelacaoDePessoas:
 						return Lang.Label("Para_consultar_P0_relacionadas_com_o_item_de_pesquisa_P1_e_consumido_apenas_1_credito_de_consulta", Lang.Label("Empresa"), Lang.Label("Pessoa"));
-					case TipoEntidadeED.Endereco:
+					case TipoEntidadeED.endereco:
 						return Lang.Label("Na_consulta_pelos_itens_de_pesquisa_Pessoa_Empresa_Telefone_e_Email_o_endereco_relacionado_esta_contido_na_estrutura_de_resposta_da_consulta_consumindo_apenas_1_credito");
-					case TipoEntidadeED.Telefone:
+					case TipoEntidadeED.telefone:
 						return Lang.Label("Na_consulta_pelos_itens_de_pesquisa_Pessoa_e_Empresa_o_telefone_relacionado_esta_contido_na_estrutura_de_resposta_da_consulta_consumindo_apenas_1_credito");
-					case TipoEntidadeED.Email:
+					case TipoEntidadeED.email:
 						return Lang.Label("Na_consulta_pelos_itens_de_pesquisa_Pessoa_e_Empresa_o_email_relacionado_esta_contido_na_estrutura_de_resposta_da_consulta_consumindo_apenas_1_credito");
-					case TipoEntidadeED.Obito:
+					case TipoEntidadeED.obito:
 						return Lang.Label("A_informacao_de_obito_vinculada_ao_item_de_pesquisa_Pessoa_consome_apenas_1_credito_de_consulta");
-					case TipoEntidadeED.SituacaoReceita:
+					case TipoEntidadeED.situacaoreceita:
 						return Lang.Label("Na_consulta_pelos_itens_de_pesquisa_Pessoa_e_Empresa_a_situacao_na_receita_esta_contida_na_estrutura_de_resposta_da_consulta_consumindo_apenas_1_credito");
-					case TipoEntidadeED.Veiculo:
+					case TipoEntidadeED.veiculo:
 						return Lang.Label("O_item_P0_esta_disponivel_apenas_como_item_de_pesquisa", Lang.Label("Veiculo"));
 					case TipoEntidadeED.Condutor:
 					case TipoEntidadeED.VeiculoProprietarioAtual:
 					case TipoEntidadeED.VeiculoProprietario:
-					case TipoEntidadeED.VeiculoDebito:
-					case TipoEntidadeED.VeiculoGravame:
-					case TipoEntidadeED.VeiculoRestricao:
+					case TipoEntidadeED.veiculodebito:
+					case TipoEntidadeED.veiculogravame:
+					case TipoEntidadeED.veiculorestricao:
 						return Lang.Label("Este_item_esta_disponivel_como_parte_da_resposta_de_consulta_por_P0", Lang.Label("Veiculo"));
 				}
 			}

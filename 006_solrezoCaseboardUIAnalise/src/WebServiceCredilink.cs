@@ -2227,22 +2227,22 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 switch (tipoEntidade)
                 {
-                    case TipoEntidadeED.CPF:
+                    case TipoEntidadeED.pessoa:
                         // An empty string is returned for CPF.
                         return "";
-                    case TipoEntidadeED.CNPJ:
+                    case TipoEntidadeED.empresa:
                     case TipoEntidadeED.NomeDeConsulta:
                     case TipoEntidadeED.RazaoSocial:
                     case TipoEntidadeED.Credencial:
                     case TipoEntidadeED.Servico:
                     case TipoEntidadeED.DetalheEnriquecimento:
                     case TipoEntidadeED.ConsultaEmpresaOuPessoaPorTelefone:
-                    case TipoEntidadeED.Email:
+                    case TipoEntidadeED.email:
                         return Languages.Lang.Label("Este_item_esta_disponivel_na_resposta_da_consulta_por_Empresa_e_Pessoa");
 
-                    case TipoEntidadeED.Telefone:
+                    case TipoEntidadeED.telefone:
                     case TipoEntidadeED.ConsultaPessoaPorTelefone:
-                    case TipoEntidadeED.Endereco:
+                    case TipoEntidadeED.endereco:
                         // Phone and address items are described as available only in a person
                         // search.
                         return Languages.Lang.Label("Este_item_esta_disponivel_como_parte_da_resposta_de_consulta_por_P0", Languages.Lang.Label("Pessoa"));

@@ -14,7 +14,7 @@ namespace _solrezo.Caseboard.UI.Analise
 {
     public class WebServiceDMDataminer
     {
-        const ServicosED Servico = ServicosED.DMdataminer;
+        const ServicosED Servico = ServicosED.DMDataminer;
 
         public bool TokenValido { get; set; }
         public SelectedItemED ItensSelecionados { get; set; }
@@ -235,7 +235,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The hash is recomputed after the merge because newly copied attributes may be
                 // discriminators. This keeps later lookups by hash consistent.
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                entidade.SetJAtributos(jAtributos, definirHash: true);
+                entidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return entidade;
             }
@@ -719,7 +719,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The CPF is reduced to digits and left-padded to 11 digits. For example,
                 // "1234567890" becomes "01234567890". This lets values that lost leading zeros
                 // hash to the same record.
-                valorXml = valorXml.SomenteNumeros().PadLeft(11, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CPF");
@@ -730,7 +730,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (!String.IsNullOrEmpty(valorXml))
             {
-                valorXml = valorXml.SomenteNumeros().PadLeft(11, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CPF da Mãe");
@@ -739,7 +739,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (!String.IsNullOrEmpty(valorXml))
             {
-                valorXml = valorXml.SomenteNumeros().PadLeft(11, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CPF do Pai");
@@ -782,7 +782,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -809,7 +809,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (!String.IsNullOrEmpty(valorXml))
             {
                 // The CNPJ is padded to 14 digits. For example, "191" becomes "00000000000191".
-                valorXml = valorXml.SomenteNumeros().PadLeft(14, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(14, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CNPJ");
@@ -834,7 +834,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -881,7 +881,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -926,7 +926,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -959,7 +959,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1005,7 +1005,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1031,7 +1031,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (!String.IsNullOrEmpty(valorXml))
             {
-                valorXml = valorXml.SomenteNumeros().PadLeft(14, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(14, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CNPJ");
@@ -1048,7 +1048,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1074,7 +1074,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (!String.IsNullOrEmpty(valorXml))
             {
-                valorXml = valorXml.SomenteNumeros().PadLeft(11, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CPF");
@@ -1091,7 +1091,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1126,7 +1126,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1161,7 +1161,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1188,7 +1188,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (!String.IsNullOrEmpty(valorXml))
             {
-                valorXml = valorXml.SomenteNumeros().PadLeft(11, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CPF");
@@ -1203,7 +1203,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1229,7 +1229,7 @@ namespace _solrezo.Caseboard.UI.Analise
             string valorXml = xDados.Element("NRCpfMae")?.ToString();
             if (!String.IsNullOrEmpty(valorXml))
             {
-                valorXml = valorXml.SomenteNumeros().PadLeft(11, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CPF");
@@ -1244,7 +1244,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1270,7 +1270,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (!String.IsNullOrEmpty(valorXml))
             {
-                valorXml = valorXml.SomenteNumeros().PadLeft(11, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
             }
 
             // The name is written before the CPF here, so if both are present the name is added
@@ -1289,7 +1289,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1315,7 +1315,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (!String.IsNullOrEmpty(valorXml))
             {
-                valorXml = valorXml.SomenteNumeros().PadLeft(11, '0');
+                valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
             }
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, xDados, entidadePadrao, entidadeModelo, "NOPessoa", "Nome");
@@ -1332,7 +1332,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosHash);
-                eEntidade.SetJAtributos(jAtributos, definirHash: true);
+                eEntidade.SetJAtributos(jAtributos, atualizarHash: true);
 
                 return eEntidade;
             }
@@ -1361,7 +1361,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosDeHash);
 
-            ligacao.SetJAtributos(jAtributos, definirHash: true);
+            ligacao.SetJAtributos(jAtributos, atualizarHash: true);
 
             // The endpoints are assigned again after construction, so the returned link always
             // refers to the given instances.
@@ -1395,7 +1395,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosDeHash);
 
-            ligacao.SetJAtributos(jAtributos, definirHash: true);
+            ligacao.SetJAtributos(jAtributos, atualizarHash: true);
 
             ligacao.EntidadeA = entidadeA;
             ligacao.EntidadeB = entidadeB;
@@ -1423,7 +1423,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosDeHash);
 
-            ligacao.SetJAtributos(jAtributos, definirHash: true);
+            ligacao.SetJAtributos(jAtributos, atualizarHash: true);
 
             ligacao.EntidadeA = entidadeA;
             ligacao.EntidadeB = entidadeB;
@@ -1586,15 +1586,15 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 switch (tipoEntidade.Value)
                 {
-                    case TipoEntidadeED.Empresa:
-                    case TipoEntidadeED.Localidade:
+                    case TipoEntidadeED.empresa:
+                    case TipoEntidadeED.endereco:
                     case TipoEntidadeED.EntidadeCriada:
-                    case TipoEntidadeED.Email:
+                    case TipoEntidadeED.email:
                     case TipoEntidadeED.NotaFiscalEletronicaDeServico:
                         return Lang.Label("Este_item_esta_disponivel_na_resposta_da_consulta_por_Empresa_e_Pessoa");
 
-                    case TipoEntidadeED.Pessoa:
-                    case TipoEntidadeED.Telefone:
+                    case TipoEntidadeED.pessoa:
+                    case TipoEntidadeED.telefone:
                         return Lang.Label("Este_item_esta_disponivel_como_parte_da_resposta_de_consulta_por_P0", Lang.Label("Pessoa"));
                 }
             }

@@ -1364,15 +1364,15 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 switch (tipoEntidade)
                 {
-                    case TipoEntidadeED.Pessoa_Fisica:
+                    case TipoEntidadeED.pessoa:
                         return Lang.Label("A_consulta_por_Pessoa_e_Empresa_no_WebService_do_Natt_ja_traz_em_sua_resposta_a_informacao_de_pessoas_relacionadas");
-                    case TipoEntidadeED.Email:
+                    case TipoEntidadeED.email:
                         return Lang.Label("O_item_esta_disponivel_em_todos_os_itens_de_pesquisa_do_WebService");
-                    case TipoEntidadeED.Telefone:
+                    case TipoEntidadeED.telefone:
                         return Lang.Label("Este_item_esta_disponivel_na_resposta_da_consulta_por_Empresa_e_Pessoa");
-                    case TipoEntidadeED.Endereco:
+                    case TipoEntidadeED.endereco:
                         return Lang.Label("Este_item_esta_disponivel_como_parte_da_resposta_de_consulta_por_P0", Lang.Label("Pessoa"));
-                    case TipoEntidadeED.PessoasRelacoinadas:
+                    case TipoEntidadeED.RelacaoDePessoas:
                         return Lang.Label("Este_item_esta_disponivel_na_resposta_da_consulta_por_Telefone_e_Pessoa");
                 }
             }

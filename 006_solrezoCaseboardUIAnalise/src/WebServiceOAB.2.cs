@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using System.Windows.Controls;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.DAL;
-using static _solrezo.Caseboard.UI.DesignerBool;
 using System.Windows.Media.Animation;
 using Newtonsoft.Json.Linq;
 

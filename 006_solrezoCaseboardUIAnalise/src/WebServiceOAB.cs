@@ -7,17 +7,16 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows;
-using static _solrezo.Caseboard.Entities.EventHandlers;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
-    public class WebServiceOAB
+    public partial class WebServiceOAB
     {
         #region Atributos
         private ItemPadrao itemPadrao;
         private string jsonRetorno;
         private string UrlBase { get { return "https://consulta-oab.tjdft.jus.br/v2/advogados/"; } }
-        private ServicosED Servico { get { return ServicosED.WebCEP; } }
+        private ServicosED Servico { get { return ServicosED.OAB; } }
 
         private AtributoHelperSetParametros parametrosSetAtributosEntidadesPadrao { get; set; }
         private AtributoHelperSetParametros parametrosSetAtributosLigacaoPadrao { get; set; }
@@ -31,7 +30,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public WebServiceOAB(SelectedItemED itensSelecionados, List<Entidade> entidadesResultadoConsulta, List<Ligacao> ligacoesResultadoConsulta)
         {
-            itemPadrao = App.Modelo.ItensPadrao.FirstOrDefault(ite => ite.Provedor == ServicosED.WebCEP.ToString());
+            itemPadrao = App.Modelo.ItensPadrao.FirstOrDefault(ite => ite.Provedor == ServicosED.OAB.ToString());
 
             ItensSelecionados = itensSelecionados;
             ListaEntidades = entidadesResultadoConsulta;
@@ -41,7 +40,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // provider name, with no hash and no custom mask.
             parametrosSetAtributosEntidadesPadrao = new AtributoHelperSetParametros()
             {
-                ValorAtributo = ServicosED.WebCEP.ToString(),
+                ValorAtributo = ServicosED.OAB.ToString(),
                 GerarHash = false,
                 MascaraCustomizada = "",
                 AtributoModelo = atributosPadraoEntidade.FirstOrDefault(ent => ent.Nome == "Origem")
@@ -49,7 +48,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             parametrosSetAtributosLigacaoPadrao = new AtributoHelperSetParametros()
             {
-                ValorAtributo = ServicosED.WebCEP.ToString(),
+                ValorAtributo = ServicosED.OAB.ToString(),
                 GerarHash = false,
                 MascaraCustomizada = "",
                 AtributoModelo = atributosPadraoLigacao.FirstOrDefault(ent => ent.Nome == "Origem")
@@ -165,7 +164,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             #endregion
 
-            servicoWeb.itemPadrao = App.Modelo.ItensPadrao.FirstOrDefault(ite => ite.Provedor == ServicosED.WebCEP.ToString());
+            servicoWeb.itemPadrao = App.Modelo.ItensPadrao.FirstOrDefault(ite => ite.Provedor == ServicosED.OAB.ToString());
             return responseString;
 
 

@@ -19,7 +19,7 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         private const string UrlBase = "http://ws-online.pgmais.io/localizacao.asmx/";
         private ItemPadrao itemPadrao;
-        private const ServicosED Servico = ServicosED.PGMAIS;
+        private const ServicosED Servico = ServicosED.PGMais;
 
         public SelectedItemED ItensSelecionados { get; set; }
         public List<Entidade> ListaEntidades { get; set; }
@@ -894,7 +894,7 @@ namespace _solrezo.Caseboard.UI.Analise
             String Documento = xDados.Element("CPF")?.ToString();
             if (!string.IsNullOrEmpty(Documento))
             {
-                Documento = Documento.SomenteNumeros().PadLeft(11, '0');
+                Documento = StringHelper.SomenteNumeros(Documento).PadLeft(11, '0');
             }
             rAtributos += CriarAtributoEntidade(jAtributos, Documento, EntidadePadrao, EntidadeModelo, "CPF");
             rAtributos += CriarAtributoEntidade(jAtributos, xDados, EntidadePadrao, EntidadeModelo, "SEXO", "Sexo");
@@ -938,7 +938,7 @@ namespace _solrezo.Caseboard.UI.Analise
             String Documento = xDados.Element("CNPJ")?.ToString();
             if (!string.IsNullOrEmpty(Documento))
             {
-                Documento = Documento.SomenteNumeros().PadLeft(14, '0');
+                Documento = StringHelper.SomenteNumeros(Documento).PadLeft(14, '0');
             }
             rAtributos += CriarAtributoEntidade(jAtributos, Documento, EntidadePadrao, EntidadeModelo, "CNPJ");
             rAtributos += CriarAtributoEntidade(jAtributos, xDados, EntidadePadrao, EntidadeModelo, "RAZAO_SOCIAL", "Razão Social");
@@ -1059,7 +1059,7 @@ namespace _solrezo.Caseboard.UI.Analise
             int rAtributos = 0;
             rAtributos += CriarAtributoEntidade(jAtributos, xDados, EntidadePadrao, EntidadeModelo, "NOME", "Nome");
             String Documento = xDados.Element("CPF")?.Value;
-            Documento = Documento.SomenteNumeros().PadLeft(11, '0');
+            Documento = StringHelper.SomenteNumeros(Documento).PadLeft(11, '0');
             rAtributos += CriarAtributoEntidade(jAtributos, Documento, EntidadePadrao, EntidadeModelo, "CPF");
 
             if (rAtributos > 0)
@@ -1497,14 +1497,14 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 switch (tipoEntidade.Value)
                 {
-                    case TipoEntidadeED.PESSOA:
+                    case TipoEntidadeED.pessoa:
                         return Lang.Label("Todos_os_itens_de_pesquisa_do_WebService_retornam_a_informacao_de_pessoa_vinculada_ao_item_pesquisado");
-                    case TipoEntidadeED.EMPRESA:
+                    case TipoEntidadeED.empresa:
                     case TipoEntidadeED.PESSOA_E_EMPRESA:
                     case TipoEntidadeED.PESSOA_EMPRESA:
                         return Lang.Label("Este_item_esta_disponivel_na_resposta_da_consulta_por_Empresa_e_Pessoa");
                     case TipoEntidadeED.IOC:
-                    case TipoEntidadeED.IMAGEM:
+                    case TipoEntidadeED.foto:
                     case TipoEntidadeED.THREAT_INTELLIGENCE:
                         return Lang.Label("Este_item_esta_disponivel_como_parte_da_resposta_de_consulta_por_P0", Lang.Label("Pessoa"));
                     default:

@@ -1985,13 +1985,13 @@ public  class WebServiceUnitFour
         {
             switch (tipoEntidade)
             {
-                case TipoEntidadeED.Detalhe:
+                case TipoEntidadeED.DetalheEnriquecimento:
                     break;
-                case TipoEntidadeED.Pessoa:
+                case TipoEntidadeED.pessoa:
                     return Lang.Label("Ao_trazer_a_relacao_de_pessoas_com_o_item_de_pesquisa_Pessoa_uma_consulta_encadeada_e_disparada");
-                case TipoEntidadeED.Empresa:
+                case TipoEntidadeED.empresa:
                 case TipoEntidadeED.Empresa_Identificador:
-                case TipoEntidadeED.Propriedade:
+                case TipoEntidadeED.imovel:
                     return Lang.Label("Este_item_esta_disponivel_na_resposta_da_consulta_por_Empresa_e_Pessoa");
                 case TipoEntidadeED.Endereco_Telefone:
                 case TipoEntidadeED.Endereco_Email:

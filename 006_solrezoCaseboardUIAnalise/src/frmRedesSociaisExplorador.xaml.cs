@@ -322,7 +322,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (!ValidarSelecionados()) return;
 
-                FiltrarDados(Ferramenta.Analisedevinculos);
+                FiltrarDados(Ferramenta.AnaliseDeVinculos);
             }
             catch (Exception ex)
             {
@@ -350,7 +350,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (!ValidarSelecionados()) return;
 
-                FiltrarDados(Ferramenta.Din);
+                FiltrarDados(Ferramenta.BancoDeInteligencia);
             }
             catch (Exception)
             {
@@ -382,7 +382,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (!ValidarSelecionados()) return;
 
-                FiltrarDados(Ferramenta.GrafoRelacionamentos);
+                FiltrarDados(Ferramenta.PesquisaVisual);
             }
             catch (Exception)
             {
@@ -1139,12 +1139,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     switch (ferramenta)
                     {
-                        // Ferramenta.Grafo is accepted but does nothing.
-                        // Ferramenta.GrafoRelacionamentos, which btnPesquisaVisual sends, has no
-                        // case at all, so the filter dialog is shown and its result is then
+                        // Ferramenta.PesquisaVisual, which btnPesquisaVisual sends, is accepted
+                        // but does nothing: the filter dialog is shown and its result is then
                         // discarded.
-                        case Ferramenta.Grafo: break;
-                        case Ferramenta.Din:
+                        case Ferramenta.PesquisaVisual: break;
+                        case Ferramenta.BancoDeInteligencia:
                             if (!App.VerificaSeUsuarioEstaLogado()) return;
                             Checkin frm4 = new Checkin(listaEnt,
                                                                  listaLig,
@@ -1163,8 +1162,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 ligacao.IdBanco = frm4._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
                             }
                             break;
-                        case Ferramenta.Analisedevinculos:
-                            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Analisedevinculos)) return;
+                        case Ferramenta.AnaliseDeVinculos:
+                            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos)) return;
                             Window frm5 = new AnaliseDeVinculos(listaEnt, listaLig);
                             // The link analysis window is owned by the application's main window
                             // rather than this one, so it stays open when this explorer closes.
@@ -1228,7 +1227,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     //Fazer Checkin forçado
                     Checkin frmCheckin = new Checkin(entidadesSemIdAtivas,
                                                                      ligacoesSemIdAtivas,
-                                                                     Ferramenta.Analisedevinculos,
+                                                                     Ferramenta.AnaliseDeVinculos,
                                                                      false);
                     if (frmCheckin.ShowDialog() != true) return;
 
