@@ -671,7 +671,7 @@ namespace _solrezo.UTILS
         /// <summary>
         /// Método que remove as letras da string deixando somente os números
         /// </summary>
-        public static string SomenteNumeros(string texto)
+        public static string SomenteNumeros(this string texto)
         {
             // char.IsNumber also accepts other Unicode numerals such as superscript digits and
             // fractions, not just '0' to '9'.

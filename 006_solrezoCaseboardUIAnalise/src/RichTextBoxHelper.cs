@@ -10,7 +10,7 @@ namespace _solrezo.Caseboard.UI.Analise
     /// </summary>
     public static class RichTextBoxHelper
     {
-        public static void LimparTexto(RichTextBox control)
+        public static void LimparTexto(this RichTextBox control)
         {
             // Selecting everything and replacing it with an empty string clears the whole
             // document.
@@ -18,7 +18,7 @@ namespace _solrezo.Caseboard.UI.Analise
             control.Selection.Text = "";
         }
 
-        public static void InserirParagrafo(RichTextBox control, string atributo, string valor, int altura = 7)
+        public static void InserirParagrafo(this RichTextBox control, string atributo, string valor, int altura = 7)
         {
             var paragrafo = new Paragraph();
             paragrafo.LineHeight = altura;
@@ -28,7 +28,7 @@ namespace _solrezo.Caseboard.UI.Analise
             control.Document.Blocks.Add(paragrafo);
         }
 
-        public static void InserirParagrafo(RichTextBox control, UIElement objeto, int altura = 7)
+        public static void InserirParagrafo(this RichTextBox control, UIElement objeto, int altura = 7)
         {
             var paragrafo = new Paragraph();
             paragrafo.LineHeight = altura;
@@ -38,7 +38,7 @@ namespace _solrezo.Caseboard.UI.Analise
             control.Document.Blocks.Add(paragrafo);
         }
 
-        public static void InserirParagrafo(RichTextBox control, string valor, int altura = 7)
+        public static void InserirParagrafo(this RichTextBox control, string valor, int altura = 7)
         {
             var paragrafo = new Paragraph();
             paragrafo.LineHeight = altura;
