@@ -414,6 +414,7 @@ namespace _solrezo.Caseboard.BLL
                 casos.Add(new CasosDataGrid
                 {
                     Nome = Celula(row, entidade, "Nome")?.ToString(),
+                    CasoWorkFlow = new CasoWorkFlow { IdBanco = idCaso, Nome = Celula(row, entidade, "Nome")?.ToString() },
                     DataInicio = Convert.ToDateTime(Celula(row, entidade, "Data Hora Início") ?? DateTime.MinValue),
                     DataFimPrevisto = Convert.ToDateTime(Celula(row, entidade, "Data Hora Fim Previsto") ?? DateTime.MinValue),
                     DataFim = Celula(row, entidade, "Data Hora Fim") is object fim ? Convert.ToDateTime(fim) : null,

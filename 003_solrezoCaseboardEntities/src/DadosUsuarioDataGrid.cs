@@ -35,5 +35,7 @@ namespace _solrezo.Caseboard.Entities
         public DateTime? DataFim { get; set; }
         public String TempoDeExecucao { get; set; }
         public string TempoConclusao { get; set; }
+        /// <summary>The task finished late (StatusTarefa.FinalizadaComAtraso).</summary>
+        public bool Atrasada { get; set; }
     }
 }

@@ -96,7 +96,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 throw new Exception(Lang.Message("A_ligacao_padrao_P0_nao_esta_configurada_no_item_padrao_do_P1", "Arquivo x Caso", _itemPadrao.Provedor));
 
             Entities.Ligacao relacaoCasoArquivo = new Entities.Ligacao(Entities.ModeloHelper.GetLigacao(App.Modelo, ligacaoArquivoCaso.NomeNoCaseboard), entidadeCaso, entidadeArquivo, App.UsuarioLogado?.UsuarioID);
-            CheckinHelper.GravarLigacaoNoBanco(relacaoCasoArquivo, parametros, enableChecked: true);
+            CheckinHelper.GravarLigacaoNoBanco(relacaoCasoArquivo, parametros, fecharConexao: true);
         }
 
         /// <summary>
@@ -149,7 +149,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         internal static void AlterarArquivoVinculadoAoCaso(List<Entities.ArquivoTarefa> arquivosInserir)
         {
-            EntidadeBO.Alterar(arquivosInserir[0].EntidadeArquivo, App.UsuarioLogado, Entities.Ferramenta.ArquivoAnalise, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+            EntidadeBO.Alterar(arquivosInserir[0].EntidadeArquivo, App.UsuarioLogado, Entities.Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (File.Exists(arquivoTarefa.NomeArquivo))
                 File.Delete(arquivoTarefa.NomeArquivo);
-            EntidadeBO.Excluir(new List<Entities.Entidade>() { arquivoTarefa.EntidadeArquivo }, App.UsuarioLogado, Entities.Ferramenta.ArquivoAnalise, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+            EntidadeBO.Excluir(new List<Entities.Entidade>() { arquivoTarefa.EntidadeArquivo }, App.UsuarioLogado, Entities.Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
             WorkFlowBO.RemoverArquivoVinculadoAoCaso(arquivoTarefa.IdBanco, App.ConfiguracaoCaseboard.Conexao);
             if (arquivoTarefa.IdTarefa < 1)
             {
@@ -294,7 +294,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
 
                     case "Tamanho":
-                        atrParametro.ValorAtributo = arquivo.Length.FormatarTamanhoDoArquivo();
+                        atrParametro.ValorAtributo = StringHelper.FormatarTamanhoDoArquivo(arquivo.Length);
                         break;
                 }
                 Entities.AtributoHelper.SetValorAtributo(jatributos, atrParametro);

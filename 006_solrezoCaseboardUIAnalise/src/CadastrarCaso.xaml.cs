@@ -71,7 +71,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (!nomesAlterarAtributosNaTela.Contains(atributo.Nome))
                 {
-                    stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributo) as UIElement);
+                    stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributo, TipoObjeto.Entidade) as UIElement);
                 }
             }
 
@@ -202,15 +202,15 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case OpcoesCheckin.Aguardar:
-                case OpcoesCheckin.Atualizar:
-                case OpcoesCheckin.Concatenar:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.checkinSubstituir:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeOrigem, entidadeBanco, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     entidadeOrigem = entidadeBanco;
                     break;
-                case OpcoesCheckin.Menu:
-                case OpcoesCheckin.Apagar:
-                case OpcoesCheckin.Ignorar:
+                case OpcoesCheckin.bancoMesclar:
+                case OpcoesCheckin.bancoAtualizar:
+                case OpcoesCheckin.bancoSubstituir:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     break;
             }
@@ -287,7 +287,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Only subflows marked Referenciar are loaded and merged into this case.
                     // Subflows marked Instanciar stay as single nodes.
-                    foreach (var item in (from x in (DiagramaCaso.Nodes as NodeCollection).Where(x => x.Key is SubFluxoWorkFlow).Select(x => (x).Key as SubFluxoWorkFlow) where x.DefinicaoSubfluxo == DefinicaoSubfluxo.Referenciar select x))
+                    foreach (var item in (from x in (DiagramaCaso.Nodes as NodeCollection).Where(x => x.Key is SubFluxoWorkFlow).Select(x => (x).Key as SubFluxoWorkFlow) where x.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo select x))
                     {
                         var diagramaSubFluxo = GestorHelper.MontarEstruturaDoModeloWorkFlow(WorkFlowBO.GetModeloWorkFlowPorID((int)item.IdModelo, App.ConfiguracaoCaseboard.Conexao), null);
 
@@ -356,7 +356,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Tipo = TipoNode.Tarefa,
                 TipoTarefa = tarefa.TipoTarefa,
                 TipoEquipe = tarefa.TipoAtor,
-                Status = StatusTarefa.Suspensa
+                Status = StatusTarefa.EmEspera
             };
         }
         private void CriarGateway(GatewayWorkFlow gatewayWorkFlow)
@@ -369,7 +369,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 IdTarefa = gatewayWorkFlow.ID,
                 Tipo = TipoNode.Gateway,
                 TipoGateway = gatewayWorkFlow.Tipo,
-                Status = StatusTarefa.Suspensa,
+                Status = StatusTarefa.EmEspera,
                 UsuarioID = 0,
             };
         }
@@ -391,13 +391,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 IdCaso = ((Objeto)EntidadeCaso).IdBanco,
                 Caso = WorkFlowBO.GetNomeDoCaso(((Objeto)EntidadeCaso).IdBanco, nomeAtributoCasoDoCaso, nomeTabelaDoCaso, App.ConfiguracaoCaseboard.Conexao),
                 IdTarefa = subFluxoWorkFlow.Id,
-                Tipo = TipoNode.SubFluxo,
+                Tipo = TipoNode.Subfluxo,
                 DefinicaoSubfluxo = subFluxoWorkFlow.DefinicaoSubfluxo,
                 Prazo = 2,
-                Periodo = TipoPeriodo.minutos,
+                Periodo = TipoPeriodo.Horas,
                 PrazoNotificar = 1,
-                PeriodoNotificar = TipoPeriodo.minutos,
-                Status = StatusTarefa.Suspensa,
+                PeriodoNotificar = TipoPeriodo.Horas,
+                Status = StatusTarefa.EmEspera,
                 TipoEquipe = subFluxoWorkFlow.TipoAtor
             };
         }
@@ -578,7 +578,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if(dataAnterior == DateTime.Now && tarefaWorkFlow.TarefaCaso.Automatico)
             {
-                tarefaCaso.Status = StatusTarefa.Programada;
+                tarefaCaso.Status = StatusTarefa.EmDia;
             }
 
 
@@ -739,7 +739,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     CriarSubfluxo(subFluxoWorkFlow);
 
                     var itensSequencia = new List<ItemSequencia>();
-                    if (subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Instanciar)
+                    if (subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Caso)
                     {
                         foreach (var source in ((INodeInfo)(item).Info).InNeighbors)
                         {
@@ -780,7 +780,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             WorkFlowBO.InserirSequenciaDaTarefa(item2, ((Objeto)EntidadeCaso).IdBanco, App.ConfiguracaoCaseboard.Conexao);
                         }
                     }
-                    else if (subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Referenciar)
+                    else if (subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)
                     {
                         var idsEntradaSubfluxo = new List<int>();
                         var idsSaidaSubfluxo = new List<int>();
@@ -878,7 +878,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (anteriorGatewayRestritivo)
                 {
-                    tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.AguardandoFechamento;
+                    tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
 
                 idsPercorridos.Add((int)(tarefaWorkFlow.Id));
@@ -898,7 +898,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (anteriorGatewayRestritivo)
                 {
-                    subFluxoWorkFlow.TarefaCaso.Status = StatusTarefa.AguardandoFechamento;
+                    subFluxoWorkFlow.TarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
 
                 idsPercorridos.Add((int)(subFluxoWorkFlow.Id));
@@ -915,12 +915,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if(anteriorGatewayRestritivo)
                 {
-                    gatewayWorkFlow.TarefaCaso.Status = StatusTarefa.AguardandoFechamento;
+                    gatewayWorkFlow.TarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
                 // Only Desvio and LoopCondicional gateways turn the restrictive flag on for what
                 // follows. Any other gateway turns it off, even if an earlier gateway had turned
                 // it on.
-                if(gatewayWorkFlow.Tipo == TipoGateway.Desvio || gatewayWorkFlow.Tipo == TipoGateway.LoopCondicional)
+                if(gatewayWorkFlow.Tipo == TipoGateway.Paralelo || gatewayWorkFlow.Tipo == TipoGateway.Inclusivo)
                 {
                     anteriorGatewayRestritivo = true;
                 }
@@ -1093,7 +1093,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // The case is marked EmCriacao only after all of its items have been
                         // stored.
-                        WorkFlowBO.InserirStatusDoCaso(((Objeto)EntidadeCaso).IdBanco, StatusCaso.EmCriacao, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.InserirStatusDoCaso(((Objeto)EntidadeCaso).IdBanco, StatusCaso.EmDia, App.ConfiguracaoCaseboard.Conexao);
                         Continuar = true;
                         Close();
                     }

@@ -34,23 +34,23 @@ namespace _solrezo.Caseboard.UI.Analise
             get {
                 switch (Status)
                 {
-                    case StatusCaso.DENTROPRAZO:
+                    case StatusCaso.EmDia:
                         return Languages.Lang.Label("Dentro_do_Prazo");
-                    case StatusCaso.ATRASADO:
+                    case StatusCaso.Atrasado:
                         return Languages.Lang.Label("Atrasado");
-                    case StatusCaso.CANCELADO:
+                    case StatusCaso.Cancelado:
                         return Languages.Lang.Label("Cancelado");
-                    case StatusCaso.FINALIZADO:
+                    case StatusCaso.Finalizado:
                         return Languages.Lang.Label("Finalizado");
-                    case StatusCaso.PAUSADO:
+                    case StatusCaso.Pausado:
                         return Languages.Lang.Label("Pausado");
-                    case StatusCaso.VENCENDO:
+                    case StatusCaso.Vencendo:
                         return Languages.Lang.Label("Vencendo");
-                    case StatusCaso.FinalizadoaComAtraso:
+                    case StatusCaso.FinalizadoComAtraso:
                         return Languages.Lang.Label("Finalizado_com_Atraso");
-                    case StatusCaso.EMFINALIZACAO:
+                    case StatusCaso.EmFinalizacao:
                         return Languages.Lang.Label("Em_Finalizacao");
-                    case StatusCaso.ARQUIVADO:
+                    case StatusCaso.Arquivado:
                         return Languages.Lang.Label("Arquivado");
                     default:
                         return "";
@@ -105,12 +105,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // The end date is read only for the two finished statuses, so a missing end date on an
             // open case causes no error.
-            DataFim = (Status == StatusCaso.FINALIZADO || Status == StatusCaso.FinalizadoaComAtraso) ? (DateTime?)DateTime.Parse(PreencherCampo(jAtributos, entidadePadrao, "Data Hora Fim"), CultureInfo.InvariantCulture) : null;
+            DataFim = (Status == StatusCaso.Finalizado || Status == StatusCaso.FinalizadoComAtraso) ? (DateTime?)DateTime.Parse(PreencherCampo(jAtributos, entidadePadrao, "Data Hora Fim"), CultureInfo.InvariantCulture) : null;
 
             // A case still in progress whose due date is past is shown as late, whatever status
             // the workflow stored; finished, paused, cancelled and archived cases keep theirs.
             if (DataFimPrevisto < DateTime.Now && ValidarAndamentoDoCaso())
-                Status = StatusCaso.ATRASADO;
+                Status = StatusCaso.Atrasado;
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private bool ValidarAndamentoDoCaso()
         {
-            if (Status == StatusCaso.DENTROPRAZO || Status == StatusCaso.ATRASADO || Status == StatusCaso.VENCENDO)
+            if (Status == StatusCaso.EmDia || Status == StatusCaso.Atrasado || Status == StatusCaso.Vencendo)
                 return true;
 
             return false;

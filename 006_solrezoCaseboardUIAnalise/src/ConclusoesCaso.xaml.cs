@@ -112,9 +112,9 @@ namespace _solrezo.Caseboard.UI.Analise
             // The ids are gathered as victims, then suspects, then witnesses, and the list shows
             // them in that order.
             var ids = new List<int>();
-            ids.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Vítima, App.ConfiguracaoCaseboard.Conexao));
-            ids.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Investigado, App.ConfiguracaoCaseboard.Conexao));
-            ids.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Testemunha, App.ConfiguracaoCaseboard.Conexao));
+            ids.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Envolvido, App.ConfiguracaoCaseboard.Conexao));
+            ids.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Alvo, App.ConfiguracaoCaseboard.Conexao));
+            ids.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Envolvido, App.ConfiguracaoCaseboard.Conexao));
             // The ids are widened to long because RecuperaEntidadesPelosIDs takes a list of long.
             var idsConvertidos = new List<long>();
             foreach (var id in ids)
@@ -192,7 +192,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             campo.Tag = arquivo;
                             textBox.Text = arquivo.NomeArquivo;
                             break;
-                        case TipoDeDado.FotoReconhecimentoFacial:
+                        case TipoDeDado.FotoIdentificacao:
                             _atributoHelperGetParametros.RetornarComoString = false;
                             var foto = AtributoHelper.GetValorAtributo(jatributosCaso, _atributoHelperGetParametros) as FotoFace;
                             image.Source = ReconhecimentoFacialHelper.GetFaceRecortada(foto);
@@ -268,7 +268,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 PreencherAbasERibbons();
-                var criarRibbon = new UC.UCRibbonAreaAbas(abas) { CorJanela = CorJanela, ImagemIcone = System.Windows.Application.Current.Resources[IconeJanela] as ImageSource, ImagemBackground = System.Windows.Application.Current.Resources[Topo] as ImageSource };
+                var criarRibbon = new UCRibbonAreaAbas(abas) { CorJanela = CorJanela, ImagemIcone = System.Windows.Application.Current.Resources[IconeJanela] as ImageSource, ImagemBackground = System.Windows.Application.Current.Resources[Topo] as ImageSource };
                 borderTopo.Child = criarRibbon;
                 // The conclusion fields are loaded before the case details. Both methods set
                 // AtributoModelo on the shared read parameters, and the details must be read with
@@ -389,7 +389,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     RetornarComoString = true,
                     NomeObjeto = _entidadeCaso.EntidadeModelo.Nome,
-                    AtributosDiscriminadores = _entidadeCaso.GetAtributosDiscriminadores()
+                    AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(_entidadeCaso)
                 };
                 // The discriminator hash is recomputed after all fields are written and before
                 // SetJAtributos, so it reflects the edited values.
@@ -399,7 +399,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 EntidadeBO.Alterar(
                     _entidadeCaso,
                     App.UsuarioLogado,
-                    Ferramenta.CBADMIN,
+                    Ferramenta.Workflow,
                     App.IPMaquina,
                     App.ConfiguracaoCaseboard.Conexao
                     );
@@ -492,7 +492,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     RetornarComoString = true,
                     NomeObjeto = _entidadeCaso.EntidadeModelo.Nome,
-                    AtributosDiscriminadores = _entidadeCaso.GetAtributosDiscriminadores()
+                    AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(_entidadeCaso)
                 };
                 AtributoHelper.SetHashDiscriminadores(jatributosCaso, atributosHelperGetParametrosT);
                 _entidadeCaso.SetJAtributos(jatributosCaso, true);
@@ -500,7 +500,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 EntidadeBO.Alterar(
                     _entidadeCaso,
                     App.UsuarioLogado,
-                    Ferramenta.CBADMIN,
+                    Ferramenta.Workflow,
                     App.IPMaquina,
                     App.ConfiguracaoCaseboard.Conexao
                     );

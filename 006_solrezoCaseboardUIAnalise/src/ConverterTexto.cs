@@ -18,11 +18,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // The cast throws for null or any value that is not a ConclusaoDoCaso.
             switch ((ConclusaoDoCaso)value)
             {
-                case ConclusaoDoCaso.Normal: return (SolidColorBrush)new BrushConverter().ConvertFrom("#75baec");
-                case ConclusaoDoCaso.AnormalPorError: return (SolidColorBrush)new BrushConverter().ConvertFrom("#6c7c96");
-                case ConclusaoDoCaso.ConcluidoPorDevolucao: return (SolidColorBrush)new BrushConverter().ConvertFrom("#75baec");
-                case ConclusaoDoCaso.ConcluidoPorErro: return (SolidColorBrush)new BrushConverter().ConvertFrom("#abecca");
-                case ConclusaoDoCaso.ConcluidoComErro: return (SolidColorBrush)new BrushConverter().ConvertFrom("#fdcbcc");
+                case ConclusaoDoCaso.DentroDoPrazo: return (SolidColorBrush)new BrushConverter().ConvertFrom("#75baec");
+                case ConclusaoDoCaso.Pausado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#6c7c96");
+                case ConclusaoDoCaso.Encerrado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#75baec");
+                case ConclusaoDoCaso.Cancelado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#abecca");
+                case ConclusaoDoCaso.Atrasado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#fdcbcc");
                 // Any state not listed, including values added to the enum later, falls to this
                 // colour.
                 default: return (SolidColorBrush)new BrushConverter().ConvertFrom("#ff9696");

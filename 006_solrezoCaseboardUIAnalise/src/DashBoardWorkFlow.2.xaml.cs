@@ -53,6 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise {
 							DataFim = tarefaCaso.DataFim ?? null,
 							TempoDeExecucao = (tarefaCaso.DataFim == null) ? Lang.Label("Em_Execucao") : CalcularConclusaoDaTarefa(tarefaCaso),
 							TempoConclusao = (tarefaCaso.DataFim == null) ?"":CalcularTempoDeExecucao(tarefaCaso),
+							Atrasada = tarefaCaso.Status == StatusTarefa.FinalizadaComAtraso,
 							Caso = WorkFlowBO.GetNomeDoCaso(tarefaCaso.IdCaso, atrmodNome.Nome, entidadeModelo.NomeTabelaBanco, App.ConfiguracaoCaseboard.Conexao)
 						});
 				}

@@ -68,7 +68,7 @@ namespace _solrezo.Caseboard.UI.Analise
             diagrama.Nodes = new NodeCollection();
             diagrama.Swimlanes = new SwimlaneCollection();
             diagrama.Connectors = new ConnectorCollection();
-            diagrama.Groups = new GroupCollection();
+            diagrama.Groups = new Syncfusion.UI.Xaml.Diagram.GroupCollection();
 
             using MemoryStream ms = new MemoryStream(modeloWorkFlow.Diagrama);
             diagrama.Load(ms);
@@ -92,7 +92,7 @@ namespace _solrezo.Caseboard.UI.Analise
             diagrama.Nodes = new NodeCollection();
             diagrama.Swimlanes = new SwimlaneCollection();
             diagrama.Connectors = new ConnectorCollection();
-            diagrama.Groups = new GroupCollection();
+            diagrama.Groups = new Syncfusion.UI.Xaml.Diagram.GroupCollection();
 
             using MemoryStream ms = new MemoryStream(byteDiagrama);
             diagrama.Load(ms);
@@ -124,6 +124,32 @@ namespace _solrezo.Caseboard.UI.Analise
             AlterarNomeDaSwimlane(subFluxo.Nome, diagramaSubFluxo);
 
             return diagramaSubFluxo;
+        }
+
+        /// <summary>
+        /// Adds the tasks of the case's copy of a sub-flow, read with their status from the database,
+        /// and the teams of its lanes to the given lists.
+        /// </summary>
+        public static void ResgatarTarefasDoSubfluxo(SubFluxoWorkFlow subFluxo, List<TarefaCaso> tarefas, List<EquipeWorkFlow> equipes)
+        {
+            int idCaso = subFluxo.TarefaCaso.IdCaso;
+            var estrutura = WorkFlowBO.GetSubfluxoDoCaso(idCaso, subFluxo.TarefaCaso.IdTarefa, App.ConfiguracaoCaseboard.Conexao);
+            if (estrutura == null) return;
+            SfDiagram diagramaSubFluxo = MontarEstruturaDoModeloWorkFlow(estrutura);
+
+            foreach (BpmnNodeViewModel node in diagramaSubFluxo.Nodes as NodeCollection)
+            {
+                if (node.Key is TarefaWorkFlow tarefa)
+                    tarefas.Add(WorkFlowBO.GetTarefaDoCaso(tarefa.Id, idCaso, App.ConfiguracaoCaseboard.Conexao));
+            }
+            foreach (SwimlaneViewModel swimlane in diagramaSubFluxo.Swimlanes as SwimlaneCollection)
+            {
+                foreach (LaneViewModel lane in swimlane.Lanes as System.Collections.IEnumerable)
+                {
+                    if (lane.Key is EquipeWorkFlow equipe && !equipes.Any(e => e.IdBanco == equipe.IdBanco))
+                        equipes.Add(equipe);
+                }
+            }
         }
 
         #endregion
@@ -169,10 +195,10 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public static ObservableCollection<CasosDataGrid> FiltrarCasosAtivos(ObservableCollection<CasosDataGrid> source)
         {
-            return new ObservableCollection<CasosDataGrid>(source.Where(c => c.ConclusaoDoCaso == StatusCaso.Pendente ||
-                                                                             c.ConclusaoDoCaso == StatusCaso.Aberto ||
-                                                                             c.ConclusaoDoCaso == StatusCaso.Visualizado ||
-                                                                             c.ConclusaoDoCaso == StatusCaso.Suspenso));
+            return new ObservableCollection<CasosDataGrid>(source.Where(c => c.ConclusaoDoCaso == StatusCaso.Atrasado ||
+                                                                             c.ConclusaoDoCaso == StatusCaso.EmDia ||
+                                                                             c.ConclusaoDoCaso == StatusCaso.Vencendo ||
+                                                                             c.ConclusaoDoCaso == StatusCaso.Pausado));
         }
 
         internal static ParametrosCheckin GetSegmentacaoDoCaso(int idCaso)
@@ -245,7 +271,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     IdCaso = idCaso,
                     IdTarefa = 0,
                     UsuarioIDNotificado = idUsuario,
-                    Tipo = TipoNotificacao.InformacaoCaso,
+                    Tipo = TipoNotificacao.Caso,
                     Notificacao = notificacao,
                     DataHora = DateTime.Now
                 };
@@ -347,7 +373,7 @@ namespace _solrezo.Caseboard.UI.Analise
             else if (node.Key is GatewayWorkFlow)
             {
                 var gateway = node.Key as GatewayWorkFlow;
-                if (gateway.Tipo != TipoGateway.Divisao)
+                if (gateway.Tipo != TipoGateway.Paralelo)
                 {
                     var gestoresDaEquipe = WorkFlowBO.GetLideresDaEquipe(gateway.Responsavel.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                     List<TarefaUsuarios> tarefaPorUsuario = new List<TarefaUsuarios>();
@@ -971,7 +997,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // as stored and is not recomputed from the new start here.
                 tarefaWorkflow.TarefaCaso.DataInicio = dataFimPrevisto;
 
-                if (tarefaWorkflow.TarefaCaso.Status == StatusTarefa.EmAndamento)
+                if (tarefaWorkflow.TarefaCaso.Status == StatusTarefa.EmDia)
                 {
                     tarefaWorkflow.TarefaCaso.DataInicio = DateTime.Now;
                 }
@@ -1013,7 +1039,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Restritivo and Incluso gateways set the flag passed down to the following items.
                 // Any other gateway type clears it for its branch.
-                if (gatewayWorkFlow.Tipo == TipoGateway.Restritivo || gatewayWorkFlow.Tipo == TipoGateway.Incluso)
+                if (gatewayWorkFlow.Tipo == TipoGateway.Paralelo || gatewayWorkFlow.Tipo == TipoGateway.Inclusivo)
                 {
                     anteriorGatewayRestritivo = true;
                 }
@@ -1123,7 +1149,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var tarefaDoCaso = WorkFlowBO.GetTarefaDoCaso(idTarefa, idCaso, App.ConfiguracaoCaseboard.Conexao);
 
             // A sub-flow that never started is not closed here.
-            if (tarefaDoCaso.Status == StatusTarefa.EmEspera || tarefaDoCaso.Status == StatusTarefa.AguardandoTarefaAnterior)
+            if (tarefaDoCaso.Status == StatusTarefa.EmEspera || tarefaDoCaso.Status == StatusTarefa.EmEsperaGateway)
                 return;
 
             List<bool> statusTarefa = new List<bool>();
@@ -1143,7 +1169,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // The comparison uses the current time. A null DataFimPrevisto compares false and
             // gives Finalizado.
-            tarefaDoCaso.Status = tarefaDoCaso.DataFimPrevisto < DateTime.Now ? StatusTarefa.FinalizadoComAtraso : StatusTarefa.Finalizado;
+            tarefaDoCaso.Status = tarefaDoCaso.DataFimPrevisto < DateTime.Now ? StatusTarefa.FinalizadaComAtraso : StatusTarefa.Finalizada;
 
             WorkFlowBO.AlterarStatusDaTarefa(tarefaDoCaso, App.ConfiguracaoCaseboard.Conexao);
         }
@@ -1277,7 +1303,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Tipo = TipoNode.Tarefa,
                     TipoTarefa = tarefa.TipoTarefa,
                     TipoEquipe = tarefa.TipoAtor,
-                    Status = iniciarTarefa && automatico ? StatusTarefa.EmAndamento : StatusTarefa.EmEspera,
+                    Status = iniciarTarefa && automatico ? StatusTarefa.EmDia : StatusTarefa.EmEspera,
                     IdModeloSubfluxo = idModeloSubFluxo == 0 ? null : idModeloSubFluxo,
                     ConfiguracaoAtributos = tarefa.Atributos,
                 };
@@ -1344,7 +1370,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     IdTarefa = subFluxoWorkFlow.Id,
                     Tipo = TipoNode.Subfluxo,
                     DefinicaoSubfluxo = subFluxoWorkFlow.DefinicaoSubfluxo,
-                    IdModeloSubfluxo = subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Definido ? subFluxoWorkFlow.IdModelo : null,
+                    IdModeloSubfluxo = subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo ? subFluxoWorkFlow.IdModelo : null,
                     Prazo = 2,
                     Periodo = TipoPeriodo.Dias,
                     PrazoNotificar = 1,
@@ -1550,7 +1576,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     IdCaso = casoID,
                     IdTarefa = 0,
                     UsuarioIDNotificado = idUsuario,
-                    Tipo = TipoNotificacao.InformacaoCaso,
+                    Tipo = TipoNotificacao.Caso,
                     Notificacao = Languages.Lang.Message("O_caso_P0_foi_aberto_Verifique_suas_tarefas_na_agenda", new object[]
                     {
                         nomeDoCaso
@@ -1619,26 +1645,26 @@ namespace _solrezo.Caseboard.UI.Analise
                 case StatusTarefa.EmEspera:
                     nodeViewModel.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style;
                     break;
-                case StatusTarefa.EmAndamento:
+                case StatusTarefa.EmDia:
                     nodeViewModel.ShapeStyle = Application.Current.Resources["styleNodes"] as Style;
                     break;
-                case StatusTarefa.EmAtraso:
+                case StatusTarefa.Atrasada:
                     nodeViewModel.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style;
                     break;
-                case StatusTarefa.Cancelado:
+                case StatusTarefa.Cancelada:
                     nodeViewModel.ShapeStyle = Application.Current.Resources["styleNodesCancelado"] as Style;
                     break;
-                case StatusTarefa.Finalizado:
-                case StatusTarefa.FinalizadoComAtraso:
+                case StatusTarefa.Finalizada:
+                case StatusTarefa.FinalizadaComAtraso:
                     nodeViewModel.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style;
                     break;
-                case StatusTarefa.Suspenso:
+                case StatusTarefa.Pausada:
                     nodeViewModel.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style;
                     break;
                 case StatusTarefa.Vencendo:
                     nodeViewModel.ShapeStyle = Application.Current.Resources["styleNodesVencendo"] as Style;
                     break;
-                case StatusTarefa.AguardandoTarefaAnterior:
+                case StatusTarefa.EmEsperaGateway:
                     nodeViewModel.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style;
                     break;
             }
@@ -1692,13 +1718,13 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // Only Finalizado is refused here. FinalizadoComAtraso is not in this test and falls
             // through to the predecessor checks.
-            if (tarefaCaso.Status == StatusTarefa.Finalizado)
+            if (tarefaCaso.Status == StatusTarefa.Finalizada)
             {
                 CbMessageBox.Show(Languages.Lang.Message("Nao_e_possivel_iniciar_uma_tarefa_ja_finalizada"));
                 return false;
             }
 
-            if (tarefaCaso.Status == StatusTarefa.EmAndamento || tarefaCaso.Status == StatusTarefa.EmAtraso || tarefaCaso.Status == StatusTarefa.Vencendo)
+            if (tarefaCaso.Status == StatusTarefa.EmDia || tarefaCaso.Status == StatusTarefa.Atrasada || tarefaCaso.Status == StatusTarefa.Vencendo)
             {
                 CbMessageBox.Show(Languages.Lang.Message("Nao_e_possivel_iniciar_uma_tarefa_ja_inicializada"));
                 return false;
@@ -1716,9 +1742,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var statusAnteriores = WorkFlowBO.GetStatusTarefas(idAnteriores, tarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
 
-            var finalizadas = statusAnteriores.Where(x => x == (int)StatusTarefa.Finalizado).Count();
-            var aguardando = statusAnteriores.Where(x => x == (int)StatusTarefa.AguardandoTarefaAnterior).Count();
-            var finalizadasAtraso = statusAnteriores.Where(x => x == (int)StatusTarefa.FinalizadoComAtraso).Count();
+            var finalizadas = statusAnteriores.Where(x => x == (int)StatusTarefa.Finalizada).Count();
+            var aguardando = statusAnteriores.Where(x => x == (int)StatusTarefa.EmEsperaGateway).Count();
+            var finalizadasAtraso = statusAnteriores.Where(x => x == (int)StatusTarefa.FinalizadaComAtraso).Count();
 
             // The task may start only when at least one predecessor is finished (Finalizado or
             // FinalizadoComAtraso) and the task itself is not AguardandoTarefaAnterior. Because &&
@@ -1729,7 +1755,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // refused. An empty predecessor list also contains no finished item and is refused.
             if ((finalizadas + aguardando != statusAnteriores.Count || finalizadas + finalizadasAtraso != statusAnteriores.Count)
                     && (aguardando == statusAnteriores.Count && (finalizadas != statusAnteriores.Count && finalizadasAtraso != statusAnteriores.Count))
-                     || ((!statusAnteriores.Contains((int)StatusTarefa.Finalizado) && !statusAnteriores.Contains((int)StatusTarefa.FinalizadoComAtraso)) || tarefaCaso.Status == StatusTarefa.AguardandoTarefaAnterior))
+                     || ((!statusAnteriores.Contains((int)StatusTarefa.Finalizada) && !statusAnteriores.Contains((int)StatusTarefa.FinalizadaComAtraso)) || tarefaCaso.Status == StatusTarefa.EmEsperaGateway))
             {
                 CbMessageBox.Show(Languages.Lang.Message("Nao_e_possivel_iniciar_esta_tarefa_Existem_tarefas_anteriores_que_nao_foram_finalizadas"));
                 return false;
@@ -1762,7 +1788,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var tarefa = node.Key as TarefaWorkFlow;
                     tarefa.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(tarefa.Id, tarefa.TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
 
-                    if (tarefa.TarefaCaso.Status == StatusTarefa.EmAndamento)
+                    if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia)
                     {
                         // A running item past its notice date shows as Vencendo. Past its planned
                         // end, a running or Vencendo item shows as EmAtraso. The second check runs
@@ -1772,8 +1798,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     if (DateTime.Now > tarefa.TarefaCaso.DataFimPrevisto)
                     {
-                        if (tarefa.TarefaCaso.Status == StatusTarefa.EmAndamento || tarefa.TarefaCaso.Status == StatusTarefa.Vencendo)
-                            tarefa.TarefaCaso.Status = StatusTarefa.EmAtraso;
+                        if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia || tarefa.TarefaCaso.Status == StatusTarefa.Vencendo)
+                            tarefa.TarefaCaso.Status = StatusTarefa.Atrasada;
                     }
 
                     switch (tarefa.TarefaCaso.Status)
@@ -1781,23 +1807,23 @@ namespace _solrezo.Caseboard.UI.Analise
                         case StatusTarefa.EmEspera:
                             node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style;
                             break;
-                        case StatusTarefa.EmAtraso:
+                        case StatusTarefa.Atrasada:
                             node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style;
                             break;
-                        case StatusTarefa.Finalizado:
-                        case StatusTarefa.FinalizadoComAtraso:
+                        case StatusTarefa.Finalizada:
+                        case StatusTarefa.FinalizadaComAtraso:
                             node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style;
                             break;
-                        case StatusTarefa.Suspenso:
+                        case StatusTarefa.Pausada:
                             node.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style;
                             break;
                         case StatusTarefa.Vencendo:
                             node.ShapeStyle = Application.Current.Resources["styleNodesVencendo"] as Style;
                             break;
-                        case StatusTarefa.AguardandoTarefaAnterior:
+                        case StatusTarefa.EmEsperaGateway:
                             node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style;
                             break;
                         default:
@@ -1809,15 +1835,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     var subfluxo = node.Key as SubFluxoWorkFlow;
                     subfluxo.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(subfluxo.Id, subfluxo.TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
 
-                    if (subfluxo.TarefaCaso.Status == StatusTarefa.EmAndamento)
+                    if (subfluxo.TarefaCaso.Status == StatusTarefa.EmDia)
                     {
                         if (DateTime.Now > subfluxo.TarefaCaso.DataNotificar)
                             subfluxo.TarefaCaso.Status = StatusTarefa.Vencendo;
                     }
                     if (DateTime.Now > subfluxo.TarefaCaso.DataFimPrevisto)
                     {
-                        if (subfluxo.TarefaCaso.Status == StatusTarefa.EmAndamento || subfluxo.TarefaCaso.Status == StatusTarefa.Vencendo)
-                            subfluxo.TarefaCaso.Status = StatusTarefa.EmAtraso;
+                        if (subfluxo.TarefaCaso.Status == StatusTarefa.EmDia || subfluxo.TarefaCaso.Status == StatusTarefa.Vencendo)
+                            subfluxo.TarefaCaso.Status = StatusTarefa.Atrasada;
                     }
 
                     switch (subfluxo.TarefaCaso.Status)
@@ -1825,23 +1851,23 @@ namespace _solrezo.Caseboard.UI.Analise
                         case StatusTarefa.EmEspera:
                             node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style;
                             break;
-                        case StatusTarefa.EmAtraso:
+                        case StatusTarefa.Atrasada:
                             node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style;
                             break;
-                        case StatusTarefa.Finalizado:
-                        case StatusTarefa.FinalizadoComAtraso:
+                        case StatusTarefa.Finalizada:
+                        case StatusTarefa.FinalizadaComAtraso:
                             node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style;
                             break;
-                        case StatusTarefa.Suspenso:
+                        case StatusTarefa.Pausada:
                             node.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style;
                             break;
                         case StatusTarefa.Vencendo:
                             node.ShapeStyle = Application.Current.Resources["styleNodesVencendo"] as Style;
                             break;
-                        case StatusTarefa.AguardandoTarefaAnterior:
+                        case StatusTarefa.EmEsperaGateway:
                             node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style;
                             break;
                         default:
@@ -1858,17 +1884,17 @@ namespace _solrezo.Caseboard.UI.Analise
                         case StatusTarefa.EmEspera:
                             node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style;
                             break;
-                        case StatusTarefa.AguardandoTarefaAnterior:
+                        case StatusTarefa.EmEsperaGateway:
                             node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style;
                             break;
-                        case StatusTarefa.EmAtraso:
+                        case StatusTarefa.Atrasada:
                             node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style;
                             break;
-                        case StatusTarefa.Finalizado:
-                        case StatusTarefa.FinalizadoComAtraso:
+                        case StatusTarefa.Finalizada:
+                        case StatusTarefa.FinalizadaComAtraso:
                             node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style;
                             break;
                         default:
@@ -1892,14 +1918,14 @@ namespace _solrezo.Caseboard.UI.Analise
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                             break;
-                        case StatusTarefa.EmAtraso:
+                        case StatusTarefa.Atrasada:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style;
                             break;
-                        case StatusTarefa.Suspenso:
+                        case StatusTarefa.Pausada:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connectorPausado"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorPausado"] as Style;
                             break;
@@ -1907,7 +1933,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connectorVencendo"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorVencendo"] as Style;
                             break;
-                        case StatusTarefa.AguardandoTarefaAnterior:
+                        case StatusTarefa.EmEsperaGateway:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
@@ -1923,14 +1949,14 @@ namespace _solrezo.Caseboard.UI.Analise
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                             break;
-                        case StatusTarefa.EmAtraso:
+                        case StatusTarefa.Atrasada:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style;
                             break;
-                        case StatusTarefa.Suspenso:
+                        case StatusTarefa.Pausada:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connectorPausado"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorPausado"] as Style;
                             break;
@@ -1938,7 +1964,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connectorVencendo"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorVencendo"] as Style;
                             break;
-                        case StatusTarefa.AguardandoTarefaAnterior:
+                        case StatusTarefa.EmEsperaGateway:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
@@ -1954,14 +1980,14 @@ namespace _solrezo.Caseboard.UI.Analise
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                             break;
-                        case StatusTarefa.EmAtraso:
+                        case StatusTarefa.Atrasada:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style;
                             break;
-                        case StatusTarefa.AguardandoTarefaAnterior:
+                        case StatusTarefa.EmEsperaGateway:
                             connector.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             connector.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;

@@ -66,7 +66,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (tarefa != null && (tarefa.Key as TarefaWorkFlow).TarefaCaso.Automatico)
                 {
-                    tarefaCaso.Status = StatusTarefa.EmAndamento;
+                    tarefaCaso.Status = StatusTarefa.EmDia;
                 }
             }
 
@@ -252,7 +252,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // An Esteira subflow is kept as a single node linked to its neighbours. Any
                     // other kind is expanded inline into its tasks.
-                    if (subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Esteira)
+                    if (subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Caso)
                     {
                         foreach (BpmnNodeViewModel n in info.InNeighbors)
                         {
@@ -391,7 +391,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (anteriorGatewayRestritivo)
                 {
-                    tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.AguardandoPorAnteriorGatewayRestritivo;
+                    tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
 
                 idsPercorridos.Add(tarefaWorkFlow.Id);
@@ -410,7 +410,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (anteriorGatewayRestritivo)
                 {
-                    subFluxoWorkFlow.TarefaCaso.Status = StatusTarefa.AguardandoPorAnteriorGatewayRestritivo;
+                    subFluxoWorkFlow.TarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
 
                 idsPercorridos.Add(subFluxoWorkFlow.Id);
@@ -428,12 +428,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (anteriorGatewayRestritivo)
                 {
-                    gatewayWorkFlow.TarefaCaso.Status = StatusTarefa.AguardandoPorAnteriorGatewayRestritivo;
+                    gatewayWorkFlow.TarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
 
                 // Parallel and synchronizing gateways make every later node wait. Any other
                 // gateway type clears that flag for the branches after it.
-                if (gatewayWorkFlow.Tipo == TipoGateway.Paralelo || gatewayWorkFlow.Tipo == TipoGateway.Sincronizador)//Gateway restritivo
+                if (gatewayWorkFlow.Tipo == TipoGateway.Paralelo || gatewayWorkFlow.Tipo == TipoGateway.Inclusivo)//Gateway restritivo
                 {
                     anteriorGatewayRestritivo = true;
                 }
@@ -545,7 +545,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Tipo = TipoNode.Tarefa,
                 TipoTarefa = tarefa.TipoTarefa,
                 TipoEquipe = tarefa.TipoAtor,
-                Status = StatusTarefa.Inativa,
+                Status = StatusTarefa.EmEspera,
             };
         }
 
@@ -657,7 +657,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 IdTarefa = gatewayWorkFlow.ID,
                 Tipo = TipoNode.Gateway,
                 TipoGateway = gatewayWorkFlow.Tipo,
-                Status = StatusTarefa.Inativa,
+                Status = StatusTarefa.EmEspera,
                 UsuarioID = 0
             };
         }
@@ -691,7 +691,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Periodo = TipoPeriodo.Horas,
                 PrazoNotificar = 1,
                 PeriodoNotificar = TipoPeriodo.Horas,
-                Status = StatusTarefa.Inativa,
+                Status = StatusTarefa.EmEspera,
                 TipoEquipe = subFluxoWorkFlow.TipoAtor
             };
         }

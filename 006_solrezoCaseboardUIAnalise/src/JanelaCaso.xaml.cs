@@ -225,7 +225,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // next check then runs and wins, so a task past DataFimPrevisto ends as
                     // Vencida. Example: notify at 10:00, due at 12:00, now 13:00 gives Vencendo
                     // first and then Vencida.
-                    if (tarefa.TarefaCaso.Status == StatusTarefa.EmAndamento)
+                    if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia)
                     {
                         if (DateTime.Now > tarefa.TarefaCaso.DataNotificar)
                         {
@@ -236,9 +236,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     // both dates shows as Vencida rather than Vencendo.
                     if (DateTime.Now > tarefa.TarefaCaso.DataFimPrevisto)
                     {
-                        if (tarefa.TarefaCaso.Status == StatusTarefa.EmAndamento || tarefa.TarefaCaso.Status == StatusTarefa.Vencendo)
+                        if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia || tarefa.TarefaCaso.Status == StatusTarefa.Vencendo)
                         {
-                            tarefa.TarefaCaso.Status = StatusTarefa.Vencida;
+                            tarefa.TarefaCaso.Status = StatusTarefa.Atrasada;
                         }
                     }
 
@@ -249,10 +249,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (tarefa.TarefaCaso.Status)
                     {
                         case StatusTarefa.EmEspera: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes2") as Style; break; }
-                        case StatusTarefa.EmAndamento: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes") as Style; break; }
-                        case StatusTarefa.Vencida: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes3") as Style; break; }
+                        case StatusTarefa.EmDia: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes") as Style; break; }
+                        case StatusTarefa.Atrasada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes3") as Style; break; }
                         case StatusTarefa.Cancelada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodesCancelado") as Style; break; }
-                        case StatusTarefa.Encerrada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes1") as Style; break; }
+                        case StatusTarefa.Finalizada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes1") as Style; break; }
                         // A paused task turns the ribbon button into "Continuar" and sets Pausado.
                         // This needs BotaoPausar to exist already, so PreencherAbasERibbons must
                         // run before CarregarDadosDoCaso, as it does in ChromelessWindow_Loaded.
@@ -265,7 +265,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             break; 
                         }
                         case StatusTarefa.Vencendo: { node.ShapeStyle = this.grdMaster.FindResource("styleNodesVencendo") as Style; break; }
-                        case StatusTarefa.Parada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodesHachura") as Style; break; }
+                        case StatusTarefa.EmEsperaGateway: { node.ShapeStyle = this.grdMaster.FindResource("styleNodesHachura") as Style; break; }
                     }
 
                     continue;
@@ -277,7 +277,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     subfluxo.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(subfluxo.Id, this.EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                     // Subflow nodes get the same time-derived status rules as tasks: Vencendo
                     // after DataNotificar, then Vencida after DataFimPrevisto.
-                    if (subfluxo.TarefaCaso.Status == StatusTarefa.EmAndamento)
+                    if (subfluxo.TarefaCaso.Status == StatusTarefa.EmDia)
                     {
                         if (DateTime.Now > subfluxo.TarefaCaso.DataNotificar)
                         {
@@ -286,9 +286,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     if (DateTime.Now > subfluxo.TarefaCaso.DataFimPrevisto)
                     {
-                        if (subfluxo.TarefaCaso.Status == StatusTarefa.EmAndamento || subfluxo.TarefaCaso.Status == StatusTarefa.Vencendo)
+                        if (subfluxo.TarefaCaso.Status == StatusTarefa.EmDia || subfluxo.TarefaCaso.Status == StatusTarefa.Vencendo)
                         {
-                            subfluxo.TarefaCaso.Status = StatusTarefa.Vencida;
+                            subfluxo.TarefaCaso.Status = StatusTarefa.Atrasada;
                         }
                     }
 
@@ -304,13 +304,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (subfluxo.TarefaCaso.Status)
                     {
                         case StatusTarefa.EmEspera: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodes2"] as Style; break; }
-                        case StatusTarefa.EmAndamento: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodes"] as Style; break; }
-                        case StatusTarefa.Vencida: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodes3"] as Style; break; }
-                        case StatusTarefa.Encerrada:
-                        case StatusTarefa.FinalizadaEmAtraso: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodes1"] as Style; break; }
+                        case StatusTarefa.EmDia: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodes"] as Style; break; }
+                        case StatusTarefa.Atrasada: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodes3"] as Style; break; }
+                        case StatusTarefa.Finalizada:
+                        case StatusTarefa.FinalizadaComAtraso: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodes1"] as Style; break; }
                         case StatusTarefa.Pausada: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodesPausado"] as Style; break; }
                         case StatusTarefa.Vencendo: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodesVencendo"] as Style; break; }
-                        case StatusTarefa.Parada: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodesHachura"] as Style; break; }
+                        case StatusTarefa.EmEsperaGateway: { node.ShapeStyle = System.Windows.Application.Current.Resources["styleNodesHachura"] as Style; break; }
                     }
 
                     tarefasCaso.Add(subfluxo.TarefaCaso);
@@ -327,10 +327,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         // style it already had.
                         case StatusTarefa.Pausada: { continue; }
                         case StatusTarefa.EmEspera: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes2") as Style; break; }
-                        case StatusTarefa.EmAndamento: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes") as Style; break; }
-                        case StatusTarefa.Vencida: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes3") as Style; break; }
+                        case StatusTarefa.EmDia: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes") as Style; break; }
+                        case StatusTarefa.Atrasada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes3") as Style; break; }
                         case StatusTarefa.Cancelada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodesCancelado") as Style; break; }
-                        case StatusTarefa.Encerrada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes1") as Style; break; }
+                        case StatusTarefa.Finalizada: { node.ShapeStyle = this.grdMaster.FindResource("styleNodes1") as Style; break; }
                     }
                 }
             }
@@ -350,13 +350,13 @@ namespace _solrezo.Caseboard.UI.Analise
                                 connector.TargetDecoratorStyle = this.grdMaster.FindResource("styleDecoratorEmEspera") as Style;
                                 break;
                             }
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             {
                                 connector.ConnectorGeometryStyle = this.grdMaster.FindResource("connector3") as Style;
                                 connector.TargetDecoratorStyle = this.grdMaster.FindResource("styleDecoratorEmAndamento") as Style;
                                 break;
                             }
-                        case StatusTarefa.Vencida:
+                        case StatusTarefa.Atrasada:
                             {
                                 connector.ConnectorGeometryStyle = this.grdMaster.FindResource("connector4") as Style;
                                 break;
@@ -379,7 +379,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 connector.TargetDecoratorStyle = this.grdMaster.FindResource("styleDecoratorVencendo") as Style;
                                 break;
                             }
-                        case StatusTarefa.Parada:
+                        case StatusTarefa.EmEsperaGateway:
                             {
                                 connector.ConnectorGeometryStyle = this.grdMaster.FindResource("connector2") as Style;
                                 connector.TargetDecoratorStyle = this.grdMaster.FindResource("styleDecoratorEmEspera") as Style;
@@ -398,13 +398,13 @@ namespace _solrezo.Caseboard.UI.Analise
                                 connector.TargetDecoratorStyle = System.Windows.Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                                 break;
                             }
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             {
                                 connector.ConnectorGeometryStyle = System.Windows.Application.Current.Resources["connector3"] as Style;
                                 connector.TargetDecoratorStyle = System.Windows.Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                                 break;
                             }
-                        case StatusTarefa.Vencida:
+                        case StatusTarefa.Atrasada:
                             {
                                 connector.ConnectorGeometryStyle = System.Windows.Application.Current.Resources["connector4"] as Style;
                                 break;
@@ -421,7 +421,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 connector.TargetDecoratorStyle = System.Windows.Application.Current.Resources["styleDecoratorVencendo"] as Style;
                                 break;
                             }
-                        case StatusTarefa.Parada:
+                        case StatusTarefa.EmEsperaGateway:
                             {
                                 connector.ConnectorGeometryStyle = System.Windows.Application.Current.Resources["connector2"] as Style;
                                 connector.TargetDecoratorStyle = System.Windows.Application.Current.Resources["styleDecoratorEmEspera"] as Style;
@@ -441,13 +441,13 @@ namespace _solrezo.Caseboard.UI.Analise
                                 connector.TargetDecoratorStyle = this.grdMaster.FindResource("styleDecoratorEmEspera") as Style;
                                 break;
                             }
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             {
                                 connector.ConnectorGeometryStyle = this.grdMaster.FindResource("connector3") as Style;
                                 connector.TargetDecoratorStyle = this.grdMaster.FindResource("styleDecoratorEmAndamento") as Style;
                                 break;
                             }
-                        case StatusTarefa.Vencida:
+                        case StatusTarefa.Atrasada:
                             {
                                 connector.ConnectorGeometryStyle = this.grdMaster.FindResource("connector4") as Style;
                                 break;
@@ -466,10 +466,10 @@ namespace _solrezo.Caseboard.UI.Analise
             // Subflow cards are rebuilt from scratch on each call, so repeated calls do not stack
             // duplicate cards.
             this.stkSubFluxos.Children.Clear();
-            if (tarefasCaso.Any(t => t.Tipo == TipoNode.SubFluxo))
+            if (tarefasCaso.Any(t => t.Tipo == TipoNode.Subfluxo))
             {
                 // Cards are ordered by start date, earliest first.
-                foreach (var tarefa in tarefasCaso.Where(t => t.Tipo == TipoNode.SubFluxo).OrderBy(t => t.DataInicio))
+                foreach (var tarefa in tarefasCaso.Where(t => t.Tipo == TipoNode.Subfluxo).OrderBy(t => t.DataInicio))
                 {
                     SfDiagram diagramaSubFluxo = GestorHelper.CarregarEstruturaDeSubfluxo(tarefa);                    
                     GestorHelper.RedimensionarDiagrama(diagramaSubFluxo);
@@ -479,8 +479,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         Style = System.Windows.Application.Current.Resources["MaterialDesignExpander"] as Style,
                         IsExpanded = false,
                         Margin = new Thickness(10, 5, 0 , 5),
-                        VerticalAlignment = VerticalAlignment.Center,
-                        HorizontalAlignment = HorizontalAlignment.Stretch,
+                        VerticalAlignment = System.Windows.VerticalAlignment.Center,
+                        HorizontalAlignment = System.Windows.HorizontalAlignment.Stretch,
                         FontSize = 13,
                         FontFamily = new System.Windows.Media.FontFamily("Roboto"),
                         Background = System.Windows.Media.Brushes.White,
@@ -609,7 +609,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Tag = tarefaCaso
                 };
 
-                if (tarefaCaso.Tipo == TipoNode.SubFluxo)
+                if (tarefaCaso.Tipo == TipoNode.Subfluxo)
                 {
                     // Only subflows with a model have inner tasks to expand. Others appear as a
                     // leaf.
@@ -672,6 +672,29 @@ namespace _solrezo.Caseboard.UI.Analise
             // sized to match.
             this.diagramaSubfluxo.Height = ((this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault() as NodeViewModel).UnitHeight + 30;
             this.grbSubfluxo.Height = this.diagramaSubfluxo.Height;
+        }
+        /// <summary>
+        /// Shows the task selected in the tree: its data, its node drawn in its status, its
+        /// documents and, for a sub-flow with a model, the sub-flow's diagram.
+        /// </summary>
+        private void PreencherDadosDaTarefaSelecionada(TreeViewItem selecionado)
+        {
+            TarefaCaso tarefaCaso = selecionado.Tag as TarefaCaso;
+
+            this.tbNomeTarefa.Text = tarefaCaso.Nome;
+            RichTextBoxHelper.LimparTexto(this.rtbDadosTarefa);
+            this.InserirParagrafo(Lang.Label("Descricao"), tarefaCaso.Descricao, this.rtbDadosTarefa);
+            this.InserirParagrafo(Lang.Label("Status"), TarefaHelper.GetStringStatus(tarefaCaso.Status), this.rtbDadosTarefa);
+            this.InserirParagrafo(Lang.Label("Data_de_Inicio"), tarefaCaso.DataInicio?.ToString("G", System.Globalization.CultureInfo.CurrentCulture), this.rtbDadosTarefa);
+            this.InserirParagrafo(Lang.Label("Data_de_Fim_Previsto"), tarefaCaso.DataFimPrevisto?.ToString("G", System.Globalization.CultureInfo.CurrentCulture), this.rtbDadosTarefa);
+            this.nodeTarefa.ShapeStyle = TarefaHelper.GetStyle(tarefaCaso.Status);
+
+            this.tvDocumentosTarefa.Items.Clear();
+            this.CarregarDocumentosDaTarefa(tarefaCaso);
+
+            bool subfluxoComModelo = tarefaCaso.Tipo == TipoNode.Subfluxo && tarefaCaso.IdModeloSubfluxo.HasValue;
+            this.grbSubfluxo.Visibility = subfluxoComModelo ? Visibility.Visible : Visibility.Collapsed;
+            if (subfluxoComModelo) { this.CarregarEstruturaDoSubfluxo(tarefaCaso); }
         }
         private void CarregarDocumentosDaTarefa(TarefaCaso tarefaCaso)
         {
@@ -775,10 +798,10 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if
             (
-                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmAndamento ||
+                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmDia ||
                 tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmEspera ||
-                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Parada ||
-                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Vencida ||
+                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmEsperaGateway ||
+                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Atrasada ||
                 tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Vencendo
 
             ) { return true; }
@@ -790,10 +813,10 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if
             (
-                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmAndamento ||
+                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmDia ||
                 tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmEspera ||
-                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Parada ||
-                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Vencida ||
+                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmEsperaGateway ||
+                tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Atrasada ||
                 tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Vencendo
 
             ) { return true; }
@@ -1045,7 +1068,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             StatusCaso status = _solrezo.Caseboard.BLL.WorkFlowBO.GetStatusDoCaso(this.EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
 
-            if (status == StatusCaso.PendenteConclusao || status == StatusCaso.Concluido || status == StatusCaso.ConcluidoComPendencias || status == StatusCaso.Cancelado)
+            if (status == StatusCaso.EmFinalizacao || status == StatusCaso.Finalizado || status == StatusCaso.FinalizadoComAtraso || status == StatusCaso.Cancelado)
             {
                 this.tbiConclusoes.Content = new UCConclusoesCaso(this.EntidadeCaso);
                 this.tbiConclusoes.Visibility = Visibility.Visible;
@@ -1233,13 +1256,13 @@ namespace _solrezo.Caseboard.UI.Analise
                             // from the dates.
                             if (tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Pausada)
                             {
-                                tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.EmAndamento;
+                                tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.EmDia;
                                 _solrezo.Caseboard.BLL.WorkFlowBO.AlterarStatusDaTarefaPausada(tarefaWorkFlow.TarefaCaso.IdBanco, tarefaWorkFlow.TarefaCaso.Status, App.ConfiguracaoCaseboard.Conexao);
                             }
                         }
                     }
 
-                    _solrezo.Caseboard.BLL.WorkFlowBO.AlterarStatusDoCaso(this.EntidadeCaso.IdBanco, StatusCaso.EmAndamento, App.ConfiguracaoCaseboard.Conexao);
+                    _solrezo.Caseboard.BLL.WorkFlowBO.AlterarStatusDoCaso(this.EntidadeCaso.IdBanco, StatusCaso.EmDia, App.ConfiguracaoCaseboard.Conexao);
 
                     GestorHelper.GerarNotificacaoDoCaso(Lang.Message("O_caso_P0_foi_resumido", this.tbNomeDoCaso.Text), this.EntidadeCaso.IdBanco);
                     GestorHelper.GerarRegistroLogCaso(Lang.Message("O_caso_P0_foi_resumido", this.tbNomeDoCaso.Text), this.EntidadeCaso.IdBanco);
@@ -1262,9 +1285,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 var tarefaWorkFlow = node.Key as TarefaWorkFlow;
                                 // Only running tasks (in progress, near due or overdue) are
                                 // paused. Waiting and stopped tasks are left alone.
-                                if (tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmAndamento || 
+                                if (tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.EmDia || 
                                     tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Vencendo ||
-                                    tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Vencida)
+                                    tarefaWorkFlow.TarefaCaso.Status == StatusTarefa.Atrasada)
                                 {
                                     tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.Pausada;
                                     _solrezo.Caseboard.BLL.WorkFlowBO.AlterarStatusDaTarefaPausada(tarefaWorkFlow.TarefaCaso.IdBanco, tarefaWorkFlow.TarefaCaso.Status, App.ConfiguracaoCaseboard.Conexao);
@@ -1311,7 +1334,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // the conclusions dialog opens. The same -1 is passed to
                     // RemoverPendenciaDeConclusaoDoCaso below once the case is concluded.
                     WorkFlowBO.InserirPendenciaDeConclusaoDoCaso(this.EntidadeCaso.IdBanco, -1, App.ConfiguracaoCaseboard.Conexao);
-                    WorkFlowBO.AlterarStatusDoCaso(this.EntidadeCaso.IdBanco, StatusCaso.PendenteConclusao, App.ConfiguracaoCaseboard.Conexao);
+                    WorkFlowBO.AlterarStatusDoCaso(this.EntidadeCaso.IdBanco, StatusCaso.EmFinalizacao, App.ConfiguracaoCaseboard.Conexao);
 
                     ConclusoesCaso conclusoes = new ConclusoesCaso(this.EntidadeCaso.IdBanco);
                     // If the dialog is not confirmed, the method stops here and the case keeps the
@@ -1325,7 +1348,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             var tarefaWorkFlow = node.Key as TarefaWorkFlow;
                             if (this.ValidarStatusParaEncerrar(tarefaWorkFlow))
                             {
-                                tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.Encerrada;
+                                tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.Finalizada;
                                 // The end time is set on the object before AlterarStatusDaTarefa,
                                 // which receives the whole TarefaCaso.
                                 tarefaWorkFlow.TarefaCaso.DataFim = DateTime.Now;
@@ -1346,7 +1369,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     _solrezo.Caseboard.BLL.WorkFlowBO.AlterarDataFimDoCaso(this.EntidadeCaso.IdBanco, entidadeModeloGC.NomeTabelaBanco, atributoModelo.Nome, App.ConfiguracaoCaseboard.Conexao);
 
-                    _solrezo.Caseboard.BLL.WorkFlowBO.AlterarStatusDoCaso(this.EntidadeCaso.IdBanco, StatusCaso.Concluido, App.ConfiguracaoCaseboard.Conexao);
+                    _solrezo.Caseboard.BLL.WorkFlowBO.AlterarStatusDoCaso(this.EntidadeCaso.IdBanco, StatusCaso.Finalizado, App.ConfiguracaoCaseboard.Conexao);
 
                     _solrezo.Caseboard.BLL.WorkFlowBO.RemoverPendenciaDeConclusaoDoCaso(this.EntidadeCaso.IdBanco, -1, App.ConfiguracaoCaseboard.Conexao);
 
@@ -1887,12 +1910,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Documents can be added only while the task is running: in progress, near due or
                 // overdue.
-                if (tarefaCaso.Status != StatusTarefa.EmAndamento && tarefaCaso.Status != StatusTarefa.Vencendo && tarefaCaso.Status != StatusTarefa.Vencida)
+                if (tarefaCaso.Status != StatusTarefa.EmDia && tarefaCaso.Status != StatusTarefa.Vencendo && tarefaCaso.Status != StatusTarefa.Atrasada)
                 {
                     CbMessageBox.Show(Lang.Message("A_tarefa_deve_ser_iniciada_para_adicionar_documentos"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;
                 }
-                if (tarefaCaso.Status == StatusTarefa.Encerrada || tarefaCaso.Status == StatusTarefa.FinalizadaEmAtraso)
+                if (tarefaCaso.Status == StatusTarefa.Finalizada || tarefaCaso.Status == StatusTarefa.FinalizadaComAtraso)
                 {
                     CbMessageBox.Show(Lang.Message("A_tarefa_ja_foi_finalizada"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;
@@ -2012,7 +2035,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 TarefaCaso tarefa = (sender as Button).Tag as TarefaCaso;
                 // Finished subflows, whether on time or late, cannot be edited.
-                if (tarefa.Status == StatusTarefa.Encerrada || tarefa.Status == StatusTarefa.FinalizadaEmAtraso)
+                if (tarefa.Status == StatusTarefa.Finalizada || tarefa.Status == StatusTarefa.FinalizadaComAtraso)
                 {
                     CbMessageBox.Show(Lang.Message("Nao_e_possivel_editar_um_subfluxo_ja_finalizado"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;
@@ -2189,7 +2212,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The model chosen in the combo box is written into the attributes before saving,
                 // because that field is not filled by InserirAtributosNoObjeto.
                 this.PreencherEntidadeComIDModeloSelecionado();
-                _solrezo.Caseboard.BLL.EntidadeBO.Alterar(this.EntidadeCaso, App.UsuarioLogado, Ferramenta.Caso, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                _solrezo.Caseboard.BLL.EntidadeBO.Alterar(this.EntidadeCaso, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                 this.LimparCamposEdicaoDoCaso();
                 this.CarregarDadosDoCaso();

@@ -26,6 +26,39 @@ namespace _solrezo.Caseboard.UI.Analise
             Parametros = parametros;
         }
 
+        /// <summary>
+        /// Header boxes of the three columns: every row and member takes the header's value. While
+        /// atualizandoColuna is set, the row handlers only clear the row's other options.
+        /// </summary>
+        private void ckCustomizadoTudo_Checked(object sender, RoutedEventArgs e) => MarcarColuna(sender, (item, valor) => item.Customizado = valor);
+
+        private void ckSomenteUsuarioTudo_Checked(object sender, RoutedEventArgs e) => MarcarColuna(sender, (item, valor) => item.SomenteUsuario = valor);
+
+        private void ckSomenteEquipeTudo_Checked(object sender, RoutedEventArgs e) => MarcarColuna(sender, (item, valor) => item.SomenteEquipe = valor);
+
+        private void MarcarColuna(object sender, Action<EquipeSegmentacao, bool> marcar)
+        {
+            try
+            {
+                bool valor = ((CheckBox)sender).IsChecked == true;
+                atualizandoColuna = true;
+                foreach (EquipeSegmentacao equipe in Parametros.Equipes)
+                {
+                    marcar(equipe, valor);
+                    foreach (EquipeSegmentacao integrante in equipe.Integrantes)
+                        marcar(integrante, valor);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                CbMessageBox.Show(ex.Message, Lang.Label("Workflow"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+            }
+            finally
+            {
+                atualizandoColuna = false;
+            }
+        }
+
         private void ChromelessWindow_Loaded(object sender, RoutedEventArgs e)
         {
             try

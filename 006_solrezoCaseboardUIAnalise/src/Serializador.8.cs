@@ -14,6 +14,9 @@ namespace _solrezo.Caseboard.UI.Analise
 {
     static public partial class Serializador
     {
+        /// <summary>Key of the Colab keys, requests and authentications (a placeholder, like the other keys of this class).</summary>
+        public const string CHAVE_ENCRIPTACAO = "<CHAVE_ENCRIPTACAO>";
+
         #region Workflow
         /// <summary>
         /// This writes the same lowercase "id"/"pastapaiid"/"nome" shape as

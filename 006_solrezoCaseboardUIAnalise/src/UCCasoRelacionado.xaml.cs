@@ -152,15 +152,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Order matters. EmAndamento past DataNotificar first becomes Vencendo, and
                     // the next check can then turn it into Atrasado. A task past both dates ends
                     // as Atrasado, never Vencendo.
-                    if (tarefa.TarefaCaso.Status == StatusTarefa.EmAndamento && DateTime.Now > tarefa.TarefaCaso.DataNotificar)
+                    if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia && DateTime.Now > tarefa.TarefaCaso.DataNotificar)
                         tarefa.TarefaCaso.Status = StatusTarefa.Vencendo;
 
                     // Only EmAndamento or Vencendo tasks past DataFimPrevisto become Atrasado.
                     // Concluded, paused or cancelled tasks keep their status even when overdue.
                     if (DateTime.Now > tarefa.TarefaCaso.DataFimPrevisto)
                     {
-                        if (tarefa.TarefaCaso.Status == StatusTarefa.EmAndamento || tarefa.TarefaCaso.Status == StatusTarefa.Vencendo)
-                            tarefa.TarefaCaso.Status = StatusTarefa.Atrasado;
+                        if (tarefa.TarefaCaso.Status == StatusTarefa.EmDia || tarefa.TarefaCaso.Status == StatusTarefa.Vencendo)
+                            tarefa.TarefaCaso.Status = StatusTarefa.Atrasada;
                     }
 
                     // The style is cleared first so that a status with no case below, such as
@@ -173,26 +173,26 @@ namespace _solrezo.Caseboard.UI.Analise
                         // gives null through "as Style", and the node falls back to the default
                         // look.
                         case StatusTarefa.EmEspera: node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style; break;
-                        case StatusTarefa.EmAndamento: node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style; break;
-                        case StatusTarefa.Atrasado: node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style; break;
-                        case StatusTarefa.Cancelado: node.ShapeStyle = Application.Current.Resources["styleNodesCancelado"] as Style; break;
-                        case StatusTarefa.Concluido: node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style; break;
-                        case StatusTarefa.Pausado: node.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style; break;
+                        case StatusTarefa.EmDia: node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style; break;
+                        case StatusTarefa.Atrasada: node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style; break;
+                        case StatusTarefa.Cancelada: node.ShapeStyle = Application.Current.Resources["styleNodesCancelado"] as Style; break;
+                        case StatusTarefa.Finalizada: node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style; break;
+                        case StatusTarefa.Pausada: node.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style; break;
                         case StatusTarefa.Vencendo: node.ShapeStyle = Application.Current.Resources["styleNodesVencendo"] as Style; break;
-                        case StatusTarefa.Recusado: node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style; break;
+                        case StatusTarefa.EmEsperaGateway: node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style; break;
                     }
                 }
                 else if (node.Key is SubFluxoWorkFlow)
                 {
                     SubFluxoWorkFlow subFluxo = node.Key as SubFluxoWorkFlow;
                     subFluxo.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(subFluxo.Id, _entidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
-                    if (subFluxo.TarefaCaso.Status == StatusTarefa.EmAndamento && DateTime.Now > subFluxo.TarefaCaso.DataNotificar)
+                    if (subFluxo.TarefaCaso.Status == StatusTarefa.EmDia && DateTime.Now > subFluxo.TarefaCaso.DataNotificar)
                         subFluxo.TarefaCaso.Status = StatusTarefa.Vencendo;
 
                     if (DateTime.Now > subFluxo.TarefaCaso.DataFimPrevisto)
                     {
-                        if (subFluxo.TarefaCaso.Status == StatusTarefa.EmAndamento || subFluxo.TarefaCaso.Status == StatusTarefa.Vencendo)
-                            subFluxo.TarefaCaso.Status = StatusTarefa.Atrasado;
+                        if (subFluxo.TarefaCaso.Status == StatusTarefa.EmDia || subFluxo.TarefaCaso.Status == StatusTarefa.Vencendo)
+                            subFluxo.TarefaCaso.Status = StatusTarefa.Atrasada;
                     }
 
                     // Only subflows with an IdModelo have their inner tasks collected into
@@ -207,14 +207,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (subFluxo.TarefaCaso.Status)
                     {
                         case StatusTarefa.EmEspera: node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style; break;
-                        case StatusTarefa.EmAndamento: node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style; break;
-                        case StatusTarefa.Atrasado: node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style; break;
+                        case StatusTarefa.EmDia: node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style; break;
+                        case StatusTarefa.Atrasada: node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style; break;
                         // For subflows, ConcluidoComAtraso shares the concluded style.
-                        case StatusTarefa.ConcluidoComAtraso:
-                        case StatusTarefa.Concluido: node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style; break;
-                        case StatusTarefa.Pausado: node.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style; break;
+                        case StatusTarefa.FinalizadaComAtraso:
+                        case StatusTarefa.Finalizada: node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style; break;
+                        case StatusTarefa.Pausada: node.ShapeStyle = Application.Current.Resources["styleNodesPausado"] as Style; break;
                         case StatusTarefa.Vencendo: node.ShapeStyle = Application.Current.Resources["styleNodesVencendo"] as Style; break;
-                        case StatusTarefa.Recusado: node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style; break;
+                        case StatusTarefa.EmEsperaGateway: node.ShapeStyle = Application.Current.Resources["styleNodesHachura"] as Style; break;
                     }
                     tarefasModelo.Add(subFluxo.TarefaCaso);
                 }
@@ -226,13 +226,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // In a switch inside a foreach, "continue" skips the rest of this node's
                         // iteration. Paused gateways keep their current style.
-                        case StatusTarefa.Pausado:
+                        case StatusTarefa.Pausada:
                             continue;
                         case StatusTarefa.EmEspera: node.ShapeStyle = Application.Current.Resources["styleNodes2"] as Style; break;
-                        case StatusTarefa.EmAndamento: node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style; break;
-                        case StatusTarefa.Atrasado: node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style; break;
-                        case StatusTarefa.Cancelado: node.ShapeStyle = Application.Current.Resources["styleNodesCancelado"] as Style; break;
-                        case StatusTarefa.Concluido:
+                        case StatusTarefa.EmDia: node.ShapeStyle = Application.Current.Resources["styleNodes"] as Style; break;
+                        case StatusTarefa.Atrasada: node.ShapeStyle = Application.Current.Resources["styleNodes3"] as Style; break;
+                        case StatusTarefa.Cancelada: node.ShapeStyle = Application.Current.Resources["styleNodesCancelado"] as Style; break;
+                        case StatusTarefa.Finalizada:
                             node.ShapeStyle = Application.Current.Resources["styleNodes1"] as Style; break;
                     }
                 }
@@ -254,19 +254,19 @@ namespace _solrezo.Caseboard.UI.Analise
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                             break;
-                        case StatusTarefa.Atrasado:
+                        case StatusTarefa.Atrasada:
                             // Atrasado changes only the line style and leaves the target decorator
                             // as it was.
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style; break;
-                        case StatusTarefa.Cancelado:
+                        case StatusTarefa.Cancelada:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connectorCancelado"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorCancelado"] as Style;
                             break;
-                        case StatusTarefa.Pausado:
+                        case StatusTarefa.Pausada:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connectorPausado"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorPausado"] as Style;
                             break;
@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorVencendo"] as Style;
                             break;
                         // Refused tasks reuse the EmEspera connector and decorator styles.
-                        case StatusTarefa.Recusado:
+                        case StatusTarefa.EmEsperaGateway:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
@@ -291,14 +291,14 @@ namespace _solrezo.Caseboard.UI.Analise
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                             break;
-                        case StatusTarefa.Atrasado:
+                        case StatusTarefa.Atrasada:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style;
                             break;
-                        case StatusTarefa.Pausado:
+                        case StatusTarefa.Pausada:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connectorPausado"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorPausado"] as Style;
                             break;
@@ -306,7 +306,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             con.ConnectorGeometryStyle = Application.Current.Resources["connectorVencendo"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorVencendo"] as Style;
                             break;
-                        case StatusTarefa.Recusado:
+                        case StatusTarefa.EmEsperaGateway:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
@@ -320,19 +320,19 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // Cancelled, concluded and paused gateways leave their outgoing connectors
                         // unstyled.
-                        case StatusTarefa.Cancelado:
-                        case StatusTarefa.Concluido:
-                        case StatusTarefa.Pausado:
+                        case StatusTarefa.Cancelada:
+                        case StatusTarefa.Finalizada:
+                        case StatusTarefa.Pausada:
                             break;
                         case StatusTarefa.EmEspera:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector2"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmEspera"] as Style;
                             break;
-                        case StatusTarefa.EmAndamento:
+                        case StatusTarefa.EmDia:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector3"] as Style;
                             con.TargetDecoratorStyle = Application.Current.Resources["styleDecoratorEmAndamento"] as Style;
                             break;
-                        case StatusTarefa.Atrasado:
+                        case StatusTarefa.Atrasada:
                             con.ConnectorGeometryStyle = Application.Current.Resources["connector4"] as Style; break;
                     }
                 }
@@ -422,7 +422,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // An empty list of links is passed, so the search dialog starts with no existing
                 // links.
-                PesquisaRapidaResultado pes = new PesquisaRapidaResultado(entidadesCaso, new List<Ligacao>(), _entidadeCaso);
+                PesquisaRapidaResultado pes = new PesquisaRapidaResultado(entidadesCaso, new List<Ligacao>(), _entidadeCaso, null);
 
                 pes.ShowDialog();
                 // When the dialog is cancelled, _entidade is left unchanged.
@@ -561,7 +561,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 DBHelper tran = new DBHelper(App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise);
 
-                LigacaoBO.Inserir(_ligacao, App.UsuarioLogado, Ferramenta.Analise, App.IPMaquina, tran);
+                LigacaoBO.Inserir(_ligacao, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, tran);
 
                 // The involvement is recorded with the IdBanco assigned to _ligacao, so it must
                 // follow LigacaoBO.Inserir.
@@ -627,7 +627,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The link is found from the open case and the related entity. It is deleted
                     // before the involvement row is removed.
                     Ligacao ligacao = EnvolvimentoCasoHelper.GetLigacaoDoEnvolvimento(_entidadeCaso.IdBanco, entidade.IdBanco);
-                    LigacaoBO.Excluir(new List<Ligacao>() { ligacao }, App.UsuarioLogado, Ferramenta.Analise, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    LigacaoBO.Excluir(new List<Ligacao>() { ligacao }, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                     WorkFlowBO.ExcluirRelacaoDoCaso(entidade.IdBanco, _entidadeCaso.IdBanco, TipoEnvolvimento.Alvo, App.ConfiguracaoCaseboard.Conexao);
 

@@ -15,7 +15,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using MessageBox = _solrezo.Caseboard.UI.Controls.CbMessageBox;
+using MessageBox = _solrezo.Caseboard.UI.CbMessageBox;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -59,7 +59,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (atributoPadrao == null || !camposExibir.Contains(atributoPadrao.NomeNaInterface))
                 {
                     _atributoHelperGetParametros.AtributoModelo = atributoModelo;
-                    RichTextBoxHelper.InserirParagrafo(rtbDados, atributoModelo.NomeExibicao, AtributoHelper.GetValorAtributo(jAtributosObjeto, _atributoHelperGetParametros).ToString(), TamanhoParagrafo.Medio);
+                    RichTextBoxHelper.InserirParagrafo(rtbDados, atributoModelo.NomeExibicao, AtributoHelper.GetValorAtributo(jAtributosObjeto, _atributoHelperGetParametros).ToString());
                 }
             }
         }
@@ -67,9 +67,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             List<int> idPessoasVinculadas = new List<int>();
             List<long> ids = new List<long>();
-            idPessoasVinculadas.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Reus, App.ConfiguracaoCaseboard.Conexao));
-            idPessoasVinculadas.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Acusados, App.ConfiguracaoCaseboard.Conexao));
-            idPessoasVinculadas.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Suspeitos, App.ConfiguracaoCaseboard.Conexao));
+            idPessoasVinculadas.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Alvo, App.ConfiguracaoCaseboard.Conexao));
+            idPessoasVinculadas.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Alvo, App.ConfiguracaoCaseboard.Conexao));
+            idPessoasVinculadas.AddRange(WorkFlowBO.GetEntidadesEnvolvimentoDoCaso(_entidadeCaso.IdBanco, TipoEnvolvimento.Alvo, App.ConfiguracaoCaseboard.Conexao));
             // The three role queries return ints, but the entity lookup takes longs, so each id is
             // widened.
             foreach (int id in idPessoasVinculadas)
@@ -103,7 +103,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (string atributo in _camposInserir)
             {
                 AtributoModelo atribModelo = _entidadeCaso.EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributo);
-                UIElement control = AtributoUIHelper.CriarCampoAtributo(atribModelo, TipoObjeto.Objeto) as UIElement;
+                UIElement control = AtributoUIHelper.CriarCampoAtributo(atribModelo, TipoObjeto.Entidade) as UIElement;
 
                 _atributoHelperGetParametros.AtributoModelo = atribModelo;
                 string valor = AtributoHelper.GetValorAtributo(jAtributos, _atributoHelperGetParametros).ToString();
@@ -147,7 +147,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             grid.Tag = file;
                             txt.Text = file.NomeArquivo;
                             break;
-                        case TipoDeDado.FotoFace:
+                        case TipoDeDado.FotoIdentificacao:
                             _atributoHelperGetParametros.RetornarComoString = false;
                             FotoFace fotoface = AtributoHelper.GetValorAtributo(jAtributos, _atributoHelperGetParametros) as FotoFace;
                             img.Source = ReconhecimentoFacialHelper.GetFaceRecortada(fotoface);

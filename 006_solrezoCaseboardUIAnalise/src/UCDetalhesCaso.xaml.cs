@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Chat;
 using _solrezo.Languages;
 using Newtonsoft.Json;
 using Syncfusion.Windows.Controls.Gantt;
@@ -70,7 +69,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				// Only sub-flow nodes open a detail window; plain tasks and gateways do nothing.
 				switch (tarefa.Tipo)
 				{
-					case TipoNode.SubFluxo:
+					case TipoNode.Subfluxo:
 
 						Window window = new DetalhesSubfluxo(tarefa);
 
@@ -159,6 +158,41 @@ namespace _solrezo.Caseboard.UI.Analise
 			{
 				CbMessageBox.Show(ex.Message);
 			}
+		}
+
+		/// <summary>
+		/// Shows the case's flow read-only, coloured by the status of each item, and lists its
+		/// tasks, those of its sub-flows included.
+		/// </summary>
+		private void CarregarFluxoDeCaso()
+		{
+			int idCaso = Caso.CasoWorkFlow.IdBanco;
+			var diagrama = GestorHelper.MontarEstruturaBaseDoCaso(idCaso);
+			GestorHelper.InicializarDiagramaSomenteLeitura(diagrama);
+			_tarefas.Clear();
+			_equipesDoCaso.Clear();
+
+			foreach (Syncfusion.UI.Xaml.Diagram.BpmnNodeViewModel node in diagrama.Nodes as Syncfusion.UI.Xaml.Diagram.NodeCollection)
+			{
+				int? idItem = node.Key is TarefaWorkFlow t ? t.Id : node.Key is GatewayWorkFlow g ? g.ID : node.Key is SubFluxoWorkFlow s ? s.Id : (int?)null;
+				if (idItem == null) continue;
+				TarefaCaso tarefaCaso = WorkFlowBO.GetTarefaDoCaso(idItem, idCaso, App.ConfiguracaoCaseboard.Conexao);
+				if (node.Key is TarefaWorkFlow tarefa) tarefa.TarefaCaso = tarefaCaso;
+				else if (node.Key is GatewayWorkFlow gateway) gateway.TarefaCaso = tarefaCaso;
+				else if (node.Key is SubFluxoWorkFlow subFluxo)
+				{
+					subFluxo.TarefaCaso = tarefaCaso;
+					if (subFluxo.IdModelo.HasValue)
+						GestorHelper.ResgatarTarefasDoSubfluxo(subFluxo, _tarefas, _equipesDoCaso);
+				}
+				GestorHelper.SetStyleDoStatusDoItem(node, tarefaCaso.Status);
+				_tarefas.Add(tarefaCaso);
+			}
+
+			RedimensionarDiagrama(diagrama);
+			stkFluxos.Children.Clear();
+			stkFluxos.Children.Add(diagrama);
+			dtTarefasCaso.ItemsSource = _tarefas.OrderBy(x => x.DataInicio).ToList();
 		}
 
 		#region Gantt

@@ -599,7 +599,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             // Every new case starts with Normal status.
-            WorkFlowBO.InserirStatusDoCaso(entidadeCaso.IdBanco, StatusCaso.Normal, App.ConfiguracaoCaseboard.Conexao);
+            WorkFlowBO.InserirStatusDoCaso(entidadeCaso.IdBanco, StatusCaso.EmDia, App.ConfiguracaoCaseboard.Conexao);
 
             // Applied last, once the case and its flow are stored.
             ucSegmentacao.AplicarSegmentacaoConfigurada(entidadeCaso);
@@ -619,7 +619,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (lstEntidade.Count == 0)
                     {
                         JObject jAtributos = entidade.GetJAtributos(); //carrega os atributos do objeto
-                        EntidadeBO.Inserir(entidade, jAtributos, App.UsuarioLogado, Ferramenta.IniciarCaso, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                        EntidadeBO.Inserir(entidade, jAtributos, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     }
                     else
                     {
@@ -654,17 +654,17 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // A, B and C pass the new entity as the source and the stored one as the target. AD,
             // BD and CD swap the two. Any other option leaves the stored duplicate untouched.
-            if (opcao == OpcoesCheckin.A || opcao == OpcoesCheckin.B || opcao == OpcoesCheckin.C)
+            if (opcao == OpcoesCheckin.checkinMesclar || opcao == OpcoesCheckin.checkinAtualizar || opcao == OpcoesCheckin.checkinSubstituir)
             {
 
 
-                EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacao.Parametros.OpcaoCheckin, entidadeOrigem, entidadeBanco, App.UsuarioLogado, Ferramenta.IniciarCaso, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacao.Parametros.OpcaoCheckin, entidadeOrigem, entidadeBanco, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                 entidadeOrigem = entidadeBanco;
             }
-            else if (opcao == OpcoesCheckin.AD || opcao == OpcoesCheckin.BD || opcao == OpcoesCheckin.CD)
+            else if (opcao == OpcoesCheckin.bancoMesclar || opcao == OpcoesCheckin.bancoAtualizar || opcao == OpcoesCheckin.bancoSubstituir)
             {
 
-                EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacao.Parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem, App.UsuarioLogado, Ferramenta.IniciarCaso, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacao.Parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
             }
         }
 
@@ -871,7 +871,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Only synchronous subflows are expanded here. Other kinds stay as a single
                     // node in the main flow.
-                    foreach (SubFluxoWorkFlow item in (_diagramaCaso.Nodes as NodeCollection).Where(x => x.Key is SubFluxoWorkFlow).Select(x => x.Key as SubFluxoWorkFlow).Where(x => x.DefinicaoSubfluxo == DefinicaoSubfluxo.Sincrono))
+                    foreach (SubFluxoWorkFlow item in (_diagramaCaso.Nodes as NodeCollection).Where(x => x.Key is SubFluxoWorkFlow).Select(x => x.Key as SubFluxoWorkFlow).Where(x => x.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo))
                     {
                         SfDiagram fluxo = GestorHelper.MontarEstruturaDoModeloWorkFlow(WorkFlowBO.GetModeloWorkFlowPorID(item.IdModelo.Value, App.ConfiguracaoCaseboard.Conexao));
                         GestorHelper.ReordenarTarefasDoFluxo(fluxo, maiorIdUsado);
