@@ -42,6 +42,10 @@ namespace _solrezo.Caseboard.BLL
 
         public static void InserirFluxoDoCaso(byte[] fluxoCaso, int idCaso, ConexaoCaseboard conexao) => Dal(conexao).InserirFluxoDoCaso(fluxoCaso, idCaso);
 
+        public static void AlterarFluxoDoCaso(byte[] fluxoCaso, int idCaso, ConexaoCaseboard conexao) => Dal(conexao).AlterarFluxoDoCaso(fluxoCaso, idCaso);
+
+        public static void AlterarSubFluxoDoCaso(TarefaCaso subFluxoCaso, byte[] fluxo, ConexaoCaseboard conexao) => Dal(conexao).AlterarSubFluxoDoCaso(fluxo, subFluxoCaso.IdTarefa, subFluxoCaso.IdCaso);
+
         /// <summary>The diagram of the subflow that task idSubfluxo opened in the case.</summary>
         public static byte[] GetSubfluxoDoCaso(int idCaso, int idSubfluxo, ConexaoCaseboard conexao)
         {

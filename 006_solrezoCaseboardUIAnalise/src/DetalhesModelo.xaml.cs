@@ -45,13 +45,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if(!String.IsNullOrEmpty(ModeloWorkFlow.Descricao))
             {
-                RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Descricao"), ModeloWorkFlow.Descricao, Controles.SfFontSize.Tamanho11);
+                RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Descricao"), ModeloWorkFlow.Descricao, 11);
             }
 
             // Throws if the creating user cannot be found, which also skips the creation date and
             // the diagram.
-            RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Usuario_de_Criacao"), new RegistroServidorLicencaHelper().GetUsuario(ModeloWorkFlow.UsuarioIdCriacao).NomeCompleto, Controles.SfFontSize.Tamanho11);
-            RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Data_de_Criacao"), ModeloWorkFlow.DataCriacao.ToString("G", CultureInfo.CurrentCulture), Controles.SfFontSize.Tamanho11);
+            RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Usuario_de_Criacao"), new RegistroServidorLicencaHelper().GetUsuario(ModeloWorkFlow.UsuarioIdCriacao).NomeCompleto, 11);
+            RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Data_de_Criacao"), ModeloWorkFlow.DataCriacao.ToString("G", CultureInfo.CurrentCulture), 11);
         }
 
         #endregion

@@ -167,12 +167,27 @@ namespace _solrezo.Caseboard.UI.Analise
             if (_pesquisaGestorDeCasos)
                 OperacoesCaseboardHelper.SetValorTipoDeOperacaoCaseboard(entidadePreenchida, GestorHelper.GetEntidadePadrao(), "Gestor de Casos");
 
-            var entidadesFiltradas = EntidadeBO.BuscaEntidadesPelosAtributos(entidadePreenchida, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.UI_Analise_Filtros, App.ConfiguracaoCaseboard.Conexao);
+            var entidadesFiltradas = EntidadeBO.BuscaEntidadesPelosAtributos(entidadePreenchida, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.Workflow, App.ConfiguracaoCaseboard.Conexao);
 
             // The source is cleared first so the grid rebinds even if the new list contains equal
             // rows.
             dtPesquisa.ItemsSource = null;
             dtPesquisa.ItemsSource = MontarListaComAtributos(entidadesFiltradas);
+            AlterarVisibilidade();
+        }
+
+        /// <summary>
+        /// Same search as PesquisarEntidade, for links: a query link filled from the search fields.
+        /// </summary>
+        private void PesquisarLigacao(LigacaoModelo ligacaoModelo)
+        {
+            Ligacao ligacaoPreenchida = new Ligacao(ligacaoModelo, null, null, App.UsuarioLogado?.UsuarioID);
+            AtributoUIHelper.InserirAtributosNoObjeto(ligacaoPreenchida, this.stkCamposPesquisa, false);
+
+            var ligacoesFiltradas = LigacaoBO.RecuperaPelosAtributos(ligacaoPreenchida, App.Modelo, App.UsuarioLogado, null, App.ConfiguracaoCaseboard.Conexao, Ferramenta.Workflow, App.IPMaquina);
+
+            dtPesquisa.ItemsSource = null;
+            dtPesquisa.ItemsSource = MontarListaComAtributos(ligacoesFiltradas);
             AlterarVisibilidade();
         }
 
@@ -182,7 +197,7 @@ namespace _solrezo.Caseboard.UI.Analise
             dtPesquisa.Visibility = Visibility.Visible;
         }
 
-        private List<object> MontarListaComAtributos(List<Entidade> entidades)
+        private List<object> MontarListaComAtributos(IEnumerable<Objeto> entidades)
         {
             var lista = new List<object>();
             var params1 =
@@ -191,7 +206,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     AplicarMascara = true,
                     RetornarComoString = true
                 };
-            foreach (Entidade entidade in entidades)
+            foreach (Objeto entidade in entidades)
             {
                 IDictionary<string, object> expando = new ExpandoObject();
                 JObject jObjeto = entidade.GetJAtributos();
