@@ -7,7 +7,7 @@ using _solrezo.Caseboard.Entities;
 namespace _solrezo.Caseboard.UI.Analise
 {
     /// <summary>
-    /// Maps a case's closing state to a fill brush; Normal and ConcluidoPorDevolucao share the same
+    /// Maps a case's closing state to a fill brush; DentroDoPrazo and Cancelado share the same
     /// colour.
     /// </summary>
     public class ConverterTexto : IValueConverter
@@ -20,8 +20,8 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 case ConclusaoDoCaso.DentroDoPrazo: return (SolidColorBrush)new BrushConverter().ConvertFrom("#75baec");
                 case ConclusaoDoCaso.Pausado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#6c7c96");
-                case ConclusaoDoCaso.Encerrado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#75baec");
-                case ConclusaoDoCaso.Cancelado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#abecca");
+                case ConclusaoDoCaso.Cancelado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#75baec");
+                case ConclusaoDoCaso.Encerrado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#abecca");
                 case ConclusaoDoCaso.Atrasado: return (SolidColorBrush)new BrushConverter().ConvertFrom("#fdcbcc");
                 // Any state not listed, including values added to the enum later, falls to this
                 // colour.

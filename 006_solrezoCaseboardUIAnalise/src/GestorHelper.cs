@@ -191,7 +191,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Keeps only cases that are still open: Pendente, Aberto, Visualizado or Suspenso.
+        /// Keeps only cases that are still open: Atrasado, EmDia, Vencendo or Pausado.
         /// </summary>
         public static ObservableCollection<CasosDataGrid> FiltrarCasosAtivos(ObservableCollection<CasosDataGrid> source)
         {
