@@ -51,6 +51,7 @@ namespace _solrezo.Caseboard.Entities
         Relatorio,
         Logar,
         Logout,
-        ToolsContainer
+        ToolsContainer,
+        AbaConexao
     }
 }

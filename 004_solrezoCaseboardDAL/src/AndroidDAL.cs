@@ -273,5 +273,85 @@ namespace _solrezo.Caseboard.DAL
             Tabela("SELECT phone, sphone FROM user_phones_v7 WHERE key = @key AND deleted = 0", new Parametro("@key", key));
 
         #endregion
+
+        #region Chrome (History, Web Data, Cookies), contas, calendário e aplicativos
+        // Chrome stores microseconds since 1601-01-01.
+        private static string DataChrome(string coluna) => $"datetime({coluna} / 1000000 - 11644473600, 'unixepoch', 'localtime')";
+
+        private const string SqlPesquisasChrome = "FROM keyword_search_terms k JOIN urls u ON u.id = k.url_id";
+
+        public int GetHistoricosChromeContador() => Contar("SELECT COUNT(*) FROM urls");
+
+        public DataTable GetHistoricosChrome() => Tabela($"SELECT title, url, {DataChrome("last_visit_time")} AS data FROM urls ORDER BY last_visit_time");
+
+        public int GetItensPesquisadosChromeContador() => Contar($"SELECT COUNT(*) {SqlPesquisasChrome}");
+
+        public DataTable GetItensPesquisadosChrome() => Tabela($"SELECT k.term, u.url, {DataChrome("u.last_visit_time")} AS data {SqlPesquisasChrome} ORDER BY u.last_visit_time");
+
+        public int GetAutoCompletarContador() => Contar("SELECT COUNT(*) FROM autofill");
+
+        public DataTable GetAutoCompletar() => Tabela("SELECT name, value, datetime(date_created, 'unixepoch', 'localtime') AS data FROM autofill ORDER BY date_created");
+
+        public int GetCookiesContador() => Contar("SELECT COUNT(*) FROM cookies");
+
+        public DataTable GetCookies() =>
+            Tabela($"SELECT host_key, name, value, {DataChrome("creation_utc")} AS criacao, {DataChrome("expires_utc")} AS expiracao, {DataChrome("last_access_utc")} AS acesso FROM cookies ORDER BY creation_utc");
+
+        public int GetContasDoUsuarioContador() => Contar("SELECT COUNT(*) FROM accounts");
+
+        public DataTable GetContasDoUsuario() => Tabela("SELECT name, type, password FROM accounts ORDER BY _id");
+
+        public int GetCaledarioGoogleContador() => Contar("SELECT COUNT(*) FROM Events");
+
+        // Events keep milliseconds since 1970.
+        public DataTable GetCaledarioGoogle() =>
+            Tabela("SELECT c.calendar_displayName AS categoria, e.title, e.description, e.eventLocation, datetime(e.dtstart / 1000, 'unixepoch', 'localtime') AS inicio, " +
+                   "datetime(e.dtend / 1000, 'unixepoch', 'localtime') AS fim, e.duration, e.allDay, e.hasAlarm, e.rrule FROM Events e LEFT JOIN Calendars c ON c._id = e.calendar_id ORDER BY e.dtstart");
+
+        // Gmail's mailstore.<conta>.db.
+        public DataTable GetEmailsGmail() =>
+            Tabela("SELECT fromAddress, toAddresses, subject, snippet, datetime(dateSentMs / 1000, 'unixepoch', 'localtime') AS enviado, " +
+                   "datetime(dateReceivedMs / 1000, 'unixepoch', 'localtime') AS recebido FROM messages ORDER BY dateReceivedMs");
+
+        // WhatsApp's location messages (media type 5) in msgstore.db.
+        private const string SqlLocalizacoesWhatsApp = "FROM messages WHERE media_wa_type = '5'";
+
+        public int GetLocalizacoesWhatsAppContador() => Contar($"SELECT COUNT(*) {SqlLocalizacoesWhatsApp}");
+
+        public DataTable GetLocalizacoesWhatsApp() =>
+            Tabela($"SELECT key_remote_jid, media_name, latitude, longitude, datetime(timestamp / 1000, 'unixepoch', 'localtime') AS data {SqlLocalizacoesWhatsApp} ORDER BY timestamp");
+
+        // The stock browser's browser2.db and the recent-suggestion stores (Play Store suggestions.db) keep milliseconds since 1970.
+        public int GetHistoricosBrowserContador() => Contar("SELECT COUNT(*) FROM history");
+
+        public DataTable GetHistoricosBrowser() => Tabela("SELECT title, url, datetime(date / 1000, 'unixepoch', 'localtime') AS data FROM history ORDER BY date");
+
+        public int GetPesquisasBrowserContador() => Contar("SELECT COUNT(*) FROM searches");
+
+        public DataTable GetPesquisasBrowser() => Tabela("SELECT search, datetime(date / 1000, 'unixepoch', 'localtime') AS data FROM searches ORDER BY date");
+
+        public int GetSugestoesContador() => Contar("SELECT COUNT(*) FROM suggestions");
+
+        public DataTable GetSugestoes() => Tabela("SELECT query, datetime(date / 1000, 'unixepoch', 'localtime') AS data FROM suggestions ORDER BY date");
+
+        // Chrome's SyncData.sqlite3: a synced typed URL keeps the address in non_unique_name, and mtime in milliseconds since 1970.
+        private const string SqlUrlsSincronizadas = "FROM metas WHERE non_unique_name LIKE 'http%'";
+
+        public int GetHistoricosChromeSincronizadoContador() => Contar($"SELECT COUNT(*) {SqlUrlsSincronizadas}");
+
+        public DataTable GetHistoricosChromeSincronizado() =>
+            Tabela($"SELECT NULL AS title, non_unique_name AS url, datetime(mtime / 1000, 'unixepoch', 'localtime') AS data {SqlUrlsSincronizadas} ORDER BY mtime");
+
+        // Chrome's Top Sites and Favicons: the pages the browser keeps, with no visit time.
+        public DataTable GetSitesMaisVisitados() => Tabela("SELECT title, url FROM top_sites ORDER BY url_rank");
+
+        public DataTable GetPaginasComIcone() => Tabela("SELECT DISTINCT NULL AS title, page_url AS url FROM icon_mapping ORDER BY page_url");
+
+        public int GetAplicativosInstaladosContador() => Contar("SELECT COUNT(*) FROM appstate");
+
+        public DataTable GetAplicativosInstalados() =>
+            Tabela("SELECT package_name, datetime(first_download_ms / 1000, 'unixepoch', 'localtime') AS instalacao FROM appstate ORDER BY package_name");
+
+        #endregion
     }
 }

@@ -149,6 +149,7 @@ namespace _solrezo.Caseboard.UI.Analise
             tviTodosGrupos = new TreeViewItem();
             tviTodosGrupos.Header = new UCTreeviewItemHeader(Lang.Label("Grupos_de_Usuarios"), "Grupos_Usuarios_Azul");
             tviTodosGrupos.IsExpanded = true;
+            tviTodosGrupos.Selected += TviTodosGrupos_Selected;
             tviTodosGrupos.MouseRightButtonUp += TviTodosGrupos_MouseRightButtonUp;
             tvGruposEUsuarios.Items.Add(tviTodosGrupos);
 
@@ -331,8 +332,24 @@ namespace _solrezo.Caseboard.UI.Analise
             ucUsuario.CarregarDadosDoUsuario(usuario, App.LicencaHelper);
         }
 
+        /// <summary>
+        /// One card per group with its users; double-clicking a user opens him in UsuariosEditor.
+        /// </summary>
         private void CarregarTodosGrupos()
         {
+            grdGruposDeUsuario.Visibility = Visibility.Collapsed;
+            grbDetalhesUsuario.Visibility = Visibility.Collapsed;
+            grdSplash.Visibility = Visibility.Collapsed;
+            svGrupos.Visibility = Visibility.Visible;
+
+            wpGrupos.Children.Clear();
+            foreach (var grupo in ListaGrupos)
+            {
+                var card = new UCCardGrupo(grupo, App.LicencaHelper.GetUsuariosDoGrupo(grupo.GrupoID).ToList());
+                foreach (UCCardGrupoItem item in card.lbUsuarios.Items)
+                    item.MouseDoubleClick += Usuario_MouseDoubleClick;
+                wpGrupos.Children.Add(card);
+            }
         }
 
         private void CarregarUsuariosPorGrupo(int grupoID)
@@ -364,6 +381,7 @@ namespace _solrezo.Caseboard.UI.Analise
             grdGruposDeUsuario.Visibility = Visibility.Visible;
             grbDetalhesUsuario.Visibility = Visibility.Collapsed;
             grdSplash.Visibility = Visibility.Collapsed;
+            svGrupos.Visibility = Visibility.Collapsed;
         }
 
         private void AlterarVisibilidadeControleUsuario()
@@ -371,6 +389,7 @@ namespace _solrezo.Caseboard.UI.Analise
             grdGruposDeUsuario.Visibility = Visibility.Collapsed;
             grbDetalhesUsuario.Visibility = Visibility.Visible;
             grdSplash.Visibility = Visibility.Collapsed;
+            svGrupos.Visibility = Visibility.Collapsed;
         }
 
         private void AdicionarUsuario(Grupo grupo)
@@ -462,7 +481,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     var registro = new RegistroServidorLicenca
                     {
-                        Tipo = TipoRegistroBDLic.Grupo,
+                        Tipo = TipoRegistroBDLic.po,
                         Objeto = grupo,
                         AcaoBanco = AcaoNoBanco.Inserir
                     };
@@ -471,7 +490,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     App.LicencaHelper.EfetivarAlteracoes();
 
-                    LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Inserir"), Lang.Message("Inserindo_Grupo_de_Usuarios"), (int)Ferramenta.AdministrarUsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                    LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Inserir"), Lang.Message("Inserindo_Grupo_de_Usuarios"), (int)Ferramenta.UsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 
                     CarregaTreeViewGrupos();
                     // Moves the selection to the groups root after rebuilding. If the root is
@@ -536,11 +555,11 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The group is marked for update before its name changes and the change is
                 // committed.
-                App.LicencaHelper.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Alterar);
+                App.LicencaHelper.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Atualizar);
                 grupo.Nome = novoNome.Item2;
                 App.LicencaHelper.EfetivarAlteracoes();
 
-                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Alterar"), Lang.Message("Alterando_Grupo_de_Usuarios"), (int)Ferramenta.AdministrarUsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Alterar"), Lang.Message("Alterando_Grupo_de_Usuarios"), (int)Ferramenta.UsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
                 CarregaTreeViewGrupos();
                 if (tviTodosGrupos.IsSelected)
                     CarregarTodosGrupos();
@@ -578,10 +597,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                       MessageBoxImagem.Pergunta) == MessageBoxResult.No) return;
 
                 // The deletion is committed and audited, and only then is the tree rebuilt.
-                App.LicencaHelper.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Excluir);
+                App.LicencaHelper.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Deletar);
                 App.LicencaHelper.EfetivarAlteracoes();
 
-                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Excluir"), Lang.Message("Excluindo_Grupo_de_Usuarios"), (int)Ferramenta.AdministrarUsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, grupo.GrupoID, Lang.Label("Grupo"), Lang.Label("Excluir"), Lang.Message("Excluindo_Grupo_de_Usuarios"), (int)Ferramenta.UsuariosEGrupos, Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
 
                 CarregaTreeViewGrupos();
                 if (tviTodosGrupos.IsSelected)

@@ -32,25 +32,25 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (dadosCelular)
             {
-                case DadosCelular.Chamadas:
-                case DadosCelular.Atendidas:
-                case DadosCelular.NaoAtendidas:
-                case DadosCelular.Recebidas:
-                case DadosCelular.Efetuadas:
+                case DadosCelular.LigacoesTelefone:
+                case DadosCelular.LigacoesWhatsApp:
+                case DadosCelular.LigacoesFaceTime:
+                case DadosCelular.LigacoesWhatsAppAudio:
+                case DadosCelular.LigacoesFacebook:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroChamadaTelefonica();
                     break;
 
-                case DadosCelular.Mensagens:
+                case DadosCelular.MensagensNativo:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroMensagens();
                     break;
 
-                case DadosCelular.MensagensSMSRecebidas:
-                case DadosCelular.MensagensSMSEnviadas:
-                case DadosCelular.MensagensSMSRascunho:
+                case DadosCelular.SMSNativo:
+                case DadosCelular.SMSTabelaLog:
+                case DadosCelular.SMSIMS:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroSMS();
                     break;
 
-                case DadosCelular.GPS:
+                case DadosCelular.LocalizacaoGPS:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroGPS();
                     break;
 
@@ -58,16 +58,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroGravacoes();
                     break;
 
-                case DadosCelular.RedesWifi:
+                case DadosCelular.RedesWireless:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroRedesWifi();
                     break;
 
-                case DadosCelular.Historico:
+                case DadosCelular.HistoricoDeNavegacao:
                 case DadosCelular.HistoricoChrome:
                 case DadosCelular.HistoricoFirefox:
                 case DadosCelular.HistoricoInternetExplorer:
                 case DadosCelular.HistoricoSafari:
-                case DadosCelular.HistoricoOpera:
+                case DadosCelular.HistoricoOperaMini:
                 case DadosCelular.HistoricoUCBrowser:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroHistoricoNavegacao();
                     break;
@@ -76,10 +76,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroNotas();
                     break;
 
-                case DadosCelular.MensagensApp:
-                case DadosCelular.MensagensAppRecebida:
-                case DadosCelular.MensagensAppEnviada:
-                case DadosCelular.MensagensAppRascunho:
+                case DadosCelular.MensagensWhatsApp:
+                case DadosCelular.MensagensInstagram:
+                case DadosCelular.MensagensMessenger:
+                case DadosCelular.MensagensTikTok:
                     ((UCTreeViewItemDadosCheckBox)tvItem.Header).Tag = new UCFiltroMensagensWhatsApp(null);
                     break;
 
@@ -137,13 +137,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             switch (FerramentaEnviar)
             {
-                case Ferramenta.AnaliseVinculos:
+                case Ferramenta.AnaliseDeVinculos:
                     // Analysis windows are owned by this window's owner and shown modelessly. The
                     // set dialogs are owned by this window and shown modally.
                     AnaliseDeVinculos analise = new AnaliseDeVinculos(ListaEntidades, ListaLigacoes) { Owner = this.Owner };                    
                     analise.Show();
                     break;
-                case Ferramenta.Conjunto:
+                case Ferramenta.Conjuntos:
                     // IdBanco 0 marks an object that has not yet been saved to the database.
                     var ent = ListaEntidades.Where(ent => ent.IdBanco == 0).ToList();
                     var lig = ListaLigacoes.Where(lig=> lig.IdBanco == 0).ToList();
@@ -173,7 +173,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (!App.VerificaSeUsuarioEstaLogado())
                                 return;
 
-                            var janela = new Checkin(ent, lig, Ferramenta.ExploradorDeCelulares, null, false) { Owner = this };
+                            var janela = new Checkin(ent, lig, Ferramenta.ExploradorCelular, null, false) { Owner = this };
                             janela.ShowDialog();
                             foreach (var ligacao in ListaLigacoes)
                             {

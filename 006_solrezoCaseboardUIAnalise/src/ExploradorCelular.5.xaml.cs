@@ -12,7 +12,6 @@ using System.Windows.Media;
 using System.Windows.Media.Effects;
 using TreeView = System.Windows.Controls.TreeView;
 using DlibDotNet;
-using static _solrezo.Caseboard.Entities.LinqExtensions;
 using static _solrezo.Caseboard.Entities.AtributoHelper;
 using System.Threading;
 using System.Windows.Threading;
@@ -170,7 +169,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 arquivoExibicao.NomeArquivoCompleto = fileInfo.FullName;
                 arquivoExibicao.NomeArquivo = fileInfo.Name;
                 arquivoExibicao.Extensao = fileInfo.Extension;
-                arquivoExibicao.TipoObjeto = TipoObjeto.Imagem;
+                arquivoExibicao.TipoObjeto = TipoObjeto.Entidade;
                 entidade.ImagemExibicao = arquivoExibicao;
 
                 //Gerando a hash de discriminadores baseada na Entidade criada.

@@ -5,11 +5,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using _solrezo.Caseboard.DesignerServices;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using Syncfusion.UI.Xaml.Shapes;
-using DropEventArgs = _solrezo.Caseboard.DesignerServices.DropEventArgs;
 using Button = System.Windows.Controls.Button;
 using ListBox = System.Windows.Controls.ListBox;
 using Point = System.Windows.Point;
@@ -110,7 +107,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // ID of an entry in App.ConexoesBasesIntegradas. Otherwise FirstOrDefault or First
             // throws.
             foreach (UCTreeViewItemCheckBox tviBase in tvConexoes.Items.OfType<TreeViewItem>()
-                .FirstOrDefault(tvi => (Ferramenta)tvi.Tag == Ferramenta.BaseIntegrada).Items.OfType<UCTreeViewItemCheckBox>())
+                .FirstOrDefault(tvi => (Ferramenta)tvi.Tag == Ferramenta.BasesIntegradas).Items.OfType<UCTreeViewItemCheckBox>())
             {
                 var idBaseIntegrada = (int)tviBase.Tag;
                 // This only syncs the checkboxes from the shared session flags. It is the reverse
@@ -175,7 +172,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     ((Objeto)e.EntidadeVisual.Entidade).IDAux = idMaior + 1;
                 }
 
-                ((Objeto)e.EntidadeVisual.Entidade).EtiquetaPersonalizada = $"{((Objeto)e.EntidadeVisual.Entidade).EntidadeModelo.NomeExibicao} {((Objeto)e.EntidadeVisual.Entidade).IDAux}\n" +
+                ((Objeto)e.EntidadeVisual.Entidade).EtiquetaPersonalizada = $"{e.EntidadeVisual.Entidade.EntidadeModelo.NomeExibicao} {((Objeto)e.EntidadeVisual.Entidade).IDAux}\n" +
                                                                                $"{Lang.Label("Saida_da_Pesquisa")}: {Lang.Label("Sim")}";
 
                 // The label must be inserted before the visual is initialised and drawn, so that
@@ -223,8 +220,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 dgVisualizarCondicoes.ItemsSource = null;
                 // Conditions of type Conexao and OutrasProropriedades are kept in Condicoes but
                 // never shown in the grid.
-                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.Conexao &&
-                                                                            con.Tipo != TipoCondicaoPesquisa.OutrasProropriedades);
+                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoContagem &&
+                                                                            con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto);
             }
             catch (Exception l)
             {
@@ -373,8 +370,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 AtualizarEtiquetaLigacao(l.LigacaoVisual);
 
                 dgVisualizarCondicoes.ItemsSource = null;
-                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.Conexao &&
-                                                                           con.Tipo != TipoCondicaoPesquisa.OutrasProropriedades);
+                dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoContagem &&
+                                                                           con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto);
             }
             catch (Exception ee)
             {
