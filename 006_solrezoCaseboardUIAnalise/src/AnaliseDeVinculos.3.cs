@@ -16,6 +16,8 @@ using _solrezo.Languages;
 using _solrezo.UTILS;
 using Syncfusion.Windows.Shared;
 using CheckBox = System.Windows.Controls.CheckBox;
+using ContextMenu = System.Windows.Controls.ContextMenu;
+using MenuItem = System.Windows.Controls.MenuItem;
 
 #endregion
 

@@ -240,7 +240,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treTipoEntidade
                     });
                     break;
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treIconeVisual
                     });
                     break;
@@ -283,7 +283,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treImagemVisual
                     });
                     break;
@@ -303,7 +303,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treProporcaoImagemVisual
                     });
                     break;
@@ -323,7 +323,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEstiloDeIcone
                     });
                     break;
@@ -343,7 +343,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treExibirEtiqueta
                     });
                     break;
@@ -366,7 +366,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCorIcone
                     });
                     break;
@@ -402,7 +402,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treNomeDestaque
                     });
                     break;
@@ -422,7 +422,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCorDestaque
                     });
                     break;
@@ -445,7 +445,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treRemoverDaCorDestaque
                     });
                     break;
@@ -465,7 +465,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treFormaGeometrica
                     });
                     break;
@@ -485,7 +485,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEspessuraLinhaForma
                     });
                     break;
@@ -505,7 +505,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treContornoFormaGeometrica
                     });
                     break;
@@ -525,7 +525,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCentroFormaGeometrica
                     });
                     break;
@@ -545,7 +545,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treFormaInicioLinhaTema
                     });
                     break;
@@ -565,7 +565,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treFormaFimLinhaDeTema
                     });
                     break;
@@ -585,7 +585,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEstiloLinhaDeTema
                     });
                     break;
@@ -605,7 +605,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCorLinhaDeTema
                     });
                     break;
@@ -625,7 +625,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEspessuraLinhaDeTema
                     });
                     break;
@@ -645,7 +645,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treAbrangenciaDaLinhaDeTema
                     });
                     break;
@@ -665,7 +665,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEstiloLinhaCaixaDeEvento
                     });
                     break;
@@ -685,7 +685,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCorLinhaCaixaDeEvento
                     });
                     break;
@@ -705,7 +705,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCorBackgruoudCaixaDeEvento
                     });
                     break;
@@ -725,7 +725,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEspessuraLinhaCaixaDeEvento
                     });
                     break;
@@ -745,7 +745,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEstiloDaLigacao
                     });
                     break;
@@ -765,7 +765,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treDirecaoDaSeta
                     });
                     break;
@@ -785,7 +785,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEspessuraDaLinha
                     });
                     break;
@@ -805,7 +805,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCorDaLinha
                     });
                     break;
@@ -825,7 +825,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCorContornoSeta
                     });
                     break;
@@ -845,7 +845,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCorPreenchimentoSeta
                     });
                     break;
@@ -865,7 +865,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treExibirEtiquetaL
                     });
                     break;
@@ -885,7 +885,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treDistanciaEntreAsEntidades
                     });
                     break;
@@ -905,7 +905,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treDistanciaEntreAsLinhas
                     });
                     break;
@@ -938,7 +938,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treFonte
                     });
                     break;
@@ -967,7 +967,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treTamanho
                     });
                     break;
@@ -996,7 +996,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treCor
                     });
                     break;
@@ -1025,7 +1025,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treNegrito
                     });
                     break;
@@ -1054,7 +1054,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treItalico
                     });
                     break;
@@ -1083,7 +1083,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treSublinhado
                     });
                     break;
@@ -1112,7 +1112,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treTachado
                     });
                     break;
@@ -1145,7 +1145,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Adiciona ação de Alterar na stack de desfazer
                     AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
                     {
-                        Acao = AcoesDesfazerRefazer.AlterarVisual,
+                        Acao = AcoesDesfazerRefazer.Visual,
                         ItensDaAcao = treEtiqueta
                     });
                     break;
@@ -1287,7 +1287,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             AcoesParaDesfazer.Push(new AcaoDesfazerRefazer()
             {
-                Acao = AcoesDesfazerRefazer.AlterarMultiplicidade,
+                Acao = AcoesDesfazerRefazer.Multiplicidade,
                 ItensDaAcao = alteracoesMultiplicidade
             });
         }
@@ -1344,11 +1344,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     AcoesParaRefazer.Push(acao);
                     DesfazerMovimentar(board, acao);
                     break;
-                case AcoesDesfazerRefazer.AlterarVisual:
+                case AcoesDesfazerRefazer.Visual:
                     DesfazerVisual(board, acao);
                     AcoesParaRefazer.Push(acao);
                     break;
-                case AcoesDesfazerRefazer.AlterarMultiplicidade:
+                case AcoesDesfazerRefazer.Multiplicidade:
                     // Multiplicity and copied-formatting changes are applied through
                     // AnaliseDeVinculos. When it is null, the popped action is not reapplied and
                     // is not pushed onto either stack.
@@ -2216,11 +2216,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     RefazerMovimentar(board, acao);
                     break;
 
-                case AcoesDesfazerRefazer.AlterarVisual:
+                case AcoesDesfazerRefazer.Visual:
                     DesfazerVisual(board, acao);
                     AcoesParaDesfazer.Push(acao);
                     break;
-                case AcoesDesfazerRefazer.AlterarMultiplicidade:
+                case AcoesDesfazerRefazer.Multiplicidade:
                     if (analiseDeVinculos != null)
                     {
                         analiseDeVinculos.AlterandoSelecaoBoard = true; // Existe alguns eventos que ocorrem dentro de um SelecionarLigacaoVisual e como a alteração de multiplicidade refaz ela, os eventos comprometem o processo. Logo, quando trabalhar com objetos dentro da alterarMultiplicidade ou copiarFormatacao, ou seja, qdo for refazer/desfazer ação, forçamos o troca da flag AlterarSelecaoBoard para true para que objetos não sejam desselecionados.

@@ -53,7 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Builds or restyles the label text. A null text keeps the existing FormattedText and only
         /// recolours it, so it must already exist; a new text is rebuilt before styling.
         /// </summary>
-        public void FormatarTexto(string textoEtiqueta, bool estaSelecionado, Entities.TipoEntidade tipoentidade = Entities.TipoEntidade.Icone, string textoEtiquetaSuperior = "", 
+        public void FormatarTexto(string textoEtiqueta = null, bool estaSelecionado = false, Entities.TipoEntidade tipoentidade = Entities.TipoEntidade.Icone, string textoEtiquetaSuperior = "", 
             string textoEtiquetaInferior = "")
         {
             // Labels between entities also carry an upper and a lower text, styled alongside the

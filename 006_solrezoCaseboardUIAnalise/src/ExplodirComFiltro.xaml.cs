@@ -580,6 +580,26 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
+        /// <summary>
+        /// The header box of the conditions grid selects or unselects every explode condition.
+        /// </summary>
+        private void cbTodasCondicoes_Checked(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                foreach (PesquisaVisualCondicao condicao in App.CondicoesExplodir)
+                {
+                    condicao.Selecionado = cbTodasCondicoes.IsChecked == true;
+                }
+                dgVisualizarCondicoes.ItemsSource = null;
+                dgVisualizarCondicoes.ItemsSource = App.CondicoesExplodir;
+            }
+            catch (Exception ex)
+            {
+                CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
+            }
+        }
+
         private void cbTodasLigacoes_Checked(object sender, RoutedEventArgs e)
         {
             try

@@ -224,6 +224,26 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
+        /// <summary>
+        /// The option boxes (shape kinds and link directions) keep the property of the same name
+        /// in step, which the board reads when the button runs.
+        /// </summary>
+        private void CheckBox_Checked(object sender, RoutedEventArgs e)
+        {
+            bool marcado = ((CheckBox)sender).IsChecked == true;
+            switch (((CheckBox)sender).Name)
+            {
+                case nameof(cbIcone): Icone = marcado; break;
+                case nameof(cbFormeGeometrica): FormeGeometrica = marcado; break;
+                case nameof(cbLinhaDeTema): LinhaDeTema = marcado; break;
+                case nameof(cbCaixaDeEvento): CaixaDeEvento = marcado; break;
+                case nameof(cbSemDirecao): SemDirecao = marcado; break;
+                case nameof(cbEntrada): Entrada = marcado; break;
+                case nameof(cbSaida): Saida = marcado; break;
+                case nameof(cbBidirecional): Bidirecional = marcado; break;
+            }
+        }
+
         //----------------------------------------------------------------
         /// <summary>
         /// Atualizar a lista de botões dos tipos de Entidades e Ligações
