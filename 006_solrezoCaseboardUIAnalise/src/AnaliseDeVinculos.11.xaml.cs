@@ -377,7 +377,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // The undo entry for the type change is recorded before the loop, while each
                 // entity still has its previous TipoDeEntidade.
-                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.Tipo);
+                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.TipoEntidade);
 
                 foreach (var entidadeVisual in entidadesVisuais)
                 {
@@ -419,7 +419,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!entidadesVisuais.Any())
                     return;
 
-                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.Tipo);
+                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.TipoEntidade);
 
                 foreach (var entidadeVisual in entidadesVisuais)
                 {
@@ -453,7 +453,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!entidadesVisuais.Any())
                     return;
 
-                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.Tipo);
+                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.TipoEntidade);
 
                 foreach (var entidadeVisual in entidadesVisuais)
                 {
@@ -487,7 +487,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!entidadesVisuais.Any())
                     return;
 
-                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.Tipo);
+                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.TipoEntidade);
 
                 foreach (var entidadeVisual in entidadesVisuais)
                 {
@@ -535,7 +535,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             return;
 
                         // The undo entry is recorded before any icon is replaced.
-                        Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.Icone);
+                        Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.IconeEntidade);
 
                         foreach (var entidadeVisual in entidadesVisuais)
                         {
@@ -591,7 +591,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // The undo entry is recorded after the file has been read. A read that throws
                     // therefore leaves no undo entry behind.
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.ImagemExibicao);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.ImagemExibicaoEntidade);
 
                     // Each entity gets its own Arquivo, but every one of them references the same
                     // byte array read above.
@@ -641,7 +641,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // This snapshot is taken before the loop below, while the entities still hold
                     // their previous size.
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.TamanhoEntidade);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.TamanhoIconeEntidade);
                 }
                 foreach (var entidadeVisual in entidadesVisuais)
                 {
@@ -689,7 +689,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // undo entry but are still applied.
                 if (!AlterandoSelecaoBoard)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.EstiloIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.EstiloIconeEntidade);
                 }
                 foreach (var entidadeVisual in entidadesVisuais)
                 {

@@ -44,7 +44,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // cannot be undone on its own. Every handler captures the undo step before the
                 // loop mutates the entities, so the step holds the old values.
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -99,7 +99,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // and the flag is still set below.
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
@@ -142,7 +142,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -185,7 +185,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
@@ -322,7 +322,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.NomeDestaque);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.EstiloDestaqueEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -377,7 +377,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorDestaque);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorDestaqueEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -419,7 +419,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorDestaque);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorDestaqueEntidade);
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
@@ -455,7 +455,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!entidadesDestacadas.Any())
                     return;
 
-                Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.AlternarDestaque);
+                Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.DestacarEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -630,7 +630,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.FormaInicioLinhaDeTema);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.FormaTerminalEsquerdoLinhaDeTema);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -687,7 +687,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.FormaFimLinhaDeTema);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.FormaTerminalDireitoLinhaDeTema);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -796,7 +796,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.AbrangenciaDaLinhaDeTema);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.AbrangenciaLinhaDeTema);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -980,7 +980,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorBackgroundCaixaDeEvento);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorFundoCaixaDeEvento);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {

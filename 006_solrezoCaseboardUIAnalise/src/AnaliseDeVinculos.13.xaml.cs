@@ -36,7 +36,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Called before any distance is assigned, so the undo entry is recorded while the
                 // links still hold their previous values. An empty selection returned above, so it
                 // never records an empty action.
-                Board.DesfazerRefazer.AddAcaoVisual(null, listaLigacoes, AtributoVisual.DistanciaEntidades);
+                Board.DesfazerRefazer.AddAcaoVisual(null, listaLigacoes, AtributoVisual.DistanciaEntidadesLigacao);
                 foreach (var ligacao in listaLigacoes)
                 {
                     ligacao.DistanciaDasEntidades = distancia;
@@ -78,7 +78,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var listaLigacoes = Board.GetLigacoesVisuaisSelecionadas(true);
                 if (!listaLigacoes.Any()) return;
 
-                Board.DesfazerRefazer.AddAcaoVisual(null, listaLigacoes, AtributoVisual.DistanciasLinhas);
+                Board.DesfazerRefazer.AddAcaoVisual(null, listaLigacoes, AtributoVisual.DistanciaEntreLigacoesLigacao);
                 foreach (var ligacao in listaLigacoes)
                 {
                     ligacao.DistanciaEntreAsLinhas = distancia;
@@ -111,7 +111,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var listaLigacoes = Board.GetLigacoesVisuaisSelecionadas(true);
                 if (!listaLigacoes.Any()) return;
 
-                Board.DesfazerRefazer.AddAcaoVisual(null, listaLigacoes, AtributoVisual.DistanciasLinhas);
+                Board.DesfazerRefazer.AddAcaoVisual(null, listaLigacoes, AtributoVisual.DistanciaEntreLigacoesLigacao);
                 foreach (var ligacao in listaLigacoes)
                 {
                     ligacao.DistanciaEntreAsLinhas = distancia;

@@ -47,7 +47,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // The undo entry is added before the loop so it can hold the values the boxes
                     // have now, before the new colour is written.
-                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.Cor);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.CorFundoCaixaDeEvento);
                     foreach (var ev in entidades)
                     {
                         var color = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter);
@@ -99,7 +99,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // When the combo box changes because the board selection changed, no undo entry is
                 // added, so undo only records the user's own choices.
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.LarguraLinha);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.EspessuraLinhaCaixaDeEvento);
 
                 foreach (var ev in entidades)
                 {
@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.CorCentroFormaGeometrica);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.CorFundoFormaGeometrica);
 
                 foreach (var ev in entidades)
                 {
@@ -315,7 +315,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.CorCentroFormaGeometrica);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.CorFundoFormaGeometrica);
                     foreach (var ev in entidades)
                     {
                         var color = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter);
@@ -360,7 +360,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.LarguraLinhaFormaGeometrica);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidades, null, AtributoVisual.EspessuraContornoFormaGeometrica);
 
                 foreach (var ev in entidades)
                 {
@@ -407,7 +407,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.EstiloLinha);
+                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.EstiloLinhaLigacao);
                 foreach (var lig in LigacoesVisuaisSelecionadas)
                 {
                     // The style is written to the underlying link, and the visual is then redrawn
@@ -440,7 +440,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorLinha);
+                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorLigacao);
                 foreach (var lig in LigacoesVisuaisSelecionadas)
                 {
                     lig.Ligacao.Cor = colorPicker.SelectedBrush;
@@ -488,7 +488,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorLinha);
+                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorLigacao);
                     foreach (var lig in LigacoesVisuaisSelecionadas)
                     {
                         // The cast to Brush is needed because the value is assigned as a WPF
@@ -626,7 +626,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorPreenchimentoSetaLigacao);
+                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorFundoSetaLigacao);
                 foreach (var lig in LigacoesVisuaisSelecionadas)
                 {
                     lig.Ligacao.CorPreenchimentoSetas = colorPicker.SelectedBrush;
@@ -662,7 +662,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorPreenchimentoSetaLigacao);
+                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorFundoSetaLigacao);
                     foreach (var lig in LigacoesVisuaisSelecionadas)
                     {
                         lig.Ligacao.CorPreenchimentoSetas = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
@@ -780,7 +780,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (selectedComboBoxItem == null)
                     return;
 
-                Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.Direcao);
+                Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.DirecaoLigacao);
 
                 // The item's Tag holds the direction key passed on to AlterarDirecao. An item
                 // without a Tag throws, and the error is shown in a message box.
@@ -815,7 +815,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
                 if(!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.LarguraLinha);
+                    Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.EspessuraLigacao);
                 foreach (var lig in LigacoesVisuaisSelecionadas)
                 {
                     // The cast truncates the value, so a slider value of 2.7 gives a thickness of
@@ -861,7 +861,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // One undo entry covers the selected links. Unselected duplicates changed below
                 // are not passed to it.
-                Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.Botao);
+                Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.DistanciaEntidadesLigacao);
                 
                 foreach (var lig in LigacoesVisuaisSelecionadas)
                 {

@@ -47,7 +47,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarItalico);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.ItalicoTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -104,7 +104,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarSublinhado);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.SublinhadoTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -168,7 +168,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarTachado);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.TachadoTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -226,7 +226,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarAlinhamentoEsquerda);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlinhamentoEsquedaTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -282,7 +282,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarAlinhamentoCentro);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlinhamentoCentroTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -338,7 +338,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarAlinhamentoDireita);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlinhamentoDireitaTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {

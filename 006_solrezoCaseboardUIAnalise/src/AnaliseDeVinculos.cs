@@ -610,7 +610,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         //Salva a acao para desfazer a mudanca de fonte
                         if (!AlterandoSelecaoBoard)
-                            Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.Fonte);
+                            Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.NomeFonteTextoEtiqueta);
 
                         //Aplica a fonte
                         foreach (var ev in entidadesVisualSelecionadas)
@@ -661,7 +661,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         //Salva a acao para desfazer a mudanca de tamanho
                         if (!AlterandoSelecaoBoard)
-                            Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.TamanhoFonte);
+                            Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.TamanhoFonteTextoEtiqueta);
 
                         //Aplica o tamanho da fonte
                         foreach (var ev in entidadesVisualSelecionadas)
@@ -711,7 +711,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         //Salva a acao para desfazer a mudanca de cor
                         if (!AlterandoSelecaoBoard)
-                            Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.CorFonte);
+                            Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.CorFonteTextoEtiqueta);
 
                         //Aplica a cor da fonte
                         foreach (var ev in entidadesVisualSelecionadas)
@@ -777,7 +777,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             //Salva a acao para desfazer a mudanca de cor
                             if (!AlterandoSelecaoBoard)
-                                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.CorFonte);
+                                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.CorFonteTextoEtiqueta);
 
                             foreach (var ev in entidadesVisualSelecionadas)
                             {
@@ -833,7 +833,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         //Salva a acao para desfazer a mudanca de negrito
                         if (!AlterandoSelecaoBoard)
-                            Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.Negrito);
+                            Board.DesfazerRefazer.AddAcaoVisual(entidadesVisualSelecionadas, ligacoesVisualSelecionadas, AtributoVisual.NegritoTextoEtiqueta);
 
                         //Aplica o negrito aos VisualSelcionados
                         foreach (var ev in entidadesVisualSelecionadas)

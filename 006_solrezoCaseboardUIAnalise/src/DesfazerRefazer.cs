@@ -223,7 +223,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // undo therefore reverts the whole multi-selection change at once.
             switch (atributoVisual)
             {
-                case AtributoVisual.TipoEntidadeVisual:
+                case AtributoVisual.TipoEntidade:
                     var treTipoEntidade = new List<DRAlteracaoVisual>();
                     // foreach para add um DRAlteracaoVisual por objeto visual
 
@@ -245,7 +245,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.IconeVisual:
+                case AtributoVisual.IconeEntidade:
                     var treIconeVisual = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -268,7 +268,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The image is stored as a JObject snapshot, not as a reference, so later changes
                 // to the Arquivo instance do not alter what undo restores. A null snapshot means
                 // the entity had no image.
-                case AtributoVisual.ImagemVisual:
+                case AtributoVisual.ImagemExibicaoEntidade:
                     var treImagemVisual = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -288,7 +288,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.ProporcaoImagemVisual:
+                case AtributoVisual.TamanhoIconeEntidade:
                     var treProporcaoImagemVisual = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -308,7 +308,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.EstiloDeIcone:
+                case AtributoVisual.EstiloIconeEntidade:
                     var treEstiloDeIcone = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -328,7 +328,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.ExibirEtiqueta:
+                case AtributoVisual.MostrarEtiquetaEntidade:
                     var treExibirEtiqueta = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -350,8 +350,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Both attributes read and restore CorIcone. An icon colour change and a label
                 // colour change therefore share the same stored field.
-                case AtributoVisual.CorIcone:
-                case AtributoVisual.CorEtiqueta:
+                case AtributoVisual.CorIconeEntidade:
+                case AtributoVisual.CorContornoIconeEntidade:
                     var treCorIcone = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -374,7 +374,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Entities that are already highlighted store their current name. Entities that
                 // are not highlighted store an entry of type Destaque with their current flag, so
                 // undo restores the highlight on/off state instead of the name.
-                case AtributoVisual.NomeDestaque:
+                case AtributoVisual.EstiloDestaqueEntidade:
                     var treNomeDestaque = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -392,7 +392,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             treNomeDestaque.Add(new DRAlteracaoVisual
                             {
-                                AtributoVisual = AtributoVisual.Destaque,
+                                AtributoVisual = AtributoVisual.DestacarEntidade,
                                 EntidadeVisual = ent,
                                 ValorObjeto = ent.Destacado,
                             });
@@ -407,7 +407,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.CorDestaque:
+                case AtributoVisual.CorDestaqueEntidade:
                     var treCorDestaque = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -430,7 +430,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The stored value is the constant true rather than the entity's current flag. The
                 // first undo therefore sets Destacado to true, and the swap then keeps the
                 // previous flag for redo.
-                case AtributoVisual.RemoverDaCorDestaque:
+                case AtributoVisual.RemoverDestaqueEntidade:
                     var treRemoverDaCorDestaque = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -470,7 +470,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.EspessuraLinhaFormaGeometrica:
+                case AtributoVisual.EspessuraContornoFormaGeometrica:
                     var treEspessuraLinhaForma = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -510,7 +510,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.CorCentroFormaGeometrica:
+                case AtributoVisual.CorFundoFormaGeometrica:
                     var treCentroFormaGeometrica = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -530,7 +530,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.FormaInicioLinhaDeTema:
+                case AtributoVisual.FormaTerminalEsquerdoLinhaDeTema:
                     var treFormaInicioLinhaTema = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -550,7 +550,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.FormaFimLinhaDeTema:
+                case AtributoVisual.FormaTerminalDireitoLinhaDeTema:
                     var treFormaFimLinhaDeTema = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -630,7 +630,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.AbrangenciaDaLinhaDeTema:
+                case AtributoVisual.AbrangenciaLinhaDeTema:
                     var treAbrangenciaDaLinhaDeTema = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -650,7 +650,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.EstiloDaLinhaCaixaDeEvento:
+                case AtributoVisual.EstiloLinhaCaixaDeEvento:
                     var treEstiloLinhaCaixaDeEvento = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -690,7 +690,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.CorBackgroundCaixaDeEvento:
+                case AtributoVisual.CorFundoCaixaDeEvento:
                     var treCorBackgruoudCaixaDeEvento = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -730,7 +730,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.EstiloDaLigacao:
+                case AtributoVisual.EstiloLinhaLigacao:
                     var treEstiloDaLigacao = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -750,7 +750,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.DirecaoDaSeta:
+                case AtributoVisual.DirecaoLigacao:
                     var treDirecaoDaSeta = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -770,7 +770,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.EspessuraLinha:
+                case AtributoVisual.EspessuraLigacao:
                     var treEspessuraDaLinha = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -790,7 +790,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.CorDaLinha:
+                case AtributoVisual.CorLigacao:
                     var treCorDaLinha = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -810,7 +810,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.CorContornoSeta:
+                case AtributoVisual.CorContornoSetaLigacao:
                     var treCorContornoSeta = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -830,7 +830,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.CorPreenchimentoSeta:
+                case AtributoVisual.CorFundoSetaLigacao:
                     var treCorPreenchimentoSeta = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -850,7 +850,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.ExibirEtiquetaL:
+                case AtributoVisual.MostrarEtiquetaLigacao:
                     var treExibirEtiquetaL = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -870,7 +870,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.DistanciaEntreAsEntidades:
+                case AtributoVisual.DistanciaEntidadesLigacao:
                     var treDistanciaEntreAsEntidades = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -890,7 +890,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.DistanciaEntreAsLinhas:
+                case AtributoVisual.DistanciaEntreLigacoesLigacao:
                     var treDistanciaEntreAsLinhas = new List<DRAlteracaoVisual>();
                     foreach (var lig in ligacoesVisuais)
                     {
@@ -914,7 +914,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // entries come first and link entries second, all in one list. Each entry has
                 // exactly one of EntidadeVisual or LigacaoVisual set, and DesfazerVisual branches
                 // on which one is non-null.
-                case AtributoVisual.Fonte:
+                case AtributoVisual.NomeFonteTextoEtiqueta:
                     var treFonte = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -943,7 +943,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.Tamanho:
+                case AtributoVisual.TamanhoFonteTextoEtiqueta:
                     var treTamanho = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -972,7 +972,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.Cor:
+                case AtributoVisual.CorFonteTextoEtiqueta:
                     var treCor = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -1001,7 +1001,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.Negrito:
+                case AtributoVisual.NegritoTextoEtiqueta:
                     var treNegrito = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -1030,7 +1030,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.Italico:
+                case AtributoVisual.ItalicoTextoEtiqueta:
                     var treItalico = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -1059,7 +1059,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.Sublinhado:
+                case AtributoVisual.SublinhadoTextoEtiqueta:
                     var treSublinhado = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -1088,7 +1088,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                     break;
 
-                case AtributoVisual.Tachado:
+                case AtributoVisual.TachadoTextoEtiqueta:
                     var treTachado = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -1119,9 +1119,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // The three alignment commands share one recording. What is stored is the current
                 // Alinhamento value, not the command that was chosen.
-                case AtributoVisual.EsquerdaEtiquetaVisual:
-                case AtributoVisual.CentroEtiquetaVisual:
-                case AtributoVisual.DireitaEtiquetaVisual:
+                case AtributoVisual.AlinhamentoEsquedaTextoEtiqueta:
+                case AtributoVisual.AlinhamentoCentroTextoEtiqueta:
+                case AtributoVisual.AlinhamentoDireitaTextoEtiqueta:
                     var treEtiqueta = new List<DRAlteracaoVisual>();
                     foreach (var ent in entidadesVisuais)
                     {
@@ -1530,7 +1530,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 switch (ia.AtributoVisual)
                 {
-                    case AtributoVisual.TipoEntidadeVisual:
+                    case AtributoVisual.TipoEntidade:
                         var tipoEntidade = ia.EntidadeVisual.TipoDeEntidade;
                         ia.EntidadeVisual.TipoDeEntidade = (TipoEntidade)ia.ValorObjeto;
                         // IniciarVisual rebuilds the entity's visual before Desenhar. Where a
@@ -1544,7 +1544,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = tipoEntidade;
                         break;
 
-                    case AtributoVisual.IconeVisual:
+                    case AtributoVisual.IconeEntidade:
                         var caminhoIcone = ia.EntidadeVisual.Entidade.Icone;
                         ia.EntidadeVisual.Entidade.Icone = ia.ValorObjeto.ToString(); ;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1553,7 +1553,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = caminhoIcone;
                         break;
 
-                    case AtributoVisual.ImagemVisual:
+                    case AtributoVisual.ImagemExibicaoEntidade:
                         // Convertemos o valor que está na lista de alterações para jobject. Este objeto no momento da invocação e inserido na lista do DR já será o registro em JObject do arquivo de imagem atual. 
                         var imagemVisual = ia.EntidadeVisual.Entidade.ImagemExibicao != null ? ia.EntidadeVisual.Entidade.ImagemExibicao.ToJObject() : null;
                         // A null snapshot removes the image. Otherwise an Arquivo is created if
@@ -1577,7 +1577,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = imagemVisual;
                         break;
 
-                    case AtributoVisual.ProporcaoImagemVisual:
+                    case AtributoVisual.TamanhoIconeEntidade:
                         var proporcaoImagemVisual = ia.EntidadeVisual.ProporcaoImagemExibicao;
                         ia.EntidadeVisual.ProporcaoImagemExibicao = (double)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1588,7 +1588,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = proporcaoImagemVisual;
                         break;
 
-                    case AtributoVisual.EstiloDeIcone:
+                    case AtributoVisual.EstiloIconeEntidade:
                         var estiloDeIcone = ia.EntidadeVisual.EstiloDeIcone;
                         ia.EntidadeVisual.EstiloDeIcone = (EstiloIcone)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1597,7 +1597,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = estiloDeIcone;
                         break;
 
-                    case AtributoVisual.ExibirEtiqueta: //Caso do icone é diferente do caso da ligação.
+                    case AtributoVisual.MostrarEtiquetaEntidade: //Caso do icone é diferente do caso da ligação.
                         var exibirEtiqueta = ia.EntidadeVisual.ExibirEtiqueta;
                         ia.EntidadeVisual.ExibirEtiqueta = (bool)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1608,8 +1608,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = exibirEtiqueta;
                         break;
 
-                    case AtributoVisual.CorIcone:
-                    case AtributoVisual.CorEtiqueta:
+                    case AtributoVisual.CorIconeEntidade:
+                    case AtributoVisual.CorContornoIconeEntidade:
                         var corIcone = ia.EntidadeVisual.CorIcone;
                         ia.EntidadeVisual.CorIcone = (Brush)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1620,7 +1620,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // This case is produced only by the NomeDestaque recording, for entities that
                     // were not highlighted.
-                    case AtributoVisual.Destaque:
+                    case AtributoVisual.DestacarEntidade:
                         var destaque = ia.EntidadeVisual.Destacado;
                         ia.EntidadeVisual.Destacado = (bool)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1629,7 +1629,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = destaque;
                         ; break;
 
-                    case AtributoVisual.NomeDestaque:
+                    case AtributoVisual.EstiloDestaqueEntidade:
                         var nomeDestaque = ia.EntidadeVisual.NomeDestaque;
                         ia.EntidadeVisual.NomeDestaque = ia.ValorObjeto.ToString();
                         ia.EntidadeVisual.IniciarVisual();
@@ -1638,7 +1638,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = nomeDestaque;
                         break;
 
-                    case AtributoVisual.CorDestaque:
+                    case AtributoVisual.CorDestaqueEntidade:
                         var corDestaque = ia.EntidadeVisual.CorDestaque;
                         ia.EntidadeVisual.CorDestaque = (Brush)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1647,7 +1647,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = corDestaque;
                         break;
 
-                    case AtributoVisual.RemoverDaCorDestaque:
+                    case AtributoVisual.RemoverDestaqueEntidade:
                         var removerDaCorDestaque = ia.EntidadeVisual.Destacado;
                         // A null stored value restores false.
                         ia.EntidadeVisual.Destacado = ia.ValorObjeto != null ? (bool)ia.ValorObjeto : false;
@@ -1668,7 +1668,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = formaGeometrica;
                         break;
 
-                    case AtributoVisual.EspessuraLinhaFormaGeometrica:
+                    case AtributoVisual.EspessuraContornoFormaGeometrica:
                         var espessuraLinhaFormaGeometrica = ia.EntidadeVisual.EspessuraLinhaFormaGeometrica;
                         ia.EntidadeVisual.EspessuraLinhaFormaGeometrica = (int)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1688,7 +1688,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = corContornoFormaGeometrica;
                         break;
 
-                    case AtributoVisual.CorCentroFormaGeometrica:
+                    case AtributoVisual.CorFundoFormaGeometrica:
                         var corCentroFormaGeometrica = ia.EntidadeVisual.CorCentroFormaGeometrica;
                         ia.EntidadeVisual.CorCentroFormaGeometrica = (Brush)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1697,7 +1697,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = corCentroFormaGeometrica;
                         break;
 
-                    case AtributoVisual.FormaInicioLinhaDeTema:
+                    case AtributoVisual.FormaTerminalEsquerdoLinhaDeTema:
                         var formaInicioLinhaDeTema = ia.EntidadeVisual.FormaInicioLinhaDeTema;
                         ia.EntidadeVisual.FormaInicioLinhaDeTema = (FormaTerminacaoLinhaDeTema)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1706,7 +1706,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = formaInicioLinhaDeTema;
                         break;
 
-                    case AtributoVisual.FormaFimLinhaDeTema:
+                    case AtributoVisual.FormaTerminalDireitoLinhaDeTema:
                         var formaFimLinhaDeTema = ia.EntidadeVisual.FormaFimLinhaDeTema;
                         ia.EntidadeVisual.FormaFimLinhaDeTema = (FormaTerminacaoLinhaDeTema)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1744,7 +1744,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = espessuraLinhaDeTema;
                         break;
 
-                    case AtributoVisual.AbrangenciaDaLinhaDeTema:
+                    case AtributoVisual.AbrangenciaLinhaDeTema:
                         var abrangenciaDaLinhaDeTema = ia.EntidadeVisual.AbrangenciaDaLinhaDeTema;
                         ia.EntidadeVisual.AbrangenciaDaLinhaDeTema = (AbrangenciaLinhaDeTema)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1755,7 +1755,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = abrangenciaDaLinhaDeTema;
                         break;
 
-                    case AtributoVisual.EstiloDaLinhaCaixaDeEvento:
+                    case AtributoVisual.EstiloLinhaCaixaDeEvento:
                         var estiloDaLinhaCaixaDeEvento = ia.EntidadeVisual.EstiloLinhaCaixaDeEvento;
                         ia.EntidadeVisual.EstiloLinhaCaixaDeEvento = (EstiloLinha)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1773,7 +1773,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = corLinhaCaixaDeEvento;
                         break;
 
-                    case AtributoVisual.CorBackgroundCaixaDeEvento:
+                    case AtributoVisual.CorFundoCaixaDeEvento:
                         var corBackgroundCaixaDeEvento = ia.EntidadeVisual.CorBackgroundCaixaDeEvento;
                         ia.EntidadeVisual.CorBackgroundCaixaDeEvento = (Brush)ia.ValorObjeto;
                         ia.EntidadeVisual.IniciarVisual();
@@ -1793,7 +1793,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = espessuraLinhaCaixaDeEvento;
                         break;
 
-                    case AtributoVisual.EstiloDaLigacao:
+                    case AtributoVisual.EstiloLinhaLigacao:
                         var estiloDaLigacao = ia.LigacaoVisual.Ligacao.EstiloDaLinha;
                         ia.LigacaoVisual.Ligacao.EstiloDaLinha = (EstiloLinha)ia.ValorObjeto;
                         ia.LigacaoVisual.Desenhar(false);
@@ -1801,7 +1801,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = estiloDaLigacao;
                         break;
 
-                    case AtributoVisual.DirecaoDaSeta:
+                    case AtributoVisual.DirecaoLigacao:
                         var direcaoDaSeta = ia.LigacaoVisual.Ligacao.Direcao;
                         ia.LigacaoVisual.Ligacao.Direcao = ia.ValorObjeto.ToString();
                         ia.LigacaoVisual.Desenhar(false);
@@ -1809,7 +1809,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = direcaoDaSeta;
                         break;
 
-                    case AtributoVisual.EspessuraLinha:
+                    case AtributoVisual.EspessuraLigacao:
                         var espessuraLinha = ia.LigacaoVisual.Ligacao.Espessura;
                         ia.LigacaoVisual.Ligacao.Espessura = (int)ia.ValorObjeto;
                         ia.LigacaoVisual.Desenhar(false);
@@ -1817,7 +1817,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = espessuraLinha;
                         break;
 
-                    case AtributoVisual.CorDaLinha:
+                    case AtributoVisual.CorLigacao:
                         var corDaLinha = ia.LigacaoVisual.Ligacao.Cor;
                         ia.LigacaoVisual.Ligacao.Cor = (Brush)ia.ValorObjeto;
                         ia.LigacaoVisual.Desenhar(false);
@@ -1825,7 +1825,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = corDaLinha;
                         break;
 
-                    case AtributoVisual.CorContornoSeta:
+                    case AtributoVisual.CorContornoSetaLigacao:
                         var corContorno = ia.LigacaoVisual.Ligacao.CorContornoSetas;
                         ia.LigacaoVisual.Ligacao.CorContornoSetas = (Brush)ia.ValorObjeto;
                         ia.LigacaoVisual.Desenhar(false);
@@ -1833,7 +1833,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = corContorno;
                         break;
 
-                    case AtributoVisual.CorPreenchimentoSeta:
+                    case AtributoVisual.CorFundoSetaLigacao:
                         var corPreenchimentoSeta = ia.LigacaoVisual.Ligacao.CorPreenchimentoSetas;
                         ia.LigacaoVisual.Ligacao.CorPreenchimentoSetas = (Brush)ia.ValorObjeto;
                         ia.LigacaoVisual.Desenhar(false);
@@ -1841,7 +1841,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = corPreenchimentoSeta;
                         break;
 
-                    case AtributoVisual.ExibirEtiquetaL:
+                    case AtributoVisual.MostrarEtiquetaLigacao:
                         var exibirEtiquetaL = ia.LigacaoVisual.ExibirEtiqueta;
                         ia.LigacaoVisual.ExibirEtiqueta = (bool)ia.ValorObjeto;
                         ia.LigacaoVisual.Desenhar(false);
@@ -1849,7 +1849,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = exibirEtiquetaL;
                         break;
 
-                    case AtributoVisual.DistanciaEntreAsEntidades:
+                    case AtributoVisual.DistanciaEntidadesLigacao:
                         var distanciaEntreAsEntidades = ia.LigacaoVisual.DistanciaDasEntidades;
                         ia.LigacaoVisual.DistanciaDasEntidades = (int)ia.ValorObjeto;
                         ia.LigacaoVisual.Desenhar(false);
@@ -1857,7 +1857,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = distanciaEntreAsEntidades;
                         break;
 
-                    case AtributoVisual.DistanciaEntreAsLinhas:
+                    case AtributoVisual.DistanciaEntreLigacoesLigacao:
                         var distanciaEntreAsLinhas = ia.LigacaoVisual.DistanciaEntreAsLinhas;
                         ia.LigacaoVisual.DistanciaEntreAsLinhas = (int)ia.ValorObjeto;
                         ia.LigacaoVisual.Desenhar(false);
@@ -1865,7 +1865,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ia.ValorObjeto = distanciaEntreAsLinhas;
                         break;
 
-                    case AtributoVisual.Fonte:
+                    case AtributoVisual.NomeFonteTextoEtiqueta:
                         if (ia.EntidadeVisual != null)
                         {
                             var fonte2 = ia.EntidadeVisual.EtiquetaVisual.Fonte;
@@ -1891,7 +1891,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         break;
 
-                    case AtributoVisual.Tamanho:
+                    case AtributoVisual.TamanhoFonteTextoEtiqueta:
                         if (ia.EntidadeVisual != null)
                         {
                             var tamanho = ia.EntidadeVisual.EtiquetaVisual.TamanhoFonte;
@@ -1915,7 +1915,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         break;
 
-                    case AtributoVisual.Cor:
+                    case AtributoVisual.CorFonteTextoEtiqueta:
                         if (ia.EntidadeVisual != null)
                         {
                             var cor = ia.EntidadeVisual.EtiquetaVisual.Cor;
@@ -1937,7 +1937,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         break;
 
-                    case AtributoVisual.Negrito:
+                    case AtributoVisual.NegritoTextoEtiqueta:
                         if (ia.EntidadeVisual != null)
                         {
                             var negrito = ia.EntidadeVisual.EtiquetaVisual.Negrito;
@@ -1961,7 +1961,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         break;
 
-                    case AtributoVisual.Italico:
+                    case AtributoVisual.ItalicoTextoEtiqueta:
                         if (ia.EntidadeVisual != null)
                         {
                             var italico = ia.EntidadeVisual.EtiquetaVisual.Italico;
@@ -1983,7 +1983,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         break;
 
-                    case AtributoVisual.Sublinhado:
+                    case AtributoVisual.SublinhadoTextoEtiqueta:
                         if (ia.EntidadeVisual != null)
                         {
                             var sublinhado = ia.EntidadeVisual.EtiquetaVisual.Sublinhado;
@@ -2012,7 +2012,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         break;
 
-                    case AtributoVisual.Tachado:
+                    case AtributoVisual.TachadoTextoEtiqueta:
                         if (ia.EntidadeVisual != null)
                         {
                             var tachado = ia.EntidadeVisual.EtiquetaVisual.Tachado;
@@ -2039,9 +2039,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         break;
 
-                    case AtributoVisual.EsquerdaEtiquetaVisual:
-                    case AtributoVisual.CentroEtiquetaVisual:
-                    case AtributoVisual.DireitaEtiquetaVisual:
+                    case AtributoVisual.AlinhamentoEsquedaTextoEtiqueta:
+                    case AtributoVisual.AlinhamentoCentroTextoEtiqueta:
+                    case AtributoVisual.AlinhamentoDireitaTextoEtiqueta:
                         if (ia.EntidadeVisual != null)
                         {
                             var etiquetaVisual = ia.EntidadeVisual.EtiquetaVisual.Alinhamento;
