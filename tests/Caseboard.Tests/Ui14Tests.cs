@@ -8,6 +8,7 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.SEC;
+using _solrezo.UTILS;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -15,8 +16,9 @@ namespace Caseboard.Tests
 {
     /// <summary>
     /// The link-analysis board (issue 14) through the backend paths the window calls: saving and opening a board
-    /// (BoardBO, Crypto4sec) and exploding an entity into its linked ones (the temporary base's search).
-    /// The board's visuals, centrality and Word report are WPF code in the UI, which the tests can't run.
+    /// (BoardBO, Crypto4sec), exploding an entity into its linked ones (the temporary base's search) and the
+    /// PageRank centrality. The board's visuals, its other centralities and the Word report are WPF code in
+    /// the UI, which the tests can't run.
     /// </summary>
     public class Ui14Tests
     {
@@ -134,6 +136,21 @@ namespace Caseboard.Tests
                 System.Data.SQLite.SQLiteConnection.ClearAllPools();
                 File.Delete(arquivo);
             }
+        }
+
+        [Fact]
+        public void PageRank_OfASmallGraph_AsTheCentralitySidebarAsksForIt()
+        {
+            // A links to B and C, B to C, C to A; the sidebar's damping 0.85, tolerance 0.0001 and 10 rounds.
+            var saidas = new System.Collections.ArrayList { new List<int> { 1, 2 }, new List<int> { 2 }, new List<int> { 0 } };
+            double[] rank = new PageRank(saidas, 0.85, 0.0001, 10).ComputePageRank();
+            Assert.Equal(new[] { 0.389, 0.214, 0.397 }, rank.Select(r => Math.Round(r, 3)));
+
+            // A node that links nowhere shares its rank with all: the ranks still add up to 1, the hub first.
+            var estrela = new System.Collections.ArrayList { new List<int>(), new List<int> { 0 }, new List<int> { 0 }, new List<int> { 0 } };
+            double[] rankEstrela = new PageRank(estrela, 0.85, 0.0001, 100).ComputePageRank();
+            Assert.Equal(1.0, rankEstrela.Sum(), 6);
+            Assert.Equal(0.542, Math.Round(rankEstrela[0], 3));
         }
     }
 }
