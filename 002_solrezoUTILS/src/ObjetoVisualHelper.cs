@@ -53,7 +53,7 @@ namespace _solrezo.UTILS
         /// Unlike LocalizarParent, this has no try/catch, and a match needs both the Name and the
         /// type.
         /// </summary>
-        public static T LocalizarParentPorNome<T>(DependencyObject child, string nome)
+        public static T LocalizarParentPorNome<T>(this DependencyObject child, string nome)
             where T : DependencyObject
         {
 
@@ -173,7 +173,7 @@ namespace _solrezo.UTILS
         /// Lazy, pre-order walk of the whole subtree. Matches nested under other matches are also
         /// yielded.
         /// </summary>
-        public static IEnumerable<T> FindVisualChildren<T>(DependencyObject depObj) where T : DependencyObject
+        public static IEnumerable<T> FindVisualChildren<T>(this DependencyObject depObj) where T : DependencyObject
         {
             if (depObj != null)
             {

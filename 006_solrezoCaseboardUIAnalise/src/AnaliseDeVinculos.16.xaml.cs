@@ -351,6 +351,132 @@ namespace _solrezo.Caseboard.UI.Analise
             return AtributoHelper.GetAtributosNumericos(ligacoesVisuaisSomar.Select(lig => lig.Ligacao).ToList());
         }
 
+        #region Direcao, opcoes da soma, copiar/colar e bases marcadas
+
+        /// <summary>
+        /// Gives the links the direction ("-", "->", "<-" or "<->") and redraws them.
+        /// </summary>
+        private void AlterarDirecao(List<LigacaoVisual> ligacoesVisuais, string direcao)
+        {
+            foreach (LigacaoVisual ligacaoVisual in ligacoesVisuais)
+            {
+                ligacaoVisual.Ligacao.Direcao = direcao;
+                ligacaoVisual.InserirEtiqueta();
+                ligacaoVisual.Desenhar();
+            }
+            Board.Editado = true;
+        }
+
+        /// <summary>
+        /// Reads the "com soma" options typed in a multiplicity submenu: the text boxes named Prefixo,
+        /// Sufixo and CasasDecimais (not a number: -1, no rounding) and the thousands-separator box.
+        /// </summary>
+        private (string prefixo, string sufixo, int casasDecimais, bool pontoDeMilhar) GetOpcoesMultiplicidadeSoma(MenuItem miMultiplicidade)
+        {
+            List<object> cabecalhos = miMultiplicidade.Items.OfType<MenuItem>().Select(mi => mi.Header).ToList();
+            string Texto(string nome) => cabecalhos.OfType<TextBox>().FirstOrDefault(tb => tb.Name == nome)?.Text ?? "";
+            return (Texto("Prefixo"), Texto("Sufixo"), int.TryParse(Texto("CasasDecimais"), out int casas) ? casas : -1,
+                cabecalhos.OfType<CheckBox>().FirstOrDefault()?.IsChecked == true);
+        }
+
+        /// <summary>
+        /// The selected entities and links kept by Copiar or Recortar for Colar.
+        /// </summary>
+        private (List<EntidadeVisual> entidades, List<LigacaoVisual> ligacoes) _itensCopiados = (new List<EntidadeVisual>(), new List<LigacaoVisual>());
+
+        private void CopiarSelecionados()
+        {
+            _itensCopiados = (Board.GetEntidadesVisuaisSelecionadas().ToList(), Board.GetLigacoesVisuaisSelecionadas().ToList());
+        }
+
+        private void RecortarSelecionados()
+        {
+            CopiarSelecionados();
+            Board.ExcluirSelecionados();
+            ColecaoDeItensAlterada();
+        }
+
+        /// <summary>
+        /// Puts the copied items on the board; items already there (same entity or link) stay once.
+        /// </summary>
+        private void ColarSelecionados()
+        {
+            if (!_itensCopiados.entidades.Any() && !_itensCopiados.ligacoes.Any()) return;
+            Board.InserirDados(_itensCopiados.entidades, _itensCopiados.ligacoes);
+            ColecaoDeItensAlterada();
+        }
+
+        /// <summary>
+        /// The intelligence-base box of the context menus: whether the session searches (and deletes
+        /// from) the intelligence base.
+        /// </summary>
+        private void CbBaseDeInteligencia_Checked(object sender, RoutedEventArgs e)
+        {
+            App.PesquisarBaseCaseboard = ((CheckBox)sender).IsChecked == true;
+        }
+
+        private void CbExcluirDaBaseDeInteligencia_Checked(object sender, RoutedEventArgs e)
+        {
+            App.PesquisarBaseCaseboard = ((CheckBox)sender).IsChecked == true;
+        }
+
+        /// <summary>
+        /// A temporary base's box (the base is the box's Tag): whether the session uses that base.
+        /// </summary>
+        private void CbExcluirDoBancoTemporario_Checked(object sender, RoutedEventArgs e)
+        {
+            if (((CheckBox)sender).Tag is BancoTemporario bancoTemporario)
+                bancoTemporario.SelecionadoSessaoCaseboard = ((CheckBox)sender).IsChecked == true;
+        }
+
+        /// <summary>
+        /// The "show label" boxes of the entity and link formats, applied to the selection.
+        /// </summary>
+        private void CbMostrarEtiquetaEntidade_SelectionChanged(object sender, RoutedEventArgs e)
+        {
+            if (!_executarAcoes) return;
+            List<EntidadeVisual> entidadesVisuais = Board.GetEntidadesVisuaisSelecionadas();
+            if (!entidadesVisuais.Any()) return;
+            if (!AlterandoSelecaoBoard)
+                Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, null, AtributoVisual.MostrarEtiquetaEntidade);
+            foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
+            {
+                entidadeVisual.ExibirEtiqueta = ((CheckBox)sender).IsChecked == true;
+                entidadeVisual.Desenhar();
+            }
+            Board.Editado = true;
+        }
+
+        private void CbMostrarEtiquetaLigacao_SelectionChanged(object sender, RoutedEventArgs e)
+        {
+            if (!_executarAcoes) return;
+            List<LigacaoVisual> ligacoesVisuais = Board.GetLigacoesVisuaisSelecionadas();
+            if (!ligacoesVisuais.Any()) return;
+            if (!AlterandoSelecaoBoard)
+                Board.DesfazerRefazer.AddAcaoVisual(null, ligacoesVisuais, AtributoVisual.MostrarEtiquetaLigacao);
+            foreach (LigacaoVisual ligacaoVisual in ligacoesVisuais)
+            {
+                ligacaoVisual.ExibirEtiqueta = ((CheckBox)sender).IsChecked == true;
+                ligacaoVisual.Desenhar();
+            }
+            Board.Editado = true;
+        }
+
+        /// <summary>
+        /// Gives each selected link its slot among the links between the same entities again and
+        /// redraws it.
+        /// </summary>
+        private void AtualizarPosicaoDasLigacoesSelecionadas()
+        {
+            foreach (LigacaoVisual ligacaoVisual in Board.GetLigacoesVisuaisSelecionadas())
+            {
+                ligacaoVisual.AtualizarPosicaoVisualDaLigacao();
+                ligacaoVisual.Desenhar();
+            }
+        }
+
+        #endregion
+
         private void MiExcluir_Click(object sender, RoutedEventArgs e)
         {
             try

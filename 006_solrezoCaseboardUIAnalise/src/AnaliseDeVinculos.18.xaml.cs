@@ -20,6 +20,109 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         #region Multiplicidades Utilitarios
 
+        /// <summary>
+        /// Changes how the selected links are shown (context menu, link window, undo): recorded for
+        /// undo first; the "com soma" options are kept so a later change of the links reapplies them.
+        /// </summary>
+        public void AlterarMultiplicidade(Multiplicidade multiplicidade, AtributoModelo atributoModelo = null, string prefixo = "", string sufixo = "", int casasDecimais = -1, bool pontoDeMilhar = true)
+        {
+            List<LigacaoVisual> ligacoes = Board.GetLigacoesVisuaisSelecionadas(true);
+            if (!ligacoes.Any()) return;
+            Board.DesfazerRefazer.AddAcaoMultiplicidade(ligacoes.ToList());
+            if (atributoModelo != null)
+            {
+                (AtributoModeloMultiplicidadeComsoma, PrefixoMultiplicidadeComsoma, SufixoMultiplicidadeComsoma, CasasDecimaisMultiplicidadeComsoma, PontoDeMilharMultiplicidadeComsoma) = (atributoModelo, prefixo, sufixo, casasDecimais, pontoDeMilhar);
+            }
+            switch (multiplicidade)
+            {
+                case Multiplicidade.Multipla: AlterarMultiplicidadeParaMultipla(ligacoes); break;
+                case Multiplicidade.Direcionada: AlterarMultiplicidadeParaDirecionada(ligacoes); break;
+                case Multiplicidade.Unica: AlterarMultiplicidadeParaUnica(ligacoes); break;
+                case Multiplicidade.DirecionadaComSoma: AlterarMultiplicidadeParaDirecionadaComSoma(ligacoes, atributoModelo, prefixo, sufixo, casasDecimais, pontoDeMilhar); break;
+                case Multiplicidade.UnicaComSoma: AlterarMultiplicidadeParaUnicaComSoma(ligacoes, atributoModelo, prefixo, sufixo, casasDecimais, pontoDeMilhar); break;
+            }
+            Board.Editado = true;
+        }
+
+        /// <summary>
+        /// Back to every link drawn on its own: the grouped links between the same entities are
+        /// deleted and the hidden simple ones shown again.
+        /// </summary>
+        public void AlterarMultiplicidadeParaMultipla(List<LigacaoVisual> ligacoesSelecionadas)
+        {
+            foreach (LigacaoVisual ligacaoAtual in ligacoesSelecionadas.ToList())
+            {
+                if (ligacaoAtual.Multiplicidade == Multiplicidade.Multipla) continue;
+                foreach (LigacaoVisual ligacao in LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla))
+                {
+                    ligacao.Visivel = true;
+                    ligacao.Desenhar();
+                }
+                Board.ExcluirLigacaoVisual(ligacaoAtual);
+            }
+        }
+
+        /// <summary>
+        /// One link per direction between each pair of entities, labelled with how many links it
+        /// stands for; the simple links are hidden, as the "com soma" form does.
+        /// </summary>
+        public void AlterarMultiplicidadeParaDirecionada(List<LigacaoVisual> ligacoesSelecionadas) => AgruparLigacoes(ligacoesSelecionadas, Multiplicidade.Direcionada);
+
+        /// <summary>
+        /// A single link between each pair of entities (two-way when links run both ways), labelled
+        /// with how many links it stands for.
+        /// </summary>
+        public void AlterarMultiplicidadeParaUnica(List<LigacaoVisual> ligacoesSelecionadas) => AgruparLigacoes(ligacoesSelecionadas, Multiplicidade.Unica);
+
+        private void AgruparLigacoes(List<LigacaoVisual> ligacoesSelecionadas, Multiplicidade multiplicidade)
+        {
+            for (var i = ligacoesSelecionadas.Count - 1; i >= 0; i--)
+            {
+                if (i >= ligacoesSelecionadas.Count) continue;
+                var ligacaoAtual = ligacoesSelecionadas[i];
+                if (!ligacaoAtual.Visivel) continue;
+                foreach (LigacaoVisual agrupada in LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig != ligacaoAtual && lig.Multiplicidade != Multiplicidade.Multipla))
+                {
+                    ligacoesSelecionadas.Remove(agrupada);
+                    Board.ExcluirLigacaoVisual(agrupada);
+                }
+                List<LigacaoVisual> simples = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).ToList();
+                EntidadeVisual entidadeA = ligacaoAtual.EntidadeVisualA;
+                // Each simple link's direction as seen from the current link's A entity.
+                string Direcao(LigacaoVisual lig) => lig.Ligacao.Direcao == "->" || lig.Ligacao.Direcao == "<-"
+                    ? ((lig.EntidadeVisualA == entidadeA) == (lig.Ligacao.Direcao == "->") ? "->" : "<-") : lig.Ligacao.Direcao;
+                List<IGrouping<string, LigacaoVisual>> grupos = simples.GroupBy(lig => multiplicidade == Multiplicidade.Unica ? "" : Direcao(lig)).ToList();
+                var posicoes = new List<int> { 0, 1, -1, 2 };
+                for (int g = 0; g < grupos.Count; g++)
+                {
+                    List<string> direcoes = grupos[g].Select(Direcao).Distinct().ToList();
+                    string direcao = multiplicidade == Multiplicidade.Direcionada ? grupos[g].Key
+                        : direcoes.Contains("<->") || (direcoes.Contains("->") && direcoes.Contains("<-")) ? "<->" : direcoes.Contains("->") ? "->" : direcoes.Contains("<-") ? "<-" : "-";
+                    Ligacao ligacaoGrupo = LigacaoHelper.CriarLigacaoGenerica(App.Modelo.LigacaoGenerica, entidadeA.Entidade, ligacaoAtual.EntidadeVisualB.Entidade, App.UsuarioLogado);
+                    ligacaoGrupo.Direcao = direcao;
+                    ligacaoGrupo.EtiquetaPersonalizada = "(" + grupos[g].Count() + ")";
+                    var ligacaoVisualGrupo = new LigacaoVisual(ligacaoGrupo, entidadeA, ligacaoAtual.EntidadeVisualB)
+                    {
+                        Visivel = true, Multiplicidade = multiplicidade, Posicao = posicoes[Math.Min(g, posicoes.Count - 1)], UnicaLigacaoEntreAeB = grupos.Count == 1
+                    };
+                    entidadeA.LigacoesVisuais.Add(ligacaoVisualGrupo);
+                    ligacaoAtual.EntidadeVisualB.LigacoesVisuais.Add(ligacaoVisualGrupo);
+                    Board.InserirLigacaoVisual(ligacaoVisualGrupo);
+                    ligacaoVisualGrupo.Desenhar();
+                    Board.AdicionarASelecao(ligacaoVisualGrupo);
+                }
+                foreach (LigacaoVisual ligacao in simples)
+                {
+                    ligacao.Visivel = false;
+                    ligacao.Desenhar();
+                }
+                if (ligacaoAtual.Multiplicidade != Multiplicidade.Multipla)
+                {
+                    Board.ExcluirLigacaoVisual(ligacaoAtual);
+                }
+            }
+        }
+
         public void AlterarMultiplicidadeParaDirecionadaComSoma(List<LigacaoVisual> ligacoesSelecionadasNaoDirecionadas, AtributoModelo atributoModelo, string prefixo, string sufixo, int casasDecimais, bool pontoDeMilhar)
         {
             // Walks backwards because the inner loop can remove later entries from this list; a

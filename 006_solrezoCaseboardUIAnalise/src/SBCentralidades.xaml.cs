@@ -48,11 +48,11 @@ namespace _solrezo.Caseboard.UI.Analise
             MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Leverage"), Centralidade = Centralidades.Leverage, Grupo = GrupoCentralidade.Acessibilidade });
             MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Neighborhood_Coreness"), Centralidade = Centralidades.NeighborhoodCoreness, Grupo = GrupoCentralidade.Acessibilidade });
             MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Neighborhood_Coreness_Extended"), Centralidade = Centralidades.NeighborhoodCorenessExtended, Grupo = GrupoCentralidade.Acessibilidade });
-            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Betweenness"), Centralidade = Centralidades.Betweenness, Grupo = GrupoCentralidade.Periferia });
-            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Stress"), Centralidade = Centralidades.Stress, Grupo = GrupoCentralidade.Periferia });
-            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Information"), Centralidade = Centralidades.Information, Grupo = GrupoCentralidade.Periferia });
-            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Katz"), Centralidade = Centralidades.Katz, Grupo = GrupoCentralidade.Periferia });
-            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Neighborhood"), Centralidade = Centralidades.Neighborhood, Grupo = GrupoCentralidade.Periferia });
+            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Betweenness"), Centralidade = Centralidades.Betweenness, Grupo = GrupoCentralidade.CaminhoMaisCurto });
+            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Stress"), Centralidade = Centralidades.Stress, Grupo = GrupoCentralidade.CaminhoMaisCurto });
+            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Information"), Centralidade = Centralidades.Information, Grupo = GrupoCentralidade.CaminhoMaisCurto });
+            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Katz"), Centralidade = Centralidades.Katz, Grupo = GrupoCentralidade.CaminhoMaisCurto });
+            MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Neighborhood"), Centralidade = Centralidades.Neighborhood, Grupo = GrupoCentralidade.CaminhoMaisCurto });
             MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Eigenvector"), Centralidade = Centralidades.Eigenvector, Grupo = GrupoCentralidade.Feedback });
             MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Subgraph"), Centralidade = Centralidades.Subgraph, Grupo = GrupoCentralidade.Feedback });
             MetodosCentralidade.Add(new MetodoCentralidade { NomeMetodo = Lang.Label("Functional"), Centralidade = Centralidades.Functional, Grupo = GrupoCentralidade.Feedback });
@@ -63,7 +63,7 @@ namespace _solrezo.Caseboard.UI.Analise
             dgAcessibilidade.ItemsSource = MetodosCentralidade.Where(met => met.Grupo == GrupoCentralidade.Acessibilidade);
 
             dgCaminhoMaisCurto.ItemsSource = null;
-            dgCaminhoMaisCurto.ItemsSource = MetodosCentralidade.Where(met => met.Grupo == GrupoCentralidade.Periferia);
+            dgCaminhoMaisCurto.ItemsSource = MetodosCentralidade.Where(met => met.Grupo == GrupoCentralidade.CaminhoMaisCurto);
 
             dgFeedback.ItemsSource = null;
             dgFeedback.ItemsSource = MetodosCentralidade.Where(met => met.Grupo == GrupoCentralidade.Feedback);
