@@ -486,7 +486,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjunto, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjuntos, true))
                     return;
 
                 EnviarDadosParaConjuntos(false);

@@ -254,7 +254,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Enriquecimento_de_Dados, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.EnriquecimentoDeDados, true))
                     return;
 
                 new EnriquecimentoDeDados(this).ShowDialog();

@@ -264,7 +264,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // The license and login are checked before any attributes are read, so nothing is
             // collected when the tool cannot be used.
-            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.RECONHECIMENTO_FACIAL))
+            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoFacial))
                 return;
 
             if (!App.VerificaSeUsuarioEstaLogado())
@@ -365,7 +365,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Here the gate runs after the collection, so attribute reading happens even when the
             // window will not open. The license flag checked is RECONHECIMENTO_FACIAL.
-            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.RECONHECIMENTO_FACIAL))
+            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoFacial))
                 return;
 
             if (!App.VerificaSeUsuarioEstaLogado())

@@ -180,11 +180,11 @@ namespace _solrezo.Caseboard.UI.Analise
                                 DataTable dt;
                                 // The search call depends on the connection type. Any type other
                                 // than MySQL or Teradata uses the generic search.
-                                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySql)
+                                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySQL)
                                 {
                                     dt = BasesIntegradasBO.BuscarMySql(stringBuscaIdConfiguracaoPorBase, configuracaoBaseIntegrada.Conexao);
                                 }
-                                else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Terradata)
+                                else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Teradata)
                                 {
                                     dt = BasesIntegradasBO.BuscarTeradata(stringBuscaIdConfiguracaoPorBase, configuracaoBaseIntegrada.Conexao);
                                 }
@@ -227,11 +227,11 @@ namespace _solrezo.Caseboard.UI.Analise
                                 {
                                     var dtReverse = new DataTable();
 
-                                    if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySql)
+                                    if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySQL)
                                     {
                                         dtReverse = BasesIntegradasBO.BuscarMySql(stringBuscaIdConfiguracaoPorBaseReverse, configuracaoBaseIntegrada.Conexao);
                                     }
-                                    else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Terradata)
+                                    else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Teradata)
                                     {
                                         dtReverse = BasesIntegradasBO.BuscarTeradata(stringBuscaIdConfiguracaoPorBaseReverse, configuracaoBaseIntegrada.Conexao);
                                     }

@@ -42,7 +42,7 @@ namespace _solrezo.Caseboard.UI.Analise
             bool isSQLServer = false;
             switch (providerBanco)
             {
-                case BancoDeDados.SQLServer2022:
+                case BancoDeDados.SqlServer:
                     isSQLServer = true;
                     delimitadorEsq = "[";
                     delimitadorDir = "]";
@@ -61,7 +61,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     delimitadorFuncaoEsq = "";
                     delimitadorFuncaoDir = "";
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     delimitadorEsq = "\"";
                     delimitadorDir = "\"";
                     delimitadorFuncaoEsq = "COALESCE(";

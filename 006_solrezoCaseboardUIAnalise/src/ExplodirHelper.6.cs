@@ -467,31 +467,31 @@ namespace _solrezo.Caseboard.UI.Analise
                             else
                                 clausula = clausula + "BETWEEN '" + pesquisaVisualCondicao.Valor1?.Replace("'", "''") + "' AND '" + pesquisaVisualCondicao.Valor2?.Replace("'", "''") + "'";
                             break;
-                        case OperadorPesquisa.Igual:
+                        case OperadorPesquisa.IgualA:
                             if (bancoAccess)
                                 clausula = clausula + "= " + FormatarValorNumericoCondicao(pesquisaVisualCondicao.Valor1);
                             else
                                 clausula = clausula + "= '" + pesquisaVisualCondicao.Valor1?.Replace("'", "''") + "'";
                             break;
-                        case OperadorPesquisa.Maior:
+                        case OperadorPesquisa.MaiorQue:
                             if (bancoAccess)
                                 clausula = clausula + "> " + FormatarValorNumericoCondicao(pesquisaVisualCondicao.Valor1);
                             else
                                 clausula = clausula + "> '" + pesquisaVisualCondicao.Valor1?.Replace("'", "''") + "'";
                             break;
-                        case OperadorPesquisa.Menor:
+                        case OperadorPesquisa.MenorQue:
                             if (bancoAccess)
                                 clausula = clausula + "< " + FormatarValorNumericoCondicao(pesquisaVisualCondicao.Valor1);
                             else
                                 clausula = clausula + "< '" + pesquisaVisualCondicao.Valor1?.Replace("'", "''") + "'";
                             break;
-                        case OperadorPesquisa.MaiorIgual:
+                        case OperadorPesquisa.MaiorOuIgualA:
                             if (bancoAccess)
                                 clausula = clausula + ">= " + FormatarValorNumericoCondicao(pesquisaVisualCondicao.Valor1);
                             else
                                 clausula = clausula + ">= '" + pesquisaVisualCondicao.Valor1?.Replace("'", "''") + "'";
                             break;
-                        case OperadorPesquisa.MenorIgual:
+                        case OperadorPesquisa.MenorOuIgualA:
                             if (bancoAccess)
                                 clausula = clausula + "<= " + FormatarValorNumericoCondicao(pesquisaVisualCondicao.Valor1);
                             else

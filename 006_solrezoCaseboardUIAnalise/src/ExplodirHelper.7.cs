@@ -231,7 +231,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // An operator not listed here writes no comparison after the SUM.
                 switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
                 {
-                    case OperadorPesquisa.Diferente_de:
+                    case OperadorPesquisa.DiferenteDe:
                         if (bancoAccess)
                         {
                             // On Access, numbers are written unquoted so they compare numerically
@@ -253,7 +253,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             condicaoGerada += "BETWEEN '" + EscaparValorSql(condicao.Valor1) + "' AND '" + EscaparValorSql(condicao.Valor2) + "'";
                         }
                         break;
-                    case OperadorPesquisa.Igual_a:
+                    case OperadorPesquisa.IgualA:
                         if (bancoAccess)
                         {
                             condicaoGerada += "= " + FormatarValorAccess(condicao.Valor1);
@@ -263,7 +263,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             condicaoGerada += "= '" + EscaparValorSql(condicao.Valor1) + "'";
                         }
                         break;
-                    case OperadorPesquisa.Maior_que_:
+                    case OperadorPesquisa.MaiorQue:
                         if (bancoAccess)
                         {
                             condicaoGerada += "> " + FormatarValorAccess(condicao.Valor1);
@@ -273,7 +273,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             condicaoGerada += "> '" + EscaparValorSql(condicao.Valor1) + "'";
                         }
                         break;
-                    case OperadorPesquisa.Menor_que_:
+                    case OperadorPesquisa.MenorQue:
                         if (bancoAccess)
                         {
                             condicaoGerada += "< " + FormatarValorAccess(condicao.Valor1);
@@ -363,7 +363,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Each provider qualifies the table differently. PostgreSQL looks up the schema,
                 // Oracle uses the named user, and Teradata uses the Database from the connection
                 // string. Other providers keep the name unchanged.
-                if (providerBanco == BancoDeDados.PostgreSQL)
+                if (providerBanco == BancoDeDados.Postgre)
                 {
                     //NOTA: Já aconteceu de pegar aspas junto, o replace inibe isso.
                     nomeTabelaSchema = nomeTabelaSchema.Replace("\"", "");
