@@ -345,10 +345,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             break;
                         case "arquivo_caseboard":
                             // The stored board is held as UTF-8 bytes of an encrypted string; it
-                            // is decoded to text, decrypted with the fixed key, then parsed as
+                            // is decoded to text, decrypted with the key SalvarNoBanco ciphers it with, then parsed as
                             // JSON before being applied to the board. A bad key or corrupted bytes
                             // surface as an exception here, which this method does not catch.
-                            var c = JObject.Parse(Crypto4sec.Decifrar(System.Text.Encoding.UTF8.GetString(ArquivoCaseboardBoard.ArquivoBinario), "CHAVE_ARQUIVO_PLACEHOLDER"));
+                            var c = JObject.Parse(Crypto4sec.Decifrar(System.Text.Encoding.UTF8.GetString(ArquivoCaseboardBoard.ArquivoBinario), "<CHAVE_CRIPTOGRAFIA_BOARD>"));
                             Serializador.DesserializarBoard(Board, c);
                             break;
                         case "board_jobject":

@@ -40,7 +40,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 foreach (EntidadeModelo entidadeModelo in App.Modelo.Entidades.OrderBy(obj => obj.NomeExibicao))
                 {
-                    EntidadeSelecionadaExpandir entidadeSelecionada = new EntidadeSelecionadaExpandir() { Selecionado = true, Entidade = new Entidade(entidadeModelo) };
+                    EntidadeSelecionadaExpandir entidadeSelecionada = new EntidadeSelecionadaExpandir() { Selecionado = true, Entidade = new Entidade(entidadeModelo, App.UsuarioLogado?.UsuarioID, entidadeModelo.Icones.FirstOrDefault()) };
 
                     tviEntidades.Items.Add(entidadeSelecionada);
                 }
@@ -55,7 +55,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 foreach (LigacaoModelo ligacaoModelo in App.Modelo.Ligacoes.OrderBy(lig => lig.NomeExibicao))
                 {
-                    LigacaoSelecionadaExpandir ligacaoSelecionada = new LigacaoSelecionadaExpandir() { Selecionado = true, Ligacao = new Ligacao(ligacaoModelo) };
+                    LigacaoSelecionadaExpandir ligacaoSelecionada = new LigacaoSelecionadaExpandir() { Selecionado = true, Ligacao = new Ligacao(ligacaoModelo, null, null, App.UsuarioLogado?.UsuarioID) };
 
                     tviLigacoes.Items.Add(ligacaoSelecionada);
                 }
@@ -87,7 +87,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 Header = new UCTreeViewItem($"{Lang.Label("Base_de_Inteligencia")}", "PesquisaVisual_Cor"),
                 IsExpanded = true,
-                Tag = Ferramenta.BaseDeInteligencia
+                Tag = Ferramenta.BancoDeInteligencia
             };
 
             tvConexoes.Items.Add(tviBaseCaseboard);
@@ -98,12 +98,12 @@ namespace _solrezo.Caseboard.UI.Analise
             // ends up in BasesCaseboardFiltradas.
             if (!string.IsNullOrEmpty(App.Modelo.Nome))
             {
-                tvicbBase = new UCTreeViewItemCheckBox(App.Modelo.Nome, App.PesquisarBaseCaseboard);
+                tvicbBase = new UCTreeViewItemCheckBox(App.Modelo.Nome, App.PesquisarBaseCaseboard, null);
 
             }
             else
             {
-                tvicbBase = new UCTreeViewItemCheckBox("Caseboard", App.PesquisarBaseCaseboard);
+                tvicbBase = new UCTreeViewItemCheckBox("Caseboard", App.PesquisarBaseCaseboard, null);
 
             }
 
@@ -207,7 +207,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 Header = new UCTreeViewItem($"{Lang.Label("Bancos_Temporarios")}", "BancoTemporario_Cor"),
                 IsExpanded = true,
-                Tag = Ferramenta.BancosTemporarios
+                Tag = Ferramenta.BancoTemporario
             };
 
             tvConexoes.Items.Add(tviBancoTemporario);
@@ -246,7 +246,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 Header = new UCTreeViewItem($"{Lang.Label("Inteligencia_Compartilhada")}", "BaseDeInteligenciaCompartilhada_Cor"),
                 IsExpanded = true,
-                Tag = Ferramenta.InteligenciaCompartilhada
+                Tag = Ferramenta.Colab
             };
 
             tvConexoes.Items.Add(tviBaseDeInteligenciaCompartilhada);
@@ -258,7 +258,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 Header = new UCTreeViewItem($"{Lang.Label("Enriquecimento_de_Dados")}", "EnriquecimentoDeDados_Cor"),
                 IsExpanded = true,
-                Tag = Ferramenta.BaseDeInteligencia
+                Tag = Ferramenta.BancoDeInteligencia
             };
 
             tvConexoes.Items.Add(tviEnriquecimentoDeDados);

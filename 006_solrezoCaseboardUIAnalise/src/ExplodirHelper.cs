@@ -26,7 +26,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // conditions marked Selecionado.
             if (string.IsNullOrEmpty(tabelasFiltradasEntidades) && string.IsNullOrEmpty(tabelasFiltradasLigacoes) && !explodirComCondicoes)
             {
-                EntidadeBO.Expandir(novasEntidades, novasLigacoes, App.Modelo, App.UsuarioLogado, Ferramenta.Caseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                EntidadeBO.Expandir(novasEntidades, novasLigacoes, App.Modelo, App.UsuarioLogado, Ferramenta.ExplodirBancoCaseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
             }
             else
             {
