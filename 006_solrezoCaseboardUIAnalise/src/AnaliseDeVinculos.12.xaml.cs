@@ -267,9 +267,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         // default to 1.
                         eVisual.EspessuraLinhaDeTema = 3;
                         eVisual.EstiloLinhaDeTema = EstiloLinha.EstiloLinhaSolida;
-                        eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.SetaVazada;
-                        eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaQuadrada;
-                        eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Linha;
+                        eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Triangulo;
+                        eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Quadrado;
+                        eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Tudo;
                     }
 
                     eVisual.IniciarVisual();
@@ -636,17 +636,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (item.destaque)
                     {
-                        case DestaquesPadrao.Seta:
-                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.SetaVazada;
+                        case DestaquesPadrao.Triangulo:
+                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Triangulo;
                             break;
-                        case DestaquesPadrao.Pino:
-                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaRedonda;
+                        case DestaquesPadrao.Circulo:
+                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Círculo;
                             break;
-                        case DestaquesPadrao.SetaRetornar:
-                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaQuadrada;
+                        case DestaquesPadrao.Quadrado:
+                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Quadrado;
                             break;
                         default:
-                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.SemFormato;
+                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Nenhum;
                             break;
                     }
 
@@ -693,17 +693,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (item.destaque)
                     {
-                        case DestaquesPadrao.Seta:
-                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.SetaVazada;
+                        case DestaquesPadrao.Triangulo:
+                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Triangulo;
                             break;
-                        case DestaquesPadrao.Pino:
-                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaRedonda;
+                        case DestaquesPadrao.Circulo:
+                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Círculo;
                             break;
-                        case DestaquesPadrao.SetaRetornar:
-                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaQuadrada;
+                        case DestaquesPadrao.Quadrado:
+                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Quadrado;
                             break;
                         default:
-                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.SemFormato;
+                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Nenhum;
                             break;
                     }
 
@@ -803,19 +803,19 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (elemento.SelectedIndex)
                     {
                         case 0:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Linha;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Tudo;
                             break;
                         case 1:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Simples;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.TudoAEsquerda;
                             break;
                         case 2:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Duplo;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.TudoADireita;
                             break;
                         case 3:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Grupo;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.SomenteLigacoesDiretas;
                             break;
                         default:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Linha;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Tudo;
                             break;
                     }
 

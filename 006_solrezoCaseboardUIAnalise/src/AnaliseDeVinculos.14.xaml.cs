@@ -183,7 +183,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         /// <param name="miExplodir"></param>
         /// <returns></returns>
-        private (bool bdInteligencia, bool basesIntegradas, bool bdTemporario, bool enriquecerDados) GetOpcoesSelecionarBancosExplodir(MenuItem miExplodir)
+        private (bool BaseDeInteligencia, bool BasesIntegradas, bool BancoTemporario, bool EnriquecimentoDeDados) GetOpcoesSelecionarBancosExplodir(MenuItem miExplodir)
         {
             // Works like the selection options, but reads the four database options by CheckBox
             // name. A box that is not present leaves its flag false.
@@ -226,7 +226,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         /// <param name="miLigacoesEmComum"></param>
         /// <returns></returns>
-        private (bool bdInteligencia, bool basesIntegradas, bool bdTemporario) GetOpcoesSelecionarLigacoesOuVizinhosEmComum(MenuItem miLigacoesEmComum)
+        private (bool BaseDeInteligencia, bool BasesIntegradas, bool BancoTemporario) GetOpcoesSelecionarLigacoesOuVizinhosEmComum(MenuItem miLigacoesEmComum)
         {
             // Same reading as the explode options, but without the data-enrichment flag.
             var bdInteligencia = false;

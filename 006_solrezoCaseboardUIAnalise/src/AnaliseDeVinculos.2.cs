@@ -151,14 +151,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var ev in entidades)
                 {
-                    // Any highlight that is neither of these two clears the shape rather than
-                    // keeping the current one.
-                    if (selectedDestaque.destaque == DestaquesPadrao.FormaGeoPolígono)
-                        ev.FormaGeometrica = FormaSimplificada.Retangulo;
-                    else if (selectedDestaque.destaque == DestaquesPadrao.FormaGeoElipse)
-                        ev.FormaGeometrica = FormaSimplificada.Elipse;
+                    // The third shape of the list (the triangle) is the one left for the else
+                    // branch.
+                    if (selectedDestaque.destaque == DestaquesPadrao.Quadrado)
+                        ev.FormaGeometrica = FormaSimplificada.Quadrado;
+                    else if (selectedDestaque.destaque == DestaquesPadrao.Circulo)
+                        ev.FormaGeometrica = FormaSimplificada.Circulo;
                     else
-                        ev.FormaGeometrica = FormaSimplificada.Nenhuma;
+                        ev.FormaGeometrica = FormaSimplificada.Triangulo;
                     ev.IniciarVisual();
                     ev.Desenhar();
                 }

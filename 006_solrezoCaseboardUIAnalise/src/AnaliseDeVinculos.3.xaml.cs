@@ -330,7 +330,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         ucFormatarFonte.btnEsquerda.Background = System.Windows.Media.Brushes.LightGray;
                     }
-                    else if (alinhamentoEntidades.First().Key == Entities.Alinhamento.Justificado)
+                    else if (alinhamentoEntidades.First().Key == Entities.Alinhamento.Centralizado)
                     {
                         ucFormatarFonte.btnCentralizado.Background = System.Windows.Media.Brushes.LightGray;
                     }
@@ -345,7 +345,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         ucFormatarFonte.btnEsquerda.Background = System.Windows.Media.Brushes.LightGray;
                     }
-                    else if (alinhamentoLigacoes.First().Key == Entities.Alinhamento.Justificado)
+                    else if (alinhamentoLigacoes.First().Key == Entities.Alinhamento.Centralizado)
                     {
                         ucFormatarFonte.btnCentralizado.Background = System.Windows.Media.Brushes.LightGray;
                     }
@@ -360,7 +360,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         ucFormatarFonte.btnEsquerda.Background = System.Windows.Media.Brushes.LightGray;
                     }
-                    else if (alinhamentoLigacoes.First().Key == Entities.Alinhamento.Justificado)
+                    else if (alinhamentoLigacoes.First().Key == Entities.Alinhamento.Centralizado)
                     {
                         ucFormatarFonte.btnCentralizado.Background = System.Windows.Media.Brushes.LightGray;
                     }
@@ -571,18 +571,18 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (formaInicio.First().Key)
                     {
-                        case FormaTerminacaoLinhaDeTema.Inicio:
-                            ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.SemSeta);
+                        case FormaTerminacaoLinhaDeTema.Nenhum:
+                            ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Nenhum);
                             break;
-                        case FormaTerminacaoLinhaDeTema.Seta:
-                            ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Seta);
+                        case FormaTerminacaoLinhaDeTema.Triangulo:
+                            ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Triangulo);
                             break;
 
-                        case FormaTerminacaoLinhaDeTema.Ponto:
+                        case FormaTerminacaoLinhaDeTema.Círculo:
                             ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Circulo);
                             break;
                         default:
-                            ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.SemSeta);
+                            ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoEsquerda.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Nenhum);
                             break;
                     }
 
@@ -601,17 +601,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (formaFim.First().Key)
                     {
-                        case FormaTerminacaoLinhaDeTema.Inicio:
-                            ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.SemSeta);
+                        case FormaTerminacaoLinhaDeTema.Nenhum:
+                            ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Nenhum);
                             break;
-                        case FormaTerminacaoLinhaDeTema.Seta:
-                            ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Seta);
+                        case FormaTerminacaoLinhaDeTema.Triangulo:
+                            ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Triangulo);
                             break;
-                        case FormaTerminacaoLinhaDeTema.Ponto:
+                        case FormaTerminacaoLinhaDeTema.Círculo:
                             ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Circulo);
                             break;
                         default:
-                            ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.SemSeta);
+                            ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.SelectedItem = ucFormatarLinhaDeTema.cbTipoTerminacaoDireita.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Nenhum);
                             break;
                     }
 
@@ -710,16 +710,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (formaGeometria.First().Key)
                     {
                         case FormaSimplificada.Quadrado:
-                            ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.SemSeta);
+                            ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Nenhum);
                             break;
                         case FormaSimplificada.Circulo:
                             ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Circulo);
                             break;
                         case FormaSimplificada.OvalVertical:
-                            ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Seta);
+                            ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Triangulo);
                             break;
                         default:
-                            ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.SemSeta);
+                            ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Nenhum);
                             break;
                     }
                 }

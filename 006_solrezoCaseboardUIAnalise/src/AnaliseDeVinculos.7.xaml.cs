@@ -287,7 +287,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
                     //Aplica o alinhamento
-                    entidadeVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centro;
+                    entidadeVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centralizado;
 
                     //Destaca o texto
                     if (entidadeVisual.TipoDeEntidade != TipoEntidade.EtiquetaEntreEntidades)
@@ -303,7 +303,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (LigacaoVisual ligacaoVisual in ligacoesVisuais)
                 {
                     //Aplica o alinhamento
-                    ligacaoVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centro;
+                    ligacaoVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centralizado;
 
                     //Destaca o texto
                     ligacaoVisual.EtiquetaVisual.FormatarTexto();

@@ -35,7 +35,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// objects and redo re-inserts them. Any of the three lists may be null, and both
         /// directions skip a null list.
         /// </summary>
-        public void AddAcaoInserir(List<EntidadeVisual> EntidadesVisuais, List<LigacaoVisual> LigacoesVisuais, List<CantoVisual> CantosVisuais)
+        public void AddAcaoInserir(List<EntidadeVisual> EntidadesVisuais, List<LigacaoVisual> LigacoesVisuais = null, List<CantoVisual> CantosVisuais = null)
         {
             // Limpa stack de refazer
             if (AcoesParaRefazer.Any())
@@ -48,8 +48,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 ItensDaAcao = new DRObjetosVisuais
                 {
                     EntidadesVisuais = EntidadesVisuais,
-                    LigacoesVisuais = LigacoesVisuais,
-                    CantosVisuais = CantosVisuais
+                    LigacoesVisuais = LigacoesVisuais ?? new List<LigacaoVisual>(),
+                    CantosVisuais = CantosVisuais ?? new List<CantoVisual>()
                 }
             });
         }

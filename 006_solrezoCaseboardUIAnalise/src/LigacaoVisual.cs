@@ -2183,7 +2183,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // above does not shift.
                     drawingContext.DrawText(EtiquetaVisual.TextoFormatado, new Point(EtiquetaVisual.PosicaoTopLeft.X + larguraReal, EtiquetaVisual.PosicaoTopLeft.Y));
                     break;
-                case Alinhamento.Centro:
+                case Alinhamento.Centralizado:
                     drawingContext.DrawText(EtiquetaVisual.TextoFormatado, new Point(EtiquetaVisual.PosicaoTopLeft.X + larguraReal / 2, EtiquetaVisual.PosicaoTopLeft.Y));
                     break;
                 case Alinhamento.Esquerda:

@@ -49,9 +49,9 @@ namespace _solrezo.Caseboard.UI.Analise
             var lRet = new ObservableCollection<DestaquesCBB>();
             // The first entry is left with default values and is the one selected at start.
             lRet.Add(new DestaquesCBB());
-            lRet.Add(new DestaquesCBB() { Nome = "", destaque = Caseboard.Entities.DestaquesPadrao.BALAO, Icone = Application.Current.Resources["Circulo"] as System.Windows.Media.ImageSource });
-            lRet.Add(new DestaquesCBB() { Nome = "", destaque = Caseboard.Entities.DestaquesPadrao.CAIXA, Icone = Application.Current.Resources["Quadrado"] as System.Windows.Media.ImageSource });
-            lRet.Add(new DestaquesCBB() { Nome = "", destaque = Caseboard.Entities.DestaquesPadrao.LOSANGO, Icone = Application.Current.Resources["Triangulo"] as System.Windows.Media.ImageSource });
+            lRet.Add(new DestaquesCBB() { Nome = "", destaque = Caseboard.Entities.DestaquesPadrao.Circulo, Icone = Application.Current.Resources["Circulo"] as System.Windows.Media.ImageSource });
+            lRet.Add(new DestaquesCBB() { Nome = "", destaque = Caseboard.Entities.DestaquesPadrao.Quadrado, Icone = Application.Current.Resources["Quadrado"] as System.Windows.Media.ImageSource });
+            lRet.Add(new DestaquesCBB() { Nome = "", destaque = Caseboard.Entities.DestaquesPadrao.Triangulo, Icone = Application.Current.Resources["Triangulo"] as System.Windows.Media.ImageSource });
             // ItemsSource is cleared before it is set again so the list is rebound even when the
             // same collection is assigned twice.
             cbTipoTerminacaoEsquerda.ItemsSource = null;
