@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.Utils;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Microsoft.Win32;
@@ -350,7 +349,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The database merge runs only after the diagram merge has succeeded for this pair. If
             // it throws, the calling handler shows the error, and earlier pairs stay merged.
             if (mesclarTambemNoBanco)
-                EntidadeBO.MesclarEntidades(entidadeVisualPrincipal.Entidade, entidadeVisualSecundaria.Entidade, App.ConfiguracaoCaseboard.Conexao, App.UsuarioLogado, Ferramenta.AnaliseDeVinculo, App.IPMaquina);
+                EntidadeBO.MesclarEntidades(entidadeVisualPrincipal.Entidade, entidadeVisualSecundaria.Entidade, App.ConfiguracaoCaseboard.Conexao, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina);
         }
 
         private void btnBuscarSemelhantesBoard_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -428,7 +427,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.GraficoAnaliseElemento, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Grafico, true))
                     return;
 
                 Window telaGrafico = new GraficoMain(Board.GetEntidadesVisuais().Select(ent => ent.Entidade).ToList(), Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList());
@@ -472,7 +471,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoDeDigitais, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoDigitais, true))
                     return;
 
                 EnviarParaReconhecimentoDeDigitais(Board.GetEntidadesVisuais(), Board.GetLigacoesVisuais());

@@ -10,7 +10,6 @@ using System.Linq;
 using _solrezo.Caseboard.DAL;
 using Syncfusion.Windows.Shared;
 using System.ComponentModel;
-using Syncfusion.Windows.Drawing;
 using System.Windows.Media;
 using Syncfusion.UI.Xaml.Grid;
 
@@ -258,7 +257,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         eVisual.CorLinhaCaixaDeEvento = Brushes.Black;
                         eVisual.CorBackgroundCaixaDeEvento = Brushes.White;
                         eVisual.EspessuraLinhaCaixaDeEvento = 1;
-                        eVisual.EstiloLinhaCaixaDeEvento = EstiloLinha.EstiloLinhaSolida;
+                        eVisual.EstiloLinhaCaixaDeEvento = EstiloLinha.LinhaCheia;
                     }
                     else if (eVisual.TipoDeEntidade == TipoEntidade.LinhaDeTema)
                     {
@@ -266,7 +265,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // The theme-line default thickness is 3, while shape and event-box lines
                         // default to 1.
                         eVisual.EspessuraLinhaDeTema = 3;
-                        eVisual.EstiloLinhaDeTema = EstiloLinha.EstiloLinhaSolida;
+                        eVisual.EstiloLinhaDeTema = EstiloLinha.LinhaCheia;
                         eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Triangulo;
                         eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Quadrado;
                         eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Tudo;

@@ -161,13 +161,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (ligacao.Ligacao.LigacaoModelo.EstiloPadrao)
                     {
                         case "Pontilhado":
-                            ligacao.Ligacao.EstiloDaLinha = EstiloLinha.Pontilhada;
+                            ligacao.Ligacao.EstiloDaLinha = EstiloLinha.Pontilhado;
                             break;
                         case "PontoTracoPonto":
                             ligacao.Ligacao.EstiloDaLinha = EstiloLinha.PontoTracoPonto;
                             break;
                         case "Tracejado":
-                            ligacao.Ligacao.EstiloDaLinha = EstiloLinha.Tracejada;
+                            ligacao.Ligacao.EstiloDaLinha = EstiloLinha.Tracejado;
                             break;
                         case "TracoPonto":
                             ligacao.Ligacao.EstiloDaLinha = EstiloLinha.TracoPonto;

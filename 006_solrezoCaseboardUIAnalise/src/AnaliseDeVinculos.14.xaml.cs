@@ -475,7 +475,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Graficos, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Grafico, true)) return;
 
                 // Only links of simple multiplicity are passed on, and each send stops early when
                 // the license does not allow the target tool. The map and time-pattern senders
@@ -497,7 +497,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Geolocalizacao, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Mapa, true)) return;
 
                 new MapaMain(null,
                     Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade).ToList(),
@@ -590,7 +590,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 List<Ligacao> listaLigacoes =
                     Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList();
-                Checkin checkin = new Checkin(Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade), listaLigacoes, Ferramenta.ConstrucaoDeDiagramas) { Owner = this };
+                Checkin checkin = new Checkin(Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade), listaLigacoes, Ferramenta.AnaliseDeVinculos) { Owner = this };
                 checkin.ShowDialog();
 
 
@@ -624,7 +624,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Board.GetLigacoesVisuaisSelecionadas(true).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Select(lig => lig.Ligacao).ToList();
                 // The trailing true sends the data to the temporary database. Unlike the regular
                 // check-in, this path does not check whether the user is logged in first.
-                Checkin checkin = new Checkin(Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade), listaLigacoes, Ferramenta.ConstrucaoDeDiagramas, null, true) { Owner = this };
+                Checkin checkin = new Checkin(Board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade), listaLigacoes, Ferramenta.AnaliseDeVinculos, null, true) { Owner = this };
                 checkin.ShowDialog();
 
 

@@ -26,7 +26,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Xml.Linq;
 using System.Xml.XPath;
-using PESP = _solrezo.Caseboard.Entities.PermissoesEntidadePorPerfil;
 using GMap.NET.WindowsPresentation;
 using GMap.NET;
 using GMap.NET.MapProviders;

@@ -19,7 +19,6 @@ using MessageBox = System.Windows.MessageBox;
 using CheckBox = System.Windows.Controls.CheckBox;
 using ContextMenu = System.Windows.Controls.ContextMenu;
 using MenuItem = System.Windows.Controls.MenuItem;
-using MenuBase = System.Windows.Controls.MenuBase;
 using Control = System.Windows.Controls.Control;
 using Grid = System.Windows.Controls.Grid;
 using ListBox = System.Windows.Controls.ListBox;

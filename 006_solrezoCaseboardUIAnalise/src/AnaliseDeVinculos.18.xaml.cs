@@ -8,7 +8,6 @@ using _solrezo.UTILS;
 using System.Windows.Controls;
 using System.Collections.Generic;
 using Microsoft.WindowsAPICodePack.Dialogs;
-using SelectionMode = Syncfusion.Windows.Shared.SelectionMode;
 using Syncfusion.Windows.Tools.Controls;
 using Microsoft.Win32;
 using _solrezo.Caseboard.SEC;

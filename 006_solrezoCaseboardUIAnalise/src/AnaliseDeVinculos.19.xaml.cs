@@ -12,7 +12,6 @@ using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.SEC;
 using System.Windows.Media.Animation;
 using System.Net.Http;
-using _solrezo.Caseboard.Entities.BancoDeDados;
 using Syncfusion.Windows.Shared;
 using Microsoft.Win32;
 using _solrezo.UTILS;

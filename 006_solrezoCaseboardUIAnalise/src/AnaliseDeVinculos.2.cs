@@ -869,7 +869,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     lig.Desenhar(false);
 
                     //Se tem alguma ligação entre as mesmas entidades a aplica também
-                    foreach (var ligDuplicada in LigacoesVisualHelper.GetLigacoesMesmasEntidades(lig).Where(lig => !lig.Selecionado && lig.DistanciaDasEntidades != distancia))
+                    foreach (var ligDuplicada in LigacaoVisualHelper.GetLigacoesMesmasEntidades(lig).Where(lig => !lig.Selecionado && lig.DistanciaDasEntidades != distancia))
                     {
                         ligDuplicada.DistanciaDasEntidades = distancia;
                         ligDuplicada.Desenhar(false);

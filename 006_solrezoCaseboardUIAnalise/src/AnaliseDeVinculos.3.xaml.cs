@@ -10,7 +10,6 @@ using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using Syncfusion.Windows.Shared;
-using Syncfusion.XlsIO.Implementation;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,8 @@
 #region usings
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Analise;
 using _solrezo.Languages;
 using _solrezo.UTILS;
+using Syncfusion.Windows.Shared;
 using System.ComponentModel;
 using System.Security;
 using System.Windows;

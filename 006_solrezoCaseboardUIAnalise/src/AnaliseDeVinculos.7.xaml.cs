@@ -1,4 +1,3 @@
-using Syncfusion.SfRichTextBoxAdv.WPF;
 using Syncfusion.Windows.Tools.Controls;
 
 using System.Windows.Controls;
@@ -14,7 +13,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Prompt = _solrezo.Caseboard.UI.UserControles.Prompt;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using static _solrezo.Caseboard.SEC.CrifFuncoes;
@@ -612,7 +610,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculosCheckinBancoTemporario, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoTemporario, true)) return;
 
                 //Pega todas as ligacoes antes do checkin para poder guardar o resultado da query
                 List<Ligacao> ligacoes = this.Board.GetLigacoesVisuais().Select(lig => lig.Ligacao).ToList();

@@ -7,7 +7,6 @@ using MetadataExtractor;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
-using Syncfusion.SfChart.WPF;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
 using System;
@@ -49,7 +48,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Without a license for the collaboration check-in, the method returns quietly
                 // after the check and no dialog is opened.
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.CheckinColaboração, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Colab, true))
                 {
                     return;
                 }

@@ -2,6 +2,7 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
+using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     try
                     {
                         //Verifica se uso da ferramenta 7 é permitido 
-                        if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ImportarDadosCaseboard, true)) return;
+                        if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Importador, true)) return;
 
                         // ShowDialog blocks until the importer closes.
                         Importador importador = new Importador(this, null);

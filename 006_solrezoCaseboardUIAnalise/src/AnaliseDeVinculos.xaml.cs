@@ -10,13 +10,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Syncfusion.DocIO;
 using Syncfusion.DocIO.DLS;
-using Syncfusion.Excel2013;
 using Syncfusion.Pdf;
-using Syncfusion.PdfViewer.Base;
-using Syncfusion.SfSpreadsheet;
-using Syncfusion.SfSpreadsheetConverter;
-using Syncfusion.UI.Xaml.Grid.Helpers;
-using Syncfusion.Windows.Controls.SpreadSheet;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools;
 using Syncfusion.Windows.Tools.Controls;
@@ -309,16 +303,16 @@ namespace _solrezo.Caseboard.UI.Analise
             ucRibbonButtonDropDownSelecionarLigacoesDasEntidades = new UCRibbonButtonDropDown(TipoObjeto.Ligacao, TipoSelecao.LigacoesDasEntidades, Lang.Label("Extender_Selecao_das_Entidades_Selecionadas"), "Selecionar_Ligacao",
                 Lang.Label("Ligacoes"), new List<string>(), btnSelecionarLigacoesDasEntidades, null, null);
 
-            ucRibbonButtonDropDownSelecionarLigacoesEEntidadesLigadas = new UCRibbonButtonDropDown(TipoObjeto.Board, TipoSelecao.Rede, Lang.Label("Extender_Selecao_das_Entidades_Selecionadas"), "Selecionar_EntidadesLigadas",
+            ucRibbonButtonDropDownSelecionarLigacoesEEntidadesLigadas = new UCRibbonButtonDropDown(TipoObjeto.Entidade_Ligacao, TipoSelecao.Rede, Lang.Label("Extender_Selecao_das_Entidades_Selecionadas"), "Selecionar_EntidadesLigadas",
                 Lang.Label("Ligacoes_e_entidades_ligadas_ML"), new List<string>(), btnSelecionarLigacoesEEntidadesLigadas, null, new List<string>());
 
             ucRibbonButtonDropDownSelecionarLigacoesEntreEntidades = new UCRibbonButtonDropDown(TipoObjeto.Ligacao, TipoSelecao.LigacoesDasEntidades, Lang.Label("Extender_Selecao_das_Entidades_Selecionadas"), "Ligacoes_EmComum_Amarelo",
                 Lang.Label("Ligacoes_entre_os_selecionados_ML"), new List<string>(), btnSelecionarLigacoesEntreEntidades, null, null);
 
-            ucRibbonButtonDropDownSelecionarVizinhosEmComum = new UCRibbonButtonDropDown(TipoObjeto.Board, TipoSelecao.VizinhosEmComum, Lang.Label("Extender_Selecao_das_Entidades_Selecionadas"), "Vizinhos_EmComum",
+            ucRibbonButtonDropDownSelecionarVizinhosEmComum = new UCRibbonButtonDropDown(TipoObjeto.Entidade_Ligacao, TipoSelecao.VizinhosEmComum, Lang.Label("Extender_Selecao_das_Entidades_Selecionadas"), "Vizinhos_EmComum",
                 Lang.Label("Vizinhos_em_Comum_ML"), new List<string>(), btnSelecionarVizinhosEmComum, null, new List<string>());
 
-            ucRibbonButtonDropDownSelecionarVizinhosEmComumCompleto = new UCRibbonButtonDropDown(TipoObjeto.Board, TipoSelecao.VizinhosEmComumCompleto, Lang.Label("Extender_Selecao_das_Entidades_Selecionadas"), "Vizinhos_EmComumSimultaneos",
+            ucRibbonButtonDropDownSelecionarVizinhosEmComumCompleto = new UCRibbonButtonDropDown(TipoObjeto.Entidade_Ligacao, TipoSelecao.VizinhosEmComumCompleto, Lang.Label("Extender_Selecao_das_Entidades_Selecionadas"), "Vizinhos_EmComumSimultaneos",
                 Lang.Label("Vizinhos_em_comum_completo_ML"), new List<string>(), btnSelecionarVizinhosEmComumCompleto, null, new List<string>());
 
             ucRibbonButtonDropDownRemoverSelecaoDasEntidades = new UCRibbonButtonDropDown(TipoObjeto.Entidade, TipoSelecao.EntidadesRemoverSelecao, Lang.Label("Remover_Selecao_MAI"), "Remover_SelecaoEntidades",

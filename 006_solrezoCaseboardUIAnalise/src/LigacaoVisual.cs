@@ -582,19 +582,19 @@ namespace _solrezo.Caseboard.UI.Analise
                 // flat caps renders as dots or nothing, depending on the caps.
                 switch (Ligacao.EstiloDaLinha)
                 {
-                    case EstiloLinha.CurtaSolida:
+                    case EstiloLinha.Tracejado:
                         _pen.DashStyle = new DashStyle(new double[] { 5, 5 }, 0);
                         break;
-                    case EstiloLinha.SolidaTipoVeiculo:
+                    case EstiloLinha.Pontilhado:
                         _pen.DashStyle = new DashStyle(new double[] { 0, 4 }, 0);
                         break;
-                    case EstiloLinha.SolidaBrigaDeRua:
+                    case EstiloLinha.PontoTracoPonto:
                         _pen.DashStyle = new DashStyle(new double[] { 0, 4, 0, 4, 6, 4 }, 0);
                         break;
-                    case EstiloLinha.ComTracosLongos:
+                    case EstiloLinha.TracoPonto:
                         _pen.DashStyle = new DashStyle(new double[] { 4, 0, 4 }, 0);
                         break;
-                    case EstiloLinha.Solida:
+                    case EstiloLinha.LinhaCheia:
                     default:
                         _pen.DashStyle = DashStyles.Solid;
                         break;

@@ -1,5 +1,4 @@
 using Syncfusion.Windows.Tools.Controls;
-using Syncfusion.Windows.Tools.Core;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Syncfusion.Windows.Tools.Controls;
-using Syncfusion.Windows.Tools.Core;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
