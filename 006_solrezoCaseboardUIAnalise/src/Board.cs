@@ -961,13 +961,13 @@ namespace _solrezo.Caseboard.UI.Analise
             List<LigacaoVisual> ligacoesVisuaisSelecionadas = new List<LigacaoVisual>();
             for (int i = BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas.Count - 1; i >= 0; i--)
             {
-                // An aggregated link (_2 or _1p) stands for several single links (_1) between the
+                // An aggregated link (Direcionada, with or without sum) stands for several single links (Multipla) between the
                 // same pair. Only single links running in the same direction are deleted with it,
                 // with the direction string read reversed when A and B are swapped. So "->" from A
                 // to B matches "<-" from B to A.
-                if (BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Multiplicidade == Multiplicidade._2 || BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Multiplicidade == Multiplicidade._1p)
+                if (BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Multiplicidade == Multiplicidade.Direcionada || BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Multiplicidade == Multiplicidade.DirecionadaComSoma)
                 {
-                    List<LigacaoVisual> ligacoesVisuaisAIncluir = BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade._1 && (lig.EntidadeVisualA == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA && lig.EntidadeVisualB == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualB && lig.Ligacao.Direcao == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Ligacao.Direcao ||
+                    List<LigacaoVisual> ligacoesVisuaisAIncluir = BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Multipla && (lig.EntidadeVisualA == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA && lig.EntidadeVisualB == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualB && lig.Ligacao.Direcao == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Ligacao.Direcao ||
                                                                                                                                                                                                                                      lig.EntidadeVisualA == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualB && lig.EntidadeVisualB == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA && lig.Ligacao.Direcao == new string(BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Ligacao.Direcao.Reverse().ToArray()))).ToList();
                     for (int j = ligacoesVisuaisAIncluir.Count - 1; j >= 0; j--)
                     {
@@ -975,9 +975,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         this.ExcluirLigacaoVisual(ligacoesVisuaisAIncluir[j], acionarSelecaoalterada: false);
                     }
                 }
-                else if (BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Multiplicidade == Multiplicidade._0p || BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Multiplicidade == Multiplicidade._3p)
+                else if (BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Multiplicidade == Multiplicidade.Unica || BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].Multiplicidade == Multiplicidade.UnicaComSoma)
                 {
-                    List<LigacaoVisual> ligacoesVisuaisAIncluir = BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade._1 && (lig.EntidadeVisualA == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA && lig.EntidadeVisualB == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualB ||
+                    List<LigacaoVisual> ligacoesVisuaisAIncluir = BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Multipla && (lig.EntidadeVisualA == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA && lig.EntidadeVisualB == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualB ||
                                                                                                                                                                                                                                      lig.EntidadeVisualA == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualB && lig.EntidadeVisualB == BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas[i].EntidadeVisualA)).ToList();
                     for (int j = ligacoesVisuaisAIncluir.Count - 1; j >= 0; j--)
                     {
@@ -1398,9 +1398,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 List<LigacaoVisual> BoardVirtualLigacoesVisuaisSelecionadas = this.BoardVisual.BoardVirtual.LigacoesVisuaisSelecionadas;
                 for (int i = 0; i < BoardVirtualLigacoesVisuaisSelecionadas.Count; i++)
                 {
-                    if (BoardVirtualLigacoesVisuaisSelecionadas[i].Multiplicidade != Multiplicidade._1)
+                    if (BoardVirtualLigacoesVisuaisSelecionadas[i].Multiplicidade != Multiplicidade.Multipla)
                     {
-                        foreach (LigacaoVisual ligacaoVisualRelacionada in BoardVirtualLigacoesVisuaisSelecionadas[i].EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade._1 &&
+                        foreach (LigacaoVisual ligacaoVisualRelacionada in BoardVirtualLigacoesVisuaisSelecionadas[i].EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Multipla &&
                                                                          (lig.EntidadeVisualA == BoardVirtualLigacoesVisuaisSelecionadas[i].EntidadeVisualA && lig.EntidadeVisualB == BoardVirtualLigacoesVisuaisSelecionadas[i].EntidadeVisualB ||
                                                                          (lig.EntidadeVisualA == BoardVirtualLigacoesVisuaisSelecionadas[i].EntidadeVisualB && lig.EntidadeVisualB == BoardVirtualLigacoesVisuaisSelecionadas[i].EntidadeVisualA))).ToList())
                         {
@@ -3544,7 +3544,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                             AnaliseDeVinculos anaVinc = (AnaliseDeVinculos)this.JanelaPai;
                                             // When the pair already has an aggregated link, the
                                             // aggregate is recomputed so it includes the new one.
-                                            LigacaoVisual ligMulti = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoVisual).FirstOrDefault(lig => lig.Multiplicidade != Multiplicidade._1);
+                                            LigacaoVisual ligMulti = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoVisual).FirstOrDefault(lig => lig.Multiplicidade != Multiplicidade.Multipla);
                                             if (ligMulti is not null)
                                             {
                                                 anaVinc.AlterarMultiplicidade(ligMulti.Multiplicidade, anaVinc.AtributoModeloMultiplicidadeComsoma, anaVinc.PrefixoMultiplicidadeComsoma, anaVinc.SufixoMultiplicidadeComsoma, anaVinc.CasasDecimaisMultiplicidadeComsoma, anaVinc.PontoDeMilharMultiplicidadeComsoma);

@@ -2005,7 +2005,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             Double leftReferenciaItem = 0;
 
-            if (App.ParametrosDistribuicao.Identado.Direcao == Direcionamento.DaEsquerdaParaDireita)
+            if (App.ParametrosDistribuicao.Identado.Direcao == Direcionamento.EsquerdaParaDireita)
                 leftReferenciaItem = leftReferencia + (nivelAtual * App.ParametrosDistribuicao.Identado.DistanciaHorizontalItens);
             else
                 leftReferenciaItem = leftReferencia - (nivelAtual * App.ParametrosDistribuicao.Identado.DistanciaHorizontalItens);

@@ -47,49 +47,49 @@ namespace _solrezo.Caseboard.UI.Analise
                         // A resource that is missing or is not an ImageSource gives a null icon
                         // from the as cast and does not throw.
                         Nome = Lang.Label("Alvo"),
-                        destaque = DestaquesPadrao.Destaque_Alvo,
+                        destaque = DestaquesPadrao.Alvo,
                         Icone = Application.Current.Resources["Destaque_Alvo_cbb"] as ImageSource
                     },
                     new DestaquesCBB()
                     {
                         Nome = Lang.Label("Brasao"),
-                        destaque = DestaquesPadrao.Destaque_Brasao,
+                        destaque = DestaquesPadrao.Brasao,
                         Icone = Application.Current.Resources["Destaque_Brasao_cbb"] as ImageSource
                     },
                     new DestaquesCBB()
                     {
                         Nome = Lang.Label("Circulo"),
-                        destaque = DestaquesPadrao.Destaque_Circulo,
+                        destaque = DestaquesPadrao.Circulo,
                         Icone = Application.Current.Resources["Destaque_Circulo_cbb"] as ImageSource
                     },
                     new DestaquesCBB()
                     {
                         Nome = Lang.Label("Engrenagem"),
-                        destaque = DestaquesPadrao.Destaque_Engrenagem,
+                        destaque = DestaquesPadrao.Engrenagem,
                         Icone = Application.Current.Resources["Destaque_Engrenagem_cbb"] as ImageSource
                     },
                     new DestaquesCBB()
                     {
                         Nome = Lang.Label("Escudo"),
-                        destaque = DestaquesPadrao.Destaque_Escudo,
+                        destaque = DestaquesPadrao.Escudo,
                         Icone =  Application.Current.Resources["Destaque_Escudo_cbb"] as ImageSource
                     },
                     new DestaquesCBB()
                     {
                         Nome = Lang.Label("Estrela"),
-                        destaque = DestaquesPadrao.Destaque_Estrela,
+                        destaque = DestaquesPadrao.Estrela,
                         Icone = Application.Current.Resources["Destaque_Estrela_cbb"] as ImageSource
                     },
                     new DestaquesCBB()
                     {
                         Nome = Lang.Label("Poligono"),
-                        destaque = DestaquesPadrao.Destaque_Poligono,
+                        destaque = DestaquesPadrao.Poligono,
                         Icone = Application.Current.Resources["Destaque_Poligono_cbb"] as ImageSource
                     },
                     new DestaquesCBB()
                     {
                         Nome = Lang.Label("Quadrado"),
-                        destaque = DestaquesPadrao.Destaque_Quadrado,
+                        destaque = DestaquesPadrao.Quadrado,
                         Icone = Application.Current.Resources["Destaque_Quadrado_cbb"] as ImageSource
                     }
                 };

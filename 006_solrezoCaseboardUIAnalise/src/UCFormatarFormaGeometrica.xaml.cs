@@ -54,19 +54,19 @@ namespace _solrezo.Caseboard.UI.Analise
                 new DestaquesCBB()
                 {
                     Nome = "",
-                    destaque = DestaquesPadrao.Destaque_Circulo,
+                    destaque = DestaquesPadrao.Circulo,
                     Icone = Application.Current.Resources["Circulo"] as ImageSource
                 },
                 new DestaquesCBB()
                 {
                     Nome = "",
-                    destaque = DestaquesPadrao.Destaque_Quadrado,
+                    destaque = DestaquesPadrao.Quadrado,
                     Icone = Application.Current.Resources["Quadrado"] as ImageSource
                 },
                 new DestaquesCBB()
                 {
                     Nome = "",
-                    destaque = DestaquesPadrao.Destaque_Triangulo,
+                    destaque = DestaquesPadrao.Triangulo,
                     Icone = Application.Current.Resources["Triangulo"] as ImageSource
                 }
             };
