@@ -623,8 +623,8 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Only selected record conditions whose model name matches the linked entity or
                 // this link are applied. Entity conditions come first, then link conditions.
-                var condicoesObjetosEntidadesTabelaLigada = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.Registro && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
-                var condicoesObjetosLigacoesTabelaLigada = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.Registro && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
+                var condicoesObjetosEntidadesTabelaLigada = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoCampo && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
+                var condicoesObjetosLigacoesTabelaLigada = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoCampo && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
                 var verificarFirstIfstatementCondicoesObjetos = true;
                 foreach (var condicao in condicoesObjetosEntidadesTabelaLigada)
                 {
@@ -671,8 +671,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     op += ")";
                 }
 
-                var condicoesQuantidadesTabelaEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.QuantidadeDeObjetosPorEntrada && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
-                var condicoesQuantidadesTabelaLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.QuantidadeDeObjetosPorEntrada && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
+                var condicoesQuantidadesTabelaEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoContagem && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
+                var condicoesQuantidadesTabelaLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoContagem && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
                 // Each count condition is ANDed to the query. The aliases it renames are then
                 // replaced across all the query text built so far, so the main query and the
                 // subquery stay consistent.
@@ -692,8 +692,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     op += " AND ";
                     op += GerarCondicaoDeContagemParaLigacaoBasesIntegradas(entidadeLigada, entidadePesquisada, ligacao, condicao, condicoesObjetosEntidadesTabelaLigada.Union(condicoesObjetosLigacoesTabelaLigada).ToList(), bindsProxy, delimitadorEsq, delimitadorDir, isSQLServer, delimitadorFuncaoEsq, delimitadorFuncaoDir);
                 }
-                var condicoesAtributoSomasTabelaEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.SomaDosAtributosPorEntrada && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
-                var condicoesAtributoSomasTabelaLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.SomaDosAtributosPorEntrada && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
+                var condicoesAtributoSomasTabelaEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoSoma && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
+                var condicoesAtributoSomasTabelaLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoSoma && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
 
                 // Sum conditions are appended exactly as the helpers return them. No connector is
                 // added here.

@@ -455,13 +455,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     // SUM.
                     switch (EnumsTransform.GetEnumOperadorPesquisa(pesquisaVisualCondicao.Operador))
                     {
-                        case OperadorPesquisa.NaoIgual:
+                        case OperadorPesquisa.DiferenteDe:
                             if (bancoAccess)
                                 clausula = clausula + "<> " + FormatarValorNumericoCondicao(pesquisaVisualCondicao.Valor1);
                             else
                                 clausula = clausula + "<> '" + pesquisaVisualCondicao.Valor1?.Replace("'", "''") + "'";
                             break;
-                        case OperadorPesquisa.EntreIgual:
+                        case OperadorPesquisa.Entre:
                             if (bancoAccess)
                                 clausula = clausula + "BETWEEN " + FormatarValorNumericoCondicao(pesquisaVisualCondicao.Valor1) + " AND " + FormatarValorNumericoCondicao(pesquisaVisualCondicao.Valor2);
                             else

@@ -283,7 +283,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             condicaoGerada += "< '" + EscaparValorSql(condicao.Valor1) + "'";
                         }
                         break;
-                    case OperadorPesquisa.Maior_ou_igual_que_:
+                    case OperadorPesquisa.MaiorOuIgualA:
                         if (bancoAccess)
                         {
                             condicaoGerada += ">= " + FormatarValorAccess(condicao.Valor1);
@@ -293,7 +293,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             condicaoGerada += ">= '" + EscaparValorSql(condicao.Valor1) + "'";
                         }
                         break;
-                    case OperadorPesquisa.Menor_ou_igual_que_:
+                    case OperadorPesquisa.MenorOuIgualA:
                         if (bancoAccess)
                         {
                             condicaoGerada += "<= " + FormatarValorAccess(condicao.Valor1);

@@ -8,7 +8,6 @@ using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using System.Data;
 using _solrezo.Caseboard.UI.Analise;
-using static _solrezo.UTILS.UTILS.v1;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
