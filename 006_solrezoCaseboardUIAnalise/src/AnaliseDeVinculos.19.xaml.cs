@@ -16,7 +16,6 @@ using Syncfusion.Windows.Shared;
 using Microsoft.Win32;
 using _solrezo.UTILS;
 using Syncfusion.Windows.Tools.Controls;
-using static _solrezo.Caseboard.Entities.BancoDeDados.AbordagemDeEmbaralhamentoOpcoes;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -284,7 +283,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributoHelperGetParametros.NomeObjeto = entidadeVisual.Entidade.EntidadeModelo.Nome;
                 JObject jAtributos = entidadeVisual.Entidade.GetJAtributos();
 
-                foreach (var atributoModelo in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.ImagemBancoDados))
+                foreach (var atributoModelo in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.FotoIdentificacao))
                 {
                     atributoHelperGetParametros.AtributoModelo = atributoModelo;
                     FotoFace fotoFace = AtributoHelper.GetValorAtributo(jAtributos, atributoHelperGetParametros) as FotoFace;
@@ -302,7 +301,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributoHelperGetParametros.NomeObjeto = ligacaoVisual.Ligacao.LigacaoModelo.Nome;
                 JObject jAtributos = ligacaoVisual.Ligacao.GetJAtributos();
 
-                foreach (var atributoModelo in ligacaoVisual.Ligacao.LigacaoModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.ImagemBancoDados))
+                foreach (var atributoModelo in ligacaoVisual.Ligacao.LigacaoModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.FotoIdentificacao))
                 {
                     atributoHelperGetParametros.AtributoModelo = atributoModelo;
                     FotoFace fotoFace = AtributoHelper.GetValorAtributo(jAtributos, atributoHelperGetParametros) as FotoFace;
@@ -336,7 +335,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributoHelperGetParametros.NomeObjeto = entidadeVisual.Entidade.EntidadeModelo.Nome;
                 JObject jAtributos = entidadeVisual.Entidade.GetJAtributos();
 
-                foreach (var atributoModelo in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.BiometriaTecnon))
+                foreach (var atributoModelo in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.Digital))
                 {
                     atributoHelperGetParametros.AtributoModelo = atributoModelo;
                     Digital digital = AtributoHelper.GetValorAtributo(jAtributos, atributoHelperGetParametros) as Digital;
@@ -352,7 +351,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributoHelperGetParametros.NomeObjeto = ligacaoVisual.Ligacao.LigacaoModelo.Nome;
                 JObject jAtributos = ligacaoVisual.Ligacao.GetJAtributos();
 
-                foreach (var atributoModelo in ligacaoVisual.Ligacao.LigacaoModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.BiometriaTecnon))
+                foreach (var atributoModelo in ligacaoVisual.Ligacao.LigacaoModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.Digital))
                 {
                     atributoHelperGetParametros.AtributoModelo = atributoModelo;
                     Digital digital = AtributoHelper.GetValorAtributo(jAtributos, atributoHelperGetParametros) as Digital;

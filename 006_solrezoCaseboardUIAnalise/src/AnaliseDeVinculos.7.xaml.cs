@@ -15,7 +15,6 @@ using System.ComponentModel;
 using System.Linq;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
-using static _solrezo.Caseboard.SEC.CrifFuncoes;
 using System.Windows;
 
 namespace _solrezo.Caseboard.UI.Analise

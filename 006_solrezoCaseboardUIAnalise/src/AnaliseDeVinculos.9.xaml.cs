@@ -448,7 +448,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The panel is built once with this board and reused, so its inputs survive
                 // between openings.
                 if (ucSelecaoComParametrosDeEntidade == null)
-                    ucSelecaoComParametrosDeEntidade = new SBSelecaoComParametrosDeEntidade(Board);
+                    ucSelecaoComParametrosDeEntidade = new SBSelecaoComParametrosDeEntidade(Board, null, null);
 
                 gbPropriedades.Content = ucSelecaoComParametrosDeEntidade;
             }

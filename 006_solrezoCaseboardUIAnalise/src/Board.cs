@@ -2,7 +2,6 @@ namespace _solrezo.Caseboard.UI.Analise
 {
     using _solrezo.Caseboard.Entities;
     using _solrezo.Caseboard.UI;
-    using _solrezo.Caseboard.Utils;
     using _solrezo.Languages;
     using System;
     using System.Collections;

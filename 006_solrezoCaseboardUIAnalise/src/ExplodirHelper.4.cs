@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     break;
 
-                case TipoDeDado.Boolean:
+                case TipoDeDado.SimNao:
 
                     // Yes/no words in Portuguese and English, plus 1/0 and single letters, are
                     // accepted in any case. Any other text is returned unchanged. ToUpper uses the
