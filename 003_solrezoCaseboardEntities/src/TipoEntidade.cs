@@ -13,6 +13,8 @@ namespace _solrezo.Caseboard.Entities
         CaixaDeEvento,
         FormaGeometrica,
         // A label with an upper and a lower line besides the main one (EtiquetaVisual.FormatarTexto).
-        EtiquetaEntreEntidades
+        EtiquetaEntreEntidades,
+        // An XOR aggregate node; the map leaves its label as it is (MapaMain.4).
+        AgregacaoXor
     }
 }

@@ -158,7 +158,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (mode)
             {
-                case MouseHandlingMode.BTN_CLICAR_COM_MOUSE:
+                case MouseHandlingMode.Arrow:
 
                     btnClicarComMouse.IsChecked = true;
 
@@ -174,7 +174,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     mapView.CanDragMap = false;
                     break;
                 
-                case MouseHandlingMode.BTN_ARRASTAR_COM_MOUSE:
+                case MouseHandlingMode.Panning:
 
                     btnArrastarComMouse.IsChecked = true;
 

@@ -134,7 +134,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 });
 
-                using (new WaitCursor(TipoCursor.Carregando))
+                using (new WaitCursor(TipoCursor.Mapa))
                 {
                     // The imported entities and links load off the UI thread under a wait cursor.
                     // The token only keeps the task from starting if it is already cancelled, and
@@ -525,7 +525,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             if (pesquisaEmArea.entidadesResultadoBusca.Any() || pesquisaEmArea.ligacoesResultadoBusca.Any())
                             {
-                                SaidaDeDados ucPesquisaEmArea = new SaidaDeDados(pesquisaEmArea.entidadesResultadoBusca, pesquisaEmArea.ligacoesResultadoBusca, Ferramenta.PesquisaAcumulada);
+                                SaidaDeDados ucPesquisaEmArea = new SaidaDeDados(pesquisaEmArea.entidadesResultadoBusca, pesquisaEmArea.ligacoesResultadoBusca, Ferramenta.Mapa);
                                 ucPesquisaEmArea.Owner = this;
 
                                 ucPesquisaEmArea.ShowDialog();

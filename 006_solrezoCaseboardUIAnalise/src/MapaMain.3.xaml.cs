@@ -584,7 +584,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                EnviarDadosPara(Ferramenta.Analise);
+                EnviarDadosPara(Ferramenta.AnaliseDeVinculos);
             }
             catch (Exception ex)
             {
@@ -620,7 +620,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                EnviarDadosPara(Ferramenta.AssistentesrApoio);
+                EnviarDadosPara(Ferramenta.PadroesTemporais);
             }
             catch (Exception ex)
             {
@@ -632,7 +632,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                EnviarDadosPara(Ferramenta.ConjuntosdeDados);
+                EnviarDadosPara(Ferramenta.Conjuntos);
             }
             catch (Exception ex)
             {
@@ -644,7 +644,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                EnviarDadosPara(_solrezo.Caseboard.Entities.Ferramenta.CheckinCheckout);
+                EnviarDadosPara(_solrezo.Caseboard.Entities.Ferramenta.RedesSociais);
             }
             catch (Exception ex)
             {
@@ -656,7 +656,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                EnviarDadosPara(_solrezo.Caseboard.Entities.Ferramenta.CheckinBancoTemporario);
+                EnviarDadosPara(_solrezo.Caseboard.Entities.Ferramenta.BancoTemporario);
             }
             catch (Exception ex)
             {
@@ -668,7 +668,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                EnviarDadosPara(_solrezo.Caseboard.Entities.Ferramenta.CheckinColab);
+                EnviarDadosPara(_solrezo.Caseboard.Entities.Ferramenta.Colab);
             }
             catch (Exception ex)
             {

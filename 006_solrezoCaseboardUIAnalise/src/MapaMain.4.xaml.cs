@@ -115,7 +115,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // After changing a property, the text has to be re-formatted and then the
                     // visual rebuilt: IniciarVisual for entities, InserirEtiqueta for links.
                     // Otherwise the map keeps showing the old rendering.
-                    entidade.EtiquetaVisual.FormatarTexto(entidade.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Outro, "", "");
+                    entidade.EtiquetaVisual.FormatarTexto(entidade.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                     entidade.IniciarVisual();
                     // Each label is pushed back after its visual is rebuilt, so the updated
                     // formatting is what gets kept.
@@ -124,7 +124,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
                     ligacao.EtiquetaVisual.Fonte = cbi.FontFamily.GetTypefaces().First();
-                    ligacao.EtiquetaVisual.FormatarTexto(ligacao.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(ligacao.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -155,14 +155,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     // exception is caught below and shown as an error message; entities already
                     // processed before the throw keep their new size.
                     entidade.EtiquetaVisual.TamanhoFonte = Convert.ToInt32(cbi.Content.ToString());
-                    entidade.EtiquetaVisual.FormatarTexto(entidade.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Outro, "", "");
+                    entidade.EtiquetaVisual.FormatarTexto(entidade.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                     entidade.IniciarVisual();
                     AtualizarEtiquetaEntidadeVisual(entidade);
                 }
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
                     ligacao.EtiquetaVisual.TamanhoFonte = Convert.ToInt32(cbi.Content.ToString());
-                    ligacao.EtiquetaVisual.FormatarTexto(ligacao.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(ligacao.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -194,7 +194,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The generic call passes empty strings for those parts.
                     if (entidade.TipoDeEntidade != TipoEntidade.AgregacaoXor)
                     {
-                        entidade.EtiquetaVisual.FormatarTexto(entidade.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Outro, "", "");
+                        entidade.EtiquetaVisual.FormatarTexto(entidade.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                     }
                     else
                     {
@@ -207,7 +207,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
                     ligacao.EtiquetaVisual.Cor = colorPickerPalette.SelectedBrush;
-                    ligacao.EtiquetaVisual.FormatarTexto(ligacao.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(ligacao.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -237,7 +237,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         entidade.EtiquetaVisual.Cor = ((ColorSelectedCommandArgs)e.Parameter).Brush;
                         if (entidade.TipoDeEntidade != TipoEntidade.AgregacaoXor)
                         {
-                            entidade.EtiquetaVisual.FormatarTexto(entidade.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Outro, "", "");
+                            entidade.EtiquetaVisual.FormatarTexto(entidade.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                         }
                         else
                         {
@@ -251,7 +251,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
                     ligacao.EtiquetaVisual.Cor = ((ColorSelectedCommandArgs)e.Parameter).Brush;
-                    ligacao.EtiquetaVisual.FormatarTexto(ligacao.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(ligacao.EtiquetaVisual.TextoFormatado.Text, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -290,14 +290,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     entidade.EtiquetaVisual.Negrito = isBold;
                     // Passing null text asks FormatarTexto to rebuild from the label's current
                     // content with the new bold flag.
-                    entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     entidade.IniciarVisual();
                     AtualizarEtiquetaEntidadeVisual(entidade);
                 }
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
                     ligacao.EtiquetaVisual.Negrito = isBold;
-                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -334,14 +334,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (EntidadeVisual entidade in entidadesSelecionadas)
                 {
                     entidade.EtiquetaVisual.Italico = isItalic;
-                    entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     entidade.IniciarVisual();
                     AtualizarEtiquetaEntidadeVisual(entidade);
                 }
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
                     ligacao.EtiquetaVisual.Italico = isItalic;
-                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -379,7 +379,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // formatted with both decorations.
                     entidade.EtiquetaVisual.Tachado = false;
                     entidade.EtiquetaVisual.Sublinhado = isUnderline;
-                    entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     entidade.IniciarVisual();
                     AtualizarEtiquetaEntidadeVisual(entidade);
                 }
@@ -387,7 +387,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     ligacao.EtiquetaVisual.Tachado = false;
                     ligacao.EtiquetaVisual.Sublinhado = isUnderline;
-                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -426,7 +426,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // a label.
                     entidade.EtiquetaVisual.Sublinhado = false;
                     entidade.EtiquetaVisual.Tachado = isStrikethrough;
-                    entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     entidade.IniciarVisual();
                     AtualizarEtiquetaEntidadeVisual(entidade);
                 }
@@ -434,7 +434,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     ligacao.EtiquetaVisual.Sublinhado = false;
                     ligacao.EtiquetaVisual.Tachado = isStrikethrough;
-                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -465,7 +465,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Other entities rebuild from their current text.
                     if (entidade.TipoDeEntidade != TipoEntidade.AgregacaoXor)
                     {
-                        entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                        entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     }
                     else
                     {
@@ -478,7 +478,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
                     ligacao.EtiquetaVisual.Alinhamento = Alinhamento.Esquerda;
-                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -504,10 +504,10 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 foreach (EntidadeVisual entidade in entidadesSelecionadas)
                 {
-                    entidade.EtiquetaVisual.Alinhamento = Alinhamento.Centro;
+                    entidade.EtiquetaVisual.Alinhamento = Alinhamento.Centralizado;
                     if (entidade.TipoDeEntidade != TipoEntidade.AgregacaoXor)
                     {
-                        entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                        entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     }
                     else
                     {
@@ -519,8 +519,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
-                    ligacao.EtiquetaVisual.Alinhamento = Alinhamento.Centro;
-                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.Alinhamento = Alinhamento.Centralizado;
+                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -546,7 +546,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     entidade.EtiquetaVisual.Alinhamento = Alinhamento.Direita;
                     if (entidade.TipoDeEntidade != TipoEntidade.AgregacaoXor)
                     {
-                        entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                        entidade.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     }
                     else
                     {
@@ -559,7 +559,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (LigacaoVisual ligacao in ligacoesSelecionadas)
                 {
                     ligacao.EtiquetaVisual.Alinhamento = Alinhamento.Direita;
-                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Outro, "", "");
+                    ligacao.EtiquetaVisual.FormatarTexto(null, true, TipoEntidade.Icone, "", "");
                     ligacao.InserirEtiqueta();
                     AtualizarEtiquetaLigacaoVisual(ligacao);
                 }
@@ -603,7 +603,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PercepçãoVisualSeeXt, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaVisual, true)) return;
 
                 // The import target layer is cleared before a tool opens, so results are not
                 // attached to a layer chosen earlier.
@@ -620,7 +620,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PercepçãoPontuadaSeeXt, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaPontuada, true)) return;
 
                 tviCamadaImportacao = null;
                 (new PesquisaVisualPontuada(null, this)).ShowDialog();
@@ -635,7 +635,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaRapidaSeeXt, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaRapida, true)) return;
 
                 tviCamadaImportacao = null;
                 (new PesquisaRapida(this)).ShowDialog();
@@ -650,7 +650,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.DigitalBrainSeeXt, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaWebServices, true)) return;
 
                 tviCamadaImportacao = null;
                 (new PesquisaWebServices.PesquisaWebServicesMain()).ShowDialog();
@@ -665,7 +665,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.OSINT, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.EnriquecimentoDeDados, true)) return;
 
                 tviCamadaImportacao = null;
                 (new EnriquecimentoDeDados.EnriquecimentoDeDados(this)).ShowDialog();
@@ -684,7 +684,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ImportarDadosSeeXt, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Importador, true)) return;
 
                 tviCamadaImportacao = null;
                 (new Importador(this)).Show();

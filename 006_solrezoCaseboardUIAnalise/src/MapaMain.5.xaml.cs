@@ -154,13 +154,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     mapView.Cursor = Cursors.Hand;
                     mapView.CanDragMap = true;
-                    DefinideMouseHandlingMode(Entities.MouseHandlingMode.Omissao);
+                    DefinideMouseHandlingMode(Entities.MouseHandlingMode.Panning);
                 }
                 else
                 {
                     mapView.Cursor = Cursors.Arrow;
                     mapView.CanDragMap = false;
-                    DefinideMouseHandlingMode(Entities.MouseHandlingMode.Nenhum);
+                    DefinideMouseHandlingMode(Entities.MouseHandlingMode.Arrow);
                 }
             }
             catch (Exception ex)
@@ -415,7 +415,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             AtualizarLatitudeLongitudeDaEntidade(em, lat, lng);
                             // The point (0, 0) is a placeholder for the visual; where the marker
                             // appears comes from its PointLatLng.
-                            EntidadeVisual ev = new EntidadeVisual(em._Entidade, new Point(0, 0), TipoEntidade.Omissao, false);
+                            EntidadeVisual ev = new EntidadeVisual(em._Entidade, new Point(0, 0), TipoEntidade.Icone, false);
                             m.Tag = ev;
                             marcadoresEntidade.Add(m);
                         }
@@ -518,8 +518,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // Each call marker carries visuals for both of its parties, with labels,
                         // so that the LigacaoVisual can show A and B.
-                        EntidadeVisual evA = new EntidadeVisual(lm._Ligacao.EntidadeA, new Point(0, 0), TipoEntidade.Omissao, false);
-                        EntidadeVisual evB = new EntidadeVisual(lm._Ligacao.EntidadeB, new Point(0, 0), TipoEntidade.Omissao, false);
+                        EntidadeVisual evA = new EntidadeVisual(lm._Ligacao.EntidadeA, new Point(0, 0), TipoEntidade.Icone, false);
+                        EntidadeVisual evB = new EntidadeVisual(lm._Ligacao.EntidadeB, new Point(0, 0), TipoEntidade.Icone, false);
 
                         evA.InserirEtiqueta();
                         evB.InserirEtiqueta();

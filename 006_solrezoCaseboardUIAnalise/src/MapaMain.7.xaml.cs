@@ -29,8 +29,7 @@ namespace _solrezo.Caseboard.UI.Analise
     /// Interaction logic for MapaMain.xaml
     /// </summary>
     public partial class MapaMain : 
-        Syncfusion.Windows.Shared.ChromelessWindow, 
-        System.Windows.Markup.IComponentConnector
+        Syncfusion.Windows.Shared.ChromelessWindow
     {
 
         /// <summary>
@@ -361,8 +360,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         return;
                     new PadroesTemporais(entidades, ligacoes).Show();
                     break;
-                case Ferramenta.Conjunto:
-                    if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjunto, true))
+                case Ferramenta.Conjuntos:
+                    if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Conjuntos, true))
                         return;
                     EnviarDadosParaConjuntos(entidades, ligacoes);
                     break;
@@ -377,14 +376,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     foreach (var ligacao in ligacoes)
                         ligacao.IdBanco = checkinRS._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
                     break;
-                case Ferramenta.SherlockRace:
+                case Ferramenta.BancoTemporario:
                     if (!App.VerificaSeUsuarioEstaLogado())
                         return;
-                    Checkin checkinSherlock = new Checkin(entidades, ligacoes, Ferramenta.SherlockRace, null, true);
+                    Checkin checkinSherlock = new Checkin(entidades, ligacoes, Ferramenta.BancoTemporario, null, true);
                     checkinSherlock.Owner = this;
                     checkinSherlock.Show();
                     break;
-                case Ferramenta.Clara:
+                case Ferramenta.Colab:
                     if (!App.VerificaSeUsuarioEstaLogado())
                         return;
                     CheckinColab colab = new CheckinColab(entidades, ligacoes);

@@ -507,7 +507,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     var pin = new GMapMarker(new GMap.NET.PointLatLng(Latitude, Longitude));
                     // The pin only carries the entity in its Tag; its Shape is not set here.
-                    EntidadeVisual ev = new EntidadeVisual(entidade, new Point(0, 0), TipoEntidade.Entidade);
+                    EntidadeVisual ev = new EntidadeVisual(entidade, new Point(0, 0), TipoEntidade.Icone);
                     pin.Tag = ev;
                     pins.Add(pin);
                 }

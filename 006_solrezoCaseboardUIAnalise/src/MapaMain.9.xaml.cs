@@ -52,8 +52,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     double.TryParse(strLatitude, out latitude);
                     double.TryParse(strLongitude, out longitude);
                     GMapMarker marker = new GMapMarker(new PointLatLng(latitude, longitude));
-                    EntidadeVisual entidadeVisualA = new EntidadeVisual(ligacao.EntidadeA, new Point(0, 0), TipoEntidade.PersonalidadeFisica, false);
-                    EntidadeVisual entidadeVisualB = new EntidadeVisual(ligacao.EntidadeB, new Point(0, 0), TipoEntidade.PersonalidadeFisica, false);
+                    EntidadeVisual entidadeVisualA = new EntidadeVisual(ligacao.EntidadeA, new Point(0, 0), TipoEntidade.Icone, false);
+                    EntidadeVisual entidadeVisualB = new EntidadeVisual(ligacao.EntidadeB, new Point(0, 0), TipoEntidade.Icone, false);
                     LigacaoVisual ligacaoVisual = new LigacaoVisual(ligacao, entidadeVisualA, entidadeVisualB, false);
                     marker.Tag = ligacaoVisual;
                     marcadores.Add(marker);

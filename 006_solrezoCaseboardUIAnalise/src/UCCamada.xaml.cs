@@ -499,7 +499,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Aguardar))
+                using (new WaitCursor(TipoCursor.Mapa))
                 {
                     TreeViewItem tvi = new TreeViewItem();
                     if (sender is MenuItem)
@@ -630,7 +630,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Aguardar))
+                using (new WaitCursor(TipoCursor.Mapa))
                 {
                     MenuItem item = (MenuItem)sender;
                     UCCamada ucGrdMAin = (UCCamada)item.Tag;
@@ -728,7 +728,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Aguardar))
+                using (new WaitCursor(TipoCursor.Mapa))
                 {
                     string icone = "";
                     if (camada.TipoCamada == Lang.Label("Marcador"))
@@ -932,7 +932,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <param name="e"></param>
         private void MapaCalor_Click(object sender, RoutedEventArgs e)
         {
-            using (new WaitCursor(TipoCursor.Aguardar))
+            using (new WaitCursor(TipoCursor.Mapa))
             {
                 MenuItem item = (MenuItem)sender;
                 UCCamada ucGrdMAin = (UCCamada)item.Tag;
@@ -998,7 +998,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (var marker in camada.Marcadores)
             {
                 // The wait cursor is set once per marker, around each Add.
-                using (new WaitCursor(TipoCursor.Aguardar))
+                using (new WaitCursor(TipoCursor.Mapa))
                 {
                     MainWindow.mapView.Markers.Add(marker);
                 }

@@ -384,8 +384,8 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (entidadeVisual is not null)
             {
-                // The entity icon is shown in its LineDuoTone style, drawn in white.
-                string iconeMonocromatico = IconeHelper.GetIconeDeOutroEstilo(entidadeVisual.Entidade.Icone, EstiloIcone.LineDuoTone);
+                // The entity icon is shown in its line (Outline) style, drawn in white.
+                string iconeMonocromatico = IconeHelper.GetIconeDeOutroEstilo(entidadeVisual.Entidade.Icone, EstiloIcone.Outline);
                 string storkeColor = "#FFFFFF";
                 pinImageIn.Source = IconeHelper.GetIcone(iconeMonocromatico, ImagemHelper.GetBrushFromHex(storkeColor));
             }
