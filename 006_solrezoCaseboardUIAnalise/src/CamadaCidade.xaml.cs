@@ -22,7 +22,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// combo has items when the constructor sets its text. A failed download throws out of the
         /// constructor, because CarregarEstados has no catch.
         /// </summary>
-        public CamadaCidade(Camada camada, List<Camada> camadas)
+        public CamadaCidade(Camada camada = null, List<Camada> camadas = null)
         {
             InitializeComponent();
             CarregarEstados();

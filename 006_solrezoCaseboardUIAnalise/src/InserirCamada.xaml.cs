@@ -24,7 +24,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// A null layer means a new layer is being created; a non-null one is edited in place. A
         /// null list skips the duplicate-name check.
         /// </summary>
-        public InserirCamada(Camada camada, List<Camada> camadas)
+        public InserirCamada(Camada camada = null, List<Camada> camadas = null)
         {
             InitializeComponent();
             if (camadas != null) // se camadas for null estamos em uma camada de ERBs e nao existe outra para comparar na hora de escrever o nome

@@ -28,7 +28,6 @@ using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Languages;
-using _solrezo.Caseboard.Utils;
 using _solrezo.Caseboard.SEC;
 using TreeView = System.Windows.Controls.TreeView;
 using MessageBox = System.Windows.MessageBox;

@@ -1,11 +1,9 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Analise;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using DlibDotNet;
 using GMap.NET.WindowsPresentation;
-using Syncfusion.SfSpreadsheet;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools;
 using Syncfusion.Windows.Tools.Controls;
@@ -653,7 +651,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaWebServices, true)) return;
 
                 tviCamadaImportacao = null;
-                (new PesquisaWebServices.PesquisaWebServicesMain()).ShowDialog();
+                (new PesquisaWebServicesMain()).ShowDialog();
             }
             catch (Exception ex)
             {
@@ -668,7 +666,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.EnriquecimentoDeDados, true)) return;
 
                 tviCamadaImportacao = null;
-                (new EnriquecimentoDeDados.EnriquecimentoDeDados(this)).ShowDialog();
+                (new EnriquecimentoDeDados(this)).ShowDialog();
             }
             catch (Exception ex)
             {

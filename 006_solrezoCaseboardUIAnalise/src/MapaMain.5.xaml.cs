@@ -571,8 +571,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (Entidade erb in erbs)
             {
-                var latitude = erb.GetValorAtributo(parameters);
-                var longitude = erb.GetValorAtributo(parametersLongitude);
+                var latitude = EntidadeHelper.GetValorAtributo(erb, parameters);
+                var longitude = EntidadeHelper.GetValorAtributo(erb, parametersLongitude);
 
                 // Both values must exist for a tower to be counted. Entities missing either one
                 // are dropped without being counted.
@@ -601,7 +601,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Convert.ToInt32 of null returns 0, which then fails the non-zero check
                         // below. Text that is not an integer, such as "45.5", throws a
                         // FormatException instead.
-                        novaErb.Azimute = Convert.ToInt32(erb.GetValorAtributo(parametersSemMascara)?.ToString());
+                        novaErb.Azimute = Convert.ToInt32(EntidadeHelper.GetValorAtributo(erb, parametersSemMascara)?.ToString());
                     }
                         
 
@@ -609,7 +609,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (raio != null)
                     {
                         parametersSemMascara.AtributoModelo = raio;
-                        novaErb.Raio = Convert.ToInt32(erb.GetValorAtributo(parametersSemMascara)?.ToString());
+                        novaErb.Raio = Convert.ToInt32(EntidadeHelper.GetValorAtributo(erb, parametersSemMascara)?.ToString());
                     }
 
                     // Zero is used as "missing" for all four fields, so an azimuth of exactly 0

@@ -318,7 +318,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
         }
-        public void CriarPoligonoCidade(string IdCidade, Camada camada, List<List<GMap.NET.PointLatLng>> pontosCidade)
+        public void CriarPoligonoCidade(string IdCidade, Camada camada, List<List<GMap.NET.PointLatLng>> pontosCidade = null)
         {
             // Outlines are replaced on each call: old polygons leave the map here, but they are
             // still kept in the list, so it grows with every call.

@@ -86,7 +86,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (openFileDialog.ShowDialog().Value)
                     {
                         pathSelecionadoArquivoESalvar = openFileDialog.FileName;
-                        using (new WaitCursor())
+                        using (new WaitCursor(TipoCursor.Mapa))
                         {
                             MontarAmbienteMapa(pathSelecionadoArquivoESalvar);
                         }
@@ -186,7 +186,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void AbrirDoBanco()
         {
-            using (new WaitCursor())
+            using (new WaitCursor(TipoCursor.Mapa))
             {
                 string json = Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoMapa.ArquivoBinario), "<MAP_FILE_KEY>");
                 JObject jsonParsed = JObject.Parse(json);

@@ -26,7 +26,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public LigacaoVisual LigacaoVisual { get; set; }
         public Point mousePosition { get; set; }
 
-        public UCPin(MapaMain window, GMapMarker marker, EntidadeVisual entidadeVisual, LigacaoVisual ligacaoVisual, bool import = false)
+        public UCPin(MapaMain window, GMapMarker marker, EntidadeVisual entidadeVisual, LigacaoVisual ligacaoVisual = null, bool import = false)
         {
             InitializeComponent();
 

@@ -138,8 +138,8 @@ namespace GMap.NET.WindowsPresentation
         public object Tag { get; set; }
         public int ZIndex { get; set; }
         public Point Offset { get; set; }
-        public long LocalPositionX { get; set; }
-        public long LocalPositionY { get; set; }
+        public int LocalPositionX { get; set; }
+        public int LocalPositionY { get; set; }
         public GMapControl Map { get; internal set; }
 
         public UIElement Shape
@@ -284,8 +284,8 @@ namespace GMap.NET.WindowsPresentation
         private void PlaceMarker(GMapMarker m)
         {
             var p = FromLatLngToLocal(m.Position);
-            m.LocalPositionX = p.X + (long)m.Offset.X;
-            m.LocalPositionY = p.Y + (long)m.Offset.Y;
+            m.LocalPositionX = (int)(p.X + (long)m.Offset.X);
+            m.LocalPositionY = (int)(p.Y + (long)m.Offset.Y);
             if (m.Shape == null) return;
             Canvas.SetLeft(m.Shape, m.LocalPositionX);
             Canvas.SetTop(m.Shape, m.LocalPositionY);
