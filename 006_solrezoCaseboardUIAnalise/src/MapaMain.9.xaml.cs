@@ -52,8 +52,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     double.TryParse(strLatitude, out latitude);
                     double.TryParse(strLongitude, out longitude);
                     GMapMarker marker = new GMapMarker(new PointLatLng(latitude, longitude));
-                    EntidadeVisual entidadeVisualA = new EntidadeVisual(ligacao.EntidadeA, new Point(0, 0), TipoEntidade.PersonalidadeFisica, false);
-                    EntidadeVisual entidadeVisualB = new EntidadeVisual(ligacao.EntidadeB, new Point(0, 0), TipoEntidade.PersonalidadeFisica, false);
+                    EntidadeVisual entidadeVisualA = new EntidadeVisual(ligacao.EntidadeA, new Point(0, 0), TipoEntidade.Icone, false);
+                    EntidadeVisual entidadeVisualB = new EntidadeVisual(ligacao.EntidadeB, new Point(0, 0), TipoEntidade.Icone, false);
                     LigacaoVisual ligacaoVisual = new LigacaoVisual(ligacao, entidadeVisualA, entidadeVisualB, false);
                     marker.Tag = ligacaoVisual;
                     marcadores.Add(marker);
@@ -86,7 +86,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (openFileDialog.ShowDialog().Value)
                     {
                         pathSelecionadoArquivoESalvar = openFileDialog.FileName;
-                        using (new WaitCursor())
+                        using (new WaitCursor(TipoCursor.Mapa))
                         {
                             MontarAmbienteMapa(pathSelecionadoArquivoESalvar);
                         }
@@ -186,7 +186,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void AbrirDoBanco()
         {
-            using (new WaitCursor())
+            using (new WaitCursor(TipoCursor.Mapa))
             {
                 string json = Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoMapa.ArquivoBinario), "<MAP_FILE_KEY>");
                 JObject jsonParsed = JObject.Parse(json);
