@@ -43,8 +43,8 @@ namespace _solrezo.Caseboard.UI.Analise
             string query = "";
             LigacaoVisual ligacaoComContagem = Board.GetLigacoesVisuais().FirstOrDefault(ligVis => ((Objeto)ligVis.Ligacao).Guid == condicaoDeContagem.ObjetoGuid);
 
-            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.GuidEntVis_A);
-            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.GuidEntVis_B);
+            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.Ligacao.EntidadeA.Guid);
+            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.Ligacao.EntidadeB.Guid);
 
             string guidLigacao = ((Objeto)ligacaoComContagem.Ligacao).Guid;
             string guidEntidadeA = ((Objeto)entidadeA.Entidade).Guid;
@@ -93,7 +93,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             bool primeiraVez = true;
 
-            foreach(BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.GuidEntidadeLigacao == guidEntidadeA).FirstOrDefault().ConnectionKeys)
+            foreach(BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.entidadeLigadaID == guidEntidadeA).FirstOrDefault().ConnectionKeys)
             {
                 if (primeiraVez)
                 {
@@ -119,7 +119,7 @@ namespace _solrezo.Caseboard.UI.Analise
             query += "INNER JOIN " + tabelaEntidadeB + " " + qualificadorAbre + guidEntidadeB + qualificadorFecha + " ON (";
 
             primeiraVez = true;
-            foreach(BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.GuidEntidadeLigacao == guidEntidadeB).FirstOrDefault().ConnectionKeys)
+            foreach(BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.entidadeLigadaID == guidEntidadeB).FirstOrDefault().ConnectionKeys)
             {
                 if (primeiraVez)
                 {
@@ -250,8 +250,8 @@ namespace _solrezo.Caseboard.UI.Analise
             string query = "";
             LigacaoVisual ligacaoComSoma = Board.GetLigacoesVisuais().FirstOrDefault(ligVis => ((Objeto)ligVis.Ligacao).Guid == condicoesDeSoma.First().ObjetoGuid);
 
-            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.GuidEntVis_A).First();
-            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.GuidEntVis_B).First();
+            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.Ligacao.EntidadeA.Guid).First();
+            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.Ligacao.EntidadeB.Guid).First();
 
             string guidLigacao = ((Objeto)ligacaoComSoma.Ligacao).Guid;
             string guidEntidadeA = ((Objeto)entidadeA.Entidade).Guid;
@@ -315,7 +315,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             bool primeiraVez = true;
 
-            foreach (BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.GuidEntidadeLigacao == guidEntidadeA).FirstOrDefault().ConnectionKeys)
+            foreach (BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.entidadeLigadaID == guidEntidadeA).FirstOrDefault().ConnectionKeys)
             {
                 if (primeiraVez)
                 {
@@ -341,7 +341,7 @@ namespace _solrezo.Caseboard.UI.Analise
             query += "INNER JOIN " + tabelaEntidadeB + " " + qualificadorAbre + guidEntidadeB + qualificadorFecha + " ON (";
 
             primeiraVez = true;
-            foreach (BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.GuidEntidadeLigacao == guidEntidadeB).FirstOrDefault().ConnectionKeys)
+            foreach (BindProxyConnectionKeys chave in proxyLigacao.BindConnectionKeys.Where(binConnectionKeys => binConnectionKeys.entidadeLigadaID == guidEntidadeB).FirstOrDefault().ConnectionKeys)
             {
                 if (primeiraVez)
                 {
@@ -438,7 +438,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (PesquisaVisualCondicao condicao in condicoesDeSoma)
             {
                 string nomeCampo = RecuperarNomeCampo(condicao);
-                string nomeCampoProxy = proxyLigacao.BindAtributos.Where(binAtr => binAtr.NomeAtributo == nomeCampo).FirstOrDefault().CampoProxy.NomeCampoProxy;
+                string nomeCampoProxy = proxyLigacao.BindAtributos.Where(binAtr => binAtr.NomeAtributoCaseboard == nomeCampo).FirstOrDefault().CampoProxy.NomeCampoProxy;
 
                 if (condicoesDeSoma.First() == condicao)
                 {
@@ -458,7 +458,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
                 {
-                    case OperadorPesquisa.DIFERENTE:
+                    case OperadorPesquisa.DiferenteDe:
                         if (bancoAccess)
                         {
                             query += "<> " + FormatarValorNumerico(condicao.Valor1);
@@ -468,7 +468,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "<> " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.ENTRE:
+                    case OperadorPesquisa.Entre:
                         if (bancoAccess)
                         {
                             query += "BETWEEN " + FormatarValorNumerico(condicao.Valor1) + " AND " + FormatarValorNumerico(condicao.Valor2);
@@ -478,7 +478,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "BETWEEN " + FormatarValorTexto(condicao.Valor1) + " AND " + FormatarValorTexto(condicao.Valor2);
                         }
                         break;
-                    case OperadorPesquisa.IGUAL:
+                    case OperadorPesquisa.IgualA:
                         if (bancoAccess)
                         {
                             query += "= " + FormatarValorNumerico(condicao.Valor1);
@@ -488,7 +488,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "= " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.MAIOR:
+                    case OperadorPesquisa.MaiorQue:
                         if (bancoAccess)
                         {
                             query += "> " + FormatarValorNumerico(condicao.Valor1);
@@ -498,7 +498,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "> " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.MENOR:
+                    case OperadorPesquisa.MenorQue:
                         if (bancoAccess)
                         {
                             query += "< " + FormatarValorNumerico(condicao.Valor1);
@@ -508,7 +508,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += "< " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.MAIOR_IGUAL:
+                    case OperadorPesquisa.MaiorOuIgualA:
                         if (bancoAccess)
                         {
                             query += ">= " + FormatarValorNumerico(condicao.Valor1);
@@ -518,7 +518,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             query += ">= " + FormatarValorTexto(condicao.Valor1);
                         }
                         break;
-                    case OperadorPesquisa.MENOR_IGUAL:
+                    case OperadorPesquisa.MenorOuIgualA:
                         if (bancoAccess)
                         {
                             query += "<= " + FormatarValorNumerico(condicao.Valor1);
