@@ -586,7 +586,7 @@ namespace _solrezo.Caseboard.Entities
         /// An entity with the same discriminator hash as one already in the list is merged into it
         /// instead of being added; the returned entity is the one now held by the list.
         /// </summary>
-        public static Entidade AdicionarEntidadeNaLista(this List<Entidade> listaEntidades, Entidade entidadeNova, string origemDados)
+        public static Entidade AdicionarEntidadeNaLista(this List<Entidade> listaEntidades, Entidade entidadeNova, string origemDados = "")
         {
             Entidade entidadeNaListaJaMesclada = listaEntidades.FirstOrDefault(ent => ent.HashDiscriminadores == entidadeNova.HashDiscriminadores);
             if (entidadeNaListaJaMesclada == null)
@@ -646,7 +646,7 @@ namespace _solrezo.Caseboard.Entities
         /// Dictionary form of the merge, keyed by IdBanco; two new entities with different hashes
         /// but the same IdBanco make Add throw.
         /// </summary>
-        public static Entidade AdicionarEntidadeNaLista(this Dictionary<int, Entidade> listaEntidades, Entidade entidadeNova, string origemDados)
+        public static Entidade AdicionarEntidadeNaLista(this Dictionary<int, Entidade> listaEntidades, Entidade entidadeNova, string origemDados = "")
         {
             Entidade entidadeNaListaJaMesclada = listaEntidades.Values.FirstOrDefault(ent => ent.HashDiscriminadores == entidadeNova.HashDiscriminadores);
             if (entidadeNaListaJaMesclada == null)

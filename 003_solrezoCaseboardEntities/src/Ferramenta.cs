@@ -51,6 +51,8 @@ namespace _solrezo.Caseboard.Entities
         Relatorio,
         Logar,
         Logout,
-        ToolsContainer
+        ToolsContainer,
+        AdicionarNovosObjetos,
+        SoltarTabela
     }
 }

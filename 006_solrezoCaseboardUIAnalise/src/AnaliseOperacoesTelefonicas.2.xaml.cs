@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Analise;
 using Convert = System.Convert;
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -520,12 +519,12 @@ namespace _solrezo.Caseboard.UI.Analise
       // run.
       switch (ferramenta)
       {
-        case Ferramenta.AnaliseDeVinculo:
+        case Ferramenta.AnaliseDeVinculos:
           var window1 = new AnaliseDeVinculos(entidades, ligacoes);
           window1.Show();
           break;
 
-        case Ferramenta.CheckListag:
+        case Ferramenta.Conjuntos:
           List<Entidade> entidadesSemIdBanco;
           List<Ligacao> ligacoesSemIdBanco;
 
@@ -559,7 +558,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
               // The check-in is opened as if for link analysis and receives only the objects still
               // missing an id.
-              var checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco, Ferramenta.AnaliseDeVinculo, null, false)
+              var checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco, Ferramenta.AnaliseDeVinculos, null, false)
               {
                 Owner = this
               };
@@ -601,17 +600,17 @@ namespace _solrezo.Caseboard.UI.Analise
           adicionarDados.ShowDialog();
           break;
 
-        case Ferramenta.LocalizacaoPorPings:
+        case Ferramenta.Mapa:
           var window2 = new MapaMain(null, entidades, ligacoes);
           window2.Show();
           break;
 
-        case Ferramenta.GraficoTemporal:
+        case Ferramenta.Grafico:
           var window3 = new GraficoMain(entidades, ligacoes);
           window3.Show();
           break;
 
-        case Ferramenta.PadroesTemporaisPorDia:
+        case Ferramenta.PadroesTemporais:
           var window4 = new PadroesTemporais(entidades, ligacoes);
           window4.Show();
           break;

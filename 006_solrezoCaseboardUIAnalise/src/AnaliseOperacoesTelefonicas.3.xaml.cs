@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Controls;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using GMap.NET;
@@ -37,7 +36,7 @@ namespace _solrezo.Caseboard.UI.Analise
               
                 // Each send command passes the operation to one analysis tool, picked by the
                 // Ferramenta value. Errors are shown to the user instead of being propagated.
-                FiltrarOperacaoTelefonica(Ferramenta.DadosAnaliticos);
+                FiltrarOperacaoTelefonica(Ferramenta.AnaliseDeVinculos);
 
             }
             catch (Exception ex)
@@ -50,7 +49,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-            FiltrarOperacaoTelefonica(Ferramenta.GrafoDeRelacionamento);
+            FiltrarOperacaoTelefonica(Ferramenta.Grafico);
             }
             catch (Exception ex)
             {                
@@ -62,7 +61,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                FiltrarOperacaoTelefonica(Ferramenta.Rotas);
+                FiltrarOperacaoTelefonica(Ferramenta.Mapa);
             }
             catch (Exception ex)
             {                

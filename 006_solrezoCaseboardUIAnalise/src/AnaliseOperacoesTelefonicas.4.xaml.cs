@@ -59,7 +59,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Image, text and financial values are not printed in full. Any non-empty value is
                 // replaced by the localized "Preenchido" label.
-                if (item.Tipo == TipoDeDado.Imagem || item.Tipo == TipoDeDado.Texto || item.Tipo == TipoDeDado.ValorFinanceiro)
+                if (item.Tipo == TipoDeDado.FotoIdentificacao || item.Tipo == TipoDeDado.Texto || item.Tipo == TipoDeDado.Valor)
                 {
                     if (!string.IsNullOrEmpty(valor))
                     {

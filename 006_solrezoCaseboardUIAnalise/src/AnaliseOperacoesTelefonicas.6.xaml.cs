@@ -106,7 +106,7 @@ public partial class AnaliseOperacoesTelefonicas : ChromelessWindow
         // the caller until drawing finishes.
         Application.Current.Dispatcher.Invoke(() =>
         {
-            using (WaitCursor executar = new(TipoCursor.Aguarde))
+            using (WaitCursor executar = new(TipoCursor.Caseboard))
             {
                 // Groups by IdBanco so a tower linked to several phones is drawn once. The counter
                 // in the name only advances for towers that have both coordinates.
@@ -336,10 +336,10 @@ public partial class AnaliseOperacoesTelefonicas : ChromelessWindow
 
         // Targets and involved people are both searched for individuals. Towers and handsets are
         // searched against targets only.
-        entidadesRelacionadas.AddRange(RetornaEntidadesDoObjetoSelecionadoParaAlvos(ligacoesEntidadeSelecionada: ligacoesEntidade, idEntidadesRelacionadas: idsEntidadesRelacionadas, idEntidadesAlvoAtual: idAlvos, ligacoesExistentes, OperacoesTelefonicasHelper.ModeloPessoaFisica.Nome));
-        entidadesRelacionadas.AddRange(RetornaEntidadesDoObjetoSelecionadoParaAlvos(ligacoesEntidadeSelecionada: ligacoesEntidade, idEntidadesRelacionadas: idsEntidadesRelacionadas, idEntidadesAlvoAtual: idEnvolvidos, ligacoesExistentes, OperacoesTelefonicasHelper.ModeloPessoaFisica.Nome));
-        entidadesRelacionadas.AddRange(RetornaEntidadesDoObjetoSelecionadoParaAlvos(ligacoesEntidadeSelecionada: ligacoesEntidade, idEntidadesRelacionadas: idsEntidadesRelacionadas, idEntidadesAlvoAtual: idAlvos, ligacoesERB, OperacoesTelefonicasHelper.ModeloERB.Nome));
-        entidadesRelacionadas.AddRange(RetornaEntidadesDoObjetoSelecionadoParaAlvos(ligacoesEntidadeSelecionada: ligacoesEntidade, idEntidadesRelacionadas: idsEntidadesRelacionadas, idEntidadesAlvoAtual: idAlvos, ligacoesIMEI, OperacoesTelefonicasHelper.ModeloIMEI.Nome));
+        entidadesRelacionadas.AddRange(RetornaEntidadesDoObjetoSelecionadoParaAlvos(ligacoesChamada: ligacoesEntidade, idsTelefone: idsEntidadesRelacionadas, idsAlvos: idAlvos, ligacoesExistentes, OperacoesTelefonicasHelper.ModeloPessoaFisica.Nome));
+        entidadesRelacionadas.AddRange(RetornaEntidadesDoObjetoSelecionadoParaAlvos(ligacoesChamada: ligacoesEntidade, idsTelefone: idsEntidadesRelacionadas, idsAlvos: idEnvolvidos, ligacoesExistentes, OperacoesTelefonicasHelper.ModeloPessoaFisica.Nome));
+        entidadesRelacionadas.AddRange(RetornaEntidadesDoObjetoSelecionadoParaAlvos(ligacoesChamada: ligacoesEntidade, idsTelefone: idsEntidadesRelacionadas, idsAlvos: idAlvos, ligacoesERB, OperacoesTelefonicasHelper.ModeloERB.Nome));
+        entidadesRelacionadas.AddRange(RetornaEntidadesDoObjetoSelecionadoParaAlvos(ligacoesChamada: ligacoesEntidade, idsTelefone: idsEntidadesRelacionadas, idsAlvos: idAlvos, ligacoesIMEI, OperacoesTelefonicasHelper.ModeloIMEI.Nome));
 
         Application.Current.Dispatcher.Invoke(() =>
         {

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Controls;
 using _solrezo.Languages;
 using Microsoft.CSharp.RuntimeBinder;
 using Syncfusion.Windows.Shared;

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Utils;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
 using System;

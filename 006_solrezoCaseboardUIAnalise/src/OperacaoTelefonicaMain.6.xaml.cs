@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.DAL;
-using Caseboard;
 using _solrezo.UTILS;
 using Syncfusion.Windows.Shared;
 using _solrezo.Languages;
@@ -56,7 +55,7 @@ namespace _solrezo.Caseboard.UI.Analise
 					tviEnvolvidoOuAlvo.Tag = entidadeModificada;
 				}
 
-				tviEnvolvidoOuAlvo.Header = new UserControls.UCTreeViewItemEntidadeLigacao(entidadeModificada, true);
+				tviEnvolvidoOuAlvo.Header = new UCTreeViewItemEntidadeLigacao(entidadeModificada, true);
 
 				// The imported collections are set up before they are read or changed below.
 				OperacaoSelecionada.InicializarDadosImportados();
@@ -130,7 +129,7 @@ namespace _solrezo.Caseboard.UI.Analise
 					// plain Entidade.
 					ItemAlvoEnvolvido itemAlvo = tviSelecionado.Tag != null ? tviSelecionado.Tag as ItemAlvoEnvolvido : new ItemAlvoEnvolvido() { Entidade = alvo };
 
-					UserControls.UCTreeViewItemEntidadeLigacao UCTVI = new UserControls.UCTreeViewItemEntidadeLigacao(alvo, true);
+					UCTreeViewItemEntidadeLigacao UCTVI = new UCTreeViewItemEntidadeLigacao(alvo, true);
 					TreeViewItem novoTVItem = new TreeViewItem() { Header = UCTVI, Tag = tviSelecionado.Tag != null ? (object)alvo : (object)itemAlvo };
 
 					if (tviSelecionado.Tag == null)
@@ -194,7 +193,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 					ItemAlvoEnvolvido itemEnvolvido = tviSelecionado.Tag != null ? tviSelecionado.Tag as ItemAlvoEnvolvido : new ItemAlvoEnvolvido() { Entidade = envolvido };
 
-					UserControls.UCTreeViewItemEntidadeLigacao UCTVI = new UserControls.UCTreeViewItemEntidadeLigacao(envolvido, true);
+					UCTreeViewItemEntidadeLigacao UCTVI = new UCTreeViewItemEntidadeLigacao(envolvido, true);
 					TreeViewItem novoTVItem = new TreeViewItem() { Header = UCTVI, Tag = tviSelecionado.Tag != null ? (object)envolvido : (object)itemEnvolvido };
 
 					if (tviSelecionado.Tag == null)
@@ -285,7 +284,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				Entidade entidade = novoFormEntidade.Entidade;
 
 				ItemAlvoEnvolvido novoItemAlvo = new ItemAlvoEnvolvido() { Entidade = entidade, EntidadesRelacionadas = novoFormEntidade.EntidadesRelacionadas };
-				UserControls.UCTreeViewItemEntidadeLigacao UCTVI = new UserControls.UCTreeViewItemEntidadeLigacao(entidade, true);
+				UCTreeViewItemEntidadeLigacao UCTVI = new UCTreeViewItemEntidadeLigacao(entidade, true);
 				TreeViewItem novoTVItem = new TreeViewItem() { Header = UCTVI, Tag = novoItemAlvo };
 
 				// New nodes get the same right-click handler as existing involved-person nodes, so
@@ -295,7 +294,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				// A header of this type marks an entity node, so the new entity becomes its child.
 				// Any other header marks a category node.
-				if (tviSelecionado.Header is UserControls.UCTreeViewItemEntidadeLigacao)
+				if (tviSelecionado.Header is UCTreeViewItemEntidadeLigacao)
 				{
 					ItemAlvoEnvolvido itemEnvolvido = tviSelecionado.Tag as ItemAlvoEnvolvido;
 					Entidade entidadePai = itemEnvolvido.Entidade;

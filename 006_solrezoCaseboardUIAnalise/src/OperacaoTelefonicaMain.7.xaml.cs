@@ -541,7 +541,7 @@ public partial class OperacaoTelefonicaMain : ChromelessWindow
             Entidade entidadeConsulta = EntidadeBO.RecuperarEntidadePeloID(entidade.EntidadeModelo, entidade.IdBanco, App.UsuarioLogado, App.ConfiguracaoCaseboard.Conexao);
 
             //Atualiza os dados da entidade
-            EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.Update, entidade, entidadeConsulta, App.UsuarioLogado, Ferramenta.OperacoesTelefonicas, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+            EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.checkinAtualizar, entidade, entidadeConsulta, App.UsuarioLogado, Ferramenta.OperacoesTelefonicas, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
             // The button resets inside the loop repeat once per child but have the same effect as
             // running them once.

@@ -13,12 +13,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Timers;
 using System.Xml.Serialization;
-using Syncfusion.Pdf.Exporting;
-using _solrezo.Caseboard.BLL.Import3.Geometry;
-using Screen = _solrezo.Caseboard.BLL.Import3.Geometry.Screen;
-using Point = _solrezo.Caseboard.BLL.Import3.Geometry.Point;
 using Rectangle = System.Drawing.Rectangle;
-using Syncfusion.Windows.Data;
 using System.Windows.Media;
 using _solrezo.Caseboard.SEC;
 using System.Net.NetworkInformation;
@@ -27,7 +22,6 @@ using Newtonsoft.Json.Serialization;
 using System.Collections.Concurrent;
 using System.Media;
 using Syncfusion.UI.Xaml.TreeGrid;
-using _solrezo.Caseboard.BLL.Import3;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -279,7 +273,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Each entity is written to the database before being added to the in-memory list.
                 // The database write happens even if the list step is skipped.
-                OperacaoTelefonicaBO.InserirEntidadesImportadas(OperacaoSelecionada.ID, nEnt.IdBanco, App.DBHelpers[TipoConexao.DevartMySql]);
+                OperacaoTelefonicaBO.InserirEntidadesImportadas(OperacaoSelecionada.ID, nEnt.IdBanco, App.DBHelpers[TipoConexao.Analise]);
                 if (OperacaoSelecionada != null)
                 {
                     if (OperacaoSelecionada.EntidadesImportadas == null)
@@ -294,7 +288,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Records are written to the database one at a time. Unlike entities, they are
                 // appended to the existing LigacoesImportadas list rather than replacing it.
-                OperacaoTelefonicaBO.InserirLigacoesImportadas(OperacaoSelecionada.ID, nLig.IdBanco, App.DBHelpers[TipoConexao.DevartMySql]);
+                OperacaoTelefonicaBO.InserirLigacoesImportadas(OperacaoSelecionada.ID, nLig.IdBanco, App.DBHelpers[TipoConexao.Analise]);
                 if (OperacaoSelecionada != null)
                 {
                     if (OperacaoSelecionada.LigacoesImportadas == null)
@@ -304,9 +298,9 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             // The shared connection used by the inserts is closed once all of them are done,
             // unless it is already closed.
-            if (App.DBHelpers[TipoConexao.DevartMySql].ConexaoStatus != DBConnectionStatus.ConnectionClosed)
+            if (App.DBHelpers[TipoConexao.Analise].ConexaoStatus != System.Data.ConnectionState.Closed)
             {
-                App.DBHelpers[TipoConexao.DevartMySql].ConexaoFechar();
+                App.DBHelpers[TipoConexao.Analise].ConexaoFechar();
             }
             if (OperacaoSelecionada != null)
             {

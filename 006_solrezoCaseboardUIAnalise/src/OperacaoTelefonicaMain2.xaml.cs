@@ -68,8 +68,8 @@ public partial class OperacaoTelefonicaMain : ChromelessWindow
             valorDoAtributo = AtributoHelper.GetValorAtributo(camposDoObjeto, attParam)?.ToString();
 
             // Exemplo de adição de um texto especial
-            if (atributoModelo.Tipo == TipoDeDado.Audio || atributoModelo.Tipo == TipoDeDado.Video ||
-                atributoModelo.Tipo == TipoDeDado.Documento)
+            if (atributoModelo.Tipo == TipoDeDado.Binario || atributoModelo.Tipo == TipoDeDado.FotoIdentificacao ||
+                atributoModelo.Tipo == TipoDeDado.Arquivo)
             {
                 // For audio, video and document attributes, the raw stored value is replaced by
                 // the "Preenchido" label. An empty value stays empty, so it follows the

@@ -98,7 +98,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public PadroesTemporais()
         {
-            using (new WaitCursor(TipoCursor.AppStarting))
+            using (new WaitCursor(TipoCursor.Caseboard))
             {
                 InitializeComponent();
                 CarregarEventosRoteados();
@@ -117,7 +117,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public PadroesTemporais(List<Entidade> entidadesSelecionadas, List<Ligacao> ligacoesSelecionadas)
         {
-            using (new WaitCursor(TipoCursor.AppStarting))
+            using (new WaitCursor(TipoCursor.Caseboard))
             {
                 InitializeComponent();
                 CarregarEventosRoteados();
@@ -136,7 +136,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public PadroesTemporais(List<Entidade> entidadesSelecionadas, List<Ligacao> ligacoesSelecionadas, AnaliseDeVinculos _analiseDeVinculos)
         {
-            using (new WaitCursor(TipoCursor.AppStarting))
+            using (new WaitCursor(TipoCursor.Caseboard))
             {
                 InitializeComponent();
                 analiseDeVinculos = _analiseDeVinculos;
@@ -393,7 +393,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (ValidarSelecionados())
                 {
-                    EnviarParaSaidaDeDados(Ferramenta.Graficos);
+                    EnviarParaSaidaDeDados(Ferramenta.Grafico);
                 }
             }
             catch (Exception exception)
@@ -409,7 +409,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (ValidarSelecionados())
                 {
-                    EnviarParaSaidaDeDados(Ferramenta.Checkin);
+                    EnviarParaSaidaDeDados(Ferramenta.BancoDeInteligencia);
                 }
             }
             catch (Exception exception)
@@ -424,7 +424,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (ValidarSelecionados())
                 {
-                    EnviarParaSaidaDeDados(Ferramenta.CheckinBancoTemporario);
+                    EnviarParaSaidaDeDados(Ferramenta.BancoTemporario);
                 }
             }
             catch (Exception exception)
@@ -477,7 +477,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if(!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Checkin, true)) return;
+                if(!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoDeInteligencia, true)) return;
                 Importador janelaImportador = new Importador(this);
                 janelaImportador.ShowDialog();
                 // Imported data replaces the current data only when both entities and links were
@@ -1143,7 +1143,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Clearing the selection happens before RemoverDestaque, so the previous highlight
                 // is undone before a new one is recorded.
-                analiseDeVinculos.Board.RetirarSelecaoTodos(appearance: true, selecionaveis: true);
+                analiseDeVinculos.Board.RetirarSelecaoTodos(true, true);
                 RemoverDestaque();
                 List<string> idsLigacoes = _ligacoesPadraoSelecionado.Select(lig => lig.Guid).ToList();
             
@@ -1152,9 +1152,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     idsLigacoes.Contains(lig.Ligacao.Guid)).ToList();
                 if (ligacoesVisuaisComEntidades.Any())
                 {
-                    analiseDeVinculos.Board.DesfazerRefazer.AddAcaoVisual(null, ligacoesVisuaisComEntidades, AtributoVisual.CorLinha);
-                    analiseDeVinculos.Board.DesfazerRefazer.AddAcaoVisual(null, ligacoesVisuaisComEntidades, AtributoVisual.CorPreenchimentoSetas);
-                    analiseDeVinculos.Board.DesfazerRefazer.AddAcaoVisual(null, ligacoesVisuaisComEntidades, AtributoVisual.CorContornoSetas);
+                    analiseDeVinculos.Board.DesfazerRefazer.AddAcaoVisual(null, ligacoesVisuaisComEntidades, AtributoVisual.CorLigacao);
+                    analiseDeVinculos.Board.DesfazerRefazer.AddAcaoVisual(null, ligacoesVisuaisComEntidades, AtributoVisual.CorFundoSetaLigacao);
+                    analiseDeVinculos.Board.DesfazerRefazer.AddAcaoVisual(null, ligacoesVisuaisComEntidades, AtributoVisual.CorContornoSetaLigacao);
                     foreach (var ligVisuais in ligacoesVisuaisComEntidades)
                     {
                         ligVisuais.Ligacao.Cor = Brushes.Red;
@@ -1332,7 +1332,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     PesquisaVisual novaJanelaPesquisaVisual = new PesquisaVisual(null, this);
                     novaJanelaPesquisaVisual.Show();
                     break;
-                case Ferramenta.Graficos:
+                case Ferramenta.Grafico:
                     GraficoMain novaJanelaGrafico = new GraficoMain(entidadesNoPadrao, _ligacoesPadraoSelecionado.Distinct().ToList());
                     novaJanelaGrafico.Show();
                     break;
@@ -1340,11 +1340,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     EnviarDadosParaConjuntos(entidadesNoPadrao, 
                         _ligacoesPadraoSelecionado.Distinct().ToList());
                     break;
-                case Ferramenta.Checkin:
+                case Ferramenta.BancoDeInteligencia:
                     if(!App.VerificaSeUsuarioEstaLogado()) return;
-                    // The Checkin tool is started with Ferramenta.CheckinColab as its mode
+                    // The Checkin tool is started with Ferramenta.Colab as its mode
                     // argument.
-                    Checkin chekin = new Checkin(entidadesNoPadrao, _ligacoesPadraoSelecionado.Distinct().ToList(), Ferramenta.CheckinColab, null);
+                    Checkin chekin = new Checkin(entidadesNoPadrao, _ligacoesPadraoSelecionado.Distinct().ToList(), Ferramenta.Colab, null);
                     chekin.Owner = this;
                     chekin.Show();
                     
@@ -1355,10 +1355,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
                     }
                     break;
-                case Ferramenta.CheckinBancoTemporario:
+                case Ferramenta.BancoTemporario:
                     if(!App.VerificaSeUsuarioEstaLogado()) return;
                     Checkin chekinColaboracao = new Checkin(entidadesNoPadrao, 
-                        _ligacoesPadraoSelecionado.Distinct().ToList(), Ferramenta.CheckinColab, null, true); 
+                        _ligacoesPadraoSelecionado.Distinct().ToList(), Ferramenta.Colab, null, true); 
                     chekinColaboracao.Show();
                     
                     //Atualizar o id novo caso seja um novo no principal
@@ -1410,7 +1410,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (janelaDeOpcoes.rbRealizarCheckin.IsChecked == true)
                 {
-                    Checkin checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco, Ferramenta.CheckinColab, null);
+                    Checkin checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco, Ferramenta.Colab, null);
                     checkin.Owner = this;
                     checkin.ShowDialog();
                     ligacoesSemIdBanco = checkin._ligacaoCheckin.Select(x => x.Ligacao).ToList();
@@ -1475,7 +1475,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // calls in the selection handler.
                     Random rand = new Random();
                     _entidades.ForEach(ent => Board.InserirEntidadeVisual(ent, new Point(rand.Next(15, 300), 
-                        rand.Next(15, 300)), false, TipoEntidade.Colapsada));
+                        rand.Next(15, 300)), false, TipoEntidade.Icone));
                 }
 
                 if (_ligacoesPadraoSelecionado != null)
@@ -1495,7 +1495,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // links once all links exist.
                 foreach (EntidadeVisual _ent in Board.GetEntidadesVisuais())
                 {
-                    _ent.TipoDeEntidade = TipoEntidade.Expandida;
+                    _ent.TipoDeEntidade = TipoEntidade.Icone;
                     _ent.IniciarVisual();
                     _ent.Desenhar();
                     foreach (LigacaoVisual ligVis in _ent.LigacoesVisuais)

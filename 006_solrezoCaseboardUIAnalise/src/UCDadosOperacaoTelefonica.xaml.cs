@@ -363,9 +363,9 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (checkin)
             {
                 // For these three options the form entity goes first and the database row second.
-                case OpcoesCheckin.Nao_Avisar:
-                case OpcoesCheckin.Subescrever:
-                case OpcoesCheckin.Fundir:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.checkinSubstituir:
+                case OpcoesCheckin.checkinMesclar:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacaoTelefones.Parametros.OpcaoCheckin, entidadeOrigem, entidadeBanco, App.UsuarioLogado, Ferramenta.ExploradorCaseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                     entidadeOrigem = entidadeBanco;
@@ -373,9 +373,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     break;
                 // For these three options the order is reversed: the database row goes first and
                 // the form entity second.
-                case OpcoesCheckin.Revisar:
-                case OpcoesCheckin.CaixaDeEntrada:
-                case OpcoesCheckin.Retroalimentar:
+                case OpcoesCheckin.bancoAtualizar:
+                case OpcoesCheckin.bancoSubstituir:
+                case OpcoesCheckin.bancoMesclar:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacaoTelefones.Parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem, App.UsuarioLogado, Ferramenta.ExploradorCaseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
                     break;
@@ -472,7 +472,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (CamposIniciais.Contains(atr.NomeNaInterface))
                 {
                     AtributoModelo atrModelo = ModeloHelper.GetAtributoModelo(entidadeOperacaoTelefonicaModelo, atr.NomeNoCaseboard);
-                    this.stkCamposTelefone.Children.Add(AtributoUIHelper.CriarCampoAtributo(atrModelo) as UIElement);
+                    this.stkCamposTelefone.Children.Add(AtributoUIHelper.CriarCampoAtributo(atrModelo, TipoObjeto.Entidade) as UIElement);
                 }
             }
         }
@@ -1418,7 +1418,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 if (gridCampo.Tag is Arquivo)
                                 {
                                     var doc = gridCampo.Tag as Arquivo;
-                                    doc.TipoObjeto = TipoObjeto.ARQUIVO;
+                                    doc.TipoObjeto = TipoObjeto.Documento;
                                     // File, face photo and fingerprint are all stored as
                                     // TipoObjeto.ARQUIVO serialized to JSON. Digital is serialized
                                     // without the true flag the other two pass.
@@ -1427,13 +1427,13 @@ namespace _solrezo.Caseboard.UI.Analise
                                 else if (gridCampo.Tag is FotoFace)
                                 {
                                     var foto = gridCampo.Tag as FotoFace;
-                                    foto.TipoObjeto = TipoObjeto.ARQUIVO;
+                                    foto.TipoObjeto = TipoObjeto.Documento;
                                     parametrosSetValor.ValorAtributo = foto.ToJObject(true).ToString();
                                 }
                                 else if (gridCampo.Tag is Digital)
                                 {
                                     var dig = gridCampo.Tag as Digital;
-                                    dig.TipoObjeto = TipoObjeto.ARQUIVO;
+                                    dig.TipoObjeto = TipoObjeto.Documento;
                                     parametrosSetValor.ValorAtributo = dig.ToJObject().ToString();
                                 }
 
@@ -1595,11 +1595,11 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void InserirStatusOperacao(Entidade novoCaso)
         {
-            var status = StatusOperacao.Elaborando;
+            var status = StatusOperacao.EmEspera;
 
             if (Convert.ToDateTime(OperacoesTelefonicasHelper.GetAtributoDaOperacao(novoCaso, "Data de Inicio")) <= DateTime.Now)
             {
-                status = StatusOperacao.Executando;
+                status = StatusOperacao.Iniciado;
             }
 
             OperacaoTelefonicaBO.InserirStatus(novoCaso.IdBanco, status, App.UsuarioLogado.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
@@ -1613,7 +1613,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             foreach (CasoGestor casoRelacionado in ucSelecionarTelefone.GetCasosSelecionados())
             {
-                OperacaoTelefonicaBO.InserirCasoVinculado(novoCaso.IdBanco, casoRelacionado.IdBanco, TipoEnvolvimento.Vinculado, App.ConfiguracaoCaseboard.Conexao);
+                OperacaoTelefonicaBO.InserirCasoVinculado(novoCaso.IdBanco, casoRelacionado.IdBanco, TipoEnvolvimento.Caso, App.ConfiguracaoCaseboard.Conexao);
             }
         }
 
