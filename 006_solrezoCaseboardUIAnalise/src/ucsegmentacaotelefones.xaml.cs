@@ -161,5 +161,38 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             
         }
+
+        // Header boxes: every row takes the header's state for that column.
+        private void ckNaoVisualizarTudo_Checked(object sender, RoutedEventArgs e) => MarcarTodos(g => g.NaoVisualizar = ((CheckBox)sender).IsChecked == true);
+
+        private void ckNaoAlterarTudo_Checked(object sender, RoutedEventArgs e) => MarcarTodos(g => g.NaoAlterar = ((CheckBox)sender).IsChecked == true);
+
+        private void ckNaoRemoverTudo_Checked(object sender, RoutedEventArgs e) => MarcarTodos(g => g.NaoRemover = ((CheckBox)sender).IsChecked == true);
+
+        private void MarcarTodos(Action<GrupoSegmentacao> marcar)
+        {
+            atualizandoColuna = true;
+            foreach (GrupoSegmentacao grupo in GruposSegmentacao)
+                marcar(grupo);
+            tgGrupos.ItemsSource = null;
+            tgGrupos.ItemsSource = GruposSegmentacao;
+            atualizandoColuna = false;
+        }
+
+        // Row boxes: the header shows checked only while every row has the flag, as ckNaoRemover_Checked does.
+        private void ckNaoVisualizar_Checked(object sender, RoutedEventArgs e) => SincronizarCabecalho("ckNaoVisualizarTudo", g => g.NaoVisualizar, ckNaoVisualizarTudo_Checked);
+
+        private void ckNaoAlterar_Checked(object sender, RoutedEventArgs e) => SincronizarCabecalho("ckNaoAlterarTudo", g => g.NaoAlterar, ckNaoAlterarTudo_Checked);
+
+        private void SincronizarCabecalho(string nomeCabecalho, Func<GrupoSegmentacao, bool> marcado, RoutedEventHandler handlerCabecalho)
+        {
+            if (atualizandoColuna || !(ObjetoVisualHelper.FindChild(this, nomeCabecalho, typeof(CheckBox)) is CheckBox ckTudo))
+                return;
+            ckTudo.Checked -= handlerCabecalho;
+            ckTudo.Unchecked -= handlerCabecalho;
+            ckTudo.IsChecked = GruposSegmentacao.All(marcado);
+            ckTudo.Checked += handlerCabecalho;
+            ckTudo.Unchecked += handlerCabecalho;
+        }
     }
 }
