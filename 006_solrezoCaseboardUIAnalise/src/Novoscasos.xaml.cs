@@ -3,7 +3,6 @@ using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;
-using Syncfusion.Tools.Controls;
 
 using System;
 using System.Collections.Generic;
