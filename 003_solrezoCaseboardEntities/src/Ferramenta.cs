@@ -52,6 +52,8 @@ namespace _solrezo.Caseboard.Entities
         Logar,
         Logout,
         ToolsContainer,
-        AbaConexao
+        AbaConexao,
+        AdicionarNovosObjetos,
+        SoltarTabela
     }
 }
