@@ -148,7 +148,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -168,7 +168,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -215,7 +215,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -232,7 +232,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (cbMenoresQue.IsChecked == true && string.IsNullOrEmpty(tbTamanhoMenor.Text))
                 {
-                    _solrezo.Caseboard.Entities.CbMessageBox.Show(Lang.Message("Digite_um_tamanho_minimo_para_os_arquivos"), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
+                    CbMessageBox.Show(Lang.Message("Digite_um_tamanho_minimo_para_os_arquivos"), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                     return;
                 }
 
@@ -301,7 +301,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 btnCancelar.Visibility = Visibility.Hidden;
                 Mouse.OverrideCursor = Cursors.Arrow;
                 ucProgressBar.Visibility = Visibility.Hidden;
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -378,7 +378,7 @@ namespace _solrezo.Caseboard.UI.Analise
             msg = msg + Lang.Label("Total_de_arquivos_com_faces_DP") + " " + FacesDosArquivos.Count.ToString() + "\n";
             msg = msg + Lang.Label("Total_de_faces_encontradas_DP") + " " + FacesDosArquivos.Sum(face => face.Faces.Count).ToString();
             AlteracaoPendente = true;
-            _solrezo.Caseboard.Entities.CbMessageBox.Show(msg, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Happy);
+            CbMessageBox.Show(msg, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Happy);
 
             ReconhecimentoFacialHelper.Encerrar();
         }
@@ -396,7 +396,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -442,11 +442,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 msg = msg + Lang.Label("Total_de_arquivos_com_faces_DP") + " " + FacesDosArquivos.Count.ToString() + "\n";
                 msg = msg + Lang.Label("Total_de_faces_encontradas_DP") + " " + FacesDosArquivos.Sum(face => face.Faces.Count).ToString();
                 AlteracaoPendente = true;
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(msg, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Happy);
+                CbMessageBox.Show(msg, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Happy);
             }
             catch (Exception ex)
             {
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
 
@@ -491,7 +491,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                _solrezo.Caseboard.Entities.CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
         #endregion Eventos

@@ -5,6 +5,7 @@ using _solrezo.Caseboard.UI.Analise;
 using _solrezo.UTILS;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using static _solrezo.Caseboard.Entities.Grafico;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Media.Imaging;
+using static _solrezo.Caseboard.Entities.Grafico;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

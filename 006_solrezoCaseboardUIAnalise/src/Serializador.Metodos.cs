@@ -10,6 +10,7 @@ using _solrezo.UTILS;
 using _solrezo.Caseboard.DAL;
 using System.Windows;
 using GMap.NET.WindowsPresentation;
+using static _solrezo.Caseboard.Entities.Grafico;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -15,7 +15,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using MessageBox = _solrezo.Caseboard.UI.Controls.CbMessageBox;
+using MessageBox = _solrezo.Caseboard.UI.CbMessageBox;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -273,7 +273,7 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         private readonly System.Windows.Input.Cursor _previousCursor;
 
-        public WaitCursor(TipoCursor tipoCursor)
+        public WaitCursor(TipoCursor tipoCursor = TipoCursor.AnaliseDeVinculos)
         {
             // Keeps the previous override, which may be null, so Dispose restores it exactly;
             // nested uses must be disposed in reverse order.
