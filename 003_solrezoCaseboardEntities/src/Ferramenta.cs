@@ -52,6 +52,21 @@ namespace _solrezo.Caseboard.Entities
         Logar,
         Logout,
         ToolsContainer,
-        AbaConexao
+        AbaConexao,
+        Dendograma,
+        HeatMap,
+        FrequenciaDePalavras,
+        FlowChart,
+        LinhaDoTempoTimeLapse,
+        BibliotecaUnica,
+        PadroesCorrelacao,
+        BuscaGeoEspacial,
+        BuscaTemporal,
+        BuscaPorGrafico,
+        MalwareCrackers,
+        CarveFile,
+        CarveFileSelecao,
+        ReconhecimentoDeImagens,
+        Servidor
     }
 }

@@ -311,16 +311,16 @@ namespace _solrezo.Caseboard.UI.Analise
         private void CarregarPosicaoVertical()
         {
             cbMarcaDaguaPosicaoVertical.Items.Clear();
-            cbMarcaDaguaPosicaoVertical.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaVertical.Highest.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaVertical.Highest });
-            cbMarcaDaguaPosicaoVertical.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaVertical.Middle.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaVertical.Middle, IsSelected = true });
-            cbMarcaDaguaPosicaoVertical.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaVertical.Lower.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaVertical.Lower });
+            cbMarcaDaguaPosicaoVertical.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaVertical.Acima.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaVertical.Acima });
+            cbMarcaDaguaPosicaoVertical.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaVertical.Centro.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaVertical.Centro, IsSelected = true });
+            cbMarcaDaguaPosicaoVertical.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaVertical.Abaixo.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaVertical.Abaixo });
         }
         private void CarregarPosicaoHorizontal()
         {
             cbMarcaDaguaPosicaoHorizontal.Items.Clear();
-            cbMarcaDaguaPosicaoHorizontal.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaHorizontal.Left.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaHorizontal.Left });
-            cbMarcaDaguaPosicaoHorizontal.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaHorizontal.Center.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaHorizontal.Center, IsSelected = true });
-            cbMarcaDaguaPosicaoHorizontal.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaHorizontal.Right.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaHorizontal.Right });
+            cbMarcaDaguaPosicaoHorizontal.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaHorizontal.Esquerda.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaHorizontal.Esquerda });
+            cbMarcaDaguaPosicaoHorizontal.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaHorizontal.Centro.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaHorizontal.Centro, IsSelected = true });
+            cbMarcaDaguaPosicaoHorizontal.Items.Add(new ComboBoxItem { Content = _solrezo.Languages.Lang.Label(Entities.GraficoPosicaoMarcaDaguaHorizontal.Direita.ToString()), Tag = Entities.GraficoPosicaoMarcaDaguaHorizontal.Direita });
         }
         private void CarregaConfiguracoesExistentesNosControles()
         {
@@ -357,13 +357,13 @@ namespace _solrezo.Caseboard.UI.Analise
            
             switch (ConfigMarcaDagua.PosicaoHorizontal)
             {
-                case Entities.GraficoPosicaoMarcaDaguaHorizontal.Left:
+                case Entities.GraficoPosicaoMarcaDaguaHorizontal.Esquerda:
                     Canvas.SetLeft(MarcaDagua, 4);
                     break;
-                case Entities.GraficoPosicaoMarcaDaguaHorizontal.Center:
+                case Entities.GraficoPosicaoMarcaDaguaHorizontal.Centro:
                     Canvas.SetLeft(MarcaDagua, (CanvasGraficos.ActualWidth / 2) - (MarcaDagua.ActualWidth / 2));
                     break;
-                case Entities.GraficoPosicaoMarcaDaguaHorizontal.Right:
+                case Entities.GraficoPosicaoMarcaDaguaHorizontal.Direita:
                     // Right alignment leaves 30 units on the right edge, while Left, Highest and
                     // Lower use 4.
                     Canvas.SetLeft(MarcaDagua, CanvasGraficos.ActualWidth - 30 - MarcaDagua.ActualWidth);
@@ -371,13 +371,13 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             switch (ConfigMarcaDagua.PosicaoVertical)
             {
-                case Entities.GraficoPosicaoMarcaDaguaVertical.Highest:
+                case Entities.GraficoPosicaoMarcaDaguaVertical.Acima:
                     Canvas.SetTop(MarcaDagua, 4);
                     break;
-                case Entities.GraficoPosicaoMarcaDaguaVertical.Middle:
+                case Entities.GraficoPosicaoMarcaDaguaVertical.Centro:
                     Canvas.SetTop(MarcaDagua, (CanvasGraficos.ActualHeight / 2) - (MarcaDagua.ActualHeight / 2));
                     break;
-                case Entities.GraficoPosicaoMarcaDaguaVertical.Lower:
+                case Entities.GraficoPosicaoMarcaDaguaVertical.Abaixo:
                     Canvas.SetTop(MarcaDagua, CanvasGraficos.ActualHeight - MarcaDagua.ActualHeight - 4);
                     break;
             }

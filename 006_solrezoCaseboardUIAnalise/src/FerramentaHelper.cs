@@ -23,25 +23,25 @@ namespace _solrezo.Caseboard.UI.Analise
 
           private static Ferramenta[] _analiseDeDados { get; set; } =
         {
-             Ferramenta.MapaGeoespacial, Ferramenta.EvolucaoTemporal, Ferramenta.GrafViz, Ferramenta.Dendograma,
+             Ferramenta.Mapa, Ferramenta.PadroesTemporais, Ferramenta.AnaliseDeVinculos, Ferramenta.Dendograma,
                      Ferramenta.HeatMap, Ferramenta.FrequenciaDePalavras, Ferramenta.FlowChart,
                      Ferramenta.LinhaDoTempoTimeLapse, Ferramenta.BibliotecaUnica, Ferramenta.PadroesCorrelacao
         };
 
         private static Ferramenta[] _pesquisas { get; set; } =
         {
-            Ferramenta.EditorPesquisa, Ferramenta.BuscadorTextual,
+            Ferramenta.PesquisaVisual, Ferramenta.PesquisaEmArquivos,
                             Ferramenta.BuscaGeoEspacial, Ferramenta.BuscaTemporal,
-                            Ferramenta.BuscaVisual, Ferramenta.BuscaDeFacesFotos, Ferramenta.BuscaPorGrafico
+                            Ferramenta.PesquisaPontuada, Ferramenta.ReconhecimentoFacial, Ferramenta.BuscaPorGrafico
         };
 
         private static Ferramenta[] _ferramentas { get; set; } =
         {
-            Ferramenta.MalwareCrackers, Ferramenta.Enriquecimento, Ferramenta.CarveFile, Ferramenta.CarveFileSelecao,
+            Ferramenta.MalwareCrackers, Ferramenta.EnriquecimentoDeDados, Ferramenta.CarveFile, Ferramenta.CarveFileSelecao,
                     Ferramenta.ReconhecimentoDeImagens
         };
 
-        private static Ferramenta[] _configuracoes { get; set; } = { Ferramenta.GerenciarUsuarios, Ferramenta.Servidor };
+        private static Ferramenta[] _configuracoes { get; set; } = { Ferramenta.UsuariosEGrupos, Ferramenta.Servidor };
 
         /// <summary>
         /// Throws IndexOutOfRangeException when the tool's number is at or beyond the length of the
@@ -162,9 +162,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
         internal static UIElement CriarControleFerramenta(Ferramenta ferramenta)
         {
-            var icone = ferramenta.RetornaStringIconeFerramenta();
+            var icone = EnumsTransform.RetornaStringIconeFerramenta(ferramenta);
 
-            var texto = ferramenta.RetornaStringFerramenta();
+            var texto = EnumsTransform.RetornaStringFerramenta(ferramenta);
 
             return new UCRichTextBoxItem(icone, texto);
         }
@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 var value_cast = (Ferramenta)value;
 
-                return Application.Current.Resources[value_cast.RetornaStringIconeFerramenta()] as ImageSource;
+                return Application.Current.Resources[EnumsTransform.RetornaStringIconeFerramenta(value_cast)] as ImageSource;
             }
             catch (Exception ex)
             {

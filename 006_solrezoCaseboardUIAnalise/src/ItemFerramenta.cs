@@ -21,16 +21,16 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Looked up in application resources on each read; yields null when no resource has that
         /// key or it is not an ImageSource.
         /// </summary>
-        public ImageSource Source { get { return Application.Current.Resources[Ferramenta.RetornaStringIconeFerramenta()] as ImageSource; } }
+        public ImageSource Source { get { return Application.Current.Resources[EnumsTransform.RetornaStringIconeFerramenta(Ferramenta)] as ImageSource; } }
 
-        public string NomeFerramenta { get { return Ferramenta.RetornaStringFerramenta(); } }
+        public string NomeFerramenta { get { return EnumsTransform.RetornaStringFerramenta(Ferramenta); } }
 
         public int Count { get; set; }
 
         /// <summary>
         /// Same lookup rule as Source: null if the key is missing or is not a SolidColorBrush.
         /// </summary>
-        public SolidColorBrush Cor { get { return Application.Current.Resources[Ferramenta.RetornaStringCorClaraFerramenta()] as SolidColorBrush; } }
+        public SolidColorBrush Cor { get { return Application.Current.Resources[EnumsTransform.RetornaStringCorClaraFerramenta(Ferramenta)] as SolidColorBrush; } }
 
         private void NotifyPropertyChanged(string info)
         {

@@ -466,7 +466,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
-                new WaitCursor(TipoCursor.ArrowHourGlass);
+                new WaitCursor(TipoCursor.PesquisaExploradorCelular);
          
                 // The maximum comes from the count last computed by
                 // PreencherListaDeArquivosProcessados. The lists and the count must be current
@@ -597,6 +597,14 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
+        }
+
+        // The thumbnail and size filters, the video/audio boxes and each device box refill the list of files to
+        // process once the window is loaded, as ckImagens_Checked does.
+        private void checkBox_Checked(object sender, RoutedEventArgs e)
+        {
+            if (this.IsLoaded)
+                PreencherListaDeArquivosProcessados();
         }
 
         private void ckArquivosMaiorQue_Checked(object sender, RoutedEventArgs e)

@@ -63,7 +63,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 imgTudo.Source = Application.Current.Resources[ "LigacaoAmarelo" ] as ImageSource;
             }
             else
-                if ( tipoObjeto == TipoObjeto.Ambos )
+                if ( tipoObjeto == TipoObjeto.Entidade_Ligacao )
             {
                 gbTiposDeEntidades.Visibility = Visibility.Visible;
                 gbTiposDeLigacao.Visibility = Visibility.Visible;
@@ -278,6 +278,11 @@ namespace _solrezo.Caseboard.UI.Analise
         #region Properties
         public string NomeGrupoButton { get; set; }
         #endregion
+
+        // The type boxes' two-way bindings already store each state in its property (Icone, Entrada...).
+        private void CheckBox_Checked( object sender, RoutedEventArgs e )
+        {
+        }
 
         private void ddwConfiguracoes_Loaded( object sender, RoutedEventArgs e )
         {

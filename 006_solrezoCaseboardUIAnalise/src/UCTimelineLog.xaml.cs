@@ -157,13 +157,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 // both mouse-wheel and selection zoom off.
                 switch (agrupamento)
                 {
-                    case AgrupamentoRegistrosLog.Data:
+                    case AgrupamentoRegistrosLog.Timeline:
                         zoomBehavior.EnableMouseWheelZooming = true;
                         zoomBehavior.EnableSelectionZooming = true;
                         break;
-                    case AgrupamentoRegistrosLog.Dia:
+                    case AgrupamentoRegistrosLog.DiaDaSemana:
                     case AgrupamentoRegistrosLog.Hora:
-                    case AgrupamentoRegistrosLog.Minuto:
+                    case AgrupamentoRegistrosLog.Mes:
                         zoomBehavior.EnableMouseWheelZooming = false;
                         zoomBehavior.EnableSelectionZooming = false;
                         break;
@@ -299,7 +299,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var agrupamento = (AgrupamentoRegistrosLog)((cbAgrupamentoData.SelectedItem as ComboBoxItem).Tag);
             switch (agrupamento)
             {    
-                case AgrupamentoRegistrosLog.Data:
+                case AgrupamentoRegistrosLog.Timeline:
                     if (!atualizando)
                     {
                         //Parametriza a linha do tempo de registros do usuario
@@ -314,9 +314,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     break;
 
-                case AgrupamentoRegistrosLog.Dia:
+                case AgrupamentoRegistrosLog.DiaDaSemana:
                 case AgrupamentoRegistrosLog.Hora:
-                case AgrupamentoRegistrosLog.Minuto:
+                case AgrupamentoRegistrosLog.Mes:
                     if (!atualizando)
                     {
                         //Parametriza a coluna de registros do usuario
