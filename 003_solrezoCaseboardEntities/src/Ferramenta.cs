@@ -54,6 +54,21 @@ namespace _solrezo.Caseboard.Entities
         ToolsContainer,
         AbaConexao,
         AdicionarNovosObjetos,
-        SoltarTabela
+        SoltarTabela,
+        Dendograma,
+        HeatMap,
+        FrequenciaDePalavras,
+        FlowChart,
+        LinhaDoTempoTimeLapse,
+        BibliotecaUnica,
+        PadroesCorrelacao,
+        BuscaGeoEspacial,
+        BuscaTemporal,
+        BuscaPorGrafico,
+        MalwareCrackers,
+        CarveFile,
+        CarveFileSelecao,
+        ReconhecimentoDeImagens,
+        Servidor
     }
 }
