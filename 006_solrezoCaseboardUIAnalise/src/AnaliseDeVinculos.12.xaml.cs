@@ -10,7 +10,6 @@ using System.Linq;
 using _solrezo.Caseboard.DAL;
 using Syncfusion.Windows.Shared;
 using System.ComponentModel;
-using Syncfusion.Windows.Drawing;
 using System.Windows.Media;
 using Syncfusion.UI.Xaml.Grid;
 
@@ -44,7 +43,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // cannot be undone on its own. Every handler captures the undo step before the
                 // loop mutates the entities, so the step holds the old values.
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -99,7 +98,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // and the flag is still set below.
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
@@ -142,7 +141,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -185,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIcone);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
@@ -258,7 +257,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         eVisual.CorLinhaCaixaDeEvento = Brushes.Black;
                         eVisual.CorBackgroundCaixaDeEvento = Brushes.White;
                         eVisual.EspessuraLinhaCaixaDeEvento = 1;
-                        eVisual.EstiloLinhaCaixaDeEvento = EstiloLinha.EstiloLinhaSolida;
+                        eVisual.EstiloLinhaCaixaDeEvento = EstiloLinha.LinhaCheia;
                     }
                     else if (eVisual.TipoDeEntidade == TipoEntidade.LinhaDeTema)
                     {
@@ -266,10 +265,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         // The theme-line default thickness is 3, while shape and event-box lines
                         // default to 1.
                         eVisual.EspessuraLinhaDeTema = 3;
-                        eVisual.EstiloLinhaDeTema = EstiloLinha.EstiloLinhaSolida;
-                        eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.SetaVazada;
-                        eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaQuadrada;
-                        eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Linha;
+                        eVisual.EstiloLinhaDeTema = EstiloLinha.LinhaCheia;
+                        eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Triangulo;
+                        eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Quadrado;
+                        eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Tudo;
                     }
 
                     eVisual.IniciarVisual();
@@ -322,7 +321,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.NomeDestaque);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.EstiloDestaqueEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -377,7 +376,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorDestaque);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorDestaqueEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -419,7 +418,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorDestaque);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorDestaqueEntidade);
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
@@ -455,7 +454,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!entidadesDestacadas.Any())
                     return;
 
-                Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.AlternarDestaque);
+                Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.DestacarEntidade);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
@@ -630,23 +629,23 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.FormaInicioLinhaDeTema);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.FormaTerminalEsquerdoLinhaDeTema);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
                     switch (item.destaque)
                     {
-                        case DestaquesPadrao.Seta:
-                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.SetaVazada;
+                        case DestaquesPadrao.Triangulo:
+                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Triangulo;
                             break;
-                        case DestaquesPadrao.Pino:
-                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaRedonda;
+                        case DestaquesPadrao.Circulo:
+                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Círculo;
                             break;
-                        case DestaquesPadrao.SetaRetornar:
-                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaQuadrada;
+                        case DestaquesPadrao.Quadrado:
+                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Quadrado;
                             break;
                         default:
-                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.SemFormato;
+                            eVisual.FormaInicioLinhaDeTema = FormaTerminacaoLinhaDeTema.Nenhum;
                             break;
                     }
 
@@ -687,23 +686,23 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.FormaFimLinhaDeTema);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.FormaTerminalDireitoLinhaDeTema);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
                     switch (item.destaque)
                     {
-                        case DestaquesPadrao.Seta:
-                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.SetaVazada;
+                        case DestaquesPadrao.Triangulo:
+                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Triangulo;
                             break;
-                        case DestaquesPadrao.Pino:
-                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaRedonda;
+                        case DestaquesPadrao.Circulo:
+                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Círculo;
                             break;
-                        case DestaquesPadrao.SetaRetornar:
-                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.FormaQuadrada;
+                        case DestaquesPadrao.Quadrado:
+                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Quadrado;
                             break;
                         default:
-                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.SemFormato;
+                            eVisual.FormaFimLinhaDeTema = FormaTerminacaoLinhaDeTema.Nenhum;
                             break;
                     }
 
@@ -796,26 +795,26 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.AbrangenciaDaLinhaDeTema);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.AbrangenciaLinhaDeTema);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {
                     switch (elemento.SelectedIndex)
                     {
                         case 0:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Linha;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Tudo;
                             break;
                         case 1:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Simples;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.TudoAEsquerda;
                             break;
                         case 2:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Duplo;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.TudoADireita;
                             break;
                         case 3:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Grupo;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.SomenteLigacoesDiretas;
                             break;
                         default:
-                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Linha;
+                            eVisual.AbrangenciaDaLinhaDeTema = AbrangenciaLinhaDeTema.Tudo;
                             break;
                     }
 
@@ -980,7 +979,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 if (!AlterandoSelecaoBoard)
-                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorBackgroundCaixaDeEvento);
+                    Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorFundoCaixaDeEvento);
 
                 foreach (var eVisual in entidadesDestacadas)
                 {

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Analise;
 using _solrezo.UTILS;
 using Microsoft.VisualBasic;
 using Syncfusion.Windows.Shared;
@@ -30,7 +29,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             Dictionary<string, Dictionary<string, List<FileInfo>>> resultado = new Dictionary<string, Dictionary<string, List<FileInfo>>>();
             #region Apple
-            if (tipo == DispositivosMoveis.Iphone)
+            if (tipo == DispositivosMoveis.IPhone)
             {
                 // In the Apple branch each labelled source is a one-element list built with
                 // FirstOrDefault. When the file is absent, that element is null rather than the
