@@ -19,7 +19,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Defaults the title color to an empty string, not null.
         /// </summary>
-        public Aba(string nomeAba, bool mostrarAba, bool mostrarGrupos, string corTitulo = "") {
+        public Aba(string nomeAba, bool mostrarAba = true, bool mostrarGrupos = true, string corTitulo = "") {
             this.NomeAba = nomeAba;
             this.MostrarAba = mostrarAba;
             this.MostrarGrupos = mostrarGrupos;
