@@ -1077,31 +1077,31 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (rbCheckinMesclar.IsChecked == true) // Opção de Checkin com Mesclagem
                 {
-                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.Mesclar;
+                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.checkinMesclar;
                     return;
                 }
                 if (rbCheckinAtualizar.IsChecked == true)
                 {
-                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.Atualizar;
+                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.checkinAtualizar;
                     return;
                 }
-                Parametros.OpcaoCheckin = Entities.OpcoesCheckin.Substituir;
+                Parametros.OpcaoCheckin = Entities.OpcoesCheckin.checkinSubstituir;
                 return;
             }
             else
             {
                 if (rbBancoMesclar.IsChecked == true) // Opção de Checkin do Banco
                 {
-                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.CheckinBancoMesclagem;
+                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.bancoMesclar;
                     return;
                 }
                 if (rbBancoAtualizar.IsChecked == true)
                 {
-                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.CheckinBancoAtualiza;
+                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.bancoAtualizar;
                     return;
 
                 }
-                Parametros.OpcaoCheckin = Entities.OpcoesCheckin.CheckinBancoSobrescreve;
+                Parametros.OpcaoCheckin = Entities.OpcoesCheckin.bancoSubstituir;
                 return;
             }
         }
@@ -1193,9 +1193,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case Entities.OpcoesCheckin.Mesclar:
-                case Entities.OpcoesCheckin.Atualizar:
-                case Entities.OpcoesCheckin.Substituir:
+                case Entities.OpcoesCheckin.checkinMesclar:
+                case Entities.OpcoesCheckin.checkinAtualizar:
+                case Entities.OpcoesCheckin.checkinSubstituir:
                     // In the check-in modes the incoming entity is the source and the stored one
                     // is the target. The stored object then replaces the item so that later steps
                     // see the complete record.
@@ -1211,9 +1211,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     entidadeCheckin.Entidade = entidadeBanco;
                     break;
 
-                case Entities.OpcoesCheckin.CheckinBancoMesclagem:
-                case Entities.OpcoesCheckin.CheckinBancoAtualiza:
-                case Entities.OpcoesCheckin.CheckinBancoSobrescreve:
+                case Entities.OpcoesCheckin.bancoMesclar:
+                case Entities.OpcoesCheckin.bancoAtualizar:
+                case Entities.OpcoesCheckin.bancoSubstituir:
                     // In the database-priority modes the arguments are swapped, so the stored
                     // record takes precedence. The item keeps its own entity object.
                     if (EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeBanco, entidadeCheckin.Entidade, UsuarioLogado, FerramentaChamadora, App.IPMaquina, DictConexoes))
@@ -1313,9 +1313,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case Entities.OpcoesCheckin.Mesclar:
-                case Entities.OpcoesCheckin.Atualizar:
-                case Entities.OpcoesCheckin.Substituir:
+                case Entities.OpcoesCheckin.checkinMesclar:
+                case Entities.OpcoesCheckin.checkinAtualizar:
+                case Entities.OpcoesCheckin.checkinSubstituir:
                     {
                         // Unlike the entity path, this passes App.DBHelpers and not DictConexoes.
                         if (LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, ligacaoCheckin.Ligacao, ligacaoBanco, UsuarioLogado, FerramentaChamadora, App.IPMaquina, App.DBHelpers))
@@ -1332,9 +1332,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoCheckin.Ligacao = ligacaoBanco;
                         break;
                     }
-                case Entities.OpcoesCheckin.CheckinBancoMesclagem:
-                case Entities.OpcoesCheckin.CheckinBancoAtualiza:
-                case Entities.OpcoesCheckin.CheckinBancoSobrescreve:
+                case Entities.OpcoesCheckin.bancoMesclar:
+                case Entities.OpcoesCheckin.bancoAtualizar:
+                case Entities.OpcoesCheckin.bancoSubstituir:
                     {
                         if (LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, ligacaoBanco, ligacaoCheckin.Ligacao, UsuarioLogado, FerramentaChamadora, App.IPMaquina, App.DBHelpers))
                         {
@@ -1435,9 +1435,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case Entities.OpcoesCheckin.Mesclar:
-                case Entities.OpcoesCheckin.Atualizar:
-                case Entities.OpcoesCheckin.Substituir:
+                case Entities.OpcoesCheckin.checkinMesclar:
+                case Entities.OpcoesCheckin.checkinAtualizar:
+                case Entities.OpcoesCheckin.checkinSubstituir:
                     {
                         if (BancoTemporarioBO.AlteraEntidadeComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeCheckin.Entidade, entidadeBanco, UsuarioLogado, BancoTemporarioSelecionado, Helper))
                         {
@@ -1451,9 +1451,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         entidadeCheckin.Entidade = entidadeBanco;
                         break;
                     }
-                case Entities.OpcoesCheckin.CheckinBancoMesclagem:
-                case Entities.OpcoesCheckin.CheckinBancoAtualiza:
-                case Entities.OpcoesCheckin.CheckinBancoSobrescreve:
+                case Entities.OpcoesCheckin.bancoMesclar:
+                case Entities.OpcoesCheckin.bancoAtualizar:
+                case Entities.OpcoesCheckin.bancoSubstituir:
                     {
                         if (BancoTemporarioBO.AlteraEntidadeComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeBanco, entidadeCheckin.Entidade, UsuarioLogado, BancoTemporarioSelecionado, Helper))
                         {
@@ -1494,9 +1494,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case Entities.OpcoesCheckin.Mesclar:
-                case Entities.OpcoesCheckin.Atualizar:
-                case Entities.OpcoesCheckin.Substituir:
+                case Entities.OpcoesCheckin.checkinMesclar:
+                case Entities.OpcoesCheckin.checkinAtualizar:
+                case Entities.OpcoesCheckin.checkinSubstituir:
                     {
                         if (BancoTemporarioBO.AlteraLigacaoComAcoesParaRegistrosDuplocados(Parametros.OpcaoCheckin, ligacaoCheckin.Ligacao, ligacaoBanco, UsuarioLogado, BancoTemporarioSelecionado, Helper))
                         {
@@ -1510,9 +1510,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoCheckin.Ligacao = ligacaoBanco;
                         break;
                     }
-                case Entities.OpcoesCheckin.CheckinBancoMesclagem:
-                case Entities.OpcoesCheckin.CheckinBancoAtualiza:
-                case Entities.OpcoesCheckin.CheckinBancoSobrescreve:
+                case Entities.OpcoesCheckin.bancoMesclar:
+                case Entities.OpcoesCheckin.bancoAtualizar:
+                case Entities.OpcoesCheckin.bancoSubstituir:
                     {
                         if (BancoTemporarioBO.AlteraLigacaoComAcoesParaRegistrosDuplocados(Parametros.OpcaoCheckin, ligacaoBanco, ligacaoCheckin.Ligacao, UsuarioLogado, BancoTemporarioSelecionado, Helper))
                         {

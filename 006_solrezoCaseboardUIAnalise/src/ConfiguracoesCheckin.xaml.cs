@@ -25,30 +25,30 @@ namespace _solrezo.Caseboard.UI.Analise
             this.ParametrosCheckin = _parametrosCheckin;
             switch (ParametrosCheckin.OpcaoCheckin)
             {
-                case OpcoesCheckin.Mesclar:
+                case OpcoesCheckin.checkinMesclar:
                     // Checking the outer radio fires rbOpcao_Checked, which resets the inner
                     // buttons to "Mesclar". The inner button must be set after it, or the stored
                     // choice is lost.
                     rbChekin.IsChecked = true;
                     rbCheckinMesclar.IsChecked = true;
                     break;
-                case OpcoesCheckin.Atualizar:
+                case OpcoesCheckin.checkinAtualizar:
                     rbChekin.IsChecked = true;
                     rbCheckinAtualizar.IsChecked = true;
                     break;
-                case OpcoesCheckin.Substituir:
+                case OpcoesCheckin.checkinSubstituir:
                     rbChekin.IsChecked = true;
                     rbCheckinSubstituir.IsChecked = true;
                     break;
-                case OpcoesCheckin.BancoMesclar:
+                case OpcoesCheckin.bancoMesclar:
                     rbBanco.IsChecked = true;
                     rbBancoMesclar.IsChecked = true;
                     break;
-                case OpcoesCheckin.BancoAtualizar:
+                case OpcoesCheckin.bancoAtualizar:
                     rbBanco.IsChecked = true;
                     rbBancoAtualizar.IsChecked = true;
                     break;
-                case OpcoesCheckin.BancoSubstituir:
+                case OpcoesCheckin.bancoSubstituir:
                     rbBanco.IsChecked = true;
                     rbBancoSubstituir.IsChecked = true;
                     break;
@@ -74,30 +74,30 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (rbCheckinMesclar.IsChecked == true)
                 {
-                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.Mesclar;
+                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.checkinMesclar;
                 }
                 else if (rbCheckinAtualizar.IsChecked == true)
                 {
-                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.Atualizar;
+                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.checkinAtualizar;
                 }
                 else
                 {
-                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.Substituir;
+                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.checkinSubstituir;
                 }
             }
             else
             {
                 if (rbBancoMesclar.IsChecked == true)
                 {
-                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.BancoMesclar;
+                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.bancoMesclar;
                 }
                 else if (rbBancoAtualizar.IsChecked == true)
                 {
-                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.BancoAtualizar;
+                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.bancoAtualizar;
                 }
                 else
                 {
-                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.BancoSubstituir;
+                    ParametrosCheckin.OpcaoCheckin = OpcoesCheckin.bancoSubstituir;
                 }
             }
             this.Close();
