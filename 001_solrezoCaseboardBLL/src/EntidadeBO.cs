@@ -589,7 +589,7 @@ namespace _solrezo.Caseboard.BLL
                             else
                             {
                                 atributoHelperGetParametros.AtributoModelo = atr;
-                                atributoHelperSetParametros.ValorAtributo = AtributoHelper.GetValorAtributo(jAtributosDestino, atributoHelperGetParametros).ToString();
+                                atributoHelperSetParametros.ValorAtributo = AtributoHelper.GetValorAtributo(jAtributosOrigem, atributoHelperGetParametros)?.ToString();
                             }
                             AtributoHelper.SetValorAtributo(jAtributosDestino, atributoHelperSetParametros);
                         }
@@ -804,7 +804,7 @@ namespace _solrezo.Caseboard.BLL
                             else
                             {
                                 atributoHelperGetParametros.AtributoModelo = atr;
-                                atributoHelperSetParametros.ValorAtributo = AtributoHelper.GetValorAtributo(jAtributosDestino, atributoHelperGetParametros).ToString();
+                                atributoHelperSetParametros.ValorAtributo = AtributoHelper.GetValorAtributo(jAtributosOrigem, atributoHelperGetParametros)?.ToString();
                             }
                             AtributoHelper.SetValorAtributo(jAtributosDestino, atributoHelperSetParametros);
                         }

@@ -644,6 +644,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     }
                                     else
                                     {
+                                        // The stored record found is this item's: its id goes with the item, which the merge saves under it.
+                                        entidadeCheckin.Entidade.IdBanco = entidadeBanco.IdBanco;
                                         AlterarEntidade(entidadeCheckin, entidadeBanco, jAtributosEntidade);
                                     }
                                 }
