@@ -29,7 +29,8 @@ namespace _solrezo.Caseboard.Entities
         DividirColuna = 17,
         UnirColunas = 18,
         ExcluirColuna = 19,
-        ConverterParaGrauDecimal = 20
+        ConverterParaGrauDecimal = 20,
+        MultiplicarDividirColuna = 21
     };
 
     /// <summary>

@@ -91,7 +91,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case AcaoColuna.SubstituirTexto:
                     SubstituirTexto(tabelas, acao);
                     break;
-                case AcaoColuna.SubstituirTextoComArquivo:
+                case AcaoColuna.SubstituirTextoArquivo:
                     SubstituirTextoArquivo(tabelas, acao);
                     break;
                 case AcaoColuna.SubstituirVazios:
@@ -130,7 +130,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case AcaoColuna.DividirColuna:
                     DividirColuna(tabelas, acao);
                     break;
-                case AcaoColuna.UnirColuna:
+                case AcaoColuna.UnirColunas:
                     UnirColunas(tabelas, acao);
                     break;
                 case AcaoColuna.ExcluirColuna:
@@ -173,13 +173,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (capitalizar)
                     {
-                        case AcaoColunaCapitalizar.TudoEmMaiusculas:
+                        case AcaoColunaCapitalizar.Maiusculas:
                             atributo[acao.NomeColuna] = atributo[acao.NomeColuna].ToString().ToUpper();
                             break;
-                        case AcaoColunaCapitalizar.TudoEmMinusculas:
+                        case AcaoColunaCapitalizar.Minusculas:
                             atributo[acao.NomeColuna] = atributo[acao.NomeColuna].ToString().ToLower();
                             break;
-                        case AcaoColunaCapitalizar.PrimeiraLetraDasPalavrasEmMaiuscula:
+                        case AcaoColunaCapitalizar.PrimeiraMaiusculaPalavras:
                             string[] palavras = atributo[acao.NomeColuna].ToString().Split(' ', StringSplitOptions.None);
                             string palavra = "";
                             bool primeiraPalavra = true;
@@ -199,7 +199,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             atributo[acao.NomeColuna] = palavra;
                             break;
 
-                        case AcaoColunaCapitalizar.PrimeiraLetraDaFraseEmMaiuscula:
+                        case AcaoColunaCapitalizar.PrimeiraMaiusculaTexto:
                             if (atributo[acao.NomeColuna].ToString().Length > 0)
                                 atributo[acao.NomeColuna] = atributo[acao.NomeColuna].ToString().Substring(0, 1).ToUpper() +
                                                             atributo[acao.NomeColuna].ToString().Substring(1).ToLower();

@@ -87,7 +87,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Sufixo"));
                         break;
-                    case AcaoColuna.Capitalizar:// Coloca a primeira letra de cada palavra em maiúsculo todas as outras em minúsculo
+                    case AcaoColuna.AlterarMaiusculaMinuscula:// Coloca a primeira letra de cada palavra em maiúsculo todas as outras em minúsculo
                         // The combo is filled again before the stored Operacao is selected. If
                         // this order were reversed, SelectedItem would not match anything.
                         AcaoEmColunas.PrepararComboBoxCapitalizar(cbOperacaoAcaoColunas);
@@ -104,38 +104,38 @@ namespace _solrezo.Caseboard.UI.Analise
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Pesquisar_por"));
                         HintAssist.SetHint(tbValorParametro2, Lang.Label("Substituir_por"));
                         break;
-                    case AcaoColuna.SubstituirPorConteudoDoArquivo:// Pesquisa por uma string que esteja presente em um arquivo e a substitui por outra
+                    case AcaoColuna.SubstituirTextoArquivo:// Pesquisa por uma string que esteja presente em um arquivo e a substitui por outra
                         btnAbrirArquivoAcaoSubstituir.Visibility = Visibility.Visible;
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Arquivo_de_substituicao"));
                         break;
-                    case AcaoColuna.SubstituirTudoPor:// joga Em toda a coluna, escreve a string passada
+                    case AcaoColuna.SubstituirVazios:// joga Em toda a coluna, escreve a string passada
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Substituir_por"));
                         break;
-                    case AcaoColuna.SubstituirCaracter:
+                    case AcaoColuna.SuprimirCaracteresDuplicados:
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Caracter"));
                         break;
-                    case AcaoColuna.RemoverPrefixoDe:
+                    case AcaoColuna.RemoverPrefixo:
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Prefixo"));
                         break;
-                    case AcaoColuna.RemoverSufixoDe:
+                    case AcaoColuna.RemoverSufixo:
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Sufixo"));
                         break;
-                    case AcaoColuna.RemoverTamanhoDoPrefixo:
+                    case AcaoColuna.RemoverPrefixoTamanhoFixo:
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Tamanho_do_prefixo"));
                         break;
-                    case AcaoColuna.RemoverTamanhoDoSufixo:
+                    case AcaoColuna.RemoverSufixoTamanhoFixo:
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Tamanho_do_sufixo"));
@@ -163,28 +163,28 @@ namespace _solrezo.Caseboard.UI.Analise
                         tbValorParametro2.Text = aco.ValorParametro2;
                         HintAssist.SetHint(tbValorParametro2, Lang.Label("Caracter_de_complemento"));
                         break;
-                    case AcaoColuna.Trim:
+                    case AcaoColuna.AplicarTrim:
                         AcaoEmColunas.PrepararComboBoxTrim(cbOperacaoAcaoColunas);
                         cbOperacaoAcaoColunas.Visibility = Visibility.Visible;
                         HintAssist.SetHint(cbOperacaoAcaoColunas, Lang.Label("Tipo_de_Trim"));
                         if (!String.IsNullOrEmpty(aco.Operacao))
                             cbOperacaoAcaoColunas.SelectedItem = aco.Operacao;
                         break;
-                    case AcaoColuna.ConverterParaData:
+                    case AcaoColuna.AplicarMascara:
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Mascara"));
                         break;
                     // ValorParametro1 holds the name of the column this step creates. The delete
                     // and bind checks below read that value.
-                    case AcaoColuna.CriarDeConstante:// Joga uma constante que não existia no arquivo
+                    case AcaoColuna.DuplicarColuna:// Joga uma constante que não existia no arquivo
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro1.Text = aco.ValorParametro1;
                         HintAssist.SetHint(tbValorParametro1, Lang.Label("Nome_da_nova_coluna"));
                         break;
                     // This type has no source column in the combo. The two parameters hold two new
                     // column names and the third holds the separator.
-                    case AcaoColuna.UnirDuasColunas:
+                    case AcaoColuna.DividirColuna:
                         tbValorParametro1.Visibility = Visibility.Visible;
                         tbValorParametro2.Visibility = Visibility.Visible;
                         tbValorParametro3.Visibility = Visibility.Visible;
@@ -303,7 +303,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // Only steps that create columns can have dependents or feed binds. Other step
                     // types, and steps not yet executed, skip these checks.
-                    if (acao.TipoAcao == AcaoColuna.CriarDeConstante || acao.TipoAcao == AcaoColuna.UnirDuasColunas || acao.TipoAcao == AcaoColuna.UnirColunas)
+                    if (acao.TipoAcao == AcaoColuna.DuplicarColuna || acao.TipoAcao == AcaoColuna.DividirColuna || acao.TipoAcao == AcaoColuna.UnirColunas)
                     {
                         if (VerificarSeAcaoAfetaAlgumBind(acao))
                         {
@@ -481,14 +481,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 string nomeColuna1 = string.Empty;
                 string nomeColuna2 = string.Empty;
 
-                if (acaoDaColuna.TipoAcao == AcaoColuna.CriarDeConstante || acaoDaColuna.TipoAcao == AcaoColuna.UnirColunas)
+                if (acaoDaColuna.TipoAcao == AcaoColuna.DuplicarColuna || acaoDaColuna.TipoAcao == AcaoColuna.UnirColunas)
                     nomeColuna1 = acaoDaColuna.ValorParametro1;
 
-                if (acaoDaColuna.TipoAcao == AcaoColuna.RenomearColuna)
+                if (acaoDaColuna.TipoAcao == AcaoColuna.ExcluirColuna)
                     nomeColuna1 = acaoDaColuna.NomeColuna;
 
 
-                if (acaoDaColuna.TipoAcao == AcaoColuna.UnirDuasColunas)
+                if (acaoDaColuna.TipoAcao == AcaoColuna.DividirColuna)
                 {
                     nomeColuna1 = acaoDaColuna.ValorParametro1;
                     nomeColuna2 = acaoDaColuna.ValorParametro2;

@@ -33,26 +33,26 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (acaoColuna)
             {
-                case AcaoColuna.Prefixar:
+                case AcaoColuna.AdicionarPrefixo:
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
                         return (false, _solrezo.Languages.Lang.Message("O_campo_Prefixo_nao_pode_estar_em_branco"));
                     }
                     break;
-                case AcaoColuna.Sufixar:
+                case AcaoColuna.AdicionarSufixo:
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
                         return (false, _solrezo.Languages.Lang.Message("O_campo_Sufixo_nao_pode_estar_em_branco"));
                     }
 
                     break;
-                case AcaoColuna.Capitalizar:
+                case AcaoColuna.AlterarMaiusculaMinuscula:
                     if (cbOperacaoAcaoColunas.SelectedIndex < 0)
                     {
                         return (false, _solrezo.Languages.Lang.Message("Selecione_uma_opcao_de_capitalizacao_no_campo_Opcoes"));
                     }
                     break;
-                case AcaoColuna.Extrair:
+                case AcaoColuna.SubstituirTexto:
 
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
@@ -60,7 +60,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case AcaoColuna.SubstituirPorArquivo:
+                case AcaoColuna.SubstituirTextoArquivo:
 
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
@@ -74,7 +74,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case AcaoColuna.Substituir:
+                case AcaoColuna.SubstituirVazios:
 
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
@@ -82,7 +82,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case AcaoColuna.RemoverQtdDeCaracteres:
+                case AcaoColuna.SuprimirCaracteresDuplicados:
 
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
@@ -106,7 +106,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case AcaoColuna.RemoverQtdDeCaracteresDoPrefixo:
+                case AcaoColuna.RemoverPrefixoTamanhoFixo:
 
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
@@ -126,7 +126,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case AcaoColuna.RemoverQtdDeCaracteresDoSufixo:
+                case AcaoColuna.RemoverSufixoTamanhoFixo:
 
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
@@ -144,7 +144,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case AcaoColuna.Ajustar:
+                case AcaoColuna.Truncar:
                     if (cbOperacaoAcaoColunas.SelectedIndex < 0)
                     {
                         return (false, _solrezo.Languages.Lang.Message("E_preciso_selecionar_uma_Direcao"));
@@ -189,19 +189,19 @@ namespace _solrezo.Caseboard.UI.Analise
                         return (false, _solrezo.Languages.Lang.Message("O_campo_Caracter_de_complemento_nao_pode_estar_em_branco"));
                     }
                     break;
-                case AcaoColuna.Trim:
+                case AcaoColuna.AplicarTrim:
                     if(cbOperacaoAcaoColunas.SelectedIndex < 0)
                     {
                         return (false, _solrezo.Languages.Lang.Message("Selecione_uma_opcao_no_campo_Tipo_de_Trim"));
                     }
                     break;
-                case AcaoColuna.Mascarar:
+                case AcaoColuna.AplicarMascara:
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
                         return (false, _solrezo.Languages.Lang.Message("O_campo_Mascara_nao_pode_estar_em_branco"));
                     }
                     break;
-                case AcaoColuna.NovaPelaCopiaDaColuna:
+                case AcaoColuna.DuplicarColuna:
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
                         return (false, _solrezo.Languages.Lang.Message("O_campo_Nome_da_nova_coluna_nao_pode_estar_em_branco"));
@@ -213,7 +213,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         return (false, _solrezo.Languages.Lang.Message("Nao_e_possivel_criar_a_coluna_p0_porque_ja_existe_uma_coluna_com_este_nome", tbValorParametro1.Text));
                     }
                     break;
-                case AcaoColuna.NovaPelaJuncaoDeColunas:
+                case AcaoColuna.DividirColuna:
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))
                     {
                         return (false, _solrezo.Languages.Lang.Message("O_campo_Nome_da_nova_coluna_1_nao_pode_estar_em_branco"));
@@ -245,7 +245,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case AcaoColuna.NovaPelaDivisaoDaColunaPorSeparador:
+                case AcaoColuna.UnirColunas:
                     if (cbOperacaoAcaoColunas.SelectedIndex < 0)
                     {
                         return (false, _solrezo.Languages.Lang.Message("Selecione_uma_opcao_no_campo_Nome_da_coluna_2'"));
@@ -268,7 +268,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // This action has no parameter checks here.
                 case AcaoColuna.MultiplicarDividirColuna:
                     break;
-                case AcaoColuna.FormatarGrauOrigem:
+                case AcaoColuna.ConverterParaGrauDecimal:
                     if (cbOperacaoAcaoColunas.SelectedIndex < 0)
                     {
                         return (false, _solrezo.Languages.Lang.Message("Selecione_uma_opcao_no_campo_Formato_do_grau_de_origem"));
@@ -365,12 +365,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Copy and split create one new column, named in ValorParametro1. Join creates
                 // two, named in ValorParametro1 and ValorParametro2, so it is handled in its own
                 // branch below.
-                if (acao.TipoAcao == AcaoColuna.NovaPelaCopiaDaColuna || acao.TipoAcao == AcaoColuna.NovaPelaDivisaoDaColunaPorSeparador)
+                if (acao.TipoAcao == AcaoColuna.DuplicarColuna || acao.TipoAcao == AcaoColuna.UnirColunas)
                 {
                     if (acao.ValorParametro1 == acaoPosterior.NomeColuna)
                     {
                         acoesPossuemDependencia.Add(i);
-                        if (acaoPosterior.TipoAcao == AcaoColuna.NovaPelaCopiaDaColuna || acaoPosterior.TipoAcao == AcaoColuna.NovaPelaJuncaoDeColunas || acaoPosterior.TipoAcao == AcaoColuna.NovaPelaDivisaoDaColunaPorSeparador)
+                        if (acaoPosterior.TipoAcao == AcaoColuna.DuplicarColuna || acaoPosterior.TipoAcao == AcaoColuna.DividirColuna || acaoPosterior.TipoAcao == AcaoColuna.UnirColunas)
                         {
                             // A dependent action that itself creates columns carries its own
                             // dependents. Those are merged in with Union so that a position
@@ -379,12 +379,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
                 }
-                else if (acao.TipoAcao == AcaoColuna.NovaPelaJuncaoDeColunas)
+                else if (acao.TipoAcao == AcaoColuna.DividirColuna)
                 {
                     if (acao.ValorParametro1 == acaoPosterior.NomeColuna || acao.ValorParametro2 == acaoPosterior.NomeColuna)
                     {
                         acoesPossuemDependencia.Add(i);
-                        if (acaoPosterior.TipoAcao == AcaoColuna.NovaPelaCopiaDaColuna || acaoPosterior.TipoAcao == AcaoColuna.NovaPelaJuncaoDeColunas || acaoPosterior.TipoAcao == AcaoColuna.NovaPelaDivisaoDaColunaPorSeparador)
+                        if (acaoPosterior.TipoAcao == AcaoColuna.DuplicarColuna || acaoPosterior.TipoAcao == AcaoColuna.DividirColuna || acaoPosterior.TipoAcao == AcaoColuna.UnirColunas)
                         {
                             acoesPossuemDependencia = acoesPossuemDependencia.Union(VerificarDependenciasAcoesAoExcluir(acaoPosterior, i)).ToList();
                         }
@@ -402,7 +402,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private bool ValidarTrocarAcaoParaCima(AcaoDaColuna acaoAtual, AcaoDaColuna acaoAnterior)
         {
-            if (acaoAnterior.TipoAcao == AcaoColuna.NovaPelaCopiaDaColuna || acaoAnterior.TipoAcao == AcaoColuna.NovaPelaDivisaoDaColunaPorSeparador)
+            if (acaoAnterior.TipoAcao == AcaoColuna.DuplicarColuna || acaoAnterior.TipoAcao == AcaoColuna.UnirColunas)
             {
                 if (acaoAnterior.ValorParametro1 == acaoAtual.NomeColuna)
                 {
@@ -412,7 +412,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return false;
                 }
             }
-            if (acaoAnterior.TipoAcao == AcaoColuna.NovaPelaJuncaoDeColunas)
+            if (acaoAnterior.TipoAcao == AcaoColuna.DividirColuna)
             {
                 if (acaoAnterior.ValorParametro1 == acaoAtual.NomeColuna || acaoAnterior.ValorParametro2 == acaoAtual.NomeColuna)
                 {
@@ -431,7 +431,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private bool ValidarTrocarAcaoParaBaixo(AcaoDaColuna acaoAtual, AcaoDaColuna acaoPosterior)
         {
-            if (acaoAtual.TipoAcao == AcaoColuna.NovaPelaCopiaDaColuna || acaoAtual.TipoAcao == AcaoColuna.NovaPelaDivisaoDaColunaPorSeparador)
+            if (acaoAtual.TipoAcao == AcaoColuna.DuplicarColuna || acaoAtual.TipoAcao == AcaoColuna.UnirColunas)
             {
                 if (acaoPosterior.NomeColuna == acaoAtual.ValorParametro1)
                 {
@@ -441,7 +441,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return false;
                 }
             }
-            if (acaoAtual.TipoAcao == AcaoColuna.NovaPelaJuncaoDeColunas)
+            if (acaoAtual.TipoAcao == AcaoColuna.DividirColuna)
             {
                 if (acaoPosterior.NomeColuna == acaoAtual.ValorParametro1 || acaoPosterior.NomeColuna == acaoAtual.ValorParametro2)
                 {
