@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.DAO;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using System;
@@ -404,7 +403,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (DataTable tabela in tabelas.Values)
                 {
                     foreach (DataRow atributo in tabela.Rows)
-                        atributo[acao.NomeColuna] = AtributoHelper.AplicarMascara(TipoDeDado.Todos, atributo[acao.NomeColuna].ToString(), acao.ValorParametro1);
+                        atributo[acao.NomeColuna] = AtributoHelper.AplicarMascara(TipoDeDado.Texto, atributo[acao.NomeColuna].ToString(), acao.ValorParametro1);
                 }
             }
             catch (Exception ex)

@@ -277,7 +277,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (ConfiguracaoDaImportacao.ExtensaoArquivosDeDados == ".txt" || ConfiguracaoDaImportacao.ExtensaoArquivosDeDados == ".csv")
                 {
-                    using (new WaitCursor())
+                    using (new WaitCursor(TipoCursor.Caseboard))
                     {
                         // Each text file is re-read with the current delimiter and header options.
                         // TabelasDoArquivo is cleared on each pass, so it ends up describing the
@@ -402,7 +402,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (string.IsNullOrEmpty(arquivo))
                 {
                     OpenFileDialog dlg = new OpenFileDialog { Filter = Lang.Label("Arquivos_de_Importacao_Caseboard") + "|*.cbi;", AddExtension = true, DefaultExt = ".cbi" };
-                    if (dlg.ShowDialog() == DialogResult.OK && dlg.FileName != "")
+                    if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK && dlg.FileName != "")
                     {
                         arquivo = dlg.FileName;
                     }
@@ -501,12 +501,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         dlg.Title = Lang.Label("Selecione_o_Arquivo");
                         dlg.Filter = "All files|*.txt; *.csv; *.xls; *.xlsx|Text files|*.txt|CSV files|*.csv|Excel files|*.xls; *.xlsx";
                         dlg.Multiselect = true;
-                        if (dlg.ShowDialog() != DialogResult.OK)
+                        if (dlg.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                         {
                             return;
                         }
 
-                        using (new WaitCursor())
+                        using (new WaitCursor(TipoCursor.Caseboard))
                         {
                             foreach (string arquivo in dlg.FileNames)
                             {
@@ -574,7 +574,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             try
             {
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Caseboard))
                 {
                     char delimitador;
                     switch (ConfiguracaoDaImportacao.NomeDelimitadorCampo)

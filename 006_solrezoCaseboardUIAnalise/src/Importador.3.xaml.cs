@@ -6,8 +6,6 @@ using MetadataExtractor;
 
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
-using Syncfusion.PdfToImageConverter;
-using Syncfusion.UI.Xaml.Controls.InPlaceEditor;
 using Syncfusion.Windows.PdfViewer;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;

@@ -251,7 +251,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (openFileDialog.ShowDialog() != true)
                     return;
 
-                using (new WaitCursor())
+                using (new WaitCursor(TipoCursor.Caseboard))
                 {
                     foreach (string filename in openFileDialog.FileNames)
                     {

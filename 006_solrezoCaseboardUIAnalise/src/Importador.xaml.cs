@@ -14,9 +14,7 @@ using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;
 using Microsoft.Win32;
 using Syncfusion.Windows.Shared;
-using Syncfusion.Windows.Controls.Spreadsheet;
 using Syncfusion.Windows.PdfViewer;
-using SOunit= _solrezo.Caseboard.Entities.Unit;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -107,6 +105,29 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         #endregion
 
+        /// <summary>The ribbon is built on Loaded, as in the other tool windows.</summary>
+        private void ChromelessWindow_Loaded(object sender, RoutedEventArgs e)
+        {
+            PreencherAbasERibbons();
+            borderTopo.Child = new UCRibbonAreaAbas(abas)
+            {
+                CorJanela = this.CorJanela,
+                ImagemIcone = Application.Current.Resources[this.IconeJanela] as System.Windows.Media.ImageSource,
+                ImagemBackground = Application.Current.Resources[this.Topo] as System.Windows.Media.ImageSource
+            };
+        }
+
+        /// <summary>True while the import model has changes not yet saved.</summary>
+        private bool VerificarSePrecisaSalvarAoSair()
+        {
+            return AlteracaoNaoSalva;
+        }
+
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
         /// <summary>
         /// Runs on the BackgroundWorker thread, so the progress bar reset and the error grid clear
         /// are marshalled to the UI thread with a synchronous Invoke. Both finish before the import
@@ -184,7 +205,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (JanelaChamadora is PadroesTemporais)
                 {
-                    sd = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.LinhaTempo, JanelaChamadora);
+                    sd = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.PadroesTemporais, JanelaChamadora);
                     sd.Owner = this;
                 }
                 else if (JanelaChamadora is GraficoMain)
@@ -194,7 +215,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (JanelaChamadora is OperacaoTelefonicaMain)
                 {
-                    sd = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.OperacaoTelefonica, JanelaChamadora);
+                    sd = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.OperacoesTelefonicas, JanelaChamadora);
                     sd.Owner = this;
                 }
 
@@ -246,9 +267,9 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else //Tem que exibir janela proria de saída de dados
             {
-                // Ferramenta.NaoSelecionado with a null caller means the output window has no tool
+                // Ferramenta.Importador with a null caller means the output window has no tool
                 // to deliver to.
-                Window sd = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.NaoSelecionado, null);
+                Window sd = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.Importador, null);
                 sd.Owner = this;
                 sd.ShowDialog();
             }
@@ -358,7 +379,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // The wait cursor wraps only the text and CSV read. The Excel read below runs
                     // without it.
-                    using (new WaitCursor(TipoCursor.PersonDiagonal))
+                    using (new WaitCursor(TipoCursor.Caseboard))
                     {
                         dataset = ImportadorHelper.LerArquivoTxtCsv(ConfiguracaoDaImportacao, arquivo);
                     }

@@ -392,12 +392,12 @@ namespace _solrezo.Caseboard.UI.Analise
                                 NomeArquivo = file.Name,
                                 Extensao = file.Extension,
                                 Binario = File.ReadAllBytes (file.FullName),
-                                TipoObjeto = TipoObjeto.Arquivo
+                                TipoObjeto = TipoObjeto.Documento
                             };
                             atribHelper.ValorAtributo = arquivo.ToJObject (true).ToString ();
                             break;
 
-                        case TipoDeDado.Foto:
+                        case TipoDeDado.FotoIdentificacao:
                             // A missing photo file is skipped quietly and leaves ValorAtributo
                             // with the value from the previous attribute, since the helper object
                             // is reused.
@@ -416,7 +416,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 }
                                 facesMainImage[0].NomeArquivo = mainImageFile.Name;
                                 facesMainImage[0].CaminhoCompletoArquivo = mainImageFile.FullName;
-                                facesMainImage[0].TipoObjeto = TipoObjeto.Foto;
+                                facesMainImage[0].TipoObjeto = TipoObjeto.Entidade;
                                 atribHelper.ValorAtributo = facesMainImage[0].ToJObject (true).ToString ();
                             }
                             break;
@@ -429,7 +429,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     InserirErro (dgErros, dtArquivoDeDados.Rows.IndexOf (linha) + 1, Lang.Message ("Erro_ao_tentar_converter_p0_em_p1", new object[] { linha[bindAtributo.NomeColunaFonteDeDados].GetType ().Name, entidadeCriada.EntidadeModelo.Atributos.FirstOrDefault (ent => ent.Nome == bindAtributo.NomeAtributo)?.GetTipo ().Name }));
                                     continue;
                                 }
-                                digitalMainImage.TipoObjeto = TipoObjeto.FotoDigital;
+                                digitalMainImage.TipoObjeto = TipoObjeto.Entidade;
                                 atribHelper.ValorAtributo = digitalMainImage.ToJObject ().ToString ();
                             }
                             break;
@@ -629,12 +629,12 @@ namespace _solrezo.Caseboard.UI.Analise
                                 NomeArquivo = file.Name,
                                 Extensao = file.Extension,
                                 Binario = File.ReadAllBytes (file.FullName),
-                                TipoObjeto = TipoObjeto.Arquivo
+                                TipoObjeto = TipoObjeto.Documento
                             };
                             atribHelper.ValorAtributo = arquivo.ToJObject (true).ToString ();
                             break;
 
-                        case TipoDeDado.Foto:
+                        case TipoDeDado.FotoIdentificacao:
                             if (File.Exists (linha[bindAtributo.NomeColunaFonteDeDados].ToString ()))
                             {
                                 FileInfo mainImageFile = new FileInfo (linha[bindAtributo.NomeColunaFonteDeDados].ToString ());
@@ -646,7 +646,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 }
                                 facesMainImage[0].NomeArquivo = mainImageFile.Name;
                                 facesMainImage[0].CaminhoCompletoArquivo = mainImageFile.FullName;
-                                facesMainImage[0].TipoObjeto = TipoObjeto.Foto;
+                                facesMainImage[0].TipoObjeto = TipoObjeto.Ligacao;
                                 atribHelper.ValorAtributo = facesMainImage[0].ToJObject (true).ToString ();
                             }
                             break;
@@ -659,7 +659,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     InserirErro (dgErros, dtArquivoDeDados.Rows.IndexOf (linha) + 1, Lang.Message ("Erro_ao_tentar_converter_p0_em_p1", new object[] { linha[bindAtributo.NomeColunaFonteDeDados].GetType ().Name, ligacaoVisual.Ligacao.LigacaoModelo.Atributos.FirstOrDefault (ent => ent.Nome == bindAtributo.NomeAtributo)?.GetTipo ().Name }));
                                     continue;
                                 }
-                                digitalMainImage.TipoObjeto = TipoObjeto.FotoDigital;
+                                digitalMainImage.TipoObjeto = TipoObjeto.Ligacao;
                                 atribHelper.ValorAtributo = digitalMainImage.ToJObject ().ToString ();
                             }
                             break;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using Syncfusion.Windows.Shared;
 using System.Windows.Markup;
 using System.Data;
 using System.Timers;
@@ -17,7 +18,7 @@ using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
-    public partial class Importador : ChromelessWindow, IDisposable, IComponentConnector, IStyleConnector
+    public partial class Importador : ChromelessWindow, IDisposable
     {
         /// <summary>
         /// Checks that the parameter boxes for the chosen action are filled in before it is added.
