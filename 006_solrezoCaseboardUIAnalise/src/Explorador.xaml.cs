@@ -10,12 +10,81 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
 using System.Data.Common;
 using System.Windows.Media.Effects;
-using Syncfusion.Pdf.Interactive;
+using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
     public partial class SimbaExplorador : ChromelessWindow
     {
+        #region Propriedades
+        /// <summary>The case this window explores; its id keys every SIMBA query and the IdCasoSimba attribute.</summary>
+        private CasoSimba CasoSimba { get; set; }
+        /// <summary>The model's default items of the "Simba" provider: the entity and link models the explorer creates.</summary>
+        private ItemPadrao itemPadrao;
+        private List<AtributoModelo> atributosPadraoEntidade = AtributoHelper.GetAtributosPadraoEntidade();
+        private List<AtributoModelo> atributosPadraoLigacao = AtributoHelper.GetAtributosPadraoLigacao();
+        private AtributoHelperSetParametros parametrosSetAtributosEntidadesPadrao;
+        private AtributoHelperSetParametros parametrosSetAtributosLigacaoPadrao;
+        private DataTable dtAtendimentos, dtRelacionamentos, dtInvestigados, dtContas, dtAgencias, dtPessoas;
+        private List<TreeViewItem> ItensSelecionados { get; set; } = new List<TreeViewItem>();
+        private List<TreeViewItem> ListaItensResultado { get; set; } = new List<TreeViewItem>();
+        List<Aba> abas = new List<Aba>();
+
+        public string TituloJanela { get { return Title; } set { Title = value; } }
+        public string IconeJanela { get; set; }
+        public string Topo { get; set; }
+        public Brush CorJanela { get; set; }
+        #endregion
+
+        public SimbaExplorador(CasoSimba casoSimba)
+        {
+            InitializeComponent();
+            CasoSimba = casoSimba;
+            itemPadrao = App.Modelo.ItensPadrao.FirstOrDefault(item => item.Provedor == "Simba");
+            TituloJanela = casoSimba.NomeCaso;
+            IconeJanela = "Simba";
+            Topo = "Topo_Simba";
+            CorJanela = Application.Current.Resources["CorSimba"] as SolidColorBrush;
+            Background = CorJanela;
+        }
+
+        private void PreencherAbasERibbons()
+        {
+            Aba aba = new Aba("", false, false, "");
+            BotaoRibbonHelper.CriarBotao(aba, "Simba_Cor", Lang.Label("Simba"), Lang.Label("Configurar_Etiqueta_ML"), btnConfigurarEtiqueta);
+            BotaoRibbonHelper.CriarSeparador(aba);
+            BotaoRibbonHelper.CriarBotao(aba, "AnaliseDeVinculos_Cor", Lang.Label("Enviar_para"), Lang.Label("Analise_de_Vinculos"), btnAnaliseDeVinculos);
+            BotaoRibbonHelper.CriarBotao(aba, "AnaliseDeVinculos_Cor", Lang.Label("Enviar_para"), Lang.Label("Analise_de_Vinculos_com_Origem_Destino"), btnTransasoesAnaliseDeVinculos);
+            BotaoRibbonHelper.CriarBotao(aba, "Grafico_Cor", Lang.Label("Enviar_para"), Lang.Label("Graficos"), btnGraficoTransacoes);
+            BotaoRibbonHelper.CriarBotao(aba, "PadroesTemporais_Cor", Lang.Label("Enviar_para"), Lang.Label("Reconhecimento_de_Padroes_Temporais"), btnPadroesTransacoes);
+            BotaoRibbonHelper.CriarSeparador(aba);
+            BotaoRibbonHelper.CriarBotao(aba, "Checkin", Lang.Label("Caseboard"), Lang.Label("Realizar_Checkin_do_Item"), btnCheckinItens);
+            BotaoRibbonHelper.CriarBotao(aba, "Checkin", Lang.Label("Caseboard"), Lang.Label("Realizar_Checkin_do_Extrato"), btnCheckinTransacoes);
+            BotaoRibbonHelper.CriarSeparador(aba);
+            BotaoRibbonHelper.CriarBotao(aba, "Simba_Enviar_Extrato_Para", Lang.Label("Exportar"), Lang.Label("Exportar_Extratos_para_Arquivo"), btnExportarExtrato);
+            BotaoRibbonHelper.CriarBotao(aba, "Simba_Enviar_Extrato_Para", Lang.Label("Exportar"), Lang.Label("Exportar_Extratos_para_Arquivos_Separados"), btnExportarExtratosPorConta);
+            BotaoRibbonHelper.CriarBotao(aba, "Simba_Enviar_Extrato_Para", Lang.Label("Exportar"), Lang.Label("Arquivo_de_Texto"), btnEnviarParaClipboard);
+            abas.Add(aba);
+        }
+
+        /// <summary>The five kinds a case structure is built from, and the counts the structure can show.</summary>
+        private void InicializarItensDisponiveisParaEstrutura()
+        {
+            AdicionarItensDisponiveisParaEstrutura(Lang.Label("Alvos"), "Simba_Alvo_Cor", TipoItemSimba.Alvo);
+            AdicionarItensDisponiveisParaEstrutura(Lang.Label("Bancos"), "Simba_Banco", TipoItemSimba.Banco);
+            AdicionarItensDisponiveisParaEstrutura(Lang.Label("Agencias"), "Simba_Pasta_Amarela", TipoItemSimba.Agencia);
+            AdicionarItensDisponiveisParaEstrutura(Lang.Label("Contas"), "Simba_Conta", TipoItemSimba.Conta);
+            AdicionarItensDisponiveisParaEstrutura(Lang.Label("Tipos_de_Conta"), "Simba_Cor", TipoItemSimba.TipoDeConta);
+
+            AdicionarItensDisponiveisParaContagem(Lang.Label("Nao_Contar"), ItemParaContagem.NaoContar);
+            AdicionarItensDisponiveisParaContagem(Lang.Label("Filhos"), ItemParaContagem.Filhos);
+            AdicionarItensDisponiveisParaContagem(Lang.Label("Alvos"), ItemParaContagem.Alvo);
+            AdicionarItensDisponiveisParaContagem(Lang.Label("Bancos"), ItemParaContagem.Banco);
+            AdicionarItensDisponiveisParaContagem(Lang.Label("Agencias"), ItemParaContagem.Agencia);
+            AdicionarItensDisponiveisParaContagem(Lang.Label("Contas"), ItemParaContagem.Conta);
+            AdicionarItensDisponiveisParaContagem(Lang.Label("Tipos_de_Conta"), ItemParaContagem.TipoDeConta);
+        }
+
         /// <summary>
         /// Adds the entity only when no entity in the list has the same HashDiscriminadores, so the
         /// hash acts as the identity key. It returns true when the entity was added and false when

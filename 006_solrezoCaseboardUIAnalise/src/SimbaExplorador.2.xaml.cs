@@ -79,7 +79,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     ckContas.Visibility = Visibility.Collapsed;
                     ckContas.IsChecked = true;
                     break;
-                case TipoItemSimba.TipoConta:
+                case TipoItemSimba.TipoDeConta:
                     ckTiposDeConta.Visibility = Visibility.Collapsed;
                     ckTiposDeConta.IsChecked = true;
                     break;
@@ -152,7 +152,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return "Agência";
                 case TipoItemSimba.Conta:
                     return "Conta";
-                case TipoItemSimba.TipoConta:
+                case TipoItemSimba.TipoDeConta:
                     return "Tipo de Conta";
             }
             return "";

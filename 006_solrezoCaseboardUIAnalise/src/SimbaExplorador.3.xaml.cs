@@ -16,7 +16,7 @@ namespace _solrezo.Caseboard.UI.Analise
 	/// <summary>
 	/// Interaction logic for SimbaExplorador.xaml
 	/// </summary>
-	public partial class SimbaExplorador : ChromelessWindow, System.Windows.Markup.IComponentConnector
+	public partial class SimbaExplorador : ChromelessWindow
 	{
 		/// <summary>
 		/// Collects into filhosEncontrados every descendant whose tag has the given table,

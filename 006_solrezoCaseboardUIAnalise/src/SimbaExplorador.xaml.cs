@@ -13,7 +13,6 @@ using _solrezo.Caseboard.Entities;
 using Image = System.Windows.Controls.Image;
 using UserControl = System.Windows.Controls.UserControl;
 using TextBox = System.Windows.Controls.TextBox;
-using _solrezo.UI;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -253,16 +252,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (itemSelecionado)
             {
-                case ItemParaContagem.Nenhum:
+                case ItemParaContagem.NaoContar:
                     tag.ContagemFilhos = 0;
                     break;
 
-                case ItemParaContagem.Quantidade:
+                case ItemParaContagem.Filhos:
                     // Counts only direct children, with no de-duplication.
                     tag.ContagemFilhos = tvItemEstrutura.Items.Count;
                     break;
 
-                case ItemParaContagem.Alvos:
+                case ItemParaContagem.Alvo:
                     BuscarFilhos(tvItemEstrutura, "Alvo", tvItemFilho);
                     foreach (TreeViewItem item in tvItemFilho)
                     {
@@ -277,7 +276,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     tag.ContagemFilhos = fieldFilho.Count;
                     break;
 
-                case ItemParaContagem.Bancos:
+                case ItemParaContagem.Banco:
                     BuscarFilhos(tvItemEstrutura, "Banco", tvItemFilho);
                     foreach (TreeViewItem item in tvItemFilho)
                     {
@@ -292,7 +291,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     tag.ContagemFilhos = fieldFilho.Count;
                     break;
 
-                case ItemParaContagem.Agencias:
+                case ItemParaContagem.Agencia:
                     BuscarFilhos(tvItemEstrutura, "Agência", tvItemFilho);
                     foreach (TreeViewItem item in tvItemFilho)
                     {
@@ -305,7 +304,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     tag.ContagemFilhos = fieldFilho.Count;
                     break;
 
-                case ItemParaContagem.Contas:
+                case ItemParaContagem.Conta:
                     BuscarFilhos(tvItemEstrutura, "Conta", tvItemFilho);
                     foreach (TreeViewItem item in tvItemFilho)
                     {
@@ -318,7 +317,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     tag.ContagemFilhos = fieldFilho.Count;
                     break;
 
-                case ItemParaContagem.TiposDeConta:
+                case ItemParaContagem.TipoDeConta:
                     BuscarFilhos(tvItemEstrutura, "Tipo de Conta", tvItemFilho);
                     foreach (TreeViewItem item in tvItemFilho)
                     {
