@@ -507,7 +507,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				case Ferramenta.AnaliseDeVinculos:
 					new AnaliseDeVinculos(entidades, ligacoes).Show();
 					break;
-				case Ferramenta.GraficosCasoConcreto:
+				case Ferramenta.Grafico:
 					new GraficoMain(entidades, ligacoes).Show();
 					break;
 				case Ferramenta.PadroesTemporais:

@@ -46,7 +46,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (!App.VerificaSeUsuarioEstaLogado())
                         return;
 
-                    Checkin checkin = new Checkin(entidadesParaCheckin, ligacoesParaCheckin, Ferramenta.SimbaExplorador, null, false);
+                    Checkin checkin = new Checkin(entidadesParaCheckin, ligacoesParaCheckin, Ferramenta.Simba, null, false);
                     checkin.ShowDialog();
 
                     // After the dialog closes, each link takes the database id of the saved link
@@ -336,7 +336,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     // Person-to-address links are deduplicated by the pair of
                                     // entity ids, so the same address reached through two
                                     // relationship rows is linked once.
-                                    if (entidadeEndereco != null && ligacoesCriadas.Where(lig => lig.IdEntidade == entidadePessoa.Id && lig.IdEntidade2 == entidadeEndereco.Id).FirstOrDefault() == null)
+                                    if (entidadeEndereco != null && ligacoesCriadas.Where(lig => lig.EntidadeA.IdBanco == entidadePessoa.IdBanco && lig.EntidadeB.IdBanco == entidadeEndereco.IdBanco).FirstOrDefault() == null)
                                     {
                                         Ligacao ligacao = CriarLigacaoPessoaEndereco(dr["BANCO"].ToString(), entidadePessoa, entidadeEndereco);
                                         ligacoesCriadas.Add(ligacao);
@@ -350,7 +350,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     if (entidadesCriadas.Where(ent => ent.IdBanco.ToString() == drEndereco["ID_PESSOA"].ToString() && ent.GetJAtributos().ContainsKey("IdCasoSimba")).FirstOrDefault() == null)
                                         entidadesCriadas.Add(entidadeTelefone);
 
-                                    if (entidadeTelefone != null && ligacoesCriadas.Where(lig => lig.IdEntidade == entidadePessoa.Id && lig.IdEntidade2 == entidadeTelefone.Id).FirstOrDefault() == null)
+                                    if (entidadeTelefone != null && ligacoesCriadas.Where(lig => lig.EntidadeA.IdBanco == entidadePessoa.IdBanco && lig.EntidadeB.IdBanco == entidadeTelefone.IdBanco).FirstOrDefault() == null)
                                     {
                                         Ligacao ligacao = CriarLigacaoPessoaTelefone(dr["BANCO"].ToString(), entidadePessoa, entidadeTelefone);
                                         ligacoesCriadas.Add(ligacao);

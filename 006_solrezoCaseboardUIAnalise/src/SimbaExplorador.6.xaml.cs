@@ -22,7 +22,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Analise, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculos, true))
                 {
                     return;
                 }
@@ -272,7 +272,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (saveFileDialog.ShowDialog() == false)
                         return;
 
-                    using (new WaitCursor())
+                    using (new WaitCursor(TipoCursor.Caseboard))
                     {
                         // The statement is fetched once for all selected accounts and then split
                         // by ID_CONTA below, rather than queried again for each account.

@@ -253,7 +253,7 @@ namespace _solrezo.Caseboard.UI.Analise
 					// instead.
 					if (dtExtratoComOrigemDestino.Rows.Count > 0)
 					{
-						EnviarExtratoComOrigemDestinoParaFerramentas(dtExtratoComOrigemDestino, Ferramenta.GraficoDeTransacoes);
+						EnviarExtratoComOrigemDestinoParaFerramentas(dtExtratoComOrigemDestino, Ferramenta.Grafico);
 					}
 					else
 					{

@@ -303,7 +303,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (winTipos.Continuar)
                         {
                             DataTable dtExtrato = BuscarExtratoComOrigemDestino(itens, tiposLancamento);
-                            EnviarExtratoComOrigemDestinoParaFerramentas(dtExtrato, Ferramenta.GraficoWeb);
+                            EnviarExtratoComOrigemDestinoParaFerramentas(dtExtrato, Ferramenta.Grafico);
                         }
                     }
                     else
@@ -314,7 +314,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (winTipos.Continuar)
                         {
                             DataTable dtExtrato = BuscarExtratoComOrigemDestino(itens, tiposLancamento);
-                            EnviarExtratoComOrigemDestinoParaFerramentas(dtExtrato, Ferramenta.GraficoWeb);
+                            EnviarExtratoComOrigemDestinoParaFerramentas(dtExtrato, Ferramenta.Grafico);
                         }
                     }
                 }
@@ -465,7 +465,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
 
                             // The wait cursor covers the single query and all the file writes.
-                            using (new WaitCursor(TipoCursor.WAIT))
+                            using (new WaitCursor(TipoCursor.Caseboard))
                             {
                                 // The statement for every selected account is fetched in one call
                                 // and split per account below, which avoids a query per account.
