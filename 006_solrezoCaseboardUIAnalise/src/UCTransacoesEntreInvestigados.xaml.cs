@@ -980,7 +980,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ContextMenuHelper.CriarItem(Lang.Label("Mapa"), itemEnviarPara, "Mapa_Cor", miEnviarDadosInvestigados, Ferramenta.Mapa);
                 ContextMenuHelper.CriarItem(Lang.Label("Grafico"), itemEnviarPara, "Grafico_Cor", miEnviarDadosInvestigados, Ferramenta.Grafico);
                 ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), itemEnviarPara, "Conjuntos_Cor", miEnviarDadosInvestigados, Ferramenta.Conjuntos);
-                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), itemEnviarPara, "PadroesTemporais_Cor", miEnviarDadosInvestigados, Ferramenta.PadraoTemporal);
+                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), itemEnviarPara, "PadroesTemporais_Cor", miEnviarDadosInvestigados, Ferramenta.PadroesTemporais);
                 menu.IsOpen = true;
             }
             catch (Exception ex)
@@ -1046,7 +1046,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ContextMenuHelper.CriarItem(Lang.Label("Mapa"), itemEnviarPara, "Mapa_Cor", miEnviarDadosParesInvestigados, Ferramenta.Mapa);
                 ContextMenuHelper.CriarItem(Lang.Label("Grafico"), itemEnviarPara, "Grafico_Cor", miEnviarDadosParesInvestigados, Ferramenta.Grafico);
                 ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), itemEnviarPara, "Conjuntos_Cor", miEnviarDadosParesInvestigados, Ferramenta.Conjuntos);
-                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), itemEnviarPara, "PadroesTemporais_Cor", miEnviarDadosParesInvestigados, Ferramenta.PadraoTemporal);
+                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), itemEnviarPara, "PadroesTemporais_Cor", miEnviarDadosParesInvestigados, Ferramenta.PadroesTemporais);
                 menu.IsOpen = true;
             }
             catch (Exception ex)
@@ -1070,7 +1070,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ContextMenuHelper.CriarItem(Lang.Label("Mapa"), itemEnviarPara, "Mapa_Cor", miEnviarDadosTransacoes, Ferramenta.Mapa);
                 ContextMenuHelper.CriarItem(Lang.Label("Grafico"), itemEnviarPara, "Grafico_Cor", miEnviarDadosTransacoes, Ferramenta.Grafico);
                 ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), itemEnviarPara, "Conjuntos_Cor", miEnviarDadosTransacoes, Ferramenta.Conjuntos);
-                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), itemEnviarPara, "PadroesTemporais_Cor", miEnviarDadosTransacoes, Ferramenta.PadraoTemporal);
+                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), itemEnviarPara, "PadroesTemporais_Cor", miEnviarDadosTransacoes, Ferramenta.PadroesTemporais);
                 menu.IsOpen = true;
             }
             catch (Exception ex)
