@@ -25,8 +25,6 @@ namespace _solrezo.Caseboard.UI.Analise
     /// </summary>
     public partial class EnviarDados : ChromelessWindow
     {
-        private ItemPadrao ItemPadrao { get; set; }
-
         #region Ligacoes
         
         private void CriarLigacaoGravacaoDispositivo(Gravacao gravacao, LigacaoModelo ligacaoModelo, Entidade entidadeDispositivo, ObservableCollection<FileInfo> listaArquivos)
@@ -71,7 +69,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
             };
             // The discriminator hash is computed after all attributes are written and before
             // SetJAtributos. Duplicate checks compare HashDiscriminadores, so attributes added
@@ -146,7 +144,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
             };
             AtributoHelper.SetHashDiscriminadores(jattributos, helperParametros);
             entidade.SetJAtributos(jattributos);
@@ -171,7 +169,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var entidadeDispositivo = CriarEntidadeTelefoneInvestigado(dispositivo.NomeInvestigado);
             // The phone entity goes into the local list first, so e-mail entities added later are
             // checked against it too.
-            EntidadeHelper.AdicionarEntidadeNaLista(entidades, entidadeDispositivo);
+            EntidadeHelper.AdicionarEntidadeNaLista(entidades, entidadeDispositivo, dispositivo.NomeInvestigado);
 
             foreach (var email in listaEmails)
             {
@@ -241,7 +239,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
             };
             AtributoHelper.SetHashDiscriminadores(jattributos, helperParametros);
             entidade.SetJAtributos(jattributos);
@@ -322,7 +320,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = ligacaoModelo.Nome,
-                AtributosDiscriminadores = ligacao.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = LigacaoHelper.GetAtributosDiscriminadores(ligacao)
             };
             // The link's discriminator hash is computed from its own attributes, using the link
             // model's name.
@@ -349,7 +347,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores()
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
             };
             AtributoHelper.SetHashDiscriminadores(jattributos, helperParametros);
             entidade.SetJAtributos(jattributos);

@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public string Topo { get; set; }
         public ArquivoCaseboard ArquivoPesquisaVisual = null;
         public Brush CorJanela { get; set; }
-        public Brush _corJanelaEscura => CorJanela.EscurecerCor();
+        public Brush _corJanelaEscura => ImagemHelper.EscurecerCor(CorJanela);
         public List<Entidade> EntidadesDistintas { get; set; }
         public List<Ligacao> LigacoesDistintas { get; set; }
         private object JanelaChamadora { get; set; }
@@ -151,7 +151,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // enumerable assigned again would not refresh. Conditions of type Tr and WorkFlow stay
             // out of the grid.
             this.dgVisualizarCondicoes.ItemsSource = null;
-            this.dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.Tr && con.Tipo != TipoCondicaoPesquisa.WorkFlow);
+            this.dgVisualizarCondicoes.ItemsSource = Condicoes.Where(con => con.Tipo != TipoCondicaoPesquisa.CondicaoContagem && con.Tipo != TipoCondicaoPesquisa.CondicaoConjunto);
             // After insertion the board is re-measured and the objects repositioned, so that the
             // entity at (0,0) gets a place and the scroll area takes in the content.
             this.Board.InserirLote(new List<EntidadeVisual>() { entidadeVisual }, null, false);
@@ -189,12 +189,12 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             var abaCor = new Aba("", false, true);
             _ = BotaoRibbonHelper.CriarBotao(abaCor, "PesquisaVisual_Nova", Lang.Label("Nova"), Lang.Label("Nova_Pesquisa"), btnNovaPesquisa);
-            _ = BotaoRibbonHelper.CriarSeparador(abaCor);
+            BotaoRibbonHelper.CriarSeparador(abaCor);
 
             _ = BotaoRibbonHelper.CriarBotao(abaCor, "PesquisaVisual_Abrir", Lang.Label("Pesquisa_Visual"), Lang.Label("Abrir"), btnAbrir);
             _ = BotaoRibbonHelper.CriarBotao(abaCor, "Salvar_Importacao", Lang.Label("Pesquisa_Visual"), Lang.Label("Salvar"), btnSalvar);
             _ = BotaoRibbonHelper.CriarBotao(abaCor, "Salvar_Como_Importacao", Lang.Label("Pesquisa_Visual"), Lang.Label("Salvar_como"), btnSalvarComo);
-            _ = BotaoRibbonHelper.CriarSeparador(abaCor);
+            BotaoRibbonHelper.CriarSeparador(abaCor);
 
             ucBotaoPesquisar = BotaoRibbonHelper.CriarBotao(abaCor, "PesquisaVisual_Pesquisar", Lang.Label("Pesquisar"), Lang.Label("Pesquisar"), btnPesquisar) as UCRibbonButton;
             ucBotaoCancelarPesquisa = BotaoRibbonHelper.CriarBotao(abaCor, "Cancelar_WorkFlow", Lang.Label("Pesquisar"), Lang.Label("Cancelar"), btnCancelarPesquisa) as UCRibbonButton;
@@ -278,11 +278,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 // is passed through to that check with no other handling here.
                 if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BasesIntegradas, false))
                 {
-                    PesquisarBasesIntegradas(listaEntidades, listaLigacoes, false);
+                    PesquisarBasesIntegradas(listaEntidades, listaLigacoes, false, null);
                 }
 
                 App.VerificaCancelamentoDeTarefa();
-                if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancosTemporarios, false))
+                if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoTemporario, false))
                 {
                     PesquisarBancosTemporarios(listaEntidades, listaLigacoes);
                 }
@@ -374,7 +374,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 AdicionarConexoesBasesIntegradas();
             }
 
-            if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancosTemporarios, false))
+            if (App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoTemporario, false))
             {
                 AdicionarConexaoBancosTemporarios();
             }
@@ -389,7 +389,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var tviConexaoCaseboard = new TreeViewItem();
             tviConexaoCaseboard.Header = new UCTreeViewItem(Lang.Label("Base_de_Inteligencia"), "PesquisaVisual_Cor");
             tviConexaoCaseboard.IsExpanded = true;
-            tviConexaoCaseboard.Tag = Ferramenta.CaseBoard;
+            tviConexaoCaseboard.Tag = Ferramenta.BancoDeInteligencia;
             tvConexoes.Items.Add(tviConexaoCaseboard);
 
             // An empty model name falls back to the label "Caseboard".

@@ -6,8 +6,6 @@ using _solrezo.UTILS;
 using DlibDotNet;
 using MetadataExtractor;
 using Newtonsoft.Json;
-using Syncfusion.PdfViewer.Windows;
-using Syncfusion.PdfViewerRenderer;
 using Syncfusion.Windows.Tools.Controls;
 using System;
 using System.Collections.Generic;
@@ -53,86 +51,6 @@ namespace _solrezo.Caseboard.UI.Analise
       public static RoutedCommand btnGrafico = new RoutedCommand();
       public static RoutedCommand btnPadroesTemporais = new RoutedCommand();
       public static RoutedCommand btnConjuntos = new RoutedCommand();
-
-      /// <summary>
-      /// Builds the layout in code. The root grid has three rows: the top border, the main area,
-      /// and the status bar. The main area splits 1:3 between the evidence tree and the tab view.
-      /// </summary>
-      public void InitializeComponent()
-      {
-         Loaded += ChromelessWindow_Loaded;
-         Closing += ChromelessWindow_Closing;
-         ContentRendered += ChromelessWindow_ContentRendered;
-
-         Grid grdRaiz = new Grid();
-         grdRaiz.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-         grdRaiz.RowDefinitions.Add(new RowDefinition());
-         grdRaiz.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-
-         borderTopo = new Border();
-         Grid.SetRow(borderTopo, 0);
-         grdRaiz.Children.Add(borderTopo);
-
-         sbStatusBar = new StatusBar();
-         lblStatus = new Label();
-         sbStatusBar.Items.Add(lblStatus);
-         Grid.SetRow(sbStatusBar, 2);
-         grdRaiz.Children.Add(sbStatusBar);
-
-         grdMaster = new Grid();
-         grdMaster.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
-         grdMaster.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(3, GridUnitType.Star) });
-         Grid.SetRow(grdMaster, 1);
-         grdRaiz.Children.Add(grdMaster);
-
-         grdTabViewer = new Grid();
-         grdTabViewer.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-         grdTabViewer.RowDefinitions.Add(new RowDefinition());
-         Grid.SetColumn(grdTabViewer, 0);
-         grdMaster.Children.Add(grdTabViewer);
-
-         ucProgressBar = new UCProgressBar();
-         Grid.SetRow(ucProgressBar, 0);
-         grdTabViewer.Children.Add(ucProgressBar);
-
-         tvEvidencias = new TreeView();
-         Grid.SetRow(tvEvidencias, 1);
-         grdTabViewer.Children.Add(tvEvidencias);
-
-         grdTabView = new Grid();
-         Grid.SetColumn(grdTabView, 1);
-         grdMaster.Children.Add(grdTabView);
-
-         grdDrop = new Grid();
-         grdTabView.Children.Add(grdDrop);
-
-         rtDrop = new System.Windows.Shapes.Rectangle
-         {
-            Stroke = Brushes.Gray,
-            StrokeThickness = 2,
-            StrokeDashArray = new DoubleCollection { 4, 2 }
-         };
-         grdDrop.Children.Add(rtDrop);
-
-         spDropAqui = new StackPanel
-         {
-            HorizontalAlignment = HorizontalAlignment.Center,
-            VerticalAlignment = VerticalAlignment.Center
-         };
-         grdDrop.Children.Add(spDropAqui);
-
-         img = new System.Windows.Controls.Image();
-         spDropAqui.Children.Add(img);
-
-         tbTexto = new TextBlock { HorizontalAlignment = HorizontalAlignment.Center };
-         spDropAqui.Children.Add(tbTexto);
-
-         tbViewTables = new TabControlExt();
-         tbViewTables.TabClosed += tbViewTables_TabClosed;
-         grdTabView.Children.Add(tbViewTables);
-
-         Content = grdRaiz;
-      }
 
       private void btnPesquisarOCR_Executed(object sender, ExecutedRoutedEventArgs e)
       {
@@ -239,7 +157,7 @@ namespace _solrezo.Caseboard.UI.Analise
       {
          try
          {
-            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporaisEDiariosPer, true))
+            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais, true))
                return;
 
             if (tvEvidencias.Items.Count == 0)
@@ -254,7 +172,7 @@ namespace _solrezo.Caseboard.UI.Analise
                return;
             }
 
-            Window form = new EnviarDados(GetDispositivos(), Ferramenta.PadroesTemporaisEDiariosPer);
+            Window form = new EnviarDados(GetDispositivos(), Ferramenta.PadroesTemporais);
             form.Owner = this;
             form.ShowDialog();
          }
