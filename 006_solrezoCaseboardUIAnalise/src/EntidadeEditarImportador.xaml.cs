@@ -95,19 +95,19 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if(icone.Contains("_3D."))
                     {
-                        ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_3D;
+                        ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Perspectiva;
                     }
                     else if(icone.Contains("_2D."))
                     {
-                        ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_2D;
+                        ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Plano;
                     }
                     else if(icone.Contains("_Mono."))
                     {
-                        ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_Monocromatico;
+                        ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Monocromatico;
                     }
                     else if(icone.Contains("_Line."))
                     {
-                        ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_Linha;
+                        ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Outline;
                     }
                 }
                 
@@ -147,16 +147,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch(cbTipoIcone.SelectedIndex)
                     {
                         case 0:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_3D);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Perspectiva);
                             break;
                         case 1:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_2D);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Plano);
                             break;
                         case 2:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_Monocromatico);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Monocromatico);
                             break;
                         case 3:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_Linha);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Outline);
                             break;
                     }
 
@@ -190,16 +190,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch(cbTipoIcone.SelectedIndex)
                     {
                         case 0:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_3D);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Perspectiva);
                             break;
                         case 1:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_2D);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Plano);
                             break;
                         case 2:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_Monocromatico);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Monocromatico);
                             break;
                         case 3:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_Linha);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Outline);
                             break;
                     }
 
@@ -568,16 +568,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch(cbTipoIcone.SelectedIndex)
                     {
                         case 0:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_3D);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Perspectiva);
                             break;
                         case 1:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_2D);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Plano);
                             break;
                         case 2:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_Monocromatico);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Monocromatico);
                             break;
                         case 3:
-                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Icone_Linha);
+                            icone = IconeHelper.GetIconeDeOutroEstilo(icone, EstiloIcone.Outline);
                             break;
                     }
 
@@ -609,18 +609,18 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 switch(atributoModelo.Tipo)
                 {
-                    case TipoDeDado.Numero:
-                    case TipoDeDado.BigNumero:
+                    case TipoDeDado.NumeroInteiro:
+                    case TipoDeDado.NumeroLongo:
                     case TipoDeDado.Texto:
-                    case TipoDeDado.LongText:
-                    case TipoDeDado.Fonetico:
-                    case TipoDeDado.EnumEscolhaUnica:
-                    case TipoDeDado.EnumMultiSelecao:
-                    case TipoDeDado.Referencia:
+                    case TipoDeDado.Memorando:
+                    case TipoDeDado.NumeroDecimal:
+                    case TipoDeDado.ListaPadrao:
+                    case TipoDeDado.Lista:
+                    case TipoDeDado.Hiperlink:
                     case TipoDeDado.Arquivo:
-                    case TipoDeDado.ListaDeTextos:
-                    case TipoDeDado.ListaDeEnums:
-                    case TipoDeDado.Label:
+                    case TipoDeDado.Valor:
+                    case TipoDeDado.SimNao:
+                    case TipoDeDado.FotoIdentificacao:
                     default:
                         var cb = AtributoUIHelper.CriarComboBoxAtributoImportacao(atributoModelo, CamposArquivo);
                         foreach(var bindAtributo in BindObjetoImporter.BindAtributos.Where(atr => atr.NomeAtributo == atributoModelo.Nome).ToList())
@@ -687,12 +687,12 @@ namespace _solrezo.Caseboard.UI.Analise
                             rtbComposicaoEtiqueta.Selection.Text = BindObjetoImporter.EtiquetaPersonalizada;
                         }
                         break;
-                    case TipoDeDado.Numero:
-                    case TipoDeDado.BigNumero:
-                    case TipoDeDado.LongText:
-                    case TipoDeDado.Fonetico:
-                    case TipoDeDado.EnumMultiSelecao:
-                    case TipoDeDado.EnumEscolhaUnica:
+                    case TipoDeDado.NumeroInteiro:
+                    case TipoDeDado.NumeroLongo:
+                    case TipoDeDado.Memorando:
+                    case TipoDeDado.NumeroDecimal:
+                    case TipoDeDado.Lista:
+                    case TipoDeDado.ListaPadrao:
                     case TipoDeDado.Arquivo:
                     default:
                         var cb = AtributoUIHelper.CriarComboBoxAtributoImportacao(atributoModelo, CamposArquivo);
@@ -1041,24 +1041,24 @@ namespace _solrezo.Caseboard.UI.Analise
                 // the earlier style unchanged.
                 if(icone.Contains("_3D."))
                 {
-                    ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_3D;
+                    ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Perspectiva;
                 }
                 else if(icone.Contains("_2D."))
                 {
-                    ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_2D;
+                    ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Plano;
                 }
                 else if(icone.Contains("_Mono."))
                 {
-                    ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_Monocromatico;
+                    ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Monocromatico;
                 }
                 else if(icone.Contains("_Line."))
                 {
-                    ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_Linha;
+                    ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone = global::_solrezo.Caseboard.Entities.EstiloIcone.Outline;
                 }
             }
             // Monochrome and line icons are tinted, so their colour is saved as CorDestaque even
             // with no highlight shape, and it overwrites the highlight colour set above.
-            if(((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone == global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_Monocromatico || ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone == global::_solrezo.Caseboard.Entities.EstiloIcone.Icone_Linha)
+            if(((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone == global::_solrezo.Caseboard.Entities.EstiloIcone.Monocromatico || ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).EstiloDeIcone == global::_solrezo.Caseboard.Entities.EstiloIcone.Outline)
             {
                 jParameters["CorDestaque"] = ImagemHelper.GetHexadecimal(cppCor.SelectedBrush);
             }

@@ -1,6 +1,5 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using _solrezo.Caseboard.Utils;
 using _solrezo.Languages;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;
@@ -80,16 +79,16 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch (atributoModelo.Tipo)
                 {
                     case TipoDeDado.Texto:
-                    case TipoDeDado.Numero:
-                    case TipoDeDado.Moeda:
+                    case TipoDeDado.NumeroInteiro:
+                    case TipoDeDado.Valor:
                     case TipoDeDado.Lista:
-                    case TipoDeDado.MultiplaEscolha:
-                    case TipoDeDado.Boolean:
-                    case TipoDeDado.GUID:
-                    case TipoDeDado.ListaOrdenada:
-                    case TipoDeDado.ListaAssociada:
-                    case TipoDeDado.MultiplaEscolhaAssociada:
-                    case TipoDeDado.ListaOrdenadaAssociada:
+                    case TipoDeDado.ListaPadrao:
+                    case TipoDeDado.SimNao:
+                    case TipoDeDado.Identificador:
+                    case TipoDeDado.Memorando:
+                    case TipoDeDado.NumeroDecimal:
+                    case TipoDeDado.NumeroLongo:
+                    case TipoDeDado.Hiperlink:
                     // Every type without its own case, including the listed ones, gets a single
                     // combo of file columns that also accepts typed fixed text. Only date and time
                     // types get the panel with a configuration button.
@@ -158,16 +157,16 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (BindObjetoImporter.EtiquetaPersonalizada != null)
                             rtbComposicaoEtiqueta.Selection.Text = BindObjetoImporter.EtiquetaPersonalizada;
                         break;
-                    case TipoDeDado.Numero:
-                    case TipoDeDado.Moeda:
+                    case TipoDeDado.NumeroInteiro:
+                    case TipoDeDado.Valor:
                     case TipoDeDado.Lista:
-                    case TipoDeDado.MultiplaEscolha:
-                    case TipoDeDado.Boolean:
-                    case TipoDeDado.GUID:
-                    case TipoDeDado.ListaOrdenada:
-                    case TipoDeDado.ListaAssociada:
-                    case TipoDeDado.MultiplaEscolhaAssociada:
-                    case TipoDeDado.ListaOrdenadaAssociada:
+                    case TipoDeDado.ListaPadrao:
+                    case TipoDeDado.SimNao:
+                    case TipoDeDado.Identificador:
+                    case TipoDeDado.Memorando:
+                    case TipoDeDado.NumeroDecimal:
+                    case TipoDeDado.NumeroLongo:
+                    case TipoDeDado.Hiperlink:
                     default:
                         ComboBox combo = AtributoUIHelper.CriarComboBoxAtributoImportacao(atributoModelo, CamposArquivo);
                         foreach (BindAtributoImporter bind in BindObjetoImporter.BindAtributos.Where(atr => atr.NomeAtributo == atributoModelo.Nome))
