@@ -127,7 +127,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                var telaOpcoesSave = new ExploradorCaseboard((Ferramenta)EnumFerramenta.Conjuntos, false, false);
+                var telaOpcoesSave = new ExploradorCaseboard(Ferramenta.Conjuntos, false, false);
                 telaOpcoesSave.TituloJanela = Lang.Label("Novo_Conjunto");
                 telaOpcoesSave.Owner = this;
                 if (telaOpcoesSave.ShowDialog() == true)

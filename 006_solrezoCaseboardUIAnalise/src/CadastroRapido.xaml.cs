@@ -151,16 +151,16 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case OpcoesCheckin.Enriquecer:
-                case OpcoesCheckin.EnriquecerSubstituirUltimaSimilaridade:
-                case OpcoesCheckin.EnriquecerIgnorarSimilaridade:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.checkinSubstituir:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeOrigem, entidadeBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     entidadeOrigem = entidadeBanco;
                     break;
 
-                case OpcoesCheckin.Sobrepor:
-                case OpcoesCheckin.SobreporSubstituirUltimaSimilaridade:
-                case OpcoesCheckin.SobreporIgnorarSimilaridade:
+                case OpcoesCheckin.bancoMesclar:
+                case OpcoesCheckin.bancoAtualizar:
+                case OpcoesCheckin.bancoSubstituir:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     break;
             }
@@ -174,16 +174,16 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case OpcoesCheckin.Enriquecer:
-                case OpcoesCheckin.EnriquecerSubstituirUltimaSimilaridade:
-                case OpcoesCheckin.EnriquecerIgnorarSimilaridade:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.checkinSubstituir:
                     LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, ligacaoOrigem, ligacaoBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, false);
                     ligacaoOrigem = ligacaoBanco;
                     break;
 
-                case OpcoesCheckin.Sobrepor:
-                case OpcoesCheckin.SobreporSubstituirUltimaSimilaridade:
-                case OpcoesCheckin.SobreporIgnorarSimilaridade:
+                case OpcoesCheckin.bancoMesclar:
+                case OpcoesCheckin.bancoAtualizar:
+                case OpcoesCheckin.bancoSubstituir:
                     LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, ligacaoBanco, ligacaoOrigem, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, false);
                     break;
             }
@@ -235,7 +235,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The database copy is loaded by IdBanco and then enriched from the edited entity. The
             // save here always uses Enriquecer, whatever option is set in Parametros.
             Entidade entidadeBanco = EntidadeBO.RecuperarEntidadePeloID(entidadeEdicao.EntidadeModelo, entidadeEdicao.IdBanco, App.UsuarioLogado, App.ConfiguracaoCaseboard.Conexao);
-            EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.Enriquecer, entidadeEdicao, entidadeBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+            EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.checkinMesclar, entidadeEdicao, entidadeBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
             VisualizarAtributosAlterados(entidadeEdicao);
 
@@ -2637,7 +2637,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviLigacao.Tag = ligacaoEdicao;
 
                     Ligacao ligacaoBanco = LigacaoBO.RecuperaLigacaoPeloID(ligacaoEdicao.LigacaoModelo, ligacaoEdicao.IdBanco, ligacaoEdicao.EntidadeA, ligacaoEdicao.EntidadeB, App.UsuarioLogado, App.ConfiguracaoCaseboard.Conexao);
-                    LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.Enriquecer, ligacaoEdicao, ligacaoBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, false);
+                    LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.checkinMesclar, ligacaoEdicao, ligacaoBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, false);
 
                     VisualizarAtributosAlterados(ligacaoEdicao);
 

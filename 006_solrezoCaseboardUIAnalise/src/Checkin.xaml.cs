@@ -324,7 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             try
             {
-                new WaitCursor();
+                new WaitCursor(TipoCursor.Checkin);
 
                 ucProgressBar.Infinita = false;
                 // The bar's maximum counts entities and links together.
@@ -626,7 +626,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // The status is set to success in advance. Only the catch below turns
                             // it into an error, so failures handled inside InserirEntidade keep
                             // the success flag.
-                            entidadeCheckin.CheckinStatus = CheckinStatus.Sucesso;
+                            entidadeCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
                             {
@@ -662,7 +662,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             catch (Exception ex)
                             {
                                 entidadeCheckin.Status = ex.Message;
-                                entidadeCheckin.CheckinStatus = CheckinStatus.Erro;
+                                entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
 
                                 Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = entidadeCheckin.EntidadeModelo.NomeExibicao, Etiqueta = entidadeCheckin.Etiqueta, Erro = ex.Message }));
                                 Erros++;
@@ -694,7 +694,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         //Verifica se a ligação está pronta para checkin pois ele pode ter confirmado os itens e fechado a janela antes de terminar algum dos checkins.
                         if (ligacaoCheckin.Status == Lang.Label("Pronto_para_checkin"))
                         {
-                            ligacaoCheckin.CheckinStatus = CheckinStatus.Sucesso;
+                            ligacaoCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
                             {
@@ -776,7 +776,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             catch (Exception ex)
                             {
                                 ligacaoCheckin.Status = ex.Message;
-                                ligacaoCheckin.CheckinStatus = CheckinStatus.Erro;
+                                ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
 
                                 Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = ligacaoCheckin.LigacaoModelo.NomeExibicao, Etiqueta = ligacaoCheckin.Etiqueta, Erro = ex.Message }));
                                 Erros++;
@@ -812,7 +812,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 ucProgressStatus.AtualizarProgresso(Lang.Message("Gravando_as_Entidades_(p0_de_p1)", Contador, TotalEntidades));
                             });
-                            entidadeCheckin.CheckinStatus = CheckinStatus.Sucesso;
+                            entidadeCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
                             {
@@ -841,7 +841,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             catch (Exception ex)
                             {
                                 entidadeCheckin.Status = ex.Message;
-                                entidadeCheckin.CheckinStatus = CheckinStatus.Erro;
+                                entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
 
                                 Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = entidadeCheckin.EntidadeModelo.NomeExibicao, Etiqueta = entidadeCheckin.Etiqueta, Erro = ex.Message }));
                                 Erros++;
@@ -872,7 +872,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         //Verifica se a ligação está pronta para checkin pois ele pode ter confirmado os itens e fechado a janela antes de terminar algum dos checkins.
                         if (ligacaoCheckin.Status == Lang.Label("Pronto_para_checkin"))
                         {
-                            ligacaoCheckin.CheckinStatus = CheckinStatus.Sucesso;
+                            ligacaoCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
                             {
@@ -899,7 +899,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             catch (Exception ex)
                             {
                                 ligacaoCheckin.Status = ex.Message;
-                                ligacaoCheckin.CheckinStatus = CheckinStatus.Erro;
+                                ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
 
                                 Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = ligacaoCheckin.LigacaoModelo.NomeExibicao, Etiqueta = ligacaoCheckin.Etiqueta, Erro = ex.Message }));
                                 Erros++;
@@ -978,21 +978,21 @@ namespace _solrezo.Caseboard.UI.Analise
                         var ligacoes = new List<Ligacao>();
                         switch (conjunto.Tipo)
                         {
-                            case ConjuntoTipo.ItensInseridos:
+                            case ConjuntoTipo.Novos:
                                 entidades = _entidadesCheckin.Where(x => x.Status == Lang.Label("Inserido")).Select(x => x.Entidade).ToList();
 
                                 if (conjunto.IncluirLigacoes)
                                     ligacoes = _ligacaoCheckin.Where(x => x.Status == Lang.Label("Inserido")).Select(x => x.Ligacao).ToList();
 
                                 break;
-                            case ConjuntoTipo.ItensAtualizados:
+                            case ConjuntoTipo.Alterados:
                                 entidades = _entidadesCheckin.Where(x => x.Status == Lang.Label("Atualizado")).Select(x => x.Entidade).ToList();
 
                                 if (conjunto.IncluirLigacoes)
                                     ligacoes = _ligacaoCheckin.Where(x => x.Status == Lang.Label("Atualizado")).Select(x => x.Ligacao).ToList();
 
                                 break;
-                            case ConjuntoTipo.ItensPendentes:
+                            case ConjuntoTipo.Ignorados:
                                 // Pending means any status other than inserted or updated. This
                                 // includes "no changes", errors and items never reached.
                                 entidades = _entidadesCheckin.Where(x => x.Status != Lang.Label("Inserido") && x.Status != Lang.Label("Atualizado")).Select(x => x.Entidade).ToList();
@@ -1001,7 +1001,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     ligacoes = _ligacaoCheckin.Where(x => x.Status != Lang.Label("Inserido") && x.Status != Lang.Label("Atualizado")).Select(x => x.Ligacao).ToList();
 
                                 break;
-                            case ConjuntoTipo.Todos:
+                            case ConjuntoTipo.Tudo:
                                 entidades = _entidadesCheckin.Select(x => x.Entidade).ToList();
 
                                 if (conjunto.IncluirLigacoes)
@@ -1175,7 +1175,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 catch (Exception ex)
                 {
                     entidadeCheckin.Status = Lang.Message("Inserido_Erro_na_segmentação_Erro_P0", ex.Message);
-                    entidadeCheckin.CheckinStatus = CheckinStatus.Erro;
+                    entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
                 }
                 
             }
@@ -1301,7 +1301,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 catch (Exception ex)
                 {
                     ligacaoCheckin.Status = Lang.Message("Inserido_Erro_na_segmentação_Erro_P0", ex.Message);
-                    ligacaoCheckin.CheckinStatus = CheckinStatus.Erro;
+                    ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
                 }
             }
             catch (Exception ex)

@@ -237,6 +237,38 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
+        /// The header "all" boxes: each sets its flag on every row to the header's value; the rows' own handlers are
+        /// held off meanwhile (atualizandoColuna).
+        /// </summary>
+        private void ckNaoVisualizarTudo_Checked(object sender, RoutedEventArgs e) => MarcarColuna(sender, (g, v) => g.NaoVisualizar = v);
+        private void ckNaoAlterarTudo_Checked(object sender, RoutedEventArgs e) => MarcarColuna(sender, (g, v) => g.NaoAlterar = v);
+        private void ckNaoRemoverTudo_Checked(object sender, RoutedEventArgs e) => MarcarColuna(sender, (g, v) => g.NaoRemover = v);
+
+        private void MarcarColuna(object sender, Action<GrupoSegmentacao, bool> marcar)
+        {
+            atualizandoColuna = true;
+            foreach (GrupoSegmentacao grupo in GruposSegmentacao)
+                marcar(grupo, (sender as CheckBox).IsChecked == true);
+            atualizandoColuna = false;
+        }
+
+        /// <summary>As ckNaoRemover_Checked, for the NaoVisualizar and NaoAlterar columns.</summary>
+        private void ckNaoVisualizar_Checked(object sender, RoutedEventArgs e) => AtualizarCabecalho("ckNaoVisualizarTudo", ckNaoVisualizarTudo_Checked, GruposSegmentacao.All(x => x.NaoVisualizar));
+        private void ckNaoAlterar_Checked(object sender, RoutedEventArgs e) => AtualizarCabecalho("ckNaoAlterarTudo", ckNaoAlterarTudo_Checked, GruposSegmentacao.All(x => x.NaoAlterar));
+
+        private void AtualizarCabecalho(string nomeCabecalho, RoutedEventHandler handler, bool todos)
+        {
+            if (atualizandoColuna)
+                return;
+            var ckTodos = ObjetoVisualHelper.FindChild(this, nomeCabecalho, typeof(CheckBox)) as CheckBox;
+            ckTodos.Checked -= handler;
+            ckTodos.Unchecked -= handler;
+            ckTodos.IsChecked = todos;
+            ckTodos.Checked += handler;
+            ckTodos.Unchecked += handler;
+        }
+
+        /// <summary>
         /// Ordering by parent id and then by id gives a stable order; root rows with a null parent
         /// sort first.
         /// </summary>

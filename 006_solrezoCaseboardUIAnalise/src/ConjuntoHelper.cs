@@ -51,7 +51,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (App.VerificaSeUsuarioEstaLogado() == false)
                         return;
 
-                    Checkin checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco) { WindowStartupLocation = WindowStartupLocation.CenterScreen };
+                    Checkin checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco, Ferramenta.Conjuntos) { WindowStartupLocation = WindowStartupLocation.CenterScreen };
                     checkin.Owner = Application.Current.MainWindow;
                     checkin.ShowDialog();
 

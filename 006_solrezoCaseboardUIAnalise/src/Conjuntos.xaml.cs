@@ -476,8 +476,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             Nome = valor,
                             DataCriacao = DateTime.Now,
-                            Entidades = (conjuntoSelecionado.Entidades.Any()) ? conjuntoSelecionado.Entidades : ConjuntoBO.GetEntidadesConjunto(App.Modelo, conjuntoSelecionado, App.UsuarioLogado, App.DBHelpers[TipoConexao.Caseboard]),
-                            Ligacoes = (conjuntoSelecionado.Ligacoes.Any()) ? conjuntoSelecionado.Ligacoes : ConjuntoBO.GetLigacoesConjunto(App.Modelo, conjuntoSelecionado, App.UsuarioLogado, App.DBHelpers[TipoConexao.Caseboard])
+                            Entidades = (conjuntoSelecionado.Entidades.Any()) ? conjuntoSelecionado.Entidades : ConjuntoBO.GetEntidadesConjunto(App.Modelo, conjuntoSelecionado, App.UsuarioLogado, App.DBHelpers[TipoConexao.Analise]),
+                            Ligacoes = (conjuntoSelecionado.Ligacoes.Any()) ? conjuntoSelecionado.Ligacoes : ConjuntoBO.GetLigacoesConjunto(App.Modelo, conjuntoSelecionado, App.UsuarioLogado, App.DBHelpers[TipoConexao.Analise])
                         };
                         //Em caso do usuario que estar duplicando o conjunto seja o mesmo que criou, recebe a pasta do mesmo.
                         if (conjuntoSelecionado.UsuarioIDCriacao == App.UsuarioLogado.UsuarioID)
@@ -488,10 +488,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             //caso seja um conjunto de outro usuario, esse conjunto eh duplicado na pasta de conjuntos
                             //Busca a pasta do conjunto original                            
-                            PastaUsuario pastaConjuntoOrigem = PastaUsuarioBO.GetPastasUsuario(usuarioConjunto, App.DBHelpers[TipoConexao.Caseboard]).FirstOrDefault(p => p.ID == conjuntoSelecionado.PastaUsuarioID) as PastaUsuario;
+                            PastaUsuario pastaConjuntoOrigem = PastaUsuarioBO.GetPastasUsuario(usuarioConjunto, App.DBHelpers[TipoConexao.Analise]).FirstOrDefault(p => p.ID == conjuntoSelecionado.PastaUsuarioID) as PastaUsuario;
 
                             //Busca a pasta com o mesmo nome se ela esta disponivel para o usuario que esta duplicando.
-                            List<PastaUsuario> pastasUsuarioLogado = PastaUsuarioBO.GetPastasUsuario(App.UsuarioLogado, App.DBHelpers[TipoConexao.Caseboard]);
+                            List<PastaUsuario> pastasUsuarioLogado = PastaUsuarioBO.GetPastasUsuario(App.UsuarioLogado, App.DBHelpers[TipoConexao.Analise]);
                             // This assumes the original folder was found among the creator's
                             // folders. A null result throws here, and the error is shown to the
                             // user.
@@ -516,10 +516,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                 };
                                 // The new folder is inserted, but its ID is not assigned to
                                 // conjuntoNovo. The copy keeps its default PastaUsuarioID.
-                                PastaUsuarioBO.Inserir(pastaNova, App.DBHelpers[TipoConexao.Caseboard]);
+                                PastaUsuarioBO.Inserir(pastaNova, App.DBHelpers[TipoConexao.Analise]);
                             }
                         }
-                        ConjuntoBO.Inserir(App.Modelo, conjuntoNovo, conjuntoSelecionado.Entidades, conjuntoSelecionado.Ligacoes, App.UsuarioLogado, Ferramenta.Analise, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                        ConjuntoBO.Inserir(App.Modelo, conjuntoNovo, conjuntoSelecionado.Entidades, conjuntoSelecionado.Ligacoes, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                         // The new item is placed under the parent of the selected tree item, even
                         // when the copy was saved in another folder.
                         RecarregarTreeView(conjuntoNovo, false);
@@ -561,7 +561,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     conjuntoSelecionado.Nome = valor;
                     Conjunto c = (Conjunto)this.treeViewItemSelecionada.Tag;
                     c.Nome = valor;
-                    ConjuntoBO.AlterarNome(c, valor, App.ConfiguracaoCaseboard.Conexao, App.UsuarioLogado, Ferramenta.Analise, App.IPMaquina);
+                    ConjuntoBO.AlterarNome(c, valor, App.ConfiguracaoCaseboard.Conexao, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina);
 
                     // Clearing and then setting IsSelected makes the tree raise a selection change
                     // again. That change reloads the set's data into the grid.
@@ -596,7 +596,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         #region Busca dos dados do criador
                         _solrezo.Caseboard.Entities.Usuario usuarioConjunto = registro.GetUsuario(conjuntoSelecionado.UsuarioIDCriacao);
                         #endregion Busca dos dados do criador
-                        ConjuntoBO.ExcluirConjunto(conjuntoSelecionado, App.DBHelpers[TipoConexao.Caseboard], usuarioConjunto, App.Modelo, Ferramenta.Analise, App.IPMaquina);
+                        ConjuntoBO.ExcluirConjunto(conjuntoSelecionado, App.DBHelpers[TipoConexao.Analise], usuarioConjunto, App.Modelo, Ferramenta.AnaliseDeVinculos, App.IPMaquina);
                         RecarregarTreeView(conjuntoSelecionado, true);
                         listaConjuntos.Remove(conjuntoSelecionado);
                         CbMessageBox.Show(Lang.Message("Excluido_com_sucesso"), MessageBoxImagem.Informacao);
@@ -826,8 +826,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                             else
                             {
-                                idsEntidades = ConjuntoBO.GetTodosIDSEntidadesDoConjunto(conjuntoSelecionado, App.DBHelpers[TipoConexao.Caseboard], App.UsuarioLogado);
-                                idsLigacoes = ConjuntoBO.GetTodosIDsLigacoesDoConjunto(conjuntoSelecionado, App.DBHelpers[TipoConexao.Caseboard], App.UsuarioLogado);
+                                idsEntidades = ConjuntoBO.GetTodosIDSEntidadesDoConjunto(conjuntoSelecionado, App.DBHelpers[TipoConexao.Analise], App.UsuarioLogado);
+                                idsLigacoes = ConjuntoBO.GetTodosIDsLigacoesDoConjunto(conjuntoSelecionado, App.DBHelpers[TipoConexao.Analise], App.UsuarioLogado);
                             }
                             break;
                     }
@@ -866,11 +866,11 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             foreach (int idEntidade in idsEntidades)
             {
-                EntidadeBO.Excluir(idEntidade.ToString(), App.UsuarioLogado, Ferramenta.Analise, App.IPMaquina, App.DBHelpers, false);
+                EntidadeBO.Excluir(idEntidade.ToString(), App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.DBHelpers, false);
             }
             foreach (int idLigacao in idsLigacoes)
             {
-                LigacaoBO.Excluir(idLigacao.ToString(), App.UsuarioLogado, Ferramenta.Analise, App.IPMaquina, App.DBHelpers, false);
+                LigacaoBO.Excluir(idLigacao.ToString(), App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.DBHelpers, false);
             }
         }
 
@@ -1235,7 +1235,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     DataCriacao = DateTime.Now,
                     Nome = valor
                 };
-                ConjuntoBO.Inserir(App.Modelo, conjunto, dadosEntidadeSelecionado, dadosLigacaoSelecionado, App.UsuarioLogado, Ferramenta.Analise, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                ConjuntoBO.Inserir(App.Modelo, conjunto, dadosEntidadeSelecionado, dadosLigacaoSelecionado, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                 RecarregarTreeView(conjunto, false);
             }
             catch (Exception ex)
@@ -1261,7 +1261,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (!App.VerificaSeUsuarioEstaLogado())
                             return;
 
-                        ExploradorCaseboard criadorNomeConjunto = new ExploradorCaseboard(Ferramenta.Analise, true)
+                        ExploradorCaseboard criadorNomeConjunto = new ExploradorCaseboard(Ferramenta.AnaliseDeVinculos, true)
                         {
                             TituloJanela = Lang.Label("Novo_Conjunto"),
                             Owner = this
@@ -1298,7 +1298,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             conjunto.Entidades = new List<Entidade>(dadosEntidadeSelecionado);
                             conjunto.Ligacoes = new List<Ligacao>(dadosLigacaoSelecionado);
 
-                            ConjuntoBO.Inserir(App.Modelo, conjunto, dadosEntidadeSelecionado, dadosLigacaoSelecionado, App.UsuarioLogado, Ferramenta.Analise, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                            ConjuntoBO.Inserir(App.Modelo, conjunto, dadosEntidadeSelecionado, dadosLigacaoSelecionado, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                             CarregarTreeViewPastasComRaiz();
                             ManterConjuntoSelecionado(conjuntoSelecionado);
                         }
@@ -1406,13 +1406,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     ConjuntoBO.AlterarAcessibilidade(publico, editavel, App.ConfiguracaoCaseboard.Conexao, App.UsuarioLogado, conjuntoSelecionado.ID);
                     conjuntoSelecionado.Publico = publico;
                     conjuntoSelecionado.Editavel = editavel;
-                    LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, conjuntoSelecionado.ID, Lang.Label("Conjunto"), Lang.Label("Alterar_Acessibilidade"), Lang.Label("Alterando_acessibilidade_do_conjunto_P0_P1", conjuntoSelecionado.Nome, conjuntoSelecionado.ID), Convert.ToInt32(Ferramenta.Analise), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, conjuntoSelecionado.ID, Lang.Label("Conjunto"), Lang.Label("Alterar_Acessibilidade"), Lang.Label("Alterando_acessibilidade_do_conjunto_P0_P1", conjuntoSelecionado.Nome, conjuntoSelecionado.ID), Convert.ToInt32(Ferramenta.AnaliseDeVinculos), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                     CbMessageBox.Show(Lang.Message("Acessibilidade_alterada_com_sucesso"), MessageBoxImagem.Informacao);
                 }
             }
             catch (Exception ex)
             {
-                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, conjuntoSelecionado.ID, Lang.Label("Conjunto"), Lang.Label("Alterar_Acessibilidade"), Lang.Label("Alterando_acessibilidade_do_conjunto_P0_P1", conjuntoSelecionado.Nome, conjuntoSelecionado.ID), Convert.ToInt32(Ferramenta.Analise), Lang.Label("Erro"), App.IPMaquina, ex.Message, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, conjuntoSelecionado.ID, Lang.Label("Conjunto"), Lang.Label("Alterar_Acessibilidade"), Lang.Label("Alterando_acessibilidade_do_conjunto_P0_P1", conjuntoSelecionado.Nome, conjuntoSelecionado.ID), Convert.ToInt32(Ferramenta.AnaliseDeVinculos), Lang.Label("Erro"), App.IPMaquina, ex.Message, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                 CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
             }
         }
@@ -1433,7 +1433,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (((TreeViewItem)this.tvConjuntos.SelectedItem).Tag is _solrezo.Caseboard.Entities.Conjunto)
                 {
-                    using (new WaitCursor(TipoCursor.Aguardar))
+                    using (new WaitCursor(TipoCursor.Checkin))
                     {
                         // _objetosTemp is a shared scratch list, so it is cleared before filling.
                         // Otherwise items left over from an earlier set would appear in the grid.
@@ -1456,7 +1456,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         _objetos = new ObservableCollection<Objeto>(_objetosTemp);
                         dtDados.ItemsSource = _objetos;
 
-                        LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, conjuntoSelecionado.ID, Lang.Label("Conjunto"), Lang.Label("Visualizar"), Lang.Message("Visualizando_Conjunto"), Convert.ToInt32(Ferramenta.Analise), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                        LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, conjuntoSelecionado.ID, Lang.Label("Conjunto"), Lang.Label("Visualizar"), Lang.Message("Visualizando_Conjunto"), Convert.ToInt32(Ferramenta.AnaliseDeVinculos), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 
                     }
                 }
@@ -1498,7 +1498,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (ValidarSelecionado())
                 return;
 
-            List<Conjunto> conjuntosUsuario = ConjuntoBO.GetConjuntosSemObjetos(App.UsuarioLogado, App.DBHelpers[TipoConexao.Caseboard]);
+            List<Conjunto> conjuntosUsuario = ConjuntoBO.GetConjuntosSemObjetos(App.UsuarioLogado, App.DBHelpers[TipoConexao.Analise]);
 
             (MessageBoxResult resultado, string valor) = CbInserirEditarValor.Show(this, Lang.Label("Duplicar_Conjunto"), Lang.Label("Nome_do_Conjunto"), "", conjuntosUsuario.Select(x => x.Nome).ToList());
 
@@ -1652,9 +1652,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 exibicao = AtributoHelper.GetValorAtributo(atrsSelecionado, ahgp)?.ToString();
                 // Binary attributes such as fingerprint, iris and image show only a "filled" label
                 // in place of their content.
-                if (atributo.Tipo == TipoDeDado.ImpressaoDedo ||
-                    atributo.Tipo == TipoDeDado.ImpressaoIris ||
-                    atributo.Tipo == TipoDeDado.Imagem)
+                if (atributo.Tipo == TipoDeDado.Digital ||
+                    atributo.Tipo == TipoDeDado.Binario ||
+                    atributo.Tipo == TipoDeDado.FotoIdentificacao)
                 {
                     if (!string.IsNullOrEmpty(exibicao))
                         exibicao = Lang.Label("Preenchido");
@@ -1851,7 +1851,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    Window saidaDeDados = new SaidaDeDados(entidadesSelecionadas, ligacoesSelecionadas, Ferramenta.Analise, null)
+                    Window saidaDeDados = new SaidaDeDados(entidadesSelecionadas, ligacoesSelecionadas, Ferramenta.AnaliseDeVinculos, null)
                     {
                         Owner = this
                     };
@@ -2056,7 +2056,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeUsuarioEstaLogado())
                     return;
 
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaPadroesTemporais)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais)) return;
 
                 if (((ObservableCollection<Objeto>)dtDados.ItemsSource).Count() == 0)
                 {
@@ -2139,7 +2139,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
-                Window saidaDeDados = new Checkin(entidadesSelecionadas, ligacoesSelecionadas, Ferramenta.Analise)
+                Window saidaDeDados = new Checkin(entidadesSelecionadas, ligacoesSelecionadas, Ferramenta.AnaliseDeVinculos)
                 {
                     Owner = Application.Current.MainWindow
                 };
@@ -2379,7 +2379,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
 
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaPadroesTemporais)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PadroesTemporais)) return;
                 if (dtDados.SelectedItems == null)
                     return;
                 if (dtDados.SelectedItems.Count > 0)
@@ -2455,7 +2455,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
 
-                    Window saidaDeDados = new Checkin(entidadesSelecionadas, ligacoesSelecionadas, Ferramenta.Analise)
+                    Window saidaDeDados = new Checkin(entidadesSelecionadas, ligacoesSelecionadas, Ferramenta.AnaliseDeVinculos)
                     {
                         Owner = Application.Current.MainWindow
                     };

@@ -8,13 +8,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
-using _solrezo.UI;
 using System.Windows.Media;
 using System.Windows.Data;
 using System.ComponentModel;
 using System.Globalization;
 using Newtonsoft.Json.Linq;
-using static _solrezo.Caseboard.Entities.ValoresPadroes;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -44,7 +42,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 || (entidade.IdBanco != 0 && entidadeDoBanco == null))
             {
                 JObject jsonAtributos = entidade.GetJAtributos();
-                EntidadeBO.Inserir(entidade, jsonAtributos, App.UsuarioLogado, Ferramenta.Checkin, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                EntidadeBO.Inserir(entidade, jsonAtributos, App.UsuarioLogado, Ferramenta.Conjuntos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                 // The entity row is already inserted at this point, so a segmentation failure is
                 // only reported and does not undo or stop the check-in.
                 try
@@ -72,22 +70,22 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The "new and updated" options pass the local item first and the database record
                 // second.
-                case OpcoesCheckin.AtualizarNovosEAtualizadosComAlteracoesSelecionadasORecursoGerouItemCorrespondente:
-                case OpcoesCheckin.AtualizarNovosEAtualizadosComAlteracoes:
-                case OpcoesCheckin.AtualizarNovosEAtualizados:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.checkinSubstituir:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(parametros.OpcaoCheckin, entidadeOrigem,
-                        entidadeBanco, App.UsuarioLogado, Ferramenta.Checkin,
+                        entidadeBanco, App.UsuarioLogado, Ferramenta.Conjuntos,
                         App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     // This only rebinds the local parameter, so the caller's reference is
                     // unchanged.
                     entidadeOrigem = entidadeBanco;
                     break;
                 // The "only new" options swap the order, passing the database record first.
-                case OpcoesCheckin.AtualizarApenasNovos:
-                case OpcoesCheckin.AtualizarApenasNovosEComAlteracoesSelecionadasORecursoGerouItemCorrespondente:
-                case OpcoesCheckin.AtualizarApenasNovosEComAlteracoes:
+                case OpcoesCheckin.bancoMesclar:
+                case OpcoesCheckin.bancoAtualizar:
+                case OpcoesCheckin.bancoSubstituir:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem,
-                        App.UsuarioLogado, Ferramenta.Checkin,
+                        App.UsuarioLogado, Ferramenta.Conjuntos,
                         App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     // An OpcaoCheckin not listed in either group matches no case and leaves the
                     // database untouched.
@@ -113,7 +111,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // A dedicated helper is opened for the insert and closed straight after, before
                 // segmentations are written.
                 DBHelper dbHelperAnalise = new DBHelper(App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise);
-                LigacaoBO.Inserir(ligacao, App.UsuarioLogado, Ferramenta.CheckinLigacao, App.IPMaquina, dbHelperAnalise);
+                LigacaoBO.Inserir(ligacao, App.UsuarioLogado, Ferramenta.Conjuntos, App.IPMaquina, dbHelperAnalise);
                 dbHelperAnalise.ConexaoFechar();
 
                 // As with entities, a segmentation error after a successful insert is shown but
@@ -138,18 +136,18 @@ namespace _solrezo.Caseboard.UI.Analise
             parametros ??= new ParametrosCheckin();
             switch (parametros.OpcaoCheckin)
             {
-                case OpcoesCheckin.AtualizarNovosEAtualizadosComAlteracoesSelecionadasORecursoGerouItemCorrespondente:
-                case OpcoesCheckin.AtualizarNovosEAtualizadosComAlteracoes:
-                case OpcoesCheckin.AtualizarNovosEAtualizados:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.checkinSubstituir:
                     // fecharConexao is forwarded only in this group; the "only new" call below
                     // uses the callee's own default.
-                    LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(parametros.OpcaoCheckin, ligacaoOrigem, ligacaoBanco, App.UsuarioLogado, Ferramenta.CheckinLigacao, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, fecharConexao);
+                    LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(parametros.OpcaoCheckin, ligacaoOrigem, ligacaoBanco, App.UsuarioLogado, Ferramenta.Conjuntos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, fecharConexao);
                     ligacaoOrigem = ligacaoBanco;
                     break;
-                case OpcoesCheckin.AtualizarApenasNovos:
-                case OpcoesCheckin.AtualizarApenasNovosEComAlteracoesSelecionadasORecursoGerouItemCorrespondente:
-                case OpcoesCheckin.AtualizarApenasNovosEComAlteracoes:
-                    LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(parametros.OpcaoCheckin, ligacaoBanco, ligacaoOrigem, App.UsuarioLogado, Ferramenta.CheckinLigacao, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                case OpcoesCheckin.bancoMesclar:
+                case OpcoesCheckin.bancoAtualizar:
+                case OpcoesCheckin.bancoSubstituir:
+                    LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(parametros.OpcaoCheckin, ligacaoBanco, ligacaoOrigem, App.UsuarioLogado, Ferramenta.Conjuntos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     break;
             }
         }

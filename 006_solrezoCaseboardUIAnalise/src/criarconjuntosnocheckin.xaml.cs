@@ -280,6 +280,44 @@ public partial class CriarConjuntosNoCheckin : ChromelessWindow
         this.Close();
     }
     /// <summary>
+    /// Writes the choice back into Parametros.Conjuntos, the reverse of what Loaded restores: none, one set of every
+    /// item, or one set per ticked group; a set picked from the existing ones keeps its id, name and folder.
+    /// </summary>
+    private void btnConfirmar_Click(object sender, RoutedEventArgs e)
+    {
+        Parametros.Conjuntos.Clear();
+        if (rbConjuntoUnico.IsChecked == true)
+            AdicionarConjunto(ConjuntoTipo.Tudo, rbCjUnicoExistente.IsChecked == true, cbCjUnicoExistente, tbCjUnicoNome, ckIncluirLigacoesUnico.IsChecked == true);
+        else if (rbConjuntosSeparados.IsChecked == true)
+        {
+            bool ligacoes = ckIncluirLigacoesSeparados.IsChecked == true;
+            if (ckSeparadosNovos.IsChecked == true)
+                AdicionarConjunto(ConjuntoTipo.Novos, rbCjSeparadosNovoExistente.IsChecked == true, cbCjSeparadosNovosExistente, tbCjSeparadosNovosNome, ligacoes);
+            if (ckSeparadosAtualizados.IsChecked == true)
+                AdicionarConjunto(ConjuntoTipo.Alterados, rbCjSeparadosAtualizadosExistente.IsChecked == true, cbCjSeparadosAtualizadosExistente, tbCjSeparadosAtualizadosNome, ligacoes);
+            if (ckSeparadosIgnorados.IsChecked == true)
+                AdicionarConjunto(ConjuntoTipo.Ignorados, rbCjSeparadosIgnoradosExistente.IsChecked == true, cbCjSeparadosIgnoradosExistente, tbCjSeparadosIgnoradosNome, ligacoes);
+        }
+        DialogResult = true;
+        this.Close();
+    }
+    private void AdicionarConjunto(ConjuntoTipo tipo, bool existente, ComboBox cbExistente, TextBox tbNome, bool incluirLigacoes)
+    {
+        Conjunto escolhido = existente ? cbExistente.SelectedItem as Conjunto : null;
+        if (existente && escolhido == null || !existente && string.IsNullOrWhiteSpace(tbNome.Text))
+            return;
+        Parametros.Conjuntos.Add(new Conjunto
+        {
+            ID = escolhido?.ID ?? 0,
+            Nome = escolhido?.Nome ?? tbNome.Text,
+            PastaUsuarioID = escolhido?.PastaUsuarioID ?? -1,
+            DataCriacao = System.DateTime.Now,
+            UsuarioIDCriacao = App.UsuarioLogado.UsuarioID,
+            IncluirLigacoes = incluirLigacoes,
+            Tipo = tipo
+        });
+    }
+    /// <summary>
     /// ItemsSource must be set before the restore below, because SelectedItem only takes an item
     /// from the current source.
     /// </summary>
@@ -296,7 +334,7 @@ public partial class CriarConjuntosNoCheckin : ChromelessWindow
         {
             // If both a single set and separate sets are saved, the later switch runs LimparCampos
             // and keeps only the last kind restored.
-            if (conjunto.Tipo == ConjuntoTipo.Unificado)
+            if (conjunto.Tipo == ConjuntoTipo.Tudo)
             {
                 rbConjuntoUnico.IsChecked = true;
                 ckIncluirLigacoesUnico.IsChecked = conjunto.IncluirLigacoes;
@@ -318,7 +356,7 @@ public partial class CriarConjuntosNoCheckin : ChromelessWindow
             }
             // rbConjuntosSeparados.IsChecked = true only raises Checked on the first separate set.
             // Later iterations do not clear what was already restored.
-            if (conjunto.Tipo == ConjuntoTipo.Novos || conjunto.Tipo == ConjuntoTipo.Atualizados || conjunto.Tipo == ConjuntoTipo.Ignorados)
+            if (conjunto.Tipo == ConjuntoTipo.Novos || conjunto.Tipo == ConjuntoTipo.Alterados || conjunto.Tipo == ConjuntoTipo.Ignorados)
             {
                 rbConjuntosSeparados.IsChecked = true;
                 // All separate sets share one links checkbox, so the last restored set decides its
@@ -344,7 +382,7 @@ public partial class CriarConjuntosNoCheckin : ChromelessWindow
                         tbCjSeparadosNovosNome.Text = conjunto.Nome;
                     }
                 }
-                if (conjunto.Tipo == ConjuntoTipo.Atualizados)
+                if (conjunto.Tipo == ConjuntoTipo.Alterados)
                 {
                     ckSeparadosAtualizados.IsChecked = true;
                     if (ConjuntosExistentes.Count(x => x.Nome == conjunto.Nome) > 0)

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Utils;
 using _solrezo.Languages;
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -285,6 +284,44 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 CbMessageBox.Show(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// Hands the sets chosen here to the check-in: none, one set of every item, or one set per group (new, updated,
+        /// pending) that is ticked. A set picked from the existing ones keeps its id, name and folder, so the items join it.
+        /// </summary>
+        public void SetParametrosConjuntos(ParametrosCheckin parametros)
+        {
+            parametros.Conjuntos.Clear();
+            if (rbConjuntoUnico.IsChecked == true)
+                AdicionarConjunto(parametros, ConjuntoTipo.Tudo, rbCjUnicoExistente.IsChecked == true, cbCjUnicoExistente, tbCjUnicoNome, ckIncluirLigacoesUnico.IsChecked == true);
+            else if (rbConjuntosSeparados.IsChecked == true)
+            {
+                bool ligacoes = ckIncluirLigacoesSeparados.IsChecked == true;
+                if (ckSeparadosNovos.IsChecked == true)
+                    AdicionarConjunto(parametros, ConjuntoTipo.Novos, rbCjSeparadosNovoExistente.IsChecked == true, cbCjSeparadosNovosExistente, tbCjSeparadosNovosNome, ligacoes);
+                if (ckSeparadosAtualizados.IsChecked == true)
+                    AdicionarConjunto(parametros, ConjuntoTipo.Alterados, rbCjSeparadosAtualizadosExistente.IsChecked == true, cbCjSeparadosAtualizadosExistente, tbCjSeparadosAtualizadosNome, ligacoes);
+                if (ckSeparadosIgnorados.IsChecked == true)
+                    AdicionarConjunto(parametros, ConjuntoTipo.Ignorados, rbCjSeparadosIgnoradosExistente.IsChecked == true, cbCjSeparadosIgnoradosExistente, tbCjSeparadosIgnoradosNome, ligacoes);
+            }
+        }
+
+        private void AdicionarConjunto(ParametrosCheckin parametros, ConjuntoTipo tipo, bool existente, ComboBox cbExistente, TextBox tbNome, bool incluirLigacoes)
+        {
+            Conjunto escolhido = existente ? cbExistente.SelectedItem as Conjunto : null;
+            if (existente && escolhido == null || !existente && string.IsNullOrWhiteSpace(tbNome.Text))
+                return;
+            parametros.Conjuntos.Add(new Conjunto
+            {
+                ID = escolhido?.ID ?? 0,
+                Nome = escolhido?.Nome ?? tbNome.Text,
+                PastaUsuarioID = escolhido?.PastaUsuarioID ?? -1,
+                DataCriacao = DateTime.Now,
+                UsuarioIDCriacao = App.UsuarioLogado.UsuarioID,
+                IncluirLigacoes = incluirLigacoes,
+                Tipo = tipo
+            });
         }
     }
 
