@@ -742,7 +742,7 @@ namespace _solrezo.UTILS
         /// <summary>
         /// Método que formata um valor monetario com base a cultura do pais atual do sistema computacional 
         /// </summary>
-        public static string FormatarTextoMonetario(double valor)
+        public static string FormatarTextoMonetario(this double valor)
         {
             string retorno = string.Empty;
             // Each band divides by 1000 and adds a suffix, so 2500000 gives the currency text of

@@ -1,10 +1,8 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.UTILS;
 using _solrezo.Languages;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
-using Syncfusion.UI.Xaml.TreeView;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;
@@ -18,8 +16,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using _solrezo.UTILS;
-using CbMessageBox = _solrezo.Caseboard.UI.UTILS.OutrasTelas.CbMessageBox;
-using MessageBoxImagem = _solrezo.Caseboard.UI.UTILS.OutrasTelas.MessageBoxImagem;
 using System.Collections.ObjectModel;
 using ComboBox = System.Windows.Controls.ComboBox;
 using MessageBox = System.Windows.MessageBox;
@@ -1003,14 +999,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             switch (atributoModelo.Tipo)
                             {
-                                case TipoDeDado.Anexo:
+                                case TipoDeDado.Arquivo:
                                     Arquivo arquivoSelecionado = AtributoHelper.GetValorAtributo(jAtributos, getParametrosAtributos) as Arquivo;
                                     iconeAnexo.Source = ImagemHelper.FindIconForFilename(arquivoSelecionado.Extensao, true);
                                     grdPrincipal.Tag = arquivoSelecionado;
                                     txbDirArquivo.Text = arquivoSelecionado.NomeArquivo;
                                     break;
 
-                                case TipoDeDado.RostoHumano:
+                                case TipoDeDado.FotoIdentificacao:
                                     getParametrosAtributos.RetornarComoString = false;
                                     FotoFace fotofaceSelecionada = AtributoHelper.GetValorAtributo(jAtributos, getParametrosAtributos) as FotoFace; ;
                                     iconeAnexo.Source = ReconhecimentoFacialHelper.GetFaceRecortada(fotofaceSelecionada);
@@ -1073,14 +1069,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             switch (atributoPadrao.Tipo)
                             {
-                                case TipoDeDado.Anexo:
+                                case TipoDeDado.Arquivo:
                                     Arquivo arquivoSelecionado = AtributoHelper.GetValorAtributo(jAtributos, getParametrosAtributos) as Arquivo;
                                     iconeAnexo.Source = ImagemHelper.FindIconForFilename(arquivoSelecionado.Extensao, true);
                                     grdPrincipal.Tag = arquivoSelecionado;
                                     txbDirArquivo.Text = arquivoSelecionado.NomeArquivo;
                                     break;
 
-                                case TipoDeDado.RostoHumano:
+                                case TipoDeDado.FotoIdentificacao:
                                     getParametrosAtributos.RetornarComoString = false;
                                     FotoFace fotofaceSelecionada = AtributoHelper.GetValorAtributo(jAtributos, getParametrosAtributos) as FotoFace; ;
                                     iconeAnexo.Source = ReconhecimentoFacialHelper.GetFaceRecortada(fotofaceSelecionada);

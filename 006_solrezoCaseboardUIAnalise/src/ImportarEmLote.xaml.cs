@@ -256,7 +256,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     DefaultExt = ".cbli"
                 };
 
-                if (saveFileDialog.ShowDialog() != DialogResult.OK)
+                if (saveFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 {
                     return;
                 }
@@ -299,7 +299,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 FileName = arq.Name.Replace(arq.Extension, Lang.Label("Copia") + arq.Extension),
             };
 
-            if (saveFileDialog.ShowDialog() != DialogResult.OK)
+            if (saveFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
             {
                 return;
             }
@@ -517,7 +517,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (DictionaryEntry entrada in hashLogImportacao)
             {
-                h<string, int>[] dados = { new h<string, int>(entrada.Key.ToString(), (int)entrada.Value) };
+                var dados = new[] { new { Key = entrada.Key.ToString(), Valor = (int)entrada.Value } };
                 dgSumarioImportacao.Items.Add(dados);
             }
 
@@ -533,11 +533,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (JanelaChamadora is AnaliseDeVinculos)
                     saida = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.AnaliseDeVinculos, JanelaChamadora) { Owner = this };
                 else if (JanelaChamadora is MapaMain)
-                    saida = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.MapaGeografico, JanelaChamadora) { Owner = this };
+                    saida = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.Mapa, JanelaChamadora) { Owner = this };
                 else if (JanelaChamadora is PadroesTemporais)
                     saida = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.PadroesTemporais, JanelaChamadora) { Owner = this };
                 else if (JanelaChamadora is GraficoMain)
-                    saida = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.Demographics, JanelaChamadora) { Owner = this };
+                    saida = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.Grafico, JanelaChamadora) { Owner = this };
 
                 // The results dialog is owned by this window. This window closes only when the
                 // dialog returns true.
@@ -610,9 +610,9 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
-                // With no calling tool, the results open for the Home tool with no owner, and this
+                // With no calling tool, the results open for the importer itself with no owner, and this
                 // window stays open.
-                SaidaDeDados saida = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.Home, null);
+                SaidaDeDados saida = new SaidaDeDados(entidadesImportadas, ligacoesImportadas, Ferramenta.Importador, null);
                 saida.ShowDialog();
             }
         }
@@ -628,7 +628,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Multiselect = true
                 };
 
-                if (openFileDialog.ShowDialog() != DialogResult.OK)
+                if (openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                     return;
 
                 foreach (string nomeArquivoMapa in openFileDialog.FileNames)
@@ -665,7 +665,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Multiselect = false
                 };
 
-                if (openFileDialog.ShowDialog() != DialogResult.OK)
+                if (openFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                     return;
 
                 AbrirImportacaoEmLote(openFileDialog.FileName);

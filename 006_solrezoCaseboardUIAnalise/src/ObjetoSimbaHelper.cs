@@ -245,12 +245,12 @@ internal static class ObjetoSimbaHelper
 
         switch (ferramenta)
         {
-            case Ferramenta.AMANDA:
+            case Ferramenta.AnaliseDeVinculos:
                 AnaliseDeVinculos janela1 = new AnaliseDeVinculos(entidades, ligacoes);
                 janela1.Show();
                 break;
 
-            case Ferramenta.Checkin:
+            case Ferramenta.Conjuntos:
                 // Only objects with IdBanco 0 count as not yet stored. They are the ones offered
                 // for check-in.
                 var entidadesSemIdBanco = entidades.Where(ent => ent.IdBanco == 0).ToList();
@@ -277,7 +277,7 @@ internal static class ObjetoSimbaHelper
                         // and nothing is removed or shown.
                         if (App.VerificaSeUsuarioEstaLogado())
                         {
-                            Checkin checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco);
+                            Checkin checkin = new Checkin(entidadesSemIdBanco, ligacoesSemIdBanco, Ferramenta.Simba);
                             checkin.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                             checkin.ShowDialog();
                             // Copies the database ids from the check-in result back onto the local
@@ -317,7 +317,7 @@ internal static class ObjetoSimbaHelper
                 }
                 break;
 
-            case Ferramenta.UbiquQuadro:
+            case Ferramenta.Mapa:
                 // The map window receives null as its first argument. Only the entity and link
                 // lists are passed.
                 MapaSimba janela3 = new MapaSimba(null, entidades, ligacoes);
@@ -615,7 +615,7 @@ internal static class ObjetoSimbaHelper
             {
                 RetornarComoString = true,
                 NomeObjeto = entidadeModelo.Nome,
-                AtributosDiscriminadores = entidade.GetAtributosDiscriminadores(),
+                AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade),
             };
             AtributoHelper.SetHashDiscriminadores(jAtributos, parametros);
             entidade.SetJAtributos(jAtributos);
@@ -690,7 +690,7 @@ internal static class ObjetoSimbaHelper
             {
                 RetornarComoString = true,
                 NomeObjeto = ligacaoModelo.Nome,
-                AtributosDiscriminadores = ligacaoModelo.GetAtributosDiscriminadores(),
+                AtributosDiscriminadores = LigacaoHelper.GetAtributosDiscriminadores(ligacaoModelo),
             };
             AtributoHelper.SetHashDiscriminadores(jAtributos, parametros);
         }

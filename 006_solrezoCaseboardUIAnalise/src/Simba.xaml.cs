@@ -644,7 +644,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 PreencherAbasERibbons();
-                var ucRibbonAreaAbas = new Controles.UCRibbonAreaAbas(abas);
+                var ucRibbonAreaAbas = new UCRibbonAreaAbas(abas);
                 ucRibbonAreaAbas.CorJanela = this.CorJanela;
                 ucRibbonAreaAbas.ImagemIcone = System.Windows.Application.Current.Resources[this.IconeJanela] as ImageSource;
                 ucRibbonAreaAbas.ImagemBackground = System.Windows.Application.Current.Resources[this.Topo] as ImageSource;
@@ -735,12 +735,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         explSimba.Show();
 
                         //Grava a ação de abertura do caso no log de auditoria
-                        dbLog.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, item.IdCaso, Lang.Label("Caso_SIMBA"), Lang.Label("Abrir"), Lang.Message("Abrir_caso_no_Explorador_SIMBA"), Convert.ToInt32(Ferramenta.Simba_ML), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                        dbLog.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, item.IdCaso, Lang.Label("Caso_SIMBA"), Lang.Label("Abrir"), Lang.Message("Abrir_caso_no_Explorador_SIMBA"), Convert.ToInt32(Ferramenta.Simba), Lang.Label("Sucesso"), App.IPMaquina, "", App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                     }
                     catch (Exception exp)
                     {
                         //Grava a falha de abertura do caso no log de auditoria
-                        dbLog.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, item.IdCaso, Lang.Label("Caso_SIMBA"), Lang.Label("Abrir"), Lang.Message("Abrir_caso_no_Explorador_SIMBA"), Convert.ToInt32(Ferramenta.Simba_ML), Lang.Label("Erro"), App.IPMaquina, exp.Message, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                        dbLog.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, item.IdCaso, Lang.Label("Caso_SIMBA"), Lang.Label("Abrir"), Lang.Message("Abrir_caso_no_Explorador_SIMBA"), Convert.ToInt32(Ferramenta.Simba), Lang.Label("Erro"), App.IPMaquina, exp.Message, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                     }
                 }
             }

@@ -46,15 +46,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // The call order fixes the order of the items in the tree: five entity types under
             // Entidades, then four link types under Ligações.
-            CarregarEntidadeModeloDosItensSimba(ItemSimba.EntidadePF);
-            CarregarEntidadeModeloDosItensSimba(ItemSimba.EntidadePJ);
-            CarregarEntidadeModeloDosItensSimba(ItemSimba.EntidadeContaBancaria);
-            CarregarEntidadeModeloDosItensSimba(ItemSimba.EntidadeEndereco);
-            CarregarEntidadeModeloDosItensSimba(ItemSimba.EntidadeTelefone);
-            CarregarLigacaoModeloDosItensSimba(ItemSimba.LigacaoEndereco);
-            CarregarLigacaoModeloDosItensSimba(ItemSimba.LigacaoPF);
-            CarregarLigacaoModeloDosItensSimba(ItemSimba.LigacaoTransacaoFinanceira);
-            CarregarLigacaoModeloDosItensSimba(ItemSimba.LigacaoTitular);
+            CarregarEntidadeModeloDosItensSimba(ItemSimba.PessoaFisica);
+            CarregarEntidadeModeloDosItensSimba(ItemSimba.PessoaJuridica);
+            CarregarEntidadeModeloDosItensSimba(ItemSimba.Conta);
+            CarregarEntidadeModeloDosItensSimba(ItemSimba.Endereco);
+            CarregarEntidadeModeloDosItensSimba(ItemSimba.Telefone);
+            CarregarLigacaoModeloDosItensSimba(ItemSimba.EnderecoX);
+            CarregarLigacaoModeloDosItensSimba(ItemSimba.UsuarioProprietario);
+            CarregarLigacaoModeloDosItensSimba(ItemSimba.TransacaoFinanceira);
+            CarregarLigacaoModeloDosItensSimba(ItemSimba.TitularDaConta);
 
         }
 
@@ -176,22 +176,22 @@ namespace _solrezo.Caseboard.UI.Analise
             string nomeInterface = string.Empty;
             switch (itemSimba)
             {
-                case ItemSimba.LigacaoEndereco:
+                case ItemSimba.EnderecoX:
                     {
                         nomeInterface = "Endereço Ligação";
                         break;
                     }
-                case ItemSimba.LigacaoPF:
+                case ItemSimba.UsuarioProprietario:
                     {
                         nomeInterface = "Usuário/Proprietário";
                         break;
                     }
-                case ItemSimba.LigacaoTransacaoFinanceira:
+                case ItemSimba.TransacaoFinanceira:
                     {
                         nomeInterface = "Transação Financeira";
                         break;
                     }
-                case ItemSimba.LigacaoTitular:
+                case ItemSimba.TitularDaConta:
                     {
                         nomeInterface = "Titular de Conta";
                         break;
@@ -222,27 +222,27 @@ namespace _solrezo.Caseboard.UI.Analise
             string nomeInterface = string.Empty;
             switch (itemSimba)
             {
-                case ItemSimba.EntidadePF:
+                case ItemSimba.PessoaFisica:
                     {
                         nomeInterface = "Pessoa Física";
                         break;
                     }
-                case ItemSimba.EntidadePJ:
+                case ItemSimba.PessoaJuridica:
                     {
                         nomeInterface = "Pessoa Jurídica";
                         break;
                     }
-                case ItemSimba.EntidadeContaBancaria:
+                case ItemSimba.Conta:
                     {
                         nomeInterface = "Conta Bancária";
                         break;
                     }
-                case ItemSimba.EntidadeEndereco:
+                case ItemSimba.Endereco:
                     {
                         nomeInterface = "Endereço";
                         break;
                     }
-                case ItemSimba.EntidadeTelefone:
+                case ItemSimba.Telefone:
                     {
                         nomeInterface = "Telefone";
                         break;

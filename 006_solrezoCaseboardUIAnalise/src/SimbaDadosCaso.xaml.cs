@@ -142,7 +142,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			abas.Add(aba);
 		}
 		/// <summary>
-		/// Builds one filter per enum value except NaoSelecionado, in enum order, so
+		/// Builds one filter per enum value except Nenhum, in enum order, so
 		/// ListaFiltros[0] is the first real filter.
 		/// </summary>
 		private void CarregarListaDeFiltrosDoCaso()
@@ -151,7 +151,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 			foreach (TipoFiltroSimba filtro in Enum.GetValues(typeof(TipoFiltroSimba)))
 			{
-				if (filtro != TipoFiltroSimba.NaoSelecionado) ListaFiltros.Add(new FiltroCasosSimba(filtro));
+				if (filtro != TipoFiltroSimba.Nenhum) ListaFiltros.Add(new FiltroCasosSimba(filtro));
 			}
 		}
 		/// <summary>
@@ -170,7 +170,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				if (filtro.Tipo == filtroSelecionado.Tipo)
 				{
 					filtro.Selecionado = true;
-					FiltroSelecionado = filtro.Executado ? filtro.Tipo : TipoFiltroSimba.NaoSelecionado;
+					FiltroSelecionado = filtro.Executado ? filtro.Tipo : TipoFiltroSimba.Nenhum;
 				}
 				else
 				{
@@ -188,7 +188,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			switch (tipo)
 			{
 				// NaoSelecionado only loads the base data and prepares no view.
-				case TipoFiltroSimba.NaoSelecionado:
+				case TipoFiltroSimba.Nenhum:
 					break;
 				case TipoFiltroSimba.ContasPorBanco:
 					Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Preparando_dados_de_Contas_Por_Banco")); }));
@@ -455,7 +455,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			}
 			switch (filtroSelecionado.Tipo)
 			{
-				case TipoFiltroSimba.NaoSelecionado:
+				case TipoFiltroSimba.Nenhum:
 					break;
 				case TipoFiltroSimba.ContasPorBanco:
 					ucContas.EnviarDadosParaFerramentas(ferramenta);

@@ -11,5 +11,6 @@ namespace _solrezo.Caseboard.UI.Analise
         Contas,
         Pessoas,
         Investigados,
+        NaoSelecionado
     }
 }

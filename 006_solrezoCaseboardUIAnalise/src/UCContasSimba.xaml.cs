@@ -310,12 +310,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (ferramenta)
             {
-                case Ferramenta.ANALISE:
+                case Ferramenta.AnaliseDeVinculos:
                     var analiseDeVinculos = new AnaliseDeVinculos(listaEntidades, listaLigacoes);
                     analiseDeVinculos.Show();
                     break;
-                case Ferramenta.CONJUNTOS:
-                    const Ferramenta ferramentaCheckin = Ferramenta.ANALISE;
+                case Ferramenta.Conjuntos:
+                    const Ferramenta ferramentaCheckin = Ferramenta.AnaliseDeVinculos;
                     // The Conjuntos tool needs objects that have a database ID. Any entity or link
                     // with IdBanco 0 sends the user into the options loop below.
                     var entidadesSemBanco = listaEntidades.Where(ent => ent.IdBanco == 0).ToList();
@@ -383,15 +383,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case Ferramenta.MAPA:
+                case Ferramenta.Mapa:
                     var mapaMain = new MapaMain(null, listaEntidades, listaLigacoes, "");
                     mapaMain.Show();
                     break;
-                case Ferramenta.GRAFICO:
+                case Ferramenta.Grafico:
                     var graficoMain = new GraficoMain(listaEntidades, listaLigacoes);
                     graficoMain.Show();
                     break;
-                case Ferramenta.PADROES_TEMPORAIS:
+                case Ferramenta.PadroesTemporais:
                     var padroesTemporais = new PadroesTemporais(listaEntidades, listaLigacoes);
                     padroesTemporais.Show();
                     break;
@@ -416,11 +416,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The tool is stored in each item's Tag, and the click handlers cast it back to
                 // Ferramenta.
                 var menuEnviar = ContextMenuHelper.CriarItem(Lang.Label("Enviar_selecionados_para"), contextMenu, "Simba_Enviar_Analise_de_Vinculos", null);
-                ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), menuEnviar, "AnaliseDeVinculos_Cor", miEnviarDadosBancos, Ferramenta.ANALISE);
-                ContextMenuHelper.CriarItem(Lang.Label("Mapa"), menuEnviar, "Mapa_Cor", miEnviarDadosBancos, Ferramenta.MAPA);
-                ContextMenuHelper.CriarItem(Lang.Label("Grafico"), menuEnviar, "Grafico_Cor", miEnviarDadosBancos, Ferramenta.GRAFICO);
-                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), menuEnviar, "Conjuntos_Cor", miEnviarDadosBancos, Ferramenta.CONJUNTOS);
-                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), menuEnviar, "PadroesTemporais_Cor", miEnviarDadosBancos, Ferramenta.PADROES_TEMPORAIS);
+                ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), menuEnviar, "AnaliseDeVinculos_Cor", miEnviarDadosBancos, Ferramenta.AnaliseDeVinculos);
+                ContextMenuHelper.CriarItem(Lang.Label("Mapa"), menuEnviar, "Mapa_Cor", miEnviarDadosBancos, Ferramenta.Mapa);
+                ContextMenuHelper.CriarItem(Lang.Label("Grafico"), menuEnviar, "Grafico_Cor", miEnviarDadosBancos, Ferramenta.Grafico);
+                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), menuEnviar, "Conjuntos_Cor", miEnviarDadosBancos, Ferramenta.Conjuntos);
+                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), menuEnviar, "PadroesTemporais_Cor", miEnviarDadosBancos, Ferramenta.PadroesTemporais);
 
                 contextMenu.IsOpen = true;
             }
@@ -444,11 +444,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
 
                 var menuEnviar = ContextMenuHelper.CriarItem(Lang.Label("Enviar_selecionados_para"), contextMenu, "Simba_Enviar_Analise_de_Vinculos", null);
-                ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), menuEnviar, "AnaliseDeVinculos_Cor", miEnviarDadosContas, Ferramenta.ANALISE);
-                ContextMenuHelper.CriarItem(Lang.Label("Mapa"), menuEnviar, "Mapa_Cor", miEnviarDadosContas, Ferramenta.MAPA);
-                ContextMenuHelper.CriarItem(Lang.Label("Grafico"), menuEnviar, "Grafico_Cor", miEnviarDadosContas, Ferramenta.GRAFICO);
-                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), menuEnviar, "Conjuntos_Cor", miEnviarDadosContas, Ferramenta.CONJUNTOS);
-                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), menuEnviar, "PadroesTemporais_Cor", miEnviarDadosContas, Ferramenta.PADROES_TEMPORAIS);
+                ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), menuEnviar, "AnaliseDeVinculos_Cor", miEnviarDadosContas, Ferramenta.AnaliseDeVinculos);
+                ContextMenuHelper.CriarItem(Lang.Label("Mapa"), menuEnviar, "Mapa_Cor", miEnviarDadosContas, Ferramenta.Mapa);
+                ContextMenuHelper.CriarItem(Lang.Label("Grafico"), menuEnviar, "Grafico_Cor", miEnviarDadosContas, Ferramenta.Grafico);
+                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), menuEnviar, "Conjuntos_Cor", miEnviarDadosContas, Ferramenta.Conjuntos);
+                ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), menuEnviar, "PadroesTemporais_Cor", miEnviarDadosContas, Ferramenta.PadroesTemporais);
 
                 contextMenu.IsOpen = true;
             }
@@ -542,12 +542,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (ferramenta)
             {
-                case Ferramenta.ANALISE:
+                case Ferramenta.AnaliseDeVinculos:
                     var analiseDeVinculos = new AnaliseDeVinculos(listaEntidades, listaLigacoes);
                     analiseDeVinculos.Show();
                     break;
-                case Ferramenta.CONJUNTOS:
-                    const Ferramenta ferramentaCheckin = Ferramenta.ANALISE;
+                case Ferramenta.Conjuntos:
+                    const Ferramenta ferramentaCheckin = Ferramenta.AnaliseDeVinculos;
                     // The same Conjuntos flow is repeated here for the selected accounts: objects
                     // with IdBanco 0 must be checked in or dropped.
                     var entidadesSemBanco = listaEntidades.Where(ent => ent.IdBanco == 0).ToList();
@@ -608,15 +608,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     break;
-                case Ferramenta.MAPA:
+                case Ferramenta.Mapa:
                     var mapaMain = new MapaMain(null, listaEntidades, listaLigacoes, "");
                     mapaMain.Show();
                     break;
-                case Ferramenta.GRAFICO:
+                case Ferramenta.Grafico:
                     var graficoMain = new GraficoMain(listaEntidades, listaLigacoes);
                     graficoMain.Show();
                     break;
-                case Ferramenta.PADROES_TEMPORAIS:
+                case Ferramenta.PadroesTemporais:
                     var padroesTemporais = new PadroesTemporais(listaEntidades, listaLigacoes);
                     padroesTemporais.Show();
                     break;

@@ -211,13 +211,13 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public List<ItemOperacaoFiltro> OperadoresFiltro { get; set; } = new List<ItemOperacaoFiltro>()
         {
-            new ItemOperacaoFiltro(OperadorPesquisa.EntreValores),
-            new ItemOperacaoFiltro(OperadorPesquisa.Igual),
-            new ItemOperacaoFiltro(OperadorPesquisa.Diferente),
-            new ItemOperacaoFiltro(OperadorPesquisa.Maior),
-            new ItemOperacaoFiltro(OperadorPesquisa.Menor),
-            new ItemOperacaoFiltro(OperadorPesquisa.Como),
-            new ItemOperacaoFiltro(OperadorPesquisa.ComECom)
+            new ItemOperacaoFiltro(OperadorPesquisa.Entre),
+            new ItemOperacaoFiltro(OperadorPesquisa.IgualA),
+            new ItemOperacaoFiltro(OperadorPesquisa.DiferenteDe),
+            new ItemOperacaoFiltro(OperadorPesquisa.MaiorQue),
+            new ItemOperacaoFiltro(OperadorPesquisa.MenorQue),
+            new ItemOperacaoFiltro(OperadorPesquisa.Contem),
+            new ItemOperacaoFiltro(OperadorPesquisa.ComecaCom)
         };
 
         public List<ItemFiltroNaturezaTransacao> FiltrosNatureza { get; set; } = new List<ItemFiltroNaturezaTransacao>()
@@ -1119,11 +1119,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     Ferramenta.Mapa);
                 ContextMenuHelper.CriarItem(Lang.Label("Grafico"), vEnviarSelecionados, "Grafico_Cor",
                     miEnviarDadosTransacoes,
-                    Ferramenta.Relacionamentos);
+                    Ferramenta.Grafico);
                 ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), vEnviarSelecionados, "Conjuntos_Cor",
-                    miEnviarDadosTransacoes, Ferramenta.SetVisualization);
+                    miEnviarDadosTransacoes, Ferramenta.Conjuntos);
                 ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), vEnviarSelecionados,
-                    "PadroesTemporais_Cor", miEnviarDadosTransacoes, Ferramenta.PadraoTemporal);
+                    "PadroesTemporais_Cor", miEnviarDadosTransacoes, Ferramenta.PadroesTemporais);
 
                 vMenuOpcoes.IsOpen = true;
             }

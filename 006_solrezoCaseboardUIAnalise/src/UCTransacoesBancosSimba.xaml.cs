@@ -754,7 +754,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), item, "AnaliseDeVinculos_Cor", miEnviarDadosBancos, Ferramenta.AnaliseDeVinculos);
                 ContextMenuHelper.CriarItem(Lang.Label("Mapa"), item, "Mapa_Cor", miEnviarDadosBancos, Ferramenta.Mapa);
                 ContextMenuHelper.CriarItem(Lang.Label("Grafico"), item, "Grafico_Cor", miEnviarDadosBancos, Ferramenta.Grafico);
-                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), item, "Conjuntos_Cor", miEnviarDadosBancos, Ferramenta.DetectorDeConjuntos);
+                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), item, "Conjuntos_Cor", miEnviarDadosBancos, Ferramenta.Conjuntos);
                 ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), item, "PadroesTemporais_Cor", miEnviarDadosBancos, Ferramenta.PadroesTemporais);
 
 
@@ -861,7 +861,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), item, "AnaliseDeVinculos_Cor", miEnviarDadosContas, Ferramenta.AnaliseDeVinculos);
                 ContextMenuHelper.CriarItem(Lang.Label("Mapa"), item, "Mapa_Cor", miEnviarDadosContas, Ferramenta.Mapa);
                 ContextMenuHelper.CriarItem(Lang.Label("Grafico"), item, "Grafico_Cor", miEnviarDadosContas, Ferramenta.Grafico);
-                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), item, "Conjuntos_Cor", miEnviarDadosContas, Ferramenta.DetectorDeConjuntos);
+                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), item, "Conjuntos_Cor", miEnviarDadosContas, Ferramenta.Conjuntos);
                 ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), item, "PadroesTemporais_Cor", miEnviarDadosContas, Ferramenta.PadroesTemporais);
 
                 contextMenu.IsOpen = true;
@@ -955,7 +955,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), item, "AnaliseDeVinculos_Cor", miEnviarDadosPessoas, Ferramenta.AnaliseDeVinculos);
                 ContextMenuHelper.CriarItem(Lang.Label("Mapa"), item, "Mapa_Cor", miEnviarDadosPessoas, Ferramenta.Mapa);
                 ContextMenuHelper.CriarItem(Lang.Label("Grafico"), item, "Grafico_Cor", miEnviarDadosPessoas, Ferramenta.Grafico);
-                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), item, "Conjuntos_Cor", miEnviarDadosPessoas, Ferramenta.DetectorDeConjuntos);
+                ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), item, "Conjuntos_Cor", miEnviarDadosPessoas, Ferramenta.Conjuntos);
                 ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), item, "PadroesTemporais_Cor", miEnviarDadosPessoas, Ferramenta.PadroesTemporais);
 
                 contextMenu.IsOpen = true;
@@ -1074,7 +1074,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     analise.Show();
                     break;
 
-                case Ferramenta.DetectorDeConjuntos:                    
+                case Ferramenta.Conjuntos:                    
                     var entidadesSemIdBanco = listaEntidades.Where(ent => ent.IdBanco == 0).ToList();
                     var ligacoesSemIdBanco = listaLigacoes.Where(lig => lig.IdBanco == 0).ToList();                    
 
@@ -1193,7 +1193,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     analise.Show();
                     break;
 
-                case Ferramenta.DetectorDeConjuntos:                    
+                case Ferramenta.Conjuntos:                    
                     var entidadesSemIdBanco = listaEntidades.Where(ent => ent.IdBanco == 0).ToList();
                     var ligacoesSemIdBanco = listaLigacoes.Where(lig => lig.IdBanco == 0).ToList();                    
 

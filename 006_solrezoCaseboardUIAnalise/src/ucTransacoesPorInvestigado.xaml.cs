@@ -643,7 +643,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case FiltroAgrupamentoData.MesAno:
                     // Sorting by date before grouping makes the groups appear in chronological
                     // order, because GroupBy keeps the order in which each key first occurs.
-                    foreach (var grupo in listaTransacoes.OrderBy(x => x.DataHora).GroupBy(x => x.DataHora.GetDataAbreviadaPorMesAno()))
+                    foreach (var grupo in listaTransacoes.OrderBy(x => x.DataHora).GroupBy(x => DataHoraHelper.GetDataAbreviadaPorMesAno(x.DataHora)))
                     {
                         if (mostrarQuantidade)
                             agrupamento.Add(grupo.Key.ToString(), SimbaHelper.GetContagemDeItensFiltrados(grupo, filtroNatureza.Tipo, tipoLancamento));
@@ -950,7 +950,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     new AnaliseDeVinculos(entidades, ligacoes).Show();
                     break;
 
-                case Ferramenta.Conjunto:
+                case Ferramenta.Conjuntos:
                     // Conjunto accepts only objects that already have a database id. An IdBanco of
                     // zero marks an object not yet checked in.
                     List<Entidade> entidadesSemIdBanco = entidades.Where(ent => ent.IdBanco == 0).ToList();
@@ -1015,7 +1015,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     new GraficoMain(entidades, ligacoes).Show();
                     break;
 
-                case Ferramenta.Temporal:
+                case Ferramenta.PadroesTemporais:
                     new PadroesTemporais(entidades, ligacoes).Show();
                     break;
             }
@@ -1203,10 +1203,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     miEnviarDadosInvestigados, Ferramenta.Grafico);
 
                 ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), mnuEnviarPara, "Conjuntos_Cor",
-                    miEnviarDadosInvestigados, Ferramenta.Conjunto);
+                    miEnviarDadosInvestigados, Ferramenta.Conjuntos);
 
                 ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), mnuEnviarPara, "PadroesTemporais_Cor",
-                    miEnviarDadosInvestigados, Ferramenta.Temporal);
+                    miEnviarDadosInvestigados, Ferramenta.PadroesTemporais);
 
                 contextMenu.IsOpen = true;
 
@@ -1248,10 +1248,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     miEnviarDadosTiposDeTransacoes, Ferramenta.Grafico);
 
                 ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), mnuEnviarPara, "Conjuntos_Cor",
-                    miEnviarDadosTiposDeTransacoes, Ferramenta.Conjunto);
+                    miEnviarDadosTiposDeTransacoes, Ferramenta.Conjuntos);
 
                 ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), mnuEnviarPara, "PadroesTemporais_Cor",
-                    miEnviarDadosTiposDeTransacoes, Ferramenta.Temporal);
+                    miEnviarDadosTiposDeTransacoes, Ferramenta.PadroesTemporais);
 
                 contextMenu.IsOpen = true;
 
@@ -1293,10 +1293,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     miEnviarDadosOrigemDestino, Ferramenta.Grafico);
 
                 ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), mnuEnviarPara, "Conjuntos_Cor",
-                    miEnviarDadosOrigemDestino, Ferramenta.Conjunto);
+                    miEnviarDadosOrigemDestino, Ferramenta.Conjuntos);
 
                 ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), mnuEnviarPara, "PadroesTemporais_Cor",
-                    miEnviarDadosOrigemDestino, Ferramenta.Temporal);
+                    miEnviarDadosOrigemDestino, Ferramenta.PadroesTemporais);
 
                 contextMenu.IsOpen = true;
 
@@ -1338,10 +1338,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     miEnviarDadosTransacoes, Ferramenta.Grafico);
 
                 ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), mnuEnviarPara, "Conjuntos_Cor",
-                    miEnviarDadosTransacoes, Ferramenta.Conjunto);
+                    miEnviarDadosTransacoes, Ferramenta.Conjuntos);
 
                 ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), mnuEnviarPara, "PadroesTemporais_Cor",
-                    miEnviarDadosTransacoes, Ferramenta.Temporal);
+                    miEnviarDadosTransacoes, Ferramenta.PadroesTemporais);
 
                 contextMenu.IsOpen = true;
 

@@ -644,7 +644,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // Sorting before grouping keeps the buckets in chronological order.
                             // GroupBy keeps first-appearance order, and string keys would not sort
                             // by date.
-                            foreach (var newkey in listaTransacoes.OrderBy(x => x.DataHora).GroupBy(x => x.DataHora.GetDataAbreviadaPorMesAno()))
+                            foreach (var newkey in listaTransacoes.OrderBy(x => x.DataHora).GroupBy(x => DataHoraHelper.GetDataAbreviadaPorMesAno(x.DataHora)))
                             {
                                 if (mostrarQuantidade)
                                 {
