@@ -29,8 +29,7 @@ namespace _solrezo.Caseboard.Entities
         DividirColuna = 17,
         UnirColunas = 18,
         ExcluirColuna = 19,
-        ConverterParaGrauDecimal = 20,
-        MultiplicarDividirColuna = 21
+        ConverterParaGrauDecimal = 20
     };
 
     /// <summary>

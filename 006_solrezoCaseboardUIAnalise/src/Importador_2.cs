@@ -267,7 +267,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     break;
                 // This action has no parameter checks here.
-                case AcaoColuna.MultiplicarDividirColuna:
+                case AcaoColuna.Nenhum:
                     break;
                 case AcaoColuna.ConverterParaGrauDecimal:
                     if (cbOperacaoAcaoColunas.SelectedIndex < 0)
