@@ -12,12 +12,10 @@ using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.SEC;
 using System.Windows.Media.Animation;
 using System.Net.Http;
-using _solrezo.Caseboard.Entities.BancoDeDados;
 using Syncfusion.Windows.Shared;
 using Microsoft.Win32;
 using _solrezo.UTILS;
 using Syncfusion.Windows.Tools.Controls;
-using static _solrezo.Caseboard.Entities.BancoDeDados.AbordagemDeEmbaralhamentoOpcoes;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -264,7 +262,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // The license and login are checked before any attributes are read, so nothing is
             // collected when the tool cannot be used.
-            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.RECONHECIMENTO_FACIAL))
+            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoFacial))
                 return;
 
             if (!App.VerificaSeUsuarioEstaLogado())
@@ -285,7 +283,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributoHelperGetParametros.NomeObjeto = entidadeVisual.Entidade.EntidadeModelo.Nome;
                 JObject jAtributos = entidadeVisual.Entidade.GetJAtributos();
 
-                foreach (var atributoModelo in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.ImagemBancoDados))
+                foreach (var atributoModelo in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.FotoIdentificacao))
                 {
                     atributoHelperGetParametros.AtributoModelo = atributoModelo;
                     FotoFace fotoFace = AtributoHelper.GetValorAtributo(jAtributos, atributoHelperGetParametros) as FotoFace;
@@ -303,7 +301,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributoHelperGetParametros.NomeObjeto = ligacaoVisual.Ligacao.LigacaoModelo.Nome;
                 JObject jAtributos = ligacaoVisual.Ligacao.GetJAtributos();
 
-                foreach (var atributoModelo in ligacaoVisual.Ligacao.LigacaoModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.ImagemBancoDados))
+                foreach (var atributoModelo in ligacaoVisual.Ligacao.LigacaoModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.FotoIdentificacao))
                 {
                     atributoHelperGetParametros.AtributoModelo = atributoModelo;
                     FotoFace fotoFace = AtributoHelper.GetValorAtributo(jAtributos, atributoHelperGetParametros) as FotoFace;
@@ -337,7 +335,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributoHelperGetParametros.NomeObjeto = entidadeVisual.Entidade.EntidadeModelo.Nome;
                 JObject jAtributos = entidadeVisual.Entidade.GetJAtributos();
 
-                foreach (var atributoModelo in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.BiometriaTecnon))
+                foreach (var atributoModelo in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.Digital))
                 {
                     atributoHelperGetParametros.AtributoModelo = atributoModelo;
                     Digital digital = AtributoHelper.GetValorAtributo(jAtributos, atributoHelperGetParametros) as Digital;
@@ -353,7 +351,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributoHelperGetParametros.NomeObjeto = ligacaoVisual.Ligacao.LigacaoModelo.Nome;
                 JObject jAtributos = ligacaoVisual.Ligacao.GetJAtributos();
 
-                foreach (var atributoModelo in ligacaoVisual.Ligacao.LigacaoModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.BiometriaTecnon))
+                foreach (var atributoModelo in ligacaoVisual.Ligacao.LigacaoModelo.Atributos.Where(atr => atr.Tipo == TipoDeDado.Digital))
                 {
                     atributoHelperGetParametros.AtributoModelo = atributoModelo;
                     Digital digital = AtributoHelper.GetValorAtributo(jAtributos, atributoHelperGetParametros) as Digital;
@@ -365,7 +363,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Here the gate runs after the collection, so attribute reading happens even when the
             // window will not open. The license flag checked is RECONHECIMENTO_FACIAL.
-            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.RECONHECIMENTO_FACIAL))
+            if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.ReconhecimentoFacial))
                 return;
 
             if (!App.VerificaSeUsuarioEstaLogado())

@@ -2,6 +2,7 @@ using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
+using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -447,7 +448,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The panel is built once with this board and reused, so its inputs survive
                 // between openings.
                 if (ucSelecaoComParametrosDeEntidade == null)
-                    ucSelecaoComParametrosDeEntidade = new SBSelecaoComParametrosDeEntidade(Board);
+                    ucSelecaoComParametrosDeEntidade = new SBSelecaoComParametrosDeEntidade(Board, null, null);
 
                 gbPropriedades.Content = ucSelecaoComParametrosDeEntidade;
             }

@@ -16,6 +16,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using System.Windows.Media;
 using _solrezo.UTILS;
+using CbMessageBox = _solrezo.Caseboard.UI.CbMessageBox;
+using MessageBoxImagem = _solrezo.Caseboard.UI.MessageBoxImagem;
 using System.Collections.ObjectModel;
 using ComboBox = System.Windows.Controls.ComboBox;
 using MessageBox = System.Windows.MessageBox;

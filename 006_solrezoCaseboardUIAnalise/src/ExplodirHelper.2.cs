@@ -14,17 +14,11 @@ using Microsoft.WindowsAPICodePack.Shell;
 using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Syncfusion.Edit.Wpf;
 using Syncfusion.Pdf;
-using Syncfusion.Pdf.Graphics;
-using Syncfusion.PdfViewer.WPF;
-using Syncfusion.SfSpreadsheet;
 using Syncfusion.UI.Xaml.Grid;
 using Syncfusion.UI.Xaml.ScrollAxis;
 using Syncfusion.UI.Xaml.Spreadsheet;
 using Syncfusion.Windows.Tools.Controls;
-using Syncfusion.XlsIO;
-using Syncfusion.XlsIO.Tagging;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -180,11 +174,11 @@ namespace _solrezo.Caseboard.UI.Analise
                                 DataTable dt;
                                 // The search call depends on the connection type. Any type other
                                 // than MySQL or Teradata uses the generic search.
-                                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySql)
+                                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySQL)
                                 {
                                     dt = BasesIntegradasBO.BuscarMySql(stringBuscaIdConfiguracaoPorBase, configuracaoBaseIntegrada.Conexao);
                                 }
-                                else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Terradata)
+                                else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Teradata)
                                 {
                                     dt = BasesIntegradasBO.BuscarTeradata(stringBuscaIdConfiguracaoPorBase, configuracaoBaseIntegrada.Conexao);
                                 }
@@ -227,11 +221,11 @@ namespace _solrezo.Caseboard.UI.Analise
                                 {
                                     var dtReverse = new DataTable();
 
-                                    if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySql)
+                                    if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySQL)
                                     {
                                         dtReverse = BasesIntegradasBO.BuscarMySql(stringBuscaIdConfiguracaoPorBaseReverse, configuracaoBaseIntegrada.Conexao);
                                     }
-                                    else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Terradata)
+                                    else if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.Teradata)
                                     {
                                         dtReverse = BasesIntegradasBO.BuscarTeradata(stringBuscaIdConfiguracaoPorBaseReverse, configuracaoBaseIntegrada.Conexao);
                                     }

@@ -154,13 +154,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     mapView.Cursor = Cursors.Hand;
                     mapView.CanDragMap = true;
-                    DefinideMouseHandlingMode(Entities.MouseHandlingMode.Omissao);
+                    DefinideMouseHandlingMode(Entities.MouseHandlingMode.Panning);
                 }
                 else
                 {
                     mapView.Cursor = Cursors.Arrow;
                     mapView.CanDragMap = false;
-                    DefinideMouseHandlingMode(Entities.MouseHandlingMode.Nenhum);
+                    DefinideMouseHandlingMode(Entities.MouseHandlingMode.Arrow);
                 }
             }
             catch (Exception ex)
@@ -415,7 +415,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             AtualizarLatitudeLongitudeDaEntidade(em, lat, lng);
                             // The point (0, 0) is a placeholder for the visual; where the marker
                             // appears comes from its PointLatLng.
-                            EntidadeVisual ev = new EntidadeVisual(em._Entidade, new Point(0, 0), TipoEntidade.Omissao, false);
+                            EntidadeVisual ev = new EntidadeVisual(em._Entidade, new Point(0, 0), TipoEntidade.Icone, false);
                             m.Tag = ev;
                             marcadoresEntidade.Add(m);
                         }
@@ -518,8 +518,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // Each call marker carries visuals for both of its parties, with labels,
                         // so that the LigacaoVisual can show A and B.
-                        EntidadeVisual evA = new EntidadeVisual(lm._Ligacao.EntidadeA, new Point(0, 0), TipoEntidade.Omissao, false);
-                        EntidadeVisual evB = new EntidadeVisual(lm._Ligacao.EntidadeB, new Point(0, 0), TipoEntidade.Omissao, false);
+                        EntidadeVisual evA = new EntidadeVisual(lm._Ligacao.EntidadeA, new Point(0, 0), TipoEntidade.Icone, false);
+                        EntidadeVisual evB = new EntidadeVisual(lm._Ligacao.EntidadeB, new Point(0, 0), TipoEntidade.Icone, false);
 
                         evA.InserirEtiqueta();
                         evB.InserirEtiqueta();
@@ -571,8 +571,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (Entidade erb in erbs)
             {
-                var latitude = erb.GetValorAtributo(parameters);
-                var longitude = erb.GetValorAtributo(parametersLongitude);
+                var latitude = EntidadeHelper.GetValorAtributo(erb, parameters);
+                var longitude = EntidadeHelper.GetValorAtributo(erb, parametersLongitude);
 
                 // Both values must exist for a tower to be counted. Entities missing either one
                 // are dropped without being counted.
@@ -601,7 +601,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Convert.ToInt32 of null returns 0, which then fails the non-zero check
                         // below. Text that is not an integer, such as "45.5", throws a
                         // FormatException instead.
-                        novaErb.Azimute = Convert.ToInt32(erb.GetValorAtributo(parametersSemMascara)?.ToString());
+                        novaErb.Azimute = Convert.ToInt32(EntidadeHelper.GetValorAtributo(erb, parametersSemMascara)?.ToString());
                     }
                         
 
@@ -609,7 +609,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (raio != null)
                     {
                         parametersSemMascara.AtributoModelo = raio;
-                        novaErb.Raio = Convert.ToInt32(erb.GetValorAtributo(parametersSemMascara)?.ToString());
+                        novaErb.Raio = Convert.ToInt32(EntidadeHelper.GetValorAtributo(erb, parametersSemMascara)?.ToString());
                     }
 
                     // Zero is used as "missing" for all four fields, so an azimuth of exactly 0
