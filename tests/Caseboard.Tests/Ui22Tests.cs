@@ -60,7 +60,8 @@ namespace Caseboard.Tests
         // Stored: apelido A, no cidade, profissao X. Checked in: apelido B, cidade Rio, no profissao.
         // Mesclar fills the target's gaps, Atualizar writes the source's non-empty values, Substituir writes the source whole;
         // the check-in options take the item as source and the stored record as target, the database options the reverse.
-        // The save (EntidadeDAL.Alterar) writes only non-empty values, so what Substituir empties stays stored.
+        // An empty value is never written (AtributoHelper.SetValorAtributo leaves the JSON, EntidadeDAL.Alterar skips it), so
+        // what Substituir would empty keeps the target's value.
         [Theory]
         [InlineData(OpcoesCheckin.checkinMesclar, "A", "Rio", "X")]
         [InlineData(OpcoesCheckin.checkinAtualizar, "B", "Rio", "X")]
