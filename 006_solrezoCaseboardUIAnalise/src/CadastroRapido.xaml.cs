@@ -1,10 +1,8 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.UTILS;
 using _solrezo.Languages;
 using Microsoft.Win32;
 using Newtonsoft.Json.Linq;
-using Syncfusion.UI.Xaml.TreeView;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;
@@ -151,16 +149,16 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case OpcoesCheckin.Enriquecer:
-                case OpcoesCheckin.EnriquecerSubstituirUltimaSimilaridade:
-                case OpcoesCheckin.EnriquecerIgnorarSimilaridade:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.checkinSubstituir:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeOrigem, entidadeBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     entidadeOrigem = entidadeBanco;
                     break;
 
-                case OpcoesCheckin.Sobrepor:
-                case OpcoesCheckin.SobreporSubstituirUltimaSimilaridade:
-                case OpcoesCheckin.SobreporIgnorarSimilaridade:
+                case OpcoesCheckin.bancoMesclar:
+                case OpcoesCheckin.bancoAtualizar:
+                case OpcoesCheckin.bancoSubstituir:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     break;
             }
@@ -174,16 +172,16 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case OpcoesCheckin.Enriquecer:
-                case OpcoesCheckin.EnriquecerSubstituirUltimaSimilaridade:
-                case OpcoesCheckin.EnriquecerIgnorarSimilaridade:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
+                case OpcoesCheckin.checkinSubstituir:
                     LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, ligacaoOrigem, ligacaoBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, false);
                     ligacaoOrigem = ligacaoBanco;
                     break;
 
-                case OpcoesCheckin.Sobrepor:
-                case OpcoesCheckin.SobreporSubstituirUltimaSimilaridade:
-                case OpcoesCheckin.SobreporIgnorarSimilaridade:
+                case OpcoesCheckin.bancoMesclar:
+                case OpcoesCheckin.bancoAtualizar:
+                case OpcoesCheckin.bancoSubstituir:
                     LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, ligacaoBanco, ligacaoOrigem, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, false);
                     break;
             }
@@ -235,7 +233,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The database copy is loaded by IdBanco and then enriched from the edited entity. The
             // save here always uses Enriquecer, whatever option is set in Parametros.
             Entidade entidadeBanco = EntidadeBO.RecuperarEntidadePeloID(entidadeEdicao.EntidadeModelo, entidadeEdicao.IdBanco, App.UsuarioLogado, App.ConfiguracaoCaseboard.Conexao);
-            EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.Enriquecer, entidadeEdicao, entidadeBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+            EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.checkinMesclar, entidadeEdicao, entidadeBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
             VisualizarAtributosAlterados(entidadeEdicao);
 
@@ -1003,14 +1001,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             switch (atributoModelo.Tipo)
                             {
-                                case TipoDeDado.Anexo:
+                                case TipoDeDado.Arquivo:
                                     Arquivo arquivoSelecionado = AtributoHelper.GetValorAtributo(jAtributos, getParametrosAtributos) as Arquivo;
                                     iconeAnexo.Source = ImagemHelper.FindIconForFilename(arquivoSelecionado.Extensao, true);
                                     grdPrincipal.Tag = arquivoSelecionado;
                                     txbDirArquivo.Text = arquivoSelecionado.NomeArquivo;
                                     break;
 
-                                case TipoDeDado.RostoHumano:
+                                case TipoDeDado.FotoIdentificacao:
                                     getParametrosAtributos.RetornarComoString = false;
                                     FotoFace fotofaceSelecionada = AtributoHelper.GetValorAtributo(jAtributos, getParametrosAtributos) as FotoFace; ;
                                     iconeAnexo.Source = ReconhecimentoFacialHelper.GetFaceRecortada(fotofaceSelecionada);
@@ -1073,14 +1071,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             switch (atributoPadrao.Tipo)
                             {
-                                case TipoDeDado.Anexo:
+                                case TipoDeDado.Arquivo:
                                     Arquivo arquivoSelecionado = AtributoHelper.GetValorAtributo(jAtributos, getParametrosAtributos) as Arquivo;
                                     iconeAnexo.Source = ImagemHelper.FindIconForFilename(arquivoSelecionado.Extensao, true);
                                     grdPrincipal.Tag = arquivoSelecionado;
                                     txbDirArquivo.Text = arquivoSelecionado.NomeArquivo;
                                     break;
 
-                                case TipoDeDado.RostoHumano:
+                                case TipoDeDado.FotoIdentificacao:
                                     getParametrosAtributos.RetornarComoString = false;
                                     FotoFace fotofaceSelecionada = AtributoHelper.GetValorAtributo(jAtributos, getParametrosAtributos) as FotoFace; ;
                                     iconeAnexo.Source = ReconhecimentoFacialHelper.GetFaceRecortada(fotofaceSelecionada);
@@ -2637,7 +2635,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviLigacao.Tag = ligacaoEdicao;
 
                     Ligacao ligacaoBanco = LigacaoBO.RecuperaLigacaoPeloID(ligacaoEdicao.LigacaoModelo, ligacaoEdicao.IdBanco, ligacaoEdicao.EntidadeA, ligacaoEdicao.EntidadeB, App.UsuarioLogado, App.ConfiguracaoCaseboard.Conexao);
-                    LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.Enriquecer, ligacaoEdicao, ligacaoBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, false);
+                    LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.checkinMesclar, ligacaoEdicao, ligacaoBanco, App.UsuarioLogado, Ferramenta.CadastroRapido, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao, false);
 
                     VisualizarAtributosAlterados(ligacaoEdicao);
 
