@@ -131,6 +131,8 @@ namespace Syncfusion.UI.Xaml.Grid
                 SelectedItems.Add(Items[i]);
         }
 
+        public void SelectAll(bool canFocus) => SelectAll();
+
         public void ClearSelections(bool exceptCurrentRow)
         {
             var current = CurrentItem;
