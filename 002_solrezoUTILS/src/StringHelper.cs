@@ -671,7 +671,7 @@ namespace _solrezo.UTILS
         /// <summary>
         /// Método que remove as letras da string deixando somente os números
         /// </summary>
-        public static string SomenteNumeros(string texto)
+        public static string SomenteNumeros(this string texto)
         {
             // char.IsNumber also accepts other Unicode numerals such as superscript digits and
             // fractions, not just '0' to '9'.
@@ -742,7 +742,7 @@ namespace _solrezo.UTILS
         /// <summary>
         /// Método que formata um valor monetario com base a cultura do pais atual do sistema computacional 
         /// </summary>
-        public static string FormatarTextoMonetario(double valor)
+        public static string FormatarTextoMonetario(this double valor)
         {
             string retorno = string.Empty;
             // Each band divides by 1000 and adds a suffix, so 2500000 gives the currency text of

@@ -52,6 +52,23 @@ namespace _solrezo.Caseboard.Entities
         Logar,
         Logout,
         ToolsContainer,
-        AbaConexao
+        AbaConexao,
+        AdicionarNovosObjetos,
+        SoltarTabela,
+        Dendograma,
+        HeatMap,
+        FrequenciaDePalavras,
+        FlowChart,
+        LinhaDoTempoTimeLapse,
+        BibliotecaUnica,
+        PadroesCorrelacao,
+        BuscaGeoEspacial,
+        BuscaTemporal,
+        BuscaPorGrafico,
+        MalwareCrackers,
+        CarveFile,
+        CarveFileSelecao,
+        ReconhecimentoDeImagens,
+        Servidor
     }
 }

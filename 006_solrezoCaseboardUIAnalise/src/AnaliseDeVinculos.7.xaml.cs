@@ -1,4 +1,3 @@
-using Syncfusion.SfRichTextBoxAdv.WPF;
 using Syncfusion.Windows.Tools.Controls;
 
 using System.Windows.Controls;
@@ -14,10 +13,8 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Prompt = _solrezo.Caseboard.UI.UserControles.Prompt;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
-using static _solrezo.Caseboard.SEC.CrifFuncoes;
 using System.Windows;
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -47,7 +44,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarItalico);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.ItalicoTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -104,7 +101,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarSublinhado);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.SublinhadoTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -168,7 +165,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarTachado);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.TachadoTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -226,7 +223,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarAlinhamentoEsquerda);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlinhamentoEsquedaTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -282,12 +279,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarAlinhamentoCentro);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlinhamentoCentroTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
                     //Aplica o alinhamento
-                    entidadeVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centro;
+                    entidadeVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centralizado;
 
                     //Destaca o texto
                     if (entidadeVisual.TipoDeEntidade != TipoEntidade.EtiquetaEntreEntidades)
@@ -303,7 +300,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (LigacaoVisual ligacaoVisual in ligacoesVisuais)
                 {
                     //Aplica o alinhamento
-                    ligacaoVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centro;
+                    ligacaoVisual.EtiquetaVisual.Alinhamento = Alinhamento.Centralizado;
 
                     //Destaca o texto
                     ligacaoVisual.EtiquetaVisual.FormatarTexto();
@@ -338,7 +335,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Colocar na pilha de backup para o desfazer/refazer
                 if (!AlterandoSelecaoBoard)
-                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlterarAlinhamentoDireita);
+                    this.Board.DesfazerRefazer.AddAcaoVisual(entidadesVisuais, ligacoesVisuais, AtributoVisual.AlinhamentoDireitaTextoEtiqueta);
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
@@ -612,7 +609,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.AnaliseDeVinculosCheckinBancoTemporario, true)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.BancoTemporario, true)) return;
 
                 //Pega todas as ligacoes antes do checkin para poder guardar o resultado da query
                 List<Ligacao> ligacoes = this.Board.GetLigacoesVisuais().Select(lig => lig.Ligacao).ToList();

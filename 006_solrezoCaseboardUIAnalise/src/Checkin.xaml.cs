@@ -324,7 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             try
             {
-                new WaitCursor();
+                new WaitCursor(TipoCursor.Checkin);
 
                 ucProgressBar.Infinita = false;
                 // The bar's maximum counts entities and links together.
@@ -626,7 +626,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // The status is set to success in advance. Only the catch below turns
                             // it into an error, so failures handled inside InserirEntidade keep
                             // the success flag.
-                            entidadeCheckin.CheckinStatus = CheckinStatus.Sucesso;
+                            entidadeCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
                             {
@@ -644,6 +644,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     }
                                     else
                                     {
+                                        // The stored record found is this item's: its id goes with the item, which the merge saves under it.
+                                        entidadeCheckin.Entidade.IdBanco = entidadeBanco.IdBanco;
                                         AlterarEntidade(entidadeCheckin, entidadeBanco, jAtributosEntidade);
                                     }
                                 }
@@ -660,7 +662,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             catch (Exception ex)
                             {
                                 entidadeCheckin.Status = ex.Message;
-                                entidadeCheckin.CheckinStatus = CheckinStatus.Erro;
+                                entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
 
                                 Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = entidadeCheckin.EntidadeModelo.NomeExibicao, Etiqueta = entidadeCheckin.Etiqueta, Erro = ex.Message }));
                                 Erros++;
@@ -692,7 +694,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         //Verifica se a ligação está pronta para checkin pois ele pode ter confirmado os itens e fechado a janela antes de terminar algum dos checkins.
                         if (ligacaoCheckin.Status == Lang.Label("Pronto_para_checkin"))
                         {
-                            ligacaoCheckin.CheckinStatus = CheckinStatus.Sucesso;
+                            ligacaoCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
                             {
@@ -774,7 +776,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             catch (Exception ex)
                             {
                                 ligacaoCheckin.Status = ex.Message;
-                                ligacaoCheckin.CheckinStatus = CheckinStatus.Erro;
+                                ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
 
                                 Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = ligacaoCheckin.LigacaoModelo.NomeExibicao, Etiqueta = ligacaoCheckin.Etiqueta, Erro = ex.Message }));
                                 Erros++;
@@ -810,7 +812,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 ucProgressStatus.AtualizarProgresso(Lang.Message("Gravando_as_Entidades_(p0_de_p1)", Contador, TotalEntidades));
                             });
-                            entidadeCheckin.CheckinStatus = CheckinStatus.Sucesso;
+                            entidadeCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
                             {
@@ -839,7 +841,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             catch (Exception ex)
                             {
                                 entidadeCheckin.Status = ex.Message;
-                                entidadeCheckin.CheckinStatus = CheckinStatus.Erro;
+                                entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
 
                                 Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = entidadeCheckin.EntidadeModelo.NomeExibicao, Etiqueta = entidadeCheckin.Etiqueta, Erro = ex.Message }));
                                 Erros++;
@@ -870,7 +872,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         //Verifica se a ligação está pronta para checkin pois ele pode ter confirmado os itens e fechado a janela antes de terminar algum dos checkins.
                         if (ligacaoCheckin.Status == Lang.Label("Pronto_para_checkin"))
                         {
-                            ligacaoCheckin.CheckinStatus = CheckinStatus.Sucesso;
+                            ligacaoCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
                             {
@@ -897,7 +899,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             catch (Exception ex)
                             {
                                 ligacaoCheckin.Status = ex.Message;
-                                ligacaoCheckin.CheckinStatus = CheckinStatus.Erro;
+                                ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
 
                                 Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = ligacaoCheckin.LigacaoModelo.NomeExibicao, Etiqueta = ligacaoCheckin.Etiqueta, Erro = ex.Message }));
                                 Erros++;
@@ -976,21 +978,21 @@ namespace _solrezo.Caseboard.UI.Analise
                         var ligacoes = new List<Ligacao>();
                         switch (conjunto.Tipo)
                         {
-                            case ConjuntoTipo.ItensInseridos:
+                            case ConjuntoTipo.Novos:
                                 entidades = _entidadesCheckin.Where(x => x.Status == Lang.Label("Inserido")).Select(x => x.Entidade).ToList();
 
                                 if (conjunto.IncluirLigacoes)
                                     ligacoes = _ligacaoCheckin.Where(x => x.Status == Lang.Label("Inserido")).Select(x => x.Ligacao).ToList();
 
                                 break;
-                            case ConjuntoTipo.ItensAtualizados:
+                            case ConjuntoTipo.Alterados:
                                 entidades = _entidadesCheckin.Where(x => x.Status == Lang.Label("Atualizado")).Select(x => x.Entidade).ToList();
 
                                 if (conjunto.IncluirLigacoes)
                                     ligacoes = _ligacaoCheckin.Where(x => x.Status == Lang.Label("Atualizado")).Select(x => x.Ligacao).ToList();
 
                                 break;
-                            case ConjuntoTipo.ItensPendentes:
+                            case ConjuntoTipo.Ignorados:
                                 // Pending means any status other than inserted or updated. This
                                 // includes "no changes", errors and items never reached.
                                 entidades = _entidadesCheckin.Where(x => x.Status != Lang.Label("Inserido") && x.Status != Lang.Label("Atualizado")).Select(x => x.Entidade).ToList();
@@ -999,7 +1001,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     ligacoes = _ligacaoCheckin.Where(x => x.Status != Lang.Label("Inserido") && x.Status != Lang.Label("Atualizado")).Select(x => x.Ligacao).ToList();
 
                                 break;
-                            case ConjuntoTipo.Todos:
+                            case ConjuntoTipo.Tudo:
                                 entidades = _entidadesCheckin.Select(x => x.Entidade).ToList();
 
                                 if (conjunto.IncluirLigacoes)
@@ -1077,31 +1079,31 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (rbCheckinMesclar.IsChecked == true) // Opção de Checkin com Mesclagem
                 {
-                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.Mesclar;
+                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.checkinMesclar;
                     return;
                 }
                 if (rbCheckinAtualizar.IsChecked == true)
                 {
-                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.Atualizar;
+                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.checkinAtualizar;
                     return;
                 }
-                Parametros.OpcaoCheckin = Entities.OpcoesCheckin.Substituir;
+                Parametros.OpcaoCheckin = Entities.OpcoesCheckin.checkinSubstituir;
                 return;
             }
             else
             {
                 if (rbBancoMesclar.IsChecked == true) // Opção de Checkin do Banco
                 {
-                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.CheckinBancoMesclagem;
+                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.bancoMesclar;
                     return;
                 }
                 if (rbBancoAtualizar.IsChecked == true)
                 {
-                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.CheckinBancoAtualiza;
+                    Parametros.OpcaoCheckin = Entities.OpcoesCheckin.bancoAtualizar;
                     return;
 
                 }
-                Parametros.OpcaoCheckin = Entities.OpcoesCheckin.CheckinBancoSobrescreve;
+                Parametros.OpcaoCheckin = Entities.OpcoesCheckin.bancoSubstituir;
                 return;
             }
         }
@@ -1173,7 +1175,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 catch (Exception ex)
                 {
                     entidadeCheckin.Status = Lang.Message("Inserido_Erro_na_segmentação_Erro_P0", ex.Message);
-                    entidadeCheckin.CheckinStatus = CheckinStatus.Erro;
+                    entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
                 }
                 
             }
@@ -1193,9 +1195,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case Entities.OpcoesCheckin.Mesclar:
-                case Entities.OpcoesCheckin.Atualizar:
-                case Entities.OpcoesCheckin.Substituir:
+                case Entities.OpcoesCheckin.checkinMesclar:
+                case Entities.OpcoesCheckin.checkinAtualizar:
+                case Entities.OpcoesCheckin.checkinSubstituir:
                     // In the check-in modes the incoming entity is the source and the stored one
                     // is the target. The stored object then replaces the item so that later steps
                     // see the complete record.
@@ -1211,9 +1213,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     entidadeCheckin.Entidade = entidadeBanco;
                     break;
 
-                case Entities.OpcoesCheckin.CheckinBancoMesclagem:
-                case Entities.OpcoesCheckin.CheckinBancoAtualiza:
-                case Entities.OpcoesCheckin.CheckinBancoSobrescreve:
+                case Entities.OpcoesCheckin.bancoMesclar:
+                case Entities.OpcoesCheckin.bancoAtualizar:
+                case Entities.OpcoesCheckin.bancoSubstituir:
                     // In the database-priority modes the arguments are swapped, so the stored
                     // record takes precedence. The item keeps its own entity object.
                     if (EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeBanco, entidadeCheckin.Entidade, UsuarioLogado, FerramentaChamadora, App.IPMaquina, DictConexoes))
@@ -1299,7 +1301,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 catch (Exception ex)
                 {
                     ligacaoCheckin.Status = Lang.Message("Inserido_Erro_na_segmentação_Erro_P0", ex.Message);
-                    ligacaoCheckin.CheckinStatus = CheckinStatus.Erro;
+                    ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
                 }
             }
             catch (Exception ex)
@@ -1313,9 +1315,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case Entities.OpcoesCheckin.Mesclar:
-                case Entities.OpcoesCheckin.Atualizar:
-                case Entities.OpcoesCheckin.Substituir:
+                case Entities.OpcoesCheckin.checkinMesclar:
+                case Entities.OpcoesCheckin.checkinAtualizar:
+                case Entities.OpcoesCheckin.checkinSubstituir:
                     {
                         // Unlike the entity path, this passes App.DBHelpers and not DictConexoes.
                         if (LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, ligacaoCheckin.Ligacao, ligacaoBanco, UsuarioLogado, FerramentaChamadora, App.IPMaquina, App.DBHelpers))
@@ -1332,9 +1334,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoCheckin.Ligacao = ligacaoBanco;
                         break;
                     }
-                case Entities.OpcoesCheckin.CheckinBancoMesclagem:
-                case Entities.OpcoesCheckin.CheckinBancoAtualiza:
-                case Entities.OpcoesCheckin.CheckinBancoSobrescreve:
+                case Entities.OpcoesCheckin.bancoMesclar:
+                case Entities.OpcoesCheckin.bancoAtualizar:
+                case Entities.OpcoesCheckin.bancoSubstituir:
                     {
                         if (LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, ligacaoBanco, ligacaoCheckin.Ligacao, UsuarioLogado, FerramentaChamadora, App.IPMaquina, App.DBHelpers))
                         {
@@ -1435,9 +1437,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case Entities.OpcoesCheckin.Mesclar:
-                case Entities.OpcoesCheckin.Atualizar:
-                case Entities.OpcoesCheckin.Substituir:
+                case Entities.OpcoesCheckin.checkinMesclar:
+                case Entities.OpcoesCheckin.checkinAtualizar:
+                case Entities.OpcoesCheckin.checkinSubstituir:
                     {
                         if (BancoTemporarioBO.AlteraEntidadeComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeCheckin.Entidade, entidadeBanco, UsuarioLogado, BancoTemporarioSelecionado, Helper))
                         {
@@ -1451,9 +1453,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         entidadeCheckin.Entidade = entidadeBanco;
                         break;
                     }
-                case Entities.OpcoesCheckin.CheckinBancoMesclagem:
-                case Entities.OpcoesCheckin.CheckinBancoAtualiza:
-                case Entities.OpcoesCheckin.CheckinBancoSobrescreve:
+                case Entities.OpcoesCheckin.bancoMesclar:
+                case Entities.OpcoesCheckin.bancoAtualizar:
+                case Entities.OpcoesCheckin.bancoSubstituir:
                     {
                         if (BancoTemporarioBO.AlteraEntidadeComAcoesParaRegistrosDuplicados(Parametros.OpcaoCheckin, entidadeBanco, entidadeCheckin.Entidade, UsuarioLogado, BancoTemporarioSelecionado, Helper))
                         {
@@ -1494,9 +1496,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case Entities.OpcoesCheckin.Mesclar:
-                case Entities.OpcoesCheckin.Atualizar:
-                case Entities.OpcoesCheckin.Substituir:
+                case Entities.OpcoesCheckin.checkinMesclar:
+                case Entities.OpcoesCheckin.checkinAtualizar:
+                case Entities.OpcoesCheckin.checkinSubstituir:
                     {
                         if (BancoTemporarioBO.AlteraLigacaoComAcoesParaRegistrosDuplocados(Parametros.OpcaoCheckin, ligacaoCheckin.Ligacao, ligacaoBanco, UsuarioLogado, BancoTemporarioSelecionado, Helper))
                         {
@@ -1510,9 +1512,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         ligacaoCheckin.Ligacao = ligacaoBanco;
                         break;
                     }
-                case Entities.OpcoesCheckin.CheckinBancoMesclagem:
-                case Entities.OpcoesCheckin.CheckinBancoAtualiza:
-                case Entities.OpcoesCheckin.CheckinBancoSobrescreve:
+                case Entities.OpcoesCheckin.bancoMesclar:
+                case Entities.OpcoesCheckin.bancoAtualizar:
+                case Entities.OpcoesCheckin.bancoSubstituir:
                     {
                         if (BancoTemporarioBO.AlteraLigacaoComAcoesParaRegistrosDuplocados(Parametros.OpcaoCheckin, ligacaoBanco, ligacaoCheckin.Ligacao, UsuarioLogado, BancoTemporarioSelecionado, Helper))
                         {

@@ -103,7 +103,7 @@ namespace _solrezo.Caseboard.UI.Analise
             OperadorPesquisa operador = EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador);
             // For em_lista, valorCondicao is a file path rather than a value, so it is not escaped
             // here. GerarCondicaoParaLista escapes each line it reads from that file.
-            if (operador != OperadorPesquisa.em_lista)
+            if (operador != OperadorPesquisa.EstaNaLista)
                 valorCondicao = EscaparValor(valorCondicao, aspas);
             valor2Condicao = EscaparValor(valor2Condicao, aspas);
 
@@ -111,23 +111,23 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Every case builds qualifier-wrapped alias.field, then the operator, then the
                 // quoted value, between the condition's own parentheses.
-                case OperadorPesquisa.igual: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " LIKE " + aspas + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.contem: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " LIKE " + aspas + "%" + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.nao_igual: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " <> " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.entre: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " BETWEEN " + aspas + valorCondicao + aspas + " AND " + aspas + valor2Condicao + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.em_lista: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IN (" + GerarCondicaoParaLista(valorCondicao, aspas) + $"){condicao.FechaParenteses}";
-                case OperadorPesquisa.nulo: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IS NULL";
-                case OperadorPesquisa.igual_ignore_case: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " = " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.maior_que: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " > " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.menor_que: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " < " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.maior_ou_igual: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " >= " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.ComecaCom: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " LIKE " + aspas + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.Contem: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " LIKE " + aspas + "%" + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.DiferenteDe: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " <> " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.Entre: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " BETWEEN " + aspas + valorCondicao + aspas + " AND " + aspas + valor2Condicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.EstaNaLista: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IN (" + GerarCondicaoParaLista(valorCondicao, aspas) + $"){condicao.FechaParenteses}";
+                case OperadorPesquisa.EstaVazio: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IS NULL";
+                case OperadorPesquisa.IgualA: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " = " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.MaiorQue: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " > " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.MenorQue: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " < " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.MaiorOuIgualA: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " >= " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
 
-                case OperadorPesquisa.menor_ou_igual: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " <= " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.nao_contem: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.nao_contem_antes: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + "%" + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.nao_nulo: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IS NOT NULL";
-                case OperadorPesquisa.nao_termina_com: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + "%" + valorCondicao + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.termina_com: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " LIKE " + aspas + "%" + valorCondicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.MenorOuIgualA: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " <= " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.NaoComecaCom: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.NaoContem: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + "%" + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.NaoEstaVazio: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IS NOT NULL";
+                case OperadorPesquisa.NaoTerminaCom: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + "%" + valorCondicao + aspas + $"{condicao.FechaParenteses}";
+                case OperadorPesquisa.TerminaCom: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " LIKE " + aspas + "%" + valorCondicao + aspas + $"{condicao.FechaParenteses}";
                 // Operators with no case of their own become a similarity(...) > 0.5 test on the
                 // field.
                 default: return $"{condicao.AbreParenteses} similarity(" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + ", " + aspas + valorCondicao + aspas + ") > 0.5 " + $"{condicao.FechaParenteses}";
@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     break;
 
-                case TipoDeDado.Boolean:
+                case TipoDeDado.SimNao:
 
                     // Yes/no words in Portuguese and English, plus 1/0 and single letters, are
                     // accepted in any case. Any other text is returned unchanged. ToUpper uses the
