@@ -9,6 +9,7 @@ namespace _solrezo.Caseboard.Entities
     public enum CheckinStatus
     {
         OK,
-        Falhou //em todo e qualquer tipo de falha: erro, cancelamento pelo usuário, etc.
+        Falhou, //em todo e qualquer tipo de falha: erro, cancelamento pelo usuário, etc.
+        Processando
     };
 }

@@ -147,7 +147,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 //VERIFICAÇÃO DE ENTIDADES SEM TIPO SEMÂNTICO
                 if (String.IsNullOrEmpty(semantica))
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.SemSemanticaAssociada);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.Inexistente);
                     continue;
                 }
 
@@ -155,7 +155,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 EntidadeModelo modelo = ModeloColab.Entidades.FirstOrDefault(ent => ent.TipoSemantico == semantica);
                 if (modelo == null)
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.TipoSemanticoNaoExiste);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.Incompativel);
                     continue;
                 }
 
@@ -167,7 +167,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // it is reported as having no semantic type in common.
                 if (item.Atributos.Count(atr => string.IsNullOrEmpty(atr.TipoSemantico)) == item.Atributos.Count)
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.SemNenhumTipoSemanticoEmComumComAtributos, modelo);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.AtributosIncompativeis, modelo);
                     continue;
                 }
                 foreach (var atributo in item.Atributos)
@@ -198,15 +198,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (atributosIncompativeis == 1)
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.TipoDosAtributosIsCompativeis, modelo);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.AtributosTipos, modelo);
                     continue;
                 }
                 else if (atributosIncompativeis == 2)
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.TamanhoDosAtributosIsCompativeis, modelo);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.AtributosTruncados, modelo);
                     continue;
                 }
-                AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.SemAlertas, modelo);
+                AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.Nenhum, modelo);
             }
 
             foreach (var item in ligacoesModelo)
@@ -216,7 +216,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 //VERIFICAÇÃO DE LIGAÇÕES SEM TIPO SEMÂNTICO
                 if (string.IsNullOrEmpty(semantica))
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.SemSemanticaAssociada);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.Inexistente);
                     continue;
                 }
 
@@ -224,7 +224,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 LigacaoModelo modelo = ModeloColab.Ligacoes.FirstOrDefault(lig => lig.TipoSemantico == semantica);
                 if (modelo == null)
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.TipoSemanticoNaoExiste);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.Incompativel);
                     continue;
                 }
 
@@ -234,7 +234,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (item.Atributos.Count(atr => string.IsNullOrEmpty(atr.TipoSemantico)) == item.Atributos.Count)
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.SemNenhumTipoSemanticoEmComumComAtributos, modelo);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.AtributosIncompativeis, modelo);
                     continue;
                 }
                 foreach (var atributo in item.Atributos)
@@ -261,16 +261,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (atributosIncompativeis == 1)
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.TipoDosAtributosIsCompativeis, modelo);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.AtributosTipos, modelo);
                     continue;
                 }
                 else if (atributosIncompativeis == 2)
                 {
-                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.TamanhoDosAtributosIsCompativeis, modelo);
+                    AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.AtributosTruncados, modelo);
                     continue;
                 }
 
-                AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.SemAlertas, modelo);
+                AlterarStatusDosItensCheckin(item, AvisoTipoSemantico.Nenhum, modelo);
             }
         }
 
@@ -299,16 +299,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 switch (aviso)
                 {
-                    case AvisoTipoSemantico.SemAlertas:
+                    case AvisoTipoSemantico.Nenhum:
                         PreencherAvisoNosItensEntidade(itemModelo as EntidadeModelo, Lang.Label("Pronto_para_checkin"));
                         break;
-                    case AvisoTipoSemantico.TamanhoDosAtributosIsCompativeis:
-                    case AvisoTipoSemantico.TipoDosAtributosIsCompativeis:
+                    case AvisoTipoSemantico.AtributosTruncados:
+                    case AvisoTipoSemantico.AtributosTipos:
                         PreencherAvisoNosItensEntidade(itemModelo as EntidadeModelo, Lang.Label("Pronto_para_checkin"), Application.Current.Resources["Exclamacao"] as ImageSource);
                         break;
-                    case AvisoTipoSemantico.SemSemanticaAssociada:
-                    case AvisoTipoSemantico.TipoSemanticoNaoExiste:
-                    case AvisoTipoSemantico.SemNenhumTipoSemanticoEmComumComAtributos:
+                    case AvisoTipoSemantico.Inexistente:
+                    case AvisoTipoSemantico.Incompativel:
+                    case AvisoTipoSemantico.AtributosIncompativeis:
                         PreencherAvisoNosItensEntidade(itemModelo as EntidadeModelo, Lang.Label("Objeto_incompativel"), Application.Current.Resources["Exclamacao_Vermelho"] as ImageSource);
                         break;
                     default:
@@ -332,16 +332,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 switch (aviso)
                 {
-                    case AvisoTipoSemantico.SemAlertas:
+                    case AvisoTipoSemantico.Nenhum:
                         PreencherAvisoNosItensLigacao(itemModelo as LigacaoModelo, Lang.Label("Pronto_para_checkin"));
                         break;
-                    case AvisoTipoSemantico.TamanhoDosAtributosIsCompativeis:
-                    case AvisoTipoSemantico.TipoDosAtributosIsCompativeis:
+                    case AvisoTipoSemantico.AtributosTruncados:
+                    case AvisoTipoSemantico.AtributosTipos:
                         PreencherAvisoNosItensLigacao(itemModelo as LigacaoModelo, Lang.Label("Pronto_para_checkin"), Application.Current.Resources["Exclamacao"] as ImageSource);
                         break;
-                    case AvisoTipoSemantico.SemSemanticaAssociada:
-                    case AvisoTipoSemantico.TipoSemanticoNaoExiste:
-                    case AvisoTipoSemantico.SemNenhumTipoSemanticoEmComumComAtributos:
+                    case AvisoTipoSemantico.Inexistente:
+                    case AvisoTipoSemantico.Incompativel:
+                    case AvisoTipoSemantico.AtributosIncompativeis:
                         PreencherAvisoNosItensLigacao(itemModelo as LigacaoModelo, Lang.Label("Objeto_incompativel"), Application.Current.Resources["Exclamacao_Vermelho"] as ImageSource);
                         break;
                     default:
@@ -381,17 +381,17 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case OpcoesCheckin.SobrescreverRegistrosColab:
-                case OpcoesCheckin.AdicionarRegistrosCaseboardMantendoRegistrosColab:
-                case OpcoesCheckin.AdicionarRegistrosMescados:
+                case OpcoesCheckin.checkinSubstituir:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
                     if (ColabBO.AlteraComAcoesParaRegistrosDuplicadosEntidade(this.Parametros.OpcaoCheckin, entidadeCheckin.Objeto as Entidade, entidadeColab, this.UsuarioColabAtivo.ID, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoColab))
                         entidadeCheckin.Status = Lang.Label("Atualizado");
                     else
                         entidadeCheckin.Status = Lang.Message("Sem_alteracoes");
                     entidadeCheckin.Objeto = entidadeColab;
                     break;
-                case OpcoesCheckin.SobrescreverRegistrosCaseboard:
-                case OpcoesCheckin.AdicionarRegistrosColabMantendoRegistrosCaseboard:
+                case OpcoesCheckin.bancoSubstituir:
+                case OpcoesCheckin.bancoMesclar:
                 default:
                     if (ColabBO.AlteraComAcoesParaRegistrosDuplicadosEntidade(this.Parametros.OpcaoCheckin, entidadeColab, entidadeCheckin.Objeto as Entidade, this.UsuarioColabAtivo.ID, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoColab))
                         entidadeCheckin.Status = Lang.Label("Atualizado");
@@ -427,17 +427,17 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (Parametros.OpcaoCheckin)
             {
-                case OpcoesCheckin.SobrescreverRegistrosColab:
-                case OpcoesCheckin.AdicionarRegistrosCaseboardMantendoRegistrosColab:
-                case OpcoesCheckin.AdicionarRegistrosMescados:
+                case OpcoesCheckin.checkinSubstituir:
+                case OpcoesCheckin.checkinMesclar:
+                case OpcoesCheckin.checkinAtualizar:
                     if (ColabBO.AlteraComAcoesParaRegistrosDuplicadosLigacao(this.Parametros.OpcaoCheckin, ligacaoCheckin.Objeto as Ligacao, ligacaoColab, this.UsuarioColabAtivo.ID, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoColab))
                         ligacaoCheckin.Status = Lang.Label("Atualizado");
                     else
                         ligacaoCheckin.Status = Lang.Message("Sem_alteracoes");
                     ligacaoCheckin.Objeto = ligacaoColab;
                     break;
-                case OpcoesCheckin.SobrescreverRegistrosCaseboard:
-                case OpcoesCheckin.AdicionarRegistrosColabMantendoRegistrosCaseboard:
+                case OpcoesCheckin.bancoSubstituir:
+                case OpcoesCheckin.bancoMesclar:
                 default:
                     if (ColabBO.AlteraComAcoesParaRegistrosDuplicadosLigacao(this.Parametros.OpcaoCheckin, ligacaoColab, ligacaoCheckin.Objeto as Ligacao, this.UsuarioColabAtivo.ID, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoColab))
                         ligacaoCheckin.Status = Lang.Label("Atualizado");
@@ -557,7 +557,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ValidarTiposSemanticosDoModeloAtual(entidadesModelo, ligacoesModelo);
 
-                WaitCursor cursor = new WaitCursor(TipoCursor.Normal);
+                WaitCursor cursor = new WaitCursor(TipoCursor.Checkin);
 
                 this.ucProgressBar.Infinita = false;
                 // The maximum counts every row. Skipped rows never report code 3, so the bar can
@@ -707,7 +707,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (entidadeCheckin.Status != Lang.Label("Pronto_para_checkin"))
                         continue;
 
-                    entidadeCheckin.CheckinStatus = CheckinStatus.Proccessing;
+                    entidadeCheckin.CheckinStatus = CheckinStatus.Processando;
                     this.Worker.ReportProgress(3, entidadeCheckin);
 
                     try
@@ -736,7 +736,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     catch (Exception erro)
                     {
                         entidadeCheckin.Status = erro.Message;
-                        entidadeCheckin.CheckinStatus = CheckinStatus.Error;
+                        entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
                         Erros++;
                     }
                 }
@@ -756,7 +756,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     if (ligacaoCheckin.Status != Lang.Label("Pronto_para_checkin"))
                         continue;
-                    ligacaoCheckin.CheckinStatus = CheckinStatus.Proccessing;
+                    ligacaoCheckin.CheckinStatus = CheckinStatus.Processando;
                     this.Worker.ReportProgress(3, ligacaoCheckin);
                     try
                     {
@@ -784,7 +784,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     catch (Exception erro)
                     {
                         ligacaoCheckin.Status = erro.Message;
-                        ligacaoCheckin.CheckinStatus = CheckinStatus.Error;
+                        ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
                         Erros++;
                     }
                 }

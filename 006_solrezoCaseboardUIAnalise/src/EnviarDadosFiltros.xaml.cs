@@ -411,13 +411,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
                 ColecoesSelecionada = ResgatarListaDeColecoesSelecionadas();
-                var waitCursor = new WaitCursor(TipoCursor.Aguarde);
+                var waitCursor = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
 
 
                 // FiltrosSelecionados is first reset to an empty filter, so if an exception occurs
                 // before the final assignment, callers see no dates, zero sizes and all categories
                 // off.
-                FiltrosSelecionados = new FiltrosSelecionadosEA(null,null,null,null,0,0,false,false,false,false,false,false,false);
+                this.FiltrosSelecionados = new FiltrosSelecionadosEA(null,null,null,null,0,0,false,false,false,false,false,false,false);
                 //Data de criação
 
                 if (txtDataInicial.SelectedDate != null)

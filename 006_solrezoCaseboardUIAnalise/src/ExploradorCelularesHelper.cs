@@ -89,27 +89,27 @@ namespace _solrezo.Caseboard.UI.Analise
         public static TiposArquivosExploradorCelulares GetTipoArquivo(FileInfo arquivo)
         {
             if (FormatosImagens.Contains(arquivo.Extension.ToLower()))
-                return TiposArquivosExploradorCelulares.image;
+                return TiposArquivosExploradorCelulares.Imagem;
 
             if (FormatosVideos.Contains(arquivo.Extension.ToLower()))
-                return TiposArquivosExploradorCelulares.video;
+                return TiposArquivosExploradorCelulares.Video;
 
             if (FormatosAudio.Contains(arquivo.Extension.ToLower()))
-                return TiposArquivosExploradorCelulares.audio;
+                return TiposArquivosExploradorCelulares.Audio;
 
             if (FormatosDocumentos.Contains(arquivo.Extension.ToLower()))
-                return TiposArquivosExploradorCelulares.document;
+                return TiposArquivosExploradorCelulares.Documento;
 
             if (FormatosTextos.Contains(arquivo.Extension.ToLower()))
-                return TiposArquivosExploradorCelulares.text;
+                return TiposArquivosExploradorCelulares.Texto;
 
             if (FormatosBancodeDados.Contains(arquivo.Extension.ToLower()))
-                return TiposArquivosExploradorCelulares.database;
+                return TiposArquivosExploradorCelulares.BancosDeDados;
 
             if (FormatosConfiguracoes.Contains(arquivo.Extension.ToLower()))
-                return TiposArquivosExploradorCelulares.configuration;
+                return TiposArquivosExploradorCelulares.Configuracoes;
 
-            return TiposArquivosExploradorCelulares.erro;
+            return TiposArquivosExploradorCelulares.Erro;
         }
 
         /// <summary>
@@ -259,22 +259,22 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (tipo)
             {
-                case ArquivoExplorador.DatabaseFiles:
+                case ArquivoExplorador.BancoDeDados:
                     return ExploradorCelularesHelper.GetListaArquivosBancosDeDados(listaArquivos);
 
-                case ArquivoExplorador.TextFiles:
+                case ArquivoExplorador.Texto:
                     return ExploradorCelularesHelper.GetListaArquivosTextos(listaArquivos);
 
-                case ArquivoExplorador.DocumentFiles:
+                case ArquivoExplorador.Documento:
                     return ExploradorCelularesHelper.GetListaArquivosDocumentos(listaArquivos);
 
-                case ArquivoExplorador.ConfigurationFiles:
+                case ArquivoExplorador.Configuracao:
                     return ExploradorCelularesHelper.GetListaArquivoConfiguracoes(listaArquivos);
 
-                case ArquivoExplorador.ApplicationFiles:
+                case ArquivoExplorador.Aplicativo:
                     return ExploradorCelularesHelper.GetListaArquivoAplicativos(listaArquivos);
 
-                case ArquivoExplorador.AudioFiles:
+                case ArquivoExplorador.Audio:
                     return ExploradorCelularesHelper.GetListaArquivosAudio(listaArquivos);
 
                 default:

@@ -20,6 +20,7 @@ using System.IO.Compression;
 using System.Text.Json;
 using System.Windows.Shapes;
 using Rectangle = System.Windows.Shapes.Rectangle;
+using Window = System.Windows.Window;
 using System.Windows.Input;
 
 namespace _solrezo.Caseboard.UI.Analise

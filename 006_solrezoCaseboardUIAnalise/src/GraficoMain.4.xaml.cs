@@ -252,7 +252,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Replaces the whole workspace with the given layout. Any failure is shown to the user as
         /// a message box instead of propagating.
         /// </summary>
-        private void AbrirGraficos(GraficoConfiguracoesGerais configuracoes, bool modelo)
+        private void AbrirGraficos(GraficoConfiguracoesGerais configuracoes, bool modelo = false)
         {
             try
             {

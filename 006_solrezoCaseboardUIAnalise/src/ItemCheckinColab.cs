@@ -198,12 +198,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch ((AvisoTipoSemantico)value)
                 {
                     // A valid type yields an empty string, so no warning text is shown.
-                    case AvisoTipoSemantico.VALIDO: return string.Empty;
-                    case AvisoTipoSemantico.VAZIO: return Lang.Message("Tipo_semantico_vazio");
-                    case AvisoTipoSemantico.INCOMPATIVEL: return Lang.Message("Objeto_com_tipo_semantico_incompativel_com_modelo_de_dados_Colab");
-                    case AvisoTipoSemantico.INCOMPATIVEL_ATRIBUTOS: return Lang.Message("Objeto_com_atributos_incompativeis");
-                    case AvisoTipoSemantico.DIFERENTE_ATRIB_TRUNCADO: return Lang.Message("Objeto_com_atributos_de_tamanho_diferente_dos_correspondentes_na_base_Colab_Possivel_truncamento_de_informacoes");
-                    case AvisoTipoSemantico.DIFERENTE_ATRIB_TIPO: return Lang.Message("Objeto_com_atributos_de_tipo_diferente_dos_correspondentes_na_base_Colab");
+                    case AvisoTipoSemantico.Nenhum: return string.Empty;
+                    case AvisoTipoSemantico.Inexistente: return Lang.Message("Tipo_semantico_vazio");
+                    case AvisoTipoSemantico.Incompativel: return Lang.Message("Objeto_com_tipo_semantico_incompativel_com_modelo_de_dados_Colab");
+                    case AvisoTipoSemantico.AtributosIncompativeis: return Lang.Message("Objeto_com_atributos_incompativeis");
+                    case AvisoTipoSemantico.AtributosTruncados: return Lang.Message("Objeto_com_atributos_de_tamanho_diferente_dos_correspondentes_na_base_Colab_Possivel_truncamento_de_informacoes");
+                    case AvisoTipoSemantico.AtributosTipos: return Lang.Message("Objeto_com_atributos_de_tipo_diferente_dos_correspondentes_na_base_Colab");
                 }
                 // Enum values not listed above yield null rather than a message.
                 return null;

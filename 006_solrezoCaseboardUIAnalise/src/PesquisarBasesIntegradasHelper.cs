@@ -37,7 +37,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             delimiterCharacterEnd = "";
                             break;
                         }
-                    case BancoDeDados.MSSQLServer:
+                    case BancoDeDados.SqlServer:
                         {
                             delimiterCharacterBegin = "[";
                             delimiterCharacterEnd = "]";
@@ -62,7 +62,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             delimiterCharacterEnd = "\"";
                             break;
                         }
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         {
                             delimiterCharacterBegin = "\"";
                             delimiterCharacterEnd = "\"";
@@ -272,7 +272,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 #region WHERE SQL
 
-                List<PesquisaVisualCondicao> atributosDeObjetos = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.Atributos).ToList();
+                List<PesquisaVisualCondicao> atributosDeObjetos = Condicoes.Where(cond => cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo).ToList();
 
                if (atributosDeObjetos != null && atributosDeObjetos.Count > 0)
                 {
@@ -363,7 +363,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 sqlJoins += ") ";
 
-                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MSSQLServer)
+                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.SqlServer)
                 {
                     sqlJoins += ") ";
                 }
@@ -463,7 +463,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             string caminhoArquivoLista = valorResultado1;
             var operador = EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador);
-            if (operador != OperadorPesquisa.EstaNaLista && operador != OperadorPesquisa.EstaNulo && operador != OperadorPesquisa.EstaInformado)
+            if (operador != OperadorPesquisa.EstaNaLista && operador != OperadorPesquisa.EstaVazio && operador != OperadorPesquisa.NaoEstaVazio)
             {
                 valorResultado1 = ValidarValorLiteral(valorResultado1, aspas);
                 if (operador == OperadorPesquisa.Entre)
@@ -476,19 +476,19 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (operador)
             {
-                case OperadorPesquisa.Igual:
+                case OperadorPesquisa.ComecaCom:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + valorResultado1 + "%" + aspas + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.ContemString:
+                case OperadorPesquisa.Contem:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + "%" + valorResultado1 + "%" + aspas + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.Diferente:
+                case OperadorPesquisa.DiferenteDe:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " <> " + aspas + valorResultado1 + aspas + condicao.FechaParenteses;
                         break;
@@ -506,13 +506,13 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
                     }
 
-                case OperadorPesquisa.EstaNulo:
+                case OperadorPesquisa.EstaVazio:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NULL" + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.IgualValor:
+                case OperadorPesquisa.IgualA:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " = " + aspas + valorResultado1 + aspas + condicao.FechaParenteses;
                         break;
@@ -530,43 +530,43 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
                     }
 
-                case OperadorPesquisa.MaiorOuIgual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " >= " + aspas + valorResultado1 + aspas + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.MenorOuIgual:
+                case OperadorPesquisa.MenorOuIgualA:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " <= " + aspas + valorResultado1 + aspas + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.NaoContemIniciamDo:
+                case OperadorPesquisa.NaoComecaCom:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + valorResultado1 + "%" + aspas + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.NaoContemString:
+                case OperadorPesquisa.NaoContem:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + "%" + valorResultado1 + "%" + aspas + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.EstaInformado:
+                case OperadorPesquisa.NaoEstaVazio:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NOT NULL" + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.NaoIniciaCom:
+                case OperadorPesquisa.NaoTerminaCom:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + "%" + valorResultado1 + aspas + condicao.FechaParenteses;
                         break;
                     }
 
-                case OperadorPesquisa.IniciaCom:
+                case OperadorPesquisa.TerminaCom:
                     {
                         resultado = condicao.AbreParenteses + qualificadorAbre + relacionamento + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " LIKE " + aspas + "%" + valorResultado1 + aspas + condicao.FechaParenteses;
                         break;
@@ -649,7 +649,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         break;
                     }
-                case TipoDeDado.Booleano:
+                case TipoDeDado.SimNao:
                     {
                         switch (condicaoValor.ToUpper())
                         {
@@ -857,7 +857,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 var bindsDaEntidade = configuracaoBaseIntegrada.binds.Where(bin => bin.NomeObjeto == entidadeVisual.Entidade.EntidadeModelo.Nome).ToList();
 
-                foreach (var condicaoDaEntidade in Condicoes.Where(cond => cond.ObjetoGuid == entidadeVisual.Entidade.Guid && (cond.Tipo == TipoCondicaoPesquisa.Atributos || cond.Tipo == TipoCondicaoPesquisa.Relacionamento)).ToList())
+                foreach (var condicaoDaEntidade in Condicoes.Where(cond => cond.ObjetoGuid == entidadeVisual.Entidade.Guid && (cond.Tipo == TipoCondicaoPesquisa.CondicaoCampo || cond.Tipo == TipoCondicaoPesquisa.CondicaoContagem)).ToList())
                 {
                     foreach (BindProxyItem bind in bindsDaEntidade)
                     {

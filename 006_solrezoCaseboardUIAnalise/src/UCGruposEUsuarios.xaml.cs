@@ -117,7 +117,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ItemGrupoUsuario itemGrupoUsuario = new ItemGrupoUsuario()
                 {
                     Item = grupo,
-                    Selecionado = GetSelecaoDeSegmentacao(grupo.GrupoID, TipoSegmentacao.Usuarios_Ou_Grupos_De_Usuarios)
+                    Selecionado = GetSelecaoDeSegmentacao(grupo.GrupoID, TipoSegmentacao.Grupo)
                 };
                 lista.Add(itemGrupoUsuario);
             }
@@ -168,7 +168,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             foreach (var grupo in _grupos.Where(x => x.Selecionado))
             {
-                SegmentacaoArquivo segmentacaoArquivoGrupo = new SegmentacaoArquivo() { ArquivoID = _arquivoID, Tipo = TipoSegmentacao.Usuarios_Ou_Grupos_De_Usuarios, Ferramenta = FerramentaChamadora, UsuarioGrupoID = (grupo.Item as Grupo).GrupoID };
+                SegmentacaoArquivo segmentacaoArquivoGrupo = new SegmentacaoArquivo() { ArquivoID = _arquivoID, Tipo = TipoSegmentacao.Grupo, Ferramenta = FerramentaChamadora, UsuarioGrupoID = (grupo.Item as Grupo).GrupoID };
                 _segmentacoesArquivo.Add(segmentacaoArquivoGrupo);
             }
 

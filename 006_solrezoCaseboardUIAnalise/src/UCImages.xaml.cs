@@ -1,6 +1,6 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
-using _solrezo.UI.Desenho;
+using System.IO;
 using _solrezo.UTILS;
 using MetadataExtractor;
 using MetadataExtractor.Formats.Exif;
@@ -12,7 +12,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using static _solrezo.UI.Desenho.ImagemVisualizarSobrepor;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -415,7 +414,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (!string.IsNullOrEmpty(itemCache))
                 PathThumb = itemCache;
             else
-                PathThumb = midia == MidiaExplorador.VIDEO? ImagemHelper.CriarThumbTemporariaVideo(fileInfo) : string.Empty;
+                PathThumb = midia == MidiaExplorador.Video? ImagemHelper.CriarThumbTemporariaVideo(fileInfo) : string.Empty;
             
         }
 

@@ -98,6 +98,16 @@ namespace _solrezo.Caseboard.UI.Analise
             ckNaoRemoverTudo.Checked += ckNaoRemoverTudo_Checked;
             ckNaoRemoverTudo.Unchecked += ckNaoRemoverTudo_Checked;
         }
+
+        private void ckNaoRemoverTudo_Checked(object sender, RoutedEventArgs e)
+        {
+            // The header box sets every group's remove restriction; atualizandoColuna keeps the
+            // row boxes' handler from recomputing the header for each row.
+            atualizandoColuna = true;
+            foreach (var grupo in GruposSegmentacao)
+                grupo.NaoRemover = (sender as CheckBox).IsChecked == true;
+            atualizandoColuna = false;
+        }
         #endregion
 
         #region METODOS PUBLICOS

@@ -5,15 +5,9 @@ using Syncfusion.Windows.Tools.Controls;
 using System.Collections.ObjectModel;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
-using static _solrezo.Caseboard.Entities.Enumeradores;
-using static _solrezo.Parser._solrezoPhoneAnalyser;
-using static _solrezo.Parser.Mobile.CellebritePA;
 using _solrezo.UTILS;
 using System.Text.Json;
-using static _solrezo.Parser.Mobile.CellebriteTreeview;
-using _solrezo.Parser.Mobile;
 using System.Security.Cryptography;
-using _solrezo.Caseboard.Entities.Analise;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -53,12 +53,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 rtbDados.LimparTexto();
                 rtbDados.InserirParagrafo(Lang.Label("Nome"), file.Name, 7);
                 rtbDados.InserirParagrafo(Lang.Label("Pasta"), file.DirectoryName, 7);
-                rtbDados.InserirParagrafo(Lang.Label("Tamanho"), file.Length.FormatarTamanhoDoArquivo(), 7);
+                rtbDados.InserirParagrafo(Lang.Label("Tamanho"), StringHelper.FormatarTamanhoDoArquivo(file.Length), 7);
 
                 rtbMetadados.LimparTexto();
 
                 // Each metadata entry becomes one paragraph, key then value.
-                var listaMetadados = file.GetMetadados();
+                var listaMetadados = ForenseHelper.GetMetadados(file);
 
                 foreach (var metadado in listaMetadados)
                 {
