@@ -52,4 +52,9 @@ public class GpsLocations
     /// Arquivo de origem
     /// </summary>        
     public string ArquivoOrigem { get; set; }
+
+    /// <summary>
+    /// "Hidden" leaves the point out of the filtered GPS export (EnviarDados)
+    /// </summary>
+    public string Visibility { get; set; }
 }

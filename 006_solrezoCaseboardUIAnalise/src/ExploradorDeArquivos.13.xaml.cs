@@ -45,7 +45,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 return;
             }
-            var arquivoDeAmbiente = Path.Combine(evidencia.Caminho, "Ambiente.json");
+            var arquivoDeAmbiente = Path.Combine(evidencia.CaminhoEvidencia, "Ambiente.json");
             if (File.Exists(arquivoDeAmbiente))
             {
                 ambiente = AmbienteExploradorDeArquivos.CarregarAmbiente(arquivoDeAmbiente);
@@ -104,7 +104,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (manipuladorDeProcessamento.FoiCancelado)
                     {
-                        Application.Current.Dispatcher.Invoke(() => { ucProgressBar.IsVisible = false; });
+                        Application.Current.Dispatcher.Invoke(() => { ucProgressBar.Visibility = Visibility.Collapsed; });
                     }
                 }
                 // Busy-waits without yielding until the other screen clears the lock; this blocks
@@ -345,7 +345,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // in which case it was already hidden at the top of the loop.
                     if (!manipuladorDeProcessamento.FoiCancelado)
                     {
-                        Application.Current.Dispatcher.Invoke(() => { ucProgressBar.IsVisible = false; });
+                        Application.Current.Dispatcher.Invoke(() => { ucProgressBar.Visibility = Visibility.Collapsed; });
                     }
 
                     manipuladorDeProcessamento.LockMessageBox = false;

@@ -139,14 +139,14 @@ idEntidadeA = entidadeBusca.Entidade.Guid;
 // Every id taken into the query is recorded in IdTipoDadoPesquisadoParaRemover, both for entities
 // and for links.
 IdTipoDadoPesquisadoParaRemover.Add(idEntidadeA);
-var bindProxy = bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID.Equals(entidadeBusca.Entidade.Guid)).FirstOrDefault();
+var bindProxy = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID.Equals(entidadeBusca.Entidade.Guid)).FirstOrDefault();
 // When several binds match the same Guid and every drawn entity shares that one board object, the
 // n-th copy takes the n-th bind. Without this, every copy would reuse the first bind.
-if(bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID.Equals(entidadeBusca.Entidade.Guid)).Count() > 1 && entidadesVisuais.Count() > 1)
+if(bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID.Equals(entidadeBusca.Entidade.Guid)).Count() > 1 && entidadesVisuais.Count() > 1)
 {
-if(entidadesVisuais.GroupBy(x => x.ObjetoBoard.Guid).Count()== 1)
+if(entidadesVisuais.GroupBy(x => x.Entidade.Guid).Count()== 1)
 {
-bindProxy = bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID.Equals(entidadeBusca.Entidade.Guid)).ToList()[index];
+bindProxy = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID.Equals(entidadeBusca.Entidade.Guid)).ToList()[index];
 index++;
 }
 }
@@ -325,7 +325,7 @@ foreach (var ligacaoVisual in ligacoesVisuaisOrdenadas)
 {
 idLigacao = ligacaoVisual.Ligacao.Guid;
 IdTipoDadoPesquisadoParaRemover.Add(idLigacao);
-var bindProxy = bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacaoVisual.Ligacao.Guid).FirstOrDefault();
+var bindProxy = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID == ligacaoVisual.Ligacao.Guid).FirstOrDefault();
 if (bindProxy != null)
 {
 var bindEntidadeBusca = new BindBuscaVisualProxy();
@@ -335,7 +335,7 @@ bindEntidadeBusca.ObjetoIDProxy = bindProxy.ObjetoID;
 bindEntidadeBusca.ObjetoIDCanvasRelacionado = ligacaoVisual.Ligacao.Guid;
 // If the link's proxy object is the same one that an entity already uses, the link's columns take
 // that entity's alias, because both sit on the same table row.
-var entidadeBusca = bindsBusca.FirstOrDefault(x => (x.BindProxyItem.Informacao == "ObjetoBoard" && x.ObjetoIDProxy == bindProxy.ObjetoID));
+var entidadeBusca = bindsBusca.FirstOrDefault(x => (x.BindProxyItem.ObjetoBoard != null && x.ObjetoIDProxy == bindProxy.ObjetoID));
 if (entidadeBusca != null)
 {
 bindEntidadeBusca.ObjetoIDCanvasRelacionado = entidadeBusca.ObjetoIDCanvas;
@@ -502,7 +502,7 @@ if (ligacoesVisuaisOrdenadas.Count == 0 && entidadesVisuais.Any())
 //Não houve ligações, então, a consulta usa apenas a primeira entidade.
 var primeiraEntidade = entidadesVisuais.First();
 idEntidadeA = primeiraEntidade.Entidade.Guid;
-var primeiroBindEntidade = bindsProxy.FirstOrDefault(x => x.Informacao == "ObjetoBoard" && x.ObjetoID.Equals(primeiraEntidade.Entidade.Guid));
+var primeiroBindEntidade = bindsProxy.FirstOrDefault(x => x.ObjetoBoard != null && x.ObjetoID.Equals(primeiraEntidade.Entidade.Guid));
 if (primeiroBindEntidade != null)
 {
 instrucaoSQL += GetNomeTabelaComSchema(configuracaoBaseIntegrada, primeiroBindEntidade.TabelaProxy) + " " + caractereEsquerdaCampo + idEntidadeA + caractereDireitaCampo;
@@ -617,7 +617,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-idLigacao = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
+idLigacao = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
 }
 if (sChavesLigacao)
 {
@@ -663,7 +663,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-idLigacao = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
+idLigacao = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
 }
 if (sChavesLigacao)
 {
@@ -709,7 +709,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-var tabelaAux = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao));
+var tabelaAux = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao));
 var camposChave = tabelaAux.ChavesConexao.FirstOrDefault(x => (x.NomeTabelaLigada == tabelaLigacao));
 idLigacao = ligacaoVisual.Ligacao.Guid;
 SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaPrincipal + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + tabelaAux.IdTabelaParaSQL + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaLigada + caractereDireitaCampo + caractereDerivadoFim;
@@ -767,7 +767,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-idLigacao = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
+idLigacao = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
 }
 if (sChavesLigacao)
 {
@@ -806,7 +806,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-idLigacao = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
+idLigacao = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
 }
 if (sChavesLigacao)
 {
@@ -1004,7 +1004,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-idLigacao = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
+idLigacao = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
 }
 instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
 idLigacao = ligacaoVisual.Ligacao.Guid; //TabelaAux são anexadas a entidade da ligação, então, é rastreado a ligação para anexar os proximos SQL's ao board.
@@ -1027,7 +1027,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-idLigacao = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
+idLigacao = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
 }
 if (sChavesLigacao)
 {
@@ -1073,7 +1073,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-idLigacao = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
+idLigacao = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao)).IdTabelaParaSQL;
 }
 instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
 }
@@ -1091,7 +1091,7 @@ if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
 var ligacao = bindLigacaoBusca.ObjetoBoard as Ligacao;
-var tabelaAux = bindsProxy.Where(x => (x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao));
+var tabelaAux = bindsProxy.Where(x => (x.ObjetoBoard != null && x.ObjetoID == ligacao.Guid)).FirstOrDefault().BindTabelasAuxiliares.FirstOrDefault(x => (x.NomeTabela == tabelaLigacao));
 var camposChave = tabelaAux.ChavesConexao.FirstOrDefault(x => (x.NomeTabelaLigada == tabelaLigacao));
 idLigacao = ligacaoVisual.Ligacao.Guid;
 SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaPrincipal + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + tabelaAux.IdTabelaParaSQL + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaLigada + caractereDireitaCampo + caractereDerivadoFim;
@@ -1195,14 +1195,14 @@ BindProxyItem bind = new BindProxyItem();
 if (condicao.Objeto is Entidade)
 {
 var entidadeCondicao = entidadesVisuaisPesquisa.FirstOrDefault(x => ((x.Entidade.Guid == condicao.Objeto.Guid)));
-bind = bindsProxy.FirstOrDefault(x => x.Informacao == "ObjetoBoard" && x.ObjetoID == entidadeCondicao.Entidade.Guid);
+bind = bindsProxy.FirstOrDefault(x => x.ObjetoBoard != null && x.ObjetoID == entidadeCondicao.Entidade.Guid);
 }
 else if (condicao.Objeto is Ligacao)
 {
 var ligacaoCondicao = ligacoesVisuaisPesquisa.Where(x => ((x.Ligacao.Guid == condicao.Objeto.Guid))).FirstOrDefault();
 if (ligacaoCondicao != null)
 {
-bind = bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacaoCondicao.Ligacao.Guid).FirstOrDefault();
+bind = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID == ligacaoCondicao.Ligacao.Guid).FirstOrDefault();
 }
 }
 instrucaoSQL += GerarCondicaoParaObjetosBasesIntegradas(bind, condicao, bindsProxy, caractereEsquerdaCampo, caractereDireitaCampo, isICustomSQLDatabaseType);
@@ -1339,13 +1339,13 @@ App.VerificaCancelamentoDeTarefa();
 foreach (var ligacaoSaidaBuscaVisual in ligacoesCanvasOrigem)
 {
 App.VerificaCancelamentoDeTarefa();
-var bindProxy = bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID == ligacaoSaidaBuscaVisual.Ligacao.Guid).FirstOrDefault();
+var bindProxy = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID == ligacaoSaidaBuscaVisual.Ligacao.Guid).FirstOrDefault();
 var bindEntidadeA = bindsBusca.Where(x => x.ObjetoIDCanvas == ligacaoSaidaBuscaVisual.EntidadeVisualA.Entidade.Guid).FirstOrDefault();
 var bindEntidadeB = bindsBusca.Where(x => x.ObjetoIDCanvas == ligacaoSaidaBuscaVisual.EntidadeVisualB.Entidade.Guid).FirstOrDefault();
 // The proxy is taken from ObjetoIDCanvasRelacionado, so an end that shares another object's alias
 // reads that object's columns.
-var bindEntidadeAProxy = bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID == bindEntidadeA.ObjetoIDCanvasRelacionado).FirstOrDefault();
-var bindEntidadeBProxy = bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID == bindEntidadeB.ObjetoIDCanvasRelacionado).FirstOrDefault();
+var bindEntidadeAProxy = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID == bindEntidadeA.ObjetoIDCanvasRelacionado).FirstOrDefault();
+var bindEntidadeBProxy = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID == bindEntidadeB.ObjetoIDCanvasRelacionado).FirstOrDefault();
 if (bindProxy != null)
 {
 MontarLigacoesResultadoPesquisa(linhas, bindsBusca, ligacoesResultadoBusca, entidadesResultadoBusca, ligacaoSaidaBuscaVisual, configuracaoBaseIntegrada.Nome, configuracaoBaseIntegrada.ID, bindProxy.DirecaoLigacao, bindEntidadeAProxy, bindEntidadeBProxy);
@@ -1360,7 +1360,7 @@ foreach (var entidadeSaidaBuscaVisual in entidadesCanvasDeSaida)
 {
 App.VerificaCancelamentoDeTarefa();
 var bindEntidade = bindsBusca.Where(x => x.ObjetoIDCanvas == entidadeSaidaBuscaVisual.Entidade.Guid).FirstOrDefault();
-var bindProxy2 = bindsProxy.Where(x => x.Informacao == "ObjetoBoard" && x.ObjetoID == bindEntidade.ObjetoIDCanvasRelacionado).FirstOrDefault();
+var bindProxy2 = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID == bindEntidade.ObjetoIDCanvasRelacionado).FirstOrDefault();
 MontarEntidadeResultadoPesquisa(linhas, bindEntidade, bindProxy2, entidadesResultadoBusca, entidadeSaidaBuscaVisual, configuracaoBaseIntegrada.Nome, configuracaoBaseIntegrada.ID, bindEntidade.ObjetoIDCanvasRelacionado);
 }
 }
@@ -1377,5 +1377,9 @@ MessageBoxBotao.OK, MessageBoxImagem.Informacao);
 ErroNaPesquisa = true;
 }
 }
+/// <summary>
+/// The text shown when the search stops on an error: the error's own message.
+/// </summary>
+private static string Requisicao_Interrompida(Exception ex) => ex.Message;
 }
 }
