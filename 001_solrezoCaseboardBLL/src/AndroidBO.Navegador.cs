@@ -148,6 +148,11 @@ namespace _solrezo.Caseboard.BLL
             }).ToList();
         }
 
+        /// <summary>The places the Uber app cached (place_cache_db), read as the iPhone reader reads the same app's store.</summary>
+        public static int GetLocalizacoesUberContador(FileInfo arquivo) => arquivo == null ? 0 : new IphoneDAL(arquivo.FullName).GetLocalizacaoGPSUberContador();
+
+        public static List<GpsLocations> GetLocalizacoesUber(FileInfo arquivo) => IphoneBO.GetLocalizacaoGPSUber(new List<FileInfo> { arquivo });
+
         private static List<HistoricoWeb> Historicos(IEnumerable<FileInfo> arquivos, Func<AndroidDAL, DataTable> ler, string origem)
         {
             int id = 1;
