@@ -3,6 +3,7 @@ using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.Languages;
 using _solrezo.UTILS;
+using WebPWrapper;
 using Syncfusion.UI.Xaml.Grid;
 using System;
 using System.Collections.Generic;
@@ -134,7 +135,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ucProgressBar.Visibility = Visibility.Visible;
 
-                WaitCursor cursorEspera = new WaitCursor(TipoCursor.Relatorio);
+                WaitCursor cursorEspera = new WaitCursor(TipoCursor.PesquisaExploradorCelular);
                 btnProcessar.Visibility = Visibility.Collapsed;
                 btnCancelar.Visibility = Visibility.Visible;
                 AlteracaoPendente = true;

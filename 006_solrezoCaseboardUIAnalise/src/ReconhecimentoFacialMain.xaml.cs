@@ -19,8 +19,6 @@ using _solrezo.Languages;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;
-using _solrezo.Caseboard.UI.Visuais.Helper;
-using static _solrezo.Caseboard.UI.Visuais.Helper.MessageBoxCustomHelper;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
 using System.Data.Common;
 
@@ -169,7 +167,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
 
                     worker.ReportProgress(1, Lang.Message("Comparando_com_as_faces_do_Banco_de_Inteligencia"));
-                    List<FotoFaceSemelhanca> dados = new List<FotoFaceSemelhanca>();
+                    // The row's cut (percent) and the window's limit, with the tolerance the face search uses (UCPesquisaFaces).
+                    List<FotoFaceSemelhanca> dados = FotoFaceBO.GetComparacaoComBancoDeFotos(face, 0.06, percentualCorte, QuantidadeLimite, App.Modelo, App.UsuarioLogado, Ferramenta.ReconhecimentoFacial, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     worker.ReportProgress(1, Lang.Message("Montando_resultados"));
 
                     Application.Current.Dispatcher.Invoke(() =>
@@ -523,7 +522,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The face image is attached for display after deduplication, so when an equal
                     // entity already exists, that instance's image is overwritten.
                     Arquivo arquivo = new Arquivo();
-                    arquivo.TipoObjeto = TipoObjeto.Imagem;
+                    arquivo.TipoObjeto = TipoObjeto.Entidade;
                     arquivo.Binario = fotoIdentificada.Face.ImagemFace;
 
                     entidadeA.ImagemExibicao = arquivo;
@@ -541,7 +540,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
 
                         Arquivo arquivotmp = new Arquivo();
-                        arquivotmp.TipoObjeto = TipoObjeto.Imagem;
+                        arquivotmp.TipoObjeto = TipoObjeto.Entidade;
                         arquivotmp.Binario = fotoSemelhante.Face.ImagemFace;
 
                         if (entidadeA != null && entidadeB != null)
