@@ -272,6 +272,27 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
         #region "Eventos"
 
+        /// <summary>
+        /// Reads the file types and the ticked devices, then starts the comparison in the worker.
+        /// </summary>
+        private void btnProcessar_Click(object sender, RoutedEventArgs e)
+        {
+            ProcessarImagens = ckImagens.IsChecked == true;
+            ProcessarVideos = ckVideos.IsChecked == true;
+            ProcessarAudios = ckAudios.IsChecked == true;
+            ProcessarDocumentos = ckDocumentos.IsChecked == true;
+            ProcessarTextos = ckTextos.IsChecked == true;
+            ProcessarBancosDeDados = ckBancosDeDados.IsChecked == true;
+            ProcessarConfiguracoes = ckConfiguracoes.IsChecked == true;
+            ListaDispositivosSelecionados = spEvidencias.Children.OfType<UCCheckBoxDispositivo>()
+                .Where(uc => uc.cbDispositivo.IsChecked == true).Select(uc => uc.DispositivoCelular).ToList();
+
+            ucProgressBar.Visibility = Visibility.Visible;
+            btnProcessar.Visibility = Visibility.Collapsed;
+            btnCancelar.Visibility = Visibility.Visible;
+            Worker.RunWorkerAsync();
+        }
+
         private void btnCancelar_Click(object sender, RoutedEventArgs e)
         {
             Worker.CancelAsync();

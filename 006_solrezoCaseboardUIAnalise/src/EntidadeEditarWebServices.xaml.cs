@@ -96,19 +96,19 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (iconeselecionado.Contains("_3D."))
                     {
-                        (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone._3D;
+                        (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Perspectiva;
                     }
                     else if (iconeselecionado.Contains("_2D."))
                     {
-                        (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone._2D;
+                        (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Plano;
                     }
                     else if (iconeselecionado.Contains("_Mono."))
                     {
-                        (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Mono;
+                        (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Monocromatico;
                     }
                     else if (iconeselecionado.Contains("_Line."))
                     {
-                        (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Linear;
+                        (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Outline;
                     }
                 }
 
@@ -154,16 +154,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (cbTipoIcone.SelectedIndex)
                     {
                         case 0:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone._3D);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Perspectiva);
                             break;
                         case 1:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone._2D);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Plano);
                             break;
                         case 2:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Mono);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Monocromatico);
                             break;
                         case 3:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Linear);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Outline);
                             break;
                     }
 
@@ -194,16 +194,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (cbTipoIcone.SelectedIndex)
                     {
                         case 0:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone._3D);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Perspectiva);
                             break;
                         case 1:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone._2D);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Plano);
                             break;
                         case 2:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Mono);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Monocromatico);
                             break;
                         case 3:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Linear);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Outline);
                             break;
                     }
 
@@ -295,8 +295,8 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 switch (atributoModelo.Tipo)
                 {
-                    case TipoDeDado.Descricao:
-                        // The Descricao attribute drives the label composer rather than a combo
+                    case TipoDeDado.Memorando:
+                        // The Memorando attribute (EtiquetaPersonalizada) drives the label composer rather than a combo
                         // box. If there is no custom label, SelectAll alone leaves the current
                         // text untouched.
                         rtbComposicaoEtiqueta.SelectAll();
@@ -307,20 +307,20 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
 
                         break;
-                    case TipoDeDado.Nome:
-                    case TipoDeDado.Codigo:
+                    case TipoDeDado.Texto:
+                    case TipoDeDado.Identificador:
                     case TipoDeDado.NumeroInteiro:
                     case TipoDeDado.NumeroDecimal:
-                    case TipoDeDado.DataHora_EntradaSaida:
-                    case TipoDeDado.CorIcone:
-                    case TipoDeDado.CorDestaque:
-                    case TipoDeDado.DestaqueIcone:
-                    case TipoDeDado.ConfirmacaoSN:
-                    case TipoDeDado.GeoLatitude:
-                    case TipoDeDado.GeoLongitude:
-                    case TipoDeDado.GeoCidade:
-                    case TipoDeDado.GeoEstado:
-                    case TipoDeDado.GeoEndereco:
+                    case TipoDeDado.NumeroLongo:
+                    case TipoDeDado.Valor:
+                    case TipoDeDado.Arquivo:
+                    case TipoDeDado.FotoIdentificacao:
+                    case TipoDeDado.SimNao:
+                    case TipoDeDado.Latitude:
+                    case TipoDeDado.Longitude:
+                    case TipoDeDado.Lista:
+                    case TipoDeDado.ListaPadrao:
+                    case TipoDeDado.Hiperlink:
                     default:
                         var comboBoxAtributo = AtributoUIHelper.CriarComboBoxAtributoImportacao(atributoModelo, CamposArquivo);
 
@@ -622,19 +622,19 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (iconeSelecionado.Contains("_3D."))
                 {
-                    (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone._3D;
+                    (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Perspectiva;
                 }
                 else if (iconeSelecionado.Contains("_2D."))
                 {
-                    (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone._2D;
+                    (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Plano;
                 }
                 else if (iconeSelecionado.Contains("_Mono."))
                 {
-                    (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Mono;
+                    (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Monocromatico;
                 }
                 else if (iconeSelecionado.Contains("_Line."))
                 {
-                    (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Linear;
+                    (BindObjetoWebService.ObjetoBoard as EntidadeVisual).EstiloDeIcone = EstiloIcone.Outline;
                 }
             }
 
@@ -990,16 +990,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (cbTipoIcone.SelectedIndex)
                     {
                         case 0:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone._3D);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Perspectiva);
                             break;
                         case 1:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone._2D);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Plano);
                             break;
                         case 2:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Mono);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Monocromatico);
                             break;
                         case 3:
-                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Linear);
+                            iconeSelecionado = IconeHelper.GetIconeDeOutroEstilo(iconeSelecionado, EstiloIcone.Outline);
                             break;
                     }
 

@@ -75,9 +75,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch (atributoModelo.Tipo)
                 {
                     case TipoDeDado.Texto:
-                    case TipoDeDado.ListaSuspensa:
-                    case TipoDeDado.ListaEditavel:
-                    case TipoDeDado.Enderecavel:
+                    case TipoDeDado.ListaPadrao:
+                    case TipoDeDado.Lista:
+                    case TipoDeDado.Hiperlink:
                         var cbAtributo = AtributoUIHelper.CriarComboBoxAtributoImportacao(atributoModelo, this.CamposArquivo);
                         // If more than one bind matches the same attribute name, the last one
                         // decides what the combo box shows.
@@ -137,19 +137,19 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (this.BindObjetoWebService.EtiquetaPersonalizada != null)
                             this.rtbComposicaoEtiqueta.Selection.Text = this.BindObjetoWebService.EtiquetaPersonalizada;
                         break;
-                    case TipoDeDado.Booleano:
-                    case TipoDeDado.Numero:
-                    case TipoDeDado.Geografico:
-                    case TipoDeDado.Imagem:
-                    case TipoDeDado.Logico:
-                    case TipoDeDado.Moeda:
-                    case TipoDeDado.Percentual:
-                    case TipoDeDado.ListaSuspensa:
-                    case TipoDeDado.ListaEditavel:
-                    case TipoDeDado.Grupo:
-                    case TipoDeDado.Flag:
-                    case TipoDeDado.IconeFlag:
-                    case TipoDeDado.Enderecavel:
+                    case TipoDeDado.SimNao:
+                    case TipoDeDado.NumeroInteiro:
+                    case TipoDeDado.Latitude:
+                    case TipoDeDado.FotoIdentificacao:
+                    case TipoDeDado.Memorando:
+                    case TipoDeDado.Valor:
+                    case TipoDeDado.NumeroDecimal:
+                    case TipoDeDado.ListaPadrao:
+                    case TipoDeDado.Lista:
+                    case TipoDeDado.NumeroLongo:
+                    case TipoDeDado.Arquivo:
+                    case TipoDeDado.Binario:
+                    case TipoDeDado.Hiperlink:
                     default:
                         var cbAtributo = AtributoUIHelper.CriarComboBoxAtributoImportacao(atributoModelo, this.CamposArquivo);
                         foreach (var bindAtributo in this.BindObjetoWebService.BindAtributos.Where(atr => atr.NomeAtributo == atributoModelo.Nome))

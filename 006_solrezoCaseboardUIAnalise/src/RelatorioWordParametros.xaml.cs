@@ -26,6 +26,15 @@ namespace _solrezo.Caseboard.UI.Analise
             this.Close();
         }
 
+        private void cbAtributosPadrao_Checked(object sender, RoutedEventArgs e)
+        {
+            // The parent box ticks or clears every standard-attribute box under it.
+            foreach (var cb in new[] { cbLatitude, cbLongitude, cbOrigem, cbTipoOrigem, cbClassFonte, cbClassInformacao, cbClassConfiabilidade, cbUsuarioIdCriacao, cbDataCriacao, cbUsuarioIdAlteracao, cbDataAlteracao })
+            {
+                cb.IsChecked = cbAtributosPadrao.IsChecked;
+            }
+        }
+
         public List<string> GetAtributosPadraoSelecionados()
         {
             // Only an explicit false returns empty here; an indeterminate (null) parent falls

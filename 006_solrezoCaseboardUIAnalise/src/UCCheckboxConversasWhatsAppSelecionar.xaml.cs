@@ -49,5 +49,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
         }
+
+        private void ckSelecionado_Checked(object sender, RoutedEventArgs e)
+        {
+            Selecionado = ckSelecionado.IsChecked == true;
+        }
     }
 }
