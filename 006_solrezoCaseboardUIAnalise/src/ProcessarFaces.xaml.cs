@@ -118,7 +118,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public string IconeJanela { get; set; }
         public string Topo { get; set; }
         public Brush CorJanela { get; set; }
-        public Brush _corJanelaEscura { get { return CorJanela.EscurecerCor(); } }
+        public Brush _corJanelaEscura { get { return ImagemHelper.EscurecerCor(CorJanela); } }
         CancellationTokenSource CancellationToken { get; set; } = null;
         public bool AlteracaoPendente { get; set; }
         public double Threshold { get; set; }
@@ -228,7 +228,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                new WaitCursor(TipoCursor.Aguarde);
+                new WaitCursor(TipoCursor.PesquisaFace);
 
                 if (cbMenoresQue.IsChecked == true && string.IsNullOrEmpty(tbTamanhoMenor.Text))
                 {
@@ -326,7 +326,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 using (System.Drawing.Image img = System.Drawing.Image.FromFile(arquivo.FullName))
                 {
-                    ReconhecimentoFacialHelper.GetFacesDaImagem(img.imagemParaByteArray(), out faces, token, 0);
+                    ReconhecimentoFacialHelper.GetFacesDaImagem(ImagemHelper.imagemParaByteArray(img), out faces, token, 0);
                 }
             }
             catch (Exception)
