@@ -72,8 +72,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (ligacaoVisual.UnicaLigacaoEntreAeB)
             {
-                // Only LinkedObject ends get the arrow offset; database ends use the raw point.
-                if (tipoObjetoInicial == TipoObjeto.LinkedObject && tipoObjetoFinal == TipoObjeto.LinkedObject)
+                // Only entity ends get the arrow offset; corner ends use the raw point.
+                if (tipoObjetoInicial == TipoObjeto.Entidade && tipoObjetoFinal == TipoObjeto.Entidade)
                 {
                     pontos_retorno.Add(CalcularPontoParaAngulacao(PontoInicial, vetorDiretorUnitario, distanciaSetaInicial));
 
@@ -86,7 +86,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     pontos_retorno.Add(CalcularPontoParaAngulacao(PontoFinal, vetorDiretorUnitario, distanciaSetaFinal * -1));
                 }
-                else if (tipoObjetoInicial == TipoObjeto.LinkedObject && tipoObjetoFinal == TipoObjeto.LinkedLinkDatabase)
+                else if (tipoObjetoInicial == TipoObjeto.Entidade && tipoObjetoFinal == TipoObjeto.Canto)
                 {
 
                     pontos_retorno.Add(CalcularPontoParaAngulacao(PontoInicial, vetorDiretorUnitario, distanciaSetaInicial));
@@ -98,7 +98,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     pontos_retorno.Add(PontoFinal);//ponto perto da LinkDatabase
                     pontos_retorno.Add(PontoFinal);//ponto perto da LinkDatabase
                 }
-                else if (tipoObjetoInicial == TipoObjeto.LinkedLinkDatabase && tipoObjetoFinal == TipoObjeto.LinkedObject)
+                else if (tipoObjetoInicial == TipoObjeto.Canto && tipoObjetoFinal == TipoObjeto.Entidade)
                 {
                     pontos_retorno.Add(PontoInicial);//ponto perto da LinkObject
                     pontos_retorno.Add(PontoInicial);//ponto perto da LinkObject
@@ -124,7 +124,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 //há 3 pontos para uma só direção: inicial antes da seta, ponto onde há uma leve angulação, ponto onde a angulação termina e volta paralela ao ponto anterior
 
-                if (tipoObjetoInicial == TipoObjeto.LinkedObject && tipoObjetoFinal == TipoObjeto.LinkedObject)
+                if (tipoObjetoInicial == TipoObjeto.Entidade && tipoObjetoFinal == TipoObjeto.Entidade)
                 {
                     pontos_retorno.Add(PontoInicial);
                     pontos_retorno.Add(foraA1);
@@ -133,7 +133,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     pontos_retorno.Add(foraB1);
                     pontos_retorno.Add(PontoFinal);
                 }
-                else if (tipoObjetoInicial == TipoObjeto.LinkedObject && tipoObjetoFinal == TipoObjeto.LinkedLinkDatabase)
+                else if (tipoObjetoInicial == TipoObjeto.Entidade && tipoObjetoFinal == TipoObjeto.Canto)
                 {
                     pontos_retorno.Add(PontoInicial);
                     pontos_retorno.Add(foraA1);
@@ -142,7 +142,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     pontos_retorno.Add(PontoFinal);
                     pontos_retorno.Add(PontoFinal);
                 }
-                else if (tipoObjetoInicial == TipoObjeto.LinkedLinkDatabase && tipoObjetoFinal == TipoObjeto.LinkedObject)
+                else if (tipoObjetoInicial == TipoObjeto.Canto && tipoObjetoFinal == TipoObjeto.Entidade)
                 {
                     pontos_retorno.Add(PontoInicial);//perto da LinkDataBase
                     pontos_retorno.Add(PontoInicial);//perto da LinkDataBase

@@ -48,18 +48,18 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Collects the real connections grouped under the reference. Only connections with
-        /// multiplicity Ligacao are kept, always searched from entity A's connection list. Any
+        /// multiplicity Multipla (single links) are kept, always searched from entity A's connection list. Any
         /// other reference multiplicity leaves the list empty.
         /// </summary>
         private void CarregarLigacoesReais()
         {
             // For a grouped reference, every connection between entity A and entity B counts, in
             // either orientation and with any direction.
-            if(LigacaoVisualReferencia.Multiplicidade == Multiplicidade.Entidade_A_ou_B_Ligada_Ligacao || LigacaoVisualReferencia.Multiplicidade == Multiplicidade.Entidade_A_e_B_ligadas_pela_Ligacao)
+            if(LigacaoVisualReferencia.Multiplicidade == Multiplicidade.Unica || LigacaoVisualReferencia.Multiplicidade == Multiplicidade.UnicaComSoma)
             {
-                LigacoesVisuais = LigacaoVisualReferencia.EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Ligacao && (lig.EntidadeVisualA == LigacaoVisualReferencia.EntidadeVisualB || lig.EntidadeVisualB == LigacaoVisualReferencia.EntidadeVisualB)).ToList();
+                LigacoesVisuais = LigacaoVisualReferencia.EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Multipla && (lig.EntidadeVisualA == LigacaoVisualReferencia.EntidadeVisualB || lig.EntidadeVisualB == LigacaoVisualReferencia.EntidadeVisualB)).ToList();
             }
-            else if(LigacaoVisualReferencia.Multiplicidade == Multiplicidade.Direcionada_A_para_B||LigacaoVisualReferencia.Multiplicidade == Multiplicidade.Direcionada_B_para_A)
+            else if(LigacaoVisualReferencia.Multiplicidade == Multiplicidade.Direcionada||LigacaoVisualReferencia.Multiplicidade == Multiplicidade.DirecionadaComSoma)
             {
                 // For "->" and "<-", a connection also counts when it is stored with the ends
                 // swapped and the opposite arrow. For example, A->B matches both A->B and B<-A,
@@ -75,14 +75,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         ligacaoReversa = "->";
                     }
-                    LigacoesVisuais = LigacaoVisualReferencia.EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Ligacao && (lig.EntidadeVisualA == LigacaoVisualReferencia.EntidadeVisualA && lig.EntidadeVisualB == LigacaoVisualReferencia.EntidadeVisualB && lig.Ligacao.Direcao == LigacaoVisualReferencia.Ligacao.Direcao || lig.EntidadeVisualA == LigacaoVisualReferencia.EntidadeVisualB && lig.EntidadeVisualB == LigacaoVisualReferencia.EntidadeVisualA && lig.Ligacao.Direcao == ligacaoReversa)).ToList();
+                    LigacoesVisuais = LigacaoVisualReferencia.EntidadeVisualA.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Multipla && (lig.EntidadeVisualA == LigacaoVisualReferencia.EntidadeVisualA && lig.EntidadeVisualB == LigacaoVisualReferencia.EntidadeVisualB && lig.Ligacao.Direcao == LigacaoVisualReferencia.Ligacao.Direcao || lig.EntidadeVisualA == LigacaoVisualReferencia.EntidadeVisualB && lig.EntidadeVisualB == LigacaoVisualReferencia.EntidadeVisualA && lig.Ligacao.Direcao == ligacaoReversa)).ToList();
                 }
                 else
                 {
                     // Any other direction text has to match exactly, and either end may be entity
                     // B.
                     LigacoesVisuais = LigacaoVisualReferencia.EntidadeVisualA.LigacoesVisuais.Where(lig => {
-                        if (lig.Multiplicidade == Multiplicidade.Ligacao && (lig.EntidadeVisualA == LigacaoVisualReferencia.EntidadeVisualB || lig.EntidadeVisualB == LigacaoVisualReferencia.EntidadeVisualB))
+                        if (lig.Multiplicidade == Multiplicidade.Multipla && (lig.EntidadeVisualA == LigacaoVisualReferencia.EntidadeVisualB || lig.EntidadeVisualB == LigacaoVisualReferencia.EntidadeVisualB))
                         {
                             return lig.Ligacao.Direcao == LigacaoVisualReferencia.Ligacao.Direcao;
                         }

@@ -63,7 +63,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 imgTudo.Source = Application.Current.Resources[ "LigacaoAmarelo" ] as ImageSource;
             }
             else
-                if ( tipoObjeto == TipoObjeto.Ambos )
+                if ( tipoObjeto == TipoObjeto.Entidade_Ligacao )
             {
                 gbTiposDeEntidades.Visibility = Visibility.Visible;
                 gbTiposDeLigacao.Visibility = Visibility.Visible;
