@@ -35,7 +35,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     ifNullSql = "";
                     ifNullConcat = "";
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                     caracterInicialTabela = "";
                     caracterFinalTabela = "";
                     ifNullSql = "";

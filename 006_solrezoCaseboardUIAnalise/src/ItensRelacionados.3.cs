@@ -49,16 +49,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     isNullInicio = "";
                     isNullFim = "";
                     break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                 case BancoDeDados.CSV:
                 case BancoDeDados.Web:
-                case BancoDeDados.IBM_DB2:
+                case BancoDeDados.DB2:
                     qualificadorAbre = "";
                     qualificadorFecha = "";
                     isNullInicio = "";
                     isNullFim = "";
                     break;
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                     qualificadorAbre = "\"";
                     qualificadorFecha = "\"";
                     // On MySql the null replacement is the string '0', while Oracle and the
@@ -73,7 +73,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     isNullFim = ", 0)";
                     break;
                 case BancoDeDados.OracleODP:
-                case BancoDeDados.SQLITE:
+                case BancoDeDados.SQLite:
                     qualificadorAbre = "\"";
                     qualificadorFecha = "\"";
                     isNullInicio = "";

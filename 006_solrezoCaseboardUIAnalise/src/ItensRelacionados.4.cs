@@ -122,7 +122,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OperadorPesquisa.Contido:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " LIKE " + aspas + "%" + valor1 + "%" + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.Diferente:
+                case OperadorPesquisa.DiferenteDe:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " <> " + aspas + valor1 + aspas + condicao.FechaParenteses;
 
                 case OperadorPesquisa.Entre:
@@ -136,19 +136,19 @@ namespace _solrezo.Caseboard.UI.Analise
                     // carries in FechaParenteses is dropped here and below.
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IS NULL";
 
-                case OperadorPesquisa.Igual:
+                case OperadorPesquisa.IgualA:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " = " + aspas + valor1 + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.Maior:
+                case OperadorPesquisa.MaiorQue:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " > " + aspas + valor1 + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.Menor:
+                case OperadorPesquisa.MenorQue:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " < " + aspas + valor1 + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.MaiorIgual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " >= " + aspas + valor1 + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.MenorIgual:
+                case OperadorPesquisa.MenorOuIgualA:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " <= " + aspas + valor1 + aspas + condicao.FechaParenteses;
 
                 case OperadorPesquisa.NaoContem:
@@ -160,10 +160,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OperadorPesquisa.NaoEstaEmBranco:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IS NOT NULL";
 
-                case OperadorPesquisa.NaoTermina:
+                case OperadorPesquisa.NaoTerminaCom:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " NOT LIKE " + aspas + "%" + valor1 + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.Termina:
+                case OperadorPesquisa.TerminaCom:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " LIKE " + aspas + "%" + valor1 + aspas + condicao.FechaParenteses;
 
                 default:

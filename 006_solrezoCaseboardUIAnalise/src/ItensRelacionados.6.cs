@@ -183,7 +183,7 @@ public partial class ItensRelacionados
             // without a right-hand side.
             switch (cond.Operador.GetEnumOperadorPesquisa())
             {
-                case OperadorPesquisa.Diferente:
+                case OperadorPesquisa.DiferenteDe:
                     // Access values go through FormatarValorSomaAccess. Other engines always quote
                     // the value as text, escaping any single quotes inside it.
                     if (bancoAccess)
@@ -197,31 +197,31 @@ public partial class ItensRelacionados
                     else
                         func_Result += "BETWEEN '" + EscaparAspasValorSoma(cond.Valor1) + "' AND '" + EscaparAspasValorSoma(cond.Valor2) + "'";
                     break;
-                case OperadorPesquisa.Igual:
+                case OperadorPesquisa.IgualA:
                     if (bancoAccess)
                         func_Result += "= " + FormatarValorSomaAccess(cond.Valor1);
                     else
                         func_Result += "= '" + EscaparAspasValorSoma(cond.Valor1) + "'";
                     break;
-                case OperadorPesquisa.Maior:
+                case OperadorPesquisa.MaiorQue:
                     if (bancoAccess)
                         func_Result += "> " + FormatarValorSomaAccess(cond.Valor1);
                     else
                         func_Result += "> '" + EscaparAspasValorSoma(cond.Valor1) + "'";
                     break;
-                case OperadorPesquisa.Menor:
+                case OperadorPesquisa.MenorQue:
                     if (bancoAccess)
                         func_Result += "< " + FormatarValorSomaAccess(cond.Valor1);
                     else
                         func_Result += "< '" + EscaparAspasValorSoma(cond.Valor1) + "'";
                     break;
-                case OperadorPesquisa.MaiorOuIgual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     if (bancoAccess)
                         func_Result += ">= " + FormatarValorSomaAccess(cond.Valor1);
                     else
                         func_Result += ">= '" + EscaparAspasValorSoma(cond.Valor1) + "'";
                     break;
-                case OperadorPesquisa.MenorOuIgual:
+                case OperadorPesquisa.MenorOuIgualA:
                     if (bancoAccess)
                         func_Result += "<= " + FormatarValorSomaAccess(cond.Valor1);
                     else
@@ -298,7 +298,7 @@ public partial class ItensRelacionados
                 //Caso venha o campo de usuario nomeado preenchido utiliza ele, caso contrario usa o schema salvo na conexao
                 nomeTabelaRetorno = usuarioNomeado + "." + nomeTabela;
                 break;
-                case BancoDeDados.PostgreSQL:
+                case BancoDeDados.Postgre:
                 //Remove do nome da tabela as aspas do nome para pegar o schema
                 nomeTabelaRetorno = nomeTabelaRetorno.Replace("\"", "");
 
@@ -312,7 +312,7 @@ public partial class ItensRelacionados
                 break;
                 // MySQL has no schema layer separate from the database. An empty Schema therefore
                 // falls back to the database name.
-                case BancoDeDados.MySql:
+                case BancoDeDados.MySQL:
                 //Caso o schema esteja vazio usa o nome do banco de dados
                 if (!string.IsNullOrEmpty(configuracaoBaseIntegrada.Conexao.Schema))
                     nomeTabelaRetorno = configuracaoBaseIntegrada.Conexao.Schema + "." + nomeTabela;
@@ -320,7 +320,7 @@ public partial class ItensRelacionados
                     nomeTabelaRetorno = configuracaoBaseIntegrada.Conexao.BancoDeDados + "." + nomeTabela;
                 break;
                 // With no schema configured, the plain table name is kept.
-                case BancoDeDados.SqLite:
+                case BancoDeDados.SQLite:
                 if (!string.IsNullOrEmpty(configuracaoBaseIntegrada.Conexao.Schema))
                     nomeTabelaRetorno = configuracaoBaseIntegrada.Conexao.Schema + "." + nomeTabela;
                 break;

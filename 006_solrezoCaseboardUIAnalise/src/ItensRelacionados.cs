@@ -256,7 +256,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 System.Data.DataTable dt;
                                 // MySQL and Teradata have their own search calls. Any other engine
                                 // goes through the generic search.
-                                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySql)
+                                if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySQL)
                                 {
                                     dt = BasesIntegradasBO.BuscarMySql(queryBasesIntegradasEntidadeA, configuracaoBaseIntegrada.Conexao);
                                 }
@@ -315,7 +315,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 if (!String.IsNullOrEmpty(queryBasesIntegradasEntidadeB))
                                 {
                                     System.Data.DataTable dt = new System.Data.DataTable();
-                                    if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySql)
+                                    if (configuracaoBaseIntegrada.Conexao.Tipo == BancoDeDados.MySQL)
                                     {
                                         dt = BasesIntegradasBO.BuscarMySql(queryBasesIntegradasEntidadeB, configuracaoBaseIntegrada.Conexao);
                                     }

@@ -401,7 +401,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     switch (paramTmp.Operador.GetEnumOperadorPesquisa())
                     {
-                        case OperadorPesquisa.DIFERENTE:
+                        case OperadorPesquisa.DiferenteDe:
                             if (bancoAccess)
                             {
                                 where += "<> " + paramTmp.Valor1;
@@ -411,7 +411,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 where += "<> '" + valor1 + "'";
                             }
                             break;
-                        case OperadorPesquisa.ENTRE:
+                        case OperadorPesquisa.Entre:
                             if (bancoAccess)
                             {
                                 where += "BETWEEN " + paramTmp.Valor1 + " AND " + paramTmp.Valor2;
@@ -421,7 +421,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 where += "BETWEEN '" + valor1 + "' AND '" + valor2 + "'";
                             }
                             break;
-                        case OperadorPesquisa.IGUAL:
+                        case OperadorPesquisa.IgualA:
                             if (bancoAccess)
                             {
                                 where += "= " + paramTmp.Valor1;
@@ -431,7 +431,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 where += "= '" + valor1 + "'";
                             }
                             break;
-                        case OperadorPesquisa.MAIOR:
+                        case OperadorPesquisa.MaiorQue:
                             if (bancoAccess)
                             {
                                 where += "> " + paramTmp.Valor1;
@@ -441,7 +441,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 where += "> '" + valor1 + "'";
                             }
                             break;
-                        case OperadorPesquisa.MENOR:
+                        case OperadorPesquisa.MenorQue:
                             if (bancoAccess)
                             {
                                 where += "< " + paramTmp.Valor1;
@@ -451,7 +451,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 where += "< '" + valor1 + "'";
                             }
                             break;
-                        case OperadorPesquisa.MAIOROUIGUAL:
+                        case OperadorPesquisa.MaiorOuIgualA:
                             if (bancoAccess)
                             {
                                 where += ">= " + paramTmp.Valor1;
@@ -461,7 +461,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 where += ">= '" + valor1 + "'";
                             }
                             break;
-                        case OperadorPesquisa.MENOROUIGUAL:
+                        case OperadorPesquisa.MenorOuIgualA:
                             if (bancoAccess)
                             {
                                 where += "<= " + paramTmp.Valor1;
