@@ -87,7 +87,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (!App.VerificaSeUsuarioEstaLogado())
                         return;
 
-                    Checkin checkin = new Checkin(listEntidadesSemIdBanco, listLigacoesSemIdBanco);
+                    Checkin checkin = new Checkin(listEntidadesSemIdBanco, listLigacoesSemIdBanco, Ferramenta.AnaliseDeVinculos);
                     checkin.Owner = this;
                     checkin.ShowDialog();
 

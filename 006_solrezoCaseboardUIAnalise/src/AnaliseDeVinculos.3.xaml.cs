@@ -704,8 +704,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (formaGeometria.Count() == 1)
                 {
-                    // Shapes reuse the DestaquesCBB item values. Quadrado shows as SemSeta,
-                    // Circulo as Circulo, OvalVertical as Seta, and anything else as SemSeta.
+                    // Shapes reuse the DestaquesCBB item values. Quadrado shows as Nenhum,
+                    // Circulo as Circulo, Triangulo as Triangulo, and anything else as Nenhum.
                     switch (formaGeometria.First().Key)
                     {
                         case FormaSimplificada.Quadrado:
@@ -714,7 +714,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case FormaSimplificada.Circulo:
                             ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Circulo);
                             break;
-                        case FormaSimplificada.OvalVertical:
+                        case FormaSimplificada.Triangulo:
                             ucFormatarFormaGeometrica.cbFormasGeometricas.SelectedItem = ucFormatarFormaGeometrica.cbFormasGeometricas.Items.OfType<DestaquesCBB>().FirstOrDefault(ent => ent.destaque == DestaquesPadrao.Triangulo);
                             break;
                         default:

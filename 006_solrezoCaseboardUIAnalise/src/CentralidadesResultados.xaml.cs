@@ -575,7 +575,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                             centralidadeItem.EntidadeVisual.FormaGeometrica = FormaSimplificada.Circulo;
                                             break;
                                         case 1:
-                                            centralidadeItem.EntidadeVisual.FormaGeometrica = FormaSimplificada.Retangulo;
+                                            centralidadeItem.EntidadeVisual.FormaGeometrica = FormaSimplificada.Quadrado;
                                             break;
                                         case 2:
                                             centralidadeItem.EntidadeVisual.FormaGeometrica = FormaSimplificada.Triangulo;
