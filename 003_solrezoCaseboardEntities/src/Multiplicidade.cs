@@ -12,6 +12,8 @@ namespace _solrezo.Caseboard.Entities
         Multipla,
         Direcionada,
         UnicaComSoma,
-        DirecionadaComSoma
+        DirecionadaComSoma,
+        // Any multiplicity: the explode's "no filter" (ItensRelacionados, ExplodirHelper).
+        Todas
     }
 }

@@ -16,7 +16,7 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class ItensRelacionados
     {
         #region EXPLODIR "PADRÃO"
-        public static void ExplodirSelecionados(Board board, string tabelasFiltradasEntidades, string tabelasFiltradasLigacoes, Multiplicidade multiplicidade, bool incluirLigacoesEmComum, bool incluirVizinhosEmComum, bool explodirParaJanelaDeSaida, bool explodirComCondicoes)
+        public static void ExplodirSelecionados(Board board, string tabelasFiltradasEntidades, string tabelasFiltradasLigacoes, Multiplicidade multiplicidade, bool incluirLigacoesEmComum = false, bool incluirVizinhosEmComum = false, bool explodirParaJanelaDeSaida = false, bool explodirComCondicoes = false)
         {
             var entidadesJaCarregadas = board.GetEntidadesVisuaisSelecionadas().Select(ent => ent.Entidade).ToList();
 
@@ -75,7 +75,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         }
 
-        public static void ExplodirSelecionadosBancoTemporario(Board board, string tabelasFiltradasEntidades, string tabelasFiltradasLigacoes, Multiplicidade multiplicidade, bool incluirLigacoesEmComum, bool incluirVizinhosEmComum, bool explodirParaJanelaDeSaida, bool explodirComCondicoes)
+        public static void ExplodirSelecionadosBancoTemporario(Board board, string tabelasFiltradasEntidades, string tabelasFiltradasLigacoes, Multiplicidade multiplicidade, bool incluirLigacoesEmComum = false, bool incluirVizinhosEmComum = false, bool explodirParaJanelaDeSaida = false, bool explodirComCondicoes = false)
         {
             // Only entities tied to at least one temporary database can be expanded here. An empty
             // IdsBancosTemporarios leaves the entity out.
@@ -149,7 +149,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
         #region EXPLODIR BASES INTEGRADAS
-        public static void ExplodirSelecionadosBasesIntegradas(Board board, List<string> tabelasFiltradasEntidades, List<string> tabelasFiltradasLigacoes, Multiplicidade multiplicidade, bool incluirLigacoesEmComum, bool incluirVizinhosEmComum, bool explodirParaJanelaDeSaida, bool explodirComCondicoes)
+        public static void ExplodirSelecionadosBasesIntegradas(Board board, List<string> tabelasFiltradasEntidades, List<string> tabelasFiltradasLigacoes, Multiplicidade multiplicidade, bool incluirLigacoesEmComum = false, bool incluirVizinhosEmComum = false, bool explodirParaJanelaDeSaida = false, bool explodirComCondicoes = false)
         {
             List<EntidadeVisual> entidadesSelecionadas = board.GetEntidadesVisuaisSelecionadas();
             // Only entities that carry at least one integrated-database id can be expanded. The
