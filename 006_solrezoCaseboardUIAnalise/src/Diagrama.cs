@@ -36,8 +36,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Filters the board's entities by type, then splits them into connected groups. PESSOA and
-        /// PESSOAJURIDICA count as one type, so people and legal entities land in the same groups.
+        /// Filters the board's entities by type, then splits them into connected groups. Icon entities
+        /// (people and legal entities alike) count as one type and land in the same groups.
         /// </summary>
         public static List<List<EntidadeVisual>> SepararEntidadesEmGrupos(Board board, TipoEntidade tipoEntidade, bool ignorarTipoEntidade = false)
         {
@@ -48,9 +48,9 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
-                if (tipoEntidade == TipoEntidade.PESSOA || tipoEntidade == TipoEntidade.PESSOAJURIDICA)
+                if (tipoEntidade == TipoEntidade.Icone || tipoEntidade == TipoEntidade.Icone)
                 {
-                    entidadesVisuais = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.PESSOA || ent.TipoDeEntidade == TipoEntidade.PESSOAJURIDICA).ToList();
+                    entidadesVisuais = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone || ent.TipoDeEntidade == TipoEntidade.Icone).ToList();
                 }
                 else
                 {
@@ -77,9 +77,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (!ignorarTipoEntidade)
             {
-                if (tipoEntidade == TipoEntidade.PESSOA || tipoEntidade == TipoEntidade.PESSOAJURIDICA)
+                if (tipoEntidade == TipoEntidade.Icone || tipoEntidade == TipoEntidade.Icone)
                 {
-                    entidadesVisuais = entidadesVisuais.Where(ent => ent.TipoDeEntidade == TipoEntidade.PESSOA || ent.TipoDeEntidade == TipoEntidade.PESSOAJURIDICA).ToList();
+                    entidadesVisuais = entidadesVisuais.Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone || ent.TipoDeEntidade == TipoEntidade.Icone).ToList();
                 }
                 else
                 {
