@@ -691,9 +691,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 case 0: // Forma Geometrica
 
-                                    // Geometric shapes are drawn only for the "Outro" entity type,
+                                    // Geometric shapes are drawn only for the FormaGeometrica entity type,
                                     // so the type is switched before the shape is set.
-                                    ent.TipoDeEntidade = TipoEntidade.Outro;
+                                    ent.TipoDeEntidade = TipoEntidade.FormaGeometrica;
 
                                     switch (cbFormasGeometricas.SelectedIndex)
                                     {
@@ -741,9 +741,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                     // Icon modes need an entity type that shows an icon. This
                                     // undoes the shape mode's switch to "Outro", which the restore
                                     // above may not have reverted.
-                                    if (ent.TipoDeEntidade == TipoEntidade.Outro)
+                                    if (ent.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                     {
-                                        ent.TipoDeEntidade = TipoEntidade.Entidade;
+                                        ent.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
                                     ent.EstiloDeIcone = EstiloIcone.SimplesBorda;
@@ -757,9 +757,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 case 3: // Icone Colorido
 
-                                    if (ent.TipoDeEntidade == TipoEntidade.Outro)
+                                    if (ent.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                     {
-                                        ent.TipoDeEntidade = TipoEntidade.Entidade;
+                                        ent.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
                                     ent.EstiloDeIcone = EstiloIcone.ColoridoBorda;

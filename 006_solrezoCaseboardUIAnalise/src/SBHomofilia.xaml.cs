@@ -286,14 +286,14 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 var listaDestaques = new ObservableCollection<DestaquesCBB>();
-                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Alvo"), destaque = DestaquesPadrao.Destaque_Alvo, Icone = Application.Current.Resources["Destaque_Alvo_cbb"] as ImageSource });
-                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Brasao"), destaque = DestaquesPadrao.Destaque_Brasao, Icone = Application.Current.Resources["Destaque_Brasao_cbb"] as ImageSource });
-                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Circulo"), destaque = DestaquesPadrao.Destaque_Circulo, Icone = Application.Current.Resources["Destaque_Circulo_cbb"] as ImageSource });
-                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Engrenagem"), destaque = DestaquesPadrao.Destaque_Engrenagem, Icone = Application.Current.Resources["Destaque_Engrenagem_cbb"] as ImageSource });
-                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Escudo"), destaque = DestaquesPadrao.Destaque_Escudo, Icone = Application.Current.Resources["Destaque_Escudo_cbb"] as ImageSource });
-                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Estrela"), destaque = DestaquesPadrao.Destaque_Estrela, Icone = Application.Current.Resources["Destaque_Estrela_cbb"] as ImageSource });
-                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Poligono"), destaque = DestaquesPadrao.Destaque_Poligono, Icone = Application.Current.Resources["Destaque_Poligono_cbb"] as ImageSource });
-                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Quadrado"), destaque = DestaquesPadrao.Destaque_Quadrado, Icone = Application.Current.Resources["Destaque_Quadrado_cbb"] as ImageSource });
+                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Alvo"), destaque = DestaquesPadrao.Alvo, Icone = Application.Current.Resources["Destaque_Alvo_cbb"] as ImageSource });
+                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Brasao"), destaque = DestaquesPadrao.Brasao, Icone = Application.Current.Resources["Destaque_Brasao_cbb"] as ImageSource });
+                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Circulo"), destaque = DestaquesPadrao.Circulo, Icone = Application.Current.Resources["Destaque_Circulo_cbb"] as ImageSource });
+                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Engrenagem"), destaque = DestaquesPadrao.Engrenagem, Icone = Application.Current.Resources["Destaque_Engrenagem_cbb"] as ImageSource });
+                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Escudo"), destaque = DestaquesPadrao.Escudo, Icone = Application.Current.Resources["Destaque_Escudo_cbb"] as ImageSource });
+                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Estrela"), destaque = DestaquesPadrao.Estrela, Icone = Application.Current.Resources["Destaque_Estrela_cbb"] as ImageSource });
+                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Poligono"), destaque = DestaquesPadrao.Poligono, Icone = Application.Current.Resources["Destaque_Poligono_cbb"] as ImageSource });
+                listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Quadrado"), destaque = DestaquesPadrao.Quadrado, Icone = Application.Current.Resources["Destaque_Quadrado_cbb"] as ImageSource });
 
                 cbFormasDestaques.ItemsSource = null;
                 cbFormasDestaques.ItemsSource = listaDestaques;
@@ -307,9 +307,9 @@ namespace _solrezo.Caseboard.UI.Analise
         private void CarregarFormas()
         {
             var listaDestaques = new ObservableCollection<DestaquesCBB>();
-            listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Circulo"), destaque = DestaquesPadrao.Destaque_Circulo, Icone = Application.Current.Resources["Circulo"] as ImageSource });
-            listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Quadrado"), destaque = DestaquesPadrao.Destaque_Quadrado, Icone = Application.Current.Resources["Quadrado"] as ImageSource });
-            listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Triangulo"), destaque = DestaquesPadrao.Destaque_Triangulo, Icone = Application.Current.Resources["Triangulo"] as ImageSource });
+            listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Circulo"), destaque = DestaquesPadrao.Circulo, Icone = Application.Current.Resources["Circulo"] as ImageSource });
+            listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Quadrado"), destaque = DestaquesPadrao.Quadrado, Icone = Application.Current.Resources["Quadrado"] as ImageSource });
+            listaDestaques.Add(new DestaquesCBB() { Nome = Lang.Label("Triangulo"), destaque = DestaquesPadrao.Triangulo, Icone = Application.Current.Resources["Triangulo"] as ImageSource });
 
             cbFormasGeometricas.ItemsSource = null;
             cbFormasGeometricas.ItemsSource = listaDestaques;
@@ -806,19 +806,19 @@ namespace _solrezo.Caseboard.UI.Analise
                             switch (cbDestacarPor.SelectedIndex)
                             {
                                 case 0: //Forma geometrica
-                                    entVis.TipoDeEntidade = TipoEntidade.Vetor;
+                                    entVis.TipoDeEntidade = TipoEntidade.FormaGeometrica;
                                     // The index follows the order of the list built in
                                     // CarregarFormas: circle, square, triangle.
                                     switch (cbFormasGeometricas.SelectedIndex)
                                     {
                                         case 0:
-                                            entVis.FormaGeometrica = FormaSimplificada.CirculoSimplificado;
+                                            entVis.FormaGeometrica = FormaSimplificada.Circulo;
                                             break;
                                         case 1:
-                                            entVis.FormaGeometrica = FormaSimplificada.QuadradoSimplificado;
+                                            entVis.FormaGeometrica = FormaSimplificada.Quadrado;
                                             break;
                                         case 2:
-                                            entVis.FormaGeometrica = FormaSimplificada.TrianguloSimplificado;
+                                            entVis.FormaGeometrica = FormaSimplificada.Triangulo;
                                             break;
                                     }
 
@@ -849,9 +849,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                     // Icon styles need a non-vector entity. A Vetor entity is
                                     // turned back to Padrao before its icon is replaced with the
                                     // filled or geometric variant.
-                                    if (entVis.TipoDeEntidade == TipoEntidade.Vetor)
+                                    if (entVis.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                     {
-                                        entVis.TipoDeEntidade = TipoEntidade.Padrao;
+                                        entVis.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
                                     entVis.EstiloDeIcone = EstiloIcone.Preenchido;
@@ -861,9 +861,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                     break;
 
                                 case 3:
-                                    if (entVis.TipoDeEntidade == TipoEntidade.Vetor)
+                                    if (entVis.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                     {
-                                        entVis.TipoDeEntidade = TipoEntidade.Padrao;
+                                        entVis.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
                                     entVis.EstiloDeIcone = EstiloIcone.Geometrico;
@@ -927,22 +927,22 @@ namespace _solrezo.Caseboard.UI.Analise
                                 switch (cbDestacarPor.SelectedIndex)
                                 {
                                     case 0: //Forma geometrica
-                                        ligVis.EntidadeVisualA.TipoDeEntidade = TipoEntidade.Vetor;
-                                        ligVis.EntidadeVisualB.TipoDeEntidade = TipoEntidade.Vetor;
+                                        ligVis.EntidadeVisualA.TipoDeEntidade = TipoEntidade.FormaGeometrica;
+                                        ligVis.EntidadeVisualB.TipoDeEntidade = TipoEntidade.FormaGeometrica;
 
                                         switch (cbFormasGeometricas.SelectedIndex)
                                         {
                                             case 0:
-                                                ligVis.EntidadeVisualA.FormaGeometrica = FormaSimplificada.CirculoSimplificado;
-                                                ligVis.EntidadeVisualB.FormaGeometrica = FormaSimplificada.CirculoSimplificado;
+                                                ligVis.EntidadeVisualA.FormaGeometrica = FormaSimplificada.Circulo;
+                                                ligVis.EntidadeVisualB.FormaGeometrica = FormaSimplificada.Circulo;
                                                 break;
                                             case 1:
-                                                ligVis.EntidadeVisualA.FormaGeometrica = FormaSimplificada.QuadradoSimplificado;
-                                                ligVis.EntidadeVisualB.FormaGeometrica = FormaSimplificada.QuadradoSimplificado;
+                                                ligVis.EntidadeVisualA.FormaGeometrica = FormaSimplificada.Quadrado;
+                                                ligVis.EntidadeVisualB.FormaGeometrica = FormaSimplificada.Quadrado;
                                                 break;
                                             case 2:
-                                                ligVis.EntidadeVisualA.FormaGeometrica = FormaSimplificada.TrianguloSimplificado;
-                                                ligVis.EntidadeVisualB.FormaGeometrica = FormaSimplificada.TrianguloSimplificado;
+                                                ligVis.EntidadeVisualA.FormaGeometrica = FormaSimplificada.Triangulo;
+                                                ligVis.EntidadeVisualB.FormaGeometrica = FormaSimplificada.Triangulo;
                                                 break;
                                         }
 
@@ -975,13 +975,13 @@ namespace _solrezo.Caseboard.UI.Analise
                                         break;
 
                                     case 2:
-                                        if (ligVis.EntidadeVisualA.TipoDeEntidade == TipoEntidade.Vetor)
+                                        if (ligVis.EntidadeVisualA.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                         {
-                                            ligVis.EntidadeVisualA.TipoDeEntidade = TipoEntidade.Padrao;
+                                            ligVis.EntidadeVisualA.TipoDeEntidade = TipoEntidade.Icone;
                                         }
-                                        if (ligVis.EntidadeVisualB.TipoDeEntidade == TipoEntidade.Vetor)
+                                        if (ligVis.EntidadeVisualB.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                         {
-                                            ligVis.EntidadeVisualB.TipoDeEntidade = TipoEntidade.Padrao;
+                                            ligVis.EntidadeVisualB.TipoDeEntidade = TipoEntidade.Icone;
                                         }
 
                                         ligVis.EntidadeVisualA.EstiloDeIcone = EstiloIcone.Preenchido;
@@ -998,13 +998,13 @@ namespace _solrezo.Caseboard.UI.Analise
                                         break;
 
                                     case 3:
-                                        if (ligVis.EntidadeVisualA.TipoDeEntidade == TipoEntidade.Vetor)
+                                        if (ligVis.EntidadeVisualA.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                         {
-                                            ligVis.EntidadeVisualA.TipoDeEntidade = TipoEntidade.Padrao;
+                                            ligVis.EntidadeVisualA.TipoDeEntidade = TipoEntidade.Icone;
                                         }
-                                        if (ligVis.EntidadeVisualB.TipoDeEntidade == TipoEntidade.Vetor)
+                                        if (ligVis.EntidadeVisualB.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                         {
-                                            ligVis.EntidadeVisualB.TipoDeEntidade = TipoEntidade.Padrao;
+                                            ligVis.EntidadeVisualB.TipoDeEntidade = TipoEntidade.Icone;
                                         }
 
                                         ligVis.EntidadeVisualA.EstiloDeIcone = EstiloIcone.Geometrico;

@@ -65,7 +65,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The size is the entity count plus the number of linked pairs. For example, 4
             // entities with 3 linked pairs give a size of 7.
             double pares = Board.GetNumeroDeParesLigados();
-            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(Board, TipoEntidade.Padrao);
+            List<List<EntidadeVisual>> grupos = Diagrama.SepararEntidadesEmGrupos(Board, TipoEntidade.Icone);
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Entidades"), Valor = numeroEntidades });
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Ligacoes"), Valor = numeroLigacoes });
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Pares_de_entidades_ligadas"), Valor = pares });

@@ -522,7 +522,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     // entity type so that the recoloured icon is shown.
                                     if (entidadeV.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                     {
-                                        entidadeV.TipoDeEntidade = TipoEntidade.Entidade;
+                                        entidadeV.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
                                     entidadeV.EstiloDeIcone = EstiloIcone.Simples;
@@ -536,7 +536,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 case 3:
                                     if (entidadeV.TipoDeEntidade == TipoEntidade.FormaGeometrica)
                                     {
-                                        entidadeV.TipoDeEntidade = TipoEntidade.Entidade;
+                                        entidadeV.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
                                     entidadeV.EstiloDeIcone = EstiloIcone.Detalhado;
