@@ -48,6 +48,27 @@ namespace _solrezo.Caseboard.Entities
         ExportarInformacoesPesquisaVisualEmGrafico,
         ExportarInformacoesPesquisaVisualEmMapa,
         ManipulacaoDesign,
-        Relatorio
+        Relatorio,
+        Logar,
+        Logout,
+        ToolsContainer,
+        AbaConexao,
+        AdicionarNovosObjetos,
+        SoltarTabela,
+        Dendograma,
+        HeatMap,
+        FrequenciaDePalavras,
+        FlowChart,
+        LinhaDoTempoTimeLapse,
+        BibliotecaUnica,
+        PadroesCorrelacao,
+        BuscaGeoEspacial,
+        BuscaTemporal,
+        BuscaPorGrafico,
+        MalwareCrackers,
+        CarveFile,
+        CarveFileSelecao,
+        ReconhecimentoDeImagens,
+        Servidor
     }
 }

@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // This runs for every model returned, including those the type filter below drops.
             foreach (var m in modelos)
                 GestorHelper.GetByteArrayModelo(m);
-            var modelosOrdenados = modelos.Where(m => m.Tipo == TipoWorkflow.EntradaSubfluxo).OrderBy(m => m.Nome);
+            var modelosOrdenados = modelos.Where(m => m.Tipo == TipoWorkflow.Subfluxo).OrderBy(m => m.Nome);
             foreach (var modelo in modelosOrdenados)
             {
                 // The Tag holds the model's IdBanco. It is read back with Convert.ToInt32 for
@@ -49,6 +49,18 @@ namespace _solrezo.Caseboard.UI.Analise
             // A null id converts to 0, so the lookup matches an item tagged 0 or returns null.
             int id = Convert.ToInt32(idModelo);
             return cbModeloSubfluxo.Items.OfType<ComboBoxItem>().FirstOrDefault(cbi => Convert.ToInt32(cbi.Tag) == id);
+        }
+
+        /// <summary>
+        /// Puts the sub-flow being edited into the fields, the reverse of btnConfirmar_Click.
+        /// </summary>
+        private void CarregarDadosDoSubfluxo()
+        {
+            this.txtNome.Text = SubFluxoWorkFlow.Nome;
+            this.txtDescricao.Text = SubFluxoWorkFlow.Descricao;
+            this.rbDeterminarNoModelo.IsChecked = SubFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo;
+            this.rbDeterminarNoCaso.IsChecked = SubFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Caso;
+            this.cbModeloSubfluxo.SelectedItem = GetModeloSelecionado(SubFluxoWorkFlow.IdModelo);
         }
 
         #endregion Metodos
@@ -141,6 +153,13 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
+        /// <summary>Enter in the name confirms, as the Confirmar button does.</summary>
+        private void txtNome_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
+        {
+            if (e.Key == System.Windows.Input.Key.Enter)
+                btnConfirmar_Click(sender, e);
+        }
+
         private void btnConfirmar_Click(object sender, RoutedEventArgs e)
         {
             try
@@ -158,7 +177,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                DefinicaoSubfluxo definicaoSubfluxo = this.rbDeterminarNoModelo.IsChecked == true ? DefinicaoSubfluxo.EntradaSubfluxo : DefinicaoSubfluxo.NoCaso;
+                DefinicaoSubfluxo definicaoSubfluxo = this.rbDeterminarNoModelo.IsChecked == true ? DefinicaoSubfluxo.Modelo : DefinicaoSubfluxo.Caso;
                 // The cast assumes the check above ran, so a model is always selected when the
                 // model option is checked. If neither option is checked, the result is NoCaso with
                 // no model id.

@@ -250,7 +250,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             ucProgressBar.FinalizarProgresso();
                             ucProgressBar.InicializarProgressBar(Lang.Label("Cancelando"), 0, true);
-                            WaitCursor wait = new WaitCursor(TipoCursor.Relogio);
+                            WaitCursor wait = new WaitCursor(TipoCursor.Caseboard);
                             System.Threading.Thread.Sleep(750);
                         });
                     }
@@ -266,7 +266,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
 
                     var fileInfo = new FileInfo(arquivo);
-                    ArquivoEvidencia arquivoDaEvidencia = new ArquivoEvidencia(arquivo);
+                    ArquivoEvidencia arquivoDaEvidencia = new ArquivoEvidencia(arquivo, evidencia.EntidadeEvidencia.Guid, evidencia.LetraIdentificadora, colecao.Cor);
                     Application.Current.Dispatcher.Invoke(delegate ()
                     {
                         if (!manipuladorDeProcessamento.FoiCancelado)
@@ -352,7 +352,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             ucProgressBar.FinalizarProgresso();
                             ucProgressBar.InicializarProgressBar(Lang.Label("Cancelando"), 0, true);
-                            WaitCursor wait = new WaitCursor(TipoCursor.Relogio);
+                            WaitCursor wait = new WaitCursor(TipoCursor.Caseboard);
                             System.Threading.Thread.Sleep(750);
                         });
                     }

@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Media.Imaging;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Caseboard.UI.Analise;
 using _solrezo.UTILS;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using static _solrezo.Caseboard.Entities.Grafico;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

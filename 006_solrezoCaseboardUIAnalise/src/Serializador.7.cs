@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using Newtonsoft.Json.Linq;
@@ -8,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows.Media.Imaging;
+using static _solrezo.Caseboard.Entities.Grafico;
 
 namespace _solrezo.Caseboard.UI.Analise
 {

@@ -14,6 +14,9 @@ namespace _solrezo.Caseboard.UI.Analise
 {
     static public partial class Serializador
     {
+        /// <summary>Key of the Colab keys, requests and authentications (a placeholder, like the other keys of this class).</summary>
+        public const string CHAVE_ENCRIPTACAO = "<CHAVE_ENCRIPTACAO>";
+
         #region Workflow
         /// <summary>
         /// This writes the same lowercase "id"/"pastapaiid"/"nome" shape as
@@ -291,7 +294,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (PesquisaVisualCondicao condicao in pesquisaVisualCondicoes)
             {
                 Newtonsoft.Json.Linq.JObject jCondicao = new Newtonsoft.Json.Linq.JObject();
-                jCondicao["GuidObjeto"] = condicao.Objeto.Guid;
+                jCondicao["GuidObjeto"] = ((Objeto)condicao.Objeto).Guid;
                 jCondicao["IdCondicao"] = condicao.IdCondicao;
                 jCondicao["NomeObjeto"] = condicao.NomeObjeto;
                 // This enum is written as its name string, unlike the integer enums in the entity

@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.Languages;
 using GMap.NET;
 using Newtonsoft.Json.Linq;
@@ -11,6 +10,7 @@ using _solrezo.UTILS;
 using _solrezo.Caseboard.DAL;
 using System.Windows;
 using GMap.NET.WindowsPresentation;
+using static _solrezo.Caseboard.Entities.Grafico;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
