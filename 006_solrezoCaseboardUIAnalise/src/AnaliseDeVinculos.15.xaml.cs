@@ -265,7 +265,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.BullsEye))
+                using (new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     var miExecutarExplodir = sender as MenuItem;
                     var ctxExplodir = miExecutarExplodir.Parent as MenuItem;
@@ -341,7 +341,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                using (new WaitCursor(TipoCursor.BullsEye))
+                using (new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     // Each filtered table name is wrapped in single quotes and joined by commas,
                     // e.g. A and B become 'A','B', ready for an IN list. An empty selection yields
@@ -406,7 +406,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // These searches run on the UI thread with no cancel token or progress bar, unlike
                 // expand; the window stays blocked until all the chosen sources return.
-                using (new WaitCursor(TipoCursor.BullsEye))
+                using (new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     bool pesquisarBaseCaseboard, pesquisarBasesIntegradas, pesquisarBaseTemporaria;
                     var retornoSelecionarOpcoesLigacoesOuVizinhos = GetOpcoesSelecionarLigacoesOuVizinhosEmComum(ctxLigacoesEmComum);
@@ -450,7 +450,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                using (new WaitCursor(TipoCursor.BullsEye))
+                using (new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     bool pesquisarBaseCaseboard, pesquisarBasesIntegradas, pesquisarBaseTemporaria;
                     var retornoSelecionarOpcoesLigacoesOuVizinhos = GetOpcoesSelecionarLigacoesOuVizinhosEmComum(ctxVizinhosEmComum);
@@ -492,7 +492,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                using (new WaitCursor(TipoCursor.BullsEye))
+                using (new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     bool pesquisarBaseCaseboard, pesquisarBasesIntegradas, pesquisarBaseTemporaria;
                     var retornoSelecionarOpcoesVizinhos = GetOpcoesSelecionarLigacoesOuVizinhosEmComum(ctxVizinhosEmComum);

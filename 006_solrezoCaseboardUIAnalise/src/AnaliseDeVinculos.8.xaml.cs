@@ -868,7 +868,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The loading cursor lasts until the using block ends. That happens either after
                 // the progress bar is finalized, or before the catch block runs when the await
                 // throws.
-                using (new WaitCursor(TipoCursor.Carregando))
+                using (new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     // Call this before showing the Cancel button. It passes CancelarExpandir to
                     // the app's cancellation setup, so a click during the expansion has something

@@ -468,7 +468,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (WaitCursor wc = new WaitCursor(TipoCursor.Wait))
+                using (WaitCursor wc = new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     SetFormatacoesOriginais();
                 }
@@ -489,7 +489,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                using (WaitCursor wc = new WaitCursor(TipoCursor.Wait))
+                using (WaitCursor wc = new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     // Restores the original look before applying, so each Apply starts from the
                     // saved state and does not build on the result of the previous one.

@@ -888,7 +888,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                using (new WaitCursor(TipoCursor.Circulo))
+                using (new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     switch (metodo.Centralidade)
                     {
@@ -981,7 +981,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (new WaitCursor(TipoCursor.Circulo))
+                using (new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
 
                     Degree();

@@ -521,7 +521,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var wait = new WaitCursor(TipoCursor.Aguarde))
+                using (var wait = new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     if (cbMetodo.SelectedIndex == 0)
                     {
@@ -652,7 +652,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                using (var wait = new WaitCursor(TipoCursor.Aguarde))
+                using (var wait = new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     SetFormatacoesOriginais();
                 }
@@ -677,7 +677,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (dgComunidades.ItemsSource == null) { return; }
                 if (!(dgComunidades.ItemsSource is ObservableCollection<Comunidade>)) { return; }
 
-                using (var wait = new WaitCursor(TipoCursor.Aguarde))
+                using (var wait = new WaitCursor(TipoCursor.AnaliseDeVinculos))
                 {
                     SetFormatacoesOriginais();
 
