@@ -1,7 +1,6 @@
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.Language;
 using _solrezo.Caseboard.SEC;
 using _solrezo.Languages;
 using Npgsql;
@@ -9,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static _solrezo.Caseboard.Language.Serializador;
+using static _solrezo.Caseboard.UI.Analise.Serializador;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
