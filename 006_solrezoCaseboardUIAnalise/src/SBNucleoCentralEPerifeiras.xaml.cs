@@ -556,7 +556,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // changed where they attach.
                             entidadeV.LigacoesVisuais.ForEach(lig =>
                             {
-                                lig.Desenhar(PorTodaLigacao: false);
+                                lig.Desenhar(false);
                             });
                         }
                     }
