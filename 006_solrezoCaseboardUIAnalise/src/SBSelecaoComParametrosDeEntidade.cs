@@ -327,6 +327,28 @@ namespace _solrezo.Caseboard.UI.Analise
             return entidadesVisuaisDisponiveis;
         }
 
+        /// <summary>
+        /// The links of the origin entities, less those whose link name or direction is unticked in
+        /// the link filters (a direction box carries its direction in Tag, or else as its text).
+        /// </summary>
+        private List<LigacaoVisual> GetLigacoesVisuais(List<EntidadeVisual> entidadesOrigem, bool filtrarLigacao, bool filtrarDirecao)
+        {
+            List<LigacaoVisual> ligacoesVisuais = entidadesOrigem.SelectMany(ent => ent.LigacoesVisuais).Distinct().ToList();
+            IEnumerable<System.Windows.Controls.CheckBox> Desmarcados(ComboBox filtro) => filtro.Items.OfType<ComboBoxItem>()
+                .Select(cb => cb.Content as System.Windows.Controls.CheckBox).Where(cb => cb != null && cb.IsChecked != true);
+            if (filtrarLigacao)
+            {
+                List<string> nomes = Desmarcados(cbFiltroDeLigacoes).Select(cb => cb.Content.ToString()).ToList();
+                ligacoesVisuais = ligacoesVisuais.Where(lig => !nomes.Contains(lig.Ligacao.LigacaoModelo.NomeExibicao)).ToList();
+            }
+            if (filtrarDirecao)
+            {
+                List<string> direcoes = Desmarcados(cbFiltroDeDirecaoDaLigacao).Select(cb => (cb.Tag ?? cb.Content).ToString()).ToList();
+                ligacoesVisuais = ligacoesVisuais.Where(lig => !direcoes.Contains(lig.Ligacao.Direcao)).ToList();
+            }
+            return ligacoesVisuais;
+        }
+
         private List<EntidadeVisual> GetEntidadesDestino(bool filtrarNome, bool filtrarTipo)
         {
             // Unlike the origins, destinations ignore the source option and start from all board
