@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.DAO;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using System;
@@ -91,7 +90,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case AcaoColuna.SubstituirTexto:
                     SubstituirTexto(tabelas, acao);
                     break;
-                case AcaoColuna.SubstituirTextoComArquivo:
+                case AcaoColuna.SubstituirTextoArquivo:
                     SubstituirTextoArquivo(tabelas, acao);
                     break;
                 case AcaoColuna.SubstituirVazios:
@@ -130,7 +129,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case AcaoColuna.DividirColuna:
                     DividirColuna(tabelas, acao);
                     break;
-                case AcaoColuna.UnirColuna:
+                case AcaoColuna.UnirColunas:
                     UnirColunas(tabelas, acao);
                     break;
                 case AcaoColuna.ExcluirColuna:
@@ -173,13 +172,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     switch (capitalizar)
                     {
-                        case AcaoColunaCapitalizar.TudoEmMaiusculas:
+                        case AcaoColunaCapitalizar.Maiusculas:
                             atributo[acao.NomeColuna] = atributo[acao.NomeColuna].ToString().ToUpper();
                             break;
-                        case AcaoColunaCapitalizar.TudoEmMinusculas:
+                        case AcaoColunaCapitalizar.Minusculas:
                             atributo[acao.NomeColuna] = atributo[acao.NomeColuna].ToString().ToLower();
                             break;
-                        case AcaoColunaCapitalizar.PrimeiraLetraDasPalavrasEmMaiuscula:
+                        case AcaoColunaCapitalizar.PrimeiraMaiusculaPalavras:
                             string[] palavras = atributo[acao.NomeColuna].ToString().Split(' ', StringSplitOptions.None);
                             string palavra = "";
                             bool primeiraPalavra = true;
@@ -199,7 +198,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             atributo[acao.NomeColuna] = palavra;
                             break;
 
-                        case AcaoColunaCapitalizar.PrimeiraLetraDaFraseEmMaiuscula:
+                        case AcaoColunaCapitalizar.PrimeiraMaiusculaTexto:
                             if (atributo[acao.NomeColuna].ToString().Length > 0)
                                 atributo[acao.NomeColuna] = atributo[acao.NomeColuna].ToString().Substring(0, 1).ToUpper() +
                                                             atributo[acao.NomeColuna].ToString().Substring(1).ToLower();
@@ -404,7 +403,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (DataTable tabela in tabelas.Values)
                 {
                     foreach (DataRow atributo in tabela.Rows)
-                        atributo[acao.NomeColuna] = AtributoHelper.AplicarMascara(TipoDeDado.Todos, atributo[acao.NomeColuna].ToString(), acao.ValorParametro1);
+                        atributo[acao.NomeColuna] = AtributoHelper.AplicarMascara(TipoDeDado.Texto, atributo[acao.NomeColuna].ToString(), acao.ValorParametro1);
                 }
             }
             catch (Exception ex)

@@ -138,13 +138,13 @@ namespace _solrezo.Caseboard.UI.Analise
             if (Editar)
             {
                 imgEntidadeIcone.Source = IconeHelper.GetIcone(Entidade.Icone);
-                tblEntidadePadrao.Text = Entidade.GetEtiqueta(considerarApelido: true);
+                tblEntidadePadrao.Text = Entidade.GetEtiqueta(true);
                 PreencherTelaEntidadePrincipal(EntidadeModelo);
             }
             else if (String.IsNullOrEmpty(Envolvimento))
             {
                 imgAlvoEnvolvido.Source = IconeHelper.GetIcone(EntidadePai.Icone);
-                tbItemAlvoEnvolvido.Text = EntidadePai.GetEtiqueta(considerarApelido: true);
+                tbItemAlvoEnvolvido.Text = EntidadePai.GetEtiqueta(true);
                 // EntidadeModelo.Icones must hold at least one icon here and wherever a new
                 // Entidade is built.
                 imgEntidadeIcone.Source = IconeHelper.GetIcone(EntidadeModelo.Icones[0]);
@@ -213,12 +213,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 Entidade = new Entidade(EntidadeModelo, App.UsuarioLogado?.UsuarioID, EntidadeModelo.Icones[0]);
                 // A false result means the entered values did not pass, so the dialog stays open
                 // for correction.
-                if (!AtributoUIHelper.InserirAtributosNoObjeto(Entidade, stkAtributos, useAssistente: true))
+                if (!AtributoUIHelper.InserirAtributosNoObjeto(Entidade, stkAtributos, validarCampos: true))
                 {
                     return;
                 }
                 // Buscar alvos e envolvidos no banco
-                List<Entidade> entidadesResultado = EntidadeBO.BuscaEntidadesPelosAtributos(Entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.Flyweight, App.ConfiguracaoCaseboard.Conexao);
+                List<Entidade> entidadesResultado = EntidadeBO.BuscaEntidadesPelosAtributos(Entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.OperacoesTelefonicas, App.ConfiguracaoCaseboard.Conexao);
                 if (entidadesResultado.Count == 0)
                 {
                     CbMessageBox.Show(Lang.Message("Nenhum_resultado_para_os_parametros_informados"), Lang.Label("Cadastro_Rapido"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
@@ -250,7 +250,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     Entidade = new Entidade(EntidadeModelo, App.UsuarioLogado?.UsuarioID, EntidadeModelo.Icones[0]);
                 }
-                if (!AtributoUIHelper.InserirAtributosNoObjeto(Entidade, stkAtributos, useAssistente: true))
+                if (!AtributoUIHelper.InserirAtributosNoObjeto(Entidade, stkAtributos, validarCampos: true))
                 {
                     return;
                 }
@@ -273,7 +273,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Only existing records reach this branch, so edits update the stored row
                     // rather than inserting a copy.
-                    EntidadeBO.Alterar(Entidade, App.UsuarioLogado, Ferramenta.UpdateEntidade234, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    EntidadeBO.Alterar(Entidade, App.UsuarioLogado, Ferramenta.OperacoesTelefonicas, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                 }
 
                 DialogResult = true;

@@ -43,7 +43,7 @@ namespace _solrezo.Caseboard.UI.Analise
             txtTitulo.Text = Lang.Label("Configurar_Integrante");
             // Related internal members are read-only here, so editing and confirming are both
             // blocked.
-            if(integrante.Tipo == TipoIntegrante.InternoRelacionado)
+            if(integrante.Tipo == TipoIntegrante.UsuarioCaseboard)
             {
                 DesabilitarCampos();
                 btnConfirmar.IsEnabled = false;

@@ -116,7 +116,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The order here sets the combo indexes: 0 is Grupo and 1 is Usuario.
             // AplicarValoresAtorWorkFlow maps the selected index back using the same order, and
             // SelectedIndex below uses the enum's numeric value as the index.
-            List<TipoAtor> listaDeAtores = new List<TipoAtor>() { TipoAtor.Grupo, TipoAtor.Usuario };
+            List<TipoAtor> listaDeAtores = new List<TipoAtor>() { TipoAtor.Interno, TipoAtor.Externo };
             #region Nome
             // The fields are added in a fixed order: name, description, type, members.
             // btnAplicar_Click treats the first TextBox as the name, the first ComboBox as the
@@ -196,7 +196,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // Existing users show the yellow icon. Any other member type shows the
                         // blue icon.
-                        string img = integrante.Tipo == TipoIntegrante.UsuarioExistente ? "Usuarios_Amarelo" : "Usuarios_Azul";
+                        string img = integrante.Tipo == TipoIntegrante.UsuarioCaseboard ? "Usuarios_Amarelo" : "Usuarios_Azul";
 
                         TreeViewItem tviSubItem = new TreeViewItem();
                         tviSubItem.Header = new UCTreeViewItem(integrante.Nome, img);
@@ -273,13 +273,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         case 0:
                             {
-                                linhaAtor.Tipo = TipoAtor.Grupo;
+                                linhaAtor.Tipo = TipoAtor.Interno;
                                 break;
                             }
 
                         case 1:
                             {
-                                linhaAtor.Tipo = TipoAtor.Usuario;
+                                linhaAtor.Tipo = TipoAtor.Externo;
                                 break;
                             }
                     }
@@ -585,7 +585,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 Email = ((Usuario)tviSubItem.Tag).Email,
                                 Telefone = ((Usuario)tviSubItem.Tag).Telefone,
                                 Descricao = ((Usuario)tviSubItem.Tag).Descricao,
-                                Tipo = TipoIntegrante.UsuarioExistente
+                                Tipo = TipoIntegrante.UsuarioCaseboard
                             };
 
                             if (sender_tview.Items.OfType<TreeViewItem>().Where(item => ((UCTreeViewItem)item.Header).tbTexto.Text == nome).Count() > 0)
@@ -614,7 +614,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             Telefone = usuario.Telefone,
                             Descricao = usuario.Descricao,
                             UsuarioId = ((Usuario)_item.Tag).UsuarioID,
-                            Tipo = TipoIntegrante.UsuarioExistente
+                            Tipo = TipoIntegrante.UsuarioCaseboard
                         };
 
                         //Se o item ja existe na coleção, não adiciona

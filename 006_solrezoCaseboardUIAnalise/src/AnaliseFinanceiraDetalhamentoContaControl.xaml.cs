@@ -4,7 +4,6 @@ using _solrezo.Languages;
 using Microsoft.VisualBasic;
 using Syncfusion.Data;
 using Syncfusion.Windows.Controls.RichTextBoxAdv;
-using Syncfusion.XlsIO;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +16,6 @@ using System.Timers;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using static _solrezo.Caseboard.Entities.EntityExtension;
 using Application = System.Windows.Application;
 using CheckBox = System.Windows.Controls.CheckBox;
 using MessageBox = System.Windows.MessageBox;
@@ -891,7 +889,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (filtroTransacoes.OperadorPeriodo)
             {
-                case OperadorPesquisa.NotEqual:
+                case OperadorPesquisa.DiferenteDe:
                     // This comparison is by calendar day, using culture-formatted short date text,
                     // so the time of day is ignored. Both strings come from the same culture on
                     // the same thread.
@@ -899,34 +897,34 @@ namespace _solrezo.Caseboard.UI.Analise
                         return false;
 
                     break;
-                case OperadorPesquisa.Between:
+                case OperadorPesquisa.Entre:
                     // Between is inclusive on both ends and compares full timestamps. If Periodo2
                     // is a date at midnight, transactions later on that day are excluded:
                     // 2023-05-10 14:00 is greater than 2023-05-10 00:00.
                     if (transacao.DataHora < filtroTransacoes.Periodo1 || transacao.DataHora > filtroTransacoes.Periodo2)
                         return false;
                     break;
-                case OperadorPesquisa.GreatherThanOrEqual:
+                case OperadorPesquisa.IgualA:
                     if (transacao.DataHora.ToShortDateString() != filtroTransacoes.Periodo1.ToShortDateString())
                         return false;
 
                     break;
-                case OperadorPesquisa.GreatherThan:
+                case OperadorPesquisa.MaiorQue:
                     if (transacao.DataHora <= filtroTransacoes.Periodo1)
                         return false;
 
                     break;
-                case OperadorPesquisa.LessEqual:
+                case OperadorPesquisa.MenorQue:
                     if (transacao.DataHora >= filtroTransacoes.Periodo1)
                         return false;
 
                     break;
-                case OperadorPesquisa.GreatherEqual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     if (transacao.DataHora < filtroTransacoes.Periodo1)
                         return false;
 
                     break;
-                case OperadorPesquisa.LessThan:
+                case OperadorPesquisa.MenorOuIgualA:
                     if (transacao.DataHora > filtroTransacoes.Periodo1)
                         return false;
 
@@ -944,40 +942,40 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             switch (filtroTransacoes.OperadorValores)
             {
-                case OperadorPesquisa.NotEqual:
+                case OperadorPesquisa.DiferenteDe:
                     // Exact double equality is used. A stored 10.1 only matches a filter value
                     // that parsed to the same binary double.
                     if (transacao.Valor == filtroTransacoes.Valor1)
                         return false;
 
                     break;
-                case OperadorPesquisa.Between:
+                case OperadorPesquisa.Entre:
                     // Between is inclusive on both bounds. If Valor1 is greater than Valor2, no
                     // value can pass.
                     if (transacao.Valor < filtroTransacoes.Valor1 || transacao.Valor > filtroTransacoes.Valor2)
                         return false;
                     break;
-                case OperadorPesquisa.GreatherThanOrEqual:
+                case OperadorPesquisa.IgualA:
                     if (transacao.Valor != filtroTransacoes.Valor1)
                         return false;
 
                     break;
-                case OperadorPesquisa.GreatherThan:
+                case OperadorPesquisa.MaiorQue:
                     if (transacao.Valor <= filtroTransacoes.Valor1)
                         return false;
 
                     break;
-                case OperadorPesquisa.LessEqual:
+                case OperadorPesquisa.MenorQue:
                     if (transacao.Valor >= filtroTransacoes.Valor1)
                         return false;
 
                     break;
-                case OperadorPesquisa.GreatherEqual:
+                case OperadorPesquisa.MaiorOuIgualA:
                     if (transacao.Valor < filtroTransacoes.Valor1)
                         return false;
 
                     break;
-                case OperadorPesquisa.LessThan:
+                case OperadorPesquisa.MenorOuIgualA:
                     if (transacao.Valor > filtroTransacoes.Valor1)
                         return false;
 

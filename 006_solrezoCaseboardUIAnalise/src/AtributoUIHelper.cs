@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.Entities;
-using _solrezo.Caseboard.UI.Controls;
 using _solrezo.Languages;
 using _solrezo.UTILS;
 using MaterialDesignThemes.Wpf;
@@ -148,7 +147,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             grid.Tag = arquivo;
                             txtArquivoCarregado.Text = arquivo.NomeArquivo;
                             break;
-                        case TipoDeDado.FotoFace:
+                        case TipoDeDado.FotoIdentificacao:
                             getParametros.RetornarComoString = false;
                             FotoFace foto = AtributoHelper.GetValorAtributo(jAtributos, getParametros) as FotoFace;
                             image.Source = ReconhecimentoFacialHelper.GetFaceRecortada(foto);
@@ -163,7 +162,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             txtArquivoCarregado.Text = digital.NomeArquivo;
                             break;
                         // For CampoAnexo, the first child is the TextBox, not a Border.
-                        case TipoDeDado.CampoAnexo:
+                        case TipoDeDado.Pasta:
                             (grid.Children[0] as TextBox).Text = valor;
                             break;
                     }
@@ -353,7 +352,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // SetValorAtributo calls so it reflects the new entries.
                     AtributoHelper.SetHashDiscriminadores(jAtributos, mountParametros);
 
-                    objeto.SetJAtributos(jAtributos, salvarEnderecoEletronico: true);
+                    objeto.SetJAtributos(jAtributos, atualizarHash: true);
                 }
             }
             catch (Exception ex)
@@ -380,14 +379,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     return CriarCheckBoxAtributo(atributoModelo);
                 case TipoDeDado.Arquivo:
                     return CriarStackPanelArquivo(atributoModelo, null, tipoObjeto);
-                case TipoDeDado.FotoFace:
+                case TipoDeDado.FotoIdentificacao:
                     return CriarStackPanelFotoIdentificacao(atributoModelo, null, tipoObjeto);
                 case TipoDeDado.Digital:
                     return CriarStackPanelDigital(atributoModelo, null, tipoObjeto);
                 case TipoDeDado.Lista:
-                case TipoDeDado.ListaMultipla:
+                case TipoDeDado.ListaPadrao:
                     return CriarComboBoxAtributo(atributoModelo);
-                case TipoDeDado.CampoAnexo:
+                case TipoDeDado.Pasta:
                     return CriarTextBlockBotao(atributoModelo);
                 default:
                     return CriarTextBoxAtributo(atributoModelo);
@@ -459,12 +458,12 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             //Adicionar eventos basedo no tipo de atributo
-            if (atributoModelo.Tipo == TipoDeDado.Inteiro || atributoModelo.Tipo == TipoDeDado.IntervaloTempo)
+            if (atributoModelo.Tipo == TipoDeDado.NumeroInteiro || atributoModelo.Tipo == TipoDeDado.NumeroLongo)
             {
                 txtValor.PreviewTextInput += tbValorInteiro_PreviewTextInput;
                 txtValor.PreviewKeyDown += tbValor_PreviewKeyDown;
             }
-            else if (atributoModelo.Tipo == TipoDeDado.Decimal || atributoModelo.Tipo == TipoDeDado.Moeda)
+            else if (atributoModelo.Tipo == TipoDeDado.NumeroDecimal || atributoModelo.Tipo == TipoDeDado.Valor)
             {
                 txtValor.PreviewTextInput += tbValorDecimal_PreviewTextInput;
                 txtValor.PreviewKeyDown += tbValor_PreviewKeyDown;

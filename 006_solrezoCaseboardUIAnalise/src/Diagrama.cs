@@ -566,7 +566,7 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         public EntidadeVisual EntidadeVisual { get; set; }
         public List<string> TextosComparacao { get; set; } = new List<string>();
-        public List<(string valor, string etiqueta)> ValoresEtiquetaVisualizacao { get; set; } = new List<(string valor, string etiqueta)>();
+        public List<(string rotulo, string valor)> ValoresEtiquetaVisualizacao { get; set; } = new List<(string rotulo, string valor)>();
         /// <summary>
         /// Similarity score of this item, kept with the texts and labels used to compare it.
         /// </summary>

@@ -42,7 +42,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             this.InitializeComponent();
             CarregarGruposDeUsuarios();
-            var list = new List<TipoAtor>() { TipoAtor.Colaboracao, TipoAtor.Delegacao };
+            var list = new List<TipoAtor>() { TipoAtor.Interno, TipoAtor.Externo };
             this.cbTipoEquipe.ItemsSource = list;
         }
 
@@ -51,7 +51,7 @@ namespace _solrezo.Caseboard.UI.Analise
             this.InitializeComponent();
             CarregarGruposDeUsuarios();
             this.txtTitulo.Text = Lang.Label("Editar") + " " + equipeSelecionada.Nome;
-            var list = new List<TipoAtor>() { TipoAtor.Colaboracao, TipoAtor.Delegacao };
+            var list = new List<TipoAtor>() { TipoAtor.Interno, TipoAtor.Externo };
             this.cbTipoEquipe.ItemsSource = list;
 
             this.PreencherCampos(equipeSelecionada);
@@ -62,13 +62,13 @@ namespace _solrezo.Caseboard.UI.Analise
             EquipeWorkFlow = equipeSelecionada;
             this.txtNome.Text = EquipeWorkFlow.Nome;
             this.txtDescricao.Text = EquipeWorkFlow.Descricao;
-            // The enum's numeric value is used as the combo index, so TipoAtor.Colaboracao must
-            // convert to 0 and TipoAtor.Delegacao to 1, matching the order of the list given to
+            // The enum's numeric value is used as the combo index, so TipoAtor.Interno must
+            // convert to 0 and TipoAtor.Externo to 1, matching the order of the list given to
             // cbTipoEquipe.
             this.cbTipoEquipe.SelectedIndex = Convert.ToInt32(EquipeWorkFlow.Tipo);
             foreach (var integrante in EquipeWorkFlow.Integrantes)
             {
-                var imagemPerfil = (integrante.Tipo == TipoIntegrante.Interno) ? "Usuarios_Amarelo" : "Usuarios_Azul";
+                var imagemPerfil = (integrante.Tipo == TipoIntegrante.UsuarioCaseboard) ? "Usuarios_Amarelo" : "Usuarios_Azul";
 
                 var tviIntegrante = new TreeViewItem();
                 tviIntegrante.Header = new UCTreeViewItemIntegrante(integrante.Nome, imagemPerfil, integrante.Lider, false);
@@ -111,10 +111,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (cbCampo.SelectedIndex)
                     {
                         case 0:
-                            linhaAtor.Tipo = TipoAtor.Colaboracao;
+                            linhaAtor.Tipo = TipoAtor.Interno;
                             break;
                         case 1:
-                            linhaAtor.Tipo = TipoAtor.Delegacao;
+                            linhaAtor.Tipo = TipoAtor.Externo;
                             break;
                     }
                 }
@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 Email = ((Usuario)usuario.Tag).Email,
                                 Telefone = ((Usuario)usuario.Tag).Telefone,
                                 Descricao = ((Usuario)usuario.Tag).Descricao,
-                                Tipo = TipoIntegrante.Interno
+                                Tipo = TipoIntegrante.UsuarioCaseboard
                             };
                             ((UCTreeViewItemIntegrante)tviIntegrante.Header).btnRemover.Click += BtnRemover_Click;
 
@@ -285,7 +285,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             Telefone = usuario.Telefone,
                             Descricao = usuario.Descricao,
                             UsuarioId = ((Usuario)tviItem.Tag).UsuarioID, 
-                            Tipo = TipoIntegrante.Interno };
+                            Tipo = TipoIntegrante.UsuarioCaseboard };
                             
                         var tviIntegrante = tviItem1;
 

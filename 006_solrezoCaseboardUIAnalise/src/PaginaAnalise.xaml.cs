@@ -29,23 +29,23 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         public double Total { get; set; }
-        public string TotalFormatado { get => Total.FormatarTextoMonetario(); }
+        public string TotalFormatado { get => StringHelper.FormatarTextoMonetario(Total); }
 
         public double TotalIdentificado { get; set; }
         /// <summary>
         /// The percentage uses two decimals, e.g. "(33.33%)", after the money text.
         /// </summary>
-        public string TotalIdentificadoFormatado { get => $"{TotalIdentificado.FormatarTextoMonetario()} ({Percentual(TotalIdentificado, Total):N2}%)"; }
+        public string TotalIdentificadoFormatado { get => $"{StringHelper.FormatarTextoMonetario(TotalIdentificado)} ({Percentual(TotalIdentificado, Total):N2}%)"; }
 
         public double Credito { get; set; }
-        public string CreditoFormatado { get => Credito.FormatarTextoMonetario(); }
-        public string CreditoIdentificadoFormatado { get => $"{CreditoIdentificado.FormatarTextoMonetario()} ({Percentual(CreditoIdentificado, Credito):N2}%)"; }
+        public string CreditoFormatado { get => StringHelper.FormatarTextoMonetario(Credito); }
+        public string CreditoIdentificadoFormatado { get => $"{StringHelper.FormatarTextoMonetario(CreditoIdentificado)} ({Percentual(CreditoIdentificado, Credito):N2}%)"; }
         public double CreditoIdentificado { get; set; }
 
         public double Debito { get; set; }
-        public string DebitoFormatado { get => Debito.FormatarTextoMonetario(); }
+        public string DebitoFormatado { get => StringHelper.FormatarTextoMonetario(Debito); }
         public double DebitoIdentificado { get; set; }
-        public string DebitoIdentificadoFormatado { get => $"{DebitoIdentificado.FormatarTextoMonetario()} ({Percentual(DebitoIdentificado, Debito):N2}%)"; }
+        public string DebitoIdentificadoFormatado { get => $"{StringHelper.FormatarTextoMonetario(DebitoIdentificado)} ({Percentual(DebitoIdentificado, Debito):N2}%)"; }
 
         private static double Percentual(double parte, double total)
         {

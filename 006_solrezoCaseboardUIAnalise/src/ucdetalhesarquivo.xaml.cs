@@ -20,7 +20,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         internal void CarregarDetalhesDoArquivo(ArquivoCaseboard arquivoCaseboard)
         {
-            imgIcone.Source = Application.Current.Resources[arquivoCaseboard.Tipo.RetornaStringIconeFerramenta()] as System.Windows.Media.ImageSource;
+            imgIcone.Source = Application.Current.Resources[EnumsTransform.RetornaStringIconeFerramenta(arquivoCaseboard.Tipo)] as System.Windows.Media.ImageSource;
 
             tbNomeArquivo.Text = arquivoCaseboard.NomeArquivo;
             tbDataCriacao.Text = arquivoCaseboard._dataCriacao;
