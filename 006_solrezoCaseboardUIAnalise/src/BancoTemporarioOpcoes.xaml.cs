@@ -31,15 +31,15 @@ namespace _solrezo.Caseboard.UI.Analise
             // Atualizar is checked.
             if (rbPriorizarBancoCaseboard.IsChecked == true)
             {
-                if (rbBancoCaseboardMesclar.IsChecked == true) Opcao = OpcoesCheckin.MesclarBancoCaseboard;
-                else if (rbBancoCaseboardAtualizar.IsChecked == true) Opcao = OpcoesCheckin.AtualizarBancoCaseboard;
-                else Opcao = OpcoesCheckin.SubstituirBancoCaseboard;
+                if (rbBancoCaseboardMesclar.IsChecked == true) Opcao = OpcoesCheckin.checkinMesclar;
+                else if (rbBancoCaseboardAtualizar.IsChecked == true) Opcao = OpcoesCheckin.checkinAtualizar;
+                else Opcao = OpcoesCheckin.checkinSubstituir;
             }
             else
             {
-                if (rbBancoTemporarioMesclar.IsChecked == true) Opcao = OpcoesCheckin.MesclarBancoTemporario;
-                else if (rbBancoTemporarioAtualizar.IsChecked == true) Opcao = OpcoesCheckin.AtualizarBancoTemporario;
-                else Opcao = OpcoesCheckin.SubstituirBancoTemporario;
+                if (rbBancoTemporarioMesclar.IsChecked == true) Opcao = OpcoesCheckin.bancoMesclar;
+                else if (rbBancoTemporarioAtualizar.IsChecked == true) Opcao = OpcoesCheckin.bancoAtualizar;
+                else Opcao = OpcoesCheckin.bancoSubstituir;
             }
 
             Close();

@@ -48,9 +48,9 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
-                if (tipoEntidade == TipoEntidade.PESSOA || tipoEntidade == TipoEntidade.PESSOAJURIDICA)
+                if (tipoEntidade == TipoEntidade.Icone || tipoEntidade == TipoEntidade.FormaGeometrica)
                 {
-                    entidadesVisuais = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.PESSOA || ent.TipoDeEntidade == TipoEntidade.PESSOAJURIDICA).ToList();
+                    entidadesVisuais = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone || ent.TipoDeEntidade == TipoEntidade.FormaGeometrica).ToList();
                 }
                 else
                 {
@@ -77,9 +77,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (!ignorarTipoEntidade)
             {
-                if (tipoEntidade == TipoEntidade.PESSOA || tipoEntidade == TipoEntidade.PESSOAJURIDICA)
+                if (tipoEntidade == TipoEntidade.Icone || tipoEntidade == TipoEntidade.FormaGeometrica)
                 {
-                    entidadesVisuais = entidadesVisuais.Where(ent => ent.TipoDeEntidade == TipoEntidade.PESSOA || ent.TipoDeEntidade == TipoEntidade.PESSOAJURIDICA).ToList();
+                    entidadesVisuais = entidadesVisuais.Where(ent => ent.TipoDeEntidade == TipoEntidade.Icone || ent.TipoDeEntidade == TipoEntidade.FormaGeometrica).ToList();
                 }
                 else
                 {
@@ -527,8 +527,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var entidadeVe = entidadesVisuais.ElementAt(ve);
                     if (VerificaSeEntidadesEstaoNoMesmoGrupo(entidadeVeI.Key, entidadeVe.Key, grupos))
                     {
-                        // The matrix holds only cells with i<j, so A[j,i] counts as 0 for pairs in
-                        // the other order.
+                        // The adjacency matrix is symmetric: A[j,i] equals A[i,j].
                         modularidade += (Convert.ToDouble(matriz.matrix[veI, ve]) - Convert.ToDouble(entidadeVeI.Value.Count * entidadeVe.Value.Count) / (2 * m));
                     }
                 }

@@ -212,24 +212,24 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         case TipoDeDado.Hora:
                         case TipoDeDado.Data:
-                        case TipoDeDado.DataEHora:
+                        case TipoDeDado.DataHora:
                             TextBox tbDateEntidade =
                                 AtributoUIHelper.CriarTextBoxAtributo(atributo);
 
                             spAtributosEspecificos.Children.Add(tbDateEntidade);
                             break;
 
-                        case TipoDeDado.Inteiro:
-                        case TipoDeDado.Real:
-                        case TipoDeDado.Monetario:
-                        case TipoDeDado.Porcentagem:
+                        case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Valor:
+                        case TipoDeDado.NumeroLongo:
                             TextBox tbNumberEntidade =
                                 AtributoUIHelper.CriarTextBoxAtributo(atributo);
 
                             spAtributosEspecificos.Children.Add(tbNumberEntidade);
                             break;
 
-                        case TipoDeDado.Logico:
+                        case TipoDeDado.SimNao:
 #pragma warning disable CS0618
                             CheckBox cbLogicoEntidade =
                                 AtributoUIHelper.CriarCheckBoxAtributo(atributo);
@@ -348,24 +348,24 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         case TipoDeDado.Hora:
                         case TipoDeDado.Data:
-                        case TipoDeDado.DataEHora:
+                        case TipoDeDado.DataHora:
                             TextBox tbDateLigacao =
                                 AtributoUIHelper.CriarTextBoxAtributo(atributo);
 
                             spAtributosEspecificos.Children.Add(tbDateLigacao);
                             break;
 
-                        case TipoDeDado.Inteiro:
-                        case TipoDeDado.Real:
-                        case TipoDeDado.Monetario:
-                        case TipoDeDado.Porcentagem:
+                        case TipoDeDado.NumeroInteiro:
+                        case TipoDeDado.NumeroDecimal:
+                        case TipoDeDado.Valor:
+                        case TipoDeDado.NumeroLongo:
                             TextBox tbNumberLigacao =
                                 AtributoUIHelper.CriarTextBoxAtributo(atributo);
 
                             spAtributosEspecificos.Children.Add(tbNumberLigacao);
                             break;
 
-                        case TipoDeDado.Logico:
+                        case TipoDeDado.SimNao:
 #pragma warning disable CS0618
                             CheckBox cbLogicoLigacao =
                                 AtributoUIHelper.CriarCheckBoxAtributo(atributo);
@@ -464,24 +464,24 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     case TipoDeDado.Hora:
                     case TipoDeDado.Data:
-                    case TipoDeDado.DataEHora:
+                    case TipoDeDado.DataHora:
                         TextBox tbDatePadrao =
                             AtributoUIHelper.CriarTextBoxAtributo(atributo);
 
                         spAtributosPadrao.Children.Add(tbDatePadrao);
                         break;
 
-                    case TipoDeDado.Inteiro:
-                    case TipoDeDado.Real:
-                    case TipoDeDado.Monetario:
-                    case TipoDeDado.Porcentagem:
+                    case TipoDeDado.NumeroInteiro:
+                    case TipoDeDado.NumeroDecimal:
+                    case TipoDeDado.Valor:
+                    case TipoDeDado.NumeroLongo:
                         TextBox tbNumberPadrao =
                             AtributoUIHelper.CriarTextBoxAtributo(atributo);
 
                         spAtributosPadrao.Children.Add(tbNumberPadrao);
                         break;
 
-                    case TipoDeDado.Logico:
+                    case TipoDeDado.SimNao:
 #pragma warning disable CS0618
                         CheckBox cbLogico =
                             AtributoUIHelper.CriarCheckBoxAtributo(atributo);

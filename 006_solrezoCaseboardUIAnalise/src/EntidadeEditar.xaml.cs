@@ -107,7 +107,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 tbEntidadesLigadas.Text = this.EntidadesLigadas.Count > 0 ? this.EntidadesLigadas.Count.ToString() : "-";
                 // This counts only Muitos links, like GetLigacoes, so it can differ from
                 // LigacoesVisuais.Count. It shows "-" when the entity has no links at all.
-                tbLigacoes.Text = entidadeVisual.LigacoesVisuais.Count > 0 ? entidadeVisual.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Muitos).Count().ToString() : "-";
+                tbLigacoes.Text = entidadeVisual.LigacoesVisuais.Count > 0 ? entidadeVisual.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).Count().ToString() : "-";
                 tbLigacoesTodas.Text = this.Ligacoes.Count > 0 ? this.Ligacoes.Count.ToString() : "-";
                 // Direction counts match the strings UCLigacao exposes: "-", "<-", "->" and "<->".
                 // Zero is shown as "-".
@@ -176,9 +176,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             spAtributosEspecificos.Children.Add(txt);
                             break;
                         }
-                    case TipoDeDado.PequenoNumero:
+                    case TipoDeDado.NumeroLongo:
                     case TipoDeDado.NumeroInteiro:
-                    case TipoDeDado.Real:
+                    case TipoDeDado.NumeroDecimal:
                         {
                             TextBox txt = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                             txt.LostFocus += Atributo_LostFocus;
@@ -193,7 +193,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     case TipoDeDado.Data:
                     case TipoDeDado.DataHora:
                     case TipoDeDado.Hora:
-                    case TipoDeDado.Email:
+                    case TipoDeDado.Hiperlink:
                         {
                             TextBox txt = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                             txt.LostFocus += Atributo_LostFocus;
@@ -205,7 +205,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             spAtributosEspecificos.Children.Add(txt);
                             break;
                         }
-                    case TipoDeDado.Logico:
+                    case TipoDeDado.SimNao:
                         {
                             CheckBox cb = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                             cb.LostFocus += Atributo_LostFocus;
@@ -218,7 +218,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             spAtributosEspecificos.Children.Add(cb);
                             break;
                         }
-                    case TipoDeDado.Enumerador:
+                    case TipoDeDado.Lista:
                         {
                             ComboBox cbb = AtributoUIHelper.CriarComboBoxAtributo(atributoModelo);
                             cbb.LostFocus += Atributo_LostFocus;
@@ -239,7 +239,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             parametros.RetornarComoString = true;
                             break;
                         }
-                    case TipoDeDado.FotoFace:
+                    case TipoDeDado.FotoIdentificacao:
                         {
                             parametros.RetornarComoString = false;
                             FotoFace foto = AtributoHelper.GetValorAtributo(jAtributosEntidade, parametros) as FotoFace;
@@ -387,7 +387,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Only links with Muitos multiplicity are listed. The other end of each link is added
             // once, matched by its discriminator hash, so several links to the same entity give
             // one row.
-            foreach (var ligacao in this.EntidadeVisual.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Muitos))
+            foreach (var ligacao in this.EntidadeVisual.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Multipla))
             {
                 if (ligacao.EntidadeVisualA != this.EntidadeVisual)
                 {
@@ -410,7 +410,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void GetLigacoes()
         {
-            foreach (var ligacaoVisual in this.EntidadeVisual.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Muitos))
+            foreach (var ligacaoVisual in this.EntidadeVisual.LigacoesVisuais.Where(lig => lig.Multiplicidade == Multiplicidade.Multipla))
             {
                 this.Ligacoes.Add(new UCLigacao(this.EntidadeVisual, ligacaoVisual));
             }
@@ -450,9 +450,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             spAtributosPadrao.Children.Add(txt);
                             break;
                         }
-                    case TipoDeDado.PequenoNumero:
+                    case TipoDeDado.NumeroLongo:
                     case TipoDeDado.NumeroInteiro:
-                    case TipoDeDado.Real:
+                    case TipoDeDado.NumeroDecimal:
                         {
                             TextBox txt = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                             txt.LostFocus += Atributo_LostFocus;
@@ -463,7 +463,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     case TipoDeDado.Data:
                     case TipoDeDado.DataHora:
                     case TipoDeDado.Hora:
-                    case TipoDeDado.Email:
+                    case TipoDeDado.Hiperlink:
                         {
                             TextBox txt = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                             txt.LostFocus += Atributo_LostFocus;
@@ -471,7 +471,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             spAtributosPadrao.Children.Add(txt);
                             break;
                         }
-                    case TipoDeDado.Logico:
+                    case TipoDeDado.SimNao:
                         {
                             CheckBox cb = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                             cb.LostFocus += Atributo_LostFocus;
@@ -479,7 +479,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             spAtributosPadrao.Children.Add(cb);
                             break;
                         }
-                    case TipoDeDado.Enumerador:
+                    case TipoDeDado.Lista:
                         {
                             ComboBox cbb = AtributoUIHelper.CriarComboBoxAtributo(atributoModelo);
                             cbb.LostFocus += Atributo_LostFocus;
@@ -877,10 +877,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // The style is derived from the icon file name suffix. A name with none of the
                 // four suffixes leaves EstiloDeIcone unchanged.
-                if (nomeDoIcone.Contains("_3D."))  this.EntidadeVisual.EstiloDeIcone = EstiloIcone._3D; 
-                else if (nomeDoIcone.Contains("_2D.")) this.EntidadeVisual.EstiloDeIcone = EstiloIcone._2D;
-                else if (nomeDoIcone.Contains("_Mono.")) this.EntidadeVisual.EstiloDeIcone = EstiloIcone._Mono;
-                else if (nomeDoIcone.Contains("_Line.")) this.EntidadeVisual.EstiloDeIcone = EstiloIcone._Line;
+                if (nomeDoIcone.Contains("_3D."))  this.EntidadeVisual.EstiloDeIcone = EstiloIcone.Perspectiva; 
+                else if (nomeDoIcone.Contains("_2D.")) this.EntidadeVisual.EstiloDeIcone = EstiloIcone.Plano;
+                else if (nomeDoIcone.Contains("_Mono.")) this.EntidadeVisual.EstiloDeIcone = EstiloIcone.Monocromatico;
+                else if (nomeDoIcone.Contains("_Line.")) this.EntidadeVisual.EstiloDeIcone = EstiloIcone.Outline;
             }
 
             this.EntidadeVisual.Entidade.SetJAtributos(jAtributosEntidade, true);
@@ -1116,7 +1116,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (this.EntidadeVisual.Entidade.IdBanco != 0 &&
                         this.EntidadeVisual.Entidade.GetJAtributos().ToString() != this.strAtributosAoAbrir)
                     {
-                        EntidadeBO.Alterar(this.EntidadeVisual.Entidade, App.UsuarioLogado, Ferramenta.Analise,
+                        EntidadeBO.Alterar(this.EntidadeVisual.Entidade, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos,
                             App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     }
 
@@ -1628,19 +1628,19 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (cbTipoIcone.SelectedIndex)
                     {
                         case 0:
-                            nomeIcone = IconeHelper.GetIconeDeOutroEstilo(this.EntidadeVisual.Entidade.Icone, EstiloIcone._3D);
+                            nomeIcone = IconeHelper.GetIconeDeOutroEstilo(this.EntidadeVisual.Entidade.Icone, EstiloIcone.Perspectiva);
                             break;
                         case 1:
-                            nomeIcone = IconeHelper.GetIconeDeOutroEstilo(this.EntidadeVisual.Entidade.Icone, EstiloIcone._2D);
+                            nomeIcone = IconeHelper.GetIconeDeOutroEstilo(this.EntidadeVisual.Entidade.Icone, EstiloIcone.Plano);
                             break;
                         case 2:
-                            nomeIcone = IconeHelper.GetIconeDeOutroEstilo(this.EntidadeVisual.Entidade.Icone, EstiloIcone._Mono);
+                            nomeIcone = IconeHelper.GetIconeDeOutroEstilo(this.EntidadeVisual.Entidade.Icone, EstiloIcone.Monocromatico);
                             // Only the Mono and Line styles are tinted with the entity's icon
                             // color. 3D and 2D are drawn with their own colors (null brush).
                             corIcone = this.EntidadeVisual.CorIcone;
                             break;
                         case 3:
-                            nomeIcone = IconeHelper.GetIconeDeOutroEstilo(this.EntidadeVisual.Entidade.Icone, EstiloIcone._Line);
+                            nomeIcone = IconeHelper.GetIconeDeOutroEstilo(this.EntidadeVisual.Entidade.Icone, EstiloIcone.Outline);
                             corIcone = this.EntidadeVisual.CorIcone;
                             break;
                     }

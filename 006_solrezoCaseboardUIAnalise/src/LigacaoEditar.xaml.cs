@@ -100,7 +100,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         this.spAtributosEspecificos.Children.Add(txtbNumero);
                         break;
-                    case TipoDeDado.CPF:
+                    case TipoDeDado.Identificador:
                         TextBox txtbCPF = (TextBox)AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Ligacao);
                         txtbCPF.Width = 330;
                         txtbCPF.LostFocus += Atributo_LostFocus;
@@ -109,9 +109,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         this.spAtributosEspecificos.Children.Add(txtbCPF);
                         break;
-                    case TipoDeDado.Decimal:
+                    case TipoDeDado.NumeroDecimal:
                     case TipoDeDado.Texto:
-                    case TipoDeDado.Cpf_Cnpj:
+                    case TipoDeDado.Memorando:
                         TextBox txtbTexto = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                         txtbTexto.LostFocus += Atributo_LostFocus;
 
@@ -124,8 +124,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
                     case TipoDeDado.Data:
                     case TipoDeDado.Hora:
-                    case TipoDeDado.Endereco:
-                    case TipoDeDado.Email:
+                    case TipoDeDado.DataHora:
+                    case TipoDeDado.Hiperlink:
                         TextBox txtbData = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                         txtbData.LostFocus += Atributo_LostFocus;
 
@@ -136,7 +136,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         this.spAtributosEspecificos.Children.Add(txtbData);
                         break;
-                    case TipoDeDado.Logico:
+                    case TipoDeDado.SimNao:
                         CheckBox chbxLogico = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                         chbxLogico.LostFocus += Atributo_LostFocus;
 
@@ -165,7 +165,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         this.spAtributosEspecificos.Children.Add(spArquivo);
                         param.RetornarComoString = true;
                         break;
-                    case TipoDeDado.FotoFace:
+                    case TipoDeDado.FotoIdentificacao:
                         param.RetornarComoString = false;
                         FotoFace FotoAtributoVisual = AtributoHelper.GetValorAtributo(jAtributos, param) as FotoFace;
                         Grid spFoto = AtributoUIHelper.CriarStackPanelFotoIdentificacao(atributoModelo, FotoAtributoVisual, TipoObjeto.Ligacao);
@@ -173,7 +173,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         this.spAtributosEspecificos.Children.Add(spFoto);
                         param.RetornarComoString = true;
                         break;
-                    case TipoDeDado.DigitalIndicador:
+                    case TipoDeDado.Digital:
                         param.RetornarComoString = false;
                         Digital digitalAtributoVisual = AtributoHelper.GetValorAtributo(jAtributos, param) as Digital;
                         Grid spDigital = AtributoUIHelper.CriarStackPanelDigital(atributoModelo, digitalAtributoVisual, TipoObjeto.Ligacao);
@@ -211,7 +211,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         this.spAtributosPadrao.Children.Add(TextoAtributoPadrao);
                         break;
-                    case TipoDeDado.CPF:
+                    case TipoDeDado.Identificador:
                         TextBox txtbCPF = AtributoUIHelper.CriarTextBlockAtributo(atributoModelo);
                         txtbCPF.LostFocus += Atributo_LostFocus;
 
@@ -219,9 +219,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         this.spAtributosPadrao.Children.Add(txtbCPF);
                         break;
-                    case TipoDeDado.Decimal:
+                    case TipoDeDado.NumeroDecimal:
                     case TipoDeDado.Texto:
-                    case TipoDeDado.Cpf_Cnpj:
+                    case TipoDeDado.Memorando:
                         TextBox txtbTexto = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                         txtbTexto.LostFocus += Atributo_LostFocus;
 
@@ -231,8 +231,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
                     case TipoDeDado.Data:
                     case TipoDeDado.Hora:
-                    case TipoDeDado.Endereco:
-                    case TipoDeDado.Email:
+                    case TipoDeDado.DataHora:
+                    case TipoDeDado.Hiperlink:
                         TextBox txtbData = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                         txtbData.LostFocus += Atributo_LostFocus;
 
@@ -240,7 +240,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         this.spAtributosPadrao.Children.Add(txtbData);
                         break;
-                    case TipoDeDado.Logico:
+                    case TipoDeDado.SimNao:
                         CheckBox chbxLogico = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                         chbxLogico.LostFocus += Atributo_LostFocus;
 
@@ -256,7 +256,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         this.spAtributosPadrao.Children.Add(cbLista);
                         break;
-                    case TipoDeDado.LigacaoModelo:
+                    case TipoDeDado.NumeroInteiro:
                         TextBox txtbLigacaoModelo = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                         txtbLigacaoModelo.LostFocus += Atributo_LostFocus;
 
@@ -264,7 +264,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         this.spAtributosPadrao.Children.Add(txtbLigacaoModelo);
                         break;
-                    case TipoDeDado.EntidadeModelo:
+                    case TipoDeDado.NumeroLongo:
                         TextBox txtbEntidadeModelo = AtributoUIHelper.CriarTextBoxAtributo(atributoModelo);
                         txtbEntidadeModelo.LostFocus += Atributo_LostFocus;
 

@@ -86,13 +86,13 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (ambiente)
             {
                 case AmbienteRegistros.Todos:
-                    var registros = LogBO.RecuperarTodosOsRegistros(App.UsuarioLogado, Ferramenta.Todas, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
-                    registros.AddRange(LogBO.RecuperarTodosOsRegistros(App.UsuarioLogado, Ferramenta.Todas, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorLicencas));
+                    var registros = LogBO.RecuperarTodosOsRegistros(App.UsuarioLogado, Ferramenta.Log, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    registros.AddRange(LogBO.RecuperarTodosOsRegistros(App.UsuarioLogado, Ferramenta.Log, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorLicencas));
                     return registros;
                 case AmbienteRegistros.Licencas:
-                    return LogBO.RecuperarTodosOsRegistros(App.UsuarioLogado, Ferramenta.Todas, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                    return LogBO.RecuperarTodosOsRegistros(App.UsuarioLogado, Ferramenta.Log, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
                 case AmbienteRegistros.Analise:
-                    return LogBO.RecuperarTodosOsRegistros(App.UsuarioLogado, Ferramenta.Todas, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    return LogBO.RecuperarTodosOsRegistros(App.UsuarioLogado, Ferramenta.Log, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                 default:
                     return null;
             }
@@ -102,13 +102,13 @@ namespace _solrezo.Caseboard.UI.Analise
             switch (ambiente)
             {
                 case AmbienteRegistros.Todos:
-                    var registros = LogBO.RecuperaRegistrosFiltrados(listaFiltros, App.UsuarioLogado, Ferramenta.Todas, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
-                    registros.AddRange(LogBO.RecuperaRegistrosFiltrados(listaFiltros, App.UsuarioLogado, Ferramenta.Todas, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorLicencas));
+                    var registros = LogBO.RecuperaRegistrosFiltrados(listaFiltros, App.UsuarioLogado, Ferramenta.Log, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    registros.AddRange(LogBO.RecuperaRegistrosFiltrados(listaFiltros, App.UsuarioLogado, Ferramenta.Log, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorLicencas));
                     return registros;
                 case AmbienteRegistros.Licencas:
-                    return LogBO.RecuperaRegistrosFiltrados(listaFiltros, App.UsuarioLogado, Ferramenta.Todas, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
+                    return LogBO.RecuperaRegistrosFiltrados(listaFiltros, App.UsuarioLogado, Ferramenta.Log, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorLicencas);
                 case AmbienteRegistros.Analise:
-                    return LogBO.RecuperaRegistrosFiltrados(listaFiltros, App.UsuarioLogado, Ferramenta.Todas, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
+                    return LogBO.RecuperaRegistrosFiltrados(listaFiltros, App.UsuarioLogado, Ferramenta.Log, App.IPMaquina, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                 default:
                     return null;
             }

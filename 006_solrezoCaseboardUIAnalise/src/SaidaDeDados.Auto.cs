@@ -21,7 +21,6 @@ namespace _solrezo.Caseboard.UI.Analise
     using _solrezo.Languages;
     using _solrezo.UTILS;
     using _solrezo.Caseboard.SEC;
-    using Rectangle = Entities.Rectangle;
 
     public partial class SaidaDeDados : ChromelessWindow, IDisposable
     {
@@ -155,7 +154,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Extra columns that are hidden in XAML are shown only for the tool that fills them.
             // Columns["Tag"] is looked up by MappingName, because the column named Etiqueta maps
             // to Tag.
-            if (ferramenta == Ferramenta.Enriquecimentodedados)
+            if (ferramenta == Ferramenta.EnriquecimentoDeDados)
             {
                 dtDados.Columns["Fonte"].IsHidden = false;
             }
@@ -336,8 +335,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                  // Binary, AssetsReport and GED values are not written out. They show only a
                  // filled label, or nothing when empty.
-                 if (atr.Tipo == TipoDeDado.Binary || atr.Tipo == TipoDeDado.AssetsReport
-                        || atr.Tipo == TipoDeDado.GED)
+                 if (atr.Tipo == TipoDeDado.Binario || atr.Tipo == TipoDeDado.FotoIdentificacao
+                        || atr.Tipo == TipoDeDado.Arquivo)
                    {
                         if (!string.IsNullOrEmpty(valor))
                         {
@@ -495,9 +494,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The finally block closes the connection of type Banco whenever it is still open.
                 // This happens after success or failure, so a failed deletion does not leave the
                 // connection open.
-                if (App.DBHelpers[TipoConexao.Banco].ConexaoStatus == ConnectionState.Open)
+                if (App.DBHelpers[TipoConexao.Analise].ConexaoStatus == ConnectionState.Open)
                 {
-                    App.DBHelpers[TipoConexao.Banco].ConexaoFechar();
+                    App.DBHelpers[TipoConexao.Analise].ConexaoFechar();
                 }
             }
         }
@@ -581,7 +580,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.OperacaotelefonicaMain)) return;
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.OperacoesTelefonicas)) return;
                 if (dtDados.SelectedItems == null)
                 {
                     CbMessageBox.Show(Lang.Message("Nenhum_registro_foi_selecionado"), MessageBoxImagem.Aviso);
@@ -605,7 +604,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 //Verifica se tem itens sem ID do banco----
                 if (entidades.Any(ent => ent.IdBanco == 0) || ligacoes.Any(lig => lig.IdBanco == 0 || lig.EntidadeA.IdBanco == 0 || lig.EntidadeB.IdBanco == 0))
                 {
-                    var janelaCheckin = new Checkin(entidades, ligacoes, Ferramenta.OperacaotelefonicaMain);
+                    var janelaCheckin = new Checkin(entidades, ligacoes, Ferramenta.OperacoesTelefonicas);
                     janelaCheckin.ShowDialog();
 
                     // If check-in gave no database id to any entity or link, nothing is sent on
@@ -626,7 +625,7 @@ namespace _solrezo.Caseboard.UI.Analise
                          
                 if (JanelaChamadora != null && JanelaChamadora is OperacaoTelefonicaMain)
                 {
-                    (JanelaChamadora as OperacaoTelefonicaMain).InserirDados(entidades, ligacoes);
+                    (JanelaChamadora as OperacaoTelefonicaMain).InserirDados(entidades, ligacoes, false);
                     this.DialogResult = true;
                     this.Close();
                 }
@@ -641,7 +640,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         return;
                     }
                     
-                    janelaTelefonica.InserirDados(entidades, ligacoes);
+                    janelaTelefonica.InserirDados(entidades, ligacoes, false);
                     janelaTelefonica.Show();
                 }
             }
@@ -688,16 +687,16 @@ namespace _solrezo.Caseboard.UI.Analise
                         case Ferramenta.Conjuntos:
                             nomeCamada = Lang.Label("Camada_de_Conjunto");
                             break;
-                        case Ferramenta.ConsultadorBancoInterno:
+                        case Ferramenta.Importador:
                             nomeCamada = Lang.Label("Camada_de_Importacao");
                             break;
-                        case Ferramenta.Rapida:
+                        case Ferramenta.PesquisaRapida:
                             nomeCamada = Lang.Label("Camada_de_Pesquisa_Rapida");
                             break;
-                        case Ferramenta.Enriquecimentodedados:
+                        case Ferramenta.EnriquecimentoDeDados:
                             nomeCamada = Lang.Label("Camada_de_Enriquecimento_de_Dados");
                             break;
-                        case Ferramenta.PesquisaWebService:
+                        case Ferramenta.PesquisaWebServices:
                             nomeCamada = Lang.Label("Camada_de_Pesquisa_Web_Service");
                             break;
                         default: 
@@ -884,7 +883,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // created.
                         if (!App.VerificaSeUsuarioEstaLogado()) return;
 
-                        var janelaCheckin = new Checkin(entidadesCheckin, ligacoesCheckin, Ferramenta.ConsultadorBancoInterno);
+                        var janelaCheckin = new Checkin(entidadesCheckin, ligacoesCheckin, Ferramenta.Importador);
                         janelaCheckin.Owner = this;
                         janelaCheckin.ShowDialog();
 

@@ -137,15 +137,15 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void CarregarItensDeMenuDeContextoParaFerramentas(MenuItem menuItem)
         {
-            ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), menuItem, "AnaliseDeVinculos_Cor", this.MenuItem_Click, Ferramenta.ANALISE_DE_VINCULOS);           
+            ContextMenuHelper.CriarItem(Lang.Label("Analise_de_Vinculos"), menuItem, "AnaliseDeVinculos_Cor", this.MenuItem_Click, Ferramenta.AnaliseDeVinculos);           
 
-            ContextMenuHelper.CriarItem(Lang.Label("Mapa"), menuItem, "Mapa_Cor", this.MenuItem_Click, Ferramenta.MAPA);
+            ContextMenuHelper.CriarItem(Lang.Label("Mapa"), menuItem, "Mapa_Cor", this.MenuItem_Click, Ferramenta.Mapa);
 
-            ContextMenuHelper.CriarItem(Lang.Label("Grafico"), menuItem, "Grafico_Cor", this.MenuItem_Click, Ferramenta.GRAFICO);
+            ContextMenuHelper.CriarItem(Lang.Label("Grafico"), menuItem, "Grafico_Cor", this.MenuItem_Click, Ferramenta.Grafico);
 
-            ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), menuItem, "PadroesTemporais_Cor", this.MenuItem_Click, Ferramenta.PADROES_TEMPORAIS);
+            ContextMenuHelper.CriarItem(Lang.Label("Padroes_Temporais"), menuItem, "PadroesTemporais_Cor", this.MenuItem_Click, Ferramenta.PadroesTemporais);
 
-            ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), menuItem, "Conjuntos_Cor", this.MenuItem_Click, Ferramenta.CONJUNTOS);
+            ContextMenuHelper.CriarItem(Lang.Label("Conjuntos"), menuItem, "Conjuntos_Cor", this.MenuItem_Click, Ferramenta.Conjuntos);
         }
 
         private void MenuItem_Click(object sender, RoutedEventArgs e)
@@ -177,23 +177,23 @@ namespace _solrezo.Caseboard.UI.Analise
                  
                 switch (ferramenta)
                 {
-                    case Ferramenta.ANALISE_DE_VINCULOS:
+                    case Ferramenta.AnaliseDeVinculos:
                         new AnaliseDeVinculos(entidades: entidades, ligacoes: ligacoes).Show(); 
                         break;
 
-                    case Ferramenta.MAPA:
+                    case Ferramenta.Mapa:
                         new MapaMain(null, entidades, ligacoes, "").Show(); 
                         break;
 
-                    case Ferramenta.GRAFICO:
+                    case Ferramenta.Grafico:
                         new GraficoMain(entidades: entidades, ligacoes: ligacoes).Show(); 
                         break;
 
-                    case Ferramenta.PADROES_TEMPORAIS:
-                        new PadroesTemporais(entidades: entidades, ligacoes: ligacoes).Show();
+                    case Ferramenta.PadroesTemporais:
+                        new PadroesTemporais(entidadesSelecionadas: entidades, ligacoesSelecionadas: ligacoes).Show();
                         break;
 
-                    case Ferramenta.CONJUNTOS:
+                    case Ferramenta.Conjuntos:
                         ConjuntoHelper.EnviarDadosParaConjuntos(entidades, ligacoes);
                         break;
                 }

@@ -144,7 +144,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // Media, image and external URL values are not shown raw. Only the fact that
                     // they are filled in is displayed.
-                    if (atributoModelo.Tipo == TipoDeDado.Midia || atributoModelo.Tipo == TipoDeDado.Imagem || atributoModelo.Tipo == TipoDeDado.URL_Externa)
+                    if (atributoModelo.Tipo == TipoDeDado.Arquivo || atributoModelo.Tipo == TipoDeDado.FotoIdentificacao || atributoModelo.Tipo == TipoDeDado.Digital)
                     {
                         valorAtributo = Lang.Label("Preenchido");
                     }
@@ -187,10 +187,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 case Multiplicidade.Direcionada:
                     itemParagraph.Inlines.Add(new Run(Lang.Label("Direcionada")));
                     break;
-                case Multiplicidade.SomenteUnicaSomada:
+                case Multiplicidade.UnicaComSoma:
                     itemParagraph.Inlines.Add(new Run(Lang.Label("Unica_com_soma")));
                     break;
-                case Multiplicidade.SomenteDirecionadaSomada:
+                case Multiplicidade.DirecionadaComSoma:
                     itemParagraph.Inlines.Add(new Run(Lang.Label("Direcionada_com_soma")));
                     break;
             }
@@ -198,7 +198,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // The summed attribute line appears only for the two summed groupings. The text comes
             // from the link's custom lower label.
-            if (ligacaoVisual.Multiplicidade == Multiplicidade.SomenteDirecionadaSomada || ligacaoVisual.Multiplicidade == Multiplicidade.SomenteUnicaSomada)
+            if (ligacaoVisual.Multiplicidade == Multiplicidade.DirecionadaComSoma || ligacaoVisual.Multiplicidade == Multiplicidade.UnicaComSoma)
             {
                 Paragraph itemParagraph2 = new Paragraph();
                 itemParagraph2.LineHeight = 7;

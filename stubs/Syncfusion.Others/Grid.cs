@@ -171,7 +171,11 @@ namespace Syncfusion.UI.Xaml.Grid
         }
     }
 
-    public class Columns : ObservableCollection<GridColumn> { }
+    public class Columns : ObservableCollection<GridColumn>
+    {
+        /// <summary>The column with this MappingName, or null.</summary>
+        public GridColumn this[string mappingName] => System.Linq.Enumerable.FirstOrDefault(this, c => c.MappingName == mappingName);
+    }
 
     /// <summary>Relation shown under a record: the property holding the child rows and the grid showing them.</summary>
     [ContentProperty(nameof(DataGrid))]
