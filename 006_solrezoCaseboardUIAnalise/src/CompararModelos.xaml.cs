@@ -233,13 +233,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 // but different size.
                 if(atributo.Tipo != atributoComparado.Tipo)
                 {
-                    atributoCorrespondente.TipoAlerta = TipoAlerta.DestaqueVermelho;
+                    atributoCorrespondente.TipoAlerta = TipoAlerta.Tipo;
                     return;
                 }
 
                 if(atributo.Tamanho != atributoComparado.Tamanho)
                 {
-                    atributoCorrespondente.TipoAlerta = TipoAlerta.DestaqueAmarelo;
+                    atributoCorrespondente.TipoAlerta = TipoAlerta.Tamanho;
                     return;
                 }
             }

@@ -639,7 +639,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (var atributoModelo in atributos)
             {
-                if (atributoModelo.Tipo == TipoDeDado.Datahora)
+                if (atributoModelo.Tipo == TipoDeDado.DataHora)
                 {
                     spAtributosDataHora.Children.Add(CriarRadioButtonAtributoDataHora(nomeObjeto, atributoModelo));
                 }
@@ -694,7 +694,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if ((sender as RadioButton).IsChecked == true)
             {
-                if (((AtributoModelo) (sender as RadioButton).Tag).Tipo == TipoDeDado.Datahora)
+                if (((AtributoModelo) (sender as RadioButton).Tag).Tipo == TipoDeDado.DataHora)
                 {
                     foreach (var rb in spAtributosData.Children.OfType<RadioButton>())
                     {

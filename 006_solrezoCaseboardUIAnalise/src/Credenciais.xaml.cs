@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public Brush CorJanela { get; set; }
 
-        public Brush _corJanelaEscura => CorJanela.EscurecerCor();
+        public Brush _corJanelaEscura => ImagemHelper.EscurecerCor(CorJanela);
 
         private List<Aba> abas = new List<Aba>();
         private TreeViewItem tvItemSelecionado;

@@ -33,7 +33,7 @@ namespace _solrezo.Caseboard.UI.Analise
             linhas.Add(new EstiloDeLinha("Pontilhado", CriarLinhas(new Point(5, 12), new Point(120, 12)), CriarStroke(new double[] { 2, 5 }), EstiloLinha.Pontilhado));
             // An odd-length array repeats with dash and gap roles swapped on each pass: 4,2,2 then
             // 4,2,2 reads as dash 4, gap 2, dash 2, gap 4, dash 2, gap 2.
-            linhas.Add(new EstiloDeLinha("PontoTracoPonto", CriarLinhas(new Point(5, 12), new Point(120, 12)), CriarStroke(new double[] { 4, 2, 2 }), EstiloLinha.TracejadoPontilhado));
+            linhas.Add(new EstiloDeLinha("PontoTracoPonto", CriarLinhas(new Point(5, 12), new Point(120, 12)), CriarStroke(new double[] { 4, 2, 2 }), EstiloLinha.PontoTracoPonto));
             linhas.Add(new EstiloDeLinha("TracoPonto", CriarLinhas(new Point(5, 12), new Point(120, 12)), CriarStroke(new double[] { 8, 8, 2, 2 }), EstiloLinha.TracoPonto));
             return linhas;
         }

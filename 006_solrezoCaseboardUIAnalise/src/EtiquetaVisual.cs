@@ -126,7 +126,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     default:
                         TextoFormatado.TextAlignment = TextAlignment.Left;
                         break;
-                    case Entities.Alinhamento.Centrado:
+                    case Entities.Alinhamento.Centralizado:
                         TextoFormatado.TextAlignment = TextAlignment.Center;
                         break;
                     case Entities.Alinhamento.Direita:
@@ -272,7 +272,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         TextoFormatadoSuperior.TextAlignment = TextAlignment.Left;
                         TextoFormatadoInferior.TextAlignment = TextAlignment.Left;
                         break;
-                    case Entities.Alinhamento.Centrado:
+                    case Entities.Alinhamento.Centralizado:
                         TextoFormatado.TextAlignment = TextAlignment.Center;
                         TextoFormatadoSuperior.TextAlignment = TextAlignment.Center;
                         TextoFormatadoInferior.TextAlignment = TextAlignment.Center;

@@ -153,7 +153,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var icone = (Icone)lstIcones.SelectedItems[0];
                     // PNG icons return their Key, while resource icons return their path plus
                     // ".png".
-                    IconeSelecionado = icone.TipoIcone == TipoIcone.PNG ? icone.Key : icone.Caminho + ".png";
+                    IconeSelecionado = icone.TipoIcone == TipoIcone.Arquivo ? icone.Key : icone.Caminho + ".png";
                     // Setting DialogResult closes a window shown with ShowDialog and throws if the
                     // window was not opened that way.
                     DialogResult = true;
@@ -247,11 +247,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Only Perspectiva and Plano are loaded from files; every other style comes from
             // resources.
-            var tipoIcone = styleTag == Lang.Label("Perspectiva") || styleTag == Lang.Label("Plano") ? TipoIcone.PNG : TipoIcone.Resource;
+            var tipoIcone = styleTag == Lang.Label("Perspectiva") || styleTag == Lang.Label("Plano") ? TipoIcone.Arquivo : TipoIcone.Recurso;
 
             // Resource styles have no files of their own, so their folder path is mapped to the
             // Perspectiva folder and those file names serve as the list of icons.
-            var pastaComparar = tipoIcone == TipoIcone.PNG ? pasta.CaminhoPasta : pasta.CaminhoPasta.Replace(pasta.Key, "Perspectiva");
+            var pastaComparar = tipoIcone == TipoIcone.Arquivo ? pasta.CaminhoPasta : pasta.CaminhoPasta.Replace(pasta.Key, "Perspectiva");
 
             // The directory must match exactly, so icons in subfolders of the chosen folder are
             // left out.

@@ -36,7 +36,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             get
             {
-                if (AtributoTarefa.Tipo == Convert.ToInt32(TipoDeDado.TextoSimples))
+                if (AtributoTarefa.Tipo == Convert.ToInt32(TipoDeDado.Texto))
                 {
                     return Visibility.Visible;
                 }

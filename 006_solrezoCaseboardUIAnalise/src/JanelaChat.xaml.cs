@@ -218,10 +218,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     case BancoDeDados.SqlServer:
                         this.AtualizarSQL(this.StringConexao);
                         break;
-                    case BancoDeDados.PostgreSQL:
+                    case BancoDeDados.Postgre:
                         Main(StringConexao, this);
                         break;
-                    case BancoDeDados.NaoSet:
+                    case BancoDeDados.Desconhecido:
                         break;
                     case BancoDeDados.Oracle:
                         break;

@@ -237,7 +237,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // A File attribute is never printed as its content. Any non-empty value is
                 // replaced by the "Preenchido" label.
-                if (atributoModelo.Tipo == TipoDeDado.File && !String.IsNullOrEmpty(valor))
+                if (atributoModelo.Tipo == TipoDeDado.Arquivo && !String.IsNullOrEmpty(valor))
                 {
                     valor = Languages.Lang.Label("Preenchido");
                 }

@@ -485,7 +485,7 @@ namespace _solrezo.Caseboard.UI.Analise
             Identado.DistanciaVerticalItens = 300d;
             Identado.DistanciaGrupos = 170d;
             // The default direction stored in new files is the integer value of BaixoDireita.
-            Identado.Direcao = Direcionamento.BaixoDireita;
+            Identado.Direcao = Direcionamento.EsquerdaParaDireita;
             MapaMental.DistanciaHorizontalItens = 300d;
             MapaMental.DistanciaVerticalItens = 150d;
             MapaMental.DistanciaGrupos = 170d;

@@ -22,6 +22,6 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// direcionamento do layout do identado
         /// </summary>
-        public Entities.Direcionamento Direcao { get; set; } = Entities.Direcionamento.Horizontal;
+        public Entities.Direcionamento Direcao { get; set; } = Entities.Direcionamento.EsquerdaParaDireita;
     }
 }

@@ -53,7 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void AdicionarConexaoCaseboard()
         {
-            var bancoCaseboard = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Base_de_Inteligencia"), "PesquisaVisual_Cor"), IsExpanded = true, Tag = Ferramenta.BuscaCaseboard };
+            var bancoCaseboard = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Base_de_Inteligencia"), "PesquisaVisual_Cor"), IsExpanded = true, Tag = Ferramenta.BancoDeInteligencia };
             tvConexoes.Items.Add(bancoCaseboard);
 
             UCTreeViewItemCheckBox conexCaseboard;
@@ -79,7 +79,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void AdicionarConexaoBancosTemporarios()
         {
-            var bancoTemporario = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Bases_Temporarias"), "BancoTemporario_Cor"), IsExpanded = true, Tag = Ferramenta.BuscaBancoTemporario };
+            var bancoTemporario = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Bases_Temporarias"), "BancoTemporario_Cor"), IsExpanded = true, Tag = Ferramenta.BancoTemporario };
             tvConexoes.Items.Add(bancoTemporario);
 
             foreach (var itemBancoTemporario in App.ConfiguracaoCaseboard.BancosTemporarios)
@@ -93,7 +93,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void AdicionarConexaoInteligenciaCompartilhada()
         {
-            var bancoInteligenciaCompartilhada = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Inteligencia_Compartilhada"), "BaseDeInteligenciaCompartilhada_Cor"), IsExpanded = true, Tag = Ferramenta.BuscaInteligenciaCompartilhada };
+            var bancoInteligenciaCompartilhada = new TreeViewItem() { Header = new UCTreeViewItem(Lang.Label("Inteligencia_Compartilhada"), "BaseDeInteligenciaCompartilhada_Cor"), IsExpanded = true, Tag = Ferramenta.Colab };
             tvConexoes.Items.Add(bancoInteligenciaCompartilhada);
         }
 

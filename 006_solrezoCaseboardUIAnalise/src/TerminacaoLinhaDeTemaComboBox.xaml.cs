@@ -31,7 +31,7 @@ namespace _solrezo.Caseboard.UI.Analise
             linhas.Add(new EstiloDeLinha("Pontilhado", CriarLinhas(new Point(5, 12), new Point(120, 12)), CriarStroke(new double[] { 2, 5 }), EstiloLinha.Pontilhado));
             // Because 4,2,2 has an odd count, the pattern alternates dash and gap roles on each
             // repeat.
-            linhas.Add(new EstiloDeLinha("PontoTracoPonto", CriarLinhas(new Point(5, 12), new Point(120, 12)), CriarStroke(new double[] { 4, 2, 2 }), EstiloLinha.TracejadoPontilhado));
+            linhas.Add(new EstiloDeLinha("PontoTracoPonto", CriarLinhas(new Point(5, 12), new Point(120, 12)), CriarStroke(new double[] { 4, 2, 2 }), EstiloLinha.PontoTracoPonto));
             linhas.Add(new EstiloDeLinha("TracoPonto", CriarLinhas(new Point(5, 12), new Point(120, 12)), CriarStroke(new double[] { 8, 8, 2, 2 }), EstiloLinha.TracoPonto));
             return linhas;
         }

@@ -319,8 +319,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // A false return leaves the form as it is, so the user can correct the fields;
                 // nothing is searched or saved.
                 if (!AtributoUIHelper.InserirAtributosNoObjeto(_entidade, stkAtributosEntidadeAlvo)) return;
-                var entidades = EntidadeBO.BuscaEntidadesPelosAtributos(_entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.Analytics, App.ConfiguracaoCaseboard.Conexao);
-                var pesquisaRapidaResultado = new PesquisaRapidaResultado(entidades, new List<Ligacao>(), _entidade);
+                var entidades = EntidadeBO.BuscaEntidadesPelosAtributos(_entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.Workflow, App.ConfiguracaoCaseboard.Conexao);
+                var pesquisaRapidaResultado = new PesquisaRapidaResultado(entidades, new List<Ligacao>(), _entidade, null);
                 pesquisaRapidaResultado.ShowDialog();
 
                 if (!pesquisaRapidaResultado.Continuar)
@@ -405,7 +405,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 GravarLigacao();
                 GravarEntidadeNaTreeView(_entidade, tvEntidadesAlvo);
                 var dBHelper = new DAL.DBHelper(App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise);
-                LigacaoBO.Inserir(_ligacao, App.UsuarioLogado, Ferramenta.Analytics, App.IPMaquina, dBHelper);
+                LigacaoBO.Inserir(_ligacao, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, dBHelper);
                 EnvolvimentoCasoHelper.GravarEnvolvimento(_entidade.IdBanco, _ligacao.IdBanco, EntidadeCaso.IdBanco, _tipoEnvolvimento);
                 // The history entry is written only after all saves succeed.
                 // CarregarHistoricoDeAcoesDoCaso then refreshes the case window so the new entry
@@ -497,7 +497,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // and only then the tree item. If either database call throws, the item stays
                     // listed and no history entry is written.
                     var ligacao = EnvolvimentoCasoHelper.GetLigacaoDoEnvolvimento(EntidadeCaso.IdBanco, entidade.IdBanco);
-                    LigacaoBO.Excluir(new List<Ligacao> { ligacao }, App.UsuarioLogado, Ferramenta.Analytics, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    LigacaoBO.Excluir(new List<Ligacao> { ligacao }, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     WorkFlowBO.ExcluirRelacaoDoCaso(entidade.IdBanco, EntidadeCaso.IdBanco, _tipoEnvolvimento, App.ConfiguracaoCaseboard.Conexao);
                     // The tree item is removed after the database calls, because SelectedItem is
                     // read again here and removing it first would lose the reference.

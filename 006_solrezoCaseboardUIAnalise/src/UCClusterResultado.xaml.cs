@@ -244,9 +244,9 @@ namespace _solrezo.Caseboard.UI.Analise
     public class FotoFaceOrigem
     {
         public FotoFace FotoFace { get; set; }
-        public FonteDeDadosFaces FonteFace { get; set; }
+        public Caseboard.Entities.FonteDeDadosFaces FonteFace { get; set; }
 
-        public FotoFaceOrigem(FotoFace fotoFace, FonteDeDadosFaces fonte)
+        public FotoFaceOrigem(FotoFace fotoFace, Caseboard.Entities.FonteDeDadosFaces fonte)
         {
             FotoFace = fotoFace;
             FonteFace = fonte;
@@ -259,12 +259,12 @@ namespace _solrezo.Caseboard.UI.Analise
             // a resource key is missing, the 'as' cast yields null.
             switch (this.FonteFace)
             {
-                case FonteDeDadosFaces.BaseInteligencia:
+                case Caseboard.Entities.FonteDeDadosFaces.BancoDeDados:
                     //cor azul padrão caseboard
                     return (Application.Current.Resources["AzulEscuroCaseboard"]) as SolidColorBrush;
-                case FonteDeDadosFaces.Pesquisa:
+                case Caseboard.Entities.FonteDeDadosFaces.Video:
                     return (SolidColorBrush)new BrushConverter().ConvertFrom("#FFE4B31E");
-                case FonteDeDadosFaces.Pasta:
+                case Caseboard.Entities.FonteDeDadosFaces.Pasta:
                     return (Application.Current.Resources["AzulClaroCaseboard"]) as SolidColorBrush;
                 default:
                     return Brushes.Black;

@@ -201,7 +201,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // kept open while later files are processed.
                 using (var imagemArquivo = System.Drawing.Image.FromFile(arquivo.FullName))
                 {
-                        ReconhecimentoFacialHelper.GetFacesDaImagem(imagemArquivo.imagemParaByteArray(), out FacesDaImagem, token, Threshold);
+                        ReconhecimentoFacialHelper.GetFacesDaImagem(ImagemHelper.imagemParaByteArray(imagemArquivo), out FacesDaImagem, token, Threshold);
                 }
             }
             catch (Exception)
@@ -244,7 +244,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ItemFotoFace itemFotoFace;
             if (novoRegistro)
             {
-                itemFotoFace = new ItemFotoFace(item.FullPath, FonteDeDadosFaces.Diretorio);
+                itemFotoFace = new ItemFotoFace(item.FullPath, Caseboard.Entities.FonteDeDadosFaces.Pasta);
 
             }
             else

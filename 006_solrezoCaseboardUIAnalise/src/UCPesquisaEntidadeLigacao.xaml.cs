@@ -167,7 +167,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (_pesquisaGestorDeCasos)
                 OperacoesCaseboardHelper.SetValorTipoDeOperacaoCaseboard(entidadePreenchida, GestorHelper.GetEntidadePadrao(), "Gestor de Casos");
 
-            var entidadesFiltradas = EntidadeBO.BuscaEntidadesPelosAtributos(entidadePreenchida, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.UI_Analise_Filtros, App.ConfiguracaoCaseboard.Conexao);
+            var entidadesFiltradas = EntidadeBO.BuscaEntidadesPelosAtributos(entidadePreenchida, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.Workflow, App.ConfiguracaoCaseboard.Conexao);
 
             // The source is cleared first so the grid rebinds even if the new list contains equal
             // rows.

@@ -101,7 +101,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // For file, image and video attributes, only the fact that a value is present
                     // is shown, never the value itself.
-                    if (atributo.Tipo == TipoDeDado.Arquivo || atributo.Tipo == TipoDeDado.Imagem || atributo.Tipo == TipoDeDado.Video)
+                    if (atributo.Tipo == TipoDeDado.Arquivo || atributo.Tipo == TipoDeDado.FotoIdentificacao || atributo.Tipo == TipoDeDado.Digital)
                         valor = _solrezo.Languages.Lang.Label("Preenchido");
 
                     paragraph.Inlines.Add(new System.Windows.Documents.Run(valor));

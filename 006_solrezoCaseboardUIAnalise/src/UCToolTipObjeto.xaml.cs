@@ -88,7 +88,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // Media fields never show their content; any non-empty picture, video or
                     // Interpol image value becomes only the "filled" label.
-                    if (attrComum.Tipo == TipoDeDado.Figura || attrComum.Tipo == TipoDeDado.Video || attrComum.Tipo == TipoDeDado.ImagemInterpol)
+                    if (attrComum.Tipo == TipoDeDado.FotoIdentificacao || attrComum.Tipo == TipoDeDado.Arquivo || attrComum.Tipo == TipoDeDado.Digital)
                     {
                         attrValor = Lang.Label("Preenchido");
                     }

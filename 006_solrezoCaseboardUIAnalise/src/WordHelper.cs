@@ -386,8 +386,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Boolean and image values are replaced by a fixed label. Their text form
                         // is not useful in the report, and only whether they are filled in is
                         // shown.
-                        if ((atributo.Tipo == TipoDeDado.Booleano && !string.IsNullOrEmpty(valor)) || 
-                            (atributo.Tipo == TipoDeDado.Imagem && !string.IsNullOrEmpty(valor)))
+                        if ((atributo.Tipo == TipoDeDado.SimNao && !string.IsNullOrEmpty(valor)) || 
+                            (atributo.Tipo == TipoDeDado.FotoIdentificacao && !string.IsNullOrEmpty(valor)))
                         {
                             valor = Lang.Label("Preenchido");
                         }
@@ -764,8 +764,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         parametros.AtributoModelo = atributo;
                         var valor = LigacaoHelper.GetValorAtributo(ligacao.Ligacao, parametros)?.ToString();
 
-                        if ((atributo.Tipo == TipoDeDado.Booleano && !string.IsNullOrEmpty(valor)) ||
-                            (atributo.Tipo == TipoDeDado.Imagem && !string.IsNullOrEmpty(valor)))
+                        if ((atributo.Tipo == TipoDeDado.SimNao && !string.IsNullOrEmpty(valor)) ||
+                            (atributo.Tipo == TipoDeDado.FotoIdentificacao && !string.IsNullOrEmpty(valor)))
                         {
                             valor = Lang.Label("Preenchido");
                         }

@@ -36,7 +36,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             List<Ligacao> novaLigacoesEncontradas = new List<Ligacao>();
             List<ItemLigacao> listaLigacoes = new List<ItemLigacao>();
-            EntidadeBO.Expandir(entidadesParaExpansao, novaLigacoesEncontradas, App.Modelo, App.UsuarioLogado, Ferramenta.DetalheEntidade, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+            EntidadeBO.Expandir(entidadesParaExpansao, novaLigacoesEncontradas, App.Modelo, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
             foreach(Ligacao item in novaLigacoesEncontradas)
             {
                 // The Entidade column shows the other end of the link: if side A matches the
