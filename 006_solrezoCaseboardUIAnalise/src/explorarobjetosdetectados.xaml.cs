@@ -242,7 +242,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The boxes are drawn by the helper over the picture at this path. The result is
                 // wrapped in a new Bitmap before conversion, so the displayed source does not
                 // depend on the helper's image.
-                System.Drawing.Image imagem = DeteccaoDeObjetosHelper.DrawBoundingBoxes(objetos.Objetos, arquivo, null);
+                System.Drawing.Image imagem = DeteccaoDeObjetosHelper.DrawBoundingBoxes(objetos.Objetos, arquivo);
                 imgFotoOriginal.Source = ImagemHelper.ConvertBitmapParaImageSource(new System.Drawing.Bitmap(imagem));
 
             }
