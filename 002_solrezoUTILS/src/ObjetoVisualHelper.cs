@@ -53,7 +53,7 @@ namespace _solrezo.UTILS
         /// Unlike LocalizarParent, this has no try/catch, and a match needs both the Name and the
         /// type.
         /// </summary>
-        public static T LocalizarParentPorNome<T>(DependencyObject child, string nome)
+        public static T LocalizarParentPorNome<T>(this DependencyObject child, string nome)
             where T : DependencyObject
         {
 

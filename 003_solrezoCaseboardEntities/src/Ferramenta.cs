@@ -53,6 +53,8 @@ namespace _solrezo.Caseboard.Entities
         Logout,
         ToolsContainer,
         AbaConexao,
+        AdicionarNovosObjetos,
+        SoltarTabela,
         Dendograma,
         HeatMap,
         FrequenciaDePalavras,

@@ -138,13 +138,13 @@ namespace _solrezo.Caseboard.UI.Analise
             if (Editar)
             {
                 imgEntidadeIcone.Source = IconeHelper.GetIcone(Entidade.Icone);
-                tblEntidadePadrao.Text = Entidade.GetEtiqueta(true);
+                tblEntidadePadrao.Text = Entidade.GetEtiqueta();
                 PreencherTelaEntidadePrincipal(EntidadeModelo);
             }
             else if (String.IsNullOrEmpty(Envolvimento))
             {
                 imgAlvoEnvolvido.Source = IconeHelper.GetIcone(EntidadePai.Icone);
-                tbItemAlvoEnvolvido.Text = EntidadePai.GetEtiqueta(true);
+                tbItemAlvoEnvolvido.Text = EntidadePai.GetEtiqueta();
                 // EntidadeModelo.Icones must hold at least one icon here and wherever a new
                 // Entidade is built.
                 imgEntidadeIcone.Source = IconeHelper.GetIcone(EntidadeModelo.Icones[0]);

@@ -318,7 +318,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
         }
-        public void CriarPoligonoCidade(string IdCidade, Camada camada, List<List<GMap.NET.PointLatLng>> pontosCidade)
+        public void CriarPoligonoCidade(string IdCidade, Camada camada, List<List<GMap.NET.PointLatLng>> pontosCidade = null)
         {
             // Outlines are replaced on each call: old polygons leave the map here, but they are
             // still kept in the list, so it grows with every call.
@@ -507,7 +507,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     var pin = new GMapMarker(new GMap.NET.PointLatLng(Latitude, Longitude));
                     // The pin only carries the entity in its Tag; its Shape is not set here.
-                    EntidadeVisual ev = new EntidadeVisual(entidade, new Point(0, 0), TipoEntidade.Entidade);
+                    EntidadeVisual ev = new EntidadeVisual(entidade, new Point(0, 0), TipoEntidade.Icone);
                     pin.Tag = ev;
                     pins.Add(pin);
                 }

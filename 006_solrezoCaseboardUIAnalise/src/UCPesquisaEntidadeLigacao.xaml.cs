@@ -176,13 +176,28 @@ namespace _solrezo.Caseboard.UI.Analise
             AlterarVisibilidade();
         }
 
+        /// <summary>
+        /// Same search as PesquisarEntidade, for links: a query link filled from the search fields.
+        /// </summary>
+        private void PesquisarLigacao(LigacaoModelo ligacaoModelo)
+        {
+            Ligacao ligacaoPreenchida = new Ligacao(ligacaoModelo, null, null, App.UsuarioLogado?.UsuarioID);
+            AtributoUIHelper.InserirAtributosNoObjeto(ligacaoPreenchida, this.stkCamposPesquisa, false);
+
+            var ligacoesFiltradas = LigacaoBO.RecuperaPelosAtributos(ligacaoPreenchida, App.Modelo, App.UsuarioLogado, null, App.ConfiguracaoCaseboard.Conexao, Ferramenta.Workflow, App.IPMaquina);
+
+            dtPesquisa.ItemsSource = null;
+            dtPesquisa.ItemsSource = MontarListaComAtributos(ligacoesFiltradas);
+            AlterarVisibilidade();
+        }
+
         private void AlterarVisibilidade()
         {
             grdSplash.Visibility = Visibility.Collapsed;
             dtPesquisa.Visibility = Visibility.Visible;
         }
 
-        private List<object> MontarListaComAtributos(List<Entidade> entidades)
+        private List<object> MontarListaComAtributos(IEnumerable<Objeto> entidades)
         {
             var lista = new List<object>();
             var params1 =
@@ -191,7 +206,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     AplicarMascara = true,
                     RetornarComoString = true
                 };
-            foreach (Entidade entidade in entidades)
+            foreach (Objeto entidade in entidades)
             {
                 IDictionary<string, object> expando = new ExpandoObject();
                 JObject jObjeto = entidade.GetJAtributos();
