@@ -299,11 +299,6 @@ namespace _solrezo.Caseboard.UI.Analise
         public string NomeGrupoButton { get; set; }
         #endregion
 
-        // The type boxes' two-way bindings already store each state in its property (Icone, Entrada...).
-        private void CheckBox_Checked( object sender, RoutedEventArgs e )
-        {
-        }
-
         private void ddwConfiguracoes_Loaded( object sender, RoutedEventArgs e )
         {
 
