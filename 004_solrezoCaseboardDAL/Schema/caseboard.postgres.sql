@@ -137,3 +137,33 @@ CREATE TABLE cbworkflow_tarefausuario (
     equipeid INTEGER,
     status INTEGER
 );
+
+CREATE TABLE cbequipe_workflow (
+    id SERIAL PRIMARY KEY,
+    nome VARCHAR(200),
+    descricao TEXT,
+    tipo INTEGER
+);
+
+CREATE TABLE cbintegrantes_workflow (
+    id SERIAL PRIMARY KEY,
+    id_ator INTEGER NOT NULL,
+    usuarioid INTEGER,
+    lider BOOLEAN NOT NULL DEFAULT FALSE,
+    nome VARCHAR(200),
+    email VARCHAR(200),
+    telefone VARCHAR(50),
+    funcao VARCHAR(200),
+    descricao TEXT,
+    tipo INTEGER
+);
+
+CREATE TABLE cbworkflow_mensagem (
+    id SERIAL PRIMARY KEY,
+    mensagem TEXT,
+    usuarioid INTEGER,
+    usuarioiddestinatario INTEGER,
+    idcaso INTEGER,
+    datahora TIMESTAMP,
+    datahoraleitura TIMESTAMP
+);
