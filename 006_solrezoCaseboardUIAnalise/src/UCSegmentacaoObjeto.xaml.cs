@@ -98,6 +98,17 @@ namespace _solrezo.Caseboard.UI.Analise
             ckNaoRemoverTudo.Checked += ckNaoRemoverTudo_Checked;
             ckNaoRemoverTudo.Unchecked += ckNaoRemoverTudo_Checked;
         }
+
+        private void ckNaoRemoverTudo_Checked(object sender, RoutedEventArgs e)
+        {
+            // The "remove all" box gives every group its state; the rows' handler waits until all are set.
+            atualizandoColuna = true;
+            foreach (var grupo in GruposSegmentacao)
+            {
+                grupo.NaoRemover = (sender as CheckBox).IsChecked == true;
+            }
+            atualizandoColuna = false;
+        }
         #endregion
 
         #region METODOS PUBLICOS
