@@ -1,31 +1,57 @@
-using System.Threading.Tasks;
 using _solrezo.Caseboard.Entities;
 using InstagramApiSharp.API;
-using InstagramApiSharp.API.Builder;
 using InstagramApiSharp.Classes;
+using InstagramApiSharp.Classes.SessionHandlers;
+using InstagramApiSharp.Logger;
+using System.Threading.Tasks;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
-    /// <summary>Sign-in checks of the social-network credentials (Credenciais, CapturarDados).</summary>
-    internal static class RedesSociaisHelper
+    /// <summary>
+    /// Checks a social-network credential by logging in with it, as the capture windows log in.
+    /// </summary>
+    public static class RedesSociaisHelper
     {
-        /// <summary>Facebook's sign-in is an outside web service that is not rebuilt here, so the check refuses.</summary>
-        internal static bool ValidarLoginFacebook(CredencialRedeSocial credencial)
+        /// <summary>
+        /// A rejected login returns false; any other failure (network, page) reaches the caller.
+        /// </summary>
+        public static bool ValidarLoginFacebook(CredencialRedeSocial credencial)
         {
-            return false;
+            try
+            {
+                new FacebookBrowserSession(new MobileCredential(credencial.Usuario, credencial.Senha));
+                return true;
+            }
+            catch (FacebookLoginException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
-        /// Logs in to Instagram with the credential and returns the client; its IsUserAuthenticated tells whether
-        /// the login worked.
+        /// The client with the session stored in "state.bin" when it is still authenticated, else
+        /// after a new login; the session is saved only after a login that succeeded.
         /// </summary>
-        internal static async Task<IInstaApi> ValidarLoginInstagram(CredencialRedeSocial credencial)
+        public static async Task<IInstaApi> ValidarLoginInstagram(CredencialRedeSocial credencial)
         {
-            var instaApi = InstaApiBuilder.CreateBuilder()
+            IInstaApi instaApi = InstagramApiSharp.API.Builder.InstaApiBuilder.CreateBuilder()
                 .SetUser(new UserSessionData { UserName = credencial.Usuario, Password = credencial.Senha })
+                .UseLogger(new DebugLogger(LogLevel.All))
+                .SetRequestDelay(RequestDelay.FromSeconds(0, 1))
+                .SetSessionHandler(new FileSessionHandler { FilePath = "state.bin" })
                 .Build();
-            await instaApi.SendRequestsBeforeLoginAsync();
-            await instaApi.LoginAsync(true);
+            instaApi.SessionHandler?.Load(true);
+
+            if (!instaApi.IsUserAuthenticated)
+            {
+                await instaApi.SendRequestsBeforeLoginAsync();
+                var logInResult = await instaApi.LoginAsync(true);
+                if (logInResult.Succeeded)
+                {
+                    await instaApi.SendRequestsAfterLoginAsync();
+                    instaApi.SessionHandler?.Save(true);
+                }
+            }
             return instaApi;
         }
     }

@@ -262,7 +262,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case Caseboard.Entities.FonteDeDadosFaces.BancoDeDados:
                     //cor azul padrão caseboard
                     return (Application.Current.Resources["AzulEscuroCaseboard"]) as SolidColorBrush;
-                case Caseboard.Entities.FonteDeDadosFaces.Video:
+                case Caseboard.Entities.FonteDeDadosFaces.Pesquisa:
                     return (SolidColorBrush)new BrushConverter().ConvertFrom("#FFE4B31E");
                 case Caseboard.Entities.FonteDeDadosFaces.Pasta:
                     return (Application.Current.Resources["AzulClaroCaseboard"]) as SolidColorBrush;
