@@ -101,12 +101,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void ckNaoRemoverTudo_Checked(object sender, RoutedEventArgs e)
         {
-            // The "remove all" box gives every group its state; the rows' handler waits until all are set.
+            // The header box sets every group's remove restriction; atualizandoColuna keeps the
+            // row boxes' handler from recomputing the header for each row.
             atualizandoColuna = true;
             foreach (var grupo in GruposSegmentacao)
-            {
                 grupo.NaoRemover = (sender as CheckBox).IsChecked == true;
-            }
             atualizandoColuna = false;
         }
         #endregion
