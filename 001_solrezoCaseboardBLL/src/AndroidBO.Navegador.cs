@@ -134,6 +134,43 @@ namespace _solrezo.Caseboard.BLL
             }).ToList();
         }
 
+        /// <summary>
+        /// The messages of a Gmail bigTopDataDB. Sender, recipients and text stay in the message blob, so
+        /// whether the account sent or received a message is left open.
+        /// </summary>
+        public static List<Emails> GetEmailGmailBigTopData(FileInfo arquivo, string email)
+        {
+            return Linhas(new[] { arquivo }, dal => dal.GetEmailGmailBigTopData()).Select(l => new Emails
+            {
+                Id = Convert.ToInt32(l.Linha["id"]), Origem = "Gmail", ArquivoOrigem = l.Arquivo.Name
+            }).ToList();
+        }
+
+        public static int GetLocalizacoesGoogleContador(FileInfo arquivo) => arquivo == null ? 0 : new AndroidDAL(arquivo).GetLocalizacoesGoogleContador();
+
+        /// <summary>The entries of the device's Google Maps gmm_storage.db files, named by their keys.</summary>
+        public static List<GpsLocations> GetLocalizacoesGoogle(Dispositivo dispositivo)
+        {
+            int id = 1;
+            return Linhas(dispositivo.ListaArquivosDados["Localizacao"].TryGetValue("Google", out var arquivos) ? arquivos : null, dal => dal.GetLocalizacoesGoogle()).Select(l => new GpsLocations
+            {
+                Id = id++, Descricao = $"{l.Linha["_key_pri"]} {l.Linha["_key_sec"]}".Trim(), Origem = Lang.Label("Google_Maps"), ArquivoOrigem = l.Arquivo.Name
+            }).ToList();
+        }
+
+        public static int GetItensPesquisadosGoogleMapsContador(FileInfo arquivo) => arquivo == null ? 0 : new AndroidDAL(arquivo).GetItensPesquisadosGoogleMapsContador();
+
+        /// <summary>The places of Google Maps' gmm_myplaces.db, by key, coordinates and time.</summary>
+        public static List<ItensPesquisados> GetItensPesquisadosGoogleMaps(FileInfo arquivo)
+        {
+            int id = 1;
+            return Linhas(new[] { arquivo }.Where(a => a != null), dal => dal.GetItensPesquisadosGoogleMaps()).Select(l => new ItensPesquisados
+            {
+                ID = id++, Valor = l.Linha["key_string"].ToString(), Latitude = l.Linha["latitude"].ToString(), Longitude = l.Linha["longitude"].ToString(),
+                Data = DataTexto(l.Linha["data"]), Origem = Lang.Label("Google_Maps"), ArquivoOrigem = l.Arquivo.Name
+            }).ToList();
+        }
+
         public static int GetLocalizacoesWhatsAppContador(FileInfo arquivo) => arquivo == null ? 0 : new AndroidDAL(arquivo).GetLocalizacoesWhatsAppContador();
 
         /// <summary>The locations sent or received in WhatsApp chats, described by the place name or else the chat.</summary>

@@ -347,6 +347,21 @@ namespace _solrezo.Caseboard.DAL
 
         public DataTable GetPaginasComIcone() => Tabela("SELECT DISTINCT NULL AS title, page_url AS url FROM icon_mapping ORDER BY page_url");
 
+        // Gmail's bigTopDataDB keeps each message's sender, recipients, subject and body in the zipped protobuf
+        // of item_messages (zipped_message_proto); the list reads the rows, not the blob.
+        public DataTable GetEmailGmailBigTopData() => Tabela("SELECT rowid AS id FROM item_messages ORDER BY rowid");
+
+        // Google Maps' gmm_storage.db: the place entries keep their coordinates in the _data blob; the keys are plain.
+        public int GetLocalizacoesGoogleContador() => Contar("SELECT COUNT(*) FROM gmm_storage_table");
+
+        public DataTable GetLocalizacoesGoogle() => Tabela("SELECT _key_pri, _key_sec FROM gmm_storage_table ORDER BY rowid");
+
+        // Google Maps' gmm_myplaces.db: sync_item keeps microdegrees and milliseconds since 1970.
+        public int GetItensPesquisadosGoogleMapsContador() => Contar("SELECT COUNT(*) FROM sync_item");
+
+        public DataTable GetItensPesquisadosGoogleMaps() =>
+            Tabela("SELECT key_string, latitude / 1e6 AS latitude, longitude / 1e6 AS longitude, datetime(timestamp / 1000, 'unixepoch', 'localtime') AS data FROM sync_item ORDER BY timestamp");
+
         public int GetAplicativosInstaladosContador() => Contar("SELECT COUNT(*) FROM appstate");
 
         public DataTable GetAplicativosInstalados() =>

@@ -342,7 +342,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                using (new WaitCursor(TipoCursor.Aguarde))
+                using (new WaitCursor(TipoCursor.PesquisaFace))
                 {
                     Pesquisar();
                 }
