@@ -350,9 +350,9 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 if (btnClicarComMouse.IsChecked == true)
-                    DefinideMouseHandlingMode(MouseHandlingMode.Arraste);
+                    DefinideMouseHandlingMode(MouseHandlingMode.Panning);
                 else if (btnArrastarComMouse.IsChecked == true)
-                    DefinideMouseHandlingMode(MouseHandlingMode.Clique);
+                    DefinideMouseHandlingMode(MouseHandlingMode.Arrow);
             }
             catch (Exception ex)
             {
@@ -393,9 +393,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (mode)
             {
-                case MouseHandlingMode.Clique:
+                case MouseHandlingMode.Arrow:
                     #region alterando o comportamento do mouse para clicar
-                    Board.MouseHandlingMode = MouseHandlingMode.Clique;
+                    Board.MouseHandlingMode = MouseHandlingMode.Arrow;
                     btnClicarComMouse.IsChecked = true;
                     btnClicarComMouseContent.Kind = PackIconKind.MouseLeft;
                     btnClicarComMouse.Content = btnClicarComMouseContent;
@@ -403,9 +403,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     btnArrastarComMouse.Content = btnArrastarComMouseContent;
                     #endregion
                     break;
-                case MouseHandlingMode.Arraste:
+                case MouseHandlingMode.Panning:
                     #region alterando o comportamento do mouse para arrastar
-                    Board.MouseHandlingMode = MouseHandlingMode.Arraste;
+                    Board.MouseHandlingMode = MouseHandlingMode.Panning;
                     btnArrastarComMouse.IsChecked = true;
                     btnClicarComMouseContent.Kind = PackIconKind.MouseLeftOutline;
                     btnClicarComMouse.Content = btnClicarComMouseContent;
