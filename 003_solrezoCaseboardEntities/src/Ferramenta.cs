@@ -69,6 +69,7 @@ namespace _solrezo.Caseboard.Entities
         CarveFile,
         CarveFileSelecao,
         ReconhecimentoDeImagens,
-        Servidor
+        Servidor,
+        Criminosidade_Brazil
     }
 }

@@ -268,7 +268,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Pesquisa_Off_Line, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaWeb, true))
                     return;
 
                 new PesquisaWeb(this).ShowDialog();
@@ -282,7 +282,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.Extrair_Entidade_de_Arquivos_e_Textos, true))
+                if (!App.VerificaSeLicencaPermiteUsoDaFerramenta(Ferramenta.PesquisaEmArquivos, true))
                     return;
 
                 new PesquisaEmArquivos(this).ShowDialog();
@@ -711,7 +711,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // are also dimmed to half opacity.
                 switch ((EstiloIcone)selectedIndex)
                 {
-                    case EstiloIcone.Colorido:
+                    case EstiloIcone.Perspectiva:
                         ucFormatarTamanhoIconeEntidade.cppCorMonocromatica.IsEnabled = false;
                         ucFormatarTamanhoIconeEntidade.cppCorMonocromatica.Opacity = 0.5;
                         ucFormatarTamanhoIconeEntidade.cppCorOutline.IsEnabled = false;
@@ -723,7 +723,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ucFormatarTamanhoIconeEntidade.cppCorOutline.IsEnabled = false;
                         ucFormatarTamanhoIconeEntidade.cppCorOutline.Opacity = 0.5;
                         break;
-                    case EstiloIcone.Monocromatico_Transparente:
+                    case EstiloIcone.Plano:
                         ucFormatarTamanhoIconeEntidade.cppCorMonocromatica.IsEnabled = true;
                         ucFormatarTamanhoIconeEntidade.cppCorMonocromatica.Opacity = 1;
                         ucFormatarTamanhoIconeEntidade.cppCorOutline.IsEnabled = false;

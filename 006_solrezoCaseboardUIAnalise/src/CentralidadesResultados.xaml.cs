@@ -608,7 +608,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         centralidadeItem.EntidadeVisual.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
-                                    centralidadeItem.EntidadeVisual.EstiloDeIcone = EstiloIcone.Logotipo;
+                                    centralidadeItem.EntidadeVisual.EstiloDeIcone = EstiloIcone.Monocromatico;
                                     // The icon is swapped for the same icon in the chosen style.
                                     // This changes Entidade.Icone itself, not just the visual.
                                     centralidadeItem.EntidadeVisual.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(centralidadeItem.EntidadeVisual.Entidade.Icone, centralidadeItem.EntidadeVisual.EstiloDeIcone);
@@ -621,7 +621,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         centralidadeItem.EntidadeVisual.TipoDeEntidade = TipoEntidade.Icone;
                                     }
                                 
-                                    centralidadeItem.EntidadeVisual.EstiloDeIcone = EstiloIcone.Quadridado;
+                                    centralidadeItem.EntidadeVisual.EstiloDeIcone = EstiloIcone.Outline;
                                     centralidadeItem.EntidadeVisual.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(centralidadeItem.EntidadeVisual.Entidade.Icone, centralidadeItem.EntidadeVisual.EstiloDeIcone);
                                     centralidadeItem.EntidadeVisual.CorIcone = cor;
                                     centralidadeItem.EntidadeVisual.Destacado = false;

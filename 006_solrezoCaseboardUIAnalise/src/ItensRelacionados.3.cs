@@ -941,8 +941,8 @@ namespace _solrezo.Caseboard.UI.Analise
             if (explodirComCondicoes)
             {
                 //Condições de Explodir Entidade
-                var condicoesEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.Or && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
-                var condicoesLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.Or && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
+                var condicoesEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoCampo && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
+                var condicoesLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoCampo && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
 
                 bool primeiraCond = true;
 
@@ -995,8 +995,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     sql += ")";
                 }
                 //Condições de Contagem Entidade
-                var CondicoesContagemGeralEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.Count && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
-                var CondicoesContagemGeralLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.Count && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
+                var CondicoesContagemGeralEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoContagem && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
+                var CondicoesContagemGeralLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoContagem && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
 
                 foreach (var con in CondicoesContagemGeralEntidade)
                 {
@@ -1018,8 +1018,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     sql += GerarCondicaoDeContagemParaLigacaoBasesIntegradas(entidadeLigada, entidade, ligacao, con, condicoesEntidade.Union(condicoesLigacao).ToList(), bindsProxy, qualificadorAbre, qualificadorFecha, IsCase, isNullInicio, isNullFim);
                 }
                 //Condições de Soma Entidade
-                var CondicoesSomaGeralEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.SumField && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
-                var CondicoesSomaGeralLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.SumField && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
+                var CondicoesSomaGeralEntidade = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoSoma && con.Objeto.GetType() == typeof(Entidade)).Where(con => ((Entidade)con.Objeto).EntidadeModelo.Nome == bindProxyEntidadeLigada.NomeObjeto).ToList();
+                var CondicoesSomaGeralLigacao = App.CondicoesExplodir.Where(con => con.Selecionado && con.Tipo == TipoCondicaoPesquisa.CondicaoSoma && con.Objeto.GetType() == typeof(Ligacao)).Where(con => ((Ligacao)con.Objeto).LigacaoModelo.Nome == bindProxyLigacao.NomeObjeto).ToList();
                 // Sum conditions are passed as one list per object and appended with no " AND "
                 // here, so any separator has to come from the returned text.
                 if (CondicoesSomaGeralEntidade.Any())

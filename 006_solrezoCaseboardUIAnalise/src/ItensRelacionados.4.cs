@@ -119,7 +119,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // anywhere (% on both sides).
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha+"."+qualificadorAbre + campo + qualificadorFecha + " LIKE " + aspas + valor1 + "%" + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.Contido:
+                case OperadorPesquisa.ComecaCom:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " LIKE " + aspas + "%" + valor1 + "%" + aspas + condicao.FechaParenteses;
 
                 case OperadorPesquisa.DiferenteDe:
@@ -128,10 +128,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OperadorPesquisa.Entre:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " BETWEEN " + aspas + valor1 + aspas + " AND " + aspas + valor2 + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.Esta:
+                case OperadorPesquisa.EstaNaLista:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IN (" + GerarCondicaoParaLista(caminhoLista, aspas) + ")" + condicao.FechaParenteses;
 
-                case OperadorPesquisa.EstaEmBranco:
+                case OperadorPesquisa.EstaVazio:
                     // The blank checks add no closing parenthesis, so any ")" the condition
                     // carries in FechaParenteses is dropped here and below.
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IS NULL";
@@ -154,10 +154,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OperadorPesquisa.NaoContem:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " NOT LIKE " + aspas + valor1 + "%" + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.NaoContido:
+                case OperadorPesquisa.NaoComecaCom:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " NOT LIKE " + aspas + "%" + valor1 + "%" + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.NaoEstaEmBranco:
+                case OperadorPesquisa.NaoEstaVazio:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IS NOT NULL";
 
                 case OperadorPesquisa.NaoTerminaCom:
@@ -235,7 +235,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         throw new Exception(Lang.Message("Erro_ao_converter_data_hora"));
                     }                    
                     break;
-                case TipoDeDado.Logico:
+                case TipoDeDado.SimNao:
 
                     // Throws if condicaoValor is null. Unrecognised words fall through and are
                     // returned unchanged.

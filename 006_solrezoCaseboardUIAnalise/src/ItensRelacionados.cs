@@ -31,7 +31,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // condition flag switches to the filtered overload, which also gets the conditions the
             // user ticked.
             if (String.IsNullOrEmpty(tabelasFiltradasEntidades) && String.IsNullOrEmpty(tabelasFiltradasLigacoes) && !explodirComCondicoes)
-                EntidadeBO.Expandir(entidadesExplodir, ligacoesExplodir, App.Modelo, App.UsuarioLogado, Ferramenta.Caseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);//Busca com base da configuração 
+                EntidadeBO.Expandir(entidadesExplodir, ligacoesExplodir, App.Modelo, App.UsuarioLogado, Ferramenta.ExplodirBancoCaseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);//Busca com base da configuração 
             else
                 EntidadeBO.Expandir(entidadesExplodir, ligacoesExplodir, tabelasFiltradasEntidades, tabelasFiltradasLigacoes, App.CondicoesExplodir.Where(con => con.Selecionado).ToList(), App.Modelo, App.UsuarioLogado, App.ConfiguracaoCaseboard.Conexao);//Busca usuario logado que pode ser o original ou filho 
             #endregion

@@ -134,7 +134,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // Image attributes hold no text worth comparing, so they are left out of
                         // both the comparison and the display.
-                        if (atrModeloEntidadeA.Tipo == TipoDeDado.Imagem || atrModeloEntidadeA.Tipo == TipoDeDado.ImagemArquivoOriginal) continue;
+                        if (atrModeloEntidadeA.Tipo == TipoDeDado.FotoIdentificacao || atrModeloEntidadeA.Tipo == TipoDeDado.Arquivo) continue;
                         atributoHelperGetParametros.AtributoModelo = atrModeloEntidadeA;
                         string valor = AtributoHelper.GetValorAtributo(jAtributosEntidadeA, atributoHelperGetParametros)?.ToString() ;
                         // Values are joined with no separator, so "AB"+"C" and "A"+"BC" give the
@@ -150,7 +150,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // forces "same type only".
                     foreach (AtributoModelo atrModeloEntidadeA in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Discriminador))
                     {
-                        if (atrModeloEntidadeA.Tipo == TipoDeDado.Imagem || atrModeloEntidadeA.Tipo == TipoDeDado.ImagemArquivoOriginal) continue;
+                        if (atrModeloEntidadeA.Tipo == TipoDeDado.FotoIdentificacao || atrModeloEntidadeA.Tipo == TipoDeDado.Arquivo) continue;
                         atributoHelperGetParametros.AtributoModelo = atrModeloEntidadeA;
                         var valor = AtributoHelper.GetValorAtributo(jAtributosEntidadeA, atributoHelperGetParametros);
                         entidadeSemelhante.TextosComparacao.Add(valor?.ToString());
@@ -161,7 +161,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     string texto = "";
                     foreach (AtributoModelo atrModeloEntidadeA in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Discriminador))
                     {
-                        if (atrModeloEntidadeA.Tipo == TipoDeDado.Imagem || atrModeloEntidadeA.Tipo == TipoDeDado.ImagemArquivoOriginal) continue;
+                        if (atrModeloEntidadeA.Tipo == TipoDeDado.FotoIdentificacao || atrModeloEntidadeA.Tipo == TipoDeDado.Arquivo) continue;
                         atributoHelperGetParametros.AtributoModelo = atrModeloEntidadeA;
                         string valor = AtributoHelper.GetValorAtributo(jAtributosEntidadeA, atributoHelperGetParametros)?.ToString();
                         texto += valor;
@@ -174,7 +174,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case 3:
                     foreach (AtributoModelo atrModeloEntidadeA in entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Discriminador))
                     {
-                        if (atrModeloEntidadeA.Tipo == TipoDeDado.Imagem || atrModeloEntidadeA.Tipo == TipoDeDado.ImagemArquivoOriginal) continue;
+                        if (atrModeloEntidadeA.Tipo == TipoDeDado.FotoIdentificacao || atrModeloEntidadeA.Tipo == TipoDeDado.Arquivo) continue;
                         atributoHelperGetParametros.AtributoModelo = atrModeloEntidadeA;
                         var valor = AtributoHelper.GetValorAtributo(jAtributosEntidadeA, atributoHelperGetParametros);
                         entidadeSemelhante.TextosComparacao.Add(valor?.ToString());
@@ -705,7 +705,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (mesclarTambemNoBanco)
             {
-                EntidadeBO.MesclarEntidades(entidadeVisualPrincipal.Entidade, entidadeVisualSecundaria.Entidade, App.ConfiguracaoCaseboard.Conexao, App.UsuarioLogado, Ferramenta.Nenhuma, App.IPMaquina);
+                EntidadeBO.MesclarEntidades(entidadeVisualPrincipal.Entidade, entidadeVisualSecundaria.Entidade, App.ConfiguracaoCaseboard.Conexao, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina);
             }
 
         }

@@ -397,9 +397,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (parametrosAtributo.AtributoModelo != null)
                 {
                     condicoes.Add(
-                        new PesquisaVisualCondicao
+                        new PesquisaVisualCondicao(null, null)
                         {
-                            Tipo = TipoCondicaoPesquisa.Atributo,
+                            Tipo = TipoCondicaoPesquisa.CondicaoCampo,
                             NomeObjeto = entidadeVisual.Entidade.EntidadeModelo.Nome,
                             Objeto = entidadeVisual.Entidade,
                             IdCondicao = idCondicao,

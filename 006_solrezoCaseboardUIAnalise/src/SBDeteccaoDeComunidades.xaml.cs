@@ -746,7 +746,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         ent.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
-                                    ent.EstiloDeIcone = EstiloIcone.SimplesBorda;
+                                    ent.EstiloDeIcone = EstiloIcone.Monocromatico;
                                     // The entity's icon is replaced by its variant in the new
                                     // style, so the stored icon changes as well as the visual.
                                     ent.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(ent.Entidade.Icone, ent.EstiloDeIcone);
@@ -762,7 +762,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         ent.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
-                                    ent.EstiloDeIcone = EstiloIcone.ColoridoBorda;
+                                    ent.EstiloDeIcone = EstiloIcone.Outline;
                                     ent.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(ent.Entidade.Icone, ent.EstiloDeIcone);
                                     ent.CorIcone = com.Cor;
                                     ent.Destacado = false;

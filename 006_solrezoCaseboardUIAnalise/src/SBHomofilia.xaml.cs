@@ -476,13 +476,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Duration, image, system-record, date, time, timestamp and money attributes
                     // are left out of the grouping choices.
                     cbAtributos.ItemsSource = entidadeModelo.Atributos.Where(atr =>
-                                                                     atr.Tipo != TipoDeDado.Duracao &&
-                                                                     atr.Tipo != TipoDeDado.Imagem &&
-                                                                     atr.Tipo != TipoDeDado.RegistroDoSistema &&
+                                                                     atr.Tipo != TipoDeDado.Binario &&
+                                                                     atr.Tipo != TipoDeDado.FotoIdentificacao &&
+                                                                     atr.Tipo != TipoDeDado.Identificador &&
                                                                      atr.Tipo != TipoDeDado.Data &&
                                                                      atr.Tipo != TipoDeDado.Hora &&
-                                                                     atr.Tipo != TipoDeDado.Horario &&
-                                                                     atr.Tipo != TipoDeDado.Monetario).Select(atr => atr.NomeExibicao);
+                                                                     atr.Tipo != TipoDeDado.DataHora &&
+                                                                     atr.Tipo != TipoDeDado.Valor).Select(atr => atr.NomeExibicao);
 
                     // The index is forced to -1 and then 0 so SelectionChanged fires even when
                     // index 0 was already selected. This regroups the data for the new type.
@@ -500,13 +500,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     cbAtributos.ItemsSource = null;
                     cbAtributos.ItemsSource = ligacaoModelo.Atributos.Where(atr =>
-                                                                    atr.Tipo != TipoDeDado.Duracao &&
-                                                                    atr.Tipo != TipoDeDado.Imagem &&
-                                                                    atr.Tipo != TipoDeDado.RegistroDoSistema &&
+                                                                    atr.Tipo != TipoDeDado.Binario &&
+                                                                    atr.Tipo != TipoDeDado.FotoIdentificacao &&
+                                                                    atr.Tipo != TipoDeDado.Identificador &&
                                                                     atr.Tipo != TipoDeDado.Data &&
                                                                     atr.Tipo != TipoDeDado.Hora &&
-                                                                    atr.Tipo != TipoDeDado.Horario &&
-                                                                    atr.Tipo != TipoDeDado.Monetario).Select(atr => atr.NomeExibicao);
+                                                                    atr.Tipo != TipoDeDado.DataHora &&
+                                                                    atr.Tipo != TipoDeDado.Valor).Select(atr => atr.NomeExibicao);
 
                     cbAtributos.SelectedIndex = -1;
                     cbAtributos.SelectedIndex = 0;
@@ -854,7 +854,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         entVis.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
-                                    entVis.EstiloDeIcone = EstiloIcone.Preenchido;
+                                    entVis.EstiloDeIcone = EstiloIcone.Monocromatico;
                                     entVis.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(entVis.Entidade.Icone, entVis.EstiloDeIcone);
                                     entVis.CorIcone = grupoHomofilia.Cor;
                                     entVis.Destacado = false;
@@ -866,7 +866,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         entVis.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
-                                    entVis.EstiloDeIcone = EstiloIcone.Geometrico;
+                                    entVis.EstiloDeIcone = EstiloIcone.Outline;
                                     entVis.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(entVis.Entidade.Icone, entVis.EstiloDeIcone);
                                     entVis.CorIcone = grupoHomofilia.Cor;
                                     entVis.Destacado = false;
@@ -984,8 +984,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                             ligVis.EntidadeVisualB.TipoDeEntidade = TipoEntidade.Icone;
                                         }
 
-                                        ligVis.EntidadeVisualA.EstiloDeIcone = EstiloIcone.Preenchido;
-                                        ligVis.EntidadeVisualB.EstiloDeIcone = EstiloIcone.Preenchido;
+                                        ligVis.EntidadeVisualA.EstiloDeIcone = EstiloIcone.Monocromatico;
+                                        ligVis.EntidadeVisualB.EstiloDeIcone = EstiloIcone.Monocromatico;
 
                                         ligVis.EntidadeVisualA.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(ligVis.EntidadeVisualA.Entidade.Icone, ligVis.EntidadeVisualA.EstiloDeIcone);
                                         ligVis.EntidadeVisualB.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(ligVis.EntidadeVisualB.Entidade.Icone, ligVis.EntidadeVisualB.EstiloDeIcone);
@@ -1007,8 +1007,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                             ligVis.EntidadeVisualB.TipoDeEntidade = TipoEntidade.Icone;
                                         }
 
-                                        ligVis.EntidadeVisualA.EstiloDeIcone = EstiloIcone.Geometrico;
-                                        ligVis.EntidadeVisualB.EstiloDeIcone = EstiloIcone.Geometrico;
+                                        ligVis.EntidadeVisualA.EstiloDeIcone = EstiloIcone.Outline;
+                                        ligVis.EntidadeVisualB.EstiloDeIcone = EstiloIcone.Outline;
 
                                         ligVis.EntidadeVisualA.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(ligVis.EntidadeVisualA.Entidade.Icone, ligVis.EntidadeVisualA.EstiloDeIcone);
                                         ligVis.EntidadeVisualB.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(ligVis.EntidadeVisualB.Entidade.Icone, ligVis.EntidadeVisualB.EstiloDeIcone);

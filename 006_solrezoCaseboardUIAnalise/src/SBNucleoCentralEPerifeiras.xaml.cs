@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (nuc.Degree_Calculado >= GrauMedio && nuc.Eigenvector_Normalizado >= 0.45 && nuc.Eigenvector_Normalizado < 0.60)
                 {
-                    nuc.TipoNucleoCentral = TipoNucleoCentral.ElementoContraste;
+                    nuc.TipoNucleoCentral = TipoNucleoCentral.ElementoDeContraste;
                 }
 
                 if ((nuc.Degree_Calculado < GrauMedio) || (nuc.Degree_Calculado >= GrauMedio && nuc.Eigenvector_Normalizado < 0.45))
@@ -237,7 +237,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return Languages.Lang.Label("Nucleo_central");
                 case TipoNucleoCentral.PrimeiraPeriferia:
                     return Languages.Lang.Label("Primeira_periferia");
-                case TipoNucleoCentral.ElementoContraste:
+                case TipoNucleoCentral.ElementoDeContraste:
                     return Languages.Lang.Label("Elemento_de_contraste");
                 case TipoNucleoCentral.SegundaPeriferia:
                     return Languages.Lang.Label("Segunda_periferia");
@@ -525,7 +525,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         entidadeV.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
-                                    entidadeV.EstiloDeIcone = EstiloIcone.Simples;
+                                    entidadeV.EstiloDeIcone = EstiloIcone.Monocromatico;
                                     // The icon is swapped for the same icon in the newly chosen
                                     // style, and only then coloured.
                                     entidadeV.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(entidadeV.Entidade.Icone, entidadeV.EstiloDeIcone);
@@ -539,7 +539,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         entidadeV.TipoDeEntidade = TipoEntidade.Icone;
                                     }
 
-                                    entidadeV.EstiloDeIcone = EstiloIcone.Detalhado;
+                                    entidadeV.EstiloDeIcone = EstiloIcone.Outline;
                                     entidadeV.Entidade.Icone = IconeHelper.GetIconeDeOutroEstilo(entidadeV.Entidade.Icone, entidadeV.EstiloDeIcone);
                                     entidadeV.CorIcone = nucleo.Cor;
                                     entidadeV.Destacado = false;

@@ -38,7 +38,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ModelosPredicao.Add(new MetodoPredicaoLigacao { NomeMetodo = Lang.Label("Vizinhos_Comuns"), PredicaoDeLigacao = PredicaoDeLigacao.VizinhosComuns });
             ModelosPredicao.Add(new MetodoPredicaoLigacao { NomeMetodo = Lang.Label("Coeficiente_de_Jaccard"), PredicaoDeLigacao = PredicaoDeLigacao.CoeficienteDeJaccard });
             ModelosPredicao.Add(new MetodoPredicaoLigacao { NomeMetodo = Lang.Label("Indice_de_Sorensen"), PredicaoDeLigacao = PredicaoDeLigacao.IndiceDeSorensen });
-            ModelosPredicao.Add(new MetodoPredicaoLigacao { NomeMetodo = Lang.Label("Semelhanca_do_Cosseno_de_Salton"), PredicaoDeLigacao = PredicaoDeLigacao.SemelhancaDoCossendoDeSalton });
+            ModelosPredicao.Add(new MetodoPredicaoLigacao { NomeMetodo = Lang.Label("Semelhanca_do_Cosseno_de_Salton"), PredicaoDeLigacao = PredicaoDeLigacao.SemelhancaDoCossenoDeSalton });
             ModelosPredicao.Add(new MetodoPredicaoLigacao { NomeMetodo = Lang.Label("Hub_Promovido"), PredicaoDeLigacao = PredicaoDeLigacao.HubPromovido });
             ModelosPredicao.Add(new MetodoPredicaoLigacao { NomeMetodo = Lang.Label("Hub_Deprimido"), PredicaoDeLigacao = PredicaoDeLigacao.HubDeprimido });
             ModelosPredicao.Add(new MetodoPredicaoLigacao { NomeMetodo = Lang.Label("Leicht_Holme_Nerman"), PredicaoDeLigacao = PredicaoDeLigacao.LeichtHolmeNerman });
@@ -418,7 +418,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case PredicaoDeLigacao.IndiceDeSorensen:
                             IndiceDeSorensen();
                             break;
-                        case PredicaoDeLigacao.SemelhancaDoCossendoDeSalton:
+                        case PredicaoDeLigacao.SemelhancaDoCossenoDeSalton:
                             SemelhancaDoCossenoDeSalton();
                             break;
                         case PredicaoDeLigacao.HubPromovido:
