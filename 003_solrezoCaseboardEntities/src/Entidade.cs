@@ -20,6 +20,8 @@ namespace _solrezo.Caseboard.Entities
         public string Icone { get; set; }
         public Arquivo ImagemExibicao { get; set; }
         public JObject JPropriedadesVisuais { get; set; }
+        /// <summary>True when the entity carries integrated-base keys (ChavesBasesIntegradas), so the explode can search it in its base.</summary>
+        public bool PodePesquisarBase => Atributos != null && GetJAtributos()?["ChavesBasesIntegradas"] is JArray chaves && chaves.Count > 0;
 
         /// <summary>
         /// Cria um novo objeto de entidade

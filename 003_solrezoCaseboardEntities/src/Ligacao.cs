@@ -14,6 +14,8 @@ namespace _solrezo.Caseboard.Entities
     [Serializable]
     public class Ligacao : Caseboard.Entities.Objeto
     {
+        /// <summary>True when the link carries integrated-base keys (ChavesBasesIntegradas), so the explode can search it in its base.</summary>
+        public bool PodePesquisarBaseIntegrada => Atributos != null && GetJAtributos()?["ChavesBasesIntegradas"] is JArray chaves && chaves.Count > 0;
         public LigacaoModelo LigacaoModelo { get; set; }
 
         /// <summary>

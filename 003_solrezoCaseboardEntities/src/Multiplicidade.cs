@@ -14,6 +14,13 @@ namespace _solrezo.Caseboard.Entities
         UnicaComSoma,
         DirecionadaComSoma,
         // Any multiplicity: the explode's "no filter" (ItensRelacionados, ExplodirHelper).
-        Todas
+        Todas,
+        // The integrated-base explode's link filters (ExplodirHelper.2): links searchable in their base, links
+        // with either end searchable (to or from the case board), and links with exactly one end searchable.
+        BaseToBase,
+        BaseToCaseboard,
+        CaseboardToBase,
+        Ent1derivada,
+        Ent2derivada
     }
 }

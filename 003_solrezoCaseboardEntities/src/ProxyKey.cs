@@ -32,5 +32,8 @@ namespace _solrezo.Caseboard.Entities
             get { return _valor; }
             set { _valor = value; }
         }
+
+        /// <summary>The auxiliary table (BindProxyTabelaAuxiliar.IdTabelaParaSQL) the key field comes from, copied from its CampoProxy.</summary>
+        public string IdTabelaAuxiliar { get; set; }
     }
 }

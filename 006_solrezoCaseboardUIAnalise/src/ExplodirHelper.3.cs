@@ -561,9 +561,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             // link's first entity display name matches the searched entity.
                             // Otherwise it comes from the linked binding.
                             if (bindProxyLigacao.NomeEntidadeA == entidadePesquisada.EntidadeModelo.NomeExibicao)
-                                tabelaAuxiliar = bindProxyEntidadePrincipal.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela && !string.IsNullOrEmpty(pkEntidade.IdTabelaAuxiliar) && bin.IdTableProxyTABELA == pkEntidade.IdTabelaAuxiliar);
+                                tabelaAuxiliar = bindProxyEntidadePrincipal.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela && !string.IsNullOrEmpty(pkEntidade.IdTabelaAuxiliar) && bin.IdTabelaParaSQL == pkEntidade.IdTabelaAuxiliar);
                             else
-                                tabelaAuxiliar = bindProxyEntidadeLigada.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela && !string.IsNullOrEmpty(pkEntidade.IdTabelaAuxiliar) && bin.IdTableProxyTABELA == pkEntidade.IdTabelaAuxiliar);
+                                tabelaAuxiliar = bindProxyEntidadeLigada.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela && !string.IsNullOrEmpty(pkEntidade.IdTabelaAuxiliar) && bin.IdTabelaParaSQL == pkEntidade.IdTabelaAuxiliar);
 
                             if (tabelaAuxiliar != null)
                             {

@@ -20,9 +20,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             string tabelaEntidadeA = "", tabelaEntidadeB = "";
             string condicaoGerada = "";
-            BindProxyItem bindItemEntidadeA = bindsProxy.Where(bin => bin.ObjetoGuid == entidadeA.Guid).FirstOrDefault();
-            BindProxyItem bindItemEntidadeB = bindsProxy.Where(bin => bin.ObjetoGuid == entidadeB.Guid).FirstOrDefault();
-            BindProxyItem bindItemLigacao = bindsProxy.Where(bin => bin.ObjetoGuid == ligacao.Guid).FirstOrDefault();
+            BindProxyItem bindItemEntidadeA = bindsProxy.Where(bin => bin.ObjetoID == entidadeA.Guid).FirstOrDefault();
+            BindProxyItem bindItemEntidadeB = bindsProxy.Where(bin => bin.ObjetoID == entidadeB.Guid).FirstOrDefault();
+            BindProxyItem bindItemLigacao = bindsProxy.Where(bin => bin.ObjetoID == ligacao.Guid).FirstOrDefault();
             // The alias is the first five characters of ObjetoID, so an ID shorter than five
             // characters throws here. Two objects whose IDs share those five characters would get
             // the same alias in one query.
@@ -87,7 +87,7 @@ namespace _solrezo.Caseboard.UI.Analise
             bool primeiroJoin = true;
             // The link must have connection keys bound for entity A. Without them, FirstOrDefault
             // returns null and reading ConnectionKeys throws.
-            var bindConnectionKeys = bindItemLigacao.BindConnectionKeys.Where(bin => bin.ObjetoGuid == entidadeA.Guid).FirstOrDefault().ConnectionKeys;
+            var bindConnectionKeys = bindItemLigacao.BindConnectionKeys.Where(bin => bin.entidadeLigadaID == entidadeA.Guid).FirstOrDefault().ConnectionKeys;
             foreach (var colIndex in bindConnectionKeys)
             {
                 // The first key pair has no AND before it. Every later pair is prefixed with AND.
@@ -111,7 +111,7 @@ namespace _solrezo.Caseboard.UI.Analise
             primeiroJoin = true;
             // This has the same precondition as entity A: connection keys for entity B must exist
             // on the link.
-            bindConnectionKeys = bindItemLigacao.BindConnectionKeys.Where(bin => bin.ObjetoGuid == entidadeB.Guid).FirstOrDefault().ConnectionKeys;
+            bindConnectionKeys = bindItemLigacao.BindConnectionKeys.Where(bin => bin.entidadeLigadaID == entidadeB.Guid).FirstOrDefault().ConnectionKeys;
             foreach (var colIndex in bindConnectionKeys)
             {
                 if (primeiroJoin)
@@ -205,7 +205,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 string nomeCampo = RecuperarNomeCampo(condicao);
                 // Each sum field must be bound in the link's attributes. If it is not,
                 // FirstOrDefault returns null and this line throws.
-                string nomeCampoProxy = bindItemLigacao.BindAtributos.Where(arr => arr.CampoOriginal.NomeCampo == nomeCampo).FirstOrDefault().CampoProxy.NomeCampoProxy;
+                string nomeCampoProxy = bindItemLigacao.BindAtributos.Where(arr => arr.NomeAtributoCaseboard == nomeCampo).FirstOrDefault().CampoProxy.NomeCampoProxy;
                 // Only the first sum condition opens HAVING. It is identified by reference, so
                 // adding the same condition object twice would make it count as first again.
                 if (condicoesDeSoma.First() == condicao)

@@ -147,6 +147,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ProxyKey chaveProxy = new ProxyKey();
                 chaveProxy.Campo = chavePrimaria.NomeCampoProxy;
                 chaveProxy.Tabela = chavePrimaria.NomeTabelaProxy;
+                chaveProxy.IdTabelaAuxiliar = chavePrimaria.IdTabelaAuxiliar;
                 if (drResultados[nomeTabela + chavePrimaria.NomeCampoProxy] != DBNull.Value)
                     chaveProxy.Valor = drResultados[nomeTabela + chavePrimaria.NomeCampoProxy].ToString();
                 else

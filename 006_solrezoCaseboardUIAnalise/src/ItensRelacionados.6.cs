@@ -18,9 +18,9 @@ public partial class ItensRelacionados
     private static string GerarCondicaoDeSomaParaLigacaoBasesIntegradas(Entidade entidadeA, Entidade entidadeB, Ligacao ligacao, List<PesquisaVisualCondicao> condicoesDeSoma, List<PesquisaVisualCondicao> condicoesDeCampo, List<BindProxyItem> bindsProxy, string qualificadorAbre, string qualificadorFecha, bool bancoAccess, string abreIsNull, string fechaIsNull)
     {
         string func_Result = "";
-        BindProxyItem bindLigacao = bindsProxy.Where(bind => bind.TabelaOracleOrigem == ligacao.Nome && (bind.ObjetoGuid == entidadeA.Guid || bind.ObjetoGuid == entidadeB.Guid)).FirstOrDefault();
-        BindProxyItem bindEntidadeA = bindsProxy.Where(bind => bind.ObjetoModelo.ObjetoGuid == entidadeA.EntidadeModelo.Guid && bind.ObjetoGuid == entidadeA.Guid).FirstOrDefault();
-        BindProxyItem bindEntidadeB = bindsProxy.Where(bind => bind.ObjetoModelo.ObjetoGuid == entidadeB.EntidadeModelo.Guid && bind.ObjetoGuid == entidadeB.Guid).FirstOrDefault();
+        BindProxyItem bindLigacao = bindsProxy.Where(bind => bind.NomeObjeto == ligacao.Nome && (bind.ObjetoID == entidadeA.Guid || bind.ObjetoID == entidadeB.Guid)).FirstOrDefault();
+        BindProxyItem bindEntidadeA = bindsProxy.Where(bind => bind.NomeObjeto == entidadeA.EntidadeModelo.Nome && bind.ObjetoID == entidadeA.Guid).FirstOrDefault();
+        BindProxyItem bindEntidadeB = bindsProxy.Where(bind => bind.NomeObjeto == entidadeB.EntidadeModelo.Nome && bind.ObjetoID == entidadeB.Guid).FirstOrDefault();
         // Table aliases are the first five characters of each bind's ObjetoID text, so an ID
         // shorter than five characters throws here.
         string idTabelaEntidadeA = bindEntidadeA.ObjetoID.ToString().Substring(0, 5);
@@ -75,7 +75,7 @@ public partial class ItensRelacionados
         primeira = true;
         // FirstOrDefault followed by .ConnectionKeys throws if the link has no connection keys
         // whose origin is entity A's proxy table.
-        foreach (BindProxyConnectionKeys key in bindLigacao.BindConnectionKeys.Where(rel => rel.ObjetoOrigem == tabelaEntidadeA).FirstOrDefault().ConnectionKeys)
+        foreach (BindProxyConnectionKeys key in bindLigacao.BindConnectionKeys.Where(rel => rel.TabelaEntidadeLigada == tabelaEntidadeA).FirstOrDefault().ConnectionKeys)
         {
             // "AND " goes before every key except the first, so the ON clause reads "k1 = l1 AND
             // k2 = l2".
@@ -95,7 +95,7 @@ public partial class ItensRelacionados
             func_Result += ") ";
         func_Result += "INNER JOIN " + tabelaEntidadeB + " " + qualificadorAbre + idTabelaEntidadeB + qualificadorFecha + " ON (";
         primeira = true;
-        foreach (BindProxyConnectionKeys key in bindLigacao.BindConnectionKeys.Where(rel => rel.ObjetoOrigem == tabelaEntidadeB).FirstOrDefault().ConnectionKeys)
+        foreach (BindProxyConnectionKeys key in bindLigacao.BindConnectionKeys.Where(rel => rel.TabelaEntidadeLigada == tabelaEntidadeB).FirstOrDefault().ConnectionKeys)
         {
             if (primeira)
                 primeira = false;
@@ -115,8 +115,8 @@ public partial class ItensRelacionados
         bool primeiroCampo = true;
         // The first field condition written starts the WHERE clause, and later ones are chained
         // with AND. With no field conditions, no WHERE is emitted.
-        if (condicoesDeCampo.Where(cond => cond.Objeto.Guid == entidadeA.Guid).Count() > 0)
-            foreach (var condA in condicoesDeCampo.Where(cond => cond.Objeto.Guid == entidadeA.Guid))
+        if (condicoesDeCampo.Where(cond => cond.ObjetoGuid == entidadeA.Guid).Count() > 0)
+            foreach (var condA in condicoesDeCampo.Where(cond => cond.ObjetoGuid == entidadeA.Guid))
             {
                 if (!idsCamposAdicionados.Contains(condA.ObjetoGuid))
                 {
@@ -131,8 +131,8 @@ public partial class ItensRelacionados
                     idsCamposAdicionados.Add(condA.ObjetoGuid);
                 }
             }
-        if (condicoesDeCampo.Where(cond => cond.Objeto.Guid == entidadeB.Guid).Count() > 0)
-            foreach (var condB in condicoesDeCampo.Where(cond => cond.Objeto.Guid == entidadeB.Guid))
+        if (condicoesDeCampo.Where(cond => cond.ObjetoGuid == entidadeB.Guid).Count() > 0)
+            foreach (var condB in condicoesDeCampo.Where(cond => cond.ObjetoGuid == entidadeB.Guid))
             {
                 if (!idsCamposAdicionados.Contains(condB.ObjetoGuid))
                 {
@@ -147,8 +147,8 @@ public partial class ItensRelacionados
                     idsCamposAdicionados.Add(condB.ObjetoGuid);
                 }
             }
-        if (condicoesDeCampo.Where(cond => cond.Objeto.Guid == ligacao.Guid).Count() > 0)
-            foreach (var condL in condicoesDeCampo.Where(cond => cond.Objeto.Guid == ligacao.Guid))
+        if (condicoesDeCampo.Where(cond => cond.ObjetoGuid == ligacao.Guid).Count() > 0)
+            foreach (var condL in condicoesDeCampo.Where(cond => cond.ObjetoGuid == ligacao.Guid))
             {
                 if (!idsCamposAdicionados.Contains(condL.ObjetoGuid))
                 {
@@ -170,7 +170,7 @@ public partial class ItensRelacionados
             var nomeCampo = RecuperarNomeCampo(cond);
             // Each sum condition is matched to the link's proxy column by the attribute name in
             // the base. The call throws if no bind attribute has that name.
-            var campoBind = bindLigacao.BindAtributos.Where(b => b.NomeBase == nomeCampo).FirstOrDefault().CampoProxy.NomeCampoProxy;
+            var campoBind = bindLigacao.BindAtributos.Where(b => b.NomeAtributoCaseboard == nomeCampo).FirstOrDefault().CampoProxy.NomeCampoProxy;
             // The first condition opens HAVING. After that, EOu "Ou" joins with OR and an empty
             // EOu or "E" joins with AND. Any other EOu value adds no connector.
             if (condicoesDeSoma.First() == cond)
@@ -181,7 +181,7 @@ public partial class ItensRelacionados
                 func_Result += " OR " + cond.AbreParenteses + "SUM(" + qualificadorAbre + idTabelaLigacao + qualificadorFecha + "." + qualificadorAbre + campoBind + qualificadorFecha + ") ";
             // An operator outside these cases adds no comparison. The SUM expression is then left
             // without a right-hand side.
-            switch (cond.Operador.GetEnumOperadorPesquisa())
+            switch (EnumsTransform.GetEnumOperadorPesquisa(cond.Operador))
             {
                 case OperadorPesquisa.DiferenteDe:
                     // Access values go through FormatarValorSomaAccess. Other engines always quote

@@ -190,7 +190,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // Each connection is always expanded one degree, with common links and
                         // common neighbours turned off, whatever the caller asked for.
-                        totQuantQueFoiAdicionada += ExplodirSelecionadosBasesIntegradas(board, entidadesQuePossuemProxy, configuracaoBaseIntegrada, tabelasFiltradasEntidades, tabelasFiltradasLigacoes, Multiplicidade.UmGrau, false, false, explodirParaJanelaDeSaida, explodirComCondicoes);
+                        totQuantQueFoiAdicionada += ExplodirSelecionadosBasesIntegradas(board, entidadesQuePossuemProxy, configuracaoBaseIntegrada, tabelasFiltradasEntidades, tabelasFiltradasLigacoes, Multiplicidade.Todas, false, false, explodirParaJanelaDeSaida, explodirComCondicoes);
                     }
                 }
             }

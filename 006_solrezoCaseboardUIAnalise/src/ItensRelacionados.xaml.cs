@@ -399,7 +399,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var valor1 = paramTmp.Valor1?.Replace("'", "''");
                     var valor2 = paramTmp.Valor2?.Replace("'", "''");
 
-                    switch (paramTmp.Operador.GetEnumOperadorPesquisa())
+                    switch (EnumsTransform.GetEnumOperadorPesquisa(paramTmp.Operador))
                     {
                         case OperadorPesquisa.DiferenteDe:
                             if (bancoAccess)

@@ -12,7 +12,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // only a missing model attribute returns quietly.
             var atributoTipoDeOperacao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == nomeAtributoPadraoOperacao);
 
-            var atributoOperacao = entidadeOperacao.EntidadeModelo.GetAtributoModelo(atributoTipoDeOperacao.NomeNoCaseboard);
+            var atributoOperacao = ModeloHelper.GetAtributoModelo(entidadeOperacao.EntidadeModelo, atributoTipoDeOperacao.NomeNoCaseboard);
             if (atributoOperacao == null) return;
 
             var jAtributos = entidadeOperacao.GetJAtributos();

@@ -45,7 +45,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (EntidadeVisual ev in this.Board.GetEntidadesVisuais())
             {
-                List<(string ChavePropriedade,string PropriedadeValor)> proprs = ev.Entidade.PesquisaRapida(termoPesquisa);
+                List<(string ChavePropriedade,string PropriedadeValor)> proprs = EntidadeHelper.PesquisaRapida(ev.Entidade, termoPesquisa);
                 if (proprs.Any())
                 {
                     StackPanel sp = new StackPanel()
@@ -97,7 +97,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Only links with PAR multiplicity are searched; other multiplicities never appear in
             // the results.
-            foreach (var lv in this.Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.PAR))
+            foreach (var lv in this.Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Multipla))
             {
                 List<(string ChavePropriedade, string PropriedadeValor)> proprs = lv.Ligacao.PesquisaRapida(termoPesquisa);
                 if (proprs.Any())
