@@ -33,6 +33,21 @@ namespace _solrezo.Caseboard.Entities
         MonitorMercantil,
         DataValid,
         INFOCARD,
-        Analise
+        Analise,
+        // Appended: the services of the enrichment explode's credentials (ExplodirHelper, ItensRelacionados.9).
+        ConsultaPlenaHubPessoaFisica,
+        ConsultaPlenaHubPessoaJuridica,
+        ReceitaFederalAutonomaConsultarCnpj,
+        ReceitaFederalConsultarCnpj,
+        ReceitaFederalConsultarDependentes,
+        ConsultaEmLote,
+        ConsultaEmLoteNovo,
+        ConsultaEmLoteCadastral,
+        ConsultaEmLoteObito,
+        ConsultaEmLoteBasico,
+        ConsultaEmLoteAvancado,
+        ConsultaEmLoteProcessos,
+        ConsultaEmLoteVeiculo,
+        ConsultaEmLoteLocalizacao
     }
 }

@@ -7,8 +7,6 @@ using System.Windows.Media;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.UI.Analise;
-using Documento = _solrezo.Caseboard.Entities.Documento;
-using _solrezo.UI;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
 using Syncfusion.Windows.Tools;

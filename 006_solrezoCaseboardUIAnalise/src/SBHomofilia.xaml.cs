@@ -466,7 +466,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 AtualizarObjetosVisuaisSelecionados = true;
                 if (tipoDeObjetoSelecioando.TipoObjeto == TipoObjeto.Entidade)
                 {
-                    var entidadeModelo = AnaliseDeVinculos.Entidades.FirstOrDefault(ent => ent.NomeExibicao == tipoDeObjetoSelecioando.NomeObjeto);
+                    var entidadeModelo = App.Modelo.Entidades.FirstOrDefault(ent => ent.NomeExibicao == tipoDeObjetoSelecioando.NomeObjeto);
                     if (entidadeModelo == null)
                     {
                         return;
@@ -491,7 +491,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    var ligacaoModelo = AnaliseDeVinculos.Ligacoes.FirstOrDefault(lig => lig.NomeExibicao == tipoDeObjetoSelecioando.NomeObjeto);
+                    var ligacaoModelo = App.Modelo.Ligacoes.FirstOrDefault(lig => lig.NomeExibicao == tipoDeObjetoSelecioando.NomeObjeto);
 
                     if (ligacaoModelo == null)
                     {

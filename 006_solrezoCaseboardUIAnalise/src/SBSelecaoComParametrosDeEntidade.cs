@@ -287,22 +287,22 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         switch (tipoEntidade.Value)
                         {
-                            case TipoEntidade.Pessoa:
+                            case TipoEntidade.Icone:
                                 // An unticked type removes every entity of that type. A ticked
                                 // type leaves the list unchanged.
-                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Pessoa).ToList() : entidadesVisuaisDisponiveis;
+                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Icone).ToList() : entidadesVisuaisDisponiveis;
                                 break;
 
-                            case TipoEntidade.Veiculo:
-                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Veiculo).ToList() : entidadesVisuaisDisponiveis;
+                            case TipoEntidade.LinhaDeTema:
+                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList() : entidadesVisuaisDisponiveis;
                                 break;
 
-                            case TipoEntidade.Grupo:
-                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Grupo).ToList() : entidadesVisuaisDisponiveis;
+                            case TipoEntidade.CaixaDeEvento:
+                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.CaixaDeEvento).ToList() : entidadesVisuaisDisponiveis;
                                 break;
 
-                            case TipoEntidade.Objeto:
-                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Objeto).ToList() : entidadesVisuaisDisponiveis;
+                            case TipoEntidade.FormaGeometrica:
+                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.FormaGeometrica).ToList() : entidadesVisuaisDisponiveis;
                                 break;
                         }
                     }
@@ -365,20 +365,20 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         switch (tipoEntidade.Value)
                         {
-                            case TipoEntidade.Pessoa:
-                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Pessoa).ToList() : entidadesVisuaisDisponiveis;
+                            case TipoEntidade.Icone:
+                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Icone).ToList() : entidadesVisuaisDisponiveis;
                                 break;
 
-                            case TipoEntidade.Veiculo:
-                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Veiculo).ToList() : entidadesVisuaisDisponiveis;
+                            case TipoEntidade.LinhaDeTema:
+                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.LinhaDeTema).ToList() : entidadesVisuaisDisponiveis;
                                 break;
 
-                            case TipoEntidade.Grupo:
-                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Grupo).ToList() : entidadesVisuaisDisponiveis;
+                            case TipoEntidade.CaixaDeEvento:
+                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.CaixaDeEvento).ToList() : entidadesVisuaisDisponiveis;
                                 break;
 
-                            case TipoEntidade.Objeto:
-                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.Objeto).ToList() : entidadesVisuaisDisponiveis;
+                            case TipoEntidade.FormaGeometrica:
+                                entidadesVisuaisDisponiveis = item.IsChecked == false ? entidadesVisuaisDisponiveis.Where(ent => ent.TipoDeEntidade != TipoEntidade.FormaGeometrica).ToList() : entidadesVisuaisDisponiveis;
                                 break;
                         }
                     }
