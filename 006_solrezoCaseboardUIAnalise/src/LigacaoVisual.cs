@@ -555,10 +555,16 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Full redraw of the link. The pens are refreshed first, then one segment is drawn per
         /// leg: entity to first corner, corner to corner, last corner to entity. The caption comes
-        /// last. AlterandoStatusSelecionado is passed through to every segment.
+        /// last. AlterandoStatusSelecionado is passed through to every segment. With editado, the board
+        /// that holds the link is marked edited.
         /// </summary>
-        public void Desenhar(bool AlterandoStatusSelecionado = false)
+        public void Desenhar(bool AlterandoStatusSelecionado = false, bool editado = false)
         {
+            DependencyObject pai = editado ? VisualParent : null;
+            while (pai != null && !(pai is Board))
+                pai = VisualTreeHelper.GetParent(pai);
+            if (pai is Board board)
+                board.Editado = true;
             DrawingContext drawingContext = RenderOpen();
             // A hidden link still opens and closes the context, which wipes what was drawn before.
             if (!Visivel)
