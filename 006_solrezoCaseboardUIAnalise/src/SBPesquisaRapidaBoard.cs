@@ -99,7 +99,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // the results.
             foreach (var lv in this.Board.GetLigacoesVisuais().Where(lig => lig.Multiplicidade == Multiplicidade.Multipla))
             {
-                List<(string ChavePropriedade, string PropriedadeValor)> proprs = lv.Ligacao.PesquisaRapida(termoPesquisa);
+                List<(string ChavePropriedade, string PropriedadeValor)> proprs = LigacaoHelper.PesquisaRapida(lv.Ligacao, termoPesquisa);
                 if (proprs.Any())
                 {
                     StackPanel sp = new StackPanel()
