@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 using System.Windows.Input;
 using _solrezo.Caseboard.UI.Analise.Controls;
 
@@ -10,20 +11,26 @@ namespace _solrezo.Caseboard.UI.Analise;
 public static class BotaoRibbonHelper
 {
     /// <summary>
-    /// Cria um botão no ribbon do analyst notebook 
+    /// Cria um botão no ribbon do analyst notebook. labelMostrado, when given, is the label shown in
+    /// place of codigoNomeBotao; mostrarLabelAoLado puts a large button's label beside its icon
+    /// instead of below; a non-zero tamanhoDaFonte sets the label's font size.
     /// </summary>
-    public static object CriarBotao(Aba aba, string path, string codigoNomeGrupoBotao, string codigoNomeBotao, ICommand commandoBotao, bool mini = false, double margemTop = 0, object tooltip = null)
+    public static object CriarBotao(Aba aba, string path, string codigoNomeGrupoBotao, string codigoNomeBotao, ICommand commandoBotao, bool mini = false, double margemTop = 0, object tooltip = null, bool mostrarLabelAoLado = false, string labelMostrado = null, double tamanhoDaFonte = 0)
     {
+        codigoNomeBotao = labelMostrado ?? codigoNomeBotao;
         // Large buttons ignore margemTop; only mini buttons get a top margin.
         if (!mini)
         {
             var botao = CriaBotaoGrandeRibbon(path, codigoNomeGrupoBotao, codigoNomeBotao, commandoBotao, tooltip);
+            if (mostrarLabelAoLado) ((StackPanel)botao.lbNomeButton.Parent).Orientation = Orientation.Horizontal;
+            if (tamanhoDaFonte != 0) botao.lbNomeButton.FontSize = tamanhoDaFonte;
 
             aba.ItemMenu.Add(botao);
             return botao;
         }
 
         var botaoMini = CriaBotaoMiniRibbon(path, codigoNomeGrupoBotao, codigoNomeBotao, commandoBotao, tooltip);
+        if (tamanhoDaFonte != 0) botaoMini.lbNomeButton.FontSize = tamanhoDaFonte;
         // Zero means no margin is set, leaving the style's default margin in place.
         if (margemTop != 0)
         {

@@ -33,7 +33,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static System.Windows.Input.RoutedCommand AtalhoCompararHashes = new System.Windows.Input.RoutedCommand();
 
 
-        public void CarregarColetados(UCProgressBar ucProgressBar, string[] arrayArquivos, Evidencia evidencia, CancellationToken? token = null)
+        public void CarregarColetados(UCProgressBar ucProgressBar, string[] arrayArquivos, Evidencia evidencia, ManipuladorDeProcessamento manipuladorDeProcessamento, CancellationToken? token = null)
         {
             bool abrindoAmbiente = false;
             int contador = 1;
@@ -48,7 +48,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var arquivoDeAmbiente = Path.Combine(evidencia.CaminhoEvidencia, "Ambiente.json");
             if (File.Exists(arquivoDeAmbiente))
             {
-                ambiente = AmbienteExploradorDeArquivos.CarregarAmbiente(arquivoDeAmbiente);
+                ambiente = Serializador.DesserializarAmbiente(Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(arquivoDeAmbiente)));
 
                 // A workspace file that exists but cannot be loaded flags the evidence as
                 // malformed, so later calls return at the check above without touching it again.
@@ -60,10 +60,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 Application.Current.Dispatcher.Invoke(new Action(delegate
                 {
-                    // Runs on the UI thread because the tree view items belong to it. Find returns
-                    // null when no collection in the tree has the saved name, and the later
+                    // Runs on the UI thread, which owns the window's collections. Find returns
+                    // null when no loaded collection has the saved name, and the later
                     // colecao.Cor and colecao.Caminho reads assume a match.
-                    colecao = MainWindow.Telas["AnaliseCasos"].ucAnaliseCasos.tvColecoes.Items.Cast<Colecao>().ToList().Find(item => item.Nome == ambiente.Colecao);
+                    colecao = Colecoes.Find(item => item.Nome == ambiente.Colecao);
                 }));
 
                 // Restoring a saved workspace marks abrindoAmbiente, which makes the main loop
@@ -71,7 +71,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (ArquivoEvidencia arquivoDeEvidencia in ambiente.ArquivosInternos)
                 {
                     evidencia.ArquivosDaEvidencia.Add(arquivoDeEvidencia);
-                    ArquivoDeTexto(arquivoDeEvidencia);
+                    ArquivosDoAmbiente.Add(arquivoDeEvidencia);
                     abrindoAmbiente = true;
 
                 }
@@ -170,7 +170,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                             // so arquivos[zcontador] is the same file as a; Invoke
                                             // is synchronous, so the index is read before it
                                             // changes.
-                                            ProcessandoLabelBottom.Content = "Extraindo: " + arquivos[zcontador].FullName;
+                                            lblStatus.Content = "Extraindo: " + arquivos[zcontador].FullName;
                                         });
 
                                         ArquivoEvidencia arquivoEvidenciaZip = new ArquivoEvidencia(a.FullName, evidencia.EntidadeEvidencia.Guid, evidencia.LetraIdentificadora, colecao.Cor,
@@ -231,7 +231,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                                 Application.Current.Dispatcher.Invoke(() =>
                                                 {
-                                                    ProcessandoLabelBottom.Content = "Extraindo: " +
+                                                    lblStatus.Content = "Extraindo: " +
                                                                                      entradaRar;
                                                 });
 

@@ -66,6 +66,11 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Key is the content hash; value is every path that had it, in processing order.
         /// </summary>
         public Dictionary<string, List<String>> ArquivosComMesmoHash { get; set; } = new Dictionary<string, List<string>>();
+        /// <summary>
+        /// Name of the collection and the files of a workspace saved beside an evidence (Ambiente.json).
+        /// </summary>
+        public string Colecao { get; set; }
+        public List<ArquivoEvidencia> ArquivosInternos { get; set; } = new List<ArquivoEvidencia>();
     }
 
     /// <summary>
@@ -681,6 +686,11 @@ namespace _solrezo.Caseboard.UI.Analise
         public ImageSource Icone => Application.Current.Resources["EA_Evidencia"] as ImageSource;
 
         public ParametrosProcessamento Parametros { get; set; } = new ParametrosProcessamento();
+
+        /// <summary>
+        /// Set when the evidence's saved workspace could not be loaded; loading is then skipped.
+        /// </summary>
+        public bool ismalformed { get; set; }
 
         public Evidencia()
         {

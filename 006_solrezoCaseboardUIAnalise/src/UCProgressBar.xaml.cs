@@ -30,6 +30,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public UCProgressBar()
         {
             this.InitializeComponent();
+            progressBar.ValueChanged += (s, e) => tbPercentual.Text = $"{progressBar.Progress / progressBar.Maximum:P0}";
         }
 
         public void Next()
@@ -53,14 +54,17 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Resets Progress before setting Maximum to the new total. Passo is left as it is, so each
-        /// update adds Passo (default 1) out of total.
+        /// update adds Passo (default 1) out of maximo. exibirPercentual shows the progress as a
+        /// percentage under the bar.
         /// </summary>
-        internal void InicializarProgressBar(string texto, int total, bool infinita = false)
+        internal void InicializarProgressBar(string texto, int maximo, bool infinita = false, bool exibirPercentual = false)
         {
             Label = texto;
             Infinita = infinita;
+            tbPercentual.Visibility = exibirPercentual ? Visibility.Visible : Visibility.Collapsed;
+            tbPercentual.Text = $"{0d:P0}";
            
-            this.Total = total;
+            this.Total = maximo;
             this.progressBar.Progress = 0;
             this.progressBar.Maximum = this.Total;
             this.Visibility = Visibility.Visible;
