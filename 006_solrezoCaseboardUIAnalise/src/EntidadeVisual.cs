@@ -22,6 +22,9 @@ namespace _solrezo.Caseboard.UI.Analise
         private const double Margem = 4;
 
         public Entidade Entidade { get; set; }
+        // Negative while the visual is a drawn item not stored in the database; the visual search reads ID < 0 as
+        // "part of the search pattern". Nothing assigns another value yet.
+        public int ID { get; set; } = -1;
         public TipoEntidade TipoDeEntidade { get; set; }
         public List<LigacaoVisual> LigacoesVisuais { get; set; } = new List<LigacaoVisual>();
         public EtiquetaVisual EtiquetaVisual { get; set; } = new EtiquetaVisual();

@@ -129,7 +129,6 @@ namespace _solrezo.Caseboard.UI.Analise
                     .Where(lgoV => multiplicidade switch
                     {
                         Multiplicidade.Todas => true,
-                        Multiplicidade.All => true,
                         Multiplicidade.BaseToBase => lgoV.Ligacao.PodePesquisarBaseIntegrada,
                         Multiplicidade.BaseToCaseboard => lgoV.EntidadeVisualA.Entidade.PodePesquisarBase || lgoV.EntidadeVisualB.Entidade.PodePesquisarBase,
                         Multiplicidade.CaseboardToBase => lgoV.EntidadeVisualA.Entidade.PodePesquisarBase || lgoV.EntidadeVisualB.Entidade.PodePesquisarBase,

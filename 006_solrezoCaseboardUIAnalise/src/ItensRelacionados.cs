@@ -224,7 +224,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 EntidadeVisual entidadeVisualSelecionada = entsSelecionadas.FirstOrDefault();
                 // Takes the configuration links tied to this entity: links bound to its id, or
                 // links with its type on either end.
-                foreach (LigacaoVisual ligVisual in boardConfiguracaoBaseIntegrada.GetLigacoesVisuais().Where(lig => lig.IdOi.GetLigacao().IdLigacaoVinculada == entidadeVisualSelecionada.Entidade.Id || lig.TypeA == entidadeVisualSelecionada.Entidade.Tipo || lig.TypeB == entidadeVisualSelecionada.Entidade.Tipo).ToList())
+                foreach (LigacaoVisual ligVisual in boardConfiguracaoBaseIntegrada.GetLigacoesVisuais().Where(lig => lig.Ligacao.EntidadeA.IdBanco == entidadeVisualSelecionada.Entidade.IdBanco || lig.Ligacao.EntidadeA.Tipo == entidadeVisualSelecionada.Entidade.Tipo || lig.Ligacao.EntidadeB.Tipo == entidadeVisualSelecionada.Entidade.Tipo).ToList())
                 {
                     App.VerificaCancelamentoDeTarefa();
 

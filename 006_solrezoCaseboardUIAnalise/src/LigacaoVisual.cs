@@ -15,6 +15,9 @@ namespace _solrezo.Caseboard.UI.Analise
     public class LigacaoVisual : DrawingVisual
     {
         public Ligacao Ligacao { get; set; }
+        // Negative while the visual is a drawn item not stored in the database; the visual search reads ID < 0 as
+        // "part of the search pattern". Nothing assigns another value yet.
+        public int ID { get; set; } = -1;
 
         public EntidadeVisual EntidadeVisualA { get; set; }
         public EntidadeVisual EntidadeVisualB { get; set; }

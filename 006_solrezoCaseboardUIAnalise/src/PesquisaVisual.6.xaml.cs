@@ -595,10 +595,10 @@ entityB_ID = idEntidadeB;
 }
 else
 {
-// The key set is looked up by the name of the drawn entity A. Its TabelaProxy may belong to either
+// The key set is looked up by the bind of the drawn entity A. Its TabelaProxy may belong to either
 // end, depending on the order of the link's keys. With no match, an exception is raised and
 // handled by the catch below.
-var camposChaveLigacaoEntidadeA = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.EntidadeA.NomeObjetoBD == ligacaoVisual.Ligacao.EntidadeA.Nome)); //Pode não ser a entidade A (depende da ordem da lista de ligação)
+var camposChaveLigacaoEntidadeA = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.IdBindEntidadeLigada == bindBuscaEntidadeA.BindProxyItem.ID)); //Pode não ser a entidade A (depende da ordem da lista de ligação)
 if (camposChaveLigacaoEntidadeA == null) { throw new NullReferenceException("Object null exception."); }
 if (tabelaLigacao != tabelaEntidadeA)
 {
@@ -756,9 +756,9 @@ if (tabelaEntidadeB == tabelaEntidadeA && bindBuscaEntidadeA.BindProxyItem.NomeO
 instrucaoSQL += "INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaEntidadeB) + " " + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + " ON (";
 index++;
 var sChavesLigacao = true;
-// B's keys are looked up by the name of drawn entity B. When there is no match, the join is
+// B's keys are looked up by the bind of drawn entity B. When there is no match, the join is
 // written with an empty ON ().
-var camposChavePrincipal = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.EntidadeB.NomeObjetoBD == ligacaoVisual.Ligacao.EntidadeB.Nome));
+var camposChavePrincipal = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.IdBindEntidadeLigada == bindBuscaEntidadeB.BindProxyItem.ID));
 if (camposChavePrincipal != null)
 {
 foreach (var chaveCada in camposChavePrincipal.ConnectionKeys)
@@ -797,7 +797,7 @@ else if (tabelaEntidadeB == tabelaEntidadeA && bindBuscaEntidadeA.BindProxyItem.
 instrucaoSQL += "INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaEntidadeB) + " " + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + " ON (";
 index++;
 var sChavesLigacao = true;
-var camposChavePrincipal = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.EntidadeB.NomeObjetoBD == ligacaoVisual.Ligacao.EntidadeA.Nome));
+var camposChavePrincipal = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.IdBindEntidadeLigada == bindBuscaEntidadeA.BindProxyItem.ID));
 if (camposChavePrincipal != null)
 {
 foreach (var chaveCada in camposChavePrincipal.ConnectionKeys)
@@ -953,7 +953,7 @@ lstTabelasJoins.Add(idEntidadeB);
 }
 else if (lstTabelasJoins.Contains(idEntidadeA))
 {
-var camposChaveLigacaoEntidadeA = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.EntidadeA.NomeObjetoBD == ligacaoVisual.Ligacao.EntidadeA.Nome));
+var camposChaveLigacaoEntidadeA = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.IdBindEntidadeLigada == bindBuscaEntidadeA.BindProxyItem.ID));
 if (camposChaveLigacaoEntidadeA == null) { throw new NullReferenceException("Object null exception."); }
 if (tabelaLigacao != tabelaEntidadeA && tabelaLigacao != tabelaEntidadeB)
 {
@@ -989,7 +989,7 @@ if (lstTabelasJoins.Contains(idEntidadeB))
 // and not written as a new join.
 instrucaoSQL += " AND (";
 var sChavesLigacao = true;
-foreach (var chaveCada in bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.EntidadeA.NomeObjetoBD == ligacaoVisual.Ligacao.EntidadeB.Nome)).ConnectionKeys)
+foreach (var chaveCada in bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.IdBindEntidadeLigada == bindBuscaEntidadeB.BindProxyItem.ID)).ConnectionKeys)
 {
 if (sChavesLigacao)
 {
@@ -1021,7 +1021,7 @@ if (tabelaEntidadeB != tabelaEntidadeA)
 instrucaoSQL += "INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaEntidadeB) + " " + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + " ON (";
 index++;
 var sChavesLigacao = true;
-foreach (var chaveCada in bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.EntidadeA.NomeObjetoBD == ligacaoVisual.Ligacao.EntidadeB.Nome)).ConnectionKeys)
+foreach (var chaveCada in bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.IdBindEntidadeLigada == bindBuscaEntidadeB.BindProxyItem.ID)).ConnectionKeys)
 {
 if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
@@ -1050,7 +1050,7 @@ else if (lstTabelasJoins.Contains(idEntidadeB))
 {
 // Unlike the A branch, there is no null guard here. A missing key set fails on .ConnectionKeys and
 // ends in the catch.
-var camposChaveLigacaoEntidadeB = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.EntidadeB.NomeObjetoBD == ligacaoVisual.Ligacao.EntidadeB.Nome));
+var camposChaveLigacaoEntidadeB = bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.IdBindEntidadeLigada == bindBuscaEntidadeB.BindProxyItem.ID));
 if (tabelaLigacao != tabelaEntidadeB)
 {
 if (camposChaveLigacaoEntidadeB.ConnectionKeys.Select(x => x.CampoLigacao).Select(x => x.NomeTabelaProxy).Contains(tabelaLigacao))
@@ -1129,7 +1129,7 @@ if (tabelaEntidadeA != tabelaEntidadeB)
 instrucaoSQL += "INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaEntidadeA) + " " + caractereEsquerdaCampo + idEntidadeA + caractereDireitaCampo + " ON (";
 index++;
 var sChavesLigacao = true;
-foreach (var chaveCada in bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.EntidadeA.NomeObjetoBD == ligacaoVisual.Ligacao.EntidadeA.Nome)).ConnectionKeys)
+foreach (var chaveCada in bindLigacaoBusca.BindConnectionKeys.FirstOrDefault(x => (x.IdBindEntidadeLigada == bindBuscaEntidadeA.BindProxyItem.ID)).ConnectionKeys)
 {
 if (sChavesLigacao)
 {
@@ -1168,12 +1168,12 @@ instrucaoSQL = tabelasAux + instrucaoSQL;
 // clause and which ones start with AND.
 var quantidadeDoTipoObjeto = Condicoes.Count(x => (x.Objeto is Entidade));
 var quantidadeDoTipoObjeto2 = Condicoes.Count(x => (x.Objeto is Ligacao));
-var quantidadeDoTipoObjeto3 = Condicoes.Count(x => (x.Objeto is Informacao));
+var quantidadeDoTipoObjeto3 = Condicoes.Count(x => (x.Objeto is Objeto));
 if (quantidadeDoTipoObjeto > 0)
 {
 instrucaoSQL += " WHERE ";
 }
-var pesquisaVisualCondicaos = Condicoes.Where(x => ((x.Objeto is Informacao))).ToList();
+var pesquisaVisualCondicaos = Condicoes.Where(x => ((x.Objeto is Objeto))).ToList();
 var firstCondicao = true;
 foreach (var condicao in pesquisaVisualCondicaos)
 {
@@ -1194,12 +1194,12 @@ instrucaoSQL += " OR ";
 BindProxyItem bind = new BindProxyItem();
 if (condicao.Objeto is Entidade)
 {
-var entidadeCondicao = entidadesVisuaisPesquisa.FirstOrDefault(x => ((x.Entidade.Guid == condicao.Objeto.Guid)));
+var entidadeCondicao = entidadesVisuaisPesquisa.FirstOrDefault(x => ((x.Entidade.Guid == condicao.ObjetoGuid)));
 bind = bindsProxy.FirstOrDefault(x => x.ObjetoBoard != null && x.ObjetoID == entidadeCondicao.Entidade.Guid);
 }
 else if (condicao.Objeto is Ligacao)
 {
-var ligacaoCondicao = ligacoesVisuaisPesquisa.Where(x => ((x.Ligacao.Guid == condicao.Objeto.Guid))).FirstOrDefault();
+var ligacaoCondicao = ligacoesVisuaisPesquisa.Where(x => ((x.Ligacao.Guid == condicao.ObjetoGuid))).FirstOrDefault();
 if (ligacaoCondicao != null)
 {
 bind = bindsProxy.Where(x => x.ObjetoBoard != null && x.ObjetoID == ligacaoCondicao.Ligacao.Guid).FirstOrDefault();
@@ -1255,7 +1255,7 @@ firstCondicao2 = false;
 }
 // Sum conditions are grouped by object Guid. One call gets all the conditions on that object, and
 // condicoesProcessadas skips the rest of the group later.
-var pesquisaVisualCondicaos3 = Condicoes.Where(x => ((x.Objeto is Informacao))).ToList();
+var pesquisaVisualCondicaos3 = Condicoes.Where(x => ((x.Objeto is Objeto))).ToList();
 var condicoesProcessadas = new List<PesquisaVisualCondicao>();
 var firstCondicao3 = true;
 if (quantidadeDoTipoObjeto == 0 && quantidadeDoTipoObjeto2 == 0 && quantidadeDoTipoObjeto3 > 0)
@@ -1285,7 +1285,7 @@ else if (word == "ou" || word == "or")
 instrucaoSQL += " OR ";
 }
 }
-var condicoesDoObjeto = pesquisaVisualCondicaos3.Where(x => (x.Objeto.Guid == condicao.Objeto.Guid)).ToList();
+var condicoesDoObjeto = pesquisaVisualCondicaos3.Where(x => (x.ObjetoGuid == condicao.ObjetoGuid)).ToList();
 condicoesProcessadas = condicoesProcessadas.Union(condicoesDoObjeto).ToList();
 if (condicao.Objeto is Entidade)
 {
