@@ -136,11 +136,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         Multiplicidade.Ent2derivada => lgoV.EntidadeVisualA.Entidade.PodePesquisarBase ^ lgoV.EntidadeVisualB.Entidade.PodePesquisarBase,
                         _ => true
                     })
-                    .Where(pro => pro.Ligacao.EntidadeBasePkA != null && pro.Ligacao.EntidadeBasePkB != null && pro.Ligacao.EntidadeBasePkA != string.Empty && pro.Ligacao.EntidadeBasePkB != string.Empty && pro.ModeloExiste(pro.Ligacao.LggModelo))
+                    .Where(pro => pro.EntidadeVisualA.Entidade.PodePesquisarBase && pro.EntidadeVisualB.Entidade.PodePesquisarBase && pro.Ligacao.LigacaoModelo != null)
                     .ToList();
 
-                // At this point every link model has non-empty PK names on both ends and an
-                // existing model. Link models lacking either are never queried.
+                // At this point both ends carry integrated-base keys and the link has a model.
+                // Links lacking either are never queried.
                 foreach (var lgo in ligacoesDaEntidade)
                 {
                     // Verifica se a tabela da LGO tá nas pesquisa desejadas
