@@ -156,7 +156,7 @@ namespace _solrezo.Caseboard.UI.Analise
 		}
 		/// <summary>
 		/// Marks one filter as selected and clears all the others. FiltroSelecionado drives the
-		/// XAML triggers that show the matching panel. It stays NaoSelecionado, which shows the
+		/// XAML triggers that show the matching panel. It stays Nenhum, which shows the
 		/// splash, until that filter has been executed. The item returned is the ListaFiltros entry
 		/// with the same Tipo, and First throws if no entry has that Tipo.
 		/// </summary>
@@ -187,7 +187,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			CarregarDadosDosCasosSelecionados();
 			switch (tipo)
 			{
-				// NaoSelecionado only loads the base data and prepares no view.
+				// Nenhum (nothing selected) only loads the base data and prepares no view.
 				case TipoFiltroSimba.Nenhum:
 					break;
 				case TipoFiltroSimba.ContasPorBanco:

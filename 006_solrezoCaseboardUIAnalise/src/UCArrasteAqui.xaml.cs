@@ -9,6 +9,8 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class UCArrasteAqui : UserControl
     {
         public string Texto { get; set; }
+        public UCArrasteAqui() : this(null, null) { }
+
         public UCArrasteAqui(string texto = null, string icone = null)
         {
             InitializeComponent();
