@@ -11,32 +11,9 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>Google Maps (gmm_storage.db, gmm_myplaces.db) and Gmail bigTopDataDB files read through AndroidBO.</summary>
-    public class AndroidGoogleTests : IDisposable
+    public class AndroidGoogleTests : PastaDeExtracao
     {
-        readonly string pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "android-google-" + Guid.NewGuid())).FullName;
-
-        public AndroidGoogleTests()
-        {
-            DbProviderFactories.RegisterFactory("SQLite_Factory", SQLiteFactory.Instance);
-        }
-
-        public void Dispose()
-        {
-            try { Directory.Delete(pasta, true); } catch (IOException) { }
-        }
-
-        FileInfo Banco(string nome, params string[] comandos)
-        {
-            string arquivo = Path.Combine(pasta, nome);
-            using (var conexao = new SQLiteConnection($"Data Source={arquivo}"))
-            {
-                conexao.Open();
-                foreach (string sql in comandos)
-                    using (var cmd = new SQLiteCommand(sql, conexao))
-                        cmd.ExecuteNonQuery();
-            }
-            return new FileInfo(arquivo);
-        }
+        public AndroidGoogleTests() : base("android-google-") { }
 
         [Fact]
         public void GoogleMapsAndGmailBigTopAreCountedAndListed()

@@ -13,35 +13,12 @@ namespace Caseboard.Tests
     /// <summary>
     /// An Android extraction made of small SQLite files with the tables AndroidDAL reads, read through AndroidBO.
     /// </summary>
-    public class AndroidTests : IDisposable
+    public class AndroidTests : PastaDeExtracao
     {
         // 1600000000000 ms after 1970 is 2020-09-13 12:26:40 UTC.
         const long T0 = 1600000000000;
         static readonly DateTime D0 = new DateTime(2020, 9, 13, 12, 26, 40);
-        readonly string pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "android-" + Guid.NewGuid())).FullName;
-
-        public AndroidTests()
-        {
-            DbProviderFactories.RegisterFactory("SQLite_Factory", SQLiteFactory.Instance);
-        }
-
-        public void Dispose()
-        {
-            try { Directory.Delete(pasta, true); } catch (IOException) { }
-        }
-
-        FileInfo Banco(string nome, params string[] comandos)
-        {
-            string arquivo = Path.Combine(pasta, nome);
-            using (var conexao = new SQLiteConnection($"Data Source={arquivo}"))
-            {
-                conexao.Open();
-                foreach (string sql in comandos)
-                    using (var cmd = new SQLiteCommand(sql, conexao))
-                        cmd.ExecuteNonQuery();
-            }
-            return new FileInfo(arquivo);
-        }
+        public AndroidTests() : base("android-") { }
 
         static Dispositivo Dispositivo(params ContatoExplorador[] contatos) => new Dispositivo
         {

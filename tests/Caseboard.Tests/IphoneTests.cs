@@ -17,35 +17,12 @@ namespace Caseboard.Tests
     /// An iPhone extraction made of small SQLite files with the iOS tables IphoneDAL reads, read
     /// through IphoneBO and ExploradorCelularBO.
     /// </summary>
-    public class IphoneTests : IDisposable
+    public class IphoneTests : PastaDeExtracao
     {
         // 600000000 s after 2001-01-01 (the Apple reference date) is 2020-01-06 10:40:00 UTC.
         const long T0 = 600000000;
         static readonly DateTime D0 = new DateTime(2020, 1, 6, 10, 40, 0, DateTimeKind.Utc);
-        readonly string pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "iphone-" + Guid.NewGuid())).FullName;
-
-        public IphoneTests()
-        {
-            DbProviderFactories.RegisterFactory("SQLite_Factory", SQLiteFactory.Instance);
-        }
-
-        public void Dispose()
-        {
-            try { Directory.Delete(pasta, true); } catch (IOException) { }
-        }
-
-        FileInfo Banco(string nome, params string[] comandos)
-        {
-            string arquivo = Path.Combine(pasta, nome);
-            using (var conexao = new SQLiteConnection($"Data Source={arquivo}"))
-            {
-                conexao.Open();
-                foreach (string sql in comandos)
-                    using (var cmd = new SQLiteCommand(sql, conexao))
-                        cmd.ExecuteNonQuery();
-            }
-            return new FileInfo(arquivo);
-        }
+        public IphoneTests() : base("iphone-") { }
 
         static ContatoExplorador Ana() => new ContatoExplorador
         {

@@ -19,31 +19,10 @@ namespace Caseboard.Tests
     /// counts CarregaTreeviewAndroid/CarregaTreeviewIphone put in the tree headers), and data sent to a board as
     /// EnviarDados builds it.
     /// </summary>
-    public class Ui17Tests : IDisposable
+    public class Ui17Tests : PastaDeExtracao
     {
         const long T0 = 1600000000000; // Android: ms after 1970
-        readonly string pasta = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ui17-" + Guid.NewGuid())).FullName;
-
-        public Ui17Tests() => DbProviderFactories.RegisterFactory("SQLite_Factory", SQLiteFactory.Instance);
-
-        public void Dispose()
-        {
-            SQLiteConnection.ClearAllPools();
-            try { Directory.Delete(pasta, true); } catch (IOException) { }
-        }
-
-        FileInfo Banco(string nome, params string[] comandos)
-        {
-            string arquivo = Path.Combine(pasta, nome);
-            using (var conexao = new SQLiteConnection($"Data Source={arquivo}"))
-            {
-                conexao.Open();
-                foreach (string sql in comandos)
-                    using (var cmd = new SQLiteCommand(sql, conexao))
-                        cmd.ExecuteNonQuery();
-            }
-            return new FileInfo(arquivo);
-        }
+        public Ui17Tests() : base("ui17-") { }
 
         /// <summary>An Android extraction filed as ExploradorCelular.GetArquivosPrincipaisDispositivo files it.</summary>
         Dispositivo Android()
