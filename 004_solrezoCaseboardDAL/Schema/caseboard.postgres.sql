@@ -29,16 +29,32 @@ CREATE TABLE cbligacoes (
     hash VARCHAR(100)
 );
 
+-- The link with the model tables of its two entities, as LigacaoDAL reads it.
+CREATE VIEW vwligacoes AS SELECT a.*, b.nometabela AS tabelaentidadea, c.nometabela AS tabelaentidadeb
+    FROM cbligacoes a LEFT JOIN cbentidades b ON a.entidadeaid = b.id LEFT JOIN cbentidades c ON a.entidadebid = c.id;
+
 CREATE TABLE cbsegmentacaoentidade (
     entidadeid INTEGER NOT NULL,
     grupoid INTEGER NOT NULL,
-    naovisualizar BOOLEAN NOT NULL DEFAULT FALSE
+    naovisualizar BOOLEAN NOT NULL DEFAULT FALSE,
+    naoalterar BOOLEAN NOT NULL DEFAULT FALSE,
+    naoremover BOOLEAN NOT NULL DEFAULT FALSE,
+    datacriacao TIMESTAMP,
+    usuarioidcriacao INTEGER,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER
 );
 
 CREATE TABLE cbsegmentacaoligacao (
     ligacaoid INTEGER NOT NULL,
     grupoid INTEGER NOT NULL,
-    naovisualizar BOOLEAN NOT NULL DEFAULT FALSE
+    naovisualizar BOOLEAN NOT NULL DEFAULT FALSE,
+    naoalterar BOOLEAN NOT NULL DEFAULT FALSE,
+    naoremover BOOLEAN NOT NULL DEFAULT FALSE,
+    datacriacao TIMESTAMP,
+    usuarioidcriacao INTEGER,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER
 );
 
 CREATE TABLE cbconjunto (
@@ -65,6 +81,313 @@ CREATE TABLE cbconjunto_ligacao (
     ligacaoid INTEGER NOT NULL,
     datadefinicao TIMESTAMP,
     nometabela VARCHAR(100)
+);
+
+-- Older object tables that EntidadeDAL still reads and updates (the link list, object names, alerts, object segmentation).
+CREATE TABLE cbobjeto (
+    id SERIAL PRIMARY KEY,
+    nometabela VARCHAR(100)
+);
+
+CREATE TABLE cblink (
+    entidadea INTEGER,
+    entidadeb INTEGER,
+    nometabela VARCHAR(100)
+);
+
+CREATE TABLE cbalerta (
+    objetoid INTEGER
+);
+
+CREATE TABLE cbalertadefinicao (
+    objetoid INTEGER
+);
+
+CREATE TABLE cbsegmentacaoobjeto (
+    objetoid INTEGER NOT NULL,
+    grupoid INTEGER NOT NULL,
+    naovisualizar BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+-- Users, groups, directory users, error log, model and parameters.
+CREATE TABLE cbusuario (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    login VARCHAR(100) NOT NULL,
+    nomecompleto VARCHAR(200),
+    descricao VARCHAR(500),
+    email VARCHAR(200),
+    celularsms VARCHAR(50),
+    senha VARCHAR(500),
+    inativo INTEGER NOT NULL DEFAULT 0,
+    administrador INTEGER NOT NULL DEFAULT 0
+);
+
+CREATE TABLE cbgrupo (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    nome VARCHAR(200) NOT NULL
+);
+
+CREATE TABLE cbgrupo_usuario (
+    grupoid INTEGER NOT NULL,
+    usuarioid INTEGER NOT NULL,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL
+);
+
+CREATE TABLE cbusuario_ad (
+    usuarioid INTEGER,
+    login VARCHAR(100),
+    nome VARCHAR(200),
+    email VARCHAR(200),
+    telefone VARCHAR(50),
+    grupoid INTEGER,
+    ultimologin TIMESTAMP
+);
+
+CREATE TABLE cblogerro (
+    id SERIAL PRIMARY KEY,
+    data TIMESTAMP NOT NULL,
+    usuarioid INTEGER,
+    funcionalidadeid INTEGER,
+    descricao TEXT,
+    codigo VARCHAR(100)
+);
+
+CREATE TABLE cbmodelo (
+    id SERIAL PRIMARY KEY,
+    versao INTEGER NOT NULL,
+    nome VARCHAR(200) NOT NULL,
+    descricao TEXT,
+    arquivo BYTEA,
+    icones BYTEA,
+    idguid VARCHAR(50)
+);
+
+CREATE TABLE cbparametros (
+    id SERIAL PRIMARY KEY,
+    nome VARCHAR(200),
+    valor TEXT
+);
+
+-- Files kept for an object, and who a tool's file is shared with (ArquivoDAL).
+CREATE TABLE cbarquivo (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP,
+    objetoid BIGINT,
+    binario BYTEA,
+    extensao VARCHAR(50),
+    nome VARCHAR(500),
+    txt TEXT
+);
+
+CREATE TABLE cbsegmentacaoarquivo (
+    arquivoid INTEGER NOT NULL,
+    usuariogrupo INTEGER NOT NULL,
+    tiposegmentacao INTEGER NOT NULL,
+    tipoarquivo INTEGER NOT NULL
+);
+
+-- The user's folders, and the files each tool saves in them.
+CREATE TABLE cbpastasusuario (
+    pastaid SERIAL PRIMARY KEY,
+    pastapaiid INTEGER,
+    usuarioid INTEGER,
+    nome VARCHAR(200)
+);
+
+CREATE TABLE cbboard (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastaid INTEGER,
+    nome VARCHAR(200),
+    canvas BYTEA,
+    publico BOOLEAN NOT NULL DEFAULT FALSE,
+    editavel BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbmapa (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastaid INTEGER,
+    nome VARCHAR(200),
+    mapa BYTEA,
+    publico BOOLEAN NOT NULL DEFAULT FALSE,
+    editavel BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbgrafico (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastaid INTEGER,
+    nome VARCHAR(200),
+    grafico BYTEA,
+    publico BOOLEAN NOT NULL DEFAULT FALSE,
+    editavel BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbpesquisavisual (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastaid INTEGER,
+    nome VARCHAR(200),
+    pesquisavisual BYTEA,
+    publico BOOLEAN NOT NULL DEFAULT FALSE,
+    editavel BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbpesquisavisualpontuada (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastaid INTEGER,
+    nome VARCHAR(200),
+    pesquisavisual BYTEA,
+    publico BOOLEAN NOT NULL DEFAULT FALSE,
+    editavel BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbbasesintegradas (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastaid INTEGER,
+    nome VARCHAR(200),
+    confbasesintegradas BYTEA,
+    configuracaopublica BOOLEAN NOT NULL DEFAULT FALSE,
+    configuracaoeditavel BOOLEAN NOT NULL DEFAULT FALSE,
+    buscavisualpublica BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+CREATE TABLE cbwebservice (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastaid INTEGER,
+    nome VARCHAR(200),
+    confwebservice BYTEA,
+    configuracaopublica BOOLEAN NOT NULL DEFAULT FALSE,
+    configuracaoeditavel BOOLEAN NOT NULL DEFAULT FALSE,
+    buscavisualpublica BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+-- BuscaVisualProxyDAL and ProxyWSDAL write their flags as the characters '1' and '0'.
+CREATE TABLE cbbuscavisualproxy (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    pastaid INTEGER NOT NULL DEFAULT 0,
+    nome VARCHAR(200),
+    buscavisual BYTEA,
+    publico CHAR(1) NOT NULL DEFAULT '0',
+    editavel CHAR(1) NOT NULL DEFAULT '0'
+);
+
+CREATE TABLE cbproxyws (
+    id SERIAL PRIMARY KEY,
+    datacriacao TIMESTAMP NOT NULL,
+    usuarioidcriacao INTEGER NOT NULL,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    nome VARCHAR(200),
+    confproxy BYTEA,
+    configuracaopublica CHAR(1) NOT NULL DEFAULT '0',
+    buscavisualpublica CHAR(1) NOT NULL DEFAULT '0'
+);
+
+-- Phone operations (OperacaoTelefonicaDAL); its Oracle branch names the folders and relations cboperacoes_pastas and cboperacoestel_relacoesenvolvimento.
+CREATE TABLE cboperacoestel_pastas (
+    pastaid SERIAL PRIMARY KEY,
+    pastapaiid INTEGER,
+    usuarioid INTEGER,
+    nome VARCHAR(200)
+);
+
+CREATE TABLE cboperacoes_pastas (
+    pastaid SERIAL PRIMARY KEY,
+    pastapaiid INTEGER,
+    usuarioid INTEGER,
+    nome VARCHAR(200)
+);
+
+CREATE TABLE cboperacoestel_relacoespasta (
+    id SERIAL PRIMARY KEY,
+    operacaoid INTEGER NOT NULL,
+    pastaid INTEGER
+);
+
+CREATE TABLE cboperacoestel_status (
+    id SERIAL PRIMARY KEY,
+    operacaoid INTEGER NOT NULL,
+    status INTEGER,
+    datahora TIMESTAMP,
+    usuarioidalteracao INTEGER
+);
+
+CREATE TABLE cboperacoestel_casorelacionado (
+    id SERIAL PRIMARY KEY,
+    operacaoid INTEGER NOT NULL,
+    casoid INTEGER
+);
+
+CREATE TABLE cboperacoestel_envolvimento (
+    id SERIAL PRIMARY KEY,
+    operacaoid INTEGER NOT NULL,
+    entidadeid INTEGER,
+    tipoenvolvimento INTEGER
+);
+
+CREATE TABLE cboperacoestel_relacaoenvolvimento (
+    id SERIAL PRIMARY KEY,
+    operacaoid INTEGER NOT NULL,
+    entidadeid INTEGER,
+    entidaderelacaoid INTEGER
+);
+
+CREATE TABLE cboperacoestel_relacoesenvolvimento (
+    id SERIAL PRIMARY KEY,
+    operacaoid INTEGER NOT NULL,
+    entidadeid INTEGER,
+    entidaderelacaoid INTEGER
+);
+
+CREATE TABLE cboperacoestel_entidadesimportadas (
+    id SERIAL PRIMARY KEY,
+    operacaoid INTEGER NOT NULL,
+    entidadeid INTEGER
+);
+
+CREATE TABLE cboperacoestel_ligacoesimportadas (
+    id SERIAL PRIMARY KEY,
+    operacaoid INTEGER NOT NULL,
+    ligacaoid INTEGER
 );
 
 CREATE TABLE cbworkflow_fluxocaso (

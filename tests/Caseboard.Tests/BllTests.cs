@@ -98,7 +98,6 @@ namespace Caseboard.Tests
         public void MapaBO_SavesMapsAndListsOthersPublicOnes()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbmapa (id SERIAL PRIMARY KEY, pastaid INTEGER, nome VARCHAR(200), mapa BYTEA, publico BOOLEAN, editavel BOOLEAN, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER)");
             Usuario dono = DalBanco.Usuario(1);
             MapaBO.InserirMapa(Arquivo("Rotas", publico: true), dono, Ferramenta.Mapa, "127.0.0.1", banco.Conexoes);
             MapaBO.InserirMapa(Arquivo("Rascunho", publico: false), dono, Ferramenta.Mapa, "127.0.0.1", banco.Conexoes);
@@ -114,7 +113,6 @@ namespace Caseboard.Tests
         public void GraficoBO_SavesChartsAndListsOthersPublicOnes()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbgrafico (id SERIAL PRIMARY KEY, pastaid INTEGER, nome VARCHAR(200), grafico BYTEA, publico BOOLEAN, editavel BOOLEAN, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER)");
             Usuario dono = DalBanco.Usuario(1);
             GraficoBO.InserirGrafico(Arquivo("Ligacoes por mes", publico: true), dono, Ferramenta.Grafico, "127.0.0.1", banco.Conexoes);
 
@@ -128,7 +126,6 @@ namespace Caseboard.Tests
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
             var db = new DBHelper(banco.Conexao);
-            db.ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cboperacoestel_entidadesimportadas (id SERIAL PRIMARY KEY, operacaoid INTEGER, entidadeid INTEGER)");
             db.ExecuteNonQuery("INSERT INTO cbentidades (id, nometabela) VALUES (1, 'telefone'), (2, 'telefone'), (3, 'pessoa')");
             Usuario usuario = DalBanco.Usuario();
             foreach (int entidade in new[] { 1, 2, 3 })
@@ -172,7 +169,6 @@ namespace Caseboard.Tests
         public void ConjuntoBO_CreatesSetInItsOwnFolder_AndMergesASecondOfTheSameName()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbpastasusuario (pastaid SERIAL PRIMARY KEY, pastapaiid INTEGER, usuarioid INTEGER, nome VARCHAR(200), publico BOOLEAN DEFAULT FALSE)");
             Usuario dono = DalBanco.Usuario(1);
             EntidadeModelo pessoa = Pessoa();
             var modelo = new Modelo { Entidades = { pessoa } };
@@ -219,7 +215,6 @@ namespace Caseboard.Tests
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
             var db = new DBHelper(banco.Conexao);
-            db.ExecuteNonQuery("ALTER TABLE cbsegmentacaoentidade ADD COLUMN IF NOT EXISTS datacriacao TIMESTAMP, ADD COLUMN IF NOT EXISTS usuarioidcriacao INTEGER, ADD COLUMN IF NOT EXISTS naoalterar BOOLEAN, ADD COLUMN IF NOT EXISTS naoremover BOOLEAN");
             db.ExecuteNonQuery("INSERT INTO cbentidades (id, nometabela) VALUES (5, 'pessoa')");
             Usuario usuario = DalBanco.Usuario(); // in group 1
             var entidade = new Entidade(Pessoa(), 1, "pessoa") { IdBanco = 5 };
@@ -242,8 +237,6 @@ namespace Caseboard.Tests
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
             var db = new DBHelper(banco.Conexao);
-            db.ExecuteNonQuery(@"CREATE TABLE IF NOT EXISTS cbdigital_templates (id SERIAL PRIMARY KEY, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER, imagem BYTEA, nomearquivo TEXT, caminhocompleto TEXT, template BYTEA);
-                CREATE TABLE IF NOT EXISTS cbdigital (id BIGSERIAL PRIMARY KEY, idtemplate INTEGER, idobjeto INTEGER, nomeatributo TEXT, tipoobjeto INTEGER, imagem BYTEA)");
             Usuario usuario = DalBanco.Usuario(); // in group 1
             Digital Digital(int objeto) => new Digital { ObjetoID = objeto, TipoObjeto = TipoObjeto.Entidade, NomeAtributo = "polegar", Imagem = new byte[] { 9 }, Template = new byte[] { 1, (byte)objeto }, NomeArquivo = "d.png", CaminhoCompletoArquivo = "/d.png" };
             DigitalBO.Inserir(Digital(7), usuario, banco.Conexao);
@@ -260,9 +253,6 @@ namespace Caseboard.Tests
         public void FotoFaceBO_StoresAFaceWithItsFeaturesAndReadsItBack()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            string features = string.Join(", ", Enumerable.Range(1, 128).Select(i => $"f{i:000} REAL"));
-            new DBHelper(banco.Conexao).ExecuteNonQuery(@"CREATE TABLE IF NOT EXISTS cbfotoface (id SERIAL PRIMARY KEY, foto BYTEA, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER, nomearquivo TEXT);
-                CREATE TABLE IF NOT EXISTS cbfaces (id SERIAL PRIMARY KEY, idfotoface INTEGER, idobjeto INTEGER, nomeatributo TEXT, tipoobjeto INTEGER, foto BYTEA, " + features + ")");
             var face = new FotoFace { ObjetoID = 3, TipoObjeto = TipoObjeto.Entidade, NomeAtributo = "foto", Imagem = new byte[] { 5, 6 }, NomeArquivo = "rosto.jpg", Features = Enumerable.Range(0, 128).Select(i => i / 4f).ToArray() };
 
             FotoFaceBO.Inserir(face, DalBanco.Usuario(), new DBHelper(banco.Conexao));
@@ -310,7 +300,6 @@ namespace Caseboard.Tests
         public void WorkFlowBO_KeepsOneValuePerCaseManagerSetting()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbparametros (id SERIAL PRIMARY KEY, nome VARCHAR(200), valor TEXT)");
             Assert.Null(WorkFlowBO.GetParametrosPadraoDeNomesGestorDeCasos(banco.Conexoes));
 
             WorkFlowBO.GravarParametrosPadraoNomesParaCaso("primeiro", banco.Conexoes);

@@ -83,9 +83,6 @@ namespace Caseboard.Tests
         public void ConexaoDeBaseIntegradaGravadaESuasTabelasListadas()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE cbbasesintegradas (id SERIAL PRIMARY KEY, pastaid INT, nome TEXT, datacriacao TIMESTAMP, " +
-                "dataalteracao TIMESTAMP, usuarioidcriacao INT, usuarioidalteracao INT, configuracaopublica BOOLEAN, configuracaoeditavel BOOLEAN, " +
-                "buscavisualpublica BOOLEAN, confbasesintegradas BYTEA)");
             string arquivo = Path.Combine(Path.GetTempPath(), "cbintegrada_" + Guid.NewGuid().ToString("N") + ".db");
             try
             {
@@ -117,9 +114,6 @@ namespace Caseboard.Tests
         public void DefinicaoDeWebServiceGravadaELidaDeVolta()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE cbwebservice (id SERIAL PRIMARY KEY, pastaid INT, nome TEXT, datacriacao TIMESTAMP, " +
-                "dataalteracao TIMESTAMP, usuarioidcriacao INT, usuarioidalteracao INT, configuracaopublica BOOLEAN, configuracaoeditavel BOOLEAN, " +
-                "buscavisualpublica BOOLEAN, confwebservice BYTEA)");
             // WebServicesMain saving: the services ciphered into the file, a new row the first time, then that row.
             byte[] conteudo = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar("{\"Servicos\":[{\"Nome\":\"CEP\"}]}", "<SENHA_ARQUIVOS_WEB_SERVICES>"));
             var arquivo = new ArquivoCaseboard { NomeArquivo = "Web Services", IDUsuarioCriacao = 1, DataCriacao = DateTime.Now, ArquivoBinario = conteudo };

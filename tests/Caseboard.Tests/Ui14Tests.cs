@@ -59,7 +59,6 @@ namespace Caseboard.Tests
         public void Board_EntitiesAndLinksSavedThroughBoardBO_AreReadBack()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbboard (id SERIAL PRIMARY KEY, pastaid INTEGER, nome VARCHAR(200), canvas BYTEA, publico BOOLEAN, editavel BOOLEAN, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER)");
             Usuario usuario = DalBanco.Usuario();
             EntidadeModelo pessoa = Modelo("Pessoa", "pessoa");
             Entidade ana = Nova(pessoa, "Ana"), bia = Nova(pessoa, "Bia");

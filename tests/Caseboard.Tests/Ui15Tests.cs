@@ -94,7 +94,6 @@ namespace Caseboard.Tests
         public void MapaBO_AMapSavedAgainIsReadBackWithItsNewContent()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbmapa (id SERIAL PRIMARY KEY, pastaid INTEGER, nome VARCHAR(200), mapa BYTEA, publico BOOLEAN, editavel BOOLEAN, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER)");
             Usuario dono = DalBanco.Usuario(1);
             // MapaMain.SalvarMapaNoBanco: Serializador.SerializarMapa's JSON, ciphered, as the file's bytes.
             byte[] Cifrado(double zoom) => Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(new JObject { ["MapLatitude"] = -15.78, ["MapLongitude"] = -47.93, ["Zoom"] = zoom, ["Camadas"] = new JArray(), ["ERBS"] = new JArray() }.ToString(), "<MAP_FILE_KEY>"));

@@ -81,7 +81,6 @@ namespace Caseboard.Tests
         public void GraficoBO_ChartSavedToTheBaseIsReadBackAsSaved()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbgrafico (id SERIAL PRIMARY KEY, pastaid INTEGER, nome VARCHAR(200), grafico BYTEA, publico BOOLEAN, editavel BOOLEAN, datacriacao TIMESTAMP, usuarioidcriacao INTEGER, dataalteracao TIMESTAMP, usuarioidalteracao INTEGER)");
             Usuario usuario = DalBanco.Usuario(1);
             const string chave = "chave de teste";
             byte[] Conteudo(string json) => Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(json, chave));

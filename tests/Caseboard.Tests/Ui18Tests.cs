@@ -55,7 +55,6 @@ namespace Caseboard.Tests
                 banco.CriarTabelaDoModelo(modelo, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
             foreach (LigacaoModelo modelo in new[] { chamada, usoErb })
                 banco.CriarTabelaDoModelo(modelo, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cboperacoestel_entidadesimportadas (id SERIAL PRIMARY KEY, operacaoid INTEGER, entidadeid INTEGER); CREATE TABLE IF NOT EXISTS cboperacoestel_ligacoesimportadas (id SERIAL PRIMARY KEY, operacaoid INTEGER, ligacaoid INTEGER)");
 
             // The records the importer checks in: three numbers, one tower, three calls over two days, two tower uses.
             Entidade a = Nova(telefone, "1199990001"), b = Nova(telefone, "1199990002"), c = Nova(telefone, "1199990003"), torre = Nova(erb, "ERB-17");

@@ -72,7 +72,6 @@ namespace Caseboard.Tests
         public void Checkin_EachOptionTheWindowOffers_UpdatesTheStoredEntity_AndTheSetHoldsIt(OpcoesCheckin opcao, string apelido, string cidade, string profissao)
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbpastasusuario (pastaid SERIAL PRIMARY KEY, pastapaiid INTEGER, usuarioid INTEGER, nome VARCHAR(200), publico BOOLEAN DEFAULT FALSE)");
             Usuario usuario = DalBanco.Usuario();
             EntidadeModelo pessoa = Pessoa();
             CriarTabela(banco, pessoa);
