@@ -71,7 +71,8 @@ CREATE TABLE cbworkflow_fluxocaso (
     id SERIAL PRIMARY KEY,
     idcaso INTEGER NOT NULL,
     fluxocaso BYTEA,
-    subfluxo BOOLEAN NOT NULL DEFAULT FALSE
+    subfluxo BOOLEAN NOT NULL DEFAULT FALSE,
+    idsubfluxo INTEGER
 );
 
 CREATE TABLE cbworkflow_statuscaso (
@@ -105,7 +106,11 @@ CREATE TABLE cbworkflow_processos (
     usuarioidcriacao INTEGER,
     definicaosubfluxo INTEGER,
     idmodelosubfluxo INTEGER,
-    atributos BYTEA
+    atributos BYTEA,
+    prioridade INTEGER,
+    identidade INTEGER,
+    dataalteracao TIMESTAMP,
+    usuarioidalteracao INTEGER
 );
 
 CREATE TABLE cbworkflow (
@@ -222,3 +227,190 @@ LANGUAGE sql STABLE AS $$
     WHERE 1 - sqrt(d.soma) > corte
     ORDER BY d.soma
 $$;
+
+-- Case manager (WorkFlowDAL): the rest of the workflow tables.
+CREATE TABLE cbworkflow_log_tarefas (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    idtarefa INTEGER,
+    descricao TEXT,
+    usuarioid INTEGER,
+    data TIMESTAMP
+);
+
+CREATE TABLE cbworkflow_notificacao (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER,
+    idtarefa INTEGER,
+    usuarioid INTEGER,
+    tipo INTEGER,
+    descricao TEXT,
+    datahora TIMESTAMP,
+    datahoraleitura TIMESTAMP
+);
+
+CREATE TABLE cbworkflow_solicitacoes (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER,
+    idtarefa INTEGER,
+    solicitacao TEXT,
+    usuarioid INTEGER,
+    tipo INTEGER,
+    prazo DOUBLE PRECISION,
+    periodo INTEGER,
+    executado BOOLEAN NOT NULL DEFAULT FALSE,
+    leitura BOOLEAN NOT NULL DEFAULT FALSE,
+    datacriacao TIMESTAMP,
+    usuarioidalteracao INTEGER,
+    dataalteracao TIMESTAMP
+);
+
+CREATE TABLE cbworkflow_comentarios (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    idtarefa INTEGER,
+    comentario TEXT,
+    usuarioidcriacao INTEGER,
+    datacriacao TIMESTAMP
+);
+
+CREATE TABLE cbworkflow_conclusaoequipe (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    idequipe INTEGER NOT NULL
+);
+
+CREATE TABLE cbworkflow_arquivo (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    idtarefa INTEGER,
+    iddocumento INTEGER,
+    idarquivo INTEGER
+);
+
+CREATE TABLE cbworkflow_entidadearquivo (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    idarquivo INTEGER,
+    entidadeid INTEGER,
+    usuarioid INTEGER,
+    datahora TIMESTAMP
+);
+
+CREATE TABLE cbworkflow_envolvimento (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    entidadeid INTEGER,
+    ligacaoid INTEGER,
+    tipo INTEGER
+);
+
+CREATE TABLE cbworkflow_pastas (
+    id SERIAL PRIMARY KEY,
+    id_pasta_pai INTEGER,
+    nome VARCHAR(200)
+);
+
+CREATE TABLE cbworkflow_selecao_gateway (
+    id SERIAL PRIMARY KEY,
+    casoid INTEGER NOT NULL,
+    gatewayid INTEGER,
+    tarefaid INTEGER
+);
+
+CREATE TABLE cbworkflow_tarefa_documentos (
+    id SERIAL PRIMARY KEY,
+    idcaso INTEGER NOT NULL,
+    idtarefa INTEGER,
+    idtipodocumento INTEGER,
+    nome VARCHAR(200),
+    descricao TEXT,
+    diretorio VARCHAR(1000),
+    quantidade INTEGER
+);
+
+-- A model's tasks (tipo is the TipoTarefa name) and the documents each consumes or produces, of the types in cbdocs_workflow.
+CREATE TABLE cbnode_workflow (
+    id SERIAL PRIMARY KEY,
+    nome VARCHAR(200),
+    descricao TEXT,
+    tipo VARCHAR(50),
+    id_equipe INTEGER,
+    pastaid INTEGER,
+    id_modelo INTEGER,
+    prazo INTEGER,
+    usuarioidcriacao INTEGER,
+    datacriacao TIMESTAMP
+);
+
+CREATE TABLE cbdocs_node (
+    id SERIAL PRIMARY KEY,
+    id_node INTEGER,
+    id_tipo_doc INTEGER,
+    nome VARCHAR(200),
+    descricao TEXT,
+    quantidade INTEGER,
+    pastaid INTEGER
+);
+
+CREATE TABLE cbdocs_workflow (
+    id SERIAL PRIMARY KEY,
+    tipo VARCHAR(200),
+    extensao VARCHAR(50)
+);
+
+-- Colab (ColabDAL): its tables as the analysis base holds them; the Colab base itself is colab.postgres.sql.
+CREATE TABLE cbusuarios (
+    id SERIAL PRIMARY KEY,
+    usuario TEXT
+);
+
+CREATE TABLE cbparceiros (
+    id SERIAL PRIMARY KEY,
+    nome VARCHAR(200)
+);
+
+CREATE TABLE cbrequisicoes (
+    id SERIAL PRIMARY KEY,
+    usuariocolabid INTEGER NOT NULL,
+    pesquisavisual BYTEA,
+    nome VARCHAR(200),
+    descricao TEXT,
+    status INTEGER NOT NULL DEFAULT 0,
+    datacriacao TIMESTAMP,
+    datafinalizado TIMESTAMP
+);
+
+CREATE TABLE cbrelacaorequisicoes (
+    id SERIAL PRIMARY KEY,
+    idcolaborador INTEGER NOT NULL,
+    idrequisicao INTEGER NOT NULL,
+    visualizar BOOLEAN NOT NULL DEFAULT TRUE
+);
+
+CREATE TABLE cbrespostas (
+    id SERIAL PRIMARY KEY,
+    idrequisicao INTEGER NOT NULL,
+    idusuariocolab INTEGER NOT NULL,
+    resposta TEXT,
+    datacriacao TIMESTAMP
+);
+
+CREATE TABLE cbleitura (
+    id SERIAL PRIMARY KEY,
+    objetoid INTEGER NOT NULL,
+    objetocolab VARCHAR(50),
+    usuarioid INTEGER NOT NULL,
+    leitura BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+-- Attachments of a request (idresposta empty) or of one of its answers.
+CREATE TABLE cbanexos (
+    id SERIAL PRIMARY KEY,
+    idrequisicao INTEGER NOT NULL,
+    idresposta INTEGER,
+    nome VARCHAR(500),
+    extensao VARCHAR(50),
+    binario BYTEA,
+    datacriacao TIMESTAMP
+);

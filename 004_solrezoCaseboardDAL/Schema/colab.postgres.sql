@@ -1,7 +1,60 @@
--- The Colab base (shared intelligence base) on PostgreSQL: the requests, their addressees, the answers and the read
--- marks that ColabDAL writes (its audit log is cblog, as in caseboard.postgres.sql). The triggers send the NOTIFY
+-- The Colab base (shared intelligence base) on PostgreSQL, a base of its own: the users' access keys (cbusuarios), the
+-- partner institutions, the model, the entities and links checked in (each model also has its own table, made when the
+-- model is), the requests, their addressees, the answers, their attachments and the read marks that ColabDAL writes,
+-- and its audit log cblog, as in caseboard.postgres.sql. The triggers send the NOTIFY
 -- that App.TaskColab LISTENs for: "atualizarequisicao" when a request gets its addressees (action INSERT) or changes
 -- (UPDATE), "atualizaresposta" when a request is answered; payload {"<table>": "<table>", "action": ..., "data": request id}.
+
+CREATE TABLE cblog (
+    id SERIAL PRIMARY KEY,
+    data TIMESTAMP NOT NULL,
+    usuarioid INTEGER,
+    usuariologin VARCHAR(100),
+    objetoid BIGINT,
+    objetotipo VARCHAR(100),
+    acao VARCHAR(100),
+    descricao VARCHAR(500),
+    ferramenta INTEGER,
+    ip VARCHAR(50),
+    sucesso_erro VARCHAR(50),
+    log TEXT
+);
+
+-- A user's access key: the ciphered ChaveColab (ColabHelper).
+CREATE TABLE cbusuarios (
+    id SERIAL PRIMARY KEY,
+    usuario TEXT
+);
+
+CREATE TABLE cbparceiros (
+    id SERIAL PRIMARY KEY,
+    nome VARCHAR(200)
+);
+
+-- The model file, newest version first, as the analysis base keeps its own.
+CREATE TABLE cbmodelo (
+    id SERIAL PRIMARY KEY,
+    versao INTEGER NOT NULL,
+    nome VARCHAR(200) NOT NULL,
+    descricao TEXT,
+    arquivo BYTEA,
+    icones BYTEA,
+    idguid VARCHAR(100)
+);
+
+CREATE TABLE cbentidades (
+    id SERIAL PRIMARY KEY,
+    nometabela VARCHAR(100) NOT NULL,
+    hash VARCHAR(100)
+);
+
+CREATE TABLE cbligacoes (
+    id SERIAL PRIMARY KEY,
+    nometabela VARCHAR(100) NOT NULL,
+    entidadeaid INTEGER NOT NULL,
+    entidadebid INTEGER NOT NULL,
+    hash VARCHAR(100)
+);
 
 CREATE TABLE cbrequisicoes (
     id SERIAL PRIMARY KEY,
@@ -35,6 +88,17 @@ CREATE TABLE cbleitura (
     objetocolab VARCHAR(50),
     usuarioid INTEGER NOT NULL,
     leitura BOOLEAN NOT NULL DEFAULT FALSE
+);
+
+-- Attachments of a request (idresposta empty) or of one of its answers.
+CREATE TABLE cbanexos (
+    id SERIAL PRIMARY KEY,
+    idrequisicao INTEGER NOT NULL,
+    idresposta INTEGER,
+    nome VARCHAR(500),
+    extensao VARCHAR(50),
+    binario BYTEA,
+    datacriacao TIMESTAMP
 );
 
 -- Arguments: the channel, the payload's table key, the column holding the request id.

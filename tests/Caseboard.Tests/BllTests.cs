@@ -288,7 +288,6 @@ namespace Caseboard.Tests
         public void WorkFlowBO_CreatesCaseWithTaskAndReadsItBack()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE IF NOT EXISTS cbworkflow_tarefausuario (id SERIAL PRIMARY KEY, id_caso INTEGER, id_tarefa INTEGER, usuarioid INTEGER, equipeid INTEGER, status INTEGER)");
             ConexaoCaseboard conexao = banco.Conexoes;
             const int caso = 7;
 
@@ -324,8 +323,7 @@ namespace Caseboard.Tests
         [Fact]
         public void LicencaDinamicaBO_ReadsOnlyLicencesCipheredHere_AndFreesThem()
         {
-            using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE validation (val01 TEXT)");
+            using var banco = new DalBanco(BancoDeDados.Postgre, "licencas");
             var licenca = new LicencaDinamica { PKBanco = "a1b2c", Usuario = "analista", CodigoMaquina = "M1", GrupoDeLicencaID = 1, UltimaVerificacao = DateTime.Now };
             LicencaDinamicaBO.InserirLicencaDinamica(banco.Conexao, licenca);
             // A licence ciphered under another key was not issued here: it reads as a decoy.

@@ -12,7 +12,8 @@ namespace Caseboard.Tests
     /// <summary>
     /// A database made for one test: a fresh database on the PostgreSQL or MariaDB server that .ci/run starts on
     /// 127.0.0.1 (user and password "caseboard"; ports from CASEBOARD_PG_PORT / CASEBOARD_MARIADB_PORT, default
-    /// 5432 / 3306), loaded with the schema the DAL ships, and dropped at the end.
+    /// 5432 / 3306), loaded with the schema the DAL ships for that base (caseboard, licencas or colab), and dropped at
+    /// the end.
     /// </summary>
     sealed class DalBanco : IDisposable
     {
@@ -27,7 +28,7 @@ namespace Caseboard.Tests
         public Conexao Conexao { get; }
         readonly Conexao _servidor;
 
-        public DalBanco(BancoDeDados tipo)
+        public DalBanco(BancoDeDados tipo, string schemaBase = "caseboard")
         {
             bool pg = tipo == BancoDeDados.Postgre;
             _servidor = new Conexao
@@ -47,7 +48,7 @@ namespace Caseboard.Tests
                 Tipo = tipo, Servidor = _servidor.Servidor, Porta = _servidor.Porta, BancoDeDados = nome,
                 Usuario = _servidor.Usuario, Senha = _servidor.Senha, Schema = pg ? "" : nome
             };
-            string schema = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema", pg ? "caseboard.postgres.sql" : "caseboard.mariadb.sql"));
+            string schema = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema", schemaBase + (pg ? ".postgres.sql" : ".mariadb.sql")));
             new DBHelper(Conexao).ExecuteNonQuery(schema);
         }
 

@@ -55,10 +55,8 @@ namespace Caseboard.Tests
         [Fact]
         public void Login_AcceptsTheRegisteredPasswordAndRefusesAWrongOne()
         {
-            using var licencas = new DalBanco(BancoDeDados.Postgre);
+            using var licencas = new DalBanco(BancoDeDados.Postgre, "licencas");
             var db = new DBHelper(licencas.Conexao);
-            foreach (var (tabela, c) in new[] { ("definition", "def"), ("location", "loc"), ("value", "val") })
-                db.ExecuteNonQuery($"CREATE TABLE {tabela} ({c}01 TEXT, {c}02 TEXT, {c}03 TEXT)");
             // The licence tables hold decoy rows beside the real ones, as the server keeps them.
             var rnd = new Random(3);
             for (int i = 0; i < 3; i++)

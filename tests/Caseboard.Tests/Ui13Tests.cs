@@ -19,15 +19,13 @@ namespace Caseboard.Tests
     public class Ui13Tests
     {
         /// <summary>
-        /// The licence server's three record tables and its id sequence, as LicencasDAL reads them, with the decoy rows
-        /// that LicencasBO deletes and rewrites on each change (a row of three decoy cells per table).
+        /// A licence server made from its shipped schema, with the decoy rows that LicencasBO deletes and rewrites on each
+        /// change (a row of three decoy cells per table).
         /// </summary>
         static DalBanco BancoDeLicencas()
         {
-            var banco = new DalBanco(BancoDeDados.Postgre);
+            var banco = new DalBanco(BancoDeDados.Postgre, "licencas");
             var db = new DBHelper(banco.Conexao);
-            db.ExecuteNonQuery("CREATE TABLE definition (def01 TEXT, def02 TEXT, def03 TEXT); " +
-                "CREATE TABLE location (loc01 TEXT, loc02 TEXT, loc03 TEXT); CREATE TABLE value (val01 TEXT, val02 TEXT, val03 TEXT); CREATE SEQUENCE seq_ids;");
             var rnd = new Random(7);
             foreach (string tabela in new[] { "definition", "location", "value", "definition", "location", "value" })
                 db.ExecuteNonQuery($"INSERT INTO {tabela} VALUES (:p1, :p2, :p3)", Enumerable.Range(1, 3)

@@ -66,10 +66,14 @@ namespace Caseboard.Tests
         [Fact]
         public void Colab_RequestCreatedAndAnswered_NotifiesTheListener()
         {
-            using var banco = new DalBanco(BancoDeDados.Postgre);
-            new DBHelper(banco.Conexao).ExecuteNonQuery(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema", "colab.postgres.sql")));
+            using var banco = new DalBanco(BancoDeDados.Postgre, "colab");
             Conexao colab = banco.Conexao;
             Usuario usuario = DalBanco.Usuario();
+
+            // CaseboardColab: the user's key is stored and read back to authenticate him (ColabHelper); the model is read from the base.
+            int chave = ColabBO.InserirChaveColab(0, "chave cifrada", usuario, "127.0.0.1", colab);
+            Assert.Equal("chave cifrada", ColabBO.GetUsuariosColab(colab)[chave]);
+            Assert.NotNull(ColabBO.GetModeloColab(colab));
 
             // App.TaskColab: one connection LISTENs on both channels.
             var avisos = new List<(string Canal, JObject Dados)>();
