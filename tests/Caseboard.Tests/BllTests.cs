@@ -40,6 +40,15 @@ namespace Caseboard.Tests
             return entidade;
         }
 
+        [Theory]
+        [InlineData(BancoDeDados.Postgre)]
+        [InlineData(BancoDeDados.MySQL)]
+        public void ConexaoBO_ABaseMadeFromTheShippedSchemaPassesTheLoginTableCheck(BancoDeDados tipo)
+        {
+            using var banco = new DalBanco(tipo);
+            Assert.True(ConexaoBO.VerificaSeTabelasCBExistem(banco.Conexao));
+        }
+
         [Fact]
         public void EntidadeBO_SavesEntitiesAndFindsThemByDiscriminator()
         {

@@ -20,9 +20,9 @@ namespace Caseboard.Tests
             try
             {
                 DBHelper db = DalBanco.SQLite(arquivo);
-                db.ExecuteNonQuery("CREATE TABLE cbparametros (id INTEGER PRIMARY KEY, nome TEXT, valor TEXT)");
+                db.ExecuteNonQuery("CREATE TABLE itens (id INTEGER PRIMARY KEY, nome TEXT, valor TEXT)");
                 var pars = new List<DBHelper.Parametro> { new("pid", 1), new("pnome", "Olá"), new("pvalor", null) };
-                const string insert = "INSERT INTO cbparametros (id, nome, valor) VALUES (:pid, :pnome, :pvalor)";
+                const string insert = "INSERT INTO itens (id, nome, valor) VALUES (:pid, :pnome, :pvalor)";
 
                 // Inside a transaction the connection stays open whatever fecharConexao says; a rollback undoes and closes.
                 db.TransacaoIniciar();
@@ -30,13 +30,13 @@ namespace Caseboard.Tests
                 Assert.Equal(ConnectionState.Open, db.ConexaoStatus);
                 db.TransacaoRollback();
                 Assert.Equal(ConnectionState.Closed, db.ConexaoStatus);
-                Assert.Equal(0L, db.ExecuteScalar("SELECT COUNT(*) FROM cbparametros"));
+                Assert.Equal(0L, db.ExecuteScalar("SELECT COUNT(*) FROM itens"));
 
                 db.TransacaoIniciar();
                 db.ExecuteNonQuery(insert, pars, true);
                 db.TransacaoCommit();
 
-                DataRow linha = db.DataAdapter("SELECT * FROM cbparametros WHERE nome = :pnome",
+                DataRow linha = db.DataAdapter("SELECT * FROM itens WHERE nome = :pnome",
                     new List<DBHelper.Parametro> { new("pnome", "Olá") }).Tables[0].Rows.Cast<DataRow>().Single();
                 Assert.Equal(1L, linha["id"]);
                 Assert.Equal(DBNull.Value, linha["valor"]);
