@@ -464,6 +464,16 @@ public partial class ReconhecimentoDigitaisMain : ChromelessWindow
         }
     }
 
+    private void ckSelectionarTodos_Checked(object sender, RoutedEventArgs e)
+    {
+        // Checked and Unchecked both route here. Each loaded digital's own check box takes the
+        // state, and through its handler the Selecionado that the search reads.
+        foreach (UCDigital_Selecionar ucDigital in lstDigitais.Children.OfType<UCDigital_Selecionar>())
+        {
+            ucDigital.ckSelecionado.IsChecked = ckSelectionarTodos.IsChecked == true;
+        }
+    }
+
     private void ScroolSincronizadoScrollChanged(object sender, ScrollChangedEventArgs e)
     {
         // Both scroll viewers follow each other so that each loaded digital stays aligned with its

@@ -275,6 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
 		/// Detects the faces of ImagemSelecionada with the current Threshold (scaled by 1/100, as the
 		/// reprocessing in ReconhecimentoFacial_SelecionarFaces does), shows the image at its pixel size and
 		/// outlines each face with a red rectangle carrying the face in Tag; a click turns it green (selected).
+		/// While ckMostrarPontosDaFace is checked, the face landmarks are drawn on the image.
 		/// </summary>
 		private void ProcessarImagem()
 		{
@@ -295,6 +296,39 @@ namespace _solrezo.Caseboard.UI.Analise
 				Canvas.SetTop(retangulo, face.BoundingBox.Top);
 				retangulo.MouseLeftButtonUp += Retangulo_MouseLeftButtonUp;
 				cnvFaces.Children.Add(retangulo);
+			}
+
+			if (ckMostrarPontosDaFace.IsChecked == true)
+			{
+				ckMostrarPontosDaFace_Checked(ckMostrarPontosDaFace, null);
+			}
+		}
+
+		private void ckSelecionarTodas_Checked(object sender, RoutedEventArgs e)
+		{
+			// Checked and Unchecked both route here. A face counts as selected while its rectangle
+			// is LimeGreen, so every rectangle takes the box's state.
+			foreach (var retangulo in cnvFaces.Children.OfType<Rectangle>())
+			{
+				retangulo.Stroke = ckSelecionarTodas.IsChecked == true ? Brushes.LimeGreen : Brushes.Red;
+			}
+		}
+
+		private void ckMostrarPontosDaFace_Checked(object sender, RoutedEventArgs e)
+		{
+			try
+			{
+				if (ImagemSelecionada == null) return;
+
+				// The rectangles stay on the canvas for the selection, so only the landmarks are
+				// drawn on the image; unchecked, the plain image is shown again.
+				imgFoto.Source = ckMostrarPontosDaFace.IsChecked == true && FacesEncontradas.Any()
+					? ReconhecimentoFacialHelper.DesenhaBoundingBoxEPontosDasFaces(FacesEncontradas, false, true)
+					: ImagemHelper.imagemBitmapDeUriString(ImagemSelecionada.FullName);
+			}
+			catch (Exception ex)
+			{
+				CbMessageBox.Show(ex.Message);
 			}
 		}
 
