@@ -601,7 +601,7 @@ namespace _solrezo.Caseboard.BLL
                     mensagemSMS.NomeContato = contatoExplorador ?? mensagemSMS.TelefoneContato;
                     mensagemSMS.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["data"]), 1970, 1000);
                     mensagemSMS.EnviadaRecebida = Lang.Label("Enviada");
-                    mensagemSMS.MensagemLida = Convert.ToString(linha["read"]) == "1" ? Lang.Label("Sim") : Lang.Label("Não");
+                    mensagemSMS.MensagemLida = Convert.ToString(linha["read"]) == "1" ? Lang.Label("Sim") : Lang.Label("Nao");
                     mensagemSMS.TextoMensagem = Convert.ToString(linha["body"]);
                     mensagemSMS.Origem = $"MMS-SMS";
                     lstMensagensEnv.Add(mensagemSMS);
@@ -639,7 +639,7 @@ namespace _solrezo.Caseboard.BLL
                     mensagemSMS.NomeContato = contatoExplorador ?? mensagemSMS.TelefoneContato;
                     mensagemSMS.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["data"]), 1970, 1000);
                     mensagemSMS.EnviadaRecebida = Lang.Label("Recebida");
-                    mensagemSMS.MensagemLida = Convert.ToString(linha["read"]) == "1" ? Lang.Label("Sim") : Lang.Label("Não");
+                    mensagemSMS.MensagemLida = Convert.ToString(linha["read"]) == "1" ? Lang.Label("Sim") : Lang.Label("Nao");
                     mensagemSMS.TextoMensagem = Convert.ToString(linha["body"]);
                     mensagemSMS.Origem = $"MMS-SMS";
                     lstMensagensRec.Add(mensagemSMS);

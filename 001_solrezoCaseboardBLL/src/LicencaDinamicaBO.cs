@@ -48,10 +48,10 @@ namespace _solrezo.Caseboard.BLL
             Executar(conexao, "INSERT INTO {0}validation (val01) VALUES (:pnovo)", Cifrar(licenca), null);
         }
 
-        /// <summary>Rewrites the licence's row (found by PKBanco) and the given decoy row.</summary>
+        /// <summary>Rewrites the licence's row (found by machine code and user, as LicencaDinamicaHelper finds a licence) and the given decoy row.</summary>
         public static void AtualizarLicencaDinamica(Conexao conexao, LicencaDinamica licenca, string registroAleatorio)
         {
-            string atual = GetRegistrosBanco(conexao).FirstOrDefault(r => r.Objeto is LicencaDinamica lic && lic.PKBanco == licenca.PKBanco)?.ChavePrimaria;
+            string atual = GetRegistrosBanco(conexao).FirstOrDefault(r => r.Objeto is LicencaDinamica lic && lic.CodigoMaquina == licenca.CodigoMaquina && lic.Usuario == licenca.Usuario)?.ChavePrimaria;
             if (atual != null)
                 Executar(conexao, "UPDATE {0}validation SET val01 = :pnovo WHERE val01 = :patual", Cifrar(licenca), atual);
             TrocarAleatorio(conexao, registroAleatorio);
@@ -62,7 +62,7 @@ namespace _solrezo.Caseboard.BLL
         {
             if (licenca == null)
                 return;
-            string atual = GetRegistrosBanco(conexao).FirstOrDefault(r => r.Objeto is LicencaDinamica lic && lic.PKBanco == licenca.PKBanco)?.ChavePrimaria;
+            string atual = GetRegistrosBanco(conexao).FirstOrDefault(r => r.Objeto is LicencaDinamica lic && lic.CodigoMaquina == licenca.CodigoMaquina && lic.Usuario == licenca.Usuario)?.ChavePrimaria;
             TrocarAleatorio(conexao, atual);
             TrocarAleatorio(conexao, registrosAleatorios?.OrderBy(x => Guid.NewGuid()).FirstOrDefault());
         }

@@ -421,7 +421,7 @@ namespace _solrezo.Caseboard.BLL
         {
             try
             {
-                string codigoDecriptString = Crypto4sec.Decifrar(codigoStr, "CHAVE_LICENCA_PLACEHOLDER");
+                string codigoDecriptString = Crypto4sec.Decifrar(codigoStr, "CHAVE_CRIPTOGRAFIA_PLACEHOLDER");
                 string[] codigoParams = codigoDecriptString.Split('|');
                 CodigoExclusaoLicencaOffline codigoDecrip = new CodigoExclusaoLicencaOffline
                 {

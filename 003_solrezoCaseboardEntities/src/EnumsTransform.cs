@@ -217,7 +217,8 @@ namespace _solrezo.Caseboard.Entities
         }
 
         /// <summary>
-        /// Parses a search operator from its translated label. It is the inverse of
+        /// Parses a search operator from its translated label, or from the comparison sign that the
+        /// visual query's condition editor (PesquisaVisualParametros) lists for it. It is the inverse of
         /// RetornaStringOperadorPesquisa, so both methods must pass the same label key for each
         /// operator for a round trip to work. Unmatched text gives IgualA, so a caller cannot tell
         /// a real "equals" apart from a failed parse.
@@ -232,7 +233,7 @@ namespace _solrezo.Caseboard.Entities
             {
                 return OperadorPesquisa.Contem;
             }
-            else if (operador == Lang.Label("Diferente_de"))
+            else if (operador == Lang.Label("Diferente_de") || operador == "<>")
             {
                     return OperadorPesquisa.DiferenteDe;
             }
@@ -252,19 +253,19 @@ namespace _solrezo.Caseboard.Entities
             {
                 return OperadorPesquisa.IgualA;
             }
-            else if (operador == Lang.Label("Maior_que"))
+            else if (operador == Lang.Label("Maior_que") || operador == ">")
             {
                 return OperadorPesquisa.MaiorQue;
             }
-            else if (operador == Lang.Label("Menor_que"))
+            else if (operador == Lang.Label("Menor_que") || operador == "<")
             {
                 return OperadorPesquisa.MenorQue;
             }
-            else if (operador == Lang.Label("Maior_ou_igual_a"))
+            else if (operador == Lang.Label("Maior_ou_igual_a") || operador == ">=")
             {
                 return OperadorPesquisa.MaiorOuIgualA;
             }
-            else if (operador == Lang.Label("Menor_ou_igual_a"))
+            else if (operador == Lang.Label("Menor_ou_igual_a") || operador == "<=")
             {
                 return OperadorPesquisa.MenorOuIgualA;
             }
@@ -646,7 +647,7 @@ namespace _solrezo.Caseboard.Entities
                 case TipoTarefa.Generico: return Lang.Label("Generico");
                 case TipoTarefa.Servico: return Lang.Label("Servico");
                 case TipoTarefa.Manual: return Lang.Label("Manual");
-                case TipoTarefa.RegraDeNegocio: return Lang.Label("RegraDeNegocio");
+                case TipoTarefa.RegraDeNegocio: return Lang.Label("Regra_de_Negocio");
                 case TipoTarefa.Usuario: return Lang.Label("Usuario");
                 case TipoTarefa.Script: return Lang.Label("Script");
                 case TipoTarefa.Subfluxo: return Lang.Label("Subfluxo");

@@ -179,7 +179,7 @@ namespace _solrezo.Caseboard.DAL
             }
             if (arquivo.IDUsuarioCriacao < 0)
             {
-                throw new Exception(Lang.Message("ID_do_p0_nao_pode_ser_menor_que_Zeroo", Lang.Label("Usuario")));
+                throw new Exception(Lang.Message("ID_do_p0_nao_pode_ser_menor_que_Zero", Lang.Label("Usuario")));
             }
             // A null ArquivoBinario throws NullReferenceException here instead of this message.
             if (arquivo.ArquivoBinario.Length == 0)

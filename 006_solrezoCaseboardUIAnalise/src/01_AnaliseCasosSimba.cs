@@ -266,7 +266,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case FiltroAgrupamentoData.Ano:
                     return Languages.Lang.Label("Ano");
                 case FiltroAgrupamentoData.MesAno:
-                    return Languages.Lang.Label("Mes_Ano");
+                    return Languages.Lang.Label("MesAno");
                 default:
                     return "";
             }

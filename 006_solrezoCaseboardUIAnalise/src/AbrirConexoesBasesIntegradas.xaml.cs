@@ -119,10 +119,10 @@ namespace _solrezo.Caseboard.UI.Analise
             UCRibbonSeparador separador = new UCRibbonSeparador();
             ab.ItemMenu.Add(separador);
 
-            UCRibbonButton btnTornarPublico = CriaBotaoRibbon("Mapa", Lang.Label("Visibilidade"), Lang.Label("Tornar_Publico"), AbrirConexoesBasesIntegradas.btnTornarPublico);
+            UCRibbonButton btnTornarPublico = CriaBotaoRibbon("Mapa", Lang.Label("Visibilidade"), Lang.Label("Tornar_publico"), AbrirConexoesBasesIntegradas.btnTornarPublico);
             ab.ItemMenu.Add(btnTornarPublico);
 
-            UCRibbonButton btnTornarPrivado = CriaBotaoRibbon("Mapa", Lang.Label("Visibilidade"), Lang.Label("Tornar_Privado"), AbrirConexoesBasesIntegradas.btnTornarPrivado);
+            UCRibbonButton btnTornarPrivado = CriaBotaoRibbon("Mapa", Lang.Label("Visibilidade"), Lang.Label("Tornar_privado"), AbrirConexoesBasesIntegradas.btnTornarPrivado);
             ab.ItemMenu.Add(btnTornarPrivado);
 
             UCRibbonButton btnTornarPesquisaVisualPublica = CriaBotaoRibbon("Mapa", Lang.Label("Visibilidade"), Lang.Label("Tornar_Pesquisa_Visual_Publica"), AbrirConexoesBasesIntegradas.btnTornarPesquisaVisualPublica);

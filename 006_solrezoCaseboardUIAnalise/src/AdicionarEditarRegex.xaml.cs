@@ -161,7 +161,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 FocusManager.SetFocusedElement(FocusManager.GetFocusScope(tbPadraoRegex), null);
                 FocusManager.SetFocusedElement(FocusManager.GetFocusScope(tbDescricaoPadraoRegex), null);
 
-                CbMessageBox.Show(Lang.Message("Os_seguintes_campos_precisam_ser_preenchidos_P0", listaDeCampos), Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
+                CbMessageBox.Show(Lang.Message("Os_seguintes_campos_precisam_ser_preenchidos:_P0", listaDeCampos), Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                 return;
             }
 
@@ -279,7 +279,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     FocusManager.SetFocusedElement(FocusManager.GetFocusScope(tbPadraoRegex), null);
                     FocusManager.SetFocusedElement(FocusManager.GetFocusScope(tbDescricaoPadraoRegex), null);
 
-                    CbMessageBox.Show(Lang.Message("Os_seguintes_campos_precisam_ser_preenchidos_P0", listaDeCampos), Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
+                    CbMessageBox.Show(Lang.Message("Os_seguintes_campos_precisam_ser_preenchidos:_P0", listaDeCampos), Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;
                 }
             }
@@ -332,7 +332,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             listaDeCampos += Lang.Label("Descricao_do_padrao_do_Regex");
                         }
 
-                        CbMessageBox.Show(Lang.Message("Os_seguintes_campos_precisam_ser_preenchidos_P0", listaDeCampos), Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
+                        CbMessageBox.Show(Lang.Message("Os_seguintes_campos_precisam_ser_preenchidos:_P0", listaDeCampos), Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                         return;
                     }
                     ItemDoRegex.Nome = tbNomeDoPadrao.Text;

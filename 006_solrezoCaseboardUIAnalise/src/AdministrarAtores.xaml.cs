@@ -696,7 +696,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // CriarCamposAtorWorkFlow.
                 if (string.IsNullOrEmpty(stkCampos.Children.OfType<TextBox>().FirstOrDefault().Text))
                 {
-                    CbMessageBox.Show(Lang.Message("O campo nome da equipe deve ser preenchido antes de continuar."), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
+                    CbMessageBox.Show(Lang.Message("O_campo_nome_da_equipe_deve_ser_preenchido_antes_de_continuar"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     stkCampos.Children.OfType<TextBox>().FirstOrDefault().Focus();
                     return;
                 }

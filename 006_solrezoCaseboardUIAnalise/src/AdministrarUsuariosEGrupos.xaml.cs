@@ -459,7 +459,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                var novoGrupo = CbInserirEditarValor.Show(this, Lang.Label("Novo_Grupo"), Lang.Label("Nome_do_Grupo"),
+                var novoGrupo = CbInserirEditarValor.Show(this, Lang.Label("Novo_Grupo"), Lang.Label("Nome_do_grupo"),
                                        "", ListaGrupos.Select(x=>x.Nome).ToList());
 
                 // Cancelling, or confirming an empty name, leaves everything unchanged.
@@ -549,7 +549,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // The current name is left out of the list passed to the dialog, so keeping the same
             // name is not set against itself.
-            var novoNome = CbInserirEditarValor.Show(this, Lang.Label("Alterar_nome_do_grupo"), Lang.Label("Nome_do_Grupo"), grupo.Nome, ListaGrupos.Where(x=>x.Nome!= grupo.Nome).Select(x => x.Nome).ToList());
+            var novoNome = CbInserirEditarValor.Show(this, Lang.Label("Alterar_nome_do_grupo"), Lang.Label("Nome_do_grupo"), grupo.Nome, ListaGrupos.Where(x=>x.Nome!= grupo.Nome).Select(x => x.Nome).ToList());
 
             if (novoNome.Item1 == MessageBoxResult.OK)
             {

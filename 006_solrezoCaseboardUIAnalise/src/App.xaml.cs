@@ -74,7 +74,7 @@ namespace _solrezo.Caseboard.UI.Analise
             set { Application.Current.Properties[nameof(ConfiguracaoCaseboard)] = value; }
         }
 
-        public static RegistroServidorLicencaHelper LicencaHelper { get; set; } = null;
+        public static RegistroServidorLicencaHelper LicencaHelper { get => RegistrosServidorLicencas; set => RegistrosServidorLicencas = value; }
         public static string IPMaquina { get; set; }
         public static bool ValidarUsoDeLicencaDinamica { get; set; }
         public static Ambiente AmbienteDeTrabalho { get; set; }
@@ -1163,7 +1163,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (modelo == null)
                     {
-                        CbMessageBox.Show(Lang.Message("Modelo_nao_encontrado."));
+                        CbMessageBox.Show(Lang.Message("Modelo_nao_encontrado"));
                         return;
                     }
 

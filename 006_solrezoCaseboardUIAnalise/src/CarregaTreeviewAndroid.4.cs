@@ -432,7 +432,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Facebook")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Facebook")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
         }
 
@@ -554,7 +554,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The message key here ends with a period, unlike the key used by the call-log
                 // handlers.
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo.", Lang.Label("Contato_WhatApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_WhatApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {

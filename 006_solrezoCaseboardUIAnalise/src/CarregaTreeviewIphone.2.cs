@@ -61,7 +61,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Any exception raised while building the tab ends up here, so the user sees
                 // "nothing found" rather than an error dialog.
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Ligacoes_do_Dispositivo")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Ligacoes_do_Dispositivo")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -101,7 +101,7 @@ namespace _solrezo.Caseboard.UI.Analise
             catch (Exception)
             {
                 // Any failure while loading WhatsApp calls is reported as "nothing found".
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Ligacoes_WhatsApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Ligacoes_WhatsApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -148,7 +148,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Ligacoes_WhatsApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Ligacoes_WhatsApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -193,7 +193,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("FaceTime")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("FaceTime")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -237,7 +237,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Contatos_do_Dispositivo")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contatos_do_Dispositivo")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -280,7 +280,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo.", Lang.Label("Contato_WhatApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_WhatApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -322,7 +322,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Contato_Snapchat")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Snapchat")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -366,7 +366,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Contato_Snapchat")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Snapchat")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -410,7 +410,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Contato_Snapchat")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Snapchat")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -450,7 +450,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Conversas_iMessage")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Conversas_iMessage")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -498,7 +498,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Conversas_WhatsApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Conversas_WhatsApp")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {

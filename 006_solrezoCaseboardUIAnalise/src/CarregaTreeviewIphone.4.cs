@@ -97,7 +97,7 @@ public partial class CarregaTreeviewIphone
                 // Any failure in any step lands here, including a missing dictionary key or a
                 // reader error. The user sees the same not-found notice for all of them, and a tab
                 // is only added if every step succeeded.
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -144,7 +144,7 @@ public partial class CarregaTreeviewIphone
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -185,7 +185,7 @@ public partial class CarregaTreeviewIphone
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -225,7 +225,7 @@ public partial class CarregaTreeviewIphone
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -264,7 +264,7 @@ public partial class CarregaTreeviewIphone
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -305,7 +305,7 @@ public partial class CarregaTreeviewIphone
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {
@@ -361,7 +361,7 @@ public partial class CarregaTreeviewIphone
             {
                 // Uses a different message key from the GPS handlers, so both keys need entries in
                 // the language resources.
-                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrad_nos_arquivos_do_dispositivo.", Lang.Label("Dispositivos_Bluetooth")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Dispositivos_Bluetooth")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {

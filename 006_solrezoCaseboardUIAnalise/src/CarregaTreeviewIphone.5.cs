@@ -48,7 +48,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Any exception raised inside the try, whether from the cast, the header lookup or
                 // the data binding, is reported the same way: as "no Wi-Fi network found in the
                 // device files". The real error text is not shown.
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Rede_Wireless")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Rede_Wireless")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
 
         }
@@ -95,7 +95,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Nota")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Nota")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
         }
 
@@ -130,7 +130,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Atividades")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Atividades")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
         }
 
@@ -163,7 +163,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Itens_Pesquisados")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Itens_Pesquisados")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
         }
 
@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Itens_Pesquisados")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Itens_Pesquisados")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
         }
 
@@ -224,7 +224,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Itens_Pesquisados")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Itens_Pesquisados")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
         }
 
@@ -252,7 +252,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Itens_Pesquisados")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Itens_Pesquisados")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
         }
 
@@ -297,7 +297,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The error text uses the "Locais_GPS" label, although this tab shows user
                 // accounts.
-                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo.", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                CbMessageBox.Show(Lang.Message("Nenhuma_p0_encontrada_nos_arquivos_do_dispositivo", Lang.Label("Locais_GPS")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
             finally
             {

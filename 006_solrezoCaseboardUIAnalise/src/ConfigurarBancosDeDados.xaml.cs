@@ -858,7 +858,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     string.IsNullOrEmpty(conexao.ConexaoServidorHistorico.BancoDeDados) ||
                     (!conexao.ConexaoServidorHistorico.UsarSegurancaIntegrada && (string.IsNullOrEmpty(conexao.ConexaoServidorHistorico.Usuario) || string.IsNullOrEmpty(conexao.ConexaoServidorHistorico.Senha))))
             {
-                CbMessageBox.Show(Lang.Message("Dados_de_conexao_incompletos._Revisar_conexao_para_continuar."));
+                CbMessageBox.Show(Lang.Message("Dados_de_conexao_incompletos_Revisar_conexao_para_continuar."));
                 return false;
             }
 

@@ -228,7 +228,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (cbSemDirecao.SelectedValue.ToString() == cbOrigemDestino.SelectedValue.ToString())
                     {
                         CbMessageBox.Show(Lang.Message("As_direcoes_p0_e_p1_estao_configuradas_para_o_mesmo_valor_Cada_direcao_deve_ter_um_valor_unico",
-                                                               (Lang.Label("Sem_Direcao_sem_simbolo"), Lang.Label("Origem_para_Destino_sem_simbolo"))),
+                                                               Lang.Label("Sem_Direcao_sem_simbolo"), Lang.Label("Origem_para_Destino_sem_simbolo")),
                                                                 Lang.Label("Importar_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -239,7 +239,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (cbSemDirecao.SelectedValue.ToString() == cbDestinoOrigem.SelectedValue.ToString())
                     {
                         CbMessageBox.Show(Lang.Message("As_direcoes_p0_e_p1_estao_configuradas_para_o_mesmo_valor_Cada_direcao_deve_ter_um_valor_unico",
-                                                              (Lang.Label("Sem_Direcao_sem_simbolo"), Lang.Label("Destino_para_Origem_sem_simbolo"))),
+                                                              Lang.Label("Sem_Direcao_sem_simbolo"), Lang.Label("Destino_para_Origem_sem_simbolo")),
                                                                 Lang.Label("Importar_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -250,7 +250,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (cbSemDirecao.SelectedValue.ToString() == cbBidirecional.SelectedValue.ToString())
                     {
                         CbMessageBox.Show(Lang.Message("As_direcoes_p0_e_p1_estao_configuradas_para_o_mesmo_valor_Cada_direcao_deve_ter_um_valor_unico",
-                                                              (Lang.Label("Sem_Direcao_sem_simbolo"), Lang.Label("Bidirecional_sem_simbolo"))),
+                                                              Lang.Label("Sem_Direcao_sem_simbolo"), Lang.Label("Bidirecional_sem_simbolo")),
                                                                 Lang.Label("Importar_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -264,7 +264,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (cbOrigemDestino.SelectedValue.ToString() == cbDestinoOrigem.SelectedValue.ToString())
                     {
                         CbMessageBox.Show(Lang.Message("As_direcoes_p0_e_p1_estao_configuradas_para_o_mesmo_valor_Cada_direcao_deve_ter_um_valor_unico",
-                                                               (Lang.Label("Origem_para_Destino_sem_simbolo"), Lang.Label("Destino_para_Origem_sem_simbolo"))),
+                                                               Lang.Label("Origem_para_Destino_sem_simbolo"), Lang.Label("Destino_para_Origem_sem_simbolo")),
                                                                 Lang.Label("Importar_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (cbOrigemDestino.SelectedValue.ToString() == cbBidirecional.SelectedValue.ToString())
                     {
                         CbMessageBox.Show(Lang.Message("As_direcoes_p0_e_p1_estao_configuradas_para_o_mesmo_valor_Cada_direcao_deve_ter_um_valor_unico",
-                                                               (Lang.Label("Origem_para_Destino_sem_simbolo"), Lang.Label("Bidirecional_sem_simbolo"))),
+                                                               Lang.Label("Origem_para_Destino_sem_simbolo"), Lang.Label("Bidirecional_sem_simbolo")),
                                                                 Lang.Label("Importar_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -289,7 +289,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (cbDestinoOrigem.SelectedValue.ToString() == cbBidirecional.SelectedValue.ToString())
                     {
                         CbMessageBox.Show(Lang.Message("As_direcoes_p0_e_p1_estao_configuradas_para_o_mesmo_valor_Cada_direcao_deve_ter_um_valor_unico",
-                                                               (Lang.Label("Destino_para_Origem_sem_simbolo"), Lang.Label("Bidirecional_sem_simbolo"))),
+                                                               Lang.Label("Destino_para_Origem_sem_simbolo"), Lang.Label("Bidirecional_sem_simbolo")),
                                                                 Lang.Label("Importar_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                         return false;
                     }

@@ -154,7 +154,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, 
                         App.UsuarioLogado.Login, 
                         null, 
-                        Lang.Label("Lincenca_Offline"), 
+                        Lang.Label("Licenca_Offline"), 
                         Lang.Label("Gerar"), 
                         Lang.Message("Gerando_Licenca_Offline"), 
                         Convert.ToInt32(Ferramenta.AdministradorDeLicencas), 

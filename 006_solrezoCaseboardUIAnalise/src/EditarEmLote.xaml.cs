@@ -1298,7 +1298,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     this.tbDadosVazios.Visibility = Visibility.Visible;
                     this.dgEntidadesLigadas.Visibility = Visibility.Collapsed;
                     this.tbDadosVazios.Text = Lang.Message(
-                        "Nao_ha_entidades_selecionadas."
+                        "Nao_ha_entidades_selecionadas"
                     );
                 }
                 else
@@ -1339,7 +1339,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         Visibility.Collapsed;
                     this.tbDadosVazios.Visibility = Visibility.Visible;
                     this.tbDadosVazios.Text = Lang.Message(
-                        "Nao_ha_ligacoes_selecionadas."
+                        "Nao_ha_ligacoes_selecionadas"
                     );
                 }
                 else

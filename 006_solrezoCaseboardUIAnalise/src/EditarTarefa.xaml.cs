@@ -253,12 +253,12 @@ namespace _solrezo.Caseboard.UI.Analise
             // LimparSelecaoDeAtributos.
             if (this.stkAtributos.ItemsSource == null)
             {
-                CbMessageBox.Show(Lang.Message("Nenhum_atributo_encontrado"), Lang.Label("GEstor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
+                CbMessageBox.Show(Lang.Message("Nenhum_atributo_encontrado"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                 return false;
             }
             if (!(this.stkAtributos.ItemsSource as List<ItemCheckBoxAtributo>).Any(x => x.Selecionado))
             {
-                CbMessageBox.Show(Lang.Message("Selecione_os_atributos_a_serem_preenchidos_na_tarefa_para_continuar"), Lang.Label("GEstor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
+                CbMessageBox.Show(Lang.Message("Selecione_os_atributos_a_serem_preenchidos_na_tarefa_para_continuar"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                 return false;
             }
             if (!ValidarPadroes())

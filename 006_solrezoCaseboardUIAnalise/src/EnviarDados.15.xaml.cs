@@ -192,7 +192,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // An empty key is stored as the localized "Nao_identificado" label rather than
                 // skipped, and commas in the value are replaced by spaces.
                 AtributoHelperSetParametros setParametros = new AtributoHelperSetParametros
-                { AtributoModelo = atributoModelo, ValorAtributo = string.IsNullOrEmpty(jItem[nomeChave]?.ToString()) ? Languages.Lang.Label("Nao_identificado") : jItem[nomeChave].ToString().Replace(",", " "), MascaraCustomizada = "", GerarHash = false };
+                { AtributoModelo = atributoModelo, ValorAtributo = string.IsNullOrEmpty(jItem[nomeChave]?.ToString()) ? Languages.Lang.Label("Nao_Identificado") : jItem[nomeChave].ToString().Replace(",", " "), MascaraCustomizada = "", GerarHash = false };
                 // A failing write counts as not set, so one bad value does not stop the remaining
                 // attributes.
                 try { AtributoHelper.SetValorAtributo(jAtributos, setParametros); } catch { return 0; }

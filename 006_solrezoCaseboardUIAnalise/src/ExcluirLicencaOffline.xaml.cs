@@ -87,7 +87,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID,
                         App.UsuarioLogado.Login,
                         null,
-                        Lang.Label("Lincenca_Offline"),
+                        Lang.Label("Licenca_Offline"),
                         Lang.Label("Excluir"),
                         Lang.Message("Excluindo_Licenca_Offline"),
                         Convert.ToInt32(Ferramenta.AdministradorDeLicencas),

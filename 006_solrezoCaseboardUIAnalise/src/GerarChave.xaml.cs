@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    CbMessageBox.Show(Lang.Message("Token_Invalido_Verifique_se_todos_os_campos_forma_preenchidos_corretamente."), Lang.Label("Enriquecimento_de_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                    CbMessageBox.Show(Lang.Message("Token_Invalido_Verifique_se_todos_os_campos_forma_preenchidos_corretamente"), Lang.Label("Enriquecimento_de_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
                 }
             }
             catch (Exception ex)

@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 		private void btnNovoGrupo_Executed(object sender, ExecutedRoutedEventArgs e)
 		{
-			var (resultado, novoGrupo) = CbInserirParametro.Show("", Lang.Label("Nome_do_Grupo"), Lang.Label("Novo_Grupo"));
+			var (resultado, novoGrupo) = CbInserirParametro.Show("", Lang.Label("Nome_do_grupo"), Lang.Label("Novo_Grupo"));
 
 			if (resultado == MessageBoxResult.OK && !string.IsNullOrEmpty(novoGrupo))
 			{
@@ -290,7 +290,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
 					Registro.Add(new RegistroServidorLicenca() { Objeto = grupo, Tipo = TipoRegistroBDLic.gl, AcaoBanco = AcaoNoBanco.Inserir });
-					AdicionarAlteracaoDeLog(AcaoNoBanco.Inserir, grupo.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Inserindo_Grupo_de_licenca"));
+					AdicionarAlteracaoDeLog(AcaoNoBanco.Inserir, grupo.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Inserindo_Grupo_de_Licenca"));
 					// The cached list is refreshed so that deleting this new group before saving
 					// can still find it by name.
 					GruposLic = Registro.GetGruposDeLicencas().ToList();
@@ -337,7 +337,7 @@ namespace _solrezo.Caseboard.UI.Analise
 						grupoUC.Name = StringHelper.TiraAcentosEspacoesCaracteresIndesejados(novoNome);
 
 						Registro.Remove(grupo);
-						AdicionarAlteracaoDeLog(AcaoNoBanco.Atualizar, grupo.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Alterando_Grupo_de_licenca"));
+						AdicionarAlteracaoDeLog(AcaoNoBanco.Atualizar, grupo.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Alterando_Grupo_de_Licenca"));
 					}
 				}
 			}
@@ -370,7 +370,7 @@ namespace _solrezo.Caseboard.UI.Analise
 						// The group is marked for deletion in the registry rather than removed
 						// from it, so the delete is carried out on commit.
 						Registro.AlterarAcaoNoBanco(grupoFiltrado, AcaoNoBanco.Deletar);
-						AdicionarAlteracaoDeLog(AcaoNoBanco.Deletar, grupoFiltrado.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Excluindo_Grupo_de_licenca"));
+						AdicionarAlteracaoDeLog(AcaoNoBanco.Deletar, grupoFiltrado.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Excluindo_Grupo_de_Licenca"));
 					}
 				}
 			}

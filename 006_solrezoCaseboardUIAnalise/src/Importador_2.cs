@@ -249,7 +249,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case AcaoColuna.UnirColunas:
                     if (cbOperacaoAcaoColunas.SelectedIndex < 0)
                     {
-                        return (false, _solrezo.Languages.Lang.Message("Selecione_uma_opcao_no_campo_Nome_da_coluna_2'"));
+                        return (false, _solrezo.Languages.Lang.Message("Selecione_uma_opcao_no_campo_Nome_da_coluna_2"));
                     }
 
                     if (string.IsNullOrEmpty(tbValorParametro1.Text))

@@ -33,7 +33,7 @@ namespace _solrezo.Caseboard.UI.Analise
             
             if (App.ConfiguracaoCaseboard.ConexaoServidorLicencas == null)
             {
-                UI.CbMessageBox.Show(Lang.Message("A_conexao_com_o_servidor_de_licencas_nao_esta_configurada"), Lang.Label("Servidor_de_licencas"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                UI.CbMessageBox.Show(Lang.Message("A_conexao_com_o_servidor_de_licencas_nao_esta_configurada"), Lang.Label("Servidor_de_Licencas"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
                 continuarAbertura = false;
             }
 

@@ -729,7 +729,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // search runs.
                 ucProgressBar.progressBar.IsIndeterminate = true;
                 ucProgressBar.progressBar.Progress = 70;
-                ucProgressBar.SetLabel(Lang.Label("Processaando_TP"));
+                ucProgressBar.SetLabel(Lang.Label("Processando_TP"));
             }
             catch (Exception ex)
             {

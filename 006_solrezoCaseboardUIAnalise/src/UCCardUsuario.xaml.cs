@@ -20,7 +20,7 @@ namespace _solrezo.Caseboard.UI.Analise
             int gruposDeUsuario = usuario.GruposUsuarioPertence.Count;
             // Both branches return the same label, so the count of one reads the same as any other
             // count.
-            string usuariosCollection = gruposDeUsuario == 1 ? Lang.Label("grupo_de_usuarios") : Lang.Label("grupo_de_usuarios");
+            string usuariosCollection = gruposDeUsuario == 1 ? Lang.Label("Grupo_de_Usuarios") : Lang.Label("Grupo_de_Usuarios");
             tbGruposDeUsuario.Text = gruposDeUsuario.ToString() + " " + usuariosCollection;
             string licencasCollection = gruposDeLicencas == 1 ? Lang.Label("Grupo_de_Licencas") : Lang.Label("Grupo_de_Licencas");
             tbGruposDeLicencas.Text = gruposDeLicencas.ToString() + " " + licencasCollection;

@@ -193,7 +193,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // Runs after the switch so the select-all caption takes priority over the
                     // count caption.
-                    cbFiltroUsuario.Text = Lang.Label("Todos os Usuários");
+                    cbFiltroUsuario.Text = Lang.Label("Todos_os_Usuarios");
                 }
 
             }

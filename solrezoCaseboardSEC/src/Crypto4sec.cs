@@ -41,11 +41,14 @@ namespace _solrezo.Caseboard.SEC
         }
 
         /// <summary>
-        /// Reads back what Cifrar wrote. Text that is not Base64 throws FormatException; a wrong
-        /// key, or text that was cut or changed, throws CryptographicException.
+        /// Reads back what Cifrar wrote; empty text reads as empty text. Text that is not Base64
+        /// throws FormatException; a wrong key, or text that was cut or changed, throws
+        /// CryptographicException.
         /// </summary>
         public static string Decifrar(string textoCifrado, string chave)
         {
+            if (textoCifrado == "")
+                return "";
             byte[] entrada = Convert.FromBase64String(textoCifrado);
             if (entrada.Length < TamanhoNonce + TamanhoTag)
             {

@@ -218,8 +218,8 @@ namespace _solrezo.Caseboard.SEC
 
         private static string Codigo(params string[] fatos)
         {
-            string hex = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(string.Join("|", fatos))), 0, 10);
-            return string.Join("-", Enumerable.Range(0, 4).Select(i => hex.Substring(i * 5, 5)));
+            string hex = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(string.Join("|", fatos))), 0, 15);
+            return string.Join("-", Enumerable.Range(0, 6).Select(i => hex.Substring(i * 5, 5)));
         }
 
         private static string IdentificadorMaquina()

@@ -341,8 +341,11 @@ namespace Caseboard.Tests
         }
 
         [Fact]
-        public void LicencasBO_RefusesCodeNotIssuedHere()
+        public void LicencasBO_ReadsTheExclusionCodeAnOfflineMachineShows_RefusesCodeNotIssuedHere()
         {
+            // As AtivarLicencaOffline ciphers the code a machine shows when its offline licence is removed.
+            var codigo = new CodigoExclusaoLicencaOffline { CodigoExclusaoID = "X1y2Z", LicencaMaquinaOfflineID = "L1", CodigoAtivacao = "AAAAA-BBBBB", DataHoraRequisicao = new DateTime(2025, 3, 4), Exclusao = "Exclusao" };
+            Assert.Equal("L1", LicencasBO.TranscreveTextoParaCodigoExclusao(Crypto4sec.Cifrar(codigo.ToString(), "CHAVE_CRIPTOGRAFIA_PLACEHOLDER")).LicencaMaquinaOfflineID);
             string deFora = Crypto4sec.Cifrar("1|2|ABC|01/01/2025|S|T", "outra chave");
             Assert.ThrowsAny<Exception>(() => LicencasBO.TranscreveTextoParaCodigoExclusao(deFora));
             Assert.ThrowsAny<Exception>(() => LicencasBO.TranscreveTextoParaCodigoExclusao("texto qualquer"));

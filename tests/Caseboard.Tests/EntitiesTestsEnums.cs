@@ -1,3 +1,6 @@
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using Xunit;
@@ -14,6 +17,23 @@ namespace Caseboard.Tests
             foreach (OperadorPesquisa operador in Enum.GetValues<OperadorPesquisa>())
                 Assert.Equal(operador, EnumsTransform.GetEnumOperadorPesquisa(EnumsTransform.RetornaStringOperadorPesquisa(operador)));
             Assert.Equal(OperadorPesquisa.IgualA, EnumsTransform.GetEnumOperadorPesquisa("?"));
+        }
+
+        [Fact]
+        public void OperatorsTheWindowsListReachTheirOwnOperator()
+        {
+            Lang.SetLocale("pt-BR");
+            // The operator lists of the visual query's condition editor and of the phone-call filter, whose
+            // code compares the chosen text with the same labels GetEnumOperadorPesquisa reads.
+            string ui = Path.Combine(LangChavesTests.Raiz(), "006_solrezoCaseboardUIAnalise", "src");
+            var listas = new[] { "PesquisaVisualParametros.xaml", "FiltroOperacaoTelefonica.xaml" }
+                .SelectMany(f => XDocument.Load(Path.Combine(ui, f)).Descendants().Where(e => e.Name.LocalName == "ComboBox"))
+                .Select(c => c.Elements().Select(i => (string)i.Attribute("Content") ?? i.Value).ToList())
+                .Where(itens => itens.Count > 2); // not the two-item E/Ou lists
+            foreach (var itens in listas)
+                Assert.Equal(itens.Count, itens.Select(EnumsTransform.GetEnumOperadorPesquisa).Distinct().Count());
+            Assert.Equal(OperadorPesquisa.Contem, EnumsTransform.GetEnumOperadorPesquisa("Contém"));
+            Assert.Equal(OperadorPesquisa.EstaVazio, EnumsTransform.GetEnumOperadorPesquisa("Está vazio"));
         }
 
         [Fact]

@@ -15,5 +15,14 @@ namespace Caseboard.Tests
                 Lang.Message("Falha_ao_converter_o_valor_P0_no_formato_P1", "31/02", Lang.Label("Data")));
             Assert.Equal("Barco_3D.png", Lang.Icons("Barco_3D.png"));
         }
+
+        [Fact]
+        public void ImportErrorsNameTheAttributeAndTheEntity()
+        {
+            Lang.SetLocale("pt-BR");
+            // As the importer reports a row (ImportadorHelper): the model's display name is the argument.
+            Assert.Contains("CPF", Lang.Message("O_atributo_obrigatorio_po_nao_pode_estar_vazio", new object[] { "CPF" }));
+            Assert.Contains("Pessoa", Lang.Message("A_entidade_po_nao_foi_criada_pois_todos_os_atributos_estavam_em_branco", new object[] { "Pessoa" }));
+        }
     }
 }

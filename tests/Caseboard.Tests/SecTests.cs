@@ -23,6 +23,8 @@ namespace Caseboard.Tests
             Assert.ThrowsAny<CryptographicException>(() => Crypto4sec.Decifrar(new string(danificado), "<chave-de-criptografia>"));
             // A decoy cell of the licence tables holds random text: it must throw, not decode.
             Assert.ThrowsAny<Exception>(() => Crypto4sec.Decifrar("Ab3$%&@=?x", "CHAVE_LICENCA_PLACEHOLDER"));
+            // A stored web-service request whose board copy was never set holds empty text.
+            Assert.Equal("", Crypto4sec.Decifrar("", "<chave-de-criptografia>"));
         }
 
         [Fact]
@@ -32,6 +34,9 @@ namespace Caseboard.Tests
 
             Assert.False(string.IsNullOrEmpty(codigo));
             Assert.Equal(codigo, Licenca.GeraCodigoAtivacao());
+            // The offline-licence window accepts codes of at least six groups of five characters.
+            Assert.All(codigo.Split('-'), g => Assert.Equal(5, g.Length));
+            Assert.Equal(6, codigo.Split('-').Length);
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
-using _solrezo.Languages;
 using MetadataExtractor;
 using Xunit;
 
@@ -119,11 +118,11 @@ namespace Caseboard.Tests
             LogBO.AdicionarLogAuditoria(ana.UsuarioID, ana.Login, 1, "Pessoa", "Inserir", "por Ana", (int)Ferramenta.AnaliseDeVinculos, "Sucesso", "127.0.0.1", "", banco.Conexao);
             LogBO.AdicionarLogAuditoria(bia.UsuarioID, bia.Login, 2, "Pessoa", "Excluir", "por Bia", (int)Ferramenta.Mapa, "Sucesso", "127.0.0.1", "", banco.Conexao);
 
-            // The filters as the window fills them: the filter's name is its list label.
-            LogFiltro Usuario(Usuario u) => new LogFiltro { NomeFiltro = Lang.Label("Usuario"), Usuario = u, FiltroAplicado = true };
+            // The filters as the window fills them: the filter's name is its item in LogAdministrar.xaml's list.
+            LogFiltro Usuario(Usuario u) => new LogFiltro { NomeFiltro = "Usuário", Usuario = u, FiltroAplicado = true };
             LogFiltro Periodo(DateTime de, DateTime ate) => new LogFiltro
             {
-                NomeFiltro = Lang.Label("Data"), Operacao = OperadorPesquisa.Entre, FiltroAplicado = true,
+                NomeFiltro = "Data", Operacao = OperadorPesquisa.Entre, FiltroAplicado = true,
                 DataInicio = de.ToString("yyyy-MM-dd"), DataFinal = ate.ToString("yyyy-MM-dd")
             };
             List<Log> Filtrar(params LogFiltro[] f) => LogBO.RecuperaRegistrosFiltrados(f.ToList(), ana, Ferramenta.Log, "127.0.0.1", banco.Conexao);
