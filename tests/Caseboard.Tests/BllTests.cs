@@ -319,21 +319,23 @@ namespace Caseboard.Tests
         }
 
         [Fact]
-        public void LicencaDinamicaBO_ReadsOnlyLicencesCipheredHere_AndFreesThem()
+        public void LicencaDinamicaBO_ReadsOnlyLicencesCipheredHere_AndFreesOnlyTheOneLoggedOut()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre, "licencas");
-            var licenca = new LicencaDinamica { PKBanco = "a1b2c", Usuario = "analista", CodigoMaquina = "M1", GrupoDeLicencaID = 1, UltimaVerificacao = DateTime.Now };
+            // Every licence the helper makes carries the same PKBanco: a logout frees the row of its own machine and user.
+            var licenca = new LicencaDinamica { PKBanco = "00000", Usuario = "analista", CodigoMaquina = "M1", GrupoDeLicencaID = 1, UltimaVerificacao = DateTime.Now };
+            LicencaDinamicaBO.InserirLicencaDinamica(banco.Conexao, new LicencaDinamica { PKBanco = "00000", Usuario = "colega", CodigoMaquina = "M2", GrupoDeLicencaID = 1 });
             LicencaDinamicaBO.InserirLicencaDinamica(banco.Conexao, licenca);
             // A licence ciphered under another key was not issued here: it reads as a decoy.
             string deFora = Crypto4sec.Cifrar(JsonConvert.SerializeObject(new LicencaDinamica { PKBanco = "zzzzz", Usuario = "intruso" }), "outra chave");
             new DBHelper(banco.Conexao).ExecuteNonQuery("INSERT INTO validation (val01) VALUES (:pval)", new List<DBHelper.Parametro> { new DBHelper.Parametro("pval", deFora) });
 
             List<RegistroServidorLicenca> registros = LicencaDinamicaBO.GetRegistrosBanco(banco.Conexao);
-            Assert.Equal("analista", registros.Select(r => r.Objeto).OfType<LicencaDinamica>().Single().Usuario);
+            Assert.Equal(new[] { "analista", "colega" }, registros.Select(r => r.Objeto).OfType<LicencaDinamica>().Select(l => l.Usuario).OrderBy(u => u));
             Assert.Equal(TipoRegistroBDLic.om, registros.Single(r => r.ChavePrimaria == deFora).Tipo);
 
             LicencaDinamicaBO.FinalizarUsoLicenca(banco.Conexao, licenca, new List<string>());
-            Assert.DoesNotContain(LicencaDinamicaBO.GetRegistrosBanco(banco.Conexao), r => r.Objeto is LicencaDinamica);
+            Assert.Equal("colega", LicencaDinamicaBO.GetRegistrosBanco(banco.Conexao).Select(r => r.Objeto).OfType<LicencaDinamica>().Single().Usuario);
         }
 
         [Fact]
