@@ -70,7 +70,7 @@ namespace _solrezo.Caseboard.BLL
         }
 
         /// <summary>
-        /// Like InserirCheckin, but it keeps any non-zero folder the caller chose and checks names
+        /// Like InserirCheckin, but it keeps any positive folder the caller chose and checks names
         /// without loading set contents.
         /// </summary>
         public static int Inserir(Modelo modelo, Conjunto conjunto, List<Entidade> entidades, List<Ligacao> ligacoes,
@@ -85,13 +85,13 @@ namespace _solrezo.Caseboard.BLL
                 {
                     List<PastaUsuario> pastasUsuario = PastaUsuarioBO.GetPastasUsuario(usuario, conexao);
 
-                    // A new folder is only created when no folder was chosen; a non-zero
-                    // PastaUsuarioID is used as given, without checking that the folder exists.
-                    if(conjunto.PastaUsuarioID == 0)
+                    // A new folder is only created when no folder was chosen (0, or the set's
+                    // default -1); a positive PastaUsuarioID is used as given, without checking
+                    // that the folder exists.
+                    if(conjunto.PastaUsuarioID <= 0)
                     {
-                        // Looks up a folder whose ID is 0, which is the same value that marks "no
-                        // folder" here, so in practice this usually finds nothing and a new folder
-                        // is created.
+                        // Looks up a folder whose ID is the "no folder" value, so in practice this
+                        // usually finds nothing and a new folder is created.
                         PastaUsuario pastaUsuario = pastasUsuario.Where(x => x.ID == conjunto.PastaUsuarioID).FirstOrDefault();
                         if (pastaUsuario == null)
                         {

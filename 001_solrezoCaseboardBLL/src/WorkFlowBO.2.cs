@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
+using _solrezo.Caseboard.SEC;
 
 namespace _solrezo.Caseboard.BLL
 {
@@ -229,6 +230,7 @@ namespace _solrezo.Caseboard.BLL
             {
                 MensagemWorkFlow mensagem = Ler<MensagemWorkFlow>(r);
                 mensagem.idBanco = Convert.ToInt32(r["id"]);
+                mensagem.Mensagem = Crypto4sec.Decifrar(mensagem.Mensagem, ChaveMensagens);
                 mensagem.UsuarioDestinatario = r["usuarioiddestinatario"] == DBNull.Value ? null : Convert.ToInt32(r["usuarioiddestinatario"]);
                 return mensagem;
             }).ToList();

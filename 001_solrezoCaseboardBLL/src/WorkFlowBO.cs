@@ -19,6 +19,9 @@ namespace _solrezo.Caseboard.BLL
         /// <summary>Key WorkFlowDAL.InserirTarefaDoCaso ciphers the task's "atributos" column with.</summary>
         private const string ChaveAtributosTarefa = "CHAVE_CIFRAGEM_PLACEHOLDER";
 
+        /// <summary>Key WorkFlowDAL ciphers the "mensagem" column of the chat with.</summary>
+        private const string ChaveMensagens = "<CHAVE_DE_CRIPTOGRAFIA>";
+
         private static WorkFlowDAL Dal(ConexaoCaseboard conexao) => new WorkFlowDAL(conexao);
 
         #region Leitura das linhas

@@ -390,6 +390,7 @@ namespace _solrezo.Caseboard.DAL
                     switch (_dalHelper.Provider)
                     {
                         case BancoDeDados.Oracle:
+                        case BancoDeDados.Postgre:
                         case BancoDeDados.MySQL:
                         case BancoDeDados.Firebird:
                         case BancoDeDados.Teradata:

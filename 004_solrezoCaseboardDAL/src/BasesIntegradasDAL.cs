@@ -92,6 +92,7 @@ namespace _solrezo.Caseboard.DAL
                     sql = "SELECT confBasesIntegradas FROM " + Schema + "cbBasesIntegradas WHERE id = @pID";
                     break;
                 case BancoDeDados.Access:
+                case BancoDeDados.Postgre:
                     sql = "SELECT confBasesIntegradas FROM " + Schema + "cbBasesIntegradas WHERE id = :pID";
                     break;
             }
@@ -129,6 +130,7 @@ namespace _solrezo.Caseboard.DAL
                     sql = "SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas FROM cbbasesintegradas WHERE usuarioidcriacao <> @pUsuarioIDCriacao and configuracaopublica = '1' ORDER BY NOME";
                     break;
                 case BancoDeDados.Access:
+                case BancoDeDados.Postgre:
                     sql = String.Format("SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas FROM {0}cbbasesintegradas WHERE usuarioidcriacao <> :pUsuarioIDCriacao and configuracaopublica = 'TRUE' ORDER BY NOME", Schema);
                     break;
             } 
@@ -165,6 +167,7 @@ namespace _solrezo.Caseboard.DAL
                         + $"FROM cbbasesintegradas WHERE usuarioidcriacao <> @pUsuarioIDCriacao and buscavisualpublica = '1' ORDER BY NOME";
                     break;
                 case BancoDeDados.Access:
+                case BancoDeDados.Postgre:
                     sql = $"SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas "
                         + $"FROM {Schema}cbbasesintegradas WHERE usuarioidcriacao <> :pUsuarioIDCriacao and buscavisualpublica = '1' ORDER BY NOME";
                     break;
@@ -293,6 +296,7 @@ namespace _solrezo.Caseboard.DAL
                     sql = "SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas FROM cbbasesintegradas WHERE usuarioidcriacao = @pUsuarioIDCriacao ORDER BY NOME";
                     break;
                 case BancoDeDados.Access:
+                case BancoDeDados.Postgre:
                     sql = string.Format("SELECT id, pastaid, nome, datacriacao, dataalteracao, usuarioidcriacao, usuarioidalteracao, configuracaopublica, configuracaoeditavel, buscavisualpublica, confbasesintegradas FROM {0}cbbasesintegradas WHERE usuarioidcriacao = :pUsuarioIDCriacao ORDER BY NOME", Schema);
                     break;
             }
@@ -388,6 +392,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = String.Format("DELETE FROM {0}cbbasesintegradas WHERE id = @pID and usuarioidcriacao = @pUsuarioIDCriacao", Schema);
                         break;
                     case BancoDeDados.Access:
+                    case BancoDeDados.Postgre:
                         sql = String.Format("DELETE FROM {0}cbbasesintegradas WHERE id = :pID and usuarioidcriacao = :pUsuarioIDCriacao", Schema);
                         break;
                 }
@@ -431,6 +436,7 @@ namespace _solrezo.Caseboard.DAL
                             sql = "UPDATE cbbasesintegradas SET dataalteracao = @pDataAlteracao, nome = @pNome, usuarioidalteracao = @pUsuarioIDAlteracao, confbasesintegradas = @pConfBasesIntegradas, pastaid = @ppastaid WHERE id = @pID";
                             break;
                         case BancoDeDados.Access:
+                        case BancoDeDados.Postgre:
                             sql = String.Format("UPDATE {0}cbbasesintegradas SET dataalteracao = :pDataAlteracao, nome = :pNome, usuarioidalteracao = :pUsuarioIDAlteracao, confbasesintegradas = :pConfBasesIntegradas, pastaid = :ppastaid WHERE id = :pID", Schema);
                             break;
                     }
@@ -448,6 +454,7 @@ namespace _solrezo.Caseboard.DAL
                             sql = "UPDATE cbbasesintegradas SET dataalteracao = @pDataAlteracao, nome = @pNome, usuarioidalteracao = @pUsuarioIDAlteracao, confbasesintegradas = @pConfBasesIntegradas, pastaid = @ppastaid WHERE id = @pID";
                             break;
                         case BancoDeDados.Access:
+                        case BancoDeDados.Postgre:
                             sql = String.Format("UPDATE {0}cbbasesintegradas SET dataalteracao = :pDataAlteracao, nome = :pNome, usuarioidalteracao = :pUsuarioIDAlteracao, confbasesintegradas = :pConfBasesIntegradas, pastaid = :ppastaid WHERE id = :pID", Schema);
                             break;
                     }
@@ -495,6 +502,7 @@ namespace _solrezo.Caseboard.DAL
                     sql = "UPDATE cbbasesintegradas SET configuracaopublica = @pPublico, configuracaoeditavel = @pEditavel, buscavisualpublica = @pPesquisaPublica, dataalteracao = @pDataAlteracao, usuarioidalteracao = @pUsuarioIDAlteracao WHERE id = @pID and usuarioidcriacao = @pUsuarioIDCriacao";
                     break;
                 case BancoDeDados.Access:
+                case BancoDeDados.Postgre:
                     sql = String.Format("UPDATE {0}cbbasesintegradas SET configuracaopublica = :pPublico, configuracaoeditavel = :pEditavel, buscavisualpublica = :pPesquisaPublica, dataalteracao = :pDataAlteracao, usuarioidalteracao = :pUsuarioIDAlteracao WHERE id = :pID and usuarioidcriacao = :pUsuarioIDCriacao", Schema);
                     break;
             }

@@ -173,11 +173,10 @@ namespace _solrezo.Caseboard.DAL
                     ret = Convert.ToInt32(dbHelper.ExecuteScalar(queryPostgree, parametros, true));
                     break;
                 case BancoDeDados.Teradata:
+                case BancoDeDados.MySQL:
                     ret = Convert.ToInt32(dbHelper.ExecuteScalar(queryTeradata, parametros, true));
                     break;
                 case BancoDeDados.SqlServer:
-                case BancoDeDados.MySQL:
-                    // SQL Server and MySQL share the same @-parameter query here.
                     ret = Convert.ToInt32(dbHelper.ExecuteScalar(queryMSSQL, parametros, true));
                     break;
             }

@@ -107,6 +107,7 @@ namespace _solrezo.Caseboard.DAL
                 string script2 = $":pdatacriacao, :pusuarioidcriacao, :ppastausuarioid, :pnome, :ppublico, :peditael";
 
                 parameters.Add(new DBHelper.Parametro("pdatacriacao", conjunto.DataCriacao));
+                conjunto.UsuarioIDCriacao = usuario.UsuarioID;
                 parameters.Add(new DBHelper.Parametro("pusuarioidcriacao", conjunto.UsuarioIDCriacao));
                 parameters.Add(new DBHelper.Parametro("ppastausuarioid", conjunto.PastaUsuarioID));
                 parameters.Add(new DBHelper.Parametro("pnome", conjunto.Nome));

@@ -201,7 +201,6 @@ namespace _solrezo.Caseboard.DAL
                         // works only because ExecuteNonQuery leaves the command in Helper.cmd.
                         ligacao.IdBanco = Convert.ToInt32(Helper.cmd.Parameters["pIDRETORNO"].Value);
                         break;
-                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer:
                         insertCbLigacoes = $"INSERT INTO {Schema}cbligacoes(nometabela, entidadeaid, entidadebid, hash) " +
                                   $"VALUES ('{ligacao.LigacaoModelo.NomeTabelaBanco}', {ligacao.EntidadeA.IdBanco}, {ligacao.EntidadeB.IdBanco}, '{HashHelper.RetornaHashMD5(ligacao.HashDiscriminadores)}')" +
@@ -209,6 +208,7 @@ namespace _solrezo.Caseboard.DAL
                         ligacao.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(insertCbLigacoes, fecharConexao));
                         break;
                     case BancoDeDados.Teradata:
+                    case BancoDeDados.MySQL:
                         insertCbLigacoes = $"INSERT INTO {Schema}cbligacoes(nometabela, entidadeaid, entidadebid, hash) " +
                                      $"VALUES ('{ligacao.LigacaoModelo.NomeTabelaBanco}', {ligacao.EntidadeA.IdBanco}, {ligacao.EntidadeB.IdBanco}, '{HashHelper.RetornaHashMD5(ligacao.HashDiscriminadores)}');" +
                                      $" SELECT LAST_INSERT_ID();";

@@ -529,7 +529,7 @@ namespace _solrezo.Caseboard.DAL
                 if (dbHelper.Provider == BancoDeDados.Oracle)
                     VariaveisAmbienteOracle();
 
-                if (dbHelper.Provider == BancoDeDados.Postgre)
+                if (dbHelper.Provider == BancoDeDados.Postgre || dbHelper.Provider == BancoDeDados.MySQL)
                     instrucaoSQL = instrucaoSQL.Replace("\"", "");
 
                 query = dbHelper.DataAdapterAsync(instrucaoSQL, true).Result;

@@ -469,6 +469,9 @@ namespace _solrezo.Caseboard.DAL
             if (dbHelper.Provider == BancoDeDados.Oracle)
                 VariaveisAmbienteOracle();
 
+            if (dbHelper.Provider == BancoDeDados.MySQL)
+                instrucaoSQL = instrucaoSQL.Replace("\"", "");
+
             DataTable dtResults = new DataTable();
             dtResults = dbHelper.DataAdapter(instrucaoSQL, true).Tables[0];
 

@@ -489,7 +489,7 @@ namespace _solrezo.Caseboard.DAL
                 List<DBHelper.Parametro> parameters = new List<DBHelper.Parametro>();
                 CommaDelimitedStringCollection arraySetValues = new CommaDelimitedStringCollection();
                 CommaDelimitedStringCollection arraySetParameters = new CommaDelimitedStringCollection();
-                string mensagemCrip = Crypto4sec.Cifrar(mensagem, "<ENCRYPTION_KEY>");
+                string mensagemCrip = Crypto4sec.Cifrar(mensagem, "<CHAVE_DE_CRIPTOGRAFIA>");
                 arraySetValues.Add("mensagem");
                 arraySetParameters.Add(":pmensagem");
                 parameters.Add(new DBHelper.Parametro("pmensagem", mensagemCrip));

@@ -354,7 +354,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     DBHelpers[TipoConexao.Analise] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorAnalise);
                     DBHelpers[TipoConexao.Historico] = new DBHelper(ConfiguracaoCaseboard.ConexaoServidorHistorico);
+                    _backgroundWorker.RunWorkerAsync();
                 }
+
+                if (ConfiguracaoCaseboard.ConexaoColab != null)
+                    WorkerColab.RunWorkerAsync();
             }
             catch (Exception e)
             {
@@ -2366,7 +2370,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         IdCaso = !string.IsNullOrEmpty(valoresInsert.FirstOrDefault(x => x.Key == "idcaso").Value?.ToString()) ? (int?)Convert.ToInt32(valoresInsert.FirstOrDefault(x => x.Key == "idcaso").Value) : null,
                                         UsuarioID = Convert.ToInt32(valoresInsert.FirstOrDefault(x => x.Key == "usuarioid").Value),
                                         UsuarioDestinatario = !string.IsNullOrEmpty(valoresInsert.FirstOrDefault(x => x.Key == "usuarioiddestinatario").Value?.ToString()) ? (int?)Convert.ToInt32(valoresInsert.FirstOrDefault(x => x.Key == "usuarioiddestinatario").Value) : null,
-                                        Mensagem = Crypto4sec.Decifrar(valoresInsert.FirstOrDefault(x => x.Key == "mensagem").Value.ToString(), "<chave-de-criptografia>"),
+                                        Mensagem = Crypto4sec.Decifrar(valoresInsert.FirstOrDefault(x => x.Key == "mensagem").Value.ToString(), "<CHAVE_DE_CRIPTOGRAFIA>"),
                                         DataHora = DateTime.Parse(valoresInsert.FirstOrDefault(x => x.Key == "datahora").Value.ToString())
                                     };
 

@@ -515,7 +515,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var modelo = WorkFlowBO.GetModeloWorkFlowPorID((int)(((ComboBoxItem)((ComboBox)ObjetoVisualHelper.FindChild(stkCampos, atributoTipoDeCaso.Nome, typeof(ComboBox))).SelectedItem)).Tag, App.ConfiguracaoCaseboard.Conexao);
             // The model diagram is stored as UTF-8 encrypted text. It must be decrypted and
             // deserialized before PastasWorkFlow is filled.
-            var diagrama = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(modelo.Diagrama), "<CHAVE_DIAGRAMA>"));
+            var diagrama = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(modelo.Diagrama), "CHAVE_DE_CIFRAGEM"));
             Serializador.DesserializarWorkFlow(modelo, diagrama);
 
             //Pasta raiz
@@ -529,7 +529,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (var item in ListaSubFluxos)
             {
                 var modeloSubfluxo = WorkFlowBO.GetModeloWorkFlowPorID(item.Key, App.ConfiguracaoCaseboard.Conexao);
-                diagrama = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(modeloSubfluxo.Diagrama), "<CHAVE_DIAGRAMA>"));
+                diagrama = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(modeloSubfluxo.Diagrama), "CHAVE_DE_CIFRAGEM"));
                 Serializador.DesserializarWorkFlow(modeloSubfluxo, diagrama);
                 pastaRaiz = pastaRaiz + "\\" + modeloSubfluxo.Nome;
                 PopuparPastasDoCaso(pastaRaiz, modeloSubfluxo.PastasWorkFlow);

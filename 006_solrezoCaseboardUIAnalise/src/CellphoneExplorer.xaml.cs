@@ -1052,7 +1052,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     TituloJanela = Lang.Label("Explorador_Caseboard"),
                     Owner = this
                 };
-                bancoTemporario.Show();
+                bancoTemporario.ShowDialog();
             }
             catch (Exception ex)
             {
@@ -1661,7 +1661,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case ".cbb":
                     // The .cbb content is read as UTF-8 bytes, decrypted and parsed as JSON. A
                     // parse error goes to the Loaded handler's catch block.
-                    var jsonArquivo = Newtonsoft.Json.Linq.JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(System.IO.File.ReadAllBytes(arquivoInfo.FullName)), "<CHAVE_CRIPTOGRAFIA_ANALISE>"));
+                    var jsonArquivo = Newtonsoft.Json.Linq.JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(System.IO.File.ReadAllBytes(arquivoInfo.FullName)), "CHAVE_ARQUIVO_CBB"));
                     var analise = new AnaliseDeVinculos(jsonArquivo, arquivoInfo);
                     analise.Show();
                     break;
@@ -1681,7 +1681,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case ".cbe":
                     // The .cbe file is read as text, decrypted and parsed as JSON in the same way
                     // before the cellphone explorer opens.
-                    var jsonDecifradoCbe = Newtonsoft.Json.Linq.JObject.Parse(Crypto4sec.Decifrar(System.IO.File.ReadAllText(arquivoInfo.FullName), "<CHAVE_CRIPTOGRAFIA_ANALISE>"));
+                    var jsonDecifradoCbe = Newtonsoft.Json.Linq.JObject.Parse(Crypto4sec.Decifrar(System.IO.File.ReadAllText(arquivoInfo.FullName), "<file-encryption-key>"));
                     var exploradorCelular = new ExploradorCelular(jsonDecifradoCbe, arquivoInfo.FullName);
                     exploradorCelular.Show();
                     break;

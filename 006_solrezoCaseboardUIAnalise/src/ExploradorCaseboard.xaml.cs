@@ -1,5 +1,4 @@
 using _solrezo.Caseboard.BLL;
-using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using _solrezo.Languages;
 using Syncfusion.Windows.Shared;
@@ -155,8 +154,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var (resultado, nome) = CbInserirParametro.Show("", Lang.Label("Nome"), Lang.Label("Nova_Pasta"));
                 if (resultado != MessageBoxResult.OK || string.IsNullOrWhiteSpace(nome))
                     return;
-                new ExploradorCaseboardDAL(App.ConfiguracaoCaseboard.ConexaoServidorAnalise)
-                    .InserirPastaDoUsuario(App.UsuarioLogado.UsuarioID, nome, IDPastaSelecionada.ToString());
+                PastaUsuarioBO.Inserir(new PastaUsuario { Nome = nome, PastaPaiID = IDPastaSelecionada, UsuarioID = App.UsuarioLogado.UsuarioID }, App.ConfiguracaoCaseboard.Conexao);
                 CarregarPastas();
             }
             catch (Exception ex)

@@ -29,7 +29,7 @@ namespace _solrezo.Caseboard.UI.Analise
 {
     public static class GestorHelper
     {
-        private const string ChaveCriptografiaWorkflow = "<WORKFLOW_ENCRYPTION_KEY>";
+        private const string ChaveCriptografiaWorkflow = "CHAVE_DE_CIFRAGEM";
 
         public static ItemPadrao ItemPadrao
         {
@@ -271,7 +271,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     IdCaso = idCaso,
                     IdTarefa = 0,
                     UsuarioIDNotificado = idUsuario,
-                    Tipo = TipoNotificacao.Caso,
+                    Tipo = TipoNotificacao.Notificacao,
                     Notificacao = notificacao,
                     DataHora = DateTime.Now
                 };
@@ -1576,7 +1576,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     IdCaso = casoID,
                     IdTarefa = 0,
                     UsuarioIDNotificado = idUsuario,
-                    Tipo = TipoNotificacao.Caso,
+                    Tipo = TipoNotificacao.Notificacao,
                     Notificacao = Languages.Lang.Message("O_caso_P0_foi_aberto_Verifique_suas_tarefas_na_agenda", new object[]
                     {
                         nomeDoCaso

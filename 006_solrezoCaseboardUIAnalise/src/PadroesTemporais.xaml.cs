@@ -343,7 +343,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // first field chosen for the link type. With a Data and Hora pair,
                             // only one of the two is used here, unlike the detail grid, which
                             // combines date and time in RecuperaDataHoraLigacao.
-                            DateTime dataLigacao = ((Objeto)ligacao).GetJAtributos()["AtributosEspecificos"][campoSelecionado.nomeCampo].Value<DateTime>();
+                            DateTime dataLigacao = ((Objeto)ligacao).GetJAtributos()["AtributosEspecificos"][campoSelecionado.nomeCampo]?.Value<DateTime>() ?? DateTime.MinValue;
                             // Links with no usable date are left out of the graph entirely, so
                             // they cannot take part in any pattern.
                             if (dataLigacao == DateTime.MinValue) continue;
@@ -1223,7 +1223,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (campoData == campoHora && campoData != null)
             {
-                dataLigacao = ((Objeto)ligacao).GetJAtributos()["AtributosEspecificos"][campoData].Value<DateTime>();
+                dataLigacao = ((Objeto)ligacao).GetJAtributos()["AtributosEspecificos"][campoData]?.Value<DateTime>() ?? DateTime.MinValue;
             }
             else if (campoData != null && campoHora != null)
             {

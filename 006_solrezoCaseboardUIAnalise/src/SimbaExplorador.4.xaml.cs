@@ -334,9 +334,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                         entidadesCriadas.Add(entidadeEndereco);
 
                                     // Person-to-address links are deduplicated by the pair of
-                                    // entity ids, so the same address reached through two
+                                    // entity hashes, so the same address reached through two
                                     // relationship rows is linked once.
-                                    if (entidadeEndereco != null && ligacoesCriadas.Where(lig => lig.EntidadeA.IdBanco == entidadePessoa.IdBanco && lig.EntidadeB.IdBanco == entidadeEndereco.IdBanco).FirstOrDefault() == null)
+                                    if (entidadeEndereco != null && ligacoesCriadas.Where(lig => lig.EntidadeA.HashDiscriminadores == entidadePessoa.HashDiscriminadores && lig.EntidadeB.HashDiscriminadores == entidadeEndereco.HashDiscriminadores).FirstOrDefault() == null)
                                     {
                                         Ligacao ligacao = CriarLigacaoPessoaEndereco(dr["BANCO"].ToString(), entidadePessoa, entidadeEndereco);
                                         ligacoesCriadas.Add(ligacao);
@@ -350,7 +350,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     if (entidadesCriadas.Where(ent => ent.IdBanco.ToString() == drEndereco["ID_PESSOA"].ToString() && ent.GetJAtributos().ContainsKey("IdCasoSimba")).FirstOrDefault() == null)
                                         entidadesCriadas.Add(entidadeTelefone);
 
-                                    if (entidadeTelefone != null && ligacoesCriadas.Where(lig => lig.EntidadeA.IdBanco == entidadePessoa.IdBanco && lig.EntidadeB.IdBanco == entidadeTelefone.IdBanco).FirstOrDefault() == null)
+                                    if (entidadeTelefone != null && ligacoesCriadas.Where(lig => lig.EntidadeA.HashDiscriminadores == entidadePessoa.HashDiscriminadores && lig.EntidadeB.HashDiscriminadores == entidadeTelefone.HashDiscriminadores).FirstOrDefault() == null)
                                     {
                                         Ligacao ligacao = CriarLigacaoPessoaTelefone(dr["BANCO"].ToString(), entidadePessoa, entidadeTelefone);
                                         ligacoesCriadas.Add(ligacao);

@@ -260,7 +260,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     modeloSelecionado.CamposIniciais = frmConfigurar.CamposIniciais;
                     modeloSelecionado.CamposFinais = frmConfigurar.CamposFinais;
 
-                    string conteudoCifrado = Crypto4sec.Cifrar(Serializador.SerializarWorkFlow(modeloSelecionado).ToString(), "<ROOT_KEY>");
+                    string conteudoCifrado = Crypto4sec.Cifrar(Serializador.SerializarWorkFlow(modeloSelecionado).ToString(), "CHAVE_DE_CIFRAGEM");
 
                     WorkFlowBO.AlterarBinarioDoModelo(Encoding.UTF8.GetBytes(conteudoCifrado), modeloSelecionado.IdBanco, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
@@ -969,7 +969,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Same encrypted storage as in PreencherCamposNaTela, so both paths save the
                 // template in the same format.
-                string conteudoCifrado = Crypto4sec.Cifrar(Serializador.SerializarWorkFlow(modeloWorkFlow).ToString(), "<ROOT_KEY>");
+                string conteudoCifrado = Crypto4sec.Cifrar(Serializador.SerializarWorkFlow(modeloWorkFlow).ToString(), "CHAVE_DE_CIFRAGEM");
 
                 WorkFlowBO.AlterarBinarioDoModelo(Encoding.UTF8.GetBytes(conteudoCifrado), modeloWorkFlow.IdBanco, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using _solrezo.Caseboard.BLL;
 using _solrezo.Caseboard.Entities;
+using _solrezo.Languages;
 using Xunit;
 
 namespace Caseboard.Tests
@@ -104,6 +105,21 @@ namespace Caseboard.Tests
             Assert.Equal((D0, "00:02:05", ana), (ligacoes[0].Data, ligacoes[0].Duracao, ligacoes[0].Contato));
             Assert.Equal((D0.AddSeconds(5), "00:00:00", (ContatoExplorador)null), (ligacoes[1].Data, ligacoes[1].Duracao, ligacoes[1].Contato));
             Assert.Equal(2, AndroidBO.GetLigacoesTelefoneCallLogContado(calllog));
+        }
+
+        [Fact]
+        public void CallsFromContacts2ReadTheCallTypeAsCallLogDoes()
+        {
+            const string calls = "CREATE TABLE calls(_id INTEGER PRIMARY KEY, number TEXT, date INTEGER, duration INTEGER, type INTEGER, name TEXT)";
+            string linhas = $"INSERT INTO calls(number, date, duration, type) VALUES ('011987654321', {T0}, 125, 1), ('011987654321', {T0 + 5000}, 30, 2)";
+            var dispositivo = Dispositivo(Contato("Ana", "5511987654321"));
+            dispositivo.ListaArquivosDados["Ligacoes"]["Nativo"] = new() { Banco("contacts2.db", calls, linhas), Banco("calllog.db", calls, linhas) };
+
+            var ligacoes = AndroidBO.GetLigacoesTelefone(dispositivo);
+
+            // Android's call log type: 1 is a call received from the number, 2 one placed to it, in either file.
+            var tipos = new[] { (Lang.Label("Recebida"), Lang.Label("De")), (Lang.Label("Efetuada"), Lang.Label("Para")) };
+            Assert.Equal(tipos.Concat(tipos), ligacoes.Select(l => (l.Tipo, l.DePara)));
         }
 
         [Fact]

@@ -177,12 +177,13 @@ namespace Caseboard.Tests
             EntidadeModelo pessoa = Pessoa();
             var modelo = new Modelo { Entidades = { pessoa } };
             List<Entidade> Membros(params int[] ids) => ids.Select(id => new Entidade(pessoa, 1, "pessoa") { IdBanco = id }).ToList();
-            Conjunto Novo() => new Conjunto { Nome = "Suspeitos", DataCriacao = DateTime.Now, UsuarioIDCriacao = dono.UsuarioID };
+            // As the sets window's "Novo conjunto" makes it: a name and a date, no creator and no folder.
+            Conjunto Novo() => new Conjunto { Nome = "Suspeitos", DataCriacao = DateTime.Now };
 
             int id = ConjuntoBO.Inserir(modelo, Novo(), Membros(10, 11), new List<Ligacao>(), dono, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
             Conjunto salvo = ConjuntoBO.GetConjuntosSemObjetos(modelo, dono, banco.Conexoes).Single();
             Assert.Equal((id, "Suspeitos"), (salvo.ID, salvo.Nome));
-            Assert.NotEqual(0, salvo.PastaUsuarioID);
+            Assert.Contains(PastaUsuarioBO.GetPastasUsuario(dono, banco.Conexoes), p => p.ID == salvo.PastaUsuarioID);
 
             // Same name in the same folder: the new members join the set, none twice.
             Conjunto outro = Novo();
@@ -212,6 +213,19 @@ namespace Caseboard.Tests
             Assert.Equal("Ana", resultado.Rows.Cast<DataRow>().Single()["nome"]);
             Assert.Contains(LogBO.RecuperarTodosOsRegistros(usuario, Ferramenta.Log, "127.0.0.1", banco.Conexao), l => l.Ferramenta == Ferramenta.PesquisaVisual);
             Assert.ThrowsAny<Exception>(() => PesquisaVisualBO.ExecutarPesquisaVisual("SELECT nada FROM pessoa", usuario, Ferramenta.PesquisaVisual, "127.0.0.1", banco.Conexoes));
+        }
+
+        [Fact]
+        public void VisualQueries_RunTheQuotedAliasesOnMariaDB()
+        {
+            using var banco = new DalBanco(BancoDeDados.MySQL);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("CREATE TABLE pessoa (id INTEGER PRIMARY KEY, nome VARCHAR(100)); INSERT INTO pessoa VALUES (1, 'Ana'), (2, 'Bia')");
+            Usuario usuario = DalBanco.Usuario();
+            // The program quotes its aliases, which MariaDB would read as strings.
+            string sql = "SELECT \"p\".ID, \"p\".nome FROM pessoa \"p\" WHERE \"p\".nome = 'Ana'";
+
+            Assert.Equal("Ana", PesquisaVisualBO.ExecutarPesquisaVisual(sql, usuario, Ferramenta.PesquisaVisual, "127.0.0.1", banco.Conexoes).Rows.Cast<DataRow>().Single()["nome"]);
+            Assert.Equal("Ana", PesquisaVisualPontuadaBO.ExecutarPesquisaVisual(sql, usuario, Ferramenta.PesquisaPontuada, "127.0.0.1", banco.Conexoes).Rows.Cast<DataRow>().Single()["nome"]);
         }
 
         [Fact]

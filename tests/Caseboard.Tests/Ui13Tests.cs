@@ -101,6 +101,15 @@ namespace Caseboard.Tests
                 int id = BasesIntegradasBO.Inserir(salvo, DalBanco.Usuario(), Ferramenta.BasesIntegradas, "127.0.0.1", banco.Conexao);
                 Assert.True(id > 0);
 
+                // Saved again, listed for its creator (the explorer) and, once public, among the others' configurations.
+                salvo.ID = id;
+                salvo.NomeArquivo = "Cadastro 2";
+                BasesIntegradasBO.Alterar(salvo, DalBanco.Usuario(), Ferramenta.BasesIntegradas, "127.0.0.1", banco.Conexao);
+                Assert.Equal("Cadastro 2", BasesIntegradasBO.GetBasesIntegradasDoUsuario(1, banco.Conexao).Single().NomeArquivo);
+                salvo.Publico = true;
+                BasesIntegradasBO.AlteraAcessibilidade(salvo, banco.Conexao);
+                Assert.Equal(id, BasesIntegradasBO.GetConfiguracoesBasesIntegradasPublicas(2, banco.Conexao).Single().ID);
+
                 ArquivoCaseboard lido = BasesIntegradasBO.getBaseIntegrada(id, 1, banco.Conexao);
                 var conexao = JsonConvert.DeserializeObject<Conexao>(Crypto4sec.Decifrar(Encoding.UTF8.GetString(lido.ArquivoBinario), "chave"));
                 // CarregaListaTabelas on a SQLite base: one row per column of each table.

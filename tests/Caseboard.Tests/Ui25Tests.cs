@@ -48,12 +48,16 @@ namespace Caseboard.Tests
             WorkFlowBO.InserirMensagemDoUsuario("Reuniao as 14h", 1, 2, conexao);
             var (mensagens, _) = WorkFlowBO.GetMensagensDoUsuario(1, 2, conexao);
             MensagemWorkFlow mensagem = mensagens.Single();
-            Assert.Equal((1, (int?)2), (mensagem.UsuarioID, mensagem.UsuarioDestinatario));
+            Assert.Equal((1, (int?)2, "Reuniao as 14h"), (mensagem.UsuarioID, mensagem.UsuarioDestinatario, mensagem.Mensagem));
             Assert.Equal(1, WorkFlowBO.GetMensagensNaoLidasDaConversa(1, 2, conexao));
 
             // The receiver opens the chat: the unread messages are marked as read.
             WorkFlowBO.AlterarLeituraDasMensagens(mensagens, conexao);
             Assert.Equal(0, WorkFlowBO.GetMensagensNaoLidasDaConversa(1, 2, conexao));
+
+            // The case's group chat is stored ciphered the same way and read back as written.
+            WorkFlowBO.InserirMensagemDoUsuarioNoGrupo("Laudo anexado", 2, 5, conexao);
+            Assert.Equal("Laudo anexado", WorkFlowBO.GetMensagensDoGrupo(5, conexao).Item1.Single().Mensagem);
         }
     }
 }

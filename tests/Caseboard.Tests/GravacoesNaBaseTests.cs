@@ -1,0 +1,84 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using _solrezo.Caseboard.BLL;
+using _solrezo.Caseboard.DAL;
+using _solrezo.Caseboard.Entities;
+using Xunit;
+
+namespace Caseboard.Tests
+{
+    /// <summary>
+    /// Saves the tools make in the Caseboard base, on the engine each one failed on: a file's sharing, a board and its
+    /// links, a user's folder, a case notice.
+    /// </summary>
+    public class GravacoesNaBaseTests
+    {
+        [Fact]
+        public void FileSharingIsStoredOnPostgreSQL()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            // A board shared with group 3 and user 5, as ExploradorCaseboard hands it to the tool that saves it.
+            var arquivo = new ArquivoCaseboard { ID = 7, SegementacoesArquivo = new List<SegmentacaoArquivo>
+            {
+                new SegmentacaoArquivo { Tipo = TipoSegmentacao.Grupo, UsuarioGrupoID = 3 },
+                new SegmentacaoArquivo { Tipo = TipoSegmentacao.Usuario, UsuarioGrupoID = 5 }
+            } };
+
+            ArquivoBO.InserirSegmantacaoDoArquivo(arquivo, Ferramenta.AnaliseDeVinculos, banco.Conexao);
+
+            Assert.Equal(new[] { (TipoSegmentacao.Grupo, 3), (TipoSegmentacao.Usuario, 5) },
+                ArquivoBO.GetSegmentacoesDoArquivo(7, Ferramenta.AnaliseDeVinculos, banco.Conexoes).Select(s => (s.Tipo, s.UsuarioGrupoID)).OrderBy(s => s.Item2));
+        }
+
+        [Fact]
+        public void BoardAndLinksAreSavedOnMariaDB()
+        {
+            using var banco = new DalBanco(BancoDeDados.MySQL);
+            Usuario usuario = DalBanco.Usuario();
+
+            var board = new ArquivoCaseboard { NomeArquivo = "Operacao", DataCriacao = DateTime.Now, IDUsuarioCriacao = 1, ArquivoBinario = new byte[] { 1, 2, 3 } };
+            int id = BoardBO.InserirBoard(board, usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
+            Assert.Equal(new byte[] { 1, 2, 3 }, BoardBO.GetBoard(id, banco.Conexoes).ArquivoBinario);
+
+            var pessoa = new EntidadeModelo { NomeTabelaBanco = "pessoa" };
+            var conhece = new LigacaoModelo { NomeTabelaBanco = "conhece" };
+            Entidade ana = new(pessoa, 1, "pessoa") { IdBanco = 10 }, bia = new(pessoa, 1, "pessoa") { IdBanco = 11 };
+            Ligacao primeira = DalBanco.NovaLigacao(conhece, ana, bia, 1), segunda = DalBanco.NovaLigacao(conhece, bia, ana, 1);
+            var helper = new DBHelper(banco.Conexao);
+            new LigacaoDAL(helper, usuario).InserirNaCBLigacoes(primeira, usuario, true);
+            new LigacaoDAL(helper, usuario).InserirNaCBLigacoes(segunda, usuario, true);
+            Assert.Equal(new[] { primeira.IdBanco, segunda.IdBanco },
+                helper.DataAdapter("SELECT id FROM cbligacoes ORDER BY id").Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["id"])));
+        }
+
+        [Fact]
+        public void NewFolderIsSavedUnderItsParentOnPostgreSQL()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            // ExploradorCaseboard's "Nova pasta": a folder of the logged user, under the selected one.
+            int pai = PastaUsuarioBO.Inserir(new PastaUsuario { Nome = "Casos", PastaPaiID = 0, UsuarioID = 1 }, banco.Conexoes);
+            int id = PastaUsuarioBO.Inserir(new PastaUsuario { Nome = "Provas", PastaPaiID = pai, UsuarioID = 1 }, banco.Conexoes);
+
+            Assert.Equal(("Provas", pai), PastaUsuarioBO.GetPastasUsuario(usuario, banco.Conexoes).Where(p => p.ID == id).Select(p => (p.Nome, p.PastaPaiID)).Single());
+        }
+
+        [Fact]
+        public void CaseOpenedNoticeIsListedAndCounted()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            // The notice GestorHelper stores for each user of a case that opens.
+            WorkFlowBO.InserirNotificacaoDoUsuario(new NotificacaoWorkFlow
+            {
+                IdCaso = 3, IdTarefa = 0, UsuarioIDNotificado = 1, Tipo = TipoNotificacao.Notificacao,
+                Notificacao = "O caso Lastro foi aberto", DataHora = DateTime.Now
+            }, banco.Conexoes);
+
+            // UsuarioWorkFlow lists the notices of that type; the main window's badge counts the unread ones.
+            Assert.Equal("O caso Lastro foi aberto", WorkFlowBO.GetNotificacoesDoUsuario(1, TipoNotificacao.Notificacao, banco.Conexoes).Single().Notificacao);
+            Assert.Equal(1, WorkFlowBO.GetTotalDeNotificacoesDoUsuario(1, banco.Conexoes));
+        }
+    }
+}
