@@ -21,7 +21,7 @@ namespace _solrezo.Caseboard.Entities
         Escavador,
         PH3A,
         Pipl,
-        // Appended: the providers EnriquecimentoDeDados lists, and the Analise default items (issue 19).
+        // Appended: the providers EnriquecimentoDeDados lists, and the provider of the OAB analysis default items.
         BigDataCorp,
         DocFlex,
         ECONECTA_PF,

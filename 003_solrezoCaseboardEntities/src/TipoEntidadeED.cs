@@ -21,7 +21,7 @@ namespace _solrezo.Caseboard.Entities
         veiculo, veiculocomunicacaodevenda, veiculodebito, veiculogravame, veiculoleilao, veiculosinistro,
         veiculorestricao, renda, veiculoOnline, foto, documento, movimentacao, inss, peca, mandadoprisao,
         processo, tribunal, parente, advogado,
-        // Appended for the enrichment services' result items (issue 19, docs/enum-names.md (issue 19)).
+        // Appended: the enrichment services' result items that no member above is (docs/enum-names.md).
         Airplane, Anonymous, Bearing, General, Having, Ship, Profit, Request, Financial, Site, Company, Value, Relation, Auto,
         SociedadeEmpresarioEntidadeEmpresarial, RelacaoDePessoas, Condutor, VeiculoProprietarioAtual, VeiculoProprietario,
         NomeDeConsulta, RazaoSocial, Credencial, Servico, DetalheEnriquecimento, ConsultaEmpresaOuPessoaPorTelefone,
