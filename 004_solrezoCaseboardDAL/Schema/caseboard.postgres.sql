@@ -588,6 +588,22 @@ CREATE TABLE cbworkflow_solicitacoes (
     dataalteracao TIMESTAMP
 );
 
+-- The NOTIFYs that App LISTENs for on this base: a new notice, request or chat message, on the channel given, with
+-- payload {"<table>": "<table>", "action": "INSERT", "data": the new row}.
+CREATE FUNCTION cbnotificarcaso() RETURNS trigger AS $$
+BEGIN
+    PERFORM pg_notify(TG_ARGV[0], json_build_object(TG_TABLE_NAME, TG_TABLE_NAME, 'action', TG_OP, 'data', to_jsonb(NEW))::text);
+    RETURN NEW;
+END;
+$$ LANGUAGE plpgsql;
+
+CREATE TRIGGER cbworkflow_notificacao_notificar AFTER INSERT ON cbworkflow_notificacao
+    FOR EACH ROW EXECUTE FUNCTION cbnotificarcaso('datanotificacao');
+CREATE TRIGGER cbworkflow_solicitacoes_notificar AFTER INSERT ON cbworkflow_solicitacoes
+    FOR EACH ROW EXECUTE FUNCTION cbnotificarcaso('datasolicitacao');
+CREATE TRIGGER cbworkflow_mensagem_notificar AFTER INSERT ON cbworkflow_mensagem
+    FOR EACH ROW EXECUTE FUNCTION cbnotificarcaso('datachange');
+
 CREATE TABLE cbworkflow_comentarios (
     id SERIAL PRIMARY KEY,
     idcaso INTEGER NOT NULL,

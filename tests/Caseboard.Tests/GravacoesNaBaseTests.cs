@@ -66,9 +66,15 @@ namespace Caseboard.Tests
         }
 
         [Fact]
-        public void CaseOpenedNoticeIsListedAndCounted()
+        public void CaseOpenedNoticeIsListedCountedAndSentToTheListener()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
+            // App LISTENs on the base for new notices.
+            using var escuta = new Npgsql.NpgsqlConnection(banco.Conexao.ConnectionString);
+            escuta.Open();
+            string recebido = null;
+            escuta.Notification += (o, e) => recebido = e.Payload;
+            new Npgsql.NpgsqlCommand("LISTEN datanotificacao", escuta).ExecuteNonQuery();
             // The notice GestorHelper stores for each user of a case that opens.
             WorkFlowBO.InserirNotificacaoDoUsuario(new NotificacaoWorkFlow
             {
@@ -79,6 +85,11 @@ namespace Caseboard.Tests
             // UsuarioWorkFlow lists the notices of that type; the main window's badge counts the unread ones.
             Assert.Equal("O caso Lastro foi aberto", WorkFlowBO.GetNotificacoesDoUsuario(1, TipoNotificacao.Notificacao, banco.Conexoes).Single().Notificacao);
             Assert.Equal(1, WorkFlowBO.GetTotalDeNotificacoesDoUsuario(1, banco.Conexoes));
+            // It reaches the listener as App.NotificaMudanca reads it: the table first, then the new row.
+            escuta.Wait(5000);
+            var aviso = Newtonsoft.Json.Linq.JObject.Parse(recebido);
+            Assert.Equal("cbworkflow_notificacao", aviso.First.First.ToString());
+            Assert.Equal("O caso Lastro foi aberto", (string)aviso["data"]["descricao"]);
         }
     }
 }
