@@ -174,5 +174,21 @@ namespace Caseboard.Tests
             Assert.False(File.Exists(inexistente.FullName));
             Assert.ThrowsAny<Exception>(() => AndroidBO.GetLigacoesTelefoneContador(inexistente));
         }
+
+        [Fact]
+        public void AndroidUberPlacesAreCountedAndReadAsLocations()
+        {
+            // The Uber app's place cache, which ExploradorCelular maps under "Localizacao"/"Uber".
+            var banco = Banco("place_cache_db", "CREATE TABLE place (place_result TEXT, timestamp_ms INTEGER)",
+                "INSERT INTO place VALUES ('{\"title\":\"Rua A, 10\",\"subtitle\":\"Centro, Recife\",\"location\":{\"latitude\":-8.05,\"longitude\":-34.9}}', 1600000000000)");
+
+            Assert.Equal(1, AndroidBO.GetLocalizacoesUberContador(banco));
+            Assert.Equal(0, AndroidBO.GetLocalizacoesUberContador(null));
+            var local = Assert.Single(AndroidBO.GetLocalizacoesUber(banco));
+            Assert.Equal("Rua A, 10 - Centro, Recife", local.Descricao);
+            Assert.Equal(-8.05, double.Parse(local.Latitude, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal(-34.9, double.Parse(local.Longitude, System.Globalization.CultureInfo.InvariantCulture));
+            Assert.Equal("place_cache_db", local.ArquivoOrigem);
+        }
     }
 }

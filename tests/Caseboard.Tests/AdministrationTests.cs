@@ -13,10 +13,10 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Issue 13, administration: the BO calls of the users and groups, integrated bases and web services windows and of
+    /// Administration: the BO calls of the users and groups, integrated bases and web services windows and of
     /// the licence records they read, on databases the tests make.
     /// </summary>
-    public class Ui13Tests
+    public class AdministrationTests
     {
         /// <summary>
         /// A licence server made from its shipped schema, with the decoy rows that LicencasBO deletes and rewrites on each

@@ -10,11 +10,11 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Issue 24's windows through the backend they call: the file explorer (its hash and metadata logic lives
+    /// Windows through the backend they call: the file explorer (its hash and metadata logic lives
     /// in the UI: ForenseHelper; here the metadata reader it calls, MetadataExtractor, as it reads it), the
     /// temporary-base admin (BancoTemporarioBO), the summary (SumarioBO) and the audit log (LogBO).
     /// </summary>
-    public class Ui24Tests
+    public class ExplorerSummaryAndLogTests
     {
         /// <summary>A 3x2 24-bit BMP, written byte by byte.</summary>
         static byte[] Bmp()

@@ -11,12 +11,12 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Phone-call records and temporal patterns (issue 18) through the backend paths the windows call. The windows'
+    /// Phone-call records and temporal patterns through the backend paths the windows call. The windows'
     /// own analysis (calls per number, tower and period in AnaliseOperacoesTelefonicas, the pattern search of
     /// PadroesTemporais) is UI code over Ligacao objects, whose WPF brushes don't load here: the tests check what the
     /// backend hands those windows, read the way the windows read it.
     /// </summary>
-    public class Ui18Tests
+    public class CallRecordsTests
     {
         static AtributoModelo Atributo(string nome, TipoDeDado tipo)
         {

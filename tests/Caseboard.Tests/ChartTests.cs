@@ -12,11 +12,11 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// The charts (GraficoMain, issue 16): the Entities and BLL paths the window calls, with the arguments it passes.
+    /// The charts (GraficoMain): the Entities and BLL paths the window calls, with the arguments it passes.
     /// The grouping of the values (GraficoMain.AgrupamentoValor) is UI code: for a text attribute it keeps the value
     /// itself as the category, which is what these tests group by.
     /// </summary>
-    public class Ui16Tests
+    public class ChartTests
     {
         static readonly EntidadeModelo Pessoa = NovaPessoa();
 

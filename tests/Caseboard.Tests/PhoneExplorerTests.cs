@@ -15,14 +15,14 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Issue 17: phone extractions made by the test, loaded as ExploradorCelular loads them (contacts first, then the
+    /// Phone extractions made by the test, loaded as ExploradorCelular loads them (contacts first, then the
     /// counts CarregaTreeviewAndroid/CarregaTreeviewIphone put in the tree headers), and data sent to a board as
     /// EnviarDados builds it.
     /// </summary>
-    public class Ui17Tests : PastaDeExtracao
+    public class PhoneExplorerTests : PastaDeExtracao
     {
         const long T0 = 1600000000000; // Android: ms after 1970
-        public Ui17Tests() : base("ui17-") { }
+        public PhoneExplorerTests() : base("explorador-") { }
 
         /// <summary>An Android extraction filed as ExploradorCelular.GetArquivosPrincipaisDispositivo files it.</summary>
         Dispositivo Android()

@@ -17,7 +17,7 @@ namespace Caseboard.Tests
     /// The start path's non-UI steps as App runs them (its Serializador is UI code, so the JSON is built here with
     /// the keys it writes), and Login's check of a user against the licence server.
     /// </summary>
-    public class Ui12Tests
+    public class StartAndLoginTests
     {
         [Fact]
         public void Start_SavesAndLoadsConfigurationAndDefaultModelThroughCrypto4sec()

@@ -15,12 +15,12 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// The link-analysis board (issue 14) through the backend paths the window calls: saving and opening a board
+    /// The link-analysis board through the backend paths the window calls: saving and opening a board
     /// (BoardBO, Crypto4sec), exploding an entity into its linked ones (the temporary base's search) and the
     /// PageRank centrality. The board's visuals, its other centralities and the Word report are WPF code in
     /// the UI, which the tests can't run.
     /// </summary>
-    public class Ui14Tests
+    public class BoardTests
     {
         static AtributoModelo Atributo(string nome)
         {

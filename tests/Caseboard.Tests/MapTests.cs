@@ -11,11 +11,11 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// The map (MapaMain, issue 15): the Entities, SEC and BLL paths the window calls, with the arguments it passes.
+    /// The map (MapaMain): the Entities, SEC and BLL paths the window calls, with the arguments it passes.
     /// The marker placement and the tower's coverage sector (CamadaERB) are UI code over GMap.NET; what the backend
     /// gives them is the coordinates, azimuth and radius read here.
     /// </summary>
-    public class Ui15Tests
+    public class MapTests
     {
         /// <summary>The model "Local", with the tower attributes CriarERBsImportadas finds by semantic type.</summary>
         static EntidadeModelo Local()

@@ -16,10 +16,10 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Issue 22's jobs (sets and check-in, SIMBA, data import, quick entry) through the BLL/DAL calls their windows
+    /// Sets and check-in, SIMBA, data import and quick entry through the BLL/DAL calls their windows
     /// make, with the arguments the windows pass; the windows are WPF and don't run here.
     /// </summary>
-    public class Ui22Tests
+    public class SetsCheckinAndImportTests
     {
         static AtributoModelo Atributo(string nome, bool discriminador = false, bool obrigatorio = false)
         {
@@ -153,7 +153,7 @@ namespace Caseboard.Tests
         [Fact]
         public void Importador_ACsvAndAnXlsx_BecomeEntitiesAndLinks_AndARowMissingARequiredFieldIsDropped()
         {
-            string pasta = Directory.CreateTempSubdirectory("ui22").FullName;
+            string pasta = Directory.CreateTempSubdirectory("importador").FullName;
             string csv = Path.Combine(pasta, "pessoas.csv"), xlsx = Path.Combine(pasta, "pessoas.xlsx");
             File.WriteAllText(csv, "Nome;Telefone\n\"Silva; Ana\";5551\n;5552\nBia;5553\n", Encoding.UTF8);
             var livro = new XSSFWorkbook();

@@ -18,14 +18,14 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Issue 19: the social-network capture, the file search and the web-service search. Their parsing and searching
+    /// The social-network capture, the file search and the web-service search. Their parsing and searching
     /// live in UI classes the tests cannot load (UserProfileFacebookCapture, FileSearch, WebServiceHelper and
     /// AmbientePesquisaWebService), so each test drives the pieces those classes hand on to, in the order and with the
     /// arguments they pass: HtmlAgilityPack with the Fizzler stand-in's selection and the selectors the capture passes;
     /// the folder walk and content match FileSearch runs for PesquisaEmArquivos; the request WsRequisicao describes,
     /// answered by a server on 127.0.0.1, and the answer's items turned into entities through AtributoHelper.
     /// </summary>
-    public class Ui19Tests
+    public class CaptureAndSearchTests
     {
         const string PaginaPerfil =
             "<html><body><div id=\"root\"><div><div><span><strong>João da Silva</strong></span>" +

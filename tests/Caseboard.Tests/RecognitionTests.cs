@@ -10,10 +10,10 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Issue 20: face and fingerprint recognition and OCR, through the paths their windows hand on to (the tests
+    /// Face and fingerprint recognition and OCR, through the paths their windows hand on to (the tests
     /// cannot load the UI project).
     /// </summary>
-    public class Ui20Tests
+    public class RecognitionTests
     {
         /// <summary>A 128-value descriptor; `desvio` moves its first four values, so it lies 2*desvio away.</summary>
         static float[] Descritor(float desvio) => Enumerable.Range(0, 128).Select(i => (i % 8) / 40f + (i < 4 ? desvio : 0)).ToArray();

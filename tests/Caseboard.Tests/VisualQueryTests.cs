@@ -9,12 +9,12 @@ using Xunit;
 namespace Caseboard.Tests
 {
     /// <summary>
-    /// Issue 21: the visual query, the scored visual query and the quick search, through the BOs the windows call, with
+    /// The visual query, the scored visual query and the quick search, through the BOs the windows call, with
     /// the arguments they pass, on a PostgreSQL base the test makes. The two visual-query windows build their SQL in the
     /// UI (from the board and the condition grid, through App), which the tests cannot load; the tests hand the BO the
     /// SQL in the form those builders write it (PesquisaVisual.2/.3, PesquisaVisualPontuada.GerarColunaDePontuacaoParaObjetos).
     /// </summary>
-    public class Ui21Tests
+    public class VisualQueryTests
     {
         const string Ip = "127.0.0.1";
 
