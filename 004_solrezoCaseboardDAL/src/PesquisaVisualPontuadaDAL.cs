@@ -470,7 +470,7 @@ namespace _solrezo.Caseboard.DAL
                 VariaveisAmbienteOracle();
 
             if (dbHelper.Provider == BancoDeDados.MySQL)
-                instrucaoSQL = instrucaoSQL.Replace("\"", "");
+                instrucaoSQL = instrucaoSQL.Replace("\"", "`");
 
             DataTable dtResults = new DataTable();
             dtResults = dbHelper.DataAdapter(instrucaoSQL, true).Tables[0];

@@ -57,13 +57,19 @@ namespace Caseboard.Tests
 
         /// <summary>
         /// A model's own table, as the model defines it: id, its attributes typed by the program's own mapping, and
-        /// text columns for the other names the DAL writes beside them.
+        /// text columns for the other names the DAL writes beside them. MariaDB's plain varchar gets the attribute's
+        /// length, which the mapping leaves to its caller.
         /// </summary>
         public void CriarTabelaDoModelo(ObjetoModelo modelo, IEnumerable<AtributoModelo> padroes, params string[] outras)
         {
             var atributos = modelo.Atributos.Concat(padroes).ToList();
             var colunas = new List<string> { "id INTEGER PRIMARY KEY" };
-            colunas.AddRange(atributos.Select(a => a.Nome + " " + BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(Conexao.Tipo, a.Tipo)));
+            string Tipo(AtributoModelo a)
+            {
+                string tipo = BancoDeDadosHelper.RetornaTipoDeDadoBancoEmString(Conexao.Tipo, a.Tipo);
+                return Conexao.Tipo == BancoDeDados.MySQL && tipo == "varchar" ? tipo + "(" + a.Tamanho + ")" : tipo;
+            }
+            colunas.AddRange(atributos.Select(a => a.Nome + " " + Tipo(a)));
             colunas.AddRange(outras.Where(o => !atributos.Any(a => a.Nome.Equals(o, StringComparison.OrdinalIgnoreCase))).Select(o => o + " VARCHAR(500)"));
             new DBHelper(Conexao).ExecuteNonQuery($"CREATE TABLE {modelo.NomeTabelaBanco} ({string.Join(", ", colunas)})");
         }

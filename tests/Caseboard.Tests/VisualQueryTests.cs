@@ -10,9 +10,9 @@ namespace Caseboard.Tests
 {
     /// <summary>
     /// The visual query, the scored visual query and the quick search, through the BOs the windows call, with
-    /// the arguments they pass, on a PostgreSQL base the test makes. The two visual-query windows build their SQL in the
-    /// UI (from the board and the condition grid, through App), which the tests cannot load; the tests hand the BO the
-    /// SQL in the form those builders write it (PesquisaVisual.2/.3, PesquisaVisualPontuada.GerarColunaDePontuacaoParaObjetos).
+    /// the arguments they pass, on a PostgreSQL base the test makes (the scored query on MariaDB too). The two
+    /// visual-query windows build their SQL in the UI (from the board and the condition grid, through App), which the
+    /// tests cannot load; the tests hand the BO the SQL in the form those builders write it (PesquisaVisual.2/.3, PesquisaVisualPontuada.GerarColunaDePontuacaoParaObjetos).
     /// </summary>
     public class VisualQueryTests
     {
@@ -48,9 +48,9 @@ namespace Caseboard.Tests
             return entidade;
         }
 
-        static (DalBanco banco, EntidadeModelo pessoa, Usuario usuario) Base()
+        static (DalBanco banco, EntidadeModelo pessoa, Usuario usuario) Base(BancoDeDados tipo = BancoDeDados.Postgre)
         {
-            var banco = new DalBanco(BancoDeDados.Postgre);
+            var banco = new DalBanco(tipo);
             EntidadeModelo pessoa = Pessoa();
             Usuario usuario = DalBanco.Usuario();
             banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
@@ -84,17 +84,21 @@ namespace Caseboard.Tests
             }
         }
 
-        [Fact]
-        public void PesquisaVisualPontuada_RanksTheEntitiesByTheirPoints()
+        [Theory]
+        [InlineData(BancoDeDados.Postgre, "ILIKE 'a%'", "ILIKE 'Rio'")]
+        [InlineData(BancoDeDados.MySQL, "LIKE 'a%'", "= 'Rio'")]
+        public void PesquisaVisualPontuada_RanksTheEntitiesByTheirPoints(BancoDeDados tipo, string comecaComA, string igualARio)
         {
-            var (banco, pessoa, usuario) = Base();
+            var (banco, pessoa, usuario) = Base(tipo);
             using (banco)
             {
-                // One CASE column per condition (GerarColunaDePontuacaoParaObjetos); the window adds every non-ID column
-                // of an entity's row into its score (SomarPontuacaoEntidades).
+                // One CASE column per condition (GerarColunaDePontuacaoParaObjetos), with that engine's operators, each
+                // aliased by the Guid and the first condition's attribute object's text; the window adds every non-ID
+                // column of an entity's row into its score (SomarPontuacaoEntidades).
                 string g = new Entidade(pessoa, 1, "pessoa").Guid;
-                string sql = $"SELECT DISTINCT \"{g}\".ID, CASE WHEN \"{g}\".nome ILIKE 'a%' THEN 10 ELSE 0 END AS \"{g}nome\", "
-                           + $"CASE WHEN \"{g}\".cidade ILIKE 'Rio' THEN 5 ELSE 0 END AS \"{g}nome\" FROM pessoa \"{g}\"";
+                string alias = g + pessoa.Atributos[0].ToString();
+                string sql = $"SELECT DISTINCT \"{g}\".ID, CASE WHEN \"{g}\".nome {comecaComA} THEN 10 ELSE 0 END AS \"{alias}\", "
+                           + $"CASE WHEN \"{g}\".cidade {igualARio} THEN 5 ELSE 0 END AS \"{alias}\" FROM pessoa \"{g}\"";
 
                 DataTable resultado = PesquisaVisualPontuadaBO.ExecutarPesquisaVisual(sql, usuario, Ferramenta.PesquisaPontuada, Ip, banco.Conexoes);
                 var pontos = resultado.Rows.Cast<DataRow>().ToDictionary(r => System.Convert.ToInt64(r[0]), r => System.Convert.ToDouble(r[1]) + System.Convert.ToDouble(r[2]));
