@@ -276,6 +276,7 @@ namespace _solrezo.Caseboard.BLL
                 NotificacaoWorkFlow notificacao = Ler<NotificacaoWorkFlow>(r);
                 notificacao.UsuarioIDNotificado = Convert.ToInt32(r["usuarioid"]);
                 notificacao.Notificacao = r["descricao"].ToString();
+                notificacao.Leitura = r["datahoraleitura"] != DBNull.Value;
                 return notificacao;
             }).ToList();
         }

@@ -90,6 +90,13 @@ namespace Caseboard.Tests
             var aviso = Newtonsoft.Json.Linq.JObject.Parse(recebido);
             Assert.Equal("cbworkflow_notificacao", aviso.First.First.ToString());
             Assert.Equal("O caso Lastro foi aberto", (string)aviso["data"]["descricao"]);
+            // UCItemNotificacao marks it read: listed again it reads back read and the badge drops it; marked unread, it reads back unread.
+            int id = WorkFlowBO.GetNotificacoesDoUsuario(1, TipoNotificacao.Notificacao, banco.Conexoes).Single().IdBanco;
+            WorkFlowBO.AlterarLeituraNotificacao(id, true, banco.Conexoes);
+            Assert.True(WorkFlowBO.GetNotificacoesDoUsuario(1, TipoNotificacao.Notificacao, banco.Conexoes).Single().Leitura);
+            Assert.Equal(0, WorkFlowBO.GetTotalDeNotificacoesDoUsuario(1, banco.Conexoes));
+            WorkFlowBO.AlterarLeituraNotificacao(id, false, banco.Conexoes);
+            Assert.False(WorkFlowBO.GetNotificacoesDoUsuario(1, TipoNotificacao.Notificacao, banco.Conexoes).Single().Leitura);
         }
     }
 }
