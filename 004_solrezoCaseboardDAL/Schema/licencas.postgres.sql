@@ -1,7 +1,8 @@
 -- The licence server on PostgreSQL (LicencasDAL, LicencaDinamicaDAL, LicencasBO, LicencaDinamicaBO): the records of
 -- users, groups and licences, ciphered and mixed with decoy rows, three cells a row in definition, location and value
 -- (LicencasBO inserts a row with no column list), the dynamic licences in use in validation, the sequence of new ids,
--- and the audit log cblog, as in caseboard.postgres.sql.
+-- and the audit log cblog, as in caseboard.postgres.sql. A trigger sends the NOTIFY "datachange" that App.ThreadLicenca
+-- LISTENs for when a row of validation changes (a dynamic licence claimed, updated, revoked or freed); payload the action.
 CREATE TABLE definition (
     def01 TEXT,
     def02 TEXT,
@@ -23,6 +24,16 @@ CREATE TABLE value (
 CREATE TABLE validation (
     val01 TEXT
 );
+
+CREATE FUNCTION cbnotificarlicenca() RETURNS trigger AS $$
+BEGIN
+    PERFORM pg_notify('datachange', TG_OP);
+    RETURN NULL;
+END;
+$$ LANGUAGE plpgsql;
+
+CREATE TRIGGER validation_notificar AFTER INSERT OR UPDATE OR DELETE ON validation
+    FOR EACH ROW EXECUTE FUNCTION cbnotificarlicenca();
 
 CREATE SEQUENCE seq_ids;
 

@@ -359,6 +359,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (ConfiguracaoCaseboard.ConexaoColab != null)
                     WorkerColab.RunWorkerAsync();
+
+                if (ConfiguracaoCaseboard.ConexaoServidorLicencas != null && !string.IsNullOrEmpty(ConfiguracaoCaseboard.ConexaoServidorLicencas.BancoDeDados))
+                    _backgroundLicencas.RunWorkerAsync();
             }
             catch (Exception e)
             {

@@ -78,6 +78,26 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void LicencaDinamicaDerrubadaAvisaQuemEscutaELidaRevogada()
+        {
+            using var banco = BancoDeLicencas();
+            var licenca = new LicencaDinamica { PKBanco = "00000", Usuario = "analista", CodigoMaquina = "M1", GrupoDeLicencaID = 1, UltimaVerificacao = DateTime.Now };
+            LicencaDinamicaBO.InserirLicencaDinamica(banco.Conexao, licenca);
+            // App.ThreadLicenca listening on the licence server.
+            using var ouvinte = new Npgsql.NpgsqlConnection(banco.Conexao.ConnectionString);
+            ouvinte.Open();
+            new Npgsql.NpgsqlCommand("LISTEN datachange", ouvinte).ExecuteNonQuery();
+
+            // AdministradorLicencas' Derrubar: the licence flagged revoked and rewritten (LicencaDinamicaHelper.AtualizarLicenca).
+            licenca.revogada = true;
+            LicencaDinamicaBO.AtualizarLicencaDinamica(banco.Conexao, licenca, null);
+
+            Assert.True(ouvinte.Wait(5000));
+            // What NotificaLicenca then reads (LicencaDinamicaHelper.GetLicencaDinamica): this machine's and user's licence, revoked.
+            Assert.True(LicencaDinamicaBO.GetRegistrosBanco(banco.Conexao).Select(r => r.Objeto).OfType<LicencaDinamica>().Single(l => l.CodigoMaquina == "M1" && l.Usuario == "analista").revogada);
+        }
+
+        [Fact]
         public void ConexaoDeBaseIntegradaGravadaESuasTabelasListadas()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
