@@ -111,15 +111,18 @@ namespace Caseboard.Tests
         public void CallsFromContacts2ReadTheCallTypeAsCallLogDoes()
         {
             const string calls = "CREATE TABLE calls(_id INTEGER PRIMARY KEY, number TEXT, date INTEGER, duration INTEGER, type INTEGER, name TEXT)";
-            string linhas = $"INSERT INTO calls(number, date, duration, type) VALUES ('011987654321', {T0}, 125, 1), ('011987654321', {T0 + 5000}, 30, 2)";
+            string linhas = $"INSERT INTO calls(number, date, duration, type) VALUES ('011987654321', {T0}, 125, 1), ('011987654321', {T0 + 5000}, 30, 2), ('011987654321', {T0 + 10000}, 0, 3)";
             var dispositivo = Dispositivo(Contato("Ana", "5511987654321"));
             dispositivo.ListaArquivosDados["Ligacoes"]["Nativo"] = new() { Banco("contacts2.db", calls, linhas), Banco("calllog.db", calls, linhas) };
 
             var ligacoes = AndroidBO.GetLigacoesTelefone(dispositivo);
 
-            // Android's call log type: 1 is a call received from the number, 2 one placed to it, in either file.
+            // Android's call log type: 1 is a call received from the number, 2 one placed to it, 3 one missed from it, in either file.
             var tipos = new[] { (Lang.Label("Recebida"), Lang.Label("De")), (Lang.Label("Efetuada"), Lang.Label("Para")) };
-            Assert.Equal(tipos.Concat(tipos), ligacoes.Select(l => (l.Tipo, l.DePara)));
+            // contacts2.db names the missed call in Tipo; calllog.db reads it as received and names it in Status.
+            var esperado = tipos.Append((Lang.Label("Perdida"), Lang.Label("De"))).Concat(tipos).Append((Lang.Label("Recebida"), Lang.Label("De")));
+            Assert.Equal(esperado, ligacoes.Select(l => (l.Tipo, l.DePara)));
+            Assert.Equal($"{Lang.Label("De")}: 011987654321 (Ana)", ligacoes[2].Participantes);
         }
 
         [Fact]
