@@ -59,9 +59,14 @@ namespace _solrezo.Caseboard.BLL
             var chatsGrupos = GetConversasGruposWhatsApp(dispositivo, arquivo.FullName, dataInicio, dataFinal);
             var chatsIndividuais = GetConversasIndividuaisWhatsApp(dispositivo, arquivo.FullName, dataInicio, dataFinal);
 
-            // Each helper numbers its chats from 1, so ids can repeat between groups and
-            // individual chats in the result. Union removes duplicates by Chat equality, which is
+            // Individual chat ids are shifted past the group ids, so ids are unique across the
+            // result. Union removes duplicates by Chat equality, which is
             // reference equality unless Chat overrides it.
+            foreach (var chatIndividual in chatsIndividuais)
+            {
+                chatIndividual.Id += chatsGrupos.Count;
+            }
+
             return chatsGrupos.Union(chatsIndividuais).ToList();
         }
 
