@@ -134,8 +134,7 @@ namespace _solrezo.Caseboard.BLL
                 JObject jInfo = null;
                 foreach (DataRow dr in dtConversas.Rows)
                 {
-                    if (dr["thread_info"] != DBNull.Value)
-                        jInfo = JObject.Parse(dr["thread_info"].ToString());
+                    jInfo = dr["thread_info"] != DBNull.Value ? JObject.Parse(dr["thread_info"].ToString()) : null;
 
                     if (jInfo != null)
                     {
@@ -177,8 +176,7 @@ namespace _solrezo.Caseboard.BLL
                 JObject jInfo = null;
                 foreach (DataRow dr in dtConversas.Rows)
                 {
-                    if (dr["thread_info"] != DBNull.Value)
-                        jInfo = JObject.Parse(dr["thread_info"].ToString());
+                    jInfo = dr["thread_info"] != DBNull.Value ? JObject.Parse(dr["thread_info"].ToString()) : null;
 
                     if (jInfo != null)
                     {
@@ -233,8 +231,7 @@ namespace _solrezo.Caseboard.BLL
                 JObject jInfo = null;
                 foreach (DataRow dr in dtConversas.Rows)
                 {
-                    if (dr["thread_info"] != DBNull.Value)
-                        jInfo = JObject.Parse(dr["thread_info"].ToString());
+                    jInfo = dr["thread_info"] != DBNull.Value ? JObject.Parse(dr["thread_info"].ToString()) : null;
 
                     if (jInfo != null)
                     {
@@ -283,8 +280,7 @@ namespace _solrezo.Caseboard.BLL
             {
                 foreach (DataRow dr in dtMensagensFiltradas.Rows)
                 {
-                    if (dr["message"] != DBNull.Value)
-                        jMensagem = JObject.Parse(dr["message"].ToString());
+                    jMensagem = dr["message"] != DBNull.Value ? JObject.Parse(dr["message"].ToString()) : null;
 
                     if (jMensagem != null)
                     {
