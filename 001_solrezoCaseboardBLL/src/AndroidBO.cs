@@ -232,9 +232,8 @@ namespace _solrezo.Caseboard.BLL
                         {
                             // A contacts file with no underscore in its name is paired with the
                             // first chat database that also has none; if no such file exists,
-                            // FirstOrDefault yields null and .FullName throws, which the outer
-                            // catch swallows, ending the loop over the remaining WhatsApp files.
-                            arquivoShared = new FileInfo(dispositivo.ListaArquivosDados["Chats"]["WhatsApp"].FirstOrDefault(arq => !arq.Name.Contains("_")).FullName);
+                            // no shared contacts are read for this file.
+                            arquivoShared = dispositivo.ListaArquivosDados["Chats"]["WhatsApp"].FirstOrDefault(arq => !arq.Name.Contains("_"));
                         }
                         else
                         {
@@ -242,7 +241,7 @@ namespace _solrezo.Caseboard.BLL
                             // plus the next character; a name like "x_1.db" gives "_1", and the
                             // chat database is the first file whose name contains that pair.
                             string versaoArquivo = arquivo.Name.Substring(arquivo.Name.IndexOf('_'), 2);
-                            arquivoShared = new FileInfo(dispositivo.ListaArquivosDados["Chats"]["WhatsApp"].FirstOrDefault(arq => arq.Name.Contains(versaoArquivo)).FullName);
+                            arquivoShared = dispositivo.ListaArquivosDados["Chats"]["WhatsApp"].FirstOrDefault(arq => arq.Name.Contains(versaoArquivo));
                         }
                     }
                     if (arquivoShared != null)
@@ -616,10 +615,10 @@ namespace _solrezo.Caseboard.BLL
                     contato.Nome = Convert.ToString(row["display_name"]);
                     contato.Numeros = GetContatoTelefonesGoogle(idContato, dal);
                     contato.Numero = GetTelefonesContatosGoogleString(contato.Numeros);
-                    // Convert.ToDateTime on a DBNull yields DateTime.MinValue rather than null; a
-                    // numeric timestamp column would throw instead.
-                    contato.UltimoContato = Convert.ToDateTime(row["last_time_contacted"]);
-                    contato.UltimaAlteracao = Convert.ToDateTime(row["last_updated_timestamp"]);
+                    // The DAL already turns the millisecond epochs into date text; a DBNull leaves
+                    // the date unset.
+                    contato.UltimoContato = row["last_time_contacted"] == DBNull.Value ? null : Convert.ToDateTime(row["last_time_contacted"]);
+                    contato.UltimaAlteracao = row["last_updated_timestamp"] == DBNull.Value ? null : Convert.ToDateTime(row["last_updated_timestamp"]);
                     contato.Origem = "Google";
                     contatos.Add(contato);
                     id++;
