@@ -109,9 +109,9 @@ namespace _solrezo.Caseboard.BLL
                     List<long> idsEntidadesFora = new List<long>();
                     foreach (System.Data.DataRow rowRetorno in dtIdsValidosModelos.Rows)
                     {
-                        // Ids returned by the query passed. A searched id is left out, which keeps
-                        // it in the invalid list when it also belongs to this table.
-                        if (!idsPesquisados.Contains((long)rowRetorno["id"]))
+                        // Ids returned by the query passed, whatever entity ids they happen to
+                        // equal.
+                        if (idsValidosModelos.Contains((long)rowRetorno["id"]))
                         {
                             idsEntidadesFora.Add((long)rowRetorno["id"]);
                         }
@@ -126,17 +126,17 @@ namespace _solrezo.Caseboard.BLL
                     // side or its own id is invalid.
                     for (int i = 0; i < dtOriginal.Rows.Count; i++)
                     {
-                        if (!idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadeaid"]) && idsEntidadesInvalidasPorCondGeralMesmoModelo.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
+                        if (dtOriginal.Rows[i]["tabelaentidadea"].ToString() == tabelaStr && !idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadeaid"]) && idsEntidadesInvalidasPorCondGeralMesmoModelo.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
                         {
                             dtOriginal.Rows.RemoveAt(i); --i;
                         }
 
-                        else if (!idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadebid"]) && idsEntidadesInvalidasPorCondGeralMesmoModelo.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
+                        else if (dtOriginal.Rows[i]["tabelaentidadeb"].ToString() == tabelaStr && !idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadebid"]) && idsEntidadesInvalidasPorCondGeralMesmoModelo.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
                         {
                             dtOriginal.Rows.RemoveAt(i); --i;
                         }
 
-                        else if (idsEntidadesInvalidasPorCondGeralMesmoModelo.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
+                        else if (dtOriginal.Rows[i]["nometabela"].ToString() == tabelaStr && idsEntidadesInvalidasPorCondGeralMesmoModelo.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
                         {
                             dtOriginal.Rows.RemoveAt(i); --i;
                         }
@@ -335,11 +335,11 @@ namespace _solrezo.Caseboard.BLL
                                 // Each attribute is summed once, under its own name as the alias,
                                 // even when several conditions use it.
                                 if (!string.IsNullOrEmpty(atiNome) && !atributosSomas.Contains($"SUM({atiNome}) {atiNome}")) { atributosSomas.Add($"SUM({atiNome}) {atiNome}"); }
-                                // Here only "e" (any case) or an empty EOu gives AND. Every other
-                                // non-empty value gives OR, including "and".
+                                // Here only "e" or "and" (any case) or an empty EOu gives AND.
+                                // Every other non-empty value gives OR.
                                 if (PrimeiraCondicao) { PrimeiraCondicao = false; }
                                 else if (string.IsNullOrEmpty(condicaoDeSoma.EOu)) { SQLCondicoesDeSoma += " AND "; }
-                                else if (condicaoDeSoma.EOu.ToLower() == "e") { SQLCondicoesDeSoma += " AND "; }
+                                else if (condicaoDeSoma.EOu.ToLower() == "e" || condicaoDeSoma.EOu.ToLower() == "and") { SQLCondicoesDeSoma += " AND "; }
                                 else { SQLCondicoesDeSoma += " OR "; }
                                 // Only the parenthesis characters of AbreParenteses reach the SQL.
                                 SQLCondicoesDeSoma += SomenteParenteses(condicaoDeSoma.AbreParenteses);
@@ -365,22 +365,22 @@ namespace _solrezo.Caseboard.BLL
                             // the current group.
                             SQLCondicoesDeSoma = string.Format(SQLCondicoesDeSoma, string.Join(",", atributosSomas), tabelaStr, string.Join(",", idsValidoParaSomas));
                             var dtRetorno = banDAL.Buscar(SQLCondicoesDeSoma);
-                            // When the sums fail, every row is removed whose A side, B side or own
-                            // id appears among the summed ids. Entity ids and relationship ids are
-                            // compared against the same list.
+                            // When the sums fail, every row is removed that joins this searched
+                            // entity to one of the summed ids of the group's table. Each side is
+                            // compared only within its own table.
                             if (dtRetorno.Rows.Count == 0)
                             {
                                 for (int i = 0; i < dtOriginal.Rows.Count; i++)
                                 {
-                                    if (idsValidoParaSomas.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
+                                    if ((long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key && dtOriginal.Rows[i]["tabelaentidadea"].ToString() == tabelaStr && idsValidoParaSomas.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
                                     {
                                         dtOriginal.Rows.RemoveAt(i); --i;
                                     }
-                                    else if (idsValidoParaSomas.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
+                                    else if ((long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key && dtOriginal.Rows[i]["tabelaentidadeb"].ToString() == tabelaStr && idsValidoParaSomas.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
                                     {
                                         dtOriginal.Rows.RemoveAt(i); --i;
                                     }
-                                    else if (idsValidoParaSomas.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
+                                    else if (dtOriginal.Rows[i]["nometabela"].ToString() == tabelaStr && idsValidoParaSomas.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
                                     {
                                         dtOriginal.Rows.RemoveAt(i); --i;
                                     }
@@ -425,7 +425,7 @@ namespace _solrezo.Caseboard.BLL
                                 if (!string.IsNullOrEmpty(atiNome) && !atributosSomas.Contains($"SUM({atiNome}) {atiNome}")) { atributosSomas.Add($"SUM({atiNome}) {atiNome}"); atributosParent.Add(atiNome); }
                                 if (PrimeiraCondicao) { PrimeiraCondicao = false; }
                                 else if (string.IsNullOrEmpty(condicaoDeSoma.EOu)) { SQLCondicoesDeSoma += " AND "; }
-                                else if (condicaoDeSoma.EOu.ToLower() == "e") { SQLCondicoesDeSoma += " AND "; }
+                                else if (condicaoDeSoma.EOu.ToLower() == "e" || condicaoDeSoma.EOu.ToLower() == "and") { SQLCondicoesDeSoma += " AND "; }
                                 else { SQLCondicoesDeSoma += " OR "; }
                                 SQLCondicoesDeSoma += SomenteParenteses(condicaoDeSoma.AbreParenteses);
 
@@ -452,19 +452,19 @@ namespace _solrezo.Caseboard.BLL
                             // the outer conditions filtered it out.
                             if (dtRetorno.Rows.Count == 0)
                             {
-                                // Same removal rule as the entity branch: the A side, B side or
-                                // own id is matched against the summed ids.
+                                // The rows of this pair in the group's link table are removed,
+                                // matched by their two ends or by their own id.
                                 for (int i = 0; i < dtOriginal.Rows.Count; i++)
                                 {
-                                    if (idsValidoParaSomas.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
+                                    if ((long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key.iPesq && (long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key.iFim && dtOriginal.Rows[i]["nometabela"].ToString() == tabelaStr)
                                     {
                                         dtOriginal.Rows.RemoveAt(i); --i;
                                     }
-                                    else if (idsValidoParaSomas.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
+                                    else if ((long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key.iPesq && (long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key.iFim && dtOriginal.Rows[i]["nometabela"].ToString() == tabelaStr)
                                     {
                                         dtOriginal.Rows.RemoveAt(i); --i;
                                     }
-                                    else if (idsValidoParaSomas.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
+                                    else if (dtOriginal.Rows[i]["nometabela"].ToString() == tabelaStr && idsValidoParaSomas.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
                                     {
                                         dtOriginal.Rows.RemoveAt(i); --i;
                                     }

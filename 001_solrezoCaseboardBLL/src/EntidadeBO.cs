@@ -1099,7 +1099,7 @@ namespace _solrezo.Caseboard.BLL
 
                         foreach (DataRow rowQuery in dtQuery.Rows)
                         {
-                            if (!idsPesquisados.Contains((long)rowQuery["id"]))
+                            if (idUtilizadosDaTabela.Contains((long)rowQuery["id"]))
                                 idUtilizadosDaTabelaQueAtendemAsCondicoes.Add((long)rowQuery["id"]);
                         }
 
@@ -1107,17 +1107,17 @@ namespace _solrezo.Caseboard.BLL
 
                         for (int i = 0; i < dtOriginal.Rows.Count; i++)
                         {
-                            if (!idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadeaid"]) && idsNaoAtendemAsCondicoes.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
+                            if (dtOriginal.Rows[i]["tabelaentidadea"].ToString() == tabela && !idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadeaid"]) && idsNaoAtendemAsCondicoes.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
                             {
                                 dtOriginal.Rows.RemoveAt(i);
                                 i--;
                             }
-                            else if (!idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadebid"]) && idsNaoAtendemAsCondicoes.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
+                            else if (dtOriginal.Rows[i]["tabelaentidadeb"].ToString() == tabela && !idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadebid"]) && idsNaoAtendemAsCondicoes.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
                             {
                                 dtOriginal.Rows.RemoveAt(i);
                                 i--;
                             }
-                            else if (idsNaoAtendemAsCondicoes.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
+                            else if (dtOriginal.Rows[i]["nometabela"].ToString() == tabela && idsNaoAtendemAsCondicoes.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
                             {
                                 dtOriginal.Rows.RemoveAt(i);
                                 i--;
@@ -1425,7 +1425,7 @@ namespace _solrezo.Caseboard.BLL
                                     if (string.IsNullOrEmpty(condicaoDeSoma.EOu))
                                         queryEntidades += " AND ";
                                     else
-                                        queryEntidades += condicaoDeSoma.EOu.ToLower() == "e" ? " AND " : " OR ";
+                                        queryEntidades += (condicaoDeSoma.EOu.ToLower() == "e" || condicaoDeSoma.EOu.ToLower() == "and") ? " AND " : " OR ";
                                 }
 
                                 queryEntidades += GetParenteses(condicaoDeSoma.AbreParenteses, '(');
@@ -1457,6 +1457,8 @@ namespace _solrezo.Caseboard.BLL
 
                                 queryEntidades += GetParenteses(condicaoDeSoma.FechaParenteses, ')');
                             }
+                            if (!idUtilizadosDaTabela.Any())
+                                continue;
                             EntidadeDAL entidadeDAL = new EntidadeDAL(helper, usuario)
                             {
                                 Conexoes = conexao
@@ -1468,19 +1470,19 @@ namespace _solrezo.Caseboard.BLL
                             {
                                 for (int i = 0; i < dtOriginal.Rows.Count; i++)
                                 {
-                                    if (idUtilizadosDaTabela.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
+                                    if ((long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key && dtOriginal.Rows[i]["tabelaentidadea"].ToString() == tabela && idUtilizadosDaTabela.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
                                         continue;
                                     }
-                                    if (idUtilizadosDaTabela.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
+                                    if ((long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key && dtOriginal.Rows[i]["tabelaentidadeb"].ToString() == tabela && idUtilizadosDaTabela.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
                                         continue;
                                     }
-                                    if (idUtilizadosDaTabela.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
+                                    if (dtOriginal.Rows[i]["nometabela"].ToString() == tabela && idUtilizadosDaTabela.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
@@ -1539,7 +1541,7 @@ namespace _solrezo.Caseboard.BLL
                                     if (string.IsNullOrEmpty(condicaoDeSoma.EOu))
                                         queryEntidades += " AND ";
                                     else
-                                        queryEntidades += condicaoDeSoma.EOu.ToLower() == "e" ? " AND " : " OR ";
+                                        queryEntidades += (condicaoDeSoma.EOu.ToLower() == "e" || condicaoDeSoma.EOu.ToLower() == "and") ? " AND " : " OR ";
                                 }
 
                                 queryEntidades += GetParenteses(condicaoDeSoma.AbreParenteses, '(');
@@ -1571,6 +1573,8 @@ namespace _solrezo.Caseboard.BLL
 
                                 queryEntidades += GetParenteses(condicaoDeSoma.FechaParenteses, ')');
                             }
+                            if (!idUtilizadosDaTabela.Any())
+                                continue;
                             EntidadeDAL entidadeDAL = new EntidadeDAL(helper, usuario)
                             {
                                 Conexoes = conexao
@@ -1582,19 +1586,19 @@ namespace _solrezo.Caseboard.BLL
                             {
                                 for (int i = 0; i < dtOriginal.Rows.Count; i++)
                                 {
-                                    if (idUtilizadosDaTabela.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
+                                    if ((long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key.idEntidadeA && (long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key.idEntidadeB && dtOriginal.Rows[i]["nometabela"].ToString() == tabela)
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
                                         continue;
                                     }
-                                    if (idUtilizadosDaTabela.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
+                                    if ((long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key.idEntidadeA && (long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key.idEntidadeB && dtOriginal.Rows[i]["nometabela"].ToString() == tabela)
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
                                         continue;
                                     }
-                                    if (idUtilizadosDaTabela.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
+                                    if (dtOriginal.Rows[i]["nometabela"].ToString() == tabela && idUtilizadosDaTabela.Contains(Convert.ToInt32(dtOriginal.Rows[i]["id"])))
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
