@@ -31,7 +31,7 @@ namespace _solrezo.Caseboard.BLL
                     .Union(GetIdsBancoTemporario(entidade, banco.GuidBanco)).ToList();
             }
             // Comma-joined ids of every selected entity in this database; the query below takes
-            // this list, and the row checks further down test membership against the same string.
+            // this list, and the row checks further down test membership against the same ids.
             // With no selected entity the string is empty and the query gets no ids.
             string idsbancoStr = String.Join(",",idsBanosTemporariosEntidades);
 
@@ -48,13 +48,13 @@ namespace _solrezo.Caseboard.BLL
 
                 // Verifica se entidade da row('' == ented selec) já não faz parte das selecionadas inicials
                 //Ex.: A|   B|  C   onde A , B e C são selecionadas, se não tratado, adicionará até D e esses vizinhos em comum
-                if (!idsbancoStr.Contains(row["entidadeaid"].ToString()))
+                if (!idsBanosTemporariosEntidades.Contains(row["entidadeaid"].ToString()))
                 {
 
 
                     // Entities are keyed as "<GuidBanco>:<row id>", so an entity already built for
                     // an earlier row is reused instead of being read from the database again.
-                    entidadeLigada = retornoEntidades.FirstOrDefault(ent => ent.IdsBancosTemporarios.Contains(banco.GuidBanco + ":" + row["entidadeaid"].ToString()));
+                    entidadeLigada = retornoEntidades.FirstOrDefault(ent => GetIdsBancoTemporario(ent, banco.GuidBanco).Contains(row["entidadeaid"].ToString()));
 
                     //Adicionar entidade y
                     if (entidadeLigada == null)
@@ -64,7 +64,7 @@ namespace _solrezo.Caseboard.BLL
                         entidadeLigada = BancoTemporarioBO.GetEntidadePeloID(Convert.ToInt32(row["entidadeaid"]),
                             modelo, usuario, banco, helper);
                         // The id is set only when the entity is new; for a reused entity it stays
-                        // empty and the add check below finds no match on it.
+                        // empty.
                         idEntidadeLigada = row["entidadeaid"].ToString();
                     }
                     // Pegar entidade de referencia
@@ -94,9 +94,9 @@ namespace _solrezo.Caseboard.BLL
                 }
                 // Verifica se entidade da row('' == ented selec) já não faz parte das selecionadas inicials
                 //Ex.: A|   B|  C   onde A , B e C são selecionadas, se não tratado, adicionará até D e esses vizinhos em comum
-                if (!idsbancoStr.Contains(row["entidadebid"].ToString()))
+                if (!idsBanosTemporariosEntidades.Contains(row["entidadebid"].ToString()))
                 {
-                    entidadeLigada = retornoEntidades.FirstOrDefault(ent => ent.IdsBancosTemporarios.Contains(banco.GuidBanco + ":" + row["entidadebid"].ToString()));
+                    entidadeLigada = retornoEntidades.FirstOrDefault(ent => GetIdsBancoTemporario(ent, banco.GuidBanco).Contains(row["entidadebid"].ToString()));
 
                     //Adicionar entidade y
                     if (entidadeLigada == null)
@@ -140,10 +140,10 @@ namespace _solrezo.Caseboard.BLL
 
 
                     //montar a lista com as entidades que entrarao no retorno
-                    if (!retornoEntidades.Any(ent => ent.IdsBancosTemporarios.Contains(banco.GuidBanco + ":" + idEntidadeLigada)))
+                    if (!retornoEntidades.Contains(entidadeLigada))
                     {
-                        // Duplicate entries are kept out by the "<GuidBanco>:<id>" key check
-                        // above.
+                        // An entity reused from an earlier row is already in the list and is
+                        // not added again.
                         retornoEntidades.Add(entidadeLigada);
                     }
 
@@ -177,7 +177,7 @@ namespace _solrezo.Caseboard.BLL
                     // Neighbours are read from the collected links in both directions, as the
                     // neighbour may sit on either end of a link. Keys are counted once each, so
                     // two links to the same selected entity give a count of one.
-                    foreach (var vizinho in retornoLigacoes.Where(lig => lig.EntidadeA.IdsBancosTemporarios.Contains(banco.GuidBanco + ":" + empChave)).Select(lig => lig.EntidadeB))
+                    foreach (var vizinho in retornoLigacoes.Where(lig => GetIdsBancoTemporario(lig.EntidadeA, banco.GuidBanco).Contains(empChave)).Select(lig => lig.EntidadeB))
                     {
 
                         foreach (string empVizinhaIdBanco in GetIdsBancoTemporario(vizinho, banco.GuidBanco))
@@ -188,7 +188,7 @@ namespace _solrezo.Caseboard.BLL
                             }
                         }
                     }
-                    foreach (var vizinho in retornoLigacoes.Where(lig => lig.EntidadeB.IdsBancosTemporarios.Contains(banco.GuidBanco + ":" + empChave)).Select(lig => lig.EntidadeA))
+                    foreach (var vizinho in retornoLigacoes.Where(lig => GetIdsBancoTemporario(lig.EntidadeB, banco.GuidBanco).Contains(empChave)).Select(lig => lig.EntidadeA))
                     {
                         foreach (string empVizinhaIdBanco in GetIdsBancoTemporario(vizinho, banco.GuidBanco))
                         {

@@ -977,13 +977,13 @@ namespace _solrezo.Caseboard.BLL
                     Entidade entidadeB = null;
                     Ligacao ligacao = null;
 
-                    if (!listaEnt.Contains(row["entidadeaid"].ToString()))
+                    if (!listaEnt.Split(',').Contains(row["entidadeaid"].ToString()))
                     {
                         entidadeB = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadea"].ToString()), Convert.ToInt32(row["entidadeaid"]), usuario, helperAnalise);
                         entidadeA = listaEntidades.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadebid"]));
                         ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidadeB, entidadeA, usuario, helperAnalise);
                     }
-                    if (!listaEnt.Contains(row["entidadebid"].ToString()))
+                    if (!listaEnt.Split(',').Contains(row["entidadebid"].ToString()))
                     {
                         entidadeB = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadeb"].ToString()), Convert.ToInt32(row["entidadebid"]), usuario, helperAnalise);
                         entidadeA = listaEntidades.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadeaid"]));
@@ -1995,7 +1995,7 @@ namespace _solrezo.Caseboard.BLL
                 Entidade entidade2 = null;
                 Ligacao ligacao = null;
 
-                if (!listaEnt.Contains(row["entidadeaid"].ToString()))
+                if (!listaEnt.Split(',').Contains(row["entidadeaid"].ToString()))
                 {
                     entidade2 = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadeaid"]));
                     if (entidade2 == null)
@@ -2006,7 +2006,7 @@ namespace _solrezo.Caseboard.BLL
                     if (ligacao == null)
                         ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidade2, entidade1, usuario, conexao);
                 }
-                if (!listaEnt.Contains(row["entidadebid"].ToString()))
+                if (!listaEnt.Split(',').Contains(row["entidadebid"].ToString()))
                 {
                     entidade2 = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadebid"]));
                     if (entidade2 == null)
