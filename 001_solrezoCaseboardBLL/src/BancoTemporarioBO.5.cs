@@ -271,7 +271,7 @@ namespace _solrezo.Caseboard.BLL
 			JToken atributosEspecificosOrigem = atributoEntidadeOrigem["AtributosEspecificos"];
 			JToken atributosEspecificosDestino = atributoEntidadeDestino["AtributosEspecificos"];
 			JToken atributosPadraoDestino = atributoEntidadeDestino["AtributosPadrao"];
-			JToken atributosPadraoOrigem = atributoEntidadeDestino["AtributosPadrao"];
+			JToken atributosPadraoOrigem = atributoEntidadeOrigem["AtributosPadrao"];
 
 			AtributoHelperSetParametros setAtrParam = new AtributoHelperSetParametros(entidadeOrigem);
 			AtributoHelperGetParametros paramGetAtributo = new AtributoHelperGetParametros(entidadeOrigem);
@@ -302,9 +302,9 @@ namespace _solrezo.Caseboard.BLL
 						{
 							// A standard attribute is filled only when the target slot is null and
 							// the source has a value.
-							if (atributosPadraoOrigem[atr.Nome] == null && atributosPadraoDestino[atr.Nome] != null)
+							if (atributosPadraoDestino[atr.Nome] == null && atributosPadraoOrigem[atr.Nome] != null)
 							{
-								atributosPadraoOrigem[atr.Nome] = atributosPadraoDestino[atr.Nome];
+								atributosPadraoDestino[atr.Nome] = atributosPadraoOrigem[atr.Nome];
 								alterou = true;
 							}
 						}
@@ -326,7 +326,7 @@ namespace _solrezo.Caseboard.BLL
 						if (alterou)
 						{
 							atributoEntidadeDestino["AtributosEspecificos"] = atributosEspecificosDestino;
-							atributoEntidadeDestino["AtributosPadrao"] = atributosPadraoOrigem;
+							atributoEntidadeDestino["AtributosPadrao"] = atributosPadraoDestino;
 							paramGetAtributo.NomeObjeto = entidadeDestino.EntidadeModelo.Nome;
 						}
 						break;
@@ -348,9 +348,9 @@ namespace _solrezo.Caseboard.BLL
 
 						foreach (AtributoModelo atr in AtributoHelper.GetAtributosPadraoEntidade(true, true))
 						{
-							if (atributosPadraoDestino[atr.Nome] != null)
+							if (atributosPadraoOrigem[atr.Nome] != null)
 							{
-								atributosPadraoOrigem[atr.Nome] = atributosPadraoDestino[atr.Nome];
+								atributosPadraoDestino[atr.Nome] = atributosPadraoOrigem[atr.Nome];
 								alterou = true;
 							}
 						}
@@ -366,6 +366,7 @@ namespace _solrezo.Caseboard.BLL
 						foreach (AtributoModelo atr in entidadeOrigem.EntidadeModelo.Atributos)
 						{
 							setAtrParam.AtributoModelo = atr;
+							paramGetAtributo.AtributoModelo = atr;
 							var ValorAtributo = AtributoHelper.GetValorAtributoBancoTemporario(atributoEntidadeOrigem, paramGetAtributo);
 
 							if (atributosEspecificosOrigem[atr.Nome] == null)
@@ -382,9 +383,10 @@ namespace _solrezo.Caseboard.BLL
 						foreach (AtributoModelo atr in AtributoHelper.GetAtributosPadraoEntidade(true, true))
 						{
 							setAtrParam.AtributoModelo = atr;
-							var ValorAtributo = AtributoHelper.GetValorAtributoBancoTemporario(atributoEntidadeDestino, paramGetAtributo);
+							paramGetAtributo.AtributoModelo = atr;
+							var ValorAtributo = AtributoHelper.GetValorAtributoBancoTemporario(atributoEntidadeOrigem, paramGetAtributo);
 
-							if (atributosEspecificosOrigem[atr.Nome] == null)
+							if (atributosPadraoOrigem[atr.Nome] == null)
 								setAtrParam.ValorAtributo = null;
 							else
 							{
