@@ -310,7 +310,9 @@ namespace _solrezo.Caseboard.BLL
                 if (atributoModelo != null)
                 {
                     AtributoHelperGetParametros param = new AtributoHelperGetParametros();
+                    param.AtributoModelo = atributoModelo;
                     FotoFace foto = AtributoHelper.GetValorAtributo(atributosL, param) as FotoFace;
+                    if (foto == null) continue;
                     foto.NomeAtributo = atributoModelo.Nome;
                     // The photo is tied to the link's temporary id, so the link must already exist
                     // in this database.
