@@ -145,12 +145,14 @@ namespace _solrezo.Caseboard.BLL
                         setParam.ValorAtributo = DateTime.Now.ToString();
                         AtributoHelper.SetValorAtributoBancoTemporario(oJDestino, setParam);
                         getParam.AtributosDiscriminadores = LigacaoHelper.GetAtributosDiscriminadores(ligacaoDestino);
+                        getParam.NomeObjeto = ligacaoDestino.LigacaoModelo.Nome;
                         AtributoHelper.SetHashDiscriminadoresBancoTemporario(oJDestino, getParam);
                         ligacaoOrigem.SetJAtributos(oJDestino);
-                        AlterarLigacao(ligacaoOrigem, usuario, banco, helper);
-                        // In this branch IdBanco is copied after AlterarLigacao, so the save runs
-                        // with the origin's own IdBanco.
+                        // The origin takes the destination's temporary-database id and IdBanco
+                        // before saving, so the save targets the destination record.
+                        ObjetoHelper.SetIdBancoTemporario(ligacaoOrigem, banco, ObjetoHelper.GetIdBancoTemporario(ligacaoDestino, banco.GuidBanco));
                         ligacaoOrigem.IdBanco = ligacaoDestino.IdBanco;
+                        AlterarLigacao(ligacaoOrigem, usuario, banco, helper);
                         return true;
                     }
                     return false;
@@ -178,17 +180,16 @@ namespace _solrezo.Caseboard.BLL
                     foreach (AtributoModelo atributoInterno in AtributoHelper.GetAtributosPadraoEntidade())
                     {
                         setParam.AtributoModelo = atributoInterno;
-                        // This looks the standard attribute up among the origin's specific
-                        // attributes and reads the value back from the destination, so standard
-                        // values are not taken from the origin.
-                        if (oJOrigemAtributosEspecificos[atributoInterno.Nome] == null)
+                        // This looks the standard attribute up among the origin's standard
+                        // attributes and reads the value from the origin.
+                        if (oJOrigemAtributosPadrao[atributoInterno.Nome] == null)
                         {
                             setParam.ValorAtributo = null;
                         }
                         else
                         {
                             getParam.AtributoModelo = atributoInterno;
-                            setParam.ValorAtributo = AtributoHelper.GetValorAtributoBancoTemporario(oJDestino, getParam).ToString();
+                            setParam.ValorAtributo = AtributoHelper.GetValorAtributoBancoTemporario(oJOrigem, getParam)?.ToString();
                         }
                         AtributoHelper.SetValorAtributoBancoTemporario(oJDestino, setParam);
                     }
@@ -201,10 +202,12 @@ namespace _solrezo.Caseboard.BLL
                     setParam.ValorAtributo = DateTime.Now.ToString();
                     AtributoHelper.SetValorAtributoBancoTemporario(oJDestino, setParam);
                     getParam.AtributosDiscriminadores = LigacaoHelper.GetAtributosDiscriminadores(ligacaoDestino);
+                    getParam.NomeObjeto = ligacaoDestino.LigacaoModelo.Nome;
                     AtributoHelper.SetHashDiscriminadoresBancoTemporario(oJDestino, getParam);
                     ligacaoOrigem.SetJAtributos(oJDestino);
-                    AlterarLigacao(ligacaoOrigem, usuario, banco, helper);
+                    ObjetoHelper.SetIdBancoTemporario(ligacaoOrigem, banco, ObjetoHelper.GetIdBancoTemporario(ligacaoDestino, banco.GuidBanco));
                     ligacaoOrigem.IdBanco = ligacaoDestino.IdBanco;
+                    AlterarLigacao(ligacaoOrigem, usuario, banco, helper);
                     return true;
             }
             // Options not listed in the switch, such as DISCRIMINADORES, ATRIBUTOS_... with no
