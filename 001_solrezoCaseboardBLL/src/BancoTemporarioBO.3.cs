@@ -563,9 +563,9 @@ namespace _solrezo.Caseboard.BLL
             var ligacoes = new List<Ligacao>();
             foreach (DataRow row in bancoTemporarioDAL.RecuperaLigacoesPelosIds(ids).Rows)
             {
-                // This is a substring match on the raw "guid:id" text, so id 5 also matches an
-                // entity holding 15 or a guid containing 5. The first such entity is taken.
-                var entidadeA = entidades.FirstOrDefault(ent => ent.IdsBancosTemporarios.Contains(row["entidadeaid"].ToString()));
+                // The id is matched whole among the entity's ids in this bank, so id 5 does not
+                // match an entity holding 15. The first such entity is taken.
+                var entidadeA = entidades.FirstOrDefault(ent => GetIdsBancoTemporario(ent, banco.GuidBanco).Contains(row["entidadeaid"].ToString()));
                 // When no loaded entity matches, the entity is read from the bank using the model
                 // whose table name matches case-insensitively.
                 if (entidadeA == null)
@@ -574,7 +574,7 @@ namespace _solrezo.Caseboard.BLL
                     entidadeA = GetEntidadePeloID(Convert.ToInt32(row["entidadeaid"]), modeloA, usuario, banco, dbHelper);
                 }
 
-                var entidadeB = entidades.FirstOrDefault(ent => ent.IdsBancosTemporarios.Contains(row["entidadebid"].ToString()));
+                var entidadeB = entidades.FirstOrDefault(ent => GetIdsBancoTemporario(ent, banco.GuidBanco).Contains(row["entidadebid"].ToString()));
                 if (entidadeB == null)
                 {
                     var modeloB = modelo.Entidades.FirstOrDefault(ent => ent.NomeTabelaBanco.ToLower() == row["tabelaentidadeb"].ToString().ToLower());
