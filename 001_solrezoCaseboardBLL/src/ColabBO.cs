@@ -724,7 +724,15 @@ namespace _solrezo.Caseboard.BLL
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                helper.TransacaoRollback(false);
                 throw;
+            }
+            finally
+            {
+                if (helper.ConexaoStatus == ConnectionState.Open)
+                {
+                    helper.ConexaoFechar();
+                }
             }
         }
 
@@ -920,11 +928,10 @@ namespace _solrezo.Caseboard.BLL
                             entidade.SetJAtributos(jChavesColab);
 
                             //alterar no bando colab é fazer this.dalColab.Alterar
-                            AlterarEntidade(entidade, usuario, ipMaquina, conexaoColab);
-                            // Here IdBanco is copied after AlterarEntidade has already run, unlike
-                            // the merge branch. The update therefore uses whatever IdBanco
-                            // entidade had on entry.
                             entidade.IdBanco = entidadeColab.IdBanco;
+                            AlterarEntidade(entidade, usuario, ipMaquina, conexaoColab);
+                            // Here IdBanco is copied before AlterarEntidade runs, as in the merge
+                            // branch, so the update targets the shared row.
                             return true;
                         }
                         return false;
@@ -936,9 +943,8 @@ namespace _solrezo.Caseboard.BLL
                         {
                             paramsAtributo.AtributoModelo = atributosEspecificos;
 
-                            // The JToken is indexed by the model object itself, not by its Nome,
-                            // so it depends on how that type converts to a JSON key.
-                            if (nodeAtributosEspecificosJ[atributosEspecificos] == null)
+                            // The JToken is indexed by the model attribute's Nome.
+                            if (nodeAtributosEspecificosJ[atributosEspecificos.Nome] == null)
                             {
                                 paramsAtributo.ValorAtributo = null;
                             }
@@ -956,7 +962,7 @@ namespace _solrezo.Caseboard.BLL
                         {
                             paramsAtributo.AtributoModelo = atributosPadrao;
                             //Se existir na entidade da replica e no modelo do usuario atualizar
-                            if (nodeAtributosEspecificosJ[atributosPadrao] == null)
+                            if (nodeAtributosEspecificosJ[atributosPadrao.Nome] == null)
                             {
                                 paramsAtributo.ValorAtributo = null;
                             }
@@ -983,8 +989,8 @@ namespace _solrezo.Caseboard.BLL
                         entidade.SetJAtributos(jChavesColab);
 
                         //alterar no bando colab é fazer this.dalColab.Alterar
-                        AlterarEntidade(entidade, usuario, ipMaquina, conexaoColab);
                         entidade.IdBanco = entidadeColab.IdBanco;
+                        AlterarEntidade(entidade, usuario, ipMaquina, conexaoColab);
                         return true;
                     // Any other option leaves both objects untouched and reports no change.
                     default:
@@ -1162,6 +1168,7 @@ namespace _solrezo.Caseboard.BLL
                 }
                 //Altera a ligacao
                 dal.AlterarLigacao(ligacaoColab, usuario, ipMaquina);
+                helper.TransacaoCommit(false);
             }
             catch (Exception)
             {
@@ -1330,7 +1337,7 @@ namespace _solrezo.Caseboard.BLL
                     {
                         paramsAtributo.AtributoModelo = atributosEspecificos;
 
-                        if (nodeAtributosEspecificosJ[atributosEspecificos] == null)
+                        if (nodeAtributosEspecificosJ[atributosEspecificos.Nome] == null)
                         {
                             paramsAtributo.ValorAtributo = null;
                         }
@@ -1348,7 +1355,7 @@ namespace _solrezo.Caseboard.BLL
                     {
                         paramsAtributo.AtributoModelo = atributosPadrao;
                         //Se existir na entidade da replica e no modelo do usuario atualizar
-                        if (nodeAtributosEspecificosJ[atributosPadrao] == null)
+                        if (nodeAtributosEspecificosJ[atributosPadrao.Nome] == null)
                         {
                             paramsAtributo.ValorAtributo = null;
                         }
