@@ -125,9 +125,9 @@ namespace _solrezo.Caseboard.BLL
                             digital.FromJObject(JObject.Parse(valorImagem));
 
                             digital.ObjetoID = ligacao.IdBanco;
-                            // The type stays Entidade here even though the owner is a link, so
-                            // stored rows for links carry the same type as records.
-                            digital.TipoObjeto = TipoObjeto.Entidade;
+                            // The type is Ligacao here because the owner is a link, so stored
+                            // rows for links are kept apart from those of records.
+                            digital.TipoObjeto = TipoObjeto.Ligacao;
                             digital.NomeAtributo = atributoModelo.Nome;
 
                             if (digital.ID == 0)
