@@ -62,7 +62,7 @@ namespace _solrezo.Caseboard.BLL
 									AtributoModelo = atrfoto,
 									ValorAtributo = (foto.ToJObject(true)).ToString()
 								};
-								AtributoHelper.SetValorAtributo(entidade, setAtrParam);
+								AtributoHelper.SetValorAtributo(atributos, setAtrParam);
 							}
 						}
 					}
@@ -118,7 +118,7 @@ namespace _solrezo.Caseboard.BLL
 									AtributoModelo = atrfoto,
 									ValorAtributo = (foto.ToJObject(true)).ToString()
 								};
-								AtributoHelper.SetValorAtributo(ligacao, setAtrParam);
+								AtributoHelper.SetValorAtributo(atributos, setAtrParam);
 							}
 						}
 					}
@@ -505,7 +505,7 @@ namespace _solrezo.Caseboard.BLL
 									AtributoModelo = atrfoto,
 									ValorAtributo = (foto.ToJObject(true)).ToString()
 								};
-								AtributoHelper.SetValorAtributo(entidade, setAtrParam);
+								AtributoHelper.SetValorAtributo(atributos, setAtrParam);
 
 								alterado++;
 							}

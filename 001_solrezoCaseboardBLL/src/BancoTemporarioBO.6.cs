@@ -327,7 +327,7 @@ namespace _solrezo.Caseboard.BLL
                             AtributoModelo = atributoModelo,
                             ValorAtributo = foto.ToJObject(true).ToString()
                         };
-                        AtributoHelper.SetValorAtributo(ligacao, param2);
+                        AtributoHelper.SetValorAtributo(atributosL, param2);
                         quantasVezesSalvou += 1;
                     }
                 }

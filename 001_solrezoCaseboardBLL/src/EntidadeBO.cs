@@ -147,7 +147,7 @@ namespace _solrezo.Caseboard.BLL
                                 ValorAtributo = fotoFace.ToJObject(true).ToString()
                             };
 
-                            AtributoHelper.SetValorAtributo(entidade, parametrosSetAtributosFoto);
+                            AtributoHelper.SetValorAtributo(jAtributos, parametrosSetAtributosFoto);
                         }
                     }
 

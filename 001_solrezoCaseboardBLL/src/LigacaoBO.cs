@@ -220,7 +220,7 @@ namespace _solrezo.Caseboard.BLL
                                     AtributoModelo = atributo,
                                     ValorAtributo = valorAtributo.ToJObject(true).ToString()
                                 };
-                                AtributoHelper.SetValorAtributo(ligacao, setParametros);
+                                AtributoHelper.SetValorAtributo(jSourceAtributos, setParametros);
                             }
                         }                        
                     }
@@ -439,11 +439,9 @@ namespace _solrezo.Caseboard.BLL
                         else
                         {
                             getParametros.AtributoModelo = atributoModelo;
-                            // This reads from jObjectDestino, not jObjectOrigem. The standard
-                            // attribute therefore keeps the destination's current value, or the
-                            // value just set if the loop above touched it. Only a key missing from
-                            // the origin clears it.
-                            setParametros.ValorAtributo = AtributoHelper.GetValorAtributo(jObjectDestino, getParametros).ToString();
+                            // This reads from jObjectOrigem, so the standard attribute takes the
+                            // origin's value. Only a key missing from the origin clears it.
+                            setParametros.ValorAtributo = AtributoHelper.GetValorAtributo(jObjectOrigem, getParametros).ToString();
                         }
                         AtributoHelper.SetValorAtributo(jObjectDestino, setParametros);
                     }
