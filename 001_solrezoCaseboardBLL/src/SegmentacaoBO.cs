@@ -190,9 +190,9 @@ namespace _solrezo.Caseboard.BLL
                 {
                     ObjetoID = Convert.ToInt32(dr["id"]),
                     GrupoID = Convert.ToInt32(dr["grupoid"]),
-                    NaoAlterar = (bool)dr["naoAlterar"],
-                    NaoRemover = (bool)dr["naoRemover"],
-                    NaoVisualizar = (bool)dr["naoVisualizar"],
+                    NaoAlterar = BancoDeDadosHelper.ConverterValorBooleanoDoBanco(conexao.ConexaoServidorAnalise.Tipo, dr["naoAlterar"]),
+                    NaoRemover = BancoDeDadosHelper.ConverterValorBooleanoDoBanco(conexao.ConexaoServidorAnalise.Tipo, dr["naoRemover"]),
+                    NaoVisualizar = BancoDeDadosHelper.ConverterValorBooleanoDoBanco(conexao.ConexaoServidorAnalise.Tipo, dr["naoVisualizar"]),
                 };
 
                 segmentacoes.Add(segmentacao);
