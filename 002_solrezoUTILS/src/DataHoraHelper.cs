@@ -30,21 +30,20 @@ namespace _solrezo.UTILS
 
 			if (DateTime.TryParse(dataHora, _culturePtBR, DateTimeStyles.None, out dataHoraFormatada))
 			{
-				// Formats with cultureConversao, then parses back using the current thread
-				// culture, because no provider is passed.
-				dataHoraFormatada = DateTime.Parse(Convert.ToDateTime(dataHora, _culturePtBR).ToString(cultureConversao));
+				// Formats with cultureConversao, then parses back using the same culture.
+				dataHoraFormatada = DateTime.Parse(Convert.ToDateTime(dataHora, _culturePtBR).ToString(cultureConversao), cultureConversao);
 			}
 			else if (DateTime.TryParse(dataHora, _cultureEnUS, DateTimeStyles.None, out dataHoraFormatada))
             {
-				dataHoraFormatada = DateTime.Parse(Convert.ToDateTime(dataHora, _cultureEnUS).ToString(cultureConversao));
+				dataHoraFormatada = DateTime.Parse(Convert.ToDateTime(dataHora, _cultureEnUS).ToString(cultureConversao), cultureConversao);
             }
 			else if (DateTime.TryParse(dataHora, _cultureEsES, DateTimeStyles.None, out dataHoraFormatada))
             {
-				dataHoraFormatada = DateTime.Parse(Convert.ToDateTime(dataHora, _cultureEsES).ToString(cultureConversao));
+				dataHoraFormatada = DateTime.Parse(Convert.ToDateTime(dataHora, _cultureEsES).ToString(cultureConversao), cultureConversao);
             }
 			else if (DateTime.TryParse(dataHora, _culturePtPT, DateTimeStyles.None, out dataHoraFormatada))
 			{
-				dataHoraFormatada = DateTime.Parse(Convert.ToDateTime(dataHora, _culturePtPT).ToString(cultureConversao));
+				dataHoraFormatada = DateTime.Parse(Convert.ToDateTime(dataHora, _culturePtPT).ToString(cultureConversao), cultureConversao);
 			}
 			// If no culture parses the string, including a null one, TryParse leaves this as
 			// DateTime.MinValue.
