@@ -319,8 +319,9 @@ public static class ImagemHelper
 
     public static System.Windows.Controls.Image imagemDePah(string path)
     {
+        using Image imagemOrigem = Image.FromFile(path);
         System.Windows.Controls.Image image =
-            ConverteParaImagemWpf(Image.FromFile(path));
+            ConverteParaImagemWpf(imagemOrigem);
 
         image.IsHitTestVisible = false;
         image.Stretch = Stretch.Uniform;
@@ -484,9 +485,20 @@ public static class ImagemHelper
     /// <returns></returns>
     public static ImageSource ConvertBitmapParaImageSource(Bitmap image)
     {
-        return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(image.GetHbitmap(), IntPtr.Zero,
-            System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        IntPtr hBitmap = image.GetHbitmap();
+        try
+        {
+            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero,
+                System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        }
+        finally
+        {
+            DeleteObject(hBitmap);
+        }
     }
+
+    [DllImport("gdi32.dll")]
+    private static extern bool DeleteObject(IntPtr hObject);
 
     /// <summary>
     /// Coverte uma Imagem parar um Byte para gravavação em Banco de dados.
@@ -495,7 +507,7 @@ public static class ImagemHelper
     /// <returns>retorna um array de bytes.</returns>
     public static byte[] imagemParaByteArray(string pathDaImagem)
     {
-        Image img = Image.FromFile(pathDaImagem);
+        using Image img = Image.FromFile(pathDaImagem);
 
         using (System.IO.MemoryStream ms = new MemoryStream())
         {
@@ -532,10 +544,8 @@ public static class ImagemHelper
         MemoryStream ms = null;
         try
         {
-            using (ms = new MemoryStream(byteArray))
-            {
-                return System.Drawing.Image.FromStream(ms);
-            }
+            ms = new MemoryStream(byteArray);
+            return System.Drawing.Image.FromStream(ms);
         }
         catch
         {
@@ -581,6 +591,7 @@ public static class ImagemHelper
             {
                 BitmapImage bi = new();
                 bi.BeginInit();
+                bi.CacheOption = BitmapCacheOption.OnLoad;
                 bi.StreamSource = mem;
                 bi.EndInit();
                 im.Source = bi;
