@@ -61,10 +61,11 @@ namespace _solrezo.UTILS
 
             T target = null;
             var parent = VisualTreeHelper.GetParent(child);
+            if (parent == null) return null;
             do
             {
                 FrameworkElement fe = parent as FrameworkElement;
-                if (fe.Name == nome && fe is T)
+                if (fe != null && fe.Name == nome && fe is T)
                 {
                     target = (T)parent;
                     break;
