@@ -870,9 +870,9 @@ namespace _solrezo.UTILS
         public static string ConverterLatitudeLongitudeParaDecimal(string valor)
         {
             string retorno = string.Empty;
-            // A value that starts with a digit and ends with five digits is taken as already
-            // decimal and returned as it is.
-            if (System.Text.RegularExpressions.Regex.IsMatch(valor, @"^[0-9]") && System.Text.RegularExpressions.Regex.IsMatch(valor, @"[0-9]{5}$"))
+            // A value that starts with a digit, optionally after a minus sign, and ends with five
+            // digits is taken as already decimal and returned as it is.
+            if (System.Text.RegularExpressions.Regex.IsMatch(valor, @"^-?[0-9]") && System.Text.RegularExpressions.Regex.IsMatch(valor, @"[0-9]{5}$"))
             {
                 retorno = valor;
             }
