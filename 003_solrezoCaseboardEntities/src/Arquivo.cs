@@ -55,7 +55,7 @@ namespace _solrezo.Caseboard.Entities
 
             // If the key is absent or holds null, Binario keeps whatever value it already had.
             if (jArquivo["Binario"] != null && jArquivo["Binario"].Value<string>() != null)
-                Binario = Encoding.UTF8.GetBytes(jArquivo["Binario"].ToString());
+                Binario = Convert.FromBase64String(jArquivo["Binario"].ToString());
         }
     }
 }
