@@ -89,8 +89,9 @@ public class Atividade
                     // A key with no case falls through to "".
                     break;
                 case 2:
-                    // Assumes the two keys are Passos and Distancia. Any other pair throws
-                    // KeyNotFoundException.
+                    // Expects the two keys to be Passos and Distancia. Any other pair gives "".
+                    if (!Valores.ContainsKey(TipoDadoAtividade.Passos) || !Valores.ContainsKey(TipoDadoAtividade.Distancia))
+                        break;
                     return Lang.Label("P0_Passos_P1_Metros",Valores[TipoDadoAtividade.Passos].ToString(),Valores[TipoDadoAtividade.Distancia].ToString("N2"));
             }
             return "";
