@@ -217,8 +217,10 @@ namespace _solrezo.Caseboard.Entities
                     var v5 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<double>();
                     return v5;
 
-                case TipoDeDado.NumeroInteiro:
                 case TipoDeDado.NumeroLongo:
+                    return jAtributos[atributos][parametros.AtributoModelo.Nome].Value<long>();
+
+                case TipoDeDado.NumeroInteiro:
                 case TipoDeDado.Arquivo:
                     var v6 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<int>();
                     return v6;
@@ -841,7 +843,7 @@ namespace _solrezo.Caseboard.Entities
                         temp = new string(valor.Reverse().ToArray());
                         for (int i = 0; i < chrReverseMascara.Count(); i++)
                         {
-                            if (chrReverseMascara[i] != '#')
+                            if (chrReverseMascara[i] != '#' && i <= temp.Length)
                             {
                                 temp = temp.Insert(i, chrReverseMascara[i].ToString()); //Inseri metacaracteres diferentes de '#' na string que está ao contrário
                             }
