@@ -416,15 +416,15 @@ namespace _solrezo.Caseboard.Entities
                                             "0"
                                             : RetornaValorSimNao(tipoBanco, "false");
 
-            // Postgres gets DEFAULT before NOT NULL and the rest get the reverse. Both forms yield
+            // Postgres and Oracle get DEFAULT before NOT NULL and the rest get the reverse. Both forms yield
             // the same column rule.
             switch (tipoBanco)
             {
                 case BancoDeDados.Postgre:
+                case BancoDeDados.Oracle:
                     return " DEFAULT " + valorDefault + " NOT NULL";
 
                 case BancoDeDados.MySQL:
-                case BancoDeDados.Oracle:
                 case BancoDeDados.SqlServer:
                 case BancoDeDados.LocalDB:
                     return " NOT NULL DEFAULT " + valorDefault;
@@ -476,6 +476,7 @@ namespace _solrezo.Caseboard.Entities
                 case BancoDeDados.SqlServer:
                 case BancoDeDados.LocalDB:
                 case BancoDeDados.MySQL:
+                case BancoDeDados.SQLite:
                     // Only exactly 1 counts as true. Null, DBNull or any non-numeric value throws
                     // in Convert.ToInt32, and values such as 2 become false.
                     if (Convert.ToInt32(valor) == 1)
@@ -488,7 +489,7 @@ namespace _solrezo.Caseboard.Entities
                     break;
             }
 
-            // SQLite and other engines always come back false, whatever the stored value.
+            // Other engines always come back false, whatever the stored value.
             return false;
         }
 
