@@ -370,8 +370,8 @@ namespace _solrezo.Caseboard.Entities
 
 
         /// <summary>
-        /// On any failure other than cancellation the partly built collection is cleared and
-        /// returned empty, so callers cannot tell an error from an empty table.
+        /// On any failure the partly built collection is cleared and the exception is passed on
+        /// to the caller.
         /// </summary>
         public static ObservableCollection<Entidade> CriarEntidades(EntidadeModelo entidadeModelo, int? usuario, DataTable dtEntidades, string icone, bool colab = false, string nomeColab = "", CancellationToken token = default)
         {
@@ -407,7 +407,7 @@ namespace _solrezo.Caseboard.Entities
                     throw;
                 }
                 
-                return entidades;
+                throw;
             }
 
         }
