@@ -26,9 +26,9 @@ namespace _solrezo.Caseboard.Entities
         {
             foreach (ItemPadrao itemPadrao in ListaItensPadrao)
             {
-                // A system name absent from the templates throws here, while an unknown provider
+                // A system name or provider absent from the templates
                 // is skipped.
-                var itemPadraoTemp = ListaModelos.Where(x => x.Nome == itemPadrao.Sistema).FirstOrDefault().Provedores.Where(z => z.Nome == itemPadrao.Provedor).FirstOrDefault();
+                var itemPadraoTemp = ListaModelos.Where(x => x.Nome == itemPadrao.Sistema).FirstOrDefault()?.Provedores.Where(z => z.Nome == itemPadrao.Provedor).FirstOrDefault();
                 if (itemPadraoTemp == null)
                 {
                     continue;
