@@ -162,6 +162,8 @@ public class Objeto : IEquatable<Objeto>
     /// </summary>
     public bool Equals(Objeto objeto)
     {
+        if (ReferenceEquals(this, objeto))
+            return true;
         if (IdBanco != 0 && objeto.IdBanco != 0) 
             return IdBanco == objeto.IdBanco;
         else if ((!String.IsNullOrEmpty(HashDiscriminadores) && !String.IsNullOrEmpty(objeto.HashDiscriminadores)))
