@@ -5,8 +5,7 @@ using System.ComponentModel;
 namespace _solrezo.Caseboard.Entities;
 
 /// <summary>
-/// One row of a visual search; its setters raise PropertyChanged with the new value rather than the
-/// property name.
+/// One row of a visual search; its setters raise PropertyChanged with the property name.
 /// </summary>
 [Serializable]
 public class PesquisaVisualCondicao : INotifyPropertyChanged
@@ -35,7 +34,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         {
             _nomeObjeto = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(NomeObjeto));
         } 
     }
 
@@ -59,7 +58,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set
         {
             _nomeExibicaoObjeto = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(NomeExibicaoObjeto));
         }
     }
 
@@ -98,7 +97,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         {
             _selecionado = value;
-            NotifyPropertyChanged(value.ToString());
+            NotifyPropertyChanged(nameof(Selecionado));
         }
     }
 
@@ -110,7 +109,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _eOu = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(EOu));
         }
     }
 
@@ -122,7 +121,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _breParenteses = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(AbreParenteses));
         }
     }
 
@@ -134,8 +133,8 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _atributo = value;
-            // Sends the attribute name, or null when cleared, as the changed property.
-            NotifyPropertyChanged(_atributo?.Nome);
+            // Sends the property name as the changed property.
+            NotifyPropertyChanged(nameof(Atributo));
         }
     }
 
@@ -151,7 +150,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _semanticaAtributo = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(SemanticaAtributo));
         }
     }
 
@@ -163,7 +162,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _operador = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(Operador));
         }
     }
 
@@ -175,7 +174,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _valor1 = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(Valor1));
         }
     }
 
@@ -187,7 +186,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _valor2 = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(Valor2));
         }
     }
 
@@ -199,7 +198,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _pontuacao = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(Pontuacao));
         }
     }
 
@@ -211,7 +210,7 @@ public class PesquisaVisualCondicao : INotifyPropertyChanged
         set 
         { 
             _fechaParenteses = value;
-            NotifyPropertyChanged(value);
+            NotifyPropertyChanged(nameof(FechaParenteses));
         }
     }
 
