@@ -214,20 +214,19 @@ namespace _solrezo.Caseboard.Entities
 
         #region Metodos
         /// <summary>
-        /// Translated status label. EmDia is shown with the "Vencendo" key and Vencendo with the
-        /// "Em_Espera" key, so the two labels are swapped compared with their names.
+        /// Translated status label.
         /// </summary>
         public String GetStringStatus()
         {
             switch (Status)
             {
                 case StatusTarefa.EmEspera: return Lang.Label("Em_Espera");
-                case StatusTarefa.EmDia: return Lang.Label("Vencendo");
+                case StatusTarefa.EmDia: return Lang.Label("Em_Dia");
                 case StatusTarefa.Atrasada: return Lang.Label("Atrasado");
                 case StatusTarefa.Cancelada: return Lang.Label("Cancelado");
                 case StatusTarefa.Finalizada: return Lang.Label("Finalizado");
                 case StatusTarefa.Pausada: return Lang.Label("Pausado");
-                case StatusTarefa.Vencendo: return Lang.Label("Em_Espera");
+                case StatusTarefa.Vencendo: return Lang.Label("Vencendo");
                 case StatusTarefa.EmEsperaGateway: return  Lang.Label("Em_Espera_Por_Gateway");
                 case StatusTarefa.FinalizadaComAtraso: return Lang.Label("Finalizado_com_Atraso");
                 default: return "";
