@@ -60,9 +60,9 @@ namespace _solrezo.Caseboard.Entities
             if (ParametrosNaUrl.Any() && !ValidarConstrucaoDeParametrosURL)
                 throw new Exception(Lang.Message("Nao_ha_parametros_configurados_na_requisicao_Realize_o_mapeamento_de_parametros_como_solicitados_pela_URL_de_consulta"));
 
-            // The check runs only when Params has entries, even though the comparison itself reads
-            // UrlParams; with Params empty, mismatched UrlParams keys pass.
-            if (ValidarConstrucaoDeParametros)
+            // The check runs only when UrlParams has entries, and compares those keys against the
+            // placeholders found in the URL.
+            if (ValidarConstrucaoDeParametrosURL)
             {
                 ValidarComparacaoDeParesChaveValor(ParametrosNaUrl);
             }
