@@ -44,7 +44,7 @@ namespace _solrezo.Caseboard.DAL
             {
                 string strSchema = _conexao.GetSchema();
                 // The scalar comes from the first column of the first row this query returns.
-                string strQuery = $"SELECT * FROM {strSchema}cbarquivo WHERE objetoid IN (SELECT * FROM {strSchema}cbentidades ent INNER JOIN {strSchema}cbarquivo arq ON arq.objetoid = ent.id)";
+                string strQuery = $"SELECT COUNT(*) FROM {strSchema}cbarquivo WHERE objetoid IN (SELECT ent.id FROM {strSchema}cbentidades ent)";
                 return Convert.ToInt32(_dalHelper.ExecuteScalar(strQuery));
             }
             catch
