@@ -200,9 +200,8 @@ namespace _solrezo.Caseboard.DAL
                     return;
 
                 _conn.ConnectionString = _strConn;
-                // The returned task is neither awaited nor observed, so the connection may still
-                // be opening when this method returns.
-                _conn.OpenAsync();
+                // The open completes before this method returns, and open failures reach the caller.
+                _conn.Open();
             }
             catch (Exception e)
             {
@@ -482,7 +481,8 @@ namespace _solrezo.Caseboard.DAL
 
         /// <summary>
         /// With CloseConnection, closing the reader closes the connection, so the caller owns the
-        /// reader and must close it. The connection is closed here only if execution throws.
+        /// reader and must close it. The connection is closed here only if execution throws. Inside
+        /// a transaction the connection stays open in both cases.
         /// </summary>
         public DbDataReader ExecuteReader(string strSql)
         {
@@ -490,11 +490,12 @@ namespace _solrezo.Caseboard.DAL
 
             try
             {
-                return (cmd.ExecuteReader(CommandBehavior.CloseConnection));
+                return (cmd.ExecuteReader(TransacaoEm ? CommandBehavior.Default : CommandBehavior.CloseConnection));
             }
             catch (Exception)
             {
-                ConexaoFechar();
+                if (!TransacaoEm)
+                    ConexaoFechar();
                 throw;
             }
             finally
@@ -512,11 +513,12 @@ namespace _solrezo.Caseboard.DAL
 
             try
             {
-                return (cmd.ExecuteReader(CommandBehavior.CloseConnection));
+                return (cmd.ExecuteReader(TransacaoEm ? CommandBehavior.Default : CommandBehavior.CloseConnection));
             }
             catch (Exception)
             {
-                ConexaoFechar();
+                if (!TransacaoEm)
+                    ConexaoFechar();
                 throw;
             }
             finally
@@ -534,11 +536,12 @@ namespace _solrezo.Caseboard.DAL
 
             try
             {
-                return (cmd.ExecuteReader(CommandBehavior.CloseConnection));
+                return (cmd.ExecuteReader(TransacaoEm ? CommandBehavior.Default : CommandBehavior.CloseConnection));
             }
             catch (Exception)
             {
-                ConexaoFechar();
+                if (!TransacaoEm)
+                    ConexaoFechar();
                 throw;
             }
             finally
