@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Text;
 
 namespace _solrezo.Caseboard.DAL
 {
@@ -62,9 +63,10 @@ namespace _solrezo.Caseboard.DAL
             if (dr.HasRows)
             {                
                 dr.Read();
-                // The column holds binary data but is returned through ToString, so callers get
-                // the provider's string form of the value, not the raw bytes.
-                retorno = dr["valor"].ToString();               
+                // The column holds binary data, which is decoded as UTF-8 text; any other value
+                // type is returned through ToString.
+                var valor = dr["valor"];
+                retorno = valor is byte[] bytes ? Encoding.UTF8.GetString(bytes) : valor.ToString();               
             }
             dr.Dispose();
 
