@@ -755,10 +755,7 @@ namespace _solrezo.Caseboard.DAL
 
                     case BancoDeDados.Oracle:
 
-                        scriptValidarSegmentacao = scriptValidarSegmentacao + " RETURNING cnt INTO :pRetorno";
-                        List<DBHelper.Parametro> param = new List<DBHelper.Parametro>() { new DBHelper.Parametro("pRetorno", 0, ParameterDirection.Output) };
-                        dbCaseboard.ExecuteNonQuery(scriptValidarSegmentacao, param, false, true);
-                        nCount = Convert.ToInt32(dbCaseboard.cmd.Parameters["pRetorno"].Value);
+                        nCount = Convert.ToInt32(dbCaseboard.DataAdapter(scriptValidarSegmentacao, true).Tables[0].Rows[0]["cnt"]);
                         dbCaseboard.cmd.Dispose();
                         break;
                 }
@@ -791,21 +788,24 @@ namespace _solrezo.Caseboard.DAL
 
             if (usuario.GruposUsuarioPertence != null)
             {
+                scriptValidarSegmentacao.Append(" and (1 = 0");
                 foreach (int grupoid in usuario.GruposUsuarioPertence)
                 {
-                    scriptValidarSegmentacao.Append(" and (grupoid = ");
+                    scriptValidarSegmentacao.Append(" or (grupoid = ");
                     scriptValidarSegmentacao.Append(grupoid.ToString());
 
                     if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SqlServer ||
                         dbCaseboard.Provider == BancoDeDados.LocalDB)
                     {
-                        scriptValidarSegmentacao.Append(" and naoVisualizar = 0)");
+                        scriptValidarSegmentacao.Append(" and naoVisualizar = 1)");
                     }
                     else
                     {
-                        scriptValidarSegmentacao.Append(" and naoVisualizar = False)");
+                        scriptValidarSegmentacao.Append(" and naoVisualizar = True)");
                     }
                 }
+
+                scriptValidarSegmentacao.Append(")");
 
                 //Pesquisa se existe alguma segmentação para o objeto
                 if (int.Parse(dbCaseboard.ExecuteScalar(scriptValidarSegmentacao.ToString(), true).ToString()) > 0)
@@ -841,11 +841,11 @@ namespace _solrezo.Caseboard.DAL
             if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SqlServer ||
                 dbCaseboard.Provider == BancoDeDados.LocalDB)
             {
-                scriptValidarSegmentacao.Append(") and naoRemover = 0)");
+                scriptValidarSegmentacao.Append(") and naoRemover = 1)");
             }
             else
             {
-                scriptValidarSegmentacao.Append(") and naoRemover = False)");
+                scriptValidarSegmentacao.Append(") and naoRemover = True)");
             }
 
             //Pesquisa se existe alguma segmentação para a entidade
@@ -879,11 +879,11 @@ namespace _solrezo.Caseboard.DAL
             if (dbCaseboard.Provider == BancoDeDados.Oracle || dbCaseboard.Provider == BancoDeDados.SqlServer ||
                 dbCaseboard.Provider == BancoDeDados.LocalDB)
             {
-                scriptValidarSegmentacao.Append(") and naoAlterar = 0)");
+                scriptValidarSegmentacao.Append(") and naoAlterar = 1)");
             }
             else
             {
-                scriptValidarSegmentacao.Append(") and naoAlterar = False)");
+                scriptValidarSegmentacao.Append(") and naoAlterar = True)");
             }
 
             //Pesquisa se existe alguma segmentação para a entidade
@@ -1284,7 +1284,7 @@ namespace _solrezo.Caseboard.DAL
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
                                 case BancoDeDados.Oracle:
-                                    criterios.Add("TOUPPER (a." + atributo.Nome + ") LIKE :" + atributo.Nome);
+                                    criterios.Add("UPPER (a." + atributo.Nome + ") LIKE UPPER (:" + atributo.Nome + ")");
                                     break;
                                 case BancoDeDados.LocalDB:
                                 case BancoDeDados.SqlServer:
@@ -1340,7 +1340,7 @@ namespace _solrezo.Caseboard.DAL
                             switch (Conexoes.ConexaoServidorAnalise.Tipo)
                             {
                                 case BancoDeDados.Oracle:
-                                    criterios.Add("TOUPPER (a." + atributoModelo.Nome + ") LIKE :" + atributoModelo.Nome);
+                                    criterios.Add("UPPER (a." + atributoModelo.Nome + ") LIKE UPPER (:" + atributoModelo.Nome + ")");
                                     break;
                                 case BancoDeDados.LocalDB:
                                 case BancoDeDados.SqlServer:
@@ -1846,6 +1846,11 @@ namespace _solrezo.Caseboard.DAL
                 objetosA.Add(ret1);
             }
 
+            foreach (Entidade ret1 in objs2)
+            {
+                objetosA.Add(ret1);
+            }
+
             //Consulta Tabela de Ligações onde os objetos do primeiro nivel são o objeto A
             StringBuilder temp3 = new StringBuilder();
             temp3.Append("SELECT distinct cbLink.EntidadeB from cbLink left JOIN cbSegmentacaoObjeto ON cbSegmentacaoObjeto.objetoID = cbLink.EntidadeB");
@@ -1893,6 +1898,17 @@ namespace _solrezo.Caseboard.DAL
             foreach (Entidade ret1 in objs3)
             {
                 objetosB.Add(ret1);
+            }
+
+            foreach (Entidade ret1 in objs4)
+            {
+                objetosB.Add(ret1);
+            }
+
+            foreach (Entidade ret1 in objetosA)
+            {
+                if (objetosB.Any(b => b.IdBanco == ret1.IdBanco) && !ret.Any(r => r.IdBanco == ret1.IdBanco))
+                    ret.Add(ret1);
             }
 
             return ret;
@@ -2068,6 +2084,7 @@ namespace _solrezo.Caseboard.DAL
             catch
             {
                 dalHelperAnalise.TransacaoRollback(false);
+                throw;
             }
 
             dalHelperAnalise.TransacaoCommit(false);
