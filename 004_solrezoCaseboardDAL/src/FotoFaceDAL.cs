@@ -186,10 +186,14 @@ namespace _solrezo.Caseboard.DAL
 
             List<DBHelper.Parametro> parametros = new List<DBHelper.Parametro>() { new DBHelper.Parametro("pNomeAtributo", fotoface.NomeAtributo) };
             string ids = helper.ExecuteScalar(sql, parametros, false).ToString();
+            if (string.IsNullOrEmpty(ids))
+            {
+                return;
+            }
             sql = string.Format("DELETE FROM {0}CBFOTOFACE WHERE id in ({1})", Schema, ids);
             helper.ExecuteNonQuery(sql);
 
-            sql = string.Format("DELETE FROM {0}CBFACES WHERE idobjeto in ({1}) and nomeatributo = :pNomeAtributo", Schema, ids);
+            sql = string.Format("DELETE FROM {0}CBFACES WHERE idfotoface in ({1}) and nomeatributo = :pNomeAtributo", Schema, ids);
             parametros = new List<DBHelper.Parametro>() { new DBHelper.Parametro("pNomeAtributo", fotoface.NomeAtributo) };
             helper.ExecuteNonQuery(sql, parametros, false);
         }
@@ -211,7 +215,7 @@ namespace _solrezo.Caseboard.DAL
                 sql = $"DELETE FROM {Schema}CBFOTOFACE WHERE id in ({ids})";
                 Helper.ExecuteNonQuery(sql, fecharConexao);
 
-                sql = $"DELETE FROM {Schema}CBFACES WHERE idobjeto in ({ids}) and nomeatributo = :pNomeAtributo";
+                sql = $"DELETE FROM {Schema}CBFACES WHERE idfotoface in ({ids}) and nomeatributo = :pNomeAtributo";
                 parametros = new List<DBHelper.Parametro>() { new DBHelper.Parametro("pNomeAtributo", nomeAtributo) };
                 Helper.ExecuteNonQuery(sql, parametros, fecharConexao);
             }
@@ -391,7 +395,7 @@ namespace _solrezo.Caseboard.DAL
                     sql = $"DELETE FROM {Schema}CBFOTOFACE WHERE ID IN ({ids})";
                     Helper.ExecuteNonQuery(sql, fecharConexao);
 
-                    // Unlike the other Excluir methods, this one matches face rows by idfotoface.
+                    // Like the other Excluir methods, this one matches face rows by idfotoface.
                     sql = $"DELETE FROM {Schema}CBFACES WHERE idfotoface IN ({ids})";
                     Helper.ExecuteNonQuery(sql, fecharConexao);
                 }
