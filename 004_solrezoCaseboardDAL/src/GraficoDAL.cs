@@ -115,12 +115,11 @@ namespace _solrezo.Caseboard.DAL
             }
 
 
-            // The audit entry uses arquivo.ID, not IDRetorno, so it records whatever ID the caller
-            // set before the insert, not the newly generated one.
+            // The audit entry uses IDRetorno, so it records the newly generated ID.
             LogDAL logDAL = new LogDAL(this.ConexaoAnalise);
             logDAL.AdicionarLogAuditoria(usuario.UsuarioID,
                                          usuario.Login,
-                                         arquivo.ID,
+                                         IDRetorno,
                                          EnumsTransform.RetornaStringTipoDeArquivo(arquivo.Tipo),
                                          Lang.Label("Inserir"),
                                          Lang.Message("Inserir_Arquivo_Grafico"),
