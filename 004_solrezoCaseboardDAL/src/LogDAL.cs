@@ -27,6 +27,8 @@ namespace _solrezo.Caseboard.DAL
         
         ConcurrentBag<LogCommand> logCommand;
 
+        private int sequenciaComando;
+
         private DBHelper Helper;
 
         #endregion
@@ -907,6 +909,7 @@ namespace _solrezo.Caseboard.DAL
                             , string acao
                             , string descricao)
         {
+            int sufixo = System.Threading.Interlocked.Increment(ref sequenciaComando);
             string query = string.Format(@"
                 INSERT INTO CBLOG
                 (
@@ -928,7 +931,7 @@ namespace _solrezo.Caseboard.DAL
                     :pACAO{0}, 
                     :pDESCRICAO{0}
                 ) 
-            ", objetoID);
+            ", sufixo);
 
             string queryPostgreSql = string.Format(@"
                 INSERT INTO CBLOG
@@ -949,7 +952,7 @@ namespace _solrezo.Caseboard.DAL
                     :pACAO{0}, 
                     :pDESCRICAO{0}
                 ) 
-            ", objetoID);
+            ", sufixo);
             string queryMySql = string.Format(@"
                 INSERT INTO CBLOG
                 (
@@ -969,15 +972,15 @@ namespace _solrezo.Caseboard.DAL
                     @pACAO{0}, 
                     @pDESCRICAO{0}
                 ) 
-            ", objetoID);
+            ", sufixo);
 
             List<DBHelper.Parametro> parametros = new List<DBHelper.Parametro>();
-            parametros.Add(new DBHelper.Parametro("pDATA" + objetoID, DateTime.Now));
-            parametros.Add(new DBHelper.Parametro("pUSUARIOID" + objetoID, usuarioID));
-            parametros.Add(new DBHelper.Parametro("pOBJETOID" + objetoID, objetoID));
-            parametros.Add(new DBHelper.Parametro("pOBJETOTIPO" + objetoID, objetoTipo.ToString()));
-            parametros.Add(new DBHelper.Parametro("pACAO" + objetoID, acao.ToString()));
-            parametros.Add(new DBHelper.Parametro("pDESCRICAO" + objetoID, descricao));
+            parametros.Add(new DBHelper.Parametro("pDATA" + sufixo, DateTime.Now));
+            parametros.Add(new DBHelper.Parametro("pUSUARIOID" + sufixo, usuarioID));
+            parametros.Add(new DBHelper.Parametro("pOBJETOID" + sufixo, objetoID));
+            parametros.Add(new DBHelper.Parametro("pOBJETOTIPO" + sufixo, objetoTipo.ToString()));
+            parametros.Add(new DBHelper.Parametro("pACAO" + sufixo, acao.ToString()));
+            parametros.Add(new DBHelper.Parametro("pDESCRICAO" + sufixo, descricao));
 
             DBHelper helper = new(_conexao.ConnectionString, _conexao.Tipo);
             switch (helper.Provider)
@@ -1116,6 +1119,11 @@ namespace _solrezo.Caseboard.DAL
 
         public void ExecutarLogAuditoria()
         {
+            if (logCommand.IsEmpty)
+            {
+                return;
+            }
+
             StringBuilder query = new();
 
             ConcurrentBag<DBHelper.Parametro> parametros = new();
