@@ -22,9 +22,9 @@ namespace _solrezo.Caseboard.DAL
         {
             get
             {
-                // Throws NullReferenceException when the instance came from the Conexao
-                // constructor, because Conexao stays null there.
-                return Conexao.ConexaoServidorAnalise;
+                // Falls back to _conexao when the instance came from the Conexao constructor,
+                // because Conexao stays null there.
+                return Conexao != null ? Conexao.ConexaoServidorAnalise : _conexao;
             }
         }
 
@@ -62,8 +62,8 @@ namespace _solrezo.Caseboard.DAL
         {
             try
             {
-                // Uses _conexao, so this works only on an instance built with a Conexao.
-                DBHelper helper = new DBHelper(_conexao, null);
+                // Uses ConexaoAnalise, so this works with either constructor.
+                DBHelper helper = new DBHelper(ConexaoAnalise, null);
 
                 // usuarioID is an int, so putting it into the SQL text cannot add SQL.
                 string sql = $"SELECT DISTINCT usuarioidcriacao FROM {Schema}cbmapa WHERE usuarioidcriacao != {usuarioID}";
