@@ -155,9 +155,8 @@ namespace _solrezo.Caseboard.DAL
 
         public byte[] RetornaIconesAtual()
         {
-            // Has no schema prefix and orders by ID, not by versao, unlike the other model
-            // queries.
-            string sql = "SELECT ICONES FROM CBMODELO ORDER BY ID DESC";
+            // Uses the schema prefix and orders by versao, like the other model queries.
+            string sql = "SELECT ICONES FROM " + Schema + "CBMODELO ORDER BY VERSAO DESC";
 
             DBHelper db = new DBHelper(this._conexao.ConnectionString, this._conexao.Tipo);
 
