@@ -453,7 +453,7 @@ namespace _solrezo.Caseboard.DAL
         {
             try
             {
-                string sql = $"SELECT * FROM {Schema}cboperacoestel_status WHERE operacaoid = {operacaoID}";
+                string sql = $"SELECT * FROM {Schema}cboperacoestel_status WHERE operacaoid = {operacaoID} ORDER BY datahora DESC, id DESC";
                 DataTable dt = Helper.DataAdapter(sql, false).Tables[0];
                 // An operation with no status rows is reported as CRIADO.
                 if (dt.Rows.Count == 0)
