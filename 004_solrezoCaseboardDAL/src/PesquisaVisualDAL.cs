@@ -120,7 +120,7 @@ namespace _solrezo.Caseboard.DAL
                     @pPastaId,
                     @pPublico,
                     @pEditavel
-               )
+               );
                SELECT @@IDENTITY 
             ";
 
@@ -182,7 +182,7 @@ namespace _solrezo.Caseboard.DAL
 
 
             LogDAL logDAL = new LogDAL(ConexaoAnalise);
-            logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, pesquisaVisual.ID,
+            logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, idPesquisaVisualInserida,
             Lang.Label("Pesquisa_Visual"), Lang.Label("Inserir"), Lang.Message("Inserir_Arquivo_de_Pesquisa"),
             (int)ferramenta, Lang.Label("Sucesso"), ipMaquina, "", ConexaoAnalise);
 

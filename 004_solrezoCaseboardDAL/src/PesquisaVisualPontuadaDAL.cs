@@ -95,7 +95,7 @@ namespace _solrezo.Caseboard.DAL
                     @pPastaId,
                     @pPublico,
                     @pEditavel
-               )
+               );
                SELECT @@IDENTITY 
             ";
 
@@ -129,7 +129,7 @@ namespace _solrezo.Caseboard.DAL
             logDAL.AdicionarLogAuditoria(
                 usuario.UsuarioID,
                 usuario.Login,
-                Convert.ToInt64(pesquisaVisual.ID),
+                Convert.ToInt64(returnId),
                 Lang.Label("Pesquisa_Visual_Pontuada"),
                 Lang.Label("Inserir"),
                 Lang.Message("Inserir_Arquivo_de_Pesquisa"),
