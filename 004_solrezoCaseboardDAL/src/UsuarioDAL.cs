@@ -40,13 +40,13 @@ namespace _solrezo.Caseboard.DAL
             string celularSMS, string senha, bool administrador, List<int> grupos)
         {
             int usuarioId = 0;
-            var scriptPostgresql = "INSERT INTO CBUSUARIO (ID, DataCriacao, UsuarioIDCriacao, Login, NomeCompleto, Descricao, Email, CelularSMS, Senha, Inativo, Administrador) " +
-                                   "\r\n                             VALUES (SEQUENCE_CBUSUARIO.NextVal, :pDataCriacao, :pUsuarioIDCriacao, :pLogin, :pNomeCompleto, :pDescricao, :pEmail, :pCelularSMS, :pSenha, 0, :pAdministrador) RETURNING ID INTO :pIDRetorno";
-            var scriptMysql = "INSERT INTO CBUSUARIO (DataCriacao, UsuarioIDCriacao, Login, NomeCompleto, Descricao, Email, CelularSMS, Senha, Inativo, Administrador) " +
+            var scriptPostgresql = "INSERT INTO " + Schema + "CBUSUARIO (ID, DataCriacao, UsuarioIDCriacao, Login, NomeCompleto, Descricao, Email, CelularSMS, Senha, Inativo, Administrador) " +
+                                   "\r\n                             VALUES (" + Schema + "SEQUENCE_CBUSUARIO.NextVal, :pDataCriacao, :pUsuarioIDCriacao, :pLogin, :pNomeCompleto, :pDescricao, :pEmail, :pCelularSMS, :pSenha, 0, :pAdministrador) RETURNING ID INTO :pIDRetorno";
+            var scriptMysql = "INSERT INTO " + Schema + "CBUSUARIO (DataCriacao, UsuarioIDCriacao, Login, NomeCompleto, Descricao, Email, CelularSMS, Senha, Inativo, Administrador) " +
                                    "\r\n                             VALUES (@pDataCriacao, @pUsuarioIDCriacao, @pLogin, @pNomeCompleto, @pDescricao, @pEmail, @pCelularSMS, @pSenha, '0', @pAdministrador) SELECT @@IDENTITY";
-            var scriptTeradata = "INSERT INTO CBUSUARIO (DataCriacao, UsuarioIDCriacao, Login, NomeCompleto, Descricao, Email, CelularSMS, Senha, Inativo, Administrador) " +
+            var scriptTeradata = "INSERT INTO " + Schema + "CBUSUARIO (DataCriacao, UsuarioIDCriacao, Login, NomeCompleto, Descricao, Email, CelularSMS, Senha, Inativo, Administrador) " +
                                    "\r\n                             VALUES (:pDataCriacao, :pUsuarioIDCriacao, :pLogin, :pNomeCompleto, :pDescricao, :pEmail, :pCelularSMS, :pSenha, '0', :pAdministrador) returning id;";
-            var scriptSqlServer = "INSERT INTO CBUSUARIO (DataCriacao, UsuarioIDCriacao, Login, NomeCompleto, Descricao, Email, CelularSMS, Senha, Inativo, Administrador) " +
+            var scriptSqlServer = "INSERT INTO " + Schema + "CBUSUARIO (DataCriacao, UsuarioIDCriacao, Login, NomeCompleto, Descricao, Email, CelularSMS, Senha, Inativo, Administrador) " +
                                    "\r\n                             VALUES (@pDataCriacao, @pUsuarioIDCriacao, @pLogin, @pNomeCompleto, @pDescricao, @pEmail, @pCelularSMS, @pSenha, '0', @pAdministrador); SELECT LAST_INSERT_ID();";
 
             var dbHelper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
@@ -323,6 +323,7 @@ namespace _solrezo.Caseboard.DAL
             }
             else
             {
+                dr.Dispose();
                 throw new Exception(Lang.Label("3550"));
             }
 
