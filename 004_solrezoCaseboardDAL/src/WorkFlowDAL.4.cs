@@ -52,7 +52,7 @@ namespace _solrezo.Caseboard.DAL {
         public void InserirRegistroLogDaTarefa(LogTarefa registro) {
             DBHelper helper = new DBHelper(ConexaoAnalise);
             // The transaction is opened before the try block, so a failure while building the
-            // statement reaches the rethrow with the transaction still open.
+            // statement reaches the rollback in the catch.
             helper.TransacaoIniciar();
 
             try {
@@ -110,6 +110,7 @@ namespace _solrezo.Caseboard.DAL {
                 helper.ExecuteNonQuery(strinsert, parametros);
                 helper.TransacaoCommit();
             } catch (Exception) {
+                helper.TransacaoRollback();
                 throw;
             }
         }
@@ -695,7 +696,8 @@ namespace _solrezo.Caseboard.DAL {
                 // The next number is the case's highest idtarefa plus one. For example, if the
                 // maximum is 7, this returns 8. Two callers running at once can get the same
                 // number, because nothing reserves it.
-                return Convert.ToInt32(Helper.ExecuteScalar(strselect)) + 1;
+                object maximo = Helper.ExecuteScalar(strselect);
+                return (maximo == null || maximo == DBNull.Value ? 0 : Convert.ToInt32(maximo)) + 1;
             } catch {
                 throw;
             }
@@ -711,7 +713,8 @@ namespace _solrezo.Caseboard.DAL {
                 // The subfluxo flag is written through RetornaValorSimNao, so each engine gets its
                 // own form of "no" and only main-flow rows are chosen.
                 string strselect = "SELECT fluxocaso FROM " + Schema +
-                    "cbworkflow_fluxocaso WHERE subfluxo = " + BancoDeDadosHelper.RetornaValorSimNao(Helper.Provider, false);
+                    "cbworkflow_fluxocaso WHERE subfluxo = " + BancoDeDadosHelper.RetornaValorSimNao(Helper.Provider, false) +
+                    " AND idcaso = " + idCaso;
 
                 // The scalar is cast straight to byte[], so the column must come back as binary
                 // data. A different type makes the cast throw.
