@@ -885,7 +885,7 @@ namespace _solrezo.Caseboard.DAL
                         // For MySQL and SQL Server the insert and "SELECT @@IDENTITY" run as one
                         // command. ExecuteScalar returns the first column of the first row, which
                         // is taken as the new id.
-                        comandoString = string.Format("INSERT INTO {0}cbworkflow_arquivo ({1}) VALUES ({2}) SELECT @@IDENTITY", schema, campos.ToString(), valores.ToString().Replace(':', '@'));
+                        comandoString = string.Format("INSERT INTO {0}cbworkflow_arquivo ({1}) VALUES ({2}); SELECT @@IDENTITY", schema, campos.ToString(), valores.ToString().Replace(':', '@'));
                         arquivoTarefa.IdBanco = Convert.ToInt32(helper.ExecuteScalar(comandoString, listaParametros));
                         break;
                     case BancoDeDados.Postgre:

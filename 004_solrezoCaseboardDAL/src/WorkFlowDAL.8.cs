@@ -57,7 +57,7 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         // For MySQL the ':' placeholders are rewritten to '@'. The generated id
                         // comes from the SELECT after the INSERT.
-                        sqlComando = string.Format("INSERT INTO {0}cbworkflow_pastas ({1}) VALUES ({2}) SELECT @@IDENTITY", schema, Campos.ToString().Replace(':', '@'), Valores.ToString().Replace(':', '@'));
+                        sqlComando = string.Format("INSERT INTO {0}cbworkflow_pastas ({1}) VALUES ({2}); SELECT @@IDENTITY", schema, Campos.ToString().Replace(':', '@'), Valores.ToString().Replace(':', '@'));
                         pasta.ID = Convert.ToInt32(helper.ExecuteScalar(sqlComando, lstParam, true));
                         break;
 
@@ -155,7 +155,7 @@ namespace _solrezo.Caseboard.DAL
                             break;
 
                         case BancoDeDados.MySQL:
-                            sqlComando = string.Format("INSERT INTO {0}cbnode_workflow ({1}) VALUES ({2}) SELECT @@IDENTITY", schema, Campos.ToString().Replace(':', '@'), Valores.ToString().Replace(':', '@'));
+                            sqlComando = string.Format("INSERT INTO {0}cbnode_workflow ({1}) VALUES ({2}); SELECT @@IDENTITY", schema, Campos.ToString().Replace(':', '@'), Valores.ToString().Replace(':', '@'));
                             idInseridoBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando, lstParam, true));
                             break;
 
@@ -341,7 +341,7 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.MySQL:
                         // Only the value list is rewritten to '@' here. The call below also
                         // rewrites the whole statement, so both lists end up with '@'.
-                        sqlComando += string.Format("INSERT INTO {0}cbequipe_workflow ({1}) VALUES ({2}) SELECT @@IDENTITY", schema, Campos.ToString(), Valores.ToString().Replace(':', '@'));
+                        sqlComando += string.Format("INSERT INTO {0}cbequipe_workflow ({1}) VALUES ({2}); SELECT @@IDENTITY", schema, Campos.ToString(), Valores.ToString().Replace(':', '@'));
                         ator.IdBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando.Replace(':', '@'), lstParam, true));
                         break;
 
@@ -680,7 +680,7 @@ namespace _solrezo.Caseboard.DAL
                         break;
 
                     case BancoDeDados.MySQL:
-                        sqlComando += string.Format("INSERT INTO {0}cbdocs_workflow ({1}) VALUES ({2}) SELECT @@IDENTITY", schema, Campos.ToString(), Valores.ToString());
+                        sqlComando += string.Format("INSERT INTO {0}cbdocs_workflow ({1}) VALUES ({2}); SELECT @@IDENTITY", schema, Campos.ToString(), Valores.ToString());
                         tipo.IdBanco = Convert.ToInt32(helper.ExecuteScalar(sqlComando.Replace(':', '@'), lstParam, true));
                         break;
 
