@@ -39,12 +39,12 @@ namespace _solrezo.Caseboard.UI.Analise
             CanvasGraficos = cnv;
             // The dialog edits the caller's MarcaDagua object in place when one exists. Otherwise
             // it starts from a new default.
-            if(configGerais.MarcaDagua != null)
-                ConfigMarcaDagua = configGerais.MarcaDagua;
             // The combo boxes are filled in the constructor with the centre/middle items
             // pre-selected, so they hold their items before Loaded restores saved settings.
             CarregarPosicaoHorizontal();
             CarregarPosicaoVertical();
+            if(configGerais.MarcaDagua != null)
+                ConfigMarcaDagua = configGerais.MarcaDagua;
         }
 
         private  void ChromelessWindow_Loaded(object sender, RoutedEventArgs e)
@@ -55,6 +55,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (CanvasGraficos.Children.OfType<System.Windows.Controls.Image>().Any(x => x.Name == "canvasMarcaDAgua"))
             {
                 var imageObj = CanvasGraficos.Children.OfType<System.Windows.Controls.Image>().First(x => x.Name == "canvasMarcaDAgua");
+                MarcaDagua = imageObj;
 
                 CarregaConfiguracoesExistentesNosControles();
             }
@@ -150,9 +151,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // Steps by 5 and clamps at 0. Non-numeric or empty text throws from
-                // Convert.ToInt32 and is rethrown.
-                int valor = Convert.ToInt32(tbMarcaDaguaOpacidade.Text) - 5;
+                // Steps by 5 and clamps at 0. Non-numeric or empty text counts as 0.
+                int.TryParse(tbMarcaDaguaOpacidade.Text, out int atual);
+                int valor = atual - 5;
                 if (valor < 0)
                 {
                     valor = 0;
@@ -189,7 +190,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
-                        valor = Convert.ToInt32(tbMarcaDaguaOpacidade.Text);
+                        if (!int.TryParse(tbMarcaDaguaOpacidade.Text, out valor))
+                            valor = (int)ConfigMarcaDagua.Opacidade;
                     }
                     if (valor < 0)
                     {
@@ -216,8 +218,9 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 // Steps by 5 and clamps at 100. Setting Text also raises TextChanged, which clamps
-                // and applies the same value again.
-                int valor = Convert.ToInt32(tbMarcaDaguaOpacidade.Text) + 5;
+                // and applies the same value again. Non-numeric or empty text counts as 0.
+                int.TryParse(tbMarcaDaguaOpacidade.Text, out int atual);
+                int valor = atual + 5;
                 if (valor > 100)
                 {
                     valor = 100;
@@ -327,10 +330,9 @@ namespace _solrezo.Caseboard.UI.Analise
             // Requires ConfigMarcaDagua.Imagem to be set, because its Source is read directly.
             tbMarcaDaguaImagem.Text = ConfigMarcaDagua.Imagem.Source.ToString();
             tbMarcaDaguaOpacidade.Text = ConfigMarcaDagua.Opacidade.ToString();
-            // Items are matched by their displayed Content against the enum name. When Lang.Label
-            // returns a different text, nothing matches and SelectedItem becomes null.
-            cbMarcaDaguaPosicaoHorizontal.SelectedItem = cbMarcaDaguaPosicaoHorizontal.Items.OfType<ComboBoxItem>().FirstOrDefault(x => x.Content.ToString() == ConfigMarcaDagua.PosicaoHorizontal.ToString());
-            cbMarcaDaguaPosicaoVertical.SelectedItem = cbMarcaDaguaPosicaoVertical.Items.OfType<ComboBoxItem>().FirstOrDefault(x => x.Content.ToString() == ConfigMarcaDagua.PosicaoVertical.ToString());
+            // Items are matched by their Tag against the stored enum value.
+            cbMarcaDaguaPosicaoHorizontal.SelectedItem = cbMarcaDaguaPosicaoHorizontal.Items.OfType<ComboBoxItem>().FirstOrDefault(x => ConfigMarcaDagua.PosicaoHorizontal.Equals(x.Tag));
+            cbMarcaDaguaPosicaoVertical.SelectedItem = cbMarcaDaguaPosicaoVertical.Items.OfType<ComboBoxItem>().FirstOrDefault(x => ConfigMarcaDagua.PosicaoVertical.Equals(x.Tag));
         }
         private static bool IsTextAllowed(string text)
         {

@@ -159,7 +159,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // An empty box counts as 0% opacity.
             if (string.IsNullOrEmpty(((TextBox)sender).Text)) ConfigMarcaDagua.Opacidade = 0;
-            else ConfigMarcaDagua.Opacidade = (Convert.ToInt32(((TextBox)sender).Text));
+            else if (int.TryParse(((TextBox)sender).Text, out int valor)) ConfigMarcaDagua.Opacidade = valor;
             
             // Clamps to 0..100 before writing the value back to the box, so the box always shows
             // the value actually in use.
@@ -171,7 +171,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void btnMarcaDaguaOpacidadeMenos_Click(object sender, RoutedEventArgs e)
         {
-            ConfigMarcaDagua.Opacidade = Convert.ToInt32(tbMarcaDaguaOpacidade.Text);
+            int.TryParse(tbMarcaDaguaOpacidade.Text, out int atual);
+            ConfigMarcaDagua.Opacidade = atual;
             // Each press moves opacity by 5 points, stopping at 0.
             ConfigMarcaDagua.Opacidade -= 5;
             if (ConfigMarcaDagua.Opacidade < 0) ConfigMarcaDagua.Opacidade = 0;
@@ -181,7 +182,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void btnMarcaDaguaOpacidadeMais_Click(object sender, RoutedEventArgs e)
         {
-            ConfigMarcaDagua.Opacidade = Convert.ToInt32(tbMarcaDaguaOpacidade.Text);
+            int.TryParse(tbMarcaDaguaOpacidade.Text, out int atual);
+            ConfigMarcaDagua.Opacidade = atual;
             // Each press moves opacity by 5 points, stopping at 100.
             ConfigMarcaDagua.Opacidade += 5;
             if (ConfigMarcaDagua.Opacidade > 100) ConfigMarcaDagua.Opacidade = 100;
@@ -297,9 +299,9 @@ namespace _solrezo.Caseboard.UI.Analise
             cppCorFonte.SelectedBrush = config.TextoCor;
             tbMarcaDaguaOpacidade.Text = config.Opacidade.ToString();
             cbMarcaDaguaPosicaoHorizontal.SelectedItem = cbMarcaDaguaPosicaoHorizontal.Items.OfType<ComboBoxItem>()
-                .FirstOrDefault(x => x.Content.ToString() == config.PosicaoHorizontal.ToString());
+                .FirstOrDefault(x => config.PosicaoHorizontal.Equals(x.Tag));
             cbMarcaDaguaPosicaoVertical.SelectedItem = cbMarcaDaguaPosicaoVertical.Items.OfType<ComboBoxItem>()
-                .FirstOrDefault(x => x.Content.ToString() == config.PosicaoVertical.ToString());
+                .FirstOrDefault(x => config.PosicaoVertical.Equals(x.Tag));
         }
 
         private void SetPosicao()
