@@ -664,10 +664,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         string vlr3 = Divisao2[1].Replace("\"", "").Replace(" ", "");
 
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
-                            retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2) / 60 - Convert.ToDecimal(vlr3) / 3600;
+                        if (vlr1.StartsWith("-"))
+                            retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 - Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
                         else
-                            retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2) / 60 + Convert.ToDecimal(vlr3) / 3600;
+                            retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 + Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
 
                         atributo[acao.NomeColuna] = Decimal.Round(retorno, 8);
                     }
@@ -711,10 +711,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         string vlr3 = Divisao2[1].Replace("\"", "").Replace(" ", "");
 
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
-                            retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2) / 60 - Convert.ToDecimal(vlr3) / 3600;
+                        if (vlr1.StartsWith("-"))
+                            retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 - Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
                         else
-                            retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2) / 60 + Convert.ToDecimal(vlr3) / 3600;
+                            retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 + Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
 
                         atributo[acao.NomeColuna] = Decimal.Round(retorno, 8);
                     }
@@ -774,7 +774,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         string vlr3 = Divisao2[1].Replace("\"", "").Replace(" ", "");
 
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 - Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
                         else
                             retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 + Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
@@ -835,7 +835,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         string vlr3 = Divisao2[1].Replace("\"", "").Replace(" ", "");
 
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 - Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
                         else
                             retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 + Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
@@ -871,7 +871,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         string vlr2 = Divisao1[1].Replace("'", "").Replace(" ", "");
 
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1, CultureInfo.InvariantCulture) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60;
                         else
                             retorno = Convert.ToDecimal(vlr1, CultureInfo.InvariantCulture) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60;
@@ -913,7 +913,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         string vlr2 = Divisao1[1].Replace("'", "").Replace(" ", "");
 
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60;
                         else
                             retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60;
@@ -970,7 +970,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         string vlr2 = Divisao1[1].Replace("'", "").Replace(" ", "");
 
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60;
                         else
                             retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60;
@@ -1025,7 +1025,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         string vlr2 = Divisao1[1].Replace("'", "").Replace(" ", "");
 
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60;
                         else
                             retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60;
@@ -1082,14 +1082,14 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else
                         {
-                            vlr1 = Divisaodecimal[0].Substring(0, 1);
-                            vlr2 = Divisaodecimal[0].Substring(1, 2);
-                            vlr3 = Divisaodecimal[0].Substring(3, 2);
+                            vlr1 = Divisaodecimal[0].Substring(0, Divisaodecimal[0].Length - 4);
+                            vlr2 = Divisaodecimal[0].Substring(Divisaodecimal[0].Length - 4, 2);
+                            vlr3 = Divisaodecimal[0].Substring(Divisaodecimal[0].Length - 2, 2);
                         }
                         if (Divisaodecimal.Length == 2)
                             vlr3 = vlr3 + "." + Divisaodecimal[1];
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 - Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
                         else
                             retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 + Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
@@ -1152,14 +1152,14 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else
                         {
-                            vlr1 = Divisaodecimal[0].Substring(0, 1);
-                            vlr2 = Divisaodecimal[0].Substring(1, 2);
-                            vlr3 = Divisaodecimal[0].Substring(3, 2);
+                            vlr1 = Divisaodecimal[0].Substring(0, Divisaodecimal[0].Length - 4);
+                            vlr2 = Divisaodecimal[0].Substring(Divisaodecimal[0].Length - 4, 2);
+                            vlr3 = Divisaodecimal[0].Substring(Divisaodecimal[0].Length - 2, 2);
                         }
                         if (Divisaodecimal.Length == 2)
                             vlr3 = vlr3 + "." + Divisaodecimal[1];
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 - Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
                         else
                             retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 + Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
@@ -1237,14 +1237,14 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else
                         {
-                            vlr1 = Divisaodecimal[0].Substring(0, 1);
-                            vlr2 = Divisaodecimal[0].Substring(1, 2);
-                            vlr3 = Divisaodecimal[0].Substring(3, 2);
+                            vlr1 = Divisaodecimal[0].Substring(0, Divisaodecimal[0].Length - 4);
+                            vlr2 = Divisaodecimal[0].Substring(Divisaodecimal[0].Length - 4, 2);
+                            vlr3 = Divisaodecimal[0].Substring(Divisaodecimal[0].Length - 2, 2);
                         }
                         if (Divisaodecimal.Length == 2)
                             vlr3 = vlr3 + "." + Divisaodecimal[1];
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
+                        if (vlr1.StartsWith("-"))
                             retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 - Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
                         else
                             retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 + Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
@@ -1319,17 +1319,17 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else
                         {
-                            vlr1 = Divisaodecimal[0].Substring(0, 1);
-                            vlr2 = Divisaodecimal[0].Substring(1, 2);
-                            vlr3 = Divisaodecimal[0].Substring(3, 2);
+                            vlr1 = Divisaodecimal[0].Substring(0, Divisaodecimal[0].Length - 4);
+                            vlr2 = Divisaodecimal[0].Substring(Divisaodecimal[0].Length - 4, 2);
+                            vlr3 = Divisaodecimal[0].Substring(Divisaodecimal[0].Length - 2, 2);
                         }
                         if (Divisaodecimal.Length == 2)
-                            vlr3 = vlr3 + "," + Divisaodecimal[1];
+                            vlr3 = vlr3 + "." + Divisaodecimal[1];
                         decimal retorno = 0;
-                        if (Convert.ToDecimal(vlr1) < 0)
-                            retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2) / 60 - Convert.ToDecimal(vlr3) / 3600;
+                        if (vlr1.StartsWith("-"))
+                            retorno = Convert.ToDecimal(vlr1) - Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 - Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
                         else
-                            retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2) / 60 + Convert.ToDecimal(vlr3) / 3600;
+                            retorno = Convert.ToDecimal(vlr1) + Convert.ToDecimal(vlr2, CultureInfo.InvariantCulture) / 60 + Convert.ToDecimal(vlr3, CultureInfo.InvariantCulture) / 3600;
 
                         atributo[acao.NomeColuna] = Decimal.Round(retorno, 8);
                     }
