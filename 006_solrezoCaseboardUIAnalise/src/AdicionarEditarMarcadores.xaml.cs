@@ -122,7 +122,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ImageSource icone = ImagemHelper.AlterarCorDoIcone(Icone, (Brush)new BrushConverter().ConvertFrom(HexColor), 1);
 
             // Built with an empty guid and a default date. A new tag gets real values below. An
-            // edited tag gets its Guid only when the name or colour changed.
+            // edited tag always keeps its own Guid.
             var marcador = new MarcadorTag(guid, Nome, icone, data, HexColor);
 
             if(MarcadorSelecionado == null)
@@ -135,6 +135,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
+                marcador.Guid = MarcadorSelecionado.Guid;
                 if(Marcadores.Count > 0)
                 {
                     // The duplicate-name check runs only when editing and something changed.
