@@ -16,7 +16,7 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         /// <summary>
         /// True when opened from a tree item through one of the editing constructors; it turns off
-        /// the set-level field checks in ConfirmarOperacao.
+        /// the set-level field checks in ConfirmarOperacao when a single pattern is edited.
         /// </summary>
         private bool VemDaTreeViewItem { get; set; }
 
@@ -197,8 +197,9 @@ namespace _solrezo.Caseboard.UI.Analise
             // Clearing the selection returns the form to add mode, which the Enter and Escape
             // handlers also rely on.
             lbPadroesRegex.SelectedItem = null;
-            // Reassigning the same List instance is what the code uses to refresh the display; a
-            // plain List raises no change notifications.
+            // Setting ItemsSource to null first forces the ListBox to rebuild; a plain List raises
+            // no change notifications.
+            lbPadroesRegex.ItemsSource = null;
             lbPadroesRegex.ItemsSource = ListaDeItensRegex;
 
             ucSplashRegex.Visibility = Visibility.Collapsed;
@@ -252,9 +253,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             string listaDeCampos = "";
 
-            // The set name and description are only required when the dialog was not opened from a
-            // tree item; both tree-item constructors set this flag.
-            if (!VemDaTreeViewItem)
+            // The set name and description are required unless the dialog was opened to edit a
+            // single pattern on its own.
+            if (!VemDaTreeViewItem || ItemDoRegex == null)
             {
                 // Compilação das informações para o aviso
                 if (tbNomeConjuntoRegex.Text.IsNullOrWhiteSpace() || tbDescricaoConjuntoRegex.Text.IsNullOrWhiteSpace())
@@ -344,6 +345,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     return;
                 }
+                foreach (var item in ListaDeItensRegex)
+                {
+                    item.GuidPesquisa = Regex.Guid;
+                    item.NomePesquisa = Regex.Nome;
+                }
+
                 // When the set came from the caller, ListaDeItensRegex already is its
                 // PadroesRegex, so this assignment keeps the same list.
                 Regex.PadroesRegex = ListaDeItensRegex;
@@ -432,9 +439,10 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // Any key released on the list brings up the delete confirmation; a Yes with no
-                // selection passes null to Remove.
-                DeletarRegex();
+                // The Delete key released on the list with a pattern selected brings up the
+                // delete confirmation.
+                if (e.Key == Key.Delete && lbPadroesRegex.SelectedItem != null)
+                    DeletarRegex();
             }
             catch (Exception ex)
             {
@@ -531,9 +539,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch (e.Key)
                 {
                     case Key.Enter:
-                        // Enter in a pattern field always adds or saves the pattern, never closes
-                        // the dialog.
-                        AdicionarEditarPadraoRegex();
+                        // Enter in a pattern field adds or saves the pattern; when a single
+                        // pattern is edited on its own it confirms the dialog.
+                        if (VemDaTreeViewItem && ItemDoRegex != null)
+                            ConfirmarOperacao();
+                        else
+                            AdicionarEditarPadraoRegex();
                         break;
                     case Key.Escape:
                         if (lbPadroesRegex.SelectedItem == null)
