@@ -101,25 +101,22 @@ namespace _solrezo.Caseboard.UI.Analise
                 NovasEvidencias = novasEvidencias;
 
                 // Stays true unless an evidence path already exists in the collection; in that
-                // case loading still runs but the window stays open.
+                // case loading runs without that evidence but the window stays open.
                 bool fecharJanela = true;
 
-                // Only OCR, face recognition and object detection are copied here, and each only
-                // from false to true; an unchecked box leaves whatever value
-                // ParametrosDeProcessamento already had.
-                if (ckOCR.IsChecked == true)
-                    ParametrosDeProcessamento.OCR = true;
-
-                if (ckReconhecimentoFacial.IsChecked == true)
-                    ParametrosDeProcessamento.ReconhecimentoFacial = true;
-
-                if (ckIdentificacaoDeObjetos.IsChecked == true)
-                    ParametrosDeProcessamento.DeteccaoDeObjetos = true;
+                // OCR, face recognition, object detection, file hashes, nudity and child-abuse
+                // detection are copied here from their boxes, checked or not.
+                ParametrosDeProcessamento.OCR = ckOCR.IsChecked == true;
+                ParametrosDeProcessamento.ReconhecimentoFacial = ckReconhecimentoFacial.IsChecked == true;
+                ParametrosDeProcessamento.DeteccaoDeObjetos = ckIdentificacaoDeObjetos.IsChecked == true;
+                ParametrosDeProcessamento.HashesArquivos = ckHashesDeArquivos.IsChecked == true;
+                ParametrosDeProcessamento.DetectarNudez = ckDetectarNudez.IsChecked == true;
+                ParametrosDeProcessamento.Pedofilia = ckDetectarPedofilia.IsChecked == true;
 
                 // Every evidence gets the same ParametrosDeProcessamento instance, so a later
-                // change to one evidence's parameters shows on all of them. Items after a
-                // duplicate are left without collection Guid or parameters because of the break.
-                foreach (var item in NovasEvidencias)
+                // change to one evidence's parameters shows on all of them. A duplicate is
+                // removed from the list and the remaining items are still prepared.
+                foreach (var item in NovasEvidencias.ToList())
                 {
                     item.Colecao = Colecao.EntidadeColecao.Guid;
 
@@ -128,7 +125,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (ExploradorDeArquivosHelper.ValidarSeEvidenciaEstaDuplicada(Colecao.Evidencias.Select(x => x.CaminhoEvidencia).ToList(), item.CaminhoEvidencia, Colecao.Evidencias))
                     {
                         fecharJanela = false;
-                        break;
+                        NovasEvidencias.Remove(item);
+                        continue;
                     }
 
                     item.Parametros = ParametrosDeProcessamento;
@@ -161,9 +159,8 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                // Reached with a null CancelToken if the failure happened before it was created,
-                // which would throw here.
-                if (CancelToken.Token.IsCancellationRequested == true)
+                // Reached with a null CancelToken if the failure happened before it was created.
+                if (CancelToken != null && CancelToken.Token.IsCancellationRequested == true)
                 {
                     // Dispatcher.Invoke from the UI thread runs the action at once, in order with
                     // the lines around it.
