@@ -130,12 +130,13 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Returns false after warning the user. Name and URL must be non-blank, and the name must
-        /// not match any listed service.
+        /// Returns false after warning the user. Name and URL must be non-blank, a protocol must be
+        /// chosen when adding, and the name must not match any other listed service.
         /// </summary>
         private bool ValidarPreenchimentoDosCampos()
         {
-            if (string.IsNullOrWhiteSpace(txtNome.Text) || string.IsNullOrWhiteSpace(txtUrl.Text))
+            if (string.IsNullOrWhiteSpace(txtNome.Text) || string.IsNullOrWhiteSpace(txtUrl.Text)
+                || (novoWebService == null && rbRest.IsChecked != true && rbSoap.IsChecked != true))
             {
                 CbMessageBox.Show(Lang.Message("Preencha_todos_os_campos"), Lang.Label("Web_Services"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                 return false;
@@ -144,7 +145,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (_webservices != null)
             {
                 // The name comparison is exact and case-sensitive.
-                if (_webservices.ListaDeServicos.Where(p => p.Nome == txtNome.Text).FirstOrDefault() != null)
+                if (_webservices.ListaDeServicos.Where(p => p.Nome == txtNome.Text && !ReferenceEquals(p, novoWebService)).FirstOrDefault() != null)
                 {
                     CbMessageBox.Show(Lang.Message("O_nome_do_servico_ja_existe"), Lang.Label("Web_Services"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return false;
