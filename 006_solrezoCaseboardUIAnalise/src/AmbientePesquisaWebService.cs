@@ -243,11 +243,13 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 var v = await WebServiceHelper.RealizarRequestRestSoap(requisicao, "", "");
                 // The response format is chosen from its first character. Any other response
-                // leaves jResposta holding its previous value.
+                // clears jResposta.
                 if (v.StartsWith("{") || v.StartsWith("["))
                     jResposta = this.MostrarResultadoDePesquisaRest(v);
                 else if (v.StartsWith("<"))
                     jResposta = this.MostrarResultadoDePesquisaSoap(v);
+                else
+                    jResposta = null;
 
                 if (jResposta != null)
                 {
@@ -321,8 +323,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         case AutorizationType.ApiKey:
                             if (request.ApiKey != null && request.ApiKey.ItemDePesquisa)
                             {
-                                var chave = listaDeChaves.FirstOrDefault(x => x.Tipo == TipoDeChave.ChaveApiKey).ChaveValor;
-                                var valor = listaDeChaves.FirstOrDefault(x => x.Tipo == TipoDeChave.ValorApiKey).ChaveValor;
+                                var chave = itemRequisicao.Chaves.FirstOrDefault(x => x.Tipo == TipoDeChave.ChaveApiKey).ChaveValor;
+                                var valor = itemRequisicao.Chaves.FirstOrDefault(x => x.Tipo == TipoDeChave.ValorApiKey).ChaveValor;
                                 request.ApiKey.Chave = chave.Valor;
                                 request.ApiKey.Valor = valor.Valor;
                             }
@@ -330,15 +332,15 @@ namespace _solrezo.Caseboard.UI.Analise
                         case AutorizationType.Bearer:
                             if (!string.IsNullOrEmpty(request.Token) && request.TokenItemDePesquisa)
                             {
-                                var token = listaDeChaves.FirstOrDefault(x => x.Tipo == TipoDeChave.Token).ChaveValor;
+                                var token = itemRequisicao.Chaves.FirstOrDefault(x => x.Tipo == TipoDeChave.Token).ChaveValor;
                                 request.Token = token.Valor;
                             }
                             break;
                         case AutorizationType.BasicAuth:
                             if (request.BasicAuth != null)
                             {
-                                var chave = listaDeChaves.FirstOrDefault(x => x.Tipo == TipoDeChave.UsuarioBasicAuth).ChaveValor;
-                                var senha = listaDeChaves.FirstOrDefault(x => x.Tipo == TipoDeChave.SenhaBasicAuth).ChaveValor;
+                                var chave = itemRequisicao.Chaves.FirstOrDefault(x => x.Tipo == TipoDeChave.ChaveApiKey).ChaveValor;
+                                var senha = itemRequisicao.Chaves.FirstOrDefault(x => x.Tipo == TipoDeChave.ValorApiKey).ChaveValor;
                                 request.BasicAuth.Chave = chave.Valor;
                                 request.BasicAuth.Valor = senha.Valor;
                             }
@@ -802,9 +804,8 @@ Nome da requisição:{request.Nome}");
                 {
                     var currentIndex = array.IndexOf(item);
                     // An entity is built only from the item whose position equals index. When
-                    // index is null, the comparison with an int is never true, so no item is
-                    // built.
-                    if (index == currentIndex)
+                    // index is null, every item is built.
+                    if (index == null || index == currentIndex)
                     {
                         var entidade = this.MontarEntidade(item, bindEncontrado, nomeServico);
 
@@ -875,7 +876,8 @@ Nome da requisição:{request.Nome}");
         private bool CriarRelacaoDaEntidadeComBindDeLigacaoWebService(BindsWebService bindEncontrado, BindsWebService bindLigacao, Entidade entidade, Entidade eEntidadeLigada, JToken jObjeto, string nomeServico, int? index = null)
         {
             //procura bind da entidade que será ligada
-            var bindEntidadeEncontrada = this.bindsDaRequisicao.FirstOrDefault(x => ((EntidadeVisual)x.ObjetoBoard).Entidade.Guid == eEntidadeLigada.Guid);
+            var bindEntidadeEncontrada = this.bindsDaRequisicao.FirstOrDefault(x => x.ObjetoBoard is EntidadeVisual ev && ev.Entidade.Guid == eEntidadeLigada.Guid);
+            if (bindEntidadeEncontrada == null) return false;
 
             Entidade entidadeL = null;
 
@@ -999,6 +1001,8 @@ Nome da requisição:{request.Nome}");
 
                 foreach (BindAtributoWebService bindAtributo in bind.BindAtributos)
                 {
+                    this.parametrosSet.ValorAtributo = "";
+
                     AtributoModelo atributoModelo = null;
                     //Verifica o nome do atributo do bindAtributo, caso seja de Latitude/Longitude
                     //procura o padrão para não gerar o null
