@@ -198,7 +198,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private static string MontarCaminhoFoto(XElement photoNode, string caminhoBase, ObservableCollection<FileInfo> listaArquivos)
         {
-            var fileNode = photoNode.Elements().FirstOrDefault();
+            var fileNode = photoNode?.Elements().FirstOrDefault();
             if (fileNode == null)
                 return "";
 
@@ -213,7 +213,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var pathNode = el.Elements().FirstOrDefault(x => x.Attribute("section")?.Value == "File");
             // The Local Path is relative to the extraction folder, so it is combined with
             // CaminhoBase below.
-            var localPath = pathNode?.Elements().FirstOrDefault(x => x.Attribute("name")?.Value == "Local Path").Value;
+            var localPath = pathNode?.Elements().FirstOrDefault(x => x.Attribute("name")?.Value == "Local Path")?.Value;
 
 
             if (string.IsNullOrEmpty(localPath))
@@ -601,14 +601,15 @@ namespace _solrezo.Caseboard.UI.Analise
                         var numero = RelatorioExtracaoHelper.GetValorAtributo(conversa, "Identifier");
 
                         if (string.IsNullOrEmpty(numero)) { numero = ""; }
+                        var numeroSomenteDigitos = numero.SomenteNumeros() ?? "";
 
                         // An empty numero matches every contact here through Contains(""), so the
                         // match is only trusted once the length check below passes.
-                        var cont = listaContatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
+                        var cont = listaContatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numeroSomenteDigitos)));
                         // Numbers shorter than 8 characters fall back to "Desconhecido" even when
                         // a contact matched. This stops short codes from matching any contact
                         // number that contains them.
-                        if (cont != null && numero.Length >= 8)
+                        if (cont != null && numeroSomenteDigitos.Length >= 8)
                         {
                             sMS.Contato = cont;
                             sMS.NomeContato = cont.Nome;
@@ -659,11 +660,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 var listaContatos = dispositivo.Contatos;
 
                 if (string.IsNullOrEmpty(numero)) { numero = ""; }
+                var numeroSomenteDigitos = numero.SomenteNumeros();
 
                 // Same rule as in the SMS builder: the empty-string match and short numbers are
                 // rejected by the length check below.
-                var cont = listaContatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
-                if (cont != null && numero.Length >= 8)
+                var cont = listaContatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numeroSomenteDigitos)));
+                if (cont != null && numeroSomenteDigitos.Length >= 8)
                 {
                     sMS.Contato = cont;
                     sMS.NomeContato = cont.Nome;
@@ -764,6 +766,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             var listaChats = new List<Chat>();
             listaChats.AddRange(MontarChatsRelatorioXml(dispositivo, "WhatsApp", dataInicio, dataFinal, montarMensagens, identificadores));
+            listaChats.AddRange(MontarChatsRelatorioXml(dispositivo, "WhatsApp Business", dataInicio, dataFinal, montarMensagens, identificadores));
             listaChats.AddRange(MontarChatsRelatorioXml(dispositivo, "GBWhatsApp", dataInicio, dataFinal, montarMensagens, identificadores));
             listaChats.AddRange(MontarChatsRelatorioXml(dispositivo, "WhatsApp (Parallel Space)", dataInicio, dataFinal, montarMensagens, identificadores));
 
@@ -1255,7 +1258,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 XElement parentValue = RelatorioExtracaoHelper.GetElementoPorTipo(gps.Elements(), "Coordinate");
                 // The coordinate is nested twice. Entries without the inner Coordinate are skipped
                 // and do not consume an id.
-                XElement coordinateElement = RelatorioExtracaoHelper.GetElementoPorTipo(parentValue.Elements(), "Coordinate");
+                XElement coordinateElement = parentValue == null ? null : RelatorioExtracaoHelper.GetElementoPorTipo(parentValue.Elements(), "Coordinate");
 
                 if (coordinateElement != null)
                 {
