@@ -95,7 +95,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Only a ColorSelectedCommandArgs parameter carries a brush. Any other parameter
                 // records no undo step and changes nothing, yet the board is still marked edited
-                // and the flag is still set below.
+                // and the flag is still cleared below.
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
                     Board.DesfazerRefazer.AddAcaoVisual(entidadesDestacadas, null, AtributoVisual.CorIconeEntidade);
@@ -110,9 +110,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 Board.Editado = true;
 
-                // Setting the flag here means the command handler that runs next for this control
-                // returns early. Its handling then alternates: apply, skip, apply.
-                AlterandoCorPelaRibbon = true;
+                // Clearing the flag here means the command handler that runs next for this control
+                // applies its own colour.
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
@@ -195,7 +195,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 Board.Editado = true;
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
@@ -430,7 +430,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 Board.Editado = true;
 
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
@@ -594,7 +594,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 Board.Editado = true;
 
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
@@ -950,7 +950,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 Board.Editado = true;
 
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
