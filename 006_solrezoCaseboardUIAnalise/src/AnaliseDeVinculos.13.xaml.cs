@@ -179,10 +179,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     ligacao.Desenhar();
 
-                    // Unlike the spacing handlers, both distances must differ from 25 for an
-                    // unselected sibling link to be reset.
+                    // An unselected sibling link is reset when either distance differs from 25.
                     var ligacoesMesmasEntidades = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacao).Where(lig =>
-                    !lig.Selecionado && lig.DistanciaDasEntidades != 25 && lig.DistanciaEntreAsLinhas != 25);
+                    !lig.Selecionado && (lig.DistanciaDasEntidades != 25 || lig.DistanciaEntreAsLinhas != 25));
                     foreach (LigacaoVisual ligVisual in ligacoesMesmasEntidades)
                     {
                         ligVisual.DistanciaDasEntidades = 25;
