@@ -170,7 +170,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         Board.RemoverDaSelecao(ligacaoVisual);
                     }
                 }
+            }
 
+            foreach (var entidadeVisualSelecionada in Board.GetEntidadesVisuaisSelecionadas())
+            {
                 foreach (LigacaoVisual ligacaoVisual in entidadeVisualSelecionada.LigacoesVisuais)
                 {
                     // A null filter accepts every link name. An empty list rejects them all.
@@ -226,7 +229,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         Board.RemoverDaSelecao(ligacaoVisual);
                     }
                 }
+            }
 
+            foreach (var entidadeVisualSelecionada in Board.GetEntidadesVisuaisSelecionadas().ToList())
+            {
                 foreach (LigacaoVisual ligacaoVisual in entidadeVisualSelecionada.LigacoesVisuais)
                 {
                     if (filtroNomesLigacoes == null || filtroNomesLigacoes.Contains(ligacaoVisual.Ligacao.LigacaoModelo.NomeExibicao))
@@ -454,7 +460,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             // Skips links whose neighbour is already selected, since that is a
                             // direct link and not a shared neighbour.
-                            if (ligacao.EntidadeVisualA.LigacoesVisuais.Count == 1 || selecionados.Contains(ligacao.EntidadeVisualB))
+                            if (ligacao.EntidadeVisualB.LigacoesVisuais.Count == 1 || selecionados.Contains(ligacao.EntidadeVisualB))
                             {
                                 continue;
                             }
@@ -549,26 +555,26 @@ namespace _solrezo.Caseboard.UI.Analise
                                 ligacaoPodeSerSelecionada = true;
                             }
 
-                            // The second link is judged by its ends against the current entity,
-                            // which it never touches (the loop above excludes it). So only its "-"
-                            // and "<->" cases can pass; "->" and "<-" always fail here.
+                            // The second link is judged from the side of the other selected
+                            // entity it reaches, the end that is not the neighbour.
+                            EntidadeVisual outraEntidadeSelecionada = selecionados.Contains(ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualA) ? ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualA : ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualB;
                             if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "-" && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && selecionarSemDirecao)
                             {
                                 ligacaoEntreEntidadesLigadasPodeSerSelecionada = true;
                             }
-                            else if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualA == entidade && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "->" && selecionarSaidas)
+                            else if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualA == outraEntidadeSelecionada && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "->" && selecionarSaidas)
                             {
                                 ligacaoEntreEntidadesLigadasPodeSerSelecionada = true;
                             }
-                            else if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualB == entidade && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "<-" && selecionarSaidas)
+                            else if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualB == outraEntidadeSelecionada && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "<-" && selecionarSaidas)
                             {
                                 ligacaoEntreEntidadesLigadasPodeSerSelecionada = true;
                             }
-                            else if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualA == entidade && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "<-" && selecionarEntradas)
+                            else if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualA == outraEntidadeSelecionada && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "<-" && selecionarEntradas)
                             {
                                 ligacaoEntreEntidadesLigadasPodeSerSelecionada = true;
                             }
-                            else if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualB == entidade && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "->" && selecionarEntradas)
+                            else if (ligacaoEntreEntidadesLigadasComEntidadeSelecionada.EntidadeVisualB == outraEntidadeSelecionada && !ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Selecionado && ligacaoEntreEntidadesLigadasComEntidadeSelecionada.Ligacao.Direcao == "->" && selecionarEntradas)
                             {
                                 ligacaoEntreEntidadesLigadasPodeSerSelecionada = true;
                             }
@@ -753,10 +759,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 foreach (LigacaoVisual lig in ligacao.EntidadeVisualB.LigacoesVisuais)
                                 {
-                                    // Each link of the neighbour is checked with the neighbour as
-                                    // the reference end, so "entrada" and "saída" here are seen
-                                    // from the neighbour, not from the selected entity.
-                                    if (ValidarLigacaoEEntidadeLigada(lig, ligacao.EntidadeVisualB, selecionarSemDirecao, selecionarEntradas, selecionarSaidas, selecionarBidirecional, selecionarIcones, selecionarLinhaDeTema, selecionarCaixaDeEvento, selecionarFormaGeometrica, filtroNomeEntidades, filtroNomesLigacoes))
+                                    // Each link of the neighbour is checked with its other end as
+                                    // the reference, so "entrada" and "saída" here are seen from
+                                    // that end, as for the first link, not from the neighbour.
+                                    if (ValidarLigacaoEEntidadeLigada(lig, lig.EntidadeVisualA == ligacao.EntidadeVisualB ? lig.EntidadeVisualB : lig.EntidadeVisualA, selecionarSemDirecao, selecionarEntradas, selecionarSaidas, selecionarBidirecional, selecionarIcones, selecionarLinhaDeTema, selecionarCaixaDeEvento, selecionarFormaGeometrica, filtroNomeEntidades, filtroNomesLigacoes))
                                     {
                                         if (lig.EntidadeVisualA == ligacao.EntidadeVisualB)
                                         {
@@ -808,7 +814,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 foreach (LigacaoVisual lig in ligacao.EntidadeVisualA.LigacoesVisuais)
                                 {
-                                    if (ValidarLigacaoEEntidadeLigada(lig, ligacao.EntidadeVisualA, selecionarSemDirecao, selecionarEntradas, selecionarSaidas, selecionarBidirecional, selecionarIcones, selecionarLinhaDeTema, selecionarCaixaDeEvento, selecionarFormaGeometrica, filtroNomeEntidades, filtroNomesLigacoes))
+                                    if (ValidarLigacaoEEntidadeLigada(lig, lig.EntidadeVisualA == ligacao.EntidadeVisualA ? lig.EntidadeVisualB : lig.EntidadeVisualA, selecionarSemDirecao, selecionarEntradas, selecionarSaidas, selecionarBidirecional, selecionarIcones, selecionarLinhaDeTema, selecionarCaixaDeEvento, selecionarFormaGeometrica, filtroNomeEntidades, filtroNomesLigacoes))
                                     {
                                         if (lig.EntidadeVisualA == ligacao.EntidadeVisualA)
                                         {
