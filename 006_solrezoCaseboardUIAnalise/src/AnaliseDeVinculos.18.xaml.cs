@@ -148,6 +148,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         Board.ExcluirLigacaoVisual(ligacoesMesmaEntidade[j]);
                     }
+                    i = ligacoesSelecionadasNaoDirecionadas.IndexOf(ligacaoAtual);
 
                     // This is queried again after the deletions, so only the simple links remain
                     // as the source of the sums.
@@ -305,6 +306,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         Board.ExcluirLigacaoVisual(ligacoesMesmaEntidade[j]);
                     }
+                    i = ligacoesSelecionadasNaoUnicas.IndexOf(ligacaoAtual);
 
                     var ligacoesSimplesMesmaEntidade = LigacaoVisualHelper.GetLigacoesMesmasEntidades(ligacaoAtual).Where(lig => lig.Multiplicidade == Multiplicidade.Multipla).ToList();
                     foreach (var ligacao in ligacoesSimplesMesmaEntidade)
