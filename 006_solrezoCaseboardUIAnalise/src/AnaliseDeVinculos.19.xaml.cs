@@ -96,7 +96,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // carrying their new id. Links are matched by HashDiscriminadores, not by
                     // reference.
                     foreach (var ligacao in ligacoes)
-                        ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                        ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
 
                     // Recompute the pending lists after check-in so the loop ends once everything
                     // has an id, or asks again if some objects are still unsaved.
@@ -148,6 +148,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // A formatting object passed in replaces the stored copy, so later pastes without
                 // an argument reuse it.
                 JFormatacaoCopiada = jFormatacao;
+                ObjetoFormatacaoCopiada = TipoObjeto.Entidade;
             }
 
             // Every key below must be in the JSON. A missing key makes the read throw, because

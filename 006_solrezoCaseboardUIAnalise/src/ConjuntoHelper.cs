@@ -58,7 +58,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Every link, not only the unmatched ones, takes its IdBanco from the check-in
                     // result, matched by discriminator hash.
                     foreach (Ligacao ligacao in ligacoes)
-                        ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                        ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
 
                     // Recounted after check-in, so the removal below drops only items still
                     // without a record.

@@ -181,7 +181,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 // HashDiscriminadores. Entities are not reassigned here, so the
                                 // lists are queried again below to see whether anything is still
                                 // unsaved.
-                                ligacao.IdBanco = janela._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                                ligacao.IdBanco = janela._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
                             }
                             ent = ListaEntidades.Where(ent => ent.IdBanco == 0).ToList();
                             lig = ListaLigacoes.Where(lig => lig.IdBanco == 0).ToList();

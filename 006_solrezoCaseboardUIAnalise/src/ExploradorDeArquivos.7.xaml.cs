@@ -394,7 +394,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         foreach (var ligacao in listaLigacoes)
                         {
                             ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(
-                                lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                                lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
                         }
 
                         // Both lists are re-queried after check-in, so the loop only ends once the

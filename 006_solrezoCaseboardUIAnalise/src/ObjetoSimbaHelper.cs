@@ -281,13 +281,13 @@ internal static class ObjetoSimbaHelper
                             checkin.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                             checkin.ShowDialog();
                             // Copies the database ids from the check-in result back onto the local
-                            // links, matched by discriminator hash. If no result matches a link's
-                            // hash, FirstOrDefault yields null and the .Ligacao access throws.
+                            // links, matched by discriminator hash. A link that no result matches
+                            // keeps its own IdBanco.
                             // Entity ids are not copied here, so entities are re-evaluated only by
                             // their own IdBanco.
                             foreach (var ligacao in ligacoes)
                             {
-                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
                             }
 
                             // The leftovers are recomputed after check-in, so a second pass of the

@@ -361,7 +361,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // again by the filter below.
                             foreach (var ligacao in listaLigacoes)
                             {
-                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
                             }
 
                             entidadesSemBanco = listaEntidades.Where(ent => ent.IdBanco == 0).ToList();
@@ -587,7 +587,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // each one takes the IdBanco found there.
                             foreach (var ligacao in listaLigacoes)
                             {
-                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
                             }
 
                             entidadesSemBanco = listaEntidades.Where(ent => ent.IdBanco == 0).ToList();

@@ -347,7 +347,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // IdBanco 0 come up again in the next pass.
                             foreach (Ligacao ligacao in listaLigacoesIsoladas)
                             {
-                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
                             }
 
                             // The recount after check-in decides whether the options dialog is
@@ -480,7 +480,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             foreach (Ligacao ligacao in listaLigacoesIsoladas)
                             {
-                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
                             }
 
                             listaEntidadesSemIdBanco = listaEntidadesIsoladas.Where(ent => ent.IdBanco == 0).ToList();

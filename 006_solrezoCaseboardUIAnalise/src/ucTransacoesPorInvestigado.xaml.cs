@@ -975,12 +975,12 @@ namespace _solrezo.Caseboard.UI.Analise
                             checkin.ShowDialog();
                             foreach (Ligacao ligacao in ligacoes)
                             {
-                                // Every link must have a matching entry, by HashDiscriminadores,
-                                // in the check-in result. FirstOrDefault returning null would
-                                // throw on .Ligacao. Entities are not updated here and are only
-                                // counted again below.
-                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao
-                                    .IdBanco;
+                                // Each link takes the IdBanco of its entry, by HashDiscriminadores,
+                                // in the check-in result; a link with no entry keeps its own.
+                                // Entities are not updated here and are only counted again
+                                // below.
+                                ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao
+                                    .IdBanco ?? ligacao.IdBanco;
                             }
 
                             entidadesSemIdBanco = entidades.Where(ent => ent.IdBanco == 0).ToList();
