@@ -1000,7 +1000,6 @@ public partial class AnaliseDeVinculos : ChromelessWindow, INotifyPropertyChange
         btnColar.InputGestures.Add(new KeyGesture(Key.V, ModifierKeys.Control));
         btnRecortar.InputGestures.Add(new KeyGesture(Key.X, ModifierKeys.Control));
 
-        btnAbrirDoBanco.InputGestures.Add(new KeyGesture(Key.C, ModifierKeys.Control | ModifierKeys.Shift));
         // Delete and Escape are accepted without modifiers. Because the bindings sit on the
         // window, these keys reach the commands from any focused element whose route passes
         // through it.
