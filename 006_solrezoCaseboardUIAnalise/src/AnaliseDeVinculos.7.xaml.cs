@@ -384,7 +384,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!App.VerificaSeUsuarioEstaLogado()) return;
 
                 //Caso tenha alterado o arquivo e queira sair antes precisa perguntar se quer salvar
-                if (!string.IsNullOrEmpty(Board.Path) || ArquivoCaseboardBoard != null)
+                if (!string.IsNullOrEmpty(Board.Path) || ArquivoCaseboardBoard != null || Board.Editado)
                 {
                     if (Board.Editado)
                     {
@@ -409,7 +409,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 if (Board.Editado)
                                 {
-                                    if (SalvarComoNoBanco() == false)
+                                    if (SalvarNoBanco() == false)
                                         return;
                                 }
                             }
@@ -433,7 +433,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     ColecaoDeItensAlterada();
 
-                    Board.Path = explorarArquivo.NomeArquivo;
+                    Board.Path = string.Empty;
                     ArquivoCaseboardBoard = explorarArquivo.ArquivoSelecionado;
                     Board.IdBanco = ArquivoCaseboardBoard.ID;
                     Board.Nome = explorarArquivo.NomeArquivo;
