@@ -569,7 +569,7 @@ namespace _solrezo.Caseboard.UI.Analise
               foreach (var ligacao in ligacoes)
               {
                 ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig =>
-                  lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores).Ligacao.IdBanco;
+                  lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
               }
 
               // Recomputed after each check-in, so the loop ends once nothing is missing an id.
