@@ -75,13 +75,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             idsTelefoneOposto = idsTelefoneA.Union(idsTelefoneB).ToList();
 
-            // Unlike the count above, the model name may match on either side here, yet the entity
-            // returned is always EntidadeA of the first link in each HashDiscriminadores group, so
-            // it can be the side that did not match.
+            // Unlike the count above, the model name may match on either side here; the entity
+            // returned is the side of the first link in each HashDiscriminadores group whose model
+            // matches, EntidadeA when both do.
             return ligacoesFiltragem.Where(lig => (idsTelefoneOposto.Contains(lig.EntidadeA.IdBanco) || idsTelefoneOposto.Contains(lig.EntidadeB.IdBanco)) &&
                                                     (idsAlvos.Contains(lig.EntidadeA.IdBanco) || idsAlvos.Contains(lig.EntidadeB.IdBanco)) &&
                                                     ((lig.EntidadeA.EntidadeModelo.Nome == nomeEntidadeOposta) || (lig.EntidadeB.EntidadeModelo.Nome == nomeEntidadeOposta)))
-                                        .GroupBy(x => x.HashDiscriminadores).Select(x => x.FirstOrDefault()).Select(x => x.EntidadeA);
+                                        .GroupBy(x => x.HashDiscriminadores).Select(x => x.FirstOrDefault()).Select(x => x.EntidadeA.EntidadeModelo.Nome == nomeEntidadeOposta ? x.EntidadeA : x.EntidadeB);
         }
 
         /// <summary>
