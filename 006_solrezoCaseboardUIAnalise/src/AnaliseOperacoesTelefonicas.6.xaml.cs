@@ -7,6 +7,7 @@ using GMap.NET.WindowsPresentation;
 using Syncfusion.Windows.Shared;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -34,10 +35,10 @@ public partial class AnaliseOperacoesTelefonicas : ChromelessWindow
         IEnumerable<Ligacao?> ligacoesProprietario = OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.LigacaoModelo.Nome == OperacoesTelefonicasHelper.ModeloProprietario.Nome &&
             (idsAlvos.Contains(lig.EntidadeA.IdBanco) || idsAlvos.Contains(lig.EntidadeB.IdBanco)));
 
-        IEnumerable<Ligacao?> ligacoesERB = OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.LigacaoModelo.Nome == OperacoesTelefonicasHelper.ModeloERB.Nome &&
+        IEnumerable<Ligacao?> ligacoesERB = OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.LigacaoModelo.Nome == OperacoesTelefonicasHelper.ModeloUsoERB.Nome &&
              (idsAlvos.Contains(lig.EntidadeA.IdBanco) || idsAlvos.Contains(lig.EntidadeB.IdBanco)));
 
-        IEnumerable<Ligacao?> ligacoesIMEI = OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.LigacaoModelo.Nome == OperacoesTelefonicasHelper.ModeloIMEI.Nome &&
+        IEnumerable<Ligacao?> ligacoesIMEI = OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.LigacaoModelo.Nome == OperacoesTelefonicasHelper.ModeloUsoIMEI.Nome &&
             (idsAlvos.Contains(lig.EntidadeA.IdBanco) || idsAlvos.Contains(lig.EntidadeB.IdBanco)));
 
         // A link can store the phone on either end, so EntidadeA and EntidadeB are both checked
@@ -243,10 +244,10 @@ public partial class AnaliseOperacoesTelefonicas : ChromelessWindow
                 double latitude, longitude;
                 string latitudestring = dados.Latitude;
                 string longitudestring = dados.Longitude;
-                // Dots become commas so the current-culture parse reads the value when that
-                // culture uses a comma as the decimal separator.
-                latitudestring = latitudestring.Replace(".", ",");
-                longitudestring = longitudestring.Replace(".", ",");
+                // Dots become the current culture's decimal separator so the current-culture
+                // parse reads the value.
+                latitudestring = latitudestring.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+                longitudestring = longitudestring.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
                 double.TryParse(latitudestring, out latitude);
                 double.TryParse(longitudestring, out longitude);
 

@@ -6,6 +6,7 @@ using GMap.NET.MapProviders;
 using GMap.NET.WindowsPresentation;
 using System;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -164,9 +165,9 @@ namespace _solrezo.Caseboard.UI.Analise
 		}
 		
 		/// <summary>
-		/// Dots are swapped for commas before parsing, so the text is read as comma-decimal in the
-		/// current culture. A value that fails to parse becomes 0. The map then centres on the
-		/// point at zoom 14.
+		/// Dots are swapped for the current culture's decimal separator before parsing, so the
+		/// text is read in the current culture. A value that fails to parse becomes 0. The map
+		/// then centres on the point at zoom 14.
 		/// </summary>
 		private void CriarMarcadorMapa(GpsLocations dados)
 		{
@@ -179,8 +180,8 @@ namespace _solrezo.Caseboard.UI.Analise
 					string latString = dados.Latitude;
 					string lonString = dados.Longitude;
 
-					latString = latString.Replace(".", ",");
-					lonString = lonString.Replace(".", ",");
+					latString = latString.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+					lonString = lonString.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
 					Double.TryParse(latString, out latitude);
 					Double.TryParse(lonString, out longitude);
 					PointLatLng latLon = new PointLatLng(latitude, longitude);
