@@ -361,21 +361,19 @@ namespace _solrezo.Caseboard.UI.Analise
 		/// <returns>Booleano informando se prepararão ou não para a saída do diálogo</returns>
 		private bool PrepararListaDeArquivosParaSaida()
 		{
+			ArquivosInserir.Clear();
 			//Cria uma collection de arquivosTarefa a partir da lista de arquivos
 			foreach (ArquivoTarefa arquivoTarefa in lbArquivos.Items)
 			{
 				// Files are matched back to their FileInfo by full path. Here NomeArquivo still
-				// holds the source path, because the destination path is written on the next
-				// lines; running this loop a second time would find no match.
+				// holds the source path, because the destination path is written only after
+				// every file has been prepared.
 				FileInfo arquivo = _listaArquivos.FirstOrDefault(arq => arq.FullName == arquivoTarefa.NomeArquivo);
 
-				//Atualiza o nome do arquivo para o diretorio esperado
-               
-                arquivoTarefa.NomeArquivo = Path.Combine(_caminhoDestino, arquivo.Name);
-                // When not in batch mode, each file already took its attributes and task in
-                // PreencherCamposDoArquivo as the user moved between files in the list, so only
-                // the destination path is set here.
-                if (_atributosEmLote)
+                // When not in batch mode, the other files already took their attributes and task in
+                // PreencherCamposDoArquivo as the user moved between files in the list; the file
+                // shown now takes them from the screen here.
+                if (_atributosEmLote || ReferenceEquals(arquivoTarefa, lbArquivos.SelectedItem))
                 {
                     if (arquivoTarefa.EntidadeArquivo == null)
                     {
@@ -387,8 +385,19 @@ namespace _solrezo.Caseboard.UI.Analise
                     // file gets the same task and the same attribute values taken from stkCampos.
                     arquivoTarefa.IdTarefa = Convert.ToInt32((cbVinculacaoDeTarefa.SelectedItem as ComboBoxItem).Tag);
                 }
+                else if (arquivoTarefa.EntidadeArquivo == null)
+                {
+                    lbArquivos.SelectedItem = arquivoTarefa;
+                    return false;
+                }
 				//Adiciona na lista para ser salvo
 				ArquivosInserir.Add(arquivoTarefa);
+			}
+
+			//Atualiza o nome do arquivo para o diretorio esperado
+			foreach (ArquivoTarefa arquivoTarefa in ArquivosInserir)
+			{
+				arquivoTarefa.NomeArquivo = Path.Combine(_caminhoDestino, Path.GetFileName(arquivoTarefa.NomeArquivo));
 			}
 
 			return true;
