@@ -56,7 +56,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             stkEspecificos.UpdateLayout();
-            ((stkEspecificos.Children.OfType<UIElement>()).First()).Focus();
+            ((stkEspecificos.Children.OfType<UIElement>()).FirstOrDefault())?.Focus();
         }
         internal static void PreencherCamposDeEntidadeLigacaoNaUI(Objeto objeto, StackPanel stkCampos, StackPanel? stkPadrao = null)
         {
