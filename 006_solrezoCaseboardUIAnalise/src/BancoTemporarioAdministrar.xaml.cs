@@ -154,8 +154,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                dtgEntidades.ItemsSource = null;
+                dtgLigacoes.ItemsSource = null;
+                tbTotalEntidades.Text = "0";
+                tbTotalLigacoes.Text = "0";
+                CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
             }
         }
 
