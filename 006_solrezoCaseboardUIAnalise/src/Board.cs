@@ -542,23 +542,26 @@ namespace _solrezo.Caseboard.UI.Analise
             using (new WaitCursor())
             {
                 List<EntidadeVisual> entidadesInseridas = new List<EntidadeVisual>();
+                List<LigacaoVisual> ligacoesInseridas = new List<LigacaoVisual>();
 
                 foreach (EntidadeVisual entidadeVisual in entidadesVisuais)
                 {
                     if (GetEntidadeVisual(entidadeVisual.Entidade, true) == null)
                     {
+                        EntidadeVisual entidadeVisualInserida = entidadeVisual;
                         if (!aplicarDesfazerRefazer)
                         {
-                            InserirEntidadeVisual(new EntidadeVisual(entidadeVisual, true));
+                            entidadeVisualInserida = new EntidadeVisual(entidadeVisual, true);
+                            InserirEntidadeVisual(entidadeVisualInserida);
                         }
                         else
                         {
                             InserirEntidadeVisual(entidadeVisual);
                         }
-                        // The caller's instance is recorded even when a copy was inserted.
+                        // The instance actually placed on the board is recorded.
                         // IniciarVisual, Desenhar and the undo entry below therefore act on the
                         // instances in this list.
-                        entidadesInseridas.Add(entidadeVisual);
+                        entidadesInseridas.Add(entidadeVisualInserida);
                     }
                 }
 
@@ -573,24 +576,27 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             entidadeVisualA = new EntidadeVisual(ligacaoVisual.EntidadeVisualA);
                             InserirEntidadeVisual(entidadeVisualA);
-                            entidadesInseridas.Add(ligacaoVisual.EntidadeVisualA);
+                            entidadesInseridas.Add(entidadeVisualA);
                         }
 
                         if (entidadeVisualB == null)
                         {
                             entidadeVisualB = new EntidadeVisual(ligacaoVisual.EntidadeVisualB);
                             InserirEntidadeVisual(entidadeVisualB);
-                            entidadesInseridas.Add(ligacaoVisual.EntidadeVisualB);
+                            entidadesInseridas.Add(entidadeVisualB);
                         }
 
+                        LigacaoVisual ligacaoVisualInserida = ligacaoVisual;
                         if (!aplicarDesfazerRefazer)
                         {
-                            InserirLigacaoVisual(new LigacaoVisual(ligacaoVisual, entidadeVisualA, entidadeVisualB, true));
+                            ligacaoVisualInserida = new LigacaoVisual(ligacaoVisual, entidadeVisualA, entidadeVisualB, true);
+                            InserirLigacaoVisual(ligacaoVisualInserida);
                         }
                         else
                         {
                             InserirLigacaoVisual(ligacaoVisual);
                         }
+                        ligacoesInseridas.Add(ligacaoVisualInserida);
                     }
                 }
 
@@ -604,7 +610,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (!aplicarDesfazerRefazer)
                 {
-                    this.DesfazerRefazer.AddAcaoInserir(entidadesInseridas, ligacoesVisuais);
+                    this.DesfazerRefazer.AddAcaoInserir(entidadesInseridas, ligacoesInseridas);
                 }
                 if (aplicarFormatoAoFinal)
                 {
@@ -1191,7 +1197,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (OnLigacaoVisualMouseDoubleClick(ligacaoEventArg))
             {
-                ligacaoEventArg.Prosseguir = false;
+                ligacaoEventArg.Prosseguir = true;
             }
         }
 
@@ -1887,8 +1893,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Depth-first search. It returns distanciaAtual + 1 as soon as a neighbour is the target,
-        /// and +Infinity when no unvisited branch reaches it. The visited table is shared by all
-        /// branches, so a node is expanded at most once per search.
+        /// and +Infinity when no branch reaches it. The visited table keeps the depth each node
+        /// was reached at, and a node is expanded again only when a shorter branch reaches it.
         /// </summary>
         public double GetDistanciaEntreDuasEntidades(EntidadeVisual entidadeVisuaA, EntidadeVisual entidadeVisualB, int distanciaAtual, Hashtable entidadesAvalidas)
         {
@@ -1903,17 +1909,17 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (ligacao.EntidadeVisualA == entidadeVisuaA)
                 {
-                    if (!entidadesAvalidas.ContainsKey(ligacao.EntidadeVisualB))
+                    if (!entidadesAvalidas.ContainsKey(ligacao.EntidadeVisualB) || (int)entidadesAvalidas[ligacao.EntidadeVisualB] > distanciaAtual + 1)
                     {
-                        entidadesAvalidas[ligacao.EntidadeVisualB] = 1;
+                        entidadesAvalidas[ligacao.EntidadeVisualB] = distanciaAtual + 1;
                         distancias.Add(GetDistanciaEntreDuasEntidades(ligacao.EntidadeVisualB, entidadeVisualB, distanciaAtual + 1, entidadesAvalidas));
                     }
                 }
                 else
                 {
-                    if (!entidadesAvalidas.ContainsKey(ligacao.EntidadeVisualA))
+                    if (!entidadesAvalidas.ContainsKey(ligacao.EntidadeVisualA) || (int)entidadesAvalidas[ligacao.EntidadeVisualA] > distanciaAtual + 1)
                     {
-                        entidadesAvalidas[ligacao.EntidadeVisualA] = 1;
+                        entidadesAvalidas[ligacao.EntidadeVisualA] = distanciaAtual + 1;
                         distancias.Add(GetDistanciaEntreDuasEntidades(ligacao.EntidadeVisualA, entidadeVisualB, distanciaAtual + 1, entidadesAvalidas));
                     }
                 }
@@ -2725,7 +2731,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public void SetVerticalOffset(double offset)
         {
-            double yOffset = Math.Min((offset + MatrixTransform.Matrix.OffsetY), (this.ExtentWidth - this.ViewportWidth));
+            double yOffset = Math.Min((offset + MatrixTransform.Matrix.OffsetY), (this.ExtentHeight - this.ViewportHeight));
             Scroll(0, yOffset);
         }
 
@@ -3054,6 +3060,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 {
                                     ((LigacaoVisual)item).MovimentarEtiqueta(vectorMovimentacaoDesejada);
                                 }
+                                _pontoInicialMovimentacao = pontoClique;
                             }
                             else
                             {
