@@ -58,9 +58,9 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Hit-test callback. Each hit entity toggles between opacity 1 and 0.4 and is always
-        /// appended to the selection, even when the toggle turns it back to 1, so the list can hold
-        /// duplicates. Stop ends the hit test after the first result.
+        /// Hit-test callback. Each hit entity toggles between opacity 1 and 0.4; at 0.4 it is
+        /// added to the selection once, and at 1 it is removed from it. Stop ends the hit test
+        /// after the first result.
         /// </summary>
         public HitTestResultBehavior BoardVisual_Callback(HitTestResult result)
         {
@@ -70,7 +70,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 entidadeVisualClicada.Opacity = ((EntidadeVisual)result.VisualHit).Opacity.Equals(1) ? 0.4 : 1;
 
-                EntidadesVisuaisSelecionadas.Add(entidadeVisualClicada);
+                if (entidadeVisualClicada.Opacity.Equals(1))
+                    EntidadesVisuaisSelecionadas.Remove(entidadeVisualClicada);
+                else if (!EntidadesVisuaisSelecionadas.Contains(entidadeVisualClicada))
+                    EntidadesVisuaisSelecionadas.Add(entidadeVisualClicada);
             }
 
             return HitTestResultBehavior.Stop;
@@ -400,6 +403,8 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (BoardVirtual.GetILimites().Any())
             {
+                ClearValue(WidthProperty);
+                ClearValue(HeightProperty);
                 // Highlight rectangles with zero width or height are replaced by Int32.MaxValue or
                 // Int32.MinValue so they never win the min or max. Only a real highlight widens
                 // the bounds; the image rectangle and the label always count.
@@ -416,7 +421,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 PontoRightBottom.X = 0;
                 PontoRightBottom.Y = 0;
                 // With no ILimites children the board shrinks to nothing. Explicit Width and
-                // Height of 0 are set only here and are never reset by the branch above.
+                // Height of 0 are set here and cleared by the branch above once children exist.
                 Height = 0;
                 Width = 0;
             }
