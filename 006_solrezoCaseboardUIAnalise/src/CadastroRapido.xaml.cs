@@ -196,7 +196,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             Entidade entidadeEdicao = (tvEntidadesSalvas.SelectedItem as TreeViewItem).Tag as Entidade;
 
-            if (!EntidadeBO.ValidarSegmentacaoExclusao(new List<Entidade>() { entidadeEdicao }, App.UsuarioLogado, App.ConfiguracaoCaseboard.Conexao))
+            if (!EntidadeBO.ValidarSegmentacaoAlteracao(new List<Entidade>() { entidadeEdicao }, App.UsuarioLogado, App.ConfiguracaoCaseboard.Conexao))
             {
                 CbMessageBox.Show(Lang.Message("Sem_permissao_para_alterar_a_entidade"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                 stkEntidadePrincipalAtributos.Children.Clear();
@@ -521,8 +521,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     imgEntidadeIcone.Source = null;
                     imgEntidadeIcone.Tag = null;
+                    imgImagemExibicao.Tag = null;
 
                     stkBotaoEditar.Visibility = Visibility.Visible;
+
+                    stkEntidadePrincipalAtributos.Children.Clear();
 
                     VisualizarAtributosPreenchidos(entidade);
 
@@ -907,7 +910,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             setParametros.ValorAtributo = "";
                         }
 
-                        AtributoHelper.SetValorAtributo(ligacao, setParametros);
+                        AtributoHelper.SetValorAtributo(jAtributosLigacao, setParametros);
                     }
                     #endregion
                 }
@@ -1152,9 +1155,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     #endregion
 
                     #region [ ATRIBUTOS PADRÃO ]
-                    // The standard attributes are added to links through the entity list of
+                    // The standard attributes are added to links through the link list of
                     // standard attributes.
-                    foreach (AtributoModelo atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, true))
+                    foreach (AtributoModelo atributoPadrao in AtributoHelper.GetAtributosPadraoLigacao(true, true))
                     {
                         getParametrosAtributos.AtributoModelo = atributoPadrao;
 
@@ -1273,6 +1276,7 @@ namespace _solrezo.Caseboard.UI.Analise
             tvEntidadesSalvas.IsEnabled = false;
 
             imgEntidadeSecundariaIcone.Tag = null;
+            imgImagemExibicaoSecundaria.Tag = null;
 
             ImagemEntidade imagemIconeSecundaria = e.Data.GetData(typeof(ImagemEntidade)) as ImagemEntidade;
             EntidadeModelo eModelo = imagemIconeSecundaria.EntidadeModelo;
@@ -2316,6 +2320,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (imgEntidadeSecundariaIcone.Tag != null)
                     entidadeSecundaria.Icone = (String)imgEntidadeSecundariaIcone.Tag;
 
+                if (imgImagemExibicaoSecundaria.Tag != null)
+                    entidadeSecundaria.ImagemExibicao = (Arquivo)imgImagemExibicaoSecundaria.Tag;
+
                 if (!GravarEntidadeNaTreeView(entidadeSecundaria, ligacaoComEntidadeSecundaria))
                 {
                     ExibirTelaEntidadeSecundaria();
@@ -2360,6 +2367,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (imgEntidadeSecundariaIcone.Tag != null)
                     entidadeSecundaria.Icone = (String)imgEntidadeSecundariaIcone.Tag;
+
+                if (imgImagemExibicaoSecundaria.Tag != null)
+                    entidadeSecundaria.ImagemExibicao = (Arquivo)imgImagemExibicaoSecundaria.Tag;
 
                 if (!GravarEntidadeNaTreeView(entidadeSecundaria, ligacaoComEntidadeSecundaria))
                     return;
@@ -2710,7 +2720,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 treeViewItem = ucTVI.Parent as TreeViewItem;
             }
 
-            if (treeViewItem.Name != "tviEntidadePrincipal")
+            if (treeViewItem?.Name != "tviEntidadePrincipal")
                 return;
 
             if (treeViewItem != null)
@@ -3109,7 +3119,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         imgImagemExibicaoSecundaria.Source = null;
                         imgImagemExibicaoSecundaria.Source = ImagemHelper.ByteArrayToBitmapImage(arquivo.Binario, 100, 100);
-                        imgImagemExibicao.Tag = arquivo;
+                        imgImagemExibicaoSecundaria.Tag = arquivo;
                     }
                 }
             }
