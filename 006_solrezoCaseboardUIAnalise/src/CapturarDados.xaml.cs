@@ -742,8 +742,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     this._mobileCredential = new MobileCredential(credencialFacebook.Usuario, credencialFacebook.Senha);
                 }
                 // The session is assigned before the connection test. If the test fails,
-                // _facebookSession stays non-null, so the loop's "_facebookSession == null" check
-                // will not try to log in again during this window's lifetime.
+                // _facebookSession is cleared again, so the next run logs in again.
                 this._facebookSession = new FacebookBrowserSession(_mobileCredential);
                 FacebookCommonCapture facebookUtil = new FacebookCommonCapture(this._facebookSession);
 
@@ -756,6 +755,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
+                this._facebookSession = null;
                 throw new Exception(Lang.Message("Erro_ao_realizar_login_no_P0", "Facebook"));
             }
         }
