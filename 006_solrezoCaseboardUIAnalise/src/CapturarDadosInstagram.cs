@@ -290,9 +290,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             novaPublicacao.TipoDeMidia = "Vídeo";
                             if (_capturarVideos)
                             {
-                                if(!string.IsNullOrEmpty(_CapturarDados.txtDuracao.Text))
+                                string textoDuracao = Application.Current.Dispatcher.Invoke(() => _CapturarDados.txtDuracao.Text);
+                                if(!string.IsNullOrEmpty(textoDuracao))
                                 {
-                                    var novoTime = Convert.ToDouble(_CapturarDados.txtDuracao.Text)*60;
+                                    var novoTime = Convert.ToDouble(textoDuracao)*60;
                                     if (mediaItem.VideoDuration <= novoTime)
                                     {
                                         // The file is saved in the folder taken from
@@ -407,9 +408,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             try
             {
-                // Loads at most 10 pages of followers. A failed call leaves Value null, and then
-                // the foreach throws.
+                // Loads at most 10 pages of followers. A null Value returns early, leaving
+                // PerfilSeguidores empty.
                 var seguidores = await InstaApi.UserProcessor.GetUserFollowersByIdAsync(long.Parse(perfil.InstagramID), PaginationParameters.MaxPagesToLoad(10));
+                if (seguidores.Value == null)
+                {
+                    return;
+                }
 
                 List<InstaUserShort> seguidor = seguidores.Value;
                 foreach (InstaUserShort item in seguidor)
@@ -782,6 +787,8 @@ namespace _solrezo.Caseboard.UI.Analise
         private List<string> FiltraPublicacoesInstagramPorData(dynamic getEdges)
         {
             List<string> novaLista = new List<string>();
+            string dataInicial = Application.Current.Dispatcher.Invoke(() => _CapturarDados.txtDataInicial.Text);
+            string dataFinal = Application.Current.Dispatcher.Invoke(() => _CapturarDados.txtDataFinal.Text);
             foreach (dynamic getNode in getEdges)
             {
                 string novoTempo = getNode["node"]["taken_at_timestamp"];
@@ -790,7 +797,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // parses as midnight, so posts later on that final day fall outside the range.
                 // Text that does not parse as a date throws here.
                 DateTime Date = new DateTime(1970, 01, 01, 00, 00, 00, DateTimeKind.Local).AddSeconds(Convert.ToInt32(novoTempo));
-                if (Date >= Convert.ToDateTime(_CapturarDados.txtDataInicial.Text) && Date <= Convert.ToDateTime(_CapturarDados.txtDataFinal.Text))
+                if (Date >= Convert.ToDateTime(dataInicial) && Date <= Convert.ToDateTime(dataFinal))
                 {
                     string novoID = getNode["node"]["id"];
                     novaLista.Add(novoID);
@@ -807,7 +814,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch
             {
-                throw;
+                return null;
             }
             
         }
