@@ -81,7 +81,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // This source is kept apart from plain WhatsApp in the tree but shares
                             // the Android_WhatsAppContatos flag, so the device lists a single
                             // WhatsApp contacts section whichever variants are present.
-                            int contatosWhatsBusiness = xeContatos.GetContagemItemPorFonteXml("WhatsApp Businness");
+                            int contatosWhatsBusiness = xeContatos.GetContagemItemPorFonteXml("WhatsApp Business");
                             if (contatosWhatsBusiness > 0)
                             {
                                 itemsContato += contatosWhatsBusiness;
@@ -489,10 +489,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                 }
                             }
 
-                            int countConversasWhatsBusiness = xeConversas.GetContagemItemPorFonteXml("WhatsApp Businness");
+                            int countConversasWhatsBusiness = xeConversas.GetContagemItemPorFonteXml("WhatsApp Business");
                             if (countConversasWhatsBusiness > 0)
                             {
-                                int countMessagesWhatsBusiness = RelatorioExtracaoHelper.GetContagemItemNodeXml(RelatorioExtracaoHelper.GetElementos(xeConversas, "WhatsApp Businness"), "Messages");
+                                int countMessagesWhatsBusiness = RelatorioExtracaoHelper.GetContagemItemNodeXml(RelatorioExtracaoHelper.GetElementos(xeConversas, "WhatsApp Business"), "Messages");
                                 totalConversas += countConversasWhatsBusiness;
                                 totalMensagens += countMessagesWhatsBusiness;
                                 TreeViewItem tviConversasWhatsBusiness = new TreeViewItem();
@@ -683,7 +683,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 totalLocalizacoes += countLocalGmail;
                                 TreeViewItem tviLocalGmail = new TreeViewItem();
-                                tviLocalGmail.MouseDoubleClick += (s, e) => TviLocalizacoesGoogle_MouseDoubleClick(s, e, eventoRequest, dispositivo, "Chrome");
+                                tviLocalGmail.MouseDoubleClick += (s, e) => TviLocalizacoesGoogle_MouseDoubleClick(s, e, eventoRequest, dispositivo, "Gmail");
                                 tviLocalGmail.Header = new UCTreeViewItemEXC($"{Lang.Label("Gmail")} ({countLocalGmail})", "Ico_Localizacoes");
                                 tviLocalizacoes.Items.Add(tviLocalGmail);
                             }
@@ -726,8 +726,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 totalLocalizacoes += countLocalizacoesFacebook;
                                 TreeViewItem tviLocalizacoesFacebook = new TreeViewItem();
-                                tviLocalizacoesFacebook.MouseDoubleClick += (s, e) => TviLocalizacoesGoogle_MouseDoubleClick(s, e, eventoRequest, dispositivo, "");
-                                tviLocalizacoesFacebook.Header = new UCTreeViewItemEXC($"{Lang.Label("Chrome")} ({countLocalizacoesFacebook})", "Ico_Localizacoes");
+                                tviLocalizacoesFacebook.MouseDoubleClick += (s, e) => TviLocalizacoesGoogle_MouseDoubleClick(s, e, eventoRequest, dispositivo, "Facebook");
+                                tviLocalizacoesFacebook.Header = new UCTreeViewItemEXC($"{Lang.Label("Facebook")} ({countLocalizacoesFacebook})", "Ico_Localizacoes");
                                 tviLocalizacoes.Items.Add(tviLocalizacoesFacebook);
                             }
 

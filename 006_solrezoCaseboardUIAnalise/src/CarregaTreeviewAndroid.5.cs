@@ -172,9 +172,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     TabItemExt tabItem = new TabItemExt();
                     tabItem.Name = nomeNodo;
                     // The literal must match the Origem value character for character, spelling
-                    // included. Correcting it here alone would make this tab match no contacts at
-                    // all.
-                    List<ContatoExplorador> contatos = dispositivo.Contatos.Where(x => x.Origem == "WhatsApp Businness").ToList();
+                    // included.
+                    List<ContatoExplorador> contatos = dispositivo.Contatos.Where(x => x.Origem == "WhatsApp Business").ToList();
                     tabItem.Header = Validacoes.GetHeaderTabView(tvi, contatos.Count, eventoRequest.Evidencia);
 
                     using (UCContatos UCObjLocal = new UCContatos(eventoRequest.ListaArquivos))
