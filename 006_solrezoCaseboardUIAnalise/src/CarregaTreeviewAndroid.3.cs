@@ -64,9 +64,8 @@ namespace _solrezo.Caseboard.UI.Analise
             if (dispositivo.Contatos.Any(x => x.Origem == Lang.Label("Dispositivo")))
             {
                 int qtdContatosDispositivo = dispositivo.Contatos.Count(x => x.Origem == Lang.Label("Dispositivo"));
-                // This is the same filter as qtdContatosDispositivo, so the header shows the same
-                // number twice. It is not a sum of phone numbers like the Google branch.
-                int qtdContatosNovoNativo = dispositivo.Contatos.Count(x => x.Origem == Lang.Label("Dispositivo"));
+                // Sums the phone numbers of the device contacts, like the Google branch.
+                int qtdContatosNovoNativo = dispositivo.Contatos.Where(x => x.Origem == Lang.Label("Dispositivo")).Sum(x => x.Numeros.Count);
 
                 if (qtdContatosDispositivo > 0)
                 {
