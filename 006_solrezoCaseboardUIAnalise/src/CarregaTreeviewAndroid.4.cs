@@ -481,8 +481,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private static void TviContatosGoogle_MouseDoubleClick(object sender, MouseButtonEventArgs e, EventoRequesicao eventoRequest)
         {
-            // This handler sets the wait cursor directly and has no try block, so an exception
-            // from loading the contacts propagates to the caller.
+            // This handler sets the wait cursor directly, and the finally block puts it back to
+            // the arrow whether the load succeeds or fails.
+            try
+            {
             Mouse.OverrideCursor = Cursors.Wait;
 
             var tvi = (TreeViewItem)sender;
@@ -513,7 +515,15 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            Mouse.OverrideCursor = Cursors.Arrow;
+            }
+            catch (Exception ex)
+            {
+                CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
+            }
         }
 
         private static void tviContatosNativo_MouseDoubleClick(object sender, MouseButtonEventArgs e, EventoRequesicao eventoRequest, Dispositivo dispositivo)
