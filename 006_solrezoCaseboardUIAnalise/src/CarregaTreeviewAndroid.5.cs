@@ -312,6 +312,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The message names Instagram contacts, so it matches the source of this handler.
                 CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Instagram")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
+            }
 
         }
 
@@ -350,6 +354,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The message names Facebook contacts.
                 CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Facebook")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
+            }
 
         }
 
@@ -387,6 +395,10 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The message names Messenger contacts.
                 CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Facebook_Messenger")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
 
         }
