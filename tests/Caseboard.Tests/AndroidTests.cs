@@ -87,6 +87,11 @@ namespace Caseboard.Tests
             Assert.Null(contatos[1].UltimoContato);
             Assert.Equal(("livre", "5511987654321", D0, D0.AddSeconds(1)), (contatos[2].Status, contatos[2].Numero, contatos[2].UltimoContato, contatos[2].UltimaAlteracao));
             Assert.Equal("5521912345678", contatos[3].Numero);
+
+            // The Google contacts of the same contacts2.db: its native dates, none where the row has none.
+            var google = AndroidBO.GetContatosGoogle(new() { contacts2 });
+            Assert.Equal(new[] { ("Ana", (DateTime?)D0, (DateTime?)D0.AddSeconds(1)), ("Bia", null, null) },
+                google.Select(c => (c.Nome, c.UltimoContato, c.UltimaAlteracao)));
         }
 
         [Fact]
@@ -123,6 +128,57 @@ namespace Caseboard.Tests
             var esperado = tipos.Append((Lang.Label("Perdida"), Lang.Label("De"))).Concat(tipos).Append((Lang.Label("Recebida"), Lang.Label("De")));
             Assert.Equal(esperado, ligacoes.Select(l => (l.Tipo, l.DePara)));
             Assert.Equal($"{Lang.Label("De")}: 011987654321 (Ana)", ligacoes[2].Participantes);
+        }
+
+        [Fact]
+        public void WhatsAppContactsFileWithoutItsChatDatabaseDoesNotStopTheNextFile()
+        {
+            const string contatos = "CREATE TABLE wa_contacts(_id INTEGER PRIMARY KEY, jid TEXT, is_whatsapp_user INTEGER, status TEXT, raw_contact_id INTEGER, display_name TEXT, phone_label TEXT)";
+            var wa = Banco("wa.db", contatos, "INSERT INTO wa_contacts(jid, is_whatsapp_user, display_name) VALUES ('5511987654321@s.whatsapp.net', 1, 'Ana')");
+            var wa1 = Banco("wa_1.db", contatos, "INSERT INTO wa_contacts(jid, is_whatsapp_user, display_name) VALUES ('5521912345678@s.whatsapp.net', 1, 'Bia')");
+            // Only the second install's chat database was extracted.
+            var msgstore1 = Banco("msgstore_1.db",
+                "CREATE TABLE jid(_id INTEGER PRIMARY KEY, user TEXT, raw_string TEXT)",
+                "CREATE TABLE message_vcard_jid(_id INTEGER PRIMARY KEY, vcard_jid_row_id INTEGER)");
+            var dispositivo = Dispositivo();
+            dispositivo.ListaArquivosDados["Contatos"]["WhatsApp"] = new() { wa, wa1 };
+            dispositivo.ListaArquivosDados["Chats"]["WhatsApp"] = new() { msgstore1 };
+
+            AndroidBO.GetContatosWhatsApp(dispositivo);
+
+            Assert.Equal(new[] { "5511987654321@s.whatsapp.net", "5521912345678@s.whatsapp.net" }, dispositivo.Contatos.Select(c => c.Identificador));
+        }
+
+        [Fact]
+        public void ShortFormattedCallNumbersDoNotEndTheCallLog()
+        {
+            // "0800-123" has 8 characters but only 7 digits.
+            const string calls = "CREATE TABLE calls(_id INTEGER PRIMARY KEY, number TEXT, date INTEGER, duration INTEGER, type INTEGER, name TEXT)";
+            string linhas = $"INSERT INTO calls(number, date, duration, type) VALUES ('0800-123', {T0}, 10, 1), ('011987654321', {T0 + 5000}, 30, 2)";
+            var ana = Contato("Ana", "5511987654321");
+            var dispositivo = Dispositivo(ana);
+            dispositivo.ListaArquivosDados["Ligacoes"]["Nativo"] = new() { Banco("contacts2.db", calls, linhas), Banco("calllog.db", calls, linhas) };
+
+            var ligacoes = AndroidBO.GetLigacoesTelefone(dispositivo);
+
+            Assert.Equal(new[] { null, ana, null, ana }, ligacoes.Select(l => l.Contato));
+        }
+
+        [Fact]
+        public void InstagramRowsWithoutJsonDoNotTakeThePreviousRowsJson()
+        {
+            var direct = Banco("direct.db",
+                "CREATE TABLE threads(_id INTEGER PRIMARY KEY, thread_id TEXT, thread_info TEXT)",
+                "CREATE TABLE messages(_id INTEGER PRIMARY KEY, thread_id TEXT, user_id TEXT, message_type TEXT, text TEXT, message TEXT, timestamp INTEGER)",
+                "INSERT INTO threads(thread_id, thread_info) VALUES ('t1', '{\"thread_title\":\"Caio\",\"recipients\":[{\"user_id\":\"u2\",\"full_name\":\"Caio\"}]}'), ('t2', NULL)",
+                $"INSERT INTO messages(thread_id, user_id, message_type, text, message, timestamp) VALUES ('t1', 'u1', 'text', 'oi', '{{\"user_id\":\"u2\"}}', {T0 * 1000}), ('t1', 'u1', 'text', 'sem json', NULL, {T0 * 1000 + 1000000})");
+            var dispositivo = Dispositivo();
+            dispositivo.ListaArquivosDados["Chats"]["Instagram"] = new() { direct };
+
+            var chat = Assert.Single(AndroidBO.GetConversasInstagram(dispositivo));
+
+            Assert.Equal("t1", chat.Identificador);
+            Assert.Equal(new[] { "oi" }, chat.ListaMensagens.Select(m => m.Texto));
         }
 
         [Fact]
