@@ -137,6 +137,73 @@ namespace Caseboard.Tests
             }
         }
 
+        /// <summary>
+        /// Explodir with conditions (BancoTemporarioBO.Expandir): the rows its search returns are filtered by the
+        /// conditions before the board loads them. Expandir then builds the links, whose constructor sets WPF brushes
+        /// that don't load here, so the filter it runs (AplicarCondicoes) is called on those rows directly.
+        /// </summary>
+        [Fact]
+        public void Explodir_WithConditions_DropsOnlyTheRowsThatFailThem()
+        {
+            Usuario usuario = DalBanco.Usuario();
+            string arquivo = Path.Combine(Path.GetTempPath(), "cbexplodir_" + Guid.NewGuid().ToString("N") + ".db");
+            var valor = new AtributoModelo { Tipo = TipoDeDado.NumeroInteiro, Visivel = true };
+            valor.SetNome("valor");
+            EntidadeModelo pessoa = Modelo("Pessoa", "pessoa"), veiculo = Modelo("Veiculo", "veiculo");
+            veiculo.Atributos.Add(valor);
+            LigacaoModelo conhece = ModeloLigacao("Conhece", "conhece"), possui = ModeloLigacao("Possui", "possui");
+            var modelo = new Modelo { Nome = "Investigacao", Versao = 3, GuID = Guid.NewGuid(), Entidades = { pessoa, veiculo }, Ligacoes = { conhece, possui } };
+            var banco = new BancoTemporario("Operacao", arquivo, null, modelo.GuID.ToString());
+            try
+            {
+                BancoTemporarioBO.AplicarTabelas(banco, modelo);
+                banco.GuidBanco = BancoTemporarioBO.GetGuidBanco(banco);
+                DBHelper helper = DalBanco.SQLite(arquivo);
+                Entidade Veiculo(string placa, string v)
+                {
+                    Entidade entidade = Nova(veiculo, placa);
+                    JObject j = entidade.GetJAtributos();
+                    AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(entidade) { AtributoModelo = valor, ValorAtributo = v });
+                    entidade.SetJAtributos(j, true);
+                    return entidade;
+                }
+                // Entity ids 1 to 5 in this order; link ids 1 to 5 in the order of Ligar.
+                Entidade ana = Nova(pessoa, "Ana"), bia = Nova(pessoa, "Bia"), caio = Nova(pessoa, "Caio"), gol = Veiculo("GOL1234", "10"), uno = Veiculo("UNO1234", "100");
+                foreach (Entidade entidade in new[] { ana, bia, caio, gol, uno })
+                    BancoTemporarioBO.InserirEntidade(entidade, banco, helper);
+                void Ligar(string tabela, Entidade a, Entidade b) => helper.ExecuteNonQuery(
+                    "INSERT INTO cbligacoes (idbancoorigem, nometabela, entidadeaid, entidadebid, hash) VALUES (0, :t, :a, :b, 'h')",
+                    new List<DBHelper.Parametro> { new("t", tabela), new("a", ObjetoHelper.GetIdBancoTemporario(a, banco.GuidBanco)), new("b", ObjetoHelper.GetIdBancoTemporario(b, banco.GuidBanco)) });
+                Ligar("conhece", ana, bia);
+                Ligar("conhece", ana, caio);
+                Ligar("possui", ana, gol);
+                Ligar("possui", bia, gol);
+                Ligar("possui", ana, uno);
+                var dal = new BancoTemporarioDAL(helper);
+                var aplicarCondicoes = typeof(BancoTemporarioBO).GetMethod("AplicarCondicoes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+                List<long> Filtrar(Entidade[] selecionadas, PesquisaVisualCondicao condicao)
+                {
+                    List<long> ids = selecionadas.Select(e => (long)ObjetoHelper.GetIdBancoTemporario(e, banco.GuidBanco)).ToList();
+                    DataTable linhas = dal.BuscarEntidadesLigadas(string.Join(",", ids), "pessoa,veiculo", "conhece,possui");
+                    var filtradas = (DataTable)aplicarCondicoes.Invoke(null, new object[] { linhas, ids, new List<PesquisaVisualCondicao> { condicao }, usuario, banco });
+                    return filtradas.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["id"])).OrderBy(id => id).ToList();
+                }
+
+                // People named Bia only: the link to Caio (entity 3) goes; the link with id 3, to the Gol, stays.
+                var nomeBia = new PesquisaVisualCondicao(pessoa.Atributos, new List<AtributoModelo>()) { Objeto = Nova(pessoa, ""), Tipo = TipoCondicaoPesquisa.CondicaoCampo, Atributo = pessoa.Atributos[0], Operador = _solrezo.Languages.Lang.Label("Igual_a"), Valor1 = "Bia", Selecionado = true };
+                Assert.Equal(new long[] { 1, 3, 5 }, Filtrar(new[] { ana }, nomeBia));
+                // Vehicles worth more than 50 in all, per selected person: Ana's (110) pass, Bia's (10) don't, Caio has
+                // none. Only Bia's link to the Gol goes; Ana's link to the same Gol stays.
+                var somaValor = new PesquisaVisualCondicao(veiculo.Atributos, new List<AtributoModelo> { valor }) { Objeto = Nova(veiculo, ""), Tipo = TipoCondicaoPesquisa.CondicaoSoma, Atributo = valor, Operador = ">", Valor1 = "50", Selecionado = true };
+                Assert.Equal(new long[] { 1, 2, 3, 5 }, Filtrar(new[] { ana, bia, caio }, somaValor));
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                File.Delete(arquivo);
+            }
+        }
+
         [Fact]
         public void PageRank_OfASmallGraph_AsTheCentralitySidebarAsksForIt()
         {

@@ -104,6 +104,45 @@ namespace Caseboard.Tests
             Assert.Equal(("Ana", apelido, cidade, profissao), (Valor(lida, "nome"), Valor(lida, "apelido"), Valor(lida, "cidade"), Valor(lida, "profissao")));
         }
 
+        // The same check-in into a temporary base (Checkin.AlterarEntidadeBancoTemporario, BancoTemporarioBO), the item
+        // (made by another user) also bringing a standard attribute (Origem) that the stored record lacks: Mesclar fills
+        // that gap too, Substituir writes it with the rest of the item; the record keeps who created it.
+        [Theory]
+        [InlineData(OpcoesCheckin.checkinMesclar, "A")]
+        [InlineData(OpcoesCheckin.checkinSubstituir, "B")]
+        public void CheckinIntoATemporaryBase_UpdatesTheStoredEntity_StandardAttributesIncluded(OpcoesCheckin opcao, string apelido)
+        {
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            string arquivo = Path.Combine(Path.GetTempPath(), "cbcheckin_" + Guid.NewGuid().ToString("N") + ".db");
+            var modelo = new Modelo { Nome = "Investigacao", Versao = 1, GuID = Guid.NewGuid(), Entidades = { pessoa } };
+            var banco = new BancoTemporario("Checkin", arquivo, null, modelo.GuID.ToString());
+            try
+            {
+                BancoTemporarioBO.AplicarTabelas(banco, modelo);
+                banco.GuidBanco = BancoTemporarioBO.GetGuidBanco(banco);
+                DBHelper helper = DalBanco.SQLite(arquivo);
+                BancoTemporarioBO.InserirEntidade(Nova(pessoa, usuario, "Ana", "A", null, "X"), banco, helper);
+
+                Entidade item = Nova(pessoa, DalBanco.Usuario(2), "Ana", "B", "Rio", null);
+                JObject j = item.GetJAtributos();
+                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(item) { AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade().First(a => a.Nome == "Origem"), ValorAtributo = "Delegacia" });
+                item.SetJAtributos(j, true);
+                Entidade doBanco = BancoTemporarioBO.GetEntidadesPelosDiscriminadores(item, usuario, banco, helper);
+                Assert.True(BancoTemporarioBO.AlteraEntidadeComAcoesParaRegistrosDuplicados(opcao, item, doBanco, usuario, banco, helper));
+
+                Entidade lida = BancoTemporarioBO.GetEntidadePeloID(ObjetoHelper.GetIdBancoTemporario(doBanco, banco.GuidBanco), pessoa, usuario, banco, helper);
+                Assert.Equal(("Ana", apelido, "Rio", "X"), (Valor(lida, "nome"), Valor(lida, "apelido"), Valor(lida, "cidade"), Valor(lida, "profissao")));
+                JToken padrao = lida.GetJAtributos()["AtributosPadrao"];
+                Assert.Equal(("Delegacia", "1"), (padrao["Origem"]?.ToString(), padrao["UsuarioIdCriacao"]?.ToString()));
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                File.Delete(arquivo);
+            }
+        }
+
         [Fact]
         public void Simba_TheTransactionsOfTheBaseTheTestWrites_AreSummarisedForTheDashboard()
         {
