@@ -256,6 +256,17 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void SegmentacaoBO_ReadsLinkRestrictionsOnMariaDB()
+        {
+            using var banco = new DalBanco(BancoDeDados.MySQL);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("INSERT INTO cbligacoes (id, nometabela, entidadeaid, entidadebid) VALUES (4, 'usa', 1, 2); " +
+                "INSERT INTO cbsegmentacaoligacao (ligacaoid, grupoid, naoalterar) VALUES (4, 2, 1)");
+
+            Segmentacao guardada = SegmentacaoBO.GetPermissoesLigacao(new List<int> { 4 }, banco.Conexoes).Single();
+            Assert.Equal((4, 2, true, false, false), (guardada.ObjetoID, guardada.GrupoID, guardada.NaoAlterar, guardada.NaoRemover, guardada.NaoVisualizar));
+        }
+
+        [Fact]
         public void DigitalBO_StoresFingerprintsAndOffersForComparisonOnlyThoseTheUserMaySee()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
@@ -284,6 +295,25 @@ namespace Caseboard.Tests
             Assert.Equal((3, TipoObjeto.Entidade), (lida.ObjetoID, lida.TipoObjeto));
             Assert.Equal(face.Features, lida.Features);
             Assert.Null(FotoFaceBO.Recuperar(2, banco.Conexoes));
+        }
+
+        [Fact]
+        public void FotoFaceBO_DeletesTheFacesOfTheObjectAndAttributeGivenOnly()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            var db = new DBHelper(banco.Conexao);
+            FotoFace Face(int objeto) => new FotoFace { ObjetoID = objeto, TipoObjeto = TipoObjeto.Entidade, NomeAtributo = "foto", Imagem = new byte[] { 5 }, NomeArquivo = "rosto.jpg", Features = new float[128] };
+            FotoFaceBO.Inserir(Face(7), usuario, db); // photo 1
+            FotoFaceBO.Inserir(Face(1), usuario, db); // photo 2, of object 1
+
+            // Entity 7's photo is replaced (EntidadeBO.Alterar); an attribute with no stored face is cleared.
+            FotoFaceBO.Excluir(7, "foto", usuario, db);
+            FotoFaceBO.Excluir(new FotoFace { ObjetoID = 9, NomeAtributo = "foto" }, usuario, banco.Conexoes);
+
+            DataRow restante = db.DataAdapter("SELECT idobjeto, idfotoface FROM cbfaces").Tables[0].Rows.Cast<DataRow>().Single();
+            Assert.Equal((1, 2), (Convert.ToInt32(restante["idobjeto"]), Convert.ToInt32(restante["idfotoface"])));
+            Assert.Equal(2, Convert.ToInt32(db.ExecuteScalar("SELECT id FROM cbfotoface", false)));
         }
 
         [Fact]

@@ -143,6 +143,61 @@ namespace Caseboard.Tests
             }
         }
 
+        // Checkin.Executar on a link with Substituir: the item's standard attributes are written over the stored link's.
+        [Fact]
+        public void Checkin_SubstituirOnALink_WritesTheItemsStandardAttributes()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            var usa = new LigacaoModelo { NomeTabelaBanco = "usa" };
+            usa.SetNome("Usa");
+            CriarTabela(banco, pessoa);
+            banco.CriarTabelaDoModelo(usa, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
+            using var historico = new DalBanco(BancoDeDados.Postgre);
+            historico.CriarTabelaDoModelo(usa, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
+            new DBHelper(historico.Conexao).ExecuteNonQuery("ALTER TABLE usa DROP CONSTRAINT usa_pkey");
+            Entidade ana = Nova(pessoa, usuario, "Ana"), bia = Nova(pessoa, usuario, "Bia");
+            EntidadeBO.Inserir(ana, ana.GetJAtributos(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+            EntidadeBO.Inserir(bia, bia.GetJAtributos(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+            Ligacao ComOrigem(string origem)
+            {
+                Ligacao ligacao = DalBanco.NovaLigacao(usa, ana, bia, usuario.UsuarioID);
+                JObject j = ligacao.GetJAtributos();
+                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros { AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao().First(a => a.Nome == "Origem"), ValorAtributo = origem });
+                ligacao.SetJAtributos(j, true);
+                return ligacao;
+            }
+            Ligacao guardada = ComOrigem("Fonte A");
+            LigacaoBO.Inserir(guardada, usuario, Ferramenta.Conjuntos, "127.0.0.1", new DBHelper(banco.Conexao));
+
+            var helpers = new Dictionary<TipoConexao, DBHelper> { [TipoConexao.Analise] = new DBHelper(banco.Conexao), [TipoConexao.Historico] = new DBHelper(historico.Conexao) };
+            Assert.True(LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.checkinSubstituir, ComOrigem("Fonte B"), guardada, usuario, Ferramenta.Conjuntos, "127.0.0.1", helpers));
+
+            Assert.Equal("Fonte B", new DBHelper(banco.Conexao).ExecuteScalar($"SELECT origem FROM usa WHERE id = {guardada.IdBanco}", false).ToString());
+        }
+
+        // CheckinColab with a check-in option: the local item (its own id) is written over its shared duplicate's row.
+        [Theory]
+        [InlineData(OpcoesCheckin.checkinAtualizar)]
+        [InlineData(OpcoesCheckin.checkinSubstituir)]
+        public void CheckinColab_TheOverwriteOptions_UpdateTheSharedRow(OpcoesCheckin opcao)
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre, "colab");
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            CriarTabela(banco, pessoa);
+            Entidade compartilhada = Nova(pessoa, usuario, "Ana", "A", null, "X");
+            ColabBO.InserirEntidade(compartilhada, usuario, "127.0.0.1", banco.Conexao);
+            Entidade local = Nova(pessoa, usuario, "Ana", "B", "Rio", "X");
+            local.IdBanco = compartilhada.IdBanco + 10;
+
+            Assert.True(ColabBO.AlteraComAcoesParaRegistrosDuplicadosEntidade(opcao, local, compartilhada, 1, usuario, "127.0.0.1", banco.Conexao));
+
+            DataRow linha = new DBHelper(banco.Conexao).DataAdapter("SELECT id, apelido, cidade FROM pessoa").Tables[0].Rows.Cast<DataRow>().Single();
+            Assert.Equal((compartilhada.IdBanco, "B", "Rio"), (Convert.ToInt32(linha["id"]), linha["apelido"].ToString(), linha["cidade"].ToString()));
+        }
+
         [Fact]
         public void Simba_TheTransactionsOfTheBaseTheTestWrites_AreSummarisedForTheDashboard()
         {
