@@ -76,6 +76,23 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void FileContentComesBackAsWritten()
+        {
+            var arquivo = new Arquivo { NomeArquivoCompleto = "/tmp/a.bin", NomeArquivo = "a.bin", Extensao = ".bin", Binario = new byte[] { 1, 2, 3 } };
+            var lido = (Arquivo)GravarELer(TipoDeDado.Arquivo, arquivo.ToJObject().ToString(), false);
+            Assert.Equal(new byte[] { 1, 2, 3 }, lido.Binario);
+        }
+
+        [Fact]
+        public void LongBeyondIntIsReadForTheTemporaryBaseAndShortTextTakesTheMask()
+        {
+            JObject j = Atributos();
+            AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros { AtributoModelo = Atributo(TipoDeDado.NumeroLongo), ValorAtributo = "9000000000" });
+            Assert.Equal(9000000000L, AtributoHelper.GetValorAtributoBancoTemporario(j, new AtributoHelperGetParametros { AtributoModelo = Atributo(TipoDeDado.NumeroLongo) }));
+            Assert.Equal("12", AtributoHelper.AplicarMascara(TipoDeDado.Texto, "12", "#####-###"));
+        }
+
+        [Fact]
         public void BadValuesThrowAndEmptyOrHiddenValuesReadAsNothing()
         {
             Assert.ThrowsAny<Exception>(() => GravarELer(TipoDeDado.Texto, "longo demais", true));

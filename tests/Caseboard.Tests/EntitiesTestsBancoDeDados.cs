@@ -37,5 +37,12 @@ namespace Caseboard.Tests
             Assert.Equal("configuracaopublica", BancoDeDadosHelper.RetornaNomeColunaPublico("cbwebservice"));
             Assert.Equal("publico", BancoDeDadosHelper.RetornaNomeColunaPublico("cbmapa"));
         }
+
+        [Fact]
+        public void SqliteTrueIsReadAndOracleTakesTheDefaultBeforeNotNull()
+        {
+            Assert.True(BancoDeDadosHelper.ConverterValorBooleanoDoBanco(BancoDeDados.SQLite, 1L));
+            Assert.Equal(" DEFAULT 0 NOT NULL", BancoDeDadosHelper.RetornaExpressaoDefaultBanco(BancoDeDados.Oracle));
+        }
     }
 }

@@ -53,5 +53,19 @@ namespace Caseboard.Tests
             }
             finally { CultureInfo.CurrentCulture = anterior; }
         }
+
+        [Fact]
+        public void ARowThatCannotBeReadFailsInsteadOfGivingAnEmptyList()
+        {
+            EntidadeModelo pessoa = ModeloHelper.CriarEntidade("Pessoa Física", "pessoa", "#ffffff", "Circulo", "Circulo");
+            pessoa.SetNome("Pessoa");
+            AtributoModelo nome = ModeloHelper.CriarAtributo(pessoa, "Nome", TipoDeDado.Texto, 50, "", "", true, false, true, false, "", "", "");
+            nome.SetNome(nome.NomeAtributoBanco);
+            pessoa.Atributos.Add(nome);
+            var tabela = new DataTable();
+            tabela.Columns.Add("id", typeof(int));
+            tabela.Rows.Add(7);
+            Assert.ThrowsAny<Exception>(() => EntidadeHelper.CriarEntidades(pessoa, 1, tabela, "pessoa.png"));
+        }
     }
 }

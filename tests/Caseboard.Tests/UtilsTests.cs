@@ -31,6 +31,22 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void NegativeDecimalCoordinateIsKeptAndDateIsConvertedToTheChosenCulture()
+        {
+            CultureInfo anterior = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("pt-BR");
+            try
+            {
+                Assert.Equal("-23.55052", StringHelper.ConverterLatitudeLongitudeParaDecimal("-23.55052"));
+                Assert.Equal(new DateTime(2020, 12, 25, 10, 0, 0), DataHoraHelper.GetDataHoraFromJObject("25/12/2020 10:00:00", new CultureInfo("en-US")));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = anterior;
+            }
+        }
+
+        [Fact]
         public void Md5OfTheDiscriminatorsIsUpperHexOfTheirAsciiBytes()
         {
             string esperado = Convert.ToHexString(MD5.HashData(Encoding.ASCII.GetBytes("Jo?o|123")));
