@@ -116,6 +116,7 @@ namespace Caseboard.Tests
             Assert.Equal(("Rotas", Ferramenta.Mapa), (publico.NomeArquivo, publico.Tipo));
             Assert.Equal(new byte[] { 1, 2, 3 }, publico.ArquivoBinario);
             Assert.Empty(MapaBO.GetMapasPublicos(1, banco.Conexoes));
+            Assert.Equal(new[] { 1 }, MapaBO.GetIDUsuariosMapasPublicos(2, banco.Conexoes));
         }
 
         [Fact]
@@ -264,6 +265,23 @@ namespace Caseboard.Tests
 
             Segmentacao guardada = SegmentacaoBO.GetPermissoesLigacao(new List<int> { 4 }, banco.Conexoes).Single();
             Assert.Equal((4, 2, true, false, false), (guardada.ObjetoID, guardada.GrupoID, guardada.NaoAlterar, guardada.NaoRemover, guardada.NaoVisualizar));
+        }
+
+        [Fact]
+        public void EntidadeBO_MergeAndViewAreRefusedOnlyByARestrictionOfTheUsersGroups()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var db = new DBHelper(banco.Conexao);
+            // Group 1 has an ordinary row for entity 5 and may not remove entity 6; group 2 may not see object 5.
+            db.ExecuteNonQuery("INSERT INTO cbsegmentacaoentidade (entidadeid, grupoid, naoalterar, naoremover) VALUES (5, 1, FALSE, FALSE), (6, 1, FALSE, TRUE)");
+            db.ExecuteNonQuery("INSERT INTO cbsegmentacaoobjeto (objetoid, grupoid, naovisualizar) VALUES (5, 2, TRUE)");
+            Usuario usuario = DalBanco.Usuario(); // in group 1
+            Entidade cinco = new(Pessoa(), 1, "pessoa") { IdBanco = 5 }, seis = new(Pessoa(), 1, "pessoa") { IdBanco = 6 };
+
+            Assert.True(EntidadeBO.UsuarioPodeMesclarEntidade(cinco, cinco, banco.Conexoes, usuario));
+            Assert.False(EntidadeBO.UsuarioPodeMesclarEntidade(cinco, seis, banco.Conexoes, usuario));
+            usuario.GruposUsuarioPertence.Add(2);
+            Assert.False(new EntidadeDAL(banco.Conexoes, usuario).UsuarioPodeVisualizarEntidade(5, usuario));
         }
 
         [Fact]

@@ -88,6 +88,8 @@ namespace Caseboard.Tests
             // btnSalvarNoBanco: a new chart set is inserted, a second save of the same set alters it.
             var arquivo = new ArquivoCaseboard { NomeArquivo = "Pessoas por cidade", Publico = false, Editavel = true, IDPasta = 0, IDUsuarioCriacao = 1, DataCriacao = DateTime.Now, ArquivoBinario = Conteudo("{\"ListaConfiguracoes\":[]}") };
             arquivo.ID = GraficoBO.InserirGrafico(arquivo, usuario, Ferramenta.Grafico, "127.0.0.1", banco.Conexoes);
+            // The audit entry of the insert names the new chart.
+            Assert.Equal(arquivo.ID, Convert.ToInt32(new DBHelper(banco.Conexao).ExecuteScalar("SELECT objetoid FROM cblog")));
             arquivo.DataUltimaAlteracao = DateTime.Now;
             arquivo.IDUsuarioAlteracao = 1;
             arquivo.ArquivoBinario = Conteudo("{\"ListaConfiguracoes\":[{\"TipoGrafico\":1}]}");

@@ -28,6 +28,10 @@ namespace Caseboard.Tests
                 db.TransacaoIniciar();
                 db.ExecuteNonQuery(insert, pars, true);
                 Assert.Equal(ConnectionState.Open, db.ConexaoStatus);
+                // A reader closed inside the transaction leaves its connection, and so the transaction, open.
+                using (var leitor = db.ExecuteReader("SELECT nome FROM itens"))
+                    Assert.True(leitor.Read());
+                Assert.Equal(ConnectionState.Open, db.ConexaoStatus);
                 db.TransacaoRollback();
                 Assert.Equal(ConnectionState.Closed, db.ConexaoStatus);
                 Assert.Equal(0L, db.ExecuteScalar("SELECT COUNT(*) FROM itens"));
@@ -75,6 +79,21 @@ namespace Caseboard.Tests
             DataRow registro = registros.Rows.Cast<DataRow>().Single(r => Convert.ToInt64(r["objetoid"]) == 42);
             Assert.Equal("maria", registro["usuariologin"]);
             Assert.Equal((int)Ferramenta.AnaliseDeVinculos, Convert.ToInt32(registro["ferramenta"]));
+        }
+
+        [Fact]
+        public void LogDAL_WritesTheQueuedAuditEntriesOfOneObjectTogether()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var log = new LogDAL(banco.Conexao);
+            log.ExecutarLogAuditoria(); // nothing queued yet
+
+            log.AddInsertSqlCommand(1, 42, "Pessoa", "Inserir", "inserida");
+            log.AddInsertSqlCommand(1, 42, "Pessoa", "Alterar", "alterada");
+            log.ExecutarLogAuditoria();
+
+            DataTable linhas = new DBHelper(banco.Conexao).DataAdapter("SELECT acao, descricao FROM cblog WHERE objetoid = 42 ORDER BY acao").Tables[0];
+            Assert.Equal(new[] { "Alterar alterada", "Inserir inserida" }, linhas.Rows.Cast<DataRow>().Select(r => r["acao"] + " " + r["descricao"]));
         }
 
         [Fact]
