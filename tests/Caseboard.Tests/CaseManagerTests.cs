@@ -172,6 +172,25 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void AdministrarAtores_TipoDeDocumento_ArquivoCaso_SavedOnMariaDBGetTheirIds()
+        {
+            using var banco = new DalBanco(BancoDeDados.MySQL);
+            ConexaoCaseboard conexao = banco.Conexoes;
+
+            var ator = new EquipeWorkFlow { Nome = "Equipe de campo", Descricao = "Diligencias", Tipo = TipoAtor.Externo, Integrantes = new List<Integrante>() };
+            WorkFlowBO.InserirAtorWorkFlow(ator, conexao);
+            Assert.Equal(ator.IdBanco, WorkFlowBO.GetListaDeAtoresWorkFLow(conexao).Single().IdBanco);
+
+            var tipo = new TipoDeDocumento { Tipo = "Laudo", Extensao = ".pdf" };
+            WorkFlowBO.InserirTipoDeDocumento(tipo, conexao);
+            Assert.Equal(".pdf", WorkFlowBO.GetTipoDeDocumento(tipo.IdBanco, conexao));
+
+            // ArquivoCasoHelper: a file attached to a task of case 4.
+            var arquivo = new ArquivoTarefa { IdCaso = 4, IdTarefa = 1, IdDocumento = tipo.IdBanco, EntidadeArquivo = new Entidade(new EntidadeModelo { NomeTabelaBanco = "arquivo" }, 1, "arquivo") { IdBanco = 9 } };
+            Assert.NotEqual(0, WorkFlowBO.InserirArquivoDaTarefa(arquivo, conexao));
+        }
+
+        [Fact]
         public void JanelaChat_MessageSentReadAndMarkedAsRead()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);

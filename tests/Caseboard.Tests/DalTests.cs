@@ -183,5 +183,17 @@ namespace Caseboard.Tests
             Assert.Equal(5, Convert.ToInt32(dal.GetCasosPorStatus(FiltroCaso.Atuais).Rows.Cast<DataRow>().Single()["idcaso"]));
             Assert.Empty(dal.GetCasosPorStatus(FiltroCaso.Finalizados).Rows);
         }
+
+        [Fact]
+        public void WorkFlowDAL_ReadsEachCasesOwnMainFlow_AndNumbersTheFirstTaskOfAnEmptyCaseOne()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var dal = new WorkFlowDAL(banco.Conexoes);
+            dal.InserirFluxoDoCaso(Encoding.UTF8.GetBytes("<fluxo caso=\"5\"/>"), 5);
+            dal.InserirFluxoDoCaso(Encoding.UTF8.GetBytes("<fluxo caso=\"6\"/>"), 6);
+
+            Assert.Equal("<fluxo caso=\"6\"/>", Encoding.UTF8.GetString(dal.GetFluxoPrincipalDoCaso(6)));
+            Assert.Equal(1, dal.GetProximoIDDeTarefaNoCaso(6));
+        }
     }
 }

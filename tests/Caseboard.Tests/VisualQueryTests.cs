@@ -110,6 +110,21 @@ namespace Caseboard.Tests
             }
         }
 
+        [Theory]
+        [InlineData(BancoDeDados.Postgre)]
+        [InlineData(BancoDeDados.MySQL)]
+        public void PesquisaVisualPontuada_SavedAsNew_GetsItsIdReadsBackAndIsAuditedUnderThatId(BancoDeDados tipo)
+        {
+            using var banco = new DalBanco(tipo);
+            Usuario usuario = DalBanco.Usuario();
+            // PesquisaVisualPontuada.Salvar: a new search (ID still 0) stored as bytes; the window keeps the returned id.
+            var arquivo = new ArquivoCaseboard { NomeArquivo = "Ranking", IDUsuarioCriacao = usuario.UsuarioID, DataCriacao = System.DateTime.Now, ArquivoBinario = new byte[] { 1, 2, 3 } };
+            int id = PesquisaVisualPontuadaBO.InserirPesquisaVisual(arquivo, usuario, Ferramenta.PesquisaPontuada, Ip, banco.Conexoes);
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, PesquisaVisualPontuadaBO.GetPesquisa(id, banco.Conexoes));
+            Assert.Contains(LogBO.RecuperarTodosOsRegistros(usuario, Ferramenta.Log, Ip, banco.Conexao), l => l.ObjetoID == id);
+        }
+
         [Fact]
         public void PesquisaRapida_FindsEntitiesByANameFragment_AndAnEmptyFieldFiltersNothing()
         {
