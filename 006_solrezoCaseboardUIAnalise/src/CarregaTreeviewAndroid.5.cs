@@ -172,9 +172,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     TabItemExt tabItem = new TabItemExt();
                     tabItem.Name = nomeNodo;
                     // The literal must match the Origem value character for character, spelling
-                    // included. Correcting it here alone would make this tab match no contacts at
-                    // all.
-                    List<ContatoExplorador> contatos = dispositivo.Contatos.Where(x => x.Origem == "WhatsApp Businness").ToList();
+                    // included.
+                    List<ContatoExplorador> contatos = dispositivo.Contatos.Where(x => x.Origem == "WhatsApp Business").ToList();
                     tabItem.Header = Validacoes.GetHeaderTabView(tvi, contatos.Count, eventoRequest.Evidencia);
 
                     using (UCContatos UCObjLocal = new UCContatos(eventoRequest.ListaArquivos))
@@ -313,6 +312,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The message names Instagram contacts, so it matches the source of this handler.
                 CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Instagram")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
+            }
 
         }
 
@@ -351,6 +354,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The message names Facebook contacts.
                 CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Facebook")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
             }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
+            }
 
         }
 
@@ -388,6 +395,10 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The message names Messenger contacts.
                 CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Contato_Facebook_Messenger")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
 
         }

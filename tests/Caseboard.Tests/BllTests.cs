@@ -116,6 +116,7 @@ namespace Caseboard.Tests
             Assert.Equal(("Rotas", Ferramenta.Mapa), (publico.NomeArquivo, publico.Tipo));
             Assert.Equal(new byte[] { 1, 2, 3 }, publico.ArquivoBinario);
             Assert.Empty(MapaBO.GetMapasPublicos(1, banco.Conexoes));
+            Assert.Equal(new[] { 1 }, MapaBO.GetIDUsuariosMapasPublicos(2, banco.Conexoes));
         }
 
         [Fact]
@@ -256,6 +257,34 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void SegmentacaoBO_ReadsLinkRestrictionsOnMariaDB()
+        {
+            using var banco = new DalBanco(BancoDeDados.MySQL);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("INSERT INTO cbligacoes (id, nometabela, entidadeaid, entidadebid) VALUES (4, 'usa', 1, 2); " +
+                "INSERT INTO cbsegmentacaoligacao (ligacaoid, grupoid, naoalterar) VALUES (4, 2, 1)");
+
+            Segmentacao guardada = SegmentacaoBO.GetPermissoesLigacao(new List<int> { 4 }, banco.Conexoes).Single();
+            Assert.Equal((4, 2, true, false, false), (guardada.ObjetoID, guardada.GrupoID, guardada.NaoAlterar, guardada.NaoRemover, guardada.NaoVisualizar));
+        }
+
+        [Fact]
+        public void EntidadeBO_MergeAndViewAreRefusedOnlyByARestrictionOfTheUsersGroups()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            var db = new DBHelper(banco.Conexao);
+            // Group 1 has an ordinary row for entity 5 and may not remove entity 6; group 2 may not see object 5.
+            db.ExecuteNonQuery("INSERT INTO cbsegmentacaoentidade (entidadeid, grupoid, naoalterar, naoremover) VALUES (5, 1, FALSE, FALSE), (6, 1, FALSE, TRUE)");
+            db.ExecuteNonQuery("INSERT INTO cbsegmentacaoobjeto (objetoid, grupoid, naovisualizar) VALUES (5, 2, TRUE)");
+            Usuario usuario = DalBanco.Usuario(); // in group 1
+            Entidade cinco = new(Pessoa(), 1, "pessoa") { IdBanco = 5 }, seis = new(Pessoa(), 1, "pessoa") { IdBanco = 6 };
+
+            Assert.True(EntidadeBO.UsuarioPodeMesclarEntidade(cinco, cinco, banco.Conexoes, usuario));
+            Assert.False(EntidadeBO.UsuarioPodeMesclarEntidade(cinco, seis, banco.Conexoes, usuario));
+            usuario.GruposUsuarioPertence.Add(2);
+            Assert.False(new EntidadeDAL(banco.Conexoes, usuario).UsuarioPodeVisualizarEntidade(5, usuario));
+        }
+
+        [Fact]
         public void DigitalBO_StoresFingerprintsAndOffersForComparisonOnlyThoseTheUserMaySee()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
@@ -284,6 +313,25 @@ namespace Caseboard.Tests
             Assert.Equal((3, TipoObjeto.Entidade), (lida.ObjetoID, lida.TipoObjeto));
             Assert.Equal(face.Features, lida.Features);
             Assert.Null(FotoFaceBO.Recuperar(2, banco.Conexoes));
+        }
+
+        [Fact]
+        public void FotoFaceBO_DeletesTheFacesOfTheObjectAndAttributeGivenOnly()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            var db = new DBHelper(banco.Conexao);
+            FotoFace Face(int objeto) => new FotoFace { ObjetoID = objeto, TipoObjeto = TipoObjeto.Entidade, NomeAtributo = "foto", Imagem = new byte[] { 5 }, NomeArquivo = "rosto.jpg", Features = new float[128] };
+            FotoFaceBO.Inserir(Face(7), usuario, db); // photo 1
+            FotoFaceBO.Inserir(Face(1), usuario, db); // photo 2, of object 1
+
+            // Entity 7's photo is replaced (EntidadeBO.Alterar); an attribute with no stored face is cleared.
+            FotoFaceBO.Excluir(7, "foto", usuario, db);
+            FotoFaceBO.Excluir(new FotoFace { ObjetoID = 9, NomeAtributo = "foto" }, usuario, banco.Conexoes);
+
+            DataRow restante = db.DataAdapter("SELECT idobjeto, idfotoface FROM cbfaces").Tables[0].Rows.Cast<DataRow>().Single();
+            Assert.Equal((1, 2), (Convert.ToInt32(restante["idobjeto"]), Convert.ToInt32(restante["idfotoface"])));
+            Assert.Equal(2, Convert.ToInt32(db.ExecuteScalar("SELECT id FROM cbfotoface", false)));
         }
 
         [Fact]

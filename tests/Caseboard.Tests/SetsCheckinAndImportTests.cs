@@ -104,6 +104,100 @@ namespace Caseboard.Tests
             Assert.Equal(("Ana", apelido, cidade, profissao), (Valor(lida, "nome"), Valor(lida, "apelido"), Valor(lida, "cidade"), Valor(lida, "profissao")));
         }
 
+        // The same check-in into a temporary base (Checkin.AlterarEntidadeBancoTemporario, BancoTemporarioBO), the item
+        // (made by another user) also bringing a standard attribute (Origem) that the stored record lacks: Mesclar fills
+        // that gap too, Substituir writes it with the rest of the item; the record keeps who created it.
+        [Theory]
+        [InlineData(OpcoesCheckin.checkinMesclar, "A")]
+        [InlineData(OpcoesCheckin.checkinSubstituir, "B")]
+        public void CheckinIntoATemporaryBase_UpdatesTheStoredEntity_StandardAttributesIncluded(OpcoesCheckin opcao, string apelido)
+        {
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            string arquivo = Path.Combine(Path.GetTempPath(), "cbcheckin_" + Guid.NewGuid().ToString("N") + ".db");
+            var modelo = new Modelo { Nome = "Investigacao", Versao = 1, GuID = Guid.NewGuid(), Entidades = { pessoa } };
+            var banco = new BancoTemporario("Checkin", arquivo, null, modelo.GuID.ToString());
+            try
+            {
+                BancoTemporarioBO.AplicarTabelas(banco, modelo);
+                banco.GuidBanco = BancoTemporarioBO.GetGuidBanco(banco);
+                DBHelper helper = DalBanco.SQLite(arquivo);
+                BancoTemporarioBO.InserirEntidade(Nova(pessoa, usuario, "Ana", "A", null, "X"), banco, helper);
+
+                Entidade item = Nova(pessoa, DalBanco.Usuario(2), "Ana", "B", "Rio", null);
+                JObject j = item.GetJAtributos();
+                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(item) { AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade().First(a => a.Nome == "Origem"), ValorAtributo = "Delegacia" });
+                item.SetJAtributos(j, true);
+                Entidade doBanco = BancoTemporarioBO.GetEntidadesPelosDiscriminadores(item, usuario, banco, helper);
+                Assert.True(BancoTemporarioBO.AlteraEntidadeComAcoesParaRegistrosDuplicados(opcao, item, doBanco, usuario, banco, helper));
+
+                Entidade lida = BancoTemporarioBO.GetEntidadePeloID(ObjetoHelper.GetIdBancoTemporario(doBanco, banco.GuidBanco), pessoa, usuario, banco, helper);
+                Assert.Equal(("Ana", apelido, "Rio", "X"), (Valor(lida, "nome"), Valor(lida, "apelido"), Valor(lida, "cidade"), Valor(lida, "profissao")));
+                JToken padrao = lida.GetJAtributos()["AtributosPadrao"];
+                Assert.Equal(("Delegacia", "1"), (padrao["Origem"]?.ToString(), padrao["UsuarioIdCriacao"]?.ToString()));
+            }
+            finally
+            {
+                System.Data.SQLite.SQLiteConnection.ClearAllPools();
+                File.Delete(arquivo);
+            }
+        }
+
+        // Checkin.Executar on a link with Substituir: the item's standard attributes are written over the stored link's.
+        [Fact]
+        public void Checkin_SubstituirOnALink_WritesTheItemsStandardAttributes()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            var usa = new LigacaoModelo { NomeTabelaBanco = "usa" };
+            usa.SetNome("Usa");
+            CriarTabela(banco, pessoa);
+            banco.CriarTabelaDoModelo(usa, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
+            using var historico = new DalBanco(BancoDeDados.Postgre);
+            historico.CriarTabelaDoModelo(usa, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
+            new DBHelper(historico.Conexao).ExecuteNonQuery("ALTER TABLE usa DROP CONSTRAINT usa_pkey");
+            Entidade ana = Nova(pessoa, usuario, "Ana"), bia = Nova(pessoa, usuario, "Bia");
+            EntidadeBO.Inserir(ana, ana.GetJAtributos(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+            EntidadeBO.Inserir(bia, bia.GetJAtributos(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+            Ligacao ComOrigem(string origem)
+            {
+                Ligacao ligacao = DalBanco.NovaLigacao(usa, ana, bia, usuario.UsuarioID);
+                JObject j = ligacao.GetJAtributos();
+                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros { AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao().First(a => a.Nome == "Origem"), ValorAtributo = origem });
+                ligacao.SetJAtributos(j, true);
+                return ligacao;
+            }
+            Ligacao guardada = ComOrigem("Fonte A");
+            LigacaoBO.Inserir(guardada, usuario, Ferramenta.Conjuntos, "127.0.0.1", new DBHelper(banco.Conexao));
+
+            var helpers = new Dictionary<TipoConexao, DBHelper> { [TipoConexao.Analise] = new DBHelper(banco.Conexao), [TipoConexao.Historico] = new DBHelper(historico.Conexao) };
+            Assert.True(LigacaoBO.AlteraComAcoesParaRegistrosDuplicados(OpcoesCheckin.checkinSubstituir, ComOrigem("Fonte B"), guardada, usuario, Ferramenta.Conjuntos, "127.0.0.1", helpers));
+
+            Assert.Equal("Fonte B", new DBHelper(banco.Conexao).ExecuteScalar($"SELECT origem FROM usa WHERE id = {guardada.IdBanco}", false).ToString());
+        }
+
+        // CheckinColab with a check-in option: the local item (its own id) is written over its shared duplicate's row.
+        [Theory]
+        [InlineData(OpcoesCheckin.checkinAtualizar)]
+        [InlineData(OpcoesCheckin.checkinSubstituir)]
+        public void CheckinColab_TheOverwriteOptions_UpdateTheSharedRow(OpcoesCheckin opcao)
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre, "colab");
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            CriarTabela(banco, pessoa);
+            Entidade compartilhada = Nova(pessoa, usuario, "Ana", "A", null, "X");
+            ColabBO.InserirEntidade(compartilhada, usuario, "127.0.0.1", banco.Conexao);
+            Entidade local = Nova(pessoa, usuario, "Ana", "B", "Rio", "X");
+            local.IdBanco = compartilhada.IdBanco + 10;
+
+            Assert.True(ColabBO.AlteraComAcoesParaRegistrosDuplicadosEntidade(opcao, local, compartilhada, 1, usuario, "127.0.0.1", banco.Conexao));
+
+            DataRow linha = new DBHelper(banco.Conexao).DataAdapter("SELECT id, apelido, cidade FROM pessoa").Tables[0].Rows.Cast<DataRow>().Single();
+            Assert.Equal((compartilhada.IdBanco, "B", "Rio"), (Convert.ToInt32(linha["id"]), linha["apelido"].ToString(), linha["cidade"].ToString()));
+        }
+
         [Fact]
         public void Simba_TheTransactionsOfTheBaseTheTestWrites_AreSummarisedForTheDashboard()
         {
