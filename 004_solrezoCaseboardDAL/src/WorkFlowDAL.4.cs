@@ -714,11 +714,11 @@ namespace _solrezo.Caseboard.DAL {
                 // own form of "no" and only main-flow rows are chosen.
                 string strselect = "SELECT fluxocaso FROM " + Schema +
                     "cbworkflow_fluxocaso WHERE subfluxo = " + BancoDeDadosHelper.RetornaValorSimNao(Helper.Provider, false) +
-                    " AND idcaso = " + idCaso;
+                    " AND idcaso = :pIdCaso";
 
                 // The scalar is cast straight to byte[], so the column must come back as binary
                 // data. A different type makes the cast throw.
-                return (byte[])Helper.ExecuteScalar(strselect);
+                return (byte[])Helper.ExecuteScalar(strselect, new List<DBHelper.Parametro> { new DBHelper.Parametro("pIdCaso", idCaso) });
             } catch {
                 throw;
             }
