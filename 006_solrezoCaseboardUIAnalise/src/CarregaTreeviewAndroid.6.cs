@@ -337,13 +337,17 @@ namespace _solrezo.Caseboard.UI.Analise
                     eventoRequest.ValidarExibicaoDeControle();
                 }
 
-                // In the Chrome, synced, native browser, Samsung and Gmail handlers, the cursor is
-                // reset only on this path, and their catch blocks are empty.
+                // In the Chrome, synced, native browser, Samsung and Gmail handlers, the finally
+                // block also resets the cursor when loading fails.
                 Mouse.OverrideCursor = Cursors.Arrow;
             }
             catch (Exception)
             {
-
+                MostraNenhumEncontrado(Lang.Label("Chrome"));
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
         }
 
@@ -379,6 +383,11 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
+                MostraNenhumEncontrado($"{Lang.Label("Chrome")}:{Lang.Label("Sincronizado")}");
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
         }
         #endregion
@@ -416,6 +425,11 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
+                MostraNenhumEncontrado(Lang.Label("Android"));
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
         }
 
@@ -459,10 +473,20 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
+                MostraNenhumEncontrado(Lang.Label("Samsung"));
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
         }
 
         #endregion
+
+        private static void MostraNenhumEncontrado(string fonte)
+        {
+            CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", fonte), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+        }
 
         #region Gmail
 
@@ -498,6 +522,11 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception)
             {
+                MostraNenhumEncontrado(Lang.Label("Gmail"));
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
         }
 
