@@ -114,7 +114,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         /// <summary>
         /// Handles a double-click on the settings-files node, filtered to the settings type. The
-        /// header is assigned twice, and the value from line 107 is the one that stays.
+        /// header carries the count of the filtered list.
         /// </summary>
         private static void TviArquivosConfiguracao_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e, EventoRequesicao eventoRequest)
 
@@ -128,7 +128,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (Validacoes.VerificaSeTabItemJaExiste(eventoRequest.TabControl, nomeTabItem))
             {
                 TabItemExt tabItem = new TabItemExt();
-                tabItem.Header = nomeTabItem;
+                tabItem.Name = nomeTabItem;
                 var lstMyBatch = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.Configuracao, eventoRequest.ListaArquivos);
                 tabItem.Header = Validacoes.GetHeaderTabView(TreeViewItem, lstMyBatch.Count(), eventoRequest.Evidencia);
 
