@@ -88,8 +88,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #region Arquivos Não Midias
 
         /// <summary>
-        /// Same steps, filtered to documents. Here nomeTabItem goes into Header, and the header
-        /// line below then replaces it.
+        /// Same steps, filtered to documents.
         /// </summary>
         private static void tviArquivosDocumentoss_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e, EventoRequesicao eventoRequest)
         {
@@ -101,7 +100,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (Validacoes.VerificaSeTabItemJaExiste(eventoRequest.TabControl, nomeTabItem))
                 {
                     TabItemExt newTable = new TabItemExt();
-                    newTable.Header = nomeTabItem;
+                    newTable.Name = nomeTabItem;
                     var listaGrid = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.Documento, eventoRequest.ListaArquivos);
 
                     newTable.Header = Validacoes.GetHeaderTabView(tvi, listaGrid.Count(), eventoRequest.Evidencia);
@@ -128,7 +127,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (Validacoes.VerificaSeTabItemJaExiste(eventoRequest.TabControl, nomeTabItem))
                 {
                     TabItemExt newTable = new TabItemExt();
-                    newTable.Header = nomeTabItem;
+                    newTable.Name = nomeTabItem;
                     var listaGrid = ExploradorCelularesHelper.GetArquivosPorTipo(ArquivoExplorador.Texto, eventoRequest.ListaArquivos);
 
                     newTable.Header = Validacoes.GetHeaderTabView(tvi, listaGrid.Count(), eventoRequest.Evidencia);
