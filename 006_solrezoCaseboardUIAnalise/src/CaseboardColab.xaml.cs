@@ -1321,7 +1321,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Changing status is enabled only for the request's creator.
                 ContextMenuHelper.CriarItem(Lang.Label("Alterar_Status"), contextMenu, "Editar", MenuItemAlterarStatus_Click).IsEnabled = (sender as UCRequisicaoColab).Requisicao.UsuarioColabID == UsuarioColabAtivo.ID;
-                ContextMenuHelper.CriarItem(Lang.Label("Responder"), contextMenu, "Requisicao_Responder", MenuItemResponder_Click).IsEnabled = (sender as UCRequisicaoColab).Requisicao.UsuarioColabID == UsuarioColabAtivo.ID;
+                ContextMenuHelper.CriarItem(Lang.Label("Responder"), contextMenu, "Requisicao_Responder", MenuItemResponder_Click).IsEnabled = (sender as UCRequisicaoColab).Requisicao.UsuarioColabID != UsuarioColabAtivo.ID;
                 ContextMenuHelper.CriarSeparador(contextMenu);
                 ContextMenuHelper.CriarItem(Lang.Label("Remover"), contextMenu, "Excluir", MenuItemRemover_Click);
 
