@@ -381,20 +381,20 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Percentages below 0.5 and above 0.5 are each stretched over the full start-to-end range.
-        /// Example: 0.25 maps to 0.5 and 0.75 also maps to 0.5.
+        /// The percentage is mapped directly onto the start-to-end range.
+        /// Example: 0.25 maps to 0.25 and 0.75 maps to 0.75.
         /// </summary>
         public System.Drawing.Color GradientPick(double percentage, System.Drawing.Color Start, System.Drawing.Color End)
         {
             if (percentage < 0.5)
             {
-                return ColorInterp(Start, End, percentage / 0.5);
+                return ColorInterp(Start, End, percentage);
             }
             else if (percentage == 0.5)
             {
                 return ColorInterp(Start, End, 0.5);
             }
-            return ColorInterp(Start, End, (percentage - 0.5) / 0.5);
+            return ColorInterp(Start, End, percentage);
         }
 
         private void cbDestacarPor_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
