@@ -302,10 +302,8 @@ namespace _solrezo.Caseboard.UI.Analise
             mensagemFinal += "\n\n" + mensagem.Texto;
           if (!string.IsNullOrEmpty(mensagem.Url))
           {
-            // new Uri throws on a relative or malformed Url. That exception reaches Convert, which
-            // shows it to the user and rethrows.
-            Hyperlink lnkMensagem = new Hyperlink() { NavigateUri = new Uri(mensagem.Url) };
-            mensagemFinal += "\n\n" + lnkMensagem.NavigateUri.OriginalString;
+            // The Url is shown as stored, whether absolute, relative or malformed.
+            mensagemFinal += "\n\n" + mensagem.Url;
           }
           return mensagemFinal;
         case "Sticker":
@@ -315,7 +313,7 @@ namespace _solrezo.Caseboard.UI.Analise
             mensagemFinal += mensagem.Card;
           if (!string.IsNullOrEmpty(mensagem.Url))
           {
-            Hyperlink lnkMensagem = new Hyperlink() { NavigateUri = new Uri(mensagem.Url) };
+            Hyperlink lnkMensagem = new Hyperlink();
             // This appends the Hyperlink object itself, so its ToString output is used here, not
             // the URL text appended in the Hyperlink case above.
             mensagemFinal += "\n\n" + lnkMensagem;
