@@ -404,8 +404,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// When entidade is supplied, that record is inserted in place of Objeto, and it replaces
-        /// Objeto only after the insert succeeds. Errors are written into the item's status, and
-        /// Erros is not incremented here.
+        /// Objeto only after the insert succeeds. Errors are written into the item's status, the
+        /// item is marked as an error and Erros is incremented.
         /// </summary>
         private void InserirEntidade(ItemCheckinColab entidadeCheckin, Entidade entidade = null)
         {
@@ -420,6 +420,8 @@ namespace _solrezo.Caseboard.UI.Analise
             catch (Exception e)
             {
                 entidadeCheckin.Status = Lang.Message("Erro:_P0", e.Message);
+                entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
+                Erros++;
             }
         }
 
@@ -490,6 +492,8 @@ namespace _solrezo.Caseboard.UI.Analise
             catch (Exception e)
             {
                 ligacaoCheckin.Status = Lang.Message("Erro:_P0", e.Message);
+                ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
+                Erros++;
             }
         }
 
@@ -668,7 +672,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Erros is never reset, so after a second run in the same window it still counts
                 // the errors from earlier runs.
-                if (Erros == 0)
+                if (Erros == 0 && !e.Cancelled && e.Error == null)
                     CbMessageBox.Show(Lang.Message("Checkin_finalizado_com_sucesso"));
                 else
                     CbMessageBox.Show(Lang.Message("Checkin_finalizado_com_erros"));
