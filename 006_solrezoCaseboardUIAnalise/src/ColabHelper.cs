@@ -433,7 +433,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				// unchanged.
 				if (atributoModelo.Tipo == parametrosSet.AtributoModelo.Tipo)
 				{
-					CompararTamanhoDoAtributo(parametrosSet.AtributoModelo, parametrosSet.ValorAtributo);
+					parametrosSet.ValorAtributo = CompararTamanhoDoAtributo(parametrosSet.AtributoModelo, parametrosSet.ValorAtributo);
 					AtributoHelper.SetValorAtributo(mem, parametrosSet);
 				}
 			}
@@ -449,10 +449,10 @@ namespace _solrezo.Caseboard.UI.Analise
 				AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false, false).FirstOrDefault(atr => atr.Nome == "Origem")
 			};
 
-			// The institution is written as "Origem" into the source attribute set, not into the
-			// new entity. FirstOrDefault yields a null attribute model if no default attribute has
+			// The institution is written as "Origem" into the new entity's attribute set.
+			// FirstOrDefault yields a null attribute model if no default attribute has
 			// that name.
-			AtributoHelper.SetValorAtributo(banco, param);
+			AtributoHelper.SetValorAtributo(mem, param);
 
 			AtributoHelperGetParametros parametrosGet2 = new AtributoHelperGetParametros
 			{
@@ -471,19 +471,18 @@ namespace _solrezo.Caseboard.UI.Analise
 			novaEntidade.SetJAtributos(mem, true);
         }
 
-		private static void CompararTamanhoDoAtributo(AtributoModelo atributoModelo, string valorAtributo)
+		// Only Texto's size is enforced (Memorando and Pasta carry -1, Lista 255), so only a
+		// text value is cut to the target's maximum size.
+		private static string CompararTamanhoDoAtributo(AtributoModelo atributoModelo, string valorAtributo)
 		{
 			int tamanho = valorAtributo.Length;
 
-			if(atributoModelo.Tamanho >= tamanho)
+			if(atributoModelo.Tipo != TipoDeDado.Texto || atributoModelo.Tamanho >= tamanho)
 			{
-				return;
+				return valorAtributo;
 			}
 
-			if(atributoModelo.Tamanho < tamanho)
-			{
-				valorAtributo.Substring(0, atributoModelo.Tamanho);
-			}
+			return valorAtributo.Substring(0, atributoModelo.Tamanho);
 		}
 
 		public static void PreencherAtributosSemanticosNaLigacao(Ligacao ligacao, Ligacao novaLigacao, string instituicao)
@@ -522,7 +521,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				if (atributoModelo.Tipo == parametrosSet.AtributoModelo.Tipo)
 				{
-					CompararTamanhoDoAtributo(parametrosSet.AtributoModelo, parametrosSet.ValorAtributo);
+					parametrosSet.ValorAtributo = CompararTamanhoDoAtributo(parametrosSet.AtributoModelo, parametrosSet.ValorAtributo);
 
 					AtributoHelper.SetValorAtributo(mem, parametrosSet);
 				}
@@ -540,9 +539,9 @@ namespace _solrezo.Caseboard.UI.Analise
 				AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).FirstOrDefault(atr => atr.Nome == "Origem")
 			};
 
-			// The "Origem" value goes into the source link's attribute set, mirroring the entity
+			// The "Origem" value goes into the new link's attribute set, mirroring the entity
 			// version.
-			AtributoHelper.SetValorAtributo(banco, param);
+			AtributoHelper.SetValorAtributo(mem, param);
 
 			AtributoHelperGetParametros parametrosGet2 = new AtributoHelperGetParametros
 			{
