@@ -32,24 +32,38 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             DataTable dt = new DataTable();
 
-            // The first column holds the type and each later column is named after a set. Two sets
-            // with the same Nome would collide on the column name.
+            // The first column holds the type and each later column is named after a set. A set
+            // whose Nome is already taken gets a numbered suffix.
             dt.Columns.Add("Tipo");
 
             foreach (var conjunto in conjuntos)
             {
-                dt.Columns.Add(conjunto.Nome);
+                var nomeColuna = conjunto.Nome;
+                for (int n = 2; nomeColuna != null && dt.Columns.Contains(nomeColuna); n++)
+                {
+                    nomeColuna = conjunto.Nome + " " + n;
+                }
+                dt.Columns.Add(nomeColuna);
             }
 
             dgConjuntos.DataContext = dt.DefaultView;
 
-            // Rows come only from the first set, and Tipo is taken from it alone. With 3 and 5
-            // entities there are 3 rows, and the second set's last 2 never show.
-            foreach (var entidade in conjuntos[0].Entidades)
+            // One row per position of the longer of the first two sets. Tipo comes from the first
+            // set, or from the second set where the first has no entity at that position.
+            int totalLinhas = Math.Max(conjuntos[0].Entidades.Count, conjuntos[1].Entidades.Count);
+            for (int i = 0; i < totalLinhas; i++)
             {
                 var row = dt.NewRow();
-                row["Tipo"] = entidade.Tipo;
-                row[conjuntos[0].Nome] = entidade.Etiqueta;
+                if (i < conjuntos[0].Entidades.Count)
+                {
+                    var entidade = conjuntos[0].Entidades[i];
+                    row["Tipo"] = entidade.Tipo;
+                    row[1] = entidade.Etiqueta;
+                }
+                else
+                {
+                    row["Tipo"] = conjuntos[1].Entidades[i]?.Tipo;
+                }
 
                 dt.Rows.Add(row);
             }
@@ -60,7 +74,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (i < conjuntos[1].Entidades.Count)
                 {
-                    dt.Rows[i][conjuntos[1].Nome] = conjuntos[1].Entidades[i]?.Etiqueta;
+                    dt.Rows[i][2] = conjuntos[1].Entidades[i]?.Etiqueta;
                 }
             }
         }
