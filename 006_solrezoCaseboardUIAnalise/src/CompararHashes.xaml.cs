@@ -35,6 +35,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private int TotalDeArquivos { get; set; }
 
         private readonly BackgroundWorker Worker = new BackgroundWorker();
+        private bool JanelaFechando { get; set; }
         /// <summary>
         /// The key is a file hash. The value lists every matched file with that hash, each with its
         /// device and type.
@@ -253,8 +254,13 @@ namespace _solrezo.Caseboard.UI.Analise
             btnCancelar.Visibility = Visibility.Collapsed;
             btnProcessar.Visibility = Visibility.Visible;
 
+            if (e.Cancelled || JanelaFechando)
+            {
+                return;
+            }
+
             // The count is the number of distinct matching hashes, not the number of files. This
-            // message and the close also run when the worker ended through cancellation.
+            // message and the close run only when the comparison finished.
             CbMessageBox.Show(
                 Lang.Label("Comparacao_concluida")
                 + "\n" +
@@ -309,6 +315,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
+                JanelaFechando = true;
                 if (Worker.IsBusy)
                 {
                     Worker.CancelAsync();
