@@ -51,6 +51,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public Dictionary<string, List<ArquivoHash>> ArquivosComMesmoHash { get; set; } = new Dictionary<string, List<ArquivoHash>>();
         private readonly BackgroundWorker Worker = new BackgroundWorker();
+        private bool JanelaFechando { get; set; }
 
         List<Aba> abas = new List<Aba>();
         private AmbienteExploradorDeArquivos Ambiente { get; set; }
@@ -136,10 +137,6 @@ namespace _solrezo.Caseboard.UI.Analise
                     // caller's object, not a copy.
                     evidencia.Colecao = colecao.EntidadeColecao.Guid;
                     TreeViewItem tviEvidencia = null;
-
-                    // The result is thrown away, but the call throws if the evidence path is
-                    // missing or cannot be read, which stops the window from being built.
-                    Directory.GetDirectories(evidencia.CaminhoEvidencia);
 
                     Application.Current.Dispatcher.Invoke(() =>
                     {
@@ -246,14 +243,27 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Runs on the UI thread. e.Error and e.Cancelled are not checked, so the result is
-        /// reported even after a failure or a cancel.
+        /// Runs on the UI thread. Nothing is reported once the window is closing. On e.Error the
+        /// message is shown and the window stays open. e.Cancelled is not checked, so the result
+        /// is reported even after a cancel.
         /// </summary>
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             ucProgressBar.Visibility = Visibility.Collapsed;
             btnCancelar.Visibility = Visibility.Collapsed;
             btnProcessar.Visibility = Visibility.Visible;
+
+            if (JanelaFechando)
+            {
+                return;
+            }
+
+            if (e.Error != null)
+            {
+                ArquivosComMesmoHash.Clear();
+                CbMessageBox.Show(e.Error.Message, Languages.Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                return;
+            }
 
             // No shared hash means DialogResult false; one or more means true. The count is the
             // number of distinct hashes, not the number of files.
@@ -326,12 +336,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Cancelling while the worker is busy does not stop DoWork, so RunWorkerCompleted can
-        /// still run after the window has closed.
+        /// still run after the window has closed; JanelaFechando makes it return at once.
         /// </summary>
         private void ChromelessWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             try
             {
+                JanelaFechando = true;
                 if (Worker.IsBusy)
                 {
                     Worker.CancelAsync();
