@@ -254,10 +254,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (var entidadeModelo in ModeloAtual.Entidades.OrderBy(ent => ent.NomeExibicao))
             {
-                // This matching does not skip empty or null semantic types, unlike the pairing
-                // step. A current entity with an empty type counts as matched whenever any colab
-                // entity also has an empty type, and then it does not appear in this list.
-                if (ModeloColab.Entidades.Where(ent => ent.TipoSemantico == entidadeModelo.TipoSemantico).Count() == 0)
+                // This matching skips empty or null semantic types, like the pairing step. A
+                // current entity with an empty type never counts as matched, so it appears in
+                // this list.
+                if (ModeloColab.Entidades.Where(ent => !string.IsNullOrEmpty(ent.TipoSemantico) && ent.TipoSemantico == entidadeModelo.TipoSemantico).Count() == 0)
                 {
                     var item = new ItemModelo
                     {
@@ -273,7 +273,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (var ligacaoModelo in ModeloAtual.Ligacoes.OrderBy(lig => lig.NomeExibicao))
             {
-                if (ModeloColab.Ligacoes.Where(ent => ent.TipoSemantico == ligacaoModelo.TipoSemantico).Count() == 0)
+                if (ModeloColab.Ligacoes.Where(ent => !string.IsNullOrEmpty(ent.TipoSemantico) && ent.TipoSemantico == ligacaoModelo.TipoSemantico).Count() == 0)
                 {
                     var item = new ItemModelo
                     {
