@@ -380,7 +380,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         AtributoHelper.SetValorAtributo(jatributosCaso, _atributoHelperSetParametros);
                     }
-                    AtributoHelper.SetValorAtributo(jatributosCaso, _atributoHelperSetParametros);
+                    if (!(campo is CheckBox) || ((CheckBox)campo).IsChecked.HasValue) AtributoHelper.SetValorAtributo(jatributosCaso, _atributoHelperSetParametros);
                 }
 
                 // This uses a separate parameters object so the shared one used for reading fields
@@ -485,7 +485,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         AtributoHelper.SetValorAtributo(jatributosCaso, _atributoHelperSetParametros);
                     }
-                    AtributoHelper.SetValorAtributo(jatributosCaso, _atributoHelperSetParametros);
+                    if (!(campo is CheckBox) || ((CheckBox)campo).IsChecked.HasValue) AtributoHelper.SetValorAtributo(jatributosCaso, _atributoHelperSetParametros);
                 }
 
                 var atributosHelperGetParametrosT = new AtributoHelperGetParametros()
