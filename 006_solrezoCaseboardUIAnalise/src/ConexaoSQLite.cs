@@ -7,11 +7,11 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         /// <summary>
         /// The connection is returned unopened; the caller opens and disposes it. With
-        /// Mode=ReadOnly, any write through it fails.
+        /// Read Only=True, any write through it fails.
         /// </summary>
         public static SQLiteConnection GetConexao(string arquivoBD)
         {
-            return new SQLiteConnection("Data Source = " + arquivoBD + ";Mode=ReadOnly;Cache=Shared;");
+            return new SQLiteConnection("Data Source = " + arquivoBD + ";Read Only=True;Cache=Shared;");
         }
     }
 }
