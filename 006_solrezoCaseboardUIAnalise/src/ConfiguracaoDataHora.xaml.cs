@@ -60,12 +60,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 if(config.TipoObjeto == TipoObjeto.Entidade)
                 {
                     if (App.Modelo.Entidades.FirstOrDefault(ent => ent.Nome == config.Nome) != null)
-                        configuracaoTemporariaDataHora.Add(config);
+                        configuracaoTemporariaDataHora.Add(CopiarConfiguracao(config));
                 }
                 else
                 {
                     if (App.Modelo.Ligacoes.FirstOrDefault(lig => lig.Nome == config.Nome) != null)
-                        configuracaoTemporariaDataHora.Add(config);
+                        configuracaoTemporariaDataHora.Add(CopiarConfiguracao(config));
                 }
             }
 
@@ -132,6 +132,18 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
       
+
+        private static ConfiguracaoDataHoraMapa CopiarConfiguracao(ConfiguracaoDataHoraMapa config)
+        {
+            return new ConfiguracaoDataHoraMapa
+            {
+                Nome = config.Nome,
+                TipoObjeto = config.TipoObjeto,
+                AtributoDataHora = config.AtributoDataHora,
+                AtributoData = config.AtributoData,
+                AtributoHora = config.AtributoHora
+            };
+        }
 
         private void btnCancelar_Click(object sender, RoutedEventArgs e)
         {
