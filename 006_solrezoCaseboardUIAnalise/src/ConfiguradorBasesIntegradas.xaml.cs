@@ -491,7 +491,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             sql = BasesIntegradasBO.CarregaDadosTabelasPostgreSQL(helper,TabelaSelecionada, dgDados);
                             break;
                         case BancoDeDados.SQLite:
-                            CarregaDadosTabelasSQLite(TabelaSelecionada);
+                            sql = CarregaDadosTabelasSQLite(TabelaSelecionada);
                             break;
                         case BancoDeDados.DB2:
                             sql = CarregaDadosTabelasDB2(TabelaSelecionada);
