@@ -380,10 +380,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
+                CamposIniciais.Clear();
+                CamposFinais.Clear();
+
                 foreach (var item in lbInicioCaso.Items.OfType<ListBoxItem>().Select(x => x.Tag as AtributoModelo))
                 {
-                    // Only adds names: entries already in the caller's lists stay even if removed
-                    // here, and Contains prevents repeats.
+                    // The caller's lists are rebuilt from the list boxes, and Contains prevents
+                    // repeats.
                     if (!CamposIniciais.Contains(item.Nome))
                         CamposIniciais.Add(item.Nome);
                 }
@@ -394,7 +397,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         CamposFinais.Add(item.Nome);
                 }
 
-                // Set only after both lists are filled, so a true result always carries the merged
+                // Set only after both lists are filled, so a true result always carries the applied
                 // fields; cancelling leaves DialogResult unset.
                 DialogResult = true;
 
