@@ -1,6 +1,7 @@
 using System;
 using _solrezo.Caseboard.Entities;
 using _solrezo.UTILS;
+using _solrezo.Languages;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using System.IO;
@@ -61,6 +62,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void btnConfirmar_Click(object sender, RoutedEventArgs e)
         {
+            int porta = 0;
+            if (ckConfiguracaoManual.IsChecked == true && !int.TryParse(tbPorta.Text, out porta))
+            {
+                CbMessageBox.Show(Lang.Message("Dados_de_conexao_incompletos_Revisar_conexao_para_continuar."));
+                tbPorta.Focus();
+                return;
+            }
             // Each flag mirrors exactly one radio button, so at most one of ProxyManual and
             // DetectarAutomaticamente is true after saving.
             if (ckConfiguracaoManual.IsChecked == true)
@@ -81,9 +89,9 @@ namespace _solrezo.Caseboard.UI.Analise
             if (ckConfiguracaoManual.IsChecked == true)
             {
                 App.ConfiguracaoCaseboard.ProxyDeRede.Endereco = tbIP.Text;
-                // Convert.ToInt32 throws on an empty or too large port value; the text box filter
-                // admits digits only, not length.
-                App.ConfiguracaoCaseboard.ProxyDeRede.Porta = Convert.ToInt32(tbPorta.Text);
+                // The port was parsed above; an empty or too large value keeps the window open
+                // without saving.
+                App.ConfiguracaoCaseboard.ProxyDeRede.Porta = porta;
                 App.ConfiguracaoCaseboard.ProxyDeRede.Usuario = tbUsuario.Text;
                 App.ConfiguracaoCaseboard.ProxyDeRede.Senha = tbSenha.Password.ToString();
             }
