@@ -324,8 +324,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Task.Run moves the call off the UI synchronization context, while WaitAll
                     // still blocks until it ends. A failure arrives as an AggregateException and
                     // is caught in btnSalvar_Click.
-                    Task.WaitAll(Task.Run(() =>
-                        RedesSociaisHelper.ValidarLoginInstagram(novaCredencial)));
+                    var tarefaInstagram = Task.Run(() =>
+                        RedesSociaisHelper.ValidarLoginInstagram(novaCredencial));
+                    Task.WaitAll(tarefaInstagram);
+                    if (!tarefaInstagram.Result.IsUserAuthenticated)
+                    {
+                        return false;
+                    }
                     break;
                     case "tviTwitter":
                         novaCredencial.Ferramenta = TipoRedesSociais.Twitter;
