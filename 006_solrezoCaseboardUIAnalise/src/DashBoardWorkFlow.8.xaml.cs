@@ -134,6 +134,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     AtributoPadrao atributoTextoAuxiliar = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Gestor de Casos");
 
+                    if (atributoTextoAuxiliar == null)
+                    {
+                        grdDashboard.grdSemDadosProcessos.Visibility = Visibility.Visible;
+                        grdDashboard.grfProcessos.Visibility = Visibility.Collapsed;
+                        return;
+                    }
+
                     // The start-date column drives the monthly grouping. The "Gestor de Casos"
                     // attribute is passed as a third column name.
                     List<CasosPorMes> processosPorMes = WorkFlowBO.GetCasosPorMes(entidade.NomeTabelaBanco, atributoData.Nome, atributoTextoAuxiliar.NomeNoCaseboard, App.ConfiguracaoCaseboard.Conexao);
