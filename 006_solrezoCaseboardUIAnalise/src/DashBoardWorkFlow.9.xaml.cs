@@ -170,8 +170,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Runs for each Gantt in a case detail row and binds it to the current row of dtCasos, so
-        /// it depends on that row being current when the details view loads.
+        /// Runs for each Gantt in a case detail row and binds it to the case of the row that holds
+        /// it, its inherited DataContext. A later load finds GanttCaso there and keeps that binding.
         /// </summary>
         private void GanttControl_Loaded(object sender, RoutedEventArgs e)
         {
@@ -184,8 +184,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     StartDateMapping = "DataInicio",
                     FinishDateMapping = "DataFim"
                 };
-                (sender as Syncfusion.Windows.Controls.Gantt.GanttControl).DataContext = ((Caseboard.Entities.CasosDataGrid)grdDashboardCasos.dtCasos.CurrentItem).GanttCaso;
-                (sender as Syncfusion.Windows.Controls.Gantt.GanttControl).ItemsSource = ((Caseboard.Entities.CasosDataGrid)grdDashboardCasos.dtCasos.CurrentItem).ItemsGantt;
+                if (!((sender as FrameworkElement).DataContext is Caseboard.Entities.CasosDataGrid casoLinha)) return;
+                (sender as Syncfusion.Windows.Controls.Gantt.GanttControl).DataContext = casoLinha.GanttCaso;
+                (sender as Syncfusion.Windows.Controls.Gantt.GanttControl).ItemsSource = casoLinha.ItemsGantt;
             }
             catch (Exception ex)
             {
@@ -287,7 +288,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                (sender as Syncfusion.UI.Xaml.Grid.SfDataGrid).ItemsSource = ((Caseboard.Entities.CasosDataGrid)grdDashboardCasos.dtCasos.CurrentItem).TarefasCaso.OrderBy(x => x.DataInicio);
+                (sender as Syncfusion.UI.Xaml.Grid.SfDataGrid).ItemsSource = ((Caseboard.Entities.CasosDataGrid)(sender as FrameworkElement).DataContext).TarefasCaso.OrderBy(x => x.DataInicio);
             }
             catch (Exception ex)
             {
