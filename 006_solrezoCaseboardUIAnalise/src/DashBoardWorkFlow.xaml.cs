@@ -253,7 +253,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 var dadosUsuario = new DadosUsuarioDataGrid()
                 {
-                    Nome = ListaDeUsuarios.FirstOrDefault(x => x.UsuarioID == usuario.Key).NomeCompleto,
+                    Nome = ListaDeUsuarios.FirstOrDefault(x => x.UsuarioID == usuario.Key)?.NomeCompleto,
                     Casos = usuario.GroupBy(x=>x["id_caso"]).Count(),
                     TarefasAgendadas = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmEspera).Select(t => usuario.Any(i => Convert.ToInt32(i["id_caso"]) == t.IdCaso && Convert.ToInt32(i["id_tarefa"]) == t.IdTarefa)).Count(x=>x),
                     TarefasUsuario = TarefasUsuario
