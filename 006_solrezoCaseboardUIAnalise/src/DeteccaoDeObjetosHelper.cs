@@ -55,7 +55,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 
                 //reinicia a instância para esta finalizar a close.
                 if (_yoloWrapper != null)
-                    _yoloWrapper.Dispose();
+                {
+                    var previous = _yoloWrapper;
+                    lock (previous)
+                    {
+                        _yoloWrapper = null;
+                        previous.Dispose();
+                    }
+                }
 
 
                 GpuConfig gPUConfig = null;
