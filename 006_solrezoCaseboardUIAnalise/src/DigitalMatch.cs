@@ -30,8 +30,8 @@ namespace _solrezo.Caseboard.UI.Analise
             RenderTransform = MatrixTransform;
         }
         /// <summary>
-        /// Returns false when the scaled content is below 420 in both directions or above 2520 in
-        /// both; line scrolling and zooming out stop then.
+        /// Returns false when the scaled content is below 420 in both directions; line scrolling
+        /// and zooming out stop then.
         /// </summary>
         private bool ValidaSeAcaoPodeSerExecutada()
         {
@@ -39,8 +39,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Height is scaled by M11 as well, since zoom always keeps M11 equal to M22.
             double alturaImagemOriginal = this.ActualHeight * (double)MatrixTransform.Matrix.M11;
 
-            if ((larguraImagemOriginal < 420 && alturaImagemOriginal < 420) ||
-               larguraImagemOriginal > 2520 && alturaImagemOriginal > 2520)
+            if (larguraImagemOriginal < 420 && alturaImagemOriginal < 420)
                 return false;
             return true;
 
