@@ -154,6 +154,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 // The name as it was before this edit.
                 string nomeCasoSelecionado = Colecao.Nome;
+                // Keep the current entity values so a rejected edit can be restored.
+                byte[] atributosOriginais = Colecao.EntidadeColecao.Atributos;
+                string hashOriginal = Colecao.EntidadeColecao.HashDiscriminadores;
                 //Salvar campos da entidade para colecao
 
                 AtributoUIHelper.InserirAtributosNoObjeto(Colecao.EntidadeColecao, stkColecao, true);
@@ -169,8 +172,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         CbMessageBox.Show(Lang.Message("Ja_existe_uma_colecao_com_este_nome"));
                         NomeCaso = null;
-                        // Returning here leaves the dialog open. Parameters are not saved, but the
-                        // attribute fields were already written to the entity.
+                        Colecao.EntidadeColecao.Atributos = atributosOriginais;
+                        Colecao.EntidadeColecao.HashDiscriminadores = hashOriginal;
+                        // Returning here leaves the dialog open. Parameters are not saved, and the
+                        // attribute fields are restored in the entity.
                         return;
                     }
                 }
@@ -199,8 +204,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void Cancelar()
         {
-            // false tells the caller the edit was abandoned. Changes already written by a failed
-            // confirm are not rolled back.
+            // false tells the caller the edit was abandoned. Changes already written by a confirm
+            // that threw are not rolled back.
             DialogResult = false;
             Close();
         }
