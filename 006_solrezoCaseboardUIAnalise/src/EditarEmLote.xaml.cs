@@ -25,6 +25,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private List<UCLigacaoAB> ucLigacoesVisuais = new List<UCLigacaoAB>();
 
+        private List<KeyValuePair<AtributoModelo, bool>> editavelOriginal =
+            new List<KeyValuePair<AtributoModelo, bool>>();
+
         bool dropped = false;
 
         private TextPointer posicaoDrop = null;
@@ -183,7 +186,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!atributo.Discriminador)
                 {
                     // Editavel is set on the shared template object itself, not on a copy, so the
-                    // change stays after the dialog closes.
+                    // original value is kept and put back when the dialog closes.
+                    editavelOriginal.Add(new KeyValuePair<AtributoModelo, bool>(atributo, atributo.Editavel));
                     atributo.Editavel = true;
 
                     get.AtributoModelo = atributo;
@@ -320,6 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (!atributo.Discriminador)
                 {
+                    editavelOriginal.Add(new KeyValuePair<AtributoModelo, bool>(atributo, atributo.Editavel));
                     atributo.Editavel = true;
 
                     get.AtributoModelo = atributo;
@@ -873,12 +878,12 @@ namespace _solrezo.Caseboard.UI.Analise
                     && tiEtiqueta.Visibility == Visibility.Visible
                 )
                 {
-                    // The text is compared with the template default. An exact match, including
-                    // any trailing paragraph break the editor added, clears the custom label so
+                    // The text is compared with the template default. A match, ignoring any
+                    // trailing paragraph break the editor added, clears the custom label so
                     // the item follows the default again.
                     rtbComposicaoEtiqueta.SelectAll();
                     if (
-                        rtbComposicaoEtiqueta.Selection.Text
+                        rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n')
                         != entidade.Entidade.EntidadeModelo.EtiquetaPadrao
                     )
                     {
@@ -897,7 +902,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     rtbComposicaoEtiquetaCaixaDeEvento.SelectAll();
                     if (
-                        rtbComposicaoEtiquetaCaixaDeEvento.Selection.Text
+                        rtbComposicaoEtiquetaCaixaDeEvento.Selection.Text.TrimEnd('\r', '\n')
                         != entidade.Entidade.EntidadeModelo.EtiquetaPadrao
                     )
                     {
@@ -968,7 +973,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     rtbComposicaoEtiqueta.SelectAll();
                     if (
-                        rtbComposicaoEtiqueta.Selection.Text
+                        rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n')
                         != ligacao.Ligacao.LigacaoModelo.EtiquetaPadrao
                     )
                     {
@@ -1024,9 +1029,9 @@ namespace _solrezo.Caseboard.UI.Analise
 #pragma warning restore CS0618
                     }
                 }
-                else if (control is StackPanel)
+                else if (control is Grid)
                 {
-                    StackPanel stack = control as StackPanel;
+                    Grid stack = control as Grid;
                     if (stack == null)
                     {
                         continue;
@@ -1134,6 +1139,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
         #region Eventos
         #region Tela preenchimento
+
+        protected override void OnClosed(EventArgs e)
+        {
+            foreach (var par in editavelOriginal)
+            {
+                par.Key.Editavel = par.Value;
+            }
+            base.OnClosed(e);
+        }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
@@ -1415,10 +1429,10 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (this.IsMouseCaptured)
+                if ((sender as UIElement)?.IsMouseCaptured == true)
                 {
                     // The capture taken in label_MouseDown is released here. The check reads the
-                    // window's capture state, not the label's.
+                    // label's capture state.
                     Mouse.Capture(null);
                 }
             }
