@@ -122,9 +122,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     var grpBox = item as GroupBox;
                     var tvIntegrantes = grpBox.Content as TreeView;
-                    // With no members the list is not assigned, so Integrantes keeps whatever
-                    // value it had before the dialog opened.
-                    if (tvIntegrantes.Items.Count == 0) continue;
+                    // With no members an empty list is assigned, so removed members do not
+                    // survive.
+                    if (tvIntegrantes.Items.Count == 0) { linhaAtor.Integrantes = lstIntegrantes; continue; }
                     foreach (TreeViewItem tviIntegrante in tvIntegrantes.Items)
                     {
                         var integrante = tviIntegrante.Tag as Integrante;
@@ -226,6 +226,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     var tviIntegrante = new TreeViewItem();
                     tviIntegrante.Header = new UCTreeViewItemIntegrante(novoIntegrante.Nome, "Usuarios_Azul", false, true);
                     tviIntegrante.Tag = novoIntegrante;
+                    ((UCTreeViewItemIntegrante)tviIntegrante.Header).btnRemover.Click += BtnRemover_Click;
+                    tviIntegrante.KeyUp += TviIntegrante_KeyUp;
+                    tviIntegrante.MouseDoubleClick += TviItem_MouseDoubleClick;
                     itemsCaseboard.Add(tviIntegrante);
                 }
 
