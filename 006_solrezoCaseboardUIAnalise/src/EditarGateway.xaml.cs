@@ -103,7 +103,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (cbTipoGateway.SelectedItem == null)
                 {
-                    CbMessageBox.Show(Lang.Message("Defina_o_tipo_de_Gateway_para_continuar", Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso));
+                    CbMessageBox.Show(Lang.Message("Defina_o_tipo_de_Gateway_para_continuar"), Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;
                 }
 
