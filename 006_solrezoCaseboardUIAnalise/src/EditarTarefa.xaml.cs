@@ -183,9 +183,9 @@ namespace _solrezo.Caseboard.UI.Analise
             tiposDePeriodo.Add(new ComboBoxItem() { Content = Lang.Label("Meses"), Tag = TipoPeriodo.Meses });
 
             this.cbTipoPeriodo.ItemsSource = tiposDePeriodo;
-            // Both combo boxes share one list of items. Each keeps its own selection, and the Tag
+            // Each combo box gets its own copies of the items and keeps its own selection. The Tag
             // holds the TipoPeriodo that is saved.
-            this.cbPeriodoNotificacao.ItemsSource = tiposDePeriodo;
+            this.cbPeriodoNotificacao.ItemsSource = tiposDePeriodo.Select(i => new ComboBoxItem() { Content = i.Content, Tag = i.Tag }).ToList();
         }
 
         /// <summary>
@@ -441,9 +441,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
                 #region Cria documentos relacionados ao Atributo atual
-                // When the list is empty, the task keeps whatever DocumentosProduzidos it already
-                // had. When it has items, the collection is rebuilt from them in display order.
-                if (this.lbDocumentosProduzidos.Items.Count != 0)
+                // When the list is empty and the task has no DocumentosProduzidos, nothing is set.
+                // Otherwise the collection is rebuilt from the list in display order.
+                if (this.lbDocumentosProduzidos.Items.Count != 0 || this.TarefaWorkFlow.DocumentosProduzidos != null)
                 {
                     this.TarefaWorkFlow.DocumentosProduzidos = new List<DocumentoWorkFlow>();
 
