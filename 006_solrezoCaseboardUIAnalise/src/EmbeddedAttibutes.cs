@@ -11,7 +11,11 @@ namespace _solrezo.Caseboard.UI.Analise
     public struct PROPSPEC
     {
         public uint ulKind;
-        public uint propid;
+        public uint propid
+        {
+            get { return unchecked((uint)lpwstr.ToInt64()); }
+            set { lpwstr = new IntPtr(unchecked((int)value)); }
+        }
         public IntPtr lpwstr;
     }
 
