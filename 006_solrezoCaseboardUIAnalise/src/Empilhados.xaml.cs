@@ -10,11 +10,12 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class Empilhados : ChromelessWindow
     {
         /// <summary>
-        /// InitializeComponent is not called here, so the controls declared in the XAML are never
+        /// InitializeComponent is called here, so the controls declared in the XAML are
         /// created in this window.
         /// </summary>
         public Empilhados()
         {
+            InitializeComponent();
         }
 
         private void btnAplicar_Click(object sender, RoutedEventArgs e)
