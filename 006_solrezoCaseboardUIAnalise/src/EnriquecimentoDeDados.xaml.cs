@@ -141,6 +141,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void PreencherFontesDeDados()
         {
             tvFonteDeDados.Items.Clear();
+            servicosSelecionados.Clear();
 
             foreach (ServicosED servico in Enum.GetValues(typeof(ServicosED)))
             {
