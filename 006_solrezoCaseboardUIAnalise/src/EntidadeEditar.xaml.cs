@@ -475,7 +475,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             CheckBox cb = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                             cb.LostFocus += Atributo_LostFocus;
+                            parametros.RetornarComoString = false;
                             cb.IsChecked = (bool?)AtributoHelper.GetValorAtributo(jAtributosEntidade, parametros);
+                            parametros.RetornarComoString = true;
                             spAtributosPadrao.Children.Add(cb);
                             break;
                         }
@@ -874,7 +876,9 @@ namespace _solrezo.Caseboard.UI.Analise
             if (this.EntidadeVisual.Entidade.Icone != nomeDoIcone)
             {
                 this.EntidadeVisual.Entidade.Icone = nomeDoIcone;
+            }
 
+            {
                 // The style is derived from the icon file name suffix. A name with none of the
                 // four suffixes leaves EstiloDeIcone unchanged.
                 if (nomeDoIcone.Contains("_3D."))  this.EntidadeVisual.EstiloDeIcone = EstiloIcone.Perspectiva; 
