@@ -55,9 +55,9 @@ namespace _solrezo.Caseboard.UI.Analise
             if (!string.IsNullOrEmpty(EntidadeModelo.EtiquetaPadrao))
                 PreencherTextoFormatacaoEtiquetas();
 
-            // First() throws when there are no visible model attributes. The '?.' after it only
-            // guards against a null element, not an empty list.
-            spAtributosEspecificos.Children.OfType<UIElement>().First()?.Focus();
+            // FirstOrDefault() returns null when there are no visible model attributes, and the
+            // '?.' after it then skips the focus.
+            spAtributosEspecificos.Children.OfType<UIElement>().FirstOrDefault()?.Focus();
         }
 
         private void btnConfirmar_Click(object sender, RoutedEventArgs e)
@@ -474,9 +474,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void AtualizarDadosEntidade()
         {
-            // Attribute mappings are rebuilt from the combos each time. Primary keys, however, are
-            // only appended and never cleared, so keys already in the binding are kept and
-            // duplicates are skipped by the Any check.
+            // Attribute mappings and primary keys are rebuilt from the combos each time, and
+            // duplicate keys are skipped by the Any check.
             Bind.BindAtributos.Clear();
             foreach (var item in spAtributosEspecificos.Children.OfType<ComboBox>()) 
             {
@@ -508,10 +507,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     var campos = new BindProxyFields();
                     campos.NomeAtributoCaseboard = (item.Tag as AtributoModelo).Nome;
                     campos.CampoProxy = new CampoProxy();
-                    campos.CampoProxy.NomeTabelaProxy = Bind.TabelaProxy;
-                    // Standard attributes are always saved against Bind.TabelaProxy, whatever
-                    // table prefix the chosen entry had. Because of that, the auxiliary-table
-                    // check two lines below is never true here.
+                    campos.CampoProxy.NomeTabelaProxy = item.SelectedItem?.ToString().Split('.')[0];
+                    // Standard attributes take the table from the prefix of the chosen entry, so a
+                    // column of an auxiliary table gets its IdTabelaAuxiliar two lines below.
                     campos.CampoProxy.NomeCampoProxy = item.SelectedItem?.ToString().Split('.')[1];
                     campos.CampoProxy.TipoCampoProxy = TabelaseViews.FirstOrDefault(tab => tab.NomeTabela == campos.CampoProxy.NomeTabelaProxy && tab.NomeColuna == campos.CampoProxy.NomeCampoProxy)?.TipoColuna;
                     if (campos.CampoProxy.NomeTabelaProxy != Bind.TabelaProxy)
@@ -521,6 +519,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
+            Bind.BindChavePrimaria.Clear();
             foreach (var item in spChavesPrimarias.Children.OfType<StackPanel>())
             {
                 var combobox = item.Children.OfType<ComboBox>().FirstOrDefault();
@@ -571,9 +570,8 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (var item in spAtributosEspecificos.Children.OfType<ComboBox>()) 
             {
                 // SelectedValue is used here while saving uses SelectedItem. The empty first entry
-                // is a non-null value, so a required field left on "" passes this check and is
-                // simply not saved.
-                if ((item.Tag as AtributoModelo).Obrigatorio && item.SelectedValue == null)
+                // counts as no selection, so a required field left on "" fails this check.
+                if ((item.Tag as AtributoModelo).Obrigatorio && string.IsNullOrEmpty(item.SelectedValue?.ToString()))
                 {
                     CbMessageBox.Show(Lang.Message("Todos_os_campos_obrigatorios_devem_estar_preenchidos"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return false;
