@@ -311,7 +311,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if(this.IsMouseCaptured)
+                if(((UIElement)sender).IsMouseCaptured)
                 {
                     Mouse.Capture(null);
                 }
@@ -654,13 +654,11 @@ namespace _solrezo.Caseboard.UI.Analise
                                 {
                                     tb.SelectedItem = bindAtributo.NomeColunaFonteDeDados;
                                 }
-                                // Each existing bind is added to the list a second time and placed
-                                // on the button Tag, so the configure button opens with the saved
-                                // date/time format.
+                                // Each existing bind is placed on the button Tag, so the configure
+                                // button opens with the saved date/time format.
                                 var bt = sp.Children.OfType<Button>().FirstOrDefault();
                                 if(bt != null)
                                 {
-                                    this.BindObjetoImporter.BindAtributos.Add(bindAtributo);
                                     bt.Tag = bindAtributo;
                                 }
                             }
@@ -938,6 +936,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // All binds are rebuilt from the current controls, so any bind not backed by a combo
             // box in either tab is lost from here on.
+            var bindsAnteriores = BindObjetoImporter.BindAtributos.ToList();
             BindObjetoImporter.BindAtributos.Clear();
 
             //campos especificos            
@@ -953,12 +952,14 @@ namespace _solrezo.Caseboard.UI.Analise
                         var btn = ((StackPanel)cell).Children.OfType<Button>().FirstOrDefault();
                         // The date/time button's Tag carries the user's date/time settings; when
                         // it is set but DataHoraConfiguradaPeloUsuario is false, the whole update
-                        // stops here with a warning, even though the specific binds above have
-                        // already been rebuilt.
+                        // stops here with a warning, and the earlier binds are put back.
                         var (tudoOk, bindName) = PreencherBindAtributo(cb, false, btn.Tag as BindAtributoImporter);
 
                         if(!tudoOk)
                         {
+                            BindObjetoImporter.BindAtributos.Clear();
+                            foreach(var bind in bindsAnteriores)
+                                BindObjetoImporter.BindAtributos.Add(bind);
                             CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", bindName), MessageBoxImagem.Aviso);
                             return false;
                         }
@@ -979,12 +980,15 @@ namespace _solrezo.Caseboard.UI.Analise
                         var cb = ((StackPanel)cell).Children.OfType<ComboBox>().FirstOrDefault();
                         var btn = ((StackPanel)cell).Children.OfType<Button>().FirstOrDefault();
                         // The date/time fields of the standard tab are passed with atributoPadrao
-                        // false, unlike the plain combo boxes of this tab, so their binds are
-                        // stored with Padrao false.
-                        var (tudoOk, bindName) = PreencherBindAtributo(cb, false, btn.Tag as BindAtributoImporter);
+                        // true, like the plain combo boxes of this tab, so their binds are
+                        // stored with Padrao true.
+                        var (tudoOk, bindName) = PreencherBindAtributo(cb, true, btn.Tag as BindAtributoImporter);
 
                         if(!tudoOk)
                         {
+                            BindObjetoImporter.BindAtributos.Clear();
+                            foreach(var bind in bindsAnteriores)
+                                BindObjetoImporter.BindAtributos.Add(bind);
                             CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", bindName), MessageBoxImagem.Aviso);
                             return false;
                         }
