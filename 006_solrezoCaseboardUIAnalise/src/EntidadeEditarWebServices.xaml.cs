@@ -236,8 +236,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         foreach (var comboBoxDataHora in stackPanelDataHora.Children.OfType<ComboBox>().ToList())
                         {
-                            // ToList takes a snapshot, so binds added to BindAtributos inside this
-                            // loop do not extend the iteration.
                             foreach (BindAtributoWebService bindAtributoWebService in BindObjetoWebService.BindAtributos.Where(atr => atr.NomeAtributo == atributoModelo.Nome).ToList())
                             {
                                 // Fixed-text binds go into the editable text. Column binds must
@@ -255,7 +253,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 if (btnConfiguraDataHora != null)
                                 {
-                                    BindObjetoWebService.BindAtributos.Add(bindAtributoWebService);
                                     btnConfiguraDataHora.Tag = bindAtributoWebService;
                                 }
                             }
@@ -571,7 +568,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var comboBoxDataHora = ((StackPanel)atributoPadrao).Children.OfType<ComboBox>().FirstOrDefault();
                     var btnConfiguraDataHora = ((StackPanel)atributoPadrao).Children.OfType<Button>().FirstOrDefault();
 
-                    (bool atributoValido, string colunaAtributo) verificaPreenchimentoBind = PreencherBindAtributo(comboBoxDataHora, false, btnConfiguraDataHora.Tag as BindAtributoImporter);
+                    (bool atributoValido, string colunaAtributo) verificaPreenchimentoBind = PreencherBindAtributo(comboBoxDataHora, true, btnConfiguraDataHora.Tag as BindAtributoImporter);
 
                     if (!verificaPreenchimentoBind.atributoValido)
                     {
