@@ -34,6 +34,8 @@ namespace _solrezo.Caseboard.UI.Analise
             var entidadePadrao = ItemPadrao.Entidades.FirstOrDefault(ent => ent.NomeNaInterface == "Gravação");
             var entidadeModelo = ModeloHelper.GetEntidade(App.Modelo, entidadePadrao.NomeNoCaseboard);
             var entidadeGravacao = CriarEntidadeGravacao(gravacao, entidadePadrao,entidadeModelo, listaArquivos);
+            if (entidadeGravacao == null)
+                return;
             // AdicionarEntidadeNaListaDeEntidades returns the entity to use from here on. The
             // local is reassigned so the link points at the returned instance and not at the
             // freshly built one.
@@ -52,6 +54,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // that text is taken, so a shorter name that sits inside another file's name can match
             // the wrong file.
             var arquivoInfo = listaArquivos.FirstOrDefault(x => x.FullName.Contains(gravacao.Arquivo.Split('/').Last()));
+            if (arquivoInfo == null) return null;
             var arquivoPath = arquivoInfo.FullName;
             var count = 0;
 
