@@ -67,9 +67,8 @@ namespace _solrezo.Caseboard.UI.Analise
             // The dictionary key must be the full path of a file in listaArquivos.
             FileInfo file = listaArquivos.FirstOrDefault(x => x.FullName == item.Key.ToString());
 
-            FileStream fs = new FileStream(file.FullName, FileMode.Open, FileAccess.Read);
-            byte[] data = new byte[file.Length];
-            fs.Read(data, 0, (int)file.Length);
+            FileStream fs;
+            byte[] data;
 
             Entidade entFile = new Entidade(entidadeModelo, App.UsuarioLogado?.UsuarioID, entidadeModelo.Icones.FirstOrDefault());
 
