@@ -120,7 +120,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var eContato = CriarEntidadeContatoExplorador(par.Key, dispositivo);
                     if (eContato != null)
                     {
-                        AdicionarEntidadeNaListaDeEntidades(eContato);
+                        eContato = AdicionarEntidadeNaListaDeEntidades(eContato);
 
                         foreach (var mensagem in par.Value)
                         {
@@ -248,9 +248,13 @@ namespace _solrezo.Caseboard.UI.Analise
             var jAtributos = ligacao.GetJAtributos();
             var res = 0;
             var texto = !String.IsNullOrEmpty(mensagem.Texto) ? mensagem.Texto : mensagem.Url;
-            // In the group path arq is never assigned, so the "Arquivo" attribute is never set
-            // here. The caller only rewrites mensagem.Midia to a full path.
+            // The caller rewrites mensagem.Midia to a full path, which is attached here as the
+            // "Arquivo" attribute.
             Arquivo arq = null;
+            if (!String.IsNullOrEmpty(mensagem.Midia))
+            {
+                arq = ArquivoHelper.GetArquivoPathString(mensagem.Midia, TipoObjeto.Ligacao);
+            }
             res += CriarAtributoLigacao(jAtributos, texto, ligacaoPadrao, ligacaoModelo, "Texto");
             res += CriarAtributoLigacao(jAtributos, mensagem.Data?.ToString("dd/MM/yyyy HH:mm:ss"), ligacaoPadrao, ligacaoModelo, "Data/Hora");
             res += CriarAtributoLigacao(jAtributos, mensagem.Enviada ? Lang.Label("Enviada") : Lang.Label("Recebida"), ligacaoPadrao, ligacaoModelo, "Envida/Recebida");
