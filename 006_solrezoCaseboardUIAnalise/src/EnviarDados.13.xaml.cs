@@ -222,14 +222,15 @@ namespace _solrezo.Caseboard.UI.Analise
             var entidadeModeloArquivoDispostivo = ModeloHelper.GetEntidade(App.Modelo,
                                                             entidadePadraoArquivoDispostivo.NomeNoCaseboard);
 
-            // This phone entity is not passed through the add call, so the link below references
-            // it as created here.
+            // This phone entity is passed through the add call below, so the link references the
+            // instance held in the list.
             var entidadeTelefoneInvestigado = CriarEntidadeTelefoneInvestigado(nomeDispositivo);
             Entidade entiadeArquivo = CriarEntidadeArquivo(item, entidadePadraoArquivoDispostivo, entidadeModeloArquivoDispostivo, listaArquivos);
 
             if (entiadeArquivo != null)
             {
                 entiadeArquivo = AdicionarEntidadeNaListaDeEntidades(entiadeArquivo);
+                entidadeTelefoneInvestigado = AdicionarEntidadeNaListaDeEntidades(entidadeTelefoneInvestigado);
 
                 Ligacao ligacao = new Caseboard.Entities.Ligacao(
                                     ModeloHelper.GetLigacaoPeloItemPadrao(App.Modelo, itemPadrao, "Arquivo x Telefone"),
@@ -250,10 +251,9 @@ namespace _solrezo.Caseboard.UI.Analise
             List<Ligacao> ligacoesMensagens = new List<Ligacao>();
 
             Entidade telefoneInvestigado = CriarEntidadeTelefoneInvestigado(dispositivo.NomeInvestigado);
-            // Only the telefoneInvestigado entity is kept in the graph; the value returned by the
-            // add call is discarded, so links below point at this local instance even when the
-            // list already held an equivalent one.
-            AdicionarEntidadeNaListaDeEntidades(telefoneInvestigado);
+            // The value returned by the add call is kept, so links below point at the instance
+            // held in the list even when it already held an equivalent one.
+            telefoneInvestigado = AdicionarEntidadeNaListaDeEntidades(telefoneInvestigado);
 
             foreach (var mensagemSMS in listaMensagens)
             {
@@ -262,7 +262,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (telefoneContato != null)
                 {
-                    AdicionarEntidadeNaListaDeEntidades(telefoneContato);
+                    telefoneContato = AdicionarEntidadeNaListaDeEntidades(telefoneContato);
                     var ligacao = CriarLigacaoMensagemSMS(mensagemSMS, itemPadrao, telefoneInvestigado, telefoneContato);
                     if (ligacao != null)
                     {
@@ -368,9 +368,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 entidade.SetJAtributos(atributosEntidadeJson, true);
 
-               // Picks the first file whose name contains the group's image name; with an empty
-               // Imagem every name matches, so the first listed file is tested.
-               var imagemGrupo = dispositivo.ListaArquivos.FirstOrDefault(x => x.Name.Contains(item.Imagem));
+               // Picks the first file whose name contains the group's image name; an empty or
+               // missing Imagem yields no picture.
+               var imagemGrupo = string.IsNullOrEmpty(item.Imagem) ? null : dispositivo.ListaArquivos.FirstOrDefault(x => x.Name.Contains(item.Imagem));
                 // The image is only used as the display picture when the matched file is
                 // classified as a photo.
                 if(imagemGrupo != null && TiposArquivosExploradorCelulares.Imagem == ExploradorCelularesHelper.GetTipoArquivo(imagemGrupo))
