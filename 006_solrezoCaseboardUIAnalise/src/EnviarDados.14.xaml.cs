@@ -286,6 +286,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         AtributosDiscriminadores = ligacaoModelo.Atributos.Where(atr => atr.Discriminador).ToList()
                     };
 
+                    AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosGetAtributo);
+
                     ligacao.SetJAtributos(jAtributos, true);
                     // Enviada true gives "->" (investigated phone to contact); anything else gives
                     // "<-", so the direction is always set.
