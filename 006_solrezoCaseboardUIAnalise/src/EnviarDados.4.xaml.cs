@@ -160,8 +160,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Each e-mail element is grouped by the value of the first child of its
                         // child whose "name" attribute is "Account". Elements with the same
                         // account value share one group, so each account gets one node. The key is
-                        // null when that child has no children of its own.
-                        var emailGroups = emailElements.Elements().GroupBy(x => x.Elements().FirstOrDefault(t => t.Attribute("name")?.Value == "Account").Elements().FirstOrDefault()?.Value);
+                        // null when there is no such child or it has no children of its own.
+                        var emailGroups = emailElements.Elements().GroupBy(x => x.Elements().FirstOrDefault(t => t.Attribute("name")?.Value == "Account")?.Elements().FirstOrDefault()?.Value);
                         var groupCount = emailGroups.Count();
                         var totalItensCount = emailGroups.Sum(x => x.Count());
                         // A report with an "Email" element but no entries adds no child nodes.
