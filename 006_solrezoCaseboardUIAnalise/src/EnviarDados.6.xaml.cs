@@ -142,10 +142,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 Dictionary<string, List<System.IO.FileInfo>> dic = dispositivo.ListaArquivosDados["Ligacoes"];
 
-                                // Indexing dic with "CallLog" throws KeyNotFoundException when the
-                                // key is absent, so this null check only covers a key that is
-                                // present with a null list.
-                                if (dic["CallLog"] != null)
+                                // The "CallLog" key is checked before indexing, so an absent key
+                                // and a key that is present with a null list are both skipped.
+                                if (dic.ContainsKey("CallLog") && dic["CallLog"] != null)
                                 {
                                     foreach (System.IO.FileInfo sqlFile in dic["CallLog"])
                                     {
