@@ -42,8 +42,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Unlike notes, activities are compared with their full time, so an end date picked at
-        /// midnight leaves out later times on that day.
+        /// Activities are compared with their full time, and the end date covers the whole
+        /// chosen day.
         /// </summary>
         private List<Atividade> FiltrarAtividadesDoDispositivo(List<Atividade> atividades)
         {
@@ -73,7 +73,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
-                        return atividades.Where(x => x.DataCriacao >= dataInicio && x.DataCriacao <= dataFinal).ToList();
+                        return atividades.Where(x => x.DataCriacao >= dataInicio && x.DataCriacao < dataFinal.Value.Date.AddDays(1)).ToList();
                     }
                 }
                 else if (dataInicio != null)
@@ -82,7 +82,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (dataFinal != null)
                 {
-                    return atividades.Where(x => x.DataCriacao <= dataFinal).ToList();
+                    return atividades.Where(x => x.DataCriacao < dataFinal.Value.Date.AddDays(1)).ToList();
                 }
             }
 
