@@ -50,8 +50,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 });
 
                 // When both creation dates are set, the modification dates are only applied inside
-                // this branch. When just one creation date is set, the branches below ignore the
-                // modification dates entirely.
+                // this branch. When just one creation date is set, the branches below apply
+                // whichever modification dates are set.
                 if (dataInicio != null && dataFinal != null)
                 {
                     if (dataInicio > dataFinal)
@@ -93,11 +93,15 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (dataInicio != null)
                 {
-                    return iphoneNotas.Where(x => DateTime.Parse(x.DataCriacao.ToShortDateString()) >= dataInicio).ToList();
+                    return iphoneNotas.Where(x => DateTime.Parse(x.DataCriacao.ToShortDateString()) >= dataInicio
+                     && (dataInicioModificacao == null || DateTime.Parse(x.DataModificacao.ToShortDateString()) >= dataInicioModificacao)
+                     && (dataFinalModificacao == null || DateTime.Parse(x.DataModificacao.ToShortDateString()) <= dataFinalModificacao)).ToList();
                 }
                 else if (dataFinal != null)
                 {
-                    return iphoneNotas.Where(x => DateTime.Parse(x.DataCriacao.ToShortDateString()) <= dataFinal).ToList();
+                    return iphoneNotas.Where(x => DateTime.Parse(x.DataCriacao.ToShortDateString()) <= dataFinal
+                     && (dataInicioModificacao == null || DateTime.Parse(x.DataModificacao.ToShortDateString()) >= dataInicioModificacao)
+                     && (dataFinalModificacao == null || DateTime.Parse(x.DataModificacao.ToShortDateString()) <= dataFinalModificacao)).ToList();
                 }
                 else if (dataInicioModificacao != null && dataFinalModificacao != null)
                 {
