@@ -164,7 +164,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 // and ListaLigacoes, in the order of ListaDeDados.
                 foreach (DadosCelular dadoSelecionado in ListaDeDados)
                 {
-                    if (Worker.CancellationPending) e.Cancel = true;
+                    if (Worker.CancellationPending)
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
 
                     switch (dadoSelecionado)
                     {
@@ -425,7 +429,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // RunWorkerCompleted is raised on the thread that started the worker, normally the
                 // UI thread, so the objects can be built and controls touched here without a
                 // dispatcher.
-                CriarObjetosAPartirDeListaDeSelecaoDeDados();
+                if (!e.Cancelled)
+                    CriarObjetosAPartirDeListaDeSelecaoDeDados();
                 ucProgressBar.Visibility = Visibility.Collapsed;
             }
             catch (Exception err)
