@@ -492,7 +492,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 FiltrosSelecionadosEA FiltrosSelecionados = new FiltrosSelecionadosEA(DataCriacaoInicio, DataCriacaoFim,
-                                                                                          DataCriacaoInicio, DataCriacaoFim, MaiorQue, MenorQue,
+                                                                                          DataModificacaoInicio, DataModificacaoFim, MaiorQue, MenorQue,
                                                                                           Imagens, Videos, Audios, BancoDeDados, Documentos, Programas, Outros);
                 this.FiltrosSelecionados = FiltrosSelecionados;
 
