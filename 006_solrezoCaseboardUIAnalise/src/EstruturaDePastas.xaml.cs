@@ -452,16 +452,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (tviPastaCopiada != null)
             {
-                // The pasted subtree keeps the IDs of the source folders, so PastaEstrutura
-                // objects in the tree and the list can share an ID.
+                // Every folder of the pasted subtree gets a new ID and is added to the list.
                 var novoTvi = CopiarTreeViewItem(tviPastaCopiada, nomePastaColada);
                 PastaEstrutura pastaColada = (PastaEstrutura)novoTvi.Tag;
-                // Only the top folder of the pasted copy gets the target as parent; descendants
-                // keep the PastaPaiID they had in the copy.
-                pastaColada.PastaPaiID = ((PastaEstrutura)tviSelecionado.Tag).ID;
-
-                //altera o ID Pasta Pai, na lista tb
-                PastasEstrutura.First(x => x.ID == pastaColada.ID).PastaPaiID = pastaColada.PastaPaiID;
+                // The top folder of the pasted copy gets the target as parent; descendants get
+                // the new ID of their copied parent.
+                AdicionarCopiaNaLista(novoTvi, ((PastaEstrutura)tviSelecionado.Tag).ID);
 
                 tviSelecionado.Items.Insert(IndiceParaInserir(tviSelecionado, nomePastaColada), novoTvi);
                 tviSelecionado.IsExpanded = true;
@@ -493,6 +489,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 //Renomeia e deixa com a opacidade padrão
                 ((UCTreeviewItemHeader)tviPastaRecortada.Header).txtHeader.Text = nomePastaColada;
+                pasta.Nome = nomePastaColada;
+                PastasEstrutura.First(x => x.ID == pasta.ID).Nome = nomePastaColada;
                 tviPastaRecortada.Opacity = 1;
 
                 pasta.PastaPaiID = pastaDestino.ID;
@@ -508,6 +506,21 @@ namespace _solrezo.Caseboard.UI.Analise
                 // is never moved twice.
                 tviPastaCopiada = CopiarTreeViewItem(tviPastaRecortada, GetNomePasta(tviPastaRecortada));
                 tviPastaRecortada = null;
+            }
+        }
+
+        private void AdicionarCopiaNaLista(TreeViewItem tvi, int pastaPaiID)
+        {
+            PastaEstrutura pasta = (PastaEstrutura)tvi.Tag;
+            ID = ID + 1;
+            pasta.ID = ID;
+            pasta.PastaPaiID = pastaPaiID;
+            pasta.Nome = GetNomePasta(tvi);
+            PastasEstrutura.Add(pasta);
+
+            foreach (TreeViewItem tviFilho in tvi.Items)
+            {
+                AdicionarCopiaNaLista(tviFilho, pasta.ID);
             }
         }
 
