@@ -118,9 +118,9 @@ public static class ExcelHelper
                                 var currentColumn = dataTable.Columns[columnIndex];    
                                 var currentCell = row.CreateCell(columnIndex);
                                 var currentValue = dataTable.Rows[rowIndex - 1].ItemArray[columnIndex];
-                                // The text is XML-escaped before it is written, so a value such as
-                                // a<b is stored as a&lt;b in the cell.
-                                var valorDaLinha = System.Security.SecurityElement.Escape(currentValue.ToString());
+                                // The text is written as is; the library handles any escaping
+                                // when the file is saved.
+                                var valorDaLinha = currentValue.ToString();
                                 if (StringHelper.IsEmpty(valorDaLinha))
                                 {
                                     currentCell.SetCellValue(helper.CreateRichTextString(string.Empty));
@@ -245,7 +245,7 @@ public static class ExcelHelper
                                 var currentColumn = dataTable.Columns[columnIndex];
                                 var currentCell = row.CreateCell(columnIndex);
                                 var currentValue = dataTable.Rows[rowIndex - 1].ItemArray[columnIndex];
-                                var valorDaLinha = System.Security.SecurityElement.Escape(currentValue.ToString());
+                                var valorDaLinha = currentValue.ToString();
                                 if (StringHelper.IsEmpty(valorDaLinha))
                                 {
                                     currentCell.SetCellValue(helper.CreateRichTextString(string.Empty));
