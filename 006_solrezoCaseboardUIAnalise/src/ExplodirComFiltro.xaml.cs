@@ -663,9 +663,8 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // The change is applied to the row selected in the grid, not read from the
-                // checkbox that raised the event.
-                PesquisaVisualCondicao condicao = dgVisualizarCondicoes.SelectedItem as PesquisaVisualCondicao;
+                // The change is applied to the row bound to the checkbox that raised the event.
+                PesquisaVisualCondicao condicao = (sender as FrameworkElement)?.DataContext as PesquisaVisualCondicao;
                 if (condicao != null)
                 {
                     condicao.Selecionado = true;
@@ -681,7 +680,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                PesquisaVisualCondicao condicao = dgVisualizarCondicoes.SelectedItem as PesquisaVisualCondicao;
+                PesquisaVisualCondicao condicao = (sender as FrameworkElement)?.DataContext as PesquisaVisualCondicao;
                 if (condicao != null)
                 {
                     condicao.Selecionado = false;
