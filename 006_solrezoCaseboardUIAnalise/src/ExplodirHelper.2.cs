@@ -73,7 +73,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     // common neighbours turned off, whatever the caller passed.
                     if (explodir.Any())
                     {
-                        (entsRetorno, ligacoes) = ExplodirSelecionadosBasesIntegradas(explodir, configuracaoBaseIntegrada, tabelasFiltradasEntidades, tabelasFiltradasLigacoes, Multiplicidade.BaseToBase, false, false, explodirParaJanelaDeSaida, explodirComCondicoes);
+                        var (entsBase, ligacoesBase) = ExplodirSelecionadosBasesIntegradas(explodir, configuracaoBaseIntegrada, tabelasFiltradasEntidades, tabelasFiltradasLigacoes, Multiplicidade.BaseToBase, false, false, explodirParaJanelaDeSaida, explodirComCondicoes);
+                        entsRetorno.AddRange(entsBase.Where(ent => !entsRetorno.Contains(ent)).ToList());
+                        ligacoes.AddRange(ligacoesBase);
                     }
                 }
             }
