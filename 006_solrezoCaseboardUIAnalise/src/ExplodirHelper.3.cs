@@ -514,15 +514,15 @@ namespace _solrezo.Caseboard.UI.Analise
                             sqlParteWhere = sqlParteWhere + " AND ";
 
                         string nomeTabbelaProxy = bindProxyEntidadePrincipal.TabelaProxy;
-                        // Values are quoted by default. Numeric, boolean, guid, date and time type
-                        // names clear the quote, so those values may be written bare.
+                        // Values are quoted by default. Numeric and boolean type names clear the
+                        // quote, so those values may be written bare.
                         string aspas = "'";
 
                         if (tipo.ToLower().Contains("integer") || tipo.ToLower().Contains("tinyint") || tipo.ToLower().Contains("smallint") ||
                         tipo.ToLower().Contains("bigint") || tipo.ToLower().Contains("decimal") || tipo.ToLower().Contains("float") ||
-                        tipo.ToLower().Contains("single") || tipo.ToLower().Contains("double") || tipo.ToLower().Contains("guid") ||
+                        tipo.ToLower().Contains("single") || tipo.ToLower().Contains("double") ||
                         tipo.ToLower().Contains("numeric") || tipo.ToLower().Contains("currency") || tipo.ToLower().Contains("boolean") ||
-                        tipo.ToLower().Contains("real") || tipo.ToLower().Contains("date") || tipo.ToLower().Contains("time"))
+                        tipo.ToLower().Contains("real"))
                             aspas = "";
 
                         if (pkEntidade.Tabela == nomeTabbelaProxy)
@@ -540,7 +540,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     else
                                         sqlParteWhere = sqlParteWhere + ", ";
                                     var valorChave = ids.ChavePrimariaProxy.FirstOrDefault(pk => pk.Campo == pkEntidade.Campo).Valor?.ToString();
-                                    sqlParteWhere = sqlParteWhere + (valorChave == null ? aspas + aspas : FormatarValorChaveSql(valorChave, aspas));
+                                    sqlParteWhere = sqlParteWhere + (valorChave == null ? "''" : FormatarValorChaveSql(valorChave, aspas));
                                 });
                                 sqlParteWhere = sqlParteWhere + ")";
                             }
