@@ -47,9 +47,8 @@ namespace _solrezo.Caseboard.UI.Analise
             string tabelaEntidadeB = bindEntidadeB.TabelaProxy;
             string tabelaLigacao = bindProxyItemLigacao.TabelaProxy;
             bool isFirstOfCampoBindChavePrimaria = true;
-            // The derived-table alias is always quoted with double quotes, whatever
-            // qualificadorAbre and qualificadorFecha are.
-            string idEsperado = "\"idEsperado\"";
+            // The derived-table alias is quoted with qualificadorAbre and qualificadorFecha.
+            string idEsperado = qualificadorAbre + "idEsperado" + qualificadorFecha;
             // Valor1 is parsed with the invariant culture, so only a number reaches the HAVING
             // clause. For example, "3.5" gives 3.5, and "abc" or null gives 0.
             string valorContagem = decimal.TryParse(Convert.ToString(condicaoDeContagem.Valor1, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out decimal valorContagemNumerico)
@@ -71,11 +70,11 @@ namespace _solrezo.Caseboard.UI.Analise
                                  "(SELECT " + idEsperado + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha + " FROM (";
                 consulta += "SELECT " + qualificadorAbre + bindEntidadeBIdAbreviado + qualificadorFecha + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha + " ";
                 consulta += "FROM ";
-                // Access requires nested parentheses when a FROM has more than one join. "((" is
-                // opened here and closed after each join.
+                // Access requires nested parentheses when a FROM has more than one join. One "(" is
+                // opened here for each join and closed after it.
                 if (bancoAccess)
                 {
-                    consulta += "((";
+                    consulta += bindProxyItemLigacao.BindConnectionKeys.Count > 0 ? "((" : "(";
                 }
                 consulta += tabelaEntidadeB + " " + qualificadorAbre + bindEntidadeBIdAbreviado + qualificadorFecha + " ";
                 if (bindProxyItemLigacao.BindConnectionKeys.Count > 0)
@@ -111,6 +110,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         condEstabKeyOrigemOr = condEstabKeyDestino + " = " + qualificadorAbre + bindLigacaoIdAbreviado + qualificadorFecha + "." + qualificadorAbre +
                         bindConnectionKeysJustEntidadeB.ConnectionKeys.FirstOrDefault().CampoLigacao.NomeCampoProxy + qualificadorFecha;
                     }
+                    bindConnectionKeysOrigem = "";
                     foreach (BindProxyConnectionKeys bindProxyKeys in bindConnectionKeysJustEntidadeB.ConnectionKeys)
                     {
                         if (isfirstOfEntidBConnectKeys)
@@ -125,9 +125,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         qualificadorAbre + bindProxyKeys.CampoEntidadeLigada.NomeCampoProxy + qualificadorFecha + " = " +
                         qualificadorAbre + bindLigacaoIdAbreviado + qualificadorFecha + "." + qualificadorAbre + bindProxyKeys.CampoLigacao.NomeCampoProxy + qualificadorFecha;
                     }
-                    // bindConnectionKeysOrigem grows across primary key iterations, because it is
-                    // never reset inside the loop. With two key columns, the second ON clause
-                    // repeats the first clause's text.
+                    // bindConnectionKeysOrigem is reset for each primary key iteration, so each ON
+                    // clause holds only its own conditions.
                     consulta += bindConnectionKeysOrigem;
                     if (bancoAccess)
                     {
@@ -147,6 +146,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The flag is reused for A's key list, so it must be reset before the second
                     // loop.
                     isfirstOfEntidBConnectKeys = true;
+                    bindConnectionKeysDestino = "";
                     consulta += " INNER JOIN " + tabelaEntidadeA + " " + qualificadorAbre + bindEntidadeAIdAbreviado + qualificadorFecha + " ON (";
                     foreach (BindProxyConnectionKeys bindProxyKeys in bindConnectionKeysJustEntidadeA.ConnectionKeys)
                     {
@@ -207,6 +207,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Without connection keys, the link is direct between the two entity tables,
                     // and only the first direct binding is used.
                     BindProxyConnectionDirect bindProxyKeysDirect = bindProxyItemLigacao.BindConnectionKeysDirect.FirstOrDefault();
+                    condEstabKeyDestino = qualificadorAbre + bindEntidadeAIdAbreviado + qualificadorFecha + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha;
                     consulta += "INNER JOIN " + tabelaEntidadeA + " " + qualificadorAbre + bindEntidadeAIdAbreviado + qualificadorFecha + " ON (";
                     foreach(BindProxyConnectionKeyDirect proxyConnectionKeyDirect in bindProxyKeysDirect.ConnectionKeysDirect)
                     {
@@ -301,7 +302,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // to Y twice and to Z once gives a count of 2 for X.
                 if (entidadeComContagem.EntidadeModelo.Nome == entidadeLigada.EntidadeModelo.Nome)
                 {
-                    consulta += " WHERE " + condEstabKeyDestino + " <> " + qualificadorAbre + bindEntidadeBIdAbreviado + qualificadorFecha + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha + "GROUP BY " + condEstabKeyDestino + ", " +
+                    consulta += (isFirstOfCondicao ? " WHERE " : " AND ") + condEstabKeyDestino + " <> " + qualificadorAbre + bindEntidadeBIdAbreviado + qualificadorFecha + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha + "GROUP BY " + condEstabKeyDestino + ", " +
                    qualificadorAbre + bindEntidadeBIdAbreviado + qualificadorFecha + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha + ") AS " + idEsperado + " GROUP BY " + idEsperado + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha + " HAVING COUNT(" + idEsperado + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha + ") " +
                    condicaoDeContagem.Operador + " " + valorContagem + ")";
                 }
