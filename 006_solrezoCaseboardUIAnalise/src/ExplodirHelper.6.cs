@@ -273,6 +273,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // One IN subquery is written for each primary key column of entity B, and each one is
             // grouped by that column.
+            List<string> subconsultas = new List<string>();
             foreach (CampoProxy cpEntidadeA in bindProxyB.BindChavePrimaria)
             {
                 clausula += " AND ";
@@ -422,6 +423,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
                 clausula = clausula + "GROUP BY " + qualificadorAbre + aliasEntidadeB + qualificadorFecha + "." + qualificadorAbre + cpEntidadeA.NomeCampoProxy + qualificadorFecha + " ";
+                subconsultas.Add(clausula);
+                clausula = "";
             }
             // Each sum condition maps its field name to a proxy column on entity A through
             // BindAtributos. Conditions whose field has no mapping are skipped entirely,
@@ -433,11 +436,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (bindProxyField != null)
                 {
                     string nomeCampoProxy = bindProxyField.CampoProxy.NomeCampoProxy;
-                    // The first item in the list opens HAVING. Later ones are joined by AND when
-                    // EOu is empty or "E", and by OR when it is "Ou". If the first condition has
-                    // no mapping, no HAVING is written, and the next mapped condition starts with
-                    // AND or OR.
-                    if (condicoesDeSoma.First() == pesquisaVisualCondicao)
+                    // The first mapped condition opens HAVING. Later ones are joined by AND when
+                    // EOu is empty or "E", and by OR when it is "Ou".
+                    if (string.IsNullOrEmpty(clausula))
                     {
                         clausula = clausula + "HAVING " + pesquisaVisualCondicao.AbreParenteses + "SUM(" + qualificadorAbre + aliasEntidadeA + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + ") ";
                     }
@@ -504,7 +505,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
             clausula += ") ";
-            return clausula;
+            return string.Concat(subconsultas.Select(s => s + clausula));
         }
     }
 }
