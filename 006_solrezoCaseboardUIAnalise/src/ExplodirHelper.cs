@@ -104,17 +104,21 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    // One database that yields nothing new ends the whole operation with empty
-                    // lists, which discards results already gathered from earlier databases.
+                    // A database that yields nothing new is skipped; results gathered from the
+                    // other databases are kept.
                     if (!entidadesDoBancoTemporario.Any() && !novasLigacoesDoBancoTemporario.Any())
                     {
-                        CbMessageBox.Show(Lang.Message("Nenhum_objeto_novo_encontrado_no_banco_de_dados"), Lang.Label("Explodir"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
-                        return ([], []);
+                        continue;
                     }
 
                     novasEntidades.AddRange(entidadesDoBancoTemporario);
                     novasLigacoes.AddRange(novasLigacoesDoBancoTemporario);
                 }
+            }
+
+            if (!novasEntidades.Any() && !novasLigacoes.Any())
+            {
+                CbMessageBox.Show(Lang.Message("Nenhum_objeto_novo_encontrado_no_banco_de_dados"), Lang.Label("Explodir"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
             }
 
             return (novasEntidades, novasLigacoes);
