@@ -221,7 +221,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 continue;
                             // The outer loop visits both A->B and B->A, so a link can already
                             // exist in either direction. The search checks both orders.
-                            Ligacao linkDuplicada = Ligacoes.FirstOrDefault(lig => (lig.EntidadeA.Guid == entidade.Guid && lig.EntidadeB.Guid == entidadeLigada.Guid) || (lig.EntidadeB.Guid == entidade.Guid && lig.EntidadeA.Guid == entidadeLigada.Guid));
+                            Ligacao linkDuplicada = Ligacoes.FirstOrDefault(lig => ((lig.EntidadeA.Guid == entidade.Guid && lig.EntidadeB.Guid == entidadeLigada.Guid) || (lig.EntidadeB.Guid == entidade.Guid && lig.EntidadeA.Guid == entidadeLigada.Guid)) && ligacoesCriadas.ContainsKey(lig.Guid) && ligacoesCriadas[lig.Guid].ToString() == faceSegundaEntidade.Arquivo.FullName);
                             if (linkDuplicada != null)
                             {
                                 // A repeated link between the same pair is skipped only when it
@@ -661,9 +661,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 ProcessarOCR telaProcessarOCR = new ProcessarOCR(dispositivos) { Owner = this };
                 telaProcessarOCR.ShowDialog();
-                // Unlike the face and object runs, this flag is always overwritten by the OCR
-                // window's value. That can clear a change that was pending from an earlier action.
-                AlteracaoPendente = telaProcessarOCR.AlteracaoPendente;
+                // Unlike the face and object runs, this flag is always updated from the OCR
+                // window's value, while a change pending from an earlier action is kept.
+                AlteracaoPendente = AlteracaoPendente || telaProcessarOCR.AlteracaoPendente;
             }
             catch (Exception ex)
             {
