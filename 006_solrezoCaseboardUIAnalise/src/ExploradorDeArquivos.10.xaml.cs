@@ -158,6 +158,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
+                DestravarTreeView();
                 CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
@@ -210,6 +211,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
+                DestravarTreeView();
                 CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
@@ -261,6 +263,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
+                DestravarTreeView();
                 CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK,
                     MessageBoxImagem.Erro);
             }
@@ -296,6 +299,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
+                DestravarTreeView();
                 CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
@@ -565,6 +569,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
+                DestravarTreeView();
                 CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
