@@ -54,7 +54,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (CbMessageBox.Show(Lang.Message("Gostaria_de_remover_as_anotacoes_deste_arquivo"), Lang.Label("Anotacoes"), MessageBoxBotao.ConfirmacaoCancelar, MessageBoxImagem.Pergunta) == MessageBoxResult.Yes)
                 {
                     // Removal empties the editor, locks it again and hides the save button.
-                    // Nothing is written to ArquivoSelecionado.Anotacoes in this handler.
+                    // The file's Anotacoes object is cleared so it no longer counts as annotated.
+                    ArquivoSelecionado.Anotacoes = null;
                     txtAnotacoes.Text = "";
                     txtAnotacoes.IsReadOnly = true;
                     btnSalvarAnotacoes.Visibility = Visibility.Hidden;
