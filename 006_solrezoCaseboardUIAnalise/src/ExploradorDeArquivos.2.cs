@@ -274,6 +274,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         exploradorDeArquivos.LogDeErro += ex.Message + "\n";
                     }
 
+                    if (Hash != null)
+                    lock (ambiente.ArquivosComMesmoHash)
+                    {
                     if (ambiente.ArquivosComMesmoHash.ContainsKey(Hash))
                     {
                         // The dictionary is shared by every file processed for the environment, so
@@ -291,6 +294,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             ambiente.ArquivosComMesmoHash.Add(Hash, caminho);
                         }
+                    }
                     }
                 }
 
