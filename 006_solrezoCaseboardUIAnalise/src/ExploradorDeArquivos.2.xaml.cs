@@ -222,9 +222,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
             #region [ LIMPAR TREEVIEW ]
 
-            // The save prompt is shown only when both tree views already have items. If either one
-            // is empty, the code skips straight to the reset in the else branch without asking.
-            if (tvAmbienteDeTrabalho.HasItems && tvTipoArquivos.HasItems)
+            // The save prompt is shown when both tree views already have items or the workspace
+            // root holds collections. Otherwise the code skips straight to the reset in the else
+            // branch without asking.
+            if ((tvAmbienteDeTrabalho.HasItems && tvTipoArquivos.HasItems) || tviAmbiente.HasItems)
             {
                 // This is a three-way prompt. Yes saves and then starts a new workspace, No
                 // discards the open one and starts a new workspace, and Cancel falls out of the
