@@ -70,13 +70,21 @@ namespace _solrezo.Caseboard.UI.Analise
             });
 
             var nomeArquivo = dialog_arquivo.FileName;
-            var tempJson = File.ReadAllText(nomeArquivo);
-            // The file holds encrypted text that decrypts to the workspace JSON. Collections are
-            // stored in separate files and loaded below.
-            var ambienteComoJson =
-                JObject.Parse(Crypto4sec.Decifrar(tempJson, ChaveDeCifragem));
+            try
+            {
+                var tempJson = File.ReadAllText(nomeArquivo);
+                // The file holds encrypted text that decrypts to the workspace JSON. Collections are
+                // stored in separate files and loaded below.
+                var ambienteComoJson =
+                    JObject.Parse(Crypto4sec.Decifrar(tempJson, ChaveDeCifragem));
 
-            Ambiente = Serializador.DesserializarAmbiente(ambienteComoJson);
+                Ambiente = Serializador.DesserializarAmbiente(ambienteComoJson);
+            }
+            catch (Exception)
+            {
+                Application.Current.Dispatcher.Invoke(() => CbMessageBox.Show(Languages.Lang.Message("Arquivo_corrompido_ou_invalido")));
+                return;
+            }
             // A null result is treated as a corrupt or invalid file. The window's lists are taken
             // from the workspace so a later save writes them back unchanged.
             if (Ambiente != null)
@@ -88,7 +96,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
-                CbMessageBox.Show(Languages.Lang.Message("Arquivo_corrompido_ou_invalido"));
+                Application.Current.Dispatcher.Invoke(() => CbMessageBox.Show(Languages.Lang.Message("Arquivo_corrompido_ou_invalido")));
                 return;
             };
 
@@ -554,7 +562,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     }
                                     pdfDocument.Close(true);
                                 }
-                                else
+                                else if (arquivo.Extensao != ".pptx")
                                 {
                                     using var document = new WordDocument(new FileStream(arquivo.Caminho, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)); // Open an existing document
                                     arquivo.Conteudo = document.GetText();
