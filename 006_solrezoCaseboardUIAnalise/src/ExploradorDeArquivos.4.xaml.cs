@@ -274,7 +274,11 @@ namespace _solrezo.Caseboard.UI.Analise
             ObjetoSelecionado = diretorioEvidencia;
 
             /// Lista os arquivos a serem exibidos de acordo com o diretório que foi clicado.
-            arquivosEvidencia.AddRange(ArquivosDoAmbiente.AsParallel().Where(arq => arq.Diretorio.Contains(diretorioEvidencia.CaminhoDiretorio)));
+            string caminhoDiretorio = diretorioEvidencia.CaminhoDiretorio.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            arquivosEvidencia.AddRange(evidencia.ArquivosDaEvidencia.AsParallel().Where(arq => arq.Diretorio != null
+                && (string.Equals(arq.Diretorio.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), caminhoDiretorio, StringComparison.OrdinalIgnoreCase)
+                    || arq.Diretorio.StartsWith(caminhoDiretorio + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)
+                    || arq.Diretorio.StartsWith(caminhoDiretorio + Path.AltDirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))));
 
             Application.Current.Dispatcher.Invoke(() =>
             {
