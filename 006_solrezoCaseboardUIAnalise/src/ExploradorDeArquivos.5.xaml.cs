@@ -284,9 +284,9 @@ public partial class ExploradorDeArquivos : Syncfusion.Windows.Shared.Chromeless
                     fileStream.Dispose();
                 }
 
-                // FileMode.Open with no FileAccess argument asks for read/write access, so a
-                // read-only or locked evidence file throws here.
-                System.IO.FileStream fileStream2 = arquivoSelecionado.Arquivo.Open(System.IO.FileMode.Open);
+                // The evidence file is opened read-only and shared, so files held open by other
+                // processes can still be previewed.
+                System.IO.FileStream fileStream2 = arquivoSelecionado.Arquivo.Open(System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
                 PdfViewer.ToolbarSettings.ShowFileTools = false;
                 PdfViewer.ItemSource = fileStream2;
                 // When the PDF has no indexed text, the method returns with the text column at
