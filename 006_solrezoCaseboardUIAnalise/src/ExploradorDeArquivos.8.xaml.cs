@@ -64,7 +64,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             // A pair is matched in either order, so A-B and B-A count as the same
                             // link.
-                            var ligacao = ligacoes.FirstOrDefault(lig => lig.EntidadeA.Guid == entidadeA.Guid && lig.EntidadeB.Guid == entidadeB.Guid || lig.EntidadeB.Guid == entidadeA.Guid && lig.EntidadeA.Guid == entidadeB.Guid);
+                            var ligacao = ligacoes.FirstOrDefault(lig => (lig.EntidadeA.Guid == entidadeA.Guid && lig.EntidadeB.Guid == entidadeB.Guid || lig.EntidadeB.Guid == entidadeA.Guid && lig.EntidadeA.Guid == entidadeB.Guid) && vinculos.ContainsKey(lig.Guid) && ((string)vinculos[lig.Guid]) == arquivoItemHashFace.Arquivo.FullName);
 
                             // Skips the pair when it was already linked through this same file
                             // path, so one shared photo gives one link.
@@ -545,6 +545,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
+                    IndexDaKeyDaListaItensBusca = int.Parse(tbOcorrencias.Text.Split('/')[0]) - 2;
+                    if (IndexDaKeyDaListaItensBusca < 0)
+                        IndexDaKeyDaListaItensBusca += indicesOcorrencias.Count;
                     tbOcorrencias.Text = $"{IndexDaKeyDaListaItensBusca + 1}/{indicesOcorrencias.Count}";
                     wordIndex = indicesOcorrencias[IndexDaKeyDaListaItensBusca];
                 }
@@ -664,7 +667,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     IndexDaKeyDaListaItensBuscaRegex = indicesOcorrenciasRegex.Count - 1;
                 }
-                else if (IndexDaKeyDaListaItensBuscaRegex > indicesOcorrenciasRegex.Count)
+                else if (IndexDaKeyDaListaItensBuscaRegex >= indicesOcorrenciasRegex.Count)
                 {
                     IndexDaKeyDaListaItensBuscaRegex = indicesOcorrenciasRegex.Count - 1;
                 }
