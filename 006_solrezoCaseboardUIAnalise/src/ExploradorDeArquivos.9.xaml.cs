@@ -120,8 +120,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         tbOcorrenciasRegex.Visibility = Visibility.Visible;
 
 
-                        btnResultadoAnterior.IsEnabled = true;
-                        btnResultadoPosterior.IsEnabled = true;
+                        btnResultadoAnteriorRegex.IsEnabled = true;
+                        btnResultadoPosteriorRegex.IsEnabled = true;
                     }
 
                     btnBuscarRegex.IsEnabled = true;
@@ -561,10 +561,12 @@ namespace _solrezo.Caseboard.UI.Analise
                             SalvarComo();
                     }
                     else if (result == MessageBoxResult.Cancel)
+                    {
                         e.Cancel = true;
+                        return;
+                    }
 
-                    // The workspace is released even when the user cancels closing, so a cancelled
-                    // close still leaves the window without its data.
+                    // The workspace is released only when the window really closes.
                     Ambiente = null;
                     ArquivosDoAmbiente.Clear();
                 }
