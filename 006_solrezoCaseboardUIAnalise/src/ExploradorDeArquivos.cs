@@ -490,6 +490,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 //somente executamos o sistema se forem encontradas evidencias com parametro marcado para essa ação
                 ReconhecimentoFacialHelper.Inicializar();
             }
+            try
+            {
             foreach (var colecao in Colecoes)
             {
                 if (token != null)
@@ -535,13 +537,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ZerarTabItems(true);
             }
-
-            // Shut down after every collection has been processed, under the same test used to
+            }
+            finally
+            {
+            // Shut down once processing ends, normally or not, under the same test used to
             // start it, so it runs only if Inicializar ran.
             if (resumo.ResumoColecao.Any(x => x.Evidencias.Any(z => z.Parametros.ReconhecimentoFacial)))
             {
                 //Encerra os threads da busca facial assim que termina a indexação dos arquivos texto e conteudo exraidos via OCR
                 ReconhecimentoFacialHelper.Encerrar();
+            }
             }
         }
 
