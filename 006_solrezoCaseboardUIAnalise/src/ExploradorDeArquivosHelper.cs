@@ -409,7 +409,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Zero means no size limit, so each bound is checked only when it is nonzero.
             if (filtrosSelecionados.MenorQue != 0)
             {
-                if (arquivo.Tamanho < filtrosSelecionados.MenorQue)
+                if (arquivo.Tamanho > filtrosSelecionados.MenorQue)
                 {
                     return false;
                 }
@@ -417,7 +417,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (filtrosSelecionados.MaiorQue != 0)
             {
-                if (arquivo.Tamanho > filtrosSelecionados.MaiorQue)
+                if (arquivo.Tamanho < filtrosSelecionados.MaiorQue)
                 {
                     return false;
                 }
@@ -482,7 +482,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Program extensions are not excluded here, so program files are also returned as
+        /// Program extensions are excluded here too, so program files are not returned as
         /// "others".
         /// </summary>
         public static IEnumerable<FileInfo> GetListaArquivosOutros(ObservableCollection<FileInfo> listaArquivos)
@@ -492,7 +492,8 @@ namespace _solrezo.Caseboard.UI.Analise
             !FormatosVideos.Contains(x.Extension.ToLower()) &&
             !FormatosAudio.Contains(x.Extension.ToLower()) &&
             !FormatosBancodeDados.Contains(x.Extension.ToLower()) &&
-            !FormatosDocumentos.Contains(x.Extension.ToLower()));
+            !FormatosDocumentos.Contains(x.Extension.ToLower()) &&
+            !FormatosProgramas.Contains(x.Extension.ToLower()));
         }
 
         /// <summary>
