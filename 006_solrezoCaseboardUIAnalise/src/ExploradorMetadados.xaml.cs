@@ -168,7 +168,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         SaveFileDialog sfd = new SaveFileDialog();
                         sfd.Filter = Lang.Label("Arquivo_de_Texto");
-                        sfd.DefaultExt = Lang.Label("Arquivo_de_Texto");
+                        sfd.DefaultExt = "txt";
                         sfd.Title = Lang.Label("Exportar");
                         if (sfd.ShowDialog() == true)
                         {
@@ -200,13 +200,19 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
 
                         List<ItemMetadados> itensSelecionados = dtMetadadosArquivos.SelectedItems.OfType<ItemMetadados>().ToList();
+                        HashSet<string> nomesUsados = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                         foreach (ItemMetadados item in itensSelecionados)
                         {
                                 // Output name is the localized label, an underscore and the last
                                 // segment after a backslash; two selected files with the same name
-                                // on different devices write to the same path and the later one
-                                // overwrites the earlier.
+                                // on different devices get a numeric suffix so neither
+                                // overwrites the other.
                                 string arquivo = System.IO.Path.Combine(caminho, $"{Lang.Label("Metadados")}_" + $"{item.Arquivo.Split('\\').Last()}");
+                                string nomeBase = arquivo;
+                                for (int n = 2; !nomesUsados.Add(arquivo); n++)
+                                {
+                                        arquivo = $"{nomeBase}_{n}";
+                                }
                                 string conteudo = MontarTextoDeMetadados(item);
                                 // ".txt" is appended to the whole name, so "foto.jpg" becomes
                                 // "<label>_foto.jpg.txt".
