@@ -423,8 +423,8 @@ namespace _solrezo.Caseboard.UI.Analise
             // The origin parameters are instance fields shared by every builder. Each network's
             // entry method overwrites them before building, so every entity and link carries the
             // origin of the network that is currently being processed.
-            parametrosSetAtributosEntidadesPadrao = new AtributoHelperSetParametros() { ValorAtributo = "Facebook", GerarHash = false, MascaraCustomizada = string.Empty, AtributoModelo = atributosPadraoEntidade.FirstOrDefault(ent => ent.Nome == Lang.Label("Origem")) };
-            parametrosSetAtributosLigacaoPadrao = new AtributoHelperSetParametros() { ValorAtributo = "Facebook", GerarHash = false, MascaraCustomizada = string.Empty, AtributoModelo = atributosPadraoLigacao.FirstOrDefault(ent => ent.Nome == Lang.Label("Origem")) };
+            parametrosSetAtributosEntidadesPadrao = new AtributoHelperSetParametros() { ValorAtributo = "Facebook", GerarHash = false, MascaraCustomizada = string.Empty, AtributoModelo = atributosPadraoEntidade.FirstOrDefault(ent => ent.Nome == "Origem") };
+            parametrosSetAtributosLigacaoPadrao = new AtributoHelperSetParametros() { ValorAtributo = "Facebook", GerarHash = false, MascaraCustomizada = string.Empty, AtributoModelo = atributosPadraoLigacao.FirstOrDefault(ent => ent.Nome == "Origem") };
 
             foreach (var perfil in _selecionadosFacebook)
             {
