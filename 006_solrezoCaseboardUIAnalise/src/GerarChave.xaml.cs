@@ -117,6 +117,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         credencialNova.Servico = this.servicoSelecionado;
                         credencialNova.Chave = tbChaveNatt.Password;
                         break;
+                    case ServicosED.OAB:
+                        if (string.IsNullOrEmpty(tbChaveOAB.Password)) throw new Exception(Lang.Message("Token_Invalido_Verifique_se_todos_os_campos_forma_preenchidos_corretamente"));
+
+                        credencialNova.Servico = this.servicoSelecionado;
+                        credencialNova.Chave = tbChaveOAB.Password;
+                        break;
                     case ServicosED.PGMais:
                         if (string.IsNullOrEmpty(tbEmpresaPGMais.Text) || string.IsNullOrEmpty(tbUsuarioPGMais.Text) || string.IsNullOrEmpty(tbSenhaPGMais.Password))
                             throw new Exception(Lang.Message("Token_Invalido_Verifique_se_todos_os_campos_forma_preenchidos_corretamente"));
