@@ -155,7 +155,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             if(ckMenoresQue.IsChecked == true && !string.IsNullOrEmpty(tbTamanhoMenor.Text))
             {
-                var tamanhoMinimo = Convert.ToDouble(tbTamanhoMenor.Text) * 1024 * 1024;
+                var tamanhoMinimo = Convert.ToDouble(tbTamanhoMenor.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) * 1024 * 1024;
                 ListaArquivosFiltrados = ListaArquivosFiltrados.Where(lis => lis.Length > tamanhoMinimo).ToList();
             }
 
@@ -208,6 +208,11 @@ namespace _solrezo.Caseboard.UI.Analise
             Mouse.OverrideCursor = Cursors.Arrow;
             btnProcessar.Visibility = Visibility.Visible;
             btnCancelar.Visibility = Visibility.Collapsed;
+            if (e.Error != null)
+            {
+                CbMessageBox.Show(e.Error.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+                return;
+            }
             CbMessageBox.Show($"{Lang.Label("Hashes_processadas_com_sucesso")} \n{Lang.Message("Total_de_arquivos_processados_p0_de_p1", Contador , TotalDeArquivos)} \n{Lang.Message("Total_de_Hashes_encontradas_p0",Dispositivos.Sum(x=>x.ListaHashes.Count()))}", Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Happy);
         }
 
