@@ -78,12 +78,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             var atributoEixoXSegundaSerieDesserializado = EntidadesDesserializadas.FirstOrDefault(ent => ent.Entidade.Guid == ligacaoXb.Ligacao.EntidadeA.Guid).AtributosDesserializados.
                                 FirstOrDefault(atr => atr.AtributoModelo.Nome == config.AtributoModeloEixoXSegundaSerie.Nome);
                             (valorEixoXSegundaSerie, valorEixoXSegundaSerieOriginal) = AgrupamentoValor(atributoEixoXSegundaSerieDesserializado?.Valor, config.AgrupamentoEixoXSegundaSerie, atributoEixoXSegundaSerie);
-                            // The continue skips the EntidadeB check for this link too, so a link
-                            // whose EntidadeA value is filtered out is never grouped by its
-                            // EntidadeB.
-                            if (config.FiltrosRemocao.Any() && config.FiltrosRemocao.Contains(valorEixoXSegundaSerie.ToString()))
-                                continue;
-
+                            // The guard skips only this end, so a link whose EntidadeA value is
+                            // filtered out can still be grouped by its EntidadeB.
+                            if (!config.FiltrosRemocao.Any() || !config.FiltrosRemocao.Contains(valorEixoXSegundaSerie.ToString()))
+                            {
                             if (!agrupamentoEixoXPrimeiraSerieSegundaSerie.ContainsKey((valorEixoXSegundaSerie, valorEixoXSegundaSerieOriginal)))
                                 agrupamentoEixoXPrimeiraSerieSegundaSerie[(valorEixoXSegundaSerie, valorEixoXSegundaSerieOriginal)] = [];
 
@@ -94,6 +92,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // groups, in first-seen order; this list drives the gap filling below.
                             if (!listaValoresEixoXSegundaSerieUnificadas.Contains((valorEixoXSegundaSerie, valorEixoXSegundaSerieOriginal)))
                                 listaValoresEixoXSegundaSerieUnificadas.Add((valorEixoXSegundaSerie, valorEixoXSegundaSerieOriginal));
+                            }
                         }
                         // This is a separate if, not an else: when both ends of the link belong to
                         // the second-series model, the link is grouped under both entities'
@@ -104,9 +103,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 FirstOrDefault(atr => atr.AtributoModelo.Nome == config.AtributoModeloEixoXSegundaSerie.Nome);
                             (valorEixoXSegundaSerie, valorEixoXSegundaSerieOriginal) = AgrupamentoValor(atributoEixoXSegundaSerieDesserializado?.Valor, config.AgrupamentoEixoXSegundaSerie, atributoEixoXSegundaSerie);
 
-                            // Same removal filter as the EntidadeA branch, written as a guard
-                            // instead of a continue because a continue here would be the last step
-                            // anyway.
+                            // Same removal filter as the EntidadeA branch, written as a guard.
                             if (!config.FiltrosRemocao.Any() || !config.FiltrosRemocao.Contains(valorEixoXSegundaSerie.ToString()))
                             {
                                 if (!agrupamentoEixoXPrimeiraSerieSegundaSerie.ContainsKey((valorEixoXSegundaSerie, valorEixoXSegundaSerieOriginal)))
