@@ -303,6 +303,7 @@ public partial class GraficoMain : ChromelessWindow
             UCGrafico ucGrafico2 = d is UCGrafico ? ((UCGrafico)d) : _solrezo.UTILS.ObjetoVisualHelper.LocalizarParent<UCGrafico>(d);
             if (ucGrafico2 != null)
             {
+                ucGrafico2.Selecionado = true;
                 // Selection, button state and drop-down contents are refreshed only when the
                 // selected chart actually changes.
                 if (ucGrafico2 != GraficoSelecionado)
@@ -648,6 +649,7 @@ public partial class GraficoMain : ChromelessWindow
         catch (Exception)
         {
             CbMessageBox.Show(Lang.Message("Erro_ao_carregar_os_dados_do_arquivo_p0", ArquivoGraficoPath) + "\n" + Lang.Message("Arquivo_incorreto_ou_corrompido"), Lang.Label("Grafico"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+            ArquivoGraficoPath = string.Empty;
         }
         finally
         {
