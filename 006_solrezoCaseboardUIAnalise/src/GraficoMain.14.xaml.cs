@@ -101,15 +101,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 using (new WaitCursor(TipoCursor.Grafico))
                 {
-                    // The reference is set before decrypting. If decrypting or parsing throws, the
-                    // window still points at the chosen record, and a later database save
-                    // overwrites it.
-                    ArquivoBancoDeDadosModelo = explorer.ArquivoSelecionado;
+                    // The reference is set only after decrypting and parsing succeed, so a record
+                    // that fails to open does not become the target of a later database save.
 
                     // Reverses the save path: stored bytes are read as UTF-8 text, decrypted with
                     // the same key used when saving, and parsed as JSON. A record saved with
                     // another key or encoding fails here and lands in the catch as a message.
-                    var config = Serializador.DesserializarGrafico(JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoBancoDeDadosModelo.ArquivoBinario), "<CHAVE_SECRETA>")), App.ConfiguracaoCaseboard.PaletasPersonalizadas, true);
+                    var config = Serializador.DesserializarGrafico(JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(explorer.ArquivoSelecionado.ArquivoBinario), "<CHAVE_SECRETA>")), App.ConfiguracaoCaseboard.PaletasPersonalizadas, true);
+
+                    ArquivoBancoDeDadosModelo = explorer.ArquivoSelecionado;
 
                     AbrirGraficos(config, true);
                 }
@@ -158,7 +158,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (string.IsNullOrEmpty(explorer.NomeArquivo))
                         return;
 
-                    ArquivoBancoDeDadosModelo = new ArquivoCaseboard
+                    var novoModelo = new ArquivoCaseboard
                     {
                         NomeArquivo = explorer.NomeArquivo,
                         Publico = explorer.Publico,
@@ -175,11 +175,12 @@ namespace _solrezo.Caseboard.UI.Analise
                     // relies on decoding these bytes with UTF-8 as well.
                     byte[] criptografadobytes = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(criptografado, "<CHAVE_SECRETA>"));
 
-                    ArquivoBancoDeDadosModelo.ArquivoBinario = criptografadobytes;
+                    novoModelo.ArquivoBinario = criptografadobytes;
 
                     // The returned ID is stored before the segmentation insert, because that
                     // insert receives the record and may need its new key.
-                    ArquivoBancoDeDadosModelo.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDadosModelo, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    novoModelo.ID = GraficoBO.InserirGrafico(novoModelo, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    ArquivoBancoDeDadosModelo = novoModelo;
 
                     // Segmentation goes through ConexaoServidorAnalise, a different connection
                     // from the chart insert. If it fails, the chart record already exists and the
@@ -241,7 +242,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (string.IsNullOrEmpty(explorer.NomeArquivo))
                     return;
 
-                ArquivoBancoDeDadosModelo = new ArquivoCaseboard
+                var novoModelo = new ArquivoCaseboard
                 {
                     NomeArquivo = explorer.NomeArquivo,
                     Publico = explorer.Publico,
@@ -256,9 +257,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 var criptografado = Serializador.SerializarGrafico(Configuracoes, true).ToString();
                 byte[] criptografadobytes = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(criptografado, "<CHAVE_SECRETA>"));
 
-                ArquivoBancoDeDadosModelo.ArquivoBinario = criptografadobytes;
+                novoModelo.ArquivoBinario = criptografadobytes;
 
-                ArquivoBancoDeDadosModelo.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDadosModelo, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                novoModelo.ID = GraficoBO.InserirGrafico(novoModelo, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                ArquivoBancoDeDadosModelo = novoModelo;
 
                 ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDadosModelo, Ferramenta.GraficoModelo, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                 CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
