@@ -29,8 +29,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Builds the filter dropdown from the chart's current state. Runs each time the menu
-        /// opens, so the series checkboxes are cleared and rebuilt, while the handlers attached at
-        /// the end are added again on every call.
+        /// opens, so the series checkboxes are cleared and rebuilt, while the radio and button
+        /// handlers attached at the end replace those of the previous call.
         /// </summary>
         private void PreencherDropDownDosMenusFiltros(object s, RoutedEventArgs e, UCGrafico ucGrafico, GraficoMain janelaGrafico)
         {
@@ -86,18 +86,24 @@ namespace _solrezo.Caseboard.UI.Analise
                 ucFiltros.rdXMenores.Visibility = Visibility.Visible;
             }
 
-            // These subscriptions repeat on every opening, so after several openings one click
-            // runs Apply or Clear once for each time the menu was filled.
+            // The input filters are added on every opening; the radio and button handlers replace
+            // the ones attached by the previous opening.
             ucFiltros.tbMaioresQue.PreviewTextInput += SomenteNumeros_PreviewTextInput;
             ucFiltros.tbMenoresQue.PreviewTextInput += SomenteNumeros_PreviewTextInput;
             ucFiltros.tbXMaiores.PreviewTextInput += SomenteNumeros_PreviewTextInput;
             ucFiltros.tbXMenores.PreviewTextInput += SomenteNumeros_PreviewTextInput;
-            ucFiltros.rdMaioresQue.Checked += (k, l) => RadioButton_Checked(k, l, ucFiltros);
-            ucFiltros.rdMenoresQue.Checked += (m, n) => RadioButton_Checked(m, n, ucFiltros);
-            ucFiltros.rdXMaiores.Checked += (o, p) => RadioButton_Checked(o, p, ucFiltros);
-            ucFiltros.rdXMenores.Checked += (q, r) => RadioButton_Checked(q, r, ucFiltros);
-            ucFiltros.btnLimpar.Click += (u, v) => BtnLimpar_Click(u, v, grafico, ucFiltros);
-            ucFiltros.btnAplicar.Click += (y, z) => BtnAplicar_Click(y, z, grafico, ucFiltros);
+            DesligarHandler<RoutedEventHandler>(ucFiltros.rdMaioresQue, h => ucFiltros.rdMaioresQue.Checked -= h);
+            ucFiltros.rdMaioresQue.Checked += GuardarHandler<RoutedEventHandler>(ucFiltros.rdMaioresQue, (k, l) => RadioButton_Checked(k, l, ucFiltros));
+            DesligarHandler<RoutedEventHandler>(ucFiltros.rdMenoresQue, h => ucFiltros.rdMenoresQue.Checked -= h);
+            ucFiltros.rdMenoresQue.Checked += GuardarHandler<RoutedEventHandler>(ucFiltros.rdMenoresQue, (m, n) => RadioButton_Checked(m, n, ucFiltros));
+            DesligarHandler<RoutedEventHandler>(ucFiltros.rdXMaiores, h => ucFiltros.rdXMaiores.Checked -= h);
+            ucFiltros.rdXMaiores.Checked += GuardarHandler<RoutedEventHandler>(ucFiltros.rdXMaiores, (o, p) => RadioButton_Checked(o, p, ucFiltros));
+            DesligarHandler<RoutedEventHandler>(ucFiltros.rdXMenores, h => ucFiltros.rdXMenores.Checked -= h);
+            ucFiltros.rdXMenores.Checked += GuardarHandler<RoutedEventHandler>(ucFiltros.rdXMenores, (q, r) => RadioButton_Checked(q, r, ucFiltros));
+            DesligarHandler<RoutedEventHandler>(ucFiltros.btnLimpar, h => ucFiltros.btnLimpar.Click -= h);
+            ucFiltros.btnLimpar.Click += GuardarHandler<RoutedEventHandler>(ucFiltros.btnLimpar, (u, v) => BtnLimpar_Click(u, v, grafico, ucFiltros));
+            DesligarHandler<RoutedEventHandler>(ucFiltros.btnAplicar, h => ucFiltros.btnAplicar.Click -= h);
+            ucFiltros.btnAplicar.Click += GuardarHandler<RoutedEventHandler>(ucFiltros.btnAplicar, (y, z) => BtnAplicar_Click(y, z, grafico, ucFiltros));
         }
 
         /// <summary>
@@ -295,6 +301,22 @@ namespace _solrezo.Caseboard.UI.Analise
             return !_regex.IsMatch(text);
         }
 
+        private readonly Dictionary<object, Delegate> _handlersMenus = new Dictionary<object, Delegate>();
+
+        private void DesligarHandler<T>(object controle, Action<T> remover) where T : class
+        {
+            Delegate d;
+            T anterior = _handlersMenus.TryGetValue(controle, out d) ? d as T : null;
+            if (anterior != null) remover(anterior);
+            _handlersMenus.Remove(controle);
+        }
+
+        private T GuardarHandler<T>(object controle, T handler) where T : class
+        {
+            _handlersMenus[controle] = handler as Delegate;
+            return handler;
+        }
+
         /// <summary>
         /// Fills the grouping and sorting menus for each axis. The grouping lists offered depend on
         /// the data type of each axis attribute: date, numeric only on Y, or text otherwise.
@@ -310,10 +332,10 @@ namespace _solrezo.Caseboard.UI.Analise
             string nomeResourceImagemObjetoX = config.ObjetoEixoXPrimeiraSerie is EntidadeModelo ? "EntidadeAzul" : "LigacaoAzul";
             ucFiltros.tbPrimeiraSerieEixoX.Text = GetDescricaoAtributoObjetoModeloXa(config);
             ucFiltros.icoEixoXPrimeiraSerie.Source = Application.Current.Resources[nomeResourceImagemObjetoX] as ImageSource;
-            // Removing a newly created lambda never matches the handler added earlier, so these
-            // lines detach nothing and handlers pile up on every call.
-            ucFiltros.cbEixoOrdenacao.SelectionChanged -= (a, j) => CbEixoOrdenacao_SelectionChanged(a, j, grafico);
-            ucFiltros.cbOrdenacao.SelectionChanged -= (k, l) => CbOrdenacao_SelectionChanged(k, l, grafico);
+            // The handlers attached by the previous call are detached before the selections are
+            // restored.
+            DesligarHandler<SelectionChangedEventHandler>(ucFiltros.cbEixoOrdenacao, h => ucFiltros.cbEixoOrdenacao.SelectionChanged -= h);
+            DesligarHandler<SelectionChangedEventHandler>(ucFiltros.cbOrdenacao, h => ucFiltros.cbOrdenacao.SelectionChanged -= h);
             // Either branch loads the same sort list; only the selected axis item differs, and it
             // is matched by its localized label text.
             if (config.EixoOrdenacao == "X")
@@ -332,10 +354,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // The selection is set before the handlers are attached, so restoring the saved sort
             // order does not fire a change and rebuild the chart.
             ucFiltros.cbOrdenacao.SelectedItem = ucFiltros.cbOrdenacao.Items.OfType<GraficoOrdenacao>().FirstOrDefault(x => x.Ordenacao == config.Ordenacao);
-            ucFiltros.cbEixoOrdenacao.SelectionChanged += (m, n) => CbEixoOrdenacao_SelectionChanged(m, n, grafico);
-            ucFiltros.cbOrdenacao.SelectionChanged += (o, p) => CbOrdenacao_SelectionChanged(o, p, grafico);
+            ucFiltros.cbEixoOrdenacao.SelectionChanged += GuardarHandler<SelectionChangedEventHandler>(ucFiltros.cbEixoOrdenacao, (m, n) => CbEixoOrdenacao_SelectionChanged(m, n, grafico));
+            ucFiltros.cbOrdenacao.SelectionChanged += GuardarHandler<SelectionChangedEventHandler>(ucFiltros.cbOrdenacao, (o, p) => CbOrdenacao_SelectionChanged(o, p, grafico));
 
             //Serie eixo x 1
+            DesligarHandler<SelectionChangedEventHandler>(ucFiltros.cbEixoXPrimeiraSerieAgrupamento, h => ucFiltros.cbEixoXPrimeiraSerieAgrupamento.SelectionChanged -= h);
             if (TiposData.Contains(config.AtributoModeloEixoXPrimeriaSerie.Tipo))
             {
                 ucFiltros.cbEixoXPrimeiraSerieAgrupamento.ItemsSource = ListaAgrupamentoData;
@@ -345,7 +368,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ucFiltros.cbEixoXPrimeiraSerieAgrupamento.ItemsSource = ListaAgrupamentoTexto;
             }
             ucFiltros.cbEixoXPrimeiraSerieAgrupamento.SelectedItem = ucFiltros.cbEixoXPrimeiraSerieAgrupamento.Items.OfType<GraficoAgrupamentos>().FirstOrDefault(x => x.Agrupamento == config.AgrupamentoEixoXPrimeriaSerie);
-            ucFiltros.cbEixoXPrimeiraSerieAgrupamento.SelectionChanged += (q, t) => CbEixoXPrimeiraSerieAgrupamento_SelectionChanged(q, t, grafico);
+            ucFiltros.cbEixoXPrimeiraSerieAgrupamento.SelectionChanged += GuardarHandler<SelectionChangedEventHandler>(ucFiltros.cbEixoXPrimeiraSerieAgrupamento, (q, t) => CbEixoXPrimeiraSerieAgrupamento_SelectionChanged(q, t, grafico));
 
             //Serie eixo x 2
             if (objetoEixoX2 != null)
@@ -384,6 +407,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // With no Y attribute, the Y grouping falls back to the text list with its first entry
             // selected.
+            DesligarHandler<SelectionChangedEventHandler>(ucFiltros.cbEixoYAgrupamento, h => ucFiltros.cbEixoYAgrupamento.SelectionChanged -= h);
             if (atributoModeloEixoY != null)
             {
                 if (TiposData.Contains(config.AtributoModeloEixoY.Tipo))
@@ -406,7 +430,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ucFiltros.cbEixoYAgrupamento.SelectedIndex = 0;
             }
 
-            ucFiltros.cbEixoYAgrupamento.SelectionChanged += (y, z) => CbEixoYAgrupamento_SelectionChanged(y, z, grafico);
+            ucFiltros.cbEixoYAgrupamento.SelectionChanged += GuardarHandler<SelectionChangedEventHandler>(ucFiltros.cbEixoYAgrupamento, (y, z) => CbEixoYAgrupamento_SelectionChanged(y, z, grafico));
         }
         #endregion
     }
