@@ -165,7 +165,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ucConfiguracoes.tbEixoYCategoria.TextChanged += (atr, ban) => TbEixoYCategoria_TextChanged(atr, ban, grafico);
 
                 // Fonte do título
-                ucConfiguracoes.cbEixoYCategoriaFonte.SelectedItem = ucConfiguracoes.cbEixoYCategoriaFonte.Items.OfType<ComboBoxItem>().FirstOrDefault(x => x.Content.ToString() == config.EixoXCategoriaFonte.ToString());
+                ucConfiguracoes.cbEixoYCategoriaFonte.SelectedItem = ucConfiguracoes.cbEixoYCategoriaFonte.Items.OfType<ComboBoxItem>().FirstOrDefault(x => x.Content.ToString() == config.EixoYCategoriaFonte.ToString());
                 ucConfiguracoes.cbEixoYCategoriaFonte.SelectionChanged += (bas, bin) => CbEixoYCategoriaFonte_SelectionChanged(bas, bin, grafico);
 
                 // Fonte do título tamanho
