@@ -197,7 +197,7 @@ namespace _solrezo.Caseboard.UI.Analise
             eixoYCategoria.FontWeight = config.EixoYCategoriaNegrito ? FontWeights.Bold : FontWeights.Normal;
             eixoYCategoria.FontSize = config.EixoYCategoriaTamanho;
             eixoYCategoria.FontFamily = config.EixoXCategoriaFonte;
-            eixoYCategoria.FontFamily = config.EixoXCategoriaFonte;
+            eixoYCategoria.FontFamily = config.EixoYCategoriaFonte;
             // The Y-axis header is replaced with a new TextBlock on every call rather than edited.
             eixoY.Header = eixoYCategoria;
 
@@ -215,7 +215,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if(child.Name.ToString() == "AdormentTxt")
                 {
                     child.FontStyle = config.EixoYEtiquetaItalico ? FontStyles.Italic : FontStyles.Normal;
-                    child.FontWeight = config.EixoYEtiquetaNegrito ? FontWeights.Normal : FontWeights.Normal;
+                    child.FontWeight = config.EixoYEtiquetaNegrito ? FontWeights.Bold : FontWeights.Normal;
                     child.FontSize = config.EixoYEtiquetaFonteTamanho;
                     child.FontFamily = config.EixoYEtiquetaFonte;
                     child.RenderTransform = new RotateTransform(config.EixoYEtiquetaAngulo, 0.5, 0.5);
