@@ -122,9 +122,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (child.Name.ToString() == "AdormentTxt")
                     {
-                        // Rotates about the label's centre (0.5, 0.5 are relative coordinates), so
+                        // Rotates about the label's centre (the origin 0.5, 0.5 is relative), so
                         // the label turns in place instead of swinging around its top-left corner.
-                        child.RenderTransform = new RotateTransform(grf.EixoYEtiquetaAngulo, 0.5, 0.5);
+                        child.RenderTransformOrigin = new Point(0.5, 0.5);
+                        child.RenderTransform = new RotateTransform(grf.EixoYEtiquetaAngulo);
                     }
                 }
             }
@@ -152,7 +153,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (child.Name.ToString() == "AdormentTxt")
                     {
-                        child.RenderTransform = new RotateTransform(grf.EixoYEtiquetaAngulo, 0.5, 0.5);
+                        child.RenderTransformOrigin = new Point(0.5, 0.5);
+                        child.RenderTransform = new RotateTransform(grf.EixoYEtiquetaAngulo);
                     }
                 }
             }
@@ -199,7 +201,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (child.Name.ToString() == "AdormentTxt")
                     {
-                        child.RenderTransform = new RotateTransform(grf.EixoYEtiquetaAngulo, 0.5, 0.5);
+                        child.RenderTransformOrigin = new Point(0.5, 0.5);
+                        child.RenderTransform = new RotateTransform(grf.EixoYEtiquetaAngulo);
                     }
                 }
 
