@@ -74,14 +74,14 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             // The segment collection is copied because segments are removed inside
                             // this loop.
-                            foreach (ColumnSegment segmento in s.ChartSegmentsCollection.ToList())
+                            var segmentos = s.ChartSegmentsCollection.ToList();
+                            foreach (ColumnSegment segmento in segmentos)
                             {
                                 if (!listaTopValores.Contains(segmento.YData))
                                 {
-                                    // The adornment index is read before the segment is removed,
-                                    // and it is checked against each adornment's SegmentIndex at
-                                    // that moment.
-                                    foreach (ChartAdornment dec in s.Adornments.ToList().Where(ad => ad.SegmentIndex == s.ChartSegmentsCollection.IndexOf(segmento)))
+                                    // The adornment index is the segment's position in the copy,
+                                    // which does not shift as earlier segments are removed.
+                                    foreach (ChartAdornment dec in s.Adornments.ToList().Where(ad => ad.SegmentIndex == segmentos.IndexOf(segmento)))
                                     {
                                         s.Adornments.Remove(dec);
                                     }
