@@ -164,14 +164,13 @@ public partial class GraficoMain
                 }
             }
             
-            // This adds up the number of second-series keys in each group after padding, not the
-            // number of links in them. For example, 3 first-series groups, each padded to 4 keys,
-            // give 12.
+            // This adds up the number of links in every second-series group of every
+            // first-series group. Padded entries add nothing.
             double contagemTotalLigacoes = 0;
             
             foreach (var primeiraSerie in agrupamentoLigacao_Eixo1_Eixo2)
             {
-                contagemTotalLigacoes += primeiraSerie.Value.Count();
+                contagemTotalLigacoes += primeiraSerie.Value.Sum(x => x.Value.Count);
             }
 
             foreach (var primeiraSerie in agrupamentoLigacao_Eixo1_Eixo2)
@@ -280,18 +279,17 @@ public partial class GraficoMain
 
                         (itemGraficoEntidade, itemGraficoEntidadeValorOriginal) = AgrupamentoValor(atributoValorEntidade?.Valor, agrupamentoEixoComparacaoX2, atributoEntidadeX2);
                         
-                        // The continue skips the rest of this link, including the end B check. If
-                        // end A's value is excluded, end B is never examined for this link.
-                        if (config.FiltrosRemocao.Any() && config.FiltrosRemocao.Contains(itemGraficoEntidade.ToString()))
-                            continue;
-
-                        
-                        if (!agrupamentoLigacao_Eixo2.ContainsKey((itemGraficoEntidade, itemGraficoEntidadeValorOriginal)))
-                            agrupamentoLigacao_Eixo2[(itemGraficoEntidade, itemGraficoEntidadeValorOriginal)] = new List<LigacaoAtributosDesserializados>();
-                        if (!agrupamentoLigacao_Eixo2[(itemGraficoEntidade, itemGraficoEntidadeValorOriginal)].Contains(ligacaoXb))
-                            agrupamentoLigacao_Eixo2[(itemGraficoEntidade, itemGraficoEntidadeValorOriginal)].Add(ligacaoXb);
-                        if(!todoEixoXSegundaSerie.Contains((itemGraficoEntidade, itemGraficoEntidadeValorOriginal)))
-                            todoEixoXSegundaSerie.Add((itemGraficoEntidade, itemGraficoEntidadeValorOriginal));
+                        // If end A's value is excluded, the link is left out of that group only;
+                        // end B is still examined for this link.
+                        if (!(config.FiltrosRemocao.Any() && config.FiltrosRemocao.Contains(itemGraficoEntidade.ToString())))
+                        {
+                            if (!agrupamentoLigacao_Eixo2.ContainsKey((itemGraficoEntidade, itemGraficoEntidadeValorOriginal)))
+                                agrupamentoLigacao_Eixo2[(itemGraficoEntidade, itemGraficoEntidadeValorOriginal)] = new List<LigacaoAtributosDesserializados>();
+                            if (!agrupamentoLigacao_Eixo2[(itemGraficoEntidade, itemGraficoEntidadeValorOriginal)].Contains(ligacaoXb))
+                                agrupamentoLigacao_Eixo2[(itemGraficoEntidade, itemGraficoEntidadeValorOriginal)].Add(ligacaoXb);
+                            if(!todoEixoXSegundaSerie.Contains((itemGraficoEntidade, itemGraficoEntidadeValorOriginal)))
+                                todoEixoXSegundaSerie.Add((itemGraficoEntidade, itemGraficoEntidadeValorOriginal));
+                        }
 
                     }
 
@@ -337,13 +335,13 @@ public partial class GraficoMain
                 }
             }
             
-            // As above, this is the total number of second-series keys across all groups after
-            // padding, not a count of distinct links.
+            // As above, this is the total number of links across all second-series groups.
+            // Padded entries add nothing.
             double contagemTotalLigacoes = 0;
             
             foreach (var primeiraSerie in agrupamentoLigacao_Eixo1_Eixo2)
             {
-                contagemTotalLigacoes += primeiraSerie.Value.Count();
+                contagemTotalLigacoes += primeiraSerie.Value.Sum(x => x.Value.Count);
             }
             
             foreach (var primeiraSerie in agrupamentoLigacao_Eixo1_Eixo2)
