@@ -327,14 +327,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         (valorAgrupado, originalLabel) = AgrupamentoValor(AtrXa?.Valor, agrupamentoXa, atrXa);
 
-                        if (config.FiltrosRemocao.Any() && config.FiltrosRemocao.Contains(valorAgrupado.ToString()))
-                            continue;
+                        if (!(config.FiltrosRemocao.Any() && config.FiltrosRemocao.Contains(valorAgrupado.ToString())))
+                        {
+                            if (!dicAtributoModeloXaY.ContainsKey((valorAgrupado,originalLabel)))
+                                dicAtributoModeloXaY[(valorAgrupado, originalLabel)] = new List<Ligacao>();
 
-                        if (!dicAtributoModeloXaY.ContainsKey((valorAgrupado,originalLabel)))
-                            dicAtributoModeloXaY[(valorAgrupado, originalLabel)] = new List<Ligacao>();
-
-                        if (!dicAtributoModeloXaY[(valorAgrupado, originalLabel)].Contains(ligacao))
-                            dicAtributoModeloXaY[(valorAgrupado, originalLabel)].Add(ligacao);
+                            if (!dicAtributoModeloXaY[(valorAgrupado, originalLabel)].Contains(ligacao))
+                                dicAtributoModeloXaY[(valorAgrupado, originalLabel)].Add(ligacao);
+                        }
                     }
                     if (ligacao.EntidadeB.EntidadeModelo.Nome == entidadeModeloXa.Nome)
                     {
