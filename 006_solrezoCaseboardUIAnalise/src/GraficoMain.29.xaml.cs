@@ -68,16 +68,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // A link whose grouped X label is in FiltrosRemocao is skipped at this end
                         // only. The B end is still tested below.
-                        if (config.FiltrosRemocao.Any() && config.FiltrosRemocao.Contains(conteudoXa.ToString()))
-                            continue;
+                        if (!config.FiltrosRemocao.Any() || !config.FiltrosRemocao.Contains(conteudoXa.ToString()))
+                        {
+                            // The key is the pair of grouped label and scale value. Two buckets merge
+                            // only when both parts are equal by Equals.
+                            if (!valoresEixoX.ContainsKey((conteudoXa, escalaXa))) // nova entrada em valoresEixoX baseados no valor do eixo X
+                                valoresEixoX[(conteudoXa, escalaXa)] = new List<LigacaoAtributosDesserializados>();
 
-                        // The key is the pair of grouped label and scale value. Two buckets merge
-                        // only when both parts are equal by Equals.
-                        if (!valoresEixoX.ContainsKey((conteudoXa, escalaXa))) // nova entrada em valoresEixoX baseados no valor do eixo X
-                            valoresEixoX[(conteudoXa, escalaXa)] = new List<LigacaoAtributosDesserializados>();
-
-                        if (!valoresEixoX[(conteudoXa, escalaXa)].Contains(ligacaoDesserializada)) // adiciona a ligação a uma determinada lista de valores em valoresEixoX
-                            valoresEixoX[(conteudoXa, escalaXa)].Add(ligacaoDesserializada);
+                            if (!valoresEixoX[(conteudoXa, escalaXa)].Contains(ligacaoDesserializada)) // adiciona a ligação a uma determinada lista de valores em valoresEixoX
+                                valoresEixoX[(conteudoXa, escalaXa)].Add(ligacaoDesserializada);
+                        }
                     }
 
                     // This is not an else. A link whose two ends are both of the X model is
