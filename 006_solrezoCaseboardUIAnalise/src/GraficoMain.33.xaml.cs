@@ -215,9 +215,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             object grupoY = new object();
 
-                            // The Y entity is the end whose model is xa, preferring EntidadeA.
+                            // The Y entity is the end whose model is y, preferring EntidadeA.
                             // When both ends match, only A is read.
-                            var entidade = proposicao.Ligacao.EntidadeA.EntidadeModelo.Nome == xa.Nome ? proposicao.Ligacao.EntidadeA : proposicao.Ligacao.EntidadeB;
+                            var entidade = proposicao.Ligacao.EntidadeA.EntidadeModelo.Nome == y.Nome ? proposicao.Ligacao.EntidadeA : proposicao.Ligacao.EntidadeB;
 
                             var atributoY = EntidadesDesserializadas.FirstOrDefault(ent => ent.Entidade.Guid == entidade.Guid).AtributosDesserializados.FirstOrDefault(atr => atr.AtributoModelo.Nome == atributoModeloY.Nome);
 
