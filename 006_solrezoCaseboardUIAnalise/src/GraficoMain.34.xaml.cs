@@ -253,11 +253,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (itemGrupoXb.Value.Count < todasAsChavesE.Count())
                     {
 
-                        // Keys missing from this group are added with empty lists. Because they
-                        // are appended, their position follows dictionary insertion order, not the
-                        // order of the key list. An example: if group A has keys {x, y} and group
-                        // B has only {y}, B becomes {y, x}. The test above only compares counts,
-                        // so a group that has as many keys as the list is never padded.
+                        // Keys missing from this group are added with empty lists. They are
+                        // appended here, and the points are later built in the order of the key
+                        // list. An example: if group A has keys {x, y} and group B has only {y},
+                        // B is padded to {y, x} and drawn as {x, y}. The test above only compares
+                        // counts, so a group that has as many keys as the list is never padded.
                         foreach (var todasAsChavesItem in todasAsChavesE)
                         {
                             if (!itemGrupoXb.Value.ContainsKey(todasAsChavesItem))
@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Builds one chart point per second-series key. Padded keys produce points
                     // whose counts and sums are zero.
                     List<ValoresGrafico> ListaValoresGraficos = new List<ValoresGrafico>();
-                    foreach (var segundoAgrupamento in primeiroAgrupamento.Value)
+                    foreach (var segundoAgrupamento in primeiroAgrupamento.Value.OrderBy(kv => todasAsChavesE.IndexOf(kv.Key)))
                     {
                         // ValorLabelOriginal carries the numeric order value from the grouping,
                         // while ValorLabelExibicao carries its text form for display. ListaObjetos
@@ -482,9 +482,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (itemGrupoXb.Value.Count < todasAsChavesE.Count())
                     {
 
-                        // The missing keys are appended after the group's own keys, so the point
-                        // order is not aligned with the key list. The padding is skipped when the
-                        // count already matches.
+                        // The missing keys are appended after the group's own keys; the points
+                        // are later built in the order of the key list. The padding is skipped
+                        // when the count already matches.
                         foreach (var todasAsChavesItem in todasAsChavesE)
                         {
                             if (!itemGrupoXb.Value.ContainsKey(todasAsChavesItem))
@@ -502,7 +502,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Builds one point per second-series key. ListaObjetos holds the entities
                     // themselves rather than links.
                     List<ValoresGrafico> ListaValoresGraficos = new List<ValoresGrafico>();
-                    foreach (var segundoAgrupamento in primeiroAgrupamento.Value)
+                    foreach (var segundoAgrupamento in primeiroAgrupamento.Value.OrderBy(kv => todasAsChavesE.IndexOf(kv.Key)))
                     {
                         ValoresGrafico valoresGrafico = new ValoresGrafico
                         {
