@@ -182,7 +182,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         seriePizza.IsSortData = false;
                         // ColorModel supplies the custom colours that this palette setting points
                         // to. The two assignments go together.
-                        seriePizza.Palette = ChartColorPalette.Metro;
+                        seriePizza.Palette = ChartColorPalette.Custom;
                         seriePizza.ColorModel = GetCustomPalette(configuracao);
 
                         if (configuracao.EixoOrdenacao == "Y")
@@ -252,7 +252,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         serieRosca.SegmentSelectionBrush = Application.Current.Resources["AzulEscuroCaseboard"] as SolidColorBrush;
                         serieRosca.ListenPropertyChange = true;
                         serieRosca.IsSortData = false;
-                        serieRosca.Palette = ChartColorPalette.Metro;
+                        serieRosca.Palette = ChartColorPalette.Custom;
                         serieRosca.ColorModel = GetCustomPalette(configuracao);
 
                         if (configuracao.EixoOrdenacao == "Y")
@@ -286,7 +286,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         seriePiramide.AdornmentsInfo = GetAdornmentInfo(grafico);
                         seriePiramide.SegmentSelectionBrush = Application.Current.Resources["AzulEscuroCaseboard"] as SolidColorBrush;
                         seriePiramide.ListenPropertyChange = true;
-                        seriePiramide.Palette = ChartColorPalette.Metro;
+                        seriePiramide.Palette = ChartColorPalette.Custom;
                         seriePiramide.ColorModel = GetCustomPalette(configuracao);
 
                         // Only series already in the chart are recoloured here. The new pyramid
@@ -295,7 +295,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // from the same configuration.
                         for (int i = 0; i < grafico.Series.Count; i++)
                         {
-                            grafico.Series[i].Palette = ChartColorPalette.Metro;
+                            grafico.Series[i].Palette = ChartColorPalette.Custom;
                             grafico.Series[i].ColorModel = GetCustomPalette(configuracao);
                         }
 
@@ -335,7 +335,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         serieFunil.SegmentSelectionBrush = Application.Current.Resources["AzulEscuroCaseboard"] as SolidColorBrush;
                         serieFunil.ListenPropertyChange = true;
                         serieFunil.IsSortData = false;
-                        serieFunil.Palette = ChartColorPalette.Metro;
+                        serieFunil.Palette = ChartColorPalette.Custom;
                         serieFunil.ColorModel = GetCustomPalette(configuracao);
 
                         if (configuracao.EixoOrdenacao == "Y")
