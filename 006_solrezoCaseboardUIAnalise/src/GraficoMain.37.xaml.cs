@@ -299,9 +299,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     var mediana = (double)0;
                     // The values must be sorted before the middle index is taken. For example, 4
                     // values {1,3,5,9} give (3+5)/2 = 4, and 3 values {1,3,5} give 3. With no
-                    // values the index is -1 and the list access throws.
+                    // values the median is NaN, as the mean is.
                     valores = valores.OrderBy(x => x).ToList();
-                    if (quantidade % 2 == 0)
+                    if (quantidade == 0)
+                    {
+                        mediana = double.NaN;
+                    }
+                    else if (quantidade % 2 == 0)
                     {
                         mediana = (valores[quantidade / 2 - 1] + valores[quantidade / 2]) / 2;
                     }
