@@ -118,10 +118,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (chartViewModel.ObjetoModeloX is EntidadeModelo)
                 {
-                    if (chartViewModel.ListaObjetos is List<EntidadeAtributosDesserializados> entidades)
+                    if (chartViewModel.ListaObjetos is List<EntidadeAtributosDesserializados> || chartViewModel.ListaObjetos is List<Entidade>)
                     {
-                        // This repeats the outer type test, so the List<Entidade> branch below can
-                        // never run.
+                        // The outer test admits both entity list types; the branches below handle
+                        // each one.
                         if (chartViewModel.ListaObjetos is List<EntidadeAtributosDesserializados> listaEntidadesAtributos)
                         {
                             foreach (EntidadeAtributosDesserializados entidade in listaEntidadesAtributos)
@@ -258,6 +258,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Assigned first, so from here on Configuracoes and configuracoes refer to the
                 // same object.
+                var configuracoesAnteriores = Configuracoes;
                 Configuracoes = configuracoes;
                 if (cnvAreaGraficos != null)
                 {
@@ -279,10 +280,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    // Because Configuracoes was just set to configuracoes, these assignments copy
-                    // each list onto itself.
-                    configuracoes.ListaEntidades = Configuracoes.ListaEntidades;
-                    configuracoes.ListaLigacoes = Configuracoes.ListaLigacoes;
+                    // The entities and links loaded before the template was opened are carried
+                    // over into the new layout.
+                    configuracoes.ListaEntidades = configuracoesAnteriores.ListaEntidades;
+                    configuracoes.ListaLigacoes = configuracoesAnteriores.ListaLigacoes;
                 }
                 CarregarMarcaDaguaCanvas();
                 foreach (ConfiguracoesGrafico configuracoesGrafico in Configuracoes.ListaConfiguracoes)
