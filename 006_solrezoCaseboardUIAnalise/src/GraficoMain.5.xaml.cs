@@ -45,8 +45,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     marcaDagua.Opacity = ((double)Configuracoes.MarcaDagua.Opacidade / 100);
 
                     SetPosicaoImagemMarcaDagua(marcaDagua);
+                    cnvAreaGraficos.Children.Add(marcaDagua);
                 }
-                else
+                else if (!string.IsNullOrEmpty(Configuracoes.MarcaDagua.Texto))
                 {
                     TextBlock marcaDagua = new TextBlock();
                     marcaDagua.Name = "canvasMarcaDAgua";
@@ -59,6 +60,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     marcaDagua.Foreground = Configuracoes.MarcaDagua.TextoCor;
 
                     SetProsicaoTextoMarcaDagua(marcaDagua);
+                    cnvAreaGraficos.Children.Add(marcaDagua);
                 }
             }
             catch
