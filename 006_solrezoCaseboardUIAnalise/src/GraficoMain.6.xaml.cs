@@ -154,11 +154,13 @@ public partial class GraficoMain : Syncfusion.Windows.Shared.ChromelessWindow
         {
             Canvas.SetTop(ucGrafico, 2);
             ucGrafico.Height = cnvAreaGraficos.ActualHeight - 4;
+            height = ucGrafico.Height;
         }
         if (width >= cnvAreaGraficos.ActualWidth)
         {
             Canvas.SetLeft(ucGrafico, 2);
             ucGrafico.Width = cnvAreaGraficos.ActualWidth - 4;
+            width = ucGrafico.Width;
         }
         // Evitar que ultrapasse para cima e para a esquerda
         if (Canvas.GetTop(ucGrafico) < 2)
