@@ -66,8 +66,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
 
                         // Caso contrario, verifica se há ligacao entre Eixo Y e eixo X 1a sere e eixo X 2a serie
-                        if (Configuracoes.ListaLigacoes.Any(x => (x.EntidadeA.EntidadeModelo == entidadeModeloEixoXPrimeiraSerie && x.EntidadeA.EntidadeModelo == entidadeModeloEixoXSegundaSerie && x.EntidadeB.EntidadeModelo == entidadeModeloEixoY) 
-                               || (x.EntidadeA.EntidadeModelo == entidadeModeloEixoY && (x.EntidadeB.EntidadeModelo == entidadeModeloEixoXPrimeiraSerie && x.EntidadeB.EntidadeModelo == entidadeModeloEixoXSegundaSerie))))
+                        if (Configuracoes.ListaLigacoes.Any(x => ((x.EntidadeA.EntidadeModelo.Nome == entidadeModeloEixoXPrimeiraSerie.Nome || x.EntidadeA.EntidadeModelo.Nome == entidadeModeloEixoXSegundaSerie.Nome) && x.EntidadeB.EntidadeModelo.Nome == entidadeModeloEixoY.Nome) 
+                               || (x.EntidadeA.EntidadeModelo.Nome == entidadeModeloEixoY.Nome && (x.EntidadeB.EntidadeModelo.Nome == entidadeModeloEixoXPrimeiraSerie.Nome || x.EntidadeB.EntidadeModelo.Nome == entidadeModeloEixoXSegundaSerie.Nome))))
                         {
                             return true;
                         }
