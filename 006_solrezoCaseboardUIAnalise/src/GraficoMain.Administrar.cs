@@ -2,6 +2,7 @@ using _solrezo.Caseboard.Entities;
 using static _solrezo.Caseboard.Entities.Grafico;
 using _solrezo.UTILS;
 using Microsoft.Win32;
+using System.Collections.Generic;
 using Syncfusion.UI.Xaml.Charts;
 using System.Windows;
 using System.Windows.Controls;
@@ -10,6 +11,7 @@ namespace _solrezo.Caseboard.UI.Analise
 {
     public partial class GraficoMain
     {
+        private readonly HashSet<object> _botoesAdministrarLigados = new HashSet<object>();
         /// <summary>
         /// Fills the series-management dropdown from the ConfiguracoesGrafico kept in the chart's
         /// Tag. The first X series row is always filled. The second X row and the Y row are filled
@@ -46,18 +48,18 @@ namespace _solrezo.Caseboard.UI.Analise
                 string iconeSegundaSerie = configuracoesGrafico.ObjetoEixoXSegundaSerie is EntidadeModelo ? "EntidadeAzul" : "LigacaoAzul";
 
                 ucDDA.btnInverterSeries.Visibility = Visibility.Visible;
-                ucDDA.btnInverterSeries.Click -= (x, y) => BtnInverterSeries_Click(x, y, ucGrafico);
-                ucDDA.btnInverterSeries.Click += (x, y) => BtnInverterSeries_Click(x, y, ucGrafico);
+                if (_botoesAdministrarLigados.Add(ucDDA.btnInverterSeries))
+                    ucDDA.btnInverterSeries.Click += (x, y) => BtnInverterSeries_Click(x, y, ucGrafico);
 
                 ucDDA.btnExcluirPrimeiraSerieEixoX.Visibility = Visibility.Visible;
-                ucDDA.btnExcluirPrimeiraSerieEixoX.Click -= (x, y) => BtnExcluirPrimeiraSerieEixoX_Click(x, y, ucGrafico);
-                ucDDA.btnExcluirPrimeiraSerieEixoX.Click += (x, y) => BtnExcluirPrimeiraSerieEixoX_Click(x, y, ucGrafico);
+                if (_botoesAdministrarLigados.Add(ucDDA.btnExcluirPrimeiraSerieEixoX))
+                    ucDDA.btnExcluirPrimeiraSerieEixoX.Click += (x, y) => BtnExcluirPrimeiraSerieEixoX_Click(x, y, ucGrafico);
 
                 ucDDA.grdSegundaSerieEixoX.Visibility = Visibility.Visible;
                 ucDDA.tbSegundaSerieEixoX.Text = GetDescricaoAtributoObjetoModeloXb(configuracoesGrafico);
                 ucDDA.icoSegundaSerieEixoX.Source = Application.Current.Resources[iconeSegundaSerie] as System.Windows.Media.ImageSource;
-                ucDDA.btnExcluirSegundaSerieEixoX.Click -= (x, y) => BtnExcluirSegundaSerieEixoX_Click(x, y, ucGrafico);
-                ucDDA.btnExcluirSegundaSerieEixoX.Click += (x, y) => BtnExcluirSegundaSerieEixoX_Click(x, y, ucGrafico);
+                if (_botoesAdministrarLigados.Add(ucDDA.btnExcluirSegundaSerieEixoX))
+                    ucDDA.btnExcluirSegundaSerieEixoX.Click += (x, y) => BtnExcluirSegundaSerieEixoX_Click(x, y, ucGrafico);
             }
 
             // With no Y object, the Y row keeps its current visibility and text.
@@ -68,8 +70,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 ucDDA.tbSerieEixoY.Text = GetDescricaoAtributoObjetoModeloY(configuracoesGrafico);
                 ucDDA.icoSerieEixoY.Source = Application.Current.Resources[iconeSerieEixoY] as System.Windows.Media.ImageSource;
                 ucDDA.grdSerieEixoY.Visibility = Visibility.Visible;
-                ucDDA.btnExcluirSerieEixoY.Click -= (x, y) => BtnExcluirSerieEixoY_Click(x, y, ucGrafico);
-                ucDDA.btnExcluirSerieEixoY.Click += (x, y) => BtnExcluirSerieEixoY_Click(x, y, ucGrafico);
+                if (_botoesAdministrarLigados.Add(ucDDA.btnExcluirSerieEixoY))
+                    ucDDA.btnExcluirSerieEixoY.Click += (x, y) => BtnExcluirSerieEixoY_Click(x, y, ucGrafico);
             }
         }
     }
