@@ -546,14 +546,21 @@ namespace _solrezo.Caseboard.UI.Analise
                     ucConfiguracoes.cppMarcaDaguaCorFonte.IsEnabled = false;
                     ucConfiguracoes.cbMarcaDaguaFonte.IsEnabled = false;
                     ucConfiguracoes.cbMarcaDaguaTamanhoFonte.IsEnabled = false;
+
+                    // A new Watermark is built only when an image is chosen. It uses that image at
+                    // the current opacity, and keeps the current position and margins.
+                    Watermark registeredWatermark = new Watermark { Name = "wmMarcadagua", Content = conf.MarcaDaguaImagem, Opacity = conf.MarcaDaguaOpacidade / 100 };
+                    if (grafico.Watermark != null)
+                    {
+                        registeredWatermark.Margin = grafico.Watermark.Margin;
+                        registeredWatermark.HorizontalAlignment = grafico.Watermark.HorizontalAlignment;
+                        registeredWatermark.VerticalAlignment = grafico.Watermark.VerticalAlignment;
+                    }
+                    // A negative Z index keeps the watermark behind the chart series.
+                    Panel.SetZIndex(registeredWatermark, -1);
+                    grafico.Watermark = registeredWatermark;
                 }
 
-                // A new Watermark is built even when the dialog is cancelled. In that case it
-                // reuses the image already in conf, at the current opacity.
-                Watermark registeredWatermark = new Watermark { Name = "wmMarcadagua", Content = conf.MarcaDaguaImagem, Opacity = conf.MarcaDaguaOpacidade / 100 };
-                // A negative Z index keeps the watermark behind the chart series.
-                Panel.SetZIndex(registeredWatermark, -1);
-                grafico.Watermark = registeredWatermark;
                 e.Handled = true;
 
 
