@@ -173,11 +173,15 @@ namespace _solrezo.Caseboard.UI.Analise
             if (tvPaletas.SelectedItem != null)
             {
                 TreeViewItem item = (TreeViewItem)tvPaletas.SelectedItem;
-                // Remove runs only in memory; the change reaches the settings file the next time
-                // it is saved.
+                // The palette is removed in memory and then written to the settings file.
                 App.ConfiguracaoCaseboard.PaletasPersonalizadas.Remove((GraficoPaletaPersonalizada)item.Tag);
+                App.SalvarArquivoConfiguracao();
                 CarregarTreeView();
                 LimparStackPanelCores();
+                tbNomePaleta.Text = string.Empty;
+                tbNomePaleta.Tag = null;
+                ckDefault.IsEnabled = false;
+                ckDefault.IsChecked = false;
             }
         }
 
@@ -326,13 +330,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void HabilitarEdicao()
         {
+            if (tbNomePaleta.Tag == null) return;
             stkBotoesAdicionar.Visibility = Visibility.Collapsed;
             stkBotoesConfirmacao.Visibility = Visibility.Visible;
             btnEditar.Visibility = Visibility.Collapsed;
             tvPaletas.IsEnabled = false;
             tbNomePaleta.IsReadOnly = false;
             ckDefault.IsEnabled = false;
-            // Tag is null when nothing is selected, and then CarregaCores throws on paleta.Cores.
+            // Tag is not null here, since editing does not start when nothing is selected.
             CarregaCores(((GraficoPaletaPersonalizada)tbNomePaleta.Tag));
             cbPaletas.Visibility = Visibility.Collapsed;
         }
