@@ -24,6 +24,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void btnCancelar_Click(object sender, RoutedEventArgs e)
         {
+            if (IsMouseOver) Mouse.OverrideCursor = _previousCursor;
             DialogResult = false;
             Close();
         }
@@ -37,6 +38,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void btnConfirmar_Click(object sender, RoutedEventArgs e)
         {
+            if (IsMouseOver) Mouse.OverrideCursor = _previousCursor;
             DialogResult = true;
             Close();
         }
