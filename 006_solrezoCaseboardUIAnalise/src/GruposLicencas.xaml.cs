@@ -336,7 +336,7 @@ namespace _solrezo.Caseboard.UI.Analise
 						// checks on creation still match.
 						grupoUC.Name = StringHelper.TiraAcentosEspacoesCaracteresIndesejados(novoNome);
 
-						Registro.Remove(grupo);
+						Registro.AlterarAcaoNoBanco(grupo, AcaoNoBanco.Atualizar);
 						AdicionarAlteracaoDeLog(AcaoNoBanco.Atualizar, grupo.GrupoID, Lang.Label("Grupo_de_licenca"), Lang.Message("Alterando_Grupo_de_Licenca"));
 					}
 				}
@@ -482,7 +482,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			{
 				// The capture taken on mouse down is released here so the window gets normal mouse
 				// input again.
-				if (IsMouseCaptured)
+				if ((sender as TextBlock)?.IsMouseCaptured == true)
 				{
 					Mouse.Capture(null);
 				}
