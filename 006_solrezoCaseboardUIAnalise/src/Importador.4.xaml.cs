@@ -290,10 +290,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         SalvarImportacao();
                     }
+                    ZerarImportador();
                 }
                 else
                 {
-                    // The importer is reset only on this branch, when no save prompt was needed.
+                    // With no save prompt needed, the importer is reset straight away.
                     ZerarImportador();
                 }
                 AlteracaoNaoSalva = false;
