@@ -195,7 +195,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     primeiraColuna = false;
                                 else
                                     writer.Write(";");
-                                writer.Write(campo.ToString());
+                                string texto = campo.ToString();
+                                writer.Write(texto.IndexOfAny(new[] { ';', '\n', '\r', '"' }) >= 0 ? "\"" + texto.Replace("\"", "\"\"") + "\"" : texto);
                             }
                             writer.WriteLine();
                         }
