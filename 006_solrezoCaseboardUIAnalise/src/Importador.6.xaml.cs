@@ -54,6 +54,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             return;
                         }
                     }
+                    excluindoAcaoAnterior = false;
                 }
 
 
