@@ -152,7 +152,6 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (Board?.BoardVisual.BoardVirtual.EntidadesVisuais.Count > 0)
                     {
                         //Alterar => Se não perguntar se deseja perder as configurações
-                        if (rbUnchecked != null)
                         {
                             if (CbMessageBox.Show(Lang.Message("Alterar_este_item_inplicara_na_perda_das_configuracoes_ja_realizadas_Deseja_continuar_e_perder_as_configuracoes"), Lang.Label("Importar_Dados"), MessageBoxBotao.Confirmacao, MessageBoxImagem.Pergunta) == MessageBoxResult.No)
                             {
@@ -232,7 +231,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (Board?.BoardVisual.BoardVirtual.EntidadesVisuais.Count > 0)
                     {
-                        if (rbUnchecked != null)
                         {
                             if (CbMessageBox.Show(Lang.Message("Alterar_este_item_inplicara_na_perda_das_configuracoes_ja_realizadas_Deseja_continuar_e_perder_as_configuracoes"), Lang.Label("Importar_Dados"), MessageBoxBotao.Confirmacao, MessageBoxImagem.Pergunta) == MessageBoxResult.No)
                             {
