@@ -147,6 +147,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // replaced while the worker runs. The error grid is handed over too, so any access to
             // it from here has to go through the dispatcher.
             ImportadorHelper.ExecutarImportacao(configuracoesDeImportacao, entidadesImportadas, ligacoesImportadas, hashLogImportacao, Worker, dgErrosImportacao);
+            e.Cancel = Worker.CancellationPending;
         }
 
         /// <summary>
@@ -161,8 +162,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Runs on the UI thread after DoWork ends, including after cancellation or an exception.
-        /// The summary, the IDAux reset and the hand-off below all run no matter how the import
-        /// ended.
+        /// The summary and the IDAux reset run no matter how the import ended. The hand-off runs
+        /// only when the import finished without an error and was not cancelled.
         /// </summary>
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -185,6 +186,13 @@ namespace _solrezo.Caseboard.UI.Analise
             //Limpa os Aux inseridos no DAL: Chave de relacionamento
             foreach (var item in entidadesImportadas) item.IDAux = 0;
             foreach (var item in ligacoesImportadas) item.IDAux = 0;
+
+            if (e.Error != null)
+            {
+                CbMessageBox.Show(e.Error.Message, Lang.Label("Importar_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                return;
+            }
+            if (e.Cancelled) return;
 
             // A calling window means the results go back to that tool. Without one, a standalone
             // output window is shown instead.
