@@ -255,12 +255,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             if (!string.IsNullOrEmpty(Mensagem.Url))
                             {
-                                // new Uri throws UriFormatException for a relative or malformed
-                                // address; the catch then shows the message, and the Card
-                                // paragraph already added stays in the bubble.
+                                // A relative or malformed address gets no NavigateUri; its text
+                                // is still shown.
                                 Hyperlink niceHyperlink = new Hyperlink(new Run(Mensagem.Url))
                                 {
-                                    NavigateUri = new Uri(Mensagem.Url),
+                                    NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null,
                                 };
                                 Paragraph paragraph = new Paragraph();
                                 paragraph.LineHeight = 7;
@@ -295,7 +294,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 Hyperlink niceHyperlink = new Hyperlink(new Run(Mensagem.Url))
                                 {
-                                    NavigateUri = new Uri(Mensagem.Url),
+                                    NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null,
                                 };
                                 Paragraph paragraph = new Paragraph();
                                 paragraph.LineHeight = 7;

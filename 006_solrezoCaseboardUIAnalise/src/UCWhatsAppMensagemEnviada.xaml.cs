@@ -218,9 +218,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         if (!String.IsNullOrEmpty(Mensagem.Url))
                         {
-                            // new Uri throws on a relative or malformed address. The outer catch
-                            // then ends rendering with the link missing.
-                            Hyperlink link = new Hyperlink() { NavigateUri = new Uri(Mensagem.Url) };
+                            // A relative or malformed address gets no NavigateUri.
+                            Hyperlink link = new Hyperlink() { NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null };
                             var provlink = new Paragraph();
                             provlink.LineHeight = 7;
                             provlink.Foreground = Brushes.White;
@@ -243,7 +242,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         if (!String.IsNullOrEmpty(Mensagem.Url))
                         {
-                            Hyperlink link = new Hyperlink() { NavigateUri = new Uri(Mensagem.Url) };
+                            Hyperlink link = new Hyperlink() { NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null };
                             var provlink = new Paragraph();
                             provlink.LineHeight = 7;
                             provlink.Foreground = Brushes.White;

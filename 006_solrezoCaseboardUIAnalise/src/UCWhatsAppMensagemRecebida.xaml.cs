@@ -233,14 +233,13 @@ namespace _solrezo.Caseboard.UI.Analise
                         rtbDados.Document.Blocks.Add(pc);
                     }
 
-                    // The URL must be absolute, because the Uri constructor throws on relative or
-                    // malformed text, and that exception is not caught inside Loaded. The
-                    // Hyperlink has no inline text, so only its URI is stored.
+                    // A relative or malformed URL gets no NavigateUri. The Hyperlink has no
+                    // inline text, so only its URI is stored.
                     if (!string.IsNullOrEmpty(this.Mensagem.Url))
                     {
                         Hyperlink _link = new Hyperlink
                         {
-                            NavigateUri = new Uri(this.Mensagem.Url)
+                            NavigateUri = Uri.TryCreate(this.Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null
                         };
 
                         Paragraph _paragraph = new Paragraph
@@ -276,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         Hyperlink _link = new Hyperlink
                         {
-                            NavigateUri = new Uri(this.Mensagem.Url)
+                            NavigateUri = Uri.TryCreate(this.Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null
                         };
 
                         Paragraph _paragraph = new Paragraph
