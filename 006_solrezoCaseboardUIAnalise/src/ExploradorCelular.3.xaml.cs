@@ -44,7 +44,7 @@ namespace _solrezo.Caseboard.UI.Analise
 				GH.Owner = this;
 				// Modal, so the pending-changes flag is read only after the dialog has closed.
 				GH.ShowDialog();
-				AlteracaoPendente = GH.AlteracoesPendentes;
+				AlteracaoPendente = AlteracaoPendente || GH.AlteracoesPendentes;
 			}
 			catch (Exception ex)
 			{
