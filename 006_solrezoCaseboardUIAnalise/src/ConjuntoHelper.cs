@@ -55,8 +55,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     checkin.Owner = Application.Current.MainWindow;
                     checkin.ShowDialog();
 
-                    // Every link, not only the unmatched ones, takes its IdBanco from the check-in
-                    // result, matched by discriminator hash.
+                    // Every link present in the check-in result takes its IdBanco from it, matched
+                    // by discriminator hash; other links keep their current value.
                     foreach (Ligacao ligacao in ligacoes)
                         ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
 
