@@ -412,7 +412,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     if (ckArquivosMaiorQue.IsChecked == true && !string.IsNullOrEmpty(txtTamanho.Text))
                     {
-                        var tamanhoEmByteMinimo = Convert.ToDouble(txtTamanho.Text) * 1024 * 1024;
+                        var tamanhoEmByteMinimo = Convert.ToDouble(txtTamanho.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) * 1024 * 1024;
                         // Only files strictly larger than the minimum are kept. A file of exactly
                         // that size is dropped.
                         images = images.Where(x => x.Arquivo.Length > tamanhoEmByteMinimo).ToList();
