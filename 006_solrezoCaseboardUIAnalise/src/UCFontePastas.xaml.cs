@@ -357,14 +357,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 // A megabyte here is 1,000,000 bytes. For example, "1.5" becomes 1,500,000 bytes,
                 // and "0.2" becomes 200,000.
-                tamanhoMenor = Convert.ToDouble(tbTamanhoMenor.Text) * 1000000;
+                tamanhoMenor = Convert.ToDouble(tbTamanhoMenor.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) * 1000000;
                 TamanhoMenor = Convert.ToInt64(tamanhoMenor);
             }
             if (FiltrarTamanhoDeArquivoMaior)
             {
                 if (string.IsNullOrEmpty(tbTamanhoMaior.Text))
                     return;
-                tamanhoMaior = Convert.ToDouble(tbTamanhoMaior.Text) * 1000000;
+                tamanhoMaior = Convert.ToDouble(tbTamanhoMaior.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) * 1000000;
                 TamanhoMaior = Convert.ToInt64(tamanhoMaior);
             }
             // Only the displayed count is calculated here. The filter is applied again per file
