@@ -103,7 +103,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (cbMenoresQue.IsChecked == true && !string.IsNullOrEmpty(tbTamanhoMenor.Text))
             {
-                double tamanhoMinimo = Convert.ToDouble(tbTamanhoMenor.Text) * 1024 * 1024;
+                double tamanhoMinimo = Convert.ToDouble(tbTamanhoMenor.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) * 1024 * 1024;
                 ListaArquivosFiltrados = ListaArquivosFiltrados.Where(lis => lis.Length > tamanhoMinimo).ToList();
             }
 
