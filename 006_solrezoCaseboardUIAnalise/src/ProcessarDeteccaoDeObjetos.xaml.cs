@@ -138,7 +138,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (cbMenoresQue.IsChecked == true && !string.IsNullOrEmpty(tbTamanhoMenor.Text))
             {
-                double tamanhoMinimo = Convert.ToDouble(tbTamanhoMenor.Text) * 1024 * 1024;
+                double tamanhoMinimo = Convert.ToDouble(tbTamanhoMenor.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) * 1024 * 1024;
 
                 // The comparison is strict, so a file of exactly the minimum size is also dropped.
                 ListaArquivosFiltrados = ListaArquivosFiltrados.Where(lis => lis.Length > tamanhoMinimo).ToList();
