@@ -489,12 +489,12 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             if (ckMenoresQue.IsChecked == true && !string.IsNullOrEmpty(tbTamanhoMenor.Text))
             {
-                var tamanhoMinimo = Convert.ToDouble(tbTamanhoMenor.Text) * 1024 * 1024;
+                var tamanhoMinimo = Convert.ToDouble(tbTamanhoMenor.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) * 1024 * 1024;
                 ListaArquivosFiltrados = ListaArquivosFiltrados.Where(lis => lis.Length > tamanhoMinimo).ToList();
             }
             if (ckMaioresQue.IsChecked == true && !string.IsNullOrEmpty(tbTamanhoMaior.Text))
             {
-                var tamanhoMaximo = Convert.ToDouble(tbTamanhoMaior.Text) * 1024 * 1024;
+                var tamanhoMaximo = Convert.ToDouble(tbTamanhoMaior.Text.Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture) * 1024 * 1024;
                 // This is also a strict comparison, so a file exactly at the maximum is excluded.
                 ListaArquivosFiltrados = ListaArquivosFiltrados.Where(lis => lis.Length < tamanhoMaximo).ToList();
             }
