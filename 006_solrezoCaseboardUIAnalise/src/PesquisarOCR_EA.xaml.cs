@@ -148,9 +148,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 // owner.
                 evidencia.Colecao = colecao.EntidadeColecao.Guid;
                 TreeViewItem tviEvidencia = null;
-                // The subdirectory list is read for every evidence, so a missing evidence path
-                // throws here and stops the whole constructor.
-                var dirs = Directory.GetDirectories(evidencia.CaminhoEvidencia);
 
                 System.Windows.Application.Current.Dispatcher.Invoke(new System.Action(() => //chama a Thread Principal
                 {
