@@ -61,7 +61,7 @@ namespace _solrezo.Caseboard.UI.Analise {
 				// Casos counts distinct case ids among this user's rows. For example, three rows
 				// in cases 5, 5 and 8 give 2.
 				DadosEmUsuarioDataGrid.Add(new DadosUsuarioDataGrid {
-					Nome = ListaDeUsuarios.FirstOrDefault(x => x.UsuarioID == usuario.Key).NomeCompleto,
+					Nome = ListaDeUsuarios.FirstOrDefault(x => x.UsuarioID == usuario.Key)?.NomeCompleto,
 					Casos = usuario.GroupBy(x => x["id_caso"]).Count(),
 					TarefasEmAndamento = ListaTarefas
 						.Where(x => x.Tipo == TipoNode.Tarefa && x.Status == StatusTarefa.EmEspera)
