@@ -26,7 +26,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                (sender as Syncfusion.UI.Xaml.Grid.SfDataGrid).ItemsSource = ((CasosDataGrid)dtCasos.CurrentItem).TarefasCaso.OrderBy(x => x.DataInicio);                
+                (sender as Syncfusion.UI.Xaml.Grid.SfDataGrid).ItemsSource = ((CasosDataGrid)(sender as FrameworkElement).DataContext).TarefasCaso.OrderBy(x => x.DataInicio);                
             }
             catch (Exception exc)
             {
@@ -63,8 +63,10 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 (sender as GanttControl).TaskAttributeMapping = new TaskAttributeMapping { TaskNameMapping = "Nome", ChildMapping = "SubItems", StartDateMapping = "DataInicio", FinishDateMapping = "DataFim" };
-                (sender as GanttControl).DataContext = ((CasosDataGrid)dtCasos.CurrentItem).GanttCaso;
-                (sender as GanttControl).ItemsSource = ((CasosDataGrid)dtCasos.CurrentItem).ItemsGantt;
+                // The row's case is the inherited DataContext; a later load keeps the first binding.
+                if (!((sender as FrameworkElement).DataContext is CasosDataGrid casoLinha)) return;
+                (sender as GanttControl).DataContext = casoLinha.GanttCaso;
+                (sender as GanttControl).ItemsSource = casoLinha.ItemsGantt;
             }
             catch (Exception exc)
             {
