@@ -1009,7 +1009,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
                     System.Windows.Input.Mouse.Capture(null);
                 }

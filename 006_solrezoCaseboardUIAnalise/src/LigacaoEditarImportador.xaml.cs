@@ -622,7 +622,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
                     Mouse.Capture(null);
                 }

@@ -579,7 +579,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (IsMouseCaptured == true)
+                if (((UIElement)sender).IsMouseCaptured == true)
                 {
                     Mouse.Capture(null);
                 }

@@ -287,13 +287,13 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Release the capture taken in label_MouseDown only if the window reports it holds one.
+        /// Release the capture taken in label_MouseDown when the label holds it.
         /// </summary>
         private void label_MouseUp(object sender, MouseButtonEventArgs e)
         {
             try
             {
-                if (IsMouseCaptured == true)
+                if (((UIElement)sender).IsMouseCaptured == true)
                 {
                     Mouse.Capture(null);
                 }
