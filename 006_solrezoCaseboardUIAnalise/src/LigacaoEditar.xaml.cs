@@ -520,7 +520,7 @@ namespace _solrezo.Caseboard.UI.Analise
             this.rtbComposicaoEtiqueta.SelectAll();
             // When the edited text equals the model default, the custom label is cleared to null,
             // so the link keeps following the default template.
-            if (this.rtbComposicaoEtiqueta.Selection.Text != this.LigacaoModelo.EtiquetaPadrao)
+            if (this.rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n') != this.LigacaoModelo.EtiquetaPadrao)
             {
                 this.LigacaoVisual.Ligacao.EtiquetaPersonalizada = this.rtbComposicaoEtiqueta.Selection.Text;
             }

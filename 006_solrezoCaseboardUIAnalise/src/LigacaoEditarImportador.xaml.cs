@@ -406,7 +406,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The label counts as custom only when it differs from the model's default label. An
             // unchanged default stores null, so PreencherTextoFormatacaoEtiquetas falls back to
             // the model default next time.
-            if (rtbComposicaoEtiqueta.Selection.Text != (BindObjetoImporter.ObjetoBoard as LigacaoVisual).Ligacao.LigacaoModelo.EtiquetaPadrao)
+            if (rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n') != (BindObjetoImporter.ObjetoBoard as LigacaoVisual).Ligacao.LigacaoModelo.EtiquetaPadrao)
             {
                 BindObjetoImporter.EtiquetaPersonalizada = rtbComposicaoEtiqueta.Selection.Text;
             }

@@ -378,7 +378,7 @@ namespace _solrezo.Caseboard.UI.Analise
             this.rtbComposicaoEtiqueta.SelectAll();
 
             // SelectAll comes first because Selection.Text reads only what is selected.
-            if ((this.rtbComposicaoEtiqueta).Selection.Text != (this.BindObjetoWebService.ObjetoBoard as LigacaoVisual).Ligacao.LigacaoModelo.EtiquetaPadrao)
+            if ((this.rtbComposicaoEtiqueta).Selection.Text.TrimEnd('\r', '\n') != (this.BindObjetoWebService.ObjetoBoard as LigacaoVisual).Ligacao.LigacaoModelo.EtiquetaPadrao)
             {
                 this.BindObjetoWebService.EtiquetaPersonalizada = this.rtbComposicaoEtiqueta.Selection.Text;
             }
