@@ -1285,7 +1285,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 // se o controle está com captura, libera ela
-                if (this.IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
                     Mouse.Capture(null);
                 }
@@ -1368,7 +1368,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 // se o controle está com captura, libera ela
-                if (this.IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
                     Mouse.Capture(null);
                 }
