@@ -206,7 +206,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (this.IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                     Mouse.Capture(null);
             }
             catch (Exception ex)
