@@ -811,10 +811,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (this.IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
-                    // Releases capture only when the window holds it. A capture held by the label
-                    // itself is left to WPF to end on button release.
+                    // Releases the capture that the label took in label_MouseDown.
                     Mouse.Capture(null);
                 }
             }
