@@ -391,7 +391,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     ComboBox cbAtributo = (item as StackPanel).Children.OfType<ComboBox>().FirstOrDefault();
                     Button btnConfigDataHora = (item as StackPanel).Children.OfType<Button>().FirstOrDefault();
-                    (bool resultado, string atributo) resp = PreencherBindAtributo(cbAtributo, false, btnConfigDataHora.Tag as BindAtributoImporter);
+                    (bool resultado, string atributo) resp = PreencherBindAtributo(cbAtributo, true, btnConfigDataHora.Tag as BindAtributoImporter);
                     if (!resp.resultado)
                     {
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", resp.atributo), MessageBoxImagem.Aviso);
