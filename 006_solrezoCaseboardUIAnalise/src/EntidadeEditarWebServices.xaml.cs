@@ -530,6 +530,7 @@ namespace _solrezo.Caseboard.UI.Analise
             JObject jsonObjeto = (BindObjetoWebService.ObjetoBoard as EntidadeVisual).Entidade.GetJAtributos();
 
             // Binds Atributos
+            var bindsAnteriores = BindObjetoWebService.BindAtributos.ToList();
             BindObjetoWebService.BindAtributos.Clear();
 
             //Campos Especificos //spAtributosEspecificos
@@ -550,6 +551,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (!verificaPreenchimentoBind.atributoValido)
                     {
+                        BindObjetoWebService.BindAtributos = bindsAnteriores;
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", verificaPreenchimentoBind.colunaAtributo), MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -572,6 +574,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (!verificaPreenchimentoBind.atributoValido)
                     {
+                        BindObjetoWebService.BindAtributos = bindsAnteriores;
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", verificaPreenchimentoBind.colunaAtributo), MessageBoxImagem.Aviso);
                         return false;
                     }
