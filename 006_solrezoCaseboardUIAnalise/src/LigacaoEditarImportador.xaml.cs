@@ -359,8 +359,8 @@ namespace _solrezo.Caseboard.UI.Analise
             JObject jAtributos = (BindObjetoImporter.ObjetoBoard as LigacaoVisual).Ligacao.GetJAtributos();
             // Old binds are cleared first because each PreencherBindAtributo call below appends a
             // fresh bind, so rebuilding from the current screen state replaces rather than
-            // accumulates. If a date/time check fails later, the list stays partially rebuilt,
-            // holding only the binds added before the failure.
+            // accumulates. If a date/time check fails later, the earlier binds are put back.
+            var bindsAnteriores = BindObjetoImporter.BindAtributos.ToList();
             BindObjetoImporter.BindAtributos.Clear(); // Limpa os binds antigos
             foreach (object item in spAtributosEspecificos.Children)
             {
@@ -375,6 +375,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     (bool resultado, string atributo) resp = PreencherBindAtributo(cbAtributo, false, btnConfigDataHora.Tag as BindAtributoImporter);
                     if (!resp.resultado)
                     {
+                        BindObjetoImporter.BindAtributos = bindsAnteriores;
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", resp.atributo), MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -394,6 +395,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     (bool resultado, string atributo) resp = PreencherBindAtributo(cbAtributo, true, btnConfigDataHora.Tag as BindAtributoImporter);
                     if (!resp.resultado)
                     {
+                        BindObjetoImporter.BindAtributos = bindsAnteriores;
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", resp.atributo), MessageBoxImagem.Aviso);
                         return false;
                     }
