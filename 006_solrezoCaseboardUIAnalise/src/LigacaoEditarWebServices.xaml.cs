@@ -315,8 +315,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Clears every bind and rebuilds them from the controls, so a mapping the user emptied is
-        /// dropped, not kept. If a date/time check fails partway, the earlier rows have already
-        /// been rebuilt and the later ones stay missing until the next confirm.
+        /// dropped, not kept. If a date/time check fails partway, the earlier binds are put back.
         /// </summary>
         private bool AtualizarBindsLigacao()
         {
@@ -325,6 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // stored attributes changed.
             JObject validacaoAtributos = (this.BindObjetoWebService.ObjetoBoard as LigacaoVisual).Ligacao.GetJAtributos();
 
+            var bindsAnteriores = this.BindObjetoWebService.BindAtributos.ToList();
             this.BindObjetoWebService.BindAtributos.Clear();
 
             foreach (var itemAtributo in this.spAtributosEspecificos.Children)
@@ -345,6 +345,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (resultado.importationStartDate == false)
                     {
+                        this.BindObjetoWebService.BindAtributos = bindsAnteriores;
                         var nomeAtributo = resultado.Item2;
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", nomeAtributo), MessageBoxImagem.Aviso);
                         return false;
@@ -366,6 +367,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (resultado.importationStartDate == false)
                     {
+                        this.BindObjetoWebService.BindAtributos = bindsAnteriores;
                         var nomeAtributo = resultado.Item2;
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", nomeAtributo), MessageBoxImagem.Aviso);
                         return false;
