@@ -1005,7 +1005,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (UsarTabela)
             {
-
+                var chavesAnteriores = Bind.BindChavePrimaria.ToList();
+                Bind.BindChavePrimaria.Clear();
                 foreach (StackPanel spCampos in spChavesPrimarias.Children.OfType<StackPanel>())
                 {
                     foreach (ComboBox cb in spCampos.Children.OfType<ComboBox>())
@@ -1016,6 +1017,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // DialogResult.
                         if (string.IsNullOrEmpty(cb.SelectedItem?.ToString()))
                         {
+                            Bind.BindChavePrimaria = chavesAnteriores;
                             CbMessageBox.Show(Lang.Message("Defina_uma_chave_primaria_antes_de_aplicar"), Lang.Label("Caseboard"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                             return false;
                         }
