@@ -1953,9 +1953,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ICell cell = row.CreateCell(j);
 
                         Object oValue = dtExportar.Rows[i - 1].ItemArray[j];
-                        // Every value is XML-escaped before it goes into the cell, so characters
-                        // such as & appear escaped in the sheet.
-                        String value = SecurityElement.Escape(oValue.ToString());
+                        String value = oValue.ToString();
 
 
                         if (value.IsEmpty())
