@@ -1626,9 +1626,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         NPOI.SS.UserModel.ICell cell1     = dtrow.CreateCell(i);
                         object item                       = dtExportar.Rows[row - 1].ItemArray[i];
 
-                        // SecurityElement.Escape replaces & < > " and ' with XML entities. A
-                        // description containing "a&b", for example, is written as "a&amp;b".
-                        string texto = SecurityElement.Escape(item.ToString());
+                        string texto = item.ToString();
 
                         // Empty values still get a cell, written as empty text.
                         if (StringHelper.IsEmpty(texto))
