@@ -923,7 +923,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         /// <summary>
         /// Row 0 holds the headers, and data row i of the table goes to sheet row i + 1. Example: 3
-        /// data rows fill sheet rows 1 to 3. Values pass through SecurityElement.Escape. Decimal
+        /// data rows fill sheet rows 1 to 3. Decimal
         /// and double columns are written with two decimals, so 3.5 becomes "3.50".
         /// </summary>
         private static void ExportarXLS(FileInfo arquivo, DataTable dtExportar)
@@ -959,7 +959,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ICell cell = row.CreateCell(j2);
 
                         Object objValor = dtExportar.Rows[i-1].ItemArray[j2];
-                        string value = SecurityElement.Escape(objValor.ToString());
+                        string value = objValor.ToString();
 
                         // Empty values get an empty rich-text cell and skip the column autosize.
                         if (StringHelper.IsEmpty(value))
