@@ -1401,9 +1401,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         var Objeto = dtExportar.Rows[i - 1].ItemArray[j];
 
-                        // XML escaping is applied to the text before it is written. Characters
-                        // such as & and < are stored in the cell in their escaped form.
-                        string val = System.Security.SecurityElement.Escape(Objeto.ToString());
+                        string val = Objeto.ToString();
 
                         if (string.IsNullOrEmpty(val))
                         {
