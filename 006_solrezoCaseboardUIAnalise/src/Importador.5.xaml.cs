@@ -261,7 +261,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     primeiraColuna = false;
                                 else
                                     writer.Write("\t");
-                                writer.Write(campo.ToString());
+                                string texto = campo.ToString();
+                                writer.Write(texto.IndexOfAny(new[] { '\t', '\n', '\r', '"' }) >= 0 ? "\"" + texto.Replace("\"", "\"\"") + "\"" : texto);
                             }
                             writer.WriteLine();
                         }
