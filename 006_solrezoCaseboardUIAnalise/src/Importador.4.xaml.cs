@@ -550,8 +550,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         foreach (DataRow dbrow in dataTable.Rows)
                         {
                             first = true;
-                            // Values are written with ToString exactly as they are, with no
-                            // quoting, and DBNull becomes an empty field.
+                            // Values are written with ToString, quoted when they hold a
+                            // separator, line break or quote, and DBNull becomes an empty field.
                             foreach (object ITem in dbrow.ItemArray)
                             {
                                 if (first)
@@ -559,7 +559,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 else
                                     export.Write(";");
 
-                                export.Write(ITem.ToString());
+                                string texto = ITem.ToString();
+                                export.Write(texto.IndexOfAny(new[] { ';', '\n', '\r', '"' }) >= 0 ? "\"" + texto.Replace("\"", "\"\"") + "\"" : texto);
                             }
                             export.WriteLine();
                         }
@@ -620,7 +621,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 else
                                     export.Write("\t");
 
-                                export.Write(ITem.ToString());
+                                string texto = ITem.ToString();
+                                export.Write(texto.IndexOfAny(new[] { '\t', '\n', '\r', '"' }) >= 0 ? "\"" + texto.Replace("\"", "\"\"") + "\"" : texto);
                             }
                             export.WriteLine();
                         }
