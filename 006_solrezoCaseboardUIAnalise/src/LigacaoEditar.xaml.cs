@@ -140,7 +140,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         CheckBox chbxLogico = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                         chbxLogico.LostFocus += Atributo_LostFocus;
 
+                        param.RetornarComoString = false;
                         chbxLogico.IsChecked = (bool?)AtributoHelper.GetValorAtributo(jAtributos, param);
+                        param.RetornarComoString = true;
 
                         this.spAtributosEspecificos.Children.Add(chbxLogico);
                         break;
@@ -244,7 +246,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         CheckBox chbxLogico = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                         chbxLogico.LostFocus += Atributo_LostFocus;
 
+                        param.RetornarComoString = false;
                         chbxLogico.IsChecked = (bool?)AtributoHelper.GetValorAtributo(jAtributos, param);
+                        param.RetornarComoString = true;
 
                         this.spAtributosPadrao.Children.Add(chbxLogico);
                         break;
