@@ -127,15 +127,15 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 #endregion
 
-                // This return leaves the whole method, so any temporary database after this one is
-                // not queried.
+                // A database that yields nothing new is reported and skipped; the temporary
+                // databases after it are still queried.
                 if (!entidadesExplodir.Any() && !ligacoesExplodir.Any())
                 {
                     Application.Current.Dispatcher.Invoke(delegate
                     {
                         CbMessageBox.Show(Lang.Message("Nenhum_objeto_novo_encontrado_no_banco_de_dados"), Lang.Label("Explodir"), MessageBoxBotao.OK, MessageBoxImagem.Informacao);
                     });
-                    return;
+                    continue;
                 }
 
                 //Inserir Entidades
