@@ -456,8 +456,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 string quotKey = "'";
                 if (tipo.ToLower().Contains("integer") || tipo.ToLower().Contains("tinyint") || tipo.ToLower().Contains("smallint") || tipo.ToLower().Contains("counter") ||
                    tipo.ToLower().Contains("bigint") || tipo.ToLower().Contains("decimal") || tipo.ToLower().Contains("float") || tipo.ToLower().Contains("single") ||
-                   tipo.ToLower().Contains("double") || tipo.ToLower().Contains("guid") || tipo.ToLower().Contains("numeric") || tipo.ToLower().Contains("currency") ||
-                   tipo.ToLower().Contains("boolean") || tipo.ToLower().Contains("real") || tipo.ToLower().Contains("date") || tipo.ToLower().Contains("time"))
+                   tipo.ToLower().Contains("double") || tipo.ToLower().Contains("numeric") || tipo.ToLower().Contains("currency") ||
+                   tipo.ToLower().Contains("boolean") || tipo.ToLower().Contains("real"))
                 {
                     quotKey = "";
                 }
@@ -515,8 +515,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 string quotKey = "'";
                 if (tipo.ToLower().Contains("integer") || tipo.ToLower().Contains("tinyint") || tipo.ToLower().Contains("smallint") || tipo.ToLower().Contains("counter") ||
                    tipo.ToLower().Contains("bigint") || tipo.ToLower().Contains("decimal") || tipo.ToLower().Contains("float") || tipo.ToLower().Contains("single") ||
-                   tipo.ToLower().Contains("double") || tipo.ToLower().Contains("guid") || tipo.ToLower().Contains("numeric") || tipo.ToLower().Contains("currency") ||
-                   tipo.ToLower().Contains("boolean") || tipo.ToLower().Contains("real") || tipo.ToLower().Contains("date") || tipo.ToLower().Contains("time"))
+                   tipo.ToLower().Contains("double") || tipo.ToLower().Contains("numeric") || tipo.ToLower().Contains("currency") ||
+                   tipo.ToLower().Contains("boolean") || tipo.ToLower().Contains("real"))
                 {
                     quotKey = "";
                 }

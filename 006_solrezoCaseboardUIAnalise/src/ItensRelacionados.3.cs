@@ -835,13 +835,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             tipoCampoChave.ToLower().Contains("float") ||
                             tipoCampoChave.ToLower().Contains("single") ||
                             tipoCampoChave.ToLower().Contains("double") ||
-                            tipoCampoChave.ToLower().Contains("guid") ||
                             tipoCampoChave.ToLower().Contains("numeric") ||
                             tipoCampoChave.ToLower().Contains("currency") ||
                             tipoCampoChave.ToLower().Contains("boolean") ||
                             tipoCampoChave.ToLower().Contains("real") ||
-                            tipoCampoChave.ToLower().Contains("date") ||
-                            tipoCampoChave.ToLower().Contains("time") ||
                             tipoCampoChave.ToLower() == "int")
                         {
                             composicaoAspas = "";
