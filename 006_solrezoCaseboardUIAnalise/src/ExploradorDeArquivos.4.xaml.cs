@@ -172,6 +172,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 ReconhecimentoFacialHelper.Inicializar();
             }
 
+            try
+            {
             foreach (Evidencia evidencia in colecao.Evidencias)
             {
                 try
@@ -229,15 +231,19 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ExploradorDeArquivosHelper.AdicionarMetadadosDisponiveis(colecao, MetaDadosDisponiveis);
             }
-
-            // The category boxes are built from this collection's files only, unlike the cancel
-            // path, which uses ArquivosDoAmbiente.
-            var listaDeArquivos = colecao.Evidencias.SelectMany(e => e.ArquivosDaEvidencia).ToList();
-
+            }
+            finally
+            {
+            // Face recognition is shut down however processing ends, cancelled or not.
             if (colecao.Parametros.ReconhecimentoFacial)
             {
                 ReconhecimentoFacialHelper.Encerrar();
             }
+            }
+
+            // The category boxes are built from this collection's files only, unlike the cancel
+            // path, which uses ArquivosDoAmbiente.
+            var listaDeArquivos = colecao.Evidencias.SelectMany(e => e.ArquivosDaEvidencia).ToList();
 
             MontarBoxArquivosPorCategoria(listaDeArquivos, tviArquivos);
         }
