@@ -73,17 +73,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                     camposDeEntidadeLigadaAEntidade += " AND ";
                 // Alias of the derived table that the outer GROUP BY/HAVING counts over.
-                string nome1AS = "\"idEsperado\"";
+                string nome1AS = qualificadorAbre + "idEsperado" + qualificadorFecha;
 
                 camposDeEntidadeLigadaAEntidade += qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + " IN (SELECT " + nome1AS + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + " FROM (";
 
 
                 camposDeEntidadeLigadaAEntidade += "SELECT " + qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + " ";
                 camposDeEntidadeLigadaAEntidade += "FROM ";
-                // Access requires each extra join to be wrapped in parentheses. This "((" is
-                // closed once after the link-table join and once after the last join.
+                // Access requires each extra join to be wrapped in parentheses. One "(" is opened
+                // for each join and closed after it.
                 if (bancoAccess)
-                    camposDeEntidadeLigadaAEntidade += "((";
+                    camposDeEntidadeLigadaAEntidade += bindLigacao.BindConnectionKeys.Count > 0 ? "((" : "(";
 
                 camposDeEntidadeLigadaAEntidade += tabelaEntidadeB + " " + qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + " ";
 
@@ -122,6 +122,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     }
 
+                    connectionKeys = "";
                     foreach (BindProxyConnectionKeys keyConnectionEntidadeLigadaEntidade in BindProxyCon2.ConnectionKeys)
                     {
                         if (first2)
@@ -146,6 +147,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         camposDeEntidadeLigadaAEntidade += ")";
 
                     first2 = true;
+                    croscondition4 = "";
 
                     camposDeEntidadeLigadaAEntidade += " INNER JOIN " + tabelaEntidadeA + " " + qualificadorAbre + aliasDasTabelas + qualificadorFecha + " ON (";
 
@@ -200,6 +202,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     bool firstDirect = true;
 
                     BindProxyConnectionDirect BindProxyCon1 = bindLigacao.BindConnectionKeysDirect.FirstOrDefault();
+                    bindEntidadeAChave_EntidadeSender_ConnectionReceiver = qualificadorAbre + aliasDasTabelas + qualificadorFecha + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha;
 
                     camposDeEntidadeLigadaAEntidade += "INNER JOIN " + tabelaEntidadeA + " " + qualificadorAbre + aliasDasTabelas + qualificadorFecha + " ON (";
 
@@ -298,7 +301,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // before HAVING applies.
                 if (entidadeComContagem.EntidadeModelo.Nome == entidadeLigada.EntidadeModelo.Nome)
                 {
-                    camposDeEntidadeLigadaAEntidade += " WHERE " + bindEntidadeAChave_EntidadeSender_ConnectionReceiver + " <> " + qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + "GROUP BY " + bindEntidadeAChave_EntidadeSender_ConnectionReceiver + ", " + qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + ") AS " + nome1AS +
+                    camposDeEntidadeLigadaAEntidade += (furst ? " WHERE " : " AND ") + bindEntidadeAChave_EntidadeSender_ConnectionReceiver + " <> " + qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + "GROUP BY " + bindEntidadeAChave_EntidadeSender_ConnectionReceiver + ", " + qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + ") AS " + nome1AS +
                     " GROUP BY " + nome1AS + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + " HAVING COUNT(" + nome1AS + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha + ") " + operadorContagem + " " + valorContagem + ")";
                 }
                 else

@@ -197,6 +197,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var tabelaEntidadeB = entidadeLigadaBind.TabelaProxy;
             var tabelaLigacao = ligacaoBind.TabelaProxy;
 
+            List<string> subconsultas = new List<string>();
             foreach (var campo in entidadeLigadaBind.BindChavePrimaria)
             {
                 where += " AND ";
@@ -370,6 +371,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
                 where += "GROUP BY " + qualificadorAbre + apelidoEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " ";
+                subconsultas.Add(where);
+                where = "";
             }
 
            
@@ -380,7 +383,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (campoEntidade != null)
                 {
                     var campo = campoEntidade.CampoProxy.NomeCampoProxy;
-                    if (condicoesDeSoma.First() == paramTmp)
+                    if (string.IsNullOrEmpty(where))
                     {
                         where += "HAVING " + paramTmp.AbreParenteses + "SUM(" + qualificadorAbre + apelidoEntidadeComSoma + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + ") ";
                     }
@@ -477,7 +480,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
             where += ") ";
-            return where;
+            return string.Concat(subconsultas.Select(s => s + where));
 		}
 		#endregion
 	}
