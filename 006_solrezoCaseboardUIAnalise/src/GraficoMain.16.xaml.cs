@@ -381,6 +381,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ucFiltros.grdEixoXSegundaSerie.Visibility = Visibility.Visible;
                 ucFiltros.tbSegundaSerieEixoX.Text = nomeObjeto;
                 ucFiltros.icoEixoXSegundaSerie.Source = Application.Current.Resources[nomeResourceImagemObjeto] as ImageSource;
+                DesligarHandler<SelectionChangedEventHandler>(ucFiltros.cbEixoXSegundaSerieAgrupamento, h => ucFiltros.cbEixoXSegundaSerieAgrupamento.SelectionChanged -= h);
                 if (TiposData.Contains(config.AtributoModeloEixoXSegundaSerie.Tipo))
                 {
                     ucFiltros.cbEixoXSegundaSerieAgrupamento.ItemsSource = ListaAgrupamentoData;
@@ -390,7 +391,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     ucFiltros.cbEixoXSegundaSerieAgrupamento.ItemsSource = ListaAgrupamentoTexto;
                 }
                 ucFiltros.cbEixoXSegundaSerieAgrupamento.SelectedItem = ucFiltros.cbEixoXSegundaSerieAgrupamento.Items.OfType<GraficoAgrupamentos>().FirstOrDefault(x => x.Agrupamento == config.AgrupamentoEixoXSegundaSerie);
-                ucFiltros.cbEixoXSegundaSerieAgrupamento.SelectionChanged += (u, v) => CbEixoXSegundaSerieAgrupamento_SelectionChanged(u, v, grafico);
+                ucFiltros.cbEixoXSegundaSerieAgrupamento.SelectionChanged += GuardarHandler<SelectionChangedEventHandler>(ucFiltros.cbEixoXSegundaSerieAgrupamento, (u, v) => CbEixoXSegundaSerieAgrupamento_SelectionChanged(u, v, grafico));
             }
 
 
