@@ -108,7 +108,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var item in dicAgrupado)
                 {
-                    totalContagemUniversal = totalContagemUniversal + item.Value.Count;
+                    totalContagemUniversal = totalContagemUniversal + item.Value.Sum(x => x.Value.Count);
                 }
 
                 foreach (var par in dicAgrupado)
@@ -127,9 +127,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         valoresGrafico.ValorLabelOriginal = labelsAgrupado.Key.originalLabel;
                         valoresGrafico.ListaObjetos = labelsAgrupado.Value.Select(x => x.Ligacao).ToList();
                         valoresGrafico.ValorYContagem = labelsAgrupado.Value.Count;
-                        // The divisor counts groups, not links: after padding, every Xa group
-                        // holds one entry per Xb label, so with 3 Xa groups and 4 Xb labels the
-                        // total is 12.
+                        // The divisor is the number of links across all Xa groups; padded
+                        // entries add nothing.
                         valoresGrafico.ValorYCalculado = Math.Round((valoresGrafico.ValorYContagem * 100) / totalContagemUniversal, 2);
 
                         listaGrafico.Add(valoresGrafico);
