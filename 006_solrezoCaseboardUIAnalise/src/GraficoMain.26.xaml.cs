@@ -238,14 +238,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
-                // The total adds up each group's number of second-axis categories. After padding,
-                // every group holds the same number of keys, so with 3 groups and 4 keys the total
-                // is 12. If there are no groups, nothing below divides by it.
+                // The total adds up the links of every second-axis category of every group; padded
+                // categories add nothing. If there are no groups, nothing below divides by it.
                 int quantTotalLigacoes = 0;
 
                 foreach (var x in ligacoes_por_Xa_Xb)
                 {
-                    quantTotalLigacoes += x.Value.Count;
+                    quantTotalLigacoes += x.Value.Sum(y => y.Value.Count);
                 }
 
 
