@@ -113,8 +113,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             (valorLabelXb, valorLabelXbOriginal) = AgrupamentoValor(atributoXbDesserializado?.Valor, config.AgrupamentoEixoXSegundaSerie, AtributoXB);
 
                             //Se o valor do eixo X atual estiver na lista de valores à remover (config.FiltroRemocao) ele não será contabilizado
-                            if (config.FiltrosRemocao.Any() && config.FiltrosRemocao.Contains(valorLabelXb.ToString()))
-                                continue;
+                            if (!config.FiltrosRemocao.Any() || !config.FiltrosRemocao.Contains(valorLabelXb.ToString()))
+                            {
 
                             //Garante a existecia das chaves
                             if (!ligacaoXbPorValorEixoXSegundaSerie.ContainsKey((valorLabelXb, valorLabelXbOriginal))) 
@@ -128,10 +128,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             //Adiciona no coleção de valores do eixoXSerieA o item atual
                             if (!ListaValoresEixoXSerieA.Contains((valorLabelXb, valorLabelXbOriginal)))
                                 ListaValoresEixoXSerieA.Add((valorLabelXb, valorLabelXbOriginal));
+                            }
                         }
-                        // This check is independent of the side A branch, and the continue inside
-                        // it skips only to the next link. A filtered side A value therefore also
-                        // skips evaluating side B for that link.
+                        // This check is independent of the side A branch, so a filtered side A
+                        // value still lets side B be evaluated for that link.
                         if (ligacaoXb.EntidadeB.EntidadeModelo.Nome == EntidadeModeloXb.Nome)
                         {
                             AtributoDesserializado? atributoXbDesserializado = EntidadesDesserializadas.FirstOrDefault(ent => ent.Entidade.Guid == ligacaoXb.EntidadeB.Guid).AtributosDesserializados.FirstOrDefault(atr => atr.AtributoModelo.Nome == config.AtributoModeloEixoXSegundaSerie.Nome);
