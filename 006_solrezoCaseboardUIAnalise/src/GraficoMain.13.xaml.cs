@@ -123,16 +123,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 // by then, so the canvas is left without it.
                 if (arquivoCaseboardWindow.ArquivoSelecionado is null) return;
                 _ = new WaitCursor(TipoCursor.Grafico);
-                ArquivoBancoDeDados = arquivoCaseboardWindow.ArquivoSelecionado;
 
                 // The database stores the encrypted text as UTF-8 bytes, so the bytes are turned
                 // back into a string before decrypting, mirroring the save path.
-                var caminhoArquivoCifrado = Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoBancoDeDados.ArquivoBinario), ChaveCriptografia);
+                var caminhoArquivoCifrado = Crypto4sec.Decifrar(Encoding.UTF8.GetString(arquivoCaseboardWindow.ArquivoSelecionado.ArquivoBinario), ChaveCriptografia);
                 var arquivoJson = JObject.Parse(caminhoArquivoCifrado);
         
                 // Custom palettes from the app configuration are passed in so charts that
                 // reference them can be rebuilt.
                 var novasConfiguracoes = Serializador.DesserializarGrafico(arquivoJson, App.ConfiguracaoCaseboard.PaletasPersonalizadas);
+                // The record becomes the save target only once its content has been read.
+                ArquivoBancoDeDados = arquivoCaseboardWindow.ArquivoSelecionado;
 
                 AbrirGraficos(novasConfiguracoes);
             }
@@ -189,7 +190,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (string.IsNullOrEmpty(exploradorCaseboard.NomeArquivo))
                         return;
 
-                    ArquivoBancoDeDados = new ArquivoCaseboard
+                    var novoArquivo = new ArquivoCaseboard
                     {
                         NomeArquivo = exploradorCaseboard.NomeArquivo,
                         Publico = exploradorCaseboard.Publico,
@@ -208,10 +209,12 @@ namespace _solrezo.Caseboard.UI.Analise
                     // before decrypting.
                     var valorByte = @System.Text.Encoding.UTF8.GetBytes(valorCifrado);
 
-                    ArquivoBancoDeDados.ArquivoBinario = valorByte;
+                    novoArquivo.ArquivoBinario = valorByte;
                     // The ID returned by the insert is stored so the next plain save takes the
-                    // update branch instead of inserting a duplicate.
-                    ArquivoBancoDeDados.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDados, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    // update branch instead of inserting a duplicate; the record is kept only
+                    // once the insert has succeeded.
+                    novoArquivo.ID = GraficoBO.InserirGrafico(novoArquivo, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    ArquivoBancoDeDados = novoArquivo;
                     // Segmentation rows go through a separate connection (ConexaoServidorAnalise).
                     // If that call throws after the insert succeeded, the chart record still
                     // exists and the ID is already set.
@@ -281,7 +284,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (string.IsNullOrEmpty(exploradorCaseboard.NomeArquivo))
                     return;
 
-                ArquivoBancoDeDados = new ArquivoCaseboard
+                var novoArquivo = new ArquivoCaseboard
                 {
                     NomeArquivo = exploradorCaseboard.NomeArquivo,
                     Publico = exploradorCaseboard.Publico,
@@ -297,9 +300,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 var valorCifrado = Crypto4sec.Cifrar(configJson, ChaveCriptografia);
                 var valorByte = @System.Text.Encoding.UTF8.GetBytes(valorCifrado);
 
-                ArquivoBancoDeDados.ArquivoBinario = valorByte;
+                novoArquivo.ArquivoBinario = valorByte;
 
-                ArquivoBancoDeDados.ID = GraficoBO.InserirGrafico(ArquivoBancoDeDados, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                novoArquivo.ID = GraficoBO.InserirGrafico(novoArquivo, App.UsuarioLogado, Ferramenta.Grafico, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                ArquivoBancoDeDados = novoArquivo;
                 ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoBancoDeDados, Ferramenta.Grafico, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 
                 CbMessageBox.Show(Lang.Message("Salvo_com_sucesso"), MessageBoxImagem.Informacao);
