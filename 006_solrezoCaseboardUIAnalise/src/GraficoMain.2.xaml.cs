@@ -161,10 +161,6 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public GraficoMain(ArquivoCaseboard arquivoSelecionado) : this()
         {
-            // The record is assigned before decryption is attempted, so it is kept even when the
-            // content cannot be loaded.
-            ArquivoBancoDeDados = arquivoSelecionado;
-
             try
             {
                 // This wait cursor is not disposed here. The finally block resets
@@ -174,8 +170,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The stored bytes are read as UTF-8 text, decrypted, and only then parsed as
                 // JSON. A wrong encoding, a failed decryption or malformed JSON all throw, and the
                 // catch below reports them as an incorrect or corrupted file.
-                var CanvasStringSerializado = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(ArquivoBancoDeDados.ArquivoBinario), ChaveCriptografia));
+                var CanvasStringSerializado = JObject.Parse(Crypto4sec.Decifrar(Encoding.UTF8.GetString(arquivoSelecionado.ArquivoBinario), ChaveCriptografia));
                 AbrirGraficos(Serializador.DesserializarGrafico(CanvasStringSerializado, App.ConfiguracaoCaseboard.PaletasPersonalizadas));
+                // The record is kept only when its content could be read, so a record that fails
+                // to load does not become the target of a later database save.
+                ArquivoBancoDeDados = arquivoSelecionado;
             }
             catch (Exception ex)
             {
