@@ -218,7 +218,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     child.FontWeight = config.EixoYEtiquetaNegrito ? FontWeights.Bold : FontWeights.Normal;
                     child.FontSize = config.EixoYEtiquetaFonteTamanho;
                     child.FontFamily = config.EixoYEtiquetaFonte;
-                    child.RenderTransform = new RotateTransform(config.EixoYEtiquetaAngulo, 0.5, 0.5);
+                    child.RenderTransformOrigin = new Point(0.5, 0.5);
+                    child.RenderTransform = new RotateTransform(config.EixoYEtiquetaAngulo);
                     // The lateral and top offsets are added to the label's current margin rather
                     // than replacing it. Each run therefore shifts the label again by the
                     // configured distance.
