@@ -1562,13 +1562,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 // again.
                 ucConfig.tbEixoYEtiquetaAngulo.Text = cfgGrafico.EixoYEtiquetaAngulo.ToString();
 
-                // CenterX and CenterY of a RotateTransform are absolute device-independent units,
-                // not fractions. The pivot is therefore half a unit from the label's top-left
-                // corner.
+                // The origin 0.5, 0.5 is relative, so each label turns about its centre.
                 foreach (var adormento in FindVisualChildren<TextBlock>(Grafico))
                 {
                     if (adormento.Name.ToString() == "AdormentTxt")
-                        adormento.RenderTransform = new RotateTransform(cfgGrafico.EixoYEtiquetaAngulo, 0.5, 0.5);
+                    {
+                        adormento.RenderTransformOrigin = new Point(0.5, 0.5);
+                        adormento.RenderTransform = new RotateTransform(cfgGrafico.EixoYEtiquetaAngulo);
+                    }
 
                 }
             }
@@ -1594,7 +1595,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (var adormento in FindVisualChildren<TextBlock>(Grafico))
                 {
                     if (adormento.Name.ToString() == "AdormentTxt")
-                        adormento.RenderTransform = new RotateTransform(cfgGrafico.EixoYEtiquetaAngulo, 0.5, 0.5);
+                    {
+                        adormento.RenderTransformOrigin = new Point(0.5, 0.5);
+                        adormento.RenderTransform = new RotateTransform(cfgGrafico.EixoYEtiquetaAngulo);
+                    }
 
                 }
             }
@@ -1627,7 +1631,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (var adormento in FindVisualChildren<TextBlock>(Grafico))
                 {
                     if (adormento.Name.ToString() == "AdormentTxt")
-                        adormento.RenderTransform = new RotateTransform(cfgGrafico.EixoYEtiquetaAngulo, 0.5, 0.5);
+                    {
+                        adormento.RenderTransformOrigin = new Point(0.5, 0.5);
+                        adormento.RenderTransform = new RotateTransform(cfgGrafico.EixoYEtiquetaAngulo);
+                    }
 
                 }
             }
