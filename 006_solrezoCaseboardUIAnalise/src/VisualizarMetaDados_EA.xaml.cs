@@ -125,7 +125,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var saveDialog = new Microsoft.Win32.SaveFileDialog()
             {
                 Filter = Lang.Label("Arquivo_de_Texto"),
-                DefaultExt = Lang.Label("Arquivo_de_Texto"),
+                DefaultExt = "txt",
                 Title = Lang.Label("Exportar"),
             };
 
