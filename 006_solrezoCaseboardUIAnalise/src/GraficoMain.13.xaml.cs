@@ -611,6 +611,7 @@ namespace _solrezo.Caseboard.UI.Analise
             catch (Exception ex)
             {
                 CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
+                ArquivoModeloGraficoPath = string.Empty;
             }
             finally
             {
