@@ -57,10 +57,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Picks up a watermark already on the canvas, if one carries this name.
                 MarcaDagua = CanvasGraficos.Children.OfType<TextBlock>().FirstOrDefault(x => x.Name == "tbMarcaDagua");
             }
-            CarregaConfiguracoesExistentesNosControles(ConfigMarcaDagua);
-
             cbMarcaDaguaTamanhoFonte.ItemsSource = TamanhosFonte;
             PreencherFontes();
+            CarregaConfiguracoesExistentesNosControles(ConfigMarcaDagua);
         }
 
 
@@ -367,14 +366,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     FontSize = 14
                 });
             }
-            // Roboto is added after the installed fonts and marked selected, so it becomes the
-            // selected font once the list is filled.
+            // Roboto is added after the installed fonts. The selected font comes from the saved
+            // settings, whose default is Roboto.
             cbMarcaDaguaFonte.Items.Add(new ComboBoxItem
             {
                 Content = "Roboto",
                 FontFamily = new System.Windows.Media.FontFamily("Roboto"),
-                FontSize = 14,
-                IsSelected = true
+                FontSize = 14
             });
         }
     }
