@@ -381,7 +381,7 @@ public partial class GraficoMain : ChromelessWindow
 
                 var estacoes = new List<ValoresGrafico>();
 
-                foreach (var episodio in kv.Value)
+                foreach (var episodio in kv.Value.OrderBy(kvXb => todasSeries.IndexOf(kvXb.Key)))
                 {
                     var valor = new ValoresGrafico()
                     {

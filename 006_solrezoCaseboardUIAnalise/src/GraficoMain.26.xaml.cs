@@ -223,7 +223,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // This pads each first-axis group with empty lists for keys that only other groups
                 // produced, so every series has the same categories. Padded keys are appended
-                // after the group's own keys, so category order can differ between series.
+                // after the group's own keys; the points are built below in the key list's order.
                 foreach (var item in ligacoes_por_Xa_Xb)
                 {
                     if (item.Value.Count < chavesPossiveisParaSegundoEixo.Count())
@@ -252,7 +252,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     List<ValoresGrafico> valoresGraficos = new List<ValoresGrafico>();
 
-                    foreach (var ligacaoPorXb in ligacaoPorXa.Value)
+                    foreach (var ligacaoPorXb in ligacaoPorXa.Value.OrderBy(kvXb => chavesPossiveisParaSegundoEixo.IndexOf(kvXb.Key)))
                     {
                         ValoresGrafico valores = new ValoresGrafico();
                         valores.ObjetoModeloLabel = config.ObjetoEixoXPrimeiraSerie as EntidadeModelo;

@@ -138,7 +138,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     List<ValoresGrafico> listaMontagemGrafico = new();
 
-                    foreach (var segundoAgrupamento in primeiroAgrupamento.Value)
+                    foreach (var segundoAgrupamento in primeiroAgrupamento.Value.OrderBy(kvXb => filtrosXBSerieToTalizador.IndexOf(kvXb.Key)))
                     {
                         var calculo = new ValoresGrafico();
                         calculo.ObjetoModeloLabel = config.ObjetoEixoXPrimeiraSerie as EntidadeModelo;
@@ -300,7 +300,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     List<ValoresGrafico> listaMontagemGrafico = new();
 
-                    foreach (var segundoAgrupamento in primeiroAgrupamento.Value)
+                    foreach (var segundoAgrupamento in primeiroAgrupamento.Value.OrderBy(kvXb => filtrosXBSerieToTalizador.IndexOf(kvXb.Key)))
                     {
                         var calculo = new ValoresGrafico();
                         calculo.ObjetoModeloLabel = config.ObjetoEixoXPrimeiraSerie as EntidadeModelo;

@@ -194,9 +194,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             if (!agrupamentoEntidadeXaComTodosValoresEixoX.Value.ContainsKey(value))
                             {
-                                // New keys are appended at the end of the dictionary, so filled-in
-                                // points can come after the existing ones rather than in the
-                                // shared order.
+                                // New keys are appended at the end of the dictionary; the points
+                                // are built below in the shared order.
                                 agrupamentoEntidadeXaComTodosValoresEixoX.Value[value] = new List<LigacaoAtributosDesserializados>();
                             }
                         }
@@ -211,7 +210,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     //agrupamentoXA
                     List<ValoresGrafico> valuesPoints = new List<ValoresGrafico>();
 
-                    foreach (var agrupamentoX1 in agrupamentoY1.Value)
+                    foreach (var agrupamentoX1 in agrupamentoY1.Value.OrderBy(kvXb => valoresAgrupamentosPossiveisEixoX.IndexOf(kvXb.Key)))
                     {
                         ValoresGrafico point = new ValoresGrafico();
 

@@ -201,7 +201,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     List<ValoresGrafico> valoresY = new List<ValoresGrafico>();
 
                     // Montar ValoresGrafico, para alimentar a serie no grafico
-                    foreach (var registroEixoXSegundaSerie in categoria.Value)
+                    foreach (var registroEixoXSegundaSerie in categoria.Value.OrderBy(kvXb => todosIds.IndexOf(kvXb.Key)))
                     {
                         ValoresGrafico valoresEixoX = new ValoresGrafico();
                         valoresEixoX.ObjetoModeloLabel = config.ObjetoEixoXPrimeiraSerie as EntidadeModelo;

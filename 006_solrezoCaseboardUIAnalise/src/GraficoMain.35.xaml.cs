@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     List<ValoresGrafico> listaAgregacao = new List<ValoresGrafico>();
 
-                    foreach (var itemEixoXB in itemEixoXA.Value)
+                    foreach (var itemEixoXB in itemEixoXA.Value.OrderBy(kvXb => ListaValoresEixoXSerieA.IndexOf(kvXb.Key)))
                     {
                         ValoresGrafico itemAgragcao = new ValoresGrafico();
 
