@@ -431,7 +431,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 entidade.SetJAtributos(atributosEntidadeJson, true);
 
-                var imagemGrupo = dispositivo.ListaArquivos.FirstOrDefault(x => x.Name.Contains(item.Imagem));
+                var imagemGrupo = string.IsNullOrEmpty(item.Imagem) ? null : dispositivo.ListaArquivos.FirstOrDefault(x => x.Name.Contains(item.Imagem));
                 if (imagemGrupo != null && TiposArquivosExploradorCelulares.Imagem == ExploradorCelularesHelper.GetTipoArquivo(imagemGrupo))
                 {
                     entidade.ImagemExibicao = ArquivoHelper.GetArquivoPathString(imagemGrupo.FullName, TipoObjeto.Entidade);
