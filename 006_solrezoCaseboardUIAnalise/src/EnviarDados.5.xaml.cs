@@ -348,9 +348,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             }));
                             return gravacoesDispositivo;
                         }
-                        // When both dates are set, both bounds are inclusive. Each recording's
+                        // Both bounds are inclusive; the end date covers the whole chosen day. Each recording's
                         // Data text is parsed with the current culture on every comparison.
-                        return gravacoesDispositivo.Where(y => DateTime.Parse(y.Data) >= dataIni && DateTime.Parse(y.Data) <= dataFim).ToList();
+                        return gravacoesDispositivo.Where(y => DateTime.Parse(y.Data) >= dataIni && DateTime.Parse(y.Data) < dataFim.Value.Date.AddDays(1)).ToList();
                     }
 
                     // When only one date is set, filtering uses just that bound. When neither is
@@ -362,7 +362,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (dataFim != null)
                     {
-                        return gravacoesDispositivo.Where(y => DateTime.Parse(y.Data) <= dataFim).ToList();
+                        return gravacoesDispositivo.Where(y => DateTime.Parse(y.Data) < dataFim.Value.Date.AddDays(1)).ToList();
                     }
                 }
             }
