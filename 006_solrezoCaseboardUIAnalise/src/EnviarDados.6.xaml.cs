@@ -347,9 +347,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Both sides are cut to the calendar day by formatting with ToShortDateString
                     // and parsing back in the current culture, so a call at any time on the final
-                    // date still passes the upper bound. A null Data throws here, and the catch
-                    // then returns whatever list was assigned before this line.
-                    listaLigacoes = listaLigacoes.Where(y => DateTime.Parse(y.Data.Value.ToShortDateString()) >= dataInicial &&
+                    // date still passes the upper bound. Calls with no Data are left out.
+                    listaLigacoes = listaLigacoes.Where(y => y.Data != null && DateTime.Parse(y.Data.Value.ToShortDateString()) >= dataInicial &&
                                  DateTime.Parse(y.Data.Value.ToShortDateString()) <= dataFinal).ToList();
                 }
 
@@ -429,9 +428,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
 
                         // Messages are compared by calendar day, using the same short-date round
-                        // trip as the call filter. A null DataMensagem makes DateTime.Parse throw,
-                        // which shows the error and returns the unfiltered list.
-                        return listaSMS.Where(x => DateTime.Parse(x.DataMensagem?.ToShortDateString()) >= dataInicio &&
+                        // trip as the call filter. Messages with no DataMensagem are left out.
+                        return listaSMS.Where(x => x.DataMensagem != null && DateTime.Parse(x.DataMensagem?.ToShortDateString()) >= dataInicio &&
                                  DateTime.Parse(x.DataMensagem?.ToShortDateString()) <= dataFinal).ToList();
                     }
 
@@ -439,12 +437,12 @@ namespace _solrezo.Caseboard.UI.Analise
                     // day on, and only an end date keeps messages up to it.
                     if (dataInicio != null)
                     {
-                        return listaSMS.Where(x => DateTime.Parse(x.DataMensagem?.ToShortDateString()) >= dataInicio).ToList();
+                        return listaSMS.Where(x => x.DataMensagem != null && DateTime.Parse(x.DataMensagem?.ToShortDateString()) >= dataInicio).ToList();
                     }
 
                     if (dataFinal != null)
                     {
-                        return listaSMS.Where(x => DateTime.Parse(x.DataMensagem?.ToShortDateString()) <= dataFinal).ToList();
+                        return listaSMS.Where(x => x.DataMensagem != null && DateTime.Parse(x.DataMensagem?.ToShortDateString()) <= dataFinal).ToList();
                     }
                 }
 
