@@ -170,7 +170,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             ordenGroupKeyBy = agrupado.Item2;
 
                             // Procura por filtros de remoção
-                            if (config.FiltrosRemocao.Any() && config.FiltrosRemocao.Contains(chaveGrupo.ToString())) { continue; }
+                            if (!config.FiltrosRemocao.Any() || !config.FiltrosRemocao.Contains(chaveGrupo.ToString()))
+                            {
 
                             // Cria chave caso não exista no dicionario temporario das ligações com Xb
                             if (!grupoXbTemp.ContainsKey((chaveGrupo, ordenGroupKeyBy)))
@@ -191,6 +192,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 // of distinct keys. It keeps the keys unique and keeps their
                                 // first-seen order.
                                 todasAsChavesE.Add((chaveGrupo, ordenGroupKeyBy));
+                            }
                             }
 
                         }
