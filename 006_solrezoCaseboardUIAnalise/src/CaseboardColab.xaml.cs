@@ -424,7 +424,7 @@ namespace _solrezo.Caseboard.UI.Analise
             OpenFileDialog dlg = new OpenFileDialog()
             {
                 AddExtension = true,
-                DefaultExt = Lang.Label("Autenticacao_Colab"),
+                DefaultExt = "cbac",
                 Filter = Lang.Label("Autenticacao_Colab"),
                 Title = Lang.Label("Abrir_arquivo_de_autenticacao")
             };
