@@ -144,7 +144,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (var itemSerie in agrupamentoEixoXPrimeiraSerieTratado)
                 {
                     List<ValoresGrafico> listValoresGraficoAgrupadoTratado = [];
-                    foreach (var itemPonto in itemSerie.Value)
+                    foreach (var itemPonto in itemSerie.Value.OrderBy(kvXb => listaValoresEixoXSegundaSerieUnificadas.IndexOf(kvXb.Key)))
                     {
                         // Label and X model fields are read with as EntidadeModelo from the
                         // first-series object, which is cast to LigacaoModelo above, so these come
@@ -182,8 +182,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         listValoresGraficoAgrupadoTratado.Add(valoresGrafico);
                     }
                     // The series name is the display value of the first-series group; the point
-                    // order follows the insertion order of the inner dictionary, with gap-filled
-                    // points at the end.
+                    // order follows the unified second-series key list, gap-filled points included.
                     CriarSerieParaGrafico(grafico, config.TipoGrafico, listValoresGraficoAgrupadoTratado, listValoresGraficoAgrupadoTratado.Select(x => x.ListaObjetos).ToList(), itemSerie.Key.Item1.ToString(), RetornaStringTipoAgrupamentoEixoY(config));
                 }
                 return;

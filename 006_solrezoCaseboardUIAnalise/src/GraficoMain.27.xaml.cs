@@ -176,7 +176,7 @@ public partial class GraficoMain
             foreach (var primeiraSerie in agrupamentoLigacao_Eixo1_Eixo2)
             {
                 var valores = new List<ValoresGrafico>();
-                foreach (var segundaSerie in primeiraSerie.Value)
+                foreach (var segundaSerie in primeiraSerie.Value.OrderBy(kvXb => todoEixoXSegundaSerie.IndexOf(kvXb.Key)))
                 {
                     var valoresGraficos = new ValoresGrafico();
                     valoresGraficos.ObjetoModeloLabel = config.ObjetoEixoXPrimeiraSerie as EntidadeModelo;
@@ -347,7 +347,7 @@ public partial class GraficoMain
             foreach (var primeiraSerie in agrupamentoLigacao_Eixo1_Eixo2)
             {
                 var valores = new List<ValoresGrafico>();
-                foreach (var segundaSerie in primeiraSerie.Value)
+                foreach (var segundaSerie in primeiraSerie.Value.OrderBy(kvXb => todoEixoXSegundaSerie.IndexOf(kvXb.Key)))
                 {
                     var valoresGraficos = new ValoresGrafico();
                     valoresGraficos.ObjetoModeloLabel = config.ObjetoEixoXPrimeiraSerie as EntidadeModelo;

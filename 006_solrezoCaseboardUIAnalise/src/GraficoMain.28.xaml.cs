@@ -115,7 +115,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     List<ValoresGrafico> listaGrafico = new List<ValoresGrafico>();
 
-                    foreach (var labelsAgrupado in par.Value)
+                    foreach (var labelsAgrupado in par.Value.OrderBy(kvXb => valoresEixoX.IndexOf(kvXb.Key)))
                     {
                         ValoresGrafico valoresGrafico = new ValoresGrafico();
 

@@ -167,7 +167,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Padding keeps every series at the same number of points. Example: with
                     // labels {A, B, C} and a series holding only {B}, A and C are added with empty
                     // lists and later produce zero counts. Padded keys are appended after existing
-                    // ones, so point order can differ between series.
+                    // ones; the points are built below in the order of labelsEixoX.
                     if(grupo.Value.Count < labelsEixoX.Count())
                     {
                         foreach (var rotufar in labelsEixoX)
@@ -189,7 +189,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     List<ValoresGrafico> valoresGraficoSerie = new List<ValoresGrafico>();
 
-                    foreach (var itemGrupo in grupo.Value)
+                    foreach (var itemGrupo in grupo.Value.OrderBy(kvXb => labelsEixoX.IndexOf(kvXb.Key)))
                     {
                         ValoresGrafico vgr = new ValoresGrafico();
                         // The label object is the xa entity model, while the label attribute is
