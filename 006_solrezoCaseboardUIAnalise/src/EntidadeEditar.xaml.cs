@@ -816,7 +816,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 this.rtbComposicaoEtiqueta.SelectAll();
                 // A label that equals the model default is stored as null, so the entity keeps
                 // following the model default rather than a frozen copy.
-                if (this.rtbComposicaoEtiqueta.Selection.Text != this.EntidadeModelo.EtiquetaPadrao)
+                if (this.rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n') != this.EntidadeModelo.EtiquetaPadrao)
                 {
                     this.EntidadeVisual.Entidade.EtiquetaPersonalizada = this.rtbComposicaoEtiqueta.Selection.Text;
                 }
@@ -828,7 +828,7 @@ namespace _solrezo.Caseboard.UI.Analise
             else
             {
                 this.rtbComposicaoEtiquetaCaixaDeEvento.SelectAll();
-                if (this.rtbComposicaoEtiquetaCaixaDeEvento.Selection.Text != this.EntidadeModelo.EtiquetaPadrao)
+                if (this.rtbComposicaoEtiquetaCaixaDeEvento.Selection.Text.TrimEnd('\r', '\n') != this.EntidadeModelo.EtiquetaPadrao)
                 {
                     this.EntidadeVisual.Entidade.EtiquetaPersonalizada = this.rtbComposicaoEtiquetaCaixaDeEvento.Selection.Text;
                 }

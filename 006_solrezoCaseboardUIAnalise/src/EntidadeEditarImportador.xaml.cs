@@ -1002,7 +1002,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var jParameters = new JObject();
             // The label is kept as custom only when it differs from the model's default label, so
             // a label left at the default is stored as null and follows the model.
-            if(rtbComposicaoEtiqueta.Selection.Text != ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo.EtiquetaPadrao)
+            if(rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n') != ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo.EtiquetaPadrao)
             {
                 this.BindObjetoImporter.EtiquetaPersonalizada = rtbComposicaoEtiqueta.Selection.Text;
             }

@@ -586,7 +586,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Only a label that differs from the model default is stored. Null means the model
             // default applies.
-            if (rtbComposicaoEtiqueta.Selection.Text != (BindObjetoWebService.ObjetoBoard as EntidadeVisual).Entidade.EntidadeModelo.EtiquetaPadrao)
+            if (rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n') != (BindObjetoWebService.ObjetoBoard as EntidadeVisual).Entidade.EntidadeModelo.EtiquetaPadrao)
             {
                 BindObjetoWebService.EtiquetaPersonalizada = rtbComposicaoEtiqueta.Selection.Text;
             }
