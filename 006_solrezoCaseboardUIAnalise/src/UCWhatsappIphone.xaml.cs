@@ -604,16 +604,15 @@ namespace _solrezo.Caseboard.UI.Analise
                                 _msg.stkMessageBody.Children.Add(_contextPane1);
                                 //---------------------FIM Texto------------------------
                             }
-                            // The received plain link is a Hyperlink built from Url. new Uri
-                            // throws on a relative or malformed address, and the outer handler
-                            // then stops the whole load.
+                            // The received plain link is a Hyperlink built from Url; a relative
+                            // or malformed address gets no NavigateUri.
                             if (string.IsNullOrEmpty(item.Midia) && !string.IsNullOrEmpty(item.Url) && string.IsNullOrEmpty(item.Thumb))
                             {
                                 //---------------Link------------------------
                                 Hyperlink _link = new Hyperlink();
                                 // The Hyperlink gets no Run, so this block holds only the link
                                 // element with the address as its target.
-                                _link.NavigateUri = new Uri(item.Url);
+                                _link.NavigateUri = Uri.TryCreate(item.Url, UriKind.Absolute, out var uriLink) ? uriLink : null;
 
                                 TextBlock message2 = new TextBlock();
                                 message2.TextWrapping = TextWrapping.Wrap;

@@ -255,9 +255,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (!string.IsNullOrEmpty(Mensagem.Url))
                             {
                                 Hyperlink hplink = new Hyperlink();
-                                // new Uri throws for relative or malformed text. The catch then
-                                // shows the error and any later content is not added.
-                                hplink.NavigateUri = new Uri(Mensagem.Url);
+                                // A relative or malformed address gets no NavigateUri.
+                                hplink.NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null;
                                 Paragraph par = new Paragraph();
                                 par.LineHeight = 7;
                                 par.Foreground = Brushes.White;
@@ -285,7 +284,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (!string.IsNullOrEmpty(Mensagem.Url))
                             {
                                 Hyperlink hplink = new Hyperlink();
-                                hplink.NavigateUri = new Uri(Mensagem.Url);
+                                hplink.NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null;
                                 Paragraph par = new Paragraph();
                                 par.LineHeight = 7;
                                 par.Foreground = Brushes.White;
