@@ -424,7 +424,7 @@ namespace _solrezo.Caseboard.UI.Analise
             OpenFileDialog dlg = new OpenFileDialog()
             {
                 AddExtension = true,
-                DefaultExt = Lang.Label("Autenticacao_Colab"),
+                DefaultExt = "cbac",
                 Filter = Lang.Label("Autenticacao_Colab"),
                 Title = Lang.Label("Abrir_arquivo_de_autenticacao")
             };
@@ -1321,7 +1321,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Changing status is enabled only for the request's creator.
                 ContextMenuHelper.CriarItem(Lang.Label("Alterar_Status"), contextMenu, "Editar", MenuItemAlterarStatus_Click).IsEnabled = (sender as UCRequisicaoColab).Requisicao.UsuarioColabID == UsuarioColabAtivo.ID;
-                ContextMenuHelper.CriarItem(Lang.Label("Responder"), contextMenu, "Requisicao_Responder", MenuItemResponder_Click).IsEnabled = (sender as UCRequisicaoColab).Requisicao.UsuarioColabID == UsuarioColabAtivo.ID;
+                ContextMenuHelper.CriarItem(Lang.Label("Responder"), contextMenu, "Requisicao_Responder", MenuItemResponder_Click).IsEnabled = (sender as UCRequisicaoColab).Requisicao.UsuarioColabID != UsuarioColabAtivo.ID;
                 ContextMenuHelper.CriarSeparador(contextMenu);
                 ContextMenuHelper.CriarItem(Lang.Label("Remover"), contextMenu, "Excluir", MenuItemRemover_Click);
 

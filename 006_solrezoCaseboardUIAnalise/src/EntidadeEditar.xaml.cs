@@ -475,7 +475,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             CheckBox cb = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                             cb.LostFocus += Atributo_LostFocus;
+                            parametros.RetornarComoString = false;
                             cb.IsChecked = (bool?)AtributoHelper.GetValorAtributo(jAtributosEntidade, parametros);
+                            parametros.RetornarComoString = true;
                             spAtributosPadrao.Children.Add(cb);
                             break;
                         }
@@ -814,7 +816,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 this.rtbComposicaoEtiqueta.SelectAll();
                 // A label that equals the model default is stored as null, so the entity keeps
                 // following the model default rather than a frozen copy.
-                if (this.rtbComposicaoEtiqueta.Selection.Text != this.EntidadeModelo.EtiquetaPadrao)
+                if (this.rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n') != this.EntidadeModelo.EtiquetaPadrao)
                 {
                     this.EntidadeVisual.Entidade.EtiquetaPersonalizada = this.rtbComposicaoEtiqueta.Selection.Text;
                 }
@@ -826,7 +828,7 @@ namespace _solrezo.Caseboard.UI.Analise
             else
             {
                 this.rtbComposicaoEtiquetaCaixaDeEvento.SelectAll();
-                if (this.rtbComposicaoEtiquetaCaixaDeEvento.Selection.Text != this.EntidadeModelo.EtiquetaPadrao)
+                if (this.rtbComposicaoEtiquetaCaixaDeEvento.Selection.Text.TrimEnd('\r', '\n') != this.EntidadeModelo.EtiquetaPadrao)
                 {
                     this.EntidadeVisual.Entidade.EtiquetaPersonalizada = this.rtbComposicaoEtiquetaCaixaDeEvento.Selection.Text;
                 }
@@ -874,7 +876,9 @@ namespace _solrezo.Caseboard.UI.Analise
             if (this.EntidadeVisual.Entidade.Icone != nomeDoIcone)
             {
                 this.EntidadeVisual.Entidade.Icone = nomeDoIcone;
+            }
 
+            {
                 // The style is derived from the icon file name suffix. A name with none of the
                 // four suffixes leaves EstiloDeIcone unchanged.
                 if (nomeDoIcone.Contains("_3D."))  this.EntidadeVisual.EstiloDeIcone = EstiloIcone.Perspectiva; 
@@ -1281,7 +1285,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 // se o controle está com captura, libera ela
-                if (this.IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
                     Mouse.Capture(null);
                 }
@@ -1364,7 +1368,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 // se o controle está com captura, libera ela
-                if (this.IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
                     Mouse.Capture(null);
                 }

@@ -236,8 +236,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         foreach (var comboBoxDataHora in stackPanelDataHora.Children.OfType<ComboBox>().ToList())
                         {
-                            // ToList takes a snapshot, so binds added to BindAtributos inside this
-                            // loop do not extend the iteration.
                             foreach (BindAtributoWebService bindAtributoWebService in BindObjetoWebService.BindAtributos.Where(atr => atr.NomeAtributo == atributoModelo.Nome).ToList())
                             {
                                 // Fixed-text binds go into the editable text. Column binds must
@@ -255,7 +253,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 if (btnConfiguraDataHora != null)
                                 {
-                                    BindObjetoWebService.BindAtributos.Add(bindAtributoWebService);
                                     btnConfiguraDataHora.Tag = bindAtributoWebService;
                                 }
                             }
@@ -533,6 +530,7 @@ namespace _solrezo.Caseboard.UI.Analise
             JObject jsonObjeto = (BindObjetoWebService.ObjetoBoard as EntidadeVisual).Entidade.GetJAtributos();
 
             // Binds Atributos
+            var bindsAnteriores = BindObjetoWebService.BindAtributos.ToList();
             BindObjetoWebService.BindAtributos.Clear();
 
             //Campos Especificos //spAtributosEspecificos
@@ -553,6 +551,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (!verificaPreenchimentoBind.atributoValido)
                     {
+                        BindObjetoWebService.BindAtributos = bindsAnteriores;
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", verificaPreenchimentoBind.colunaAtributo), MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -571,10 +570,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     var comboBoxDataHora = ((StackPanel)atributoPadrao).Children.OfType<ComboBox>().FirstOrDefault();
                     var btnConfiguraDataHora = ((StackPanel)atributoPadrao).Children.OfType<Button>().FirstOrDefault();
 
-                    (bool atributoValido, string colunaAtributo) verificaPreenchimentoBind = PreencherBindAtributo(comboBoxDataHora, false, btnConfiguraDataHora.Tag as BindAtributoImporter);
+                    (bool atributoValido, string colunaAtributo) verificaPreenchimentoBind = PreencherBindAtributo(comboBoxDataHora, true, btnConfiguraDataHora.Tag as BindAtributoImporter);
 
                     if (!verificaPreenchimentoBind.atributoValido)
                     {
+                        BindObjetoWebService.BindAtributos = bindsAnteriores;
                         CbMessageBox.Show(Lang.Message("A_configuracao_de_Data_Hora_do_atributo_p0_nao_foi_realizada", verificaPreenchimentoBind.colunaAtributo), MessageBoxImagem.Aviso);
                         return false;
                     }
@@ -586,7 +586,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Only a label that differs from the model default is stored. Null means the model
             // default applies.
-            if (rtbComposicaoEtiqueta.Selection.Text != (BindObjetoWebService.ObjetoBoard as EntidadeVisual).Entidade.EntidadeModelo.EtiquetaPadrao)
+            if (rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n') != (BindObjetoWebService.ObjetoBoard as EntidadeVisual).Entidade.EntidadeModelo.EtiquetaPadrao)
             {
                 BindObjetoWebService.EtiquetaPersonalizada = rtbComposicaoEtiqueta.Selection.Text;
             }
@@ -814,10 +814,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (this.IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
-                    // Releases capture only when the window holds it. A capture held by the label
-                    // itself is left to WPF to end on button release.
+                    // Releases the capture that the label took in label_MouseDown.
                     Mouse.Capture(null);
                 }
             }

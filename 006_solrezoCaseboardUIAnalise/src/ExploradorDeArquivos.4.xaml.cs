@@ -172,6 +172,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 ReconhecimentoFacialHelper.Inicializar();
             }
 
+            try
+            {
             foreach (Evidencia evidencia in colecao.Evidencias)
             {
                 try
@@ -229,15 +231,19 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ExploradorDeArquivosHelper.AdicionarMetadadosDisponiveis(colecao, MetaDadosDisponiveis);
             }
-
-            // The category boxes are built from this collection's files only, unlike the cancel
-            // path, which uses ArquivosDoAmbiente.
-            var listaDeArquivos = colecao.Evidencias.SelectMany(e => e.ArquivosDaEvidencia).ToList();
-
+            }
+            finally
+            {
+            // Face recognition is shut down however processing ends, cancelled or not.
             if (colecao.Parametros.ReconhecimentoFacial)
             {
                 ReconhecimentoFacialHelper.Encerrar();
             }
+            }
+
+            // The category boxes are built from this collection's files only, unlike the cancel
+            // path, which uses ArquivosDoAmbiente.
+            var listaDeArquivos = colecao.Evidencias.SelectMany(e => e.ArquivosDaEvidencia).ToList();
 
             MontarBoxArquivosPorCategoria(listaDeArquivos, tviArquivos);
         }
@@ -274,7 +280,11 @@ namespace _solrezo.Caseboard.UI.Analise
             ObjetoSelecionado = diretorioEvidencia;
 
             /// Lista os arquivos a serem exibidos de acordo com o diretório que foi clicado.
-            arquivosEvidencia.AddRange(ArquivosDoAmbiente.AsParallel().Where(arq => arq.Diretorio.Contains(diretorioEvidencia.CaminhoDiretorio)));
+            string caminhoDiretorio = diretorioEvidencia.CaminhoDiretorio.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+            arquivosEvidencia.AddRange(evidencia.ArquivosDaEvidencia.AsParallel().Where(arq => arq.Diretorio != null
+                && (string.Equals(arq.Diretorio.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), caminhoDiretorio, StringComparison.OrdinalIgnoreCase)
+                    || arq.Diretorio.StartsWith(caminhoDiretorio + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase)
+                    || arq.Diretorio.StartsWith(caminhoDiretorio + Path.AltDirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))));
 
             Application.Current.Dispatcher.Invoke(() =>
             {

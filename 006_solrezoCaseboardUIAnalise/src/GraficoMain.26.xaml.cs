@@ -223,7 +223,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // This pads each first-axis group with empty lists for keys that only other groups
                 // produced, so every series has the same categories. Padded keys are appended
-                // after the group's own keys, so category order can differ between series.
+                // after the group's own keys; the points are built below in the key list's order.
                 foreach (var item in ligacoes_por_Xa_Xb)
                 {
                     if (item.Value.Count < chavesPossiveisParaSegundoEixo.Count())
@@ -238,14 +238,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
-                // The total adds up each group's number of second-axis categories. After padding,
-                // every group holds the same number of keys, so with 3 groups and 4 keys the total
-                // is 12. If there are no groups, nothing below divides by it.
+                // The total adds up the links of every second-axis category of every group; padded
+                // categories add nothing. If there are no groups, nothing below divides by it.
                 int quantTotalLigacoes = 0;
 
                 foreach (var x in ligacoes_por_Xa_Xb)
                 {
-                    quantTotalLigacoes += x.Value.Count;
+                    quantTotalLigacoes += x.Value.Sum(y => y.Value.Count);
                 }
 
 
@@ -253,7 +252,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     List<ValoresGrafico> valoresGraficos = new List<ValoresGrafico>();
 
-                    foreach (var ligacaoPorXb in ligacaoPorXa.Value)
+                    foreach (var ligacaoPorXb in ligacaoPorXa.Value.OrderBy(kvXb => chavesPossiveisParaSegundoEixo.IndexOf(kvXb.Key)))
                     {
                         ValoresGrafico valores = new ValoresGrafico();
                         valores.ObjetoModeloLabel = config.ObjetoEixoXPrimeiraSerie as EntidadeModelo;

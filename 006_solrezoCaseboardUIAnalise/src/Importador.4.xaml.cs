@@ -290,10 +290,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         SalvarImportacao();
                     }
+                    ZerarImportador();
                 }
                 else
                 {
-                    // The importer is reset only on this branch, when no save prompt was needed.
+                    // With no save prompt needed, the importer is reset straight away.
                     ZerarImportador();
                 }
                 AlteracaoNaoSalva = false;
@@ -549,8 +550,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         foreach (DataRow dbrow in dataTable.Rows)
                         {
                             first = true;
-                            // Values are written with ToString exactly as they are, with no
-                            // quoting, and DBNull becomes an empty field.
+                            // Values are written with ToString, quoted when they hold a
+                            // separator, line break or quote, and DBNull becomes an empty field.
                             foreach (object ITem in dbrow.ItemArray)
                             {
                                 if (first)
@@ -558,7 +559,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 else
                                     export.Write(";");
 
-                                export.Write(ITem.ToString());
+                                string texto = ITem.ToString();
+                                export.Write(texto.IndexOfAny(new[] { ';', '\n', '\r', '"' }) >= 0 ? "\"" + texto.Replace("\"", "\"\"") + "\"" : texto);
                             }
                             export.WriteLine();
                         }
@@ -619,7 +621,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 else
                                     export.Write("\t");
 
-                                export.Write(ITem.ToString());
+                                string texto = ITem.ToString();
+                                export.Write(texto.IndexOfAny(new[] { '\t', '\n', '\r', '"' }) >= 0 ? "\"" + texto.Replace("\"", "\"\"") + "\"" : texto);
                             }
                             export.WriteLine();
                         }

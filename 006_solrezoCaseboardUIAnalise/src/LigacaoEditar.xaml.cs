@@ -140,7 +140,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         CheckBox chbxLogico = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                         chbxLogico.LostFocus += Atributo_LostFocus;
 
+                        param.RetornarComoString = false;
                         chbxLogico.IsChecked = (bool?)AtributoHelper.GetValorAtributo(jAtributos, param);
+                        param.RetornarComoString = true;
 
                         this.spAtributosEspecificos.Children.Add(chbxLogico);
                         break;
@@ -244,7 +246,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         CheckBox chbxLogico = AtributoUIHelper.CriarCheckBoxAtributo(atributoModelo);
                         chbxLogico.LostFocus += Atributo_LostFocus;
 
+                        param.RetornarComoString = false;
                         chbxLogico.IsChecked = (bool?)AtributoHelper.GetValorAtributo(jAtributos, param);
+                        param.RetornarComoString = true;
 
                         this.spAtributosPadrao.Children.Add(chbxLogico);
                         break;
@@ -520,7 +524,7 @@ namespace _solrezo.Caseboard.UI.Analise
             this.rtbComposicaoEtiqueta.SelectAll();
             // When the edited text equals the model default, the custom label is cleared to null,
             // so the link keeps following the default template.
-            if (this.rtbComposicaoEtiqueta.Selection.Text != this.LigacaoModelo.EtiquetaPadrao)
+            if (this.rtbComposicaoEtiqueta.Selection.Text.TrimEnd('\r', '\n') != this.LigacaoModelo.EtiquetaPadrao)
             {
                 this.LigacaoVisual.Ligacao.EtiquetaPersonalizada = this.rtbComposicaoEtiqueta.Selection.Text;
             }
@@ -1009,7 +1013,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (IsMouseCaptured)
+                if (((UIElement)sender).IsMouseCaptured)
                 {
                     System.Windows.Input.Mouse.Capture(null);
                 }
