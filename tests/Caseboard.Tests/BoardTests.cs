@@ -95,6 +95,23 @@ namespace Caseboard.Tests
             return j;
         }
 
+        /// <summary>A temporary base in a new file, with the model's tables as the board makes them.</summary>
+        static (BancoTemporario banco, DBHelper helper) BaseTemporaria(Modelo modelo, string arquivo)
+        {
+            var banco = new BancoTemporario("Operacao", arquivo, null, modelo.GuID.ToString());
+            BancoTemporarioBO.AplicarTabelas(banco, modelo);
+            banco.GuidBanco = BancoTemporarioBO.GetGuidBanco(banco);
+            return (banco, DalBanco.SQLite(arquivo));
+        }
+
+        /// <summary>
+        /// A link's row as BancoTemporarioBO.InserirLigacao writes it in cbligacoes (its own code reads the links' WPF
+        /// brushes, which don't load here).
+        /// </summary>
+        static void LigarNaBase(DBHelper helper, BancoTemporario banco, string tabela, Entidade a, Entidade b) => helper.ExecuteNonQuery(
+            "INSERT INTO cbligacoes (idbancoorigem, nometabela, entidadeaid, entidadebid, hash) VALUES (0, :t, :a, :b, 'h')",
+            new List<DBHelper.Parametro> { new("t", tabela), new("a", ObjetoHelper.GetIdBancoTemporario(a, banco.GuidBanco)), new("b", ObjetoHelper.GetIdBancoTemporario(b, banco.GuidBanco)) });
+
         [Fact]
         public void Explodir_FindsTheEntitiesLinkedToTheSelectedOne_InTheFilteredTables()
         {
@@ -103,20 +120,13 @@ namespace Caseboard.Tests
             EntidadeModelo pessoa = Modelo("Pessoa", "pessoa"), veiculo = Modelo("Veiculo", "veiculo");
             LigacaoModelo conhece = ModeloLigacao("Conhece", "conhece"), possui = ModeloLigacao("Possui", "possui");
             var modelo = new Modelo { Nome = "Investigacao", Versao = 3, GuID = Guid.NewGuid(), Entidades = { pessoa, veiculo }, Ligacoes = { conhece, possui } };
-            var banco = new BancoTemporario("Operacao", arquivo, null, modelo.GuID.ToString());
             try
             {
-                BancoTemporarioBO.AplicarTabelas(banco, modelo);
-                banco.GuidBanco = BancoTemporarioBO.GetGuidBanco(banco);
-                DBHelper helper = DalBanco.SQLite(arquivo);
+                var (banco, helper) = BaseTemporaria(modelo, arquivo);
                 Entidade ana = Nova(pessoa, "Ana"), bia = Nova(pessoa, "Bia"), caio = Nova(pessoa, "Caio"), carro = Nova(veiculo, "ABC1234");
                 foreach (Entidade entidade in new[] { ana, bia, caio, carro })
                     BancoTemporarioBO.InserirEntidade(entidade, banco, helper);
-                // The links' rows as BancoTemporarioBO.InserirLigacao writes them in cbligacoes (its own code reads the
-                // links' WPF brushes, which don't load here).
-                void Ligar(string tabela, Entidade a, Entidade b) => helper.ExecuteNonQuery(
-                    "INSERT INTO cbligacoes (idbancoorigem, nometabela, entidadeaid, entidadebid, hash) VALUES (0, :t, :a, :b, 'h')",
-                    new List<DBHelper.Parametro> { new("t", tabela), new("a", ObjetoHelper.GetIdBancoTemporario(a, banco.GuidBanco)), new("b", ObjetoHelper.GetIdBancoTemporario(b, banco.GuidBanco)) });
+                void Ligar(string tabela, Entidade a, Entidade b) => LigarNaBase(helper, banco, tabela, a, b);
                 Ligar("conhece", ana, bia);
                 Ligar("possui", ana, carro);
                 var dal = new BancoTemporarioDAL(helper);
@@ -153,12 +163,9 @@ namespace Caseboard.Tests
             veiculo.Atributos.Add(valor);
             LigacaoModelo conhece = ModeloLigacao("Conhece", "conhece"), possui = ModeloLigacao("Possui", "possui");
             var modelo = new Modelo { Nome = "Investigacao", Versao = 3, GuID = Guid.NewGuid(), Entidades = { pessoa, veiculo }, Ligacoes = { conhece, possui } };
-            var banco = new BancoTemporario("Operacao", arquivo, null, modelo.GuID.ToString());
             try
             {
-                BancoTemporarioBO.AplicarTabelas(banco, modelo);
-                banco.GuidBanco = BancoTemporarioBO.GetGuidBanco(banco);
-                DBHelper helper = DalBanco.SQLite(arquivo);
+                var (banco, helper) = BaseTemporaria(modelo, arquivo);
                 Entidade Veiculo(string placa, string v)
                 {
                     Entidade entidade = Nova(veiculo, placa);
@@ -171,9 +178,7 @@ namespace Caseboard.Tests
                 Entidade ana = Nova(pessoa, "Ana"), bia = Nova(pessoa, "Bia"), caio = Nova(pessoa, "Caio"), gol = Veiculo("GOL1234", "10"), uno = Veiculo("UNO1234", "100");
                 foreach (Entidade entidade in new[] { ana, bia, caio, gol, uno })
                     BancoTemporarioBO.InserirEntidade(entidade, banco, helper);
-                void Ligar(string tabela, Entidade a, Entidade b) => helper.ExecuteNonQuery(
-                    "INSERT INTO cbligacoes (idbancoorigem, nometabela, entidadeaid, entidadebid, hash) VALUES (0, :t, :a, :b, 'h')",
-                    new List<DBHelper.Parametro> { new("t", tabela), new("a", ObjetoHelper.GetIdBancoTemporario(a, banco.GuidBanco)), new("b", ObjetoHelper.GetIdBancoTemporario(b, banco.GuidBanco)) });
+                void Ligar(string tabela, Entidade a, Entidade b) => LigarNaBase(helper, banco, tabela, a, b);
                 Ligar("conhece", ana, bia);
                 Ligar("conhece", ana, caio);
                 Ligar("possui", ana, gol);
