@@ -380,11 +380,15 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
 
+                    atribHelper.ValorAtributo = string.Empty;
                     switch (atribHelper.AtributoModelo.Tipo)
                     {
                         case TipoDeDado.Arquivo:
-                            // ReadAllBytes throws when the path is missing, and this call sits
-                            // outside the try, so a bad file path in one row stops the import.
+                            // A missing or empty file path leaves the attribute empty.
+                            if (!File.Exists (linha[bindAtributo.NomeColunaFonteDeDados].ToString ()))
+                            {
+                                break;
+                            }
                             FileInfo file = new FileInfo (linha[bindAtributo.NomeColunaFonteDeDados].ToString ());
                             Arquivo arquivo = new Arquivo
                             {
@@ -399,8 +403,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         case TipoDeDado.FotoIdentificacao:
                             // A missing photo file is skipped quietly and leaves ValorAtributo
-                            // with the value from the previous attribute, since the helper object
-                            // is reused.
+                            // empty.
                             if (File.Exists (linha[bindAtributo.NomeColunaFonteDeDados].ToString ()))
                             {
                                 FileInfo mainImageFile = new FileInfo (linha[bindAtributo.NomeColunaFonteDeDados].ToString ());
@@ -619,6 +622,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                 {
 
+                    atribHelper.ValorAtributo = string.Empty;
                     switch (atribHelper.AtributoModelo.Tipo)
                     {
                         case TipoDeDado.Arquivo:
