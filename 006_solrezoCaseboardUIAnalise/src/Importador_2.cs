@@ -337,9 +337,9 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 return true;
             }
-            // This reads the selected item, not the last one, so the check depends on which action
-            // is selected in the list.
-            var acao = (lvAcoesUtilizadas.SelectedItem as ListViewItem).Tag as AcaoDaColuna;
+            // This reads the selected item, or the last one when nothing is selected, so the check
+            // depends on which action is selected in the list.
+            var acao = ((lvAcoesUtilizadas.SelectedItem ?? lvAcoesUtilizadas.Items[lvAcoesUtilizadas.Items.Count - 1]) as ListViewItem).Tag as AcaoDaColuna;
             if (acao.Executada == false)
             {
                 CbMessageBox.Show(_solrezo.Languages.Lang.Message("Existe_uma_Acao_Utilizada_que_ainda_nao_foi_aplicada_Execute_ou_exclua_esta_acao_antes_de_continuar"), _solrezo.Languages.Lang.Label("Importar_Dados"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
@@ -666,10 +666,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     foreach (var binds in ConfiguracaoDaImportacao.Binds)
                     {
-                        // Links are matched by the display name of their link model, not by ID. So
-                        // when several binds share a model, the last matching bind is the one
-                        // removed.
-                        if (binds.ObjetoBoard is LigacaoVisual && ((LigacaoVisual)binds.ObjetoBoard).Ligacao.LigacaoModelo.NomeExibicao == Item.Ligacao.LigacaoModelo.NomeExibicao)
+                        // Links are matched by the IDAux of their link, as entities are above, so
+                        // binds of other links that share the same link model are kept.
+                        if (binds.ObjetoBoard is LigacaoVisual && ((LigacaoVisual)binds.ObjetoBoard).Ligacao.IDAux == Item.Ligacao.IDAux)
                         {
                             entobjetos3 = binds;
                         }
