@@ -108,6 +108,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private List<Entidade> entidadesImportadas;
         private List<Ligacao> ligacoesImportadas;
         private Hashtable hashLogImportacao;
+        private bool janelaFechada = false;
 
         readonly BackgroundWorker Worker = new BackgroundWorker();
 
@@ -510,9 +511,18 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // This runs on the UI thread once DoWork ends, whether by finishing, cancelling or
             // throwing. It restores the Import button.
+            if (janelaFechada)
+                return;
+
             ucProgressBar.Visibility = Visibility.Collapsed;
             ucBtnImportar.Visibility = Visibility.Visible;
             ucBtnCancelar.Visibility = Visibility.Collapsed;
+
+            if (e.Error != null)
+            {
+                CbMessageBox.Show(e.Error.Message, Lang.Label("Importar"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                return;
+            }
 
 
             foreach (DictionaryEntry entrada in hashLogImportacao)
@@ -713,6 +723,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
+                if (Worker.IsBusy)
+                    return;
+
                 if (ArquivosDeImportacao.Count == 0)
                 {
                     CbMessageBox.Show(Lang.Message("Nao_ha_arquivos_de_importacao_para_serem_executados"), Lang.Label("Importar"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
@@ -986,7 +999,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Only cancellation is requested. The window closes without waiting for the worker
                 // to stop.
                 if (Worker.IsBusy)
+                {
+                    janelaFechada = true;
                     Worker.CancelAsync();
+                }
             }
             catch (Exception ex)
             {
