@@ -60,9 +60,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
             idsPercorridos.Add(tarefaCaso.IdTarefa);
 
-            // This is an exact tick comparison with a freshly read clock, so it is true only if
-            // the caller passed a value equal to this instant.
-            if (dataAnterior == DateTime.Now)
+            // A start date that is not later than the current clock means the case starts now.
+            if (dataAnterior <= DateTime.Now)
             {
                 if (tarefa != null && (tarefa.Key as TarefaWorkFlow).TarefaCaso.Automatico)
                 {
@@ -158,10 +157,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 foreach (var item in idsSaida)
                                 {
-                                    // Outer successors are written here as IdAnterior, not
-                                    // IdPosterior. Entries from the end event therefore take the
-                                    // same form as predecessor links.
-                                    listaSequencias.Add(new ItemSequencia { IdItem = tarefa.Id, IdAnterior = item });
+                                    // Each outer successor of the subflow becomes a successor of
+                                    // this task, in place of the subflow's end event.
+                                    listaSequencias.Add(new ItemSequencia { IdItem = tarefa.Id, IdPosterior = item });
                                 }
                             }
                         }
@@ -720,11 +718,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 ModeloWorkFlow modeloWorkflowSubfluxo = WorkFlowBO.GetModeloWorkFlowPorID(subfluxo.Key, App.ConfiguracaoCaseboard.Conexao);
                 modeloWorkflowSubfluxo = GestorHelper.GetByteArrayModelo(modeloWorkflowSubfluxo);
 
-                // pastaRaiz is reassigned each time, so every further subflow folder is nested
-                // inside the previous subflow's folder rather than being a sibling.
-                pastaRaiz = pastaRaiz + @"\" + modeloWorkflowSubfluxo.Nome;
+                // Each subflow folder is placed directly under the case root folder, as a sibling
+                // of the other subflow folders.
+                string pastaSubfluxo = pastaRaiz + @"\" + modeloWorkflowSubfluxo.Nome;
 
-                PopuparPastasDoCaso(pastaRaiz, modeloWorkflowSubfluxo.PastasWorkFlow);
+                PopuparPastasDoCaso(pastaSubfluxo, modeloWorkflowSubfluxo.PastasWorkFlow);
             }
         }
 
@@ -805,10 +803,10 @@ namespace _solrezo.Caseboard.UI.Analise
             chaveInicialDia = valorFormatado.LastIndexOf("{d");
             chaveFinalDia = (valorFormatado.LastIndexOf("d}") + 2);
 
-            // The start index must be greater than zero, so a date token at the very start of the
-            // pattern is left as written. The end check is always true, because LastIndexOf
+            // The start index must be zero or more, so a date token at the very start of the
+            // pattern is replaced too. The end check is always true, because LastIndexOf
             // returns at least -1 and adding 2 gives at least 1.
-            if (chaveInicialDia > 0 && chaveFinalDia > 0)
+            if (chaveInicialDia >= 0 && chaveFinalDia > 0)
             {
                 string chaveProcuraDia;
 
@@ -822,7 +820,7 @@ namespace _solrezo.Caseboard.UI.Analise
             chaveInicialMes = valorFormatado.LastIndexOf("{m");
             chaveFinalMes = (valorFormatado.LastIndexOf("m}") + 2);
 
-            if (chaveInicialMes > 0 && chaveFinalMes > 0)
+            if (chaveInicialMes >= 0 && chaveFinalMes > 0)
             {
                 string chaveProcuraMes;
 
@@ -836,7 +834,7 @@ namespace _solrezo.Caseboard.UI.Analise
             chaveInicialAno = valorFormatado.LastIndexOf("{y");
             chaveFinalAno = (valorFormatado.LastIndexOf("y}") + 2);
 
-            if (chaveInicialAno > 0 && chaveFinalAno > 0)
+            if (chaveInicialAno >= 0 && chaveFinalAno > 0)
             {
                 string chaveProcuraAno;
 
