@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 this.camadaParametro = camada; // atribuo ao parametro para acessa-lo dentro do evento btnConfirmar_Click
                 this.txtNome.Text = camada.Nome;
                 this.cbTipo.Text = camada.TipoCamada;
-                this.cbCoresDestaque.cbCores.Text = camada.Cor.NomeCor.ToString();
+                this.cbCoresDestaque.cbCores.Text = camada.Cor?.NomeCor.ToString();
 
                 // Any path type other than car, scooter or bicycle, including null, is shown as
                 // pedestrian (index 3).
