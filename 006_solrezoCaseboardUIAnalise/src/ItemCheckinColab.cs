@@ -169,7 +169,7 @@ namespace _solrezo.Caseboard.UI.Analise
             set
             {
                 _status = value;
-                NotifyPropertyChanged(Lang.Label("Status"));
+                NotifyPropertyChanged("Status");
             }
         }
 
