@@ -90,14 +90,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         guidTabela = bindTabelaAuxiliar.IdTabelaParaSQL;
                     else if (string.IsNullOrEmpty(bindLigacao.TabelaProxy))
                     {
-                        if (bindCampoProxy.CampoProxy.NomeTabelaProxy == bindLigacao.TabelaProxy)
-                        {
-                            guidTabela = ligacaoConfiguracaoBaseIntegrada.EntidadeVisualA.Entidade.Guid;
-                        }
-                        else if (bindCampoProxy.CampoProxy.NomeTabelaProxy == bindLigacao.TabelaProxy)
-                        {
-                            guidTabela = ligacaoConfiguracaoBaseIntegrada.EntidadeVisualB.Entidade.Guid;
-                        }
+                        // Without a link table the query still aliases a field of either entity's
+                        // table with the link prefix.
+                        guidTabela = var_lig;
                     }
                 }
 
