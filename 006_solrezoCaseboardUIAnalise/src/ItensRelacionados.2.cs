@@ -1,4 +1,5 @@
 using _solrezo.Caseboard.Entities;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,16 +7,20 @@ namespace _solrezo.Caseboard.UI.Analise
 {
     public partial class ItensRelacionados {
         private static List<Ligacao> RetornarLigacoesDistintas(List<Ligacao> ligacoes) {
-            // Sorting brings links with the same configuration, key, model name and discriminator
-            // hash next to each other, so the loop below only ever compares each link with the
-            // last one kept. ToList gives a new list, so removals never touch the caller's list.
+            // Sorting brings links with the same configuration, key, model name, discriminator
+            // hash and entity pair (in either order) next to each other, so the loop below only
+            // ever compares each link with the last one kept. ToList gives a new list, so removals
+            // never touch the caller's list.
             var listaLigacoesDistintas = ligacoes.OrderBy(lig => lig.GetIdsBasesIntegradas().FirstOrDefault()?.IdConfiguracaoProxy)
                                                     .ThenBy(lig => lig.GetIdsBasesIntegradas().FirstOrDefault()?.ChavePrimariaProxyString)
                                                     .ThenBy(lig => lig.LigacaoModelo.Nome)
-                                                    .ThenBy(lig => lig.HashDiscriminadores).ToList();
+                                                    .ThenBy(lig => lig.HashDiscriminadores)
+                                                    .ThenBy(lig => string.CompareOrdinal(lig.EntidadeA?.Guid, lig.EntidadeB?.Guid) <= 0 ? lig.EntidadeA?.Guid : lig.EntidadeB?.Guid, StringComparer.Ordinal)
+                                                    .ThenBy(lig => string.CompareOrdinal(lig.EntidadeA?.Guid, lig.EntidadeB?.Guid) <= 0 ? lig.EntidadeB?.Guid : lig.EntidadeA?.Guid, StringComparer.Ordinal).ToList();
 
             string ultConfigProxy = "";
             long ultIdConfigProxy = 0;
+            long ultIdConfigProxyLigacao = 0;
             string ultEntidAPrincipal = "";
             string ultEntidBPrincipal = "";
             string ultHashDiscriminadores = "";
@@ -64,7 +69,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                             // The configuration id is compared too, so links from different
                             // configurations are never merged.
-                            if (ultHashDiscriminadores == hashDiscriminadores && ultLigModeloNome == ligModeloNome && idConfigProxy == ultIdConfigProxy)
+                            if (ultHashDiscriminadores == hashDiscriminadores && ultLigModeloNome == ligModeloNome && idConfigProxy == ultIdConfigProxyLigacao)
                             {
                                 listaLigacoesDistintas.RemoveAt(i);
                                 i--;
@@ -77,7 +82,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         ultEntidBPrincipal = entidBPrincipal;
                         ultHashDiscriminadores = hashDiscriminadores;
                         ultLigModeloNome = ligModeloNome;
-                        ultIdConfigProxy = idConfigProxy;
+                        ultIdConfigProxyLigacao = idConfigProxy;
                     }
                 }
             }
