@@ -440,7 +440,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The branch is chosen by whether any link-side key column lives on the link's
                 // main table. If none does, every link-side column sits in auxiliary tables, and
                 // the else branch chains those joins.
-                if (conexaoEntidadeLigadaLigacao.ConnectionKeys.Select(x => x.CampoLigacao).Select(x => qualificadorAbre + x.NomeTabelaProxy + qualificadorFecha).Contains(nomeTabelaLigacao))
+                if (conexaoEntidadeLigadaLigacao.ConnectionKeys.Select(x => x.CampoLigacao).Select(x => x.NomeTabelaProxy).Contains(bindProxyLigacao.TabelaProxy))
                 {
                     sql += " INNER JOIN " + GetNomeTabelaComSchema(nomeTabelaLigacao, configuracaoBaseIntegrada, providerBanco, usuarioNomeado) + " " + qualificadorAbre + aliasLigacao + qualificadorFecha + " ON (";
 
@@ -468,7 +468,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // auxiliary table's alias. The link bind is found again by link and entity
                         // names, matched in either order. Its table name and alias are restored
                         // after the loop.
-                        if (nomeTabelaLigacao != qualificadorAbre + dr.CampoLigacao.NomeTabelaProxy + qualificadorFecha)
+                        if (dr.CampoLigacao.NomeTabelaProxy != bindProxyLigacao.TabelaProxy)
                         {
                             nomeTabelaLigacao = dr.CampoLigacao.NomeTabelaProxy;
                             aliasLigacao = bindsProxy.Where(bin => bin.NomeObjeto == ligacao.LigacaoModelo.Nome && ((bin.NomeEntidadeA == ligacao.EntidadeA.EntidadeModelo.Nome && bin.NomeEntidadeB == ligacao.EntidadeB.EntidadeModelo.Nome) || (bin.NomeEntidadeA == ligacao.EntidadeB.EntidadeModelo.Nome && bin.NomeEntidadeB == ligacao.EntidadeA.EntidadeModelo.Nome))).FirstOrDefault().BindTabelasAuxiliares.Where(bin => bin.NomeTabela == nomeTabelaLigacao).FirstOrDefault().IdTabelaParaSQL;
@@ -539,7 +539,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             sql += " AND ";
                         }
 
-                        if (nomeTabelaLigacao != qualificadorAbre + dr.CampoLigacao.NomeTabelaProxy + qualificadorFecha)
+                        if (dr.CampoLigacao.NomeTabelaProxy != bindProxyLigacao.TabelaProxy)
                         {
                             nomeTabelaLigacao = dr.CampoLigacao.NomeTabelaProxy;
                             aliasLigacao = bindsProxy.Where(bin => bin.NomeObjeto == ligacao.LigacaoModelo.Nome && ((bin.NomeEntidadeA == ligacao.EntidadeA.EntidadeModelo.Nome && bin.NomeEntidadeB == ligacao.EntidadeB.EntidadeModelo.Nome) || (bin.NomeEntidadeA == ligacao.EntidadeB.EntidadeModelo.Nome && bin.NomeEntidadeB == ligacao.EntidadeA.EntidadeModelo.Nome))).FirstOrDefault().BindTabelasAuxiliares.Where(bin => bin.NomeTabela == nomeTabelaLigacao).FirstOrDefault().IdTabelaParaSQL;
@@ -590,12 +590,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    // In this branch, a key column in a link auxiliary table gets its own INNER
+                    // In this branch, each link auxiliary table holding a key column gets one INNER
                     // JOIN to the linked entity, appended to sql right away. The join of the
                     // link's main table to that auxiliary table is collected in
                     // strInnerJoinConsult and appended after the loop.
                     primeiraPassagemLaco = true;
                     string strInnerJoinConsult = " INNER JOIN " + GetNomeTabelaComSchema(nomeTabelaLigacao, configuracaoBaseIntegrada, providerBanco, usuarioNomeado) + " " + qualificadorAbre + aliasLigacao + qualificadorFecha + " ON (";
+                    var auxiliaresJuntadas = new Dictionary<string, string>();
                     foreach (BindProxyConnectionKeys dr in conexaoEntidadeLigadaLigacao.ConnectionKeys)
                     {
                         if (primeiraPassagemLaco)
@@ -604,29 +605,41 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else
                         {
-                            // " AND " is written to sql while the ON clauses are split between sql
-                            // and strInnerJoinConsult, so with more than one key the separators
-                            // end up in sql.
-                            sql += " AND ";
+                            // " AND " is written to strInnerJoinConsult, which collects the link's
+                            // ON conditions; each INNER JOIN written to sql closes its own ON.
+                            strInnerJoinConsult += " AND ";
                         }
 
-                        if (nomeTabelaLigacao != qualificadorAbre + dr.CampoLigacao.NomeTabelaProxy + qualificadorFecha)
+                        if (auxiliaresJuntadas.ContainsKey(dr.CampoLigacao.NomeTabelaProxy))
+                        {
+                            // A further key on an auxiliary table already joined is compared in
+                            // the link's ON, so the table is not joined twice under one alias.
+                            strInnerJoinConsult += isNullInicio + qualificadorAbre + aliasEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + dr.CampoEntidadeLigada.NomeCampoProxy + qualificadorFecha + isNullFim;
+                            strInnerJoinConsult += " = ";
+                            strInnerJoinConsult += isNullInicio + qualificadorAbre + auxiliaresJuntadas[dr.CampoLigacao.NomeTabelaProxy] + qualificadorFecha + "." + qualificadorAbre + dr.CampoLigacao.NomeCampoProxy + qualificadorFecha + isNullFim;
+                        }
+                        else if (nomeTabelaLigacao != qualificadorAbre + dr.CampoLigacao.NomeTabelaProxy + qualificadorFecha)
                         {
                             nomeTabelaLigacao = dr.CampoLigacao.NomeTabelaProxy;
                             var bindAuxEntidadeLigada = bindsProxy.Where(bin => bin.NomeObjeto == ligacao.LigacaoModelo.Nome && ((bin.NomeEntidadeA == ligacao.EntidadeA.EntidadeModelo.Nome && bin.NomeEntidadeB == ligacao.EntidadeB.EntidadeModelo.Nome) || (bin.NomeEntidadeA == ligacao.EntidadeB.EntidadeModelo.Nome && bin.NomeEntidadeB == ligacao.EntidadeA.EntidadeModelo.Nome))).FirstOrDefault().BindTabelasAuxiliares.Where(bin => bin.NomeTabela == nomeTabelaLigacao).FirstOrDefault();
                             aliasLigacao = bindAuxEntidadeLigada.IdTabelaParaSQL;
+                            auxiliaresJuntadas[nomeTabelaLigacao] = aliasLigacao;
                             var relacaoAux = bindAuxEntidadeLigada.ChavesConexao.FirstOrDefault(x => x.NomeTabelaLigada == nomeTabelaLigacao);
                             sql += " INNER JOIN " + GetNomeTabelaComSchema(nomeTabelaLigacao, configuracaoBaseIntegrada, providerBanco, usuarioNomeado) + " " + qualificadorAbre + aliasLigacao + qualificadorFecha + " ON (";
                             sql += isNullInicio + qualificadorAbre + aliasEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + dr.CampoEntidadeLigada.NomeCampoProxy + qualificadorFecha + isNullFim;
                             sql += " = ";
                             sql += isNullInicio + qualificadorAbre + aliasLigacao + qualificadorFecha + "." + qualificadorAbre + dr.CampoLigacao.NomeCampoProxy + qualificadorFecha + isNullFim + ") ";
 
-                            // The link-side comparison uses the raw five-character Guid alias
-                            // without the "a" prefix, which is only restored afterwards.
+                            // The link-side comparison uses the five-character Guid alias, with
+                            // the "a" prefix when it parses as an integer.
                             aliasLigacao = bindProxyLigacao.ObjetoID.ToString().Substring(0, 5);
+                            if (int.TryParse(aliasLigacao, out val))
+                            {
+                                aliasLigacao = "a" + aliasLigacao;
+                            }
                             strInnerJoinConsult += isNullInicio + qualificadorAbre + aliasLigacao + qualificadorFecha + "." + qualificadorAbre + relacaoAux.NomeCampoTabelaPrincipal + qualificadorFecha + isNullFim;
                             strInnerJoinConsult += " = ";
-                            strInnerJoinConsult += isNullInicio + qualificadorAbre + bindAuxEntidadeLigada.IdTabelaParaSQL + qualificadorFecha + "." + qualificadorAbre + relacaoAux.NomeCampoTabelaLigada + qualificadorFecha + isNullFim + ") ";
+                            strInnerJoinConsult += isNullInicio + qualificadorAbre + bindAuxEntidadeLigada.IdTabelaParaSQL + qualificadorFecha + "." + qualificadorAbre + relacaoAux.NomeCampoTabelaLigada + qualificadorFecha + isNullFim;
                         }
                         else
                         {
@@ -654,7 +667,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // strInnerJoinConsult always starts with " INNER JOIN ", so it is never empty
                     // and is always appended.
-                    if (!String.IsNullOrEmpty(strInnerJoinConsult)) { sql += strInnerJoinConsult; }
+                    if (!String.IsNullOrEmpty(strInnerJoinConsult)) { sql += strInnerJoinConsult + ") "; }
 
                     sql += " INNER JOIN " + GetNomeTabelaComSchema(nomeTabelaEntidadePrincipal, configuracaoBaseIntegrada, providerBanco, usuarioNomeado) + " " + qualificadorAbre + aliasEntidadePrincipal + qualificadorFecha + " ON (";
                     var conexaoEntidadePrincipalLigacao = bindProxyLigacao.BindConnectionKeys.FirstOrDefault(bin => bin.TabelaEntidadeLigada == bindProxyEntidadePrincipal.TabelaProxy && bin.entidadeLigadaID != conexaoEntidadeLigadaLigacao.entidadeLigadaID);
@@ -671,7 +684,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             sql += " AND ";
                         }
 
-                        if (nomeTabelaLigacao != qualificadorAbre + dr.CampoLigacao.NomeTabelaProxy + qualificadorFecha)
+                        if (dr.CampoLigacao.NomeTabelaProxy != bindProxyLigacao.TabelaProxy)
                         {
                             nomeTabelaLigacao = dr.CampoLigacao.NomeTabelaProxy;
                             aliasLigacao = bindsProxy.Where(bin => bin.NomeObjeto == ligacao.LigacaoModelo.Nome && ((bin.NomeEntidadeA == ligacao.EntidadeA.EntidadeModelo.Nome && bin.NomeEntidadeB == ligacao.EntidadeB.EntidadeModelo.Nome) || (bin.NomeEntidadeA == ligacao.EntidadeB.EntidadeModelo.Nome && bin.NomeEntidadeB == ligacao.EntidadeA.EntidadeModelo.Nome))).FirstOrDefault().BindTabelasAuxiliares.Where(bin => bin.NomeTabela == nomeTabelaLigacao).FirstOrDefault().IdTabelaParaSQL;
@@ -802,8 +815,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (identificadoresPrincipais != null && identificadoresPrincipais.Any())
                 {
-                    // The OR is decided before the group is known to be kept. If the first group
-                    // is later discarded, the next one starts with " OR ".
+                    // The OR is decided before the group is known to be kept. If a group is
+                    // discarded before any group was kept, the flag is set back.
                     if (primeiraPassagemLaco) { primeiraPassagemLaco = false; } else { sqlParteWhere += " OR "; }
                     sqlParteWhere += "(";
 
@@ -871,18 +884,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else
                         {
-                            BindProxyTabelaAuxiliar bindAux;
-                            // The auxiliary table is looked up on the principal bind or the linked
-                            // bind, depending on whether the link's side A display name matches
-                            // the principal entity.
-                            if (bindProxyLigacao.NomeEntidadeA == entidade.EntidadeModelo.NomeExibicao)
-                            {
-                                bindAux = bindProxyEntidadePrincipal.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela);
-                            }
-                            else
-                            {
-                                bindAux = bindProxyEntidadeLigada.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela);
-                            }
+                            // The auxiliary table is looked up on the principal bind, whichever
+                            // side of the link the principal entity is on.
+                            BindProxyTabelaAuxiliar bindAux = bindProxyEntidadePrincipal.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela);
 
                             if (bindAux != null)
                             {
@@ -911,6 +915,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 // group built so far, including any text already added for earlier
                                 // keys and the separator.
                                 sqlParteWhere = string.Empty;
+                                primeiraPassagemLaco = textoWhere == string.Empty;
+                                break;
                             }
                         }
                     }
