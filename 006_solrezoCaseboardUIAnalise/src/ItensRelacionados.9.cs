@@ -107,12 +107,14 @@ namespace _solrezo.Caseboard.UI.Analise
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF"));
 
-                                    // The list already holds one entry at this point, even when
-                                    // FirstOrDefault returned null. So this check always breaks,
-                                    // and the Nome fallback below is never reached. The same holds
-                                    // in the matching blocks of the other services.
-                                    if (atributosPadrao.Any())
+                                    // The CPF is kept only when the entity holds a value for it;
+                                    // otherwise the list is emptied and Nome is tried. In the
+                                    // matching blocks of the other services the list already holds
+                                    // one entry here, so their check always breaks.
+                                    if (TemValorNaEntidade(entidadeVisualSelecionada.Entidade, atributoPadrao, atributoHelperGetParametros))
                                         break;
+
+                                    atributosPadrao.Clear();
 
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome"));
@@ -466,6 +468,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         foreach (var atributoPadraoX in atributosPadrao)
                         {
+                            if (atributoPadraoX is null)
+                                continue;
+
                             // The attributes are looked up by their board name on the entity's own
                             // model. An attribute the model lacks is skipped, so it adds no value
                             // to the search.
@@ -515,5 +520,15 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
         #endregion
+
+        private static bool TemValorNaEntidade(Entidade entidade, AtributoPadrao atributoPadrao, AtributoHelperGetParametros parametros)
+        {
+            if (atributoPadrao is null)
+                return false;
+
+            parametros.AtributoModelo = entidade.EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
+
+            return parametros.AtributoModelo is not null && !string.IsNullOrEmpty(AtributoHelper.GetValorAtributo(entidade.GetJAtributos(), parametros)?.ToString());
+        }
     }
 }
