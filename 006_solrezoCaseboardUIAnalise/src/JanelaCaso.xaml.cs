@@ -575,14 +575,14 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Tasks and subflows are fetched again from the database. Subflows recurse into their own
         /// model, so the tree mirrors nested subflows. The first OrderBy reads
-        /// TarefaCaso.DataInicio, which must already be set by an earlier pass over the diagram.
+        /// TarefaCaso.DataInicio where an earlier pass has set it; nodes without it sort first.
         /// </summary>
         private void CarregarListaDeTarefasDoCaso(SfDiagram diagrama, ItemsControl itemPai)
         {
             var nodes = diagrama.Nodes as NodeCollection;
 
             var tarefasCaso = new List<TarefaCaso>();
-            foreach (var node in nodes.Where(x => x.Key is TarefaWorkFlow).OrderBy(x => ((TarefaWorkFlow)((BpmnNodeViewModel)x).Key).TarefaCaso.DataInicio))
+            foreach (var node in nodes.Where(x => x.Key is TarefaWorkFlow).OrderBy(x => ((TarefaWorkFlow)((BpmnNodeViewModel)x).Key).TarefaCaso?.DataInicio))
             {
                 var tarefa = ((BpmnNodeViewModel)node).Key as TarefaWorkFlow;
                 tarefa.TarefaCaso = _solrezo.Caseboard.BLL.WorkFlowBO.GetTarefaDoCaso(tarefa.Id, this.EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
@@ -590,7 +590,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 tarefasCaso.Add(tarefa.TarefaCaso);
             }
 
-            foreach (var node in nodes.Where(x => x.Key is SubFluxoWorkFlow).OrderBy(x => ((SubFluxoWorkFlow)((BpmnNodeViewModel)x).Key).TarefaCaso.DataInicio))
+            foreach (var node in nodes.Where(x => x.Key is SubFluxoWorkFlow).OrderBy(x => ((SubFluxoWorkFlow)((BpmnNodeViewModel)x).Key).TarefaCaso?.DataInicio))
             {
                 var tarefa = ((BpmnNodeViewModel)node).Key as SubFluxoWorkFlow;
                 tarefa.TarefaCaso = _solrezo.Caseboard.BLL.WorkFlowBO.GetTarefaDoCaso(tarefa.Id, this.EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
@@ -1136,6 +1136,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void MontarColunasDataGridArquivos()
         {
+            dtTodosOsArquivos.Columns.Clear();
             foreach (AtributoModelo atributo in ArquivoCasoHelper.EntidadeModelo.Atributos)
             {
                 var grdTextColumnNome = new GridTextColumn
