@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
@@ -24,6 +25,7 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class JanelaChat : ChromelessWindow
     {
         private SqlTableDependency<CasosMensagem> DependencyChat { get; set; }
+        private readonly CancellationTokenSource _cancelamentoEscuta = new CancellationTokenSource();
         private string StringConexao { get; set; }
         public int IdCaso { get; set; }
         public ObservableCollection<UCMensagem> ListaMensagens = new ObservableCollection<UCMensagem>();
@@ -260,8 +262,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     NotificaMudanca(jsonObject.ToString(),this);
                 }
 
-                // Start is called again after every change event, not only after inserts.
-                this.DependencyChat.Start(120, 180);
+                // The dependency stays started across change events.
                 
             }
             
@@ -272,8 +273,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Runs on the worker thread and never returns on its own. It opens a dedicated connection,
-        /// subscribes to the "datachange" channel and then blocks in Wait so that notifications get
+        /// Runs until the window closes. It opens a dedicated connection,
+        /// subscribes to the "datachange" channel and then waits so that notifications get
         /// raised. Because DoWork calls it without awaiting, DoWork returns once the first await
         /// yields, while this loop keeps running.
         /// </summary>
@@ -299,13 +300,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     cmd.ExecuteNonQuery();
                 }
 
-                // Wait blocks until a notification arrives and dispatches it to NotifyEventHandler
-                // on this thread. The loop then waits again, so the connection lives as long as
-                // the process.
-                while (true)
+                // WaitAsync completes when a notification arrives and dispatches it to
+                // NotifyEventHandler. The loop then waits again until the window closes.
+                while (!janelaChat._cancelamentoEscuta.IsCancellationRequested)
                 {
-                    conn.Wait();
+                    await conn.WaitAsync(janelaChat._cancelamentoEscuta.Token);
                 }
+            }
+            catch (OperationCanceledException)
+            {
             }
             catch (Exception e)
             {
@@ -335,12 +338,12 @@ namespace _solrezo.Caseboard.UI.Analise
             };
 
             // Only messages from other users are shown, because the sender already added their own
-            // bubble locally when sending. A direct message is shown only when it is addressed to
-            // the logged-in user. A message with no recipient is taken as a group message and
-            // shown whatever its case is.
+            // bubble locally when sending. A direct message is shown only in the direct chat with
+            // its sender when it is addressed to the logged-in user. A message with no recipient
+            // is taken as a group message and shown only in the window of its case.
             if (mensagemWorkFlow.UsuarioID != App.UsuarioLogado.UsuarioID && mensagemWorkFlow.UsuarioDestinatario != null)
             {
-                if (mensagemWorkFlow.UsuarioDestinatario == App.UsuarioLogado.UsuarioID)
+                if (!janelaChat.Grupo && mensagemWorkFlow.UsuarioDestinatario == App.UsuarioLogado.UsuarioID && mensagemWorkFlow.UsuarioID == janelaChat.UsuarioDestinatario)
                 {
                     // Notifications arrive on the listener thread, so the UI collection may only
                     // be changed through the window's dispatcher.
@@ -355,7 +358,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     });
                 }
             }
-            else if(mensagemWorkFlow.UsuarioID!=App.UsuarioLogado.UsuarioID)
+            else if(mensagemWorkFlow.UsuarioID!=App.UsuarioLogado.UsuarioID && janelaChat.Grupo && mensagemWorkFlow.IdCaso == janelaChat.IdCaso)
             {
                 janelaChat.Dispatcher.Invoke(() =>
                 {
@@ -447,9 +450,9 @@ namespace _solrezo.Caseboard.UI.Analise
                    if (despachos.Count() != 0)
                    {
                        WorkFlowBO.AlterarLeituraDasMensagens(despachos,App.ConfiguracaoCaseboard.Conexao);
-                       // Every tagged message in the list gets the local current time as its read
-                       // time, including the user's own and ones already read.
-                       itemsMensagem.Items.OfType<UCMensagem>().Select(x => x.Tag as MensagemWorkFlow).ToList().ForEach(x => x.DataHoraLeitura = DateTime.Now);
+                       // Only the messages just marked as read get the local current time as
+                       // their read time.
+                       despachos.ToList().ForEach(x => x.DataHoraLeitura = DateTime.Now);
                    }
                    this.AtualizarDadosJanelaUsuarioWorkflow();
                }
@@ -472,13 +475,14 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Only the SQL Server dependency is stopped. The PostgreSQL listener loop keeps running
-        /// after the window closes.
+        /// The SQL Server dependency is stopped and the PostgreSQL listener loop is cancelled
+        /// when the window closes.
         /// </summary>
         private void janelaChat_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
             try
             {
+                this._cancelamentoEscuta.Cancel();
                 if (App.ConfiguracaoCaseboard.ConexaoServidorAnalise.Tipo == BancoDeDados.SqlServer)
                 {
                     if (this.DependencyChat != null)
