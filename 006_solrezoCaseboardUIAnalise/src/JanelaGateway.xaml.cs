@@ -47,13 +47,13 @@ namespace _solrezo.Caseboard.UI.Analise
             List<int> list = new List<int>();
             var proximasTarefas = WorkFlowBO.GetProximasTarefasDoCaso(GatewayCaso.IdTarefa, GatewayCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
             // Collects the start tasks of defined subflows so they are not offered as separate
-            // options beside the subflow itself. Only the last defined subflow's list is kept,
-            // because each pass replaces list.
+            // options beside the subflow itself. The start tasks of every defined subflow are
+            // gathered into list.
             foreach (var tarefa in proximasTarefas.Where(x => x.Tipo == TipoNode.Subfluxo && x.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)) 
             {
                 if (tarefa.Tipo == TipoNode.Subfluxo && tarefa.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)
                 {
-                    list = GestorHelper.GetTarefasInicioDoFluxo(GestorHelper.CarregarEstruturaDeSubfluxo(tarefa));
+                    list.AddRange(GestorHelper.GetTarefasInicioDoFluxo(GestorHelper.CarregarEstruturaDeSubfluxo(tarefa)));
                 } 
             }
             foreach (var tarefa in proximasTarefas)
@@ -743,10 +743,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                 }
                                 GatewayCaso.Status = StatusTarefa.Finalizada;
                                 WorkFlowBO.AlterarStatusDaTarefa(GatewayCaso, App.ConfiguracaoCaseboard.Conexao);
+                                continue;
                             }
-                            // This runs for every chosen item, defined subflows included, so a
-                            // subflow handled above is saved and walked a second time with its
-                            // status reset here.
+                            // This runs for every chosen item other than defined subflows, which
+                            // are fully handled above.
                             tarefa.Status = tarefa.Automatico ? StatusTarefa.EmDia : StatusTarefa.EmEspera;
                             WorkFlowBO.AlterarStatusDaTarefa(tarefa, App.ConfiguracaoCaseboard.Conexao);
                             WorkFlowBO.InserirTarefaSelecionada(tarefa, GatewayCaso.IdTarefa, GatewayCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
