@@ -74,6 +74,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private TarefaCaso TarefaCaso { get; set; }
 
+        private bool encerramentoDoCasoRealizado;
+
         #endregion
 
         #region Construtores
@@ -168,7 +170,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }            
             tbStatus.Text = TarefaHelper.GetStringStatus(TarefaCaso.Status);
             tbTipo.Text = TarefaHelper.GetStringTipo(TarefaCaso.TipoTarefa);
-            tbPrevisaoFim.Text = TarefaCaso.DataFimPrevisto.Value.ToString("G", System.Globalization.CultureInfo.CurrentCulture);
+            tbPrevisaoFim.Text = TarefaCaso.DataFimPrevisto.HasValue ? TarefaCaso.DataFimPrevisto.Value.ToString("G", System.Globalization.CultureInfo.CurrentCulture) : String.Empty;
 
             
             if (TarefaCaso.Status == StatusTarefa.EmEspera || TarefaCaso.Status == StatusTarefa.EmEsperaGateway)
@@ -179,7 +181,7 @@ namespace _solrezo.Caseboard.UI.Analise
             else
             {
                 labelDataInicio.Text = Lang.Label("Data_de_Inicio_DP");
-                tbTempoRestante.Text = PrepararTempoRestanteDaTarefa();
+                tbTempoRestante.Text = TarefaCaso.DataFimPrevisto.HasValue ? PrepararTempoRestanteDaTarefa() : String.Empty;
             }
             // DataInicio is read with .Value, so every task shown in this window needs a start
             // date.
@@ -368,6 +370,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var sequenciaDaTarefa = sequenciaCompletaDoFluxoDoCaso.Where(x => x.IdItem == TarefaCaso.IdTarefa);
 
             List<int> idsPercorridos = new List<int>();
+            encerramentoDoCasoRealizado = false;
             idsPercorridos.Add(TarefaCaso.IdTarefa);
 
             foreach (ItemSequencia itemAnterior in sequenciaDaTarefa.Where(x => x.IdAnterior != 0))
@@ -572,7 +575,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 // Each end-of-flow link found during the walk triggers the case-closing check
-                // again, so that check must behave sensibly when it runs more than once.
+                // again; the case itself is closed only once per walk.
                 if (proximaSequencia.IdPosterior == 0)
                 {
                     if (VerificaCondicaoParaFinalizarCaso(sequencias))
@@ -590,6 +593,12 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void RealizarProcessoDeEncerramentoDeCaso() 
         {
+            if (encerramentoDoCasoRealizado)
+            {
+                return;
+            }
+            encerramentoDoCasoRealizado = true;
+
             WorkFlowBO.InserirPendenciaDeConclusaoDoCaso(TarefaCaso.IdCaso, TarefaCaso.EquipeID, App.ConfiguracaoCaseboard.Conexao);
 
             WorkFlowBO.AlterarStatusDoCaso(TarefaCaso.IdCaso, StatusCaso.EmFinalizacao, App.ConfiguracaoCaseboard.Conexao);
@@ -1424,7 +1433,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
-                        // Yes pauses every task of the assignee and then raises the priority, No
+                        // Yes pauses the assignee's other tasks and then raises the priority, No
                         // only raises the priority, and Cancel does neither.
                         var result = CbMessageBox.Show(Lang.Message("A_prioridade_da_tarefa_sera_alterada_Deseja_pausar_as_demais_tarefas_em_andamento_do_usuario"),
                                                        Lang.Label("Gestor_de_Casos"), MessageBoxBotao.ConfirmacaoCancelar, MessageBoxImagem.Pergunta);
@@ -1432,7 +1441,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             List<int> tarefasDoUsuario = WorkFlowBO.GetIDTarefasDoUsuario(TarefaCaso.UsuarioID, App.ConfiguracaoCaseboard.Conexao);
 
-                            foreach (int idTarefa in tarefasDoUsuario)
+                            foreach (int idTarefa in tarefasDoUsuario.Where(x => x != TarefaCaso.IdBanco))
                             {
                                 WorkFlowBO.AlterarStatusDaTarefaPausada(idTarefa, StatusTarefa.Pausada, App.ConfiguracaoCaseboard.Conexao);
                             }
