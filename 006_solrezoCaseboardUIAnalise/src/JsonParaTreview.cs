@@ -40,8 +40,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void AddObjectNodes(JObject @object, String name, JParChaveValor parent)
         {
-            // The name is not restored on leaving the object. For {"a":{"b":1},"c":2}, both b and
-            // c get context "a", and top-level values before any object get null.
+            // The name is restored on leaving the object. For {"a":{"b":1},"c":2}, b gets context
+            // "a" and c keeps the enclosing context; top-level values outside any object get null.
+            String nivelAnterior = tvNivelNome;
             tvNivelNome = name;
 
             // Objects directly inside an array are typed "ItemJArray"; other objects use their own
@@ -53,6 +54,8 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 AddTokenNodes(property.Value, property.Name, node);
             }
+
+            tvNivelNome = nivelAnterior;
         }
 
         private void AddTokenNodes(JToken token, String name, JParChaveValor parent)
