@@ -190,7 +190,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void MontarAtributosPadrao()
         {
             // Standard attributes are read with the mask applied, unlike the specific ones.
-            AtributoHelperGetParametros param = new AtributoHelperGetParametros { AplicarMascara = true, RetornarComoString = true, NomeObjeto = this.LigacaoVisual.Ligacao.LigacaoModelo.Nome };
+            AtributoHelperGetParametros param = new AtributoHelperGetParametros { AplicarMascara = true, RetornarComoString = true, NomeObjeto = this.LigacaoVisual.Ligacao.LigacaoModelo?.Nome };
             Newtonsoft.Json.Linq.JObject jAtributos = this.LigacaoVisual.Ligacao.GetJAtributos();
 
             foreach (AtributoModelo atributoModelo in AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.Visivel))
@@ -322,7 +322,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             Dictionary<string, string> campos = new Dictionary<string, string>();
 
-            foreach (AtributoModelo atributo in this.LigacaoModelo?.Atributos.Where(atr => atr.Visivel))
+            foreach (AtributoModelo atributo in this.LigacaoModelo?.Atributos.Where(atr => atr.Visivel) ?? Enumerable.Empty<AtributoModelo>())
             {
                 campos.Add(atributo.Nome, atributo.NomeExibicao);
             }
@@ -335,7 +335,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // A non-empty custom label wins; otherwise the model's default template is used to
             // decide the checkbox state.
-            string textoEtiqueta = string.IsNullOrEmpty(this.LigacaoVisual.Ligacao.EtiquetaPersonalizada) ? this.LigacaoVisual.Ligacao.LigacaoModelo.EtiquetaPadrao : this.LigacaoVisual.Ligacao.EtiquetaPersonalizada;
+            string textoEtiqueta = string.IsNullOrEmpty(this.LigacaoVisual.Ligacao.EtiquetaPersonalizada) ? this.LigacaoVisual.Ligacao.LigacaoModelo?.EtiquetaPadrao : this.LigacaoVisual.Ligacao.EtiquetaPersonalizada;
 
             List<string> camposEtiqueta = ObjetoHelper.ListarCamposEtiqueta(textoEtiqueta);
 
@@ -354,7 +354,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 this.rtbComposicaoEtiqueta.SelectAll();
                 this.rtbComposicaoEtiqueta.Selection.Text = this.LigacaoVisual.Ligacao.EtiquetaPersonalizada;
             }
-            else if (this.LigacaoModelo.EtiquetaPadrao != null)
+            else if (this.LigacaoModelo?.EtiquetaPadrao != null)
             {
                 this.rtbComposicaoEtiqueta.SelectAll();
                 this.rtbComposicaoEtiqueta.Selection.Text = this.LigacaoModelo.EtiquetaPadrao;
@@ -425,9 +425,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
                 }
-                else if (ctrl is StackPanel)
+                else if (ctrl is Grid)
                 {
-                    StackPanel SpArquivo = ctrl as StackPanel;
+                    Grid SpArquivo = ctrl as Grid;
 
                     if (SpArquivo != null)
                     {
@@ -436,7 +436,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             param.AtributoModelo = bt.Tag as AtributoModelo;
 
-                            if (param.AtributoModelo.Obrigatorio && (ctrl as CheckBox).IsChecked == null)
+                            if (param.AtributoModelo.Obrigatorio && SpArquivo.Tag == null)
                             {
                                 CbMessageBox.Show(Languages.Lang.Message("Os_atributos_obrigatorios_precisam_ser_preenchidos_antes_de_continuar."), MessageBoxImagem.Erro);
                                 return false;
