@@ -1032,16 +1032,17 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
 
+                // The existing connection for entity A is removed once, and a single new
+                // connection collects the keys of every row.
+                if (Bind.BindConnectionKeys.Where(x => x.IdBindEntidadeLigada == BindEntidadeA.ID).Count() > 0)
+                    Bind.BindConnectionKeys.Remove(Bind.BindConnectionKeys.Where(x => x.IdBindEntidadeLigada == BindEntidadeA.ID).FirstOrDefault());
+
+                BindProxyConnection connectionA = new BindProxyConnection();
+                connectionA.IdBindEntidadeLigada = BindEntidadeA.ID;
+
                 foreach (StackPanel spCampos in spEntidadeA.Children.OfType<StackPanel>())
                 {
-                    // The existing connection for entity A is removed before a new one is added.
-                    // This runs once per row, so each row replaces the connection that the row
-                    // before it created.
-                    if (Bind.BindConnectionKeys.Where(x => x.IdBindEntidadeLigada == BindEntidadeA.ID).Count() > 0)
-                        Bind.BindConnectionKeys.Remove(Bind.BindConnectionKeys.Where(x => x.IdBindEntidadeLigada == BindEntidadeA.ID).FirstOrDefault());
-
-                    BindProxyConnection connection = new BindProxyConnection();
-                    connection.IdBindEntidadeLigada = BindEntidadeA.ID;
+                    BindProxyConnection connection = connectionA;
                     int controleCb = 1;
                     if (spCampos.Children.OfType<ComboBox>().Count() > 0)
                     {
@@ -1067,7 +1068,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // Both sides must be set before TabelaEntidadeLigada and the key are
                         // filled in.
-                        if (valorEntidadeA != null && valorLigacao != null)
+                        if (valorEntidadeA != null && valorLigacao != null && valorEntidadeA.Length > 1 && valorLigacao.Length > 1)
                         {
                             connection.TabelaEntidadeLigada = BindEntidadeA.TabelaProxy;
                             connection.entidadeLigadaID = BindEntidadeA.ObjetoID;
@@ -1079,20 +1080,22 @@ namespace _solrezo.Caseboard.UI.Analise
                             connection.ConnectionKeys.Add(keys);
                         }
                     }
-                    // A connection is added even when the row has no complete pair. In that case
-                    // it carries only IdBindEntidadeLigada and has no keys.
-                    Bind.BindConnectionKeys.Add(connection);
                 }
+                // The connection is added even when no row has a complete pair. In that case
+                // it carries only IdBindEntidadeLigada and has no keys.
+                Bind.BindConnectionKeys.Add(connectionA);
+
+                // This mirrors the entity A loop. The stored connection for entity B is
+                // dropped once and a single new connection collects the keys of every row.
+                if (Bind.BindConnectionKeys.Where(x => x.IdBindEntidadeLigada == BindEntidadeB.ID).Count() > 0)
+                    Bind.BindConnectionKeys.Remove(Bind.BindConnectionKeys.Where(x => x.IdBindEntidadeLigada == BindEntidadeB.ID).FirstOrDefault());
+
+                BindProxyConnection connectionB = new BindProxyConnection();
+                connectionB.IdBindEntidadeLigada = BindEntidadeB.ID;
 
                 foreach (StackPanel spCampos in spEntidadeB.Children.OfType<StackPanel>())
                 {
-                    // This mirrors the entity A loop. Each row of spEntidadeB drops the stored
-                    // connection for entity B and then adds its own.
-                    if (Bind.BindConnectionKeys.Where(x => x.IdBindEntidadeLigada == BindEntidadeB.ID).Count() > 0)
-                        Bind.BindConnectionKeys.Remove(Bind.BindConnectionKeys.Where(x => x.IdBindEntidadeLigada == BindEntidadeB.ID).FirstOrDefault());
-
-                    BindProxyConnection connection = new BindProxyConnection();
-                    connection.IdBindEntidadeLigada = BindEntidadeB.ID;
+                    BindProxyConnection connection = connectionB;
                     int controleCb = 1;
                     if (spCampos.Children.OfType<ComboBox>().Count() > 0)
                     {
@@ -1116,7 +1119,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             controleCb++;
                         }
 
-                        if (valorEntidadeB != null && valorLigacao != null)
+                        if (valorEntidadeB != null && valorLigacao != null && valorEntidadeB.Length > 1 && valorLigacao.Length > 1)
                         {
                             connection.TabelaEntidadeLigada = BindEntidadeB.TabelaProxy;
                             connection.entidadeLigadaID = BindEntidadeB.ObjetoID;
@@ -1128,8 +1131,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             connection.ConnectionKeys.Add(keys);
                         }
                     }
-                    Bind.BindConnectionKeys.Add(connection);
                 }
+                Bind.BindConnectionKeys.Add(connectionB);
             }
             else
             {
@@ -1164,7 +1167,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (cbKeyEntidadeA != null && cbKeyEntidadeB != null)
                             {
                                 //se uma das chaves não foi preenchida, ignora a chave
-                                if(cbKeyEntidadeA.SelectedIndex >= 0 && cbKeyEntidadeB.SelectedIndex >= 0)
+                                if(!string.IsNullOrEmpty(cbKeyEntidadeA.SelectedValue?.ToString()) && !string.IsNullOrEmpty(cbKeyEntidadeB.SelectedValue?.ToString()))
                                 {
                                     BindProxyConnectionKeyDirect chave = new BindProxyConnectionKeyDirect();
                                     chave.CampoEntidadeA = new CampoProxy
@@ -1176,8 +1179,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     chave.CampoEntidadeB = new CampoProxy
                                     {
                                         NomeCampoProxy = cbKeyEntidadeB.SelectedValue.ToString().Split(".").Last(),
-                                        NomeTabelaProxy = BindEntidadeB.TabelaProxy,
-                                        TipoCampoProxy = TabelaseViews.FirstOrDefault(tab => tab.NomeTabela == BindEntidadeB.TabelaProxy && tab.NomeColuna == cbKeyEntidadeB.SelectedValue.ToString().Split(".").Last())?.TipoColuna
+                                        NomeTabelaProxy = cbKeyEntidadeB.SelectedValue.ToString().Split(".")[0],
+                                        TipoCampoProxy = TabelaseViews.FirstOrDefault(tab => tab.NomeTabela == cbKeyEntidadeB.SelectedValue.ToString().Split(".")[0] && tab.NomeColuna == cbKeyEntidadeB.SelectedValue.ToString().Split(".").Last())?.TipoColuna
                                     };
 
                                     connectionDirect.ConnectionKeysDirect.Add(chave);
