@@ -270,8 +270,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Shifts a box-to-box link sideways by variacaoX and redraws it with its caption. Other
-        /// entity types are left untouched.
+        /// Shifts a box-to-box link sideways by variacaoX and redraws it, with its caption when
+        /// that is shown. A hidden link is only cleared. Other entity types are left untouched.
         /// </summary>
         public void MovimentarHorizontalmente(double variacaoX)
         {
@@ -328,6 +328,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 PontoInicial.X += variacaoX;
                 PontoFinal.X += variacaoX;
+                if (!Visivel)
+                {
+                    drawingContext.Close();
+                    return;
+                }
 
                 //entidade A
                 double metadeAlturaEntidadeA = (EntidadeVisualA.Destacado ? EntidadeVisualA.RectDestaque.Height : EntidadeVisualA.RectImagemExibicao.Height) / 2;
@@ -503,16 +508,19 @@ namespace _solrezo.Caseboard.UI.Analise
                     X = Math.Min(PontoInicial.X, PontoFinal.X) + Math.Abs(PontoInicial.X - PontoFinal.X) / 2 - (metadeEtiqueta.Width / 2),
                     Y = Math.Min(PontoInicial.Y, PontoFinal.Y) + Math.Abs(PontoInicial.Y - PontoFinal.Y) / 2 - (metadeEtiqueta.Height / 2),
                 };
-                if (Selecionado)
+                if (ExibirEtiqueta)
                 {
-                    drawingContext.DrawRoundedRectangle(WM.Brushes.Black, null, new Rect(EtiquetaVisual.PosicaoTopLeft, new Size(metadeEtiqueta.Width, metadeEtiqueta.Height)), 2, 2);
-                }
-                else
-                {
-                    drawingContext.DrawRoundedRectangle(WM.Brushes.White, null, new Rect(EtiquetaVisual.PosicaoTopLeft, new Size(metadeEtiqueta.Width, metadeEtiqueta.Height)), 2, 2);
+                    if (Selecionado)
+                    {
+                        drawingContext.DrawRoundedRectangle(WM.Brushes.Black, null, new Rect(EtiquetaVisual.PosicaoTopLeft, new Size(metadeEtiqueta.Width, metadeEtiqueta.Height)), 2, 2);
+                    }
+                    else
+                    {
+                        drawingContext.DrawRoundedRectangle(WM.Brushes.White, null, new Rect(EtiquetaVisual.PosicaoTopLeft, new Size(metadeEtiqueta.Width, metadeEtiqueta.Height)), 2, 2);
 
+                    }
+                    drawingContext.DrawText(EtiquetaVisual.TextoFormatado, EtiquetaVisual.PosicaoTopLeft);
                 }
-                drawingContext.DrawText(EtiquetaVisual.TextoFormatado, EtiquetaVisual.PosicaoTopLeft);
 
                 drawingContext.Close();
 
@@ -578,12 +586,7 @@ namespace _solrezo.Caseboard.UI.Analise
             #region Linha 
 
             //Pincel da linha
-            if (_pen == null)
-            {
-                _pen = new Pen(Ligacao.Cor, Ligacao.Espessura);
-                _pen.Freeze();
-            }
-            else if (_pen.Brush != Ligacao.Cor || _pen.Thickness != Ligacao.Espessura || EstiloDaLinhaAuxiliar != Ligacao.EstiloDaLinha)
+            if (_pen == null || _pen.Brush != Ligacao.Cor || _pen.Thickness != Ligacao.Espessura || EstiloDaLinhaAuxiliar != Ligacao.EstiloDaLinha)
             {
                 _pen = new Pen(Ligacao.Cor, Ligacao.Espessura);
                 EstiloDaLinhaAuxiliar = Ligacao.EstiloDaLinha;
