@@ -305,6 +305,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 lvLigacoes.SelectionChanged -= lvLigacoes_SelectionChanged;
                 lvLigacoes.ItemsSource = null;
                 Ligacoes.Remove(removerLigacao);
+                LigacoesVisuais.Remove(removerLigacao.LigacaoVisual);
                 lvLigacoes.ItemsSource = Ligacoes;
                 lvLigacoes.SelectionChanged += lvLigacoes_SelectionChanged;
                 rtbVisualizadorDados.SelectAll();
