@@ -132,8 +132,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (possuiElementosSelecionados)
                     {
                         // The order of the branches matters: all three first, then pairs, then
-                        // singles. Acao with Ferramenta and no IP has no pair branch and falls to
-                        // the Acao-only branch, so Ferramenta is ignored.
+                        // singles.
                         if (filtrosGrafico["Acao"].Any() && filtrosGrafico["Ferramenta"].Any() && filtrosGrafico["IP"].Any())
                         {
                             return new(registros.Where(x => filtrosGrafico["Acao"].Contains(x.Acao) && filtrosGrafico["Ferramenta"].Contains(x._ferramenta) && filtrosGrafico["IP"].Contains(x.IP)));
@@ -145,6 +144,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         else if (filtrosGrafico["IP"].Any() && filtrosGrafico["Ferramenta"].Any())
                         {
                             return new(registros.Where(x => filtrosGrafico["IP"].Contains(x.IP) && filtrosGrafico["Ferramenta"].Contains(x._ferramenta)));
+                        }
+                        else if (filtrosGrafico["Acao"].Any() && filtrosGrafico["Ferramenta"].Any())
+                        {
+                            return new(registros.Where(x => filtrosGrafico["Acao"].Contains(x.Acao) && filtrosGrafico["Ferramenta"].Contains(x._ferramenta)));
                         }
                         else if (filtrosGrafico["Acao"].Any())
                         {
@@ -186,11 +189,18 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else if (filtrosGrafico.ContainsKey("Acao") && filtrosGrafico.ContainsKey("IP"))
                         {
-                            // With one side empty this pair matches nothing and falls through to
-                            // return every record.
+                            // With one side empty only the other side restricts.
                             if (filtrosGrafico["Acao"].Any() && filtrosGrafico["IP"].Any())
                             {
                                 return new(registros.Where(x => filtrosGrafico["Acao"].Contains(x.Acao) && filtrosGrafico["IP"].Contains(x.IP)));
+                            }
+                            else if (filtrosGrafico["Acao"].Any())
+                            {
+                                return new(registros.Where(x => filtrosGrafico["Acao"].Contains(x.Acao)));
+                            }
+                            else if (filtrosGrafico["IP"].Any())
+                            {
+                                return new(registros.Where(x => filtrosGrafico["IP"].Contains(x.IP)));
                             }
                         }
                         else if (filtrosGrafico.ContainsKey("Ferramenta") && filtrosGrafico.ContainsKey("IP"))
