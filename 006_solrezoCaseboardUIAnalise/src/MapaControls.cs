@@ -236,8 +236,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                         {
                                             AtualizarPoligono(camada);
                                         }
-                                        // Returns early, so MapaAlterado is set only when the
-                                        // parent tree node is not found.
+                                        // Returns early, so MapaAlterado is set here as well.
+                                        MainWindow.MapaAlterado = true;
                                         return;
                                     }
                                 }
