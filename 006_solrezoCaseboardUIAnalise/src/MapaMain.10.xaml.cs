@@ -108,10 +108,10 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (found)
                     break;
-                // A JProperty whose value is null gives a null Value, and ToString on it throws.
+                // A JProperty whose value is null gives a null Value, which counts as no match.
                 foreach (var item in arrays.Children())
                 {
-                    if (((JValue)((JProperty)item).Value).Value.ToString().ToLower().Contains(texto))
+                    if (((JValue)((JProperty)item).Value).Value?.ToString().ToLower().Contains(texto) == true)
                     {
                         tvItem.Visibility = Visibility.Visible;
                         found = true;
