@@ -264,6 +264,8 @@ namespace _solrezo.Caseboard.UI.Analise
             pinsSelecionados.Clear();
 
             NomeDoArquivoImportadorSalvo = "";
+            tviCamadaImportacao = null;
+            camadaImportacao = null;
             DadosArquivosImportadorAoAbrir = "";
             ArquivoMapa = null;
             teclaCtrl = false;
@@ -465,9 +467,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Mirrors CriarEntidadesImportadas, with the opposite condition. Calls are plotted only
-        /// when an import layer already existed before this call, for example one set by the
-        /// preceding entity step.
+        /// Mirrors CriarEntidadesImportadas. Calls are plotted on the resolved import layer,
+        /// whether it was set by the preceding entity step or created here.
         /// </summary>
         private async Task CriarLigacoesImportadas(List<Ligacao> ligacoes, string nomeCamada)
         {
@@ -496,9 +497,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             });
 
-            // Layer resolution is skipped when the flag is set, so an import that contains only
-            // calls plots nothing unless a layer was resolved earlier.
-            if (camadaImportacao != null && !tviCamadaImportacaoNula)
+            // Calls are plotted whenever an import layer was resolved above.
+            if (camadaImportacao != null)
             {
                 List<GMap.NET.WindowsPresentation.GMapMarker> marcadoresLigacoes = new List<GMap.NET.WindowsPresentation.GMapMarker>();
 
