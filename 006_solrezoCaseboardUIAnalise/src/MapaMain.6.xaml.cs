@@ -343,44 +343,47 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private async Task<List<LigacaoMapa>> RetornaLigacoesComLatitudeELongitude(List<Ligacao> listaLigacoes)
         {
-            double latitude;
-            double longitude;
             List<LigacaoMapa> ligacoesMapa = new List<LigacaoMapa>();
-            AtributoHelperGetParametros getParametros = new AtributoHelperGetParametros();
-            getParametros.AplicarMascara = false;
-            getParametros.RetornarComoString = false;
 
             await Task.Run(() =>
             {
                 Parallel.For(0, listaLigacoes.Count(), new Action<int>((int item) =>
                 {
                     Ligacao ligacao = listaLigacoes[item];
+                    AtributoHelperGetParametros parametrosLigacao = new AtributoHelperGetParametros();
+                    parametrosLigacao.AplicarMascara = false;
+                    parametrosLigacao.RetornarComoString = false;
 
                     // Calls use the standard call attributes, which are looked up by display name
                     // just as for entities.
-                    getParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.NomeExibicao == "Latitude").FirstOrDefault();
-                    object latGet = LigacaoHelper.GetValorAtributo(ligacao, getParametros);
+                    parametrosLigacao.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.NomeExibicao == "Latitude").FirstOrDefault();
+                    object latGet = LigacaoHelper.GetValorAtributo(ligacao, parametrosLigacao);
 
-                    getParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.NomeExibicao == "Longitude").FirstOrDefault();
-                    object longGet = LigacaoHelper.GetValorAtributo(ligacao, getParametros);
+                    parametrosLigacao.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.NomeExibicao == "Longitude").FirstOrDefault();
+                    object longGet = LigacaoHelper.GetValorAtributo(ligacao, parametrosLigacao);
 
                     if (latGet != null && longGet != null)
                     {
                         string latStr = latGet.ToString();
                         string lngStr = longGet.ToString();
 
-                        double.TryParse(latStr, out latitude);
-                        double.TryParse(lngStr, out longitude);
+                        double latitudeLigacao;
+                        double longitudeLigacao;
+                        double.TryParse(latStr, out latitudeLigacao);
+                        double.TryParse(lngStr, out longitudeLigacao);
 
                         LigacaoMapa ligacaoMapa = new LigacaoMapa();
                         ligacaoMapa._Ligacao = ligacao;
-                        ligacaoMapa.Latitude = latitude;
-                        ligacaoMapa.Longitude = longitude;
-                        ligacoesMapa.Add(ligacaoMapa);
+                        ligacaoMapa.Latitude = latitudeLigacao;
+                        ligacaoMapa.Longitude = longitudeLigacao;
+                        lock (ligacoesMapa)
+                        {
+                            ligacoesMapa.Add(ligacaoMapa);
+                        }
                     }
                     else
                     {
-                        LigacaoMapa ligacaoMapa = VerificarLigacaoPorTipoSemantico(ligacao, getParametros);
+                        LigacaoMapa ligacaoMapa = VerificarLigacaoPorTipoSemantico(ligacao, parametrosLigacao);
                         if (ligacaoMapa != null)
                         {
                             // Without a street, the lookup goes by postcode and number. Otherwise
@@ -390,7 +393,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                 PointLatLng coordenadaBuscaCep = BuscarPorCepComNumero(ligacaoMapa.Cep, ligacaoMapa.Numero);
                                 ligacaoMapa.Latitude = coordenadaBuscaCep.Lat;
                                 ligacaoMapa.Longitude = coordenadaBuscaCep.Lng;
-                                ligacoesMapa.Add(ligacaoMapa);
+                                lock (ligacoesMapa)
+                                {
+                                    ligacoesMapa.Add(ligacaoMapa);
+                                }
                             }
                             else
                             {
@@ -398,7 +404,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                 PointLatLng point = ProcurarEndereco(endereco, ligacaoMapa.Cidade);
                                 ligacaoMapa.Latitude = point.Lat;
                                 ligacaoMapa.Longitude = point.Lng;
-                                ligacoesMapa.Add(ligacaoMapa);
+                                lock (ligacoesMapa)
+                                {
+                                    ligacoesMapa.Add(ligacaoMapa);
+                                }
                             }
                         }
                     }
