@@ -262,9 +262,8 @@ namespace _solrezo.Caseboard.UI.Analise
         private void AdicionarDadosdeDistanciaETempo(JArray tempoEDistancia, Camada camada)
         {
 
-            // Keyed by leg length, so two legs of equal length throw on Add; the loop below also
-            // relies on the dictionary returning entries in insertion order.
-            IDictionary<double, double> DicTempoDistancia = new Dictionary<double, double>();
+            // Holds each leg's length and time in leg order; legs of equal length are kept apart.
+            var DicTempoDistancia = new List<KeyValuePair<double, double>>();
 
 
 
@@ -280,7 +279,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Double.TryParse(item.SelectToken("travelTime").ToString(), out time);
                 TimeTotal += (double)time;
                 DistanceTotal += distance;
-                DicTempoDistancia.Add(distance, time);
+                DicTempoDistancia.Add(new KeyValuePair<double, double>(distance, time));
             }
 
             foreach (WpfTreeViewItem camadaItem in tvCamadas.Items)
@@ -303,11 +302,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         var manobraTVI = camadaItem.Items.GetItemAt(i) as WpfTreeViewItem;
 
                         var ucTVC = manobraTVI.Items.GetItemAt(0) as UCTreeViewCaminho;
-                        double distance = DicTempoDistancia.Keys.ElementAt(i - 1) / 1000;
+                        double distance = DicTempoDistancia.ElementAt(i - 1).Key / 1000;
                         ucTVC.txtDistancia.Text = Lang.Label("Distancia") + " : " + distance.ToString() + "Km";
 
 
-                        ucTVC.txtTempo.Text = Lang.Label("Tempo") + " : " + TimeSpan.FromSeconds(DicTempoDistancia.Values.ElementAt(i - 1)).ToString(@"hh\:mm\:ss");
+                        ucTVC.txtTempo.Text = Lang.Label("Tempo") + " : " + TimeSpan.FromSeconds(DicTempoDistancia.ElementAt(i - 1).Value).ToString(@"hh\:mm\:ss");
                         ucTVC.Visibility = Visibility.Visible;
                     }
 
