@@ -43,7 +43,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (Ligacao ligacao in ligacoes)
             {
                 var latitiudeGet = LigacaoHelper.GetValorAtributo(ligacao, atrHelperGetParams);
-                atrHelperGetParams.AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade(false).FirstOrDefault(atr => atr.NomeExibicao == "Longitude");
+                atrHelperGetParams.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false).FirstOrDefault(atr => atr.NomeExibicao == "Longitude");
                 var longitudeGet = LigacaoHelper.GetValorAtributo(ligacao, atrHelperGetParams);
                 if (latitiudeGet != null && longitudeGet != null)
                 {
@@ -241,6 +241,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 byte[] arquivoMapa = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(json, "<MAP_FILE_KEY>"));
                 ArquivoMapa.ArquivoBinario = arquivoMapa;
                 MapaBO.AlterarMapa(ArquivoMapa, App.UsuarioLogado, Ferramenta.Mapa, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                MapaAlterado = false;
             }
         }
 
@@ -255,6 +256,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     NomeArquivo = explorerSaveAs.NomeArquivo,
                     Publico = explorerSaveAs.Publico,
+                    Editavel = explorerSaveAs.Editavel,
                     IDPasta = explorerSaveAs.IDPastaSelecionada,
                     IDUsuarioCriacao = App.UsuarioLogado.UsuarioID,
                     NomeUsuarioCriacao = App.UsuarioLogado.Login,
@@ -401,6 +403,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     foreach (GMapMarker marker in camada.Marcadores)
                     {
                         tvItemCamada.AllowDrop = true;
+                        tvItemCamada.Drop -= this.TvCamadaCaminho_Drop;
                         tvItemCamada.Drop += this.TvCamadaCaminho_Drop;
                         TreeViewItem tvItemCamadaCaminho = new TreeViewItem();
                         string lat = "(" + marker.Position.Lat.ToString().Substring(0, 7) + "; ";
@@ -488,6 +491,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     case MessageBoxResult.Yes:
                         SalvarMapaNoBanco();
+                        if (MapaAlterado)
+                        {
+                            retorno = false;
+                            break;
+                        }
                         LimparMapa();
                         MapaAlterado = false;
                         break;
