@@ -498,13 +498,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 Directory.CreateDirectory(diretorio);
 
-                // The log is written before the collection is built, so it holds whatever
-                // LogDeErro held at that moment.
-                if (ucDados.ckLogDeErros.IsChecked == true)
-                {
-                    GerarLogDeErro(diretorio);
-                }
-
                 Colecao = ucDados.CriarColecao(Ambiente, diretorio);
 
                 // A new token source per run, so a cancel from an earlier attempt does not cancel
@@ -525,6 +518,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ucProgressBarColecao.FinalizarProgresso();
                 btnConfirmar.IsEnabled = true;
+
+                // The log is written after the collection is processed, so it holds the errors
+                // of this run.
+                if (ucDados.ckLogDeErros.IsChecked == true)
+                {
+                    GerarLogDeErro(diretorio);
+                }
 
                 // Only filled when the environment had no name, which is the case where the
                 // environment step was shown.
@@ -567,6 +567,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     return;
                 }
+
+                ucProgressBarColecao.FinalizarProgresso();
+                Ambiente.Colecoes.Remove(Colecao);
+                btnConfirmar.IsEnabled = true;
 
                 CbMessageBox.Show(erro.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
