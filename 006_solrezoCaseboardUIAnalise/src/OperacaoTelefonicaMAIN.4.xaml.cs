@@ -236,10 +236,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     if ((itemPesquisado as TreeViewItem).Header is UCTreeViewItemEntidadeLigacao)
                     {
                         ItemAlvoEnvolvido itemPesquisadoTag = (itemPesquisado as TreeViewItem).Tag as ItemAlvoEnvolvido;
-                        // Links are recorded only when the parent is a direct child of the targets
-                        // branch. Under any other person node, the new node is only added to the
-                        // tree with its ItemAlvoEnvolvido Tag.
-                        if (tviAlvos.Items.OfType<TreeViewItem>().Any(x => (x.Tag as ItemAlvoEnvolvido).Entidade.IdBanco == entidadePai.IdBanco))
+                        // Links are recorded whenever the parent node carries an ItemAlvoEnvolvido
+                        // Tag. Otherwise the new node is only added to the tree with its
+                        // ItemAlvoEnvolvido Tag.
+                        if (itemPesquisadoTag != null)
                         {
                             // The Tag is changed to the bare entity, matching child nodes made by
                             // import.
