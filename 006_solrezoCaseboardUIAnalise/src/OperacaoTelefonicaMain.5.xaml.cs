@@ -188,8 +188,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     OperacaoSelecionada.InicializarDadosImportados();
 
                     // A bare Entidade Tag marks a related entity under a target. Only that entity
-                    // and its connections are dropped from memory here. Its database row was
-                    // already handled by ExcluirAlvosBanco.
+                    // and its connections are dropped here, in memory and in the database. Its
+                    // related-entity link was already handled by ExcluirAlvosBanco.
                     if (tviSelecionado.Tag is Entidade)   //Se localizar uma entidade no selecionado ele vai remover a entidade e suas ligacoes
                     {
                         var entidadeExcluir = tviSelecionado.Tag as Entidade;
@@ -198,16 +198,25 @@ namespace _solrezo.Caseboard.UI.Analise
                         var entParent = tviPai.Tag as ItemAlvoEnvolvido;
                         entParent.EntidadesRelacionadas.Remove(entidadeExcluir);
                         OperacaoSelecionada.EntidadesImportadas.Remove(entidadeExcluir.IdBanco);
+                        OperacaoTelefonicaBO.ExcluirEntidadeDaOperacao(entidadeExcluir.IdBanco, OperacaoSelecionada.ID, App.ConfiguracaoCaseboard.Conexao);
 
                         // Connections are stored with two ends. Both EntidadeA and EntidadeB are
                         // checked so that no connection is left pointing at the removed entity.
                         if (OperacaoSelecionada.LigacoesImportadas.Any(lig => lig.EntidadeA.IdBanco == entidadeExcluir.IdBanco))
                         {
+                            foreach (var lig in OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.EntidadeA.IdBanco == entidadeExcluir.IdBanco))
+                            {
+                                OperacaoTelefonicaBO.ExcluirLigacaoDaOperacao(lig.IdBanco, OperacaoSelecionada.ID, App.ConfiguracaoCaseboard.Conexao);
+                            }
                             OperacaoSelecionada.LigacoesImportadas.RemoveAll(lig => lig.EntidadeA.IdBanco == entidadeExcluir.IdBanco);
                         }
 
                         if (OperacaoSelecionada.LigacoesImportadas.Any(lig => lig.EntidadeB.IdBanco == entidadeExcluir.IdBanco))
                         {
+                            foreach (var lig in OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.EntidadeB.IdBanco == entidadeExcluir.IdBanco))
+                            {
+                                OperacaoTelefonicaBO.ExcluirLigacaoDaOperacao(lig.IdBanco, OperacaoSelecionada.ID, App.ConfiguracaoCaseboard.Conexao);
+                            }
                             OperacaoSelecionada.LigacoesImportadas.RemoveAll(lig => lig.EntidadeB.IdBanco == entidadeExcluir.IdBanco);
                         }
 
@@ -218,6 +227,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // A target is removed together with its imported entity entry and every
                         // connection touching it, both in memory and in the database.
                         OperacaoSelecionada.Alvos.Remove(itemAlvoEnvolvido);
+                        OperacaoSelecionada.Envolvidos.Remove(itemAlvoEnvolvido);
                         if (OperacaoSelecionada.EntidadesImportadas.Any(ent => ent.Key == itemAlvoEnvolvido.Entidade.IdBanco))
                         {
                             OperacaoSelecionada.EntidadesImportadas.Remove(itemAlvoEnvolvido.Entidade.IdBanco);
