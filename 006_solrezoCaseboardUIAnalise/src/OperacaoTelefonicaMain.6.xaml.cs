@@ -299,10 +299,10 @@ namespace _solrezo.Caseboard.UI.Analise
 					ItemAlvoEnvolvido itemEnvolvido = tviSelecionado.Tag as ItemAlvoEnvolvido;
 					Entidade entidadePai = itemEnvolvido.Entidade;
 
-					// Import data and the parent and child record are written only when the parent
-					// is a root under the involved-persons node. Under a target, the child is only
-					// added to the tree.
-					if (tviEnvolvidos.Items.OfType<TreeViewItem>().Any(x => (x.Tag as ItemAlvoEnvolvido).Entidade.IdBanco == entidadePai.IdBanco))
+					// Import data and the parent and child record are written when the parent
+					// is a root under the involved-persons node or under the targets node.
+					if (tviEnvolvidos.Items.OfType<TreeViewItem>().Any(x => (x.Tag as ItemAlvoEnvolvido).Entidade.IdBanco == entidadePai.IdBanco)
+						|| tviAlvos.Items.OfType<TreeViewItem>().Any(x => (x.Tag as ItemAlvoEnvolvido).Entidade.IdBanco == entidadePai.IdBanco))
 					{
 						// Children are tagged with the plain Entidade, following the tag rule
 						// described above.
