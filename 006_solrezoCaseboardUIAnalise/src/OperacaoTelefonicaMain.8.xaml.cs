@@ -166,9 +166,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviEntidade.Tag = alvo;
 
                     tviEntidade.MouseRightButtonUp += TviAlvos_MouseRightButtonUp;
-                    // This handler is added to the root tviAlvos again on every target and every
-                    // reload, so the root gathers one extra subscription each time and a
-                    // right-click on it runs the handler that many times.
+                    // The root tviAlvos is unsubscribed first, so it keeps a single subscription
+                    // across targets and reloads.
+                    tviAlvos.MouseRightButtonUp -= TviAlvos_MouseRightButtonUp;
                     tviAlvos.MouseRightButtonUp += TviAlvos_MouseRightButtonUp;
 
                     tviAlvos.Items.Add(tviEntidade);                    
@@ -211,8 +211,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviEntidade.Tag = envolvidos;
 
                     tviEntidade.MouseRightButtonUp += TviEnvolvidos_MouseRightButtonUp;
-                    // As with the targets, the root tviEnvolvidos gets one more handler
-                    // subscription for each involved party each time an operation is loaded.
+                    // As with the targets, the root tviEnvolvidos keeps a single handler
+                    // subscription across involved parties and reloads.
+                    tviEnvolvidos.MouseRightButtonUp -= TviEnvolvidos_MouseRightButtonUp;
                     tviEnvolvidos.MouseRightButtonUp += TviEnvolvidos_MouseRightButtonUp;
                     
                     tviEnvolvidos.Items.Add(tviEntidade);
