@@ -86,16 +86,16 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (var lig in ligacoesSms)
             {
                 string dataSms = OperacoesTelefonicasHelper.GetAtributoDaLigacao(lig, "Data de Envio", "SMS");
-                // Convert.ToDateTime parses with the current culture. A null value becomes
-                // DateTime.MinValue and an empty string throws FormatException, because unlike the
-                // call statistics there is no empty check here.
-                datasSms.Add(Convert.ToDateTime(dataSms));
+                // Convert.ToDateTime parses with the current culture. As in the call statistics,
+                // null or empty values are skipped.
+                if (!string.IsNullOrEmpty(dataSms))
+                    datasSms.Add(Convert.ToDateTime(dataSms));
             }
-            // With no SMS nothing is written, so the box gets no SMS section rather than zero
-            // counts.
+            // With no dated SMS nothing is written, so the box gets no SMS section rather than
+            // zero counts. The count covers every SMS, including those without a date.
             if (datasSms.Count == 0)
                 return;            
-            RichTextBoxHelper.InserirParagrafo(rtbVisualizadorDados, Lang.Label("Quantidade_de_sms"), datasSms.Count());
+            RichTextBoxHelper.InserirParagrafo(rtbVisualizadorDados, Lang.Label("Quantidade_de_sms"), ligacoesSms.Count());
             // The list is non-empty at this point, so FirstOrDefault always returns a real date
             // here, never a default value.
             RichTextBoxHelper.InserirParagrafo(rtbVisualizadorDados, Lang.Label("data_primeiro_sms"), datasSms.OrderBy(x => x).FirstOrDefault().ToString("G", CultureInfo.CurrentCulture), 7);
@@ -281,13 +281,16 @@ namespace _solrezo.Caseboard.UI.Analise
                     Entities.EntidadeHelper.AdicionarEntidadeNaLista(lstEntidades, nEnt, "");
                 }
             }
-            // The dictionary is rebuilt from this import alone, replacing earlier contents.
-            // ToDictionary throws ArgumentException if two entries share an IdBanco.
-            OperacaoSelecionada.EntidadesImportadas = lstEntidades.ToDictionary(x => x.IdBanco);
+            // Entities from this import are merged into the dictionary, keeping earlier contents.
+            // An entry with the same IdBanco is replaced.
+            if (OperacaoSelecionada.EntidadesImportadas == null)
+                OperacaoSelecionada.EntidadesImportadas = new Dictionary<int, Entities.Entidade>();
+            foreach (var ent in lstEntidades)
+                OperacaoSelecionada.EntidadesImportadas[ent.IdBanco] = ent;
             foreach (var nLig in ligacoes)
             {
-                // Records are written to the database one at a time. Unlike entities, they are
-                // appended to the existing LigacoesImportadas list rather than replacing it.
+                // Records are written to the database one at a time. As with entities, they are
+                // added to the existing LigacoesImportadas list rather than replacing it.
                 OperacaoTelefonicaBO.InserirLigacoesImportadas(OperacaoSelecionada.ID, nLig.IdBanco, App.DBHelpers[TipoConexao.Analise]);
                 if (OperacaoSelecionada != null)
                 {
