@@ -251,9 +251,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     CbMessageBox.Show(Lang.Message("Selecione_uma_pasta_para_excluir"), Lang.Label("Operacoes_Telefonicas"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;
                 }
-                // Public folders cannot be deleted. This check assumes the selected item is a
-                // TreeViewItem whose Tag is a PastaOperacoes.
-                if (((tvPastas.SelectedItem as TreeViewItem).Tag as Entities.PastaOperacoes).Publico)
+                // The root "my operations" node and public folders cannot be deleted. This check
+                // also assumes the selected item is a TreeViewItem whose Tag is a PastaOperacoes.
+                if (tvMinhasOperacoes.IsSelected || ((tvPastas.SelectedItem as TreeViewItem).Tag as Entities.PastaOperacoes).Publico)
                 {
                     CbMessageBox.Show(Lang.Message("Esta_pasta_nao_pode_ser_excluida"), Lang.Label("Operacoes_Telefonicas"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return;
