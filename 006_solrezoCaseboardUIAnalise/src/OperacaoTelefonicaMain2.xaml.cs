@@ -385,20 +385,20 @@ public partial class OperacaoTelefonicaMain : ChromelessWindow
             }
             else if (entidadeSelecionada.EntidadeModelo.Nome == OperacoesTelefonicasHelper.ModeloSMS.Nome)
             {
-                // The SMS model uses the same target-relation flow as the call model, including
-                // the call-grid lookup.
+                // The SMS model uses the same target-relation flow as the call model, with the
+                // lookup made through the SMS grid.
                 List<int> listaDeTelefones = new()
             {
                 objetoSelecionado.IdBanco
             };
                 IEnumerable<int>? listaDeEntidadesAlvo = OperacaoSelecionada.Alvos.Select(x => x.Entidade.IdBanco);
 
-                listaDeChamadas = dtChamadaTelefonica.ItemsSource as IEnumerable<Ligacao>;
+                listaDeChamadas = dtSms.ItemsSource as IEnumerable<Ligacao>;
 
                 (listaDeChamadas, listaDeObjetos) =
-                RetornaListaDeChamadasDoItemSelecionado(objetoSelecionado, entidadeSelecionada, dtChamadaTelefonica);
+                RetornaListaDeSmsDoItemSelecionado(objetoSelecionado, entidadeSelecionada, dtSms);
 
-                // The counts are taken over the calls returned for the selected object.
+                // The counts are taken over the SMS returned for the selected object.
                 int qtdPessoasChamadaTelefonica = RetornaEstatisticasDoObjetoSelecionadoParaAlvos(listaDeChamadas,
                     listaDeTelefones, listaDeEntidadesAlvo, dtProprietario,
                 OperacoesTelefonicasHelper.ModeloPessoaFisica.Nome);
