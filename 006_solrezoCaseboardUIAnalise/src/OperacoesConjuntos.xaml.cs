@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Groups public sets by creator, one folder per user login. A creator missing from the
-        /// active user list gives a null user, and the header line throws.
+        /// active user list is shown by its ID instead of a login.
         /// </summary>
         private void CriarPastasPublicas(TreeViewItem tviPastaPai)
         {
@@ -287,7 +287,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var usuario = Usuarios.FirstOrDefault(x => x.UsuarioID == idUsuario);
 
                 TreeViewItem tviPasta = new TreeViewItem();
-                tviPasta.Header = new UCTreeviewItemHeader(usuario.Login, "Pasta");
+                tviPasta.Header = new UCTreeviewItemHeader(usuario?.Login ?? idUsuario.ToString(), "Pasta");
                 tviPasta.Padding = new Thickness(2);
                 tviPasta.Tag = usuario;
                 tviPasta.IsExpanded = true;
@@ -1094,8 +1094,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var id in ligacoes)
                 {
-                    conjuntoRetorno.Ligacoes.Add(conjA.Ligacoes.FirstOrDefault(x => x.IdBanco == id));
-                    conjuntoRetorno.Ligacoes.Add(conjB.Ligacoes.FirstOrDefault(x => x.IdBanco == id));
+                    if (conjA.Ligacoes.FirstOrDefault(x => x.IdBanco == id) != null)
+                        conjuntoRetorno.Ligacoes.Add(conjA.Ligacoes.FirstOrDefault(x => x.IdBanco == id));
+                    if (conjB.Ligacoes.FirstOrDefault(x => x.IdBanco == id) != null)
+                        conjuntoRetorno.Ligacoes.Add(conjB.Ligacoes.FirstOrDefault(x => x.IdBanco == id));
                 }
             }
             return conjuntoRetorno;
