@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // The lookup key is matched exactly against NomeNaInterface, so its spelling here
                 // must match the configured name character for character.
-                return GetEntidadeModelo("Pessoa Juridìca");
+                return GetEntidadeModelo("Pessoa Jurídica");
             }
         }
         internal static EntidadeModelo ModeloERB
