@@ -286,9 +286,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    // Every linked item must be a key of pos, otherwise the dictionary indexer
-                    // throws KeyNotFoundException.
-                    foreach (EntidadeVisual entLigada in e.Key.EntidadesLigadas)
+                    // Linked items that are not keys of pos, such as theme lines, add no spring.
+                    foreach (EntidadeVisual entLigada in e.Key.EntidadesLigadas.Where(ent => pos.ContainsKey(ent)))
                     {
                         double[] path = pos[entLigada];
                         force[0] += a * (path[0] - e.Value[0]);
@@ -397,8 +396,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
             double threshold = 70 * Math.Sqrt(entidadesVisuais.Count);
             Double I = 0;
+            Int32 iteracao = 0;
             do
             {
+                I = 0;
                 foreach (EntidadeVisual entidade in entidadesVisuais)
                 {
                     Double[] positionsAtual = new Double[2] { 0, 0 };
@@ -419,7 +420,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     I += CalculaNorma(positionsAtual);
                     positions[entidade] = positionsAtual;
                 }
-            } while (I > epsilon);
+            } while (I > epsilon && (max_iter == 0 || ++iteracao < max_iter));
 
         }
 
@@ -729,7 +730,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (!Double.IsNaN(p.Value.X) && !Double.IsNaN(p.Value.Y))
                     {
-                        Double movimentarX = (left + p.Value.X - p.Key.RectImagemExibicao.TopLeft.X);
+                        Double movimentarX = (left + p.Value.X - x - p.Key.RectImagemExibicao.TopLeft.X);
                         Double movimentarY = (p.Value.Y - p.Key.RectImagemExibicao.TopLeft.Y);
 
                         if (movimentarY != 0 || movimentarX != 0)
@@ -1042,8 +1043,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
             OrganizarNivelArvoreNoBoard(new List<EntidadeArvore> { entidadeArvore }, 0, left, 0);
 
-            // Advances by the subtree width of the root only, not by the root's own width.
-            return left + entidadeArvore.LarguraFilhos + App.ParametrosDistribuicao.Arvore.DistanciaGrupos;
+            // Advances by the root's slot, the larger of its own width and its subtree width.
+            return left + Math.Max(entidadeArvore.LarguraEntidade, entidadeArvore.LarguraFilhos) + App.ParametrosDistribuicao.Arvore.DistanciaGrupos;
         }
 
         /// <summary>
@@ -1157,7 +1158,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
             Double largura = 0;
             Int32 i = 0;
-            Int32 maiorQueI = entidadeArvore.EntidadeVisual.LigacoesVisuais.Count - 1;
             foreach (var lig in entidadeArvore.EntidadeVisual.LigacoesVisuais)
             {
                 if (lig.EntidadeVisualA == entidadeArvore.EntidadeVisual)
@@ -1194,16 +1194,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            // Width is the sum of each child's max(own width, subtree width). A horizontal gap is
-            // added while i < LigacoesVisuais.Count - 2, a limit counted against connections
-            // rather than children. Example: 3 connections and 3 children add a single gap, after
-            // the first child.
+            // Width is the sum of each child's max(own width, subtree width), plus a horizontal
+            // gap between consecutive children. Example: 3 children add two gaps.
             foreach (var entidade in entidadeArvore.EntidadesFilhas)
             {
                 entidade.LarguraFilhos = MontarEstruturaDaArvore(entidade, entidadesVisuais, entidadesVisuaisArvores, entidadesVisuaisUtilizadas);
                 largura += Math.Max(entidade.LarguraEntidade, entidade.LarguraFilhos);
 
-                if (i < maiorQueI - 1)
+                if (i < entidadeArvore.EntidadesFilhas.Count - 1)
                     largura += App.ParametrosDistribuicao.Arvore.DistanciaHorizontalItens;
 
                 i++;
@@ -1278,7 +1276,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // centres.
             RealinharEntidadesHierarquia(board, null, new List<EntidadeArvore> { entidadeArvore }, 0, 0);
 
-            return left + entidadeArvore.LarguraFilhos + App.ParametrosDistribuicao.Hierarquia.DistanciaGrupos;
+            return left + Math.Max(entidadeArvore.LarguraEntidade, entidadeArvore.LarguraFilhos) + App.ParametrosDistribuicao.Hierarquia.DistanciaGrupos;
         }
 
         public static double MontarEstruturaDaHierarquia(EntidadeArvore entidadeArvoreAtual, List<EntidadeVisual> entidadesVisuais, List<EntidadeArvore> entidadesVisuaisArvores, Hashtable entidadesVisuaisUtilizadas)
@@ -1620,6 +1618,12 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             OrganizarNivelMapaMentalNoBoard(board, entidadeMapaMental, 0, left, topEsquerda, topDireita);
+
+            // Left-side branches are shifted so the group does not start before left.
+            Double deslocamentoEsquerda = left - entidadesVisuais.Min(ent => ent.PosicaoTopLeftAbsoluto.X);
+            if (deslocamentoEsquerda > 0)
+                foreach (var entVisual in entidadesVisuais)
+                    entVisual.Movimentar(deslocamentoEsquerda, 0);
 
             // The next group starts after the rightmost point of this group plus the group
             // spacing.
@@ -1980,7 +1984,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 entidade.AlturaFilhos = MontarEstruturaDaIdentacao(entidade, entidadesVisuais, entidadesVisuaisIdentacao, entidadesVisuaisUtilizadas);
                 altura += Math.Max(entidade.AlturaEntidade, entidade.AlturaFilhos);
 
-                // The gap limit counts connections, not children, as in the tree width.
+                // The gap limit counts connections, not children.
                 if (i < maiorQueI - 1)
                     altura += App.ParametrosDistribuicao.Identado.DistanciaVerticalItens;
 
@@ -2040,10 +2044,12 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 foreach (var entFilho in entidadeIdentada.EntidadesFilhas.Where(ent => ent.NivelIdentacao == proximoNivel).OrderBy(ent => ent.EntidadesFilhas.Count).ThenBy(ent => ent.AlturaEntidade))
                 {
-                    (topoNovoNivel, top) = OrganizarNivelIdentacaoNoBoard(board, entFilho, proximoNivel, leftReferencia, top);
+                    Int32 nivelFilho;
+                    (nivelFilho, top) = OrganizarNivelIdentacaoNoBoard(board, entFilho, proximoNivel, leftReferencia, top);
+                    topoNovoNivel = Math.Max(topoNovoNivel, nivelFilho);
                 }
             }
-            // The first value is proximoNivel of the last leaf reached, that is, its depth plus
+            // The first value is proximoNivel of the deepest leaf reached, that is, its depth plus
             // one. The caller uses it as the group's indentation count.
             return (topoNovoNivel, top);
         }
