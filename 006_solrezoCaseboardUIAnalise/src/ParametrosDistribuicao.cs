@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Xml.Linq;
@@ -109,74 +110,74 @@ namespace _solrezo.Caseboard.UI.Analise
             var nesteFormato = root.Element("FormatosDistribuicao").Element("Icones");
             
             var leque = nesteFormato.Element("Leque");
-            Leque.DistanciaItens = Convert.ToDouble(leque.Attribute("DistanciaItens").Value);
+            Leque.DistanciaItens = Convert.ToDouble(leque.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
 
             var lequeDelimitado = nesteFormato.Element("LequeDelimitado");
-            LequeDelimitado.DistanciaItens = Convert.ToDouble(lequeDelimitado.Attribute("DistanciaItens").Value);
-            LequeDelimitado.LarguraIdeal = Convert.ToDouble(lequeDelimitado.Attribute("LarguraIdeal").Value);
-            LequeDelimitado.AlturaIdeal = Convert.ToDouble(lequeDelimitado.Attribute("AlturaIdeal").Value);
+            LequeDelimitado.DistanciaItens = Convert.ToDouble(lequeDelimitado.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
+            LequeDelimitado.LarguraIdeal = Convert.ToDouble(lequeDelimitado.Attribute("LarguraIdeal").Value, CultureInfo.InvariantCulture);
+            LequeDelimitado.AlturaIdeal = Convert.ToDouble(lequeDelimitado.Attribute("AlturaIdeal").Value, CultureInfo.InvariantCulture);
 
             var lequeCompacto = nesteFormato.Element("LequeCompacto");
-            LequeCompacto.DistanciaItens = Convert.ToDouble(lequeCompacto.Attribute("DistanciaItens").Value);
-            LequeCompacto.LarguraIdeal = Convert.ToDouble(lequeCompacto.Attribute("LarguraIdeal").Value);
-            LequeCompacto.AlturaIdeal = Convert.ToDouble(lequeCompacto.Attribute("AlturaIdeal").Value);
-            LequeCompacto.FatorMultiplicador = Convert.ToDouble(lequeCompacto.Attribute("FatorMultiplicador").Value);
+            LequeCompacto.DistanciaItens = Convert.ToDouble(lequeCompacto.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
+            LequeCompacto.LarguraIdeal = Convert.ToDouble(lequeCompacto.Attribute("LarguraIdeal").Value, CultureInfo.InvariantCulture);
+            LequeCompacto.AlturaIdeal = Convert.ToDouble(lequeCompacto.Attribute("AlturaIdeal").Value, CultureInfo.InvariantCulture);
+            LequeCompacto.FatorMultiplicador = Convert.ToDouble(lequeCompacto.Attribute("FatorMultiplicador").Value, CultureInfo.InvariantCulture);
 
             var circularCheio = nesteFormato.Element("CircularCheio");
-            CircularCheio.DistanciaItens = Convert.ToDouble(circularCheio.Attribute("DistanciaItens").Value);
+            CircularCheio.DistanciaItens = Convert.ToDouble(circularCheio.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
 
             var circularCheioPorGrupos = nesteFormato.Element("CircularCheioPorGrupos");
-            CircularCheioPorGrupos.DistanciaItens = Convert.ToDouble(circularCheioPorGrupos.Attribute("DistanciaItens").Value);
-            CircularCheioPorGrupos.DistanciaGrupos = Convert.ToDouble(circularCheioPorGrupos.Attribute("DistanciaGrupos").Value);
+            CircularCheioPorGrupos.DistanciaItens = Convert.ToDouble(circularCheioPorGrupos.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
+            CircularCheioPorGrupos.DistanciaGrupos = Convert.ToDouble(circularCheioPorGrupos.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
 
             var circular = nesteFormato.Element("Circular");
-            Circular.DistanciaItens = Convert.ToDouble(circular.Attribute("DistanciaItens").Value);
+            Circular.DistanciaItens = Convert.ToDouble(circular.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
 
             var circularPorGrupos = nesteFormato.Element("CircularPorGrupos");
-            CircularPorGrupos.DistanciaItens = Convert.ToDouble(circularPorGrupos.Attribute("DistanciaItens").Value);
-            CircularPorGrupos.DistanciaGrupos = Convert.ToDouble(circularPorGrupos.Attribute("DistanciaGrupos").Value);
+            CircularPorGrupos.DistanciaItens = Convert.ToDouble(circularPorGrupos.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
+            CircularPorGrupos.DistanciaGrupos = Convert.ToDouble(circularPorGrupos.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
 
             var circularHierarquico = nesteFormato.Element("CircularHierarquico");
-            CircularHierarquico.DistanciaItens = Convert.ToDouble(circularHierarquico.Attribute("DistanciaItens").Value);
-            CircularHierarquico.DistanciaGrupos = Convert.ToDouble(circularHierarquico.Attribute("DistanciaGrupos").Value);
-            CircularHierarquico.FatorDistanciamentoAvancoNiveis = Convert.ToDouble(circularHierarquico.Attribute("FatorDistanciamentoAvancoNiveis").Value);
+            CircularHierarquico.DistanciaItens = Convert.ToDouble(circularHierarquico.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
+            CircularHierarquico.DistanciaGrupos = Convert.ToDouble(circularHierarquico.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
+            CircularHierarquico.FatorDistanciamentoAvancoNiveis = Convert.ToDouble(circularHierarquico.Attribute("FatorDistanciamentoAvancoNiveis").Value, CultureInfo.InvariantCulture);
 
             var arvore = nesteFormato.Element("Arvore");
-            Arvore.DistanciaHorizontalItens = Convert.ToDouble(arvore.Attribute("DistanciaHorizontalItens").Value);
-            Arvore.DistanciaVerticalItens = Convert.ToDouble(arvore.Attribute("DistanciaVerticalItens").Value);
-            Arvore.DistanciaGrupos = Convert.ToDouble(arvore.Attribute("DistanciaGrupos").Value);
+            Arvore.DistanciaHorizontalItens = Convert.ToDouble(arvore.Attribute("DistanciaHorizontalItens").Value, CultureInfo.InvariantCulture);
+            Arvore.DistanciaVerticalItens = Convert.ToDouble(arvore.Attribute("DistanciaVerticalItens").Value, CultureInfo.InvariantCulture);
+            Arvore.DistanciaGrupos = Convert.ToDouble(arvore.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
 
             var hierarquia = nesteFormato.Element("Hierarquia");
-            Hierarquia.DistanciaHorizontalItens = Convert.ToDouble(hierarquia.Attribute("DistanciaHorizontalItens").Value);
-            Hierarquia.DistanciaVerticalItens = Convert.ToDouble(hierarquia.Attribute("DistanciaVerticalItens").Value);
-            Hierarquia.DistanciaGrupos = Convert.ToDouble(hierarquia.Attribute("DistanciaGrupos").Value);
+            Hierarquia.DistanciaHorizontalItens = Convert.ToDouble(hierarquia.Attribute("DistanciaHorizontalItens").Value, CultureInfo.InvariantCulture);
+            Hierarquia.DistanciaVerticalItens = Convert.ToDouble(hierarquia.Attribute("DistanciaVerticalItens").Value, CultureInfo.InvariantCulture);
+            Hierarquia.DistanciaGrupos = Convert.ToDouble(hierarquia.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
 
             var identado = nesteFormato.Element("Identado");
-            Identado.DistanciaHorizontalItens = Convert.ToDouble(identado.Attribute("DistanciaHorizontalItens").Value);
-            Identado.DistanciaVerticalItens = Convert.ToDouble(identado.Attribute("DistanciaVerticalItens").Value);
-            Identado.DistanciaGrupos = Convert.ToDouble(identado.Attribute("DistanciaGrupos").Value);
+            Identado.DistanciaHorizontalItens = Convert.ToDouble(identado.Attribute("DistanciaHorizontalItens").Value, CultureInfo.InvariantCulture);
+            Identado.DistanciaVerticalItens = Convert.ToDouble(identado.Attribute("DistanciaVerticalItens").Value, CultureInfo.InvariantCulture);
+            Identado.DistanciaGrupos = Convert.ToDouble(identado.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
             // Direcao is stored as the integer value of the enum. Renumbering or reordering
             // Direcionamento changes what saved files mean.
             Identado.Direcao = (Direcionamento)Convert.ToInt32(identado.Attribute("Direcao").Value);
 
             var mapaMental = nesteFormato.Element("MapaMental");
-            MapaMental.DistanciaHorizontalItens = Convert.ToDouble(mapaMental.Attribute("DistanciaHorizontalItens").Value);
-            MapaMental.DistanciaVerticalItens = Convert.ToDouble(mapaMental.Attribute("DistanciaVerticalItens").Value);
-            MapaMental.DistanciaGrupos = Convert.ToDouble(mapaMental.Attribute("DistanciaGrupos").Value);
+            MapaMental.DistanciaHorizontalItens = Convert.ToDouble(mapaMental.Attribute("DistanciaHorizontalItens").Value, CultureInfo.InvariantCulture);
+            MapaMental.DistanciaVerticalItens = Convert.ToDouble(mapaMental.Attribute("DistanciaVerticalItens").Value, CultureInfo.InvariantCulture);
+            MapaMental.DistanciaGrupos = Convert.ToDouble(mapaMental.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
 
             var bloco = nesteFormato.Element("Bloco");
-            Bloco.DistanciaHorizontalItens = Convert.ToDouble(bloco.Attribute("DistanciaHorizontalItens").Value);
-            Bloco.DistanciaVerticalItens = Convert.ToDouble(bloco.Attribute("DistanciaVerticalItens").Value);
+            Bloco.DistanciaHorizontalItens = Convert.ToDouble(bloco.Attribute("DistanciaHorizontalItens").Value, CultureInfo.InvariantCulture);
+            Bloco.DistanciaVerticalItens = Convert.ToDouble(bloco.Attribute("DistanciaVerticalItens").Value, CultureInfo.InvariantCulture);
 
             var blocoHorizontal = nesteFormato.Element("BlocoHorizontal");
-            BlocoHorizontal.DistanciaHorizontalItens = Convert.ToDouble(blocoHorizontal.Attribute("DistanciaHorizontalItens").Value);
-            BlocoHorizontal.DistanciaVerticalItens = Convert.ToDouble(blocoHorizontal.Attribute("DistanciaVerticalItens").Value);
+            BlocoHorizontal.DistanciaHorizontalItens = Convert.ToDouble(blocoHorizontal.Attribute("DistanciaHorizontalItens").Value, CultureInfo.InvariantCulture);
+            BlocoHorizontal.DistanciaVerticalItens = Convert.ToDouble(blocoHorizontal.Attribute("DistanciaVerticalItens").Value, CultureInfo.InvariantCulture);
             // Stored as an integer. A value with decimals in the file fails conversion.
             BlocoHorizontal.NumeroMaximoLinhas = Convert.ToInt32(blocoHorizontal.Attribute("NumeroMaximoLinhas").Value);
 
             var blocoVertical = nesteFormato.Element("BlocoVertical");
-            BlocoVertical.DistanciaHorizontalItens = Convert.ToDouble(blocoVertical.Attribute("DistanciaHorizontalItens").Value);
-            BlocoVertical.DistanciaVerticalItens = Convert.ToDouble(blocoVertical.Attribute("DistanciaVerticalItens").Value);
+            BlocoVertical.DistanciaHorizontalItens = Convert.ToDouble(blocoVertical.Attribute("DistanciaHorizontalItens").Value, CultureInfo.InvariantCulture);
+            BlocoVertical.DistanciaVerticalItens = Convert.ToDouble(blocoVertical.Attribute("DistanciaVerticalItens").Value, CultureInfo.InvariantCulture);
             BlocoVertical.NumeroMaximoColunas = Convert.ToInt32(blocoVertical.Attribute("NumeroMaximoColunas").Value);
 
             // Theme-line layouts live in a sibling section, LinhasDeTema, under the same
@@ -184,28 +185,28 @@ namespace _solrezo.Caseboard.UI.Analise
             var nesteFormatoLinhas = root.Element("FormatosDistribuicao").Element("LinhasDeTema");
 
             var vertical = nesteFormatoLinhas.Element("Vertical");
-            Vertical.DistanciaItens = Convert.ToDouble(vertical.Attribute("DistanciaItens").Value);
+            Vertical.DistanciaItens = Convert.ToDouble(vertical.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
             // Boolean attributes are written as the text of a bool, for example "true", and read
             // back with Convert.ToBoolean.
             Vertical.DistanciarPelasLinhas = Convert.ToBoolean(vertical.Attribute("DistanciarPelasLinhas").Value);
             Vertical.DistanciarPelasEntidades = Convert.ToBoolean(vertical.Attribute("DistanciarPelasEntidades").Value);
 
             var verticalPorGrupos = nesteFormatoLinhas.Element("VerticalPorGrupos");
-            VerticalPorGrupos.DistanciaItens = Convert.ToDouble(verticalPorGrupos.Attribute("DistanciaItens").Value);
-            VerticalPorGrupos.DistanciaGrupos = Convert.ToDouble(verticalPorGrupos.Attribute("DistanciaGrupos").Value);
+            VerticalPorGrupos.DistanciaItens = Convert.ToDouble(verticalPorGrupos.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
+            VerticalPorGrupos.DistanciaGrupos = Convert.ToDouble(verticalPorGrupos.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
             VerticalPorGrupos.DistanciarPelasLinhas = Convert.ToBoolean(verticalPorGrupos.Attribute("DistanciarPelasLinhas").Value);
             VerticalPorGrupos.DistanciarPelasEntidades = Convert.ToBoolean(verticalPorGrupos.Attribute("DistanciarPelasEntidades").Value);
 
             var horizontal = nesteFormatoLinhas.Element("Horizontal");
-            Horizontal.DistanciaItens = Convert.ToDouble(horizontal.Attribute("DistanciaItens").Value);
+            Horizontal.DistanciaItens = Convert.ToDouble(horizontal.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
 
             var horizontalPorDataHora = nesteFormatoLinhas.Element("HorizontalPorDataHora");
-            HorizontalDataHora.DistanciaItens = Convert.ToDouble(horizontalPorDataHora.Attribute("DistanciaItens").Value);
+            HorizontalDataHora.DistanciaItens = Convert.ToDouble(horizontalPorDataHora.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
 
             var agrupamentoTemporal = nesteFormatoLinhas.Element("AgrupamentoTemporal");
-            AgrupamentoTemporal.DistanciaItens = Convert.ToDouble(agrupamentoTemporal.Attribute("DistanciaItens").Value);
-            AgrupamentoTemporal.DistanciaGrupos = Convert.ToDouble(agrupamentoTemporal.Attribute("DistanciaGrupos").Value);
-            AgrupamentoTemporal.DistanciaTemporal = Convert.ToDouble(agrupamentoTemporal.Attribute("DistanciaTemporal").Value);
+            AgrupamentoTemporal.DistanciaItens = Convert.ToDouble(agrupamentoTemporal.Attribute("DistanciaItens").Value, CultureInfo.InvariantCulture);
+            AgrupamentoTemporal.DistanciaGrupos = Convert.ToDouble(agrupamentoTemporal.Attribute("DistanciaGrupos").Value, CultureInfo.InvariantCulture);
+            AgrupamentoTemporal.DistanciaTemporal = Convert.ToDouble(agrupamentoTemporal.Attribute("DistanciaTemporal").Value, CultureInfo.InvariantCulture);
             // Kept as free text with no check against a fixed set; the default written is
             // "Segundos".
             AgrupamentoTemporal.DistanciaTemporalMedida = agrupamentoTemporal.Attribute("DistanciaTemporalMedida").Value.ToString();
