@@ -148,9 +148,15 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         public override int GetHashCode() {
-            // The hash comes from the list reference, so paths that Equals calls equal can still
-            // hash differently.
-            return _edges?.GetHashCode() ?? 0;
+            // The hash comes from the vertex count and the edges in order, matching Equals.
+            unchecked {
+                var hash = Order.GetHashCode();
+                foreach (var edge in _edges) {
+                    hash = hash * 31 + (edge?.GetHashCode() ?? 0);
+                }
+
+                return hash;
+            }
         }
 
         /// <summary>
