@@ -111,6 +111,8 @@ namespace _solrezo.Caseboard.UI.Analise
             CorJanela = Application.Current.Resources["CorPesquisasEmArquivos"] as System.Windows.Media.SolidColorBrush;
             this.Background = CorJanela;
             sbStatusBar.Background = CorJanela;
+            // Thread.Abort does not stop the search threads, so the flag they poll is raised too.
+            this.Closed += (s, ev) => { CancelarTreads(); if (!NaoProcurandoArquivos) botaoCancelarAcionado = true; NaoProcurandoArquivos = true; };
         }
 
         private void Btn_PreviewKeyDown_Diretorio(object sender, KeyEventArgs e)
@@ -438,16 +440,16 @@ namespace _solrezo.Caseboard.UI.Analise
         private void SepararPorTipoDeArquivo(ArquivoLocal arquivoLocal)
         {
             // FileInfo.Extension includes the leading dot, which is why every entry in the
-            // extension tables starts with a dot. ArrayList.Contains is case-sensitive, so ".PDF"
-            // falls through to Outros. The first table that matches wins, so an extension listed
+            // extension tables starts with a dot. The extension is lower-cased first, so ".PDF"
+            // matches the lower-case tables. The first table that matches wins, so an extension listed
             // twice goes to the earlier group.
-            if (_listaExtensaoDocumento.Contains(arquivoLocal.FileInfo.Extension))
+            if (_listaExtensaoDocumento.Contains(arquivoLocal.FileInfo.Extension.ToLowerInvariant()))
                 _listaResultadoDocumentos.Add(new UCArquivo(arquivoLocal));
-            else if (_listaExtensaoImagem.Contains(arquivoLocal.FileInfo.Extension))
+            else if (_listaExtensaoImagem.Contains(arquivoLocal.FileInfo.Extension.ToLowerInvariant()))
                 _listaResultadoImagens.Add(new UCArquivo(arquivoLocal));
-            else if (_listaExtensaoAudio.Contains(arquivoLocal.FileInfo.Extension))
+            else if (_listaExtensaoAudio.Contains(arquivoLocal.FileInfo.Extension.ToLowerInvariant()))
                 _listaResultadoAudios.Add(new UCArquivo(arquivoLocal));
-            else if (_listaExtensaoVideo.Contains(arquivoLocal.FileInfo.Extension))
+            else if (_listaExtensaoVideo.Contains(arquivoLocal.FileInfo.Extension.ToLowerInvariant()))
                 _listaResultadoVideos.Add(new UCArquivo(arquivoLocal));
             else
                 _listaResultadoOutros.Add(new UCArquivo(arquivoLocal));
