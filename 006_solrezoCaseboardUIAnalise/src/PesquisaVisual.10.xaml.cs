@@ -66,12 +66,26 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 if (primeiroCampoChavePrimaria)
                 {
-                    nomeCampoChavePrimaria +=  "CAST(" + qualificadorAbre + guidLigacao + qualificadorFecha + "." + qualificadorAbre + campoChave.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                    if (bancoAccess)
+                    {
+                        nomeCampoChavePrimaria += qualificadorAbre + guidLigacao + qualificadorFecha + "." + qualificadorAbre + campoChave.NomeCampoProxy + qualificadorFecha;
+                    }
+                    else
+                    {
+                        nomeCampoChavePrimaria +=  "CAST(" + qualificadorAbre + guidLigacao + qualificadorFecha + "." + qualificadorAbre + campoChave.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                    }
                     primeiroCampoChavePrimaria = false;
                 }
                 else
                 {
-                    nomeCampoChavePrimaria +=  " + ':' + CAST(" + qualificadorAbre + guidLigacao + qualificadorFecha + "." + qualificadorAbre + campoChave.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                    if (bancoAccess)
+                    {
+                        nomeCampoChavePrimaria += " & ':' & " + qualificadorAbre + guidLigacao + qualificadorFecha + "." + qualificadorAbre + campoChave.NomeCampoProxy + qualificadorFecha;
+                    }
+                    else
+                    {
+                        nomeCampoChavePrimaria +=  " + ':' + CAST(" + qualificadorAbre + guidLigacao + qualificadorFecha + "." + qualificadorAbre + campoChave.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                    }
                 }
             }
 
