@@ -250,7 +250,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Entidade entidadePrincipal = entidadeAgrupada.Group.First();
                 var primeiroIdbi_1 = entidadePrincipal.GetIdsBasesIntegradas().Count > 0 ? entidadePrincipal.GetIdsBasesIntegradas()[0].IdConfiguracaoProxy : -1;
                 //Verificar se tem um discriminador, se não tiver não vai agrupar
-                if (entidadePrincipal.EntidadeModelo.Atributos.Where(atr => atr.Discriminador).Count() > 0 || entidadePrincipal.HashDiscriminadores == null)
+                if (entidadePrincipal.EntidadeModelo.Atributos.Where(atr => atr.Discriminador).Count() > 0 && entidadePrincipal.HashDiscriminadores != null)
                 {
                     var entidadesVinculadas = entidadeAgrupada.Group.ToList();
                     // The loop starts at 1 because the first entity of each hash group is the
