@@ -104,9 +104,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 AtributoHelper.SetValorAtributo(j, parametroSetAtributo);
                             }
 
-                            // Keeps the IdColab of the last secondary with a positive value. If no
+                            // Keeps the lowest positive IdColab among the secondaries. If no
                             // secondary has one, it stays 0.
-                            if (ligacao.IdColab > 0)
+                            if (ligacao.IdColab > 0 && (colabMaisBaixoLigacaoAgrupada == 0 || ligacao.IdColab < colabMaisBaixoLigacaoAgrupada))
                             {
                                 colabMaisBaixoLigacaoAgrupada = ligacao.IdColab;
                             }
@@ -219,7 +219,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             //Atributos padrões que não foram definidos na entidade principal
                             foreach (var atributoPadrao in atributoPadraoDeListagem)
                             {
-                                if (jAtributosMet[atributoPadrao.Nome] == null)
+                                if (jAtributosMet[atributoPadrao.Nome] == null && jAtributosPadSecundario[atributoPadrao.Nome] != null)
                                 {
                                     jAtributosMet[atributoPadrao.Nome] = jAtributosPadSecundario[atributoPadrao.Nome];
                                     houveMerge = true;
@@ -235,10 +235,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                 AtributoHelper.SetValorAtributo(j, parametroSetAtributo);
                             }
 
-                            // Keeps the IdColab of the last secondary that has a positive one. It
+                            // Keeps the lowest positive IdColab among the secondaries. It
                             // stays 0 when none does, so a master from the base can end up with
                             // IdColab 0.
-                            if (entidade.IdColab > 0)
+                            if (entidade.IdColab > 0 && (colabMaisBaixoEntidadeAgrupada == 0 || entidade.IdColab < colabMaisBaixoEntidadeAgrupada))
                             {
                                 colabMaisBaixoEntidadeAgrupada = entidade.IdColab;
                             }
