@@ -132,10 +132,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         condicoesCriadas.Add(nomeCampoSemanticoCondicao);
 
-                        // A comma is written only when this is not the first condition, so if the
-                        // first condition is skipped for an empty or repeated field name, the next
-                        // column starts with a stray comma.
-                        if (condicoesDeSoma.First() != condicao)
+                        // A comma is written only before a column that follows another written column.
+                        if (condicoesCriadas.Count > 1)
                         {
                             sqlFiltro += ", ";
                         }
@@ -163,8 +161,10 @@ namespace _solrezo.Caseboard.UI.Analise
             sqlFiltro += $"WHERE cbLigacoes.NomeTabela = '{ligacaoConsultadaCB.LigacaoModelo.NomeTabelaBanco}' ";
             // The alias names the derived table opened before the CASE select, so HAVING below
             // applies to its grouped rows.
-            sqlFiltro += "AS \"agrupamento\" ";
+            sqlFiltro += ") AS \"agrupamento\" ";
             sqlFiltro += "GROUP BY idAgrupado ";
+
+            bool havingEscrito = false;
 
             foreach (var condicao in condicoesDeSoma)
             {
@@ -174,14 +174,16 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     var eouMinusculo = condicao.EOu?.ToLower();
 
-                    // Only the first condition opens HAVING; every later one is joined with AND
-                    // unless EOu reads "ou"/"or", and an empty EOu counts as AND.
-                    if (condicoesDeSoma.First() == condicao)
+                    // Only the first condition with a field name opens HAVING; every later one is
+                    // joined with AND unless EOu reads "ou"/"or", and an empty EOu counts as AND.
+                    if (!havingEscrito)
                         sqlFiltro += $"HAVING " + condicao.AbreParenteses + $"SUM(\"{nomeCampoSemanticoCondicao}\") ";
                     else if (string.IsNullOrEmpty(eouMinusculo) || eouMinusculo == "e" || eouMinusculo == "and")
                         sqlFiltro += " AND " + condicao.AbreParenteses + $"SUM(\"{nomeCampoSemanticoCondicao}\") ";
                     else if (eouMinusculo == "ou" || eouMinusculo == "or")
                         sqlFiltro += " OR " + condicao.AbreParenteses + $"SUM(\"{nomeCampoSemanticoCondicao}\") ";
+
+                    havingEscrito = true;
 
                     switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
                     {
@@ -360,10 +362,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 sqlFiltro += $"LEFT JOIN cbSegmentacaoLigacao ON cbSegmentacaoLigacao.ligacaoID = \"{guidLigacao}\".ID ";
                 // A row is visible if its segmentation marks it viewable for one of the user's
                 // groups, it has no segmentation, or it belongs to a group the user is outside.
-                // The same rule is applied to entity and link.
+                // The same rule is applied to entity and link. An entity marked not viewable for
+                // one of the user's groups is left out even if it is segmented for another group.
                 sqlFiltro += $"WHERE ((cbsegmentacaoentidade.grupoID IN ({podeGrupos}) AND cbsegmentacaoentidade.naoVisualizar = '0') ";
                 sqlFiltro += $"OR cbsegmentacaoentidade.grupoID IS NULL ";
                 sqlFiltro += $"OR cbsegmentacaoentidade.grupoID NOT IN ({podeGrupos})) ";
+                sqlFiltro += $"AND NOT EXISTS (SELECT 1 FROM cbSegmentacaoEntidade segEntRestrita WHERE segEntRestrita.entidadeID = \"{guidEntidade}\".ID AND segEntRestrita.grupoID IN ({podeGrupos}) AND segEntRestrita.naoVisualizar <> '0') ";
                 sqlFiltro += $"AND ((cbSegmentacaoLigacao.grupoID IN ({podeGrupos}) AND cbSegmentacaoLigacao.naoVisualizar = '0') ";
                 sqlFiltro += $"OR cbSegmentacaoLigacao.grupoID IS NULL ";
                 sqlFiltro += $"OR cbSegmentacaoLigacao.grupoID NOT IN ({podeGrupos})) ";
@@ -415,6 +419,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // HAVING is appended after the loop and so attaches only to the last subquery. If no
             // board link qualified, the text starts with HAVING and has no SELECT.
+            bool havingEscrito = false;
             foreach (var condicao in condicoesDeSoma)
             {
                 string nomeCampoSemanticoCondicao = GetNomeCampoSemanticoCondicao(condicao, modeloColab);
@@ -423,12 +428,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     var eouMinusculo = condicao.EOu?.ToLower();
 
-                    if (condicoesDeSoma.First() == condicao)
+                    if (!havingEscrito)
                         sqlFiltro += $"HAVING " + condicao.AbreParenteses + $"SUM(\"{guid}\"." + nomeCampoSemanticoCondicao + ") ";
                     else if (string.IsNullOrEmpty(eouMinusculo) || eouMinusculo == "e" || eouMinusculo == "and")
                         sqlFiltro += "AND " + condicao.AbreParenteses + $"SUM(\"{guid}\"." + nomeCampoSemanticoCondicao + ") ";
                     else if (eouMinusculo == "ou" || eouMinusculo == "or")
                         sqlFiltro += "OR " + condicao.AbreParenteses + $"SUM(\"{guid}\"." + nomeCampoSemanticoCondicao + ") ";
+
+                    havingEscrito = true;
 
                     switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
                     {
