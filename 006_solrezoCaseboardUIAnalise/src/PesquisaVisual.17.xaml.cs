@@ -18,7 +18,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var ligacaoModelo = modeloColab.Ligacoes.FirstOrDefault(lig => lig.TipoSemantico == ((LigacaoModelo)((Ligacao)condicaoDeContagem.Objeto).LigacaoModelo).TipoSemantico);
 
             if (ligacaoModelo == null)
-                return condicao;
+                return instrucaoSQL;
 
             // Recuperar a ligação que será contada no banco
             var ligacao = (Ligacao)condicaoDeContagem.Objeto;
@@ -27,7 +27,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var sqlTempTable = string.Empty;
 
             if (!instrucaoSQL.Contains("TempTable" + guid))
-                sqlTempTable = GerarTempTableSQL(schema, guid, ligacao.LigacaoModelo.NomeTabelaBanco);
+                sqlTempTable = GerarTempTableSQL(schema, guid, ligacaoModelo.NomeTabelaBanco);
 
             var bancoTipo = App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo;
             string grupos = string.Join(",", App.UsuarioLogado.GruposUsuarioPertence);
@@ -44,9 +44,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicao += "END AS \"idagrupado\" ";
 
                 condicao = condicao + "FROM " + schema + "cbLigacoes ";
-                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacao.LigacaoModelo.NomeTabelaBanco + "' ";
+                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoModelo.NomeTabelaBanco + "' ";
 
-                condicao += "AS \"agrupamento\" ";
+                condicao += ") AS \"agrupamento\" ";
 
                 condicao += "GROUP BY idAgrupado ";
 
@@ -65,9 +65,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicao += "END AS \"IdAgrupado\" ";
 
                 condicao = condicao + "FROM " + schema + "cbLigacoes ";
-                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacao.LigacaoModelo.NomeTabelaBanco + "' ";
+                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoModelo.NomeTabelaBanco + "' ";
 
-                condicao += "AS \"agrupamento\" ";
+                condicao += ") AS \"agrupamento\" ";
 
                 condicao += "GROUP BY idAgrupado ";
 
@@ -86,9 +86,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicao += "END AS \"IdAgrupado\" ";
 
                 condicao = condicao + "FROM " + schema + "cbLigacoes ";
-                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacao.LigacaoModelo.NomeTabelaBanco + "' ";
+                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoModelo.NomeTabelaBanco + "' ";
 
-                condicao += "AS \"agrupamento\" ";
+                condicao += ") AS \"agrupamento\" ";
 
                 condicao += "GROUP BY idAgrupado ";
 
@@ -290,7 +290,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return strCondicao;
 
                 case OperadorPesquisa.EstaVazio:
-                    strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NULL";
+                    strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NULL" + condicao.FechaParenteses;
                     return strCondicao;
 
                 case OperadorPesquisa.IgualA:
@@ -340,7 +340,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return strCondicao;
 
                 case OperadorPesquisa.NaoEstaVazio:
-                    strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NOT NULL";
+                    strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NOT NULL" + condicao.FechaParenteses;
                     return strCondicao;
 
                 case OperadorPesquisa.NaoTerminaCom:
