@@ -124,8 +124,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    // Each processed link is removed with RemoveAt and the index is stepped back,
-                    // so one pass of the for loop empties the list and the while loop then ends.
+                    // Each processed link is removed with RemoveAt and the index is stepped back.
+                    // A link that does not yet touch an alias in FROM is kept for a later pass
+                    // while another remaining link does, so the while loop runs until the list is
+                    // empty.
                     // From here on this list is empty. The later steps that need the drawn links
                     // call Board.GetLigacoesVisuais() again.
                     while (ligacoesVisuaisPesquisa.Count > 0)
@@ -238,6 +240,11 @@ namespace _solrezo.Caseboard.UI.Analise
                                     // The Contains check keeps aliasCriados free of duplicates.
                                     if (!aliasCriados.Contains(aliasA))
                                         aliasCriados.Add(aliasA);
+                                }
+                                else if (ligacoesVisuaisPesquisa.Any(l => aliasCriados.Contains(l.Ligacao.EntidadeA.Guid) || aliasCriados.Contains(l.Ligacao.EntidadeB.Guid)))
+                                {
+                                    // Not yet connected to an alias in FROM; retried on a later pass.
+                                    continue;
                                 }
                             }
 
@@ -513,7 +520,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                     case BancoDeDados.SQLite:
                                         dropTable +=
-                                            "DROP TABLE #TempTable" + guid + " ";
+                                            "DROP TABLE TempTable" + guid + " ";
                                         break;
 
                                     case BancoDeDados.SqlServer:
