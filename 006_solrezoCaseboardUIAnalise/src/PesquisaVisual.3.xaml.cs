@@ -125,6 +125,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // this alias, but a link attribute found in neither list leaves the alias empty.
                 nomeTabela = ((Entidade)condicao.Objeto).Guid;
                 atributoModelo = ((Entidade)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                if (atributoModelo == null)
+                    atributoModelo = AtributoHelper.GetAtributosPadraoEntidade(true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
             }
             else if (condicao.Objeto is Ligacao)
             {
