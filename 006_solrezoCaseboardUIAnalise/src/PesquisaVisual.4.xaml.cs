@@ -61,7 +61,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoRetornada += "\"" + entidadeLigada.Guid + "\".ID IN (SELECT " + aliasEsperado + ".id FROM (SELECT \"" + entidadeLigada.Guid + "\".ID ";
                 // JOINS
                 // JOIN ENTIDADE LIGADA
-                condicaoRetornada += "FROM " + entidadeLigada.EntidadeModelo.NomeTabelaBanco + " \"" + entidadeLigada.Guid + "\" ";
+                condicaoRetornada += "FROM " + schema + entidadeLigada.EntidadeModelo.NomeTabelaBanco + " \"" + entidadeLigada.Guid + "\" ";
                 // JOIN LIGAÇÃO
                 condicaoRetornada += "INNER JOIN " + schema + "cbLigacoes \"" + aliasLigacao + "\" ON (\"" + entidadeLigada.Guid + "\".ID = \"" + aliasLigacao + "\".EntidadeAID OR \"" + entidadeLigada.Guid + "\".ID = \"" + aliasLigacao + "\".EntidadeBID) ";
                 // JOIN ENTIDADE COM CONTAGEM
@@ -484,8 +484,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoRetornada += "\"" + aliasLigacao + "\".ID IN (SELECT DISTINCT idLigacao FROM #TempTable" + aliasLigacao + " ";
                 condicaoRetornada += "WHERE idsEntidades IN (";
                 condicaoRetornada += "SELECT idAgrupado FROM (";
-                condicaoRetornada += $"SELECT CASE WHEN {schema}cbLigacoes.EntidadeAID < {schema}cbLigacoes.EntidadeBID THEN (CAST({schema}cbLigacoes.EntidadeAID AS VARCHAR) + CAST({schema}cbLigacoes.EntidadeBID AS VARCHAR)) ";
-                condicaoRetornada += $"ELSE (CAST({schema}cbLigacoes.EntidadeBID AS VARCHAR) + CAST({schema}cbLigacoes.EntidadeAID AS VARCHAR)) ";
+                condicaoRetornada += $"SELECT CASE WHEN {schema}cbLigacoes.EntidadeAID < {schema}cbLigacoes.EntidadeBID THEN (CAST({schema}cbLigacoes.EntidadeAID AS VARCHAR) || CAST({schema}cbLigacoes.EntidadeBID AS VARCHAR)) ";
+                condicaoRetornada += $"ELSE (CAST({schema}cbLigacoes.EntidadeBID AS VARCHAR) || CAST({schema}cbLigacoes.EntidadeAID AS VARCHAR)) ";
                 condicaoRetornada += $"END AS \"IdAgrupado\" ";
                 condicaoRetornada += "FROM " + schema + "cbLigacoes ";
                 condicaoRetornada += $"LEFT JOIN {schema}cbSegmentacaoLigacao ON {schema}cbSegmentacaoLigacao.ligacaoID = cbLigacoes.ID ";
