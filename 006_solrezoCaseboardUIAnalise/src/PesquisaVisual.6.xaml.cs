@@ -937,8 +937,8 @@ PermiteAutoRelacionamento = true;
 entityA_ID = idEntidadeA;
 entityB_ID = idEntidadeB;
 }
-// This branch tests A's virtual tables but joins B's tables.
-if (bindEntidadeA.BindTabelasAuxiliaresVirtuais.Any(x => (x.IdTabelaParaSQL == idEntidadeA)))
+// This branch tests B's virtual tables and joins B's tables.
+if (bindEntidadeB.BindTabelasAuxiliaresVirtuais.Any(x => (x.IdTabelaParaSQL == idEntidadeB)))
 {
 instrucaoSQL += GerarJoinsTabelaAuxilarVirtual(configuracaoBaseIntegrada, bindEntidadeB, idEntidadeB, caractereEsquerdaCampo, caractereDireitaCampo, index, out index);
 }
@@ -1014,8 +1014,6 @@ instrucaoSQL += ") "; if (isICustomSQLDatabaseType) instrucaoSQL += ") "; //fech
 }
 else
 {
-// The extra ")" for Access goes in here even when no join follows in this branch.
-if (isICustomSQLDatabaseType) instrucaoSQL += ") "; //fechar parênteses
 if (tabelaEntidadeB != tabelaEntidadeA)
 {
 instrucaoSQL += "INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaEntidadeB) + " " + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + " ON (";
