@@ -251,6 +251,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoA = condicaoA?.Replace("'", "''");
                 condicaoB = condicaoB?.Replace("'", "''");
             }
+            else if (operador != OperadorPesquisa.EstaNaLista && operador != OperadorPesquisa.EstaVazio && operador != OperadorPesquisa.NaoEstaVazio)
+            {
+                condicaoA = ValidarValorSemAspas(condicaoA, aspas);
+                if (operador == OperadorPesquisa.Entre) condicaoB = ValidarValorSemAspas(condicaoB, aspas);
+            }
 
             switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
@@ -270,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IN (" + GerarCondicaoParaLista(caminhoLista, aspas) + ")" + condicao.FechaParenteses;
                     break;
                 case OperadorPesquisa.EstaVazio:
-                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NULL";
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NULL" + condicao.FechaParenteses;
                     break;
                 case OperadorPesquisa.IgualA:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " = " + aspas + condicaoA + aspas + condicao.FechaParenteses;
@@ -294,7 +299,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + "%" + condicaoA + "%" + aspas + condicao.FechaParenteses;
                     break;
                 case OperadorPesquisa.NaoEstaVazio:
-                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NOT NULL";
+                    retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " IS NOT NULL" + condicao.FechaParenteses;
                     break;
                 case OperadorPesquisa.NaoTerminaCom:
                     retorno = condicao.AbreParenteses + qualificadorAbre + id + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + " NOT LIKE " + aspas + "%" + condicaoA + aspas + condicao.FechaParenteses;
@@ -321,11 +326,24 @@ namespace _solrezo.Caseboard.UI.Analise
                 while ((linha = file.ReadLine()) != null)
                 {
                     if (contador > 0) condicao += ", ";
-                    condicao += aspas + (aspas == "'" ? linha.Replace("'", "''") : linha) + aspas;
+                    condicao += aspas + (aspas == "'" ? linha.Replace("'", "''") : ValidarValorSemAspas(linha, aspas)) + aspas;
                     contador++;
                 }
             }
             return condicao;
+        }
+
+        private static string ValidarValorSemAspas(string valor, string aspas)
+        {
+            if (string.IsNullOrEmpty(valor)) return valor;
+            bool valido = aspas == "#"
+                ? !valor.Contains("#")
+                : valor.Trim().All(c => char.IsLetterOrDigit(c) || c == '.' || c == '-' || c == '+') && !valor.Contains("--");
+            if (!valido)
+            {
+                throw new Exception(Lang.Message("Falha_ao_converter_o_valor_P0_no_formato_P1", valor, aspas == "#" ? Lang.Label("Data") : Lang.Label("valor_numerico")));
+            }
+            return valor;
         }
     }
 }
