@@ -128,6 +128,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (bindLigacao.BindConnectionKeys.Count > 0)
                     {
                         condicao += ("INNER JOIN " + tabelaLigacao + " " + qualificadorAbre + guidLigacaoDaEntidadeComContagem + qualificadorFecha + " ON (");
+                        juncaoEntidadeLigada = "";
+                        juncaoEntidadeContagem = "";
                         bool _primeiroLigacao = true;
 
                         BindProxyConnection conexaoEntidadeB = bindLigacao.BindConnectionKeys.FirstOrDefault
@@ -260,6 +262,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         BindProxyConnectionDirect conexaoDiretaEntidadeB = bindLigacao.BindConnectionKeysDirect.FirstOrDefault();
                         condicao += ("INNER JOIN " + tabelaEntidadeA + " " + qualificadorAbre + guidEntidadeDaContagem + qualificadorFecha + " ON (");
+                        entidadeLigadaA2 = qualificadorAbre + guidEntidadeDaContagem + qualificadorFecha + "." + qualificadorAbre + cp.NomeCampoProxy + qualificadorFecha;
+                        // The key fields follow the bind's ends, which may be drawn the other way round.
+                        bool contagemEhEntidadeA = (bindLigacao.NomeEntidadeA == ligacaoDaEntidadeComContagem.Ligacao.EntidadeA.EntidadeModelo.Nome) == (ligacaoDaEntidadeComContagem.Ligacao.EntidadeA.Guid == guidEntidadeDaContagem);
 
                         foreach (BindProxyConnectionKeyDirect item in conexaoDiretaEntidadeB.ConnectionKeysDirect)
                         {
@@ -271,8 +276,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             {
                                 condicao += " AND ";
                             }
-                            condicao += qualificadorAbre + guidEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + item.CampoEntidadeA.NomeCampoProxy + qualificadorFecha + " = " +
-                                qualificadorAbre + guidEntidadeDaContagem + qualificadorFecha + "." + qualificadorAbre + item.CampoEntidadeB.NomeCampoProxy + qualificadorFecha + " ";
+                            condicao += qualificadorAbre + guidEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + (contagemEhEntidadeA ? item.CampoEntidadeB.NomeCampoProxy : item.CampoEntidadeA.NomeCampoProxy) + qualificadorFecha + " = " +
+                                qualificadorAbre + guidEntidadeDaContagem + qualificadorFecha + "." + qualificadorAbre + (contagemEhEntidadeA ? item.CampoEntidadeA.NomeCampoProxy : item.CampoEntidadeB.NomeCampoProxy) + qualificadorFecha + " ";
                         }
 
                         condicao += (") ");
@@ -361,7 +366,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // once.
                     if (entidadeComContagem.Entidade.EntidadeModelo.Nome == entidadeLigada.Entidade.EntidadeModelo.Nome)
                     {
-                        condicao += " WHERE " + entidadeLigadaA2 + " <> " + qualificadorAbre + guidEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + cp.NomeCampoProxy + qualificadorFecha +
+                        condicao += (_primeiroCondicao ? " WHERE " : " AND ") + entidadeLigadaA2 + " <> " + qualificadorAbre + guidEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + cp.NomeCampoProxy + qualificadorFecha +
                             " GROUP BY " + entidadeLigadaA2 + ", " + qualificadorAbre + guidEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + cp.NomeCampoProxy + qualificadorFecha + ") AS " + idEsperado +
                             " GROUP BY " + idEsperado + "." + qualificadorAbre + cp.NomeCampoProxy + qualificadorFecha + " HAVING COUNT(" + idEsperado + "." +
                             qualificadorAbre + cp.NomeCampoProxy + qualificadorFecha + ") " + condicaoDeContagem.Operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ")";
