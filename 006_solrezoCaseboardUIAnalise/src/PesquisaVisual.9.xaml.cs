@@ -105,7 +105,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     condicaoDeSoma += "FROM ";
                     // Access requires each extra JOIN in a FROM clause to be nested in
                     // parentheses, so two opening brackets go in here and each emitted join closes
-                    // one of them with its own extra ") ".
+                    // one of them with its own extra ") ". The count is matched to the joins
+                    // emitted once they are all written.
+                    int posicaoAberturaAccess = condicaoDeSoma.Length;
                     if (bancoAccess)
                         condicaoDeSoma += "((";
                     condicaoDeSoma += tabelaEntidadeB + " " + qualificadorAbre + aliasEntidade2 + qualificadorFecha + " ";
@@ -207,6 +209,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             condicaoDeSoma += ") ";
                     }
                     #endregion
+                    int juncoesAccess = new object[] { relacionamentoDirectEntidadeA, relacionamentoDirectEntidadeB, relacionamentoEntidade, relacionamentoEntidadeA }.Count(j => j is not null);
+                    if (bancoAccess && juncoesAccess != 2)
+                        condicaoDeSoma = condicaoDeSoma.Remove(posicaoAberturaAccess, 2).Insert(posicaoAberturaAccess, new string('(', juncoesAccess));
 
                     // Tracks which objects already have a filter in the current subquery's WHERE.
                     // The entity with the sum, the linked entity and the link itself share one
@@ -282,7 +287,6 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Grouping by the key column gives one row per linked record, so SUM adds up
                     // the values that belong to that record.
                     condicaoDeSoma += "GROUP BY " + qualificadorAbre + aliasEntidade2 + qualificadorFecha + "." + qualificadorAbre + campoDaChave.NomeCampoProxy + qualificadorFecha + " ";
-                }
                 #endregion
 
                 #region Adiciona o group by e coloca o sum - segunda parte
@@ -364,8 +368,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 }
                 #endregion
+                condicaoDeSoma += ") ";
+                }
             }
-            condicaoDeSoma += ") ";
             #endregion
 
 
