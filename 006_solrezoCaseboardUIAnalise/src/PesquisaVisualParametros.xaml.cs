@@ -98,7 +98,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (CondicaoDeConjunto != null)
                 {
-                    cbConjuntos.SelectedItem = CondicaoDeConjunto.Valor1;
+                    cbConjuntos.SelectedItem = Conjuntos.FirstOrDefault(con => con?.ID == CondicaoDeConjunto.IdCondicao);
                 }
             }
             else
@@ -159,13 +159,20 @@ namespace _solrezo.Caseboard.UI.Analise
                     return false;
                 }
 
+                if ((this.cbContarSinal.SelectedIndex == 3 || this.cbContarSinal.SelectedIndex == 4 || this.cbContarSinal.SelectedIndex == 5) && !int.TryParse(this.tbContarValor.Text, out _))
+                {
+                    CbMessageBox.Show(Lang.Message("Digite_um_valor_para_a_contagem_de_objetos"), MessageBoxImagem.Erro);
+
+                    return false;
+                }
+
                 // Indexes 3 and 4 are "<" and "<=" in the order the combo box declares its items.
                 // Reordering those items in the XAML changes which operators this rule applies to.
                 if (this.cbContarSinal.SelectedIndex == 3 || this.cbContarSinal.SelectedIndex == 4)
                 {
                     // The text box only lets digits through, so an empty value was already
-                    // rejected above. Pasted text is not filtered by PreviewTextInput, however,
-                    // and Convert.ToInt32 throws on non-numeric or overflowing text.
+                    // rejected above. Pasted text is not filtered by PreviewTextInput, so text
+                    // that is not a whole number was also rejected above.
                     if (Convert.ToInt32(this.tbContarValor.Text) == 0)
                     {
                         CbMessageBox.Show(Lang.Message("A_contagem_de_objetos_nao_pode_ser_menor_do_que_zero"), MessageBoxImagem.Erro);
