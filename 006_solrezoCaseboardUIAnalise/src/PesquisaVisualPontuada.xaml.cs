@@ -97,11 +97,15 @@ namespace _solrezo.Caseboard.UI.Analise
             worker.RunWorkerCompleted += Worker_RunWorkerCompleted;
             worker.ProgressChanged += Worker_ProgressChanged;
             worker.WorkerReportsProgress = true;
+            worker.WorkerSupportsCancellation = true;
         }
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
             worker.ReportProgress(1, Lang.Message("Pesquisando_nas_bases_de_inteligencia"));
+
+            EntidadesResultadoBusca = new List<Entidade>();
+            LigacoesResultadoBusca = new List<Ligacao>();
 
             if (App.PesquisarBaseCaseboard)
             {
@@ -111,6 +115,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             PesquisarBancosTemporarios(EntidadesResultadoBusca, LigacoesResultadoBusca);
+            e.Cancel = worker.CancellationPending;
         }
 
         private void Worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -122,6 +127,8 @@ namespace _solrezo.Caseboard.UI.Analise
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             ucProgressBar.Visibility = Visibility.Collapsed;
+            if (e.Cancelled)
+                return;
             if (EntidadesResultadoBusca.Any() || LigacoesResultadoBusca.Any())
             {
                 Window janela = new SaidaDeDados(EntidadesResultadoBusca.OrderByDescending(ent => ent.Tag).ToList(), LigacoesResultadoBusca.OrderByDescending(ent => ent.Tag).ToList(), Ferramenta.PesquisaPontuada, JanelaChamadora)
@@ -1862,12 +1869,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             string idEntidadeAnterior = "";
             double soma = 0;
+            Entidade objeto = null;
             foreach (DataRow dr in dataTableOrdenado.Rows)
             {
                 string idEntidade = dr[colunaIdEntidade].ToString();
                 if (idEntidade != idEntidadeAnterior) //Calcula a soma da pontuação da entidade
                 {
-                    Entidade objeto = null;
+                    objeto = null;
 
                     if (bancoTemporario == null)
                         objeto = entidadesResultadoPesquisa.FirstOrDefault(obj => obj.IdBanco.ToString() == idEntidade);
@@ -1900,6 +1908,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 soma += Convert.ToDouble(dr[coluna]);
                         }
                     }
+                    if (objeto != null)
+                        objeto.Tag = soma;
                 }
             }
         }
@@ -1931,12 +1941,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             string idLigacaoAnterior = "";
             double soma = 0;
+            Ligacao objeto = null;
             foreach (DataRow dr in dataTableOrdenado.Rows)
             {
                 string idLigacao = dr[colunaIdLigacao].ToString();
                 if (idLigacao != idLigacaoAnterior) //Calcula a soma da pontuação da ligação
                 {
-                    Ligacao objeto = null;
+                    objeto = null;
 
                     if (bancoTemporario == null)
                         objeto = ligacoesResultadoPesquisa.FirstOrDefault(obj => obj.IdBanco.ToString() == idLigacao);
@@ -1968,6 +1979,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 soma += Convert.ToDouble(dr[coluna]);
                         }
                     }
+                    if (objeto != null)
+                        objeto.Tag = soma;
                 }
             }
         }
@@ -2313,7 +2326,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (ArquivoPesquisaVisual != null)
+                if (ArquivoPesquisaVisual != null || Board.Editado)
                 {
                     MessageBoxResult result = CbMessageBox.Show(Lang.Message("Deseja_salvar_a_pesquisa_atual_antes_de_continuar"), Lang.Label("Pesquisa_Visual_Pontuada"), MessageBoxBotao.ConfirmacaoCancelar, MessageBoxImagem.Pergunta);
 
@@ -2322,12 +2335,12 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return;
                     }
-                    else if (result == MessageBoxResult.Yes)
+                    else if (result == MessageBoxResult.Yes && !Salvar())
                     {
-                        Salvar();
+                        return;
                     }
-                    ZerarPesquisa();
                 }
+                ZerarPesquisa();
             }
             catch (Exception ex)
             {
@@ -2489,7 +2502,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Owner = null;
                 }
 
-                if (worker.IsBusy)
+                if (!e.Cancel && worker.IsBusy)
                 {
                     worker.CancelAsync();
                 }
