@@ -181,26 +181,29 @@ namespace _solrezo.Caseboard.UI.Analise
             //Perform the Web request and get the response
             WebRequest request = HttpWebRequest.Create(uriQuery);
             request.Headers["Ocp-Apim-Subscription-Key"] = "YOUR_BING_SUBSCRIPTION_KEY";
-            HttpWebResponse response = (HttpWebResponse)request.GetResponseAsync().Result;
-            string json = new StreamReader(response.GetResponseStream()).ReadToEnd();
-
-            // Create result object for return
-            var searchResult = new SearchResult()
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponseAsync().Result)
+            using (StreamReader reader = new StreamReader(response.GetResponseStream()))
             {
-                jsonResult = json,
-                relevantHeaders = new Dictionary<string, string>()
-            };
+                string json = reader.ReadToEnd();
 
-            // Extract Bing HTTP headers
-            foreach (String header in response.Headers)
-            {
-                // Only the service's own headers are kept, those prefixed "BingAPIs-" or
-                // "X-MSEdge-". All other response headers are dropped.
-                if (header.StartsWith("BingAPIs-") || header.StartsWith("X-MSEdge-"))
-                    searchResult.relevantHeaders[header] = response.Headers[header];
+                // Create result object for return
+                var searchResult = new SearchResult()
+                {
+                    jsonResult = json,
+                    relevantHeaders = new Dictionary<string, string>()
+                };
+
+                // Extract Bing HTTP headers
+                foreach (String header in response.Headers)
+                {
+                    // Only the service's own headers are kept, those prefixed "BingAPIs-" or
+                    // "X-MSEdge-". All other response headers are dropped.
+                    if (header.StartsWith("BingAPIs-") || header.StartsWith("X-MSEdge-"))
+                        searchResult.relevantHeaders[header] = response.Headers[header];
+                }
+
+                return searchResult;
             }
-
-            return searchResult;
         }
 
         /// <summary>
