@@ -348,7 +348,7 @@ namespace _solrezo.Caseboard.UI.Analise
             //Condição Auxiliar
             foreach (var tabelaAuxiliar in bindItem.BindTabelasAuxiliares)
             {
-                sqlJoins = sqlJoins + " " + tabelaAuxiliar.TipoJoin + " " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaAuxiliar.NomeTabela) + " " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + " ON (";
+                sqlJoins = sqlJoins + " " + tabelaAuxiliar.TipoJoin + " " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaAuxiliar.NomeTabela) + " " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + qualificadorFecha + " ON (";
                 novaContagemParentesesAccess = novaContagemParentesesAccess + 1;
 
                 int contagemConexoes = 0;
@@ -358,7 +358,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         sqlJoins += " AND ";
                     }
-                    sqlJoins = sqlJoins + qualificadorAbre + idSQLTabelaPrincipal + qualificadorFecha + "." + conexao.NomeCampoTabelaPrincipal + " = " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + "." + conexao.NomeCampoTabelaLigada;
+                    sqlJoins = sqlJoins + qualificadorAbre + idSQLTabelaPrincipal + qualificadorFecha + "." + conexao.NomeCampoTabelaPrincipal + " = " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + qualificadorFecha + "." + conexao.NomeCampoTabelaLigada;
                     contagemConexoes++;
                 }
                 sqlJoins += ") ";
@@ -651,7 +651,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 case TipoDeDado.SimNao:
                     {
-                        switch (condicaoValor.ToUpper())
+                        switch (condicaoValor?.ToUpper())
                         {
                             case "SIM":
                             case "YES":
