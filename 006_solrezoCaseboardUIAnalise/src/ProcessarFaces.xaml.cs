@@ -237,8 +237,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 string[] formatosValidos = new[] { ".jpg", ".jpeg", ".bmp", ".png" };
-                ListaArquivosFiltrados = ListaArquivosFiltrados.Where(arq => formatosValidos.Contains(arq.Extension)).ToList();
+                ListaArquivosFiltrados = ListaArquivosFiltrados.Where(arq => formatosValidos.Contains(arq.Extension.ToLower())).ToList();
                 TotalDeArquivos = ListaArquivosFiltrados.Count;
+                FacesDosArquivos.Clear();
 
                 ucProgressBar.SetLabel(Lang.Message("Processando_Faces_(p0_de_p1)", 0, TotalDeArquivos));
                 ucProgressBar.Visibility = Visibility.Visible;
@@ -249,7 +250,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 CancellationToken = new System.Threading.CancellationTokenSource();
                 var token = CancellationToken.Token;
-                token.Register(() => CancelarProcessamento());
 
                 int count = 1;
                 ReconhecimentoFacialHelper.Inicializar();
@@ -292,8 +292,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     MostrarResultadoDeProcessamento();
                 }
+                else
+                {
+                    CancelarProcessamento();
+                }
 
                 CancellationToken = null;
+            }
+            catch (OperationCanceledException)
+            {
+                CancellationToken = null;
+                CancelarProcessamento();
             }
             catch (Exception ex)
             {
