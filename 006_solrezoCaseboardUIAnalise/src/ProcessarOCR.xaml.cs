@@ -160,7 +160,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The degree of parallelism is ceil(ProcessorCount × 0.75 × 2); with 8
                     // processors that is ceil(12.0) = 12 concurrent files. The token passed here
                     // also stops scheduling new iterations once Cancel is called.
-                    Parallel.For(0, TotalDeArquivos, new ParallelOptions() { MaxDegreeOfParallelism = Convert.ToInt32(Math.Ceiling((Environment.ProcessorCount * 0.75) * 2.0)), CancellationToken = token },
+                    Parallel.For(0, listaArquivos.Count, new ParallelOptions() { MaxDegreeOfParallelism = Convert.ToInt32(Math.Ceiling((Environment.ProcessorCount * 0.75) * 2.0)), CancellationToken = token },
                         (item, loopState) =>
                         {
                             ProcessarArquivosDoDispositivo(listaArquivos, item, caminhoLang, token, loopState);
@@ -186,8 +186,15 @@ namespace _solrezo.Caseboard.UI.Analise
                     MostrarResultadoDeProcessamento();
 
             }
+            catch (OperationCanceledException) when (CancellationToken?.IsCancellationRequested == true)
+            {
+            }
             catch (Exception erro)
             {
+                ucProgressBar.Visibility = Visibility.Collapsed;
+                Mouse.OverrideCursor = Cursors.Arrow;
+                btnProcessar.Visibility = Visibility.Visible;
+                btnCancelar.Visibility = Visibility.Collapsed;
                 CbMessageBox.Show(erro.Message);
             }
         }
@@ -288,7 +295,8 @@ namespace _solrezo.Caseboard.UI.Analise
             if (arquivo.Extension.ToLower() == ".webp")
             {
                 img = PixConverter.ToPix(new WebP().Load(arquivo.FullName));
-                var page = engine.Process(img);
+                using var pixImagem = img;
+                using var page = engine.Process(img);
                 textResult = page.GetText();
                 // The text is stored only when something is left after tabs and line breaks are
                 // removed and the rest is trimmed. Whitespace-only pages add no entry, so
@@ -303,7 +311,8 @@ namespace _solrezo.Caseboard.UI.Analise
             else
             {
                 img = Pix.LoadFromFile(arquivo.FullName);
-                var page = engine.Process(img);
+                using var pixImagem = img;
+                using var page = engine.Process(img);
                 textResult = page.GetText();
                 if (!string.IsNullOrEmpty(Regex.Replace(page.GetText(), @"\t|\n|\r", "").Trim()))
                 {
