@@ -105,11 +105,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    // Editing picks the group whose patterns contain the typed name as a
-                    // substring, not the selected group: with patterns "Email" and "Email2" in
-                    // different groups, selecting "Email2" may match a group that holds only
-                    // "Email", and then the exact lookup below yields null.
-                    var regex = ListaRegex.FirstOrDefault(rx => rx.PadroesRegex.Any(prx => prx.Nome.Contains(cbPadroesRegex.Text)));
+                    // Editing picks the group that holds the selected pattern item itself.
+                    var regex = ListaRegex.FirstOrDefault(rx => rx.PadroesRegex.Any(prx => ReferenceEquals(prx, cbPadroesRegex.SelectedItem)));
                     if (regex != null)
                     {
                         var itemparaEdicao = regex.PadroesRegex.FirstOrDefault(prx => prx.Nome == cbPadroesRegex.Text);
@@ -238,16 +235,16 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 //itern a lista de regex para remover o item selecionado
-                var itemSelecionado = ListaRegex.SelectMany(rx => rx.PadroesRegex).FirstOrDefault(pr => pr.Nome == cbPadroesRegex.Text);
+                var itemSelecionado = (cbPadroesRegex.SelectedItem as ItemDaPesquisaRegex) ?? ListaRegex.SelectMany(rx => rx.PadroesRegex).FirstOrDefault(pr => pr.Nome == cbPadroesRegex.Text);
                 if (itemSelecionado == null)
                 {
                     return;
                 }
                 foreach (var rxbusca in ListaRegex)
                 {
-                    // Removal is by name across every group, so a pattern sharing its name with
-                    // one in another group is removed from both.
-                    rxbusca.PadroesRegex.RemoveAll(pr => pr.Nome == itemSelecionado.Nome);
+                    // Removal is of the selected item itself, so patterns in other groups that
+                    // only share its name are kept.
+                    rxbusca.PadroesRegex.RemoveAll(pr => ReferenceEquals(pr, itemSelecionado));
                     
                 }
                 cbPadroesRegex.ItemsSource = null;
