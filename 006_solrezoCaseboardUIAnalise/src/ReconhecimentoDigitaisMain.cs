@@ -598,6 +598,12 @@ public partial class ReconhecimentoDigitaisMain : ChromelessWindow
         // Resets the cursor set when the search started, since that WaitCursor is never disposed.
         Mouse.OverrideCursor = Cursors.Arrow;
 
+        if (e.Error != null)
+        {
+            CbMessageBox.Show(e.Error.Message);
+            return;
+        }
+
         // The message appears only for a search that finished without cancellation and visited no
         // comparison, for example when nothing is selected or the database returns no digitals.
         if (contagemDigitaisEncontradas == 0 && !e.Cancelled)
