@@ -83,18 +83,26 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             }
 
-            ucProgressBar.InicializarProgressBar(Languages.Lang.Label("Organizando_faces_TP"), 10, true);
+            try
+            {
+                ucProgressBar.InicializarProgressBar(Languages.Lang.Label("Organizando_faces_TP"), 10, true);
 
-            // The faces come from the selected data sources and are then passed with the current
-            // function to the results control. The progress text changes between the two awaits.
-            var faces = await ucSelecionarFonteDeDados.GetFacesDasFontesDeDados();
+                // The faces come from the selected data sources and are then passed with the current
+                // function to the results control. The progress text changes between the two awaits.
+                var faces = await ucSelecionarFonteDeDados.GetFacesDasFontesDeDados();
 
-            ucProgressBar.AtualizarProgresso(Languages.Lang.Label("Montando_resultados_TP"));
+                ucProgressBar.AtualizarProgresso(Languages.Lang.Label("Montando_resultados_TP"));
 
-            await ucResultadosFaces.MostrarResultado(FuncaoSelecionada, faces);
+                await ucResultadosFaces.MostrarResultado(FuncaoSelecionada, faces);
 
-            // The progress bar is finalized only after the results have been shown.
-            ucProgressBar.FinalizarProgresso();
+                // The progress bar is finalized only after the results have been shown.
+                ucProgressBar.FinalizarProgresso();
+            }
+            catch (Exception ex)
+            {
+                ucProgressBar.FinalizarProgresso();
+                CbMessageBox.Show(ex.Message, Languages.Lang.Label("Reconhecimento_Facial"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+            }
         }
 
         #region Eventos
@@ -268,6 +276,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         etapaResultados.Selecionado = true;
                         break;
                     case TipoEtapa.Resultado:
+                        etapaResultados.Selecionado = true;
                         break;
                     default:
                         break;
