@@ -1109,7 +1109,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     {
                                         // The search covers both directions, because the pair is
                                         // visited once from each side.
-                                        Ligacao ligacao = ligacoes.FirstOrDefault(lig => (lig.EntidadeA.Guid == entidadeAtual.Guid && lig.EntidadeB.Guid == entidadeLigada.Guid) || (lig.EntidadeB.Guid == entidadeAtual.Guid && lig.EntidadeA.Guid == entidadeLigada.Guid));
+                                        Ligacao ligacao = ligacoes.FirstOrDefault(lig => ((lig.EntidadeA.Guid == entidadeAtual.Guid && lig.EntidadeB.Guid == entidadeLigada.Guid) || (lig.EntidadeB.Guid == entidadeAtual.Guid && lig.EntidadeA.Guid == entidadeLigada.Guid)) && hash.ContainsKey(lig.Guid) && hash[lig.Guid].ToString() == faceRelacionar.NomeArquivo);
                                         // Duplicates are only detected through the file name
                                         // recorded for that link Guid. That name comes from the
                                         // current entity's face, so the check compares it with the
