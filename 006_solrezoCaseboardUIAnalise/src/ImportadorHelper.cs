@@ -626,6 +626,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     switch (atribHelper.AtributoModelo.Tipo)
                     {
                         case TipoDeDado.Arquivo:
+                            if (!File.Exists (linha[bindAtributo.NomeColunaFonteDeDados].ToString ()))
+                            {
+                                break;
+                            }
                             FileInfo file = new FileInfo (linha[bindAtributo.NomeColunaFonteDeDados].ToString ());
                             Arquivo arquivo = new Arquivo
                             {
