@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using _solrezo.Caseboard.DAL;
 using System.Windows.Ink;
+using System.Globalization;
 
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -17,6 +18,11 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class ItensRelacionados
     {
         #region Métodos Auxiliares
+
+        private static string FormatarValorNumerico(string valor)
+        {
+            return decimal.Parse(valor, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+        }
 
         private static string GerarCondicaoDeContagemParaLigacaoBasesIntegradas(Entidade entidadeA, Entidade entidadeB, Ligacao ligacao, PesquisaVisualCondicao condicaoDeContagem, List<PesquisaVisualCondicao> condicoesDeCampo, List<BindProxyItem> bindsProxy, string qualificadorAbre, string qualificadorFecha, bool bancoAccess, string abreIsNull, string fechaIsNull)
         {
@@ -173,7 +179,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
             where += "GROUP BY " + exp + " ";
-            where += "HAVING COUNT(*) " + condicaoDeContagem.Operador + " " + condicaoDeContagem.Valor1 + ")";
+            where += "HAVING COUNT(*) " + condicaoDeContagem.Operador + " " + ObterValorDeContagem(condicaoDeContagem.Valor1) + ")";
 
             return where;
         }
@@ -407,7 +413,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.DiferenteDe:
                             if (bancoAccess)
                             {
-                                where += "<> " + paramTmp.Valor1;
+                                where += "<> " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -417,7 +423,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.Entre:
                             if (bancoAccess)
                             {
-                                where += "BETWEEN " + paramTmp.Valor1 + " AND " + paramTmp.Valor2;
+                                where += "BETWEEN " + FormatarValorNumerico(paramTmp.Valor1) + " AND " + FormatarValorNumerico(paramTmp.Valor2);
                             }
                             else
                             {
@@ -427,7 +433,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.IgualA:
                             if (bancoAccess)
                             {
-                                where += "= " + paramTmp.Valor1;
+                                where += "= " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -437,7 +443,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MaiorQue:
                             if (bancoAccess)
                             {
-                                where += "> " + paramTmp.Valor1;
+                                where += "> " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -447,7 +453,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MenorQue:
                             if (bancoAccess)
                             {
-                                where += "< " + paramTmp.Valor1;
+                                where += "< " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -457,7 +463,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MaiorOuIgualA:
                             if (bancoAccess)
                             {
-                                where += ">= " + paramTmp.Valor1;
+                                where += ">= " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -467,7 +473,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MenorOuIgualA:
                             if (bancoAccess)
                             {
-                                where += "<= " + paramTmp.Valor1;
+                                where += "<= " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
