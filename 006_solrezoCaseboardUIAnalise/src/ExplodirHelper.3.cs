@@ -556,14 +556,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else
                         {
-                            BindProxyTabelaAuxiliar tabelaAuxiliar;
-                            // The auxiliary table is taken from the principal binding when the
-                            // link's first entity display name matches the searched entity.
-                            // Otherwise it comes from the linked binding.
-                            if (bindProxyLigacao.NomeEntidadeA == entidadePesquisada.EntidadeModelo.NomeExibicao)
-                                tabelaAuxiliar = bindProxyEntidadePrincipal.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela && !string.IsNullOrEmpty(pkEntidade.IdTabelaAuxiliar) && bin.IdTabelaParaSQL == pkEntidade.IdTabelaAuxiliar);
-                            else
-                                tabelaAuxiliar = bindProxyEntidadeLigada.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela && !string.IsNullOrEmpty(pkEntidade.IdTabelaAuxiliar) && bin.IdTabelaParaSQL == pkEntidade.IdTabelaAuxiliar);
+                            // The auxiliary table is taken from the principal binding, whichever
+                            // side of the link the searched entity is on.
+                            BindProxyTabelaAuxiliar tabelaAuxiliar = bindProxyEntidadePrincipal.BindTabelasAuxiliares.FirstOrDefault(bin => bin.NomeTabela == pkEntidade.Tabela && !string.IsNullOrEmpty(pkEntidade.IdTabelaAuxiliar) && bin.IdTabelaParaSQL == pkEntidade.IdTabelaAuxiliar);
 
                             if (tabelaAuxiliar != null)
                             {
