@@ -596,9 +596,11 @@ namespace _solrezo.Caseboard.UI.Analise
                             else // se campo pertence a uma tabela auxiliar mas nenhuma foi configurada no escopo do objeto, pode ser simplesmente ignorada pois já está desconsiderada de ser retornada na seleção de campos de retorno da query
                             {
                                 // Clearing the whole part drops this entity's group, including key
-                                // fields added before it. Such a field was never selected, as the
-                                // comment above says.
+                                // fields added before it and its separator. Such a field was never
+                                // selected, as the comment above says.
                                 sqlParteWhere = string.Empty;
+                                primeiraVarredura = where == string.Empty;
+                                break;
                             }
                         }
                     }
