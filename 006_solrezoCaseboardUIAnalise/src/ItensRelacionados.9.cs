@@ -108,9 +108,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF"));
 
                                     // The CPF is kept only when the entity holds a value for it;
-                                    // otherwise the list is emptied and Nome is tried. In the
-                                    // matching blocks of the other services the list already holds
-                                    // one entry here, so their check always breaks.
+                                    // otherwise the list is emptied and Nome is tried. The other
+                                    // services' Pessoa Física blocks below do the same.
                                     if (TemValorNaEntidade(entidadeVisualSelecionada.Entidade, atributoPadrao, atributoHelperGetParametros))
                                         break;
 
@@ -160,8 +159,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF"));
 
-                                    if (atributosPadrao.Any())
+                                    if (TemValorNaEntidade(entidadeVisualSelecionada.Entidade, atributoPadrao, atributoHelperGetParametros))
                                         break;
+
+                                    atributosPadrao.Clear();
 
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome"));
@@ -273,8 +274,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF"));
 
-                                    if (atributosPadrao.Any())
+                                    if (TemValorNaEntidade(entidadeVisualSelecionada.Entidade, atributoPadrao, atributoHelperGetParametros))
                                         break;
+
+                                    atributosPadrao.Clear();
 
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome"));
@@ -306,8 +309,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF"));
 
-                                    if (atributosPadrao.Any())
+                                    if (TemValorNaEntidade(entidadeVisualSelecionada.Entidade, atributoPadrao, atributoHelperGetParametros))
                                         break;
+
+                                    atributosPadrao.Clear();
 
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome"));
@@ -365,8 +370,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF"));
 
-                                    if (atributosPadrao.Any())
+                                    if (TemValorNaEntidade(entidadeVisualSelecionada.Entidade, atributoPadrao, atributoHelperGetParametros))
                                         break;
+
+                                    atributosPadrao.Clear();
 
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome"));
@@ -416,8 +423,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "CPF"));
 
-                                    if (atributosPadrao.Any())
+                                    if (TemValorNaEntidade(entidadeVisualSelecionada.Entidade, atributoPadrao, atributoHelperGetParametros))
                                         break;
+
+                                    atributosPadrao.Clear();
 
                                     atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
                                     atributosPadrao.Add(entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome"));
