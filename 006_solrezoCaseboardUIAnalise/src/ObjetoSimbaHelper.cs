@@ -362,10 +362,9 @@ internal static class ObjetoSimbaHelper
     /// </summary>
     private static void AdicionarRelacaoTitularidadeNaListaDeEntidadesELigacoes(ItemTitularidadeSimba item, List<Entidade> entidades, List<Ligacao> ligacoes, bool mostrarEnderecosTelefones)
     {
-        // A blank Tipo is treated as "PF". Note that CriarEntidade fills individual attributes
-        // only for an exact "PF", so a blank Tipo gets the individual model but company
-        // attributes.
-        var entidadeModelo = item.Pessoa.Tipo == "PF" || string.IsNullOrEmpty(item.Pessoa.Tipo) ? ModeloPessoaFisica : ModeloPessoaJuridica;
+        // Only an exact "PF" selects the individual model, matching how CriarEntidade chooses
+        // which attributes to fill.
+        var entidadeModelo = item.Pessoa.Tipo == "PF" ? ModeloPessoaFisica : ModeloPessoaJuridica;
         Entidade entidadePessoaFisica = CriarEntidade(item.Pessoa, entidadeModelo);
         if (entidadePessoaFisica is null) return;
 
@@ -522,7 +521,7 @@ internal static class ObjetoSimbaHelper
                 }
                 // The person entity is not yet added to the list here. That happens below, through
                 // entidadeContaTransacoes.
-                if (pessoaOD is not null) entidadeOD = CriarEntidade(pessoaOD, (transacao.TipoPessoa_OD == null || transacao.TipoPessoa_OD == 1 ? ModeloPessoaFisica : ModeloPessoaJuridica));
+                if (pessoaOD is not null) entidadeOD = CriarEntidade(pessoaOD, (pessoaOD.Tipo == "PF" ? ModeloPessoaFisica : ModeloPessoaJuridica));
 
                 // An all-zero account marks "no counterpart account". The check below uses Numero
                 // == 0 to make the person the link's far end instead.
