@@ -482,7 +482,7 @@ internal static class ObjetoSimbaHelper
                 entidadeContaOD = EntidadeHelper.AdicionarEntidadeNaLista(entidades, entidadeContaOD, Lang.Label("Simba"));
                 if (pessoaOD is not null)
                 {
-                    var entidadePessoaOD = CriarEntidade(pessoaOD, pessoaOD.Tipo == "PF" || string.IsNullOrEmpty(pessoaOD.Tipo) ? ModeloPessoaFisica : ModeloPessoaJuridica);
+                    var entidadePessoaOD = CriarEntidade(pessoaOD, pessoaOD.Tipo == "PF" ? ModeloPessoaFisica : ModeloPessoaJuridica);
                     entidadePessoaOD = EntidadeHelper.AdicionarEntidadeNaLista(entidades, entidadePessoaOD, Lang.Label("Simba"));
 
                     // The holder link takes the label "Desconhecido" as its titularity type,
@@ -562,7 +562,6 @@ internal static class ObjetoSimbaHelper
         foreach (var titular in titulares)
         {
             var pessoa = titular.Pessoa;
-            // Unlike the other call sites, a blank Tipo here selects the company model.
             var entidadePessoa = CriarEntidade(pessoa, pessoa.Tipo == "PF" ? ModeloPessoaFisica : ModeloPessoaJuridica);
             entidadePessoa = EntidadeHelper.AdicionarEntidadeNaLista(entidades, entidadePessoa, Lang.Label("Simba"));
             var ligacao = CriarLigacao(entidadeConta, entidadePessoa, ModeloTitularDeConta, PadraoTitularDeConta, titular);
