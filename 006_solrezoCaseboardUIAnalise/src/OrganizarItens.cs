@@ -1286,7 +1286,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
             Double largura = 0;
             Int32 i = 0;
-            Int32 maiorQueI = entidadeArvoreAtual.EntidadeVisual.LigacoesVisuais.Count - 1;
             foreach (var lig in entidadeArvoreAtual.EntidadeVisual.LigacoesVisuais)
             {
                 if (lig.EntidadeVisualA == entidadeArvoreAtual.EntidadeVisual)
@@ -1328,7 +1327,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 entidade.LarguraFilhos = MontarEstruturaDaHierarquia(entidade, entidadesVisuais, entidadesVisuaisArvores, entidadesVisuaisUtilizadas);
                 largura += Math.Max(entidade.LarguraEntidade, entidade.LarguraFilhos);
 
-                if (i < maiorQueI - 1)
+                if (i < entidadeArvoreAtual.EntidadesFilhas.Count - 1)
                     largura += App.ParametrosDistribuicao.Hierarquia.DistanciaHorizontalItens;
 
                 i++;
