@@ -219,8 +219,8 @@ public partial class OperacaoTelefonicaMain : ChromelessWindow
                 tviPai.Items.Remove(tviSelecionado);
                 this.OperacaoSelecionada.InicializarDadosImportados();
 
-                // Child entity: only the in-memory imported data is cleaned here. Database
-                // deletion for this case is left entirely to ExcluirAlvosBanco.
+                // Child entity: its imported data is cleaned here, in memory and in the database.
+                // Its related-entity row was already deleted by ExcluirAlvosBanco.
                 if (tviSelecionado.Tag is Entidade)
                 {
                     Entidade entidadeExcluir = tviSelecionado.Tag as Entidade;
@@ -229,15 +229,26 @@ public partial class OperacaoTelefonicaMain : ChromelessWindow
 
                     //Exclui a entidade as listas dados importados
                     this.OperacaoSelecionada.EntidadesImportadas.Remove(entidadeExcluir.IdBanco);
+                    OperacaoTelefonicaBO.ExcluirEntidadeDaOperacao(entidadeExcluir.IdBanco, this.OperacaoSelecionada.ID, App.ConfiguracaoCaseboard.Conexao);
                     // Links touching the entity on either end, A or B, are dropped. The Any checks
                     // only avoid running RemoveAll when nothing matches.
                     if (this.OperacaoSelecionada.LigacoesImportadas.Any(lig => lig.EntidadeA.IdBanco == entidadeExcluir.IdBanco))
                     {
+                        foreach (Ligacao ligacao in this.OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.EntidadeA.IdBanco == entidadeExcluir.IdBanco))
+                        {
+                            OperacaoTelefonicaBO.ExcluirLigacaoDaOperacao(ligacao.IdBanco, this.OperacaoSelecionada.ID, App.ConfiguracaoCaseboard.Conexao);
+                        }
+
                         this.OperacaoSelecionada.LigacoesImportadas.RemoveAll(lig => lig.EntidadeA.IdBanco == entidadeExcluir.IdBanco);
                     }
 
                     if (this.OperacaoSelecionada.LigacoesImportadas.Any(lig => lig.EntidadeB.IdBanco == entidadeExcluir.IdBanco))
                     {
+                        foreach (Ligacao ligacao in this.OperacaoSelecionada.LigacoesImportadas.Where(lig => lig.EntidadeB.IdBanco == entidadeExcluir.IdBanco))
+                        {
+                            OperacaoTelefonicaBO.ExcluirLigacaoDaOperacao(ligacao.IdBanco, this.OperacaoSelecionada.ID, App.ConfiguracaoCaseboard.Conexao);
+                        }
+
                         this.OperacaoSelecionada.LigacoesImportadas.RemoveAll(lig => lig.EntidadeB.IdBanco == entidadeExcluir.IdBanco);
                     }
 
