@@ -260,6 +260,7 @@ public partial class OperacaoTelefonicaMain : ChromelessWindow
                     // before the in-memory list is trimmed. Deleting afterwards would leave
                     // nothing to enumerate.
                     this.OperacaoSelecionada.Envolvidos.Remove(itemAlvoEnvolvido);
+                    this.OperacaoSelecionada.Alvos.Remove(itemAlvoEnvolvido);
 
                     if (this.OperacaoSelecionada.EntidadesImportadas.Any(ent => ent.Key == itemAlvoEnvolvido.Entidade.IdBanco))
                     {
