@@ -88,7 +88,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             foreach (var atributoPadrao in atributoPadraoDeListagem)
                             {
-                                if (jAtributosMet[atributoPadrao.Nome] == null)
+                                if (jAtributosMet[atributoPadrao.Nome] == null && jAtributosPadSecundario[atributoPadrao.Nome] != null)
                                 {
                                     jAtributosMet[atributoPadrao.Nome] = jAtributosPadSecundario[atributoPadrao.Nome];
                                     houveMerge = true;                               
