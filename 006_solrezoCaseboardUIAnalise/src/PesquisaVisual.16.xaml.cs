@@ -58,7 +58,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     FirstOrDefault(lig => lig.TipoSemantico == ((Ligacao)condicoesDeSoma.First().Objeto).LigacaoModelo.TipoSemantico);
 
             if (ligacaoConsultada == null)
-                return "";
+                return instrucaoSQL;
 
             var ligacaoConsultadaCB = (Ligacao)condicoesDeSoma.First().Objeto;
 
