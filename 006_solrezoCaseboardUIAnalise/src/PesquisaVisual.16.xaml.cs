@@ -63,7 +63,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var ligacaoConsultadaCB = (Ligacao)condicoesDeSoma.First().Objeto;
 
             string guidLigacao = ligacaoConsultadaCB.Guid;
-            string nomeTabela = ligacaoConsultadaCB.LigacaoModelo.NomeTabelaBanco;
+            string nomeTabela = ligacaoConsultada.NomeTabelaBanco;
 
             string tempTableSQL = GerarTempTableSQL(schema, guidLigacao, nomeTabela);
 
@@ -156,9 +156,9 @@ namespace _solrezo.Caseboard.UI.Analise
             // Juntar ligações que atendem à condição da soma
             sqlFiltro += $"FROM cbLigacoes ";
             sqlFiltro +=
-                $"INNER JOIN {ligacaoConsultadaCB.LigacaoModelo.NomeTabelaBanco} \"{guidLigacao}\" " +
+                $"INNER JOIN {ligacaoConsultada.NomeTabelaBanco} \"{guidLigacao}\" " +
                 $"ON cbLigacoes.ID = \"{guidLigacao}\".ID ";
-            sqlFiltro += $"WHERE cbLigacoes.NomeTabela = '{ligacaoConsultadaCB.LigacaoModelo.NomeTabelaBanco}' ";
+            sqlFiltro += $"WHERE cbLigacoes.NomeTabela = '{ligacaoConsultada.NomeTabelaBanco}' ";
             // The alias names the derived table opened before the CASE select, so HAVING below
             // applies to its grouped rows.
             sqlFiltro += ") AS \"agrupamento\" ";
