@@ -132,9 +132,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IN (" + GerarCondicaoParaLista(caminhoLista, aspas) + ")" + condicao.FechaParenteses;
 
                 case OperadorPesquisa.EstaVazio:
-                    // The blank checks add no closing parenthesis, so any ")" the condition
-                    // carries in FechaParenteses is dropped here and below.
-                    return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IS NULL";
+                    return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IS NULL" + condicao.FechaParenteses;
 
                 case OperadorPesquisa.IgualA:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " = " + aspas + valor1 + aspas + condicao.FechaParenteses;
@@ -158,7 +156,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " NOT LIKE " + aspas + "%" + valor1 + "%" + aspas + condicao.FechaParenteses;
 
                 case OperadorPesquisa.NaoEstaVazio:
-                    return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IS NOT NULL";
+                    return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " IS NOT NULL" + condicao.FechaParenteses;
 
                 case OperadorPesquisa.NaoTerminaCom:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " NOT LIKE " + aspas + "%" + valor1 + aspas + condicao.FechaParenteses;
