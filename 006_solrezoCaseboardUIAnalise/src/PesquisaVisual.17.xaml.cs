@@ -228,6 +228,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 sufixoObjetoNomeCampo = ((Objeto)(Entidade)condicao.Objeto).Guid;
                 atributo = modelo1.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                if (atributo == null)
+                    atributo = AtributoHelper.GetAtributosPadraoEntidade(true, false).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
             }
             else if (condicao.Objeto is Ligacao)
             {
