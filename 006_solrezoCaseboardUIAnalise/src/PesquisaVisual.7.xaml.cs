@@ -40,7 +40,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (BindProxyTabelaAuxiliar tabelaAuxiliar in bindItem.BindTabelasAuxiliares)
             {
-                retorno += " " + tabelaAuxiliar.TipoJoin + " " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaAuxiliar.NomeTabela) + " " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + " ON (";
+                retorno += " " + tabelaAuxiliar.TipoJoin + " " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaAuxiliar.NomeTabela) + " " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + qualificadorFecha + " ON (";
                 novaContagemParentesesAccess = novaContagemParentesesAccess + 1;
                 int contagem = 0;
                 foreach (BindProxyRelacaoTabelaAuxiliar chaveConexao in tabelaAuxiliar.ChavesConexao)
@@ -51,7 +51,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     string tabelaPrincipal = !string.IsNullOrEmpty(chaveConexao.IdTabelaPrincipal) ? chaveConexao.IdTabelaPrincipal : idSQLTabelaPrincipal ;
-                    retorno += qualificadorAbre + tabelaPrincipal + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaPrincipal + qualificadorFecha + " = " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaLigada + qualificadorFecha;
+                    retorno += qualificadorAbre + tabelaPrincipal + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaPrincipal + qualificadorFecha + " = " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaLigada + qualificadorFecha;
 
                     contagem++;
                 }
@@ -73,7 +73,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (BindProxyTabelaAuxiliar tabelaAuxiliar in bindItem.BindTabelasAuxiliaresVirtuais)
             {
-                retorno += " " + tabelaAuxiliar.TipoJoin + " " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaAuxiliar.NomeTabela) + " " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + " ON (";
+                retorno += " " + tabelaAuxiliar.TipoJoin + " " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaAuxiliar.NomeTabela) + " " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + qualificadorFecha + " ON (";
                 novaContagemParentesesAccess = novaContagemParentesesAccess + 1;
                 int contagem = 0;
                 foreach (BindProxyRelacaoTabelaAuxiliar chaveConexao in tabelaAuxiliar.ChavesConexao)
@@ -84,7 +84,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
 
                     string tabelaPrincipal = !string.IsNullOrEmpty(chaveConexao.IdTabelaPrincipal) ? chaveConexao.IdTabelaPrincipal : idSQLTabelaPrincipal;
-                    retorno += qualificadorAbre + tabelaPrincipal + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaPrincipal + qualificadorFecha + " = " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + configuracaoBaseIntegrada.UsuarioTabelas + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaLigada + qualificadorFecha;
+                    retorno += qualificadorAbre + tabelaPrincipal + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaPrincipal + qualificadorFecha + " = " + qualificadorAbre + tabelaAuxiliar.IdTabelaParaSQL + qualificadorFecha + "." + qualificadorAbre + chaveConexao.NomeCampoTabelaLigada + qualificadorFecha;
 
                     contagem++;
                 }
