@@ -199,8 +199,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Yes/no words in Portuguese and English, plus 1/0 and single letters, are
                     // accepted in any case. Any other text is returned unchanged. ToUpper uses the
-                    // current culture, so "não" becomes "NÃO". A null value throws here.
-                    switch (condicaoValor.ToUpper())
+                    // current culture, so "não" becomes "NÃO". A null value is returned unchanged.
+                    switch (condicaoValor?.ToUpper())
                     {
                         case "SIM":
                         case "YES":

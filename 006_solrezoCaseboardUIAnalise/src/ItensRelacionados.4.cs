@@ -235,9 +235,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     break;
                 case TipoDeDado.SimNao:
 
-                    // Throws if condicaoValor is null. Unrecognised words fall through and are
-                    // returned unchanged.
-                    switch (condicaoValor.ToUpper())
+                    // A null value and unrecognised words fall through and are returned
+                    // unchanged.
+                    switch (condicaoValor?.ToUpper())
                     {
                         case "SIM":
                         case "YES":

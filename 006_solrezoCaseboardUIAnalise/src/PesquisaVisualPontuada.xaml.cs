@@ -1681,7 +1681,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     break;
                 case TipoDeDado.SimNao:
-                    switch (condicaoValor.ToUpper())
+                    switch (condicaoValor?.ToUpper())
                     {
                         case "SIM":
                         case "YES":
