@@ -280,6 +280,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 clausula = clausula + qualificadorAbre + aliasEntidadeB + qualificadorFecha + "." + qualificadorAbre + cpEntidadeA.NomeCampoProxy + qualificadorFecha + " IN (";
                 clausula = clausula + "SELECT DISTINCT " + qualificadorAbre + aliasEntidadeB + qualificadorFecha + "." + qualificadorAbre + cpEntidadeA.NomeCampoProxy + qualificadorFecha + " ";
                 clausula += "FROM ";
+                // The two Access brackets are matched to the joins emitted once they are all written.
+                int posicaoAberturaAccess = clausula.Length;
                 if (bancoAccess)
                     clausula += "((";
                 clausula = clausula + tabelaEntidadeB + " " + qualificadorAbre + aliasEntidadeB + qualificadorFecha + " ";
@@ -363,6 +365,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (bancoAccess)
                         clausula += ") ";
                 }
+                int juncoesAccess = new object[] { bpcdA, bpcdB, bpcA, bpcB }.Count(j => j is not null);
+                if (bancoAccess && juncoesAccess != 2)
+                    clausula = clausula.Remove(posicaoAberturaAccess, 2).Insert(posicaoAberturaAccess, new string('(', juncoesAccess));
 
                 // Field conditions use the same once-per-object rule as in the count clause: first
                 // the entity with the sum, then the linked entity, then the link.

@@ -114,11 +114,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     condicao += ("SELECT " + qualificadorAbre + guidEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + cp.NomeCampoProxy + qualificadorFecha + " ");
                     condicao += ("FROM ");
 
-                    // Access needs each extra join nested in parentheses; this opens two, one
-                    // closed after the link join and one after the entity join.
+                    // Access needs each extra join nested in parentheses; this opens one per join,
+                    // two through a link table (closed after each join) and one for a direct link.
                     if (bancoAccess)
                     {
-                        condicao += ("((");
+                        condicao += bindLigacao.BindConnectionKeys.Count > 0 ? "((" : "(";
                     }
 
                     condicao += tabelaEntidadeB + " " + qualificadorAbre + guidEntidadeLigada + qualificadorFecha + " ";
