@@ -209,6 +209,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     BindProxyConnectionDirect bindProxyKeysDirect = bindProxyItemLigacao.BindConnectionKeysDirect.FirstOrDefault();
                     condEstabKeyDestino = qualificadorAbre + bindEntidadeAIdAbreviado + qualificadorFecha + "." + qualificadorAbre + campoProxy.NomeCampoProxy + qualificadorFecha;
                     consulta += "INNER JOIN " + tabelaEntidadeA + " " + qualificadorAbre + bindEntidadeAIdAbreviado + qualificadorFecha + " ON (";
+                    // The key fields follow the bind's ends, which may be the other way round from the link's.
+                    bool contagemEhEntidadeA = (bindProxyItemLigacao.NomeEntidadeA == ligacao.EntidadeA.EntidadeModelo.Nome) == (ligacao.EntidadeA.Guid == entidadeComContagem.Guid);
                     foreach(BindProxyConnectionKeyDirect proxyConnectionKeyDirect in bindProxyKeysDirect.ConnectionKeysDirect)
                     {
                         if (isFirstOfBindConnectionInverso)
@@ -219,9 +221,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             consulta += " AND ";
                         }
-                        // CampoEntidadeA is read on the B alias and CampoEntidadeB on the A alias.
-                        consulta += qualificadorAbre + bindEntidadeBIdAbreviado + qualificadorFecha + "." + qualificadorAbre + proxyConnectionKeyDirect.CampoEntidadeA.NomeCampoProxy + qualificadorFecha + " = " +
-                        qualificadorAbre + bindEntidadeAIdAbreviado + qualificadorFecha + "." + qualificadorAbre + proxyConnectionKeyDirect.CampoEntidadeB.NomeCampoProxy + qualificadorFecha + " ";
+                        // The bind's CampoEntidadeA is read on the alias of the end that is the bind's A.
+                        consulta += qualificadorAbre + bindEntidadeBIdAbreviado + qualificadorFecha + "." + qualificadorAbre + (contagemEhEntidadeA ? proxyConnectionKeyDirect.CampoEntidadeB.NomeCampoProxy : proxyConnectionKeyDirect.CampoEntidadeA.NomeCampoProxy) + qualificadorFecha + " = " +
+                        qualificadorAbre + bindEntidadeAIdAbreviado + qualificadorFecha + "." + qualificadorAbre + (contagemEhEntidadeA ? proxyConnectionKeyDirect.CampoEntidadeA.NomeCampoProxy : proxyConnectionKeyDirect.CampoEntidadeB.NomeCampoProxy) + qualificadorFecha + " ";
                     }
                     consulta += ") ";
                 }
