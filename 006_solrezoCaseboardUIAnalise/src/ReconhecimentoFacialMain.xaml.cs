@@ -104,6 +104,8 @@ namespace _solrezo.Caseboard.UI.Analise
             worker.ProgressChanged += Worker_ProgressChanged;
             // Without this, ReportProgress throws InvalidOperationException.
             worker.WorkerReportsProgress = true;
+            // Without this, CancelAsync on closing throws InvalidOperationException.
+            worker.WorkerSupportsCancellation = true;
 
         }
 
@@ -141,6 +143,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (UCFotofaceIdentificado foto in listaFacesIdentificadas)
                 {
+                    // Closing the window asks the search to stop before the next face.
+                    if (worker.CancellationPending)
+                    {
+                        e.Cancel = true;
+                        return;
+                    }
                     double percentualCorte = 0;
                     FotoFace face = null;
                     StackPanel stk = null;
