@@ -109,7 +109,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             string[] formatosValidos = new[] { ".jpg", ".jpeg", ".bmp", ".png" };
 
-            txtQuantidadeArquivos.Text = ListaArquivosFiltrados.Where(arq => formatosValidos.Any(x => x == arq.Extension)).Count().ToString();
+            txtQuantidadeArquivos.Text = ListaArquivosFiltrados.Where(arq => formatosValidos.Any(x => x == arq.Extension.ToLower())).Count().ToString();
         }
         #endregion Construtor e métodos locais
 
