@@ -123,6 +123,11 @@ namespace _solrezo.Caseboard.UI.Analise
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             ucProgressBar.Visibility = Visibility.Collapsed;
+
+            if (e.Error != null)
+            {
+                CbMessageBox.Show(e.Error.Message);
+            }
         }
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
@@ -213,7 +218,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 LogBO.AdicionarLogAuditoria(App.UsuarioLogado.UsuarioID, App.UsuarioLogado.Login, null, EnumsTransform.RetornaStringTipoDeArquivo(Ferramenta.ReconhecimentoFacial), Lang.Label("Pesquisar"), Lang.Label("Realizando_comparacao_de_faces_na_base_de_analise"), Convert.ToInt32(Ferramenta.ReconhecimentoFacial), Lang.Label("Erro"), App.IPMaquina, ex.Message, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
                 // The error audit entry is written first, then the exception is rethrown.
                 // BackgroundWorker hands it to RunWorkerCompleted through e.Error, and that
-                // handler hides the progress bar either way.
+                // handler hides the progress bar either way and shows the error.
                 throw;
             }
         }
