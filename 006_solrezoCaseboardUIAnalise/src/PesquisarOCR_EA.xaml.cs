@@ -269,8 +269,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (colecoesCheck != null)
                     {
                         // Ticking a collection ticks and re-enables all of its evidence
-                        // checkboxes. This can add each evidence's files a second time, on top of
-                        // the collection-wide add below.
+                        // checkboxes. Their handlers add each evidence's files, so the add below
+                        // skips files already in the list.
                         foreach (var item in (((TreeViewItem)colecoesCheck.Parent).Items).OfType<TreeViewItem>())
                         {
                             (((UCCheckBoxEvidencias)item.Header).cbEvidencias).IsChecked = true;
@@ -290,7 +290,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (ArquivoEvidencia arq in arquivosParaAdicionar)
                     {
-                        ListaDeArquivos.Add(arq);
+                        if (!ListaDeArquivos.Contains(arq))
+                            ListaDeArquivos.Add(arq);
                     }
 
                     lbArquivos.ItemsSource = null;
