@@ -313,6 +313,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     MostrarResultadoDoProcessamento();
                 }
             }
+            catch (OperationCanceledException)
+            {
+                // The cancel button has already shown the result and restored the window.
+            }
             catch (Exception ex)
             {
                 btnProcessar.Visibility = Visibility.Visible;
