@@ -50,6 +50,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public ExploradorCelular ExploradorCelular { get; set; }
         private CancellationTokenSource CancellationToken { get; set; }
         private int Contador { get; set; }
+        private readonly object contadorLock = new object();
         public Dictionary<string, System.Collections.Hashtable> MetadadosDisponiveis { get; set; } = new Dictionary<string, System.Collections.Hashtable>();
         public ObservableCollection<FileInfo> ListaArquivos { get; set; } = new ObservableCollection<FileInfo>();
         public List<ArquivoDispositivo> ListaImagens { get; set; } = new List<ArquivoDispositivo>();
@@ -318,10 +319,13 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // Builds an index from attribute name to file path to value. A second value for the
             // same name and path replaces the first.
-            Hashtable listaMetadados = MetadadosDisponiveis.ContainsKey(nomeAtributo) ? MetadadosDisponiveis[nomeAtributo] : new Hashtable();
-            listaMetadados[imagem.FullName] = valorAtributo;
+            lock (MetadadosDisponiveis)
+            {
+                Hashtable listaMetadados = MetadadosDisponiveis.ContainsKey(nomeAtributo) ? MetadadosDisponiveis[nomeAtributo] : new Hashtable();
+                listaMetadados[imagem.FullName] = valorAtributo;
 
-            MetadadosDisponiveis[nomeAtributo] = listaMetadados;
+                MetadadosDisponiveis[nomeAtributo] = listaMetadados;
+            }
         }
 
         public void GetMetadadosVideos(FileInfo arquivo, JObject jAtributos)
@@ -467,6 +471,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 new WaitCursor(TipoCursor.PesquisaExploradorCelular);
+                Contador = 0;
          
                 // The maximum comes from the count last computed by
                 // PreencherListaDeArquivosProcessados. The lists and the count must be current
@@ -511,7 +516,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             ucProgressBar.SetLabel(Lang.Message("Processando_metadados_P0_de_P1", Contador.ToString(), quantidadeDeArquivosProcessando));
                             ucProgressBar.progressBar.Progress += 1;
                         });
-                        Contador++; 
+                        lock (contadorLock)
+                        {
+                            Contador++;
+                        }
                     });
                 }, token);
 
@@ -534,7 +542,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             ucProgressBar.SetLabel(Lang.Message("Processando_metadados_P0_de_P1", Contador.ToString(), quantidadeDeArquivosProcessando));
                             ucProgressBar.progressBar.Progress += 1;
                         });
-                        Contador++;
+                        lock (contadorLock)
+                        {
+                            Contador++;
+                        }
                     });
                 }, token);
 
@@ -545,6 +556,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     MostrarResultadoDeProcessamento();
                 }
 
+            }
+            catch (OperationCanceledException)
+            {
+                // The summary for a cancelled run is shown by the registered callback.
             }
             catch (Exception ex)
             {
