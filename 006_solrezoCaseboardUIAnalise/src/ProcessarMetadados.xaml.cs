@@ -563,6 +563,10 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
+                Mouse.OverrideCursor = Cursors.Arrow;
+                ucProgressBar.Visibility = Visibility.Hidden;
+                btnCancelar.Visibility = Visibility.Hidden;
+                btnProcessarMetadados.Visibility = Visibility.Visible;
                 CbMessageBox.Show(ex.Message, Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
             }
         }
