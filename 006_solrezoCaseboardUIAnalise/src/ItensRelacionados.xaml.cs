@@ -47,11 +47,25 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (primeiroLoop)
                 {
                    
-                    exp += "CAST(" + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                    if (bancoAccess)
+                    {
+                        exp += qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha;
+                    }
+                    else
+                    {
+                        exp += "CAST(" + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                    }
                     primeiroLoop = false;
                     continue;
                 }
-                exp += " + ':' + CAST(" + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                if (bancoAccess)
+                {
+                    exp += " & ':' & " + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha;
+                }
+                else
+                {
+                    exp += " + ':' + CAST(" + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                }
             }
             exp += ")";
 
