@@ -225,6 +225,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 where += "SELECT DISTINCT " + qualificadorAbre + apelidoEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " ";
                 where += "FROM ";
 
+                // The two Access brackets are matched to the joins emitted once they are all written.
+                int posicaoAberturaAccess = where.Length;
                 if (bancoAccess)
                 {
                     where += "((";
@@ -325,6 +327,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         where += ") ";
                     }
+                }
+                int juncoesAccess = new object[] { joinComDireta, joinComInversaDireta, joinComInterm, joinComIntermInv }.Count(j => j is not null);
+                if (bancoAccess && juncoesAccess != 2)
+                {
+                    where = where.Remove(posicaoAberturaAccess, 2).Insert(posicaoAberturaAccess, new string('(', juncoesAccess));
                 }
 
 
