@@ -205,6 +205,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     bindEntidadeAChave_EntidadeSender_ConnectionReceiver = qualificadorAbre + aliasDasTabelas + qualificadorFecha + "." + qualificadorAbre + idCampoContagem.NomeCampoProxy + qualificadorFecha;
 
                     camposDeEntidadeLigadaAEntidade += "INNER JOIN " + tabelaEntidadeA + " " + qualificadorAbre + aliasDasTabelas + qualificadorFecha + " ON (";
+                    // The key fields follow the bind's ends, which may be the other way round from the link's.
+                    bool contagemEhEntidadeA = (bindLigacao.NomeEntidadeA == ligacao.EntidadeA.EntidadeModelo.Nome) == (ligacao.EntidadeA.Guid == entidadeComContagem.Guid);
 
                     foreach (BindProxyConnectionKeyDirect keyConnectionEntidadeLigadaEntidade in BindProxyCon1.ConnectionKeysDirect)
                     {
@@ -214,7 +216,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             camposDeEntidadeLigadaAEntidade += " AND ";
                         }
-                        camposDeEntidadeLigadaAEntidade += qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + "." + qualificadorAbre + keyConnectionEntidadeLigadaEntidade.CampoEntidadeA.NomeCampoProxy + qualificadorFecha + " = " + qualificadorAbre + aliasDasTabelas + qualificadorFecha + "." + qualificadorAbre + keyConnectionEntidadeLigadaEntidade.CampoEntidadeB.NomeCampoProxy + qualificadorFecha + " ";
+                        camposDeEntidadeLigadaAEntidade += qualificadorAbre + aliasDasTabelasEB + qualificadorFecha + "." + qualificadorAbre + (contagemEhEntidadeA ? keyConnectionEntidadeLigadaEntidade.CampoEntidadeB.NomeCampoProxy : keyConnectionEntidadeLigadaEntidade.CampoEntidadeA.NomeCampoProxy) + qualificadorFecha + " = " + qualificadorAbre + aliasDasTabelas + qualificadorFecha + "." + qualificadorAbre + (contagemEhEntidadeA ? keyConnectionEntidadeLigadaEntidade.CampoEntidadeA.NomeCampoProxy : keyConnectionEntidadeLigadaEntidade.CampoEntidadeB.NomeCampoProxy) + qualificadorFecha + " ";
                     }
 
                     camposDeEntidadeLigadaAEntidade += ") ";
