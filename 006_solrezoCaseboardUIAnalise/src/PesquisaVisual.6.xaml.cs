@@ -705,6 +705,16 @@ index++;
 var sChavesLigacao = true;
 foreach (var chaveCada in camposChaveLigacaoEntidadeA.ConnectionKeys)
 {
+// " AND " only joins the link's ON conditions; each INNER JOIN written here closes its own ON.
+if (sChavesLigacao)
+{
+sChavesLigacao = false;
+}
+else
+{
+SQLJoinTabelasLigacao += " AND ";
+sChavesLigacao = false;
+}
 if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
@@ -715,17 +725,8 @@ idLigacao = ligacaoVisual.Ligacao.Guid;
 SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaPrincipal + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + tabelaAux.IdTabelaParaSQL + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaLigada + caractereDireitaCampo + caractereDerivadoFim;
 idLigacao = tabelaAux.IdTabelaParaSQL;
 }
-if (sChavesLigacao)
-{
-sChavesLigacao = false;
-}
-else
-{
-instrucaoSQL += " AND ";
-SQLJoinTabelasLigacao += " AND ";
-sChavesLigacao = false;
-}
 instrucaoSQL += " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
+index++;
 if (tabelaLigacao == tabelaEntidadeB)
 {
 instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeA + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
@@ -736,8 +737,8 @@ instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeA + carac
 }
 idLigacao = ligacaoVisual.Ligacao.Guid; //TabelaAux são anexadas a entidade da ligação, então, é rastreado a ligação para anexar os proximos SQL's ao board.
 tabelaLigacao = bindLigacaoBusca.TabelaProxy;
-}
 instrucaoSQL += ") "; if (isICustomSQLDatabaseType) instrucaoSQL += ") "; //fechar parênteses
+}
 SQLJoinTabelasLigacao += ") "; if (isICustomSQLDatabaseType) SQLJoinTabelasLigacao += ") "; //fechar parênteses
 instrucaoSQL += SQLJoinTabelasLigacao;
 }
@@ -1085,6 +1086,16 @@ index++;
 var sChavesLigacao = true;
 foreach (var chaveCada in camposChaveLigacaoEntidadeB.ConnectionKeys)
 {
+// " AND " only joins the link's ON conditions; each INNER JOIN written here closes its own ON.
+if (sChavesLigacao)
+{
+sChavesLigacao = false;
+}
+else
+{
+SQLJoinTabelasLigacao += " AND ";
+sChavesLigacao = false;
+}
 if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
@@ -1095,17 +1106,8 @@ idLigacao = ligacaoVisual.Ligacao.Guid;
 SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaPrincipal + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + tabelaAux.IdTabelaParaSQL + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaLigada + caractereDireitaCampo + caractereDerivadoFim;
 idLigacao = tabelaAux.IdTabelaParaSQL;
 }
-if (sChavesLigacao)
-{
-sChavesLigacao = false;
-}
-else
-{
-instrucaoSQL += " AND ";
-SQLJoinTabelasLigacao += " AND ";
-sChavesLigacao = false;
-}
 instrucaoSQL += " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
+index++;
 if (tabelaLigacao == tabelaEntidadeB)
 {
 instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
@@ -1116,8 +1118,8 @@ instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeB + carac
 }
 idLigacao = ligacaoVisual.Ligacao.Guid; //TabelaAux são anexadas a entidade da ligação, então, é rastreado a ligação para anexar os proximos SQL's ao board.
 tabelaLigacao = bindLigacaoBusca.TabelaProxy;
-}
 instrucaoSQL += ") "; if (isICustomSQLDatabaseType) instrucaoSQL += ") "; //fechar parênteses
+}
 SQLJoinTabelasLigacao += ") "; if (isICustomSQLDatabaseType) SQLJoinTabelasLigacao += ") "; //fechar parênteses
 instrucaoSQL += SQLJoinTabelasLigacao;
 }
