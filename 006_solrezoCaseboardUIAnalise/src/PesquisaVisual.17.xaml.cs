@@ -50,7 +50,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 condicao += "GROUP BY idAgrupado ";
 
-                condicao = condicao + "HAVING COUNT(*) " + operador + " " + condicaoDeContagem.Valor1 + ")) ";
+                condicao = condicao + "HAVING COUNT(*) " + operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ")) ";
             }
             else if (bancoTipo == BancoDeDados.SqlServer)
             {
@@ -71,7 +71,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 condicao += "GROUP BY idAgrupado ";
 
-                condicao = condicao + "HAVING COUNT(*) " + operador + " " + condicaoDeContagem.Valor1 + ")) ";
+                condicao = condicao + "HAVING COUNT(*) " + operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ")) ";
             }
             else if (bancoTipo == BancoDeDados.MySQL || bancoTipo == BancoDeDados.MariaDB)
             {
@@ -92,7 +92,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 condicao += "GROUP BY idAgrupado ";
 
-                condicao = condicao + "HAVING COUNT(*) " + operador + " " + condicaoDeContagem.Valor1 + ")) ";
+                condicao = condicao + "HAVING COUNT(*) " + operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ")) ";
             }
 
             return sqlTempTable + instrucaoSQL + condicao;
@@ -200,7 +200,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 #endregion PARA CADA CONDIÇÃO DA LIGAÇÃO, GERA UMA CONDIÇÃO
 
                 condicao = condicao + "GROUP BY \"" + guidEntComContagem + "\".ID, \"" + guidEntLigada + "\".ID) AS " + sqlColunaIdEsperado + " GROUP BY " + sqlColunaIdEsperado + ".id ";
-                condicao = condicao + "HAVING COUNT(" + sqlColunaIdEsperado + ".id) " + condicaoDeContagem.Operador + " " + condicaoDeContagem.Valor1 + ") ";
+                condicao = condicao + "HAVING COUNT(" + sqlColunaIdEsperado + ".id) " + condicaoDeContagem.Operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ") ";
             }
 
             return condicao;
