@@ -283,9 +283,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     break;
                 case TipoDeDado.SimNao:
-                    // ToUpper throws on a null value, so a yes/no condition must have Valor1 and
-                    // Valor2 set. Text outside these lists passes through unchanged.
-                    switch (condicaoValor.ToUpper())
+                    // A null value and text outside these lists pass through unchanged.
+                    switch (condicaoValor?.ToUpper())
                     {
                         case "SIM":
                         case "YES":
@@ -358,7 +357,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     break;
                 case TipoDeDado.SimNao:
-                    switch (condicaoValor.ToUpper())
+                    switch (condicaoValor?.ToUpper())
                     {
                         case "SIM":
                         case "YES":
