@@ -703,6 +703,7 @@ else
 var SQLJoinTabelasLigacao = " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
 index++;
 var sChavesLigacao = true;
+var auxiliaresJuntadas = new Dictionary<string, string>();
 foreach (var chaveCada in camposChaveLigacaoEntidadeA.ConnectionKeys)
 {
 // " AND " only joins the link's ON conditions; each INNER JOIN written here closes its own ON.
@@ -715,6 +716,12 @@ else
 SQLJoinTabelasLigacao += " AND ";
 sChavesLigacao = false;
 }
+if (auxiliaresJuntadas.ContainsKey(chaveCada.CampoLigacao.NomeTabelaProxy))
+{
+// A further key on an auxiliary table already joined is compared in the link's ON, so the table is not joined twice under one alias.
+SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idEntidadeA + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + auxiliaresJuntadas[chaveCada.CampoLigacao.NomeTabelaProxy] + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
+continue;
+}
 if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
@@ -724,6 +731,7 @@ var camposChave = tabelaAux.ChavesConexao.FirstOrDefault(x => (x.NomeTabelaLigad
 idLigacao = ligacaoVisual.Ligacao.Guid;
 SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaPrincipal + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + tabelaAux.IdTabelaParaSQL + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaLigada + caractereDireitaCampo + caractereDerivadoFim;
 idLigacao = tabelaAux.IdTabelaParaSQL;
+auxiliaresJuntadas[tabelaLigacao] = idLigacao;
 }
 instrucaoSQL += " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
 index++;
@@ -1084,6 +1092,7 @@ else
 var SQLJoinTabelasLigacao = " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
 index++;
 var sChavesLigacao = true;
+var auxiliaresJuntadas = new Dictionary<string, string>();
 foreach (var chaveCada in camposChaveLigacaoEntidadeB.ConnectionKeys)
 {
 // " AND " only joins the link's ON conditions; each INNER JOIN written here closes its own ON.
@@ -1096,6 +1105,12 @@ else
 SQLJoinTabelasLigacao += " AND ";
 sChavesLigacao = false;
 }
+if (auxiliaresJuntadas.ContainsKey(chaveCada.CampoLigacao.NomeTabelaProxy))
+{
+// A further key on an auxiliary table already joined is compared in the link's ON, so the table is not joined twice under one alias.
+SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + auxiliaresJuntadas[chaveCada.CampoLigacao.NomeTabelaProxy] + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
+continue;
+}
 if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
@@ -1105,6 +1120,7 @@ var camposChave = tabelaAux.ChavesConexao.FirstOrDefault(x => (x.NomeTabelaLigad
 idLigacao = ligacaoVisual.Ligacao.Guid;
 SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaPrincipal + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + tabelaAux.IdTabelaParaSQL + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaLigada + caractereDireitaCampo + caractereDerivadoFim;
 idLigacao = tabelaAux.IdTabelaParaSQL;
+auxiliaresJuntadas[tabelaLigacao] = idLigacao;
 }
 instrucaoSQL += " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
 index++;
