@@ -290,6 +290,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 #endregion
 
                 #region Adiciona o group by e coloca o sum - segunda parte
+                bool havingEscrito = false;
                 foreach (PesquisaVisualCondicao condicaoSoma in condicoesDeSoma)
                 {
                     string nomeCampo = RecuperarNomeCampo(condicaoSoma);
@@ -301,9 +302,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (bindProxyCampoSoma is not null)
                     {
                         string nomeCampoProxy = bindProxyCampoSoma.CampoProxy.NomeCampoProxy;
-                        // The first sum condition opens the HAVING clause. Later ones join it with
-                        // AND, or with OR only when EOu is exactly "Ou".
-                        if (condicoesDeSoma.First() == condicaoSoma)
+                        // The first sum condition with a proxy binding opens the HAVING clause. Later
+                        // ones join it with AND, or with OR only when EOu is exactly "Ou".
+                        if (!havingEscrito)
                         {
                             condicaoDeSoma += "HAVING " + condicaoSoma.AbreParenteses + "SUM(" + qualificadorAbre + aliasEntidade1 + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + ") ";
 
@@ -316,6 +317,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             condicaoDeSoma += "OR " + condicaoSoma.AbreParenteses + "SUM(" + qualificadorAbre + aliasEntidade1 + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + ") ";
                         }
+
+                        havingEscrito = true;
 
                         // Operators outside these cases add no comparison, and only the closing
                         // parentheses follow the SUM.
