@@ -41,7 +41,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cbEstado.Text = camada.Cidade.Estado;
                 cbCidade.Text = camada.Cidade.Nome;
-                cbCoresDestaque.cbCores.Text = camada.Cor.NomeCor.ToString();
+                cbCoresDestaque.cbCores.Text = camada.Cor?.NomeCor.ToString();
             }
         }
 

@@ -64,7 +64,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 txtLatitude.Text = erb.Latitude.ToString();
                 txtLongitude.Text = erb.Longitude.ToString();
                 txtEndereco.Text = erb.Endereco;
-                cbCoresDestaque.cbCores.Text = erb.Cor.NomeCor.ToString();
+                cbCoresDestaque.cbCores.Text = erb.Cor?.NomeCor.ToString();
 
                 pontoErb.Lat = erb.Latitude;
                 pontoErb.Lng = erb.Longitude;
