@@ -30,8 +30,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 jcamada["Nome"] = camada.Nome;     
                 jcamada["Tipo"] = camada.TipoCamada;     
                 jcamada["Imagem"] = camada.Imagem;     
-                jcamada["Cor"] = camada.Cor.Cor.ToString();
-                jcamada["NomeCor"] = camada.Cor.NomeCor.ToString();
+                // A layer without a colour writes null for both keys, which loads back as an empty
+                // colour name with a transparent brush.
+                jcamada["Cor"] = camada.Cor?.Cor.ToString();
+                jcamada["NomeCor"] = camada.Cor?.NomeCor.ToString();
                 // An absent city is saved as an empty object and not as null, which is what the
                 // Count check on load relies on.
                 jcamada["Cidade"] = SerializarCidade(camada?.Cidade);
@@ -103,8 +105,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     jCidade["Nome"] = cidade.Nome;
                     jCidade["Estado"] = cidade.Estado;
                     jCidade["SiglaEstado"] = cidade.SiglaEstado;
-                    jCidade["Cor"] = cidade.Cor.Cor.ToString();
-                    jCidade["NomeCor"] = cidade.Cor.NomeCor;
+                    jCidade["Cor"] = cidade.Cor?.Cor.ToString();
+                    jCidade["NomeCor"] = cidade.Cor?.NomeCor;
                 }
             }
             catch (Exception)
@@ -149,8 +151,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 jErb["Latitude"] = erb.Latitude;
                 jErb["Longitude"] = erb.Longitude;
                 jErb["Endereco"] = erb.Endereco;
-                jErb["Cor"] = erb.Cor.Cor.ToString();
-                jErb["NomeCor"] = erb.Cor.NomeCor;
+                jErb["Cor"] = erb.Cor?.Cor.ToString();
+                jErb["NomeCor"] = erb.Cor?.NomeCor;
 
                 jerbs.Add(jErb);
             }
