@@ -2200,7 +2200,6 @@ namespace _solrezo.Caseboard.UI.Analise
                         objeto["data"] = dataObject;
 
                         NotificaMudanca(objeto.ToString());
-                        DependencyMensagem.Start(120, 180);
 
                         break;
                     default:
@@ -2240,11 +2239,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     default:
                         break;
                 }
-                DependencyMensagem.Start(120, 180);
             }
             catch (Exception ex)
             {
-                DependencyMensagem.Start(120, 180);
                 CbMessageBox.Show(ex.Message);
             }
         }
