@@ -116,7 +116,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OperadorPesquisa.DiferenteDe: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " <> " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.Entre: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " BETWEEN " + aspas + valorCondicao + aspas + " AND " + aspas + valor2Condicao + aspas + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.EstaNaLista: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IN (" + GerarCondicaoParaLista(valorCondicao, aspas) + $"){condicao.FechaParenteses}";
-                case OperadorPesquisa.EstaVazio: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IS NULL";
+                case OperadorPesquisa.EstaVazio: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IS NULL" + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.IgualA: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " = " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.MaiorQue: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " > " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.MenorQue: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " < " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
@@ -125,7 +125,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OperadorPesquisa.MenorOuIgualA: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " <= " + aspas + valorCondicao + aspas + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.NaoComecaCom: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.NaoContem: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + "%" + valorCondicao + "%" + aspas + $"{condicao.FechaParenteses}";
-                case OperadorPesquisa.NaoEstaVazio: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IS NOT NULL";
+                case OperadorPesquisa.NaoEstaVazio: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " IS NOT NULL" + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.NaoTerminaCom: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " NOT LIKE " + aspas + "%" + valorCondicao + aspas + $"{condicao.FechaParenteses}";
                 case OperadorPesquisa.TerminaCom: return $"{condicao.AbreParenteses}" + qualificadorAbre + idTabelaJoinSQLCondicao + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxyCondicao + qualificadorFecha + " LIKE " + aspas + "%" + valorCondicao + aspas + $"{condicao.FechaParenteses}";
                 // Operators with no case of their own become a similarity(...) > 0.5 test on the
@@ -199,8 +199,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Yes/no words in Portuguese and English, plus 1/0 and single letters, are
                     // accepted in any case. Any other text is returned unchanged. ToUpper uses the
-                    // current culture, so "não" becomes "NÃO". A null value throws here.
-                    switch (condicaoValor.ToUpper())
+                    // current culture, so "não" becomes "NÃO". A null value is returned unchanged.
+                    switch (condicaoValor?.ToUpper())
                     {
                         case "SIM":
                         case "YES":

@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using _solrezo.Caseboard.DAL;
 using System.Windows.Ink;
+using System.Globalization;
 
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -17,6 +18,11 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class ItensRelacionados
     {
         #region Métodos Auxiliares
+
+        private static string FormatarValorNumerico(string valor)
+        {
+            return decimal.Parse(valor, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+        }
 
         private static string GerarCondicaoDeContagemParaLigacaoBasesIntegradas(Entidade entidadeA, Entidade entidadeB, Ligacao ligacao, PesquisaVisualCondicao condicaoDeContagem, List<PesquisaVisualCondicao> condicoesDeCampo, List<BindProxyItem> bindsProxy, string qualificadorAbre, string qualificadorFecha, bool bancoAccess, string abreIsNull, string fechaIsNull)
         {
@@ -41,11 +47,25 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (primeiroLoop)
                 {
                    
-                    exp += "CAST(" + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                    if (bancoAccess)
+                    {
+                        exp += qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha;
+                    }
+                    else
+                    {
+                        exp += "CAST(" + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                    }
                     primeiroLoop = false;
                     continue;
                 }
-                exp += " + ':' + CAST(" + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                if (bancoAccess)
+                {
+                    exp += " & ':' & " + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha;
+                }
+                else
+                {
+                    exp += " + ':' + CAST(" + qualificadorAbre + apelidoLigacao + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " AS VARCHAR)";
+                }
             }
             exp += ")";
 
@@ -173,7 +193,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
             where += "GROUP BY " + exp + " ";
-            where += "HAVING COUNT(*) " + condicaoDeContagem.Operador + " " + condicaoDeContagem.Valor1 + ")";
+            where += "HAVING COUNT(*) " + condicaoDeContagem.Operador + " " + ObterValorDeContagem(condicaoDeContagem.Valor1) + ")";
 
             return where;
         }
@@ -205,6 +225,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 where += "SELECT DISTINCT " + qualificadorAbre + apelidoEntidadeLigada + qualificadorFecha + "." + qualificadorAbre + campo.NomeCampoProxy + qualificadorFecha + " ";
                 where += "FROM ";
 
+                // The two Access brackets are matched to the joins emitted once they are all written.
+                int posicaoAberturaAccess = where.Length;
                 if (bancoAccess)
                 {
                     where += "((";
@@ -305,6 +327,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         where += ") ";
                     }
+                }
+                int juncoesAccess = new object[] { joinComDireta, joinComInversaDireta, joinComInterm, joinComIntermInv }.Count(j => j is not null);
+                if (bancoAccess && juncoesAccess != 2)
+                {
+                    where = where.Remove(posicaoAberturaAccess, 2).Insert(posicaoAberturaAccess, new string('(', juncoesAccess));
                 }
 
 
@@ -407,7 +434,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.DiferenteDe:
                             if (bancoAccess)
                             {
-                                where += "<> " + paramTmp.Valor1;
+                                where += "<> " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -417,7 +444,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.Entre:
                             if (bancoAccess)
                             {
-                                where += "BETWEEN " + paramTmp.Valor1 + " AND " + paramTmp.Valor2;
+                                where += "BETWEEN " + FormatarValorNumerico(paramTmp.Valor1) + " AND " + FormatarValorNumerico(paramTmp.Valor2);
                             }
                             else
                             {
@@ -427,7 +454,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.IgualA:
                             if (bancoAccess)
                             {
-                                where += "= " + paramTmp.Valor1;
+                                where += "= " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -437,7 +464,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MaiorQue:
                             if (bancoAccess)
                             {
-                                where += "> " + paramTmp.Valor1;
+                                where += "> " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -447,7 +474,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MenorQue:
                             if (bancoAccess)
                             {
-                                where += "< " + paramTmp.Valor1;
+                                where += "< " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -457,7 +484,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MaiorOuIgualA:
                             if (bancoAccess)
                             {
-                                where += ">= " + paramTmp.Valor1;
+                                where += ">= " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {
@@ -467,7 +494,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MenorOuIgualA:
                             if (bancoAccess)
                             {
-                                where += "<= " + paramTmp.Valor1;
+                                where += "<= " + FormatarValorNumerico(paramTmp.Valor1);
                             }
                             else
                             {

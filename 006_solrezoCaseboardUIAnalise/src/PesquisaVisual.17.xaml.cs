@@ -18,7 +18,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var ligacaoModelo = modeloColab.Ligacoes.FirstOrDefault(lig => lig.TipoSemantico == ((LigacaoModelo)((Ligacao)condicaoDeContagem.Objeto).LigacaoModelo).TipoSemantico);
 
             if (ligacaoModelo == null)
-                return condicao;
+                return instrucaoSQL;
 
             // Recuperar a ligação que será contada no banco
             var ligacao = (Ligacao)condicaoDeContagem.Objeto;
@@ -27,7 +27,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var sqlTempTable = string.Empty;
 
             if (!instrucaoSQL.Contains("TempTable" + guid))
-                sqlTempTable = GerarTempTableSQL(schema, guid, ligacao.LigacaoModelo.NomeTabelaBanco);
+                sqlTempTable = GerarTempTableSQL(schema, guid, ligacaoModelo.NomeTabelaBanco);
 
             var bancoTipo = App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo;
             string grupos = string.Join(",", App.UsuarioLogado.GruposUsuarioPertence);
@@ -44,13 +44,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicao += "END AS \"idagrupado\" ";
 
                 condicao = condicao + "FROM " + schema + "cbLigacoes ";
-                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacao.LigacaoModelo.NomeTabelaBanco + "' ";
+                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoModelo.NomeTabelaBanco + "' ";
 
-                condicao += "AS \"agrupamento\" ";
+                condicao += ") AS \"agrupamento\" ";
 
                 condicao += "GROUP BY idAgrupado ";
 
-                condicao = condicao + "HAVING COUNT(*) " + operador + " " + condicaoDeContagem.Valor1 + ")) ";
+                condicao = condicao + "HAVING COUNT(*) " + operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ")) ";
             }
             else if (bancoTipo == BancoDeDados.SqlServer)
             {
@@ -65,13 +65,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicao += "END AS \"IdAgrupado\" ";
 
                 condicao = condicao + "FROM " + schema + "cbLigacoes ";
-                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacao.LigacaoModelo.NomeTabelaBanco + "' ";
+                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoModelo.NomeTabelaBanco + "' ";
 
-                condicao += "AS \"agrupamento\" ";
+                condicao += ") AS \"agrupamento\" ";
 
                 condicao += "GROUP BY idAgrupado ";
 
-                condicao = condicao + "HAVING COUNT(*) " + operador + " " + condicaoDeContagem.Valor1 + ")) ";
+                condicao = condicao + "HAVING COUNT(*) " + operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ")) ";
             }
             else if (bancoTipo == BancoDeDados.MySQL || bancoTipo == BancoDeDados.MariaDB)
             {
@@ -86,13 +86,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicao += "END AS \"IdAgrupado\" ";
 
                 condicao = condicao + "FROM " + schema + "cbLigacoes ";
-                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacao.LigacaoModelo.NomeTabelaBanco + "' ";
+                condicao = condicao + "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoModelo.NomeTabelaBanco + "' ";
 
-                condicao += "AS \"agrupamento\" ";
+                condicao += ") AS \"agrupamento\" ";
 
                 condicao += "GROUP BY idAgrupado ";
 
-                condicao = condicao + "HAVING COUNT(*) " + operador + " " + condicaoDeContagem.Valor1 + ")) ";
+                condicao = condicao + "HAVING COUNT(*) " + operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ")) ";
             }
 
             return sqlTempTable + instrucaoSQL + condicao;
@@ -200,7 +200,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 #endregion PARA CADA CONDIÇÃO DA LIGAÇÃO, GERA UMA CONDIÇÃO
 
                 condicao = condicao + "GROUP BY \"" + guidEntComContagem + "\".ID, \"" + guidEntLigada + "\".ID) AS " + sqlColunaIdEsperado + " GROUP BY " + sqlColunaIdEsperado + ".id ";
-                condicao = condicao + "HAVING COUNT(" + sqlColunaIdEsperado + ".id) " + condicaoDeContagem.Operador + " " + condicaoDeContagem.Valor1 + ") ";
+                condicao = condicao + "HAVING COUNT(" + sqlColunaIdEsperado + ".id) " + condicaoDeContagem.Operador + " " + ValorDeContagemSeguro(condicaoDeContagem.Valor1) + ") ";
             }
 
             return condicao;
@@ -228,6 +228,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 sufixoObjetoNomeCampo = ((Objeto)(Entidade)condicao.Objeto).Guid;
                 atributo = modelo1.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                if (atributo == null)
+                    atributo = AtributoHelper.GetAtributosPadraoEntidade(true, false).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
             }
             else if (condicao.Objeto is Ligacao)
             {
@@ -290,7 +292,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return strCondicao;
 
                 case OperadorPesquisa.EstaVazio:
-                    strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NULL";
+                    strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NULL" + condicao.FechaParenteses;
                     return strCondicao;
 
                 case OperadorPesquisa.IgualA:
@@ -340,7 +342,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return strCondicao;
 
                 case OperadorPesquisa.NaoEstaVazio:
-                    strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NOT NULL";
+                    strCondicao = condicao.AbreParenteses + "\"" + sufixoObjetoNomeCampo + "\"." + nomeCampoSemantico + " IS NOT NULL" + condicao.FechaParenteses;
                     return strCondicao;
 
                 case OperadorPesquisa.NaoTerminaCom:

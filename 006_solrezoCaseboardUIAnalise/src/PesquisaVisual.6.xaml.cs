@@ -703,8 +703,25 @@ else
 var SQLJoinTabelasLigacao = " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
 index++;
 var sChavesLigacao = true;
+var auxiliaresJuntadas = new Dictionary<string, string>();
 foreach (var chaveCada in camposChaveLigacaoEntidadeA.ConnectionKeys)
 {
+// " AND " only joins the link's ON conditions; each INNER JOIN written here closes its own ON.
+if (sChavesLigacao)
+{
+sChavesLigacao = false;
+}
+else
+{
+SQLJoinTabelasLigacao += " AND ";
+sChavesLigacao = false;
+}
+if (auxiliaresJuntadas.ContainsKey(chaveCada.CampoLigacao.NomeTabelaProxy))
+{
+// A further key on an auxiliary table already joined is compared in the link's ON, so the table is not joined twice under one alias.
+SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idEntidadeA + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + auxiliaresJuntadas[chaveCada.CampoLigacao.NomeTabelaProxy] + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
+continue;
+}
 if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
@@ -714,18 +731,10 @@ var camposChave = tabelaAux.ChavesConexao.FirstOrDefault(x => (x.NomeTabelaLigad
 idLigacao = ligacaoVisual.Ligacao.Guid;
 SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaPrincipal + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + tabelaAux.IdTabelaParaSQL + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaLigada + caractereDireitaCampo + caractereDerivadoFim;
 idLigacao = tabelaAux.IdTabelaParaSQL;
-}
-if (sChavesLigacao)
-{
-sChavesLigacao = false;
-}
-else
-{
-instrucaoSQL += " AND ";
-SQLJoinTabelasLigacao += " AND ";
-sChavesLigacao = false;
+auxiliaresJuntadas[tabelaLigacao] = idLigacao;
 }
 instrucaoSQL += " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
+index++;
 if (tabelaLigacao == tabelaEntidadeB)
 {
 instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeA + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
@@ -736,8 +745,8 @@ instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeA + carac
 }
 idLigacao = ligacaoVisual.Ligacao.Guid; //TabelaAux são anexadas a entidade da ligação, então, é rastreado a ligação para anexar os proximos SQL's ao board.
 tabelaLigacao = bindLigacaoBusca.TabelaProxy;
-}
 instrucaoSQL += ") "; if (isICustomSQLDatabaseType) instrucaoSQL += ") "; //fechar parênteses
+}
 SQLJoinTabelasLigacao += ") "; if (isICustomSQLDatabaseType) SQLJoinTabelasLigacao += ") "; //fechar parênteses
 instrucaoSQL += SQLJoinTabelasLigacao;
 }
@@ -937,8 +946,8 @@ PermiteAutoRelacionamento = true;
 entityA_ID = idEntidadeA;
 entityB_ID = idEntidadeB;
 }
-// This branch tests A's virtual tables but joins B's tables.
-if (bindEntidadeA.BindTabelasAuxiliaresVirtuais.Any(x => (x.IdTabelaParaSQL == idEntidadeA)))
+// This branch tests B's virtual tables and joins B's tables.
+if (bindEntidadeB.BindTabelasAuxiliaresVirtuais.Any(x => (x.IdTabelaParaSQL == idEntidadeB)))
 {
 instrucaoSQL += GerarJoinsTabelaAuxilarVirtual(configuracaoBaseIntegrada, bindEntidadeB, idEntidadeB, caractereEsquerdaCampo, caractereDireitaCampo, index, out index);
 }
@@ -1014,8 +1023,6 @@ instrucaoSQL += ") "; if (isICustomSQLDatabaseType) instrucaoSQL += ") "; //fech
 }
 else
 {
-// The extra ")" for Access goes in here even when no join follows in this branch.
-if (isICustomSQLDatabaseType) instrucaoSQL += ") "; //fechar parênteses
 if (tabelaEntidadeB != tabelaEntidadeA)
 {
 instrucaoSQL += "INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaEntidadeB) + " " + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + " ON (";
@@ -1085,8 +1092,25 @@ else
 var SQLJoinTabelasLigacao = " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
 index++;
 var sChavesLigacao = true;
+var auxiliaresJuntadas = new Dictionary<string, string>();
 foreach (var chaveCada in camposChaveLigacaoEntidadeB.ConnectionKeys)
 {
+// " AND " only joins the link's ON conditions; each INNER JOIN written here closes its own ON.
+if (sChavesLigacao)
+{
+sChavesLigacao = false;
+}
+else
+{
+SQLJoinTabelasLigacao += " AND ";
+sChavesLigacao = false;
+}
+if (auxiliaresJuntadas.ContainsKey(chaveCada.CampoLigacao.NomeTabelaProxy))
+{
+// A further key on an auxiliary table already joined is compared in the link's ON, so the table is not joined twice under one alias.
+SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + auxiliaresJuntadas[chaveCada.CampoLigacao.NomeTabelaProxy] + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
+continue;
+}
 if (tabelaLigacao != chaveCada.CampoLigacao.NomeTabelaProxy)
 {
 tabelaLigacao = chaveCada.CampoLigacao.NomeTabelaProxy;
@@ -1096,18 +1120,10 @@ var camposChave = tabelaAux.ChavesConexao.FirstOrDefault(x => (x.NomeTabelaLigad
 idLigacao = ligacaoVisual.Ligacao.Guid;
 SQLJoinTabelasLigacao += caractereDerivado + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaPrincipal + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + tabelaAux.IdTabelaParaSQL + caractereDireitaCampo + "." + caractereEsquerdaCampo + camposChave.NomeCampoTabelaLigada + caractereDireitaCampo + caractereDerivadoFim;
 idLigacao = tabelaAux.IdTabelaParaSQL;
-}
-if (sChavesLigacao)
-{
-sChavesLigacao = false;
-}
-else
-{
-instrucaoSQL += " AND ";
-SQLJoinTabelasLigacao += " AND ";
-sChavesLigacao = false;
+auxiliaresJuntadas[tabelaLigacao] = idLigacao;
 }
 instrucaoSQL += " INNER JOIN " + GetNomeTabelaComSchema(configuracaoBaseIntegrada, tabelaLigacao) + " " + caractereEsquerdaCampo + idLigacao + caractereDireitaCampo + " ON (";
+index++;
 if (tabelaLigacao == tabelaEntidadeB)
 {
 instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoEntidadeLigada.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim + " = " + caractereDerivado + caractereEsquerdaCampo + idEntidadeB + caractereDireitaCampo + "." + caractereEsquerdaCampo + chaveCada.CampoLigacao.NomeCampoProxy + caractereDireitaCampo + caractereDerivadoFim;
@@ -1118,8 +1134,8 @@ instrucaoSQL += caractereDerivado + caractereEsquerdaCampo + idEntidadeB + carac
 }
 idLigacao = ligacaoVisual.Ligacao.Guid; //TabelaAux são anexadas a entidade da ligação, então, é rastreado a ligação para anexar os proximos SQL's ao board.
 tabelaLigacao = bindLigacaoBusca.TabelaProxy;
-}
 instrucaoSQL += ") "; if (isICustomSQLDatabaseType) instrucaoSQL += ") "; //fechar parênteses
+}
 SQLJoinTabelasLigacao += ") "; if (isICustomSQLDatabaseType) SQLJoinTabelasLigacao += ") "; //fechar parênteses
 instrucaoSQL += SQLJoinTabelasLigacao;
 }

@@ -105,7 +105,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     condicaoDeSoma += "FROM ";
                     // Access requires each extra JOIN in a FROM clause to be nested in
                     // parentheses, so two opening brackets go in here and each emitted join closes
-                    // one of them with its own extra ") ".
+                    // one of them with its own extra ") ". The count is matched to the joins
+                    // emitted once they are all written.
+                    int posicaoAberturaAccess = condicaoDeSoma.Length;
                     if (bancoAccess)
                         condicaoDeSoma += "((";
                     condicaoDeSoma += tabelaEntidadeB + " " + qualificadorAbre + aliasEntidade2 + qualificadorFecha + " ";
@@ -207,6 +209,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             condicaoDeSoma += ") ";
                     }
                     #endregion
+                    int juncoesAccess = new object[] { relacionamentoDirectEntidadeA, relacionamentoDirectEntidadeB, relacionamentoEntidade, relacionamentoEntidadeA }.Count(j => j is not null);
+                    if (bancoAccess && juncoesAccess != 2)
+                        condicaoDeSoma = condicaoDeSoma.Remove(posicaoAberturaAccess, 2).Insert(posicaoAberturaAccess, new string('(', juncoesAccess));
 
                     // Tracks which objects already have a filter in the current subquery's WHERE.
                     // The entity with the sum, the linked entity and the link itself share one
@@ -282,10 +287,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Grouping by the key column gives one row per linked record, so SUM adds up
                     // the values that belong to that record.
                     condicaoDeSoma += "GROUP BY " + qualificadorAbre + aliasEntidade2 + qualificadorFecha + "." + qualificadorAbre + campoDaChave.NomeCampoProxy + qualificadorFecha + " ";
-                }
                 #endregion
 
                 #region Adiciona o group by e coloca o sum - segunda parte
+                bool havingEscrito = false;
                 foreach (PesquisaVisualCondicao condicaoSoma in condicoesDeSoma)
                 {
                     string nomeCampo = RecuperarNomeCampo(condicaoSoma);
@@ -297,9 +302,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (bindProxyCampoSoma is not null)
                     {
                         string nomeCampoProxy = bindProxyCampoSoma.CampoProxy.NomeCampoProxy;
-                        // The first sum condition opens the HAVING clause. Later ones join it with
-                        // AND, or with OR only when EOu is exactly "Ou".
-                        if (condicoesDeSoma.First() == condicaoSoma)
+                        // The first sum condition with a proxy binding opens the HAVING clause. Later
+                        // ones join it with AND, or with OR only when EOu is exactly "Ou".
+                        if (!havingEscrito)
                         {
                             condicaoDeSoma += "HAVING " + condicaoSoma.AbreParenteses + "SUM(" + qualificadorAbre + aliasEntidade1 + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + ") ";
 
@@ -312,6 +317,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             condicaoDeSoma += "OR " + condicaoSoma.AbreParenteses + "SUM(" + qualificadorAbre + aliasEntidade1 + qualificadorFecha + "." + qualificadorAbre + nomeCampoProxy + qualificadorFecha + ") ";
                         }
+
+                        havingEscrito = true;
 
                         // Operators outside these cases add no comparison, and only the closing
                         // parentheses follow the SUM.
@@ -364,8 +371,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 }
                 #endregion
+                condicaoDeSoma += ") ";
+                }
             }
-            condicaoDeSoma += ") ";
             #endregion
 
 
