@@ -147,7 +147,7 @@ namespace _solrezo.Caseboard.BLL
                     entidadeB = GetEntidadePeloID(Convert.ToInt32(row["entidadeaid"]), entidadeMA, usuario, banco, dbHelperObs);
                     // Lookup compares whole "bank:id" pairs, so "g1:1" does not match "g1:12".
                     // The first match wins.
-                    entidadeA = listaEntidades.FirstOrDefault(x => x.IdsBancosTemporarios.Split("|").Contains(banco.GuidBanco + ":" + row["entidadebid"]?.ToString()));
+                    entidadeA = listaEntidades.FirstOrDefault(x => GetIdsBancoTemporario(x, banco.GuidBanco).Contains(row["entidadebid"]?.ToString()));
                     LigacaoModelo? ligacaoM = modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString());
                     ligacao = GetLigacaoPeloID(Convert.ToInt32(row["id"]), ligacaoM, entidadeB, entidadeA, usuario, banco, dbHelperObs);
                 }
@@ -159,7 +159,7 @@ namespace _solrezo.Caseboard.BLL
                 {
                     EntidadeModelo? entidadeMB = modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadeb"].ToString());
                     entidadeB = GetEntidadePeloID(Convert.ToInt32(row["entidadebid"]), entidadeMB, usuario, banco, dbHelperObs);
-                    entidadeA = listaEntidades.FirstOrDefault(x => x.IdsBancosTemporarios.Split("|").Contains(banco.GuidBanco + ":" + row["entidadeaid"]?.ToString()));
+                    entidadeA = listaEntidades.FirstOrDefault(x => GetIdsBancoTemporario(x, banco.GuidBanco).Contains(row["entidadeaid"]?.ToString()));
                     LigacaoModelo? ligacaoM = modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString());
                     ligacao = GetLigacaoPeloID(Convert.ToInt32(row["id"]), ligacaoM, entidadeA, entidadeB, usuario, banco, dbHelperObs);
                 }
@@ -222,7 +222,7 @@ namespace _solrezo.Caseboard.BLL
                 {
                     EntidadeModelo? entidadeM = modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadea"].ToString());
                     entidadeB = GetEntidadePeloID(Convert.ToInt32(row["entidadeaid"]), entidadeM, usuario, banco, dbHelperObs);
-                    entidadeA = listaEntidades.FirstOrDefault(x => x.IdsBancosTemporarios.Split("|").Contains(banco.GuidBanco + ":" + row["entidadebid"]?.ToString()));
+                    entidadeA = listaEntidades.FirstOrDefault(x => GetIdsBancoTemporario(x, banco.GuidBanco).Contains(row["entidadebid"]?.ToString()));
 
                     LigacaoModelo? ligacaoM = modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString());
                     ligacao = GetLigacaoPeloID(Convert.ToInt32(row["id"]), ligacaoM, entidadeB, entidadeA, usuario, banco, dbHelperObs);
@@ -232,7 +232,7 @@ namespace _solrezo.Caseboard.BLL
                 {
                     EntidadeModelo? entidadeM = modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadeb"].ToString());
                     entidadeB = GetEntidadePeloID(Convert.ToInt32(row["entidadebid"]), entidadeM, usuario, banco, dbHelperObs);
-                    entidadeA = listaEntidades.FirstOrDefault(x => x.IdsBancosTemporarios.Split("|").Contains(banco.GuidBanco + ":" + row["entidadeaid"]?.ToString()));
+                    entidadeA = listaEntidades.FirstOrDefault(x => GetIdsBancoTemporario(x, banco.GuidBanco).Contains(row["entidadeaid"]?.ToString()));
 
                     LigacaoModelo? ligacaoM = modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString());
                     ligacao = GetLigacaoPeloID(Convert.ToInt32(row["id"]), ligacaoM, entidadeA, entidadeB, usuario, banco, dbHelperObs);
