@@ -109,12 +109,8 @@ namespace _solrezo.Caseboard.BLL
                     List<long> idsEntidadesFora = new List<long>();
                     foreach (System.Data.DataRow rowRetorno in dtIdsValidosModelos.Rows)
                     {
-                        // Ids returned by the query passed, whatever entity ids they happen to
-                        // equal.
-                        if (idsValidosModelos.Contains((long)rowRetorno["id"]))
-                        {
-                            idsEntidadesFora.Add((long)rowRetorno["id"]);
-                        }
+                        // Ids returned by the query passed.
+                        idsEntidadesFora.Add((long)rowRetorno["id"]);
                     }
                     // Invalid ids are the candidates minus the passing ones. For example,
                     // candidates {5, 7, 9} and a query returning {5, 9} leave 7 as invalid.

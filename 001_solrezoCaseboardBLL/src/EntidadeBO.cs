@@ -1099,8 +1099,7 @@ namespace _solrezo.Caseboard.BLL
 
                         foreach (DataRow rowQuery in dtQuery.Rows)
                         {
-                            if (idUtilizadosDaTabela.Contains((long)rowQuery["id"]))
-                                idUtilizadosDaTabelaQueAtendemAsCondicoes.Add((long)rowQuery["id"]);
+                            idUtilizadosDaTabelaQueAtendemAsCondicoes.Add((long)rowQuery["id"]);
                         }
 
                         List<long> idsNaoAtendemAsCondicoes = idUtilizadosDaTabela.Except(idUtilizadosDaTabelaQueAtendemAsCondicoes).ToList();

@@ -601,7 +601,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         var numero = RelatorioExtracaoHelper.GetValorAtributo(conversa, "Identifier");
 
                         if (string.IsNullOrEmpty(numero)) { numero = ""; }
-                        var numeroSomenteDigitos = numero.SomenteNumeros() ?? "";
+                        var numeroSomenteDigitos = numero.SomenteNumeros();
 
                         // An empty numero matches every contact here through Contains(""), so the
                         // match is only trusted once the length check below passes.
