@@ -930,8 +930,6 @@ namespace _solrezo.Caseboard.BLL
                             //alterar no bando colab é fazer this.dalColab.Alterar
                             entidade.IdBanco = entidadeColab.IdBanco;
                             AlterarEntidade(entidade, usuario, ipMaquina, conexaoColab);
-                            // Here IdBanco is copied before AlterarEntidade runs, as in the merge
-                            // branch, so the update targets the shared row.
                             return true;
                         }
                         return false;

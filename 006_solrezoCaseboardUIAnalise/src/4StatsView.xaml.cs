@@ -37,12 +37,12 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             InitializeComponent();
             CanvasGraficos = cnv;
-            // The dialog edits the caller's MarcaDagua object in place when one exists. Otherwise
-            // it starts from a new default.
             // The combo boxes are filled in the constructor with the centre/middle items
             // pre-selected, so they hold their items before Loaded restores saved settings.
             CarregarPosicaoHorizontal();
             CarregarPosicaoVertical();
+            // The dialog edits the caller's MarcaDagua object in place when one exists. Otherwise
+            // it starts from a new default.
             if(configGerais.MarcaDagua != null)
                 ConfigMarcaDagua = configGerais.MarcaDagua;
         }
