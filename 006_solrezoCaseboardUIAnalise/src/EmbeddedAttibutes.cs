@@ -11,11 +11,6 @@ namespace _solrezo.Caseboard.UI.Analise
     public struct PROPSPEC
     {
         public uint ulKind;
-        public uint propid
-        {
-            get { return unchecked((uint)lpwstr.ToInt64()); }
-            set { lpwstr = new IntPtr(unchecked((int)value)); }
-        }
         public IntPtr lpwstr;
     }
 
