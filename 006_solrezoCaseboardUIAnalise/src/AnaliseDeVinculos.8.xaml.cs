@@ -214,7 +214,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 using (var wait = new WaitCursor())
-                {
+                {                    
                     Board.DesfazerRefazer.AddAcaoLayoutInicial(Board);
                     OrganizarItens.OrganizarCircularCheioPorGrupos(Board);
                     Board.DesfazerRefazer.AddAcaoLayoutFinal(Board);

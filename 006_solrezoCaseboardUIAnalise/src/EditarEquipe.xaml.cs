@@ -122,9 +122,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     var grpBox = item as GroupBox;
                     var tvIntegrantes = grpBox.Content as TreeView;
-                    // With no members an empty list is assigned, so removed members do not
-                    // survive.
-                    if (tvIntegrantes.Items.Count == 0) { linhaAtor.Integrantes = lstIntegrantes; continue; }
                     foreach (TreeViewItem tviIntegrante in tvIntegrantes.Items)
                     {
                         var integrante = tviIntegrante.Tag as Integrante;
@@ -144,7 +141,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     
                     // The list is assigned even when every item was a duplicate, so Integrantes is
-                    // replaced whenever the tree has at least one item.
+                    // always replaced, by an empty list when the tree has no items.
                     linhaAtor.Integrantes = lstIntegrantes;
                 }
             }
