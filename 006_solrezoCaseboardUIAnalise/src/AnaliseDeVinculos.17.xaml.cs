@@ -218,8 +218,8 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void SelecionarLigacoesETerminacoesDasEntidades(bool selecionarSemDirecao, bool selecionarEntradas, bool selecionarSaidas, bool selecionarBidirecional, bool selecionarIcones = true, bool selecionarLinhaDeTema = true, bool selecionarCaixaDeEvento = true, bool selecionarFormaGeometrica = true, List<string> filtroNomeEntidades = null, List<string> filtroNomesLigacoes = null)
         {
-            // Copied with ToList because this loop adds entities to the selection, and that must
-            // not change the set being iterated.
+            // Copied with ToList because the second loop adds entities to the selection, and
+            // that must not change the set being iterated.
             foreach (var entidadeVisualSelecionada in Board.GetEntidadesVisuaisSelecionadas().ToList())
             {
                 foreach (LigacaoVisual ligacaoVisual in entidadeVisualSelecionada.LigacoesVisuais)

@@ -1013,7 +1013,6 @@ public partial class AnaliseDeVinculos : ChromelessWindow, INotifyPropertyChange
         btnImprimir.InputGestures.Add(new KeyGesture(Key.P, ModifierKeys.Control));
         btnImportarDados.InputGestures.Add(new KeyGesture(Key.I, ModifierKeys.Control));
 
-        // A command may hold several gestures, and any one of them runs it.
         btnAbrirDoBanco.InputGestures.Add(new KeyGesture(Key.O, ModifierKeys.Control | ModifierKeys.Shift));
 
         btnSalvarNoBanco.InputGestures.Add(new KeyGesture(Key.S, ModifierKeys.Control | ModifierKeys.Shift));
