@@ -454,7 +454,6 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Every folder of the pasted subtree gets a new ID and is added to the list.
                 var novoTvi = CopiarTreeViewItem(tviPastaCopiada, nomePastaColada);
-                PastaEstrutura pastaColada = (PastaEstrutura)novoTvi.Tag;
                 // The top folder of the pasted copy gets the target as parent; descendants get
                 // the new ID of their copied parent.
                 AdicionarCopiaNaLista(novoTvi, ((PastaEstrutura)tviSelecionado.Tag).ID);

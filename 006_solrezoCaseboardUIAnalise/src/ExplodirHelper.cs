@@ -104,13 +104,6 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    // A database that yields nothing new is skipped; results gathered from the
-                    // other databases are kept.
-                    if (!entidadesDoBancoTemporario.Any() && !novasLigacoesDoBancoTemporario.Any())
-                    {
-                        continue;
-                    }
-
                     novasEntidades.AddRange(entidadesDoBancoTemporario);
                     novasLigacoes.AddRange(novasLigacoesDoBancoTemporario);
                 }
