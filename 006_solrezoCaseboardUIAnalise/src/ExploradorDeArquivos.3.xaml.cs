@@ -96,7 +96,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
-                Application.Current.Dispatcher.Invoke(() => CbMessageBox.Show(Languages.Lang.Message("Arquivo_corrompido_ou_invalido")));
+                CbMessageBox.Show(Languages.Lang.Message("Arquivo_corrompido_ou_invalido"));
                 return;
             };
 

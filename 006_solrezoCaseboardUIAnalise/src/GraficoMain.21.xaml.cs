@@ -122,7 +122,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (child.Name.ToString() == "AdormentTxt")
                     {
-                        // Rotates about the label's centre (the origin 0.5, 0.5 is relative), so
+                        // Rotates about the label's centre (0.5, 0.5 are relative coordinates), so
                         // the label turns in place instead of swinging around its top-left corner.
                         child.RenderTransformOrigin = new Point(0.5, 0.5);
                         child.RenderTransform = new RotateTransform(grf.EixoYEtiquetaAngulo);
