@@ -49,7 +49,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     dataFinalModificacao = filtro.dpDataModificacaoAte.SelectedDate;
                 });
 
-                // When both creation dates are set, the modification dates are only applied inside
+                // When both creation dates are set, the modification dates are applied inside
                 // this branch. When just one creation date is set, the branches below apply
                 // whichever modification dates are set.
                 if (dataInicio != null && dataFinal != null)
