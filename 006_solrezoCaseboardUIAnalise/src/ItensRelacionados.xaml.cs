@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using _solrezo.Caseboard.DAL;
 using System.Windows.Ink;
-using System.Globalization;
 
 
 namespace _solrezo.Caseboard.UI.Analise
@@ -18,11 +17,6 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class ItensRelacionados
     {
         #region Métodos Auxiliares
-
-        private static string FormatarValorNumerico(string valor)
-        {
-            return decimal.Parse(valor, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
-        }
 
         private static string GerarCondicaoDeContagemParaLigacaoBasesIntegradas(Entidade entidadeA, Entidade entidadeB, Ligacao ligacao, PesquisaVisualCondicao condicaoDeContagem, List<PesquisaVisualCondicao> condicoesDeCampo, List<BindProxyItem> bindsProxy, string qualificadorAbre, string qualificadorFecha, bool bancoAccess, string abreIsNull, string fechaIsNull)
         {
@@ -434,7 +428,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.DiferenteDe:
                             if (bancoAccess)
                             {
-                                where += "<> " + FormatarValorNumerico(paramTmp.Valor1);
+                                where += "<> " + FormatarValorSomaAccess(paramTmp.Valor1);
                             }
                             else
                             {
@@ -444,7 +438,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.Entre:
                             if (bancoAccess)
                             {
-                                where += "BETWEEN " + FormatarValorNumerico(paramTmp.Valor1) + " AND " + FormatarValorNumerico(paramTmp.Valor2);
+                                where += "BETWEEN " + FormatarValorSomaAccess(paramTmp.Valor1) + " AND " + FormatarValorSomaAccess(paramTmp.Valor2);
                             }
                             else
                             {
@@ -454,7 +448,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.IgualA:
                             if (bancoAccess)
                             {
-                                where += "= " + FormatarValorNumerico(paramTmp.Valor1);
+                                where += "= " + FormatarValorSomaAccess(paramTmp.Valor1);
                             }
                             else
                             {
@@ -464,7 +458,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MaiorQue:
                             if (bancoAccess)
                             {
-                                where += "> " + FormatarValorNumerico(paramTmp.Valor1);
+                                where += "> " + FormatarValorSomaAccess(paramTmp.Valor1);
                             }
                             else
                             {
@@ -474,7 +468,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MenorQue:
                             if (bancoAccess)
                             {
-                                where += "< " + FormatarValorNumerico(paramTmp.Valor1);
+                                where += "< " + FormatarValorSomaAccess(paramTmp.Valor1);
                             }
                             else
                             {
@@ -484,7 +478,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MaiorOuIgualA:
                             if (bancoAccess)
                             {
-                                where += ">= " + FormatarValorNumerico(paramTmp.Valor1);
+                                where += ">= " + FormatarValorSomaAccess(paramTmp.Valor1);
                             }
                             else
                             {
@@ -494,7 +488,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         case OperadorPesquisa.MenorOuIgualA:
                             if (bancoAccess)
                             {
-                                where += "<= " + FormatarValorNumerico(paramTmp.Valor1);
+                                where += "<= " + FormatarValorSomaAccess(paramTmp.Valor1);
                             }
                             else
                             {
