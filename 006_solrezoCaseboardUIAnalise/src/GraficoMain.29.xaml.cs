@@ -88,8 +88,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         AtributoDesserializado atributo = EntidadesDesserializadas.FirstOrDefault(ent => ent.Entidade.Guid == ligacaoDesserializada.Ligacao.EntidadeB.Guid).AtributosDesserializados.FirstOrDefault(atr => atr.AtributoModelo.Nome == config.AtributoModeloEixoXPrimeriaSerie.Nome);
                         (conteudoXa, escalaXa) = AgrupamentoValor(atributo?.Valor, agrupamentoEixoX, atributoModeloXa);
 
-                        // This is the same removal filter as the A end, written as a guard instead
-                        // of a continue.
+                        // This is the same removal filter as the A end.
                         if (!config.FiltrosRemocao.Any() || !config.FiltrosRemocao.Contains(conteudoXa.ToString()))
                         {
 
