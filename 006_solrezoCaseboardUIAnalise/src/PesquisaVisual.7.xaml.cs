@@ -253,8 +253,8 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else if (operador != OperadorPesquisa.EstaNaLista && operador != OperadorPesquisa.EstaVazio && operador != OperadorPesquisa.NaoEstaVazio)
             {
-                condicaoA = ValidarValorSemAspas(condicaoA, aspas);
-                if (operador == OperadorPesquisa.Entre) condicaoB = ValidarValorSemAspas(condicaoB, aspas);
+                condicaoA = PesquisarBasesIntegradasHelper.ValidarValorLiteral(condicaoA, aspas);
+                if (operador == OperadorPesquisa.Entre) condicaoB = PesquisarBasesIntegradasHelper.ValidarValorLiteral(condicaoB, aspas);
             }
 
             switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
@@ -326,24 +326,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 while ((linha = file.ReadLine()) != null)
                 {
                     if (contador > 0) condicao += ", ";
-                    condicao += aspas + (aspas == "'" ? linha.Replace("'", "''") : ValidarValorSemAspas(linha, aspas)) + aspas;
+                    condicao += aspas + (aspas == "'" ? linha.Replace("'", "''") : PesquisarBasesIntegradasHelper.ValidarValorLiteral(linha, aspas)) + aspas;
                     contador++;
                 }
             }
             return condicao;
-        }
-
-        private static string ValidarValorSemAspas(string valor, string aspas)
-        {
-            if (string.IsNullOrEmpty(valor)) return valor;
-            bool valido = aspas == "#"
-                ? !valor.Contains("#")
-                : valor.Trim().All(c => char.IsLetterOrDigit(c) || c == '.' || c == '-' || c == '+') && !valor.Contains("--");
-            if (!valido)
-            {
-                throw new Exception(Lang.Message("Falha_ao_converter_o_valor_P0_no_formato_P1", valor, aspas == "#" ? Lang.Label("Data") : Lang.Label("valor_numerico")));
-            }
-            return valor;
         }
     }
 }

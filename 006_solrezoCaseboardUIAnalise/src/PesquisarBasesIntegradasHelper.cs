@@ -599,7 +599,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
-        private static string ValidarValorLiteral(string valor, string aspas)
+        internal static string ValidarValorLiteral(string valor, string aspas)
         {
             if (string.IsNullOrEmpty(valor))
             {
