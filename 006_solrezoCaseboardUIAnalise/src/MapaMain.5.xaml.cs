@@ -472,13 +472,8 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private async Task CriarLigacoesImportadas(List<Ligacao> ligacoes, string nomeCamada)
         {
-            bool tviCamadaImportacaoNula = false;
-
             Application.Current.Dispatcher.Invoke(() =>
             {
-                if (tviCamadaImportacao == null)
-                    tviCamadaImportacaoNula = true;
-
                 // Se o usuário não selecionar nenhuma camada ao importar os endereços
                 // Cria uma camada com o nome do arquivo importado e seta a camadaSelecionada criada
                 // Se já tiver sido criada uma camada ao importar os itens, a mesma camada será utilizada
