@@ -350,32 +350,32 @@ namespace _solrezo.Caseboard.UI.Analise
                 Parallel.For(0, listaLigacoes.Count(), new Action<int>((int item) =>
                 {
                     Ligacao ligacao = listaLigacoes[item];
-                    AtributoHelperGetParametros parametrosLigacao = new AtributoHelperGetParametros();
-                    parametrosLigacao.AplicarMascara = false;
-                    parametrosLigacao.RetornarComoString = false;
+                    AtributoHelperGetParametros getParametros = new AtributoHelperGetParametros();
+                    getParametros.AplicarMascara = false;
+                    getParametros.RetornarComoString = false;
 
                     // Calls use the standard call attributes, which are looked up by display name
                     // just as for entities.
-                    parametrosLigacao.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.NomeExibicao == "Latitude").FirstOrDefault();
-                    object latGet = LigacaoHelper.GetValorAtributo(ligacao, parametrosLigacao);
+                    getParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.NomeExibicao == "Latitude").FirstOrDefault();
+                    object latGet = LigacaoHelper.GetValorAtributo(ligacao, getParametros);
 
-                    parametrosLigacao.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.NomeExibicao == "Longitude").FirstOrDefault();
-                    object longGet = LigacaoHelper.GetValorAtributo(ligacao, parametrosLigacao);
+                    getParametros.AtributoModelo = AtributoHelper.GetAtributosPadraoLigacao(false, false).Where(atr => atr.NomeExibicao == "Longitude").FirstOrDefault();
+                    object longGet = LigacaoHelper.GetValorAtributo(ligacao, getParametros);
 
                     if (latGet != null && longGet != null)
                     {
                         string latStr = latGet.ToString();
                         string lngStr = longGet.ToString();
 
-                        double latitudeLigacao;
-                        double longitudeLigacao;
-                        double.TryParse(latStr, out latitudeLigacao);
-                        double.TryParse(lngStr, out longitudeLigacao);
+                        double latitude;
+                        double longitude;
+                        double.TryParse(latStr, out latitude);
+                        double.TryParse(lngStr, out longitude);
 
                         LigacaoMapa ligacaoMapa = new LigacaoMapa();
                         ligacaoMapa._Ligacao = ligacao;
-                        ligacaoMapa.Latitude = latitudeLigacao;
-                        ligacaoMapa.Longitude = longitudeLigacao;
+                        ligacaoMapa.Latitude = latitude;
+                        ligacaoMapa.Longitude = longitude;
                         lock (ligacoesMapa)
                         {
                             ligacoesMapa.Add(ligacaoMapa);
@@ -383,7 +383,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
-                        LigacaoMapa ligacaoMapa = VerificarLigacaoPorTipoSemantico(ligacao, parametrosLigacao);
+                        LigacaoMapa ligacaoMapa = VerificarLigacaoPorTipoSemantico(ligacao, getParametros);
                         if (ligacaoMapa != null)
                         {
                             // Without a street, the lookup goes by postcode and number. Otherwise
