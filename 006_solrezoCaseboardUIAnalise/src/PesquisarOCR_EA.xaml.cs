@@ -249,8 +249,6 @@ namespace _solrezo.Caseboard.UI.Analise
                         arquivosParaRemover.AddRange(evidenciasCheck.Evidencia.ArquivosDaEvidencia.Where(x => x.Categoria == Categoria.Imagem && x.OCR != null).ToList());
                     }
 
-                    // List.Remove drops only the first equal entry, so adding twice and then
-                    // removing once leaves one copy behind.
                     foreach (ArquivoEvidencia arq in arquivosParaRemover)
                     {
                         ListaDeArquivos.Remove(arq);
