@@ -26,9 +26,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!_executarAcoes)
                     return;
                   
-                // The palette's brush-changed handler and earlier runs of this handler leave this
-                // flag set. When it is set, this run only clears it and returns, so the next
-                // command from the palette is applied again.
+                // The palette's brush-changed handler leaves this flag set. When it is set, this
+                // run only clears it and returns, so the next command from the palette is applied
+                // again.
                 if(AlterandoCorPelaRibbon)
                 {
                     AlterandoCorPelaRibbon = false;
@@ -42,7 +42,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 // Only a colour-selection argument carries a brush. With any other parameter
                 // nothing is recorded or redrawn, but the board is still marked edited and the
-                // flag below is still set.
+                // flag below is still cleared.
                 if (e.Parameter is Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)
                 {
                     // The undo entry is added before the loop so it can hold the values the boxes
@@ -59,9 +59,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
                 Board.Editado = true;
-                // Setting the flag makes the next colour command that reaches a guarded handler
-                // return without applying anything.
-                AlterandoCorPelaRibbon = true;
+                // Clearing the flag here means the next colour command applies its own colour.
+                AlterandoCorPelaRibbon = false;
 
 
             }
@@ -247,7 +246,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
                 Board.Editado = true;
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
@@ -325,7 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
                 Board.Editado = true;
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
@@ -505,7 +504,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
                 Board.Editado = true;
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
@@ -594,7 +593,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
                 Board.Editado = true;
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
@@ -670,7 +669,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 }
                 Board.Editado = true;
-                AlterandoCorPelaRibbon = true;
+                AlterandoCorPelaRibbon = false;
             }
             catch (Exception ex)
             {
