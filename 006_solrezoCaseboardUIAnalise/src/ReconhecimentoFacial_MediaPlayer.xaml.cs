@@ -38,11 +38,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public UCMediaPlayer()
         {
+            FacesEncontradas = new ObservableCollection<FotoFaceVideo>();
             InitializeComponent();
         }
 
         public UCMediaPlayer(FileInfo arquivo, double threshold = 0, bool capturaAutomatica = false, int intervaloCaptura = 0)
         {
+            FacesEncontradas = new ObservableCollection<FotoFaceVideo>();
             InitializeComponent();
             Arquivo = arquivo;
             Threshould = threshold;
@@ -158,6 +160,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The timer period matches the capture spacing, so one tick handles one queued
                     // position.
                     timerPlayBack.Interval = new TimeSpan(0, 0, 0, 0, IntervaloCaptura);
+                    timerPlayBack.Tick -= HandlePlayBackTimerTick;
                     timerPlayBack.Tick += HandlePlayBackTimerTick;
 
 
