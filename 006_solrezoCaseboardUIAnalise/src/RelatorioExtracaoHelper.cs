@@ -94,11 +94,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 return null;
 
 
-            // The check parses with the current culture, but the value returned is converted with
-            // the culture of the configured language.
-            if (DateTime.TryParse(valor, out var dataParse))
+            // The value is parsed with the culture of the configured language.
+            if (DateTime.TryParse(valor, IdiomaCaseboard.GetCultureInfo(App.ConfiguracaoCaseboard.Idioma), System.Globalization.DateTimeStyles.None, out var dataParse))
             {
-                return Convert.ToDateTime(valor, IdiomaCaseboard.GetCultureInfo(App.ConfiguracaoCaseboard.Idioma));
+                return dataParse;
             }
 
             return null;
