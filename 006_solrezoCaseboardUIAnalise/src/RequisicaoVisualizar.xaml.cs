@@ -139,6 +139,13 @@ namespace _solrezo.Caseboard.UI.Analise
             return fbd.SelectedPath;
         }
 
+        private static void ExcluirArquivoTemporario(string caminho)
+        {
+            try { if (File.Exists(caminho)) { File.Delete(caminho); } }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+        }
+
         private static string CaminhoNaPasta(string pasta, string nomeArquivo)
         {
             string baseCompleta = Path.TrimEndingDirectorySeparator(Path.GetFullPath(pasta));
@@ -337,13 +344,13 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     };
 
-                    process.Start();
+                    string caminhoTemporario = anexoAbrir.NomeArquivoCompleto;
+                    process.EnableRaisingEvents = true;
+                    process.Exited += (s, a) => ExcluirArquivoTemporario(caminhoTemporario);
 
-                    process.WaitForExit();
-
-                    if (File.Exists(anexoAbrir.NomeArquivoCompleto))
+                    if (!process.Start())
                     {
-                        File.Delete(anexoAbrir.NomeArquivoCompleto);
+                        Closed += (s, a) => ExcluirArquivoTemporario(caminhoTemporario);
                     }
                 }
 
