@@ -42,6 +42,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private bool FacesParametroOriginal{ get; set; }
         private bool ObjetosParametroOriginal { get; set; }
         private bool FacesSeraoReprocessadas { get; set; }
+        private Dictionary<Evidencia, bool[]> parametrosOriginaisEvidencias { get; set; } = new Dictionary<Evidencia, bool[]>();
 
         public ResumoProcessamento(ExploradorDeArquivos exploradorDeArquivos, List<Colecao> colecoes, CancellationTokenSource token)
         {
@@ -246,12 +247,6 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 CheckBox ck = (CheckBox)sender;
 
-                // A checked nudity box is immediately set back to unchecked. This raises
-                // Unchecked, which re-enters this handler before the subscription lines below run.
-                if (ck.IsChecked == true)
-                {
-                    ck.IsChecked = false;
-                }
                 ck.Checked -= ckDetectarNudez_Checked;
                 ck.Unchecked -= ckDetectarNudez_Checked;
 
@@ -318,11 +313,11 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 bool proceguir = false;
+                parametrosOriginaisEvidencias.Clear();
                 
 
-                // Every source evidence is compared against every summary evidence, not against
-                // its own copy. With 2 collections of 3 evidences each, that is 6 × 6 = 36
-                // comparisons, and any single difference is enough to proceed.
+                // Every source evidence is compared against its own summary copy, and any single
+                // difference is enough to proceed.
                 foreach (var colecao1 in ColecoesOrigem)
                 {
                     foreach (var evidencia1 in colecao1.Evidencias)
@@ -331,12 +326,16 @@ namespace _solrezo.Caseboard.UI.Analise
                         { 
                             foreach (var evidencia2 in colecao2.Evidencias)
                             {
+                                if (!object.ReferenceEquals(evidencia1.EntidadeEvidencia, evidencia2.EntidadeEvidencia))
+                                {
+                                    continue;
+                                }
                                 if(evidencia1.Parametros.OCR != evidencia2.Parametros.OCR || evidencia1.Parametros.ReconhecimentoFacial != evidencia2.Parametros.ReconhecimentoFacial || evidencia1.Parametros.DeteccaoDeObjetos != evidencia2.Parametros.DeteccaoDeObjetos || evidencia1.Parametros.DetectarNudez != evidencia2.Parametros.DetectarNudez || evidencia1.Parametros.Pedofilia != evidencia2.Parametros.Pedofilia)
                                 {
 
-                                    // When several pairs differ, the values kept are those of the
-                                    // last differing source evidence. These are the values the
-                                    // cancel paths write back to every evidence.
+                                    // The original values of each differing source evidence are
+                                    // kept so a cancelled run can write them back per evidence.
+                                    parametrosOriginaisEvidencias[evidencia1] = new bool[] { evidencia1.Parametros.OCR, evidencia1.Parametros.ReconhecimentoFacial, evidencia1.Parametros.DeteccaoDeObjetos };
                                     ocrParametroOriginal = evidencia1.Parametros.OCR;
                                     FacesParametroOriginal = evidencia1.Parametros.ReconhecimentoFacial;
                                     ObjetosParametroOriginal = evidencia1.Parametros.DeteccaoDeObjetos;
@@ -407,9 +406,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         foreach (var evidencia2 in colecao2.Evidencias)
                         {
-                            evidencia2.Parametros.OCR = ocrParametroOriginal;
-                            evidencia2.Parametros.ReconhecimentoFacial = FacesParametroOriginal;
-                            evidencia2.Parametros.DeteccaoDeObjetos = ObjetosParametroOriginal;
+                            bool[] originais;
+                            if (!parametrosOriginaisEvidencias.TryGetValue(evidencia2, out originais))
+                            {
+                                continue;
+                            }
+                            evidencia2.Parametros.OCR = originais[0];
+                            evidencia2.Parametros.ReconhecimentoFacial = originais[1];
+                            evidencia2.Parametros.DeteccaoDeObjetos = originais[2];
                         }
                     }
 
