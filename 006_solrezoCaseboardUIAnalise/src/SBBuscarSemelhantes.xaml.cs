@@ -217,15 +217,15 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 
                 // A slot empty on both sides is left out of the average entirely.
-                if (entidadeSemelhanteA.TextosComparacao[i].Length == 0 && entidadeSemelhanteB.TextosComparacao[i].Length == 0) continue;
+                if (string.IsNullOrEmpty(entidadeSemelhanteA.TextosComparacao[i]) && string.IsNullOrEmpty(entidadeSemelhanteB.TextosComparacao[i])) continue;
                 // A slot empty on only one side is counted in the average but adds nothing. With
                 // slots "casa"/"cama" and ""/"x", the result is (0.75 + 0) / 2 = 0.375.
-                if (entidadeSemelhanteA.TextosComparacao[i].Length == 0)
+                if (string.IsNullOrEmpty(entidadeSemelhanteA.TextosComparacao[i]))
                 {
                     textosIguais++;
                     continue;
                 }
-                if (entidadeSemelhanteB.TextosComparacao[i].Length == 0)
+                if (string.IsNullOrEmpty(entidadeSemelhanteB.TextosComparacao[i]))
                 {
                     textosIguais++;
                     continue;
