@@ -112,9 +112,8 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             //calcula a distancia de cada entidade para as outras
             double totalDeEntidades = CentralidadesCalculadas.Count;
-            // The normalizing count is the number of entities plus the number of linked pairs, not
-            // n; so 5 entities with 4 linked pairs give (9 - 1) / soma.
-            double totalDeComparacoes = totalDeEntidades + AnaliseDeVinculos.Board.GetNumeroDeParesLigados();
+            // The normalizing count is the number of entities n; so 5 entities give (5 - 1) / soma.
+            double totalDeComparacoes = totalDeEntidades;
 
             for (int i = 0; i < totalDeEntidades; i++)
             {
@@ -178,7 +177,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else
                         {
-                            if (l.Ligacao.Direcao == "<-" || l.Ligacao.Direcao == "<->")
+                            if (l.EntidadeVisualB == ent.EntidadeVisual && (l.Ligacao.Direcao == "<-" || l.Ligacao.Direcao == "<->"))
                             {
                                 int index = CentralidadesCalculadas.IndexOf(CentralidadesCalculadas.First(cen => cen.EntidadeVisual.Entidade.Guid == l.EntidadeVisualA.Entidade.Guid));
                                 if (!entrada.Contains(index))
@@ -684,16 +683,24 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             var matrizAdjacencia = GerarMatrizDeAdjacencia();
             var evd = matrizAdjacencia.Evd();
+            int indicePrincipal = 0;
+            for (int k = 1; k < evd.EigenValues.Count; k++)
+            {
+                if (evd.EigenValues[k].Real > evd.EigenValues[indicePrincipal].Real)
+                {
+                    indicePrincipal = k;
+                }
+            }
 
             for (int i = 0; i < CentralidadesCalculadas.Count; i++)
             {
                 double val = 0;
                 for (int j = 0; j < CentralidadesCalculadas.Count; j++)
                 {
-                    // Uses the first eigenvector column as MathNet returns it for the symmetric
+                    // Uses the eigenvector column of the largest eigenvalue of the symmetric
                     // adjacency matrix and takes absolute values so the sign of the vector does
                     // not flip the scores. Each node then gets the sum of its neighbours' entries.
-                    val = val + (matrizAdjacencia[i, j] * Math.Abs(evd.EigenVectors[j, 0]));
+                    val = val + (matrizAdjacencia[i, j] * Math.Abs(evd.EigenVectors[j, indicePrincipal]));
                 }
                 CentralidadesCalculadas[i].Eigenvector_Calculado = val;
             }
@@ -840,6 +847,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (guidLigados.Count == 0)
                         {
                             grafo.Remove(centralidade);
+                            i = i - 1;
                         }
                     }
                 }
