@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -794,7 +795,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 continue;
                         }
 
-                        double proporcao = Convert.ToDouble(grupoHomofilia.Proporcao.Replace('.', ','));
+                        double proporcao = Convert.ToDouble(grupoHomofilia.Proporcao.Replace(',', '.'), CultureInfo.InvariantCulture);
                         foreach (EntidadeVisual entVis in grupoHomofilia.EntidadesVisuais)
                         {
                             entVis.Opacity = 1;
