@@ -104,8 +104,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (FormatoLigacao item in FormatosLigacoesAtuais)
                 {
                     item.LigacaoVisual.Ligacao.Cor = item.Cor;
-                    // Arrow colours are never captured when a path is highlighted, so they stay
-                    // null and fall back to the stored line colour.
+                    // Arrow colours that were not set on the link fall back to the stored line
+                    // colour.
                     item.LigacaoVisual.Ligacao.CorContornoSetas = item.CorContornoSetas != null ? item.CorContornoSetas : item.Cor;
                     item.LigacaoVisual.Ligacao.CorPreenchimentoSetas = item.CorPreenchimentoSetas != null ? item.CorPreenchimentoSetas : item.Cor;
                     item.LigacaoVisual.Ligacao.Espessura = item.Espessura;
@@ -123,7 +123,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // change.
                     foreach (LigacaoVisual item in ((ListViewItem)((ListView)sender).SelectedItem).Tag as List<LigacaoVisual>)
                     {
-                        FormatosLigacoesAtuais.Add(new FormatoLigacao() { LigacaoVisual = item, Cor = item.Ligacao.Cor, Espessura = item.Ligacao.Espessura });
+                        FormatosLigacoesAtuais.Add(new FormatoLigacao() { LigacaoVisual = item, Cor = item.Ligacao.Cor, CorContornoSetas = item.Ligacao.CorContornoSetas, CorPreenchimentoSetas = item.Ligacao.CorPreenchimentoSetas, Espessura = item.Ligacao.Espessura });
                         item.Ligacao.Cor = Brushes.Red;
                         item.Ligacao.CorContornoSetas = Brushes.Red;
                         item.Ligacao.CorPreenchimentoSetas = Brushes.Red;
