@@ -18,6 +18,7 @@ using System.Collections;
 using System.Windows.Threading;
 using Newtonsoft.Json.Linq;
 using Syncfusion.Windows.Shared;
+using System.Globalization;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -127,9 +128,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 for (int i = 0; i < NucleosCentraisCalculados.Count; i++)
                 {
                     // Each score is row x of the adjacency matrix times the absolute value of the
-                    // first eigenvector column, which is one power-iteration step. The absolute
+                    // last eigenvector column (largest eigenvalue, as eigenvalues are ascending),
+                    // which is one power-iteration step. The absolute
                     // value is taken because an eigenvector's sign is arbitrary.
-                    medidaEigenvectorUnitaria += matrizDeAdjacencia[x, i] * Math.Abs(evd.EigenVectors[i, 0]);
+                    medidaEigenvectorUnitaria += matrizDeAdjacencia[x, i] * Math.Abs(evd.EigenVectors[i, evd.EigenVectors.ColumnCount - 1]);
                 }
 
                 NucleosCentraisCalculados[x].Eigenvector_Calculado = medidaEigenvectorUnitaria;
@@ -465,9 +467,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (Nucleo nucleo in (ObservableCollection<Nucleo>)dgGruposValores.ItemsSource)
                     {
-                        // The size values in the combo use a dot. The dot is swapped for a comma
-                        // before parsing with the current culture.
-                        double valorProporcao = Convert.ToDouble(nucleo.Proporcao.Replace('.', ','));
+                        // The size values in the combo use a dot. They are parsed with the
+                        // invariant culture.
+                        double valorProporcao = Convert.ToDouble(nucleo.Proporcao.Replace(',', '.'), CultureInfo.InvariantCulture);
 
                         foreach (var entidadeV in nucleo.EntidadesVisuais)
                         {
