@@ -894,7 +894,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // list is rebuilt from their current IdBanco values.
                         foreach (var ligacaoOriginal in ligacoes)
                         {
-                            ligacaoOriginal.IdBanco = ligacoesCheckin.FirstOrDefault(lig => lig.HashDiscriminadores == ligacaoOriginal.HashDiscriminadores).IdBanco;
+                            ligacaoOriginal.IdBanco = ligacoesCheckin.FirstOrDefault(lig => lig.HashDiscriminadores == ligacaoOriginal.HashDiscriminadores)?.IdBanco ?? ligacaoOriginal.IdBanco;
                         }
                         
                         entidadesCheckin = entidades.Where(ent => ent.IdBanco == 0).ToList();
