@@ -91,6 +91,17 @@ namespace _solrezo.Caseboard.UI.Analise
             
         }
 
+        private EquipeSegmentacao BuscarEquipe(ObservableCollection<EquipeSegmentacao> equipes, int? equipeID)
+        {
+            EquipeSegmentacao encontrada = equipes.Where(x => x.EquipeID == equipeID).FirstOrDefault();
+            foreach (EquipeSegmentacao equipe in equipes)
+            {
+                if (encontrada != null) break;
+                encontrada = BuscarEquipe(equipe.Integrantes, equipeID);
+            }
+            return encontrada;
+        }
+
         /// <summary>
         /// Handles both Checked and Unchecked on a row's Customizado cell. Each assignment to a
         /// bound flag can raise the Checked/Unchecked handler of the other cells, so a single tick
@@ -115,11 +126,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 ckTudo.Unchecked -= ckCustomizadoTudo_Checked;
                 if (((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai != null && !((EquipeSegmentacao)((CheckBox)sender).DataContext).Customizado)
                 {
-                    // Unticking a member unticks its parent row. The parent is looked up only
-                    // among Parametros.Equipes, so FirstOrDefault returns null, and the
-                    // NullReferenceException goes to the message box, if the parent's EquipeID is
-                    // not in that top-level list.
-                    Parametros.Equipes.Where(x => x.EquipeID == ((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai).FirstOrDefault().Customizado = false;
+                    // Unticking a member unticks its parent row. The parent is looked up in
+                    // Parametros.Equipes and, below it, in each row's Integrantes.
+                    BuscarEquipe(Parametros.Equipes, ((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai).Customizado = false;
                 }
                 // The select-all box is ticked only when every top-level row in Parametros.Equipes
                 // is Customizado; members nested in Integrantes are not counted. An empty list
@@ -193,7 +202,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ckTudo.Unchecked -= ckSomenteUsuarioTudo_Checked;
                 if (((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai != null && !((EquipeSegmentacao)((CheckBox)sender).DataContext).SomenteUsuario)
                 {
-                    Parametros.Equipes.Where(x => x.EquipeID == ((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai).FirstOrDefault().SomenteUsuario = false;
+                    BuscarEquipe(Parametros.Equipes, ((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai).SomenteUsuario = false;
                 }
                 // Only the top-level rows decide the SomenteUsuario header box; an empty list
                 // ticks it.
@@ -245,7 +254,10 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                ((EquipeSegmentacao)((CheckBox)sender).DataContext).Customizado = false;
+                if (((EquipeSegmentacao)((CheckBox)sender).DataContext).SomenteEquipe)
+                {
+                    ((EquipeSegmentacao)((CheckBox)sender).DataContext).Customizado = false;
+                }
 
                 // Ticking SomenteEquipe also ticks SomenteUsuario on the same row, so that
                 // combination counts as team selected; unticking it leaves SomenteUsuario as it
@@ -261,9 +273,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 ckTudo.Unchecked -= ckSomenteEquipeTudo_Checked;
                 if (((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai != null && !((EquipeSegmentacao)((CheckBox)sender).DataContext).SomenteEquipe)
                 {
-                    // FirstOrDefault searches only top-level rows; a parent that is absent there
-                    // gives null and lands in the catch.
-                    Parametros.Equipes.Where(x => x.EquipeID == ((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai).FirstOrDefault().SomenteEquipe = false;
+                    // BuscarEquipe searches top-level rows and their Integrantes; a parent that is
+                    // absent there gives null and lands in the catch.
+                    BuscarEquipe(Parametros.Equipes, ((EquipeSegmentacao)((CheckBox)sender).DataContext).EquipePai).SomenteEquipe = false;
                 }
                 if (Parametros.Equipes.Where(x => !x.SomenteEquipe).Count() == 0)
                 {
@@ -364,7 +376,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public int EquipeID { get; set; }
         /// <summary>
         /// Holds the EquipeID of the parent row, or null for a top-level row. The handlers look the
-        /// parent up in Parametros.Equipes by this id.
+        /// parent up in Parametros.Equipes and their Integrantes by this id.
         /// </summary>
         public int? EquipePai { get; set; }
         public string NomeEquipe { get; set; }
