@@ -55,7 +55,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 entVisual.CorLinhaCaixaDeEvento = jEntidadeVisual["CorLinhaCaixaDeEvento"].ToString().GetBrushFromHex();
                 entVisual.CorBackgroundCaixaDeEvento = jEntidadeVisual["CorBackgroundCaixaDeEvento"].ToString().GetBrushFromHex();
                 entVisual.EspessuraLinhaCaixaDeEvento = Convert.ToInt32(jEntidadeVisual["EspessuraLinhaCaixaDeEvento"]);
-                string[] posCaixaPeL = jEntidadeVisual["RectDestaque"]?.ToString().Split(';');
+                string[] posCaixaPeL = jEntidadeVisual["RectCaixaDeEvento"]?.ToString().Split(';');
                 entVisual.RectCaixaDeEvento = new Rect(Convert.ToDouble(posCaixaPeL![0]), Convert.ToDouble(posCaixaPeL[1]), Convert.ToDouble(posCaixaPeL[2]), Convert.ToDouble(posCaixaPeL[3]));
 
                 entVisual.FormaGeometrica = (FormaSimplificada)Convert.ToInt32(jEntidadeVisual["FormaSimplificada"]);
