@@ -70,11 +70,11 @@ namespace _solrezo.Caseboard.UI.Analise
 			Ligacao.HashSomenteDasEntidades = Convert.ToBoolean(jLigacao["HashSomenteDasEntidades"]);
 			Ligacao.ValidaDiscriminadoresSomentePelasEntidades = Convert.ToBoolean(jLigacao["ValidaDiscriminadoresSomentePelasEntidades"]);
 			// Reverses the comma join done on save. An empty list was saved as "" and comes back
-			// as a list holding one empty string, not as an empty list. Entity names containing a
+			// as an empty list. Entity names containing a
 			// comma come back split into separate entries. For example, "Pessoa,Veiculo" becomes
 			// ["Pessoa", "Veiculo"].
-			Ligacao.EntidadesDe = jLigacao["EntidadesDe"].ToString().Split(',').ToList();
-			Ligacao.EntidadesPara = jLigacao["EntidadesPara"].ToString().Split(',').ToList();
+			Ligacao.EntidadesDe = jLigacao["EntidadesDe"].ToString() is { Length: > 0 } sDe ? sDe.Split(',').ToList() : new List<string>();
+			Ligacao.EntidadesPara = jLigacao["EntidadesPara"].ToString() is { Length: > 0 } sPara ? sPara.Split(',').ToList() : new List<string>();
 			// Atributos must be present as an array. An empty array gives an empty attribute list.
 			Ligacao.Atributos = DesserializarAtributos((JArray)jLigacao["Atributos"]);
 			return Ligacao;
