@@ -525,13 +525,12 @@ namespace _solrezo.Caseboard.UI.Analise
         return arquivosInternos;
       }
       ArquivoEvidencia arquivoEvidenciaInterno = null;
+      int indiceInterno = 0;
       foreach (var key in jArquivosInternos["Key"])
       {
         string keyInterno = (string)key;
-        foreach (var item in ((JArray)jArquivosInternos["ArquivoEvidencia"]))
-        {
-          arquivoEvidenciaInterno = DesserializarArquivoEvidencia((JObject)item);
-        }
+        var item = ((JArray)jArquivosInternos["ArquivoEvidencia"])[indiceInterno++];
+        arquivoEvidenciaInterno = DesserializarArquivoEvidencia((JObject)item);
         arquivosInternos.Add(keyInterno, arquivoEvidenciaInterno);
       }
 
