@@ -53,7 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise
             entidadeVisual.CorLinhaCaixaDeEvento = ImagemHelper.GetBrushFromHex(jEntidadeVisual["CorLinhaCaixaDeEvento"].ToString());
             entidadeVisual.CorBackgroundCaixaDeEvento = ImagemHelper.GetBrushFromHex(jEntidadeVisual["CorBackgroundCaixaDeEvento"].ToString());
             entidadeVisual.EspessuraLinhaCaixaDeEvento = Convert.ToInt32(jEntidadeVisual["EspessuraLinhaCaixaDeEvento"]);
-            var rectCaixaDeEventoDatas = jEntidadeVisual["RectDestaque"]?.ToString().Split(';');
+            var rectCaixaDeEventoDatas = jEntidadeVisual["RectCaixaDeEvento"]?.ToString().Split(';');
             entidadeVisual.RectCaixaDeEvento = new Rect(Convert.ToDouble(rectCaixaDeEventoDatas[0]), Convert.ToDouble(rectCaixaDeEventoDatas[1]),
                 Convert.ToDouble(rectCaixaDeEventoDatas[2]), Convert.ToDouble(rectCaixaDeEventoDatas[3]));
             entidadeVisual.FormaGeometrica = (FormaSimplificada)Convert.ToInt32(jEntidadeVisual["FormaSimplificada"]);
