@@ -271,9 +271,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 jCondicao["Selecionado"] = condicao.Selecionado;
                 jCondicao["EOu"] = condicao.EOu;
                 jCondicao["AbreParenteses"] = condicao.AbreParenteses;
-                // Throws when a condition has no attribute selected. On load, an attribute name
+                // A condition with no attribute selected writes a null name. On load, an attribute name
                 // that is no longer found leaves Atributo null rather than failing.
-                jCondicao["NomeAtributo"] = condicao.Atributo.Nome;
+                jCondicao["NomeAtributo"] = condicao.Atributo?.Nome;
                 jCondicao["SemanticaAtributo"] = condicao.SemanticaAtributo;
                 jCondicao["Operador"] = condicao.Operador;
                 jCondicao["Valor1"] = condicao.Valor1;
