@@ -554,7 +554,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static JObject SerializarHeader(Header header)
         {
             JObject jHeader = new JObject();
-            if (jHeader.HasValues)
+            if (header != null)
             {
                 jHeader[nameof(header.Nome)] = header.Nome;
                 jHeader[nameof(header.ChavesValor)] = SerializarChavesValores(header.ChavesValor);
