@@ -5,7 +5,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Windows.Media.Imaging;
 using static _solrezo.Caseboard.Entities.Grafico;
 
@@ -322,7 +321,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 TextoNegrito = (bool)jMarca["TextoNegrito"],
                 TextoItalico = (bool)jMarca["TextoItalico"],
                 TextoCor = ImagemHelper.GetBrushFromHex(jMarca["TextoCor"].ToString()),
-                Imagem = !string.IsNullOrEmpty(jMarca["Imagem"].ToString()) ? ImagemHelper.byteArrayParaWPFImage(Encoding.UTF8.GetBytes(jMarca["Imagem"].ToString())) : null,
+                Imagem = !string.IsNullOrEmpty(jMarca["Imagem"].ToString()) ? ImagemHelper.byteArrayParaWPFImage((byte[])jMarca["Imagem"]) : null,
                 ImagemLargura = (double)jMarca["ImagemLargura"],
                 ImagemAltura = (double)jMarca["ImagemAltura"],
                 PosicaoHorizontal = (GraficoPosicaoMarcaDaguaHorizontal)(int)jMarca["PosicaoHorizontal"],
