@@ -370,9 +370,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Determina a Multiplicidade
             item.Multiplicidade = (Multiplicidade)Convert.ToInt32(jLigacaoVisual["Multiplicidade"]);
-            // This parameter block is optional. When its key is absent, the parameters are set to
-            // null.
-            item.MultiplicidadeParametros = jLigacaoVisual["multiplicidadeParametros"] != null ? DesserializarMultiplicidadeParametros((JObject)jLigacaoVisual["multiplicidadeParametros"]) : null;
+            // This parameter block is optional. When its key is absent or its object is empty, the
+            // parameters are set to null.
+            item.MultiplicidadeParametros = jLigacaoVisual["MultiplicidadeParametros"]?.HasValues == true ? DesserializarMultiplicidadeParametros((JObject)jLigacaoVisual["MultiplicidadeParametros"]) : null;
 
             // Desserializa a visibilidade da Ligação no Board Visual
             item.Visivel = (jLigacaoVisual["Visivel"] != null) ? Convert.ToBoolean(jLigacaoVisual["Visivel"]) : true;
