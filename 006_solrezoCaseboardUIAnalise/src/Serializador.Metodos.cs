@@ -258,8 +258,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                                        Convert.ToDouble(jMarcador["Lng"].ToString())));
 
             // Non-pin markers are written with an empty Tag, and markers whose Tag was null have
-            // no Tag key at all. The former get no Tag or Shape here.
-            if (jMarcador["Tag"].ToString() != "")
+            // no Tag key at all. Both get no Tag or Shape here.
+            if ((jMarcador["Tag"]?.ToString() ?? "") != "")
             {
                 if (jMarcador["Tipo"].ToString().Contains("EntidadeVisual"))
                 {
