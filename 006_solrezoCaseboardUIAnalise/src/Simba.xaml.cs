@@ -159,7 +159,14 @@ namespace _solrezo.Caseboard.UI.Analise
                         // A new token source is created so that a cancel from an earlier load does
                         // not stop this one.
                         InicializarCancellationToken();
-                        await System.Threading.Tasks.Task.Run(new Action(CarregarDadosDashboards), CancellationToken.Token);
+                        try
+                        {
+                            await System.Threading.Tasks.Task.Run(new Action(CarregarDadosDashboards), CancellationToken.Token);
+                        }
+                        catch (Exception ex)
+                        {
+                            CbMessageBox.Show(ex.Message);
+                        }
                         ucProgressBar.FinalizarProgresso();
                     }
 
@@ -281,18 +288,21 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                         if (isCasoBetweenIndexSelected)
                                         {
-                                            ItensSelecionados.Add(casoSelecionado);
-                                            // Cases in the range are added even if they were
-                                            // already in CasosSelecionados from an earlier Ctrl
-                                            // selection, so a case can appear more than once.
-                                            CasosSelecionados.Add(((CasoSimba)casoSelecionado.Tag));
+                                            if (!ItensSelecionados.Contains(casoSelecionado))
+                                                ItensSelecionados.Add(casoSelecionado);
+                                            // Cases already in CasosSelecionados from an earlier
+                                            // Ctrl selection are not added again.
+                                            if (!CasosSelecionados.Contains((CasoSimba)casoSelecionado.Tag))
+                                                CasosSelecionados.Add(((CasoSimba)casoSelecionado.Tag));
                                         }
                                     }
                                 }
 
                                 // adiciona o item clicado nos itens e casos selecionados
-                                ItensSelecionados.Add(tvItem);
-                                CasosSelecionados.Add(((CasoSimba)tvItem.Tag));
+                                if (!ItensSelecionados.Contains(tvItem))
+                                    ItensSelecionados.Add(tvItem);
+                                if (!CasosSelecionados.Contains((CasoSimba)tvItem.Tag))
+                                    CasosSelecionados.Add(((CasoSimba)tvItem.Tag));
 
                                 // carrega o dashboard
                                 CarregarDashboardCasoSimbaSelecionado();
