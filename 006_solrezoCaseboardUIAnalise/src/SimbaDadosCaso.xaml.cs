@@ -92,6 +92,8 @@ namespace _solrezo.Caseboard.UI.Analise
 		/// </summary>
 		public SimbaDadosCaso(List<CasoSimba> listaCasos)
 		{
+			ListaFiltros = new ObservableCollection<FiltroCasosSimba>();
+			ItensResumo = new ObservableCollection<ItemResumoCasosSimba>();
 			InitializeComponent();
 
 			// The bindings must exist before the ribbon buttons built on Loaded fire these
