@@ -205,8 +205,8 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 Tabela = ((UCTreeViewItem)itemPai.Header).tbTexto.Text
             };
-            // tagItemSimba is never updated inside this loop, so it keeps comparing the root's
-            // header text. It only matches when tagItem's table is the root.
+            // tagItemSimba is rebuilt from the header of each node on the chain, so the loop stops
+            // at the node whose table is tagItem's table.
             do
             {
                 if (tagItemSimba.Tabela == tagItem.Tabela)
@@ -217,6 +217,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The loop always steps into Items[0], so each level on the chain must have a
                 // child until the condition stops it. A root with no children throws here.
                 itemPai = itemPai.Items[0] as TreeViewItem;
+                tagItemSimba.Tabela = ((UCTreeViewItem)itemPai.Header).tbTexto.Text;
             } while (itemPai.Items.Count > 0);
 
             if (treeViewItemEncontrado != null)
@@ -238,14 +239,15 @@ namespace _solrezo.Caseboard.UI.Analise
                             return true;
 
                         // The loop ends before the last node of the chain is tested, since the
-                        // condition is checked after the step. A table that exists only on that
-                        // leaf returns false.
+                        // condition is checked after the step. That leaf is tested after the loop.
                         itemPai = itemPai.Items[0] as TreeViewItem;
                         tagItemSimba = new TagTreeViewItemSimba
                         {
                             Tabela = ((UCTreeViewItem)itemPai.Header).tbTexto.Text
                         };
                     } while (itemPai.Items.Count > 0);
+                    if (tagItemSimba.Tabela == tabela)
+                        return true;
                 }
             }
             return false;
