@@ -70,6 +70,11 @@ namespace _solrezo.Caseboard.UI.Analise
 			return "";
 		}
 
+		private static DataTable CopiarLinhas(IEnumerable<DataRow> linhas)
+		{
+			return linhas.Any() ? linhas.CopyToDataTable() : new DataTable();
+		}
+
 		private List<long> GetIdContasFilhasPeloRelacionamento(TreeViewItem tviItem)
 		{
 			DataTable dtFiltrado = new DataTable();
@@ -78,22 +83,21 @@ namespace _solrezo.Caseboard.UI.Analise
 			switch (tagItem.Tabela)
 			{
 				case "Alvo":
-					// CopyToDataTable throws InvalidOperationException when the filter matches no
-					// rows, so a tree item with no relationship rows raises here instead of
-					// returning an empty list.
-					dtFiltrado = dtRelacionamentos.AsEnumerable().Where((DataRow dr) => Convert.ToInt64(dr["CPF_CNPJ"]) == tagItem.CPF_CNPJ).CopyToDataTable();
+					// CopiarLinhas returns an empty table when the filter matches no rows, so a
+					// tree item with no relationship rows yields an empty list.
+					dtFiltrado = CopiarLinhas(dtRelacionamentos.AsEnumerable().Where((DataRow dr) => Convert.ToInt64(dr["CPF_CNPJ"]) == tagItem.CPF_CNPJ));
 					break;
 				case "Banco":
-					dtFiltrado = dtRelacionamentos.AsEnumerable().Where((DataRow dr) => Convert.ToInt64(dr["ATENDIMENTO"]) == tagItem.IdItemTabela).CopyToDataTable();
+					dtFiltrado = CopiarLinhas(dtRelacionamentos.AsEnumerable().Where((DataRow dr) => Convert.ToInt64(dr["ATENDIMENTO"]) == tagItem.IdItemTabela));
 					break;
 				case "Agência":
-					dtFiltrado = dtRelacionamentos.AsEnumerable().Where((DataRow dr) => Convert.ToInt64(dr["AGENCIA"]) == tagItem.IdItemTabela).CopyToDataTable();
+					dtFiltrado = CopiarLinhas(dtRelacionamentos.AsEnumerable().Where((DataRow dr) => Convert.ToInt64(dr["AGENCIA"]) == tagItem.IdItemTabela));
 					break;
 				case "Conta":
-					dtFiltrado = dtRelacionamentos.AsEnumerable().Where((DataRow dr) => Convert.ToInt64(dr["CONTA"]) == tagItem.IdItemTabela).CopyToDataTable();
+					dtFiltrado = CopiarLinhas(dtRelacionamentos.AsEnumerable().Where((DataRow dr) => Convert.ToInt64(dr["CONTA"]) == tagItem.IdItemTabela));
 					break;
 				case "Tipo de Conta":
-					dtFiltrado = dtRelacionamentos.AsEnumerable().Where((DataRow dr) => dr["TIPO_CONTA"].ToString() == tagItem.NomeItem).CopyToDataTable();
+					dtFiltrado = CopiarLinhas(dtRelacionamentos.AsEnumerable().Where((DataRow dr) => dr["TIPO_CONTA"].ToString() == tagItem.NomeItem));
 					break;
 			}
 			// Duplicate account ids are dropped; one account can appear in several relationship
