@@ -306,6 +306,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (drPessoaFiltrada["TIPO_PESSOA"].ToString() == "PF")
                         {
                             entidadePessoa = CriarEntidadePessoaFisica(entidadePessoa, drPessoaFiltrada);
+                            if (entidadePessoa == null)
+                                return null;
                             entidadesCriadas.Add(entidadePessoa);
                         }
                         else
