@@ -100,13 +100,13 @@ namespace _solrezo.Caseboard.UI.Analise
                                 if (entidadeEndereco != null)
                                 {
                                     // The address is added only when no link from this person to
-                                    // an equal address exists yet. That check matches links, not
-                                    // entities, so two people at the same address each add their
-                                    // own address entity.
+                                    // an equal address exists yet. An equal address entity already
+                                    // in the list is reused, so people at the same address share it.
                                     if (ligacoes.Where(lig => lig.EntidadeA.HashDiscriminadores == entidadePessoa.HashDiscriminadores &&
                                                               lig.EntidadeB.HashDiscriminadores == entidadeEndereco.HashDiscriminadores).FirstOrDefault() == null)
                                     {
-                                        entidadesNova.Add(entidadeEndereco);
+                                        if (!AdicionarNovaEntidadeNaLista(entidadeEndereco, entidadesNova))
+                                            entidadeEndereco = entidadesNova.FirstOrDefault(ent => ent.HashDiscriminadores == entidadeEndereco.HashDiscriminadores);
                                         Ligacao ligacaoPessoaEndereco = CriarLigacaoPessoaEndereco(drRelacionamento["BANCO"].ToString(),
                                                                                                    entidadePessoa, entidadeEndereco);
                                         ligacoes.Add(ligacaoPessoaEndereco);
@@ -123,7 +123,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     if (ligacoes.Where(lig => lig.EntidadeA.HashDiscriminadores == entidadePessoa.HashDiscriminadores &&
                                                               lig.EntidadeB.HashDiscriminadores == entidadeTelefone.HashDiscriminadores).FirstOrDefault() == null)
                                     {
-                                        entidadesNova.Add(entidadeTelefone);
+                                        if (!AdicionarNovaEntidadeNaLista(entidadeTelefone, entidadesNova))
+                                            entidadeTelefone = entidadesNova.FirstOrDefault(ent => ent.HashDiscriminadores == entidadeTelefone.HashDiscriminadores);
                                         Ligacao ligacaoPessoaTelefone = CriarLigacaoPessoaTelefone(drRelacionamento["BANCO"].ToString(),
                                                                                                    entidadePessoa, entidadeTelefone);
                                         ligacoes.Add(ligacaoPessoaTelefone);
@@ -185,7 +186,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     if (ligacoes.Where(lig => lig.EntidadeA.HashDiscriminadores == entidadePessoa.HashDiscriminadores &&
                                                               lig.EntidadeB.HashDiscriminadores == entidadeEndereco.HashDiscriminadores).FirstOrDefault() == null)
                                     {
-                                        entidadesNova.Add(entidadeEndereco);
+                                        if (!AdicionarNovaEntidadeNaLista(entidadeEndereco, entidadesNova))
+                                            entidadeEndereco = entidadesNova.FirstOrDefault(ent => ent.HashDiscriminadores == entidadeEndereco.HashDiscriminadores);
                                         Ligacao ligacaoPessoaEndereco = CriarLigacaoPessoaEndereco(drRelacionamento["BANCO"].ToString(),
                                                                                                    entidadePessoa, entidadeEndereco);
                                         ligacoes.Add(ligacaoPessoaEndereco);
@@ -202,7 +204,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     if (ligacoes.Where(lig => lig.EntidadeA.HashDiscriminadores == entidadePessoa.HashDiscriminadores &&
                                                               lig.EntidadeB.HashDiscriminadores == entidadeTelefone.HashDiscriminadores).FirstOrDefault() == null)
                                     {
-                                        entidadesNova.Add(entidadeTelefone);
+                                        if (!AdicionarNovaEntidadeNaLista(entidadeTelefone, entidadesNova))
+                                            entidadeTelefone = entidadesNova.FirstOrDefault(ent => ent.HashDiscriminadores == entidadeTelefone.HashDiscriminadores);
                                         Ligacao ligacaoPessoaTelefone = CriarLigacaoPessoaTelefone(drRelacionamento["BANCO"].ToString(),
                                                                                                    entidadePessoa, entidadeTelefone);
                                         ligacoes.Add(ligacaoPessoaTelefone);
