@@ -44,7 +44,6 @@ namespace _solrezo.Caseboard.UI.Analise
                         // The context menu carries the clicked TreeViewItem in its Tag, and the
                         // item's own Tag carries the Simba data.
                         TreeViewItem tvi = (TreeViewItem)menuItem.Tag;
-                        TagTreeViewItemSimba TagitemEscolhido = tvi.Tag as TagTreeViewItemSimba;
 
                         List<Entidade> entidades = new List<Entidade>();
                         List<Ligacao> ligacoes = new List<Ligacao>();
@@ -93,8 +92,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                         Entidade entidadeConta = CriarEntidade(TagConta, false, entidades, ligacoes);
 
                                         // The relationship is looked up from the person and the
-                                        // clicked node, not from the account being visited.
-                                        var relacionamento = BuscarRelacionamentoPessoaConta(TagPessoa, TagitemEscolhido);
+                                        // account being visited.
+                                        var relacionamento = BuscarRelacionamentoPessoaConta(TagPessoa, TagConta);
 
                                         // A link is added only once per person/account pair,
                                         // compared by HashDiscriminadores with the person as A and
@@ -154,7 +153,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                             entidadeAlvo = CriarEntidade(TagPessoa, false, entidades, ligacoes);
                                         }
 
-                                        var relacionamento = BuscarRelacionamentoPessoaConta(TagPessoa, TagitemEscolhido);
+                                        var relacionamento = BuscarRelacionamentoPessoaConta(TagPessoa, TagConta);
 
                                         if (ligacoes.Where(lig => lig.EntidadeA.HashDiscriminadores == entidadeAlvo.HashDiscriminadores && lig.EntidadeB.HashDiscriminadores == entidadeConta.HashDiscriminadores).FirstOrDefault() == null)
                                         {
@@ -483,7 +482,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         // The account number and type are inserted before the
                                         // extension. For example, "extrato.txt" with account 123
                                         // of type CC becomes "extrato - 123 (CC).txt".
-                                        var nomeArquivo = saveFileDialog.FileName.Replace(".txt", " - " + row["NUMERO_CONTA"].ToString() + " (" + row["TIPO_CONTA"].ToString() + ").txt");
+                                        var nomeArquivo = Path.ChangeExtension(saveFileDialog.FileName, null) + " - " + row["NUMERO_CONTA"].ToString() + " (" + row["TIPO_CONTA"].ToString() + ").txt";
 
                                         var arquivo = new FileInfo(nomeArquivo);
                                         // Each per-account file is replaced, not appended to.
