@@ -115,7 +115,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     (sender as UCTipoDeDocumento).tbTipo.Text = tipoModificado.Tipo;
                     (sender as UCTipoDeDocumento).tbExtensao.Text = tipoModificado.Extensao;
                     (sender as UCTipoDeDocumento).imgDocumento.Source = tipoModificado.Icone;
-                    (sender as UCTipoDeDocumento).Tag = tipoModificado;
+                    tipoActual.Tipo = tipoModificado.Tipo;
+                    tipoActual.Extensao = tipoModificado.Extensao;
+                    tipoActual.Icone = tipoModificado.Icone;
 
                     //Gravar no Banco
                     OutputDTO<bool> respostaAlteracao = WorkFlowBO.AlterarTipoDeDocumento(tipoActual.IdBanco, tipoModificado, App.ConfiguracaoCaseboard.Conexao);
