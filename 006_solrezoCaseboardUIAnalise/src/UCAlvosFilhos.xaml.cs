@@ -78,6 +78,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             imgImagemExibicao.Tag = null;
             stkAtributos.Children.Clear();
+            stkAtributos.Visibility = Visibility.Visible;
             foreach (AtributoModelo atributo in entidadeModelo.Atributos)
             {
                 stkAtributos.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributo, TipoObjeto.Entidade) as UIElement);
