@@ -230,7 +230,7 @@ namespace _solrezo.Caseboard.UI.Analise
             JObject parametros = TarefaHelper.GetParametrosSequenciasEmAtributos();
 
             foreach (KeyValuePair<string, string> item in _padroesDosAtributos)
-                parametros[item.Key] = Convert.ToInt32(parametros[item.Key]) + 2;
+                parametros[item.Value] = Convert.ToInt32(parametros[item.Value]) + 1;
 
             TarefaHelper.GravarParametrosSequenciasEmAtributos(parametros);
         }
