@@ -980,7 +980,7 @@ public partial class UCBusca : UserControl
                             });
 
 
-                            Dicionario_EA dicionarioSelecionado = new Dicionario_EA();
+                            Dicionario_EA dicionarioSelecionado = new Dicionario_EA() { Termos = new List<string>() };
                             var arquivoEvidenciasFiltradas = new HashSet<ArquivoEvidencia>();
                             var resultadoDaBusca = new List<ResultadoDeBuscaEA>();
 
@@ -991,7 +991,7 @@ public partial class UCBusca : UserControl
                                 // The dictionary is read on the UI thread because the combo
                                 // belongs to it. It replaces the empty instance created above,
                                 // which stays only if nothing is selected.
-                                dicionarioSelecionado = (Dicionario_EA)this.cbSideBarCombinacoesRegexOuDicionario.SelectedItem;
+                                dicionarioSelecionado = (Dicionario_EA)this.cbSideBarCombinacoesRegexOuDicionario.SelectedItem ?? dicionarioSelecionado;
                             });
 
 
@@ -1117,7 +1117,10 @@ public partial class UCBusca : UserControl
                 return;
             }
 
-            CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                CbMessageBox.Show(ex.Message, Lang.Label("Explorador_Arquivos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+            });
         }
     }
 
@@ -1592,7 +1595,7 @@ public partial class UCBusca : UserControl
 
     private void CancelarOperacao()
     {
-
+        RetomarOperacao();
     }
 
     #region Eventos
