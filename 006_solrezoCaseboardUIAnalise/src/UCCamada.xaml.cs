@@ -912,6 +912,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         else
                         {
                             camadaTvi.AllowDrop = true;
+                            camadaTvi.Drop -= MainWindow.TvCamadaCaminho_Drop;
                             camadaTvi.Drop += MainWindow.TvCamadaCaminho_Drop;
                             item.Items.Add(new UCTreeViewCaminho(Lang.Label("Distancia"), Lang.Label("Tempo")));
                             item.MouseMove += MainWindow.TreeViewItemPinOnMouseMove;
@@ -1248,7 +1249,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (atributoValor == null)
                             lstMarcadoresSemDados.Add(marcador);
                         else
-                            lstChaveValor.Add(atributoValor, marcador);// Salva em um dicionário que utilizou como chave o Objeto: Atributo Configurado (object) e valor como Marcador, para ordenação
+                            lstChaveValor.Add(Tuple.Create(atributoValor, marcador, atributo.Mascara), marcador);// Salva em um dicionário que utilizou como chave o Objeto: Atributo Configurado (object) e valor como Marcador, para ordenação
 
                     }
                     else if (marcador.Tag is LigacaoVisual)//Ligação
@@ -1290,7 +1291,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (atributoValor == null)
                             lstMarcadoresSemDados.Add(marcador);
                         else
-                            lstChaveValor.Add(atributoValor, marcador);// Salva em um dicionário que utilizou como chave o Objeto: Atributo Configurado (object) e valor como Marcador, para ordenação
+                            lstChaveValor.Add(Tuple.Create(atributoValor, marcador, atributo.Mascara), marcador);// Salva em um dicionário que utilizou como chave o Objeto: Atributo Configurado (object) e valor como Marcador, para ordenação
                     }
                     else
                     { // Caso o objeto tenha sido inserido de maneira incorreta, ele vai ser adicionado como o ultimo objeto do Caminho
@@ -1299,7 +1300,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
 
                 // Ordenando a representação lógica da camada
-                var ordenadosLista = lstChaveValor.OrderBy(m => m.Key).Select(m => m.Value);
+                var ordenadosLista = lstChaveValor
+                    .OrderBy(m => DataDaChave((Tuple<string, GMapMarker, string>)m.Key))
+                    .ThenBy(m => ((Tuple<string, GMapMarker, string>)m.Key).Item1)
+                    .Select(m => m.Value);
                 // Removendo todos os marcadores 
                 camada.Marcadores.Clear();
                 // The ordered markers go in first, then the undated ones in their original order,
@@ -1322,6 +1326,18 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 throw;
             }
+        }
+
+        /// <summary>
+        /// The value was written with its attribute's mask in the current culture, so it is read
+        /// back with that mask first (a day-first mask stays day-first whatever the culture);
+        /// a value neither reading takes goes after the dated ones.
+        /// </summary>
+        private static DateTime DataDaChave(Tuple<string, GMapMarker, string> chave)
+        {
+            var cultura = System.Globalization.CultureInfo.CurrentCulture;
+            return DateTime.TryParseExact(chave.Item1, chave.Item3, cultura, System.Globalization.DateTimeStyles.None, out DateTime data)
+                || DateTime.TryParse(chave.Item1, cultura, System.Globalization.DateTimeStyles.None, out data) ? data : DateTime.MaxValue;
         }
 
         private void InserirTviUCDistanciaETempoTotalNaCamadaDeCaminho(Camada camada)
