@@ -201,10 +201,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             MainWindow.mapView.Markers.Remove(marcador);
                         }
 
-                        // The tree is changed while its Items are being enumerated, which throws
-                        // on the next step. The empty catch absorbs that, so MapaAlterado below is
-                        // set only if no item matched.
+                        // The tree is changed while its Items are being enumerated, so the loop
+                        // stops here and MapaAlterado below is still set.
                         MainWindow.tvCamadas.Items.Remove(item);
+                        break;
 
                     }
                 }
