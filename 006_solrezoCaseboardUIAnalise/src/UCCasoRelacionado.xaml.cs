@@ -25,6 +25,7 @@ namespace _solrezo.Caseboard.UI.Analise
         string _nomeCaso { get; set; }
         Entidade _entidadeCaso { get; set; }
         Entidade _entidade { get; set; }
+        Entidade _casoFluxo { get; set; }
 
         public UCCasoRelacionado()
         {
@@ -112,8 +113,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            // This reads the workflow of the selected case by its own IdBanco. The task statuses,
-            // however, are read later using the open case's IdBanco.
+            // This reads the workflow of the selected case by its own IdBanco. The task statuses
+            // are read later using the same case's IdBanco.
+            _casoFluxo = entidadeSelecionada;
             byte[] fluxoTrabalho = WorkFlowBO.GetFluxoDoCaso(entidadeSelecionada.IdBanco, App.ConfiguracaoCaseboard.Conexao);
 
             CarregarFluxogramaDoCaso(fluxoTrabalho, dgFluxogramaRelacionado);
@@ -129,8 +131,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Colours each node and connector by the status of its task in the open case
-        /// (_entidadeCaso), then resizes the diagram. Statuses are changed in memory for display
+        /// Colours each node and connector by the status of its task in the displayed case
+        /// (_casoFluxo), then resizes the diagram. Statuses are changed in memory for display
         /// only; nothing here writes them back.
         /// </summary>
         void PrepararElementosDoFluxograma(SfDiagram diagrama)
@@ -144,10 +146,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (node.Key is TarefaWorkFlow)
                 {
                     TarefaWorkFlow tarefa = (node.Key as TarefaWorkFlow);
-                    // The task record is fetched with the task Id plus the open case's IdBanco. It
+                    // The task record is fetched with the task Id plus the displayed case's IdBanco. It
                     // is stored on the node's Key so the connector loop below can read the same
                     // status without querying again.
-                    tarefa.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(tarefa.Id, _entidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                    tarefa.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(tarefa.Id, _casoFluxo.IdBanco, App.ConfiguracaoCaseboard.Conexao);
 
                     // Order matters. EmAndamento past DataNotificar first becomes Vencendo, and
                     // the next check can then turn it into Atrasado. A task past both dates ends
@@ -185,7 +187,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 else if (node.Key is SubFluxoWorkFlow)
                 {
                     SubFluxoWorkFlow subFluxo = node.Key as SubFluxoWorkFlow;
-                    subFluxo.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(subFluxo.Id, _entidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                    subFluxo.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(subFluxo.Id, _casoFluxo.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                     if (subFluxo.TarefaCaso.Status == StatusTarefa.EmDia && DateTime.Now > subFluxo.TarefaCaso.DataNotificar)
                         subFluxo.TarefaCaso.Status = StatusTarefa.Vencendo;
 
@@ -221,7 +223,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 else if (node.Key is GatewayWorkFlow)
                 {
                     GatewayWorkFlow gateway = node.Key as GatewayWorkFlow;
-                    gateway.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(gateway.ID, _entidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                    gateway.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(gateway.ID, _casoFluxo.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                     switch (gateway.TarefaCaso.Status)
                     {
                         // In a switch inside a foreach, "continue" skips the rest of this node's
@@ -413,8 +415,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     var parametros = new AtributoHelperGetParametros() { AplicarMascara = false, AtributoModelo = atributoModelo, RetornarComoString = true };
 
                     // Compares against bool.TrueString ("True"), so only values formatted exactly
-                    // that way are counted as cases. A null value would throw on ToString().
-                    if (AtributoHelper.GetValorAtributo(j, parametros).ToString() == bool.TrueString)
+                    // that way are counted as cases. A null value is not counted.
+                    if (AtributoHelper.GetValorAtributo(j, parametros)?.ToString() == bool.TrueString)
                     {
                         entidadesCaso.Add(entidade);
                     }
@@ -523,8 +525,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// The order is: show details, check for duplicates, add the tree item, build the link,
-        /// read the form, insert the link, record the involvement, then write the case log.
+        /// The order is: show details, check for duplicates, build the link, read the form,
+        /// insert the link, record the involvement, add the tree item, then write the case log.
         /// </summary>
         private void btnConfirmarAlvo_Click(object sender, RoutedEventArgs e)
         {
@@ -546,11 +548,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 };
                 tviCasoRelacionado.MouseRightButtonUp += TviCasoRelacionado_MouseRightButtonDown;
 
-                // The item is added before the attributes are validated and before the database
-                // insert. An early return or an exception after this point leaves the item in the
-                // tree without a saved link.
-                tvCasosRelacionados.Items.Add(tviCasoRelacionado);
-
                 // A null logged-in user passes a null UsuarioID.
                 _ligacao = new Ligacao(_ligacaoModelo, _entidadeCaso, _entidade, App.UsuarioLogado?.UsuarioID);
 
@@ -566,6 +563,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The involvement is recorded with the IdBanco assigned to _ligacao, so it must
                 // follow LigacaoBO.Inserir.
                 EnvolvimentoCasoHelper.GravarEnvolvimento(_entidade.IdBanco, _ligacao.IdBanco, _entidadeCaso.IdBanco, TipoEnvolvimento.Alvo);
+
+                // The item is added only after the link and the involvement are saved.
+                tvCasosRelacionados.Items.Add(tviCasoRelacionado);
 
                 GestorHelper.GerarRegistroLogCaso(Lang.Message("O_caso_P0_foi_relacionado_ao_caso_P1", tbNomeCasoRelacionado.Text, _nomeCaso), _entidadeCaso.IdBanco);
 
