@@ -40,11 +40,11 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // Mensagem.Data is nullable; a message with no date throws here, and the catch
-                // below reports it, so nothing else in the bubble is filled in. "G" with the
+                // Mensagem.Data is nullable; a message with no date shows an empty time and the
+                // rest of the bubble is still filled in. "G" with the
                 // current culture gives the short date plus long time, for example 03/04/2023
                 // 14:05:09 under en-US.
-                tbDataHora.Text = Mensagem.Data.Value.ToString("G", CultureInfo.CurrentCulture);
+                tbDataHora.Text = Mensagem.Data?.ToString("G", CultureInfo.CurrentCulture) ?? "";
                 tbContato.Text = Lang.Label("Investigado");
                 // Loaded can fire again when the control is re-attached to the visual tree, so the
                 // document is emptied first; otherwise every paragraph would be added a second
