@@ -133,8 +133,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Double-clicking a message opens the file stored in its attachment image's Tag, if any;
-        /// anything not a received message is treated as a sent one.
+        /// Double-clicking a message opens its attachment file, if any.
         /// </summary>
         private void lbMensagens_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
@@ -146,24 +145,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                if ((sender as System.Windows.Controls.ListBox).SelectedItem is UCChat_MensagemRecebida)
+                // The items are ChatMensagens, so the attachment is looked up from the message
+                // itself, as the message bubbles do for their image's Tag.
+                var anexo = new ConverterArquivoMensagem().Convert((sender as ListBox).SelectedItem, typeof(FileInfo), this, null) as FileInfo;
+                if (anexo != null)
                 {
-                    var anexo = (((sender as ListBox).SelectedItem as UCChat_MensagemRecebida).imgAnexo.Tag as FileInfo);
-                    if (anexo != null)
-                    {
-                        ArquivoHelper.AbrirArquivosExternamente(anexo.FullName, false);
-                    }
+                    ArquivoHelper.AbrirArquivosExternamente(anexo.FullName, false);
                 }
-                else
-                {
-                    var anexo = (((sender as ListBox).SelectedItem as UCChat_MensagemEnviada).imgAnexo.Tag as FileInfo);
-                    if (anexo != null)
-                    {
-                        ArquivoHelper.AbrirArquivosExternamente(anexo.FullName, false);
-                    }
-                }
-
-
             }
             catch (Exception ex)
             {
