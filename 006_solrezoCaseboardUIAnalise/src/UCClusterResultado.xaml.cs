@@ -35,6 +35,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public UCClusterDeFaces()
         {
+            FacesDoGrupo = new ObservableCollection<ItemCluster>();
+            GruposCluster = new ObservableCollection<GrupoCluster>();
             InitializeComponent();
         }
 
