@@ -37,12 +37,17 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {               
                 // When the selection is cleared or the row is not a ContatoExplorador, this is
-                // null and the first member access throws into the outer catch.
+                // null and the panel is only emptied.
                 var dados = this.dgDados.SelectedItem as ContatoExplorador;
                 // Both boxes are cleared first so fields from the previous contact never stay
                 // behind when the new one lacks them.
                 rtbDados.LimparTexto();
                 rtbStatus.LimparTexto();
+                if (dados == null)
+                {
+                    lbTelefones.Children.Clear();
+                    return;
+                }
 
                 if (!string.IsNullOrEmpty(dados.Nome))
                 {
