@@ -18,11 +18,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void dgDados_SelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            // A cleared selection leaves this null, and there is no catch, so the next member
-            // access throws from the handler.
+            // A cleared selection leaves this null, and the panel is then left empty.
             var dado = this.dgDados.SelectedItem as CookiesGrid;
 
             rtbDados.LimparTexto();
+
+            if (dado == null)
+                return;
 
             rtbDados.InserirParagrafo(Lang.Label("Nome"), dado.Nome, 7);
 
