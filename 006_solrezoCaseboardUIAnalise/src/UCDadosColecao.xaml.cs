@@ -917,10 +917,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Rejects a new path that equals an existing one or that either contains or is contained
-        /// by one by plain text prefix, so overlapping folders are never indexed twice. The prefix
-        /// test is textual and case-sensitive: with "C:\Dados" already added, "C:\Dados2" is also
-        /// rejected because it starts with the same characters, while "c:\dados\sub" passes the
-        /// prefix checks. Each rejection shows its own message and returns true.
+        /// by one by folder prefix, so overlapping folders are never indexed twice. The prefix
+        /// test compares whole folder names and is case-sensitive: with "C:\Dados" already added,
+        /// "C:\Dados2" is accepted, while "c:\dados\sub" passes the prefix checks. Each
+        /// rejection shows its own message and returns true.
         /// </summary>
         private bool ValidarSeEvidenciaEstaDuplicada(List<string> evidencias, string evidenciaAdicionada, List<Evidencia> listaDeEvidencias)
         {
@@ -932,12 +932,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (Evidencia evidencia in listaDeEvidencias)
             {
-                if (evidenciaAdicionada.StartsWith(evidencia.CaminhoEvidencia))
+                if (evidenciaAdicionada.StartsWith(evidencia.CaminhoEvidencia.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
                 {
                     CbMessageBox.Show(_solrezo.Languages.Lang.Message("Essa_Caminho_ja_esta_inclusa_dentro_da_P0", evidencia._NomeEvidencia));
                     return true;
                 }
-                if (evidencia.CaminhoEvidencia.StartsWith(evidenciaAdicionada))
+                if (evidencia.CaminhoEvidencia.StartsWith(evidenciaAdicionada.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
                 {
                     CbMessageBox.Show(_solrezo.Languages.Lang.Message("Essa_Caminho_ja_esta_inclusa_dentro_da_P0", evidencia._NomeEvidencia));
                     return true;
