@@ -150,18 +150,17 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (Evidencia evid in listaDeEvidencias)
             {
-                // A candidate that begins with an existing path and has the same length is equal
-                // to it, so this catches the same path reached through the list's items rather
-                // than the string list; a path that merely nests inside another passes.
-                if (evidenciaAdicionada.StartsWith(evid.CaminhoEvidencia) && evidenciaAdicionada.Length == evid.CaminhoEvidencia.Length)
+                // A candidate that begins with an existing folder followed by a separator lies
+                // inside it; exact equality was already caught by the string list above.
+                if (evidenciaAdicionada.StartsWith(evid.CaminhoEvidencia.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar))
                 {
                     CbMessageBox.Show(Lang.Message("Essa_Caminho_ja_esta_inclusa_dentro_da_P0", evid._NomeEvidencia));
                     return true;
                 }
 
-                // Mirror of the check above with the roles swapped; with the equal-length
-                // condition both tests accept exactly the same pairs.
-                if (evid.CaminhoEvidencia.StartsWith(evidenciaAdicionada) && evidenciaAdicionada.Length == evid.CaminhoEvidencia.Length)
+                // Mirror of the check above with the roles swapped: an existing path that lies
+                // inside the candidate.
+                if (evid.CaminhoEvidencia.StartsWith(evidenciaAdicionada.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar))
                 {
                     CbMessageBox.Show(Lang.Message("Essa_Caminho_ja_esta_inclusa_dentro_da_P0", evid._NomeEvidencia));
                     return true;
