@@ -247,7 +247,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 return false;
             }
 
-            if (String.IsNullOrEmpty(caixaDataPrevisaoFim.Text) && String.IsNullOrEmpty(caixaDataDeInicio.Text))
+            if (String.IsNullOrEmpty(caixaDataPrevisaoFim.Text) || String.IsNullOrEmpty(caixaDataDeInicio.Text))
             {
                 CbMessageBox.Show(Languages.Lang.Message("Os_campos_P0_e_P1_precisam_ser_preenchidos_obrigatoriamente_para_iniciar_o_caso", atributoModeloDataPrevisaoFim.NomeExibicao, atributoModeloDataDeInicio.NomeExibicao),
                 Languages.Lang.Label("Operacoes_Telefonicas"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
@@ -341,6 +341,7 @@ namespace _solrezo.Caseboard.UI.Analise
             catch (Exception ex)
             {
                 CbMessageBox.Show(ex.Message);
+                throw;
             }
         }
 
@@ -1407,7 +1408,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
 
                             if (parametrosSetValor.AtributoModelo.Obrigatorio)
-                                if ((item as CheckBox).IsChecked == null)
+                                if (gridCampo.Tag == null)
                                 {
                                     CbMessageBox.Show(Languages.Lang.Message("Os_atributos_obrigatorios_precisam_ser_preenchidos_antes_de_continuar."), MessageBoxImagem.Erro);
                                     return false;
@@ -1460,8 +1461,9 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Starts the case. Returns false only when a required form field is empty. Database errors
-        /// from the save are shown by GravarEntidadeNoBanco, and the steps after it still run.
+        /// Starts the case. Returns false when a required form field is empty or the save fails.
+        /// Database errors from the save are shown by GravarEntidadeNoBanco, and the steps after it
+        /// are skipped.
         /// </summary>
         internal bool IniciarNovoCaso()
         {
@@ -1497,7 +1499,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // The case row is written first because the steps after it key every child row on
             // novoCaso.IdBanco, the id the case gets from the database.
-            this.GravarEntidadeNoBanco(EntidadeOperacao);
+            try
+            {
+                this.GravarEntidadeNoBanco(EntidadeOperacao);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
             // Targets, involved persons, linked cases and segmentation are written in this order,
             // each from the current state of its tree or panel.
             this.InserirAlvosEnvolvidosNoCaso(EntidadeOperacao);
