@@ -23,6 +23,11 @@ namespace _solrezo.Caseboard.UI.Analise
 			// Clearing first keeps paragraphs of the previously selected e-mail from piling up
 			// under the new one.
 			RichTextBoxHelper.LimparTexto(this.rtbDados);
+			if (selItem == null)
+			{
+				this.tbCorpo.Text = string.Empty;
+				return;
+			}
 			RichTextBoxHelper.InserirParagrafo(this.rtbDados, Languages.Lang.Label("ID"), selItem.Id.ToString(), 7);
 			// Empty text fields are left out rather than shown with a blank value; the ID is the
 			// only line that always appears.
