@@ -18,6 +18,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private void dgDados_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             FacebookContact item = dgDados.SelectedItem as FacebookContact;
+            if (item == null) return;
             // The panel is reached through the visual parent of the grid that raised the event
             // rather than through this instance.
             var itemPai = ObjetoVisualHelper.LocalizarParent<UCFacebookContacts>(sender as DataGrid);
