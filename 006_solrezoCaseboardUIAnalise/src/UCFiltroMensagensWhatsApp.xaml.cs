@@ -134,10 +134,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (ConversasWhatsAppSelecionar conversa in _listaConversas)
                 {
-                    // Only the search term is lowercased, so the match is case-insensitive only if
-                    // Texto is already lowercase. For example, "Ana" becomes "ana" and matches a
+                    // Both Texto and the search term are lowercased, so the match is
+                    // case-insensitive. For example, "Ana" becomes "ana" and matches a
                     // row whose text contains "ana".
-                    if (conversa.Texto.Contains(pesquisa.ToLower()))
+                    if (conversa.Texto.ToLower().Contains(pesquisa.ToLower()))
                         Conversas.Add(conversa);
                 }
             }
