@@ -83,6 +83,8 @@ namespace _solrezo.Caseboard.UI.Analise
         private void dgDados_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             GpsLocations dados = dgDados.SelectedItem as GpsLocations;
+            if (dados == null)
+                return;
             // Coordinates holding a quote or apostrophe are taken as degrees-minutes-seconds and
             // turned into decimal text. The record itself is overwritten, so the conversion
             // happens only on its first selection.
@@ -153,6 +155,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // The photo is shown only when the source path matches a file in the list passed to
             // the constructor.
+            imgArquivo.Source = null;
             if (!string.IsNullOrEmpty(dados.ArquivoOrigem))
                 CarregarImagemDoArquivoDeOrigem(dados.ArquivoOrigem, ListaArquivos);
 
