@@ -178,10 +178,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     itensFiltrados = new List<ItemAcaoLog>(itensFiltrados.OrderByDescending(x => x.Count));
                     break;
                 case OrdenarGraficoLog.AlfabeticoCrescente:
-                    itensFiltrados = new List<ItemAcaoLog>(itensFiltrados.OrderBy(x => x.Nome));
+                    itensFiltrados = new List<ItemAcaoLog>(this.sfChart.Series[0].XBindingPath == "IP" ? itensFiltrados.OrderBy(x => x.IP) : itensFiltrados.OrderBy(x => x.Nome));
                     break;
                 case OrdenarGraficoLog.AlfabeticoDecrescente:
-                    itensFiltrados = new List<ItemAcaoLog>(itensFiltrados.OrderByDescending(x => x.Nome));
+                    itensFiltrados = new List<ItemAcaoLog>(this.sfChart.Series[0].XBindingPath == "IP" ? itensFiltrados.OrderByDescending(x => x.IP) : itensFiltrados.OrderByDescending(x => x.Nome));
                     break;
             }
             this.sfChart.Series[0].ItemsSource = itensFiltrados;
@@ -198,7 +198,14 @@ namespace _solrezo.Caseboard.UI.Analise
             // The X path chosen here later decides the filter name in GetFiltro, so "IP" and
             // "Nome" must stay in step with it.
             this.sfChart.Series[0].XBindingPath = ip ? "IP" : "Nome";
-            (this.sfChart.Series[0] as ColumnSeries).YBindingPath = "Count";            
+            if (this.sfChart.Series[0] is PieSeries pizza)
+            {
+                pizza.YBindingPath = "Count";
+            }
+            else
+            {
+                (this.sfChart.Series[0] as ColumnSeries).YBindingPath = "Count";
+            }
             this.sfChart.Series[0].ItemsSource = listaItens;
             this._listaSource = listaItens;
             // Shows at most five categories at once; e.g. 20 items give ZoomFactor 5 / 20 = 0.25
