@@ -49,6 +49,9 @@ namespace _solrezo.Caseboard.UI.Analise
             rtbDados.SelectAll();
             rtbDados.Selection.Text = "";
 
+            if (dados == null)
+                return;
+
             // The play panel is revealed on the first selection and stays visible afterwards.
             stkReproduzirArquivo.Visibility = System.Windows.Visibility.Visible;
             imgArquivo.Source = GetIconeGravacaoSelecionada(dados.Arquivo);
