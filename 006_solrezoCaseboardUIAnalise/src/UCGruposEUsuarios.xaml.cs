@@ -160,19 +160,23 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Selected rows are appended to the loaded list instead of replacing it. Calling this
-        /// twice, or on a list that was already filled from the file, adds duplicate entries.
+        /// The loaded list is updated in place: entries for unticked rows are removed and ticked
+        /// rows not yet in the list are added.
         /// ArquivoID always comes from _arquivoID, which nothing here assigns, so it stays 0.
         /// </summary>
         internal List<SegmentacaoArquivo> GetSegmentacao()
         {
-            foreach (var grupo in _grupos.Where(x => x.Selecionado))
+            _segmentacoesArquivo.RemoveAll(x =>
+                (x.Tipo == TipoSegmentacao.Grupo && _grupos.Any(g => !g.Selecionado && (g.Item as Grupo).GrupoID == x.UsuarioGrupoID))
+                || (x.Tipo == TipoSegmentacao.Usuario && _usuarios.Any(u => !u.Selecionado && (u.Item as Usuario).UsuarioID == x.UsuarioGrupoID)));
+
+            foreach (var grupo in _grupos.Where(x => x.Selecionado && !GetSelecaoDeSegmentacao((x.Item as Grupo).GrupoID, TipoSegmentacao.Grupo)))
             {
                 SegmentacaoArquivo segmentacaoArquivoGrupo = new SegmentacaoArquivo() { ArquivoID = _arquivoID, Tipo = TipoSegmentacao.Grupo, Ferramenta = FerramentaChamadora, UsuarioGrupoID = (grupo.Item as Grupo).GrupoID };
                 _segmentacoesArquivo.Add(segmentacaoArquivoGrupo);
             }
 
-            foreach (var usuario in _usuarios.Where(x => x.Selecionado))
+            foreach (var usuario in _usuarios.Where(x => x.Selecionado && !GetSelecaoDeSegmentacao((x.Item as Usuario).UsuarioID, TipoSegmentacao.Usuario)))
             {
                 SegmentacaoArquivo segmentacaoArquivoUsuario = new SegmentacaoArquivo() { ArquivoID = _arquivoID, Tipo = TipoSegmentacao.Usuario, Ferramenta = FerramentaChamadora, UsuarioGrupoID = (usuario.Item as Usuario).UsuarioID };
                 _segmentacoesArquivo.Add(segmentacaoArquivoUsuario);
