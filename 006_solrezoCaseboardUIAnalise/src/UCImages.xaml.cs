@@ -393,8 +393,8 @@ namespace _solrezo.Caseboard.UI.Analise
         private bool _isSelected;
 
         /// <summary>
-        /// Thumbnail rule: use the first cached file whose name contains this file's name without
-        /// extension and also contains "_thumb". Otherwise a video gets a temporary thumbnail, and
+        /// Thumbnail rule: use the first cached file whose name, up to "_thumb", equals this file's
+        /// name with or without extension. Otherwise a video gets a temporary thumbnail, and
         /// any other media gets an empty path.
         /// </summary>
         public ItemMidia(FileInfo fileInfo, string pathBase, MidiaExplorador midia, ObservableCollection<FileInfo> listaArquivos)
@@ -406,9 +406,9 @@ namespace _solrezo.Caseboard.UI.Analise
             var itemCache = string.Empty;
             if (listaArquivos != null)
             {
-                // This is a substring match, so "a.jpg" can pick up "ab_thumb.png" if that file
-                // comes first.
-                itemCache = listaArquivos.FirstOrDefault(arq => arq.Name.Contains(Path.GetFileNameWithoutExtension(fileInfo.Name)) && arq.Name.Contains("_thumb"))?.FullName;
+                // The part before "_thumb" must equal the name, so "a.jpg" does not pick up
+                // "ab_thumb.png".
+                itemCache = listaArquivos.FirstOrDefault(arq => EhThumbDe(arq, fileInfo))?.FullName;
             }
 
             if (!string.IsNullOrEmpty(itemCache))
@@ -416,6 +416,15 @@ namespace _solrezo.Caseboard.UI.Analise
             else
                 PathThumb = midia == MidiaExplorador.Video? ImagemHelper.CriarThumbTemporariaVideo(fileInfo) : string.Empty;
             
+        }
+
+        private static bool EhThumbDe(FileInfo arq, FileInfo fileInfo)
+        {
+            var indice = arq.Name.LastIndexOf("_thumb");
+            if (indice < 0)
+                return false;
+            var prefixo = arq.Name.Substring(0, indice);
+            return prefixo == Path.GetFileNameWithoutExtension(fileInfo.Name) || prefixo == fileInfo.Name;
         }
 
         public FileInfo FileInfo { get; set; }
