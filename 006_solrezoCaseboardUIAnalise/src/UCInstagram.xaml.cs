@@ -35,6 +35,12 @@ namespace _solrezo.Caseboard.UI.Analise
             rtbDados.SelectAll();
             rtbDados.Selection.Text = "";
             InstagramConversas registro = dgDados.SelectedItem as InstagramConversas;
+            if (registro == null)
+            {
+                tbNomeContato.Text = "";
+                stkMensagens.Children.Clear();
+                return;
+            }
             tbNomeContato.Text = registro.NomeContato;
             // An Id of zero or less is treated as absent and gets no paragraph.
             if (registro.Id > 0)
