@@ -38,6 +38,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Cleared first so each selection shows only the current app's fields.
                 RichTextBoxHelper.LimparTexto(controlRegInfo.rtbDados);
 
+                if (registroSel == null)
+                    return;
+
                 RichTextBoxHelper.InserirParagrafo(controlRegInfo.rtbDados, Lang.Label("Nome"), registroSel.Nome, 7);
                 RichTextBoxHelper.InserirParagrafo(controlRegInfo.rtbDados, Lang.Label("Identificador"), registroSel.Identificador, 7);
                 RichTextBoxHelper.InserirParagrafo(controlRegInfo.rtbDados, Lang.Label("Instalacao"), registroSel.Instalacao, 7);
