@@ -31,6 +31,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Clears the previous entry's paragraphs before the new ones are added.
             RichTextBoxHelper.LimparTexto(this.rtbDados);
+            if (registroSel == null) return;
 
             RichTextBoxHelper.InserirParagrafo(this.rtbDados, Lang.Label("ID"), registroSel.ID.ToString(), 1);
             if (!string.IsNullOrEmpty(registroSel.Valor)) RichTextBoxHelper.InserirParagrafo(this.rtbDados, Lang.Label("Valor"), registroSel.Valor, 1);
