@@ -29,8 +29,8 @@ namespace _solrezo.Caseboard.UI.Analise
             CarregarComboBoxPeriodos();
             CarregarValoresNosCards(registrosPeriodo);
 
-            ucConsultas.MontarGraficoDeConsultas(registros);
-            ucConsultasPorServico.MontarGraficoDeConsultas(registros);
+            ucConsultas.MontarGraficoDeConsultas(registrosPeriodo.ToList());
+            ucConsultasPorServico.MontarGraficoDeConsultas(registrosPeriodo.ToList());
 
             // This is kept as the unfiltered source; every period change or segment selection
             // filters it again from scratch.
