@@ -116,17 +116,17 @@ namespace _solrezo.Caseboard.UI.Analise
 		{
 			MidiaFinalizada = false;
 			MPlayer.ScrubbingEnabled = false;
-			// Read before the duration check below, so a file whose duration is unknown can throw
-			// here.
-			Duracao = MPlayer.NaturalDuration.TimeSpan;
+			// Read before the duration check below; a file whose duration is unknown leaves it at
+			// zero.
+			Duracao = MPlayer.NaturalDuration.HasTimeSpan ? MPlayer.NaturalDuration.TimeSpan : TimeSpan.Zero;
 			btnPlay.IsEnabled = false;
 			btnPause.IsEnabled = false;
 			AtualizaLabels();
 			var janela = (ReconhecimentoFacialMain)JanelaChamadora;
-			// Joined with ||, this test is true for any duration, so the else branch is never
-			// taken.
+			// Joined with &&, this test is true only for a known, bounded duration; otherwise
+			// the else branch is taken.
 			if (MPlayer.NaturalDuration != Duration.Automatic
-				|| MPlayer.NaturalDuration != Duration.Forever)
+				&& MPlayer.NaturalDuration != Duration.Forever)
 			{
 				MPlayer.ScrubbingEnabled = true;
 				AtualizaLabels();
