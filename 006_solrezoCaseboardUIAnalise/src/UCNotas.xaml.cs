@@ -32,6 +32,12 @@ namespace _solrezo.Caseboard.UI.Analise
             // Clears the previous note's metadata before new paragraphs are appended.
             rtbDados.SelectAll();
             rtbDados.Selection.Text = "";
+            if (registroSel == null)
+            {
+                tbCorpo.SelectAll();
+                tbCorpo.Selection.Text = "";
+                return;
+            }
 
             //=============
             // Id
