@@ -22,6 +22,8 @@ namespace _solrezo.Caseboard.UI.Analise
         private void dgDados_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             Notifications registroSel = dgDados.SelectedItem as Notifications;
+            if (registroSel == null)
+                return;
 
             // Finds the enclosing UCNotifications by walking up from the DataGrid that raised the
             // event.
