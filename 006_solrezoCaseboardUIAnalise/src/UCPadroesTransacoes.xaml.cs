@@ -185,8 +185,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private UCProgressBar _ucProgressBar { get; set; }
 
+        private bool _filtrosAplicados;
+
         public UCPadroesTransacoes()
         {
+            Bancos = new ObservableCollection<ItemFiltroTransacoesSimba>();
             InitializeComponent();
         }
 
@@ -357,6 +360,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Clear empties the old collection first. The filter result then replaces the whole
             // instance, and the grid rebinds through the DependencyProperty.
             Transacoes = SimbaHelper.FiltrarTransacoesFinanceiras(ListaTransacoes, vFiltroPesquisa);
+            _filtrosAplicados = true;
 
             // With no match the method stops after showing the splash text. The cards and chart
             // are not recalculated.
@@ -407,7 +411,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 vFiltroNatureza = (ItemFiltroNaturezaTransacao)cbNaturezaDaTransacao.SelectedItem;
                 if (string.IsNullOrEmpty(vTipoLancamento)) vTipoLancamento = Lang.Label("Todos");
 
-                Transacoes = SimbaHelper.FiltrarTransacoesFinanceiras(ListaTransacoes, vFiltroNatureza.Tipo, vTipoLancamento);
+                if (!_filtrosAplicados)
+                    Transacoes = SimbaHelper.FiltrarTransacoesFinanceiras(ListaTransacoes, vFiltroNatureza.Tipo, vTipoLancamento);
 
                 vMostrarQuantidade = MostrarQuantidade;
             });
@@ -540,11 +545,12 @@ namespace _solrezo.Caseboard.UI.Analise
         private void GerarGraficoVolumeTransacoes(Dictionary<string, ItemGraficoTransacoesAgrupadas> agrupamento)
         {
             // Exactly two series means the credit and debit pair is already in place, so only the
-            // data is swapped. The axis scale is not recomputed on that path.
+            // data is swapped and the axis scale is recomputed.
             if (chtGraficoTransacoes.Series.Count == 2)
             {
                 chtGraficoTransacoes.Series[0]!.ItemsSource = agrupamento;
                 chtGraficoTransacoes.Series[1]!.ItemsSource = agrupamento;
+                GraficoHelper.AjustarEscalaDoEixoYDeGrafico(agrupamento.Values.Max(x => x.SomaDebito + x.SomaCredito), lbEixoYTransacoes);
                 return;
             }
             else
