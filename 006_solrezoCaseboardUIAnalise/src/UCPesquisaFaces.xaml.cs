@@ -167,7 +167,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // would add new matches after the old ones.
                     await Application.Current.Dispatcher.InvokeAsync(() =>
                     {
-                        itemsControl = (this.stkFacesSemelhantes.Items[i] as ScrollViewer).Content as ItemsControl;
+                        itemsControl = (this.stkFacesSemelhantes.Items[this.FacesSelecionadas.IndexOf(faceIdentificada)] as ScrollViewer).Content as ItemsControl;
                         itemsControl.Items.Clear();
                     });
                     await Application.Current.Dispatcher.InvokeAsync(() =>
