@@ -118,9 +118,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 var idsEntidades = listaEntidades.Select(ent => ent.IdBanco).ToList();
 
 
-                // IdEntidade.Value throws for tasks without an entity id; the catch below turns
-                // that into an error box.
-                var listaTarefas = _listaTarefas.Where(x => idsEntidades.Contains(x.IdEntidade.Value));
+                // Tasks without an entity id are skipped.
+                var listaTarefas = _listaTarefas.Where(x => x.IdEntidade.HasValue && idsEntidades.Contains(x.IdEntidade.Value));
 
                 if (!listaTarefas.Any(x => idsEntidades.Contains(x.IdEntidade.Value)))
                 {
