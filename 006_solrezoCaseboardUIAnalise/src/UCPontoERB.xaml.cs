@@ -119,6 +119,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (this.IsMouseCaptured)
                 {
                     Mouse.Capture(null);
+                    if (MainWindow != null)
+                        MainWindow.mapView.CanDragMap = true;
+                    else
+                        OperacoesTelefonicas.mapView.CanDragMap = true;
                 }
             }
             catch { }
