@@ -21,6 +21,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private bool ScrollLeft;
         private System.Windows.Threading.DispatcherTimer timer;
+        private bool abasCriadas;
 
         public Brush CorJanela { get; set; }
 
@@ -88,8 +89,8 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Builds one header in wpAbas and one ScrollViewer of button groups per entry in Abas, in
         /// list order. Called from Loaded, so Abas and CorJanela must be set before the control is
-        /// shown, and Abas must not be null. A second Loaded (control re-parented) adds every
-        /// header and panel again.
+        /// shown, and Abas must not be null. A second Loaded (control re-parented) keeps the
+        /// headers and panels already built.
         /// </summary>
         public void CriarAbasERibbons()
         {
@@ -525,6 +526,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            if (abasCriadas)
+                return;
+            abasCriadas = true;
             CriarAbasERibbons();
         }
     }
