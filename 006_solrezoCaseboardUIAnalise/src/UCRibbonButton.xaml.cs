@@ -89,7 +89,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                if (IsEnabled)
+                if (btnRibbon.IsEnabled)
                 {
                     ImageResource = _imageResource.Replace("_Hover", "");
                     lbNomeButton.Foreground = Brushes.Black;
