@@ -42,6 +42,9 @@ namespace _solrezo.Caseboard.UI.Analise
         public UCRibbonButtonDropDown( TipoObjeto tipoObjeto, TipoSelecao tipoSelecao, string nomeGrupoButton, string nomeIcone, string textoBotao, List<string> nomesItens, ICommand ibtnClickTudo, ICommand ibtnClickEspecifico, List<string> nomesItens2=null )
         {
             InitializeComponent();
+            NomeGrupoButton = nomeGrupoButton;
+            ImagemIcone = Application.Current.Resources[ nomeIcone ] as ImageSource;
+            TextoBotao = textoBotao;
             // The XAML binds TextoBotao, ImagemIcone and the type checkboxes to this instance;
             // these are plain properties with no change notification, so they must be set before
             // the bindings first read them.
@@ -131,9 +134,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // A tipoSelecao outside the handled values leaves the "all" caption empty and the
             // lists unfilled, but these assignments still run.
-            NomeGrupoButton = nomeGrupoButton;
-            ImagemIcone = Application.Current.Resources[ nomeIcone ] as ImageSource;
-            TextoBotao = textoBotao;
             // Stored after the lists are built, so only buttons created by later calls to
             // AtualizarListaBotoes get this command.
             this.btnClickEspecifico = ibtnClickEspecifico;
