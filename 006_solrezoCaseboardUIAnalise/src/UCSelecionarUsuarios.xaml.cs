@@ -16,6 +16,8 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         public List<Entities.TarefaUsuarios> ListaTarefas { get; set; } = new List<Entities.TarefaUsuarios>();
 
+        private bool atualizandoCabecalho;
+
         public UCSelecionarUsuarios()
         {
             InitializeComponent();
@@ -98,10 +100,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     else if (linha.Integrantes.Count == 0)
                     {
                         // When the row has no members of its own, its state is recomputed from the
-                        // matching task: selected only if none of its members is unselected.
+                        // matching task: selected only if none of its members is unselected. If that
+                        // task has no members either, the toggled value stands.
                         var tarefa = this.ListaTarefas.Where(x => x.TarefaID == linha.TarefaID).FirstOrDefault();
 
-                        if (tarefa.Integrantes.Any(x => !x.Selecionado))
+                        if (tarefa == null || tarefa.Integrantes.Count == 0)
+                        {
+                        }
+                        else if (tarefa.Integrantes.Any(x => !x.Selecionado))
                         {
                             tarefa.Selecionado = false;
                         }
@@ -114,13 +120,21 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The header checkbox lives in a template, so it is looked up by name in the
                     // visual tree. It shows checked only when every task is selected.
                     var ckSelecionar = UTILS.ObjetoVisualHelper.FindChild(this, "ckSelecionarTodosUsuarios", typeof(CheckBox)) as CheckBox;
-                    if (this.ListaTarefas.Any(x => !x.Selecionado))
+                    atualizandoCabecalho = true;
+                    try
                     {
-                        ckSelecionar.IsChecked = false;
+                        if (this.ListaTarefas.Any(x => !x.Selecionado))
+                        {
+                            ckSelecionar.IsChecked = false;
+                        }
+                        else
+                        {
+                            ckSelecionar.IsChecked = true;
+                        }
                     }
-                    else
+                    finally
                     {
-                        ckSelecionar.IsChecked = true;
+                        atualizandoCabecalho = false;
                     }
                 }
                 else if (nomeColuna == "Automatico")
@@ -143,12 +157,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Handles both Checked and Unchecked of the header checkbox. Setting IsChecked from the
-        /// grid handler fires this too and reapplies the same state to all tasks.
+        /// grid handler fires this too, but is then ignored.
         /// </summary>
         private void CheckBox_Checked(object sender, RoutedEventArgs e)
         {
             try
             {
+                if (atualizandoCabecalho)
+                {
+                    return;
+                }
                 if ((sender as CheckBox).IsChecked == true)
                 {
                     this.ListaTarefas.ForEach(x => { x.Selecionado = true; });
