@@ -24,8 +24,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Each default value is created once, here at registration, and is shared by every
-        /// instance that never sets the property. Two panels would clear and fill the same
-        /// collection.
+        /// instance that never sets the property. The constructor therefore gives each panel its
+        /// own collections.
         /// </summary>
         private static readonly DependencyProperty BancosProperty =
             DependencyProperty.Register(
@@ -116,6 +116,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public UCTransacoesBancosSimba()
         {
+            Bancos = new ObservableCollection<BancoSimba>();
+            Contas = new ObservableCollection<ContaSimba>();
+            Pessoas = new ObservableCollection<PessoaSimba>();
             InitializeComponent();
         }
 
@@ -778,18 +781,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 IEnumerable<BancoSimba> bancosSelecionados = dtResumoInvestigados.SelectedItems.Cast<BancoSimba>();
 
-                IEnumerable<ContaSimba> contasSelecionadas = Enumerable.Empty<ContaSimba>();
-                // When accounts are also selected in their grid, the accounts are narrowed to
-                // those sharing an atendimento with the selected banks. The chosen account rows
-                // themselves are not used; with no account selection, all accounts are sent.
-                if (dtResumoConta.SelectedItems.Count > 0)
-                {
-                    contasSelecionadas = ListaContas.Where(c => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Any(x => c.IdsAtendimentos.Contains(x)));
-                }
-                else
-                {
-                    contasSelecionadas = ListaContas;
-                }
+                // The accounts are those sharing an atendimento with the selected banks, whether
+                // or not accounts are selected in their grid; the chosen account rows themselves
+                // are not used.
+                IEnumerable<ContaSimba> contasSelecionadas = ListaContas.Where(c => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Any(x => c.IdsAtendimentos.Contains(x)));
 
                 IEnumerable<PessoaSimba> listaPessoas = Enumerable.Empty<PessoaSimba>();
                 // The people grid selection works the same way. Any selection there narrows people
