@@ -21,6 +21,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public UCTransacoesEntreInvestigados()
         {
             InitializeComponent();
+            Pessoas = new ObservableCollection<PessoaSimba>();
         }
 
         /// <summary>
@@ -211,11 +212,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             var isPessoaComCPFouNomeVazio = item.CPF_CNPJ == pessoa.Documento.ToString() || item.Nome == pessoa.Nome;
                             // A pair is skipped when the counterpart is already PessoaA of a pair
-                            // built for an earlier person. Transfers in both directions therefore
-                            // end up in one pair. Example: if X is processed first and creates
+                            // built earlier whose PessoaB is the current person. Transfers in both
+                            // directions therefore end up in one pair. Example: if X is processed first and creates
                             // pair (X, Y), then when Y is processed, X is PessoaA of that pair, so
                             // Y gets no (Y, X) pair.
-                            var pessoaJaAdicionadaEmOutroPar = paresOrigemDestino.Any(par => par.PessoaA.Documento == pessoaB.Documento);
+                            var pessoaJaAdicionadaEmOutroPar = paresOrigemDestino.Any(par => par.PessoaA.Documento == pessoaB.Documento && par.PessoaB.Documento == pessoa.Documento);
                             if (!isPessoaComCPFouNomeVazio)
                             {
                                 if (!pessoaJaAdicionadaEmOutroPar)
