@@ -80,7 +80,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // With no posts, the list view keeps whatever another tab bound to it.
+                // With no posts, the list view is cleared of whatever another tab bound to it.
                 if (((PerfilTwitter)tcAcoes.Tag).Publicacoes.Count > 0)
                 {
                     stacksPublicacao.Clear();
@@ -96,6 +96,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (e != null) {
                         e.Handled = true;
                     }
+                }
+                else
+                {
+                    lvDados.ItemsSource = null;
                 }
             }
             catch (Exception ex)
