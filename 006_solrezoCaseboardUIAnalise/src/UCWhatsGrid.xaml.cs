@@ -105,11 +105,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Scrolls back to the top so a newly chosen conversation starts at its first
                 // message and not at the previous scroll offset.
                 this.scrlBody.ScrollToTop();
-                // PrimeiraMensagem and UltimaMensagem are nullable; Value throws when a date is
-                // missing, which ends the whole rebuild through the catch below. "G" prints the
-                // general date and long time in the user's culture.
-                parent.tbPrimeiraAtividade.Text = grdWhats.PrimeiraMensagem.Value.ToString("G", CultureInfo.CurrentCulture);
-                parent.tbUltimaAtividade.Text = grdWhats.UltimaMensagem.Value.ToString("G", CultureInfo.CurrentCulture);
+                // PrimeiraMensagem and UltimaMensagem are nullable; a missing date leaves its box
+                // empty. "G" prints the general date and long time in the user's culture.
+                parent.tbPrimeiraAtividade.Text = grdWhats.PrimeiraMensagem?.ToString("G", CultureInfo.CurrentCulture) ?? string.Empty;
+                parent.tbUltimaAtividade.Text = grdWhats.UltimaMensagem?.ToString("G", CultureInfo.CurrentCulture) ?? string.Empty;
                 parent.tbQuantidadeMensagens.Text = Convert.ToString(grdWhats.QuantidadeMensagens);
                 var lstMsgsWhats = grdWhats.ListaMensagens;
 
@@ -213,6 +212,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     profileImg.MaxWidth = 20;
                     BitmapImage thumb = new BitmapImage();
                     thumb.BeginInit();
+                    thumb.UriSource = new Uri("pack://application:,,,/Imagens/ExploradorCelular/unknown_contact.png");
                     thumb.DecodePixelWidth = 20;
                     thumb.CacheOption = BitmapCacheOption.OnLoad;
                     thumb.EndInit();
@@ -360,10 +360,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                     thumb.BeginInit();
                                     // The card's part before the first "/" picks the placeholder
                                     // icon, e.g. "video/mp4" gives "video". A card with no "/"
-                                    // makes IndexOf return -1, so Substring throws. Types other
-                                    // than "video" or "audio" leave UriSource unset before
-                                    // EndInit.
-                                    var typeFile = msg.Card.Substring(0, msg.Card.IndexOf("/"));
+                                    // is taken whole. Types other than "video" or "audio" get
+                                    // no icon.
+                                    var slashIndex = msg.Card.IndexOf("/");
+                                    var typeFile = slashIndex >= 0 ? msg.Card.Substring(0, slashIndex) : msg.Card;
                                     if (typeFile == "video")
                                         thumb.UriSource = new Uri("pack://application:,,,/Imagens/ExploradorCelular/videoFile.png");
                                     else if (typeFile == "audio")
@@ -371,8 +371,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                     thumb.CacheOption = BitmapCacheOption.OnLoad;
                                     thumb.DecodePixelWidth = 80;
-                                    thumb.EndInit();
-                                    profileImg.Source = thumb;
+                                    if (thumb.UriSource != null)
+                                    {
+                                        thumb.EndInit();
+                                        profileImg.Source = thumb;
+                                    }
                                     profileImg.Tag = msg.Midia;
 
                                     profileImg.MouseLeftButtonUp += new MouseButtonEventHandler(FileImage_MouseLeftButtonUp);
@@ -527,8 +530,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                     thumb.BeginInit();
                                     // Same rule as for sent messages: the text before the first
                                     // "/" selects the video or audio icon, and a card without "/"
-                                    // throws.
-                                    var typeFile = msg.Card.Substring(0, msg.Card.IndexOf("/"));
+                                    // is taken whole.
+                                    var slashIndex = msg.Card.IndexOf("/");
+                                    var typeFile = slashIndex >= 0 ? msg.Card.Substring(0, slashIndex) : msg.Card;
                                     if (typeFile == "video")
                                         thumb.UriSource = new Uri("pack://application:,,,/Imagens/ExploradorCelular/videoFile.png");
                                     else if (typeFile == "audio")
@@ -536,8 +540,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                     thumb.CacheOption = BitmapCacheOption.OnLoad;
                                     thumb.DecodePixelWidth = 80;
-                                    thumb.EndInit();
-                                    profileImg.Source = thumb;
+                                    if (thumb.UriSource != null)
+                                    {
+                                        thumb.EndInit();
+                                        profileImg.Source = thumb;
+                                    }
                                     profileImg.Tag = msg.Midia;
 
                                     profileImg.MouseLeftButtonUp += new MouseButtonEventHandler(FileImage_MouseLeftButtonUp);
