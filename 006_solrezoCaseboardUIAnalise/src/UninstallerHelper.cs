@@ -169,15 +169,15 @@ namespace _solrezo.Caseboard.UI.Analise
             Process prFocar = null;
 
             IntPtr windowHandle = IntPtr.Zero;
-            // Spins until a dfsvc process has a main window; never returns if none appears.
-            while (windowHandle == IntPtr.Zero)
+            // Spins until a dfsvc process has a main window, or until 5000 ms have passed.
+            var espera = Stopwatch.StartNew();
+            while (windowHandle == IntPtr.Zero && espera.ElapsedMilliseconds < 5000)
             {
                 foreach (var processo in Process.GetProcesses())
                 {
-                    if (processo.ProcessName == nomeProcesso)
+                    if (processo.ProcessName == nomeProcesso && processo.MainWindowHandle != IntPtr.Zero)
                     {
-                        // When several match, the last one scanned wins, and its handle may be
-                        // zero, which keeps the loop going.
+                        // When several have a window, the last one scanned wins.
                         windowHandle = processo.MainWindowHandle;
                         prFocar = processo;
                     }
