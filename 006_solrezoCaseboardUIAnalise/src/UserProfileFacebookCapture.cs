@@ -400,7 +400,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 var div1 = page.QuerySelectorAll("#root > div").ToList();
 
-                if (div1 == null)
+                if (div1 == null || div1.Count < 2)
                     return;
 
                 // The people list is the second "#root > div" block. Its first child is removed so
@@ -448,7 +448,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
-                        seg.IDFacebook = link.Substring(1, link.IndexOf("?") - 1);
+                        seg.IDFacebook = link.IndexOf("?") >= 0 ? link.Substring(1, link.IndexOf("?") - 1) : link.Substring(1);
                     }
 
                     // Only the captured profile itself is marked as the target.
@@ -531,12 +531,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
 
                             // The date text is parsed with the current culture's rules. Text it
-                            // cannot parse throws, and the exception is rethrown out of the whole
-                            // capture.
+                            // cannot parse is skipped.
                             var infoNode = no.QuerySelectorAll("td").LastOrDefault();
 
-                            if (!string.IsNullOrEmpty(infoNode.InnerText))
-                                perfilFacebook.DataNascimento = Convert.ToDateTime(infoNode.InnerText).ToShortDateString();
+                            if (infoNode != null && !string.IsNullOrEmpty(infoNode.InnerText) && DateTime.TryParse(infoNode.InnerText, out DateTime dataNascimento))
+                                perfilFacebook.DataNascimento = dataNascimento.ToShortDateString();
                         }
                         else if (tipoInformacao.ToLower().Contains("languages") ||
                             tipoInformacao.ToLower().Contains("idiomas"))
@@ -580,7 +579,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         var link = no.QuerySelectorAll("a").ToList();
 
-                        tipoInformacao = no.QuerySelectorAll("tr td span").LastOrDefault().InnerText;
+                        tipoInformacao = no.QuerySelectorAll("tr td span").LastOrDefault()?.InnerText;
+
+                        if (tipoInformacao == null)
+                            continue;
 
                         if (link.Count == 0)
                         {
@@ -818,12 +820,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             var href = link.GetAttributeValue("href", "");
 
-                            if (href.Contains("id"))
+                            if (href.Contains("id="))
                             {
-                                // The lookbehind also skips the one character after "id=". A link
-                                // with "id=" followed directly by digits loses its first digit.
-                                // For example, "id=12345" yields "2345".
-                                Regex regex = new Regex(@"(?<=id=.)\d+");
+                                // The id is the run of digits right after "id=". For example,
+                                // "id=12345" yields "12345".
+                                Regex regex = new Regex(@"(?<=id=)\d+");
                                 Match match = regex.Match(href);
 
                                 if (match.Success)
@@ -1064,6 +1065,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                  
                                     var postTable = no.QuerySelectorAll("div tbody").ToList();
 
+                                    if (postTable.Count == 0)
+                                        continue;
+
                                     if (postTable.Count > 0)
                                     {
                                         var link = postTable.FirstOrDefault().QuerySelector("strong > a");
@@ -1100,8 +1104,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                             href2 = href2.Replace("https://www.facebook.com", "");
                                             // The author id is the path between the first '/' and
                                             // '?' once any absolute host is removed. A link
-                                            // without '?' makes the length negative and throws.
-                                            publicacao.IDRepost = href2.Substring(1, href2.IndexOf("?") - 1);
+                                            // without '?' gives the whole path after the '/'.
+                                            publicacao.IDRepost = href2.IndexOf("?") >= 0 ? href2.Substring(1, href2.IndexOf("?") - 1) : href2.Substring(1);
                                         }
                                         else
                                         {
@@ -1213,7 +1217,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     }
 
                                     //pegando itens do rodapé da publicação
-                                    var postFooter1 = no.SelectNodes("div").LastOrDefault();
+                                    var postFooter1 = no.SelectNodes("div")?.LastOrDefault();
 
                                     if (postFooter1 != null)
                                     {
