@@ -163,14 +163,18 @@ namespace _solrezo.Caseboard.UI.Analise
             if (string.IsNullOrEmpty(pathDeSalvamento))
                 return;
 
+            HashSet<string> caminhosUsados = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             foreach (ItemMetadados item in dtMetadadosArquivos.SelectedItems.OfType<ItemMetadados>())
             {
                 // Each selected row gets its own file in the chosen folder, named from the
                 // localized "Metadados" label, an underscore and the last path segment after '\'.
                 // A file "C:\ev\IMG_01.jpg" becomes "Metadados_IMG_01.jpg.txt". Two selected rows
-                // with the same file name from different folders write to the same path, and the
-                // later row overwrites the earlier one.
+                // with the same file name from different folders get a numeric suffix, so
+                // neither overwrites the other.
                 string pathDoArquivo = Path.Combine(pathDeSalvamento, Lang.Label("Metadados") + "_" + item.Arquivo.Split('\\').Last());
+                string pathBase = pathDoArquivo;
+                for (int i = 1; !caminhosUsados.Add(pathDoArquivo); i++)
+                    pathDoArquivo = pathBase + "_" + i;
                 fileContent = MontarTextoDeMetadados(item);
                 
                 File.WriteAllText(pathDoArquivo + ".txt", fileContent); //Salvando o arquivo txt com os metadados do arquivo selecionado
