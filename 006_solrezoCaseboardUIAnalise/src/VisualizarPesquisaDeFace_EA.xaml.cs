@@ -520,6 +520,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The row is detached from its scroll panel before the panel is removed, leaving
                 // no stale results behind.
                 scrollViewer.Content = null;
+                FacesParaPesquisa.Remove(foto.Face);
                 lstFaces.Children.Remove(foto);
                 stkFacesSemelhantes.Children.Remove(scrollViewer);
             }
