@@ -497,12 +497,17 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     eventoRequest.ValidarExibicaoDeControle();
                 }
-
-                // The arrow cursor is restored here, inside the try block. The empty catch means a
-                // load failure shows no message.
+            }
+            catch (Exception)
+            {
+                // A load failure shows a "nothing found" message; the finally block restores the
+                // cursor.
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Localizacoes")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+            }
+            finally
+            {
                 Mouse.OverrideCursor = Cursors.Arrow;
             }
-            catch (Exception) { }
         }
     }
 }
