@@ -168,10 +168,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
 				{
-					// A WebProxy with no address sends requests directly while still supplying the
-					// current Windows credentials if a proxy asks for them.
-					var proxy = new WebProxy();
-					proxy.UseDefaultCredentials = true;
+					// The system proxy settings are used, supplying the current Windows
+					// credentials if a proxy asks for them.
+					var proxy = WebRequest.GetSystemWebProxy();
+					proxy.Credentials = CredentialCache.DefaultCredentials;
 					request.Proxy = proxy;
 				}
 
@@ -243,6 +243,18 @@ namespace _solrezo.Caseboard.UI.Analise
 			httpWebRequest.Method = "POST";
             httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 			httpWebRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.1)";
+			if (App.ConfiguracaoCaseboard.ProxyDeRede.ProxyManual)
+			{
+				var proxy = new WebProxy(App.ConfiguracaoCaseboard.ProxyDeRede.Endereco, App.ConfiguracaoCaseboard.ProxyDeRede.Porta);
+				proxy.Credentials = new NetworkCredential(App.ConfiguracaoCaseboard.ProxyDeRede.Usuario, App.ConfiguracaoCaseboard.ProxyDeRede.Senha);
+				httpWebRequest.Proxy = proxy;
+			}
+			if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
+			{
+				var proxy = WebRequest.GetSystemWebProxy();
+				proxy.Credentials = CredentialCache.DefaultCredentials;
+				httpWebRequest.Proxy = proxy;
+			}
 			// The user and password are encoded as ISO-8859-1 before Base64, so characters outside
 			// Latin-1 become "?" and the credential will not match.
 			httpWebRequest.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.GetEncoding("ISO-8859-1")
@@ -1108,10 +1120,10 @@ namespace _solrezo.Caseboard.UI.Analise
 						jsonRetorno = Consultas("PessoasRelacionadas", cpf, "");
 						if (jsonRetorno != null)
 						{
-							var jPessoasRelacionadas = jsonRetorno.SelectToken("localizePessoasRelacionadas");
+							var jPessoasRelacionadas = jsonRetorno.SelectToken("resposta.pessoasDeReferencia");
 							if (jPessoasRelacionadas != null && jPessoasRelacionadas.Count() > 0)
 							{
-								foreach (var subJson in jsonRetorno.SelectToken("localizePessoasRelacionadas"))
+								foreach (var subJson in jsonRetorno.SelectToken("resposta.pessoasDeReferencia"))
 								{
 									try
 									{
@@ -1218,7 +1230,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			{
 				try
 				{
-					var jDecodificacaoChassi = jDescricao.SelectToken("decodificacaoChassi");
+					var jDecodificacaoChassi = jResposta.SelectToken("decodificacaoChassi");
 					entidadeVeiculo = CriarEntidadeVeiculoDecodificacaoChassi(jDecodificacaoChassi, entidadeVeiculo);
 				}
 				catch
