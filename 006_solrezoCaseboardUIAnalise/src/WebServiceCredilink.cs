@@ -130,10 +130,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
                 {
-                    // An empty WebProxy with default credentials is used for the automatic
+                    // The system proxy with default credentials is used for the automatic
                     // detection case.
-                    var proxy = new WebProxy();
-                    proxy.UseDefaultCredentials = true;
+                    var proxy = WebRequest.GetSystemWebProxy();
+                    proxy.Credentials = CredentialCache.DefaultCredentials;
                     request.Proxy = proxy;
                 }
 
