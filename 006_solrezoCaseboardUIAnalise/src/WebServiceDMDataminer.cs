@@ -136,8 +136,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
                 {
-                    WebProxy myProxy = new WebProxy();
-                    myProxy.UseDefaultCredentials = true;
+                    IWebProxy myProxy = WebRequest.GetSystemWebProxy();
+                    myProxy.Credentials = CredentialCache.DefaultCredentials;
                     requestConsulta.Proxy = myProxy;
                 }
 
@@ -712,7 +712,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var numeroCampos = 0;
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, xDados, entidadePadrao, entidadeModelo, "NOPessoa", "Nome");
 
-            string valorXml = xDados.Element("NRCpf")?.ToString();
+            string valorXml = xDados.Element("NRCpf")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
