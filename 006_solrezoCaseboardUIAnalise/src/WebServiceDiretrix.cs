@@ -91,10 +91,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
                     {
-                        // A WebProxy built with no address sends the request straight to the
-                        // server, using the current Windows credentials if a proxy asks for them.
-                        WebProxy proxy = new WebProxy();
-                        proxy.UseDefaultCredentials = true;
+                        // The system proxy settings are used, with the current Windows
+                        // credentials if the proxy asks for them.
+                        IWebProxy proxy = WebRequest.GetSystemWebProxy();
+                        proxy.Credentials = CredentialCache.DefaultCredentials;
                         request.Proxy = proxy;
                     }
 
