@@ -519,7 +519,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     try
                     {
-                        Entidade entSocio = CriarEntidadeSocio(socio);
+                        Entidade entSocio = CriarEntidadeSocio(socio.Value);
                         if (entSocio != null)
                         {
                             entSocio = AdicionarEntidadeNaListaDeEntidades(entSocio);
@@ -1160,7 +1160,7 @@ namespace _solrezo.Caseboard.UI.Analise
             return ligacao;
         }
         /// <summary>
-        /// The partner data is a JProperty here, and its fields are read through that token.
+        /// The partner data is a JProperty here, and its fields are read from its value.
         /// </summary>
         public Ligacao CriarLigacaoSociedade(Entidade entidadeA, Entidade entidadeB, string nome, JProperty jDados)
         {
@@ -1173,8 +1173,8 @@ namespace _solrezo.Caseboard.UI.Analise
             //Configurando os atributos deste item com valores genéricos da pesquisa
             AtributoHelper.SetValorAtributo(jAtributos, parametrosSetAtributosLigacaoPadrao);
 
-            CriarAtributoLigacao(jAtributos, jDados, ligPadrao, ligModelo, "qualificacao", "Qualificação");
-            CriarAtributoLigacao(jAtributos, jDados, ligPadrao, ligModelo, "participacao", "Participação");
+            CriarAtributoLigacao(jAtributos, jDados.Value, ligPadrao, ligModelo, "qualificacao", "Qualificação");
+            CriarAtributoLigacao(jAtributos, jDados.Value, ligPadrao, ligModelo, "participacao", "Participação");
 
             var parametrosParaDiscriminadores = new AtributoHelperGetParametros
             {
