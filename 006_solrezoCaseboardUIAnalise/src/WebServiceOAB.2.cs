@@ -163,13 +163,13 @@ namespace _solrezo.Caseboard.UI.Analise
                         catch { }
                     }
                 }
-                else if (jsonBdy.GetType().ToString() == "Newtonsoft.Json.Linq.JArray" && jsonBdy.email != null)
+                else if (jsonBdy.GetType().ToString() == "Newtonsoft.Json.Linq.JArray")
                 {
                     for (int i = 0; i < jsonBdy.Count; i++)
                     {
                         try
                         {
-                            if (ObjetoENulo(jsonBdy[i]))
+                            if (ObjetoENulo(jsonBdy[i]) || jsonBdy[i].email == null)
                                 continue;
 
                             Entidade emailCollection = CriarEntidadeEmail(jsonBdy[i]);
@@ -209,13 +209,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (jsonBdy.GetType().ToString() == "Newtonsoft.Json.Linq.JArray")
                 {
-                    if (jsonBdy.sociedades != null)
+                    if (jsonBdy.Count > 0)
                     {
                         for (int i = 0; i < jsonBdy.Count; i++)
                         {
                             try
                             {
-                                if (ObjetoENulo(jsonBdy[i]))
+                                if (ObjetoENulo(jsonBdy[i]) || jsonBdy[i].sociedades == null)
                                     continue;
 
                                 Entidade empresaCollection = CriarEntidadeEmpresa(jsonBdy[i]);
