@@ -94,7 +94,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case "CPF":
                     // For CPF, dadosConsulta[0] is the tax ID; it goes straight after the base
                     // URL, which already ends in a slash.
-                    url = UrlBase + "/" + dadosConsulta[0];
+                    url = UrlBase + dadosConsulta[0];
                     break;
             }
 
@@ -121,9 +121,9 @@ namespace _solrezo.Caseboard.UI.Analise
             // default-credential proxy replaces the manual one.
             if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente == true)
             {
-                proxy = new WebProxy();
-                proxy.UseDefaultCredentials = true;
-                request.Proxy = proxy;
+                IWebProxy proxySistema = WebRequest.GetSystemWebProxy();
+                proxySistema.Credentials = CredentialCache.DefaultCredentials;
+                request.Proxy = proxySistema;
             }
 
 
