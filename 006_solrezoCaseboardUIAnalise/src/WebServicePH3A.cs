@@ -129,8 +129,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // default-credential proxy replaces the manual one.
                 if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
                 {
-                    WebProxy wb = new WebProxy();
-                    wb.UseDefaultCredentials = true;
+                    IWebProxy wb = WebRequest.GetSystemWebProxy();
+                    wb.Credentials = CredentialCache.DefaultCredentials;
                     httpWebRequest.Proxy = wb;
                 }
                 
