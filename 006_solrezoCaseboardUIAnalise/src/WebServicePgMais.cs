@@ -826,6 +826,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ePessoa = CriarEntidadePessoaPorNome(xPessoa, ePessoa);
                 if (ePessoa != null)
                 {
+                    ePessoa = AdicionarEntidadeNaListaDeEntidades(ePessoa);
                     Ligacao lll = CriarLigacao(eEndereco, ePessoa, "Localização");
                     AdicionarLigacaoNaListaDeLigacoes(lll);
 
