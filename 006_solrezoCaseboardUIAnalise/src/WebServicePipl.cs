@@ -82,8 +82,8 @@ namespace _solrezo.Caseboard.UI.Analise
             // proxy replaces the manual proxy.
             if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
             {
-                WebProxy proxy = new WebProxy();
-                proxy.UseDefaultCredentials = true;
+                IWebProxy proxy = WebRequest.GetSystemWebProxy();
+                proxy.Credentials = CredentialCache.DefaultCredentials;
                 requisicao.Proxy = proxy;
             }
 
@@ -144,9 +144,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 valorCampo += "@CPF";
             }
 
-            // The key and the value go into the query string without escaping, so characters such
-            // as '&', '+' or '#' in the value change what is sent.
-            var requisicao = WebRequest.CreateHttp($@"{UrlBase}?key={this.Credencial.Chave}&{campoStr}={valorCampo}");
+            // The key goes into the query string as is; the value is escaped, so characters such
+            // as '&', '+' or '#' in the value are sent literally.
+            var requisicao = WebRequest.CreateHttp($@"{UrlBase}?key={this.Credencial.Chave}&{campoStr}={Uri.EscapeDataString(valorCampo)}");
 
             requisicao.Method = "GET";
 
@@ -159,8 +159,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
             {
-                WebProxy proxy = new WebProxy();
-                proxy.UseDefaultCredentials = true;
+                IWebProxy proxy = WebRequest.GetSystemWebProxy();
+                proxy.Credentials = CredentialCache.DefaultCredentials;
                 requisicao.Proxy = proxy;
             }
 
