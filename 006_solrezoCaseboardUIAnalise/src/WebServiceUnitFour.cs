@@ -78,8 +78,8 @@ public  class WebServiceUnitFour
 
     public bool GerarToken()
     {
-        // The login values are inserted into the query string without URL encoding.
-        string parameters = "usuario=" + this.Usuario + "&senha=" + this.Senha + "&cliente=" + this.Empresa;
+        // The login values are URL-encoded before being inserted into the query string.
+        string parameters = "usuario=" + Uri.EscapeDataString(this.Usuario ?? "") + "&senha=" + Uri.EscapeDataString(this.Senha ?? "") + "&cliente=" + Uri.EscapeDataString(this.Empresa ?? "");
 
         try
         {
@@ -95,8 +95,8 @@ public  class WebServiceUnitFour
 
             if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
             {
-                WebProxy myProxy = new WebProxy();
-                myProxy.UseDefaultCredentials = true;
+                IWebProxy myProxy = WebRequest.GetSystemWebProxy();
+                myProxy.Credentials = CredentialCache.DefaultCredentials;
                 request.Proxy = myProxy;
             }
 
@@ -207,6 +207,9 @@ public  class WebServiceUnitFour
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(UrlBase + "/" + urlAction + "?" + parameters);
             request.Method = "GET";
+
+            if (App.ConfiguracaoCaseboard.ProxyDeRede.ProxyManual || App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
+                request.Proxy = App.ConfiguracaoCaseboard.ProxyDeRede.GetWebProxy();
 
             using (WebResponse response = request.GetResponse())
             {
@@ -1043,7 +1046,7 @@ public  class WebServiceUnitFour
 
         if (enderecoPesquisado != null)
         {
-            AdicionarEntidadeNaListaDeEntidades(enderecoPesquisado);
+            enderecoPesquisado = AdicionarEntidadeNaListaDeEntidades(enderecoPesquisado);
         }
 
         XElement candidatos = doc.Element("CONSULTA");
