@@ -68,7 +68,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             }
             e.CanExecute = true;
-            password = confirmarSenha;
         }
 
         /// <summary>
