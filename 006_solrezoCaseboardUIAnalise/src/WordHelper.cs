@@ -92,6 +92,12 @@ namespace _solrezo.Caseboard.UI.Analise
                                 }
                             }
                         }
+
+                        // The document built from the template lives in memory, so it is written
+                        // to the chosen path and the rest of the export goes to that file.
+                        var documentoEmMemoria = wordDocument;
+                        wordDocument = documentoEmMemoria.Clone(sfd.FileName);
+                        documentoEmMemoria.Dispose();
                     }
                 }
 
@@ -161,11 +167,9 @@ namespace _solrezo.Caseboard.UI.Analise
             runTitulo.AppendChild(new Break());
 
             var justificationDate = new Justification { Val = JustificationValues.Center };
-            var paragraphPropertiesDate = new ParagraphProperties();
-            paragraphPropertiesDate.Append(justificationDate);
 
             var paragraph5 = ParagrafoPadrao();
-            paragraph5.Append(paragraphPropertiesDate);
+            paragraph5.ParagraphProperties.Append(justificationDate);
             paragraph5.Append(runTitulo);
             wordDocument.MainDocumentPart.Document.Body.Append(paragraph5);
         }
@@ -334,11 +338,9 @@ namespace _solrezo.Caseboard.UI.Analise
                      });
 
             var justificationDate = new Justification { Val = JustificationValues.Center };
-            var paragraphPropertiesDate = new ParagraphProperties();
-            paragraphPropertiesDate.Append(justificationDate);
 
             var paragraph5 = ParagrafoPadrao();
-            paragraph5.Append(paragraphPropertiesDate);
+            paragraph5.ParagraphProperties.Append(justificationDate);
             paragraph5.Append(new Run(element));
             wordprocessingDocument.MainDocumentPart.Document.Body.AppendChild(paragraph5);
         }
@@ -548,9 +550,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (centralizar)
             {
                 var justificationDate = new Justification { Val = JustificationValues.Center };
-                var paragraphPropertiesDate = new ParagraphProperties();
-                paragraphPropertiesDate.Append(justificationDate);
-                paragraph5.Append(paragraphPropertiesDate);
+                paragraph5.ParagraphProperties.Append(justificationDate);
             }
             paragraph5.Append(new Run(element));
             wordprocessingDocument.MainDocumentPart.Document.Body.AppendChild(paragraph5);
@@ -688,24 +688,20 @@ namespace _solrezo.Caseboard.UI.Analise
             runTitulo.AppendChild(new Text(titulo));
 
             var justification = new Justification { Val = JustificationValues.Center };
-            var paragraphPropertiesDate = new ParagraphProperties();
-            paragraphPropertiesDate.Append(justification);
 
             var paragraph = ParagrafoPadrao();
-            paragraph.Append(paragraphPropertiesDate);
+            paragraph.ParagraphProperties.Append(justification);
             paragraph.Append(runTitulo);
 
             headerCell.Append(tableCellProperties);
             headerCell.Append(paragraph);
 
             var justificationTabela = new Justification { Val = JustificationValues.Center };
-            var tablePropertiesDate = new TableProperties();
-            tablePropertiesDate.Append(justificationTabela);
 
             // Add the table cell to the table header row
             headerRow.Append(headerCell);
             // At last add the header row to the table
-            table.Append(tablePropertiesDate);
+            tableProps.PrependChild(justificationTabela);
             table.Append(headerRow);
 
 
@@ -1013,7 +1009,7 @@ namespace _solrezo.Caseboard.UI.Analise
             paragraph.Append(hyperLinkA);
             paragraph.Append(runTexto);
             paragraph.Append(hyperLinkB);
-            paragraph.Append(new Break());
+            paragraph.Append(new Run(new Break()));
 
             return paragraph;
         }
@@ -1067,7 +1063,6 @@ namespace _solrezo.Caseboard.UI.Analise
         private static Paragraph InserirLinhaSeparadora()
         {
             var paragraph1 = ParagrafoPadrao();
-            var paragraphProperties = new ParagraphProperties();
             var paragraphBorders = new ParagraphBorders();
             // Size is in eighths of a point, so 12 means 1.5 pt. Space is the gap in points
             // between the border and the text.
@@ -1079,8 +1074,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 Space = (UInt32Value)1U
             };
             paragraphBorders.Append(topBorder1);
-            paragraphProperties.Append(paragraphBorders);
-            paragraph1.Append(paragraphProperties);
+            paragraph1.ParagraphProperties.Append(paragraphBorders);
             return paragraph1;
         }
         #endregion
