@@ -172,6 +172,7 @@ public partial class Workflow : ChromelessWindow
 	{
 		InitializeComponent();
 		CarregarEventosRoteados();
+		CarregarEventosDiagramaDeFluxo();
 		TituloJanela = arquivoCaseboard.NomeArquivo;
 		IconeJanela = "WorkFlow";
 		Topo = "Topo_WorkFlow";
