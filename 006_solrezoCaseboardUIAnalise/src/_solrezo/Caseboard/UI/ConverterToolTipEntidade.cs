@@ -67,12 +67,12 @@ namespace _solrezo.Caseboard.UI
                     string data = EntidadeHelper.GetValorAtributo(entidade, param)?.ToString();
                     if (!string.IsNullOrEmpty(data))
                     {
-                        extraInfo += $"\\rtf1\\ansi \\b{attrCustom.NomeExibicao}\\b0: {data}\\n";
+                        extraInfo += attrCustom.NomeExibicao + ": " + data + "\n";
                     }
                 }
 
-                // The document returned has no blocks added to it, whatever text was gathered in
-                // extraInfo.
+                // The document returned holds the text gathered in extraInfo as one paragraph.
+                flow.Blocks.Add(new Paragraph(new Run(extraInfo.TrimEnd('\n'))));
                 return flow;
             }
             catch (Exception ex)
