@@ -33,10 +33,9 @@ namespace _solrezo.Caseboard.UI.Analise
             // cases where nothing matched, whatever IdBanco holds.
             if (entidade.IdBanco != 0 && entidadeDoBanco != null)
             {
-                // AlterarEntidade is called without parametros here and in the else branch, so it
-                // always falls back to a fresh ParametrosCheckin and its default OpcaoCheckin, not
-                // the caller's option.
-                AlterarEntidade(entidade, entidadeDoBanco);
+                // AlterarEntidade is called with parametros here and in the else branch, so the
+                // caller's OpcaoCheckin decides how the duplicate is handled.
+                AlterarEntidade(entidade, entidadeDoBanco, parametros);
             }
             else if ((entidade.IdBanco == 0 && entidadeDoBanco == null)
                 || (entidade.IdBanco != 0 && entidadeDoBanco == null))
@@ -56,7 +55,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
-                AlterarEntidade(entidade, entidadeDoBanco);
+                AlterarEntidade(entidade, entidadeDoBanco, parametros);
             }
         }
 
