@@ -488,9 +488,9 @@ namespace _solrezo.Caseboard.UI.Analise
             string IDAlvo = "";
             string tagFerramenta = "";
 
-            // Duplicates are detected by reference equality on Tag, meaning the same profile
-            // object. Two different objects describing the same account would both be accepted.
-            if (tviPastaSelecionada.Items.Cast<TreeViewItem>().Where(item => item.Tag == tviItemDropado.Tag).FirstOrDefault() != null)
+            // Duplicates are detected by the same profile object, or by a profile of the same
+            // network with the same id.
+            if (tviPastaSelecionada.Items.Cast<TreeViewItem>().Where(item => item.Tag == tviItemDropado.Tag || (item.Tag?.GetType() == tviItemDropado.Tag?.GetType() && ObterIdPerfil(item.Tag) != null && ObterIdPerfil(item.Tag) == ObterIdPerfil(tviItemDropado.Tag))).FirstOrDefault() != null)
             {
                 CbMessageBox.Show(Lang.Message("O_perfil_ja_existe_e_nao_pode_ser_duplicado"), MessageBoxImagem.Aviso);
                 return;
@@ -1355,6 +1355,29 @@ namespace _solrezo.Caseboard.UI.Analise
                                                           BindingFlags.NonPublic | BindingFlags.Instance);
         #endregion
 
+        private string ObterIdPerfil(object perfil)
+        {
+            switch (perfil)
+            {
+                case PerfilFacebook p: return p.IDFacebook;
+                case PerfilInstagram p: return p.InstagramID;
+                case PerfilTwitter p: return p.IDTwitter;
+            }
+            return null;
+        }
+
+        private TreeViewItem BuscarPastaPorNome(ItemCollection itens, string nome)
+        {
+            TreeViewItem encontrada = itens.OfType<TreeViewItem>().FirstOrDefault(item => item.DataContext as string == nome);
+            if (encontrada != null) return encontrada;
+            foreach (TreeViewItem item in itens.OfType<TreeViewItem>())
+            {
+                encontrada = BuscarPastaPorNome(item.Items, nome);
+                if (encontrada != null) return encontrada;
+            }
+            return null;
+        }
+
         /// <summary>
         /// Returns the header texts of the direct child items. Every child must have a
         /// UCTreeviewItemHeader.
@@ -1692,9 +1715,9 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Each folder row is attached to the root whose DataContext equals "pasta_pai". Only root
-        /// parents are found, so a row whose parent is a subfolder or a missing root throws on
-        /// pastaPai.
+        /// Each folder row is attached to the folder whose DataContext equals "pasta_pai", searched
+        /// among the roots first and then among the folders already added. A row whose parent is
+        /// missing throws on pastaPai.
         /// </summary>
         private void CriarPastaNaTreeview(DataTable dt)
         {
@@ -1711,7 +1734,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     tviParent.Selected += TviPastaRaiz_Selected;
                     tviParent.Unselected += TviPastaRaiz_Unselected;
                     tviParent.MouseRightButtonUp += TviNovaPasta_MouseRightButtonUp;
-                    TreeViewItem pastaPai = tvMain.Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == dt.Rows[i]["pasta_pai"].ToString()).FirstOrDefault();
+                    TreeViewItem pastaPai = BuscarPastaPorNome(tvMain.Items, dt.Rows[i]["pasta_pai"].ToString());
                     tviParent.Tag = pastaPai;
                     pastaPai.Items.Add(tviParent);
                     pastaPai.IsExpanded = true;
