@@ -297,7 +297,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     btnRegressaoDropDown.tbExtenderDireita.Text = config.LinhaTendenciaExtenderDireita.ToString();
                     btnRegressaoDropDown.cppCorLinha.SelectedBrush = config.LinhaTendenciaCor;
                     btnRegressaoDropDown.tbEspessuraLinha.Text = config.LinhaTendenciaEspessura.ToString();
-                    btnRegressaoDropDown.cbRiscaTraco.SelectedItem = config.LinhaTendenciaEspessura.ToString();
+                    btnRegressaoDropDown.cbRiscaTraco.SelectedItem = btnRegressaoDropDown.cbRiscaTraco.Items.OfType<ComboBoxItem>().FirstOrDefault(x => x.Content?.ToString() == config.LinhaTendenciaTracado);
                 }
             }
         }
