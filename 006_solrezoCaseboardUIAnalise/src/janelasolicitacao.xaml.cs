@@ -328,8 +328,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Convert.ToInt32 throws on text that is not a whole number and returns 0
                         // for null. With no period selected, the cast on the next line fails.
                         // Either error is shown in the catch, and the window stays open.
-                        this.SolicitacaoWorkFlow.Prazo = Convert.ToInt32(this.txtPrazo.Text);
+                        int prazo = Convert.ToInt32(this.txtPrazo.Text);
                         this.SolicitacaoWorkFlow.TipoPeriodo = (TipoPeriodo)(this.cbPeriodo.SelectedItem as ComboBoxItem).Tag;
+                        this.SolicitacaoWorkFlow.Prazo = prazo;
                     }
                 }
 
