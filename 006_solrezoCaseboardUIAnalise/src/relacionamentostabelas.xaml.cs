@@ -118,9 +118,9 @@ namespace _solrezo.Caseboard.UI.Analise
             cbTabelaPrincipal.ItemsSource = camposTabelaA;
             if (bindProxyRelacaoTabelaAuxiliar != null)
             {
-                // Matches only the column part after the first dot, so with two joined tables
-                // sharing a column name the first one listed wins.
-                cbTabelaPrincipal.SelectedItem = camposTabelaA.FirstOrDefault(x => x.Split('.')[1] == bindProxyRelacaoTabelaAuxiliar.NomeCampoTabelaPrincipal);
+                // Matches both the table part and the column part, so tables sharing a column
+                // name are told apart.
+                cbTabelaPrincipal.SelectedItem = camposTabelaA.FirstOrDefault(x => x.Split('.')[0] == bindProxyRelacaoTabelaAuxiliar.NomeTabelaPrincipal && x.Split('.')[1] == bindProxyRelacaoTabelaAuxiliar.NomeCampoTabelaPrincipal);
             }
             cbTabelaPrincipal.IsReadOnly = true;
             cbTabelaPrincipal.Width = 200;
