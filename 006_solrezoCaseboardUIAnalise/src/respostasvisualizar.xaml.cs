@@ -85,6 +85,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // RIBBON RESPOSTAS
             BotaoRibbonHelper.CriarBotao(abaColab, "Salvar", Languages.Lang.Label("Respostas"), Languages.Lang.Label("Salvar_Arquivos_ML"), _btnSalvarArquivos);
             BotaoRibbonHelper.CriarBotao(abaColab, "Excluir", Languages.Lang.Label("Respostas"), Languages.Lang.Label("Excluir"), _btnExcluirResposta);
+            abas.Add(abaColab);
 
         }
         /// <summary>
