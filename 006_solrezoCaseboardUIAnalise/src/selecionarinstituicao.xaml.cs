@@ -88,15 +88,18 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                var texto = txtNomeInstituicao.Text;
-
-                // KeyDown fires before the key reaches Text, so the search uses the text as it was
-                // before this keystroke. Contains is case-sensitive, and a miss sets the selection
-                // to null.
-                if (cbInstituicao.Items.Count > 1)
+                Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    cbInstituicao.SelectedItem = Instituicoes.FirstOrDefault(x => x.Contains(texto));
-                }
+                    var texto = txtNomeInstituicao.Text;
+
+                    // KeyDown fires before the key reaches Text, so the search is queued to run once
+                    // this keystroke is in Text. Contains is case-sensitive, and a miss sets the selection
+                    // to null.
+                    if (cbInstituicao.Items.Count > 1)
+                    {
+                        cbInstituicao.SelectedItem = Instituicoes.FirstOrDefault(x => x.Contains(texto));
+                    }
+                }), System.Windows.Threading.DispatcherPriority.Background);
             }
             catch (Exception)
             {
