@@ -14,8 +14,8 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class UCAtendimentosSimba : UserControl
     {
         /// <summary>
-        /// Wraps a dependency property whose default collection is created once in the metadata, so
-        /// every instance of this control shares that same collection unless a new one is assigned.
+        /// Wraps a dependency property whose default collection is created once in the metadata and
+        /// shared by every instance, so the constructor assigns each instance its own collection.
         /// </summary>
         public ObservableCollection<AtendimentoSimba> Atendimentos
         {
@@ -26,6 +26,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public UCAtendimentosSimba()
         {
+            Atendimentos = new ObservableCollection<AtendimentoSimba>();
             InitializeComponent();
         }
 
