@@ -513,7 +513,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // DateTime.Parse uses the current culture and throws FormatException on text it cannot
             // read. An empty field falls back to the current time.
-            if (!string.IsNullOrEmpty(txt.Text))
+            if (txt != null && !string.IsNullOrEmpty(txt.Text))
                 dataInicioProcessamento = DateTime.Parse(txt.Text);
             else
                 dataInicioProcessamento = DateTime.Now;
@@ -525,6 +525,8 @@ namespace _solrezo.Caseboard.UI.Analise
             OperacoesCaseboardHelper.SetValorTipoDeOperacaoCaseboard(entidadeCaso, GestorHelper.GetEntidadePadrao(), "Gestor de Casos");
 
             GravarEntidadeNoBanco(entidadeCaso);
+            if (entidadeCaso.IdBanco == 0)
+                return false;
 
             ModeloWorkFlow modeloSelecionado = GetModeloSelecionado();
 
@@ -636,8 +638,8 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception Ex)
             {
-                // Any failure is only shown to the user. IniciarNovoCaso then continues with the
-                // IdBanco the entity has at that point.
+                // Any failure is only shown to the user. IniciarNovoCaso then stops while the
+                // IdBanco is still 0.
                 CbMessageBox.Show(Ex.Message);
             }
         }
@@ -659,12 +661,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
                 EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacao.Parametros.OpcaoCheckin, entidadeOrigem, entidadeBanco, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
-                entidadeOrigem = entidadeBanco;
+                entidadeOrigem.IdBanco = entidadeBanco.IdBanco;
             }
             else if (opcao == OpcoesCheckin.bancoMesclar || opcao == OpcoesCheckin.bancoAtualizar || opcao == OpcoesCheckin.bancoSubstituir)
             {
 
+                // The stored id is read first: with the sides swapped the call may overwrite it.
+                int idBanco = entidadeBanco.IdBanco;
                 EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacao.Parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                entidadeOrigem.IdBanco = idBanco;
             }
         }
 
@@ -875,6 +880,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         SfDiagram fluxo = GestorHelper.MontarEstruturaDoModeloWorkFlow(WorkFlowBO.GetModeloWorkFlowPorID(item.IdModelo.Value, App.ConfiguracaoCaseboard.Conexao));
                         GestorHelper.ReordenarTarefasDoFluxo(fluxo, maiorIdUsado);
+                        maiorIdUsado = Math.Max(maiorIdUsado, GestorHelper.GetMaiorIDUsadoNoFluxo(fluxo.Nodes as NodeCollection));
                         foreach (BpmnNodeViewModel nodes in fluxo.Nodes as NodeCollection)
                             GestorHelper.CriarItensDeSelecaoDasTarefasParaUsuario(nodes, lstTarefasDeUsuario, _listaTarefasPorUsuario, item.Nome);
                         // Reads IdModelo.Value, so a synchronous subflow without a model id throws
