@@ -141,11 +141,6 @@ namespace _solrezo.Caseboard.UI.Analise
             get;
             set;
         }
-        private IEnumerable<TransacaoSimba> TransacoesOriginal
-        {
-            get;
-            set;
-        }
         private UCProgressBar _ucProgressBar
         {
             get;
@@ -180,6 +175,11 @@ namespace _solrezo.Caseboard.UI.Analise
         #region Construtor
         public UCTransacoesEntreEnvolvidos()
         {
+            Pessoas = new ObservableCollection<PessoaSimba>();
+            ParesOrigemDestino = new ObservableCollection<ParOrigemDestino>();
+            TiposTransacao = new ObservableCollection<TipoTransacao>();
+            Transacoes = new ObservableCollection<TransacaoSimba>();
+            TransacoesFiltradas = new ObservableCollection<TransacaoSimba>();
             InitializeComponent();
         }
         #endregion
@@ -277,12 +277,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             continue;
                         }
-                        // If the counterpart was already processed as PessoaA, the pair A-B
-                        // already exists. B's side of the same money is skipped so the pair is not
-                        // counted twice. For example, Ana (pair 1 with Bruno) is processed before
-                        // Bruno, so Bruno's transactions with Ana are ignored entirely, even for
-                        // Bruno's own totals.
-                        if (paresOrigemDestino.Any(par => par.PessoaA.Documento == pessoaB.Documento))
+                        // If the counterpart was already processed as PessoaA with this person as
+                        // PessoaB, the pair A-B already exists. B's side of the same money is
+                        // skipped so the pair is not counted twice. For example, Ana (pair 1 with
+                        // Bruno) is processed before Bruno, so Bruno's transactions with Ana are
+                        // ignored entirely, even for Bruno's own totals.
+                        if (paresOrigemDestino.Any(par => par.PessoaA.Documento == pessoaB.Documento && par.PessoaB.Documento == pessoa.Documento))
                         {
                             continue;
                         }
@@ -601,10 +601,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             var counter = 1;
                             List<TransacaoSimba> itemSomaSemestre = null;
-                            // The loop runs once, only with i = 1, so only months 1 to 6 and
-                            // semester 1 are produced. Months 7 to 12 do not appear in this
-                            // grouping.
-                            for (var i = 1; i < 7; i += 6)
+                            // i takes 1 and 7, giving two semesters of months i to i+5.
+                            for (var i = 1; i < 12; i += 6)
                             {
                                 itemSomaSemestre = listaTransacoes.Where(x => x.DataHora.Month == i).ToList();
                                 itemSomaSemestre.AddRange(listaTransacoes.Where(x => x.DataHora.Month == i + 1));
@@ -1239,11 +1237,10 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // TransacoesOriginal is never set in this file. Clearing the pair selection passes
-                // null to the collection constructor, which throws, and the catch reports it.
+                // Clearing the pair selection restores the full origin/destination transaction list.
                 if (dtParesTransacoes.SelectedItems.Count == 0)
                 {
-                    Transacoes = new ObservableCollection<TransacaoSimba>(TransacoesOriginal);
+                    Transacoes = new ObservableCollection<TransacaoSimba>(ListaTransacoes);
                     return;
                 }
                 var paresOrigemDestinoSelecionados = dtParesTransacoes.SelectedItems.Cast<ParOrigemDestino>();
