@@ -1417,9 +1417,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     foreach (Ligacao ligacao in ligacoesSelecionadas)
                     {
                         // Every selected link takes the id of its checked-in counterpart. A link
-                        // with no counterpart in the checkin result makes FirstOrDefault return
-                        // null, and this throws.
-                        ligacao.IdBanco = ligacoesSemIdBanco.FirstOrDefault(lig => lig.HashDiscriminadores == ligacao.HashDiscriminadores).IdBanco;
+                        // with no counterpart in the checkin result keeps its own id.
+                        ligacao.IdBanco = ligacoesSemIdBanco.FirstOrDefault(lig => lig.HashDiscriminadores == ligacao.HashDiscriminadores)?.IdBanco ?? ligacao.IdBanco;
                     }
 
                     entidadesSemIdBanco = entidadesSemIdBanco.Where(ent => ent.IdBanco == 0).ToList();
