@@ -32,6 +32,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
         public UCPesquisaFaces()
         {
+            this.FacesSelecionadas = new ObservableCollection<FotoFacePesquisa>();
             this.InitializeComponent();
         }
 
