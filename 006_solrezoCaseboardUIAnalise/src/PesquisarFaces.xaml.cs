@@ -504,6 +504,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // tree.
                 scrollViewer.Content = null;
 
+                FacesParaPesquisa.Remove(foto.Face);
 
                 lstFaces.Children.Remove(foto);
                 stkFacesSemelhantes.Children.Remove(scrollViewer);
