@@ -231,9 +231,8 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             ligacaoVisual.Multiplicidade = (Multiplicidade)Convert.ToInt32(jLigacaoVisual["Multiplicidade"]);
-            // The parameters key starts with a lowercase "m", unlike the other keys, and must be
-            // matched exactly. When it is absent the link has no parameters.
-            ligacaoVisual.MultiplicidadeParametros = jLigacaoVisual["multiplicidadeParametros"] != null ? DesserializarMultiplicidadeParametros((JObject)jLigacaoVisual["multiplicidadeParametros"]) : null;
+            // When the parameters key is absent or its object is empty the link has no parameters.
+            ligacaoVisual.MultiplicidadeParametros = jLigacaoVisual["MultiplicidadeParametros"]?.HasValues == true ? DesserializarMultiplicidadeParametros((JObject)jLigacaoVisual["MultiplicidadeParametros"]) : null;
             // Files without Visivel load the link as visible.
             ligacaoVisual.Visivel = jLigacaoVisual["Visivel"] != null ? Convert.ToBoolean(jLigacaoVisual["Visivel"]) : true;
 
