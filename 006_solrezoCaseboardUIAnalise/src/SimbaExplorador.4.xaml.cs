@@ -313,6 +313,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         else
                         {
                             entidadePessoa = CriarEntidadePessoaJurudica(entidadePessoa, drPessoaFiltrada);
+                            if (entidadePessoa == null)
+                                return null;
                             entidadesCriadas.Add(entidadePessoa);
                         }
 
