@@ -288,12 +288,10 @@ namespace _solrezo.Caseboard.UI.Analise
                                 var idsMovimentoConta = new List<long>();
                                 idsMovimentoConta.Add(Convert.ToInt64(drConta["CONTA_ID"]));
 
-                                // The output name is built by replacing ".txt" in the chosen path,
-                                // so each selected account gets its own file beside it, e.g.
-                                // "extrato.txt" becomes "extrato - 12345 (CC).txt". If the chosen
-                                // path has no ".txt", Replace changes nothing and every account
-                                // writes to the same path.
-                                string arquivo = saveFileDialog.FileName.Replace(".txt", " - " + drConta["NUMERO_CONTA"].ToString() + " (" + drConta["TIPO_CONTA"].ToString() + ").txt");
+                                // The output name is built by inserting the account before the
+                                // extension of the chosen path, so each selected account gets its own
+                                // file beside it, e.g. "extrato.txt" becomes "extrato - 12345 (CC).txt".
+                                string arquivo = Path.ChangeExtension(saveFileDialog.FileName, null) + " - " + drConta["NUMERO_CONTA"].ToString() + " (" + drConta["TIPO_CONTA"].ToString() + ").txt";
 
                                 var fi = new FileInfo(arquivo);
                                 // An existing file for the account is deleted first, so the export
