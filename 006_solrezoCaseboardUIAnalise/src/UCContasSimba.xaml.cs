@@ -51,6 +51,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public UCContasSimba()
         {
+            Bancos = new ObservableCollection<BancoSimba>();
+            Contas = new ObservableCollection<ContaSimba>();
             InitializeComponent();
         }
 
@@ -66,14 +68,13 @@ namespace _solrezo.Caseboard.UI.Analise
             // Bancos is cleared before it is refilled. The grids are bound to this same collection
             // instance, so they refresh without being bound again.
             Bancos.Clear();
-            // The ??= assignments keep the lists from the first call only. Later calls still
-            // rebuild Bancos, the cards, the charts and the grid from their own arguments, but
-            // filtering and sending to tools keep reading these stored lists.
-            ListaAtendimentos ??= listaAtendimentos;
-            ListaBancos ??= listaBancos;
-            ListaContas ??= listaContas;
-            ListaPessoas ??= listaPessoas;
-            ListaTitularidades ??= listaTitularidades;
+            // The lists of each call are stored, so filtering and sending to tools read the same
+            // data set that Bancos, the cards, the charts and the grid are built from.
+            ListaAtendimentos = listaAtendimentos;
+            ListaBancos = listaBancos;
+            ListaContas = listaContas;
+            ListaPessoas = listaPessoas;
+            ListaTitularidades = listaTitularidades;
 
             // Banks are added to Bancos in name order, so both grids list them alphabetically. The
             // charts sort their own copies separately.
@@ -356,8 +357,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             checkin.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                             checkin.ShowDialog();
 
-                            // After check-in, every link copies the IdBanco of the checked-in link
-                            // that has the same HashDiscriminadores. Entities are only checked
+                            // After check-in, each link that matches a checked-in link by
+                            // HashDiscriminadores copies its IdBanco. Entities are only checked
                             // again by the filter below.
                             foreach (var ligacao in listaLigacoes)
                             {
@@ -584,7 +585,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             checkin.ShowDialog();
 
                             // Links are matched to the check-in result by HashDiscriminadores, and
-                            // each one takes the IdBanco found there.
+                            // each matched one takes the IdBanco found there.
                             foreach (var ligacao in listaLigacoes)
                             {
                                 ligacao.IdBanco = checkin._ligacaoCheckin.FirstOrDefault(lig => lig.Ligacao.HashDiscriminadores == ligacao.HashDiscriminadores)?.Ligacao.IdBanco ?? ligacao.IdBanco;
