@@ -17,7 +17,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #region DEPENDENCY PROPERTIES
 
         /// <summary>
-        /// The default collection is created once when the property is registered. The grids bind
+        /// Each instance sets its own collection in the constructor. The grids bind
         /// to it, and it is filled in place with Clear and Add instead of being replaced.
         /// </summary>
         private static readonly DependencyProperty BancosProperty =
@@ -81,6 +81,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public UCInvestigadosSimba()
         {
+            Bancos = new ObservableCollection<BancoSimba>();
+            Pessoas = new ObservableCollection<PessoaSimba>();
+            Titularidades = new ObservableCollection<ItemTitularidadeSimba>();
             InitializeComponent();
         }
 
@@ -216,6 +219,10 @@ namespace _solrezo.Caseboard.UI.Analise
             // cards and charts then show nothing.
             IEnumerable<PessoaSimba> pessoasBancos = ListaPessoas.Where(p => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Contains(p.AtendimentoID));
 
+            // The grid rows are rebuilt first, before the selection and charts, and they come from
+            // the cached ListaPessoas, not the earlier Pessoas rows.
+            CarregarDataGridFiltradaContasPorInvestigado(pessoasBancos);
+
             // SelectedItem is cleared before SelectedItems is replaced, so the old single
             // selection is not carried into the new one. The new selection then triggers the
             // accounts grid's SelectionChanged, which rebuilds the holdings and the board.
@@ -225,10 +232,6 @@ namespace _solrezo.Caseboard.UI.Analise
 
             MontarGraficoInvestigadosPorBanco(bancosSelecionados);
             MontarGraficoContasPorInvestigado(pessoasBancos);
-
-            // The grid rows are rebuilt last, after the selection and charts, and they come from
-            // the cached ListaPessoas, not the earlier Pessoas rows.
-            CarregarDataGridFiltradaContasPorInvestigado(pessoasBancos);
         }
 
         private void CarregarDataGridFiltradaContasPorInvestigado(IEnumerable<PessoaSimba> pessoasBancos)
