@@ -222,6 +222,9 @@ namespace _solrezo.Caseboard.UI.Analise
         ///</summary>
         public UCTransacoesPorInvestigado()
         {
+            Pessoas = new ObservableCollection<PessoaSimba>();
+            TiposTransacao = new ObservableCollection<TipoTransacao>();
+            TransacoesFiltradas = new ObservableCollection<TransacaoSimba>();
             InitializeComponent();
         }
 
@@ -240,20 +243,15 @@ namespace _solrezo.Caseboard.UI.Analise
         internal void CarregarTransacoesPorInvestigado(List<PessoaSimba> listaPessoas, List<ContaSimba> listaContas, List<Titularidade> listaTitularidades,
                                                        List<TransacaoSimba> listaTransacoes, UCProgressBar ucProgressBar = null)
         {
-            // Each list field is filled only by the first call; later calls keep the lists they
-            // already hold, while the parameters are still used directly for the Transacoes
-            // collection and the per-person loop.
-            if (ListaPessoas == null)
-                ListaPessoas = listaPessoas;
+            // Each list field is replaced on every call, while the parameters are also used
+            // directly for the Transacoes collection and the per-person loop.
+            ListaPessoas = listaPessoas;
 
-            if (ListaContas == null)
-                ListaContas = listaContas;
+            ListaContas = listaContas;
 
-            if (ListaTitularidades == null)
-                ListaTitularidades = listaTitularidades;
+            ListaTitularidades = listaTitularidades;
 
-            if (ListaTransacoes == null)
-                ListaTransacoes = listaTransacoes;
+            ListaTransacoes = listaTransacoes;
 
             if (_ucProgressBar == null)
                 _ucProgressBar = ucProgressBar;
@@ -287,8 +285,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // This query is lazy and is evaluated again for every transaction. A person owns
                 // the accounts whose Titularidade.PessoaID equals the person's Documento.
                 IEnumerable<long> contasIDS = listaTitularidades.Where(t => t.PessoaID == pessoa.Documento).Select(t => t.ContaID);
-                // The loop reads the field ListaTransacoes, which keeps the list from the first
-                // call. The parameter list is not used here.
+                // The loop reads the field ListaTransacoes, which holds the list from this call.
                 foreach (TransacaoSimba transacao in ListaTransacoes)
                 {
                     // A transaction is counted once for each person who holds its account. The
@@ -605,9 +602,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 case FiltroAgrupamentoData.Semestre:
                     int mesSemestre = 1;
                     List<TransacaoSimba> transacoesSemestre = null;
-                    // With i starting at 1, stepping by 6 and stopping below 7, the body runs
-                    // once, for months 1 to 6.
-                    for (int i = 1; i < 7; i += 6)
+                    // With i starting at 1, stepping by 6 and stopping below 12, the body runs
+                    // twice, for months 1 to 6 and 7 to 12.
+                    for (int i = 1; i < 12; i += 6)
                     {
                         transacoesSemestre = listaTransacoes.Where(x => x.DataHora.Month == i).ToList();
                         transacoesSemestre.AddRange(listaTransacoes.Where(x => x.DataHora.Month == i + 1).ToList());
@@ -860,14 +857,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (MostrarTransacoesPosteriores)
             {
-                // The target count is the current list length plus the requested number of later
-                // transactions.
-                int totalTransacoesPosteriores = TransacoesFiltradas.Count + Convert.ToInt32(txtTransacoesPosteriores.Text);
-                for (int i = TransacoesFiltradas.Count; i < totalTransacoesPosteriores; i++)
+                // The target count is the requested number of later transactions.
+                int totalTransacoesPosteriores = Convert.ToInt32(txtTransacoesPosteriores.Text);
+                for (int i = 0; i < totalTransacoesPosteriores; i++)
                 {
-                    // Later transactions are sorted newest first. Here i serves both as the index
-                    // into this list and as the insert position in TransacoesFiltradas.
-                    List<TransacaoSimba> transacoes = Transacoes.Where(t => t.DataHora > dataMaior).OrderByDescending(t => t.DataHora).ToList();
+                    // Later transactions are sorted oldest first, so index i is the i-th one
+                    // closest to the selection, appended after the selected rows.
+                    List<TransacaoSimba> transacoes = Transacoes.Where(t => t.DataHora > dataMaior).OrderBy(t => t.DataHora).ToList();
                     if (transacoes.Count == 0 || transacoes.Count <= i)
                         break;
 
@@ -875,7 +871,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (transacao != null)
                     {
                         transacao.SetCorLinha("#878595");
-                        TransacoesFiltradas.Insert(i, transacao);
+                        TransacoesFiltradas.Add(transacao);
                     }
                 }
             }
