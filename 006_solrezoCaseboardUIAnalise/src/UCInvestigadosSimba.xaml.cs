@@ -96,13 +96,12 @@ namespace _solrezo.Caseboard.UI.Analise
             Bancos.Clear();
             Pessoas.Clear();
 
-            // Each cached list keeps the first non-null value it gets, so later calls keep
-            // filtering selections against that first data set, while the counts and summaries
-            // below are built from the arguments of the current call.
-            ListaBancos = ListaBancos ?? listaBancos;
-            ListaPessoas = ListaPessoas ?? listaPessoas;
-            ListaContas = ListaContas ?? listaContas;
-            ListaTitularidades = ListaTitularidades ?? listaTitularidades;
+            // The lists of each call are cached, so selections are filtered against the same data
+            // set that the counts and summaries below are built from.
+            ListaBancos = listaBancos;
+            ListaPessoas = listaPessoas;
+            ListaContas = listaContas;
+            ListaTitularidades = listaTitularidades;
 
             foreach (var banco in listaBancos)
             {
