@@ -128,36 +128,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// This is the entry point. It may run off the UI thread, which is why every collection and
-        /// control change goes through the Dispatcher. Source lists are stored only on the first
-        /// call; later calls keep the first lists for filtering. The steps then recompute using the
-        /// arguments passed in.
+        /// control change goes through the Dispatcher. Source lists are stored on every call, so
+        /// filtering uses the same lists. The steps then recompute using the arguments passed in.
         /// </summary>
         internal void CarregarTransacoesPorBanco(IEnumerable<BancoSimba> listaBancos, IEnumerable<ContaSimba> listaContas, IEnumerable<PessoaSimba> listaPessoas, IEnumerable<Titularidade> titularidades, List<TransacaoSimba> listaTransacoes, DataTable dataTableExtrato = null, UCProgressBar progressBar = null)
         {
-            if (ListaTitulares == null)
-            {
-                ListaTitulares = titularidades;
-            }
-
-            if (ListaBancos == null)
-            {
-                ListaBancos = listaBancos;
-            }
-
-            if (ListaContas == null)
-            {
-                ListaContas = listaContas;
-            }
-
-            if (ListaPessoas == null)
-            {
-                ListaPessoas = listaPessoas;
-            }
-
-            if(ListaTransacoes == null)
-            {
-                ListaTransacoes = listaTransacoes;
-            }
+            ListaTitulares = titularidades;
+            ListaBancos = listaBancos;
+            ListaContas = listaContas;
+            ListaPessoas = listaPessoas;
+            ListaTransacoes = listaTransacoes;
 
 
             // The three grids are emptied before recomputing. The Update methods add items one at
