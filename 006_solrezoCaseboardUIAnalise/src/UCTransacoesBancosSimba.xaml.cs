@@ -951,8 +951,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                // The people come straight from the grid selection. Banks and accounts fall back
-                // to everything shown when nothing is selected in their grids.
+                // The people come straight from the grid selection. Banks fall back to everything
+                // shown when none is selected, and accounts to all accounts of those banks.
                 IEnumerable<PessoaSimba> listaPessoas = dtResumoPessoas.SelectedItems.Cast<PessoaSimba>();
 
                 IEnumerable<BancoSimba> bancosSelecionados = Enumerable.Empty<BancoSimba>();
@@ -965,17 +965,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     bancosSelecionados = Bancos;
                 }
 
-                IEnumerable<ContaSimba> contasSelecionadas = Enumerable.Empty<ContaSimba>();
-                if(dtResumoConta.SelectedItems.Count > 0)
-                {
-                    // When accounts are selected, they are narrowed by the banks' atendimento IDs
-                    // and not by the chosen rows.
-                    contasSelecionadas = ListaContas.Where(c => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Any(x => c.IdsAtendimentos.Contains(x)));
-                }
-                else
-                {
-                    contasSelecionadas = ListaContas;
-                }
+                // The accounts are narrowed by the banks' atendimento IDs and not by the chosen rows.
+                IEnumerable<ContaSimba> contasSelecionadas = ListaContas.Where(c => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Any(x => c.IdsAtendimentos.Contains(x)));
 
                 List<ItemTitularidadeSimba> titularidades = new List<ItemTitularidadeSimba>();
                 List<PessoaSimba> listaPessoasFiltradas = new List<PessoaSimba>();
