@@ -109,7 +109,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private IEnumerable<ContaSimba> ListaContas { get; set; }
         private IEnumerable<Titularidade> ListaTitularidades { get; set; }
         /// <summary>
-        /// Transactions already filtered by origin/destination, kept from the first load.
+        /// Transactions already filtered by origin/destination, kept from the last load.
         /// </summary>
         private IQueryable<TransacaoSimba> ListaTransacoes { get; set; }
         /// <summary>
@@ -128,33 +128,18 @@ namespace _solrezo.Caseboard.UI.Analise
         public List<ItemFiltroAgrupamentoData> FiltrosData { get; set; } = new List<ItemFiltroAgrupamentoData>() { new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Dia), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.DiaDaSemana), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Mes), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Bimestre), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Trimestre), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Semestre), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Ano), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.MesAno) };
         /// <summary>
         /// Builds the per-person summaries and the origin/destination pairs, then fills the grids,
-        /// charts and totals. Each cached list is set only while it is still null. After the first
-        /// call, the stored people, accounts, holdings, transactions and progress bar are reused.
-        /// Only listaPessoas is still read directly, in the counterpart match. UI collections are
-        /// touched only inside Dispatcher.Invoke, so the loop itself can run off the UI thread.
+        /// charts and totals. The cached lists are replaced on every call; only the progress bar
+        /// is kept from the first call. listaPessoas is also read directly, in the counterpart
+        /// match. UI collections are touched only inside Dispatcher.Invoke, so the loop itself can
+        /// run off the UI thread.
         /// </summary>
         internal void CarregarTransacoesEntreInvestigado(List<PessoaSimba> listaPessoas, List<ContaSimba> listaContas, List<Titularidade> listaTitularidades, List<TransacaoSimba> listaTransacoes, UCProgressBar ucProgressBar = null)
         {
 
-            if (ListaPessoas == null)
-            {
-                ListaPessoas = listaPessoas.Where(p => p.Investigado).OrderBy(p => p.Nome);
-            }
-
-            if (ListaContas == null)
-            {
-                ListaContas = listaContas;
-            }
-
-            if (ListaTitularidades == null)
-            {
-                ListaTitularidades = listaTitularidades;
-            }
-
-            if (ListaTransacoes == null)
-            {
-                ListaTransacoes = SimbaHelper.GetTransacoesFiltradasPorOrigemDestino(listaTransacoes);
-            }
+            ListaPessoas = listaPessoas.Where(p => p.Investigado).OrderBy(p => p.Nome);
+            ListaContas = listaContas;
+            ListaTitularidades = listaTitularidades;
+            ListaTransacoes = SimbaHelper.GetTransacoesFiltradasPorOrigemDestino(listaTransacoes);
 
             if (_ucProgressBar == null)
             {
