@@ -22,6 +22,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             InitializeComponent();
             Pessoas = new ObservableCollection<PessoaSimba>();
+            TiposTransacao = new ObservableCollection<TipoTransacao>();
+            Transacoes = new ObservableCollection<TransacaoSimba>();
+            TransacoesFiltradas = new ObservableCollection<TransacaoSimba>();
         }
 
         /// <summary>
