@@ -615,11 +615,12 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // The number of series tells which chart is currently built: two series for volume
             // (credit and debit), one for quantity. When it already matches, only the data source
-            // is swapped.
+            // is swapped and the Y axis scale is recomputed.
             if (chtGraficoTransacoes.Series.Count == 2)
             {
                 chtGraficoTransacoes.Series[0].ItemsSource = agrupamento;
                 chtGraficoTransacoes.Series[1].ItemsSource = agrupamento;
+                GraficoHelper.AjustarEscalaDoEixoYDeGrafico(agrupamento.Values.Max(x => x.SomaDebito + x.SomaCredito), lbEixoYTransacoes);
                 return;
             }
 
