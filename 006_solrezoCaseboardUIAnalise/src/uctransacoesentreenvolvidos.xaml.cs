@@ -674,8 +674,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         /// <summary>
         /// Reuses the series when the chart already has two (credit and debit) and only swaps the
-        /// data. That path returns before the axis scaling below, so the Y scale is only
-        /// recalculated when the series are rebuilt.
+        /// data. Both paths then reach the axis scaling below.
         /// </summary>
         private void GerarGraficoVolumeTransacoes(Dictionary<string, ItemGraficoTransacoesAgrupadas> agrupamento)
         {
@@ -685,7 +684,6 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 chtGraficoTransacoes.Series[0].ItemsSource = agrupamento;
                 chtGraficoTransacoes.Series[1].ItemsSource = agrupamento;
-                return;
             }
             else
             {
@@ -725,8 +723,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         private void GerarGraficoQuantidadeTransacoes(Dictionary<string, int> agrupamento)
         {
-            // As in the volume chart, an existing single series is reused and the axis settings
-            // below are skipped.
+            // An existing single series is reused and the axis settings below are skipped.
             if (chtGraficoTransacoes.Series.Count == 1)
             {
                 chtGraficoTransacoes.Series[0].ItemsSource = agrupamento;
