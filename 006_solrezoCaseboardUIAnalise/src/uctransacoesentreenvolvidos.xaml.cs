@@ -185,32 +185,19 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
         #region Metodos principais
         /// <summary>
-        /// Loads the screen from the given lists. Person, account, ownership, transaction and
-        /// progress-bar state are kept only on the first call; later calls reuse them, so passing
-        /// different lists again does not replace them (except that the Transacoes grid is rebuilt
-        /// from the new listaTransacoes). Run it off the UI thread: every touch of bound
-        /// collections and controls goes through the dispatcher.
+        /// Loads the screen from the given lists. Person, account, ownership and transaction
+        /// state is replaced on every call; only the progress bar is kept from the first call.
+        /// Run it off the UI thread: every touch of bound collections and controls goes through
+        /// the dispatcher.
         /// </summary>
         internal void CarregarTransacoesEntreEnvolvidos(List<PessoaSimba> listaPessoas, List<ContaSimba> listaContas, List<Titularidade> listaTitularidades, List<TransacaoSimba> listaTransacoes, UCProgressBar ucProgressBar = null)
         {
             // Sorting by name here fixes the pass order below, and that order decides which person
             // of a pair becomes PessoaA and which number each pair gets.
-            if (ListaPessoas == null)
-            {
-                ListaPessoas = listaPessoas.OrderBy(p => p.Nome);
-            }
-            if (ListaContas == null)
-            {
-                ListaContas = listaContas;
-            }
-            if (ListaTitularidades == null)
-            {
-                ListaTitularidades = listaTitularidades;
-            }
-            if (ListaTransacoes == null)
-            {
-                ListaTransacoes = SimbaHelper.GetTransacoesFiltradasPorOrigemDestino(listaTransacoes);
-            }
+            ListaPessoas = listaPessoas.OrderBy(p => p.Nome);
+            ListaContas = listaContas;
+            ListaTitularidades = listaTitularidades;
+            ListaTransacoes = SimbaHelper.GetTransacoesFiltradasPorOrigemDestino(listaTransacoes);
             if (_ucProgressBar == null)
             {
                 _ucProgressBar = ucProgressBar;
