@@ -171,7 +171,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         /// <summary>
-        /// These hold the source data from the first load and are never replaced afterwards.
+        /// These hold the source data from the last load.
         /// </summary>
         private IEnumerable<BancoSimba> ListaBancos { get; set; }
         private IEnumerable<PessoaSimba> ListaPessoas { get; set; }
@@ -234,24 +234,19 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public void CarregarDadosParaFiltrarTransacoes(List<BancoSimba> listaBancos, List<PessoaSimba> listaPessoas, List<ContaSimba> listaContas, List<Titularidade> listaTitularidades, List<TransacaoSimba> listaTransacoes, UCProgressBar ucProgressBar = null)
         {
-            // Each source list is stored only on the first call. Later calls keep the earlier data
-            // and only rebuild the bank and type lists from it.
-            if (ListaBancos == null)
-                ListaBancos = listaBancos;
+            // Each source list is stored on every call, and the bank and type lists are rebuilt
+            // from it.
+            ListaBancos = listaBancos;
 
-            if (ListaPessoas == null)
-                ListaPessoas = listaPessoas;
+            ListaPessoas = listaPessoas;
 
-            if (ListaContas == null)
-                ListaContas = listaContas;
+            ListaContas = listaContas;
 
-            if (ListaTitularidades == null)
-                ListaTitularidades = listaTitularidades;
+            ListaTitularidades = listaTitularidades;
 
-            // ListaTransacoes must be set, either now or earlier, before the grouping below runs;
-            // GroupBy on null throws.
-            if (ListaTransacoes == null)
-                ListaTransacoes = listaTransacoes.AsQueryable();
+            ListaTransacoes = listaTransacoes.AsQueryable();
+            // A filter applied to an earlier load does not match this data set.
+            _filtrosAplicados = false;
 
             if (_ucProgressBar == null)
                 _ucProgressBar = ucProgressBar;
