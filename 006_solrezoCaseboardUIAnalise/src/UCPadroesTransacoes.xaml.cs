@@ -190,6 +190,10 @@ namespace _solrezo.Caseboard.UI.Analise
         public UCPadroesTransacoes()
         {
             Bancos = new ObservableCollection<ItemFiltroTransacoesSimba>();
+            Pessoas = new ObservableCollection<ItemFiltroTransacoesSimba>();
+            Contas = new ObservableCollection<ItemFiltroTransacoesSimba>();
+            TiposLancamentos = new ObservableCollection<ItemFiltroTransacoesSimba>();
+            TransacoesFiltradas = new ObservableCollection<TransacaoSimba>();
             InitializeComponent();
         }
 
