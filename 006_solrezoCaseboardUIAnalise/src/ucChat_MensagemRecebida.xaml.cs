@@ -254,7 +254,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                             if (!string.IsNullOrEmpty(Mensagem.Url))
                             {
-                                Hyperlink hplink = new Hyperlink();
+                                Hyperlink hplink = new Hyperlink(new Run(Mensagem.Url));
                                 // A relative or malformed address gets no NavigateUri.
                                 hplink.NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null;
                                 Paragraph par = new Paragraph();
