@@ -283,7 +283,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                             if (!string.IsNullOrEmpty(Mensagem.Url))
                             {
-                                Hyperlink hplink = new Hyperlink();
+                                Hyperlink hplink = new Hyperlink(new Run(Mensagem.Url));
                                 hplink.NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null;
                                 Paragraph par = new Paragraph();
                                 par.LineHeight = 7;
