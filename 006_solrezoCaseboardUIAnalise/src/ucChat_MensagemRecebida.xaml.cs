@@ -40,9 +40,8 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // Data is read with .Value, so a message without a date throws here; the catch
-                // below then shows the error and nothing else in this control is filled in.
-                tbDataHora.Text = this.Mensagem.Data.Value.ToString("G", CultureInfo.CurrentCulture);
+                // A message without a date shows an empty time; the rest is still filled in.
+                tbDataHora.Text = this.Mensagem.Data?.ToString("G", CultureInfo.CurrentCulture) ?? "";
                 tbContato.Text = Mensagem.Participante;
                 // The document is emptied before any paragraph is added, so the control always
                 // starts from a blank body and shows only this message's content.
