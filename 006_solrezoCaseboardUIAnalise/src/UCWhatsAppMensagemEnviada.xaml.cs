@@ -219,7 +219,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         if (!String.IsNullOrEmpty(Mensagem.Url))
                         {
                             // A relative or malformed address gets no NavigateUri.
-                            Hyperlink link = new Hyperlink() { NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null };
+                            Hyperlink link = new Hyperlink(new Run(Mensagem.Url)) { NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null };
                             var provlink = new Paragraph();
                             provlink.LineHeight = 7;
                             provlink.Foreground = Brushes.White;
@@ -242,7 +242,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         if (!String.IsNullOrEmpty(Mensagem.Url))
                         {
-                            Hyperlink link = new Hyperlink() { NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null };
+                            Hyperlink link = new Hyperlink(new Run(Mensagem.Url)) { NavigateUri = Uri.TryCreate(Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null };
                             var provlink = new Paragraph();
                             provlink.LineHeight = 7;
                             provlink.Foreground = Brushes.White;
