@@ -233,11 +233,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         rtbDados.Document.Blocks.Add(pc);
                     }
 
-                    // A relative or malformed URL gets no NavigateUri. The Hyperlink has no
-                    // inline text, so only its URI is stored.
+                    // A relative or malformed URL gets no NavigateUri; its text is still shown.
                     if (!string.IsNullOrEmpty(this.Mensagem.Url))
                     {
-                        Hyperlink _link = new Hyperlink
+                        Hyperlink _link = new Hyperlink(new Run(this.Mensagem.Url))
                         {
                             NavigateUri = Uri.TryCreate(this.Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null
                         };
