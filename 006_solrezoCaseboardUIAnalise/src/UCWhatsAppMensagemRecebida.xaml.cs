@@ -272,7 +272,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (!string.IsNullOrEmpty(Mensagem.Url))
                     {
-                        Hyperlink _link = new Hyperlink
+                        Hyperlink _link = new Hyperlink(new Run(this.Mensagem.Url))
                         {
                             NavigateUri = Uri.TryCreate(this.Mensagem.Url, UriKind.Absolute, out var uriLink) ? uriLink : null
                         };
