@@ -609,9 +609,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (string.IsNullOrEmpty(item.Midia) && !string.IsNullOrEmpty(item.Url) && string.IsNullOrEmpty(item.Thumb))
                             {
                                 //---------------Link------------------------
-                                Hyperlink _link = new Hyperlink();
-                                // The Hyperlink gets no Run, so this block holds only the link
-                                // element with the address as its target.
+                                Hyperlink _link = new Hyperlink(new Run(item.Url));
                                 _link.NavigateUri = Uri.TryCreate(item.Url, UriKind.Absolute, out var uriLink) ? uriLink : null;
 
                                 TextBlock message2 = new TextBlock();
