@@ -395,7 +395,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                                             ?.FullName;
 
                                     _right_link_add_preview_image.Source = ImagemHelper.imagemBitmapDeUriString(mediaFile_link, 80, 80);
-                                    _right_link_add_preview_image.Tag = item.Midia;
+                                    _right_link_add_preview_image.Tag = item.Thumb;
                                     _right_link_add_preview_image.MouseLeftButtonUp += new MouseButtonEventHandler(FileImg_MouseLeftButtonUp);
 
                                     Grid.SetColumn(_right_link_add_preview_image, 0);
@@ -658,9 +658,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 _right_link_add_preview_image.Source = ImagemHelper.imagemBitmapDeUriString(mediaFile_link, 80, 80);
                                 // The click handler keeps only the file name from Tag and looks it
-                                // up in ListaArquivos again. A null Tag here makes Tag.ToString()
-                                // throw inside that handler.
-                                _right_link_add_preview_image.Tag = mediaFile_link;
+                                // up in ListaArquivos again.
+                                _right_link_add_preview_image.Tag = item.Thumb;
                                 _right_link_add_preview_image.MouseLeftButtonUp += new MouseButtonEventHandler(FileImg_MouseLeftButtonUp);
 
                                 Grid.SetColumn(_right_link_add_preview_image, 0);
