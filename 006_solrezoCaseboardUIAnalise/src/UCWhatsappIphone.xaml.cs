@@ -714,10 +714,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 _grid.ColumnDefinitions.Add(mediaGridColumnRight);
 
                                 // Same rule as for sent messages, so "audio/mp4" gives "audio".
-                                // There is no inner catch here, so a Card without a slash throws
-                                // to the outer handler and stops the rest of the conversation from
-                                // loading.
-                                string _tipoArquivo = item.Card.Substring(0, item.Card.IndexOf("/"));
+                                // A Card without a slash gives an empty kind and the video icon.
+                                string _tipoArquivo = item.Card.IndexOf("/") >= 0 ? item.Card.Substring(0, item.Card.IndexOf("/")) : string.Empty;
 
                                 Image _right_media_add_preview_image = new Image();
                                 _right_media_add_preview_image.MaxHeight = 80;
