@@ -454,9 +454,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                     // The part of Card before the first slash picks the preview
                                     // kind, so "image/jpeg" gives "image". A Card with no slash
-                                    // makes Substring throw, and the catch below then drops this
-                                    // sent message without stopping the others.
-                                    string _tipoArquivo = item.Card.Substring(0, item.Card.IndexOf("/"));
+                                    // gives an empty kind and no picture.
+                                    string _tipoArquivo = item.Card.IndexOf("/") >= 0 ? item.Card.Substring(0, item.Card.IndexOf("/")) : string.Empty;
 
                                     Image _right_media_add_preview_image = new Image();
                                     _right_media_add_preview_image.MaxHeight = 80;
