@@ -1743,8 +1743,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Rebuilds the folder links. The root is tried first, then direct subfolders of Operacoes,
-        /// then of Pessoas. If no folder is found, the row is skipped.
+        /// Rebuilds the folder links. The folder is searched among the roots first and then at any
+        /// depth below them. If no folder is found, the row is skipped.
         /// </summary>
         private void InserirPerfilNaPasta(DataTable dt)
         {
@@ -1784,27 +1784,10 @@ namespace _solrezo.Caseboard.UI.Analise
                             tvi.Header = new UCTreeviewItemHeader(temp.Nome + " (" + temp.IDTwitter + ")", "Ico_ContasDoUsuario");
                             tvi.Tag = temp;
                         }
-                        TreeViewItem tvPastaPai = tvMain.Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == dt.Rows[i]["pasta_pai"].ToString()).FirstOrDefault();
+                        TreeViewItem tvPastaPai = BuscarPastaPorNome(tvMain.Items, dt.Rows[i]["pasta_pai"].ToString());
                         if (tvPastaPai != null)
                         {
                             tvPastaPai.Items.Add(tvi);
-                        }
-                        else
-                        {
-                            TreeViewItem tvPastaPai2 = null;
-                            tvPastaPai2 = tvMain.Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == "tvOperacoes").FirstOrDefault().Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == dt.Rows[i]["pasta_pai"].ToString()).FirstOrDefault();
-                            if (tvPastaPai2 != null)
-                            {
-                                tvPastaPai2.Items.Add(tvi);
-                            }
-                            else
-                            {
-                                tvPastaPai2 = tvMain.Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == "tvPessoas").FirstOrDefault().Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == dt.Rows[i]["pasta_pai"].ToString()).FirstOrDefault();
-                                if (tvPastaPai2 != null)
-                                {
-                                    tvPastaPai2.Items.Add(tvi);
-                                }
-                            }
                         }
                     }
                 }
