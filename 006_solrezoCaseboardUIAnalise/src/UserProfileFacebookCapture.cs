@@ -1210,8 +1210,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                         if (!string.IsNullOrEmpty(link))
                                         {
                                             // The user name is the path between the first '/' and
-                                            // '?'.
-                                            marcado.Usuario = link.Substring(1, link.IndexOf("?") - 1);
+                                            // '?', or the whole path when there is no '?'.
+                                            marcado.Usuario = link.IndexOf("?") >= 0 ? link.Substring(1, link.IndexOf("?") - 1) : link.Substring(1);
                                         }
                                         publicacao.Marcados.Add(marcado);
                                     }
@@ -1343,8 +1343,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 var linkPerfilComentario = comentario.FirstChild.GetAttributeValue("href", "");
                                 if (!string.IsNullOrEmpty(linkPerfilComentario))
                                 {
-                                    // The author id is the path between the first '/' and '?'.
-                                    novoComentario.IDFacebook = linkPerfilComentario.Substring(1, linkPerfilComentario.IndexOf("?") - 1);
+                                    // The author id is the path between the first '/' and '?', or the
+                                    // whole path when there is no '?'.
+                                    novoComentario.IDFacebook = linkPerfilComentario.IndexOf("?") >= 0 ? linkPerfilComentario.Substring(1, linkPerfilComentario.IndexOf("?") - 1) : linkPerfilComentario.Substring(1);
                                 }
 
                                 // Inside a comment, the nodes after the author header come in a
