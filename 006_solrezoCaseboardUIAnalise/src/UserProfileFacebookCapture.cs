@@ -1224,7 +1224,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                         //obtem a data da publicacao
                                         publicacao.DataPublicacao = postFooter1.QuerySelector("div abbr")?.InnerText;
 
-                                        var postFooter2 = postFooter1.SelectNodes("div").LastOrDefault();
+                                        var postFooter2 = postFooter1.SelectNodes("div")?.LastOrDefault();
                                         if (postFooter2 != null)
                                         {
                                             var linkCurtidas = postFooter2.QuerySelector("span a");
