@@ -999,7 +999,7 @@ public  class WebServiceUnitFour
 
         if (enderecoPesquisado != null)
         {
-            AdicionarEntidadeNaListaDeEntidades(enderecoPesquisado);
+            enderecoPesquisado = AdicionarEntidadeNaListaDeEntidades(enderecoPesquisado);
         }
 
         List<string> documentos = new List<string>();
