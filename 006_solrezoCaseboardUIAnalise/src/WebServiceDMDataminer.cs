@@ -726,7 +726,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, xDados, entidadePadrao, entidadeModelo, "NOMae", "Nome da Mãe");
 
-            valorXml = xDados.Element("NRCpfMae")?.ToString();
+            valorXml = xDados.Element("NRCpfMae")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
@@ -735,7 +735,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, valorXml, entidadePadrao, entidadeModelo, "CPF da Mãe");
 
-            valorXml = xDados.Element("NRCpfPai")?.ToString();
+            valorXml = xDados.Element("NRCpfPai")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
@@ -804,7 +804,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var numeroCampos = 0;
 
-            string valorXml = xDados.Element("NRCnpj")?.ToString();
+            string valorXml = xDados.Element("NRCnpj")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
@@ -1027,7 +1027,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var numeroCampos = 0;
 
-            string valorXml = xDados.Element("NRCnpj")?.ToString();
+            string valorXml = xDados.Element("NRCnpj")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
@@ -1070,7 +1070,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var numeroCampos = 0;
 
-            string valorXml = xDados.Element("NRDocumentoSocio")?.ToString();
+            string valorXml = xDados.Element("NRDocumentoSocio")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
@@ -1184,7 +1184,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var numeroCampos = 0;
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, xDados, entidadePadrao, entidadeModelo, "NOPai", "Nome");
 
-            string valorXml = xDados.Element("NRCpfPai")?.ToString();
+            string valorXml = xDados.Element("NRCpfPai")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
@@ -1226,7 +1226,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var numeroCampos = 0;
             numeroCampos = numeroCampos + CriarAtributoEntidade(jAtributos, xDados, entidadePadrao, entidadeModelo, "NOMae","Nome");
 
-            string valorXml = xDados.Element("NRCpfMae")?.ToString();
+            string valorXml = xDados.Element("NRCpfMae")?.Value;
             if (!String.IsNullOrEmpty(valorXml))
             {
                 valorXml = StringHelper.SomenteNumeros(valorXml).PadLeft(11, '0');
@@ -1266,7 +1266,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var numeroCampos = 0;
 
-            string valorXml = xDados.Element("NRCpf")?.ToString();
+            string valorXml = xDados.Element("NRCpf")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
@@ -1311,7 +1311,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var numeroCampos = 0;
 
-            string valorXml = xDados.Element("NRCpf")?.ToString();
+            string valorXml = xDados.Element("NRCpf")?.Value;
 
             if (!String.IsNullOrEmpty(valorXml))
             {
