@@ -125,8 +125,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
                 {
-                    var _proxy = new WebProxy();
-                    _proxy.UseDefaultCredentials = true;
+                    var _proxy = WebRequest.GetSystemWebProxy();
+                    _proxy.Credentials = CredentialCache.DefaultCredentials;
                     request.Proxy = _proxy;
                 }
                 // The body must be fully written before GetResponse, which sends the request.
