@@ -137,8 +137,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (App.ConfiguracaoCaseboard.ProxyDeRede.DetectarAutomaticamente)
                 {
-                    WebProxy proxy = new WebProxy();
-                    proxy.UseDefaultCredentials = true;
+                    IWebProxy proxy = WebRequest.GetSystemWebProxy();
+                    proxy.Credentials = CredentialCache.DefaultCredentials;
                     request.Proxy = proxy;
                 }
 
