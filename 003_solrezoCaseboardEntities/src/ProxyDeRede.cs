@@ -21,10 +21,10 @@ namespace _solrezo.Caseboard.Entities
         public string Senha { get; set; }
 
         /// <summary>
-        /// Manual takes precedence over auto-detect. Auto-detect and NaoUsarProxy both give a proxy
-        /// with no address, and only auto-detect adds the default credentials.
+        /// Manual takes precedence over auto-detect. Auto-detect gives the system proxy with the
+        /// default credentials; NaoUsarProxy gives a proxy with no address.
         /// </summary>
-        public WebProxy GetWebProxy()
+        public IWebProxy GetWebProxy()
         {
             if (ProxyManual)
             {
@@ -34,7 +34,9 @@ namespace _solrezo.Caseboard.Entities
             }
             else if (DetectarAutomaticamente)
             {
-                return new WebProxy() { UseDefaultCredentials = true};
+                IWebProxy proxy = WebRequest.GetSystemWebProxy();
+                proxy.Credentials = CredentialCache.DefaultCredentials;
+                return proxy;
             }
 
             return new WebProxy();
