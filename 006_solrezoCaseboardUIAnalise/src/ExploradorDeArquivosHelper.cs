@@ -497,8 +497,8 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Returns true, after showing a message, when the path is already in the list or equals
-        /// the path of an existing evidence item.
+        /// Returns true, after showing a message, when the path is already in the list, lies
+        /// inside the folder of an existing evidence item, or holds one.
         /// </summary>
         public static bool ValidarSeEvidenciaEstaDuplicada(List<String> evidencias, string evidenciaAdicionada, List<Evidencia> listaDeEvidencias)
         {
@@ -510,15 +510,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (var evidenciaExistente in listaDeEvidencias)
             {
-                // A prefix match together with equal length means the two strings are identical,
-                // so only exact duplicates are caught, not nested paths.
-                if (evidenciaAdicionada.StartsWith(evidenciaExistente.CaminhoEvidencia) && evidenciaAdicionada.Length == evidenciaExistente.CaminhoEvidencia.Length)
+                // The folder plus a separator is matched, so nested paths are caught.
+                if (evidenciaAdicionada.StartsWith(evidenciaExistente.CaminhoEvidencia.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
                 {
                     CbMessageBox.Show(Lang.Message("Essa_Caminho_ja_esta_inclusa_dentro_da_P0", evidenciaExistente._NomeEvidencia));
                     return true;
                 }
 
-                if (evidenciaExistente.CaminhoEvidencia.StartsWith(evidenciaAdicionada) && evidenciaAdicionada.Length == evidenciaExistente.CaminhoEvidencia.Length)
+                if (evidenciaExistente.CaminhoEvidencia.StartsWith(evidenciaAdicionada.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
                 {
                     CbMessageBox.Show(Lang.Message("Essa_Caminho_ja_esta_inclusa_dentro_da_P0", evidenciaExistente._NomeEvidencia));
                     return true;
