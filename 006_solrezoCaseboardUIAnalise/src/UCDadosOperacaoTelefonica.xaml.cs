@@ -369,7 +369,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OpcoesCheckin.checkinMesclar:
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacaoTelefones.Parametros.OpcaoCheckin, entidadeOrigem, entidadeBanco, App.UsuarioLogado, Ferramenta.ExploradorCaseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 
-                    entidadeOrigem = entidadeBanco;
+                    entidadeOrigem.IdBanco = entidadeBanco.IdBanco;
 
                     break;
                 // For these three options the order is reversed: the database row goes first and
@@ -377,7 +377,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OpcoesCheckin.bancoAtualizar:
                 case OpcoesCheckin.bancoSubstituir:
                 case OpcoesCheckin.bancoMesclar:
+                    // The stored id is read first: with the sides swapped the call may overwrite it.
+                    int idBanco = entidadeBanco.IdBanco;
                     EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(ucSegmentacaoTelefones.Parametros.OpcaoCheckin, entidadeBanco, entidadeOrigem, App.UsuarioLogado, Ferramenta.ExploradorCaseboard, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                    entidadeOrigem.IdBanco = idBanco;
 
                     break;
 
