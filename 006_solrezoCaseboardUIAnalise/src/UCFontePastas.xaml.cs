@@ -230,7 +230,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // so all updates go through one thread in order.
                 Application.Current.Dispatcher.InvokeAsync(() =>
                 {
-                    TotalFacesProcessadas = (Convert.ToInt32(TotalFacesProcessadas) + arquivo.FacesProcessadas.Count).ToString();
+                    TotalFacesProcessadas = ((string.IsNullOrEmpty(TotalFacesProcessadas) ? 0 : Convert.ToInt32(TotalFacesProcessadas)) + arquivo.FacesProcessadas.Count).ToString();
                 });
             }
 
