@@ -723,6 +723,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         novaFace.FromJObject((JObject)jFace);
                         novoArquivo.FacesProcessadas.Add(novaFace);
                     }
+                    var arquivoPasta = novaPasta.ArquivosFaces.FirstOrDefault(x => x.FullName == novoArquivo.FullName);
+                    if (arquivoPasta != null)
+                        arquivoPasta.FacesProcessadas = novoArquivo.FacesProcessadas;
                     // The face entry is looked up per file. The first file of a folder creates the
                     // entry, and adding it to FacesDasPastas immediately lets the following files
                     // find and reuse it.
