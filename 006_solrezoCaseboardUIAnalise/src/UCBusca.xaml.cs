@@ -193,14 +193,14 @@ public partial class UCBusca : UserControl
                 });
                 
 
-                Dicionario_EA dicionarioSelecionado = new Dicionario_EA();
+                Dicionario_EA dicionarioSelecionado = new Dicionario_EA() { Termos = new List<string>() };
                 var arquivoEvidenciasFiltradas = new HashSet<ArquivoEvidencia>();
                 var resultadoDaBusca = new List<ResultadoDeBuscaEA>();
 
 
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    dicionarioSelecionado = (Dicionario_EA)this.cbSideBarCombinacoesRegexOuDicionario.SelectedItem;
+                    dicionarioSelecionado = (Dicionario_EA)this.cbSideBarCombinacoesRegexOuDicionario.SelectedItem ?? dicionarioSelecionado;
                 });
 
                 // Dictionary terms here are searched across every loaded file's indexed content,
