@@ -108,7 +108,7 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void btnRibbon_IsEnabledChanged( object sender, DependencyPropertyChangedEventArgs e )
         {
-            if ( IsEnabled )
+            if ( btnRibbon.IsEnabled )
             {
                 // Replace removes every "_Hover" in the key, so a base name that itself contains
                 // that text would also be changed.
