@@ -301,8 +301,6 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
 
-                // In this handler the arrow cursor is restored at the end of the try block instead
-                // of in a finally block.
                 Mouse.OverrideCursor = Cursors.Wait;
 
                 TreeViewItem tvi = (TreeViewItem)sender;
@@ -328,12 +326,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     eventoRequest.TabControl.Items.Add(tabItem);
                     eventoRequest.ValidarExibicaoDeControle();
                 }
-
-                Mouse.OverrideCursor = Cursors.Arrow;
             }
             catch (Exception ex)
             {
-                return;
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Chats")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
         }
 
@@ -369,12 +369,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     eventoRequest.TabControl.Items.Add(tabItem);
                     eventoRequest.ValidarExibicaoDeControle();
                 }
-
-                Mouse.OverrideCursor = Cursors.Arrow;
             }
             catch (Exception ex)
             {
-                return;
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Chats")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
         }
 
@@ -409,12 +411,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     eventoRequest.TabControl.Items.Add(tabItem);
                     eventoRequest.ValidarExibicaoDeControle();
                 }
-
-                Mouse.OverrideCursor = Cursors.Arrow;
             }
             catch (Exception ex)
             {
-                return;
+                CbMessageBox.Show(Lang.Message("Nenhum_p0_encontrado_nos_arquivos_do_dispositivo", Lang.Label("Chats")), Lang.Label("Explorador_de_Celulares"), MessageBoxBotao.OK, MessageBoxImagem.Sorry);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = Cursors.Arrow;
             }
         }
 
