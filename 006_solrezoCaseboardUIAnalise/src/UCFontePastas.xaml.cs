@@ -95,6 +95,8 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
         public UCFontePastas()
         {
+            SourcePastas = new ObservableCollection<PastaFaces>();
+            FacesDasPastas = new ObservableCollection<ItemFotoFace>();
             InitializeComponent();
         }
 
