@@ -53,7 +53,7 @@ namespace _solrezo.Caseboard.UI.Analise
             entidadeVisual.CorLinhaCaixaDeEvento = ImagemHelper.GetBrushFromHex(jEntidadeVisual["CorLinhaCaixaDeEvento"].ToString());
             entidadeVisual.CorBackgroundCaixaDeEvento = ImagemHelper.GetBrushFromHex(jEntidadeVisual["CorBackgroundCaixaDeEvento"].ToString());
             entidadeVisual.EspessuraLinhaCaixaDeEvento = Convert.ToInt32(jEntidadeVisual["EspessuraLinhaCaixaDeEvento"]);
-            var rectCaixaDeEventoDatas = jEntidadeVisual["RectDestaque"]?.ToString().Split(';');
+            var rectCaixaDeEventoDatas = jEntidadeVisual["RectCaixaDeEvento"]?.ToString().Split(';');
             entidadeVisual.RectCaixaDeEvento = new Rect(Convert.ToDouble(rectCaixaDeEventoDatas[0]), Convert.ToDouble(rectCaixaDeEventoDatas[1]),
                 Convert.ToDouble(rectCaixaDeEventoDatas[2]), Convert.ToDouble(rectCaixaDeEventoDatas[3]));
             entidadeVisual.FormaGeometrica = (FormaSimplificada)Convert.ToInt32(jEntidadeVisual["FormaSimplificada"]);
@@ -231,9 +231,8 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             ligacaoVisual.Multiplicidade = (Multiplicidade)Convert.ToInt32(jLigacaoVisual["Multiplicidade"]);
-            // The parameters key starts with a lowercase "m", unlike the other keys, and must be
-            // matched exactly. When it is absent the link has no parameters.
-            ligacaoVisual.MultiplicidadeParametros = jLigacaoVisual["multiplicidadeParametros"] != null ? DesserializarMultiplicidadeParametros((JObject)jLigacaoVisual["multiplicidadeParametros"]) : null;
+            // When the parameters key is absent or its object is empty the link has no parameters.
+            ligacaoVisual.MultiplicidadeParametros = jLigacaoVisual["MultiplicidadeParametros"]?.HasValues == true ? DesserializarMultiplicidadeParametros((JObject)jLigacaoVisual["MultiplicidadeParametros"]) : null;
             // Files without Visivel load the link as visible.
             ligacaoVisual.Visivel = jLigacaoVisual["Visivel"] != null ? Convert.ToBoolean(jLigacaoVisual["Visivel"]) : true;
 

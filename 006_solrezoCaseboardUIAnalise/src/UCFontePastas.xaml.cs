@@ -95,6 +95,8 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
         public UCFontePastas()
         {
+            SourcePastas = new ObservableCollection<PastaFaces>();
+            FacesDasPastas = new ObservableCollection<ItemFotoFace>();
             InitializeComponent();
         }
 
@@ -230,7 +232,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // so all updates go through one thread in order.
                 Application.Current.Dispatcher.InvokeAsync(() =>
                 {
-                    TotalFacesProcessadas = (Convert.ToInt32(TotalFacesProcessadas) + arquivo.FacesProcessadas.Count).ToString();
+                    TotalFacesProcessadas = ((string.IsNullOrEmpty(TotalFacesProcessadas) ? 0 : Convert.ToInt32(TotalFacesProcessadas)) + arquivo.FacesProcessadas.Count).ToString();
                 });
             }
 
@@ -723,6 +725,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         novaFace.FromJObject((JObject)jFace);
                         novoArquivo.FacesProcessadas.Add(novaFace);
                     }
+                    var arquivoPasta = novaPasta.ArquivosFaces.FirstOrDefault(x => x.FullName == novoArquivo.FullName);
+                    if (arquivoPasta != null)
+                        arquivoPasta.FacesProcessadas = novoArquivo.FacesProcessadas;
                     // The face entry is looked up per file. The first file of a folder creates the
                     // entry, and adding it to FacesDasPastas immediately lets the following files
                     // find and reuse it.

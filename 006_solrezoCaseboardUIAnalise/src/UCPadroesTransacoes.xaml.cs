@@ -171,7 +171,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
 
         /// <summary>
-        /// These hold the source data from the first load and are never replaced afterwards.
+        /// These hold the source data from the last load.
         /// </summary>
         private IEnumerable<BancoSimba> ListaBancos { get; set; }
         private IEnumerable<PessoaSimba> ListaPessoas { get; set; }
@@ -185,8 +185,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private UCProgressBar _ucProgressBar { get; set; }
 
+        private bool _filtrosAplicados;
+
         public UCPadroesTransacoes()
         {
+            Bancos = new ObservableCollection<ItemFiltroTransacoesSimba>();
+            Pessoas = new ObservableCollection<ItemFiltroTransacoesSimba>();
+            Contas = new ObservableCollection<ItemFiltroTransacoesSimba>();
+            TiposLancamentos = new ObservableCollection<ItemFiltroTransacoesSimba>();
+            TransacoesFiltradas = new ObservableCollection<TransacaoSimba>();
             InitializeComponent();
         }
 
@@ -231,24 +238,19 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public void CarregarDadosParaFiltrarTransacoes(List<BancoSimba> listaBancos, List<PessoaSimba> listaPessoas, List<ContaSimba> listaContas, List<Titularidade> listaTitularidades, List<TransacaoSimba> listaTransacoes, UCProgressBar ucProgressBar = null)
         {
-            // Each source list is stored only on the first call. Later calls keep the earlier data
-            // and only rebuild the bank and type lists from it.
-            if (ListaBancos == null)
-                ListaBancos = listaBancos;
+            // Each source list is stored on every call, and the bank and type lists are rebuilt
+            // from it.
+            ListaBancos = listaBancos;
 
-            if (ListaPessoas == null)
-                ListaPessoas = listaPessoas;
+            ListaPessoas = listaPessoas;
 
-            if (ListaContas == null)
-                ListaContas = listaContas;
+            ListaContas = listaContas;
 
-            if (ListaTitularidades == null)
-                ListaTitularidades = listaTitularidades;
+            ListaTitularidades = listaTitularidades;
 
-            // ListaTransacoes must be set, either now or earlier, before the grouping below runs;
-            // GroupBy on null throws.
-            if (ListaTransacoes == null)
-                ListaTransacoes = listaTransacoes.AsQueryable();
+            ListaTransacoes = listaTransacoes.AsQueryable();
+            // A filter applied to an earlier load does not match this data set.
+            _filtrosAplicados = false;
 
             if (_ucProgressBar == null)
                 _ucProgressBar = ucProgressBar;
@@ -357,6 +359,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Clear empties the old collection first. The filter result then replaces the whole
             // instance, and the grid rebinds through the DependencyProperty.
             Transacoes = SimbaHelper.FiltrarTransacoesFinanceiras(ListaTransacoes, vFiltroPesquisa);
+            _filtrosAplicados = true;
 
             // With no match the method stops after showing the splash text. The cards and chart
             // are not recalculated.
@@ -407,7 +410,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 vFiltroNatureza = (ItemFiltroNaturezaTransacao)cbNaturezaDaTransacao.SelectedItem;
                 if (string.IsNullOrEmpty(vTipoLancamento)) vTipoLancamento = Lang.Label("Todos");
 
-                Transacoes = SimbaHelper.FiltrarTransacoesFinanceiras(ListaTransacoes, vFiltroNatureza.Tipo, vTipoLancamento);
+                if (!_filtrosAplicados)
+                    Transacoes = SimbaHelper.FiltrarTransacoesFinanceiras(ListaTransacoes, vFiltroNatureza.Tipo, vTipoLancamento);
 
                 vMostrarQuantidade = MostrarQuantidade;
             });
@@ -540,11 +544,12 @@ namespace _solrezo.Caseboard.UI.Analise
         private void GerarGraficoVolumeTransacoes(Dictionary<string, ItemGraficoTransacoesAgrupadas> agrupamento)
         {
             // Exactly two series means the credit and debit pair is already in place, so only the
-            // data is swapped. The axis scale is not recomputed on that path.
+            // data is swapped and the axis scale is recomputed.
             if (chtGraficoTransacoes.Series.Count == 2)
             {
                 chtGraficoTransacoes.Series[0]!.ItemsSource = agrupamento;
                 chtGraficoTransacoes.Series[1]!.ItemsSource = agrupamento;
+                GraficoHelper.AjustarEscalaDoEixoYDeGrafico(agrupamento.Values.Max(x => x.SomaDebito + x.SomaCredito), lbEixoYTransacoes);
                 return;
             }
             else

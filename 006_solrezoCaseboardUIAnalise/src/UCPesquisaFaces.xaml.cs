@@ -32,6 +32,7 @@ namespace _solrezo.Caseboard.UI.Analise
         #endregion
         public UCPesquisaFaces()
         {
+            this.FacesSelecionadas = new ObservableCollection<FotoFacePesquisa>();
             this.InitializeComponent();
         }
 
@@ -167,7 +168,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // would add new matches after the old ones.
                     await Application.Current.Dispatcher.InvokeAsync(() =>
                     {
-                        itemsControl = (this.stkFacesSemelhantes.Items[i] as ScrollViewer).Content as ItemsControl;
+                        itemsControl = (this.stkFacesSemelhantes.Items[this.FacesSelecionadas.IndexOf(faceIdentificada)] as ScrollViewer).Content as ItemsControl;
                         itemsControl.Items.Clear();
                     });
                     await Application.Current.Dispatcher.InvokeAsync(() =>

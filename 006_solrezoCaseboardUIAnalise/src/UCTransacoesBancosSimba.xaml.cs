@@ -24,8 +24,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Each default value is created once, here at registration, and is shared by every
-        /// instance that never sets the property. Two panels would clear and fill the same
-        /// collection.
+        /// instance that never sets the property. The constructor therefore gives each panel its
+        /// own collections.
         /// </summary>
         private static readonly DependencyProperty BancosProperty =
             DependencyProperty.Register(
@@ -116,6 +116,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
         public UCTransacoesBancosSimba()
         {
+            Bancos = new ObservableCollection<BancoSimba>();
+            Contas = new ObservableCollection<ContaSimba>();
+            Pessoas = new ObservableCollection<PessoaSimba>();
             InitializeComponent();
         }
 
@@ -125,36 +128,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// This is the entry point. It may run off the UI thread, which is why every collection and
-        /// control change goes through the Dispatcher. Source lists are stored only on the first
-        /// call; later calls keep the first lists for filtering. The steps then recompute using the
-        /// arguments passed in.
+        /// control change goes through the Dispatcher. Source lists are stored on every call, so
+        /// filtering uses the same lists. The steps then recompute using the arguments passed in.
         /// </summary>
         internal void CarregarTransacoesPorBanco(IEnumerable<BancoSimba> listaBancos, IEnumerable<ContaSimba> listaContas, IEnumerable<PessoaSimba> listaPessoas, IEnumerable<Titularidade> titularidades, List<TransacaoSimba> listaTransacoes, DataTable dataTableExtrato = null, UCProgressBar progressBar = null)
         {
-            if (ListaTitulares == null)
-            {
-                ListaTitulares = titularidades;
-            }
-
-            if (ListaBancos == null)
-            {
-                ListaBancos = listaBancos;
-            }
-
-            if (ListaContas == null)
-            {
-                ListaContas = listaContas;
-            }
-
-            if (ListaPessoas == null)
-            {
-                ListaPessoas = listaPessoas;
-            }
-
-            if(ListaTransacoes == null)
-            {
-                ListaTransacoes = listaTransacoes;
-            }
+            ListaTitulares = titularidades;
+            ListaBancos = listaBancos;
+            ListaContas = listaContas;
+            ListaPessoas = listaPessoas;
+            ListaTransacoes = listaTransacoes;
 
 
             // The three grids are emptied before recomputing. The Update methods add items one at
@@ -778,18 +761,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 IEnumerable<BancoSimba> bancosSelecionados = dtResumoInvestigados.SelectedItems.Cast<BancoSimba>();
 
-                IEnumerable<ContaSimba> contasSelecionadas = Enumerable.Empty<ContaSimba>();
-                // When accounts are also selected in their grid, the accounts are narrowed to
-                // those sharing an atendimento with the selected banks. The chosen account rows
-                // themselves are not used; with no account selection, all accounts are sent.
-                if (dtResumoConta.SelectedItems.Count > 0)
-                {
-                    contasSelecionadas = ListaContas.Where(c => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Any(x => c.IdsAtendimentos.Contains(x)));
-                }
-                else
-                {
-                    contasSelecionadas = ListaContas;
-                }
+                // The accounts are those sharing an atendimento with the selected banks, whether
+                // or not accounts are selected in their grid; the chosen account rows themselves
+                // are not used.
+                IEnumerable<ContaSimba> contasSelecionadas = ListaContas.Where(c => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Any(x => c.IdsAtendimentos.Contains(x)));
 
                 IEnumerable<PessoaSimba> listaPessoas = Enumerable.Empty<PessoaSimba>();
                 // The people grid selection works the same way. Any selection there narrows people
@@ -976,8 +951,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                // The people come straight from the grid selection. Banks and accounts fall back
-                // to everything shown when nothing is selected in their grids.
+                // The people come straight from the grid selection. Banks fall back to everything
+                // shown when none is selected, and accounts to all accounts of those banks.
                 IEnumerable<PessoaSimba> listaPessoas = dtResumoPessoas.SelectedItems.Cast<PessoaSimba>();
 
                 IEnumerable<BancoSimba> bancosSelecionados = Enumerable.Empty<BancoSimba>();
@@ -990,17 +965,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     bancosSelecionados = Bancos;
                 }
 
-                IEnumerable<ContaSimba> contasSelecionadas = Enumerable.Empty<ContaSimba>();
-                if(dtResumoConta.SelectedItems.Count > 0)
-                {
-                    // When accounts are selected, they are narrowed by the banks' atendimento IDs
-                    // and not by the chosen rows.
-                    contasSelecionadas = ListaContas.Where(c => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Any(x => c.IdsAtendimentos.Contains(x)));
-                }
-                else
-                {
-                    contasSelecionadas = ListaContas;
-                }
+                // The accounts are narrowed by the banks' atendimento IDs and not by the chosen rows.
+                IEnumerable<ContaSimba> contasSelecionadas = ListaContas.Where(c => bancosSelecionados.SelectMany(b => b.IdsAtendimentos).Any(x => c.IdsAtendimentos.Contains(x)));
 
                 List<ItemTitularidadeSimba> titularidades = new List<ItemTitularidadeSimba>();
                 List<PessoaSimba> listaPessoasFiltradas = new List<PessoaSimba>();

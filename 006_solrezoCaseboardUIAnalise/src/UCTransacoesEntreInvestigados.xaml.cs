@@ -21,6 +21,10 @@ namespace _solrezo.Caseboard.UI.Analise
         public UCTransacoesEntreInvestigados()
         {
             InitializeComponent();
+            Pessoas = new ObservableCollection<PessoaSimba>();
+            TiposTransacao = new ObservableCollection<TipoTransacao>();
+            Transacoes = new ObservableCollection<TransacaoSimba>();
+            TransacoesFiltradas = new ObservableCollection<TransacaoSimba>();
         }
 
         /// <summary>
@@ -108,7 +112,7 @@ namespace _solrezo.Caseboard.UI.Analise
         private IEnumerable<ContaSimba> ListaContas { get; set; }
         private IEnumerable<Titularidade> ListaTitularidades { get; set; }
         /// <summary>
-        /// Transactions already filtered by origin/destination, kept from the first load.
+        /// Transactions already filtered by origin/destination, kept from the last load.
         /// </summary>
         private IQueryable<TransacaoSimba> ListaTransacoes { get; set; }
         /// <summary>
@@ -127,33 +131,18 @@ namespace _solrezo.Caseboard.UI.Analise
         public List<ItemFiltroAgrupamentoData> FiltrosData { get; set; } = new List<ItemFiltroAgrupamentoData>() { new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Dia), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.DiaDaSemana), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Mes), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Bimestre), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Trimestre), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Semestre), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.Ano), new ItemFiltroAgrupamentoData(FiltroAgrupamentoData.MesAno) };
         /// <summary>
         /// Builds the per-person summaries and the origin/destination pairs, then fills the grids,
-        /// charts and totals. Each cached list is set only while it is still null. After the first
-        /// call, the stored people, accounts, holdings, transactions and progress bar are reused.
-        /// Only listaPessoas is still read directly, in the counterpart match. UI collections are
-        /// touched only inside Dispatcher.Invoke, so the loop itself can run off the UI thread.
+        /// charts and totals. The cached lists are replaced on every call; only the progress bar
+        /// is kept from the first call. listaPessoas is also read directly, in the counterpart
+        /// match. UI collections are touched only inside Dispatcher.Invoke, so the loop itself can
+        /// run off the UI thread.
         /// </summary>
         internal void CarregarTransacoesEntreInvestigado(List<PessoaSimba> listaPessoas, List<ContaSimba> listaContas, List<Titularidade> listaTitularidades, List<TransacaoSimba> listaTransacoes, UCProgressBar ucProgressBar = null)
         {
 
-            if (ListaPessoas == null)
-            {
-                ListaPessoas = listaPessoas.Where(p => p.Investigado).OrderBy(p => p.Nome);
-            }
-
-            if (ListaContas == null)
-            {
-                ListaContas = listaContas;
-            }
-
-            if (ListaTitularidades == null)
-            {
-                ListaTitularidades = listaTitularidades;
-            }
-
-            if (ListaTransacoes == null)
-            {
-                ListaTransacoes = SimbaHelper.GetTransacoesFiltradasPorOrigemDestino(listaTransacoes);
-            }
+            ListaPessoas = listaPessoas.Where(p => p.Investigado).OrderBy(p => p.Nome);
+            ListaContas = listaContas;
+            ListaTitularidades = listaTitularidades;
+            ListaTransacoes = SimbaHelper.GetTransacoesFiltradasPorOrigemDestino(listaTransacoes);
 
             if (_ucProgressBar == null)
             {
@@ -211,11 +200,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             var isPessoaComCPFouNomeVazio = item.CPF_CNPJ == pessoa.Documento.ToString() || item.Nome == pessoa.Nome;
                             // A pair is skipped when the counterpart is already PessoaA of a pair
-                            // built for an earlier person. Transfers in both directions therefore
-                            // end up in one pair. Example: if X is processed first and creates
+                            // built earlier whose PessoaB is the current person. Transfers in both
+                            // directions therefore end up in one pair. Example: if X is processed first and creates
                             // pair (X, Y), then when Y is processed, X is PessoaA of that pair, so
                             // Y gets no (Y, X) pair.
-                            var pessoaJaAdicionadaEmOutroPar = paresOrigemDestino.Any(par => par.PessoaA.Documento == pessoaB.Documento);
+                            var pessoaJaAdicionadaEmOutroPar = paresOrigemDestino.Any(par => par.PessoaA.Documento == pessoaB.Documento && par.PessoaB.Documento == pessoa.Documento);
                             if (!isPessoaComCPFouNomeVazio)
                             {
                                 if (!pessoaJaAdicionadaEmOutroPar)
@@ -626,11 +615,12 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // The number of series tells which chart is currently built: two series for volume
             // (credit and debit), one for quantity. When it already matches, only the data source
-            // is swapped.
+            // is swapped and the Y axis scale is recomputed.
             if (chtGraficoTransacoes.Series.Count == 2)
             {
                 chtGraficoTransacoes.Series[0].ItemsSource = agrupamento;
                 chtGraficoTransacoes.Series[1].ItemsSource = agrupamento;
+                GraficoHelper.AjustarEscalaDoEixoYDeGrafico(agrupamento.Values.Max(x => x.SomaDebito + x.SomaCredito), lbEixoYTransacoes);
                 return;
             }
 

@@ -395,7 +395,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                                             ?.FullName;
 
                                     _right_link_add_preview_image.Source = ImagemHelper.imagemBitmapDeUriString(mediaFile_link, 80, 80);
-                                    _right_link_add_preview_image.Tag = item.Midia;
+                                    _right_link_add_preview_image.Tag = item.Thumb;
                                     _right_link_add_preview_image.MouseLeftButtonUp += new MouseButtonEventHandler(FileImg_MouseLeftButtonUp);
 
                                     Grid.SetColumn(_right_link_add_preview_image, 0);
@@ -454,9 +454,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                     // The part of Card before the first slash picks the preview
                                     // kind, so "image/jpeg" gives "image". A Card with no slash
-                                    // makes Substring throw, and the catch below then drops this
-                                    // sent message without stopping the others.
-                                    string _tipoArquivo = item.Card.Substring(0, item.Card.IndexOf("/"));
+                                    // gives an empty kind and no picture.
+                                    string _tipoArquivo = item.Card.IndexOf("/") >= 0 ? item.Card.Substring(0, item.Card.IndexOf("/")) : string.Empty;
 
                                     Image _right_media_add_preview_image = new Image();
                                     _right_media_add_preview_image.MaxHeight = 80;
@@ -609,9 +608,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (string.IsNullOrEmpty(item.Midia) && !string.IsNullOrEmpty(item.Url) && string.IsNullOrEmpty(item.Thumb))
                             {
                                 //---------------Link------------------------
-                                Hyperlink _link = new Hyperlink();
-                                // The Hyperlink gets no Run, so this block holds only the link
-                                // element with the address as its target.
+                                Hyperlink _link = new Hyperlink(new Run(item.Url));
                                 _link.NavigateUri = Uri.TryCreate(item.Url, UriKind.Absolute, out var uriLink) ? uriLink : null;
 
                                 TextBlock message2 = new TextBlock();
@@ -660,9 +657,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 _right_link_add_preview_image.Source = ImagemHelper.imagemBitmapDeUriString(mediaFile_link, 80, 80);
                                 // The click handler keeps only the file name from Tag and looks it
-                                // up in ListaArquivos again. A null Tag here makes Tag.ToString()
-                                // throw inside that handler.
-                                _right_link_add_preview_image.Tag = mediaFile_link;
+                                // up in ListaArquivos again.
+                                _right_link_add_preview_image.Tag = item.Thumb;
                                 _right_link_add_preview_image.MouseLeftButtonUp += new MouseButtonEventHandler(FileImg_MouseLeftButtonUp);
 
                                 Grid.SetColumn(_right_link_add_preview_image, 0);
@@ -717,10 +713,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 _grid.ColumnDefinitions.Add(mediaGridColumnRight);
 
                                 // Same rule as for sent messages, so "audio/mp4" gives "audio".
-                                // There is no inner catch here, so a Card without a slash throws
-                                // to the outer handler and stops the rest of the conversation from
-                                // loading.
-                                string _tipoArquivo = item.Card.Substring(0, item.Card.IndexOf("/"));
+                                // A Card without a slash gives an empty kind and the video icon.
+                                string _tipoArquivo = item.Card.IndexOf("/") >= 0 ? item.Card.Substring(0, item.Card.IndexOf("/")) : string.Empty;
 
                                 Image _right_media_add_preview_image = new Image();
                                 _right_media_add_preview_image.MaxHeight = 80;

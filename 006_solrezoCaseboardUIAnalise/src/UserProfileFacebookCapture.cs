@@ -400,7 +400,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 var div1 = page.QuerySelectorAll("#root > div").ToList();
 
-                if (div1 == null)
+                if (div1 == null || div1.Count < 2)
                     return;
 
                 // The people list is the second "#root > div" block. Its first child is removed so
@@ -448,7 +448,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
-                        seg.IDFacebook = link.Substring(1, link.IndexOf("?") - 1);
+                        seg.IDFacebook = link.IndexOf("?") >= 0 ? link.Substring(1, link.IndexOf("?") - 1) : link.Substring(1);
                     }
 
                     // Only the captured profile itself is marked as the target.
@@ -531,12 +531,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
 
                             // The date text is parsed with the current culture's rules. Text it
-                            // cannot parse throws, and the exception is rethrown out of the whole
-                            // capture.
+                            // cannot parse is skipped.
                             var infoNode = no.QuerySelectorAll("td").LastOrDefault();
 
-                            if (!string.IsNullOrEmpty(infoNode.InnerText))
-                                perfilFacebook.DataNascimento = Convert.ToDateTime(infoNode.InnerText).ToShortDateString();
+                            if (infoNode != null && !string.IsNullOrEmpty(infoNode.InnerText) && DateTime.TryParse(infoNode.InnerText, out DateTime dataNascimento))
+                                perfilFacebook.DataNascimento = dataNascimento.ToShortDateString();
                         }
                         else if (tipoInformacao.ToLower().Contains("languages") ||
                             tipoInformacao.ToLower().Contains("idiomas"))
@@ -580,7 +579,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         var link = no.QuerySelectorAll("a").ToList();
 
-                        tipoInformacao = no.QuerySelectorAll("tr td span").LastOrDefault().InnerText;
+                        tipoInformacao = no.QuerySelectorAll("tr td span").LastOrDefault()?.InnerText;
+
+                        if (tipoInformacao == null)
+                            continue;
 
                         if (link.Count == 0)
                         {
@@ -818,12 +820,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             var href = link.GetAttributeValue("href", "");
 
-                            if (href.Contains("id"))
+                            if (href.Contains("id="))
                             {
-                                // The lookbehind also skips the one character after "id=". A link
-                                // with "id=" followed directly by digits loses its first digit.
-                                // For example, "id=12345" yields "2345".
-                                Regex regex = new Regex(@"(?<=id=.)\d+");
+                                // The id is the run of digits right after "id=". For example,
+                                // "id=12345" yields "12345".
+                                Regex regex = new Regex(@"(?<=id=)\d+");
                                 Match match = regex.Match(href);
 
                                 if (match.Success)
@@ -1064,6 +1065,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                  
                                     var postTable = no.QuerySelectorAll("div tbody").ToList();
 
+                                    if (postTable.Count == 0)
+                                        continue;
+
                                     if (postTable.Count > 0)
                                     {
                                         var link = postTable.FirstOrDefault().QuerySelector("strong > a");
@@ -1100,8 +1104,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                             href2 = href2.Replace("https://www.facebook.com", "");
                                             // The author id is the path between the first '/' and
                                             // '?' once any absolute host is removed. A link
-                                            // without '?' makes the length negative and throws.
-                                            publicacao.IDRepost = href2.Substring(1, href2.IndexOf("?") - 1);
+                                            // without '?' gives the whole path after the '/'.
+                                            publicacao.IDRepost = href2.IndexOf("?") >= 0 ? href2.Substring(1, href2.IndexOf("?") - 1) : href2.Substring(1);
                                         }
                                         else
                                         {
@@ -1206,21 +1210,21 @@ namespace _solrezo.Caseboard.UI.Analise
                                         if (!string.IsNullOrEmpty(link))
                                         {
                                             // The user name is the path between the first '/' and
-                                            // '?'.
-                                            marcado.Usuario = link.Substring(1, link.IndexOf("?") - 1);
+                                            // '?', or the whole path when there is no '?'.
+                                            marcado.Usuario = link.IndexOf("?") >= 0 ? link.Substring(1, link.IndexOf("?") - 1) : link.Substring(1);
                                         }
                                         publicacao.Marcados.Add(marcado);
                                     }
 
                                     //pegando itens do rodapé da publicação
-                                    var postFooter1 = no.SelectNodes("div").LastOrDefault();
+                                    var postFooter1 = no.SelectNodes("div")?.LastOrDefault();
 
                                     if (postFooter1 != null)
                                     {
                                         //obtem a data da publicacao
                                         publicacao.DataPublicacao = postFooter1.QuerySelector("div abbr")?.InnerText;
 
-                                        var postFooter2 = postFooter1.SelectNodes("div").LastOrDefault();
+                                        var postFooter2 = postFooter1.SelectNodes("div")?.LastOrDefault();
                                         if (postFooter2 != null)
                                         {
                                             var linkCurtidas = postFooter2.QuerySelector("span a");
@@ -1339,8 +1343,9 @@ namespace _solrezo.Caseboard.UI.Analise
                                 var linkPerfilComentario = comentario.FirstChild.GetAttributeValue("href", "");
                                 if (!string.IsNullOrEmpty(linkPerfilComentario))
                                 {
-                                    // The author id is the path between the first '/' and '?'.
-                                    novoComentario.IDFacebook = linkPerfilComentario.Substring(1, linkPerfilComentario.IndexOf("?") - 1);
+                                    // The author id is the path between the first '/' and '?', or the
+                                    // whole path when there is no '?'.
+                                    novoComentario.IDFacebook = linkPerfilComentario.IndexOf("?") >= 0 ? linkPerfilComentario.Substring(1, linkPerfilComentario.IndexOf("?") - 1) : linkPerfilComentario.Substring(1);
                                 }
 
                                 // Inside a comment, the nodes after the author header come in a

@@ -141,11 +141,6 @@ namespace _solrezo.Caseboard.UI.Analise
             get;
             set;
         }
-        private IEnumerable<TransacaoSimba> TransacoesOriginal
-        {
-            get;
-            set;
-        }
         private UCProgressBar _ucProgressBar
         {
             get;
@@ -180,37 +175,29 @@ namespace _solrezo.Caseboard.UI.Analise
         #region Construtor
         public UCTransacoesEntreEnvolvidos()
         {
+            Pessoas = new ObservableCollection<PessoaSimba>();
+            ParesOrigemDestino = new ObservableCollection<ParOrigemDestino>();
+            TiposTransacao = new ObservableCollection<TipoTransacao>();
+            Transacoes = new ObservableCollection<TransacaoSimba>();
+            TransacoesFiltradas = new ObservableCollection<TransacaoSimba>();
             InitializeComponent();
         }
         #endregion
         #region Metodos principais
         /// <summary>
-        /// Loads the screen from the given lists. Person, account, ownership, transaction and
-        /// progress-bar state are kept only on the first call; later calls reuse them, so passing
-        /// different lists again does not replace them (except that the Transacoes grid is rebuilt
-        /// from the new listaTransacoes). Run it off the UI thread: every touch of bound
-        /// collections and controls goes through the dispatcher.
+        /// Loads the screen from the given lists. Person, account, ownership and transaction
+        /// state is replaced on every call; only the progress bar is kept from the first call.
+        /// Run it off the UI thread: every touch of bound collections and controls goes through
+        /// the dispatcher.
         /// </summary>
         internal void CarregarTransacoesEntreEnvolvidos(List<PessoaSimba> listaPessoas, List<ContaSimba> listaContas, List<Titularidade> listaTitularidades, List<TransacaoSimba> listaTransacoes, UCProgressBar ucProgressBar = null)
         {
             // Sorting by name here fixes the pass order below, and that order decides which person
             // of a pair becomes PessoaA and which number each pair gets.
-            if (ListaPessoas == null)
-            {
-                ListaPessoas = listaPessoas.OrderBy(p => p.Nome);
-            }
-            if (ListaContas == null)
-            {
-                ListaContas = listaContas;
-            }
-            if (ListaTitularidades == null)
-            {
-                ListaTitularidades = listaTitularidades;
-            }
-            if (ListaTransacoes == null)
-            {
-                ListaTransacoes = SimbaHelper.GetTransacoesFiltradasPorOrigemDestino(listaTransacoes);
-            }
+            ListaPessoas = listaPessoas.OrderBy(p => p.Nome);
+            ListaContas = listaContas;
+            ListaTitularidades = listaTitularidades;
+            ListaTransacoes = SimbaHelper.GetTransacoesFiltradasPorOrigemDestino(listaTransacoes);
             if (_ucProgressBar == null)
             {
                 _ucProgressBar = ucProgressBar;
@@ -277,12 +264,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             continue;
                         }
-                        // If the counterpart was already processed as PessoaA, the pair A-B
-                        // already exists. B's side of the same money is skipped so the pair is not
-                        // counted twice. For example, Ana (pair 1 with Bruno) is processed before
-                        // Bruno, so Bruno's transactions with Ana are ignored entirely, even for
-                        // Bruno's own totals.
-                        if (paresOrigemDestino.Any(par => par.PessoaA.Documento == pessoaB.Documento))
+                        // If the counterpart was already processed as PessoaA with this person as
+                        // PessoaB, the pair A-B already exists. B's side of the same money is
+                        // skipped so the pair is not counted twice. For example, Ana (pair 1 with
+                        // Bruno) is processed before Bruno, so Bruno's transactions with Ana are
+                        // ignored entirely, even for Bruno's own totals.
+                        if (paresOrigemDestino.Any(par => par.PessoaA.Documento == pessoaB.Documento && par.PessoaB.Documento == pessoa.Documento))
                         {
                             continue;
                         }
@@ -601,10 +588,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             var counter = 1;
                             List<TransacaoSimba> itemSomaSemestre = null;
-                            // The loop runs once, only with i = 1, so only months 1 to 6 and
-                            // semester 1 are produced. Months 7 to 12 do not appear in this
-                            // grouping.
-                            for (var i = 1; i < 7; i += 6)
+                            // i takes 1 and 7, giving two semesters of months i to i+5.
+                            for (var i = 1; i < 12; i += 6)
                             {
                                 itemSomaSemestre = listaTransacoes.Where(x => x.DataHora.Month == i).ToList();
                                 itemSomaSemestre.AddRange(listaTransacoes.Where(x => x.DataHora.Month == i + 1));
@@ -676,8 +661,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         /// <summary>
         /// Reuses the series when the chart already has two (credit and debit) and only swaps the
-        /// data. That path returns before the axis scaling below, so the Y scale is only
-        /// recalculated when the series are rebuilt.
+        /// data. Both paths then reach the axis scaling below.
         /// </summary>
         private void GerarGraficoVolumeTransacoes(Dictionary<string, ItemGraficoTransacoesAgrupadas> agrupamento)
         {
@@ -687,7 +671,6 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 chtGraficoTransacoes.Series[0].ItemsSource = agrupamento;
                 chtGraficoTransacoes.Series[1].ItemsSource = agrupamento;
-                return;
             }
             else
             {
@@ -727,8 +710,7 @@ namespace _solrezo.Caseboard.UI.Analise
         }
         private void GerarGraficoQuantidadeTransacoes(Dictionary<string, int> agrupamento)
         {
-            // As in the volume chart, an existing single series is reused and the axis settings
-            // below are skipped.
+            // An existing single series is reused and the axis settings below are skipped.
             if (chtGraficoTransacoes.Series.Count == 1)
             {
                 chtGraficoTransacoes.Series[0].ItemsSource = agrupamento;
@@ -1239,11 +1221,10 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // TransacoesOriginal is never set in this file. Clearing the pair selection passes
-                // null to the collection constructor, which throws, and the catch reports it.
+                // Clearing the pair selection restores the full origin/destination transaction list.
                 if (dtParesTransacoes.SelectedItems.Count == 0)
                 {
-                    Transacoes = new ObservableCollection<TransacaoSimba>(TransacoesOriginal);
+                    Transacoes = new ObservableCollection<TransacaoSimba>(ListaTransacoes);
                     return;
                 }
                 var paresOrigemDestinoSelecionados = dtParesTransacoes.SelectedItems.Cast<ParOrigemDestino>();
