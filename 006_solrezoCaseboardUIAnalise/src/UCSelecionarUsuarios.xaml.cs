@@ -104,14 +104,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         // task has no members either, the toggled value stands.
                         var tarefa = this.ListaTarefas.Where(x => x.TarefaID == linha.TarefaID).FirstOrDefault();
 
-                        if (tarefa == null || tarefa.Integrantes.Count == 0)
-                        {
-                        }
-                        else if (tarefa.Integrantes.Any(x => !x.Selecionado))
+                        if (tarefa != null && tarefa.Integrantes.Any(x => !x.Selecionado))
                         {
                             tarefa.Selecionado = false;
                         }
-                        else
+                        else if (tarefa != null && tarefa.Integrantes.Count > 0)
                         {
                             tarefa.Selecionado = true;
                         }
