@@ -24,7 +24,7 @@ public partial class CarregaTreeviewIphone
 	public static TreeViewItem CarregaMenusDadosAnalisados(EventoRequesicao eventoRequest, Dispositivo dispositivo)
 	{
 		TreeViewItem treeViewItem = new TreeViewItem();
-		((HeaderedItemsControl)treeViewItem).Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
+		treeViewItem.Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
 		TreeViewItem treeViewItem2 = new TreeViewItem();
 		int num = 0;
 		int num2 = 0;
@@ -43,12 +43,12 @@ public partial class CarregaTreeviewIphone
 				num += num3;
 				num2 += num4;
 				TreeViewItem treeViewItem3 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem3).Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({num3}) ({num4} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
-				((Control)treeViewItem3).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem3.Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({num3}) ({num4} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
+				treeViewItem3.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem3);
+				treeViewItem2.Items.Add(treeViewItem3);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosTelefone))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
@@ -63,12 +63,12 @@ public partial class CarregaTreeviewIphone
 				num += num5;
 				num2 += num5;
 				TreeViewItem treeViewItem4 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem4).Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({num5})", "Ico_ContatosWhatsApp");
-				((Control)treeViewItem4).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem4.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({num5})", "Ico_ContatosWhatsApp");
+				treeViewItem4.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem4);
+				treeViewItem2.Items.Add(treeViewItem4);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosWhatsApp))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
@@ -83,12 +83,12 @@ public partial class CarregaTreeviewIphone
 				num += num6;
 				num2 += num6;
 				TreeViewItem treeViewItem5 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem5).Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({num6})", "Ico_ContatosWhatsApp");
-				((Control)treeViewItem5).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem5.Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({num6})", "Ico_ContatosWhatsApp");
+				treeViewItem5.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosSnapchat_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem5);
+				treeViewItem2.Items.Add(treeViewItem5);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosSnapchat))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosSnapchat);
@@ -103,12 +103,12 @@ public partial class CarregaTreeviewIphone
 				num += num7;
 				num2 += num7;
 				TreeViewItem treeViewItem6 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem6).Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({num7})", "Ico_ContatosInstagram");
-				((Control)treeViewItem6).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem6.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({num7})", "Ico_ContatosInstagram");
+				treeViewItem6.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviContatosInstagram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem6);
+				treeViewItem2.Items.Add(treeViewItem6);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosInstagram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosInstagram);
@@ -123,12 +123,12 @@ public partial class CarregaTreeviewIphone
 				num += num8;
 				num2 += num8;
 				TreeViewItem treeViewItem7 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem7).Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({num8})", "Ico_ContatosTelegram");
-				((Control)treeViewItem7).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem7.Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({num8})", "Ico_ContatosTelegram");
+				treeViewItem7.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviContatosTelegram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem7);
+				treeViewItem2.Items.Add(treeViewItem7);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosTelegram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelegram);
@@ -139,8 +139,8 @@ public partial class CarregaTreeviewIphone
 		// contact was counted. Otherwise no empty node is shown.
 		if (num > 0)
 		{
-			((HeaderedItemsControl)treeViewItem2).Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({num}) ({num2} {Lang.Label("Numeros")})", "Ico_Contatos");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem2);
+			treeViewItem2.Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({num}) ({num2} {Lang.Label("Numeros")})", "Ico_Contatos");
+			treeViewItem.Items.Add(treeViewItem2);
 		}
 		TreeViewItem treeViewItem8 = new TreeViewItem();
 		// Calls are read from the "Ligacoes" dictionary. It and its "Dispositivo" key must exist,
@@ -159,12 +159,12 @@ public partial class CarregaTreeviewIphone
 			{
 				num12 += ligacoesDispositivoContador;
 				TreeViewItem treeViewItem9 = new TreeViewItem();
-				((Control)treeViewItem9).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem9.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLigacoesTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem9).Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + ligacoesDispositivoContador + ")", "Ico_RegistroLigacoesDispositivo");
-				((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem9);
+				treeViewItem9.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + ligacoesDispositivoContador + ")", "Ico_RegistroLigacoesDispositivo");
+				treeViewItem8.Items.Add(treeViewItem9);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesTelefone))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesTelefone);
@@ -182,12 +182,12 @@ public partial class CarregaTreeviewIphone
 				{
 					num12 += num9;
 					TreeViewItem treeViewItem10 = new TreeViewItem();
-					((Control)treeViewItem10).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem10.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLigacoesWhatsAppCallLog_MouseDoubleClick(s, e, eventoRequest, arquivosLigacao["CallLog"], dispositivo);
 					};
-					((HeaderedItemsControl)treeViewItem10).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num9 + ")", "Ico_RegistroLigacoesWhatsApp");
-					((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem10);
+					treeViewItem10.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num9 + ")", "Ico_RegistroLigacoesWhatsApp");
+					treeViewItem8.Items.Add(treeViewItem10);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsApp))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
@@ -204,12 +204,12 @@ public partial class CarregaTreeviewIphone
 				{
 					num12 += num10;
 					TreeViewItem treeViewItem11 = new TreeViewItem();
-					((Control)treeViewItem11).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem11.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						TviLigacoesWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 					};
-					((HeaderedItemsControl)treeViewItem11).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + num10 + ")", "Ico_RegistroLigacoesWhatsApp");
-					((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem11);
+					treeViewItem11.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + num10 + ")", "Ico_RegistroLigacoesWhatsApp");
+					treeViewItem8.Items.Add(treeViewItem11);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsAppAudio))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsAppAudio);
@@ -223,19 +223,19 @@ public partial class CarregaTreeviewIphone
 			{
 				num12 += num11;
 				TreeViewItem treeViewItem12 = new TreeViewItem();
-				((Control)treeViewItem12).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem12.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLigacoesFaceTime_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem12).Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + num11 + ")", "Ico_Facetime");
-				((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem12);
+				treeViewItem12.Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + num11 + ")", "Ico_Facetime");
+				treeViewItem8.Items.Add(treeViewItem12);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesFaceTime))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesFaceTime);
 				}
 			}
-			((HeaderedItemsControl)treeViewItem8).Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + num12 + ")", "Ico_RegistroLigacoes");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem8);
+			treeViewItem8.Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + num12 + ")", "Ico_RegistroLigacoes");
+			treeViewItem.Items.Add(treeViewItem8);
 		}
 		TreeViewItem treeViewItem13 = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosChats = dispositivo.ListaArquivosDados["Chats"];
@@ -247,13 +247,13 @@ public partial class CarregaTreeviewIphone
 			{
 				num13 += chatsIMessageContador;
 				TreeViewItem treeViewItem14 = new TreeViewItem();
-				((Control)treeViewItem14).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem14.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					// The iMessage leaf is the only chat leaf that sets no ItensDisponiveis flag.
 					tviChatsiMessage_MouseDoubleClick(s, e, eventoRequest, arquivosChats["iMessage"].FirstOrDefault());
 				};
-				((HeaderedItemsControl)treeViewItem14).Header = new UCTreeViewItemEXC(Lang.Label("iMessage") + " (" + chatsIMessageContador + ")", "Ico_ChatWhatsApp");
-				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem14);
+				treeViewItem14.Header = new UCTreeViewItemEXC(Lang.Label("iMessage") + " (" + chatsIMessageContador + ")", "Ico_ChatWhatsApp");
+				treeViewItem13.Items.Add(treeViewItem14);
 			}
 		}
 		if (arquivosChats["WhatsApp"] != null)
@@ -270,14 +270,14 @@ public partial class CarregaTreeviewIphone
 				num13 += conversasWhatsAppContador;
 				int mensagensWhatsAppContador = IphoneBO.GetMensagensWhatsAppContador(arquivo);
 				TreeViewItem treeViewItem15 = new TreeViewItem();
-				((Control)treeViewItem15).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem15.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					// The foreach variable is captured per iteration, so each leaf opens its own
 					// file.
 					TviChatsWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo, arquivo);
 				};
-				((HeaderedItemsControl)treeViewItem15).Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({conversasWhatsAppContador})({mensagensWhatsAppContador})", "Ico_ChatWhatsApp");
-				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem15);
+				treeViewItem15.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({conversasWhatsAppContador})({mensagensWhatsAppContador})", "Ico_ChatWhatsApp");
+				treeViewItem13.Items.Add(treeViewItem15);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensWhatsApp))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
@@ -294,12 +294,12 @@ public partial class CarregaTreeviewIphone
 			{
 				num13 += conversasInstagramContador;
 				TreeViewItem treeViewItem16 = new TreeViewItem();
-				((Control)treeViewItem16).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem16.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChatsInstagram_MouseDoubleClick(s, e, eventoRequest, arquivosChats["Instagram"].FirstOrDefault(), dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem16).Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({conversasInstagramContador})({conversasInstagramMensagensContador})", "Ico_ChatInstagram");
-				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem16);
+				treeViewItem16.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({conversasInstagramContador})({conversasInstagramMensagensContador})", "Ico_ChatInstagram");
+				treeViewItem13.Items.Add(treeViewItem16);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensInstagram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensInstagram);
@@ -316,12 +316,12 @@ public partial class CarregaTreeviewIphone
 			{
 				num13 += conversasTikTokContador;
 				TreeViewItem treeViewItem17 = new TreeViewItem();
-				((Control)treeViewItem17).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem17.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChatsTikTok_MouseDoubleClick(s, e, eventoRequest, arquivoBD, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem17).Header = new UCTreeViewItemEXC($"{Lang.Label("TikTok")} ({conversasTikTokContador})({mensagensTikTokContador})", "Ico_ChatInstagram");
-				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem17);
+				treeViewItem17.Header = new UCTreeViewItemEXC($"{Lang.Label("TikTok")} ({conversasTikTokContador})({mensagensTikTokContador})", "Ico_ChatInstagram");
+				treeViewItem13.Items.Add(treeViewItem17);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensTikTok))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensTikTok);
@@ -332,8 +332,8 @@ public partial class CarregaTreeviewIphone
 		// are not summed.
 		if (num13 > 0)
 		{
-			((HeaderedItemsControl)treeViewItem13).Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + num13 + ")", "Ico_Chat");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem13);
+			treeViewItem13.Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + num13 + ")", "Ico_Chat");
+			treeViewItem.Items.Add(treeViewItem13);
 		}
 		TreeViewItem treeViewItem18 = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosSMS = dispositivo.ListaArquivosDados["SMS"];
@@ -347,14 +347,14 @@ public partial class CarregaTreeviewIphone
 			if (num14 > 0)
 			{
 				TreeViewItem treeViewItem19 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem19).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num14 + ")", "Ico_MensagensSMS");
-				((Control)treeViewItem19).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem19.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num14 + ")", "Ico_MensagensSMS");
+				treeViewItem19.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviMensagensTodas_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem18).Items.Add((object)treeViewItem19);
-				((HeaderedItemsControl)treeViewItem18).Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + num14 + ")", "Ico_MensagensSMS");
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem18);
+				treeViewItem18.Items.Add(treeViewItem19);
+				treeViewItem18.Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + num14 + ")", "Ico_MensagensSMS");
+				treeViewItem.Items.Add(treeViewItem18);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.SMSNativo))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.SMSNativo);
@@ -371,14 +371,14 @@ public partial class CarregaTreeviewIphone
 			{
 				TreeViewItem treeViewItem20 = new TreeViewItem();
 				TreeViewItem treeViewItem21 = new TreeViewItem();
-				((Control)treeViewItem21).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem21.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviCookiesNavegador_MouseDoubleClick(s, e, eventoRequest);
 				};
-				((HeaderedItemsControl)treeViewItem21).Header = new UCTreeViewItemEXC(Lang.Label("Navegador") + "(" + cookiesContador + ")", "Ico_Cookies");
-				((ItemsControl)treeViewItem20).Items.Add((object)treeViewItem21);
-				((HeaderedItemsControl)treeViewItem20).Header = new UCTreeViewItemEXC(Lang.Label("Cookies") + "(" + cookiesContador + ")", "Ico_Cookies");
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem20);
+				treeViewItem21.Header = new UCTreeViewItemEXC(Lang.Label("Navegador") + "(" + cookiesContador + ")", "Ico_Cookies");
+				treeViewItem20.Items.Add(treeViewItem21);
+				treeViewItem20.Header = new UCTreeViewItemEXC(Lang.Label("Cookies") + "(" + cookiesContador + ")", "Ico_Cookies");
+				treeViewItem.Items.Add(treeViewItem20);
 			}
 		}
 		TreeViewItem treeViewItem22 = new TreeViewItem();
@@ -400,12 +400,12 @@ public partial class CarregaTreeviewIphone
 			{
 				num16 += historicoChromeContador;
 				TreeViewItem treeViewItem23 = new TreeViewItem();
-				((Control)treeViewItem23).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem23.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem23).Header = new UCTreeViewItemEXC("Chrome (" + historicoChromeContador + ")", "Explorador_Chrome");
-				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem23);
+				treeViewItem23.Header = new UCTreeViewItemEXC("Chrome (" + historicoChromeContador + ")", "Explorador_Chrome");
+				treeViewItem22.Items.Add(treeViewItem23);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoChrome))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoChrome);
@@ -415,12 +415,12 @@ public partial class CarregaTreeviewIphone
 			{
 				num16 += historicoOperaMiniContador;
 				TreeViewItem treeViewItem24 = new TreeViewItem();
-				((Control)treeViewItem24).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem24.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem24).Header = new UCTreeViewItemEXC("Opera Mini (" + historicoOperaMiniContador + ")", "Explorador_OperaMini");
-				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem24);
+				treeViewItem24.Header = new UCTreeViewItemEXC("Opera Mini (" + historicoOperaMiniContador + ")", "Explorador_OperaMini");
+				treeViewItem22.Items.Add(treeViewItem24);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoOperaMini))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoOperaMini);
@@ -430,20 +430,20 @@ public partial class CarregaTreeviewIphone
 			{
 				num16 += historicoSafariContador;
 				TreeViewItem treeViewItem25 = new TreeViewItem();
-				((Control)treeViewItem25).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem25.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem25).Header = new UCTreeViewItemEXC("Safari (" + historicoSafariContador + ")", "Explorador_Safari");
-				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem25);
+				treeViewItem25.Header = new UCTreeViewItemEXC("Safari (" + historicoSafariContador + ")", "Explorador_Safari");
+				treeViewItem22.Items.Add(treeViewItem25);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoSafari))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoSafari);
 				}
 			}
-			((HeaderedItemsControl)treeViewItem22).Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + num16 + ")", "Ico_HiscoricoWeb");
+			treeViewItem22.Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + num16 + ")", "Ico_HiscoricoWeb");
 		}
-		((ItemsControl)treeViewItem).Items.Add((object)treeViewItem22);
+		treeViewItem.Items.Add(treeViewItem22);
 		TreeViewItem treeViewItem26 = new TreeViewItem();
 		int num17 = 0;
 		// The "ItensPesquisados" dictionary and its "Nativo" key must exist, or indexing throws. A
@@ -455,12 +455,12 @@ public partial class CarregaTreeviewIphone
 			{
 				num17 += itensPesquisadosNativoContador;
 				TreeViewItem treeViewItem27 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem27).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + itensPesquisadosNativoContador + ")", "Ico_ItensPesquisados");
-				((Control)treeViewItem27).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem27.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + itensPesquisadosNativoContador + ")", "Ico_ItensPesquisados");
+				treeViewItem27.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviItensPesquisadosNativo_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem27);
+				treeViewItem26.Items.Add(treeViewItem27);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosNativo))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosNativo);
@@ -475,12 +475,12 @@ public partial class CarregaTreeviewIphone
 		{
 			num17 += itensPesquisadosChromeContador;
 			TreeViewItem treeViewItem28 = new TreeViewItem();
-			((HeaderedItemsControl)treeViewItem28).Header = new UCTreeViewItemEXC("Chrome (" + itensPesquisadosChromeContador + ")", "Explorador_Chrome");
-			((Control)treeViewItem28).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			treeViewItem28.Header = new UCTreeViewItemEXC("Chrome (" + itensPesquisadosChromeContador + ")", "Explorador_Chrome");
+			treeViewItem28.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem28);
+			treeViewItem26.Items.Add(treeViewItem28);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosGoogle))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosGoogle);
@@ -491,12 +491,12 @@ public partial class CarregaTreeviewIphone
 		{
 			num17 += itensPesquisadosSafariContador;
 			TreeViewItem treeViewItem29 = new TreeViewItem();
-			((HeaderedItemsControl)treeViewItem29).Header = new UCTreeViewItemEXC("Safari (" + itensPesquisadosSafariContador + ")", "Explorador_Safari");
-			((Control)treeViewItem29).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			treeViewItem29.Header = new UCTreeViewItemEXC("Safari (" + itensPesquisadosSafariContador + ")", "Explorador_Safari");
+			treeViewItem29.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem29);
+			treeViewItem26.Items.Add(treeViewItem29);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosSafari))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosSafari);
@@ -507,12 +507,12 @@ public partial class CarregaTreeviewIphone
 		{
 			num17 += itensPesquisadosOperaMiniContador;
 			TreeViewItem treeViewItem30 = new TreeViewItem();
-			((HeaderedItemsControl)treeViewItem30).Header = new UCTreeViewItemEXC("Opera (" + itensPesquisadosOperaMiniContador + ")", "Explorador_OperaMini");
-			((Control)treeViewItem30).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			treeViewItem30.Header = new UCTreeViewItemEXC("Opera (" + itensPesquisadosOperaMiniContador + ")", "Explorador_OperaMini");
+			treeViewItem30.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem30);
+			treeViewItem26.Items.Add(treeViewItem30);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosOperaMini))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosOperaMini);
@@ -521,8 +521,8 @@ public partial class CarregaTreeviewIphone
 		// The searches group is attached only when some search is counted.
 		if (num17 > 0)
 		{
-			((HeaderedItemsControl)treeViewItem26).Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + num17 + ")", "Ico_ItensPesquisados");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem26);
+			treeViewItem26.Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + num17 + ")", "Ico_ItensPesquisados");
+			treeViewItem.Items.Add(treeViewItem26);
 		}
 		// The "Uber" key is read before the GPS count check. It must therefore exist even when GPS
 		// has no entries, or this line throws.
@@ -547,12 +547,12 @@ public partial class CarregaTreeviewIphone
 				{
 					num18 += num19;
 					TreeViewItem treeViewItem32 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem32).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num19 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem32).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem32.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num19 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem32.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSNativos_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem32);
+					treeViewItem31.Items.Add(treeViewItem32);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -571,12 +571,12 @@ public partial class CarregaTreeviewIphone
 				{
 					num18 += num20;
 					TreeViewItem treeViewItem33 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem33).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num20 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem33).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem33.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num20 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem33.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisAppleMapsNativos_MouseDoubleClick(s, e, eventoRequest, arquivoAppleMaps);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem33);
+					treeViewItem31.Items.Add(treeViewItem33);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -596,12 +596,12 @@ public partial class CarregaTreeviewIphone
 				{
 					num18 += num21;
 					TreeViewItem treeViewItem34 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem34).Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + num21 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem34).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem34.Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + num21 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem34.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSUber_MouseDoubleClick(s, e, eventoRequest, list2);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem34);
+					treeViewItem31.Items.Add(treeViewItem34);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -615,12 +615,12 @@ public partial class CarregaTreeviewIphone
 				{
 					num18 += num22;
 					TreeViewItem treeViewItem35 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem35).Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + num22 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem35).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem35.Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + num22 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem35.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSWaze_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem35);
+					treeViewItem31.Items.Add(treeViewItem35);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -641,12 +641,12 @@ public partial class CarregaTreeviewIphone
 				{
 					num18 += num23;
 					TreeViewItem treeViewItem36 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem36).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num23 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem36).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem36.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num23 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem36.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSWhatsApp_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem36);
+					treeViewItem31.Items.Add(treeViewItem36);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -657,12 +657,12 @@ public partial class CarregaTreeviewIphone
 			// has records. With a total of zero the empty group node is discarded.
 			if (num18 > 0)
 			{
-				((HeaderedItemsControl)treeViewItem31).Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + num18 + ")", "Ico_LocalizacoesGPS");
-				((Control)treeViewItem31).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem31.Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + num18 + ")", "Ico_LocalizacoesGPS");
+				treeViewItem31.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLocaisGPS_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 				};
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem31);
+				treeViewItem.Items.Add(treeViewItem31);
 			}
 		}
 		TreeViewItem treeViewItem37 = new TreeViewItem();
@@ -685,12 +685,12 @@ public partial class CarregaTreeviewIphone
 			{
 				num24 += IphoneBO.GetDispositivosBluetoothPlistQuantidade(arquivosBluetooth["PList"].FirstOrDefault());
 			}
-			((HeaderedItemsControl)treeViewItem37).Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + num24 + ")", "Ico_DispositivosBluetooth");
-			((Control)treeViewItem37).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			treeViewItem37.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + num24 + ")", "Ico_DispositivosBluetooth");
+			treeViewItem37.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				TviDispositivosBluetooth_MouseDoubleClick(s, e, eventoRequest, arquivosBluetooth);
 			};
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem37);
+			treeViewItem.Items.Add(treeViewItem37);
 		}
 		// The calendar node is always added when the list is non-null, even with zero events. Its
 		// header uses the store's own count, which may differ from the sum of the category leaves.
@@ -711,16 +711,16 @@ public partial class CarregaTreeviewIphone
 					// receives its own filtered list rather than the last category's.
 					List<CalendarGrid> calendarioCategoria = calendario.Where((CalendarGrid x) => x.Categoria == categoria).ToList();
 					TreeViewItem treeViewItem39 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem39).Header = new UCTreeViewItemEXC(categoria + " (" + calendarioCategoria.Count + ")", "Ico_Calendario");
-					((Control)treeViewItem39).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem39.Header = new UCTreeViewItemEXC(categoria + " (" + calendarioCategoria.Count + ")", "Ico_Calendario");
+					treeViewItem39.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						TviCalendarioCategoria_MouseDoubleClick(s, e, eventoRequest, calendarioCategoria);
 					};
-					((ItemsControl)treeViewItem38).Items.Add((object)treeViewItem39);
+					treeViewItem38.Items.Add(treeViewItem39);
 				}
 			}
-			((HeaderedItemsControl)treeViewItem38).Header = new UCTreeViewItemEXC(Lang.Label("Calendario") + " (" + calendarioQuantidade + ")", "Ico_Calendario");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem38);
+			treeViewItem38.Header = new UCTreeViewItemEXC(Lang.Label("Calendario") + " (" + calendarioQuantidade + ")", "Ico_Calendario");
+			treeViewItem.Items.Add(treeViewItem38);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Calendario))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.Calendario);
@@ -734,12 +734,12 @@ public partial class CarregaTreeviewIphone
 			if (num25 > 0)
 			{
 				TreeViewItem treeViewItem40 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem40).Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + num25 + ")", "Ico_Gravacoes");
-				((Control)treeViewItem40).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem40.Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + num25 + ")", "Ico_Gravacoes");
+				treeViewItem40.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviGravacoes_MouseDoubleClick(s, e, eventoRequest, arquivoGravacoes);
 				};
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem40);
+				treeViewItem.Items.Add(treeViewItem40);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Gravacoes))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.Gravacoes);
@@ -762,12 +762,12 @@ public partial class CarregaTreeviewIphone
 			if (count > 0)
 			{
 				TreeViewItem treeViewItem41 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem41).Header = new UCTreeViewItemEXC(Lang.Label("Redes_Wireless") + " (" + count + ")", "Ico_RedesWifi");
-				((Control)treeViewItem41).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem41.Header = new UCTreeViewItemEXC(Lang.Label("Redes_Wireless") + " (" + count + ")", "Ico_RedesWifi");
+				treeViewItem41.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviRedesWireless_MouseDoubleClick(s, e, eventoRequest, list3);
 				};
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem41);
+				treeViewItem.Items.Add(treeViewItem41);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.RedesWireless))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.RedesWireless);
@@ -786,12 +786,12 @@ public partial class CarregaTreeviewIphone
 			num26 += IphoneBO.GetNotasStoreQuantidade(arquivosNotas["Store"].FirstOrDefault());
 			if (num26 > 0)
 			{
-				((HeaderedItemsControl)treeViewItem42).Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + num26 + ")", "Ico_CapturaDeTelaNotas");
-				((Control)treeViewItem42).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				treeViewItem42.Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + num26 + ")", "Ico_CapturaDeTelaNotas");
+				treeViewItem42.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviNotas_MouseDoubleClick(s, e, eventoRequest, arquivosNotas);
 				};
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem42);
+				treeViewItem.Items.Add(treeViewItem42);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Notas))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.Notas);
@@ -810,12 +810,12 @@ public partial class CarregaTreeviewIphone
 				if (atividadesContador > 0)
 				{
 					TreeViewItem treeViewItem43 = new TreeViewItem();
-					((Control)treeViewItem43).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					treeViewItem43.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviAtividades_MouseDoubleClick(s, e, eventoRequest, arquivosAtividade["Security"].FirstOrDefault());
 					};
-					((HeaderedItemsControl)treeViewItem43).Header = new UCTreeViewItemEXC(Lang.Label("Atividades") + " (" + atividadesContador + ")", "Ico_Atividades");
-					((ItemsControl)treeViewItem).Items.Add((object)treeViewItem43);
+					treeViewItem43.Header = new UCTreeViewItemEXC(Lang.Label("Atividades") + " (" + atividadesContador + ")", "Ico_Atividades");
+					treeViewItem.Items.Add(treeViewItem43);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Atividades))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.Atividades);
@@ -839,12 +839,12 @@ public partial class CarregaTreeviewIphone
 				list4.AddRange(value3);
 			}
 			int contasUsuarioContador = IphoneBO.GetContasUsuarioContador(list4);
-			((Control)treeViewItem44).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			treeViewItem44.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviContasUsuario_MouseDoubleClick(s, e, eventoRequest, list4);
 			};
-			((HeaderedItemsControl)treeViewItem44).Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem44);
+			treeViewItem44.Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
+			treeViewItem.Items.Add(treeViewItem44);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContasUsuario))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ContasUsuario);
