@@ -26,24 +26,24 @@ public partial class CarregaTreeviewIphone
 		TreeViewItem treeViewItem = new TreeViewItem();
 		treeViewItem.Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
 		TreeViewItem treeViewItem2 = new TreeViewItem();
-		int num = 0;
-		int num2 = 0;
+		int totalContatos = 0;
+		int totalNumeros = 0;
 		// Only contacts whose Origem equals the localized "Nativo" label are counted. Matching
 		// depends on how the contacts were tagged in the current UI language.
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Nativo")))
 		{
-			int num3 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Nativo"));
+			int contatosNativo = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Nativo"));
 			// For native contacts the number count is the sum of each contact's Numeros. For app
 			// sources one contact counts as one number, so the parent "Numeros" total mixes both.
 			// Example: 2 native contacts with 3 numbers plus 4 WhatsApp contacts give "(6) (7
 			// Numeros)".
-			int num4 = dispositivo.Contatos.Where((ContatoExplorador x) => x.Origem == Lang.Label("Nativo")).Sum((ContatoExplorador x) => x.Numeros.Count);
-			if (num3 > 0)
+			int numerosNativo = dispositivo.Contatos.Where((ContatoExplorador x) => x.Origem == Lang.Label("Nativo")).Sum((ContatoExplorador x) => x.Numeros.Count);
+			if (contatosNativo > 0)
 			{
-				num += num3;
-				num2 += num4;
+				totalContatos += contatosNativo;
+				totalNumeros += numerosNativo;
 				TreeViewItem treeViewItem3 = new TreeViewItem();
-				treeViewItem3.Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({num3}) ({num4} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
+				treeViewItem3.Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({contatosNativo}) ({numerosNativo} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
 				treeViewItem3.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
@@ -57,13 +57,13 @@ public partial class CarregaTreeviewIphone
 		}
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("WhatsApp")))
 		{
-			int num5 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("WhatsApp"));
-			if (num5 > 0)
+			int contatosWhatsApp = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("WhatsApp"));
+			if (contatosWhatsApp > 0)
 			{
-				num += num5;
-				num2 += num5;
+				totalContatos += contatosWhatsApp;
+				totalNumeros += contatosWhatsApp;
 				TreeViewItem treeViewItem4 = new TreeViewItem();
-				treeViewItem4.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({num5})", "Ico_ContatosWhatsApp");
+				treeViewItem4.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({contatosWhatsApp})", "Ico_ContatosWhatsApp");
 				treeViewItem4.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
@@ -77,13 +77,13 @@ public partial class CarregaTreeviewIphone
 		}
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Snapchat")))
 		{
-			int num6 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Snapchat"));
-			if (num6 > 0)
+			int contatosSnapchat = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Snapchat"));
+			if (contatosSnapchat > 0)
 			{
-				num += num6;
-				num2 += num6;
+				totalContatos += contatosSnapchat;
+				totalNumeros += contatosSnapchat;
 				TreeViewItem treeViewItem5 = new TreeViewItem();
-				treeViewItem5.Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({num6})", "Ico_ContatosWhatsApp");
+				treeViewItem5.Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({contatosSnapchat})", "Ico_ContatosWhatsApp");
 				treeViewItem5.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosSnapchat_MouseDoubleClick(s, e, eventoRequest, dispositivo);
@@ -97,13 +97,13 @@ public partial class CarregaTreeviewIphone
 		}
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Instagram")))
 		{
-			int num7 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Instagram"));
-			if (num7 > 0)
+			int contatosInstagram = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Instagram"));
+			if (contatosInstagram > 0)
 			{
-				num += num7;
-				num2 += num7;
+				totalContatos += contatosInstagram;
+				totalNumeros += contatosInstagram;
 				TreeViewItem treeViewItem6 = new TreeViewItem();
-				treeViewItem6.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({num7})", "Ico_ContatosInstagram");
+				treeViewItem6.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({contatosInstagram})", "Ico_ContatosInstagram");
 				treeViewItem6.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviContatosInstagram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
@@ -117,13 +117,13 @@ public partial class CarregaTreeviewIphone
 		}
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Telegram")))
 		{
-			int num8 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Telegram"));
-			if (num8 > 0)
+			int contatosTelegram = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Telegram"));
+			if (contatosTelegram > 0)
 			{
-				num += num8;
-				num2 += num8;
+				totalContatos += contatosTelegram;
+				totalNumeros += contatosTelegram;
 				TreeViewItem treeViewItem7 = new TreeViewItem();
-				treeViewItem7.Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({num8})", "Ico_ContatosTelegram");
+				treeViewItem7.Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({contatosTelegram})", "Ico_ContatosTelegram");
 				treeViewItem7.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviContatosTelegram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
@@ -137,19 +137,19 @@ public partial class CarregaTreeviewIphone
 		}
 		// The contacts parent is attached only after every source is processed, and only if any
 		// contact was counted. Otherwise no empty node is shown.
-		if (num > 0)
+		if (totalContatos > 0)
 		{
-			treeViewItem2.Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({num}) ({num2} {Lang.Label("Numeros")})", "Ico_Contatos");
+			treeViewItem2.Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({totalContatos}) ({totalNumeros} {Lang.Label("Numeros")})", "Ico_Contatos");
 			treeViewItem.Items.Add(treeViewItem2);
 		}
 		TreeViewItem treeViewItem8 = new TreeViewItem();
 		// Calls are read from the "Ligacoes" dictionary. It and its "Dispositivo" key must exist,
 		// or indexing throws.
 		Dictionary<string, List<FileInfo>> arquivosLigacao = dispositivo.ListaArquivosDados["Ligacoes"];
-		int num9 = 0;
-		int num10 = 0;
-		int num11 = 0;
-		int num12 = 0;
+		int ligacoesWhatsAppCallLogContador = 0;
+		int ligacoesWhatsAppAudioContador = 0;
+		int ligacoesFaceTimeContador = 0;
+		int totalLigacoes = 0;
 		// The whole call group, including the WhatsApp CallLog files, depends on the device call
 		// list being non-null. The group is added even when the total is 0.
 		if (arquivosLigacao["Dispositivo"] != null)
@@ -157,7 +157,7 @@ public partial class CarregaTreeviewIphone
 			int ligacoesDispositivoContador = IphoneBO.GetLigacoesDispositivoContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
 			if (ligacoesDispositivoContador > 0)
 			{
-				num12 += ligacoesDispositivoContador;
+				totalLigacoes += ligacoesDispositivoContador;
 				TreeViewItem treeViewItem9 = new TreeViewItem();
 				treeViewItem9.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
@@ -174,19 +174,19 @@ public partial class CarregaTreeviewIphone
 			// CallLog file are summed into one leaf.
 			if (arquivosLigacao.ContainsKey("CallLog"))
 			{
-				foreach (FileInfo item in arquivosLigacao["CallLog"])
+				foreach (FileInfo arquivoCallLog in arquivosLigacao["CallLog"])
 				{
-					num9 += IphoneBO.GetLigacoesWhatsAppCallLogContador(item);
+					ligacoesWhatsAppCallLogContador += IphoneBO.GetLigacoesWhatsAppCallLogContador(arquivoCallLog);
 				}
-				if (num9 > 0)
+				if (ligacoesWhatsAppCallLogContador > 0)
 				{
-					num12 += num9;
+					totalLigacoes += ligacoesWhatsAppCallLogContador;
 					TreeViewItem treeViewItem10 = new TreeViewItem();
 					treeViewItem10.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLigacoesWhatsAppCallLog_MouseDoubleClick(s, e, eventoRequest, arquivosLigacao["CallLog"], dispositivo);
 					};
-					treeViewItem10.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num9 + ")", "Ico_RegistroLigacoesWhatsApp");
+					treeViewItem10.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + ligacoesWhatsAppCallLogContador + ")", "Ico_RegistroLigacoesWhatsApp");
 					treeViewItem8.Items.Add(treeViewItem10);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsApp))
 					{
@@ -199,16 +199,16 @@ public partial class CarregaTreeviewIphone
 			{
 				// WhatsApp audio calls are counted from the device call store, not from the
 				// CallLog files. They get their own leaf and flag.
-				num10 = IphoneBO.GetLigacoesWhatsAppContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
-				if (num10 > 0)
+				ligacoesWhatsAppAudioContador = IphoneBO.GetLigacoesWhatsAppContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
+				if (ligacoesWhatsAppAudioContador > 0)
 				{
-					num12 += num10;
+					totalLigacoes += ligacoesWhatsAppAudioContador;
 					TreeViewItem treeViewItem11 = new TreeViewItem();
 					treeViewItem11.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						TviLigacoesWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 					};
-					treeViewItem11.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + num10 + ")", "Ico_RegistroLigacoesWhatsApp");
+					treeViewItem11.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + ligacoesWhatsAppAudioContador + ")", "Ico_RegistroLigacoesWhatsApp");
 					treeViewItem8.Items.Add(treeViewItem11);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsAppAudio))
 					{
@@ -216,36 +216,36 @@ public partial class CarregaTreeviewIphone
 					}
 				}
 			}
-			// FaceTime is also counted from the device call store. num12 sums the device, CallLog,
+			// FaceTime is also counted from the device call store. totalLigacoes sums the device, CallLog,
 			// audio and FaceTime counts. Example: 40 + 3 + 2 + 1 gives "(46)".
-			num11 = IphoneBO.GetLigacoesFaceTimeContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
-			if (num11 > 0)
+			ligacoesFaceTimeContador = IphoneBO.GetLigacoesFaceTimeContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
+			if (ligacoesFaceTimeContador > 0)
 			{
-				num12 += num11;
+				totalLigacoes += ligacoesFaceTimeContador;
 				TreeViewItem treeViewItem12 = new TreeViewItem();
 				treeViewItem12.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLigacoesFaceTime_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem12.Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + num11 + ")", "Ico_Facetime");
+				treeViewItem12.Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + ligacoesFaceTimeContador + ")", "Ico_Facetime");
 				treeViewItem8.Items.Add(treeViewItem12);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesFaceTime))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesFaceTime);
 				}
 			}
-			treeViewItem8.Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + num12 + ")", "Ico_RegistroLigacoes");
+			treeViewItem8.Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + totalLigacoes + ")", "Ico_RegistroLigacoes");
 			treeViewItem.Items.Add(treeViewItem8);
 		}
 		TreeViewItem treeViewItem13 = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosChats = dispositivo.ListaArquivosDados["Chats"];
-		int num13 = 0;
+		int totalConversas = 0;
 		if (arquivosChats["iMessage"] != null)
 		{
 			int chatsIMessageContador = IphoneBO.GetChatsIMessageContador(arquivosChats["iMessage"].FirstOrDefault());
 			if (chatsIMessageContador > 0)
 			{
-				num13 += chatsIMessageContador;
+				totalConversas += chatsIMessageContador;
 				TreeViewItem treeViewItem14 = new TreeViewItem();
 				treeViewItem14.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
@@ -267,7 +267,7 @@ public partial class CarregaTreeviewIphone
 				{
 					continue;
 				}
-				num13 += conversasWhatsAppContador;
+				totalConversas += conversasWhatsAppContador;
 				int mensagensWhatsAppContador = IphoneBO.GetMensagensWhatsAppContador(arquivo);
 				TreeViewItem treeViewItem15 = new TreeViewItem();
 				treeViewItem15.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
@@ -292,7 +292,7 @@ public partial class CarregaTreeviewIphone
 			int conversasInstagramMensagensContador = IphoneBO.GetConversasInstagramMensagensContador(eventoRequest.ListaArquivos, arquivosChats["Instagram"].FirstOrDefault());
 			if (conversasInstagramContador > 0)
 			{
-				num13 += conversasInstagramContador;
+				totalConversas += conversasInstagramContador;
 				TreeViewItem treeViewItem16 = new TreeViewItem();
 				treeViewItem16.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
@@ -314,7 +314,7 @@ public partial class CarregaTreeviewIphone
 			int mensagensTikTokContador = IphoneBO.GetMensagensTikTokContador(arquivoBD);
 			if (conversasTikTokContador > 0)
 			{
-				num13 += conversasTikTokContador;
+				totalConversas += conversasTikTokContador;
 				TreeViewItem treeViewItem17 = new TreeViewItem();
 				treeViewItem17.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
@@ -330,30 +330,30 @@ public partial class CarregaTreeviewIphone
 		}
 		// Chat totals count conversations only. The message counts appear in the leaf headers but
 		// are not summed.
-		if (num13 > 0)
+		if (totalConversas > 0)
 		{
-			treeViewItem13.Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + num13 + ")", "Ico_Chat");
+			treeViewItem13.Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + totalConversas + ")", "Ico_Chat");
 			treeViewItem.Items.Add(treeViewItem13);
 		}
 		TreeViewItem treeViewItem18 = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosSMS = dispositivo.ListaArquivosDados["SMS"];
-		int num14 = 0;
+		int mensagensSMSContador = 0;
 		if (arquivosSMS["Nativo"] != null)
 		{
-			int num15 = IphoneBO.GetMensagensRecebidasContador(arquivosSMS["Nativo"].FirstOrDefault());
+			int mensagensRecebidasContador = IphoneBO.GetMensagensRecebidasContador(arquivosSMS["Nativo"].FirstOrDefault());
 			// The SMS total is sent plus received. The SMS group and its single leaf are added
 			// together, only when that total is positive.
-			num14 = IphoneBO.GetMensagensEnviadasContador(arquivosSMS["Nativo"].FirstOrDefault()) + num15;
-			if (num14 > 0)
+			mensagensSMSContador = IphoneBO.GetMensagensEnviadasContador(arquivosSMS["Nativo"].FirstOrDefault()) + mensagensRecebidasContador;
+			if (mensagensSMSContador > 0)
 			{
 				TreeViewItem treeViewItem19 = new TreeViewItem();
-				treeViewItem19.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num14 + ")", "Ico_MensagensSMS");
+				treeViewItem19.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + mensagensSMSContador + ")", "Ico_MensagensSMS");
 				treeViewItem19.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviMensagensTodas_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
 				treeViewItem18.Items.Add(treeViewItem19);
-				treeViewItem18.Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + num14 + ")", "Ico_MensagensSMS");
+				treeViewItem18.Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + mensagensSMSContador + ")", "Ico_MensagensSMS");
 				treeViewItem.Items.Add(treeViewItem18);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.SMSNativo))
 				{
@@ -363,10 +363,10 @@ public partial class CarregaTreeviewIphone
 		}
 		// Cookies come from the first request file whose full path ends in "Cookies", not from
 		// ListaArquivosDados. No availability flag is set for cookies.
-		string text = eventoRequest.ListaArquivos.FirstOrDefault((FileInfo arq) => arq.FullName.EndsWith("Cookies"))?.FullName;
-		if (!string.IsNullOrEmpty(text))
+		string caminhoCookies = eventoRequest.ListaArquivos.FirstOrDefault((FileInfo arq) => arq.FullName.EndsWith("Cookies"))?.FullName;
+		if (!string.IsNullOrEmpty(caminhoCookies))
 		{
-			int cookiesContador = Iphone.GetCookiesContador(text);
+			int cookiesContador = Iphone.GetCookiesContador(caminhoCookies);
 			if (cookiesContador > 0)
 			{
 				TreeViewItem treeViewItem20 = new TreeViewItem();
@@ -382,23 +382,23 @@ public partial class CarregaTreeviewIphone
 			}
 		}
 		TreeViewItem treeViewItem22 = new TreeViewItem();
-		int num16 = 0;
+		int totalHistoricoNavegacao = 0;
 		Dictionary<string, List<FileInfo>> arquivosHistoricoNavegacao = dispositivo.ListaArquivosDados["HistoricoNavegacao"];
 		// The history lists are flattened into one list, and each browser counter picks out its
 		// own files from it.
 		if (arquivosHistoricoNavegacao != null)
 		{
-			List<FileInfo> list = new List<FileInfo>();
-			foreach (List<FileInfo> value in arquivosHistoricoNavegacao.Values)
+			List<FileInfo> listaArquivosHistorico = new List<FileInfo>();
+			foreach (List<FileInfo> arquivosHistoricoGrupo in arquivosHistoricoNavegacao.Values)
 			{
-				list.AddRange(value);
+				listaArquivosHistorico.AddRange(arquivosHistoricoGrupo);
 			}
-			int historicoChromeContador = IphoneBO.GetHistoricoChromeContador(list);
-			int historicoOperaMiniContador = IphoneBO.GetHistoricoOperaMiniContador(list);
-			int historicoSafariContador = IphoneBO.GetHistoricoSafariContador(list);
+			int historicoChromeContador = IphoneBO.GetHistoricoChromeContador(listaArquivosHistorico);
+			int historicoOperaMiniContador = IphoneBO.GetHistoricoOperaMiniContador(listaArquivosHistorico);
+			int historicoSafariContador = IphoneBO.GetHistoricoSafariContador(listaArquivosHistorico);
 			if (historicoChromeContador > 0)
 			{
-				num16 += historicoChromeContador;
+				totalHistoricoNavegacao += historicoChromeContador;
 				TreeViewItem treeViewItem23 = new TreeViewItem();
 				treeViewItem23.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
@@ -413,7 +413,7 @@ public partial class CarregaTreeviewIphone
 			}
 			if (historicoOperaMiniContador > 0)
 			{
-				num16 += historicoOperaMiniContador;
+				totalHistoricoNavegacao += historicoOperaMiniContador;
 				TreeViewItem treeViewItem24 = new TreeViewItem();
 				treeViewItem24.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
@@ -428,7 +428,7 @@ public partial class CarregaTreeviewIphone
 			}
 			if (historicoSafariContador > 0)
 			{
-				num16 += historicoSafariContador;
+				totalHistoricoNavegacao += historicoSafariContador;
 				TreeViewItem treeViewItem25 = new TreeViewItem();
 				treeViewItem25.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
@@ -441,11 +441,11 @@ public partial class CarregaTreeviewIphone
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoSafari);
 				}
 			}
-			treeViewItem22.Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + num16 + ")", "Ico_HiscoricoWeb");
+			treeViewItem22.Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + totalHistoricoNavegacao + ")", "Ico_HiscoricoWeb");
 		}
 		treeViewItem.Items.Add(treeViewItem22);
 		TreeViewItem treeViewItem26 = new TreeViewItem();
-		int num17 = 0;
+		int totalItensPesquisados = 0;
 		// The "ItensPesquisados" dictionary and its "Nativo" key must exist, or indexing throws. A
 		// null or empty list only skips the native leaf.
 		if (dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"] != null && dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"].FirstOrDefault() != null)
@@ -453,7 +453,7 @@ public partial class CarregaTreeviewIphone
 			int itensPesquisadosNativoContador = IphoneBO.GetItensPesquisadosNativoContador(dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"].FirstOrDefault());
 			if (itensPesquisadosNativoContador > 0)
 			{
-				num17 += itensPesquisadosNativoContador;
+				totalItensPesquisados += itensPesquisadosNativoContador;
 				TreeViewItem treeViewItem27 = new TreeViewItem();
 				treeViewItem27.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + itensPesquisadosNativoContador + ")", "Ico_ItensPesquisados");
 				treeViewItem27.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
@@ -473,7 +473,7 @@ public partial class CarregaTreeviewIphone
 		int itensPesquisadosChromeContador = IphoneBO.GetItensPesquisadosChromeContador(listaArquivosItensPesquisados);
 		if (itensPesquisadosChromeContador > 0)
 		{
-			num17 += itensPesquisadosChromeContador;
+			totalItensPesquisados += itensPesquisadosChromeContador;
 			TreeViewItem treeViewItem28 = new TreeViewItem();
 			treeViewItem28.Header = new UCTreeViewItemEXC("Chrome (" + itensPesquisadosChromeContador + ")", "Explorador_Chrome");
 			treeViewItem28.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
@@ -489,7 +489,7 @@ public partial class CarregaTreeviewIphone
 		int itensPesquisadosSafariContador = IphoneBO.GetItensPesquisadosSafariContador(listaArquivosItensPesquisados);
 		if (itensPesquisadosSafariContador > 0)
 		{
-			num17 += itensPesquisadosSafariContador;
+			totalItensPesquisados += itensPesquisadosSafariContador;
 			TreeViewItem treeViewItem29 = new TreeViewItem();
 			treeViewItem29.Header = new UCTreeViewItemEXC("Safari (" + itensPesquisadosSafariContador + ")", "Explorador_Safari");
 			treeViewItem29.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
@@ -505,7 +505,7 @@ public partial class CarregaTreeviewIphone
 		int itensPesquisadosOperaMiniContador = IphoneBO.GetItensPesquisadosOperaMiniContador(listaArquivosItensPesquisados);
 		if (itensPesquisadosOperaMiniContador > 0)
 		{
-			num17 += itensPesquisadosOperaMiniContador;
+			totalItensPesquisados += itensPesquisadosOperaMiniContador;
 			TreeViewItem treeViewItem30 = new TreeViewItem();
 			treeViewItem30.Header = new UCTreeViewItemEXC("Opera (" + itensPesquisadosOperaMiniContador + ")", "Explorador_OperaMini");
 			treeViewItem30.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
@@ -519,16 +519,16 @@ public partial class CarregaTreeviewIphone
 			}
 		}
 		// The searches group is attached only when some search is counted.
-		if (num17 > 0)
+		if (totalItensPesquisados > 0)
 		{
-			treeViewItem26.Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + num17 + ")", "Ico_ItensPesquisados");
+			treeViewItem26.Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + totalItensPesquisados + ")", "Ico_ItensPesquisados");
 			treeViewItem.Items.Add(treeViewItem26);
 		}
 		// The "Uber" key is read before the GPS count check. It must therefore exist even when GPS
 		// has no entries, or this line throws.
 		Dictionary<string, List<FileInfo>> arquivosGPS = dispositivo.ListaArquivosDados["GPS"];
 		Dictionary<string, List<FileInfo>> arquivosUber = dispositivo.ListaArquivosDados["Uber"];
-		int num18 = 0;
+		int totalLocalizacoes = 0;
 		// The whole locations group, Uber included, is skipped when the GPS dictionary is empty,
 		// even if Uber files exist.
 		if (arquivosGPS.Count > 0)
@@ -536,18 +536,18 @@ public partial class CarregaTreeviewIphone
 			TreeViewItem treeViewItem31 = new TreeViewItem();
 			if (arquivosGPS["Nativo"] != null)
 			{
-				int num19 = 0;
-				num19 += IphoneBO.GetLocalizacaoGPSContador(arquivosGPS["Nativo"].FirstOrDefault());
+				int localizacoesNativoContador = 0;
+				localizacoesNativoContador += IphoneBO.GetLocalizacaoGPSContador(arquivosGPS["Nativo"].FirstOrDefault());
 				// "Nativo2" and "Calendario" are read without null checks, unlike "Nativo". A null
 				// list for either throws inside this block. Example: 10 + 5 + 0 records gives a
 				// "Nativo" leaf of 15.
-				num19 += IphoneBO.GetLocalizacaoGPSConsildatedContador(arquivosGPS["Nativo2"].FirstOrDefault());
-				num19 += IphoneBO.GetLocalizacaoGPSCalendarioContador(arquivosGPS["Calendario"].FirstOrDefault());
-				if (num19 > 0)
+				localizacoesNativoContador += IphoneBO.GetLocalizacaoGPSConsildatedContador(arquivosGPS["Nativo2"].FirstOrDefault());
+				localizacoesNativoContador += IphoneBO.GetLocalizacaoGPSCalendarioContador(arquivosGPS["Calendario"].FirstOrDefault());
+				if (localizacoesNativoContador > 0)
 				{
-					num18 += num19;
+					totalLocalizacoes += localizacoesNativoContador;
 					TreeViewItem treeViewItem32 = new TreeViewItem();
-					treeViewItem32.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num19 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem32.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + localizacoesNativoContador + ")", "Ico_LocalizacoesGPS");
 					treeViewItem32.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSNativos_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
@@ -564,14 +564,14 @@ public partial class CarregaTreeviewIphone
 			// first GPS source alone setting the flag.
 			if (arquivosGPS["AppleMaps"] != null)
 			{
-				int num20 = 0;
+				int localizacoesAppleMapsContador = 0;
 				FileInfo arquivoAppleMaps = arquivosGPS["AppleMaps"].FirstOrDefault();
-				num20 += IphoneBO.GetLocalizacaoAppleMapsContador(arquivoAppleMaps);
-				if (num20 > 0)
+				localizacoesAppleMapsContador += IphoneBO.GetLocalizacaoAppleMapsContador(arquivoAppleMaps);
+				if (localizacoesAppleMapsContador > 0)
 				{
-					num18 += num20;
+					totalLocalizacoes += localizacoesAppleMapsContador;
 					TreeViewItem treeViewItem33 = new TreeViewItem();
-					treeViewItem33.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num20 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem33.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + localizacoesAppleMapsContador + ")", "Ico_LocalizacoesGPS");
 					treeViewItem33.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisAppleMapsNativos_MouseDoubleClick(s, e, eventoRequest, arquivoAppleMaps);
@@ -585,21 +585,21 @@ public partial class CarregaTreeviewIphone
 			}
 			if (arquivosUber != null)
 			{
-				List<FileInfo> list2 = new List<FileInfo>();
-				foreach (List<FileInfo> value2 in arquivosUber.Values)
+				List<FileInfo> listaArquivosUber = new List<FileInfo>();
+				foreach (List<FileInfo> arquivosUberGrupo in arquivosUber.Values)
 				{
-					list2.AddRange(value2);
+					listaArquivosUber.AddRange(arquivosUberGrupo);
 				}
-				int num21 = 0;
-				num21 = IphoneBO.GetLocalizacaoGPSUberContador(list2);
-				if (num21 > 0)
+				int localizacoesUberContador = 0;
+				localizacoesUberContador = IphoneBO.GetLocalizacaoGPSUberContador(listaArquivosUber);
+				if (localizacoesUberContador > 0)
 				{
-					num18 += num21;
+					totalLocalizacoes += localizacoesUberContador;
 					TreeViewItem treeViewItem34 = new TreeViewItem();
-					treeViewItem34.Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + num21 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem34.Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + localizacoesUberContador + ")", "Ico_LocalizacoesGPS");
 					treeViewItem34.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
-						tviLocaisGPSUber_MouseDoubleClick(s, e, eventoRequest, list2);
+						tviLocaisGPSUber_MouseDoubleClick(s, e, eventoRequest, listaArquivosUber);
 					};
 					treeViewItem31.Items.Add(treeViewItem34);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
@@ -610,12 +610,12 @@ public partial class CarregaTreeviewIphone
 			}
 			if (arquivosGPS["Waze"] != null)
 			{
-				int num22 = IphoneBO.GetLocalizacaoGPSWazeContador(arquivosGPS["Waze"].FirstOrDefault());
-				if (num22 > 0)
+				int localizacoesWazeContador = IphoneBO.GetLocalizacaoGPSWazeContador(arquivosGPS["Waze"].FirstOrDefault());
+				if (localizacoesWazeContador > 0)
 				{
-					num18 += num22;
+					totalLocalizacoes += localizacoesWazeContador;
 					TreeViewItem treeViewItem35 = new TreeViewItem();
-					treeViewItem35.Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + num22 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem35.Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + localizacoesWazeContador + ")", "Ico_LocalizacoesGPS");
 					treeViewItem35.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSWaze_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
@@ -632,16 +632,16 @@ public partial class CarregaTreeviewIphone
 			// check avoids reading a file that was listed but is no longer on disk.
 			if (arquivosGPS["WhatsApp"] != null || arquivosGPS["WhatsAppBiz"] != null)
 			{
-				int num23 = 0;
+				int localizacoesWhatsAppContador = 0;
 				if (arquivosGPS["WhatsAppBiz"].FirstOrDefault() != null && arquivosGPS["WhatsAppBiz"].FirstOrDefault().Exists)
 				{
-					num23 += IphoneBO.GetLocalizacaoGPSWhatsAppContador(arquivosGPS["WhatsAppBiz"].FirstOrDefault());
+					localizacoesWhatsAppContador += IphoneBO.GetLocalizacaoGPSWhatsAppContador(arquivosGPS["WhatsAppBiz"].FirstOrDefault());
 				}
-				if (num23 > 0)
+				if (localizacoesWhatsAppContador > 0)
 				{
-					num18 += num23;
+					totalLocalizacoes += localizacoesWhatsAppContador;
 					TreeViewItem treeViewItem36 = new TreeViewItem();
-					treeViewItem36.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num23 + ")", "Ico_LocalizacoesGPS");
+					treeViewItem36.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + localizacoesWhatsAppContador + ")", "Ico_LocalizacoesGPS");
 					treeViewItem36.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSWhatsApp_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
@@ -655,9 +655,9 @@ public partial class CarregaTreeviewIphone
 			}
 			// The group header and its own double-click handler are attached only when some source
 			// has records. With a total of zero the empty group node is discarded.
-			if (num18 > 0)
+			if (totalLocalizacoes > 0)
 			{
-				treeViewItem31.Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + num18 + ")", "Ico_LocalizacoesGPS");
+				treeViewItem31.Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + totalLocalizacoes + ")", "Ico_LocalizacoesGPS");
 				treeViewItem31.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLocaisGPS_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
@@ -672,20 +672,20 @@ public partial class CarregaTreeviewIphone
 		// groups, this one is added even when the total is 0.
 		if (arquivosBluetooth["Outros"] != null || arquivosBluetooth["Pareados"] != null || arquivosBluetooth["PList"] != null)
 		{
-			int num24 = 0;
+			int dispositivosBluetoothQuantidade = 0;
 			if (arquivosBluetooth["Outros"].FirstOrDefault() != null)
 			{
-				num24 += IphoneBO.GetDispositivosBluetoothQuantidadeOutros(arquivosBluetooth["Outros"].FirstOrDefault());
+				dispositivosBluetoothQuantidade += IphoneBO.GetDispositivosBluetoothQuantidadeOutros(arquivosBluetooth["Outros"].FirstOrDefault());
 			}
 			if (arquivosBluetooth["Pareados"].FirstOrDefault() != null)
 			{
-				num24 += IphoneBO.GetDispositivosBluetoothQuantidadePareados(arquivosBluetooth["Pareados"].FirstOrDefault());
+				dispositivosBluetoothQuantidade += IphoneBO.GetDispositivosBluetoothQuantidadePareados(arquivosBluetooth["Pareados"].FirstOrDefault());
 			}
 			if (arquivosBluetooth["PList"].FirstOrDefault() != null)
 			{
-				num24 += IphoneBO.GetDispositivosBluetoothPlistQuantidade(arquivosBluetooth["PList"].FirstOrDefault());
+				dispositivosBluetoothQuantidade += IphoneBO.GetDispositivosBluetoothPlistQuantidade(arquivosBluetooth["PList"].FirstOrDefault());
 			}
-			treeViewItem37.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + num24 + ")", "Ico_DispositivosBluetooth");
+			treeViewItem37.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + dispositivosBluetoothQuantidade + ")", "Ico_DispositivosBluetooth");
 			treeViewItem37.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				TviDispositivosBluetooth_MouseDoubleClick(s, e, eventoRequest, arquivosBluetooth);
@@ -729,12 +729,12 @@ public partial class CarregaTreeviewIphone
 		if (dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"] != null)
 		{
 			FileInfo arquivoGravacoes = dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"].FirstOrDefault();
-			int num25 = 0;
-			num25 = IphoneBO.GetGravacoesQuantidade(arquivoGravacoes);
-			if (num25 > 0)
+			int gravacoesQuantidade = 0;
+			gravacoesQuantidade = IphoneBO.GetGravacoesQuantidade(arquivoGravacoes);
+			if (gravacoesQuantidade > 0)
 			{
 				TreeViewItem treeViewItem40 = new TreeViewItem();
-				treeViewItem40.Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + num25 + ")", "Ico_Gravacoes");
+				treeViewItem40.Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + gravacoesQuantidade + ")", "Ico_Gravacoes");
 				treeViewItem40.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviGravacoes_MouseDoubleClick(s, e, eventoRequest, arquivoGravacoes);
@@ -750,22 +750,22 @@ public partial class CarregaTreeviewIphone
 		// "Wireless/Dispositivo" entry simply gets no Wi-Fi node.
 		if (dispositivo.ListaArquivosDados["Wireless"].ContainsKey("Dispositivo"))
 		{
-			List<RedeWireless> list3 = new List<RedeWireless>();
+			List<RedeWireless> redesWireless = new List<RedeWireless>();
 			// Every pass of this loop reads the first file of the list, not the loop variable. The
 			// result is the first file's networks, whether there is one file or several. With an
 			// empty list the loop never runs and count stays 0.
-			foreach (FileInfo item2 in dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"])
+			foreach (FileInfo arquivoWireless in dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"])
 			{
-				list3 = IphoneBO.GetRedesWireless(dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"].FirstOrDefault());
+				redesWireless = IphoneBO.GetRedesWireless(dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"].FirstOrDefault());
 			}
-			int count = list3.Count;
+			int count = redesWireless.Count;
 			if (count > 0)
 			{
 				TreeViewItem treeViewItem41 = new TreeViewItem();
 				treeViewItem41.Header = new UCTreeViewItemEXC(Lang.Label("Redes_Wireless") + " (" + count + ")", "Ico_RedesWifi");
 				treeViewItem41.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
-					tviRedesWireless_MouseDoubleClick(s, e, eventoRequest, list3);
+					tviRedesWireless_MouseDoubleClick(s, e, eventoRequest, redesWireless);
 				};
 				treeViewItem.Items.Add(treeViewItem41);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.RedesWireless))
@@ -781,12 +781,12 @@ public partial class CarregaTreeviewIphone
 		// is.
 		if (arquivosNotas["Dispositivo"] != null || arquivosNotas["Store"] != null)
 		{
-			int num26 = 0;
-			num26 += IphoneBO.GetNotasQuantidade(arquivosNotas["Dispositivo"].FirstOrDefault());
-			num26 += IphoneBO.GetNotasStoreQuantidade(arquivosNotas["Store"].FirstOrDefault());
-			if (num26 > 0)
+			int notasQuantidade = 0;
+			notasQuantidade += IphoneBO.GetNotasQuantidade(arquivosNotas["Dispositivo"].FirstOrDefault());
+			notasQuantidade += IphoneBO.GetNotasStoreQuantidade(arquivosNotas["Store"].FirstOrDefault());
+			if (notasQuantidade > 0)
 			{
-				treeViewItem42.Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + num26 + ")", "Ico_CapturaDeTelaNotas");
+				treeViewItem42.Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + notasQuantidade + ")", "Ico_CapturaDeTelaNotas");
 				treeViewItem42.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviNotas_MouseDoubleClick(s, e, eventoRequest, arquivosNotas);
@@ -833,15 +833,15 @@ public partial class CarregaTreeviewIphone
 		// count is 0.
 		if (arquivosContasUsuario != null)
 		{
-			List<FileInfo> list4 = new List<FileInfo>();
-			foreach (List<FileInfo> value3 in arquivosContasUsuario.Values)
+			List<FileInfo> listaArquivosContasUsuario = new List<FileInfo>();
+			foreach (List<FileInfo> arquivosContas in arquivosContasUsuario.Values)
 			{
-				list4.AddRange(value3);
+				listaArquivosContasUsuario.AddRange(arquivosContas);
 			}
-			int contasUsuarioContador = IphoneBO.GetContasUsuarioContador(list4);
+			int contasUsuarioContador = IphoneBO.GetContasUsuarioContador(listaArquivosContasUsuario);
 			treeViewItem44.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
-				tviContasUsuario_MouseDoubleClick(s, e, eventoRequest, list4);
+				tviContasUsuario_MouseDoubleClick(s, e, eventoRequest, listaArquivosContasUsuario);
 			};
 			treeViewItem44.Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
 			treeViewItem.Items.Add(treeViewItem44);
