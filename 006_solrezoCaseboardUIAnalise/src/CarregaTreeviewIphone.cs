@@ -23,9 +23,9 @@ public partial class CarregaTreeviewIphone
 	/// </summary>
 	public static TreeViewItem CarregaMenusDadosAnalisados(EventoRequesicao eventoRequest, Dispositivo dispositivo)
 	{
-		TreeViewItem treeViewItem = new TreeViewItem();
-		treeViewItem.Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
-		TreeViewItem treeViewItem2 = new TreeViewItem();
+		TreeViewItem tviDadosAnalisados = new TreeViewItem();
+		tviDadosAnalisados.Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
+		TreeViewItem tviContatos = new TreeViewItem();
 		int totalContatos = 0;
 		int totalNumeros = 0;
 		// Only contacts whose Origem equals the localized "Nativo" label are counted. Matching
@@ -42,13 +42,13 @@ public partial class CarregaTreeviewIphone
 			{
 				totalContatos += contatosNativo;
 				totalNumeros += numerosNativo;
-				TreeViewItem treeViewItem3 = new TreeViewItem();
-				treeViewItem3.Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({contatosNativo}) ({numerosNativo} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
-				treeViewItem3.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviContatosNativo = new TreeViewItem();
+				tviContatosNativo.Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({contatosNativo}) ({numerosNativo} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
+				tviContatosNativo.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem2.Items.Add(treeViewItem3);
+				tviContatos.Items.Add(tviContatosNativo);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosTelefone))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
@@ -62,13 +62,13 @@ public partial class CarregaTreeviewIphone
 			{
 				totalContatos += contatosWhatsApp;
 				totalNumeros += contatosWhatsApp;
-				TreeViewItem treeViewItem4 = new TreeViewItem();
-				treeViewItem4.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({contatosWhatsApp})", "Ico_ContatosWhatsApp");
-				treeViewItem4.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviContatosWhatsApp = new TreeViewItem();
+				tviContatosWhatsApp.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({contatosWhatsApp})", "Ico_ContatosWhatsApp");
+				tviContatosWhatsApp.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem2.Items.Add(treeViewItem4);
+				tviContatos.Items.Add(tviContatosWhatsApp);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosWhatsApp))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
@@ -82,13 +82,13 @@ public partial class CarregaTreeviewIphone
 			{
 				totalContatos += contatosSnapchat;
 				totalNumeros += contatosSnapchat;
-				TreeViewItem treeViewItem5 = new TreeViewItem();
-				treeViewItem5.Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({contatosSnapchat})", "Ico_ContatosWhatsApp");
-				treeViewItem5.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviContatosSnapchat = new TreeViewItem();
+				tviContatosSnapchat.Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({contatosSnapchat})", "Ico_ContatosWhatsApp");
+				tviContatosSnapchat.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosSnapchat_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem2.Items.Add(treeViewItem5);
+				tviContatos.Items.Add(tviContatosSnapchat);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosSnapchat))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosSnapchat);
@@ -102,13 +102,13 @@ public partial class CarregaTreeviewIphone
 			{
 				totalContatos += contatosInstagram;
 				totalNumeros += contatosInstagram;
-				TreeViewItem treeViewItem6 = new TreeViewItem();
-				treeViewItem6.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({contatosInstagram})", "Ico_ContatosInstagram");
-				treeViewItem6.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviContatosInstagram = new TreeViewItem();
+				tviContatosInstagram.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({contatosInstagram})", "Ico_ContatosInstagram");
+				tviContatosInstagram.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviContatosInstagram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem2.Items.Add(treeViewItem6);
+				tviContatos.Items.Add(tviContatosInstagram);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosInstagram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosInstagram);
@@ -122,13 +122,13 @@ public partial class CarregaTreeviewIphone
 			{
 				totalContatos += contatosTelegram;
 				totalNumeros += contatosTelegram;
-				TreeViewItem treeViewItem7 = new TreeViewItem();
-				treeViewItem7.Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({contatosTelegram})", "Ico_ContatosTelegram");
-				treeViewItem7.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviContatosTelegram = new TreeViewItem();
+				tviContatosTelegram.Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({contatosTelegram})", "Ico_ContatosTelegram");
+				tviContatosTelegram.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviContatosTelegram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem2.Items.Add(treeViewItem7);
+				tviContatos.Items.Add(tviContatosTelegram);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosTelegram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelegram);
@@ -139,10 +139,10 @@ public partial class CarregaTreeviewIphone
 		// contact was counted. Otherwise no empty node is shown.
 		if (totalContatos > 0)
 		{
-			treeViewItem2.Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({totalContatos}) ({totalNumeros} {Lang.Label("Numeros")})", "Ico_Contatos");
-			treeViewItem.Items.Add(treeViewItem2);
+			tviContatos.Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({totalContatos}) ({totalNumeros} {Lang.Label("Numeros")})", "Ico_Contatos");
+			tviDadosAnalisados.Items.Add(tviContatos);
 		}
-		TreeViewItem treeViewItem8 = new TreeViewItem();
+		TreeViewItem tviRegistroLigacoes = new TreeViewItem();
 		// Calls are read from the "Ligacoes" dictionary. It and its "Dispositivo" key must exist,
 		// or indexing throws.
 		Dictionary<string, List<FileInfo>> arquivosLigacao = dispositivo.ListaArquivosDados["Ligacoes"];
@@ -158,13 +158,13 @@ public partial class CarregaTreeviewIphone
 			if (ligacoesDispositivoContador > 0)
 			{
 				totalLigacoes += ligacoesDispositivoContador;
-				TreeViewItem treeViewItem9 = new TreeViewItem();
-				treeViewItem9.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviLigacoesDispositivo = new TreeViewItem();
+				tviLigacoesDispositivo.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLigacoesTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem9.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + ligacoesDispositivoContador + ")", "Ico_RegistroLigacoesDispositivo");
-				treeViewItem8.Items.Add(treeViewItem9);
+				tviLigacoesDispositivo.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + ligacoesDispositivoContador + ")", "Ico_RegistroLigacoesDispositivo");
+				tviRegistroLigacoes.Items.Add(tviLigacoesDispositivo);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesTelefone))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesTelefone);
@@ -181,13 +181,13 @@ public partial class CarregaTreeviewIphone
 				if (ligacoesWhatsAppCallLogContador > 0)
 				{
 					totalLigacoes += ligacoesWhatsAppCallLogContador;
-					TreeViewItem treeViewItem10 = new TreeViewItem();
-					treeViewItem10.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviLigacoesWhatsAppCallLog = new TreeViewItem();
+					tviLigacoesWhatsAppCallLog.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLigacoesWhatsAppCallLog_MouseDoubleClick(s, e, eventoRequest, arquivosLigacao["CallLog"], dispositivo);
 					};
-					treeViewItem10.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + ligacoesWhatsAppCallLogContador + ")", "Ico_RegistroLigacoesWhatsApp");
-					treeViewItem8.Items.Add(treeViewItem10);
+					tviLigacoesWhatsAppCallLog.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + ligacoesWhatsAppCallLogContador + ")", "Ico_RegistroLigacoesWhatsApp");
+					tviRegistroLigacoes.Items.Add(tviLigacoesWhatsAppCallLog);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsApp))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
@@ -203,13 +203,13 @@ public partial class CarregaTreeviewIphone
 				if (ligacoesWhatsAppAudioContador > 0)
 				{
 					totalLigacoes += ligacoesWhatsAppAudioContador;
-					TreeViewItem treeViewItem11 = new TreeViewItem();
-					treeViewItem11.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviLigacoesWhatsAppAudio = new TreeViewItem();
+					tviLigacoesWhatsAppAudio.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						TviLigacoesWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 					};
-					treeViewItem11.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + ligacoesWhatsAppAudioContador + ")", "Ico_RegistroLigacoesWhatsApp");
-					treeViewItem8.Items.Add(treeViewItem11);
+					tviLigacoesWhatsAppAudio.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + ligacoesWhatsAppAudioContador + ")", "Ico_RegistroLigacoesWhatsApp");
+					tviRegistroLigacoes.Items.Add(tviLigacoesWhatsAppAudio);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsAppAudio))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsAppAudio);
@@ -222,22 +222,22 @@ public partial class CarregaTreeviewIphone
 			if (ligacoesFaceTimeContador > 0)
 			{
 				totalLigacoes += ligacoesFaceTimeContador;
-				TreeViewItem treeViewItem12 = new TreeViewItem();
-				treeViewItem12.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviLigacoesFaceTime = new TreeViewItem();
+				tviLigacoesFaceTime.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLigacoesFaceTime_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem12.Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + ligacoesFaceTimeContador + ")", "Ico_Facetime");
-				treeViewItem8.Items.Add(treeViewItem12);
+				tviLigacoesFaceTime.Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + ligacoesFaceTimeContador + ")", "Ico_Facetime");
+				tviRegistroLigacoes.Items.Add(tviLigacoesFaceTime);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesFaceTime))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesFaceTime);
 				}
 			}
-			treeViewItem8.Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + totalLigacoes + ")", "Ico_RegistroLigacoes");
-			treeViewItem.Items.Add(treeViewItem8);
+			tviRegistroLigacoes.Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + totalLigacoes + ")", "Ico_RegistroLigacoes");
+			tviDadosAnalisados.Items.Add(tviRegistroLigacoes);
 		}
-		TreeViewItem treeViewItem13 = new TreeViewItem();
+		TreeViewItem tviConversas = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosChats = dispositivo.ListaArquivosDados["Chats"];
 		int totalConversas = 0;
 		if (arquivosChats["iMessage"] != null)
@@ -246,14 +246,14 @@ public partial class CarregaTreeviewIphone
 			if (chatsIMessageContador > 0)
 			{
 				totalConversas += chatsIMessageContador;
-				TreeViewItem treeViewItem14 = new TreeViewItem();
-				treeViewItem14.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviChatsIMessage = new TreeViewItem();
+				tviChatsIMessage.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					// The iMessage leaf is the only chat leaf that sets no ItensDisponiveis flag.
 					tviChatsiMessage_MouseDoubleClick(s, e, eventoRequest, arquivosChats["iMessage"].FirstOrDefault());
 				};
-				treeViewItem14.Header = new UCTreeViewItemEXC(Lang.Label("iMessage") + " (" + chatsIMessageContador + ")", "Ico_ChatWhatsApp");
-				treeViewItem13.Items.Add(treeViewItem14);
+				tviChatsIMessage.Header = new UCTreeViewItemEXC(Lang.Label("iMessage") + " (" + chatsIMessageContador + ")", "Ico_ChatWhatsApp");
+				tviConversas.Items.Add(tviChatsIMessage);
 			}
 		}
 		if (arquivosChats["WhatsApp"] != null)
@@ -269,15 +269,15 @@ public partial class CarregaTreeviewIphone
 				}
 				totalConversas += conversasWhatsAppContador;
 				int mensagensWhatsAppContador = IphoneBO.GetMensagensWhatsAppContador(arquivo);
-				TreeViewItem treeViewItem15 = new TreeViewItem();
-				treeViewItem15.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviChatsWhatsApp = new TreeViewItem();
+				tviChatsWhatsApp.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					// The foreach variable is captured per iteration, so each leaf opens its own
 					// file.
 					TviChatsWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo, arquivo);
 				};
-				treeViewItem15.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({conversasWhatsAppContador})({mensagensWhatsAppContador})", "Ico_ChatWhatsApp");
-				treeViewItem13.Items.Add(treeViewItem15);
+				tviChatsWhatsApp.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({conversasWhatsAppContador})({mensagensWhatsAppContador})", "Ico_ChatWhatsApp");
+				tviConversas.Items.Add(tviChatsWhatsApp);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensWhatsApp))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
@@ -293,13 +293,13 @@ public partial class CarregaTreeviewIphone
 			if (conversasInstagramContador > 0)
 			{
 				totalConversas += conversasInstagramContador;
-				TreeViewItem treeViewItem16 = new TreeViewItem();
-				treeViewItem16.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviChatsInstagram = new TreeViewItem();
+				tviChatsInstagram.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChatsInstagram_MouseDoubleClick(s, e, eventoRequest, arquivosChats["Instagram"].FirstOrDefault(), dispositivo);
 				};
-				treeViewItem16.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({conversasInstagramContador})({conversasInstagramMensagensContador})", "Ico_ChatInstagram");
-				treeViewItem13.Items.Add(treeViewItem16);
+				tviChatsInstagram.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({conversasInstagramContador})({conversasInstagramMensagensContador})", "Ico_ChatInstagram");
+				tviConversas.Items.Add(tviChatsInstagram);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensInstagram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensInstagram);
@@ -315,13 +315,13 @@ public partial class CarregaTreeviewIphone
 			if (conversasTikTokContador > 0)
 			{
 				totalConversas += conversasTikTokContador;
-				TreeViewItem treeViewItem17 = new TreeViewItem();
-				treeViewItem17.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviChatsTikTok = new TreeViewItem();
+				tviChatsTikTok.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChatsTikTok_MouseDoubleClick(s, e, eventoRequest, arquivoBD, dispositivo);
 				};
-				treeViewItem17.Header = new UCTreeViewItemEXC($"{Lang.Label("TikTok")} ({conversasTikTokContador})({mensagensTikTokContador})", "Ico_ChatInstagram");
-				treeViewItem13.Items.Add(treeViewItem17);
+				tviChatsTikTok.Header = new UCTreeViewItemEXC($"{Lang.Label("TikTok")} ({conversasTikTokContador})({mensagensTikTokContador})", "Ico_ChatInstagram");
+				tviConversas.Items.Add(tviChatsTikTok);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensTikTok))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensTikTok);
@@ -332,10 +332,10 @@ public partial class CarregaTreeviewIphone
 		// are not summed.
 		if (totalConversas > 0)
 		{
-			treeViewItem13.Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + totalConversas + ")", "Ico_Chat");
-			treeViewItem.Items.Add(treeViewItem13);
+			tviConversas.Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + totalConversas + ")", "Ico_Chat");
+			tviDadosAnalisados.Items.Add(tviConversas);
 		}
-		TreeViewItem treeViewItem18 = new TreeViewItem();
+		TreeViewItem tviMensagensSMS = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosSMS = dispositivo.ListaArquivosDados["SMS"];
 		int mensagensSMSContador = 0;
 		if (arquivosSMS["Nativo"] != null)
@@ -346,15 +346,15 @@ public partial class CarregaTreeviewIphone
 			mensagensSMSContador = IphoneBO.GetMensagensEnviadasContador(arquivosSMS["Nativo"].FirstOrDefault()) + mensagensRecebidasContador;
 			if (mensagensSMSContador > 0)
 			{
-				TreeViewItem treeViewItem19 = new TreeViewItem();
-				treeViewItem19.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + mensagensSMSContador + ")", "Ico_MensagensSMS");
-				treeViewItem19.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviMensagensSMSNativo = new TreeViewItem();
+				tviMensagensSMSNativo.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + mensagensSMSContador + ")", "Ico_MensagensSMS");
+				tviMensagensSMSNativo.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviMensagensTodas_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem18.Items.Add(treeViewItem19);
-				treeViewItem18.Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + mensagensSMSContador + ")", "Ico_MensagensSMS");
-				treeViewItem.Items.Add(treeViewItem18);
+				tviMensagensSMS.Items.Add(tviMensagensSMSNativo);
+				tviMensagensSMS.Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + mensagensSMSContador + ")", "Ico_MensagensSMS");
+				tviDadosAnalisados.Items.Add(tviMensagensSMS);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.SMSNativo))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.SMSNativo);
@@ -369,19 +369,19 @@ public partial class CarregaTreeviewIphone
 			int cookiesContador = Iphone.GetCookiesContador(caminhoCookies);
 			if (cookiesContador > 0)
 			{
-				TreeViewItem treeViewItem20 = new TreeViewItem();
-				TreeViewItem treeViewItem21 = new TreeViewItem();
-				treeViewItem21.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviCookies = new TreeViewItem();
+				TreeViewItem tviCookiesNavegador = new TreeViewItem();
+				tviCookiesNavegador.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviCookiesNavegador_MouseDoubleClick(s, e, eventoRequest);
 				};
-				treeViewItem21.Header = new UCTreeViewItemEXC(Lang.Label("Navegador") + "(" + cookiesContador + ")", "Ico_Cookies");
-				treeViewItem20.Items.Add(treeViewItem21);
-				treeViewItem20.Header = new UCTreeViewItemEXC(Lang.Label("Cookies") + "(" + cookiesContador + ")", "Ico_Cookies");
-				treeViewItem.Items.Add(treeViewItem20);
+				tviCookiesNavegador.Header = new UCTreeViewItemEXC(Lang.Label("Navegador") + "(" + cookiesContador + ")", "Ico_Cookies");
+				tviCookies.Items.Add(tviCookiesNavegador);
+				tviCookies.Header = new UCTreeViewItemEXC(Lang.Label("Cookies") + "(" + cookiesContador + ")", "Ico_Cookies");
+				tviDadosAnalisados.Items.Add(tviCookies);
 			}
 		}
-		TreeViewItem treeViewItem22 = new TreeViewItem();
+		TreeViewItem tviHistoricoNavegacao = new TreeViewItem();
 		int totalHistoricoNavegacao = 0;
 		Dictionary<string, List<FileInfo>> arquivosHistoricoNavegacao = dispositivo.ListaArquivosDados["HistoricoNavegacao"];
 		// The history lists are flattened into one list, and each browser counter picks out its
@@ -399,13 +399,13 @@ public partial class CarregaTreeviewIphone
 			if (historicoChromeContador > 0)
 			{
 				totalHistoricoNavegacao += historicoChromeContador;
-				TreeViewItem treeViewItem23 = new TreeViewItem();
-				treeViewItem23.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviHistoricoChrome = new TreeViewItem();
+				tviHistoricoChrome.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem23.Header = new UCTreeViewItemEXC("Chrome (" + historicoChromeContador + ")", "Explorador_Chrome");
-				treeViewItem22.Items.Add(treeViewItem23);
+				tviHistoricoChrome.Header = new UCTreeViewItemEXC("Chrome (" + historicoChromeContador + ")", "Explorador_Chrome");
+				tviHistoricoNavegacao.Items.Add(tviHistoricoChrome);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoChrome))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoChrome);
@@ -414,13 +414,13 @@ public partial class CarregaTreeviewIphone
 			if (historicoOperaMiniContador > 0)
 			{
 				totalHistoricoNavegacao += historicoOperaMiniContador;
-				TreeViewItem treeViewItem24 = new TreeViewItem();
-				treeViewItem24.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviHistoricoOperaMini = new TreeViewItem();
+				tviHistoricoOperaMini.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem24.Header = new UCTreeViewItemEXC("Opera Mini (" + historicoOperaMiniContador + ")", "Explorador_OperaMini");
-				treeViewItem22.Items.Add(treeViewItem24);
+				tviHistoricoOperaMini.Header = new UCTreeViewItemEXC("Opera Mini (" + historicoOperaMiniContador + ")", "Explorador_OperaMini");
+				tviHistoricoNavegacao.Items.Add(tviHistoricoOperaMini);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoOperaMini))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoOperaMini);
@@ -429,22 +429,22 @@ public partial class CarregaTreeviewIphone
 			if (historicoSafariContador > 0)
 			{
 				totalHistoricoNavegacao += historicoSafariContador;
-				TreeViewItem treeViewItem25 = new TreeViewItem();
-				treeViewItem25.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviHistoricoSafari = new TreeViewItem();
+				tviHistoricoSafari.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem25.Header = new UCTreeViewItemEXC("Safari (" + historicoSafariContador + ")", "Explorador_Safari");
-				treeViewItem22.Items.Add(treeViewItem25);
+				tviHistoricoSafari.Header = new UCTreeViewItemEXC("Safari (" + historicoSafariContador + ")", "Explorador_Safari");
+				tviHistoricoNavegacao.Items.Add(tviHistoricoSafari);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoSafari))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoSafari);
 				}
 			}
-			treeViewItem22.Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + totalHistoricoNavegacao + ")", "Ico_HiscoricoWeb");
+			tviHistoricoNavegacao.Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + totalHistoricoNavegacao + ")", "Ico_HiscoricoWeb");
 		}
-		treeViewItem.Items.Add(treeViewItem22);
-		TreeViewItem treeViewItem26 = new TreeViewItem();
+		tviDadosAnalisados.Items.Add(tviHistoricoNavegacao);
+		TreeViewItem tviItensPesquisados = new TreeViewItem();
 		int totalItensPesquisados = 0;
 		// The "ItensPesquisados" dictionary and its "Nativo" key must exist, or indexing throws. A
 		// null or empty list only skips the native leaf.
@@ -454,13 +454,13 @@ public partial class CarregaTreeviewIphone
 			if (itensPesquisadosNativoContador > 0)
 			{
 				totalItensPesquisados += itensPesquisadosNativoContador;
-				TreeViewItem treeViewItem27 = new TreeViewItem();
-				treeViewItem27.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + itensPesquisadosNativoContador + ")", "Ico_ItensPesquisados");
-				treeViewItem27.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviItensPesquisadosNativo = new TreeViewItem();
+				tviItensPesquisadosNativo.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + itensPesquisadosNativoContador + ")", "Ico_ItensPesquisados");
+				tviItensPesquisadosNativo.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviItensPesquisadosNativo_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				treeViewItem26.Items.Add(treeViewItem27);
+				tviItensPesquisados.Items.Add(tviItensPesquisadosNativo);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosNativo))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosNativo);
@@ -474,13 +474,13 @@ public partial class CarregaTreeviewIphone
 		if (itensPesquisadosChromeContador > 0)
 		{
 			totalItensPesquisados += itensPesquisadosChromeContador;
-			TreeViewItem treeViewItem28 = new TreeViewItem();
-			treeViewItem28.Header = new UCTreeViewItemEXC("Chrome (" + itensPesquisadosChromeContador + ")", "Explorador_Chrome");
-			treeViewItem28.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			TreeViewItem tviItensPesquisadosChrome = new TreeViewItem();
+			tviItensPesquisadosChrome.Header = new UCTreeViewItemEXC("Chrome (" + itensPesquisadosChromeContador + ")", "Explorador_Chrome");
+			tviItensPesquisadosChrome.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			treeViewItem26.Items.Add(treeViewItem28);
+			tviItensPesquisados.Items.Add(tviItensPesquisadosChrome);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosGoogle))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosGoogle);
@@ -490,13 +490,13 @@ public partial class CarregaTreeviewIphone
 		if (itensPesquisadosSafariContador > 0)
 		{
 			totalItensPesquisados += itensPesquisadosSafariContador;
-			TreeViewItem treeViewItem29 = new TreeViewItem();
-			treeViewItem29.Header = new UCTreeViewItemEXC("Safari (" + itensPesquisadosSafariContador + ")", "Explorador_Safari");
-			treeViewItem29.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			TreeViewItem tviItensPesquisadosSafari = new TreeViewItem();
+			tviItensPesquisadosSafari.Header = new UCTreeViewItemEXC("Safari (" + itensPesquisadosSafariContador + ")", "Explorador_Safari");
+			tviItensPesquisadosSafari.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			treeViewItem26.Items.Add(treeViewItem29);
+			tviItensPesquisados.Items.Add(tviItensPesquisadosSafari);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosSafari))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosSafari);
@@ -506,13 +506,13 @@ public partial class CarregaTreeviewIphone
 		if (itensPesquisadosOperaMiniContador > 0)
 		{
 			totalItensPesquisados += itensPesquisadosOperaMiniContador;
-			TreeViewItem treeViewItem30 = new TreeViewItem();
-			treeViewItem30.Header = new UCTreeViewItemEXC("Opera (" + itensPesquisadosOperaMiniContador + ")", "Explorador_OperaMini");
-			treeViewItem30.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			TreeViewItem tviItensPesquisadosOperaMini = new TreeViewItem();
+			tviItensPesquisadosOperaMini.Header = new UCTreeViewItemEXC("Opera (" + itensPesquisadosOperaMiniContador + ")", "Explorador_OperaMini");
+			tviItensPesquisadosOperaMini.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			treeViewItem26.Items.Add(treeViewItem30);
+			tviItensPesquisados.Items.Add(tviItensPesquisadosOperaMini);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosOperaMini))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosOperaMini);
@@ -521,8 +521,8 @@ public partial class CarregaTreeviewIphone
 		// The searches group is attached only when some search is counted.
 		if (totalItensPesquisados > 0)
 		{
-			treeViewItem26.Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + totalItensPesquisados + ")", "Ico_ItensPesquisados");
-			treeViewItem.Items.Add(treeViewItem26);
+			tviItensPesquisados.Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + totalItensPesquisados + ")", "Ico_ItensPesquisados");
+			tviDadosAnalisados.Items.Add(tviItensPesquisados);
 		}
 		// The "Uber" key is read before the GPS count check. It must therefore exist even when GPS
 		// has no entries, or this line throws.
@@ -533,7 +533,7 @@ public partial class CarregaTreeviewIphone
 		// even if Uber files exist.
 		if (arquivosGPS.Count > 0)
 		{
-			TreeViewItem treeViewItem31 = new TreeViewItem();
+			TreeViewItem tviLocaisGPS = new TreeViewItem();
 			if (arquivosGPS["Nativo"] != null)
 			{
 				int localizacoesNativoContador = 0;
@@ -546,13 +546,13 @@ public partial class CarregaTreeviewIphone
 				if (localizacoesNativoContador > 0)
 				{
 					totalLocalizacoes += localizacoesNativoContador;
-					TreeViewItem treeViewItem32 = new TreeViewItem();
-					treeViewItem32.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + localizacoesNativoContador + ")", "Ico_LocalizacoesGPS");
-					treeViewItem32.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviLocaisGPSNativos = new TreeViewItem();
+					tviLocaisGPSNativos.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + localizacoesNativoContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisGPSNativos.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSNativos_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					treeViewItem31.Items.Add(treeViewItem32);
+					tviLocaisGPS.Items.Add(tviLocaisGPSNativos);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -570,13 +570,13 @@ public partial class CarregaTreeviewIphone
 				if (localizacoesAppleMapsContador > 0)
 				{
 					totalLocalizacoes += localizacoesAppleMapsContador;
-					TreeViewItem treeViewItem33 = new TreeViewItem();
-					treeViewItem33.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + localizacoesAppleMapsContador + ")", "Ico_LocalizacoesGPS");
-					treeViewItem33.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviLocaisAppleMapsNativos = new TreeViewItem();
+					tviLocaisAppleMapsNativos.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + localizacoesAppleMapsContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisAppleMapsNativos.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisAppleMapsNativos_MouseDoubleClick(s, e, eventoRequest, arquivoAppleMaps);
 					};
-					treeViewItem31.Items.Add(treeViewItem33);
+					tviLocaisGPS.Items.Add(tviLocaisAppleMapsNativos);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -595,13 +595,13 @@ public partial class CarregaTreeviewIphone
 				if (localizacoesUberContador > 0)
 				{
 					totalLocalizacoes += localizacoesUberContador;
-					TreeViewItem treeViewItem34 = new TreeViewItem();
-					treeViewItem34.Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + localizacoesUberContador + ")", "Ico_LocalizacoesGPS");
-					treeViewItem34.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviLocaisGPSUber = new TreeViewItem();
+					tviLocaisGPSUber.Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + localizacoesUberContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisGPSUber.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSUber_MouseDoubleClick(s, e, eventoRequest, listaArquivosUber);
 					};
-					treeViewItem31.Items.Add(treeViewItem34);
+					tviLocaisGPS.Items.Add(tviLocaisGPSUber);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -614,13 +614,13 @@ public partial class CarregaTreeviewIphone
 				if (localizacoesWazeContador > 0)
 				{
 					totalLocalizacoes += localizacoesWazeContador;
-					TreeViewItem treeViewItem35 = new TreeViewItem();
-					treeViewItem35.Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + localizacoesWazeContador + ")", "Ico_LocalizacoesGPS");
-					treeViewItem35.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviLocaisGPSWaze = new TreeViewItem();
+					tviLocaisGPSWaze.Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + localizacoesWazeContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisGPSWaze.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSWaze_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					treeViewItem31.Items.Add(treeViewItem35);
+					tviLocaisGPS.Items.Add(tviLocaisGPSWaze);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -640,13 +640,13 @@ public partial class CarregaTreeviewIphone
 				if (localizacoesWhatsAppContador > 0)
 				{
 					totalLocalizacoes += localizacoesWhatsAppContador;
-					TreeViewItem treeViewItem36 = new TreeViewItem();
-					treeViewItem36.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + localizacoesWhatsAppContador + ")", "Ico_LocalizacoesGPS");
-					treeViewItem36.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviLocaisGPSWhatsApp = new TreeViewItem();
+					tviLocaisGPSWhatsApp.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + localizacoesWhatsAppContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisGPSWhatsApp.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSWhatsApp_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					treeViewItem31.Items.Add(treeViewItem36);
+					tviLocaisGPS.Items.Add(tviLocaisGPSWhatsApp);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -657,15 +657,15 @@ public partial class CarregaTreeviewIphone
 			// has records. With a total of zero the empty group node is discarded.
 			if (totalLocalizacoes > 0)
 			{
-				treeViewItem31.Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + totalLocalizacoes + ")", "Ico_LocalizacoesGPS");
-				treeViewItem31.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				tviLocaisGPS.Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + totalLocalizacoes + ")", "Ico_LocalizacoesGPS");
+				tviLocaisGPS.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLocaisGPS_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 				};
-				treeViewItem.Items.Add(treeViewItem31);
+				tviDadosAnalisados.Items.Add(tviLocaisGPS);
 			}
 		}
-		TreeViewItem treeViewItem37 = new TreeViewItem();
+		TreeViewItem tviDispositivosBluetooth = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosBluetooth = dispositivo.ListaArquivosDados["Bluetooth"];
 		// The group appears when any one of the three lists is non-null, but each list is then
 		// dereferenced. A null list among the other two throws ArgumentNullException. Unlike most
@@ -685,18 +685,18 @@ public partial class CarregaTreeviewIphone
 			{
 				dispositivosBluetoothQuantidade += IphoneBO.GetDispositivosBluetoothPlistQuantidade(arquivosBluetooth["PList"].FirstOrDefault());
 			}
-			treeViewItem37.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + dispositivosBluetoothQuantidade + ")", "Ico_DispositivosBluetooth");
-			treeViewItem37.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			tviDispositivosBluetooth.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + dispositivosBluetoothQuantidade + ")", "Ico_DispositivosBluetooth");
+			tviDispositivosBluetooth.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				TviDispositivosBluetooth_MouseDoubleClick(s, e, eventoRequest, arquivosBluetooth);
 			};
-			treeViewItem.Items.Add(treeViewItem37);
+			tviDadosAnalisados.Items.Add(tviDispositivosBluetooth);
 		}
 		// The calendar node is always added when the list is non-null, even with zero events. Its
 		// header uses the store's own count, which may differ from the sum of the category leaves.
 		if (dispositivo.ListaArquivosDados["Calendario"]["Dispositivo"] != null)
 		{
-			TreeViewItem treeViewItem38 = new TreeViewItem();
+			TreeViewItem tviCalendario = new TreeViewItem();
 			FileInfo calendarioDB = dispositivo.ListaArquivosDados["Calendario"]["Dispositivo"].FirstOrDefault();
 			int calendarioQuantidade = IphoneBO.GetCalendarioQuantidade(calendarioDB);
 			List<CalendarGrid> calendario = IphoneBO.GetCalendario(calendarioDB);
@@ -710,17 +710,17 @@ public partial class CarregaTreeviewIphone
 					// A per-iteration copy of the category is captured, so each leaf's handler
 					// receives its own filtered list rather than the last category's.
 					List<CalendarGrid> calendarioCategoria = calendario.Where((CalendarGrid x) => x.Categoria == categoria).ToList();
-					TreeViewItem treeViewItem39 = new TreeViewItem();
-					treeViewItem39.Header = new UCTreeViewItemEXC(categoria + " (" + calendarioCategoria.Count + ")", "Ico_Calendario");
-					treeViewItem39.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviCalendarioCategoria = new TreeViewItem();
+					tviCalendarioCategoria.Header = new UCTreeViewItemEXC(categoria + " (" + calendarioCategoria.Count + ")", "Ico_Calendario");
+					tviCalendarioCategoria.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						TviCalendarioCategoria_MouseDoubleClick(s, e, eventoRequest, calendarioCategoria);
 					};
-					treeViewItem38.Items.Add(treeViewItem39);
+					tviCalendario.Items.Add(tviCalendarioCategoria);
 				}
 			}
-			treeViewItem38.Header = new UCTreeViewItemEXC(Lang.Label("Calendario") + " (" + calendarioQuantidade + ")", "Ico_Calendario");
-			treeViewItem.Items.Add(treeViewItem38);
+			tviCalendario.Header = new UCTreeViewItemEXC(Lang.Label("Calendario") + " (" + calendarioQuantidade + ")", "Ico_Calendario");
+			tviDadosAnalisados.Items.Add(tviCalendario);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Calendario))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.Calendario);
@@ -733,13 +733,13 @@ public partial class CarregaTreeviewIphone
 			gravacoesQuantidade = IphoneBO.GetGravacoesQuantidade(arquivoGravacoes);
 			if (gravacoesQuantidade > 0)
 			{
-				TreeViewItem treeViewItem40 = new TreeViewItem();
-				treeViewItem40.Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + gravacoesQuantidade + ")", "Ico_Gravacoes");
-				treeViewItem40.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviGravacoes = new TreeViewItem();
+				tviGravacoes.Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + gravacoesQuantidade + ")", "Ico_Gravacoes");
+				tviGravacoes.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviGravacoes_MouseDoubleClick(s, e, eventoRequest, arquivoGravacoes);
 				};
-				treeViewItem.Items.Add(treeViewItem40);
+				tviDadosAnalisados.Items.Add(tviGravacoes);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Gravacoes))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.Gravacoes);
@@ -761,20 +761,20 @@ public partial class CarregaTreeviewIphone
 			int count = redesWireless.Count;
 			if (count > 0)
 			{
-				TreeViewItem treeViewItem41 = new TreeViewItem();
-				treeViewItem41.Header = new UCTreeViewItemEXC(Lang.Label("Redes_Wireless") + " (" + count + ")", "Ico_RedesWifi");
-				treeViewItem41.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviRedesWireless = new TreeViewItem();
+				tviRedesWireless.Header = new UCTreeViewItemEXC(Lang.Label("Redes_Wireless") + " (" + count + ")", "Ico_RedesWifi");
+				tviRedesWireless.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviRedesWireless_MouseDoubleClick(s, e, eventoRequest, redesWireless);
 				};
-				treeViewItem.Items.Add(treeViewItem41);
+				tviDadosAnalisados.Items.Add(tviRedesWireless);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.RedesWireless))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.RedesWireless);
 				}
 			}
 		}
-		TreeViewItem treeViewItem42 = new TreeViewItem();
+		TreeViewItem tviNotas = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosNotas = dispositivo.ListaArquivosDados["Notas"];
 		// The same either-or test as Bluetooth applies here. Both lists are dereferenced, so a
 		// null in one of them throws. A null file from an empty list is handed to the counters as
@@ -786,12 +786,12 @@ public partial class CarregaTreeviewIphone
 			notasQuantidade += IphoneBO.GetNotasStoreQuantidade(arquivosNotas["Store"].FirstOrDefault());
 			if (notasQuantidade > 0)
 			{
-				treeViewItem42.Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + notasQuantidade + ")", "Ico_CapturaDeTelaNotas");
-				treeViewItem42.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				tviNotas.Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + notasQuantidade + ")", "Ico_CapturaDeTelaNotas");
+				tviNotas.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviNotas_MouseDoubleClick(s, e, eventoRequest, arquivosNotas);
 				};
-				treeViewItem.Items.Add(treeViewItem42);
+				tviDadosAnalisados.Items.Add(tviNotas);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Notas))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.Notas);
@@ -809,13 +809,13 @@ public partial class CarregaTreeviewIphone
 				int atividadesContador = IphoneBO.GetAtividadesContador(arquivosAtividade["Security"].FirstOrDefault());
 				if (atividadesContador > 0)
 				{
-					TreeViewItem treeViewItem43 = new TreeViewItem();
-					treeViewItem43.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviAtividades = new TreeViewItem();
+					tviAtividades.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviAtividades_MouseDoubleClick(s, e, eventoRequest, arquivosAtividade["Security"].FirstOrDefault());
 					};
-					treeViewItem43.Header = new UCTreeViewItemEXC(Lang.Label("Atividades") + " (" + atividadesContador + ")", "Ico_Atividades");
-					treeViewItem.Items.Add(treeViewItem43);
+					tviAtividades.Header = new UCTreeViewItemEXC(Lang.Label("Atividades") + " (" + atividadesContador + ")", "Ico_Atividades");
+					tviDadosAnalisados.Items.Add(tviAtividades);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Atividades))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.Atividades);
@@ -827,7 +827,7 @@ public partial class CarregaTreeviewIphone
 		{
 			throw;
 		}
-		TreeViewItem treeViewItem44 = new TreeViewItem();
+		TreeViewItem tviContasUsuario = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosContasUsuario = dispositivo.ListaArquivosDados["ContasUsuario"];
 		// The accounts node and its flag are added whenever the dictionary exists, even when the
 		// count is 0.
@@ -839,17 +839,17 @@ public partial class CarregaTreeviewIphone
 				listaArquivosContasUsuario.AddRange(arquivosContas);
 			}
 			int contasUsuarioContador = IphoneBO.GetContasUsuarioContador(listaArquivosContasUsuario);
-			treeViewItem44.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			tviContasUsuario.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviContasUsuario_MouseDoubleClick(s, e, eventoRequest, listaArquivosContasUsuario);
 			};
-			treeViewItem44.Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
-			treeViewItem.Items.Add(treeViewItem44);
+			tviContasUsuario.Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
+			tviDadosAnalisados.Items.Add(tviContasUsuario);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContasUsuario))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ContasUsuario);
 			}
 		}
-		return treeViewItem;
+		return tviDadosAnalisados;
 	}
 }
