@@ -590,8 +590,7 @@ public partial class CarregaTreeviewIphone
 				{
 					listaArquivosUber.AddRange(arquivosUberGrupo);
 				}
-				int localizacoesUberContador = 0;
-				localizacoesUberContador = IphoneBO.GetLocalizacaoGPSUberContador(listaArquivosUber);
+				int localizacoesUberContador = IphoneBO.GetLocalizacaoGPSUberContador(listaArquivosUber);
 				if (localizacoesUberContador > 0)
 				{
 					totalLocalizacoes += localizacoesUberContador;
@@ -729,8 +728,7 @@ public partial class CarregaTreeviewIphone
 		if (dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"] != null)
 		{
 			FileInfo arquivoGravacoes = dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"].FirstOrDefault();
-			int gravacoesQuantidade = 0;
-			gravacoesQuantidade = IphoneBO.GetGravacoesQuantidade(arquivoGravacoes);
+			int gravacoesQuantidade = IphoneBO.GetGravacoesQuantidade(arquivoGravacoes);
 			if (gravacoesQuantidade > 0)
 			{
 				TreeViewItem tviGravacoes = new TreeViewItem();
