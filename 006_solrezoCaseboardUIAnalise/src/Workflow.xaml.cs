@@ -373,11 +373,9 @@ public partial class Workflow : ChromelessWindow
 				Owner = this
 			};
 			exploradorCaseboard.NomeArquivo = ((ModeloWorkFlow == null) ? "" : ModeloWorkFlow.Nome);
-			bool? flag = exploradorCaseboard.ShowDialog();
-			bool valueOrDefault = flag == true;
 			// If the dialog is cancelled or the name is empty, nothing is written, the record
 			// stays null, and the return below skips the post-save updates.
-			if (valueOrDefault && !string.IsNullOrEmpty(exploradorCaseboard.NomeArquivo))
+			if (exploradorCaseboard.ShowDialog() == true && !string.IsNullOrEmpty(exploradorCaseboard.NomeArquivo))
 			{
 				ModeloWorkFlow.Nome = exploradorCaseboard.NomeArquivo;
 				ArquivoCaseboardModeloWorkFlow = new ArquivoCaseboard();
@@ -457,9 +455,7 @@ public partial class Workflow : ChromelessWindow
 			TituloJanela = Lang.Label("Salvar_como"),
 			Owner = this
 		};
-		bool? flag = exploradorCaseboard.ShowDialog();
-		bool valueOrDefault = flag == true;
-		if (valueOrDefault && !string.IsNullOrEmpty(exploradorCaseboard.NomeArquivo))
+		if (exploradorCaseboard.ShowDialog() == true && !string.IsNullOrEmpty(exploradorCaseboard.NomeArquivo))
 		{
 			ModeloWorkFlow.Nome = exploradorCaseboard.NomeArquivo;
 			ArquivoCaseboardModeloWorkFlow = new ArquivoCaseboard();
@@ -704,9 +700,7 @@ public partial class Workflow : ChromelessWindow
 					Salvar();
 				}
 				CadastroDeModelo cadastroDeModelo = new CadastroDeModelo(null);
-				bool? flag = cadastroDeModelo.ShowDialog();
-				bool valueOrDefault = flag == true;
-				if (!valueOrDefault)
+				if (cadastroDeModelo.ShowDialog() != true)
 				{
 					return;
 				}
@@ -720,9 +714,7 @@ public partial class Workflow : ChromelessWindow
 			if (ModeloWorkFlow == null)
 			{
 				CadastroDeModelo cadastroDeModelo2 = new CadastroDeModelo(null);
-				bool? flag = cadastroDeModelo2.ShowDialog();
-				bool valueOrDefault = flag == true;
-				if (!valueOrDefault)
+				if (cadastroDeModelo2.ShowDialog() != true)
 				{
 					return;
 				}
@@ -794,9 +786,7 @@ public partial class Workflow : ChromelessWindow
 				TituloJanela = Lang.Label("Abrir"),
 				Owner = this
 			};
-			bool? flag = exploradorCaseboard.ShowDialog();
-			bool valueOrDefault = flag == true;
-			if (valueOrDefault)
+			if (exploradorCaseboard.ShowDialog() == true)
 			{
 				Abrir(exploradorCaseboard.ArquivoSelecionado);
 			}
@@ -929,9 +919,7 @@ public partial class Workflow : ChromelessWindow
 			{
 				Owner = this
 			};
-			bool? flag = configurarCampos.ShowDialog();
-			bool valueOrDefault = flag == true;
-			if (valueOrDefault)
+			if (configurarCampos.ShowDialog() == true)
 			{
 				// Fields are replaced only when the dialog is confirmed.
 				ModeloWorkFlow.CamposIniciais = configurarCampos.CamposIniciais;
@@ -954,9 +942,7 @@ public partial class Workflow : ChromelessWindow
 				return;
 			}
 			CadastroDeModelo cadastroDeModelo = new CadastroDeModelo(ModeloWorkFlow);
-			bool? flag = cadastroDeModelo.ShowDialog();
-			bool valueOrDefault = flag == true;
-			if (valueOrDefault)
+			if (cadastroDeModelo.ShowDialog() == true)
 			{
 				ModeloWorkFlow = cadastroDeModelo.ModeloWorkFlow;
 			}
