@@ -395,10 +395,10 @@ public partial class Workflow : ChromelessWindow
 				dgFluxograma.Save(memoryStream);
 				ModeloWorkFlow.Diagrama = null;
 				ModeloWorkFlow.Diagrama = memoryStream.ToArray();
-				string s = Serializador.SerializarWorkFlow(ModeloWorkFlow).ToString();
+				string modeloJson = Serializador.SerializarWorkFlow(ModeloWorkFlow).ToString();
 				// The model JSON is encrypted and the resulting text is stored as UTF-8 bytes;
 				// Abrir reverses this by decoding UTF-8 and then decrypting.
-				ArquivoCaseboardModeloWorkFlow.ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(s, "CHAVE_DE_CIFRAGEM"));
+				ArquivoCaseboardModeloWorkFlow.ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(modeloJson, "CHAVE_DE_CIFRAGEM"));
 				// The segmentation insert depends on the ID returned by this insert, so the order
 				// must stay as it is.
 				ArquivoCaseboardModeloWorkFlow.ID = WorkFlowBO.InserirModeloWorkFlow(ArquivoCaseboardModeloWorkFlow, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
@@ -412,12 +412,12 @@ public partial class Workflow : ChromelessWindow
 			ArquivoCaseboardModeloWorkFlow.DataUltimaAlteracao = DateTime.Now;
 			ArquivoCaseboardModeloWorkFlow.IDUsuarioAlteracao = App.UsuarioLogado.UsuarioID;
 			ArquivoCaseboardModeloWorkFlow.NomeUsuarioAlteracao = App.UsuarioLogado.Login;
-			MemoryStream memoryStream2 = new MemoryStream();
-			dgFluxograma.Save(memoryStream2);
+			MemoryStream memoryStream = new MemoryStream();
+			dgFluxograma.Save(memoryStream);
 			ModeloWorkFlow.Diagrama = null;
-			ModeloWorkFlow.Diagrama = memoryStream2.ToArray();
-			string s2 = Serializador.SerializarWorkFlow(ModeloWorkFlow).ToString();
-			ArquivoCaseboardModeloWorkFlow.ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(s2, "CHAVE_DE_CIFRAGEM"));
+			ModeloWorkFlow.Diagrama = memoryStream.ToArray();
+			string modeloJson = Serializador.SerializarWorkFlow(ModeloWorkFlow).ToString();
+			ArquivoCaseboardModeloWorkFlow.ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(modeloJson, "CHAVE_DE_CIFRAGEM"));
 			WorkFlowBO.AlterarModeloWorkFlow(ArquivoCaseboardModeloWorkFlow, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 			Salvo = true;
 		}
@@ -473,8 +473,8 @@ public partial class Workflow : ChromelessWindow
 			dgFluxograma.Save(memoryStream);
 			ModeloWorkFlow.Diagrama = null;
 			ModeloWorkFlow.Diagrama = memoryStream.ToArray();
-			string s = Serializador.SerializarWorkFlow(ModeloWorkFlow).ToString();
-			ArquivoCaseboardModeloWorkFlow.ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(s, "CHAVE_DE_CIFRAGEM"));
+			string modeloJson = Serializador.SerializarWorkFlow(ModeloWorkFlow).ToString();
+			ArquivoCaseboardModeloWorkFlow.ArquivoBinario = Encoding.UTF8.GetBytes(Crypto4sec.Cifrar(modeloJson, "CHAVE_DE_CIFRAGEM"));
 			ArquivoCaseboardModeloWorkFlow.ID = WorkFlowBO.InserirModeloWorkFlow(ArquivoCaseboardModeloWorkFlow, App.UsuarioLogado, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
 			ArquivoBO.InserirSegmantacaoDoArquivo(ArquivoCaseboardModeloWorkFlow, Ferramenta.Workflow, App.ConfiguracaoCaseboard.ConexaoServidorAnalise);
 			Salvo = true;
@@ -595,15 +595,15 @@ public partial class Workflow : ChromelessWindow
 			InserirParagrafo(Lang.Label("Tipo"), equipeWorkFlow.Tipo.ToString());
 			InserirParagrafo(Lang.Label("Integrantes"), "");
 			// Members are listed by name; types other than the two handled here are skipped.
-			foreach (Integrante item in equipeWorkFlow.Integrantes.OrderBy((Integrante x) => x.Nome))
+			foreach (Integrante integrante in equipeWorkFlow.Integrantes.OrderBy((Integrante x) => x.Nome))
 			{
-				switch (item.Tipo)
+				switch (integrante.Tipo)
 				{
 				case TipoIntegrante.UsuarioCaseboard:
-					InserirParagrafo(item.Nome + " (" + Lang.Label("Usuario_Caseboard") + ")");
+					InserirParagrafo(integrante.Nome + " (" + Lang.Label("Usuario_Caseboard") + ")");
 					break;
 				case TipoIntegrante.Externo:
-					InserirParagrafo(item.Nome + " (" + Lang.Label("Externo") + ")");
+					InserirParagrafo(integrante.Nome + " (" + Lang.Label("Externo") + ")");
 					break;
 				}
 			}
@@ -617,7 +617,7 @@ public partial class Workflow : ChromelessWindow
 		dgFluxograma.Save(memoryStream);
 		modeloWorkFlow.Diagrama = null;
 		modeloWorkFlow.Diagrama = memoryStream.ToArray();
-		string s = Serializador.SerializarWorkFlow(modeloWorkFlow).ToString();
+		string modeloJson = Serializador.SerializarWorkFlow(modeloWorkFlow).ToString();
 		SaveFileDialog saveFileDialog = new SaveFileDialog
 		{
 			Filter = Lang.Label("Arquivo_de_WorkFlow_Caseboard"),
@@ -630,7 +630,7 @@ public partial class Workflow : ChromelessWindow
 		}
 		// Encryption runs only after the user confirms the file name, but Diagrama has already
 		// been overwritten by then even when the dialog is cancelled.
-		string contents = Crypto4sec.Cifrar(s, "CHAVE_DE_CIFRAGEM");
+		string contents = Crypto4sec.Cifrar(modeloJson, "CHAVE_DE_CIFRAGEM");
 		File.WriteAllText(saveFileDialog.FileName, contents);
 		CbMessageBox.Show(Lang.Message("Modelo_exportado_com_sucesso"));
 	}
@@ -713,14 +713,14 @@ public partial class Workflow : ChromelessWindow
 			// window opens for a new model.
 			if (ModeloWorkFlow == null)
 			{
-				CadastroDeModelo cadastroDeModelo2 = new CadastroDeModelo(null);
-				if (cadastroDeModelo2.ShowDialog() != true)
+				CadastroDeModelo cadastroDeModelo = new CadastroDeModelo(null);
+				if (cadastroDeModelo.ShowDialog() != true)
 				{
 					return;
 				}
 				ArquivoCaseboardModeloWorkFlow = null;
-				ModeloWorkFlow = cadastroDeModelo2.ModeloWorkFlow;
-				TituloJanela = cadastroDeModelo2.ModeloWorkFlow.Nome;
+				ModeloWorkFlow = cadastroDeModelo.ModeloWorkFlow;
+				TituloJanela = cadastroDeModelo.ModeloWorkFlow.Nome;
 				PrepararDiagramaDoProcesso();
 			}
 		}
@@ -1066,8 +1066,8 @@ public partial class Workflow : ChromelessWindow
 				}
 				else if (args.Item is LaneViewModel)
 				{
-					LaneViewModel itemSelecionado2 = args.Item as LaneViewModel;
-					MostrarDetalhesLane(itemSelecionado2);
+					LaneViewModel laneSelecionada = args.Item as LaneViewModel;
+					MostrarDetalhesLane(laneSelecionada);
 				}
 			}
 			SelectorViewModel selectorViewModel = dgFluxograma.SelectedItems as SelectorViewModel;
@@ -1140,21 +1140,21 @@ public partial class Workflow : ChromelessWindow
 			}
 			if (args.Item is BpmnNodeViewModel)
 			{
-				BpmnNodeViewModel bpmnNodeViewModel2 = args.Item as BpmnNodeViewModel;
-				switch (bpmnNodeViewModel2.Type)
+				BpmnNodeViewModel bpmnNodeViewModel = args.Item as BpmnNodeViewModel;
+				switch (bpmnNodeViewModel.Type)
 				{
 				case BpmnShapeType.Activity:
-					if (bpmnNodeViewModel2.Key is TarefaWorkFlow)
+					if (bpmnNodeViewModel.Key is TarefaWorkFlow)
 					{
-						AbrirDefinicoesTarefaSelecionada(bpmnNodeViewModel2);
+						AbrirDefinicoesTarefaSelecionada(bpmnNodeViewModel);
 					}
 					else
 					{
-						AbrirDefinicoesSubtarefaSelecionada(bpmnNodeViewModel2);
+						AbrirDefinicoesSubtarefaSelecionada(bpmnNodeViewModel);
 					}
 					break;
 				case BpmnShapeType.Gateway:
-					AbrirDefinicoesGatewaySelecionado(bpmnNodeViewModel2);
+					AbrirDefinicoesGatewaySelecionado(bpmnNodeViewModel);
 					break;
 				}
 			}
@@ -1199,13 +1199,13 @@ public partial class Workflow : ChromelessWindow
 	/// <summary>Styles every node and swimlane of the diagram (after a model is opened or a new one prepared).</summary>
 	private void AplicarEstilos()
 	{
-		foreach (NodeViewModel item in (dgFluxograma.Nodes as NodeCollection).ToList())
+		foreach (NodeViewModel no in (dgFluxograma.Nodes as NodeCollection).ToList())
 		{
-			AplicarEstiloNo(item);
+			AplicarEstiloNo(no);
 		}
-		foreach (SwimlaneViewModel item in (dgFluxograma.Swimlanes as SwimlaneCollection).ToList())
+		foreach (SwimlaneViewModel swimlane in (dgFluxograma.Swimlanes as SwimlaneCollection).ToList())
 		{
-			AplicarEstiloSwimlane(item);
+			AplicarEstiloSwimlane(swimlane);
 		}
 	}
 
@@ -1334,15 +1334,15 @@ public partial class Workflow : ChromelessWindow
 		return true;
 	}
 
-	private void AplicarEstiloNo(NodeViewModel item)
+	private void AplicarEstiloNo(NodeViewModel no)
 	{
 		// The style is looked up from grdMaster's resources, so the key must be reachable from
 		// that element.
-		item.ShapeStyle = grdMaster.FindResource("styleNodes") as Style;
+		no.ShapeStyle = grdMaster.FindResource("styleNodes") as Style;
 	}
 
-	private void AplicarEstiloSwimlane(SwimlaneViewModel item)
+	private void AplicarEstiloSwimlane(SwimlaneViewModel swimlane)
 	{
-		(item as NodeViewModel).ShapeStyle = grdMaster.FindResource("styleNodes") as Style;
+		(swimlane as NodeViewModel).ShapeStyle = grdMaster.FindResource("styleNodes") as Style;
 	}
 }
