@@ -42,14 +42,14 @@ public partial class CarregaTreeviewIphone
                 {
                     TabItemExt tabItemUCGps = new TabItemExt();
                     tabItemUCGps.Name = tabItemName;
-                    List<GpsLocations> list = new List<GpsLocations>();
+                    List<GpsLocations> localizacoes = new List<GpsLocations>();
 
                     // Sources are appended in this fixed order, and the grid shows rows in that
                     // order. Reordering these blocks changes the row order and the running count
                     // each later reader receives.
                     if (arquivosGPS["Nativo"].FirstOrDefault() != null && arquivosGPS["Nativo"].FirstOrDefault().Exists)
                     {
-                        list.AddRange(IphoneBO.GetLocalizacaoGPS(arquivosGPS["Nativo"].FirstOrDefault()));
+                        localizacoes.AddRange(IphoneBO.GetLocalizacaoGPS(arquivosGPS["Nativo"].FirstOrDefault()));
                     }
 
                     if (arquivosGPS["Nativo2"].FirstOrDefault() != null && arquivosGPS["Nativo2"].FirstOrDefault().Exists)
@@ -57,35 +57,35 @@ public partial class CarregaTreeviewIphone
                         // Each reader after the first receives the number of rows gathered so far.
                         // For example, if the native file gave 12 rows, this call gets 12 and the
                         // calendar call gets 12 plus whatever this one returned.
-                        list.AddRange(IphoneBO.GetLocalizacaoGPSConsildated(arquivosGPS["Nativo2"].FirstOrDefault(), list.Count));
+                        localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSConsildated(arquivosGPS["Nativo2"].FirstOrDefault(), localizacoes.Count));
                     }
 
                     if (arquivosGPS["Calendario"].FirstOrDefault() != null && arquivosGPS["Calendario"].FirstOrDefault().Exists)
                     {
-                        list.AddRange(IphoneBO.GetLocalizacaoGPSCalendario(arquivosGPS["Calendario"].FirstOrDefault(), list.Count));
+                        localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSCalendario(arquivosGPS["Calendario"].FirstOrDefault(), localizacoes.Count));
                     }
 
                     if (arquivosGPS["Waze"].FirstOrDefault() != null && arquivosGPS["Waze"].FirstOrDefault().Exists)
                     {
-                        list.AddRange(IphoneBO.GetLocalizacaoGPSWaze(arquivosGPS["Waze"].FirstOrDefault(), list.Count));
+                        localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSWaze(arquivosGPS["Waze"].FirstOrDefault(), localizacoes.Count));
                     }
 
 
                     if (arquivosGPS["WhatsAppBiz"].FirstOrDefault() != null && arquivosGPS["WhatsAppBiz"].FirstOrDefault().Exists)
                     {
-                        list.AddRange(IphoneBO.GetLocalizacaoGPSWhatsAppBiz(arquivosGPS["WhatsAppBiz"].FirstOrDefault(), list.Count));
+                        localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSWhatsAppBiz(arquivosGPS["WhatsAppBiz"].FirstOrDefault(), localizacoes.Count));
                     }
 
                     if (arquivosGPS["WhatsApp"].FirstOrDefault() != null && arquivosGPS["WhatsApp"].FirstOrDefault().Exists)
                     {
-                        list.AddRange(IphoneBO.GetLocalizacaoGPSWhatsAppChat(arquivosGPS["WhatsApp"].FirstOrDefault(), list.Count));
+                        localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSWhatsAppChat(arquivosGPS["WhatsApp"].FirstOrDefault(), localizacoes.Count));
                     }
 
                     // The header count is taken after all sources are merged, so it is the total
                     // across every file read.
-                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, list.Count(), eventoRequest.Evidencia);
+                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, localizacoes.Count(), eventoRequest.Evidencia);
                     UCGps ucitem = new UCGps(eventoRequest.ListaArquivos);
-                    ucitem.dgDados.ItemsSource = list;
+                    ucitem.dgDados.ItemsSource = localizacoes;
                     tabItemUCGps.Content = ucitem;
                     eventoRequest.TabControl.Items.Add(tabItemUCGps);
                     eventoRequest.ValidarExibicaoDeControle();
@@ -126,16 +126,16 @@ public partial class CarregaTreeviewIphone
                 {
                     TabItemExt tabItemUCGps = new TabItemExt();
                     tabItemUCGps.Name = tabItemName;
-                    List<GpsLocations> list = new List<GpsLocations>();
+                    List<GpsLocations> localizacoes = new List<GpsLocations>();
 
                     // Native rows come first, so the consolidated reader receives their count.
-                    list.AddRange(IphoneBO.GetLocalizacaoGPS(arquivosGPS["Nativo"].FirstOrDefault()));
-                    list.AddRange(IphoneBO.GetLocalizacaoGPSConsildated(arquivosGPS["Nativo2"].FirstOrDefault(), list.Count));
-                    list.AddRange(IphoneBO.GetLocalizacaoGPSCalendario(arquivosGPS["Calendario"].FirstOrDefault(), list.Count));
+                    localizacoes.AddRange(IphoneBO.GetLocalizacaoGPS(arquivosGPS["Nativo"].FirstOrDefault()));
+                    localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSConsildated(arquivosGPS["Nativo2"].FirstOrDefault(), localizacoes.Count));
+                    localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSCalendario(arquivosGPS["Calendario"].FirstOrDefault(), localizacoes.Count));
 
-                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, list.Count(), eventoRequest.Evidencia);
+                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, localizacoes.Count(), eventoRequest.Evidencia);
                     UCGps ucitem = new UCGps(eventoRequest.ListaArquivos);
-                    ucitem.dgDados.ItemsSource = list;
+                    ucitem.dgDados.ItemsSource = localizacoes;
                     tabItemUCGps.Content = ucitem;
                     eventoRequest.TabControl.Items.Add(tabItemUCGps);
                     eventoRequest.ValidarExibicaoDeControle();
@@ -170,13 +170,13 @@ public partial class CarregaTreeviewIphone
                 {
                     TabItemExt tabItemUCGps = new TabItemExt();
                     tabItemUCGps.Name = tabItemName;
-                    List<GpsLocations> list = new List<GpsLocations>();
+                    List<GpsLocations> localizacoes = new List<GpsLocations>();
 
-                    list.AddRange(IphoneBO.GetLocalizacaoAppleMaps(arquivosGPS));
+                    localizacoes.AddRange(IphoneBO.GetLocalizacaoAppleMaps(arquivosGPS));
 
-                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, list.Count(), eventoRequest.Evidencia);
+                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, localizacoes.Count(), eventoRequest.Evidencia);
                     UCGps ucitem = new UCGps(eventoRequest.ListaArquivos);
-                    ucitem.dgDados.ItemsSource = list;
+                    ucitem.dgDados.ItemsSource = localizacoes;
                     tabItemUCGps.Content = ucitem;
                     eventoRequest.TabControl.Items.Add(tabItemUCGps);
                     eventoRequest.ValidarExibicaoDeControle();
@@ -211,13 +211,13 @@ public partial class CarregaTreeviewIphone
                 {
                     TabItemExt tabItemUCGps = new TabItemExt();
                     tabItemUCGps.Name = tabItemName;
-                    List<GpsLocations> list = new List<GpsLocations>();
+                    List<GpsLocations> localizacoes = new List<GpsLocations>();
 
-                    list.AddRange(IphoneBO.GetLocalizacaoGPSUber(arquivosUber, list.Count));
+                    localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSUber(arquivosUber, localizacoes.Count));
 
-                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, list.Count(), eventoRequest.Evidencia);
+                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, localizacoes.Count(), eventoRequest.Evidencia);
                     UCGps ucitem = new UCGps(eventoRequest.ListaArquivos);
-                    ucitem.dgDados.ItemsSource = list;
+                    ucitem.dgDados.ItemsSource = localizacoes;
                     tabItemUCGps.Content = ucitem;
                     eventoRequest.TabControl.Items.Add(tabItemUCGps);
                 }
@@ -250,13 +250,13 @@ public partial class CarregaTreeviewIphone
                 {
                     TabItemExt tabItemUCGps = new TabItemExt();
                     tabItemUCGps.Name = tabItemName;
-                    List<GpsLocations> list = new List<GpsLocations>();
+                    List<GpsLocations> localizacoes = new List<GpsLocations>();
 
-                    list.AddRange(IphoneBO.GetLocalizacaoGPSWaze(arquivosGPS["Waze"].FirstOrDefault(), list.Count));
+                    localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSWaze(arquivosGPS["Waze"].FirstOrDefault(), localizacoes.Count));
 
-                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, list.Count(), eventoRequest.Evidencia);
+                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, localizacoes.Count(), eventoRequest.Evidencia);
                     UCGps ucitem = new UCGps(eventoRequest.ListaArquivos);
-                    ucitem.dgDados.ItemsSource = list;
+                    ucitem.dgDados.ItemsSource = localizacoes;
                     tabItemUCGps.Content = ucitem;
                     eventoRequest.TabControl.Items.Add(tabItemUCGps);
                 }
@@ -290,13 +290,13 @@ public partial class CarregaTreeviewIphone
                 {
                     TabItemExt tabItemUCGps = new TabItemExt();
                     tabItemUCGps.Name = tabItemName;
-                    List<GpsLocations> list = new List<GpsLocations>();
+                    List<GpsLocations> localizacoes = new List<GpsLocations>();
 
-                    list.AddRange(IphoneBO.GetLocalizacaoGPSWhatsAppBiz(arquivosGPS["WhatsAppBiz"].FirstOrDefault(), list.Count));
+                    localizacoes.AddRange(IphoneBO.GetLocalizacaoGPSWhatsAppBiz(arquivosGPS["WhatsAppBiz"].FirstOrDefault(), localizacoes.Count));
 
-                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, list.Count, eventoRequest.Evidencia);
+                    tabItemUCGps.Header = Validacoes.GetHeaderTabView(item, localizacoes.Count, eventoRequest.Evidencia);
                     UCGps ucitem = new UCGps(eventoRequest.ListaArquivos);
-                    ucitem.dgDados.ItemsSource = list;
+                    ucitem.dgDados.ItemsSource = localizacoes;
                     tabItemUCGps.Content = ucitem;
                     eventoRequest.TabControl.Items.Add(tabItemUCGps);
                     eventoRequest.ValidarExibicaoDeControle();
@@ -331,26 +331,26 @@ public partial class CarregaTreeviewIphone
                 {
                     TabItemExt tabItemUCBluetooth = new TabItemExt();
                     tabItemUCBluetooth.Name = tabItemName;
-                    List<DispositivosBluetooth> list = new List<DispositivosBluetooth>();
+                    List<DispositivosBluetooth> dispositivosBluetooth = new List<DispositivosBluetooth>();
 
                     if (arquivosBluetooth["Outros"].FirstOrDefault() != null && arquivosBluetooth["Outros"].FirstOrDefault().Exists)
                     {
-                        // The list is always empty at this point, so 0 equals list.Count.
-                        list.AddRange(IphoneBO.GetDispositivosBluetoothOutros(arquivosBluetooth["Outros"].FirstOrDefault(), 0));
+                        // The list is always empty at this point, so 0 equals dispositivosBluetooth.Count.
+                        dispositivosBluetooth.AddRange(IphoneBO.GetDispositivosBluetoothOutros(arquivosBluetooth["Outros"].FirstOrDefault(), 0));
                     }
                     if (arquivosBluetooth["Pareados"].FirstOrDefault() != null && arquivosBluetooth["Pareados"].FirstOrDefault().Exists)
                     {
                         // Receives the count of rows already read from the other-devices file.
-                        list.AddRange(IphoneBO.GetDispositivosBluetoothPareados(arquivosBluetooth["Pareados"].FirstOrDefault(), list.Count));
+                        dispositivosBluetooth.AddRange(IphoneBO.GetDispositivosBluetoothPareados(arquivosBluetooth["Pareados"].FirstOrDefault(), dispositivosBluetooth.Count));
                     }
                     if (arquivosBluetooth["PList"].FirstOrDefault() != null && arquivosBluetooth["PList"].FirstOrDefault().Exists)
                     {
-                        list.AddRange(IphoneBO.GetDispositivosBluetoothPlist(arquivosBluetooth["PList"].FirstOrDefault(), list.Count));
+                        dispositivosBluetooth.AddRange(IphoneBO.GetDispositivosBluetoothPlist(arquivosBluetooth["PList"].FirstOrDefault(), dispositivosBluetooth.Count));
                     }
 
-                    tabItemUCBluetooth.Header = Validacoes.GetHeaderTabView(item, list.Count(), eventoRequest.Evidencia);
+                    tabItemUCBluetooth.Header = Validacoes.GetHeaderTabView(item, dispositivosBluetooth.Count(), eventoRequest.Evidencia);
                     UCBluetooth ucitem = new UCBluetooth();
-                    ucitem.dgDados.ItemsSource = list;
+                    ucitem.dgDados.ItemsSource = dispositivosBluetooth;
                     tabItemUCBluetooth.Content = ucitem;
                     eventoRequest.TabControl.Items.Add(tabItemUCBluetooth);
                     eventoRequest.ValidarExibicaoDeControle();
