@@ -32,8 +32,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static TreeViewItem CarregaMenusDadosAnalisados(EventoRequesicao eventoRequest, Dispositivo dispositivo)
         {
             var treeViewItemDadosAnalisados = new TreeViewItem();
-            var dadosAnalisados = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
-            treeViewItemDadosAnalisados.Header = dadosAnalisados;
+            treeViewItemDadosAnalisados.Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
             // When UsarRelatorio is false the children come from the extracted file system; when
             // true they come from the imported report instead.
             if (!dispositivo.UsarRelatorio)
