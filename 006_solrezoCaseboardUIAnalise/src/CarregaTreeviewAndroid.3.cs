@@ -678,8 +678,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Collects the account names from the "Account-…gmail.com.xml" file names by
                 // dropping the prefix and the ".xml" suffix. bigTopDataDB files use this list to
                 // find their account.
-                IEnumerable<FileInfo> tempXMLDB = dispositivo.ListaArquivos.Where(arq => arq.Name.StartsWith("Account-") && arq.Name.EndsWith("gmail.com.xml"));
-                foreach (FileInfo XMLconta in tempXMLDB)
+                IEnumerable<FileInfo> arquivosXMLContas = dispositivo.ListaArquivos.Where(arq => arq.Name.StartsWith("Account-") && arq.Name.EndsWith("gmail.com.xml"));
+                foreach (FileInfo XMLconta in arquivosXMLContas)
                 {
                     Contas.Add(XMLconta.Name.Replace("Account-", string.Empty).Replace(".xml", string.Empty));
                 }
