@@ -77,15 +77,15 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 totLocalizacoes += contador;
 
-                var itemSec1 = new TreeViewItem();
+                var tviLocalizacoesArquivos = new TreeViewItem();
 
                 // The lambda keeps this request and this device, so the double-click opens data
                 // for the device that was loaded here and not whichever device is selected later.
-                itemSec1.MouseDoubleClick += (s, e) => TviLocalizacoesArquivos_MouseDoubleClick(s, e, request, dispositivo);
+                tviLocalizacoesArquivos.MouseDoubleClick += (s, e) => TviLocalizacoesArquivos_MouseDoubleClick(s, e, request, dispositivo);
 
-                itemSec1.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + contador.ToString() + ")", "Ico_LocalizacoesJornadas");
+                tviLocalizacoesArquivos.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + contador.ToString() + ")", "Ico_LocalizacoesJornadas");
 
-                tvi.Items.Add(itemSec1);
+                tvi.Items.Add(tviLocalizacoesArquivos);
 
                 // The parent header is rebuilt with the new total, which is the only way an
                 // existing node shows the updated count.
