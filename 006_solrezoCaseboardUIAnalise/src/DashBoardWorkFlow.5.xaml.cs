@@ -25,7 +25,7 @@ public partial class DashBoardWorkFlow : Syncfusion.Windows.Shared.ChromelessWin
         foreach (var tarefa in ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa).GroupBy(
                      x => new {x.DataInicio.Value.Year, x.DataInicio.Value.Month}))
         {
-            var tarefa1 = new Tarefas()
+            var tarefasDoMes = new Tarefas()
             {
                 Mes = new DateTime(tarefa.Key.Year, tarefa.Key.Month, 1),
                 EmAndamento = tarefa.ToList().Where(x => x.Tipo == TipoNode.Tarefa)
@@ -36,7 +36,7 @@ public partial class DashBoardWorkFlow : Syncfusion.Windows.Shared.ChromelessWin
                     .Where(x => x.Status == StatusTarefa.FinalizadaComAtraso).Count()
             };
 
-            tarefas.Add(tarefa1);
+            tarefas.Add(tarefasDoMes);
         }
 
         // The axis shows the six months up to now, but no months are filtered out. On 15 March the
