@@ -23,32 +23,32 @@ public partial class CarregaTreeviewIphone
 	/// </summary>
 	public static TreeViewItem CarregaMenusDadosAnalisados(EventoRequesicao eventoRequest, Dispositivo dispositivo)
 	{
-		TreeViewItem treeViewItem = new TreeViewItem();
-		((HeaderedItemsControl)treeViewItem).Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
-		TreeViewItem treeViewItem2 = new TreeViewItem();
-		int num = 0;
-		int num2 = 0;
+		TreeViewItem tviDadosAnalisados = new TreeViewItem();
+		tviDadosAnalisados.Header = new UCTreeViewItemEXC(Lang.Label("Dados_Analisados"), "Ico_DadosAnalisados");
+		TreeViewItem tviContatos = new TreeViewItem();
+		int totalContatos = 0;
+		int totalNumeros = 0;
 		// Only contacts whose Origem equals the localized "Nativo" label are counted. Matching
 		// depends on how the contacts were tagged in the current UI language.
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Nativo")))
 		{
-			int num3 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Nativo"));
+			int contatosNativo = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Nativo"));
 			// For native contacts the number count is the sum of each contact's Numeros. For app
 			// sources one contact counts as one number, so the parent "Numeros" total mixes both.
 			// Example: 2 native contacts with 3 numbers plus 4 WhatsApp contacts give "(6) (7
 			// Numeros)".
-			int num4 = dispositivo.Contatos.Where((ContatoExplorador x) => x.Origem == Lang.Label("Nativo")).Sum((ContatoExplorador x) => x.Numeros.Count);
-			if (num3 > 0)
+			int numerosNativo = dispositivo.Contatos.Where((ContatoExplorador x) => x.Origem == Lang.Label("Nativo")).Sum((ContatoExplorador x) => x.Numeros.Count);
+			if (contatosNativo > 0)
 			{
-				num += num3;
-				num2 += num4;
-				TreeViewItem treeViewItem3 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem3).Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({num3}) ({num4} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
-				((Control)treeViewItem3).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalContatos += contatosNativo;
+				totalNumeros += numerosNativo;
+				TreeViewItem tviContatosNativo = new TreeViewItem();
+				tviContatosNativo.Header = new UCTreeViewItemEXC($"{Lang.Label("Nativo")} ({contatosNativo}) ({numerosNativo} {Lang.Label("Numeros")})", "Ico_ContatosDispositivo");
+				tviContatosNativo.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem3);
+				tviContatos.Items.Add(tviContatosNativo);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosTelefone))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelefone);
@@ -57,18 +57,18 @@ public partial class CarregaTreeviewIphone
 		}
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("WhatsApp")))
 		{
-			int num5 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("WhatsApp"));
-			if (num5 > 0)
+			int contatosWhatsApp = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("WhatsApp"));
+			if (contatosWhatsApp > 0)
 			{
-				num += num5;
-				num2 += num5;
-				TreeViewItem treeViewItem4 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem4).Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({num5})", "Ico_ContatosWhatsApp");
-				((Control)treeViewItem4).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalContatos += contatosWhatsApp;
+				totalNumeros += contatosWhatsApp;
+				TreeViewItem tviContatosWhatsApp = new TreeViewItem();
+				tviContatosWhatsApp.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({contatosWhatsApp})", "Ico_ContatosWhatsApp");
+				tviContatosWhatsApp.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem4);
+				tviContatos.Items.Add(tviContatosWhatsApp);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosWhatsApp))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosWhatsApp);
@@ -77,18 +77,18 @@ public partial class CarregaTreeviewIphone
 		}
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Snapchat")))
 		{
-			int num6 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Snapchat"));
-			if (num6 > 0)
+			int contatosSnapchat = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Snapchat"));
+			if (contatosSnapchat > 0)
 			{
-				num += num6;
-				num2 += num6;
-				TreeViewItem treeViewItem5 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem5).Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({num6})", "Ico_ContatosWhatsApp");
-				((Control)treeViewItem5).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalContatos += contatosSnapchat;
+				totalNumeros += contatosSnapchat;
+				TreeViewItem tviContatosSnapchat = new TreeViewItem();
+				tviContatosSnapchat.Header = new UCTreeViewItemEXC($"{Lang.Label("Snapchat")} ({contatosSnapchat})", "Ico_ContatosWhatsApp");
+				tviContatosSnapchat.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviContatosSnapchat_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem5);
+				tviContatos.Items.Add(tviContatosSnapchat);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosSnapchat))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosSnapchat);
@@ -97,18 +97,18 @@ public partial class CarregaTreeviewIphone
 		}
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Instagram")))
 		{
-			int num7 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Instagram"));
-			if (num7 > 0)
+			int contatosInstagram = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Instagram"));
+			if (contatosInstagram > 0)
 			{
-				num += num7;
-				num2 += num7;
-				TreeViewItem treeViewItem6 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem6).Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({num7})", "Ico_ContatosInstagram");
-				((Control)treeViewItem6).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalContatos += contatosInstagram;
+				totalNumeros += contatosInstagram;
+				TreeViewItem tviContatosInstagram = new TreeViewItem();
+				tviContatosInstagram.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({contatosInstagram})", "Ico_ContatosInstagram");
+				tviContatosInstagram.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviContatosInstagram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem6);
+				tviContatos.Items.Add(tviContatosInstagram);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosInstagram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosInstagram);
@@ -117,18 +117,18 @@ public partial class CarregaTreeviewIphone
 		}
 		if (dispositivo.Contatos.Any((ContatoExplorador x) => x.Origem == Lang.Label("Telegram")))
 		{
-			int num8 = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Telegram"));
-			if (num8 > 0)
+			int contatosTelegram = dispositivo.Contatos.Count((ContatoExplorador x) => x.Origem == Lang.Label("Telegram"));
+			if (contatosTelegram > 0)
 			{
-				num += num8;
-				num2 += num8;
-				TreeViewItem treeViewItem7 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem7).Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({num8})", "Ico_ContatosTelegram");
-				((Control)treeViewItem7).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalContatos += contatosTelegram;
+				totalNumeros += contatosTelegram;
+				TreeViewItem tviContatosTelegram = new TreeViewItem();
+				tviContatosTelegram.Header = new UCTreeViewItemEXC($"{Lang.Label("Telegram")} ({contatosTelegram})", "Ico_ContatosTelegram");
+				tviContatosTelegram.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviContatosTelegram_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem2).Items.Add((object)treeViewItem7);
+				tviContatos.Items.Add(tviContatosTelegram);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContatosTelegram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ContatosTelegram);
@@ -137,19 +137,19 @@ public partial class CarregaTreeviewIphone
 		}
 		// The contacts parent is attached only after every source is processed, and only if any
 		// contact was counted. Otherwise no empty node is shown.
-		if (num > 0)
+		if (totalContatos > 0)
 		{
-			((HeaderedItemsControl)treeViewItem2).Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({num}) ({num2} {Lang.Label("Numeros")})", "Ico_Contatos");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem2);
+			tviContatos.Header = new UCTreeViewItemEXC($"{Lang.Label("Contatos")} ({totalContatos}) ({totalNumeros} {Lang.Label("Numeros")})", "Ico_Contatos");
+			tviDadosAnalisados.Items.Add(tviContatos);
 		}
-		TreeViewItem treeViewItem8 = new TreeViewItem();
+		TreeViewItem tviRegistroLigacoes = new TreeViewItem();
 		// Calls are read from the "Ligacoes" dictionary. It and its "Dispositivo" key must exist,
 		// or indexing throws.
 		Dictionary<string, List<FileInfo>> arquivosLigacao = dispositivo.ListaArquivosDados["Ligacoes"];
-		int num9 = 0;
-		int num10 = 0;
-		int num11 = 0;
-		int num12 = 0;
+		int ligacoesWhatsAppCallLogContador = 0;
+		int ligacoesWhatsAppAudioContador = 0;
+		int ligacoesFaceTimeContador = 0;
+		int totalLigacoes = 0;
 		// The whole call group, including the WhatsApp CallLog files, depends on the device call
 		// list being non-null. The group is added even when the total is 0.
 		if (arquivosLigacao["Dispositivo"] != null)
@@ -157,14 +157,14 @@ public partial class CarregaTreeviewIphone
 			int ligacoesDispositivoContador = IphoneBO.GetLigacoesDispositivoContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
 			if (ligacoesDispositivoContador > 0)
 			{
-				num12 += ligacoesDispositivoContador;
-				TreeViewItem treeViewItem9 = new TreeViewItem();
-				((Control)treeViewItem9).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalLigacoes += ligacoesDispositivoContador;
+				TreeViewItem tviLigacoesDispositivo = new TreeViewItem();
+				tviLigacoesDispositivo.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLigacoesTelefone_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem9).Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + ligacoesDispositivoContador + ")", "Ico_RegistroLigacoesDispositivo");
-				((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem9);
+				tviLigacoesDispositivo.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivo") + " (" + ligacoesDispositivoContador + ")", "Ico_RegistroLigacoesDispositivo");
+				tviRegistroLigacoes.Items.Add(tviLigacoesDispositivo);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesTelefone))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesTelefone);
@@ -174,20 +174,20 @@ public partial class CarregaTreeviewIphone
 			// CallLog file are summed into one leaf.
 			if (arquivosLigacao.ContainsKey("CallLog"))
 			{
-				foreach (FileInfo item in arquivosLigacao["CallLog"])
+				foreach (FileInfo arquivoCallLog in arquivosLigacao["CallLog"])
 				{
-					num9 += IphoneBO.GetLigacoesWhatsAppCallLogContador(item);
+					ligacoesWhatsAppCallLogContador += IphoneBO.GetLigacoesWhatsAppCallLogContador(arquivoCallLog);
 				}
-				if (num9 > 0)
+				if (ligacoesWhatsAppCallLogContador > 0)
 				{
-					num12 += num9;
-					TreeViewItem treeViewItem10 = new TreeViewItem();
-					((Control)treeViewItem10).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					totalLigacoes += ligacoesWhatsAppCallLogContador;
+					TreeViewItem tviLigacoesWhatsAppCallLog = new TreeViewItem();
+					tviLigacoesWhatsAppCallLog.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLigacoesWhatsAppCallLog_MouseDoubleClick(s, e, eventoRequest, arquivosLigacao["CallLog"], dispositivo);
 					};
-					((HeaderedItemsControl)treeViewItem10).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num9 + ")", "Ico_RegistroLigacoesWhatsApp");
-					((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem10);
+					tviLigacoesWhatsAppCallLog.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + ligacoesWhatsAppCallLogContador + ")", "Ico_RegistroLigacoesWhatsApp");
+					tviRegistroLigacoes.Items.Add(tviLigacoesWhatsAppCallLog);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsApp))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsApp);
@@ -199,61 +199,61 @@ public partial class CarregaTreeviewIphone
 			{
 				// WhatsApp audio calls are counted from the device call store, not from the
 				// CallLog files. They get their own leaf and flag.
-				num10 = IphoneBO.GetLigacoesWhatsAppContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
-				if (num10 > 0)
+				ligacoesWhatsAppAudioContador = IphoneBO.GetLigacoesWhatsAppContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
+				if (ligacoesWhatsAppAudioContador > 0)
 				{
-					num12 += num10;
-					TreeViewItem treeViewItem11 = new TreeViewItem();
-					((Control)treeViewItem11).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					totalLigacoes += ligacoesWhatsAppAudioContador;
+					TreeViewItem tviLigacoesWhatsAppAudio = new TreeViewItem();
+					tviLigacoesWhatsAppAudio.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						TviLigacoesWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 					};
-					((HeaderedItemsControl)treeViewItem11).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + num10 + ")", "Ico_RegistroLigacoesWhatsApp");
-					((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem11);
+					tviLigacoesWhatsAppAudio.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp_Audio") + " (" + ligacoesWhatsAppAudioContador + ")", "Ico_RegistroLigacoesWhatsApp");
+					tviRegistroLigacoes.Items.Add(tviLigacoesWhatsAppAudio);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesWhatsAppAudio))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesWhatsAppAudio);
 					}
 				}
 			}
-			// FaceTime is also counted from the device call store. num12 sums the device, CallLog,
+			// FaceTime is also counted from the device call store. totalLigacoes sums the device, CallLog,
 			// audio and FaceTime counts. Example: 40 + 3 + 2 + 1 gives "(46)".
-			num11 = IphoneBO.GetLigacoesFaceTimeContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
-			if (num11 > 0)
+			ligacoesFaceTimeContador = IphoneBO.GetLigacoesFaceTimeContador(arquivosLigacao["Dispositivo"].FirstOrDefault());
+			if (ligacoesFaceTimeContador > 0)
 			{
-				num12 += num11;
-				TreeViewItem treeViewItem12 = new TreeViewItem();
-				((Control)treeViewItem12).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalLigacoes += ligacoesFaceTimeContador;
+				TreeViewItem tviLigacoesFaceTime = new TreeViewItem();
+				tviLigacoesFaceTime.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLigacoesFaceTime_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem12).Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + num11 + ")", "Ico_Facetime");
-				((ItemsControl)treeViewItem8).Items.Add((object)treeViewItem12);
+				tviLigacoesFaceTime.Header = new UCTreeViewItemEXC(Lang.Label("FaceTime") + " (" + ligacoesFaceTimeContador + ")", "Ico_Facetime");
+				tviRegistroLigacoes.Items.Add(tviLigacoesFaceTime);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LigacoesFaceTime))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.LigacoesFaceTime);
 				}
 			}
-			((HeaderedItemsControl)treeViewItem8).Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + num12 + ")", "Ico_RegistroLigacoes");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem8);
+			tviRegistroLigacoes.Header = new UCTreeViewItemEXC(Lang.Label("Registro_de_Ligacoes") + " (" + totalLigacoes + ")", "Ico_RegistroLigacoes");
+			tviDadosAnalisados.Items.Add(tviRegistroLigacoes);
 		}
-		TreeViewItem treeViewItem13 = new TreeViewItem();
+		TreeViewItem tviConversas = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosChats = dispositivo.ListaArquivosDados["Chats"];
-		int num13 = 0;
+		int totalConversas = 0;
 		if (arquivosChats["iMessage"] != null)
 		{
 			int chatsIMessageContador = IphoneBO.GetChatsIMessageContador(arquivosChats["iMessage"].FirstOrDefault());
 			if (chatsIMessageContador > 0)
 			{
-				num13 += chatsIMessageContador;
-				TreeViewItem treeViewItem14 = new TreeViewItem();
-				((Control)treeViewItem14).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalConversas += chatsIMessageContador;
+				TreeViewItem tviChatsIMessage = new TreeViewItem();
+				tviChatsIMessage.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					// The iMessage leaf is the only chat leaf that sets no ItensDisponiveis flag.
 					tviChatsiMessage_MouseDoubleClick(s, e, eventoRequest, arquivosChats["iMessage"].FirstOrDefault());
 				};
-				((HeaderedItemsControl)treeViewItem14).Header = new UCTreeViewItemEXC(Lang.Label("iMessage") + " (" + chatsIMessageContador + ")", "Ico_ChatWhatsApp");
-				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem14);
+				tviChatsIMessage.Header = new UCTreeViewItemEXC(Lang.Label("iMessage") + " (" + chatsIMessageContador + ")", "Ico_ChatWhatsApp");
+				tviConversas.Items.Add(tviChatsIMessage);
 			}
 		}
 		if (arquivosChats["WhatsApp"] != null)
@@ -267,17 +267,17 @@ public partial class CarregaTreeviewIphone
 				{
 					continue;
 				}
-				num13 += conversasWhatsAppContador;
+				totalConversas += conversasWhatsAppContador;
 				int mensagensWhatsAppContador = IphoneBO.GetMensagensWhatsAppContador(arquivo);
-				TreeViewItem treeViewItem15 = new TreeViewItem();
-				((Control)treeViewItem15).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviChatsWhatsApp = new TreeViewItem();
+				tviChatsWhatsApp.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					// The foreach variable is captured per iteration, so each leaf opens its own
 					// file.
 					TviChatsWhatsApp_MouseDoubleClick(s, e, eventoRequest, dispositivo, arquivo);
 				};
-				((HeaderedItemsControl)treeViewItem15).Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({conversasWhatsAppContador})({mensagensWhatsAppContador})", "Ico_ChatWhatsApp");
-				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem15);
+				tviChatsWhatsApp.Header = new UCTreeViewItemEXC($"{Lang.Label("WhatsApp")} ({conversasWhatsAppContador})({mensagensWhatsAppContador})", "Ico_ChatWhatsApp");
+				tviConversas.Items.Add(tviChatsWhatsApp);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensWhatsApp))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensWhatsApp);
@@ -292,14 +292,14 @@ public partial class CarregaTreeviewIphone
 			int conversasInstagramMensagensContador = IphoneBO.GetConversasInstagramMensagensContador(eventoRequest.ListaArquivos, arquivosChats["Instagram"].FirstOrDefault());
 			if (conversasInstagramContador > 0)
 			{
-				num13 += conversasInstagramContador;
-				TreeViewItem treeViewItem16 = new TreeViewItem();
-				((Control)treeViewItem16).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalConversas += conversasInstagramContador;
+				TreeViewItem tviChatsInstagram = new TreeViewItem();
+				tviChatsInstagram.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChatsInstagram_MouseDoubleClick(s, e, eventoRequest, arquivosChats["Instagram"].FirstOrDefault(), dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem16).Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({conversasInstagramContador})({conversasInstagramMensagensContador})", "Ico_ChatInstagram");
-				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem16);
+				tviChatsInstagram.Header = new UCTreeViewItemEXC($"{Lang.Label("Instagram")} ({conversasInstagramContador})({conversasInstagramMensagensContador})", "Ico_ChatInstagram");
+				tviConversas.Items.Add(tviChatsInstagram);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensInstagram))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensInstagram);
@@ -314,14 +314,14 @@ public partial class CarregaTreeviewIphone
 			int mensagensTikTokContador = IphoneBO.GetMensagensTikTokContador(arquivoBD);
 			if (conversasTikTokContador > 0)
 			{
-				num13 += conversasTikTokContador;
-				TreeViewItem treeViewItem17 = new TreeViewItem();
-				((Control)treeViewItem17).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalConversas += conversasTikTokContador;
+				TreeViewItem tviChatsTikTok = new TreeViewItem();
+				tviChatsTikTok.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChatsTikTok_MouseDoubleClick(s, e, eventoRequest, arquivoBD, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem17).Header = new UCTreeViewItemEXC($"{Lang.Label("TikTok")} ({conversasTikTokContador})({mensagensTikTokContador})", "Ico_ChatInstagram");
-				((ItemsControl)treeViewItem13).Items.Add((object)treeViewItem17);
+				tviChatsTikTok.Header = new UCTreeViewItemEXC($"{Lang.Label("TikTok")} ({conversasTikTokContador})({mensagensTikTokContador})", "Ico_ChatInstagram");
+				tviConversas.Items.Add(tviChatsTikTok);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.MensagensTikTok))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.MensagensTikTok);
@@ -330,31 +330,31 @@ public partial class CarregaTreeviewIphone
 		}
 		// Chat totals count conversations only. The message counts appear in the leaf headers but
 		// are not summed.
-		if (num13 > 0)
+		if (totalConversas > 0)
 		{
-			((HeaderedItemsControl)treeViewItem13).Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + num13 + ")", "Ico_Chat");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem13);
+			tviConversas.Header = new UCTreeViewItemEXC(Lang.Label("Conversas") + " (" + totalConversas + ")", "Ico_Chat");
+			tviDadosAnalisados.Items.Add(tviConversas);
 		}
-		TreeViewItem treeViewItem18 = new TreeViewItem();
+		TreeViewItem tviMensagensSMS = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosSMS = dispositivo.ListaArquivosDados["SMS"];
-		int num14 = 0;
+		int mensagensSMSContador = 0;
 		if (arquivosSMS["Nativo"] != null)
 		{
-			int num15 = IphoneBO.GetMensagensRecebidasContador(arquivosSMS["Nativo"].FirstOrDefault());
+			int mensagensRecebidasContador = IphoneBO.GetMensagensRecebidasContador(arquivosSMS["Nativo"].FirstOrDefault());
 			// The SMS total is sent plus received. The SMS group and its single leaf are added
 			// together, only when that total is positive.
-			num14 = IphoneBO.GetMensagensEnviadasContador(arquivosSMS["Nativo"].FirstOrDefault()) + num15;
-			if (num14 > 0)
+			mensagensSMSContador = IphoneBO.GetMensagensEnviadasContador(arquivosSMS["Nativo"].FirstOrDefault()) + mensagensRecebidasContador;
+			if (mensagensSMSContador > 0)
 			{
-				TreeViewItem treeViewItem19 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem19).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num14 + ")", "Ico_MensagensSMS");
-				((Control)treeViewItem19).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviMensagensSMSNativo = new TreeViewItem();
+				tviMensagensSMSNativo.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + mensagensSMSContador + ")", "Ico_MensagensSMS");
+				tviMensagensSMSNativo.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviMensagensTodas_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem18).Items.Add((object)treeViewItem19);
-				((HeaderedItemsControl)treeViewItem18).Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + num14 + ")", "Ico_MensagensSMS");
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem18);
+				tviMensagensSMS.Items.Add(tviMensagensSMSNativo);
+				tviMensagensSMS.Header = new UCTreeViewItemEXC(Lang.Label("Mensagens_SMS") + " (" + mensagensSMSContador + ")", "Ico_MensagensSMS");
+				tviDadosAnalisados.Items.Add(tviMensagensSMS);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.SMSNativo))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.SMSNativo);
@@ -363,49 +363,49 @@ public partial class CarregaTreeviewIphone
 		}
 		// Cookies come from the first request file whose full path ends in "Cookies", not from
 		// ListaArquivosDados. No availability flag is set for cookies.
-		string text = eventoRequest.ListaArquivos.FirstOrDefault((FileInfo arq) => arq.FullName.EndsWith("Cookies"))?.FullName;
-		if (!string.IsNullOrEmpty(text))
+		string caminhoCookies = eventoRequest.ListaArquivos.FirstOrDefault((FileInfo arq) => arq.FullName.EndsWith("Cookies"))?.FullName;
+		if (!string.IsNullOrEmpty(caminhoCookies))
 		{
-			int cookiesContador = Iphone.GetCookiesContador(text);
+			int cookiesContador = Iphone.GetCookiesContador(caminhoCookies);
 			if (cookiesContador > 0)
 			{
-				TreeViewItem treeViewItem20 = new TreeViewItem();
-				TreeViewItem treeViewItem21 = new TreeViewItem();
-				((Control)treeViewItem21).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviCookies = new TreeViewItem();
+				TreeViewItem tviCookiesNavegador = new TreeViewItem();
+				tviCookiesNavegador.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviCookiesNavegador_MouseDoubleClick(s, e, eventoRequest);
 				};
-				((HeaderedItemsControl)treeViewItem21).Header = new UCTreeViewItemEXC(Lang.Label("Navegador") + "(" + cookiesContador + ")", "Ico_Cookies");
-				((ItemsControl)treeViewItem20).Items.Add((object)treeViewItem21);
-				((HeaderedItemsControl)treeViewItem20).Header = new UCTreeViewItemEXC(Lang.Label("Cookies") + "(" + cookiesContador + ")", "Ico_Cookies");
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem20);
+				tviCookiesNavegador.Header = new UCTreeViewItemEXC(Lang.Label("Navegador") + "(" + cookiesContador + ")", "Ico_Cookies");
+				tviCookies.Items.Add(tviCookiesNavegador);
+				tviCookies.Header = new UCTreeViewItemEXC(Lang.Label("Cookies") + "(" + cookiesContador + ")", "Ico_Cookies");
+				tviDadosAnalisados.Items.Add(tviCookies);
 			}
 		}
-		TreeViewItem treeViewItem22 = new TreeViewItem();
-		int num16 = 0;
+		TreeViewItem tviHistoricoNavegacao = new TreeViewItem();
+		int totalHistoricoNavegacao = 0;
 		Dictionary<string, List<FileInfo>> arquivosHistoricoNavegacao = dispositivo.ListaArquivosDados["HistoricoNavegacao"];
 		// The history lists are flattened into one list, and each browser counter picks out its
 		// own files from it.
 		if (arquivosHistoricoNavegacao != null)
 		{
-			List<FileInfo> list = new List<FileInfo>();
-			foreach (List<FileInfo> value in arquivosHistoricoNavegacao.Values)
+			List<FileInfo> listaArquivosHistorico = new List<FileInfo>();
+			foreach (List<FileInfo> arquivosHistoricoGrupo in arquivosHistoricoNavegacao.Values)
 			{
-				list.AddRange(value);
+				listaArquivosHistorico.AddRange(arquivosHistoricoGrupo);
 			}
-			int historicoChromeContador = IphoneBO.GetHistoricoChromeContador(list);
-			int historicoOperaMiniContador = IphoneBO.GetHistoricoOperaMiniContador(list);
-			int historicoSafariContador = IphoneBO.GetHistoricoSafariContador(list);
+			int historicoChromeContador = IphoneBO.GetHistoricoChromeContador(listaArquivosHistorico);
+			int historicoOperaMiniContador = IphoneBO.GetHistoricoOperaMiniContador(listaArquivosHistorico);
+			int historicoSafariContador = IphoneBO.GetHistoricoSafariContador(listaArquivosHistorico);
 			if (historicoChromeContador > 0)
 			{
-				num16 += historicoChromeContador;
-				TreeViewItem treeViewItem23 = new TreeViewItem();
-				((Control)treeViewItem23).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalHistoricoNavegacao += historicoChromeContador;
+				TreeViewItem tviHistoricoChrome = new TreeViewItem();
+				tviHistoricoChrome.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem23).Header = new UCTreeViewItemEXC("Chrome (" + historicoChromeContador + ")", "Explorador_Chrome");
-				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem23);
+				tviHistoricoChrome.Header = new UCTreeViewItemEXC("Chrome (" + historicoChromeContador + ")", "Explorador_Chrome");
+				tviHistoricoNavegacao.Items.Add(tviHistoricoChrome);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoChrome))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoChrome);
@@ -413,14 +413,14 @@ public partial class CarregaTreeviewIphone
 			}
 			if (historicoOperaMiniContador > 0)
 			{
-				num16 += historicoOperaMiniContador;
-				TreeViewItem treeViewItem24 = new TreeViewItem();
-				((Control)treeViewItem24).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalHistoricoNavegacao += historicoOperaMiniContador;
+				TreeViewItem tviHistoricoOperaMini = new TreeViewItem();
+				tviHistoricoOperaMini.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem24).Header = new UCTreeViewItemEXC("Opera Mini (" + historicoOperaMiniContador + ")", "Explorador_OperaMini");
-				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem24);
+				tviHistoricoOperaMini.Header = new UCTreeViewItemEXC("Opera Mini (" + historicoOperaMiniContador + ")", "Explorador_OperaMini");
+				tviHistoricoNavegacao.Items.Add(tviHistoricoOperaMini);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoOperaMini))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoOperaMini);
@@ -428,24 +428,24 @@ public partial class CarregaTreeviewIphone
 			}
 			if (historicoSafariContador > 0)
 			{
-				num16 += historicoSafariContador;
-				TreeViewItem treeViewItem25 = new TreeViewItem();
-				((Control)treeViewItem25).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalHistoricoNavegacao += historicoSafariContador;
+				TreeViewItem tviHistoricoSafari = new TreeViewItem();
+				tviHistoricoSafari.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((HeaderedItemsControl)treeViewItem25).Header = new UCTreeViewItemEXC("Safari (" + historicoSafariContador + ")", "Explorador_Safari");
-				((ItemsControl)treeViewItem22).Items.Add((object)treeViewItem25);
+				tviHistoricoSafari.Header = new UCTreeViewItemEXC("Safari (" + historicoSafariContador + ")", "Explorador_Safari");
+				tviHistoricoNavegacao.Items.Add(tviHistoricoSafari);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.HistoricoSafari))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.HistoricoSafari);
 				}
 			}
-			((HeaderedItemsControl)treeViewItem22).Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + num16 + ")", "Ico_HiscoricoWeb");
+			tviHistoricoNavegacao.Header = new UCTreeViewItemEXC(Lang.Label("Historico_de_Navegacao") + " (" + totalHistoricoNavegacao + ")", "Ico_HiscoricoWeb");
 		}
-		((ItemsControl)treeViewItem).Items.Add((object)treeViewItem22);
-		TreeViewItem treeViewItem26 = new TreeViewItem();
-		int num17 = 0;
+		tviDadosAnalisados.Items.Add(tviHistoricoNavegacao);
+		TreeViewItem tviItensPesquisados = new TreeViewItem();
+		int totalItensPesquisados = 0;
 		// The "ItensPesquisados" dictionary and its "Nativo" key must exist, or indexing throws. A
 		// null or empty list only skips the native leaf.
 		if (dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"] != null && dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"].FirstOrDefault() != null)
@@ -453,14 +453,14 @@ public partial class CarregaTreeviewIphone
 			int itensPesquisadosNativoContador = IphoneBO.GetItensPesquisadosNativoContador(dispositivo.ListaArquivosDados["ItensPesquisados"]["Nativo"].FirstOrDefault());
 			if (itensPesquisadosNativoContador > 0)
 			{
-				num17 += itensPesquisadosNativoContador;
-				TreeViewItem treeViewItem27 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem27).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + itensPesquisadosNativoContador + ")", "Ico_ItensPesquisados");
-				((Control)treeViewItem27).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				totalItensPesquisados += itensPesquisadosNativoContador;
+				TreeViewItem tviItensPesquisadosNativo = new TreeViewItem();
+				tviItensPesquisadosNativo.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + itensPesquisadosNativoContador + ")", "Ico_ItensPesquisados");
+				tviItensPesquisadosNativo.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviItensPesquisadosNativo_MouseDoubleClick(s, e, eventoRequest, dispositivo);
 				};
-				((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem27);
+				tviItensPesquisados.Items.Add(tviItensPesquisadosNativo);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosNativo))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosNativo);
@@ -473,14 +473,14 @@ public partial class CarregaTreeviewIphone
 		int itensPesquisadosChromeContador = IphoneBO.GetItensPesquisadosChromeContador(listaArquivosItensPesquisados);
 		if (itensPesquisadosChromeContador > 0)
 		{
-			num17 += itensPesquisadosChromeContador;
-			TreeViewItem treeViewItem28 = new TreeViewItem();
-			((HeaderedItemsControl)treeViewItem28).Header = new UCTreeViewItemEXC("Chrome (" + itensPesquisadosChromeContador + ")", "Explorador_Chrome");
-			((Control)treeViewItem28).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			totalItensPesquisados += itensPesquisadosChromeContador;
+			TreeViewItem tviItensPesquisadosChrome = new TreeViewItem();
+			tviItensPesquisadosChrome.Header = new UCTreeViewItemEXC("Chrome (" + itensPesquisadosChromeContador + ")", "Explorador_Chrome");
+			tviItensPesquisadosChrome.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosChrome_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem28);
+			tviItensPesquisados.Items.Add(tviItensPesquisadosChrome);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosGoogle))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosGoogle);
@@ -489,14 +489,14 @@ public partial class CarregaTreeviewIphone
 		int itensPesquisadosSafariContador = IphoneBO.GetItensPesquisadosSafariContador(listaArquivosItensPesquisados);
 		if (itensPesquisadosSafariContador > 0)
 		{
-			num17 += itensPesquisadosSafariContador;
-			TreeViewItem treeViewItem29 = new TreeViewItem();
-			((HeaderedItemsControl)treeViewItem29).Header = new UCTreeViewItemEXC("Safari (" + itensPesquisadosSafariContador + ")", "Explorador_Safari");
-			((Control)treeViewItem29).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			totalItensPesquisados += itensPesquisadosSafariContador;
+			TreeViewItem tviItensPesquisadosSafari = new TreeViewItem();
+			tviItensPesquisadosSafari.Header = new UCTreeViewItemEXC("Safari (" + itensPesquisadosSafariContador + ")", "Explorador_Safari");
+			tviItensPesquisadosSafari.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosSafari_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem29);
+			tviItensPesquisados.Items.Add(tviItensPesquisadosSafari);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosSafari))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosSafari);
@@ -505,54 +505,54 @@ public partial class CarregaTreeviewIphone
 		int itensPesquisadosOperaMiniContador = IphoneBO.GetItensPesquisadosOperaMiniContador(listaArquivosItensPesquisados);
 		if (itensPesquisadosOperaMiniContador > 0)
 		{
-			num17 += itensPesquisadosOperaMiniContador;
-			TreeViewItem treeViewItem30 = new TreeViewItem();
-			((HeaderedItemsControl)treeViewItem30).Header = new UCTreeViewItemEXC("Opera (" + itensPesquisadosOperaMiniContador + ")", "Explorador_OperaMini");
-			((Control)treeViewItem30).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			totalItensPesquisados += itensPesquisadosOperaMiniContador;
+			TreeViewItem tviItensPesquisadosOperaMini = new TreeViewItem();
+			tviItensPesquisadosOperaMini.Header = new UCTreeViewItemEXC("Opera (" + itensPesquisadosOperaMiniContador + ")", "Explorador_OperaMini");
+			tviItensPesquisadosOperaMini.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				tviItensPesquisadosOperaMini_MouseDoubleClick(s, e, eventoRequest, dispositivo, listaArquivosItensPesquisados);
 			};
-			((ItemsControl)treeViewItem26).Items.Add((object)treeViewItem30);
+			tviItensPesquisados.Items.Add(tviItensPesquisadosOperaMini);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ItensPesquisadosOperaMini))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ItensPesquisadosOperaMini);
 			}
 		}
 		// The searches group is attached only when some search is counted.
-		if (num17 > 0)
+		if (totalItensPesquisados > 0)
 		{
-			((HeaderedItemsControl)treeViewItem26).Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + num17 + ")", "Ico_ItensPesquisados");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem26);
+			tviItensPesquisados.Header = new UCTreeViewItemEXC(Lang.Label("Itens_Pesquisados") + " (" + totalItensPesquisados + ")", "Ico_ItensPesquisados");
+			tviDadosAnalisados.Items.Add(tviItensPesquisados);
 		}
 		// The "Uber" key is read before the GPS count check. It must therefore exist even when GPS
 		// has no entries, or this line throws.
 		Dictionary<string, List<FileInfo>> arquivosGPS = dispositivo.ListaArquivosDados["GPS"];
 		Dictionary<string, List<FileInfo>> arquivosUber = dispositivo.ListaArquivosDados["Uber"];
-		int num18 = 0;
+		int totalLocalizacoes = 0;
 		// The whole locations group, Uber included, is skipped when the GPS dictionary is empty,
 		// even if Uber files exist.
 		if (arquivosGPS.Count > 0)
 		{
-			TreeViewItem treeViewItem31 = new TreeViewItem();
+			TreeViewItem tviLocaisGPS = new TreeViewItem();
 			if (arquivosGPS["Nativo"] != null)
 			{
-				int num19 = 0;
-				num19 += IphoneBO.GetLocalizacaoGPSContador(arquivosGPS["Nativo"].FirstOrDefault());
+				int localizacoesNativoContador = 0;
+				localizacoesNativoContador += IphoneBO.GetLocalizacaoGPSContador(arquivosGPS["Nativo"].FirstOrDefault());
 				// "Nativo2" and "Calendario" are read without null checks, unlike "Nativo". A null
 				// list for either throws inside this block. Example: 10 + 5 + 0 records gives a
 				// "Nativo" leaf of 15.
-				num19 += IphoneBO.GetLocalizacaoGPSConsildatedContador(arquivosGPS["Nativo2"].FirstOrDefault());
-				num19 += IphoneBO.GetLocalizacaoGPSCalendarioContador(arquivosGPS["Calendario"].FirstOrDefault());
-				if (num19 > 0)
+				localizacoesNativoContador += IphoneBO.GetLocalizacaoGPSConsildatedContador(arquivosGPS["Nativo2"].FirstOrDefault());
+				localizacoesNativoContador += IphoneBO.GetLocalizacaoGPSCalendarioContador(arquivosGPS["Calendario"].FirstOrDefault());
+				if (localizacoesNativoContador > 0)
 				{
-					num18 += num19;
-					TreeViewItem treeViewItem32 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem32).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num19 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem32).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					totalLocalizacoes += localizacoesNativoContador;
+					TreeViewItem tviLocaisGPSNativos = new TreeViewItem();
+					tviLocaisGPSNativos.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + localizacoesNativoContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisGPSNativos.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSNativos_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem32);
+					tviLocaisGPS.Items.Add(tviLocaisGPSNativos);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -564,19 +564,19 @@ public partial class CarregaTreeviewIphone
 			// first GPS source alone setting the flag.
 			if (arquivosGPS["AppleMaps"] != null)
 			{
-				int num20 = 0;
+				int localizacoesAppleMapsContador = 0;
 				FileInfo arquivoAppleMaps = arquivosGPS["AppleMaps"].FirstOrDefault();
-				num20 += IphoneBO.GetLocalizacaoAppleMapsContador(arquivoAppleMaps);
-				if (num20 > 0)
+				localizacoesAppleMapsContador += IphoneBO.GetLocalizacaoAppleMapsContador(arquivoAppleMaps);
+				if (localizacoesAppleMapsContador > 0)
 				{
-					num18 += num20;
-					TreeViewItem treeViewItem33 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem33).Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + num20 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem33).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					totalLocalizacoes += localizacoesAppleMapsContador;
+					TreeViewItem tviLocaisAppleMapsNativos = new TreeViewItem();
+					tviLocaisAppleMapsNativos.Header = new UCTreeViewItemEXC(Lang.Label("Nativo") + " (" + localizacoesAppleMapsContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisAppleMapsNativos.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisAppleMapsNativos_MouseDoubleClick(s, e, eventoRequest, arquivoAppleMaps);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem33);
+					tviLocaisGPS.Items.Add(tviLocaisAppleMapsNativos);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -585,23 +585,22 @@ public partial class CarregaTreeviewIphone
 			}
 			if (arquivosUber != null)
 			{
-				List<FileInfo> list2 = new List<FileInfo>();
-				foreach (List<FileInfo> value2 in arquivosUber.Values)
+				List<FileInfo> listaArquivosUber = new List<FileInfo>();
+				foreach (List<FileInfo> arquivosUberGrupo in arquivosUber.Values)
 				{
-					list2.AddRange(value2);
+					listaArquivosUber.AddRange(arquivosUberGrupo);
 				}
-				int num21 = 0;
-				num21 = IphoneBO.GetLocalizacaoGPSUberContador(list2);
-				if (num21 > 0)
+				int localizacoesUberContador = IphoneBO.GetLocalizacaoGPSUberContador(listaArquivosUber);
+				if (localizacoesUberContador > 0)
 				{
-					num18 += num21;
-					TreeViewItem treeViewItem34 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem34).Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + num21 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem34).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					totalLocalizacoes += localizacoesUberContador;
+					TreeViewItem tviLocaisGPSUber = new TreeViewItem();
+					tviLocaisGPSUber.Header = new UCTreeViewItemEXC(Lang.Label("Uber") + " (" + localizacoesUberContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisGPSUber.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
-						tviLocaisGPSUber_MouseDoubleClick(s, e, eventoRequest, list2);
+						tviLocaisGPSUber_MouseDoubleClick(s, e, eventoRequest, listaArquivosUber);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem34);
+					tviLocaisGPS.Items.Add(tviLocaisGPSUber);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -610,17 +609,17 @@ public partial class CarregaTreeviewIphone
 			}
 			if (arquivosGPS["Waze"] != null)
 			{
-				int num22 = IphoneBO.GetLocalizacaoGPSWazeContador(arquivosGPS["Waze"].FirstOrDefault());
-				if (num22 > 0)
+				int localizacoesWazeContador = IphoneBO.GetLocalizacaoGPSWazeContador(arquivosGPS["Waze"].FirstOrDefault());
+				if (localizacoesWazeContador > 0)
 				{
-					num18 += num22;
-					TreeViewItem treeViewItem35 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem35).Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + num22 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem35).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					totalLocalizacoes += localizacoesWazeContador;
+					TreeViewItem tviLocaisGPSWaze = new TreeViewItem();
+					tviLocaisGPSWaze.Header = new UCTreeViewItemEXC(Lang.Label("Waze") + " (" + localizacoesWazeContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisGPSWaze.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSWaze_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem35);
+					tviLocaisGPS.Items.Add(tviLocaisGPSWaze);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -632,21 +631,21 @@ public partial class CarregaTreeviewIphone
 			// check avoids reading a file that was listed but is no longer on disk.
 			if (arquivosGPS["WhatsApp"] != null || arquivosGPS["WhatsAppBiz"] != null)
 			{
-				int num23 = 0;
+				int localizacoesWhatsAppContador = 0;
 				if (arquivosGPS["WhatsAppBiz"].FirstOrDefault() != null && arquivosGPS["WhatsAppBiz"].FirstOrDefault().Exists)
 				{
-					num23 += IphoneBO.GetLocalizacaoGPSWhatsAppContador(arquivosGPS["WhatsAppBiz"].FirstOrDefault());
+					localizacoesWhatsAppContador += IphoneBO.GetLocalizacaoGPSWhatsAppContador(arquivosGPS["WhatsAppBiz"].FirstOrDefault());
 				}
-				if (num23 > 0)
+				if (localizacoesWhatsAppContador > 0)
 				{
-					num18 += num23;
-					TreeViewItem treeViewItem36 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem36).Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + num23 + ")", "Ico_LocalizacoesGPS");
-					((Control)treeViewItem36).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					totalLocalizacoes += localizacoesWhatsAppContador;
+					TreeViewItem tviLocaisGPSWhatsApp = new TreeViewItem();
+					tviLocaisGPSWhatsApp.Header = new UCTreeViewItemEXC(Lang.Label("WhatsApp") + " (" + localizacoesWhatsAppContador + ")", "Ico_LocalizacoesGPS");
+					tviLocaisGPSWhatsApp.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviLocaisGPSWhatsApp_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 					};
-					((ItemsControl)treeViewItem31).Items.Add((object)treeViewItem36);
+					tviLocaisGPS.Items.Add(tviLocaisGPSWhatsApp);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.LocalizacaoGPS))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.LocalizacaoGPS);
@@ -655,48 +654,48 @@ public partial class CarregaTreeviewIphone
 			}
 			// The group header and its own double-click handler are attached only when some source
 			// has records. With a total of zero the empty group node is discarded.
-			if (num18 > 0)
+			if (totalLocalizacoes > 0)
 			{
-				((HeaderedItemsControl)treeViewItem31).Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + num18 + ")", "Ico_LocalizacoesGPS");
-				((Control)treeViewItem31).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				tviLocaisGPS.Header = new UCTreeViewItemEXC(Lang.Label("Localizacoes_GPS") + " (" + totalLocalizacoes + ")", "Ico_LocalizacoesGPS");
+				tviLocaisGPS.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviLocaisGPS_MouseDoubleClick(s, e, eventoRequest, arquivosGPS);
 				};
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem31);
+				tviDadosAnalisados.Items.Add(tviLocaisGPS);
 			}
 		}
-		TreeViewItem treeViewItem37 = new TreeViewItem();
+		TreeViewItem tviDispositivosBluetooth = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosBluetooth = dispositivo.ListaArquivosDados["Bluetooth"];
 		// The group appears when any one of the three lists is non-null, but each list is then
 		// dereferenced. A null list among the other two throws ArgumentNullException. Unlike most
 		// groups, this one is added even when the total is 0.
 		if (arquivosBluetooth["Outros"] != null || arquivosBluetooth["Pareados"] != null || arquivosBluetooth["PList"] != null)
 		{
-			int num24 = 0;
+			int dispositivosBluetoothQuantidade = 0;
 			if (arquivosBluetooth["Outros"].FirstOrDefault() != null)
 			{
-				num24 += IphoneBO.GetDispositivosBluetoothQuantidadeOutros(arquivosBluetooth["Outros"].FirstOrDefault());
+				dispositivosBluetoothQuantidade += IphoneBO.GetDispositivosBluetoothQuantidadeOutros(arquivosBluetooth["Outros"].FirstOrDefault());
 			}
 			if (arquivosBluetooth["Pareados"].FirstOrDefault() != null)
 			{
-				num24 += IphoneBO.GetDispositivosBluetoothQuantidadePareados(arquivosBluetooth["Pareados"].FirstOrDefault());
+				dispositivosBluetoothQuantidade += IphoneBO.GetDispositivosBluetoothQuantidadePareados(arquivosBluetooth["Pareados"].FirstOrDefault());
 			}
 			if (arquivosBluetooth["PList"].FirstOrDefault() != null)
 			{
-				num24 += IphoneBO.GetDispositivosBluetoothPlistQuantidade(arquivosBluetooth["PList"].FirstOrDefault());
+				dispositivosBluetoothQuantidade += IphoneBO.GetDispositivosBluetoothPlistQuantidade(arquivosBluetooth["PList"].FirstOrDefault());
 			}
-			((HeaderedItemsControl)treeViewItem37).Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + num24 + ")", "Ico_DispositivosBluetooth");
-			((Control)treeViewItem37).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			tviDispositivosBluetooth.Header = new UCTreeViewItemEXC(Lang.Label("Dispositivos_Bluetooth") + " (" + dispositivosBluetoothQuantidade + ")", "Ico_DispositivosBluetooth");
+			tviDispositivosBluetooth.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
 				TviDispositivosBluetooth_MouseDoubleClick(s, e, eventoRequest, arquivosBluetooth);
 			};
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem37);
+			tviDadosAnalisados.Items.Add(tviDispositivosBluetooth);
 		}
 		// The calendar node is always added when the list is non-null, even with zero events. Its
 		// header uses the store's own count, which may differ from the sum of the category leaves.
 		if (dispositivo.ListaArquivosDados["Calendario"]["Dispositivo"] != null)
 		{
-			TreeViewItem treeViewItem38 = new TreeViewItem();
+			TreeViewItem tviCalendario = new TreeViewItem();
 			FileInfo calendarioDB = dispositivo.ListaArquivosDados["Calendario"]["Dispositivo"].FirstOrDefault();
 			int calendarioQuantidade = IphoneBO.GetCalendarioQuantidade(calendarioDB);
 			List<CalendarGrid> calendario = IphoneBO.GetCalendario(calendarioDB);
@@ -710,17 +709,17 @@ public partial class CarregaTreeviewIphone
 					// A per-iteration copy of the category is captured, so each leaf's handler
 					// receives its own filtered list rather than the last category's.
 					List<CalendarGrid> calendarioCategoria = calendario.Where((CalendarGrid x) => x.Categoria == categoria).ToList();
-					TreeViewItem treeViewItem39 = new TreeViewItem();
-					((HeaderedItemsControl)treeViewItem39).Header = new UCTreeViewItemEXC(categoria + " (" + calendarioCategoria.Count + ")", "Ico_Calendario");
-					((Control)treeViewItem39).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviCalendarioCategoria = new TreeViewItem();
+					tviCalendarioCategoria.Header = new UCTreeViewItemEXC(categoria + " (" + calendarioCategoria.Count + ")", "Ico_Calendario");
+					tviCalendarioCategoria.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						TviCalendarioCategoria_MouseDoubleClick(s, e, eventoRequest, calendarioCategoria);
 					};
-					((ItemsControl)treeViewItem38).Items.Add((object)treeViewItem39);
+					tviCalendario.Items.Add(tviCalendarioCategoria);
 				}
 			}
-			((HeaderedItemsControl)treeViewItem38).Header = new UCTreeViewItemEXC(Lang.Label("Calendario") + " (" + calendarioQuantidade + ")", "Ico_Calendario");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem38);
+			tviCalendario.Header = new UCTreeViewItemEXC(Lang.Label("Calendario") + " (" + calendarioQuantidade + ")", "Ico_Calendario");
+			tviDadosAnalisados.Items.Add(tviCalendario);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Calendario))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.Calendario);
@@ -729,17 +728,16 @@ public partial class CarregaTreeviewIphone
 		if (dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"] != null)
 		{
 			FileInfo arquivoGravacoes = dispositivo.ListaArquivosDados["Gravacoes"]["Dispositivo"].FirstOrDefault();
-			int num25 = 0;
-			num25 = IphoneBO.GetGravacoesQuantidade(arquivoGravacoes);
-			if (num25 > 0)
+			int gravacoesQuantidade = IphoneBO.GetGravacoesQuantidade(arquivoGravacoes);
+			if (gravacoesQuantidade > 0)
 			{
-				TreeViewItem treeViewItem40 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem40).Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + num25 + ")", "Ico_Gravacoes");
-				((Control)treeViewItem40).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviGravacoes = new TreeViewItem();
+				tviGravacoes.Header = new UCTreeViewItemEXC(Lang.Label("Gravacoes") + " (" + gravacoesQuantidade + ")", "Ico_Gravacoes");
+				tviGravacoes.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					TviGravacoes_MouseDoubleClick(s, e, eventoRequest, arquivoGravacoes);
 				};
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem40);
+				tviDadosAnalisados.Items.Add(tviGravacoes);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Gravacoes))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.Gravacoes);
@@ -750,48 +748,48 @@ public partial class CarregaTreeviewIphone
 		// "Wireless/Dispositivo" entry simply gets no Wi-Fi node.
 		if (dispositivo.ListaArquivosDados["Wireless"].ContainsKey("Dispositivo"))
 		{
-			List<RedeWireless> list3 = new List<RedeWireless>();
+			List<RedeWireless> redesWireless = new List<RedeWireless>();
 			// Every pass of this loop reads the first file of the list, not the loop variable. The
 			// result is the first file's networks, whether there is one file or several. With an
 			// empty list the loop never runs and count stays 0.
-			foreach (FileInfo item2 in dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"])
+			foreach (FileInfo arquivoWireless in dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"])
 			{
-				list3 = IphoneBO.GetRedesWireless(dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"].FirstOrDefault());
+				redesWireless = IphoneBO.GetRedesWireless(dispositivo.ListaArquivosDados["Wireless"]["Dispositivo"].FirstOrDefault());
 			}
-			int count = list3.Count;
+			int count = redesWireless.Count;
 			if (count > 0)
 			{
-				TreeViewItem treeViewItem41 = new TreeViewItem();
-				((HeaderedItemsControl)treeViewItem41).Header = new UCTreeViewItemEXC(Lang.Label("Redes_Wireless") + " (" + count + ")", "Ico_RedesWifi");
-				((Control)treeViewItem41).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				TreeViewItem tviRedesWireless = new TreeViewItem();
+				tviRedesWireless.Header = new UCTreeViewItemEXC(Lang.Label("Redes_Wireless") + " (" + count + ")", "Ico_RedesWifi");
+				tviRedesWireless.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
-					tviRedesWireless_MouseDoubleClick(s, e, eventoRequest, list3);
+					tviRedesWireless_MouseDoubleClick(s, e, eventoRequest, redesWireless);
 				};
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem41);
+				tviDadosAnalisados.Items.Add(tviRedesWireless);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.RedesWireless))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.RedesWireless);
 				}
 			}
 		}
-		TreeViewItem treeViewItem42 = new TreeViewItem();
+		TreeViewItem tviNotas = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosNotas = dispositivo.ListaArquivosDados["Notas"];
 		// The same either-or test as Bluetooth applies here. Both lists are dereferenced, so a
 		// null in one of them throws. A null file from an empty list is handed to the counters as
 		// is.
 		if (arquivosNotas["Dispositivo"] != null || arquivosNotas["Store"] != null)
 		{
-			int num26 = 0;
-			num26 += IphoneBO.GetNotasQuantidade(arquivosNotas["Dispositivo"].FirstOrDefault());
-			num26 += IphoneBO.GetNotasStoreQuantidade(arquivosNotas["Store"].FirstOrDefault());
-			if (num26 > 0)
+			int notasQuantidade = 0;
+			notasQuantidade += IphoneBO.GetNotasQuantidade(arquivosNotas["Dispositivo"].FirstOrDefault());
+			notasQuantidade += IphoneBO.GetNotasStoreQuantidade(arquivosNotas["Store"].FirstOrDefault());
+			if (notasQuantidade > 0)
 			{
-				((HeaderedItemsControl)treeViewItem42).Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + num26 + ")", "Ico_CapturaDeTelaNotas");
-				((Control)treeViewItem42).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+				tviNotas.Header = new UCTreeViewItemEXC(Lang.Label("Notas") + " (" + notasQuantidade + ")", "Ico_CapturaDeTelaNotas");
+				tviNotas.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 				{
 					tviNotas_MouseDoubleClick(s, e, eventoRequest, arquivosNotas);
 				};
-				((ItemsControl)treeViewItem).Items.Add((object)treeViewItem42);
+				tviDadosAnalisados.Items.Add(tviNotas);
 				if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Notas))
 				{
 					dispositivo.ItensDisponiveis.Add(DadosCelular.Notas);
@@ -809,13 +807,13 @@ public partial class CarregaTreeviewIphone
 				int atividadesContador = IphoneBO.GetAtividadesContador(arquivosAtividade["Security"].FirstOrDefault());
 				if (atividadesContador > 0)
 				{
-					TreeViewItem treeViewItem43 = new TreeViewItem();
-					((Control)treeViewItem43).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+					TreeViewItem tviAtividades = new TreeViewItem();
+					tviAtividades.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 					{
 						tviAtividades_MouseDoubleClick(s, e, eventoRequest, arquivosAtividade["Security"].FirstOrDefault());
 					};
-					((HeaderedItemsControl)treeViewItem43).Header = new UCTreeViewItemEXC(Lang.Label("Atividades") + " (" + atividadesContador + ")", "Ico_Atividades");
-					((ItemsControl)treeViewItem).Items.Add((object)treeViewItem43);
+					tviAtividades.Header = new UCTreeViewItemEXC(Lang.Label("Atividades") + " (" + atividadesContador + ")", "Ico_Atividades");
+					tviDadosAnalisados.Items.Add(tviAtividades);
 					if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.Atividades))
 					{
 						dispositivo.ItensDisponiveis.Add(DadosCelular.Atividades);
@@ -827,29 +825,29 @@ public partial class CarregaTreeviewIphone
 		{
 			throw;
 		}
-		TreeViewItem treeViewItem44 = new TreeViewItem();
+		TreeViewItem tviContasUsuario = new TreeViewItem();
 		Dictionary<string, List<FileInfo>> arquivosContasUsuario = dispositivo.ListaArquivosDados["ContasUsuario"];
 		// The accounts node and its flag are added whenever the dictionary exists, even when the
 		// count is 0.
 		if (arquivosContasUsuario != null)
 		{
-			List<FileInfo> list4 = new List<FileInfo>();
-			foreach (List<FileInfo> value3 in arquivosContasUsuario.Values)
+			List<FileInfo> listaArquivosContasUsuario = new List<FileInfo>();
+			foreach (List<FileInfo> arquivosContas in arquivosContasUsuario.Values)
 			{
-				list4.AddRange(value3);
+				listaArquivosContasUsuario.AddRange(arquivosContas);
 			}
-			int contasUsuarioContador = IphoneBO.GetContasUsuarioContador(list4);
-			((Control)treeViewItem44).MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
+			int contasUsuarioContador = IphoneBO.GetContasUsuarioContador(listaArquivosContasUsuario);
+			tviContasUsuario.MouseDoubleClick += delegate(object s, MouseButtonEventArgs e)
 			{
-				tviContasUsuario_MouseDoubleClick(s, e, eventoRequest, list4);
+				tviContasUsuario_MouseDoubleClick(s, e, eventoRequest, listaArquivosContasUsuario);
 			};
-			((HeaderedItemsControl)treeViewItem44).Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
-			((ItemsControl)treeViewItem).Items.Add((object)treeViewItem44);
+			tviContasUsuario.Header = new UCTreeViewItemEXC(Lang.Label("Contas_de_Usuario") + " (" + contasUsuarioContador + ")", "Ico_ContasDoUsuario");
+			tviDadosAnalisados.Items.Add(tviContasUsuario);
 			if (!dispositivo.ItensDisponiveis.Any((DadosCelular d) => d == DadosCelular.ContasUsuario))
 			{
 				dispositivo.ItensDisponiveis.Add(DadosCelular.ContasUsuario);
 			}
 		}
-		return treeViewItem;
+		return tviDadosAnalisados;
 	}
 }
