@@ -101,10 +101,10 @@ namespace _solrezo.Caseboard.DAL
             {
                 List<DBHelper.Parametro> parameters = new List<DBHelper.Parametro>();
 
-                string script1 = $"datacriacao, usuarioidcriacao, pastausuarioid, nome, publico, editavel";
+                string colunas = $"datacriacao, usuarioidcriacao, pastausuarioid, nome, publico, editavel";
                 // The placeholder ":peditael" has to match the parameter name added for Editavel
                 // below. Rename both together or the binding breaks.
-                string script2 = $":pdatacriacao, :pusuarioidcriacao, :ppastausuarioid, :pnome, :ppublico, :peditael";
+                string marcadores = $":pdatacriacao, :pusuarioidcriacao, :ppastausuarioid, :pnome, :ppublico, :peditael";
 
                 parameters.Add(new DBHelper.Parametro("pdatacriacao", conjunto.DataCriacao));
                 conjunto.UsuarioIDCriacao = usuario.UsuarioID;
@@ -114,13 +114,13 @@ namespace _solrezo.Caseboard.DAL
                 parameters.Add(new DBHelper.Parametro("ppublico", BancoDeDadosHelper.RetornaValorBooleanoParaInsert(Helper.Provider, conjunto.Publico)));
                 parameters.Add(new DBHelper.Parametro("peditael", BancoDeDadosHelper.RetornaValorBooleanoParaInsert(Helper.Provider, conjunto.Editavel)));
 
-                string script = $"INSERT INTO {Schema}cbconjunto ({script1}) VALUES ({script2})";
+                string script = $"INSERT INTO {Schema}cbconjunto ({colunas}) VALUES ({marcadores})";
                 // The ID is set only for the four engine families listed here. Each branch runs
                 // the insert itself and stores the generated key on the conjunto.
                 switch (Helper.Provider)
                 {
                     case BancoDeDados.Oracle:
-                        script = $"INSERT INTO {Schema}cbconjunto (ID, {script1}) VALUES ({Schema}SEQUENCE_CBCONJUNTO.NEXTVAL, {script2})";
+                        script = $"INSERT INTO {Schema}cbconjunto (ID, {colunas}) VALUES ({Schema}SEQUENCE_CBCONJUNTO.NEXTVAL, {marcadores})";
                         script += " RETURNING ID INTO :pIDRetorno";
                         parameters.Add(new DBHelper.Parametro("pIDRetorno", 0, ParameterDirection.Output));
                         Helper.ExecuteNonQuery(script, parameters, false, false);
@@ -158,9 +158,9 @@ namespace _solrezo.Caseboard.DAL
                 // insert above has filled it in. An empty list writes nothing.
                 if (entidades.Count > 0)
                 {
-                    script1 = $"conjuntoid, entidadeid, datadefinicao, nometabela";
-                    script2 = $":pconjuntoid, :pentidadeid, :pdatadefinicao, :pnometabela";
-                    script = $"INSERT INTO {Schema}cbconjunto_entidade ({script1}) values ({script2})";
+                    colunas = $"conjuntoid, entidadeid, datadefinicao, nometabela";
+                    marcadores = $":pconjuntoid, :pentidadeid, :pdatadefinicao, :pnometabela";
+                    script = $"INSERT INTO {Schema}cbconjunto_entidade ({colunas}) values ({marcadores})";
 
                     foreach (var entidade in entidades)
                     {
@@ -175,9 +175,9 @@ namespace _solrezo.Caseboard.DAL
                             };
                             Helper.ExecuteNonQuery(script, parameters, false);
                         }
-                        catch (Exception e8)
+                        catch (Exception ex)
                         {
-                            Console.WriteLine(e8.Message);
+                            Console.WriteLine(ex.Message);
                             throw;
                         }
                     }
@@ -185,9 +185,9 @@ namespace _solrezo.Caseboard.DAL
 
                 if (ligacoes.Count > 0)
                 {
-                    script1 = $"conjuntoid, ligacaoid, datadefinicao, nometabela";
-                    script2 = $":pconjuntoid, :pligacaoid, :pdatadefinicao, :pnometabela";
-                    script = $"INSERT INTO {Schema}cbconjunto_ligacao ({script1}) VALUES ({script2})";
+                    colunas = $"conjuntoid, ligacaoid, datadefinicao, nometabela";
+                    marcadores = $":pconjuntoid, :pligacaoid, :pdatadefinicao, :pnometabela";
+                    script = $"INSERT INTO {Schema}cbconjunto_ligacao ({colunas}) VALUES ({marcadores})";
                     List<Ligacao> ligacoesInseridas = new List<Ligacao>();
                     foreach (var ligacao in ligacoes)
                     {
@@ -211,9 +211,9 @@ namespace _solrezo.Caseboard.DAL
                             }
 
                         }
-                        catch (Exception e2)
+                        catch (Exception ex)
                         {
-                            Console.WriteLine(e2.Message);
+                            Console.WriteLine(ex.Message);
                             throw;
                         }
                     }
@@ -226,9 +226,9 @@ namespace _solrezo.Caseboard.DAL
                     LogDAL log = new LogDAL(this.ConexaoAnalise);
                     log.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, conjunto.ID, Lang.Label("Conjunto"), Lang.Label("Inserir"), Lang.Message("Inserir_Conjunto"), Convert.ToInt32(ferramenta), Lang.Label("Sucesso"), ipMaquina, "", this.ConexaoAnalise);
                 }
-                catch (Exception e1)
+                catch (Exception ex)
                 {
-                    Console.WriteLine(e1.Message);
+                    Console.WriteLine(ex.Message);
                     throw;
                 }
 
