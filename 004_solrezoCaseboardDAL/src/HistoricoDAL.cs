@@ -68,14 +68,14 @@ namespace _solrezo.Caseboard.DAL
         {
 		    var command = new StringBuilder();
             List<DBHelper.Parametro> parametros = new List<DBHelper.Parametro>();
-            var arguments = new CommaDelimitedStringCollection();
-            var novoArguments = new CommaDelimitedStringCollection();
+            var colunas = new CommaDelimitedStringCollection();
+            var marcadores = new CommaDelimitedStringCollection();
             var jDados = entidade.GetJAtributos();
 
 
             // Column id is always first and holds the entity's IdBanco.
-            arguments.Add("id");
-            novoArguments.Add(":id");
+            colunas.Add("id");
+            marcadores.Add(":id");
 
             parametros.Add(new DBHelper.Parametro("id", entidade.IdBanco));
             
@@ -111,8 +111,8 @@ namespace _solrezo.Caseboard.DAL
                 {
                     parametros.Add(new DBHelper.Parametro(atributo.Nome, valorAtributo));
 
-                    arguments.Add(atributo.Nome);
-                    novoArguments.Add(":" + atributo.Nome);
+                    colunas.Add(atributo.Nome);
+                    marcadores.Add(":" + atributo.Nome);
                 }
             }
 
@@ -138,19 +138,19 @@ namespace _solrezo.Caseboard.DAL
                 {
                     parametros.Add(new DBHelper.Parametro(atributo.Nome, valorAtributo));
 
-                    arguments.Add(atributo.Nome);
-                    novoArguments.Add(":" + atributo.Nome);
+                    colunas.Add(atributo.Nome);
+                    marcadores.Add(":" + atributo.Nome);
                 }
             }
 
             // EtiquetaPersonalizada, Icone and idsbancostemporarios are always written, even when
             // null.
-            arguments.Add("EtiquetaPersonalizada");
-            novoArguments.Add(":EtiquetaPersonalizada");
+            colunas.Add("EtiquetaPersonalizada");
+            marcadores.Add(":EtiquetaPersonalizada");
             parametros.Add(new DBHelper.Parametro("EtiquetaPersonalizada", entidade.EtiquetaPersonalizada));
 
-            arguments.Add("Icone");
-            novoArguments.Add(":Icone");
+            colunas.Add("Icone");
+            marcadores.Add(":Icone");
             parametros.Add(new DBHelper.Parametro("Icone", entidade.Icone));
 
 
@@ -158,13 +158,13 @@ namespace _solrezo.Caseboard.DAL
             // set.
             if (entidade.ImagemExibicao != null)
             {
-                arguments.Add("ImagemExibicao");
-                novoArguments.Add(":ImagemExibicao");
+                colunas.Add("ImagemExibicao");
+                marcadores.Add(":ImagemExibicao");
                 parametros.Add(new DBHelper.Parametro("ImagemExibicao", System.Text.Encoding.UTF8.GetBytes(entidade.ImagemExibicao.ToJObject(true).ToString())));
             }
 
-            arguments.Add("idsbancostemporarios");
-            novoArguments.Add(":idsbancostemporarios");
+            colunas.Add("idsbancostemporarios");
+            marcadores.Add(":idsbancostemporarios");
             parametros.Add(new DBHelper.Parametro("idsbancostemporarios", entidade.IdsBancosTemporarios));
 
             // SQL Server and PostgreSQL take '@' markers. Replace swaps every ':' in the marker
@@ -175,8 +175,8 @@ namespace _solrezo.Caseboard.DAL
                     "INSERT INTO {0}{1} ({2}) VALUES ({3})",
                     Schema,
                     entidade.EntidadeModelo.NomeTabelaBanco,
-                    arguments.ToString(),
-                    novoArguments.ToString().Replace(':', '@')
+                    colunas.ToString(),
+                    marcadores.ToString().Replace(':', '@')
                 );
             }
             else
@@ -185,8 +185,8 @@ namespace _solrezo.Caseboard.DAL
                     "INSERT INTO {0}{1} ({2}) VALUES ({3})",
                     Schema,
                     entidade.EntidadeModelo.NomeTabelaBanco,
-                    arguments.ToString(),
-                    novoArguments.ToString()
+                    colunas.ToString(),
+                    marcadores.ToString()
                 );
             }
             return (command.ToString(), parametros);
@@ -234,14 +234,14 @@ namespace _solrezo.Caseboard.DAL
         /// </summary>
         private (string, List<DBHelper.Parametro>)  MontaScriptSQLInserirHistoricoLigacao(Ligacao ligacao)
         {
-            var arguments = new CommaDelimitedStringCollection();
-            var novoArguments = new CommaDelimitedStringCollection();
+            var colunas = new CommaDelimitedStringCollection();
+            var marcadores = new CommaDelimitedStringCollection();
             var parametros = new List<DBHelper.Parametro>();
             var jDados = ligacao.GetJAtributos();
 
 
-            arguments.Add("id");
-            novoArguments.Add(":id");
+            colunas.Add("id");
+            marcadores.Add(":id");
             parametros.Add(new DBHelper.Parametro("id", ligacao.IdBanco));
             
             var parametroGet = new AtributoHelperGetParametros()
@@ -273,8 +273,8 @@ namespace _solrezo.Caseboard.DAL
                 {
                     parametros.Add(new DBHelper.Parametro(atributo.Nome, valorAtributo));
 
-                    arguments.Add(atributo.Nome);
-                    novoArguments.Add(":" + atributo.Nome);
+                    colunas.Add(atributo.Nome);
+                    marcadores.Add(":" + atributo.Nome);
                 }
             }
 
@@ -289,8 +289,8 @@ namespace _solrezo.Caseboard.DAL
                 {
                     parametros.Add(new DBHelper.Parametro(atributo.Nome, valorAtributo));
 
-                    arguments.Add(atributo.Nome);
-                    novoArguments.Add(":" + atributo.Nome);
+                    colunas.Add(atributo.Nome);
+                    marcadores.Add(":" + atributo.Nome);
                 }
             }
 
@@ -300,15 +300,15 @@ namespace _solrezo.Caseboard.DAL
             switch (ConexaoHistorico.Tipo)
             {
                 case BancoDeDados.Oracle:
-                    script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, arguments, novoArguments);
+                    script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, colunas, marcadores);
                     break;
                 case BancoDeDados.SqlServer:
                 case BancoDeDados.MariaDB:
                 case BancoDeDados.Postgre:
-                    script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, arguments, novoArguments.ToString().Replace(':', '@'));
+                    script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, colunas, marcadores.ToString().Replace(':', '@'));
                     break;
                 case BancoDeDados.Teradata:
-                    script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, arguments, novoArguments);
+                    script = string.Format("INSERT INTO {0}{1} ({2}) VALUES ({3})", Schema, ligacao.LigacaoModelo.NomeTabelaBanco, colunas, marcadores);
                     break;
             }
 
