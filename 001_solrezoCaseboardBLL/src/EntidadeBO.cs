@@ -1990,38 +1990,38 @@ namespace _solrezo.Caseboard.BLL
 
             foreach (DataRow row in tabelaresultado.Rows)
             {
-                Entidade entidade1 = null;
-                Entidade entidade2 = null;
+                Entidade entidadeSelecionada = null;
+                Entidade entidadeVizinha = null;
                 Ligacao ligacao = null;
 
                 if (!listaEnt.Split(',').Contains(row["entidadeaid"].ToString()))
                 {
-                    entidade2 = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadeaid"]));
-                    if (entidade2 == null)
-                            entidade2 = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadea"].ToString()), Convert.ToInt32(row["entidadeaid"]), usuario, conexao);
+                    entidadeVizinha = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadeaid"]));
+                    if (entidadeVizinha == null)
+                            entidadeVizinha = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadea"].ToString()), Convert.ToInt32(row["entidadeaid"]), usuario, conexao);
 
-                    entidade1 = entidadesSelecionadas.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadebid"]));
+                    entidadeSelecionada = entidadesSelecionadas.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadebid"]));
                     ligacao = ligacoes.FirstOrDefault(lig => lig.IdBanco == Convert.ToInt32(row["id"]));
                     if (ligacao == null)
-                        ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidade2, entidade1, usuario, conexao);
+                        ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidadeVizinha, entidadeSelecionada, usuario, conexao);
                 }
                 if (!listaEnt.Split(',').Contains(row["entidadebid"].ToString()))
                 {
-                    entidade2 = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadebid"]));
-                    if (entidade2 == null)
-                        entidade2 = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadeb"].ToString()), Convert.ToInt32(row["entidadebid"]), usuario, conexao);
+                    entidadeVizinha = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadebid"]));
+                    if (entidadeVizinha == null)
+                        entidadeVizinha = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadeb"].ToString()), Convert.ToInt32(row["entidadebid"]), usuario, conexao);
 
-                    entidade1 = entidadesSelecionadas.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadeaid"]));
+                    entidadeSelecionada = entidadesSelecionadas.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadeaid"]));
                     ligacao = ligacoes.FirstOrDefault(lig => lig.IdBanco == Convert.ToInt32(row["id"]));
                     if (ligacao == null)
-                        ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidade1, entidade2, usuario, conexao);
+                        ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidadeSelecionada, entidadeVizinha, usuario, conexao);
 
                 }
 
-                if (entidade2 != null && ligacao != null)
+                if (entidadeVizinha != null && ligacao != null)
                 {
-                    if (!novasEntidades.Any(ent => ent.IdBanco == entidade2.IdBanco))
-                        novasEntidades.Add(entidade2);
+                    if (!novasEntidades.Any(ent => ent.IdBanco == entidadeVizinha.IdBanco))
+                        novasEntidades.Add(entidadeVizinha);
                     
                     if (!ligacoes.Any(lig => lig.IdBanco == ligacao.IdBanco))
                         ligacoes.Add(ligacao);
