@@ -340,9 +340,9 @@ namespace _solrezo.UTILS
         /// <summary>
         /// Método auxiliar para cálculo do método LevenshteinDistance
         /// </summary>
-        private static int Min(int e1, int e2, int e3)
+        private static int Min(int a, int b, int c)
         {
-            return Math.Min(Math.Min(e1, e2), e3);
+            return Math.Min(Math.Min(a, b), c);
         }
 
         /// <summary>
@@ -366,10 +366,10 @@ namespace _solrezo.UTILS
                 {
                     var cost = (textoA[i - 1] == textoB[j - 1]) ? 0 : 1;
 
-                    var min1 = matriz[i, j - 1] + 1;
-                    var min2 = matriz[i - 1, j] + 1;
-                    var min3 = matriz[i - 1, j - 1] + cost;
-                    var min = Math.Min(min1, Math.Min(min2, min3));
+                    var custoInsercao = matriz[i, j - 1] + 1;
+                    var custoRemocao = matriz[i - 1, j] + 1;
+                    var custoSubstituicao = matriz[i - 1, j - 1] + cost;
+                    var min = Math.Min(custoInsercao, Math.Min(custoRemocao, custoSubstituicao));
 
                     // The transposition step looks two positions back and so needs i > 1 and j >
                     // 1; it adds the substitution cost of the current pair, not a fixed 1.
@@ -484,11 +484,11 @@ namespace _solrezo.UTILS
         /// <summary>
         /// Metodo para comparar nomes sem diferenciar maiúsculas e minúsculas
         /// </summary>
-        public static bool VerificaNome(string str01, string str02)
+        public static bool VerificaNome(string nomeA, string nomeB)
         {
             // ToLower follows the current culture, so whether two names are judged equal can
             // depend on the culture the process runs in.
-            if (str01.ToLower() == str02.ToLower())
+            if (nomeA.ToLower() == nomeB.ToLower())
             {
                 return true;
             }
