@@ -41,7 +41,7 @@ namespace _solrezo.Caseboard.BLL
 
             // Only attributes of type Digital are handled; a record with none returns its
             // attributes unchanged.
-            foreach (AtributoModelo atributoModelo in ((ObjetoModelo)entidade.EntidadeModelo).Atributos.Where(X => X.Tipo == TipoDeDado.Digital))
+            foreach (AtributoModelo atributoModelo in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.Digital))
             {
                 if (atributoModelo != null)
                 {
@@ -50,8 +50,8 @@ namespace _solrezo.Caseboard.BLL
                     gt.AtributoModelo = atributoModelo;
                     // Discriminator attributes are passed so the value is read from the matching
                     // entry of the attribute JSON.
-                    gt.AtributosDiscriminadores = ((ObjetoModelo)entidade.EntidadeModelo).Atributos.Where(atr => atr.Discriminador).ToList();
-                    gt.NomeObjeto = ((ObjetoModelo)entidade.EntidadeModelo).Nome;
+                    gt.AtributosDiscriminadores = entidade.EntidadeModelo.Atributos.Where(atr => atr.Discriminador).ToList();
+                    gt.NomeObjeto = entidade.EntidadeModelo.Nome;
                     string? valorDigital = AtributoHelper.GetValorAtributo(jAtributos, gt)?.ToString();
 
                     // A null or empty attribute value means no fingerprint was supplied, so
@@ -78,7 +78,7 @@ namespace _solrezo.Caseboard.BLL
 
                             AtributoHelperSetParametros st = new AtributoHelperSetParametros();
                             st.AtributoModelo = atributoModelo;
-                            st.AtributosDiscriminadores = ((ObjetoModelo)entidade.EntidadeModelo).Atributos.Where(atr => atr.Discriminador).ToList();
+                            st.AtributosDiscriminadores = entidade.EntidadeModelo.Atributos.Where(atr => atr.Discriminador).ToList();
                             st.GerarHash = false;
                             // The fingerprint is written back after the insert so the attribute
                             // carries the stored ID and later saves skip it.
@@ -108,7 +108,7 @@ namespace _solrezo.Caseboard.BLL
                 // them itself.
                 JObject jAtributos = ligacao.GetJAtributos();
 
-                foreach (AtributoModelo atributoModelo in ((ObjetoModelo)ligacao.LigacaoModelo).Atributos.Where(X => X.Tipo == TipoDeDado.Digital))
+                foreach (AtributoModelo atributoModelo in ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.Digital))
                 {
                     if (atributoModelo != null)
                     {

@@ -44,7 +44,7 @@ namespace _solrezo.Caseboard.BLL
 
             // The cast assumes that EntidadeModelo is an ObjetoModelo. Any other type throws
             // InvalidCastException.
-            foreach (AtributoModelo am in ((ObjetoModelo)entidade.EntidadeModelo).Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
+            foreach (AtributoModelo am in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
             {
                 if (am != null)
                 {
@@ -103,7 +103,7 @@ namespace _solrezo.Caseboard.BLL
 
                 JObject jAtributos = ligacao.GetJAtributos();
 
-                foreach (AtributoModelo am in ((ObjetoModelo)ligacao.LigacaoModelo).Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
+                foreach (AtributoModelo am in ligacao.LigacaoModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
                 {
                     if (am != null)
                     {
