@@ -598,7 +598,7 @@ namespace _solrezo.Caseboard.DAL
 
                 var sql = string.Empty;
                 idsUsuarios.Add(usuarioRequisicaoID);
-                foreach (var idColor in idsUsuarios)
+                foreach (var idUsuario in idsUsuarios)
                 {
                     listaCampos.Clear();
                     listaParametros.Clear();
@@ -614,11 +614,11 @@ namespace _solrezo.Caseboard.DAL
 
                     listaCampos.Add("usuarioid");
                     listaParametros.Add(":pusuarioid");
-                    parametros.Add(new DBHelper.Parametro("pusuarioid", idColor));
+                    parametros.Add(new DBHelper.Parametro("pusuarioid", idUsuario));
 
                     listaCampos.Add("leitura");
                     listaParametros.Add(":pleitura");
-                    parametros.Add(new DBHelper.Parametro("pleitura", idColor == usuariocriacao));
+                    parametros.Add(new DBHelper.Parametro("pleitura", idUsuario == usuariocriacao));
                     switch (Helper.Provider)
                     {
                         case BancoDeDados.Oracle:
@@ -741,14 +741,14 @@ namespace _solrezo.Caseboard.DAL
                     }
                 }
             }
-            foreach (var picoletado in AtributoHelper.GetAtributosPadraoEntidade(true, true))
+            foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, true))
             {
-                parser.AtributoModelo = picoletado;
+                parser.AtributoModelo = atributoPadrao;
                 object valor = Caseboard.Entities.AtributoHelper.GetValorAtributo(jAtributos, parser);
 
                 if (valor != null)
                 {
-                    switch (picoletado.Tipo)
+                    switch (atributoPadrao.Tipo)
                     {
                         case TipoDeDado.Texto:
                         case TipoDeDado.Memorando:
@@ -757,18 +757,18 @@ namespace _solrezo.Caseboard.DAL
                                 {
                                     case BancoDeDados.Oracle:
                                         {
-                                            listaWhere.Add($"UPPER (a.{picoletado.Nome}) LIKE UPPER (:{picoletado.Nome})");
+                                            listaWhere.Add($"UPPER (a.{atributoPadrao.Nome}) LIKE UPPER (:{atributoPadrao.Nome})");
                                             break;
                                         }
                                     case BancoDeDados.MySQL:
                                     case BancoDeDados.Postgre:
                                         {
-                                            listaWhere.Add($"UPPER (a.{picoletado.Nome}) LIKE UPPER (:{picoletado.Nome})");
+                                            listaWhere.Add($"UPPER (a.{atributoPadrao.Nome}) LIKE UPPER (:{atributoPadrao.Nome})");
                                             break;
                                         }
 
                                 }
-                                parametros.Add(new DBHelper.Parametro(picoletado.Nome, $"%{valor}%"));
+                                parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, $"%{valor}%"));
                             }
                             break;
 
@@ -776,8 +776,8 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.Data:
                         case TipoDeDado.Hora:
                             {
-                                listaWhere.Add($"a.{picoletado.Nome}=:{picoletado.Nome}");
-                                parametros.Add(new DBHelper.Parametro(picoletado.Nome, valor));
+                                listaWhere.Add($"a.{atributoPadrao.Nome}=:{atributoPadrao.Nome}");
+                                parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, valor));
                             }
                             break;
 
@@ -789,8 +789,8 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.SimNao:
                         case TipoDeDado.Identificador:
                             {
-                                listaWhere.Add($"a.{picoletado.Nome} = :{picoletado.Nome}");
-                                parametros.Add(new DBHelper.Parametro(picoletado.Nome, valor));
+                                listaWhere.Add($"a.{atributoPadrao.Nome} = :{atributoPadrao.Nome}");
+                                parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, valor));
                             }
                             break;
                         default:
@@ -915,13 +915,13 @@ namespace _solrezo.Caseboard.DAL
                     listaParametros.Add($":{atributoModelo.Nome}");
                 }
             }
-            foreach (var item in AtributoHelper.GetAtributosPadraoEntidade(true, false))
+            foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, false))
             {
-                parser.AtributoModelo = item;
+                parser.AtributoModelo = atributoPadrao;
 
                 object valor = null;
 
-                switch (item.Tipo)
+                switch (atributoPadrao.Tipo)
                 {
                     case TipoDeDado.FotoIdentificacao:
                         {
@@ -939,9 +939,9 @@ namespace _solrezo.Caseboard.DAL
 
                 if (valor != null)
                 {
-                    parametros.Add(new DBHelper.Parametro(item.Nome, valor));
-                    listaCampos.Add(item.Nome);
-                    listaParametros.Add($":{item.Nome}");
+                    parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, valor));
+                    listaCampos.Add(atributoPadrao.Nome);
+                    listaParametros.Add($":{atributoPadrao.Nome}");
                 }
             }
             listaCampos.Add("EtiquetaPersonalizada");
@@ -1090,14 +1090,14 @@ namespace _solrezo.Caseboard.DAL
                     }
                 }
             }
-            foreach (var picoletado in AtributoHelper.GetAtributosPadraoEntidade(true, true))
+            foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, true))
             {
-                parser.AtributoModelo = picoletado;
+                parser.AtributoModelo = atributoPadrao;
                 object valor = Caseboard.Entities.AtributoHelper.GetValorAtributo(jAtributos, parser);
 
                 if (valor != null)
                 {
-                    switch (picoletado.Tipo)
+                    switch (atributoPadrao.Tipo)
                     {
                         case TipoDeDado.Texto:
                         case TipoDeDado.Memorando:
@@ -1106,18 +1106,18 @@ namespace _solrezo.Caseboard.DAL
                                 {
                                     case BancoDeDados.Oracle:
                                         {
-                                            listaWhere.Add($"UPPER (a.{picoletado.Nome}) LIKE UPPER (:{picoletado.Nome})");
+                                            listaWhere.Add($"UPPER (a.{atributoPadrao.Nome}) LIKE UPPER (:{atributoPadrao.Nome})");
                                             break;
                                         }
                                     case BancoDeDados.MySQL:
                                     case BancoDeDados.Postgre:
                                         {
-                                            listaWhere.Add($"UPPER (a.{picoletado.Nome}) LIKE UPPER (:{picoletado.Nome})");
+                                            listaWhere.Add($"UPPER (a.{atributoPadrao.Nome}) LIKE UPPER (:{atributoPadrao.Nome})");
                                             break;
                                         }
 
                                 }
-                                parametros.Add(new DBHelper.Parametro(picoletado.Nome, $"%{valor}%"));
+                                parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, $"%{valor}%"));
                             }
                             break;
 
@@ -1125,8 +1125,8 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.Data:
                         case TipoDeDado.Hora:
                             {
-                                listaWhere.Add($"a.{picoletado.Nome}=:{picoletado.Nome}");
-                                parametros.Add(new DBHelper.Parametro(picoletado.Nome, valor));
+                                listaWhere.Add($"a.{atributoPadrao.Nome}=:{atributoPadrao.Nome}");
+                                parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, valor));
                             }
                             break;
 
@@ -1138,8 +1138,8 @@ namespace _solrezo.Caseboard.DAL
                         case TipoDeDado.SimNao:
                         case TipoDeDado.Identificador:
                             {
-                                listaWhere.Add($"a.{picoletado.Nome} = :{picoletado.Nome}");
-                                parametros.Add(new DBHelper.Parametro(picoletado.Nome, valor));
+                                listaWhere.Add($"a.{atributoPadrao.Nome} = :{atributoPadrao.Nome}");
+                                parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, valor));
                             }
                             break;
                         default:
@@ -1469,13 +1469,13 @@ namespace _solrezo.Caseboard.DAL
                     listaAtributosUpdate.Add($"{atributoModelo.Nome}=:{atributoModelo.Nome}");
                 }
             }
-            foreach (var item in AtributoHelper.GetAtributosPadraoEntidade(true, false))
+            foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, false))
             {
-                parser.AtributoModelo = item;
+                parser.AtributoModelo = atributoPadrao;
 
                 object valor = null;
 
-                switch (item.Tipo)
+                switch (atributoPadrao.Tipo)
                 {
                     case TipoDeDado.FotoIdentificacao:
                         {
@@ -1494,8 +1494,8 @@ namespace _solrezo.Caseboard.DAL
                 if (valor != null)
                 {
 
-                    parametros.Add(new DBHelper.Parametro(item.Nome, valor));
-                    listaAtributosUpdate.Add($"{item.Nome}=:{item.Nome}");
+                    parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, valor));
+                    listaAtributosUpdate.Add($"{atributoPadrao.Nome}=:{atributoPadrao.Nome}");
                 }
             }
             listaAtributosUpdate.Add($"EtiquetaPersonalizada =:EtiquetaPersonalizada");
@@ -1665,15 +1665,15 @@ namespace _solrezo.Caseboard.DAL
                     listaAtributosUpdate.Add($"{atributoModelo.Nome}=:{atributoModelo.Nome}");
                 }
             }
-            foreach (var item in AtributoHelper.GetAtributosPadraoEntidade(true, false))
+            foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoEntidade(true, false))
             {
-                parser.AtributoModelo = item;
+                parser.AtributoModelo = atributoPadrao;
                 object valor = AtributoHelper.GetValorAtributo(jAtributos, parser);
 
                 if (valor != null)
                 {
-                    parametros.Add(new DBHelper.Parametro(item.Nome, valor));
-                    listaAtributosUpdate.Add($"{item.Nome}=:{item.Nome}");
+                    parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, valor));
+                    listaAtributosUpdate.Add($"{atributoPadrao.Nome}=:{atributoPadrao.Nome}");
                 }
 
             }
@@ -1762,17 +1762,17 @@ namespace _solrezo.Caseboard.DAL
                     listaParametros.Add($":{atributoModelo.Nome}");
                 }
             }
-            foreach (var item in AtributoHelper.GetAtributosPadraoLigacao(true, false))
+            foreach (var atributoPadrao in AtributoHelper.GetAtributosPadraoLigacao(true, false))
             {
-                parser.AtributoModelo = item;
+                parser.AtributoModelo = atributoPadrao;
 
                 object valor = AtributoHelper.GetValorAtributo(jAtributos, parser);
 
                 if (valor != null)
                 {
-                    parametros.Add(new DBHelper.Parametro(item.Nome, valor));
-                    listaCampos.Add(item.Nome);
-                    listaParametros.Add($":{item.Nome}");
+                    parametros.Add(new DBHelper.Parametro(atributoPadrao.Nome, valor));
+                    listaCampos.Add(atributoPadrao.Nome);
+                    listaParametros.Add($":{atributoPadrao.Nome}");
                 }
             }
 
