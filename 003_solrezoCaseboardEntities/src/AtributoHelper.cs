@@ -61,112 +61,112 @@ namespace _solrezo.Caseboard.Entities
                 case TipoDeDado.Lista:
                 case TipoDeDado.Memorando:
                 case TipoDeDado.Texto:
-                    var v1 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<string>();
+                    var texto = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<string>();
                     if (parametros.AplicarMascara)
                     {
-                        return AplicarMascara(parametros.AtributoModelo.Tipo, v1, parametros.AtributoModelo.Mascara);
+                        return AplicarMascara(parametros.AtributoModelo.Tipo, texto, parametros.AtributoModelo.Mascara);
                     }
-                    return v1;
+                    return texto;
 
                 case TipoDeDado.Data:
-                    var v2 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<DateTime>();
+                    var data = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<DateTime>();
                     if (parametros.AplicarMascara)
                     {
                         // For masking, the date is first rendered in the current culture.
                         // AplicarMascara then re-parses it in the same culture.
-                        return AplicarMascara(parametros.AtributoModelo.Tipo, v2.ToString(CultureInfo.CurrentCulture), parametros.AtributoModelo.Mascara);
+                        return AplicarMascara(parametros.AtributoModelo.Tipo, data.ToString(CultureInfo.CurrentCulture), parametros.AtributoModelo.Mascara);
                     }
                     // RetornarComoString yields culture-dependent text: a short date, a long time,
                     // or the default date-time pattern.
-                    return parametros.RetornarComoString ? v2.ToShortDateString() : v2;
+                    return parametros.RetornarComoString ? data.ToShortDateString() : data;
 
                 case TipoDeDado.Hora:
-                    var v3 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<DateTime>();
+                    var hora = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<DateTime>();
                     if (parametros.AplicarMascara)
                     {
-                        return AplicarMascara(parametros.AtributoModelo.Tipo, v3.ToString(CultureInfo.CurrentCulture), parametros.AtributoModelo.Mascara);
+                        return AplicarMascara(parametros.AtributoModelo.Tipo, hora.ToString(CultureInfo.CurrentCulture), parametros.AtributoModelo.Mascara);
                     }
-                    return parametros.RetornarComoString ? v3.ToLongTimeString() : v3;
+                    return parametros.RetornarComoString ? hora.ToLongTimeString() : hora;
 
                 case TipoDeDado.DataHora:
-                    var v4 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<DateTime>();
+                    var dataHora = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<DateTime>();
                     if (parametros.AplicarMascara)
                     {
-                        return AplicarMascara(parametros.AtributoModelo.Tipo, v4.ToString(CultureInfo.CurrentCulture), parametros.AtributoModelo.Mascara);
+                        return AplicarMascara(parametros.AtributoModelo.Tipo, dataHora.ToString(CultureInfo.CurrentCulture), parametros.AtributoModelo.Mascara);
                     }
-                    return parametros.RetornarComoString ? v4.ToString() : v4;
+                    return parametros.RetornarComoString ? dataHora.ToString() : dataHora;
 
                 case TipoDeDado.NumeroDecimal:
                 case TipoDeDado.Valor:
-                    var v5 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<decimal>();
+                    var numeroDecimal = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<decimal>();
                     if (parametros.AplicarMascara)
                     {
-                        return AplicarMascara(parametros.AtributoModelo.Tipo, v5.ToString(), parametros.AtributoModelo.Mascara);
+                        return AplicarMascara(parametros.AtributoModelo.Tipo, numeroDecimal.ToString(), parametros.AtributoModelo.Mascara);
                     }
-                    return parametros.RetornarComoString ? v5.ToString() : v5;
+                    return parametros.RetornarComoString ? numeroDecimal.ToString() : numeroDecimal;
 
                 case TipoDeDado.NumeroInteiro:
-                    var v6 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<int>();
+                    var numeroInteiro = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<int>();
                     if (parametros.AplicarMascara)
                     {
-                        return AplicarMascara(parametros.AtributoModelo.Tipo, v6.ToString(), parametros.AtributoModelo.Mascara);
+                        return AplicarMascara(parametros.AtributoModelo.Tipo, numeroInteiro.ToString(), parametros.AtributoModelo.Mascara);
                     }
-                    return parametros.RetornarComoString ? v6.ToString() : v6;
+                    return parametros.RetornarComoString ? numeroInteiro.ToString() : numeroInteiro;
 
                 case TipoDeDado.NumeroLongo:
-                    var v7 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<long>();
+                    var numeroLongo = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<long>();
                     if (parametros.AplicarMascara)
                     {
-                        return AplicarMascara(parametros.AtributoModelo.Tipo, v7.ToString(), parametros.AtributoModelo.Mascara);
+                        return AplicarMascara(parametros.AtributoModelo.Tipo, numeroLongo.ToString(), parametros.AtributoModelo.Mascara);
                     }
-                    return parametros.RetornarComoString ? v7.ToString() : v7;
+                    return parametros.RetornarComoString ? numeroLongo.ToString() : numeroLongo;
 
                 case TipoDeDado.SimNao:
-                    var v8 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<bool>();
+                    var simNao = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<bool>();
                     // SimNao is masked only when a mask exists. The mask is expected in the
                     // "yes/no" form split at '/'.
                     if (parametros.AplicarMascara && !string.IsNullOrEmpty(parametros.AtributoModelo.Mascara))
                     {
-                        return AplicarMascara(parametros.AtributoModelo.Tipo, v8.ToString(), parametros.AtributoModelo.Mascara);
+                        return AplicarMascara(parametros.AtributoModelo.Tipo, simNao.ToString(), parametros.AtributoModelo.Mascara);
                     }
-                    return parametros.RetornarComoString ? v8.ToString() : v8;
+                    return parametros.RetornarComoString ? simNao.ToString() : simNao;
 
                 case TipoDeDado.Arquivo:
                     // File, face photo and fingerprint values are stored as nested JSON objects.
                     // As strings they come back as indented JSON text.
-                    var v9 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<JObject>();
+                    var jArquivo = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<JObject>();
                     if (parametros.RetornarComoString)
                     {
-                        return v9.ToString();
+                        return jArquivo.ToString();
                     }
                     else
                     {
                         Arquivo arq = new Arquivo();
-                        arq.FromJObject(v9);
+                        arq.FromJObject(jArquivo);
                         return arq;
                     }
                 case TipoDeDado.FotoIdentificacao:
-                    var v10 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<JObject>();
+                    var jFotoFace = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<JObject>();
                     if (parametros.RetornarComoString)
                     {
-                        return v10.ToString();
+                        return jFotoFace.ToString();
                     }
                     else
                     {
                         FotoFace arq = new FotoFace();
-                        arq.FromJObject(v10);
+                        arq.FromJObject(jFotoFace);
                         return arq;
                     }
                 case TipoDeDado.Digital:
-                    var v11 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<JObject>();
+                    var jDigital = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<JObject>();
                     if (parametros.RetornarComoString)
                     {
-                        return v11.ToString();
+                        return jDigital.ToString();
                     }
                     else
                     {
                         Digital arq = new Digital();
-                        arq.FromJObject(v11);
+                        arq.FromJObject(jDigital);
                         return arq;
                     }
                 default:
@@ -198,8 +198,7 @@ namespace _solrezo.Caseboard.Entities
                 case TipoDeDado.Hiperlink:
                 case TipoDeDado.Lista:
                 case TipoDeDado.ListaPadrao:
-                    var v1 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<string>();
-                    return v1;
+                    return jAtributos[atributos][parametros.AtributoModelo.Nome].Value<string>();
 
                 case TipoDeDado.Data:
                 case TipoDeDado.Hora:
@@ -207,34 +206,31 @@ namespace _solrezo.Caseboard.Entities
                     // For the temporary database, all three date and time kinds are exchanged as
                     // DateTime.Ticks. SetValorAtributoBancoTemporario reverses this with new
                     // DateTime(ticks).
-                    var v2 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<DateTime>();
-                    return v2.Ticks;
+                    return jAtributos[atributos][parametros.AtributoModelo.Nome].Value<DateTime>().Ticks;
 
                 case TipoDeDado.NumeroDecimal:
                 case TipoDeDado.Valor:
                     // Decimal kinds are returned as double here, not decimal as in
                     // GetValorAtributo.
-                    var v5 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<double>();
-                    return v5;
+                    return jAtributos[atributos][parametros.AtributoModelo.Nome].Value<double>();
 
                 case TipoDeDado.NumeroLongo:
                     return jAtributos[atributos][parametros.AtributoModelo.Nome].Value<long>();
 
                 case TipoDeDado.NumeroInteiro:
                 case TipoDeDado.Arquivo:
-                    var v6 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<int>();
-                    return v6;
+                    return jAtributos[atributos][parametros.AtributoModelo.Nome].Value<int>();
 
                 case TipoDeDado.FotoIdentificacao:
-                    var v7 = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<JObject>();
+                    var jFotoFace = jAtributos[atributos][parametros.AtributoModelo.Nome].Value<JObject>();
                     if (parametros.RetornarComoString)
                     {
-                        return v7.ToString();
+                        return jFotoFace.ToString();
                     }
                     else
                     {
                         FotoFace arq = new FotoFace();
-                        arq.FromJObject(v7);
+                        arq.FromJObject(jFotoFace);
                         return arq;
                     }
 
@@ -544,9 +540,9 @@ namespace _solrezo.Caseboard.Entities
                     // The ticks come in as text and are parsed as a double, then rounded to long.
                     // Values above about 2^53 can lose their lowest tick digits. Ticks out of
                     // DateTime range throw ArgumentOutOfRangeException from the constructor.
-                    if (double.TryParse(parametros.ValorAtributo, out double n1))
+                    if (double.TryParse(parametros.ValorAtributo, out double ticksData))
                     {
-                        data = new DateTime(Convert.ToInt64(n1));
+                        data = new DateTime(Convert.ToInt64(ticksData));
                         jAtributos[atributos][parametros.AtributoModelo.Nome] = data.ToString(@"MM/dd/yyyy", CultureInfo.InvariantCulture);
                     }
                     else
@@ -557,9 +553,9 @@ namespace _solrezo.Caseboard.Entities
 
                 case TipoDeDado.Hora:
                     DateTime hora;
-                    if (double.TryParse(parametros.ValorAtributo, out double n2))
+                    if (double.TryParse(parametros.ValorAtributo, out double ticksHora))
                     {
-                        hora = new DateTime(Convert.ToInt64(n2));
+                        hora = new DateTime(Convert.ToInt64(ticksHora));
                         // The time is rebuilt from ticks and written with ToShortTimeString in the
                         // current culture, so seconds are dropped.
                         jAtributos[atributos][parametros.AtributoModelo.Nome] = hora.ToShortTimeString();
@@ -572,9 +568,9 @@ namespace _solrezo.Caseboard.Entities
 
                 case TipoDeDado.DataHora:
                     DateTime dataHora;
-                    if (double.TryParse(parametros.ValorAtributo, out double n3))
+                    if (double.TryParse(parametros.ValorAtributo, out double ticksDataHora))
                     {
-                        dataHora = new DateTime(Convert.ToInt64(n3));
+                        dataHora = new DateTime(Convert.ToInt64(ticksDataHora));
                         jAtributos[atributos][parametros.AtributoModelo.Nome] = dataHora.ToString(CultureInfo.InvariantCulture);
                     }
                     else
@@ -753,10 +749,10 @@ namespace _solrezo.Caseboard.Entities
                 foreach (var atributoDiscriminador in parametros.AtributosDiscriminadores)
                 {
                     parametros.AtributoModelo = atributoDiscriminador;
-                    var v1 = GetValorAtributoBancoTemporario(jAtributos, parametros);
-                    if (v1 != null)
+                    var valor = GetValorAtributoBancoTemporario(jAtributos, parametros);
+                    if (valor != null)
                     {
-                        hashDiscriminadores.Add(v1.ToString());
+                        hashDiscriminadores.Add(valor.ToString());
                     }
                 }
                 // CommaDelimitedStringCollection joins entries with commas. Every comma is then
