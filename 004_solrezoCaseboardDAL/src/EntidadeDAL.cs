@@ -1760,14 +1760,14 @@ namespace _solrezo.Caseboard.DAL
             List<Entidade> objs1 = PegarObjetoDasLigacoes(temp.ToString(), idligacoesRelacionadas, pathDoSchema, usuario);
             List<Entidade> objs2 = PegarObjetoDasLigacoes(temp2.ToString(), idligacoesRelacionadas, pathDoSchema, usuario);
 
-            foreach (Entidade ret1 in objs1)
+            foreach (Entidade entidade in objs1)
             {
-                ret.Add(ret1);
+                ret.Add(entidade);
             }
 
-            foreach (Entidade ret1 in objs2)
+            foreach (Entidade entidade in objs2)
             {
-                ret.Add(ret1);
+                ret.Add(entidade);
             }
 
             return ret;
@@ -1841,14 +1841,14 @@ namespace _solrezo.Caseboard.DAL
             ObservableCollection<Entidade> objetosA = new ObservableCollection<Entidade>();
 
 
-            foreach (Entidade ret1 in objs1)
+            foreach (Entidade entidade in objs1)
             {
-                objetosA.Add(ret1);
+                objetosA.Add(entidade);
             }
 
-            foreach (Entidade ret1 in objs2)
+            foreach (Entidade entidade in objs2)
             {
-                objetosA.Add(ret1);
+                objetosA.Add(entidade);
             }
 
             //Consulta Tabela de Ligações onde os objetos do primeiro nivel são o objeto A
@@ -1895,20 +1895,20 @@ namespace _solrezo.Caseboard.DAL
             ObservableCollection<Entidade> objs4 = PegarObjetoDaLigacao(temp4.ToString(), pathDoSchema, usuario);
 
             ObservableCollection<Entidade> objetosB = new ObservableCollection<Entidade>();
-            foreach (Entidade ret1 in objs3)
+            foreach (Entidade entidade in objs3)
             {
-                objetosB.Add(ret1);
+                objetosB.Add(entidade);
             }
 
-            foreach (Entidade ret1 in objs4)
+            foreach (Entidade entidade in objs4)
             {
-                objetosB.Add(ret1);
+                objetosB.Add(entidade);
             }
 
-            foreach (Entidade ret1 in objetosA)
+            foreach (Entidade entidade in objetosA)
             {
-                if (objetosB.Any(b => b.IdBanco == ret1.IdBanco) && !ret.Any(r => r.IdBanco == ret1.IdBanco))
-                    ret.Add(ret1);
+                if (objetosB.Any(b => b.IdBanco == entidade.IdBanco) && !ret.Any(r => r.IdBanco == entidade.IdBanco))
+                    ret.Add(entidade);
             }
 
             return ret;
