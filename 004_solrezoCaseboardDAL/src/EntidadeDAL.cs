@@ -342,7 +342,7 @@ namespace _solrezo.Caseboard.DAL
                 {
                     case BancoDeDados.Oracle:
                         strSQL = $"INSERT INTO {Schema}cbentidades (ID, NOMETABELA, HASH) " + 
-                                 $"VALUES ({Schema}SEQUENCE_CBENTIDADES.NextVal, '{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') " +
+                                 $"VALUES ({Schema}SEQUENCE_CBENTIDADES.NextVal, '{entidade.EntidadeModelo.NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') " +
                                  $"RETURNING ID INTO :pIDRetorno";
 
                         List<DBHelper.Parametro> param = new List<DBHelper.Parametro>() { new DBHelper.Parametro("pIDRetorno", 0, ParameterDirection.Output) };
@@ -354,20 +354,20 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.SqlServer:
                     case BancoDeDados.LocalDB:
                         strSQL = $"INSERT INTO {Schema}cbentidades (NOMETABELA, HASH) " +
-                                 $"VALUES ('{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') " + 
+                                 $"VALUES ('{entidade.EntidadeModelo.NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') " + 
                                  $"SELECT @@IDENTITY";
                         entidade.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(strSQL, fecharConexao));
                         break;
                     case BancoDeDados.MySQL:                       
                         //Se houver erro neste script, rodar esse comando "SET GLOBAL sql_mode = '';", mas adicionar no começo do meu.ini tbm
                         strSQL = $"INSERT INTO {Schema}cbentidades (NOMETABELA, HASH) " +
-                                 $"VALUES ('{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}'); " +
+                                 $"VALUES ('{entidade.EntidadeModelo.NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}'); " +
                                  $"SELECT LAST_INSERT_ID();";
                         entidade.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(strSQL, fecharConexao));
                         break;
                     case BancoDeDados.Postgre:
                         strSQL = $"INSERT INTO {Schema}cbentidades (nometabela, hash) " +
-                                 $"VALUES ('{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') " + 
+                                 $"VALUES ('{entidade.EntidadeModelo.NomeTabelaBanco}', '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}') " + 
                                  $"returning id";
                         entidade.IdBanco = Convert.ToInt32(Helper.ExecuteScalar(strSQL,fecharConexao));
                         break;
@@ -1095,21 +1095,21 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.Oracle:
                     strSQL = $"SELECT id FROM {Schema}cbentidades " +
                              $"WHERE hash = '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}' and " + 
-                             $"nometabela = '{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}' and " +
+                             $"nometabela = '{entidade.EntidadeModelo.NomeTabelaBanco}' and " +
                              $"id NOT IN ({ScriptSegmentacaoEntidade}) AND ROWNUM = 1 ORDER BY id ";
                     break;
                 case BancoDeDados.SqlServer:
                 case BancoDeDados.LocalDB:
                     strSQL = $"SELECT TOP 1 id FROM {Schema}cbentidades " + 
                              $"WHERE hash = '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}' and " + 
-                             $"nometabela = '{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}' and " +
+                             $"nometabela = '{entidade.EntidadeModelo.NomeTabelaBanco}' and " +
                              $"id NOT IN ({ScriptSegmentacaoEntidade}) ORDER BY id ";
                     break;
                 case BancoDeDados.MySQL:
                 case BancoDeDados.Postgre:
                     strSQL = $"SELECT id FROM {Schema}cbentidades " + 
                              $"WHERE hash = '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}' and " + 
-                             $"nometabela = '{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}' and " +
+                             $"nometabela = '{entidade.EntidadeModelo.NomeTabelaBanco}' and " +
                              $"id NOT IN ({ScriptSegmentacaoEntidade}) ORDER BY id " +
                              $"LIMIT 1";
                     break;
@@ -1124,7 +1124,7 @@ namespace _solrezo.Caseboard.DAL
             int idEntidade = Convert.ToInt32(result.Rows[0]["id"]);
             result.Dispose();
 
-            strSQL = $"SELECT * FROM {Schema}{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco} WHERE id = {idEntidade}";
+            strSQL = $"SELECT * FROM {Schema}{entidade.EntidadeModelo.NomeTabelaBanco} WHERE id = {idEntidade}";
             return Helper.DataAdapter(strSQL, fecharConexao).Tables[0].Rows[0];
         }
 
@@ -1145,7 +1145,7 @@ namespace _solrezo.Caseboard.DAL
 
             string strSQL = $"SELECT * FROM {Schema}cbentidades " + 
                             $"WHERE hash = '{HashHelper.RetornaHashMD5(entidade.HashDiscriminadores)}' and " + 
-                            $"nometabela = '{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco}' and " +
+                            $"nometabela = '{entidade.EntidadeModelo.NomeTabelaBanco}' and " +
                             $"id NOT IN ({ScriptSegmentacaoEntidade}) ORDER BY id";
 
             var result = Helper.DataAdapter(strSQL, false).Tables[0];
@@ -1159,9 +1159,9 @@ namespace _solrezo.Caseboard.DAL
             foreach (var row in result.Rows.Cast<DataRow>()) { ids.Add(Convert.ToInt32(row["id"])); }
             result.Dispose();
 
-            strSQL = $"SELECT * FROM {Schema}{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco} WHERE id IN ({string.Join(", ", ids)})";
+            strSQL = $"SELECT * FROM {Schema}{entidade.EntidadeModelo.NomeTabelaBanco} WHERE id IN ({string.Join(", ", ids)})";
             DataTable rowsResult = Helper.DataAdapter(strSQL, false).Tables[0];
-            rowsResult.TableName = ((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco;
+            rowsResult.TableName = entidade.EntidadeModelo.NomeTabelaBanco;
 
             return rowsResult;
         }
@@ -1420,7 +1420,7 @@ namespace _solrezo.Caseboard.DAL
 
             try
             {
-                string strSQL = $"DELETE FROM {Schema}{((EntidadeModelo)entidade.EntidadeModelo).NomeTabelaBanco} WHERE id = {entidade.IdBanco} AND id NOT IN ({ScriptSegmentacaoEntidade})";
+                string strSQL = $"DELETE FROM {Schema}{entidade.EntidadeModelo.NomeTabelaBanco} WHERE id = {entidade.IdBanco} AND id NOT IN ({ScriptSegmentacaoEntidade})";
                 Helper.ExecuteNonQuery(strSQL, false);
 
                 strSQL = $"DELETE FROM {Schema}cbentidades WHERE id = {entidade.IdBanco} and id NOT IN ({ScriptSegmentacaoEntidade})";
@@ -2029,35 +2029,35 @@ namespace _solrezo.Caseboard.DAL
             dalHelperAnalise.TransacaoIniciar();
 
             //Atualiza IDs de todas as ligacoes para entidade A vindo da entidade B, onde entidade é origem
-            string strSQL = "UPDATE " + Schema + "cbligacoes SET entidadeaid = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE entidadeaid = " + ((Objeto)entidadeB).IdBanco.ToString();
+            string strSQL = "UPDATE " + Schema + "cbligacoes SET entidadeaid = " + entidadeA.IdBanco.ToString() + " WHERE entidadeaid = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Atualiza IDs de todas as ligacoes para entidade A vindo da entidade B, onde entidade é destino
-            strSQL = "UPDATE " + Schema + "cbligacoes SET entidadebid = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE entidadebid = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = "UPDATE " + Schema + "cbligacoes SET entidadebid = " + entidadeA.IdBanco.ToString() + " WHERE entidadebid = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Exclui da tabela cbconjunto_ligacao os registros em que exista a combinação de ids das entidades ligadas
-            strSQL = "DELETE FROM " + Schema + "cbconjunto_ligacao WHERE ligacaoid IN (SELECT id FROM cbligacoes WHERE (entidadeaid = " + ((Objeto)entidadeA).IdBanco.ToString() + " AND entidadebid = " + ((Objeto)entidadeB).IdBanco.ToString() + ") OR (entidadeaid = " + ((Objeto)entidadeB).IdBanco.ToString() + " AND entidadebid = " + ((Objeto)entidadeA).IdBanco.ToString() + "))";
+            strSQL = "DELETE FROM " + Schema + "cbconjunto_ligacao WHERE ligacaoid IN (SELECT id FROM cbligacoes WHERE (entidadeaid = " + entidadeA.IdBanco.ToString() + " AND entidadebid = " + entidadeB.IdBanco.ToString() + ") OR (entidadeaid = " + entidadeB.IdBanco.ToString() + " AND entidadebid = " + entidadeA.IdBanco.ToString() + "))";
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Exclui da a tabela cbligacoes os registros em que exista a combinação de ids das entidades ligadas
-            strSQL = "DELETE FROM " + Schema + "cbligacoes WHERE (entidadeaid = " + ((Objeto)entidadeA).IdBanco.ToString() + " AND entidadebid = " + ((Objeto)entidadeB).IdBanco.ToString() + ") OR (entidadeaid = " + ((Objeto)entidadeB).IdBanco.ToString() + " AND entidadebid = " + ((Objeto)entidadeA).IdBanco.ToString() + ")";
+            strSQL = "DELETE FROM " + Schema + "cbligacoes WHERE (entidadeaid = " + entidadeA.IdBanco.ToString() + " AND entidadebid = " + entidadeB.IdBanco.ToString() + ") OR (entidadeaid = " + entidadeB.IdBanco.ToString() + " AND entidadebid = " + entidadeA.IdBanco.ToString() + ")";
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Atualiza os alertas que estavam vinculados antigamente a entidade B para a entidade A
-            strSQL = "UPDATE cbAlerta SET ObjetoID = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE ObjetoID = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = "UPDATE cbAlerta SET ObjetoID = " + entidadeA.IdBanco.ToString() + " WHERE ObjetoID = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Atualiza a definição dos alertas que estavam vinculados antigamente a entidade B para a entidade A
-            strSQL = "UPDATE cbAlertaDefinicao SET ObjetoID = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE ObjetoID = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = "UPDATE cbAlertaDefinicao SET ObjetoID = " + entidadeA.IdBanco.ToString() + " WHERE ObjetoID = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Atualiza os arquivos que estavam vinculados antigamente a entidade B para a entidade A
-            strSQL = "UPDATE " + Schema + "cbArquivo SET ObjetoID = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE ObjetoID = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = "UPDATE " + Schema + "cbArquivo SET ObjetoID = " + entidadeA.IdBanco.ToString() + " WHERE ObjetoID = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Atualiza as feicoes que estavam vinculados antigamente a entidade B para a entidade A
-            strSQL = "UPDATE " + Schema + "cbfaces SET idobjeto = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE idobjeto = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = "UPDATE " + Schema + "cbfaces SET idobjeto = " + entidadeA.IdBanco.ToString() + " WHERE idobjeto = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Realiza a Mesclagem dos objetos que estavam em conjuntos
@@ -2067,18 +2067,18 @@ namespace _solrezo.Caseboard.DAL
             Alterar(entidadeA, usuario, ferramenta, ipMaquina, false);
 
             //Exclui o objeto da tabela cbentidades
-            strSQL = "DELETE FROM " + Schema + "cbentidades WHERE ID = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = "DELETE FROM " + Schema + "cbentidades WHERE ID = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             //Exclui o objeto da tabela da entidade
-            strSQL = "DELETE FROM " + Schema + ((EntidadeModelo)entidadeB.EntidadeModelo).NomeTabelaBanco + " WHERE ID = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = "DELETE FROM " + Schema + entidadeB.EntidadeModelo.NomeTabelaBanco + " WHERE ID = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL, true);
 
             try
             {
                 //Atualiza as entidades de historico da tabela da entidade
                 DBHelper dbcaseboardhistoricoHelper = new DBHelper(Conexoes.ConexaoServidorHistorico);
-                strSQL = "UPDATE " + Schema + ((EntidadeModelo)entidadeB.EntidadeModelo).NomeTabelaBanco + " SET ID = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE ID = " + ((Objeto)entidadeB).IdBanco.ToString();
+                strSQL = "UPDATE " + Schema + entidadeB.EntidadeModelo.NomeTabelaBanco + " SET ID = " + entidadeA.IdBanco.ToString() + " WHERE ID = " + entidadeB.IdBanco.ToString();
                 dbcaseboardhistoricoHelper.ExecuteNonQuery(strSQL, true);
             }
             catch
@@ -2095,8 +2095,8 @@ namespace _solrezo.Caseboard.DAL
         {
             //Prepara select para pegar os conjuntos em que estavam os dois
             string strSQL = "SELECT conjuntoid FROM " + Schema + "cbconjunto_entidade";
-            strSQL = strSQL + " WHERE entidadeid = " + ((Objeto)entidadeA).IdBanco.ToString();
-            strSQL = strSQL + " OR entidadeid = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = strSQL + " WHERE entidadeid = " + entidadeA.IdBanco.ToString();
+            strSQL = strSQL + " OR entidadeid = " + entidadeB.IdBanco.ToString();
 
             //Faz o agrupamento do select para fazer a exclusao do ultimo objeto deixando apenas o primeiro, assim quando for executar o update não dará erro
             strSQL = strSQL + " GROUP BY conjuntoid";
@@ -2105,12 +2105,12 @@ namespace _solrezo.Caseboard.DAL
             //Faz um laco com os objetos retornados e faz a exclusao da entidade B dos conjuntos retornados
             foreach (DataRow row in dalHelperAnalise.DataAdapter(strSQL).Tables[0].Rows)
             {
-                string strSQL2 = "DELETE FROM " + Schema + "cbconjunto_entidade WHERE conjuntoid = " + row[0] + " AND entidadeid = " + ((Objeto)entidadeB).IdBanco.ToString();
+                string strSQL2 = "DELETE FROM " + Schema + "cbconjunto_entidade WHERE conjuntoid = " + row[0] + " AND entidadeid = " + entidadeB.IdBanco.ToString();
                 dalHelperAnalise.ExecuteNonQuery(strSQL2, true);
             }
 
             //Faz o update na tabela que associa os objetos cbconjunto_entidade, assim vai dar update onde os conjuntos estavam somente com entidade B e vai ficar com entidade A. Conjuntos onde entidade eram as duas, estão excluidos
-            string strSQL3 = "UPDATE " + Schema + "cbconjunto_entidade SET entidadeid = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE entidadeid = " + ((Objeto)entidadeB).IdBanco.ToString();
+            string strSQL3 = "UPDATE " + Schema + "cbconjunto_entidade SET entidadeid = " + entidadeA.IdBanco.ToString() + " WHERE entidadeid = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL3, true);
         }
 
@@ -2119,8 +2119,8 @@ namespace _solrezo.Caseboard.DAL
         {
             //Prepara select para pegar os conjuntos em que estavam os dois
             string strSQL = "SELECT conjuntoid FROM cbconjunto_entidade";
-            strSQL = strSQL + " WHERE entidadeid = " + ((Objeto)entidadeA).IdBanco.ToString();
-            strSQL = strSQL + " OR entidadeid = " + ((Objeto)entidadeB).IdBanco.ToString();
+            strSQL = strSQL + " WHERE entidadeid = " + entidadeA.IdBanco.ToString();
+            strSQL = strSQL + " OR entidadeid = " + entidadeB.IdBanco.ToString();
 
             //Faz o agrupamento do select para fazer a exclusao do ultimo objeto deixando apenas o primeiro, assim quando for executar o update não dará erro
             strSQL = strSQL + " GROUP BY conjuntoid";
@@ -2129,12 +2129,12 @@ namespace _solrezo.Caseboard.DAL
             //Faz um laco com os objetos retornados e faz a exclusao da entidade B dos conjuntos retornados
             foreach (DataRow row in dalHelperAnalise.DataAdapter(strSQL).Tables[0].Rows)
             {
-                string strSQL2 = "DELETE FROM cbconjunto_entidade WHERE conjuntoid = " + row[0] + " AND entidadeid = " + ((Objeto)entidadeB).IdBanco.ToString();
+                string strSQL2 = "DELETE FROM cbconjunto_entidade WHERE conjuntoid = " + row[0] + " AND entidadeid = " + entidadeB.IdBanco.ToString();
                 dalHelperAnalise.ExecuteNonQuery(strSQL2, true);
             }
 
             //Faz o update na tabela que associa os objetos cbconjunto_entidade, assim vai dar update onde os conjuntos estavam somente com entidade B e vai ficar com entidade A. Conjuntos onde entidade eram as duas, estão excluidos
-            string strSQL3 = "UPDATE cbconjunto_entidade SET entidadeid = " + ((Objeto)entidadeA).IdBanco.ToString() + " WHERE entidadeid = " + ((Objeto)entidadeB).IdBanco.ToString();
+            string strSQL3 = "UPDATE cbconjunto_entidade SET entidadeid = " + entidadeA.IdBanco.ToString() + " WHERE entidadeid = " + entidadeB.IdBanco.ToString();
             dalHelperAnalise.ExecuteNonQuery(strSQL3, true);
         }
 
@@ -2466,7 +2466,7 @@ namespace _solrezo.Caseboard.DAL
         public List<Entidade> RecuperarEntidadesPeloNomeDaTabela(EntidadeModelo entidadeModelo, Usuario usuario)
         {
             DBHelper dalHelper = new DBHelper(Conexoes.ConexaoServidorAnalise);
-            string strSQL = string.Format("SELECT * FROM {0}", ((EntidadeModelo)entidadeModelo).NomeTabelaBanco);
+            string strSQL = string.Format("SELECT * FROM {0}", entidadeModelo.NomeTabelaBanco);
 
             DataTable dtEntidade = dalHelper.DataAdapter(strSQL).Tables[0];
 
