@@ -1672,7 +1672,7 @@ namespace _solrezo.Caseboard.BLL
                 case OperadorPesquisa.EstaVazio:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " IS NULL";
                 case OperadorPesquisa.IgualA:
-                    //Adequa a busca existente dentro do PostGree. Há campos de texto e de data que precisam ser considerados como um ILIKE.
+                    //Adequa a busca existente dentro do PostgreSQL. Há campos de texto e de data que precisam ser considerados como um ILIKE.
                     if (tipoBanco == BancoDeDados.Postgre)
                     {
                         //Verifica caso o tipo for texto, data, dataHora ou tempo, utiliza o ILIKE, para ignorar os caracteres maiúsculos e minusculos.

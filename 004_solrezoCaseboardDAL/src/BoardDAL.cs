@@ -70,7 +70,7 @@ namespace _solrezo.Caseboard.DAL
                RETURNING ID INTO :pIDRetorno 
             ";
 
-            var queryPostgree = $@"
+            var queryPostgres = $@"
                 INSERT INTO {this.Schema}cbBoard 
                 (
                     datacriacao, 
@@ -170,7 +170,7 @@ namespace _solrezo.Caseboard.DAL
                     dbHelper.cmd.Dispose();
                     break;
                 case BancoDeDados.Postgre:
-                    ret = Convert.ToInt32(dbHelper.ExecuteScalar(queryPostgree, parametros, true));
+                    ret = Convert.ToInt32(dbHelper.ExecuteScalar(queryPostgres, parametros, true));
                     break;
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
