@@ -98,12 +98,12 @@ namespace _solrezo.Caseboard.Entities
         {
             // Only these three nodes are copied, so other keys in the source JSON are dropped. A
             // missing node is stored as null.
-            var jLiganoPackage = new JObject();
-            jLiganoPackage["AtributosPadrao"] = jLigacao["AtributosPadrao"];
-            jLiganoPackage["AtributosEspecificos"] = jLigacao["AtributosEspecificos"];
-            jLiganoPackage["ChavesBasesIntegradas"] = jLigacao["ChavesBasesIntegradas"];
+            var jAtributos = new JObject();
+            jAtributos["AtributosPadrao"] = jLigacao["AtributosPadrao"];
+            jAtributos["AtributosEspecificos"] = jLigacao["AtributosEspecificos"];
+            jAtributos["ChavesBasesIntegradas"] = jLigacao["ChavesBasesIntegradas"];
 
-            SetJAtributos(jLiganoPackage, atualizarHash: true);
+            SetJAtributos(jAtributos, atualizarHash: true);
             EntidadeA = entidadeA;
             // LigacaoModelo is left unset here, and Etiqueta and NomeExibicao will throw until the
             // caller assigns it.
