@@ -422,7 +422,7 @@ namespace _solrezo.Caseboard.BLL
                 JObject jAtributosOrigem = entidadeOrigem.GetJAtributos();
                 JObject jAtributosDestino = entidadeDestino.GetJAtributos();
 
-                JToken jaBetter = jAtributosOrigem["AtributosEspecificos"];
+                JToken jAtributosEspecificosOrigem = jAtributosOrigem["AtributosEspecificos"];
                 JToken jaDestino = jAtributosDestino["AtributosEspecificos"];
                 JToken jPadraoBetter = jAtributosOrigem["AtributosPadrao"];
                 JToken jPadraoDestino = jAtributosDestino["AtributosPadrao"];
@@ -444,7 +444,7 @@ namespace _solrezo.Caseboard.BLL
                     case OpcoesCheckin.checkinMesclar:
                     case OpcoesCheckin.bancoMesclar:
                         #region segurarApenasCasoAusente e segurarApenasCasoAusenteMudarDataHoraAlteracao
-                        foreach (JProperty aprOrigem in jaBetter.Children())
+                        foreach (JProperty aprOrigem in jAtributosEspecificosOrigem.Children())
                         {
                             if (jaDestino[aprOrigem.Name] == null)
                             {
@@ -517,7 +517,7 @@ namespace _solrezo.Caseboard.BLL
                     case OpcoesCheckin.checkinAtualizar:
                     case OpcoesCheckin.bancoAtualizar:
                         #region sobreporApenasCasoInformado
-                        foreach (JProperty aprOrigem in jaBetter.Children())
+                        foreach (JProperty aprOrigem in jAtributosEspecificosOrigem.Children())
                         {
                             if (!string.IsNullOrEmpty(aprOrigem.Value?.ToString()))
                             {
@@ -567,7 +567,7 @@ namespace _solrezo.Caseboard.BLL
                         foreach (AtributoModelo atr in entidadeOrigem.EntidadeModelo.Atributos)
                         {
                             atributoHelperSetParametros.AtributoModelo = atr;
-                            if (jaBetter[atr.Nome] == null)
+                            if (jAtributosEspecificosOrigem[atr.Nome] == null)
                             {
                                 atributoHelperSetParametros.ValorAtributo = null;
                             }
@@ -637,7 +637,7 @@ namespace _solrezo.Caseboard.BLL
                 JObject jAtributosOrigem = entidadeOrigem.GetJAtributos();
                 JObject jAtributosDestino = entidadeDestino.GetJAtributos();
 
-                JToken jaBetter = jAtributosOrigem["AtributosEspecificos"];
+                JToken jAtributosEspecificosOrigem = jAtributosOrigem["AtributosEspecificos"];
                 JToken jaDestino = jAtributosDestino["AtributosEspecificos"];
                 JToken jPadraoBetter = jAtributosDestino["AtributosPadrao"];
                 JToken jPadraoDestino = jAtributosDestino["AtributosPadrao"];
@@ -659,7 +659,7 @@ namespace _solrezo.Caseboard.BLL
                     case OpcoesCheckin.checkinMesclar:
                     case OpcoesCheckin.bancoMesclar:
                         #region segurarApenasCasoAusente e segurarApenasCasoAusenteMudarDataHoraAlteracao
-                        foreach (JProperty aprOrigem in jaBetter.Children())
+                        foreach (JProperty aprOrigem in jAtributosEspecificosOrigem.Children())
                         {
                             if (jaDestino[aprOrigem.Name] == null)
                             {
@@ -732,7 +732,7 @@ namespace _solrezo.Caseboard.BLL
                     case OpcoesCheckin.checkinAtualizar:
                     case OpcoesCheckin.bancoAtualizar:
                         #region sobreporApenasCasoInformado
-                        foreach (JProperty aprOrigem in jaBetter.Children())
+                        foreach (JProperty aprOrigem in jAtributosEspecificosOrigem.Children())
                         {
                             if (!string.IsNullOrEmpty(aprOrigem.Value?.ToString()))
                             {
@@ -782,7 +782,7 @@ namespace _solrezo.Caseboard.BLL
                         foreach (AtributoModelo atr in entidadeOrigem.EntidadeModelo.Atributos)
                         {
                             atributoHelperSetParametros.AtributoModelo = atr;
-                            if (jaBetter[atr.Nome] == null)
+                            if (jAtributosEspecificosOrigem[atr.Nome] == null)
                             {
                                 atributoHelperSetParametros.ValorAtributo = null;
                             }
