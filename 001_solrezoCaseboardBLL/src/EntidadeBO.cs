@@ -422,7 +422,7 @@ namespace _solrezo.Caseboard.BLL
                 JObject jAtributosOrigem = entidadeOrigem.GetJAtributos();
                 JObject jAtributosDestino = entidadeDestino.GetJAtributos();
 
-                JToken jaBetter = jAtributosOrigem["AtributosEspecificos"];
+                JToken jAtributosEspecificosOrigem = jAtributosOrigem["AtributosEspecificos"];
                 JToken jaDestino = jAtributosDestino["AtributosEspecificos"];
                 JToken jPadraoBetter = jAtributosOrigem["AtributosPadrao"];
                 JToken jPadraoDestino = jAtributosDestino["AtributosPadrao"];
@@ -444,7 +444,7 @@ namespace _solrezo.Caseboard.BLL
                     case OpcoesCheckin.checkinMesclar:
                     case OpcoesCheckin.bancoMesclar:
                         #region segurarApenasCasoAusente e segurarApenasCasoAusenteMudarDataHoraAlteracao
-                        foreach (JProperty aprOrigem in jaBetter.Children())
+                        foreach (JProperty aprOrigem in jAtributosEspecificosOrigem.Children())
                         {
                             if (jaDestino[aprOrigem.Name] == null)
                             {
@@ -517,7 +517,7 @@ namespace _solrezo.Caseboard.BLL
                     case OpcoesCheckin.checkinAtualizar:
                     case OpcoesCheckin.bancoAtualizar:
                         #region sobreporApenasCasoInformado
-                        foreach (JProperty aprOrigem in jaBetter.Children())
+                        foreach (JProperty aprOrigem in jAtributosEspecificosOrigem.Children())
                         {
                             if (!string.IsNullOrEmpty(aprOrigem.Value?.ToString()))
                             {
@@ -567,7 +567,7 @@ namespace _solrezo.Caseboard.BLL
                         foreach (AtributoModelo atr in entidadeOrigem.EntidadeModelo.Atributos)
                         {
                             atributoHelperSetParametros.AtributoModelo = atr;
-                            if (jaBetter[atr.Nome] == null)
+                            if (jAtributosEspecificosOrigem[atr.Nome] == null)
                             {
                                 atributoHelperSetParametros.ValorAtributo = null;
                             }
@@ -637,7 +637,7 @@ namespace _solrezo.Caseboard.BLL
                 JObject jAtributosOrigem = entidadeOrigem.GetJAtributos();
                 JObject jAtributosDestino = entidadeDestino.GetJAtributos();
 
-                JToken jaBetter = jAtributosOrigem["AtributosEspecificos"];
+                JToken jAtributosEspecificosOrigem = jAtributosOrigem["AtributosEspecificos"];
                 JToken jaDestino = jAtributosDestino["AtributosEspecificos"];
                 JToken jPadraoBetter = jAtributosDestino["AtributosPadrao"];
                 JToken jPadraoDestino = jAtributosDestino["AtributosPadrao"];
@@ -659,7 +659,7 @@ namespace _solrezo.Caseboard.BLL
                     case OpcoesCheckin.checkinMesclar:
                     case OpcoesCheckin.bancoMesclar:
                         #region segurarApenasCasoAusente e segurarApenasCasoAusenteMudarDataHoraAlteracao
-                        foreach (JProperty aprOrigem in jaBetter.Children())
+                        foreach (JProperty aprOrigem in jAtributosEspecificosOrigem.Children())
                         {
                             if (jaDestino[aprOrigem.Name] == null)
                             {
@@ -732,7 +732,7 @@ namespace _solrezo.Caseboard.BLL
                     case OpcoesCheckin.checkinAtualizar:
                     case OpcoesCheckin.bancoAtualizar:
                         #region sobreporApenasCasoInformado
-                        foreach (JProperty aprOrigem in jaBetter.Children())
+                        foreach (JProperty aprOrigem in jAtributosEspecificosOrigem.Children())
                         {
                             if (!string.IsNullOrEmpty(aprOrigem.Value?.ToString()))
                             {
@@ -782,7 +782,7 @@ namespace _solrezo.Caseboard.BLL
                         foreach (AtributoModelo atr in entidadeOrigem.EntidadeModelo.Atributos)
                         {
                             atributoHelperSetParametros.AtributoModelo = atr;
-                            if (jaBetter[atr.Nome] == null)
+                            if (jAtributosEspecificosOrigem[atr.Nome] == null)
                             {
                                 atributoHelperSetParametros.ValorAtributo = null;
                             }
@@ -1672,7 +1672,7 @@ namespace _solrezo.Caseboard.BLL
                 case OperadorPesquisa.EstaVazio:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " IS NULL";
                 case OperadorPesquisa.IgualA:
-                    //Adequa a busca existente dentro do PostGree. Há campos de texto e de data que precisam ser considerados como um ILIKE.
+                    //Adequa a busca existente dentro do PostgreSQL. Há campos de texto e de data que precisam ser considerados como um ILIKE.
                     if (tipoBanco == BancoDeDados.Postgre)
                     {
                         //Verifica caso o tipo for texto, data, dataHora ou tempo, utiliza o ILIKE, para ignorar os caracteres maiúsculos e minusculos.
@@ -1990,38 +1990,38 @@ namespace _solrezo.Caseboard.BLL
 
             foreach (DataRow row in tabelaresultado.Rows)
             {
-                Entidade entidade1 = null;
-                Entidade entidade2 = null;
+                Entidade entidadeSelecionada = null;
+                Entidade entidadeVizinha = null;
                 Ligacao ligacao = null;
 
                 if (!listaEnt.Split(',').Contains(row["entidadeaid"].ToString()))
                 {
-                    entidade2 = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadeaid"]));
-                    if (entidade2 == null)
-                            entidade2 = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadea"].ToString()), Convert.ToInt32(row["entidadeaid"]), usuario, conexao);
+                    entidadeVizinha = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadeaid"]));
+                    if (entidadeVizinha == null)
+                            entidadeVizinha = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadea"].ToString()), Convert.ToInt32(row["entidadeaid"]), usuario, conexao);
 
-                    entidade1 = entidadesSelecionadas.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadebid"]));
+                    entidadeSelecionada = entidadesSelecionadas.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadebid"]));
                     ligacao = ligacoes.FirstOrDefault(lig => lig.IdBanco == Convert.ToInt32(row["id"]));
                     if (ligacao == null)
-                        ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidade2, entidade1, usuario, conexao);
+                        ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidadeVizinha, entidadeSelecionada, usuario, conexao);
                 }
                 if (!listaEnt.Split(',').Contains(row["entidadebid"].ToString()))
                 {
-                    entidade2 = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadebid"]));
-                    if (entidade2 == null)
-                        entidade2 = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadeb"].ToString()), Convert.ToInt32(row["entidadebid"]), usuario, conexao);
+                    entidadeVizinha = novasEntidades.FirstOrDefault(ent => ent.IdBanco == Convert.ToInt32(row["entidadebid"]));
+                    if (entidadeVizinha == null)
+                        entidadeVizinha = RecuperarEntidadePeloID(modelo.Entidades.FirstOrDefault(x => x.NomeTabelaBanco == row["tabelaentidadeb"].ToString()), Convert.ToInt32(row["entidadebid"]), usuario, conexao);
 
-                    entidade1 = entidadesSelecionadas.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadeaid"]));
+                    entidadeSelecionada = entidadesSelecionadas.FirstOrDefault(x => x.IdBanco == Convert.ToInt32(row["entidadeaid"]));
                     ligacao = ligacoes.FirstOrDefault(lig => lig.IdBanco == Convert.ToInt32(row["id"]));
                     if (ligacao == null)
-                        ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidade1, entidade2, usuario, conexao);
+                        ligacao = LigacaoBO.RecuperaLigacaoPeloID(modelo.Ligacoes.FirstOrDefault(x => x.NomeTabelaBanco == row["nometabela"].ToString()), Convert.ToInt32(row["id"]), entidadeSelecionada, entidadeVizinha, usuario, conexao);
 
                 }
 
-                if (entidade2 != null && ligacao != null)
+                if (entidadeVizinha != null && ligacao != null)
                 {
-                    if (!novasEntidades.Any(ent => ent.IdBanco == entidade2.IdBanco))
-                        novasEntidades.Add(entidade2);
+                    if (!novasEntidades.Any(ent => ent.IdBanco == entidadeVizinha.IdBanco))
+                        novasEntidades.Add(entidadeVizinha);
                     
                     if (!ligacoes.Any(lig => lig.IdBanco == ligacao.IdBanco))
                         ligacoes.Add(ligacao);
