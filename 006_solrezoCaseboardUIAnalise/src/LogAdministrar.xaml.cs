@@ -772,12 +772,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 // mesmo banco do servidor analise, não cria loop de requisições utilizando esse campo no banco de registro Licenças,
                 // ignorando o ambiente de todos os registros foi necessário utilizar dois combo boxs
                 // mantive a opção de todos porque podem existir registros antigos gravados nesse campo
-                if (((object)filtro.Content).ToString() == Lang.Label("Ambiente_de_Registros"))
+                if (filtro.Content.ToString() == Lang.Label("Ambiente_de_Registros"))
                 {
                     continue;
                 }
 
-                LogFiltro logFiltro = (LogFiltro)((ListViewItem)filtro).Tag;
+                LogFiltro logFiltro = (LogFiltro)filtro.Tag;
                 logFiltros.Add(logFiltro);
             }
 
@@ -798,7 +798,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (logFiltro.FiltroAplicado)
                     {
-                        if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Data"))
+                        if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Data"))
                         {
                             ExibeCampoConfiguracaoDataHora();
 
@@ -808,7 +808,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             tbDataInicio.Text = logFiltro.DataInicio;
                             tbDataFinal.Text = logFiltro.DataFinal;
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Hora"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Hora"))
                         {
                             ExibeCampoConfiguracaoDataHora();
 
@@ -818,49 +818,49 @@ namespace _solrezo.Caseboard.UI.Analise
                             tbHoraInicio.Text = logFiltro.HoraInicio;
                             tbHoraFinal.Text = logFiltro.HoraFinal;
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Ferramentas"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Ferramentas"))
                         {
                             ExibeCampoConfiguracaoFerramentas();
 
                             // Selecionando a ferramenta do filtro utilizado
                             cbFerramentas.SelectedItem = cbFerramentas.Items.OfType<ComboBoxItem>().First(x => (Ferramenta)x.Tag == logFiltro.Ferramenta);
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Tipo_do_Objeto"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Tipo_do_Objeto"))
                         {
                             ExibeCampoConfiguracaoTipoObjeto();
 
                             // Selecionando o tipo de objeto do filtro utilizado
                             cbTipoObjeto.SelectedItem = logFiltro.ObjetoTipo;
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Ambiente_de_Registros"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Ambiente_de_Registros"))
                         {
                             ExibeCamposConfiguracaoAmbienteDeRegistros();
 
                             // Selecionando o ambiente de registros do filtro utilizado
                             cbAmbienteDeRegistro.SelectedItem = cbAmbienteDeRegistro.Items.OfType<ComboBoxItem>().First(x => (AmbienteRegistros)x.Tag == Ambiente);
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Sucesso_Erro"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Sucesso_Erro"))
                         {
                             ExibeCampoConfiguracaoSucessoErro();
 
                             // Selecionando o combo sucesso e erro do filtro utilizado
                             cbSucessoErro.SelectedItem = logFiltro.SucessoErro;
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Usuario"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Usuario"))
                         {
                             ExibeCamposConfiguracaoUsuario();
 
                             // Selecionando o usuario do filtro utilizado
                             cbUsuarios.SelectedItem = logFiltro.Usuario;
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Nome_da_Acao"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Nome_da_Acao"))
                         {
                             ExibeCampoConfiguracaoNomeDaAcao();
 
                             // Selecionando o combo nome da ação do filtro utilizado
                             cbNomeDaAcao.SelectedItem = logFiltro.NomeAcao;
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("IP"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("IP"))
                         {
                             ExibeCamposConfiguracaoOperacoes();
 
@@ -887,39 +887,39 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // An unapplied filter has no saved values. Only the fields for its type
                         // are shown, and they are left empty by the call above.
-                        if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Data"))
+                        if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Data"))
                         {
                             ExibeCampoConfiguracaoDataHora();
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Hora"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Hora"))
                         {
                             ExibeCampoConfiguracaoDataHora();
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Ferramentas"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Ferramentas"))
                         {
                             ExibeCampoConfiguracaoFerramentas();
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Tipo_do_Objeto"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Tipo_do_Objeto"))
                         {
                             ExibeCampoConfiguracaoTipoObjeto();
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Ambiente_de_Registros"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Ambiente_de_Registros"))
                         {
                             ExibeCamposConfiguracaoAmbienteDeRegistros();
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Sucesso_Erro"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Sucesso_Erro"))
                         {
                             ExibeCampoConfiguracaoSucessoErro();
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Usuario"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Usuario"))
                         {
                             ExibeCamposConfiguracaoUsuario();
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("Nome_da_Acao"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("Nome_da_Acao"))
                         {
                             ExibeCampoConfiguracaoNomeDaAcao();
                         }
-                        else if (((object)lviFiltrosUtilizados.Content).ToString() == Lang.Label("IP"))
+                        else if (lviFiltrosUtilizados.Content.ToString() == Lang.Label("IP"))
                         {
                             ExibeCamposConfiguracaoOperacoes();
 
@@ -974,7 +974,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 string rotulo = string.Empty;
 
-                if (((object)lviFiltrosUtilizado.Content).ToString() == Lang.Label("Data"))
+                if (lviFiltrosUtilizado.Content.ToString() == Lang.Label("Data"))
                 {
                     // Tag is a boxed object, so these case labels are constant patterns. A case
                     // matches only when the Tag holds that exact OperadorPesquisa value.
@@ -1002,7 +1002,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             break;
                     }
                 }
-                else if (((object)lviFiltrosUtilizado.Content).ToString() == "Hora")
+                else if (lviFiltrosUtilizado.Content.ToString() == "Hora")
                 {
                     switch (cboSelecionado.Tag)
                     {
@@ -1026,7 +1026,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             break;
                     }
                 }
-                else if (((object)lviFiltrosUtilizado.Content).ToString() == "IP")
+                else if (lviFiltrosUtilizado.Content.ToString() == "IP")
                 {
                     switch (cboSelecionado.Tag)
                     {
@@ -1115,7 +1115,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         return;
                     }
                     // The boxed Ferramenta tag goes through int and back to the enum type.
-                    logFiltro.Ferramenta = (Ferramenta)Convert.ToInt32(((ComboBoxItem)(cbFerramentas.SelectedItem as ComboBoxItem)).Tag);
+                    logFiltro.Ferramenta = (Ferramenta)Convert.ToInt32((cbFerramentas.SelectedItem as ComboBoxItem).Tag);
                 }
 
                 if (cbTipoObjeto.IsVisible)
@@ -1408,7 +1408,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Remove o filtro selecionado na lista de filtros utilizados
                 lvFiltrosUtilizados.Items.Remove(lviFiltroSelecionado);
 
-                if (((object)lviFiltroSelecionado.Content).ToString() == Lang.Label("Ambiente_de_Registros"))
+                if (lviFiltroSelecionado.Content.ToString() == Lang.Label("Ambiente_de_Registros"))
                 {
                     Ambiente = AmbienteRegistros.Todos;
                 }
