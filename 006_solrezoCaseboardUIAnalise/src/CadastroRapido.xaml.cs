@@ -306,7 +306,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         TreeViewItem tviEntidadePrincipalDoBanco = tviEntidadeSecundaria.Parent as TreeViewItem;
 
                         Ligacao eLigacao = tviLigacaoSelecionada.Tag as Ligacao;
-                        if (((Objeto)eLigacao).IdBanco == 0)
+                        if (eLigacao.IdBanco == 0)
                             tviEntidadeSecundaria.Items.Remove(tviLigacaoSelecionada);
                         else
                         {
@@ -466,9 +466,9 @@ namespace _solrezo.Caseboard.UI.Analise
             #region [ PERSONALIZAÇÃO CHECKIN ]
             // Margins are applied after all children exist so the model and standard fields share
             // one indentation.
-            foreach (object manageEntity in stack.Children)
+            foreach (FrameworkElement campoAtributo in stack.Children)
             {
-                ((FrameworkElement)manageEntity).Margin = new Thickness(20, 0, 40, 10);
+                campoAtributo.Margin = new Thickness(20, 0, 40, 10);
             }
 
             // UpdateLayout is needed before Focus. A newly added control that has not been laid
@@ -1193,9 +1193,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 #region [ PERSONALIZAÇÃO CHECKIN ]
                 // The same margin is used here as when the fields are first built, so view mode
                 // and insert mode look alike.
-                foreach (Object atributo in stkEntidadePrincipalAtributos.Children)
+                foreach (FrameworkElement atributo in stkEntidadePrincipalAtributos.Children)
                 {
-                    ((FrameworkElement)atributo).Margin = new Thickness(20, 0, 40, 10);
+                    atributo.Margin = new Thickness(20, 0, 40, 10);
                 }
 
                 // Showing a record always switches the footer to Edit/Alter mode and makes the
@@ -2441,9 +2441,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     // always leaves edit mode.
                     bool retorno = AlterarEntidadeEdicao(false);
 
-                    foreach (Object manageEntity in stkEntidadePrincipalAtributos.Children)
+                    foreach (UIElement campoAtributo in stkEntidadePrincipalAtributos.Children)
                     {
-                        ((UIElement)manageEntity).IsEnabled = false;
+                        campoAtributo.IsEnabled = false;
                     }
 
                     if (retorno)
@@ -2481,9 +2481,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 btnAlterarIcone.IsEnabled = true;
                 btnAlterarImagemExibicao.IsEnabled = true;
 
-                foreach (Object manageEntity in stkEntidadePrincipalAtributos.Children)
+                foreach (UIElement campoAtributo in stkEntidadePrincipalAtributos.Children)
                 {
-                    ((UIElement)manageEntity).IsEnabled = true;
+                    campoAtributo.IsEnabled = true;
                 }
 
                 //setando o foco para o primeiro elemento da página de edição
@@ -2537,9 +2537,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 btnAlterarIcone.IsEnabled = false;
                 btnAlterarImagemExibicao.IsEnabled = false;
 
-                foreach (Object manageEntity in stkEntidadePrincipalAtributos.Children)
+                foreach (UIElement campoAtributo in stkEntidadePrincipalAtributos.Children)
                 {
-                    ((UIElement)manageEntity).IsEnabled = false;
+                    campoAtributo.IsEnabled = false;
                 }
 
                 TreeViewItem treeViewItem = tvEntidadesSalvas.SelectedItem as TreeViewItem;
@@ -2591,9 +2591,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     bool retorno = AlterarEntidadeEdicao(true);
 
-                    foreach (Object manageEntity in stkEntidadePrincipalAtributos.Children)
+                    foreach (UIElement campoAtributo in stkEntidadePrincipalAtributos.Children)
                     {
-                        ((UIElement)manageEntity).IsEnabled = false;
+                        campoAtributo.IsEnabled = false;
                     }
 
                     if (retorno)
@@ -2881,9 +2881,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 Entidade x = treeViewItem.Tag as Entidade;
                 VisualizarAtributosPreenchidos(x);
 
-                foreach (Object manageEntity in stkEntidadePrincipalAtributos.Children)
+                foreach (UIElement campoAtributo in stkEntidadePrincipalAtributos.Children)
                 {
-                    ((UIElement)manageEntity).IsEnabled = true;
+                    campoAtributo.IsEnabled = true;
                 }
 
                 // Layout must run before Focus for the newly created controls to take focus.
@@ -2914,9 +2914,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 Ligacao x = (tvEntidadesSalvas.SelectedItem as TreeViewItem).Tag as Ligacao;
                 VisualizarAtributosPreenchidos(x);
 
-                foreach (Object manageEntity in stkEntidadePrincipalAtributos.Children)
+                foreach (UIElement campoAtributo in stkEntidadePrincipalAtributos.Children)
                 {
-                    ((UIElement)manageEntity).IsEnabled = true;
+                    campoAtributo.IsEnabled = true;
                 }
 
                 stkEntidadePrincipalAtributos.UpdateLayout();
