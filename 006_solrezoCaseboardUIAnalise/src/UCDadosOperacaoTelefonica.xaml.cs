@@ -522,29 +522,29 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (treeViewItem.Tag is ItemAlvoEnvolvido || treeViewItem.Tag == null)
                 {
-                    var item = ContextMenuHelper.CriarItem(Languages.Lang.Label("Novo"), _contextMenuTreeView, "Alvo_OP");
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Fisica"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaFisica.Icones[0]),
+                    var itemNovo = ContextMenuHelper.CriarItem(Languages.Lang.Label("Novo"), _contextMenuTreeView, "Alvo_OP");
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Fisica"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaFisica.Icones[0]),
                         (s, g) => { btnNovoAlvo_Click(s, g, OperacoesTelefonicasHelper.ModeloPessoaFisica); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Juridica"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaJuridica.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Juridica"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaJuridica.Icones[0]),
                         (s, i) => { btnNovoAlvo_Click(s, i, OperacoesTelefonicasHelper.ModeloPessoaJuridica); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Telefone"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloTelefone.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Telefone"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloTelefone.Icones[0]),
                         (s, j) => { btnNovoAlvo_Click(s, j, OperacoesTelefonicasHelper.ModeloTelefone); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("IMEI"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloIMEI.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("IMEI"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloIMEI.Icones[0]),
                         (s, k) => { btnNovoAlvo_Click(s, k, OperacoesTelefonicasHelper.ModeloIMEI); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("ERB"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloERB.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("ERB"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloERB.Icones[0]),
                         (s, l) => { btnNovoAlvo_Click(s, l, OperacoesTelefonicasHelper.ModeloERB); });
 
 
-                    var item1 = ContextMenuHelper.CriarItem(Languages.Lang.Label("Pesquisar"), _contextMenuTreeView, "Acao_Pesquisar");
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Fisica"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaFisica.Icones[0]),
+                    var itemPesquisar = ContextMenuHelper.CriarItem(Languages.Lang.Label("Pesquisar"), _contextMenuTreeView, "Acao_Pesquisar");
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Fisica"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaFisica.Icones[0]),
                         (s, m) => { btnPesquisarAlvo_Click(s, m, OperacoesTelefonicasHelper.ModeloPessoaFisica); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Juridica"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaJuridica.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Juridica"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaJuridica.Icones[0]),
                         (s, n) => { btnPesquisarAlvo_Click(s, n, OperacoesTelefonicasHelper.ModeloPessoaJuridica); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Telefone"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloTelefone.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Telefone"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloTelefone.Icones[0]),
                         (s, o) => { btnPesquisarAlvo_Click(s, o, OperacoesTelefonicasHelper.ModeloTelefone); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("IMEI"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloIMEI.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("IMEI"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloIMEI.Icones[0]),
                         (s, p) => { btnPesquisarAlvo_Click(s, p, OperacoesTelefonicasHelper.ModeloIMEI); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("ERB"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloERB.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("ERB"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloERB.Icones[0]),
                         (s, q) => { btnPesquisarAlvo_Click(s, q, OperacoesTelefonicasHelper.ModeloERB); });
 
 
@@ -829,12 +829,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 // loop treats them as children of this root.
                 foreach (Entidade item in itemAlvo.EntidadesRelacionadas)
                 {
-                    UCTreeViewItemEntidadeLigacao ucTreeViewItemEntidadeLigacao1 = new UCTreeViewItemEntidadeLigacao(item);
-                    TreeViewItem treeViewItem1 = new TreeViewItem();
-                    treeViewItem1.Header = ucTreeViewItemEntidadeLigacao1;
-                    treeViewItem1.Tag = item;
-                    treeViewItem1.PreviewMouseRightButtonUp += new MouseButtonEventHandler(this.TviAlvos_PreviewMouseRightButtonUp);
-                    treeViewItem.Items.Add(treeViewItem1);
+                    UCTreeViewItemEntidadeLigacao ucEntidadeRelacionada = new UCTreeViewItemEntidadeLigacao(item);
+                    TreeViewItem tviEntidadeRelacionada = new TreeViewItem();
+                    tviEntidadeRelacionada.Header = ucEntidadeRelacionada;
+                    tviEntidadeRelacionada.Tag = item;
+                    tviEntidadeRelacionada.PreviewMouseRightButtonUp += new MouseButtonEventHandler(this.TviAlvos_PreviewMouseRightButtonUp);
+                    treeViewItem.Items.Add(tviEntidadeRelacionada);
                 }
                 if (tviSelecionado.Header is UCTreeViewItemEntidadeLigacao)
                 {
@@ -901,29 +901,29 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (treeViewItem.Tag is ItemAlvoEnvolvido || treeViewItem.Tag == null)
                 {
-                    var item = ContextMenuHelper.CriarItem(Languages.Lang.Label("Novo"), _contextMenuTreeView, "Alvo_OP");
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Fisica"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaFisica.Icones[0]),
+                    var itemNovo = ContextMenuHelper.CriarItem(Languages.Lang.Label("Novo"), _contextMenuTreeView, "Alvo_OP");
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Fisica"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaFisica.Icones[0]),
                         (s, g) => { btnNovoEnvolvido_Click(s, g, OperacoesTelefonicasHelper.ModeloPessoaFisica); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Juridica"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaJuridica.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Juridica"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaJuridica.Icones[0]),
                         (s, i) => { btnNovoEnvolvido_Click(s, i, OperacoesTelefonicasHelper.ModeloPessoaJuridica); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Telefone"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloTelefone.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Telefone"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloTelefone.Icones[0]),
                         (s, j) => { btnNovoEnvolvido_Click(s, j, OperacoesTelefonicasHelper.ModeloTelefone); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("IMEI"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloIMEI.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("IMEI"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloIMEI.Icones[0]),
                         (s, k) => { btnNovoEnvolvido_Click(s, k, OperacoesTelefonicasHelper.ModeloIMEI); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("ERB"), item, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloERB.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("ERB"), itemNovo, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloERB.Icones[0]),
                         (s, l) => { btnNovoEnvolvido_Click(s, l, OperacoesTelefonicasHelper.ModeloERB); });
 
 
-                    var item1 = ContextMenuHelper.CriarItem(Languages.Lang.Label("Pesquisar"), _contextMenuTreeView, "Acao_Pesquisar");
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Fisica"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaFisica.Icones[0]),
+                    var itemPesquisar = ContextMenuHelper.CriarItem(Languages.Lang.Label("Pesquisar"), _contextMenuTreeView, "Acao_Pesquisar");
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Fisica"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaFisica.Icones[0]),
                         (s, m) => { btnPesquisarEnvolvido_Click(s, m, OperacoesTelefonicasHelper.ModeloPessoaFisica); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Juridica"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaJuridica.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Pessoa_Juridica"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloPessoaJuridica.Icones[0]),
                         (s, n) => { btnPesquisarEnvolvido_Click(s, n, OperacoesTelefonicasHelper.ModeloPessoaJuridica); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Telefone"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloTelefone.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("Telefone"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloTelefone.Icones[0]),
                         (s, o) => { btnPesquisarEnvolvido_Click(s, o, OperacoesTelefonicasHelper.ModeloTelefone); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("IMEI"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloIMEI.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("IMEI"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloIMEI.Icones[0]),
                         (s, p) => { btnPesquisarEnvolvido_Click(s, p, OperacoesTelefonicasHelper.ModeloIMEI); });
-                    ContextMenuHelper.CriarItem(Languages.Lang.Label("ERB"), item1, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloERB.Icones[0]),
+                    ContextMenuHelper.CriarItem(Languages.Lang.Label("ERB"), itemPesquisar, IconeHelper.GetIcone(OperacoesTelefonicasHelper.ModeloERB.Icones[0]),
                         (s, q) => { btnPesquisarEnvolvido_Click(s, q, OperacoesTelefonicasHelper.ModeloERB); });
 
 
@@ -1166,12 +1166,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 treeViewItem.IsExpanded = true;
                 foreach (Entidade item in itemAlvo.EntidadesRelacionadas)
                 {
-                    UCTreeViewItemEntidadeLigacao ucTreeViewItemEntidadeLigacao1 = new UCTreeViewItemEntidadeLigacao(item);
-                    TreeViewItem treeViewItem1 = new TreeViewItem();
-                    treeViewItem1.Header = ucTreeViewItemEntidadeLigacao1;
-                    treeViewItem1.Tag = item;
-                    treeViewItem1.PreviewMouseRightButtonUp += new MouseButtonEventHandler(this.TviEnvolvidos_PreviewMouseRightButtonUp);
-                    treeViewItem.Items.Add(treeViewItem1);
+                    UCTreeViewItemEntidadeLigacao ucEntidadeRelacionada = new UCTreeViewItemEntidadeLigacao(item);
+                    TreeViewItem tviEntidadeRelacionada = new TreeViewItem();
+                    tviEntidadeRelacionada.Header = ucEntidadeRelacionada;
+                    tviEntidadeRelacionada.Tag = item;
+                    tviEntidadeRelacionada.PreviewMouseRightButtonUp += new MouseButtonEventHandler(this.TviEnvolvidos_PreviewMouseRightButtonUp);
+                    treeViewItem.Items.Add(tviEntidadeRelacionada);
                 }
                 if (tviSelecionado.Header is UCTreeViewItemEntidadeLigacao)
                 {
@@ -1694,7 +1694,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
 
             TreeViewItem treeViewItemRaiz = tvAlvos.SelectedItem as TreeViewItem;
-            TreeViewItem treeViewItemRaiz2 = TvEnvolvidos.SelectedItem as TreeViewItem;
+            TreeViewItem treeViewItemRaizEnvolvidos = TvEnvolvidos.SelectedItem as TreeViewItem;
 
             if (this.tviEntidadeCopiada == null && this.tviEntidadeRecortada != null)
             {
@@ -1717,8 +1717,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else
                 {
-                    treeViewItemRaiz2.Items.Add(this.tviEntidadeRecortada);
-                    treeViewItemRaiz2.IsExpanded = true;
+                    treeViewItemRaizEnvolvidos.Items.Add(this.tviEntidadeRecortada);
+                    treeViewItemRaizEnvolvidos.IsExpanded = true;
                 }
 
 
