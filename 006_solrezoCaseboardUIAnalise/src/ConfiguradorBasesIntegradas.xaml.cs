@@ -1198,9 +1198,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return sql;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message, MessageBoxImagem.Erro);
+				CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 				return "";
 			}
 		}
@@ -1216,9 +1216,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return sql;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message, MessageBoxImagem.Erro);
+				CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 				return "";
 			}
 		}
@@ -1234,9 +1234,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return sql;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message, MessageBoxImagem.Erro);
+				CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 				return "";
 			}
 		}
@@ -1252,9 +1252,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return sql;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message, MessageBoxImagem.Erro);
+				CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 				return "";
 			}
 		}
@@ -1271,9 +1271,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return sql;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message, MessageBoxImagem.Erro);
+				CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 				return "";
 			}
 		}
@@ -1324,9 +1324,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return tabelas;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message);
+				CbMessageBox.Show(ex.Message);
 				// On error this returns null rather than an empty list.
 				return null;
 			}
@@ -1378,9 +1378,9 @@ namespace _solrezo.Caseboard.UI.Analise
 				}
 				return tabelas;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message);
+				CbMessageBox.Show(ex.Message);
 				return null;
 			}
 			finally
@@ -1402,9 +1402,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return sql;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message, MessageBoxImagem.Erro);
+				CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 				return "";
 			}
 		}
@@ -1420,9 +1420,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return sql;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message, MessageBoxImagem.Erro);
+				CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 				return "";
 			}
 		}
@@ -1573,9 +1573,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
 				return sql;
 			}
-			catch (Exception e1)
+			catch (Exception ex)
 			{
-				CbMessageBox.Show(e1.Message, MessageBoxImagem.Erro);
+				CbMessageBox.Show(ex.Message, MessageBoxImagem.Erro);
 				return "";
 			}
 		}
