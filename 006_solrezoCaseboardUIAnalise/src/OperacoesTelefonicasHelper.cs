@@ -234,77 +234,77 @@ namespace _solrezo.Caseboard.UI.Analise
         /// Chooses the link type from the type names of the two entities and always saves the
         /// result.
         /// </summary>
-        internal static Ligacao CriarLigacao(Entidade entidade1, Entidade entidade2)
+        internal static Ligacao CriarLigacao(Entidade entidadeA, Entidade entidadeB)
         {
             Ligacao retorno = null;
-            string nomeEnt1 = entidade1.EntidadeModelo.Nome;
-            string nomeEnt2 = entidade2.EntidadeModelo.Nome;
+            string nomeModeloA = entidadeA.EntidadeModelo.Nome;
+            string nomeModeloB = entidadeB.EntidadeModelo.Nome;
 
             // For a person or company, a phone always gets Proprietário. Any other target uses the
             // first possible link, or the generic one when there is none.
-            if (nomeEnt1 == ModeloPessoaFisica.Nome || nomeEnt1 == ModeloPessoaJuridica.Nome)
+            if (nomeModeloA == ModeloPessoaFisica.Nome || nomeModeloA == ModeloPessoaJuridica.Nome)
             {
-                if (nomeEnt2 == ModeloTelefone.Nome)
+                if (nomeModeloB == ModeloTelefone.Nome)
                 {
-                    retorno = new Ligacao(ModeloProprietario, entidade1, entidade2, App.UsuarioLogado?.UsuarioID);
+                    retorno = new Ligacao(ModeloProprietario, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
                 else
                 {
-                    var ligacaoModelo = LigacaoHelper.GetLigacoesPossiveisEntreDuasEntidades(App.Modelo.Ligacoes, entidade1, entidade2).FirstOrDefault();
+                    var ligacaoModelo = LigacaoHelper.GetLigacoesPossiveisEntreDuasEntidades(App.Modelo.Ligacoes, entidadeA, entidadeB).FirstOrDefault();
                     if (ligacaoModelo == null)
                     {
                         ligacaoModelo = App.Modelo.LigacaoGenerica;
                     }
-                    retorno = new Ligacao(ligacaoModelo, entidade1, entidade2, App.UsuarioLogado?.UsuarioID);
+                    retorno = new Ligacao(ligacaoModelo, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
             }
-            else if (nomeEnt1 == ModeloTelefone.Nome)
+            else if (nomeModeloA == ModeloTelefone.Nome)
             {
                 // The Telefone to person case covers only Pessoa Física. A Pessoa Jurídica here
                 // falls through to the generic search.
-                if (nomeEnt2 == ModeloPessoaFisica.Nome)
+                if (nomeModeloB == ModeloPessoaFisica.Nome)
                 {
-                    retorno = new Ligacao(ModeloProprietario, entidade1, entidade2, App.UsuarioLogado?.UsuarioID);
+                    retorno = new Ligacao(ModeloProprietario, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
-                else if (nomeEnt2 == ModeloTelefone.Nome)
+                else if (nomeModeloB == ModeloTelefone.Nome)
                 {
                     // For a phone, another phone gives Chamada Telefônica and an ERB gives Uso
                     // ERB. SMS is never chosen here.
-                    retorno = new Ligacao(ModeloChamadaTelefonica, entidade1, entidade2, App.UsuarioLogado?.UsuarioID);
+                    retorno = new Ligacao(ModeloChamadaTelefonica, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
-                else if (nomeEnt2 == ModeloERB.Nome)
+                else if (nomeModeloB == ModeloERB.Nome)
                 {
-                    retorno = new Ligacao(ModeloUsoERB, entidade1, entidade2, App.UsuarioLogado?.UsuarioID);
+                    retorno = new Ligacao(ModeloUsoERB, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
                 else
                 {
-                    var ligacaoModelo = LigacaoHelper.GetLigacoesPossiveisEntreDuasEntidades(App.Modelo.Ligacoes, entidade1, entidade2).FirstOrDefault();
+                    var ligacaoModelo = LigacaoHelper.GetLigacoesPossiveisEntreDuasEntidades(App.Modelo.Ligacoes, entidadeA, entidadeB).FirstOrDefault();
                     if (ligacaoModelo == null)
                     {
                         ligacaoModelo = App.Modelo.LigacaoGenerica;
                     }
-                    retorno = new Ligacao(ligacaoModelo, entidade1, entidade2, App.UsuarioLogado?.UsuarioID);
+                    retorno = new Ligacao(ligacaoModelo, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
             }
-            else if (nomeEnt1 == ModeloIMEI.Nome)
+            else if (nomeModeloA == ModeloIMEI.Nome)
             {
                 // IMEI becomes Uso IMEI only when the IMEI is the first entity. A phone followed
                 // by an IMEI goes through the generic search.
-                if (nomeEnt2 == ModeloTelefone.Nome)
+                if (nomeModeloB == ModeloTelefone.Nome)
                 {
-                    retorno = new Ligacao(ModeloUsoIMEI, entidade1, entidade2, App.UsuarioLogado?.UsuarioID);
+                    retorno = new Ligacao(ModeloUsoIMEI, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
                 else
                 {
-                    var ligacaoModelo = LigacaoHelper.GetLigacoesPossiveisEntreDuasEntidades(App.Modelo.Ligacoes, entidade1, entidade2).FirstOrDefault();
+                    var ligacaoModelo = LigacaoHelper.GetLigacoesPossiveisEntreDuasEntidades(App.Modelo.Ligacoes, entidadeA, entidadeB).FirstOrDefault();
                     if (ligacaoModelo == null)
                     {
                         ligacaoModelo = App.Modelo.LigacaoGenerica;
                     }
-                    retorno = new Ligacao(ligacaoModelo, entidade1, entidade2, App.UsuarioLogado?.UsuarioID);
+                    retorno = new Ligacao(ligacaoModelo, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
             }
-            // When entidade1 is not a person, company, phone or IMEI, retorno stays null and is
+            // When entidadeA is not a person, company, phone or IMEI, retorno stays null and is
             // still passed here for saving.
             CheckinHelper.GravarLigacaoNoBanco(retorno, null, true);
             return retorno;
