@@ -227,7 +227,7 @@ namespace _solrezo.Caseboard.UI.Analise
         internal static void PreencherObjetoOperacaoTelefonica(OperacaoTelefonica operacao)
         {
             operacao.Nome = GetAtributoDaOperacao(operacao.EntidadeOperacao, "Nome");
-            operacao.Icone = (System.Windows.Media.ImageSource)IconeHelper.GetIcone(operacao.EntidadeOperacao.Icone);
+            operacao.Icone = IconeHelper.GetIcone(operacao.EntidadeOperacao.Icone);
             operacao.Editavel = (GetAtributoDaOperacao(operacao.EntidadeOperacao, "Gestor de Casos") != "True") ? true : false;
         }
         /// <summary>
