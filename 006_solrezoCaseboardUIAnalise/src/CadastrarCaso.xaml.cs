@@ -99,7 +99,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 var atributoModeloPadrao = ItemPadrao.Entidades.FirstOrDefault(x => x.NomeNaInterface == "Caso").Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Modelo");
-                var atributos = ((Objeto)entidade).GetJAtributos();
+                var atributos = entidade.GetJAtributos();
                 var atributoHelperSetParametros = new AtributoHelperSetParametros() { MascaraCustomizada = string.Empty, GerarHash = false };
 
                 foreach (var item in stack.Children)
@@ -177,12 +177,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 var atributoHelperGetParametros = new AtributoHelperGetParametros()
                 {
                     RetornarComoString = true,
-                    NomeObjeto = (entidade.EntidadeModelo as ObjetoModelo).Nome,
+                    NomeObjeto = entidade.EntidadeModelo.Nome,
                     AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(entidade)
                 };
 
                 AtributoHelper.SetHashDiscriminadores(atributos, atributoHelperGetParametros);
-                ((Objeto)entidade).SetJAtributos(atributos, true);
+                entidade.SetJAtributos(atributos, true);
             }
             catch (Exception ex)
             {
@@ -231,7 +231,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (entidadesBuscaeComHash.Count == 0)
                     {
-                        var atributos = ((Objeto)entidade).GetJAtributos();
+                        var atributos = entidade.GetJAtributos();
 
                         EntidadeBO.Inserir(entidade, atributos, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                     }
@@ -338,15 +338,15 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             var atributoPadraoNomeDoCaso = ItemPadrao.Entidades.FirstOrDefault(x => x.NomeNaInterface == "Caso").Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
             var nomeAtributoCasoDoCaso = ModeloHelper.GetAtributoModelo(EntidadeCaso.EntidadeModelo, atributoPadraoNomeDoCaso.NomeNoCaseboard).Nome;
-            var nomeTabelaDoCaso = (EntidadeCaso.EntidadeModelo as ObjetoModelo).NomeTabelaBanco;
+            var nomeTabelaDoCaso = EntidadeCaso.EntidadeModelo.NomeTabelaBanco;
 
             tarefa.TarefaCaso = new TarefaCaso
             {
                 Nome = tarefa.Nome,
                 Descricao = tarefa.Descricao,
                 IdTarefa = tarefa.Id,
-                IdCaso = ((Objeto)EntidadeCaso).IdBanco,
-                Caso = WorkFlowBO.GetNomeDoCaso(((Objeto)EntidadeCaso).IdBanco, nomeAtributoCasoDoCaso, nomeTabelaDoCaso, App.ConfiguracaoCaseboard.Conexao),
+                IdCaso = EntidadeCaso.IdBanco,
+                Caso = WorkFlowBO.GetNomeDoCaso(EntidadeCaso.IdBanco, nomeAtributoCasoDoCaso, nomeTabelaDoCaso, App.ConfiguracaoCaseboard.Conexao),
                 Automatico = ListaTarefasPorUsuario.Where(x => x.TarefaID == tarefa.Id).Select(x => x.Automatico).FirstOrDefault(),
                 Prazo = tarefa.PrazoTarefa,
                 Periodo = tarefa.TipoPeriodo,
@@ -365,7 +365,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 Nome = gatewayWorkFlow.Nome,
                 Descricao = gatewayWorkFlow.Descricao,
-                IdCaso = ((Objeto)EntidadeCaso).IdBanco,
+                IdCaso = EntidadeCaso.IdBanco,
                 IdTarefa = gatewayWorkFlow.ID,
                 Tipo = TipoNode.Gateway,
                 TipoGateway = gatewayWorkFlow.Tipo,
@@ -381,15 +381,15 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             var atributoPadraoNomeDoCaso = ItemPadrao.Entidades.FirstOrDefault(x => x.NomeNaInterface == "Caso").Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Nome");
             var nomeAtributoCasoDoCaso = ModeloHelper.GetAtributoModelo(EntidadeCaso.EntidadeModelo, atributoPadraoNomeDoCaso.NomeNoCaseboard).Nome;
-            var nomeTabelaDoCaso = (EntidadeCaso.EntidadeModelo as ObjetoModelo).NomeTabelaBanco;
+            var nomeTabelaDoCaso = EntidadeCaso.EntidadeModelo.NomeTabelaBanco;
 
             subFluxoWorkFlow.TarefaCaso = new TarefaCaso
             {
                 Nome = subFluxoWorkFlow.Nome,
                 Descricao = subFluxoWorkFlow.Descricao,
                 Automatico = false,
-                IdCaso = ((Objeto)EntidadeCaso).IdBanco,
-                Caso = WorkFlowBO.GetNomeDoCaso(((Objeto)EntidadeCaso).IdBanco, nomeAtributoCasoDoCaso, nomeTabelaDoCaso, App.ConfiguracaoCaseboard.Conexao),
+                IdCaso = EntidadeCaso.IdBanco,
+                Caso = WorkFlowBO.GetNomeDoCaso(EntidadeCaso.IdBanco, nomeAtributoCasoDoCaso, nomeTabelaDoCaso, App.ConfiguracaoCaseboard.Conexao),
                 IdTarefa = subFluxoWorkFlow.Id,
                 Tipo = TipoNode.Subfluxo,
                 DefinicaoSubfluxo = subFluxoWorkFlow.DefinicaoSubfluxo,
@@ -408,7 +408,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             var logTarefa = new LogTarefa
             {
-                IdCaso = ((Objeto)EntidadeCaso).IdBanco,
+                IdCaso = EntidadeCaso.IdBanco,
                 IdTarefa = tarefa.Id,
                 Descricao = Lang.Label("A_tarefa_P0_foi_criada_em_P1", tarefa.TarefaCaso.Nome, tarefa.TarefaCaso.Caso),
                 Data = DateTime.Now,
@@ -434,7 +434,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         var nomeModeloWorkFlow = WorkFlowBO.GetModeloWorkFlowPorID((int)tarefa.TarefaCaso.IdModeloSubfluxo, App.ConfiguracaoCaseboard.Conexao).Nome;
                         documento.Diretorio = !string.IsNullOrEmpty(documento.Diretorio) ? nomeModeloWorkFlow + "\\" + documento.Diretorio : nomeModeloWorkFlow;
                     }
-                    WorkFlowBO.InserirDocumentoTarefaDoCaso(documento, ((Objeto)EntidadeCaso).IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                    WorkFlowBO.InserirDocumentoTarefaDoCaso(documento, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                 }
             }
         }
@@ -538,7 +538,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void PrepararSequenciaDoFluxo(DateTime dataAnterior)
         {
-            var sequencias = WorkFlowBO.GetSequenciaDoCaso(((Objeto)EntidadeCaso).IdBanco, App.ConfiguracaoCaseboard.Conexao);
+            var sequencias = WorkFlowBO.GetSequenciaDoCaso(EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
             var gatewayRestritivoEmLoop = false;
             TarefaCaso tarefaCaso = null;
             // The first item of the case sequence is the one whose IdAnterior is 0. It is looked
@@ -671,7 +671,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (var item2 in itensSequencia)
                     {
-                        WorkFlowBO.InserirSequenciaDaTarefa(item2, ((Objeto)EntidadeCaso).IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.InserirSequenciaDaTarefa(item2, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                     }
 
                     CriarTarefa(tarefa);
@@ -730,7 +730,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (var item2 in itensSequencia)
                     {
-                        WorkFlowBO.InserirSequenciaDaTarefa(item2, ((Objeto)EntidadeCaso).IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.InserirSequenciaDaTarefa(item2, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                     }
                 }
                 else if ((item).Key is SubFluxoWorkFlow)
@@ -777,7 +777,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         foreach (var item2 in itensSequencia)
                         {
-                            WorkFlowBO.InserirSequenciaDaTarefa(item2, ((Objeto)EntidadeCaso).IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                            WorkFlowBO.InserirSequenciaDaTarefa(item2, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                         }
                     }
                     else if (subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)
@@ -971,7 +971,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var atributoPadraoDataFimPrevistoDoCaso = ItemPadrao.Entidades.FirstOrDefault(x => x.NomeNaInterface == "Caso").Atributos.FirstOrDefault(atr => atr.NomeNaInterface == ("Data Hora Fim Previsto"));
             var atributoDataFimPrevistoDoCaso = ModeloHelper.GetAtributoModelo(EntidadeCaso.EntidadeModelo, atributoPadraoDataFimPrevistoDoCaso.NomeNoCaseboard);
 
-            WorkFlowBO.AlterarDataFimPrevistoDoCaso(DataFimPrevisto, ((Objeto)EntidadeCaso).IdBanco, (EntidadeCaso.EntidadeModelo as ObjetoModelo).NomeTabelaBanco, atributoDataFimPrevistoDoCaso.Nome, App.ConfiguracaoCaseboard.Conexao);
+            WorkFlowBO.AlterarDataFimPrevistoDoCaso(DataFimPrevisto, EntidadeCaso.IdBanco, EntidadeCaso.EntidadeModelo.NomeTabelaBanco, atributoDataFimPrevistoDoCaso.Nome, App.ConfiguracaoCaseboard.Conexao);
         }
 
         private bool VerificaSeProximoItemEhTarefa(int? idPosterior)
@@ -1018,7 +1018,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (AbrirDefinicaoDeUsuariosPorTarefa())
                     {
-                        GestorHelper.GravarTarefasPorUsuario(ListaTarefasPorUsuario, ((Objeto)EntidadeCaso).IdBanco, EntidadeCaso.EntidadeModelo);
+                        GestorHelper.GravarTarefasPorUsuario(ListaTarefasPorUsuario, EntidadeCaso.IdBanco, EntidadeCaso.EntidadeModelo);
 
                         CriarPastasDoCaso();
 
@@ -1038,18 +1038,18 @@ namespace _solrezo.Caseboard.UI.Analise
                             dataHoraInicioDoCaso = DateTime.Now;
                         }
 
-                        WorkFlowBO.AlterarDataInicioDoCaso(((Objeto)EntidadeCaso).IdBanco, (EntidadeCaso.EntidadeModelo as ObjetoModelo).NomeTabelaBanco, atributoDataInicioDoCaso.Nome, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.AlterarDataInicioDoCaso(EntidadeCaso.IdBanco, EntidadeCaso.EntidadeModelo.NomeTabelaBanco, atributoDataInicioDoCaso.Nome, App.ConfiguracaoCaseboard.Conexao);
 
                         var idsPercorridos = new List<int>();
 
                         foreach (var item in DiagramaCaso.Nodes as NodeCollection)
                         {
-                            GestorHelper.CriarItensDeSequenciaDoFluxo((BpmnNodeViewModel)item, ((Objeto)EntidadeCaso).IdBanco, EntidadeCaso.EntidadeModelo, ListaTarefasPorUsuario, idsPercorridos, null, null, ListaSubFluxos);
+                            GestorHelper.CriarItensDeSequenciaDoFluxo((BpmnNodeViewModel)item, EntidadeCaso.IdBanco, EntidadeCaso.EntidadeModelo, ListaTarefasPorUsuario, idsPercorridos, null, null, ListaSubFluxos);
                         }
 
                         // The main diagram is serialized before the subflow nodes are merged into
                         // it. This way the stored flow holds only the parent's own nodes.
-                        WorkFlowBO.InserirFluxoDoCaso(SerializarFluxoDoCaso(DiagramaCaso), ((Objeto)EntidadeCaso).IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.InserirFluxoDoCaso(SerializarFluxoDoCaso(DiagramaCaso), EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
 
                         foreach (var item in ListaSubFluxos)
                         {
@@ -1064,7 +1064,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                             var diagramaEmByte = SerializarFluxoDoCaso(diagramaSubFluxo);
 
-                            WorkFlowBO.InserirSubFluxoDoCaso(((Objeto)EntidadeCaso).IdBanco, item.Value.Item1, diagramaEmByte, App.ConfiguracaoCaseboard.Conexao);
+                            WorkFlowBO.InserirSubFluxoDoCaso(EntidadeCaso.IdBanco, item.Value.Item1, diagramaEmByte, App.ConfiguracaoCaseboard.Conexao);
                         }
 
                         // This must run after the subflow merge. Otherwise, ids taken from the
@@ -1093,7 +1093,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         // The case is marked EmCriacao only after all of its items have been
                         // stored.
-                        WorkFlowBO.InserirStatusDoCaso(((Objeto)EntidadeCaso).IdBanco, StatusCaso.EmDia, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.InserirStatusDoCaso(EntidadeCaso.IdBanco, StatusCaso.EmDia, App.ConfiguracaoCaseboard.Conexao);
                         Continuar = true;
                         Close();
                     }
