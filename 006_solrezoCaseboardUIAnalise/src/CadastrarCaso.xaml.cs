@@ -632,9 +632,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             // A task fed by the subflow's start event is linked to every item that
                             // feeds the subflow node in the parent flow.
-                            foreach (var item2 in idsEntrada)
+                            foreach (var idEntrada in idsEntrada)
                             {
-                                itensSequencia.Add(new ItemSequencia { IdItem = tarefa.Id, IdAnterior = item2 });
+                                itensSequencia.Add(new ItemSequencia { IdItem = tarefa.Id, IdAnterior = idEntrada });
                             }
                         }
 
@@ -657,9 +657,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                         else if (sourceNode.Type == Syncfusion.UI.Xaml.Diagram.Controls.BpmnShapeType.Event)
                         {
-                            foreach (var item2 in idsSaida)
+                            foreach (var idSaida in idsSaida)
                             {
-                                itensSequencia.Add(new ItemSequencia { IdItem = tarefa.Id, IdAnterior = item2 });
+                                itensSequencia.Add(new ItemSequencia { IdItem = tarefa.Id, IdAnterior = idSaida });
                             }
                         }
 
@@ -669,9 +669,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    foreach (var item2 in itensSequencia)
+                    foreach (var itemSequencia in itensSequencia)
                     {
-                        WorkFlowBO.InserirSequenciaDaTarefa(item2, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.InserirSequenciaDaTarefa(itemSequencia, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                     }
 
                     CriarTarefa(tarefa);
@@ -728,9 +728,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         }
                     }
 
-                    foreach (var item2 in itensSequencia)
+                    foreach (var itemSequencia in itensSequencia)
                     {
-                        WorkFlowBO.InserirSequenciaDaTarefa(item2, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                        WorkFlowBO.InserirSequenciaDaTarefa(itemSequencia, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                     }
                 }
                 else if ((item).Key is SubFluxoWorkFlow)
@@ -775,9 +775,9 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                         }
 
-                        foreach (var item2 in itensSequencia)
+                        foreach (var itemSequencia in itensSequencia)
                         {
-                            WorkFlowBO.InserirSequenciaDaTarefa(item2, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
+                            WorkFlowBO.InserirSequenciaDaTarefa(itemSequencia, EntidadeCaso.IdBanco, App.ConfiguracaoCaseboard.Conexao);
                         }
                     }
                     else if (subFluxoWorkFlow.DefinicaoSubfluxo == DefinicaoSubfluxo.Modelo)
