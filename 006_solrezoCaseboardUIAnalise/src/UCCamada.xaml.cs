@@ -553,7 +553,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     var evDesserializada = Serializador.DesserializarEntidadeVisual(ev);
                                     marcador.Tag = evDesserializada;
                                     marcador.Shape = new UCPin(MainWindow, marcador, evDesserializada, null, false);
-                                    nome = (evDesserializada as EntidadeVisual).Entidade.NomeExibicao;
+                                    nome = evDesserializada.Entidade.NomeExibicao;
                                 }
                                 else if (marcadorAux.Tag is LigacaoVisual)
                                 {
@@ -565,7 +565,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     var ligacaoDesserializada = Serializador.DesserializarLigacaoVisual(lig, evA, evB);
                                     marcador.Shape = new UCPin(MainWindow, marcador, null, ligacaoDesserializada, false);
                                     marcador.Tag = ligacaoDesserializada;
-                                    nome = (ligacaoDesserializada as LigacaoVisual).Ligacao.NomeExibicao;
+                                    nome = ligacaoDesserializada.Ligacao.NomeExibicao;
                                 }
                                 else
                                 {
@@ -582,20 +582,20 @@ namespace _solrezo.Caseboard.UI.Analise
 
                                 camada.Marcadores.Add(marcador);
 
-                                TreeViewItem item1 = new TreeViewItem();
-                                item1.Header = new UCPinTreeView(nome, "imagem", camada, marcador, MainWindow, true);
+                                TreeViewItem tviMarcador = new TreeViewItem();
+                                tviMarcador.Header = new UCPinTreeView(nome, "imagem", camada, marcador, MainWindow, true);
                                 if (camada.TipoCamada != Lang.Label("Marcador"))
                                 {
-                                    ((UCPinTreeView)item1.Header).cbTreeview.Visibility = Visibility.Hidden;
+                                    ((UCPinTreeView)tviMarcador.Header).cbTreeview.Visibility = Visibility.Hidden;
                                 }
-                                item1.Tag = marcador;
+                                tviMarcador.Tag = marcador;
 
                                 if (camada.TipoCamada == Lang.Label("Caminho"))
                                 {
-                                    item1.Items.Add(new UCTreeViewCaminho(Lang.Label("Distancia"), Lang.Label("Tempo")));
-                                    item1.MouseMove += MainWindow.TreeViewItemPinOnMouseMove;
+                                    tviMarcador.Items.Add(new UCTreeViewCaminho(Lang.Label("Distancia"), Lang.Label("Tempo")));
+                                    tviMarcador.MouseMove += MainWindow.TreeViewItemPinOnMouseMove;
                                 }
-                                tvi.Items.Add(item1);
+                                tvi.Items.Add(tviMarcador);
 
                                 MainWindow.mapView.Markers.Add(marcador);
                             }
