@@ -78,7 +78,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // If nothing is selected, item is null and this throws; the catch shows the
                 // message and leaves the saved font as it was.
-                grf.EixoYEtiquetaFonte = new FontFamily(((object)item.Content).ToString());
+                grf.EixoYEtiquetaFonte = new FontFamily(item.Content.ToString());
 
 
                 foreach (var child in ObjetoVisualHelper.FindVisualChildren<TextBlock>(grafico))
