@@ -271,9 +271,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 ConfiguracoesGrafico configuracoesGrafico = grafico.Tag as ConfiguracoesGrafico;
                 // IsChecked is a bool?; only an explicit true counts as checked, so the
                 // indeterminate state (null) is treated like unchecked.
-                bool? flag = (sender as System.Windows.Controls.CheckBox).IsChecked;
-                bool flag2 = true;
-                if (((flag.GetValueOrDefault() == flag2) & (flag != null)))
+                bool? marcado = (sender as System.Windows.Controls.CheckBox).IsChecked;
+                if (marcado == true)
                 {
                     configuracoesGrafico.EixoXVisivel = true;
                     // Collapsed, not Hidden, is used below, so a hidden axis gives up its layout
@@ -317,9 +316,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 ConfiguracoesGrafico configuracoesGrafico = grafico.Tag as ConfiguracoesGrafico;
-                bool? flag = (sender as System.Windows.Controls.CheckBox).IsChecked;
-                bool flag2 = true;
-                if (((flag.GetValueOrDefault() == flag2) & (flag != null)))
+                bool? marcado = (sender as System.Windows.Controls.CheckBox).IsChecked;
+                if (marcado == true)
                 {
                     configuracoesGrafico.EixoXExibirLinhas = true;
                 }
@@ -541,9 +539,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 ConfiguracoesGrafico configuracoesGrafico = grafico.Tag as ConfiguracoesGrafico;
-                bool? flag = (sender as System.Windows.Controls.CheckBox).IsChecked;
-                bool flag2 = true;
-                if (((flag.GetValueOrDefault() == flag2) & (flag != null)))
+                bool? marcado = (sender as System.Windows.Controls.CheckBox).IsChecked;
+                if (marcado == true)
                 {
                     configuracoesGrafico.EixoXRolagem = true;
                 }
@@ -668,9 +665,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 ConfiguracoesGrafico configuracoesGrafico = grafico.Tag as ConfiguracoesGrafico;
-                bool? flag = (sender as System.Windows.Controls.CheckBox).IsChecked;
-                bool flag2 = true;
-                if (((flag.GetValueOrDefault() == flag2) & (flag != null)))
+                bool? marcado = (sender as System.Windows.Controls.CheckBox).IsChecked;
+                if (marcado == true)
                 {
                     configuracoesGrafico.EixoXRotuloInvertido = true;
                 }
