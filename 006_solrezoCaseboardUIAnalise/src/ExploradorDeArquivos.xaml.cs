@@ -321,51 +321,51 @@ public partial class ExploradorDeArquivos : ChromelessWindow
             tviMarcadores.MouseRightButtonDown += tviMarcadores_MouseRightButtonDown;
             // Each side-tree root gets its own ContextMenu and MenuItem, because a WPF element can
             // have only one logical parent.
-            ContextMenu contextMenu = new ContextMenu();
-            MenuItem menuItem = new MenuItem();
-            menuItem.Header = Lang.Label("Adicionar");
-            menuItem.Icon = new Image
+            ContextMenu contextMenuMarcadores = new ContextMenu();
+            MenuItem menuItemNovoMarcador = new MenuItem();
+            menuItemNovoMarcador.Header = Lang.Label("Adicionar");
+            menuItemNovoMarcador.Icon = new Image
             {
                 Source = (Application.Current.Resources["Lista_Adicioanr"] as ImageSource),
                 Stretch = Stretch.Uniform
             };
-            menuItem.Click += NovoMarcador_Click;
-            contextMenu.Items.Add(menuItem);
-            tviMarcadores.ContextMenu = contextMenu;
+            menuItemNovoMarcador.Click += NovoMarcador_Click;
+            contextMenuMarcadores.Items.Add(menuItemNovoMarcador);
+            tviMarcadores.ContextMenu = contextMenuMarcadores;
             tviRegex = new TreeViewItem();
             tviRegex.Header = new UCTreeViewItem(Lang.Label("Regex"), "Arquivo_Busca_Line");
             tviRegex.Padding = new Thickness(5.0);
             tviRegex.IsExpanded = true;
             tviRegex.KeyUp += TviRegex_KeyUp;
             tviRegex.MouseRightButtonDown += tviRegex_MouseRightButtonDown;
-            ContextMenu contextMenu2 = new ContextMenu();
-            MenuItem menuItem2 = new MenuItem();
-            menuItem2.Header = Lang.Label("Adicionar");
-            menuItem2.Icon = new Image
+            ContextMenu contextMenuRegex = new ContextMenu();
+            MenuItem menuItemAdicionarRegex = new MenuItem();
+            menuItemAdicionarRegex.Header = Lang.Label("Adicionar");
+            menuItemAdicionarRegex.Icon = new Image
             {
                 Source = (Application.Current.Resources["Atributo_Adicionar"] as ImageSource),
                 Stretch = Stretch.Uniform
             };
-            menuItem2.Click += btnAdicionarRegex_Click;
-            contextMenu2.Items.Add(menuItem2);
-            tviRegex.ContextMenu = contextMenu2;
+            menuItemAdicionarRegex.Click += btnAdicionarRegex_Click;
+            contextMenuRegex.Items.Add(menuItemAdicionarRegex);
+            tviRegex.ContextMenu = contextMenuRegex;
             tviDicionarios = new TreeViewItem();
             tviDicionarios.Header = new UCTreeViewItem(Lang.Label("Dicionarios"), "Livro_Line");
             tviDicionarios.Padding = new Thickness(5.0);
             tviDicionarios.IsExpanded = true;
             tviDicionarios.KeyUp += TviDicionarios_KeyUp;
             tviDicionarios.MouseRightButtonDown += tviDicionario_MouseRightButtonDown;
-            ContextMenu contextMenu3 = new ContextMenu();
-            MenuItem menuItem3 = new MenuItem();
-            menuItem3.Header = Lang.Label("Adicionar");
-            menuItem3.Icon = new Image
+            ContextMenu contextMenuDicionarios = new ContextMenu();
+            MenuItem menuItemAdicionarDicionario = new MenuItem();
+            menuItemAdicionarDicionario.Header = Lang.Label("Adicionar");
+            menuItemAdicionarDicionario.Icon = new Image
             {
                 Source = (Application.Current.Resources["CadastroRapido_Cor"] as ImageSource),
                 Stretch = Stretch.Uniform
             };
-            menuItem3.Click += btnAdicionarDicionario_Click;
-            contextMenu3.Items.Add(menuItem3);
-            tviDicionarios.ContextMenu = contextMenu3;
+            menuItemAdicionarDicionario.Click += btnAdicionarDicionario_Click;
+            contextMenuDicionarios.Items.Add(menuItemAdicionarDicionario);
+            tviDicionarios.ContextMenu = contextMenuDicionarios;
             // The order of these Add calls sets the order of the roots in the side tree:
             // environment, tags, regex, dictionaries.
             tvAmbienteDeTrabalho.Items.Add(tviAmbiente);
