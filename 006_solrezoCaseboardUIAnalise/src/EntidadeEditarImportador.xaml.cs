@@ -878,11 +878,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if(bindConfigDataHora != null && !bindConfigDataHora.DataHoraConfiguradaPeloUsuario)
             {
-                return (false, ((AtributoModelo)((FrameworkElement)cbAtributo).Tag).NomeExibicao);
+                return (false, ((AtributoModelo)cbAtributo.Tag).NomeExibicao);
             }
 
             this.BindAtributoImporter = new BindAtributoImporter();
-            this.BindAtributoImporter.NomeAtributo = ((AtributoModelo)((FrameworkElement)cbAtributo).Tag).Nome;
+            this.BindAtributoImporter.NomeAtributo = ((AtributoModelo)cbAtributo.Tag).Nome;
             this.BindAtributoImporter.Padrao = atributoPadrao;
             // The bind is added to the list before its source is set, so the list always holds the
             // same object that the following lines fill in.
@@ -1011,7 +1011,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 this.BindObjetoImporter.EtiquetaPersonalizada = null;
             }
 
-            ((Objeto)((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade).EtiquetaPersonalizada = ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo.NomeExibicao;
+            ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EtiquetaPersonalizada = ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo.NomeExibicao;
 
             // Index 0 is the empty entry added first by CarregaVisuais, so any index above 0 means
             // a highlight shape was chosen.
@@ -1075,7 +1075,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             //salvar no bind
-            ((Objeto)((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade).SetJAtributos(jAtributosEntidade, true);
+            ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.SetJAtributos(jAtributosEntidade, true);
 
             return true;
         }
