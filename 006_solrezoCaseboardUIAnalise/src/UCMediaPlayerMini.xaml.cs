@@ -519,37 +519,37 @@ namespace _solrezo.Caseboard.UI.Analise
 				VideoPlayer.Stop();
 				width = VideoPlayer.NaturalVideoWidth;
 				height = VideoPlayer.NaturalVideoHeight;
-				var drawingVisual1 = new DrawingVisual();
-				var rect1 = new Rect(0, 0, width, height);
-				var pixels1 = new uint[width * height];
-				var targetBitmap1 = new RenderTargetBitmap(width, height, renderSize.Width, renderSize.Height, PixelFormats.Pbgra32);
-				using (var drawingContext = drawingVisual1.RenderOpen())
+				var drawingVisualVideoPlayer = new DrawingVisual();
+				var rectVideoPlayer = new Rect(0, 0, width, height);
+				var pixelsVideoPlayer = new uint[width * height];
+				var targetBitmapVideoPlayer = new RenderTargetBitmap(width, height, renderSize.Width, renderSize.Height, PixelFormats.Pbgra32);
+				using (var drawingContext = drawingVisualVideoPlayer.RenderOpen())
 				{
-					drawingContext.DrawVideo(VideoPlayer, rect1);
+					drawingContext.DrawVideo(VideoPlayer, rectVideoPlayer);
 				}
 
-				targetBitmap1.Render(drawingVisual1);
-				targetBitmap1.CopyPixels(pixels1, width * 4, 0);
-				ImageSource thumbnail1 = targetBitmap1;
-				var ms1 = new MemoryStream();
-				BmpBitmapEncoder bitmapEncoder1 = new();
-				bitmapEncoder1.Frames.Add(BitmapFrame.Create(thumbnail1 as RenderTargetBitmap));
-				bitmapEncoder1.Save(ms1);
-				var img1 = System.Drawing.Image.FromStream(ms1);
+				targetBitmapVideoPlayer.Render(drawingVisualVideoPlayer);
+				targetBitmapVideoPlayer.CopyPixels(pixelsVideoPlayer, width * 4, 0);
+				ImageSource thumbnailVideoPlayer = targetBitmapVideoPlayer;
+				var msVideoPlayer = new MemoryStream();
+				BmpBitmapEncoder bitmapEncoderVideoPlayer = new();
+				bitmapEncoderVideoPlayer.Frames.Add(BitmapFrame.Create(thumbnailVideoPlayer as RenderTargetBitmap));
+				bitmapEncoderVideoPlayer.Save(msVideoPlayer);
+				var imgVideoPlayer = System.Drawing.Image.FromStream(msVideoPlayer);
 				VideoPlayer = null;
 				switch (AnguloImagem)
 				{
 					case 90:
-						img1.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
+						imgVideoPlayer.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone);
 						break;
 					case 180:
-						img1.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
+						imgVideoPlayer.RotateFlip(System.Drawing.RotateFlipType.Rotate180FlipNone);
 						break;
 					case 270:
-						img1.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
+						imgVideoPlayer.RotateFlip(System.Drawing.RotateFlipType.Rotate270FlipNone);
 						break;
 				}
-				return (img1);
+				return (imgVideoPlayer);
 			}
 			catch
 			{
