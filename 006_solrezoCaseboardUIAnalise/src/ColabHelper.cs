@@ -401,7 +401,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Only attributes whose semantic type also appears in the target model are copied;
             // attributes with an empty or null semantic type never match, because they were
             // filtered out of listaSemanticos.
-            foreach (var atributoModelo in ((EntidadeModelo)entidade.EntidadeModelo).Atributos.Where(atr => listaSemanticos.Contains(atr.TipoSemantico)))
+            foreach (var atributoModelo in entidade.EntidadeModelo.Atributos.Where(atr => listaSemanticos.Contains(atr.TipoSemantico)))
 			{
 				AtributoHelperSetParametros parametrosSet = new AtributoHelperSetParametros
 				{
@@ -458,7 +458,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			{
 				RetornarComoString = true,
 
-				NomeObjeto = ((EntidadeModelo)novaEntidade.EntidadeModelo).Nome,
+				NomeObjeto = novaEntidade.EntidadeModelo.Nome,
 
 				AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(novaEntidade)
 			};
@@ -497,7 +497,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 			// Same semantic-type mapping as for entities: only shared, non-empty semantic types
 			// are copied, and only between attributes of equal data type.
-			foreach (var atributoModelo in ((LigacaoModelo)ligacao.LigacaoModelo).Atributos.Where(atr => listaSemanticos.Contains(atr.TipoSemantico)))
+			foreach (var atributoModelo in ligacao.LigacaoModelo.Atributos.Where(atr => listaSemanticos.Contains(atr.TipoSemantico)))
 			{
 				AtributoHelperSetParametros parametrosSet = new AtributoHelperSetParametros
 				{
