@@ -454,7 +454,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			// that name.
 			AtributoHelper.SetValorAtributo(mem, param);
 
-			AtributoHelperGetParametros parametrosGet2 = new AtributoHelperGetParametros
+			AtributoHelperGetParametros parametrosHash = new AtributoHelperGetParametros
 			{
 				RetornarComoString = true,
 
@@ -465,7 +465,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 			// The discriminator hash is computed after all semantic values are copied, so it
 			// reflects the final copied attributes of the new entity.
-			AtributoHelper.SetHashDiscriminadores(mem, parametrosGet2);
+			AtributoHelper.SetHashDiscriminadores(mem, parametrosHash);
 
 			// Changes made to mem reach the new entity only through this call.
 			novaEntidade.SetJAtributos(mem, true);
@@ -543,7 +543,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			// version.
 			AtributoHelper.SetValorAtributo(mem, param);
 
-			AtributoHelperGetParametros parametrosGet2 = new AtributoHelperGetParametros
+			AtributoHelperGetParametros parametrosHash = new AtributoHelperGetParametros
 			{
 				RetornarComoString = true,
 
@@ -553,7 +553,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			};
 
 			// The hash must follow the copy loop so the discriminators include the copied values.
-			AtributoHelper.SetHashDiscriminadores(mem, parametrosGet2);
+			AtributoHelper.SetHashDiscriminadores(mem, parametrosHash);
 
 			novaLigacao.SetJAtributos(mem, true);
 
