@@ -319,14 +319,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 json = web.DownloadString(url);
 
-                JToken obj2 = JObject.Parse(json).SelectToken("items[0].address");
+                JToken jEndereco = JObject.Parse(json).SelectToken("items[0].address");
 
                 // Parts are joined with '+', as used for a space in a query. For example, street
                 // "Rua X", number "100" and state "SP" give "Rua X+100+SP".
-                string endereco = obj2["street"].ToString() + "+" + numero;
-                endereco = endereco + "+" + obj2["state"].ToString();
+                string endereco = jEndereco["street"].ToString() + "+" + numero;
+                endereco = endereco + "+" + jEndereco["state"].ToString();
 
-                point = ProcurarEndereco(endereco, obj2["city"].ToString());
+                point = ProcurarEndereco(endereco, jEndereco["city"].ToString());
 
                 entidadeMapa.Latitude = point.Lat;
                 entidadeMapa.Longitude = point.Lng;
