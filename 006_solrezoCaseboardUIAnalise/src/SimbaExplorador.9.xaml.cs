@@ -118,21 +118,21 @@ namespace _solrezo.Caseboard.UI.Analise
                     
                     ContextMenu menu = new ContextMenu();
                     menu.Style = grdMaster.FindResource("MDContextMenu") as Style;
-                    MenuItem menuItem = new MenuItem();
-                    menuItem.Header = Lang.Label("Remover_Somente_Selecionado");
-                    menuItem.Style = grdMaster.FindResource("MDContextMenuItem") as Style;
+                    MenuItem menuItemRemover = new MenuItem();
+                    menuItemRemover.Header = Lang.Label("Remover_Somente_Selecionado");
+                    menuItemRemover.Style = grdMaster.FindResource("MDContextMenuItem") as Style;
                     // The node travels in Tag so the click handler knows which item to remove
                     // without relying on the current selection.
-                    menuItem.Tag = node;
-                    menuItem.Click += new RoutedEventHandler(menuRemoverItem_Click);
-                    menu.Items.Add(menuItem);
+                    menuItemRemover.Tag = node;
+                    menuItemRemover.Click += new RoutedEventHandler(menuRemoverItem_Click);
+                    menu.Items.Add(menuItemRemover);
 
-                    var menuItem2 = new MenuItem();
-                    menuItem2.Header = Lang.Label("Remover_Selecionado_com_Filhos");
-                    menuItem2.Style = grdMaster.FindResource("MDContextMenuItem") as Style;
-                    menuItem2.Tag = node;
-                    menuItem2.Click += new RoutedEventHandler(menuRemoverItemEFilhos_Click);
-                    menu.Items.Add(menuItem2);
+                    var menuItemRemoverComFilhos = new MenuItem();
+                    menuItemRemoverComFilhos.Header = Lang.Label("Remover_Selecionado_com_Filhos");
+                    menuItemRemoverComFilhos.Style = grdMaster.FindResource("MDContextMenuItem") as Style;
+                    menuItemRemoverComFilhos.Tag = node;
+                    menuItemRemoverComFilhos.Click += new RoutedEventHandler(menuRemoverItemEFilhos_Click);
+                    menu.Items.Add(menuItemRemoverComFilhos);
 
                     menu.IsOpen = true;
                     // Attaching the menu to the node keeps a reference to it while the menu is
