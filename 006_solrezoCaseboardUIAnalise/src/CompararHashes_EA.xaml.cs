@@ -208,23 +208,23 @@ namespace _solrezo.Caseboard.UI.Analise
                 catelgoriasSelecionadas.Add(Categoria.Outros);
             }
 
-            foreach (var item in ColecoesMarcadas)
+            foreach (var colecao in ColecoesMarcadas)
             {
                 
-                foreach (var item2 in item.Evidencias)
+                foreach (var evidencia in colecao.Evidencias)
                 {
                     // Only files whose category is selected take part in the comparison.
-                    var hashes = item2.ArquivosDaEvidencia.Where(arq => catelgoriasSelecionadas.Contains(arq.Categoria));
-                    foreach (var item3 in hashes)
+                    var hashes = evidencia.ArquivosDaEvidencia.Where(arq => catelgoriasSelecionadas.Contains(arq.Categoria));
+                    foreach (var arquivo in hashes)
                     {
                         // Hash is the dictionary key, so a file with a null Hash would make this
                         // call throw.
-                        if(ArquivosComMesmoHash.ContainsKey(item3.Hash))
+                        if(ArquivosComMesmoHash.ContainsKey(arquivo.Hash))
                         {
-                            ArquivosComMesmoHash[item3.Hash].Add(new ArquivoHash() { Arquivo = item3, CorColecao = item.Cor, Colecao = item.Nome, EvidenciaLetra = item2.LetraIdentificadora });
+                            ArquivosComMesmoHash[arquivo.Hash].Add(new ArquivoHash() { Arquivo = arquivo, CorColecao = colecao.Cor, Colecao = colecao.Nome, EvidenciaLetra = evidencia.LetraIdentificadora });
                         } else
                         {
-                            ArquivosComMesmoHash.Add(item3.Hash, new List<ArquivoHash>() { new ArquivoHash() { Arquivo = item3, CorColecao = item.Cor, Colecao = item.Nome, EvidenciaLetra = item2.LetraIdentificadora } });
+                            ArquivosComMesmoHash.Add(arquivo.Hash, new List<ArquivoHash>() { new ArquivoHash() { Arquivo = arquivo, CorColecao = colecao.Cor, Colecao = colecao.Nome, EvidenciaLetra = evidencia.LetraIdentificadora } });
                         }
                     }
                 }
