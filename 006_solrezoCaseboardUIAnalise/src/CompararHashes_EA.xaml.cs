@@ -178,34 +178,34 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            List<Categoria> catelgoriasSelecionadas = new List<Categoria>();
+            List<Categoria> categoriasSelecionadas = new List<Categoria>();
             if (ProcessarImagens)
             {
-                catelgoriasSelecionadas.Add(Categoria.Imagem);
+                categoriasSelecionadas.Add(Categoria.Imagem);
             }
             if (ProcessarVideos)
             {
-                catelgoriasSelecionadas.Add(Categoria.Video);
+                categoriasSelecionadas.Add(Categoria.Video);
             }
             if (ProcessarAudios)
             {
-                catelgoriasSelecionadas.Add(Categoria.Audio);
+                categoriasSelecionadas.Add(Categoria.Audio);
             }
             if (ProcessarDocumentos)
             {
-                catelgoriasSelecionadas.Add(Categoria.Documento);
+                categoriasSelecionadas.Add(Categoria.Documento);
             }
             if (ProcessarProgramas)
             {
-                catelgoriasSelecionadas.Add(Categoria.Programa);
+                categoriasSelecionadas.Add(Categoria.Programa);
             }
             if (ProcessarBancoDeDados)
             {
-                catelgoriasSelecionadas.Add(Categoria.BancoDeDados);
+                categoriasSelecionadas.Add(Categoria.BancoDeDados);
             }
             if (ProcessarOutros)
             {
-                catelgoriasSelecionadas.Add(Categoria.Outros);
+                categoriasSelecionadas.Add(Categoria.Outros);
             }
 
             foreach (var colecao in ColecoesMarcadas)
@@ -214,7 +214,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 foreach (var evidencia in colecao.Evidencias)
                 {
                     // Only files whose category is selected take part in the comparison.
-                    var hashes = evidencia.ArquivosDaEvidencia.Where(arq => catelgoriasSelecionadas.Contains(arq.Categoria));
+                    var hashes = evidencia.ArquivosDaEvidencia.Where(arq => categoriasSelecionadas.Contains(arq.Categoria));
                     foreach (var arquivo in hashes)
                     {
                         // Hash is the dictionary key, so a file with a null Hash would make this
