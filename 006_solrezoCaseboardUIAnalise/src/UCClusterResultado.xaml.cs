@@ -70,12 +70,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // Features must hold at least 128 floats, because each face descriptor is read
                     // as a 1x128 row vector.
-                    var e1 = new DlibDotNet.Matrix<float>(FotoFaces[(int)i].FotoFace.Features, 1, 128);
-                    var e2 = new DlibDotNet.Matrix<float>(FotoFaces[(int)j].FotoFace.Features, 1, 128);
+                    var descritorI = new DlibDotNet.Matrix<float>(FotoFaces[(int)i].FotoFace.Features, 1, 128);
+                    var descritorJ = new DlibDotNet.Matrix<float>(FotoFaces[(int)j].FotoFace.Features, 1, 128);
                     // An edge is added only when the Euclidean distance between two descriptors is
                     // below 0.5. Raising this value merges more faces into one cluster, and
                     // lowering it splits them apart.
-                    if (DlibDotNet.Dlib.Length(e1 - e2) < 0.5)
+                    if (DlibDotNet.Dlib.Length(descritorI - descritorJ) < 0.5)
                     {
                         grafoDeSimilaridade.Add(new DlibDotNet.SamplePair(i, j));
                     }
