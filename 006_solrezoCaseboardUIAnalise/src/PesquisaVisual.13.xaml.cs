@@ -401,9 +401,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // IdBanco == 1 marks an item as search output. The search needs at least one such
             // entity or link.
-            if (Board.GetEntidadesVisuais().Count(ent => ((Objeto)ent.Entidade).IdBanco == 1) == 0)
+            if (Board.GetEntidadesVisuais().Count(ent => ent.Entidade.IdBanco == 1) == 0)
             {
-                if (Board.GetLigacoesVisuais().Count(lig => ((Objeto)lig.Ligacao).IdBanco == 1) == 0)
+                if (Board.GetLigacoesVisuais().Count(lig => lig.Ligacao.IdBanco == 1) == 0)
                 {
                     CbMessageBox.Show(Lang.Message("Defina_pelo_menos_um_item_como_saida_da_pesquisa_antes_de_executar_a_pesquisa"),
                     Lang.Label("Pesquisa_Visual"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
