@@ -280,9 +280,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Entidade) as UIElement);
                 }
 
-                foreach (var item in stack.Children)
+                foreach (FrameworkElement campoAtributo in stack.Children)
                 {
-                    ((FrameworkElement)item).Margin = new Thickness(20, 0, 100, 0);
+                    campoAtributo.Margin = new Thickness(20, 0, 100, 0);
                 }
                 stack.UpdateLayout();
                 stack.Children.OfType<UIElement>().First().Focus();
@@ -310,10 +310,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     stack.Children.Add(AtributoUIHelper.CriarCampoAtributo(atributoModelo, TipoObjeto.Ligacao) as UIElement);
                 }
 
-                foreach (var item in stack.Children)
+                foreach (FrameworkElement campoAtributo in stack.Children)
 
                 {
-                    ((FrameworkElement)item).Margin = new Thickness(20, 0, 100, 0);
+                    campoAtributo.Margin = new Thickness(20, 0, 100, 0);
                 }
                 stack.UpdateLayout();
                 stack.Children.OfType<UIElement>().First().Focus();
