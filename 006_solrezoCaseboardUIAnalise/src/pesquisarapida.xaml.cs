@@ -454,13 +454,13 @@ namespace _solrezo.Caseboard.UI.Analise
             bool usuarioEscolheuUmBanco = false;
 
             // Pesquisa na base do Caseboard
-            var arvoreBancosCaseboard = (TreeViewItem)tvConexoes.FindChild("tviBancosCaseboard", typeof(TreeViewItem)) as TreeViewItem;
+            var arvoreBancosCaseboard = (TreeViewItem)tvConexoes.FindChild("tviBancosCaseboard", typeof(TreeViewItem));
 
             foreach (TreeViewItem arvoreBancoAtual in arvoreBancosCaseboard.Items)
             {
-                var bancoAtual = ((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.Tag as ConexaoCaseboard;
+                var bancoAtual = ((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.Tag as ConexaoCaseboard;
 
-                if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
+                if (((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.IsChecked.Value)
                 {
                     usuarioEscolheuUmBanco = true;
                     var entidadesDoBancoAtual = EntidadeBO.BuscaEntidadesPelosAtributos(Entidade, App.Modelo, App.UsuarioLogado, App.IPMaquina, Ferramenta.PesquisaRapida, bancoAtual);
@@ -479,13 +479,13 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             // Pesquisa em bancos temporarios            
-            var arvoreBancosTemporarios = (TreeViewItem)tvConexoes.FindChild("tviBancosTemporarios", typeof(TreeViewItem)) as TreeViewItem;
+            var arvoreBancosTemporarios = (TreeViewItem)tvConexoes.FindChild("tviBancosTemporarios", typeof(TreeViewItem));
 
             foreach (TreeViewItem arvoreBancoAtual in arvoreBancosTemporarios.Items)
             {
-                var bancoAtual = ((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.Tag as BancoTemporario;
+                var bancoAtual = ((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.Tag as BancoTemporario;
 
-                if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
+                if (((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.IsChecked.Value)
                 {
                     usuarioEscolheuUmBanco = true;
                     var entidadesDoBancoAtual = BancoTemporarioBO.BuscaEntidadePelosAtributos(Entidade, App.Modelo, App.UsuarioLogado, bancoAtual);
@@ -504,13 +504,13 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             // Pesquisa na base do Colab
-            var arvoreBancosColab = (TreeViewItem)tvConexoes.FindChild("tviBancosColab", typeof(TreeViewItem)) as TreeViewItem;
+            var arvoreBancosColab = (TreeViewItem)tvConexoes.FindChild("tviBancosColab", typeof(TreeViewItem));
 
             foreach (TreeViewItem arvoreBancoAtual in arvoreBancosColab.Items)
             {
-                var bancoAtual = ((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.Tag as Conexao;
+                var bancoAtual = ((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.Tag as Conexao;
 
-                if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
+                if (((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.IsChecked.Value)
                 {
                     usuarioEscolheuUmBanco = true;
                     Modelo modeloColabAtual = ColabHelper.GetModeloColab();
@@ -550,19 +550,19 @@ namespace _solrezo.Caseboard.UI.Analise
         private bool ValidarBancosDeDados()
         {
             // Faz o tratamento caso tenha um banco temporario e ele tiver sido apagado pelo usuario manualmente.
-            var arvoreBancosTemporarios = (TreeViewItem)tvConexoes.FindChild("tviBancosTemporarios", typeof(TreeViewItem)) as TreeViewItem;
+            var arvoreBancosTemporarios = (TreeViewItem)tvConexoes.FindChild("tviBancosTemporarios", typeof(TreeViewItem));
 
             bool temAlteracaoNosBancosTemporarios = false;
             bool temErroBancoTemporario = false;
 
             foreach (TreeViewItem arvoreBancoAtual in arvoreBancosTemporarios.Items.OfType<TreeViewItem>().ToList())
             {
-                var bancoAtual = ((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.Tag as BancoTemporario;
+                var bancoAtual = ((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.Tag as BancoTemporario;
 
                 // Se o banco selecionado nao existir, apaga da lista e avisa que esta faltando.
                 if (!File.Exists(bancoAtual.Path))
                 {
-                    if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
+                    if (((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.IsChecked.Value)
                     {
                         temErroBancoTemporario = true;
                     }
@@ -596,15 +596,15 @@ namespace _solrezo.Caseboard.UI.Analise
             if (!ValidarBancosDeDados()) return ligacoes;
 
             // Pesquisa na base do Caseboard
-            var arvoreBancosCaseboard = (TreeViewItem)tvConexoes.FindChild("tviBancosCaseboard", typeof(TreeViewItem)) as TreeViewItem;
+            var arvoreBancosCaseboard = (TreeViewItem)tvConexoes.FindChild("tviBancosCaseboard", typeof(TreeViewItem));
 
             bool usuarioEscolheuUmBanco = false;
 
             foreach (TreeViewItem arvoreBancoAtual in arvoreBancosCaseboard.Items)
             {
-                var bancoAtual = ((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.Tag as ConexaoCaseboard;
+                var bancoAtual = ((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.Tag as ConexaoCaseboard;
 
-                if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
+                if (((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.IsChecked.Value)
                 {
                     usuarioEscolheuUmBanco = true;
                     var ligacoesDoBancoAtual = LigacaoBO.RecuperaPelosAtributos(Ligacao, App.Modelo, App.UsuarioLogado, GruposDoUsuario, bancoAtual, Ferramenta.PesquisaRapida, App.IPMaquina);
@@ -623,13 +623,13 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             // Pesquisa em bancos temporarios            
-            var arvoreBancosTemporarios = (TreeViewItem)tvConexoes.FindChild("tviBancosTemporarios", typeof(TreeViewItem)) as TreeViewItem;
+            var arvoreBancosTemporarios = (TreeViewItem)tvConexoes.FindChild("tviBancosTemporarios", typeof(TreeViewItem));
 
             foreach (TreeViewItem arvoreBancoAtual in arvoreBancosTemporarios.Items)
             {
-                var bancoAtual = ((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.Tag as BancoTemporario;
+                var bancoAtual = ((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.Tag as BancoTemporario;
 
-                if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
+                if (((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.IsChecked.Value)
                 {
                     usuarioEscolheuUmBanco = true;
                     var ligacoesDoBancoAtual = BancoTemporarioBO.GetLigacoesPelosAtributos(Ligacao, App.Modelo, App.UsuarioLogado, bancoAtual);
@@ -648,13 +648,13 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             // Pesquisa na base do Colab
-            var arvoreBancosColab = (TreeViewItem)tvConexoes.FindChild("tviBancosColab", typeof(TreeViewItem)) as TreeViewItem;
+            var arvoreBancosColab = (TreeViewItem)tvConexoes.FindChild("tviBancosColab", typeof(TreeViewItem));
 
             foreach (TreeViewItem arvoreBancoAtual in arvoreBancosColab.Items)
             {
-                var bancoAtual = ((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.Tag as Conexao;
+                var bancoAtual = ((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.Tag as Conexao;
 
-                if (((UCTreeViewItemCheckBox)((TreeViewItem)arvoreBancoAtual).Header).ckSelecionar.IsChecked.Value)
+                if (((UCTreeViewItemCheckBox)arvoreBancoAtual.Header).ckSelecionar.IsChecked.Value)
                 {
                     usuarioEscolheuUmBanco = true;
                     Modelo modeloColabAtual = ColabHelper.GetModeloColab();
@@ -1599,8 +1599,8 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 CbMessageBox.Show(ex.Message);
 
-                var obj = this.tvEntidadesLigacoes.SelectedItem as TreeViewItem;
-                var itemTag = (obj as TreeViewItem).Tag as EntidadeModelo;
+                var tviSelecionado = this.tvEntidadesLigacoes.SelectedItem as TreeViewItem;
+                var itemTag = tviSelecionado.Tag as EntidadeModelo;
                 if (itemTag is EntidadeModelo)
                 {
                     Entidade = new Entidade(Entidade.EntidadeModelo, App.UsuarioLogado?.UsuarioID, Entidade.EntidadeModelo.Icones.FirstOrDefault());
