@@ -191,7 +191,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     else
                     {
                         if (!int.TryParse(tbMarcaDaguaOpacidade.Text, out valor))
-                            valor = (int)ConfigMarcaDagua.Opacidade;
+                            valor = ConfigMarcaDagua.Opacidade;
                     }
                     if (valor < 0)
                     {

@@ -415,7 +415,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                UCGrafico chartControl = (UCGrafico)grafico.LocalizarParent<UCGrafico>();
+                UCGrafico chartControl = grafico.LocalizarParent<UCGrafico>();
 
                 // Cloning by a serialize/deserialize round trip gives the copy its own
                 // ConfiguracoesGrafico, so toggling mean, median and the rest on the duplicate

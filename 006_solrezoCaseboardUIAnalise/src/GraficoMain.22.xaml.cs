@@ -156,7 +156,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // values. Its label is read beforehand so it carries over.
                     grafico.Series.Remove(serie);
 
-                    CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => (object)x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
+                    CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
                 }
             }
 
@@ -199,7 +199,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 grafico.Series.Remove(serie);
 
-                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => (object)x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
+                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
             }
 
             RemoveSufixoGrafico(grafico);
@@ -221,7 +221,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 grafico.Series.Remove(serie);
 
-                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => (object)x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
+                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
             }
             RemoveSufixoGrafico(grafico);
         }
@@ -248,7 +248,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 grafico.Series.Remove(serie);
 
-                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => (object)x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
+                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
             }
 
             SetSufixoPercentualGrafico(grafico);
@@ -297,7 +297,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 grafico.Series.Remove(serie);
 
-                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => (object)x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
+                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
             }
             SetSufixoPercentualGrafico(grafico);
         }
@@ -337,7 +337,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 grafico.Series.Remove(serie);
 
-                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => (object)x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
+                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
             }
             SetSufixoPercentualGrafico(grafico);
         }
@@ -361,7 +361,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 grafico.Series.Remove(serie);
 
-                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => (object)x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
+                CriarSerieParaGrafico(grafico, config.TipoGrafico, valores, valores.Select(x => x.ListaObjetos).ToList(), label, RetornaStringTipoAgrupamentoEixoY(config));
             }
 
             SetSufixoPercentualGrafico(grafico);

@@ -59,7 +59,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 grafico.Series.Remove(serie);
                 // Each point's ListaObjetos is passed alongside the values so the new series still
                 // maps points back to their objects for the send-to and expand actions.
-                CriarSerieParaGrafico(grafico, configuracoesGrafico.TipoGrafico, valoresGrafico, valoresGrafico.Select(x => (object)x.ListaObjetos).ToList(), serieLabel, RetornaStringTipoAgrupamentoEixoY(configuracoesGrafico));
+                CriarSerieParaGrafico(grafico, configuracoesGrafico.TipoGrafico, valoresGrafico, valoresGrafico.Select(x => x.ListaObjetos).ToList(), serieLabel, RetornaStringTipoAgrupamentoEixoY(configuracoesGrafico));
             }
             // Runs after all series are rebuilt so the percent suffix applies to the final series
             // set.
@@ -91,7 +91,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 string serieLabel = serie.Label;
                 grafico.Series.Remove(serie);
-                CriarSerieParaGrafico(grafico, configuracoesGrafico.TipoGrafico, valoresGrafico, valoresGrafico.Select(x => (object)x.ListaObjetos).ToList(), serieLabel, RetornaStringTipoAgrupamentoEixoY(configuracoesGrafico));
+                CriarSerieParaGrafico(grafico, configuracoesGrafico.TipoGrafico, valoresGrafico, valoresGrafico.Select(x => x.ListaObjetos).ToList(), serieLabel, RetornaStringTipoAgrupamentoEixoY(configuracoesGrafico));
             }
             SetSufixoPercentualGrafico(grafico);
         }

@@ -109,7 +109,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     ValoresGrafico valorGrafico = new();
 
-                    valorGrafico.ObjetoModeloLabel = (ObjetoModelo)objetoEixoX;
+                    valorGrafico.ObjetoModeloLabel = objetoEixoX;
                     valorGrafico.AtributoModeloLabel = config.AtributoModeloEixoXPrimeriaSerie;
                     // The display label is the grouped value as text. ValorLabelOriginal holds the
                     // numeric scale used for ordering or positioning.
@@ -204,7 +204,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     ValoresGrafico valorGrafico = new();
 
-                    valorGrafico.ObjetoModeloLabel = (ObjetoModelo)objetoEixoX;
+                    valorGrafico.ObjetoModeloLabel = objetoEixoX;
                     valorGrafico.AtributoModeloLabel = config.AtributoModeloEixoXPrimeriaSerie;
                     valorGrafico.ValorLabelExibicao = val.Key.ValorOrigem.ToString();
                     valorGrafico.ValorLabelOriginal = val.Key.ValorEscala;
@@ -298,7 +298,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     ValoresGrafico valorGrafico = new();
 
-                    valorGrafico.ObjetoModeloLabel = (ObjetoModelo)objetoEixoX;
+                    valorGrafico.ObjetoModeloLabel = objetoEixoX;
                     valorGrafico.AtributoModeloLabel = config.AtributoModeloEixoXPrimeriaSerie;
                     valorGrafico.ValorLabelExibicao = val.Key.ValorOrigem.ToString();
                     valorGrafico.ValorLabelOriginal = val.Key.ValorEscala;

@@ -186,7 +186,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The link lists are projected from the same list of points, so the list at
                     // index i belongs to point i. The series is named after the first-level
                     // display value.
-                    CriarSerieParaGrafico(grafico, config.TipoGrafico, listaMontagemGrafico,listaMontagemGrafico.Select(x => (object)x.ListaObjetos).ToList(),
+                    CriarSerieParaGrafico(grafico, config.TipoGrafico, listaMontagemGrafico,listaMontagemGrafico.Select(x => x.ListaObjetos).ToList(),
                         primeiroAgrupamento.Key.valor.ToString(), RetornaStringTipoAgrupamentoEixoY(config));
                 }
             }
@@ -348,7 +348,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // There is one series per first-level group. The point list and the link list
                     // share the same order.
-                    CriarSerieParaGrafico(grafico, config.TipoGrafico, listaMontagemGrafico, listaMontagemGrafico.Select(x => (object)x.ListaObjetos).ToList(), 
+                    CriarSerieParaGrafico(grafico, config.TipoGrafico, listaMontagemGrafico, listaMontagemGrafico.Select(x => x.ListaObjetos).ToList(), 
                         primeiroAgrupamento.Key.valor.ToString(), RetornaStringTipoAgrupamentoEixoY(config));
                 }
             }

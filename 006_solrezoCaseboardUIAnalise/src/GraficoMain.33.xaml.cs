@@ -243,7 +243,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // One series per primary group, named by the group's display text. Each
                     // point's link list is passed alongside its values.
                     CriarSerieParaGrafico(grafico, config.TipoGrafico, valoresGraficoSerie,
-                        valoresGraficoSerie.Select(x => (object)x.ListaObjetos).ToList(), grupo.Key.Item1.ToString(), RetornaStringTipoAgrupamentoEixoY(config));
+                        valoresGraficoSerie.Select(x => x.ListaObjetos).ToList(), grupo.Key.Item1.ToString(), RetornaStringTipoAgrupamentoEixoY(config));
 
 
                 }

@@ -655,7 +655,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (SfChart Grafico in ListaGraficos)
             {
                 ((ConfiguracoesGrafico)Grafico.Tag).EixoYRotuloInvertido = marcado;
-                ((ChartAxis)Grafico.SecondaryAxis).IsInversed = marcado;
+                Grafico.SecondaryAxis.IsInversed = marcado;
             }
         }
 
@@ -665,8 +665,8 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (SfChart Grafico in ListaGraficos)
             {
                 ((ConfiguracoesGrafico)Grafico.Tag).EixoYRolagem = marcado;
-                ((ChartAxisBase2D)Grafico.SecondaryAxis).EnableScrollBar = marcado;
-                ((ChartAxisBase2D)Grafico.SecondaryAxis).EnableTouchMode = false;
+                Grafico.SecondaryAxis.EnableScrollBar = marcado;
+                Grafico.SecondaryAxis.EnableTouchMode = false;
             }
         }
 
@@ -676,7 +676,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (SfChart Grafico in ListaGraficos)
             {
                 ((ConfiguracoesGrafico)Grafico.Tag).EixoYExibirLinhas = marcado;
-                ((ChartAxis)Grafico.SecondaryAxis).ShowGridLines = marcado;
+                Grafico.SecondaryAxis.ShowGridLines = marcado;
             }
         }
 
@@ -801,23 +801,23 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch (cfgGrafico.EixoXRotuloPosicao)
                 {
                     case GraficoPosicaoVertical.AcimaInterno:
-                        ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = true;
-                        ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Inside;
+                        Grafico.PrimaryAxis.OpposedPosition = true;
+                        Grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
                         break;
 
                     case GraficoPosicaoVertical.AcimaExterno:
-                        ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = true;
-                        ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Outside;
+                        Grafico.PrimaryAxis.OpposedPosition = true;
+                        Grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
                         break;
 
                     case GraficoPosicaoVertical.AbaixoInterno:
-                        ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = false;
-                        ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Inside;
+                        Grafico.PrimaryAxis.OpposedPosition = false;
+                        Grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
                         break;
 
                     case GraficoPosicaoVertical.AbaixoExterno:
-                        ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = false;
-                        ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Outside;
+                        Grafico.PrimaryAxis.OpposedPosition = false;
+                        Grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
                         break;
                 }
             }
@@ -963,7 +963,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // replaced by a plain string.
                     cfgGrafico.EixoYCategoria = Texto;
                      
-                    ((ChartAxis)Grafico.SecondaryAxis).Header = Texto;
+                    Grafico.SecondaryAxis.Header = Texto;
                 }
             }
         }
@@ -1154,7 +1154,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ConfiguracoesGrafico cfgGrafico = (ConfiguracoesGrafico)Grafico.Tag;
                 cfgGrafico.EixoYRotuloPosicao = posicao;
 
-                ((ChartAxis)Grafico.SecondaryAxis).OpposedPosition = (posicao == GraficoPosicaoHorizontal.Direita ? true : false);
+                Grafico.SecondaryAxis.OpposedPosition = (posicao == GraficoPosicaoHorizontal.Direita ? true : false);
             }
         }
 
@@ -1182,7 +1182,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 ConfiguracoesGrafico cfgGrafico = (ConfiguracoesGrafico)Grafico.Tag;
                 cfgGrafico.EixoYRotuloRotacao = rotacao;
-                ((ChartAxis)Grafico.SecondaryAxis).LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
+                Grafico.SecondaryAxis.LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
             }
         }
 
@@ -1204,7 +1204,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cfgGrafico.EixoYRotuloRotacao = rotacao;
 
-                ((ChartAxis)Grafico.SecondaryAxis).LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
+                Grafico.SecondaryAxis.LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
             }
         }
 
@@ -1226,7 +1226,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cfgGrafico.EixoYRotuloRotacao = rotacao;
 
-                ((ChartAxis)Grafico.SecondaryAxis).LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
+                Grafico.SecondaryAxis.LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
             }
         }
 
@@ -1252,7 +1252,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 ConfiguracoesGrafico cfgGrafico = (ConfiguracoesGrafico)Grafico.Tag;
                 cfgGrafico.EixoYRotuloExtensao = extensao;
-                ((ChartAxis)Grafico.SecondaryAxis).LabelExtent = cfgGrafico.EixoYRotuloExtensao;
+                Grafico.SecondaryAxis.LabelExtent = cfgGrafico.EixoYRotuloExtensao;
             }
         }
 
@@ -1273,7 +1273,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cfgGrafico.EixoYRotuloExtensao = extensao;
 
-                ((ChartAxis)Grafico.SecondaryAxis).LabelExtent = cfgGrafico.EixoYRotuloExtensao;
+                Grafico.SecondaryAxis.LabelExtent = cfgGrafico.EixoYRotuloExtensao;
             }
         }
 
@@ -1291,7 +1291,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cfgGrafico.EixoYRotuloExtensao = extensao;
 
-                ((ChartAxis)Grafico.SecondaryAxis).LabelExtent = cfgGrafico.EixoYRotuloExtensao;
+                Grafico.SecondaryAxis.LabelExtent = cfgGrafico.EixoYRotuloExtensao;
             }
         }
 
