@@ -32,7 +32,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (l.LigacaoVisual is not null)
                 {
                     BindObjetoImporter bindNovoImportador = new();
-                    ((Objeto)l.LigacaoVisual.Ligacao).IDAux = ProximoIDVisual();
+                    l.LigacaoVisual.Ligacao.IDAux = ProximoIDVisual();
                     bindNovoImportador.ObjetoBoard = l.LigacaoVisual;
 
                     // The new link's IDAux is replaced with the last bound link's IDAux plus one,
@@ -41,7 +41,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // across Binds.
                     if (ConfiguracaoDaImportacao.Binds.Where(lig => lig.ObjetoBoard is LigacaoVisual).Any())
                     {
-                        ((Objeto)((LigacaoVisual)bindNovoImportador.ObjetoBoard).Ligacao).IDAux = ((Objeto)((LigacaoVisual)ConfiguracaoDaImportacao.Binds.Where(ent => ent.ObjetoBoard is LigacaoVisual).ToList().Last().ObjetoBoard).Ligacao).IDAux + 1;
+                        ((LigacaoVisual)bindNovoImportador.ObjetoBoard).Ligacao.IDAux = ((LigacaoVisual)ConfiguracaoDaImportacao.Binds.Where(ent => ent.ObjetoBoard is LigacaoVisual).ToList().Last().ObjetoBoard).Ligacao.IDAux + 1;
                     }
 
                     LigacaoEditarImportador janelaEdicao = new(bindNovoImportador, this.DataTablesParaImportacao, ConfiguracaoDaImportacao.ColunasArquivo);
@@ -85,7 +85,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // The bind is matched only by IDAux, not by reference. A bind whose board
                         // object is not a LigacaoVisual is skipped.
-                        if (bindCandidato.ObjetoBoard is LigacaoVisual && ((Objeto)((LigacaoVisual)bindCandidato.ObjetoBoard).Ligacao).IDAux == ((Objeto)l.LigacaoVisual.Ligacao).IDAux)
+                        if (bindCandidato.ObjetoBoard is LigacaoVisual && ((LigacaoVisual)bindCandidato.ObjetoBoard).Ligacao.IDAux == l.LigacaoVisual.Ligacao.IDAux)
                         {
                             var indice = ConfiguracaoDaImportacao.Binds.IndexOf(bindCandidato);
                             LigacaoEditarImportador janelaEdicao = new(bindCandidato, this.DataTablesParaImportacao, ConfiguracaoDaImportacao.ColunasArquivo);

@@ -276,8 +276,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 // Ends A and B are matched by IDAux against the entities built for
                                 // this row only. If either end was skipped (blank, missing
                                 // required value, self link), no link is created for the row.
-                                Entidade entidadeReferenciarA = (from Entidade ent in htEntidadesTemporaria.Values where ent.IDAux == ((LigacaoVisual)bindLigacao.ObjetoBoard).Ligacao.EntidadeA.IDAux select ((Entidade)ent)).FirstOrDefault();
-                                Entidade entidadeReferenciarB = (from Entidade ent in htEntidadesTemporaria.Values where ent.IDAux == ((LigacaoVisual)bindLigacao.ObjetoBoard).Ligacao.EntidadeB.IDAux select ((Entidade)ent)).FirstOrDefault();
+                                Entidade entidadeReferenciarA = (from Entidade ent in htEntidadesTemporaria.Values where ent.IDAux == ((LigacaoVisual)bindLigacao.ObjetoBoard).Ligacao.EntidadeA.IDAux select ent).FirstOrDefault();
+                                Entidade entidadeReferenciarB = (from Entidade ent in htEntidadesTemporaria.Values where ent.IDAux == ((LigacaoVisual)bindLigacao.ObjetoBoard).Ligacao.EntidadeB.IDAux select ent).FirstOrDefault();
                                 if (entidadeReferenciarA != null && entidadeReferenciarB != null)
                                 {
                                     Ligacao ligacao = CriarLigacao(linha, bindLigacao, entidadeReferenciarA, entidadeReferenciarB, atribHelper_get, dtarquivoDeDados, dgErros);

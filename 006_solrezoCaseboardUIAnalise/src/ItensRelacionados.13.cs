@@ -257,7 +257,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 var entidadeBase = grupoPorId.FirstOrDefault();
 
                 // Only links whose A end has the group's type are used as search paths.
-                IList<LigacaoVisual> ligacoesASeremProcuradas = boardBaseIntegrada.GetLigacoesVisuais().Where(pro => ((ObjetoModelo)pro.EntidadeVisualA.Entidade.EntidadeModelo).NomeExibicao == entidadeBase.Entidade.EntidadeModelo.NomeExibicao).ToList();
+                IList<LigacaoVisual> ligacoesASeremProcuradas = boardBaseIntegrada.GetLigacoesVisuais().Where(pro => pro.EntidadeVisualA.Entidade.EntidadeModelo.NomeExibicao == entidadeBase.Entidade.EntidadeModelo.NomeExibicao).ToList();
                 foreach (var ligacao in ligacoesASeremProcuradas.ToList())
                 {
                     if (tabelasFiltradasLigacoes.Any())

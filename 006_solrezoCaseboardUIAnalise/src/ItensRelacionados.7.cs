@@ -110,7 +110,7 @@ namespace _solrezo.Caseboard.UI.Analise {
     /// </summary>
     private static Ligacao MontarLigacoesResultadoPesquisa(DataRow drResultados, LigacaoVisual ligacaoConfiguracaoBaseIntegrada, List<BindProxyItem> bindsProxy, Dictionary<EntidadeVisual, string> entidadesComIdBindProxy, string nomeConexaoProxy, int idConexaoProxy) {
       //Obtém os itens que foram relacionados ao proxy para montar a ligação
-      BindProxyItem bindProxyItemL = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ((Objeto)ligacaoConfiguracaoBaseIntegrada.Ligacao).Guid);
+      BindProxyItem bindProxyItemL = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ligacaoConfiguracaoBaseIntegrada.Ligacao.Guid);
       BindProxyItem bindProxyItemA;
       BindProxyItem bindProxyItemB;
 
@@ -121,11 +121,11 @@ namespace _solrezo.Caseboard.UI.Analise {
       //@@@ Como pode acontecer de termos resultados com linhas com idAB e resultados com idBA? Acho que no caso de bind com apenas uma chave primária o resultado é aleatório em correspondência com UNION. Mas não foi considerado isso, acho que pode dar pau em alguns casos
       if (entidadesComIdBindProxy.First().Key.Entidade.EntidadeModelo.Nome == ligacaoConfiguracaoBaseIntegrada.EntidadeVisualA.Entidade.EntidadeModelo.Nome) {
         //Se a entidade A é configurada para a conexão, então acesso A.
-        bindProxyItemA = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ((Objeto)ligacaoConfiguracaoBaseIntegrada.EntidadeVisualA.Entidade).Guid);
-        bindProxyItemB = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ((Objeto)ligacaoConfiguracaoBaseIntegrada.EntidadeVisualB.Entidade).Guid);
+        bindProxyItemA = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ligacaoConfiguracaoBaseIntegrada.EntidadeVisualA.Entidade.Guid);
+        bindProxyItemB = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ligacaoConfiguracaoBaseIntegrada.EntidadeVisualB.Entidade.Guid);
       } else {
-        bindProxyItemA = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ((Objeto)ligacaoConfiguracaoBaseIntegrada.EntidadeVisualB.Entidade).Guid);
-        bindProxyItemB = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ((Objeto)ligacaoConfiguracaoBaseIntegrada.EntidadeVisualA.Entidade).Guid);
+        bindProxyItemA = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ligacaoConfiguracaoBaseIntegrada.EntidadeVisualB.Entidade.Guid);
+        bindProxyItemB = bindsProxy.FirstOrDefault(bin => bin.ObjetoID == ligacaoConfiguracaoBaseIntegrada.EntidadeVisualA.Entidade.Guid);
       }
 
       Ligacao ligacao = (Ligacao)bindProxyItemL.ObjetoBoard;
@@ -154,7 +154,7 @@ namespace _solrezo.Caseboard.UI.Analise {
       foreach (EntidadeVisual entidadeVisualB in entidadesComIdBindProxy.Keys) {
         // The comparison ignores case under the current culture. If several entities match, the
         // last one in dictionary order wins.
-        if (((Entidade)entidadeVisualB.Entidade).GetIdsBasesIntegradas().Any(ent => String.Equals(ent.ChavePrimariaProxyString, pkEntidadePrincipal, StringComparison.CurrentCultureIgnoreCase))) {
+        if (entidadeVisualB.Entidade.GetIdsBasesIntegradas().Any(ent => String.Equals(ent.ChavePrimariaProxyString, pkEntidadePrincipal, StringComparison.CurrentCultureIgnoreCase))) {
           ligacaoDestino.EntidadeA = entidadeVisualB.Entidade;
         }
       }
@@ -169,7 +169,7 @@ namespace _solrezo.Caseboard.UI.Analise {
       // tables carry their SQL alias, and columns with no matching alias use an empty prefix.
       string nomeTabelaProxy = "Lig";
       string nomeTabelaLigacaoOrigem = bindProxyItemL.TabelaProxy;
-      JObject jsonAtributosLigacaoDestino = ((Objeto)ligacaoDestino).GetJAtributos();
+      JObject jsonAtributosLigacaoDestino = ligacaoDestino.GetJAtributos();
       AtributoHelperSetParametros rAtributos = new AtributoHelperSetParametros { NomeObjeto = ligacaoDestino.LigacaoModelo.Nome, AtributosDiscriminadores = bindProxyItemL.AtributosDiscriminadores, GerarHash = false };
       foreach (var bindCampoProxy in bindProxyItemL.BindAtributos) {
         string prefixoAtributo = "";
@@ -183,9 +183,9 @@ namespace _solrezo.Caseboard.UI.Analise {
             prefixoAtributo = tabAux.IdTabelaParaSQL;
           } else if (String.IsNullOrEmpty(bindProxyItemL.TabelaProxy)) {
             if (bindCampoProxy.CampoProxy.NomeTabelaProxy == bindProxyItemL.TabelaProxy) {
-              prefixoAtributo = ((Objeto)ligacaoConfiguracaoBaseIntegrada.EntidadeVisualA.Entidade).Guid;
+              prefixoAtributo = ligacaoConfiguracaoBaseIntegrada.EntidadeVisualA.Entidade.Guid;
             } else if (bindCampoProxy.CampoProxy.NomeTabelaProxy == bindProxyItemL.TabelaProxy) {
-              prefixoAtributo = ((Objeto)ligacaoConfiguracaoBaseIntegrada.EntidadeVisualB.Entidade).Guid;
+              prefixoAtributo = ligacaoConfiguracaoBaseIntegrada.EntidadeVisualB.Entidade.Guid;
             } else {
               prefixoAtributo = "Lig";
             }
@@ -276,7 +276,7 @@ namespace _solrezo.Caseboard.UI.Analise {
       bool exibirMsgItensSelProxyConexFaltando = true;
 
       foreach (var entidade in entidadesSelecionadasProxy) {
-        foreach (ProxyIdentificador identificador in ((Entidade)entidade.Entidade).GetIdsBasesIntegradas()) {
+        foreach (ProxyIdentificador identificador in entidade.Entidade.GetIdsBasesIntegradas()) {
           // Ids of 0 or less are not checked against the open connections.
           if (identificador.IdConfiguracaoProxy > 0 && conexoesConectadas.FirstOrDefault(con => con.ID == identificador.IdConfiguracaoProxy && con.SelecionadoSessaoCaseboard) == null) {
             exibirMsgItensSelProxyConexFaltando = false;
@@ -303,7 +303,7 @@ namespace _solrezo.Caseboard.UI.Analise {
       Dictionary<EntidadeVisual, string> entidadesEIdBinds = new Dictionary<EntidadeVisual, string>();
 
       foreach (EntidadeVisual entidadeSelecionada in entidades) {
-        foreach (ProxyIdentificador identificadorProxy in ((Entidade)entidadeSelecionada.Entidade).GetIdsBasesIntegradas().Where(con => con.IdConfiguracaoProxy == idConexaoProxy)) {
+        foreach (ProxyIdentificador identificadorProxy in entidadeSelecionada.Entidade.GetIdsBasesIntegradas().Where(con => con.IdConfiguracaoProxy == idConexaoProxy)) {
           if (!entidadesEIdBinds.ContainsKey(entidadeSelecionada)) {
             entidadesEIdBinds.Add(entidadeSelecionada, identificadorProxy.IdBindProxy);
           }

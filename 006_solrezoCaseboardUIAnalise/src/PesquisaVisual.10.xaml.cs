@@ -41,19 +41,19 @@ namespace _solrezo.Caseboard.UI.Analise
             )
         {
             string query = "";
-            LigacaoVisual ligacaoComContagem = Board.GetLigacoesVisuais().FirstOrDefault(ligVis => ((Objeto)ligVis.Ligacao).Guid == condicaoDeContagem.ObjetoGuid);
+            LigacaoVisual ligacaoComContagem = Board.GetLigacoesVisuais().FirstOrDefault(ligVis => ligVis.Ligacao.Guid == condicaoDeContagem.ObjetoGuid);
 
-            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.Ligacao.EntidadeA.Guid);
-            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.FirstOrDefault(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComContagem.Ligacao.EntidadeB.Guid);
+            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.FirstOrDefault(entVis => entVis.Entidade.Guid == ligacaoComContagem.Ligacao.EntidadeA.Guid);
+            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.FirstOrDefault(entVis => entVis.Entidade.Guid == ligacaoComContagem.Ligacao.EntidadeB.Guid);
 
-            string guidLigacao = ((Objeto)ligacaoComContagem.Ligacao).Guid;
-            string guidEntidadeA = ((Objeto)entidadeA.Entidade).Guid;
-            string guidEntidadeB = ((Objeto)entidadeB.Entidade).Guid;
+            string guidLigacao = ligacaoComContagem.Ligacao.Guid;
+            string guidEntidadeA = entidadeA.Entidade.Guid;
+            string guidEntidadeB = entidadeB.Entidade.Guid;
 
-            System.Collections.Generic.IEnumerable<BindProxyItem> atributosConfigurados = bindsProxy.Where(binProxy => binProxy.NomeObjeto ==  ((ObjetoModelo)entidadeA.Entidade.EntidadeModelo).Nome);
-            System.Collections.Generic.IEnumerable<BindProxyItem> atributosLigados = bindsProxy.Where(binProxy => binProxy.NomeObjeto == ((ObjetoModelo)entidadeB.Entidade.EntidadeModelo).Nome);
+            System.Collections.Generic.IEnumerable<BindProxyItem> atributosConfigurados = bindsProxy.Where(binProxy => binProxy.NomeObjeto == entidadeA.Entidade.EntidadeModelo.Nome);
+            System.Collections.Generic.IEnumerable<BindProxyItem> atributosLigados = bindsProxy.Where(binProxy => binProxy.NomeObjeto == entidadeB.Entidade.EntidadeModelo.Nome);
 
-            BindProxyItem proxyLigacao = bindsProxy.Where(binProxy => binProxy.NomeObjeto == ((ObjetoModelo)ligacaoComContagem.Ligacao.LigacaoModelo).Nome).FirstOrDefault();
+            BindProxyItem proxyLigacao = bindsProxy.Where(binProxy => binProxy.NomeObjeto == ligacaoComContagem.Ligacao.LigacaoModelo.Nome).FirstOrDefault();
 
             string tabelaEntidadeA = atributosConfigurados.FirstOrDefault().TabelaProxy;
             string tabelaEntidadeB = atributosLigados.FirstOrDefault().TabelaProxy;
@@ -262,19 +262,19 @@ namespace _solrezo.Caseboard.UI.Analise
            )
         {
             string query = "";
-            LigacaoVisual ligacaoComSoma = Board.GetLigacoesVisuais().FirstOrDefault(ligVis => ((Objeto)ligVis.Ligacao).Guid == condicoesDeSoma.First().ObjetoGuid);
+            LigacaoVisual ligacaoComSoma = Board.GetLigacoesVisuais().FirstOrDefault(ligVis => ligVis.Ligacao.Guid == condicoesDeSoma.First().ObjetoGuid);
 
-            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.Ligacao.EntidadeA.Guid).First();
-            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.Where(entVis => ((Objeto)entVis.Entidade).Guid == ligacaoComSoma.Ligacao.EntidadeB.Guid).First();
+            EntidadeVisual entidadeA = entidadesVisuaisPesquisa.Where(entVis => entVis.Entidade.Guid == ligacaoComSoma.Ligacao.EntidadeA.Guid).First();
+            EntidadeVisual entidadeB = entidadesVisuaisPesquisa.Where(entVis => entVis.Entidade.Guid == ligacaoComSoma.Ligacao.EntidadeB.Guid).First();
 
-            string guidLigacao = ((Objeto)ligacaoComSoma.Ligacao).Guid;
-            string guidEntidadeA = ((Objeto)entidadeA.Entidade).Guid;
-            string guidEntidadeB = ((Objeto)entidadeB.Entidade).Guid;
+            string guidLigacao = ligacaoComSoma.Ligacao.Guid;
+            string guidEntidadeA = entidadeA.Entidade.Guid;
+            string guidEntidadeB = entidadeB.Entidade.Guid;
 
-            BindProxyItem atributosConfigurados = bindsProxy.Where(binProxy => binProxy.NomeObjeto == ((ObjetoModelo)((EntidadeVisual)entidadeA).Entidade.EntidadeModelo).Nome).FirstOrDefault();
-            BindProxyItem atributosLigados = bindsProxy.Where(binProxy => binProxy.NomeObjeto == ((ObjetoModelo)((EntidadeVisual)entidadeB).Entidade.EntidadeModelo).Nome).FirstOrDefault();
+            BindProxyItem atributosConfigurados = bindsProxy.Where(binProxy => binProxy.NomeObjeto == entidadeA.Entidade.EntidadeModelo.Nome).FirstOrDefault();
+            BindProxyItem atributosLigados = bindsProxy.Where(binProxy => binProxy.NomeObjeto == entidadeB.Entidade.EntidadeModelo.Nome).FirstOrDefault();
 
-            BindProxyItem proxyLigacao = bindsProxy.Where(binProxy => binProxy.NomeObjeto == ((ObjetoModelo)ligacaoComSoma.Ligacao.LigacaoModelo).Nome).FirstOrDefault();
+            BindProxyItem proxyLigacao = bindsProxy.Where(binProxy => binProxy.NomeObjeto == ligacaoComSoma.Ligacao.LigacaoModelo.Nome).FirstOrDefault();
 
             string tabelaEntidadeA = atributosConfigurados.TabelaProxy;
             string tabelaEntidadeB = atributosLigados.TabelaProxy;
@@ -584,7 +584,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             foreach (EntidadeVisual entidadeVisual in Board.GetEntidadesVisuais())
             {
-                if (configuracaoBaseIntegrada.binds.Where(bin => bin.NomeObjeto == ((ObjetoModelo)entidadeVisual.Entidade.EntidadeModelo).Nome).ToList().Count == 0)
+                if (configuracaoBaseIntegrada.binds.Where(bin => bin.NomeObjeto == entidadeVisual.Entidade.EntidadeModelo.Nome).ToList().Count == 0)
                 {
                     System.Windows.Application.Current.Dispatcher.Invoke(new System.Action(() =>
                     {

@@ -118,7 +118,7 @@ namespace _solrezo.Caseboard.UI.Analise
         List<EntidadeVisual> BuscarEntidadesMescladasNaBusca()
         {
             // An entity holding more than one integrated-base ID counts as merged.
-            var entidadesMescladas = Board.GetEntidadesVisuais().Where(ent => ((Objeto)ent.Entidade).GetIdsBasesIntegradas().Count > 1).ToList();
+            var entidadesMescladas = Board.GetEntidadesVisuais().Where(ent => ent.Entidade.GetIdsBasesIntegradas().Count > 1).ToList();
             return entidadesMescladas; //Se existir mais de um identificador, é entidade mesclada
         }
 
@@ -135,15 +135,15 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!string.IsNullOrEmpty(bindProxyBusca.ObjetoIDCanvasRelacionado))
                     entidadeIDCanvas = objetoIDCanvasRelacionado;
                 else
-                    entidadeIDCanvas = ((Objeto)entidadeCanvas.Entidade).Guid;
+                    entidadeIDCanvas = entidadeCanvas.Entidade.Guid;
             }
             else
-                entidadeIDCanvas = ((Objeto)entidadeCanvas.Entidade).Guid;
+                entidadeIDCanvas = entidadeCanvas.Entidade.Guid;
 
             string tabelaProxy = bindProxyItem.TabelaProxy;
             Entidade entidade = new Entidade(entidadeCanvas.Entidade.EntidadeModelo, App.UsuarioLogado.UsuarioID, entidadeCanvas.Entidade.Icone);
             AtributoHelperSetParametros paramsAtributo = new AtributoHelperSetParametros { NomeObjeto = entidade.EntidadeModelo.Nome, AtributosDiscriminadores = bindProxyItem.AtributosDiscriminadores, GerarHash = false };
-            JObject JAtributos = ((Objeto)entidade).GetJAtributos();
+            JObject JAtributos = entidade.GetJAtributos();
 
             #endregion
 
@@ -280,11 +280,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // JAtributos, since the set step above ran with GerarHash false.
             AtributoHelper.SetHashDiscriminadores(JAtributos, paramsAtributoGetH);
 
-            ((Objeto)entidade).SetJAtributos(JAtributos, true);
+            entidade.SetJAtributos(JAtributos, true);
 
 
             //Só adiciona na lista que será salva e sincronizada se for da base de dados do usuário.
-            if (((Objeto)entidadeCanvas.Entidade).IdBanco == 1)
+            if (entidadeCanvas.Entidade.IdBanco == 1)
             {
                 entidadesResultadoBusca.Add(entidade);
             }

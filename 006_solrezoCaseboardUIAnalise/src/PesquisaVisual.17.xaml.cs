@@ -15,7 +15,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var operador = condicaoDeContagem.Operador;
             var condicao = "";
 
-            var ligacaoModelo = modeloColab.Ligacoes.FirstOrDefault(lig => lig.TipoSemantico == ((LigacaoModelo)((Ligacao)condicaoDeContagem.Objeto).LigacaoModelo).TipoSemantico);
+            var ligacaoModelo = modeloColab.Ligacoes.FirstOrDefault(lig => lig.TipoSemantico == ((Ligacao)condicaoDeContagem.Objeto).LigacaoModelo.TipoSemantico);
 
             if (ligacaoModelo == null)
                 return instrucaoSQL;
@@ -111,21 +111,21 @@ namespace _solrezo.Caseboard.UI.Analise
             var entidadeComContagem = (Entidade)condicaoDeContagem.Objeto;
 
             // RECUPERA AS LIGAÇÕES E AS ENTIDADES LIGADAS À ENTIDADE COM CONTAGEM
-            var ligacoesDaEntidadeComContagem = Board.GetLigacoesVisuais().Where(lig => ((Objeto)lig.Ligacao.EntidadeA).Guid == ((Objeto)entidadeComContagem).Guid || ((Objeto)lig.Ligacao.EntidadeB).Guid == ((Objeto)entidadeComContagem).Guid).Select(lig => lig.Ligacao).ToList();
+            var ligacoesDaEntidadeComContagem = Board.GetLigacoesVisuais().Where(lig => lig.Ligacao.EntidadeA.Guid == entidadeComContagem.Guid || lig.Ligacao.EntidadeB.Guid == entidadeComContagem.Guid).Select(lig => lig.Ligacao).ToList();
 
             // PARA CADA LIGAÇÃO DA ENTIDADE COM CONTAGEM, BUSCA A ENTIDADE "NÃO CONTADA" A QUAL ELA ESTÁ LIGADA
             foreach (var ligacaoDaEntidadeComContagem in ligacoesDaEntidadeComContagem)
             {
                 #region BUSCA A ENTIDADE LIGADA
 
-                var ligacaoModelo = modeloColab.Ligacoes.FirstOrDefault(lig => lig.TipoSemantico == ((LigacaoModelo)ligacaoDaEntidadeComContagem.LigacaoModelo).TipoSemantico);
+                var ligacaoModelo = modeloColab.Ligacoes.FirstOrDefault(lig => lig.TipoSemantico == ligacaoDaEntidadeComContagem.LigacaoModelo.TipoSemantico);
 
                 if (ligacaoModelo == null)
                     continue;
 
                 var nomeTabelaLigacao = ligacaoModelo.NomeTabelaBanco;
                 Entidade entidadeLigada;
-                if (((Objeto)ligacaoDaEntidadeComContagem.EntidadeA).Guid == ((Objeto)entidadeComContagem).Guid)
+                if (ligacaoDaEntidadeComContagem.EntidadeA.Guid == entidadeComContagem.Guid)
                 {
                     entidadeLigada = ligacaoDaEntidadeComContagem.EntidadeB;
                 }
@@ -158,7 +158,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicao = condicao + "INNER JOIN " + schema + "cbLigacoes \"" + guidLigacao + "\" ON (\"" + guidEntLigada + "\".ID = \"" + guidLigacao + "\".EntidadeAID OR \"" + guidEntLigada + "\".ID = \"" + guidLigacao + "\".EntidadeBID) ";
                 condicao = condicao + "INNER JOIN " + schema + emodelo2.NomeTabelaBanco + " \"" + guidEntComContagem + "\" ON (\"" + guidEntComContagem + "\".ID = \"" + guidLigacao + "\".EntidadeAID OR \"" + guidEntComContagem + "\".ID = \"" + guidLigacao + "\".EntidadeBID) ";
 
-                if (condicoesDeCampo.Where(cond => cond.TipoObjeto == typeof(Ligacao) && ((Objeto)cond.Objeto).Guid == ((Objeto)ligacaoDaEntidadeComContagem).Guid).Count() > 0)
+                if (condicoesDeCampo.Where(cond => cond.TipoObjeto == typeof(Ligacao) && ((Objeto)cond.Objeto).Guid == ligacaoDaEntidadeComContagem.Guid).Count() > 0)
                     if (!string.IsNullOrEmpty(nomeTabelaLigacao))
                     {
                         condicao = condicao + " INNER JOIN " + schema + nomeTabelaLigacao + " \"" + guidLigacao + "lig\"";
@@ -172,24 +172,24 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 #region PARA CADA CONDIÇÃO DA LIGAÇÃO, GERA UMA CONDIÇÃO
 
-                if (condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == ((Objeto)entidadeComContagem).Guid).Count() > 0)
-                    foreach (var condicao1 in condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == ((Objeto)entidadeComContagem).Guid))
+                if (condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == entidadeComContagem.Guid).Count() > 0)
+                    foreach (var condicao1 in condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == entidadeComContagem.Guid))
                         if (!gerouCondicaoAQuí.Contains(((Objeto)condicao1.Objeto).Guid))
                         {
                             condicao = condicao + "AND ";
                             condicao = condicao + GerarCondicaoParaObjetosSemanticos(condicao1, modeloColab);
                             gerouCondicaoAQuí.Add(((Objeto)condicao1.Objeto).Guid);
                         }
-                if (condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == ((Objeto)entidadeLigada).Guid).Count() > 0)
-                    foreach (var condicao1 in condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == ((Objeto)entidadeLigada).Guid))
+                if (condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == entidadeLigada.Guid).Count() > 0)
+                    foreach (var condicao1 in condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == entidadeLigada.Guid))
                         if (!gerouCondicaoAQuí.Contains(((Objeto)condicao1.Objeto).Guid))
                         {
                             condicao = condicao + "AND ";
                             condicao = condicao + GerarCondicaoParaObjetosSemanticos(condicao1, modeloColab);
                             gerouCondicaoAQuí.Add(((Objeto)condicao1.Objeto).Guid);
                         }
-                if (condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == ((Objeto)ligacaoDaEntidadeComContagem).Guid).Count() > 0)
-                    foreach (var condicao1 in condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == ((Objeto)ligacaoDaEntidadeComContagem).Guid))
+                if (condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == ligacaoDaEntidadeComContagem.Guid).Count() > 0)
+                    foreach (var condicao1 in condicoesDeCampo.Where(con => ((Objeto)con.Objeto).Guid == ligacaoDaEntidadeComContagem.Guid))
                         if (!gerouCondicaoAQuí.Contains(((Objeto)condicao1.Objeto).Guid))
                         {
                             condicao = condicao + "AND ";
@@ -226,7 +226,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (modelo1 == null)
                     return string.Empty;
 
-                sufixoObjetoNomeCampo = ((Objeto)(Entidade)condicao.Objeto).Guid;
+                sufixoObjetoNomeCampo = ((Entidade)condicao.Objeto).Guid;
                 atributo = modelo1.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                 if (atributo == null)
                     atributo = AtributoHelper.GetAtributosPadraoEntidade(true, false).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
@@ -241,12 +241,12 @@ namespace _solrezo.Caseboard.UI.Analise
                 atributo = modelo1.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
 
                 if (atributo != null)
-                    sufixoObjetoNomeCampo = ((Objeto)(Ligacao)condicao.Objeto).Guid + "lig";
+                    sufixoObjetoNomeCampo = ((Ligacao)condicao.Objeto).Guid + "lig";
                 else
                 {
                     atributo = AtributoHelper.GetAtributosPadraoLigacao(true, false).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                     if (atributo != null)
-                        sufixoObjetoNomeCampo = ((Objeto)(Ligacao)condicao.Objeto).Guid + "lig";
+                        sufixoObjetoNomeCampo = ((Ligacao)condicao.Objeto).Guid + "lig";
                 }
             }
 

@@ -151,14 +151,14 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                ((Objeto)e.EntidadeVisual.Entidade).IdBanco = (int)IdBancoTemporario.Saida;
+                e.EntidadeVisual.Entidade.IdBanco = (int)IdBancoTemporario.Saida;
 
                 // The first entity of a given model name starts at 1. Max() on an empty sequence
                 // would throw, so that case is handled separately.
                 if (Board.GetEntidadesVisuais().Where(ent => ent.Entidade.EntidadeModelo.Nome ==
                                                             e.Entidade.EntidadeModelo.Nome).Count() == 0)
                 {
-                    ((Objeto)e.EntidadeVisual.Entidade).IDAux = 1;
+                    e.EntidadeVisual.Entidade.IDAux = 1;
                 }
                 else
                 {
@@ -168,11 +168,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     // deleted entities are not reused.
                     int idMaior = Board.GetEntidadesVisuais().Where(ent => ent.Entidade.EntidadeModelo.Nome ==
                                                                           e.Entidade.EntidadeModelo.Nome)
-                                                             .Select(ent => ((Objeto)ent.Entidade).IDAux).Max();
-                    ((Objeto)e.EntidadeVisual.Entidade).IDAux = idMaior + 1;
+                                                             .Select(ent => ent.Entidade.IDAux).Max();
+                    e.EntidadeVisual.Entidade.IDAux = idMaior + 1;
                 }
 
-                ((Objeto)e.EntidadeVisual.Entidade).EtiquetaPersonalizada = $"{e.EntidadeVisual.Entidade.EntidadeModelo.NomeExibicao} {((Objeto)e.EntidadeVisual.Entidade).IDAux}\n" +
+                e.EntidadeVisual.Entidade.EtiquetaPersonalizada = $"{e.EntidadeVisual.Entidade.EntidadeModelo.NomeExibicao} {e.EntidadeVisual.Entidade.IDAux}\n" +
                                                                                $"{Lang.Label("Saida_da_Pesquisa")}: {Lang.Label("Sim")}";
 
                 // The label must be inserted before the visual is initialised and drawn, so that
@@ -239,7 +239,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ContextMenu contextMenu = ContextMenuHelper.CriarMenuDeContexto();
             // The menu offers the opposite of the current state. An entity in Base can be set as
             // output, and an output entity can be hidden.
-            if (((Objeto)e.Entidade).IdBanco == (int)IdBancoTemporario.Base)
+            if (e.Entidade.IdBanco == (int)IdBancoTemporario.Base)
             {
                 ContextMenuHelper.CriarItem(Lang.Label("Definir_como_saida_da_pesquisa"), contextMenu, "Definir_Saida_de_Pesquisa",
                     MiDefinirSaida_Click, "Saida");
@@ -267,34 +267,34 @@ namespace _solrezo.Caseboard.UI.Analise
                 // right-clicked.
                 foreach (EntidadeVisual entidadeVisual in Board.GetEntidadesVisuaisSelecionadas())
                 {
-                    ((Objeto)entidadeVisual.Entidade).IdBanco = banco;
+                    entidadeVisual.Entidade.IdBanco = banco;
                     AtualizarEtiquetaEntidade(entidadeVisual);
                     entidadeVisual.AtualizarVisual();
                     // Opacity mirrors the output flag. Output items are drawn fully opaque, and
                     // items hidden from the output are drawn at half opacity.
                     if (banco == (int)IdBancoTemporario.Saida)
                     {
-                        ((ContainerVisual)entidadeVisual).Opacity = 1;
+                        entidadeVisual.Opacity = 1;
                     }
                     else
                     {
-                        ((ContainerVisual)entidadeVisual).Opacity = 0.5;
+                        entidadeVisual.Opacity = 0.5;
                     }
                 }
 
                 // The true argument is passed through to GetLigacoesVisuaisSelecionadas unchanged.
                 foreach (LigacaoVisual ligacaoVisual in Board.GetLigacoesVisuaisSelecionadas(true))
                 {
-                    ((Objeto)ligacaoVisual.Ligacao).IdBanco = banco;
+                    ligacaoVisual.Ligacao.IdBanco = banco;
                     AtualizarEtiquetaLigacao(ligacaoVisual);
                     ligacaoVisual.AtualizarVisual();
                     if (banco == (int)IdBancoTemporario.Saida)
                     {
-                        ((ContainerVisual)ligacaoVisual).Opacity = 1;
+                        ligacaoVisual.Opacity = 1;
                     }
                     else
                     {
-                        ((ContainerVisual)ligacaoVisual).Opacity = 0.5;
+                        ligacaoVisual.Opacity = 0.5;
                     }
                 }
                 
@@ -334,8 +334,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     // New links always start as output, and their label shows only the output
                     // flag.
                     l.Prosseguir = true;
-                    ((Objeto)l.LigacaoVisual.Ligacao).IdBanco = (int)IdBancoTemporario.Saida;
-                    ((Objeto)l.LigacaoVisual.Ligacao).EtiquetaPersonalizada = $"{Lang.Label("Saida_da_Pesquisa")}: {Lang.Label("Sim")}";
+                    l.LigacaoVisual.Ligacao.IdBanco = (int)IdBancoTemporario.Saida;
+                    l.LigacaoVisual.Ligacao.EtiquetaPersonalizada = $"{Lang.Label("Saida_da_Pesquisa")}: {Lang.Label("Sim")}";
                     l.LigacaoVisual.AtualizarVisual();
                     Board.Editado = true;
                 }
@@ -389,7 +389,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ContextMenu contextMenu = ContextMenuHelper.CriarMenuDeContexto();
             // Links follow the same rule as entities. The menu item flips the link between Base
             // and output.
-            if (((Objeto)e.Ligacao).IdBanco == (int)IdBancoTemporario.Base)
+            if (e.Ligacao.IdBanco == (int)IdBancoTemporario.Base)
             {
                 ContextMenuHelper.CriarItem(Lang.Label("Definir_como_saida_da_pesquisa"), contextMenu, "Definir_Saida_de_Pesquisa",
                     MiDefinirSaida_Click, "Saida");
@@ -456,7 +456,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // holds the connection ID.
                 UCTreeViewItemCheckBox tviBaseIntegrada = ((CheckBox)sender).Parent as UCTreeViewItemCheckBox;
                 ArquivoCaseboard arquivoConexaoBaseIntegrada = App.ConexoesBasesIntegradas.FirstOrDefault(con => con.ID == (int)tviBaseIntegrada.Tag);
-                if (((CheckBox)tviBaseIntegrada.ckSelecionar).IsChecked == true)
+                if (tviBaseIntegrada.ckSelecionar.IsChecked == true)
                 {
                     arquivoConexaoBaseIntegrada.SelecionadoSessaoCaseboard = true;
                 }
@@ -483,7 +483,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // bases, no other window is refreshed here.
                 BancoTemporario bancoTemporario = App.ConfiguracaoCaseboard.BancosTemporarios.FirstOrDefault(ban =>
                     ban.ID == (int)tviBancoTemporario.Tag);
-                if (((CheckBox)tviBancoTemporario.ckSelecionar).IsChecked == true)
+                if (tviBancoTemporario.ckSelecionar.IsChecked == true)
                 {
                     bancoTemporario.SelecionadoSessaoCaseboard = true;
                 }

@@ -34,7 +34,7 @@ public partial class PesquisaVisual: ChromelessWindow
                 // check that follows. The work runs on the UI thread.
                 Application.Current.Dispatcher.Invoke(() =>
                 {
-                    configuracaoBaseIntegrada = Serializador.DesserializarConfiguracaoBaseIntegrada((Board)null, conexaoBaseIntegrada.ArquivoBinario);
+                    configuracaoBaseIntegrada = Serializador.DesserializarConfiguracaoBaseIntegrada(null, conexaoBaseIntegrada.ArquivoBinario);
                 });
             }
 
@@ -71,7 +71,7 @@ public partial class PesquisaVisual: ChromelessWindow
                         if (entidadesBuscaMescladas.Count == 1)
                         {
 
-                            foreach (var bindEntidadeMesclada in configuracaoBaseIntegradaBindsCopy.Where(bind => bind.ObjetoID == ((Objeto)entidadesBuscaMescladas.First().Entidade).Guid).ToList())
+                            foreach (var bindEntidadeMesclada in configuracaoBaseIntegradaBindsCopy.Where(bind => bind.ObjetoID == entidadesBuscaMescladas.First().Entidade.Guid).ToList())
                             {
                                 App.VerificaCancelamentoDeTarefa();
                                 //se houver entidade mesclada na base proxy e no visual, paassar apenas o bind para pesquisar na proxy

@@ -439,7 +439,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // does not already mention it, with or without the # prefix. This keeps several count
             // conditions on the same link from creating the table twice.
             if (!(instrucaoSQL.Contains("TempTable" + aliasLigacao) || instrucaoSQL.Contains("#TempTable" + aliasLigacao)))
-                schemaTempTable = GerarTempTableSQL(schema, aliasLigacao, ((LigacaoModelo)ligacaoComContagem.LigacaoModelo).NomeTabelaBanco);
+                schemaTempTable = GerarTempTableSQL(schema, aliasLigacao, ligacaoComContagem.LigacaoModelo.NomeTabelaBanco);
 
             BancoDeDados tipoBanco = App.ConfiguracaoCaseboard.Conexao.ConexaoServidorAnalise.Tipo;
 
@@ -467,7 +467,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoRetornada += $"LEFT JOIN {schema}cbSegmentacaoLigacao ON {schema}cbSegmentacaoLigacao.ligacaoID = {schema}cbLigacoes.ID ";
                 // Links are restricted to those whose NomeTabela matches this link's model table,
                 // so only links of the same type are counted.
-                condicaoRetornada += "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ((LigacaoModelo)ligacaoComContagem.LigacaoModelo).NomeTabelaBanco + "' ";
+                condicaoRetornada += "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoComContagem.LigacaoModelo.NomeTabelaBanco + "' ";
                 condicaoRetornada += "AND ((" + schema + "cbSegmentacaoLigacao.grupoID IN (" + listaDeGrupos + ") AND " + schema + "cbSegmentacaoLigacao.naoVisualizar = '0') ";
                 condicaoRetornada += "OR " + schema + "cbSegmentacaoLigacao.grupoID IS NULL ";
                 condicaoRetornada += "OR " + schema + "cbSegmentacaoLigacao.grupoID NOT IN (" + listaDeGrupos + "))) ";
@@ -489,7 +489,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoRetornada += $"END AS \"IdAgrupado\" ";
                 condicaoRetornada += "FROM " + schema + "cbLigacoes ";
                 condicaoRetornada += $"LEFT JOIN {schema}cbSegmentacaoLigacao ON {schema}cbSegmentacaoLigacao.ligacaoID = cbLigacoes.ID ";
-                condicaoRetornada += "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ((LigacaoModelo)ligacaoComContagem.LigacaoModelo).NomeTabelaBanco + "' ";
+                condicaoRetornada += "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoComContagem.LigacaoModelo.NomeTabelaBanco + "' ";
                 condicaoRetornada += "AND ((" + schema + "cbSegmentacaoLigacao.grupoID IN (" + listaDeGrupos + ") AND " + schema + "cbSegmentacaoLigacao.naoVisualizar = '0') ";
                 condicaoRetornada += "OR " + schema + "cbSegmentacaoLigacao.grupoID IS NULL ";
                 condicaoRetornada += "OR " + schema + "cbSegmentacaoLigacao.grupoID NOT IN (" + listaDeGrupos + "))) ";
@@ -509,7 +509,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoRetornada += $"END AS \"IdAgrupado\" ";
                 condicaoRetornada += "FROM " + schema + "cbLigacoes ";
                 condicaoRetornada += $"LEFT JOIN {schema}cbSegmentacaoLigacao ON {schema}cbSegmentacaoLigacao.ligacaoID = cbLigacoes.ID ";
-                condicaoRetornada += "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ((LigacaoModelo)ligacaoComContagem.LigacaoModelo).NomeTabelaBanco + "' ";
+                condicaoRetornada += "WHERE " + schema + "cbLigacoes.NomeTabela = '" + ligacaoComContagem.LigacaoModelo.NomeTabelaBanco + "' ";
                 condicaoRetornada += "AND ((" + schema + "cbSegmentacaoLigacao.grupoID IN (" + listaDeGrupos + ") AND " + schema + "cbSegmentacaoLigacao.naoVisualizar = '0') ";
                 condicaoRetornada += "OR " + schema + "cbSegmentacaoLigacao.grupoID IS NULL ";
                 condicaoRetornada += "OR " + schema + "cbSegmentacaoLigacao.grupoID NOT IN (" + listaDeGrupos + "))) ";

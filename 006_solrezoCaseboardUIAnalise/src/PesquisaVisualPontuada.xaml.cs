@@ -410,11 +410,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (objeto.IdBanco == 1)
             {
-                objeto.EtiquetaPersonalizada = ((ObjetoModelo)entidade.EntidadeModelo).NomeExibicao + " " + ((Objeto)entidade).IDAux.ToString() + "" + "\n" + Lang.Label("Saida_da_Pesquisa") + ": " + Lang.Label("Sim");
+                objeto.EtiquetaPersonalizada = entidade.EntidadeModelo.NomeExibicao + " " + entidade.IDAux.ToString() + "" + "\n" + Lang.Label("Saida_da_Pesquisa") + ": " + Lang.Label("Sim");
             }
             else
             {
-                objeto.EtiquetaPersonalizada = ((ObjetoModelo)entidade.EntidadeModelo).NomeExibicao + " " + ((Objeto)entidade).IDAux.ToString() + "" + "\n" + Lang.Label("Saida_da_Pesquisa") + ": " + Lang.Label("Nao");
+                objeto.EtiquetaPersonalizada = entidade.EntidadeModelo.NomeExibicao + " " + entidade.IDAux.ToString() + "" + "\n" + Lang.Label("Saida_da_Pesquisa") + ": " + Lang.Label("Nao");
             }
 
             //Acrescentar do número de condições na etiqueta
@@ -582,9 +582,9 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <returns>True se existir algum objeto com o _idBanco igual a 1, false se não houver nenhum objeto com o _idBanco igual a 1</returns>
         private bool ValidarSaidaDaPesquisa()
         {
-            if (Board.GetEntidadesVisuais().Count(ent => ((Objeto)ent.Entidade).IdBanco == 1) == 0)
+            if (Board.GetEntidadesVisuais().Count(ent => ent.Entidade.IdBanco == 1) == 0)
             {
-                if (Board.GetLigacoesVisuais().Count(lig => ((Objeto)lig.Ligacao).IdBanco == 1) == 0)
+                if (Board.GetLigacoesVisuais().Count(lig => lig.Ligacao.IdBanco == 1) == 0)
                 {
                     CbMessageBox.Show(Lang.Message("Defina_pelo_menos_um_item_como_saida_da_pesquisa_antes_de_executar_a_pesquisa"), Lang.Label("Pesquisa_Visual_Pontuada"), MessageBoxBotao.OK, MessageBoxImagem.Aviso);
                     return false;
@@ -1247,22 +1247,22 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (condicao.Objeto is Entidade)
             {
-                guidObjeto = ((Entidade)(object)condicao.Objeto).Guid;
-                atributoModelo = ((Entidade)(object)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                guidObjeto = ((Entidade)condicao.Objeto).Guid;
+                atributoModelo = ((Entidade)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
             }
             else if (condicao.Objeto is Ligacao)
             {
-                atributoModelo = ((Ligacao)(object)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                atributoModelo = ((Ligacao)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                 if (atributoModelo != null)
                 {
-                    guidObjeto = ((Ligacao)(object)condicao.Objeto).Guid + "lig";
+                    guidObjeto = ((Ligacao)condicao.Objeto).Guid + "lig";
                 }
                 else
                 {
                     atributoModelo = AtributoHelper.GetAtributosPadraoLigacao(somenteVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                     if (atributoModelo != null)
                     {
-                        guidObjeto = ((Ligacao)(object)condicao.Objeto).Guid;
+                        guidObjeto = ((Ligacao)condicao.Objeto).Guid;
                     }
                 }
             }
@@ -1422,22 +1422,22 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (condicao.Objeto is Entidade)
             {
-                guidObjeto = ((Entidade)(object)condicao.Objeto).Guid;
-                atributoModelo = ((Entidade)(object)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                guidObjeto = ((Entidade)condicao.Objeto).Guid;
+                atributoModelo = ((Entidade)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
             }
             else if (condicao.Objeto is Ligacao)
             {
-                atributoModelo = ((Ligacao)(object)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                atributoModelo = ((Ligacao)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                 if (atributoModelo != null)
                 {
-                    guidObjeto = ((Ligacao)(object)condicao.Objeto).Guid + "lig";
+                    guidObjeto = ((Ligacao)condicao.Objeto).Guid + "lig";
                 }
                 else
                 {
                     atributoModelo = AtributoHelper.GetAtributosPadraoLigacao(somenteVisiveis: true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                     if (atributoModelo != null)
                     {
-                        guidObjeto = ((Ligacao)(object)condicao.Objeto).Guid;
+                        guidObjeto = ((Ligacao)condicao.Objeto).Guid;
                     }
                 }
             }
@@ -1577,11 +1577,11 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (condicao.Objeto is Entidade)
             {
-                return ((Entidade)(object)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome)?.Nome;
+                return ((Entidade)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome)?.Nome;
             }
             else if (condicao.Objeto is Ligacao)
             {
-                return ((Ligacao)(object)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome)?.Nome;
+                return ((Ligacao)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome)?.Nome;
             }
 
             return "";
@@ -1594,7 +1594,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var atributoModelo = default(AtributoModelo);
             if (condicao.Objeto is Entidade)
             {
-                atributoModelo = ((Entidade)(object)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                atributoModelo = ((Entidade)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                 if (atributoModelo != null)
                 {
                     nomeCampo = atributoModelo.Nome;
@@ -1610,7 +1610,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else if (condicao.Objeto is Ligacao)
             {
-                atributoModelo = ((Ligacao)(object)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                atributoModelo = ((Ligacao)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
                 if (atributoModelo != null)
                 {
                     nomeCampo = atributoModelo.Nome;
@@ -1632,7 +1632,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (condicao.Objeto is Entidade)
             {
-                if (((Entidade)(object)condicao.Objeto).EntidadeModelo.Atributos.Where(atr => atr.Nome == condicao.Atributo.Nome).FirstOrDefault() != null)
+                if (((Entidade)condicao.Objeto).EntidadeModelo.Atributos.Where(atr => atr.Nome == condicao.Atributo.Nome).FirstOrDefault() != null)
                 {
                     return "Schema";
                 }
@@ -1643,7 +1643,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else if (condicao.Objeto is Ligacao)
             {
-                if (((Ligacao)(object)condicao.Objeto).LigacaoModelo.Atributos.Where(atr => atr.Nome == condicao.Atributo.Nome).FirstOrDefault() != null)
+                if (((Ligacao)condicao.Objeto).LigacaoModelo.Atributos.Where(atr => atr.Nome == condicao.Atributo.Nome).FirstOrDefault() != null)
                 {
                     return "Schema";
                 }
@@ -1993,7 +1993,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Remove as condições das entidades na lista de condição de pesquisa
             foreach (var entidadeVisualSelecionada in Board.GetEntidadesVisuaisSelecionadas())
             {
-                var lstCondicoesExcluir = Condicoes.Where(con => ((Objeto)(object)con.Objeto).Guid == entidadeVisualSelecionada.Entidade.Guid).ToList();
+                var lstCondicoesExcluir = Condicoes.Where(con => ((Objeto)con.Objeto).Guid == entidadeVisualSelecionada.Entidade.Guid).ToList();
                 for (int i = 0; i < lstCondicoesExcluir.Count; i++)
                 {
                     Condicoes.Remove(lstCondicoesExcluir[i]);
@@ -2003,7 +2003,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Remove as condições de ligações na lista de condição de pesquisa
             foreach (var ligacaoVisualSelecionada in Board.GetLigacoesVisuaisSelecionadas(true))
             {
-                var lstCondicoesExcluir = Condicoes.Where(con => ((Objeto)(object)con.Objeto).Guid == ligacaoVisualSelecionada.Ligacao.Guid).ToList();
+                var lstCondicoesExcluir = Condicoes.Where(con => ((Objeto)con.Objeto).Guid == ligacaoVisualSelecionada.Ligacao.Guid).ToList();
                 for (int i = 0; i < lstCondicoesExcluir.Count; i++)
                 {
                     Condicoes.Remove(lstCondicoesExcluir[i]);

@@ -861,7 +861,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     foreach (BindProxyItem bind in bindsDaEntidade)
                     {
-                        var atributoModeloOrigemConsulta = ((Entidade)entidadeVisual.Entidade).EntidadeModelo.Atributos.Where(atr => atr.Nome == condicaoDaEntidade.Atributo.Nome).FirstOrDefault();
+                        var atributoModeloOrigemConsulta = entidadeVisual.Entidade.EntidadeModelo.Atributos.Where(atr => atr.Nome == condicaoDaEntidade.Atributo.Nome).FirstOrDefault();
 
                         if (atributoModeloOrigemConsulta != null)
                         {

@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // ordered by size with the largest first, so the most common values get the first
             // palette colours.
             var valoresDistintos = from ent in EntidadesVisuaisSelecionadas
-                                   group ent by (object)EntidadeHelper.GetValorAtributo(ent.Entidade, atributoHelperGetParametros) into gru
+                                   group ent by EntidadeHelper.GetValorAtributo(ent.Entidade, atributoHelperGetParametros) into gru
                                    orderby gru.ToList().Count() descending
                                    select gru;
 
@@ -245,7 +245,7 @@ namespace _solrezo.Caseboard.UI.Analise
             gruposHomofilia = new ObservableCollection<Homofilia>();
 
             var valoresDistintos = from lig in LigacoesVisuaisSelecionadas
-                                   group lig by (object)LigacaoHelper.GetValorAtributo(lig.Ligacao, atributoHelperGetParametros) into gru
+                                   group lig by LigacaoHelper.GetValorAtributo(lig.Ligacao, atributoHelperGetParametros) into gru
                                    orderby gru.ToList().Count() descending
                                    select gru;
 

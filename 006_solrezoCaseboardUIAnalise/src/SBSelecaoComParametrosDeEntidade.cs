@@ -319,7 +319,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Names are matched on the display name of the entity's model. This cast
                         // requires EntidadeModelo to be an ObjetoModelo, and every entity with
                         // that display name is removed.
-                        entidadesVisuaisDisponiveis = entidadesVisuaisDisponiveis.Where(ent => ((ObjetoModelo)ent.Entidade.EntidadeModelo).NomeExibicao != cbEntidadeOrigem.Content.ToString()).ToList();
+                        entidadesVisuaisDisponiveis = entidadesVisuaisDisponiveis.Where(ent => ent.Entidade.EntidadeModelo.NomeExibicao != cbEntidadeOrigem.Content.ToString()).ToList();
                     }
                 }
             }
@@ -392,7 +392,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (cbEntidadeDestino.IsChecked != true)
                     {
-                        entidadesVisuaisDisponiveis = entidadesVisuaisDisponiveis.Where(ent => ((ObjetoModelo)ent.Entidade.EntidadeModelo).NomeExibicao != cbEntidadeDestino.Content.ToString()).ToList();
+                        entidadesVisuaisDisponiveis = entidadesVisuaisDisponiveis.Where(ent => ent.Entidade.EntidadeModelo.NomeExibicao != cbEntidadeDestino.Content.ToString()).ToList();
                     }
                 }
             }

@@ -70,8 +70,8 @@ namespace _solrezo.Caseboard.UI.Analise
             BancoTemporario bancoTemporario = new BancoTemporario()
             {
                 DataCriacao = DateTime.Parse(jBancoTemporario["DataCriacao"].ToString()),
-                DataUltimaSincronizacao = string.IsNullOrEmpty(jBancoTemporario["DataUltimaSincronizacao"].ToString()) ? null : (DateTime?)DateTime.Parse(jBancoTemporario["DataUltimaSincronizacao"].ToString()),
-                DataUltimoCheckin = string.IsNullOrEmpty(jBancoTemporario["DataUltimoCheckin"].ToString()) ? null : (DateTime?)DateTime.Parse(jBancoTemporario["DataUltimoCheckin"].ToString()),
+                DataUltimaSincronizacao = string.IsNullOrEmpty(jBancoTemporario["DataUltimaSincronizacao"].ToString()) ? null : DateTime.Parse(jBancoTemporario["DataUltimaSincronizacao"].ToString()),
+                DataUltimoCheckin = string.IsNullOrEmpty(jBancoTemporario["DataUltimoCheckin"].ToString()) ? null : DateTime.Parse(jBancoTemporario["DataUltimoCheckin"].ToString()),
                 GuidBanco = jBancoTemporario["GuidBanco"].ToString(),
                 GuidBancoOrigem = jBancoTemporario["GuidBancoOrigem"].ToString(),
                 ID = Convert.ToInt32(jBancoTemporario["ID"]),

@@ -60,11 +60,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // DesserializarBindsWebService matches on that same Guid. For any other ObjetoBoard
             // type the key is left out.
             if(bind.ObjetoBoard is EntidadeVisual) {
-                jBind["IdObjetoVisual"] = ((Objeto)((EntidadeVisual)bind.ObjetoBoard).Entidade).Guid;
+                jBind["IdObjetoVisual"] = ((EntidadeVisual)bind.ObjetoBoard).Entidade.Guid;
             }
             else if(bind.ObjetoBoard is LigacaoVisual)
             {
-				jBind["IdObjetoVisual"] = ((Objeto)((LigacaoVisual)bind.ObjetoBoard).Ligacao).Guid;
+				jBind["IdObjetoVisual"] = ((LigacaoVisual)bind.ObjetoBoard).Ligacao.Guid;
 			}
             jBind["TipoObjeto"] = bind.TipoObjeto;
             jBind["Guid"] = bind.Guid;
@@ -245,8 +245,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // A bind is matched by IdObjetoVisual against entity Guids and link Guids
                 // independently. A bind whose Guid matches nothing is dropped silently, and one
                 // that matches both an entity and a link is added twice.
-                EntidadeVisual objetoBind = board.BoardVisual.BoardVirtual.EntidadesVisuais.Values.OfType<EntidadeVisual>().FirstOrDefault(ent => ((Objeto)ent.Entidade).Guid == jBind["IdObjetoVisual"].ToString());
-                LigacaoVisual ligacaoBind = board.BoardVisual.BoardVirtual.LigacoesVisuais.Values.OfType<LigacaoVisual>().FirstOrDefault(lig => ((Objeto)lig.Ligacao).Guid == jBind["IdObjetoVisual"].ToString());
+                EntidadeVisual objetoBind = board.BoardVisual.BoardVirtual.EntidadesVisuais.Values.OfType<EntidadeVisual>().FirstOrDefault(ent => ent.Entidade.Guid == jBind["IdObjetoVisual"].ToString());
+                LigacaoVisual ligacaoBind = board.BoardVisual.BoardVirtual.LigacoesVisuais.Values.OfType<LigacaoVisual>().FirstOrDefault(lig => lig.Ligacao.Guid == jBind["IdObjetoVisual"].ToString());
                 if (objetoBind != null)
                 {
                     BindsWebService bindWebService = DesserializarBindWebService(jBind, objetoBind);

@@ -309,8 +309,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // name, and the .Atributos or .TipoSemantico access then throws
                 // NullReferenceException.
                 jCondicao["TipoSemantico"] = condicao.Objeto is Entidade ?
-                    ((EntidadeModelo)App.Modelo.Entidades.FirstOrDefault(ent => ent.Nome == condicao.NomeObjeto)).Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome).TipoSemantico :
-                    ((LigacaoModelo)App.Modelo.Ligacoes.FirstOrDefault(lig => lig.Nome == condicao.NomeObjeto)).Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome).TipoSemantico;
+                    App.Modelo.Entidades.FirstOrDefault(ent => ent.Nome == condicao.NomeObjeto).Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome).TipoSemantico :
+                    App.Modelo.Ligacoes.FirstOrDefault(lig => lig.Nome == condicao.NomeObjeto).Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome).TipoSemantico;
                 jCondicao["Operador"] = condicao.Operador;
                 jCondicao["Valor1"] = condicao.Valor1;
                 jCondicao["Valor2"] = condicao.Valor2;
