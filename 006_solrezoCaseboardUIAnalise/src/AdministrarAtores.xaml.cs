@@ -806,7 +806,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (novoIntegrante.Continuar)
                 {
                     Integrante integrante = novoIntegrante.NovoIntegrante;
-                    ItemCollection _itensIntegrantes = ((TreeView)((GroupBox)stkCampos.Children.OfType<GroupBox>().FirstOrDefault()).Content).Items;
+                    ItemCollection _itensIntegrantes = ((TreeView)stkCampos.Children.OfType<GroupBox>().FirstOrDefault().Content).Items;
                     _itensIntegrantes.Add(new TreeViewItem() { Header = new UCTreeViewItem(integrante.Nome, "Usuarios_Azul"), Tag = integrante });
                 }
 

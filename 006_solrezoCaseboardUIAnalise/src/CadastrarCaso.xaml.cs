@@ -574,7 +574,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Ids are recorded before the walk starts so that a loop back to the first item is not
             // entered again.
-            idsPercorridos.Add((int)(tarefaCaso.IdTarefa));
+            idsPercorridos.Add(tarefaCaso.IdTarefa);
 
             if(dataAnterior == DateTime.Now && tarefaWorkFlow.TarefaCaso.Automatico)
             {
@@ -881,7 +881,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     tarefaWorkFlow.TarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
 
-                idsPercorridos.Add((int)(tarefaWorkFlow.Id));
+                idsPercorridos.Add(tarefaWorkFlow.Id);
 
                 // The task's own expected end, not the incoming date, is what later items start
                 // from. For example, if a task starts at 09:00 and its TarefaCaso expects 11:00,
@@ -901,7 +901,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     subFluxoWorkFlow.TarefaCaso.Status = StatusTarefa.EmEsperaGateway;
                 }
 
-                idsPercorridos.Add((int)(subFluxoWorkFlow.Id));
+                idsPercorridos.Add(subFluxoWorkFlow.Id);
 
                 dataUltimoItem = (DateTime)subFluxoWorkFlow.TarefaCaso.DataFimPrevisto;
 
@@ -929,7 +929,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     anteriorGatewayRestritivo = false;
                 }
 
-                idsPercorridos.Add((int)(gatewayWorkFlow.ID));
+                idsPercorridos.Add(gatewayWorkFlow.ID);
 
                 // A gateway takes no time, so the items after it start at the same date it
                 // received.

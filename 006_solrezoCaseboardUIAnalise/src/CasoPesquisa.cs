@@ -105,7 +105,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // The end date is read only for the two finished statuses, so a missing end date on an
             // open case causes no error.
-            DataFim = (Status == StatusCaso.Finalizado || Status == StatusCaso.FinalizadoComAtraso) ? (DateTime?)DateTime.Parse(PreencherCampo(jAtributos, entidadePadrao, "Data Hora Fim"), CultureInfo.InvariantCulture) : null;
+            DataFim = (Status == StatusCaso.Finalizado || Status == StatusCaso.FinalizadoComAtraso) ? DateTime.Parse(PreencherCampo(jAtributos, entidadePadrao, "Data Hora Fim"), CultureInfo.InvariantCulture) : null;
 
             // A case still in progress whose due date is past is shown as late, whatever status
             // the workflow stored; finished, paused, cancelled and archived cases keep theirs.

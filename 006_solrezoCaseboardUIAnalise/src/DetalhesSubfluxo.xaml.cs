@@ -32,8 +32,8 @@ namespace _solrezo.Caseboard.UI.Analise
             SubFluxo = subFluxo;
             SfSkinManager.SetTheme(diagram, new Theme("MaterialLight"));
             diagram.PageSettings.MultiplePage = false;
-            diagram.PageSettings.PageHeight = (nodeTarefa as NodeViewModel).UnitHeight;
-            diagram.PageSettings.PageWidth = (nodeTarefa as NodeViewModel).UnitWidth;
+            diagram.PageSettings.PageHeight = nodeTarefa.UnitHeight;
+            diagram.PageSettings.PageWidth = nodeTarefa.UnitWidth;
         }
         private void SfDiagram_Loaded(object sender, RoutedEventArgs e)
         {
@@ -337,7 +337,7 @@ namespace _solrezo.Caseboard.UI.Analise
             RichTextBoxHelper.LimparTexto(rtbDetalhes);
             RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Status"), SubFluxo.GetStringStatus(), 3);
             RichTextBoxHelper.InserirParagrafo(rtbDetalhes, Lang.Label("Definicao_de_Subfluxo"), SubFluxo.GetTextoDefinicaoDoSubfluxo(), 3);
-            (nodeTarefa as NodeViewModel).ShapeStyle = TarefaHelper.GetStyle(SubFluxo.Status);
+            nodeTarefa.ShapeStyle = TarefaHelper.GetStyle(SubFluxo.Status);
         }
 
         /// <summary>

@@ -219,7 +219,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var novoIntegrante = ai.NovoIntegrante;
                     // This is the first GroupBox inside stkCampos, which is grbIntegrantes. Its
                     // content must stay a TreeView.
-                    var itemsCaseboard = ((TreeView)((GroupBox)stkCampos.Children.OfType<GroupBox>().FirstOrDefault()).Content).Items;
+                    var itemsCaseboard = ((TreeView)stkCampos.Children.OfType<GroupBox>().FirstOrDefault().Content).Items;
                     var tviIntegrante = new TreeViewItem();
                     tviIntegrante.Header = new UCTreeViewItemIntegrante(novoIntegrante.Nome, "Usuarios_Azul", false, true);
                     tviIntegrante.Tag = novoIntegrante;

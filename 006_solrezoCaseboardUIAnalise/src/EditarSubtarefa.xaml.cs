@@ -181,7 +181,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The cast assumes the check above ran, so a model is always selected when the
                 // model option is checked. If neither option is checked, the result is NoCaso with
                 // no model id.
-                int? modeloId = this.rbDeterminarNoModelo.IsChecked != false ? Convert.ToInt32((this.cbModeloSubfluxo.SelectedItem as ComboBoxItem).Tag) : (int?)null;
+                int? modeloId = this.rbDeterminarNoModelo.IsChecked != false ? Convert.ToInt32((this.cbModeloSubfluxo.SelectedItem as ComboBoxItem).Tag) : null;
 
                 if (this.SubFluxoWorkFlow == null)
                 {

@@ -556,7 +556,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     //鼠标双击事件
                     newItem.MouseDoubleClick += NovoItem_MouseDoubleClick;
-                    ((UCDocumentoItem)((ListBoxItem)newItem).Content).btnRemover.Click += BtnRemover_Click;
+                    ((UCDocumentoItem)newItem.Content).btnRemover.Click += BtnRemover_Click;
                     this.lbDocumentosProduzidos.Items.Add(newItem);
                 }
             }

@@ -473,7 +473,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private static bool VerificaSeProximoItemEhSubFluxo(int? idPosterior, SfDiagram diagramaCaso)
         {
-            var node = (SubFluxoWorkFlow)(diagramaCaso.Nodes as NodeCollection).Where(x => x.Key is SubFluxoWorkFlow).Select(x => (SubFluxoWorkFlow)x.Key).Where(y => y.Id == idPosterior).FirstOrDefault();
+            var node = (diagramaCaso.Nodes as NodeCollection).Where(x => x.Key is SubFluxoWorkFlow).Select(x => (SubFluxoWorkFlow)x.Key).Where(y => y.Id == idPosterior).FirstOrDefault();
 
             if (node != null)
             {
@@ -497,7 +497,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private static bool VerificaSeProximoItemEhTarefa(int? idPosterior, SfDiagram diagramaCaso)
         {
-            var node = (TarefaWorkFlow)(diagramaCaso.Nodes as NodeCollection).Where(x => x.Key is TarefaWorkFlow).Select(x => (TarefaWorkFlow)x.Key).Where(y => y.Id == idPosterior).FirstOrDefault();
+            var node = (diagramaCaso.Nodes as NodeCollection).Where(x => x.Key is TarefaWorkFlow).Select(x => (TarefaWorkFlow)x.Key).Where(y => y.Id == idPosterior).FirstOrDefault();
 
             if (node != null)
             {

@@ -659,18 +659,18 @@ namespace _solrezo.Caseboard.UI.Analise
             GestorHelper.AlterarNomeDaSwimlane(tarefa.Nome, this.diagramaSubfluxo);
 
 
-            (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().OffsetX = ((this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault() as NodeViewModel).UnitWidth / 2;
-            (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().OffsetY = ((this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault() as NodeViewModel).UnitHeight / 2;
+            (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().OffsetX = (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().UnitWidth / 2;
+            (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().OffsetY = (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().UnitHeight / 2;
 
 
             // One page exactly the size of the swimlane, so no blank page area is drawn around it.
             this.diagramaSubfluxo.PageSettings.MultiplePage = false;
-            this.diagramaSubfluxo.PageSettings.PageHeight = ((this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault() as NodeViewModel).UnitHeight;
-            this.diagramaSubfluxo.PageSettings.PageWidth = ((this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault() as NodeViewModel).UnitWidth;
+            this.diagramaSubfluxo.PageSettings.PageHeight = (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().UnitHeight;
+            this.diagramaSubfluxo.PageSettings.PageWidth = (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().UnitWidth;
 
             // The extra 30 gives the diagram room beyond the lane height. The group box is then
             // sized to match.
-            this.diagramaSubfluxo.Height = ((this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault() as NodeViewModel).UnitHeight + 30;
+            this.diagramaSubfluxo.Height = (this.diagramaSubfluxo.Swimlanes as SwimlaneCollection).FirstOrDefault().UnitHeight + 30;
             this.grbSubfluxo.Height = this.diagramaSubfluxo.Height;
         }
         /// <summary>
@@ -723,7 +723,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     this.ResgatarArquivosDaTarefa(tviDoc, doc);
 
-                    (((UCTreeViewItemDocumentacao)tviDoc.Header).btnAdicionar as Button).Click += BtnAdicionar_Click;
+                    ((UCTreeViewItemDocumentacao)tviDoc.Header).btnAdicionar.Click += BtnAdicionar_Click;
 
                     this.tvDocumentosTarefa.Items.Add(tviDoc);
                 }
@@ -760,7 +760,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Tag = arquivo
                 };
 
-                (((UCTreeViewItemArquivo)tviArquivos.Header).btnRemover as Button).Click += BtnRemover_Click;
+                ((UCTreeViewItemArquivo)tviArquivos.Header).btnRemover.Click += BtnRemover_Click;
                 tviArquivos.MouseDoubleClick += TviArquivo_MouseDoubleClick;
 
                 tviDocumento.Items.Add(tviArquivos);
@@ -1994,7 +1994,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         Tag = arquivo
                     };
 
-                    (((UCTreeViewItemArquivo)item.Header).btnRemover as Button).Click += BtnRemover_Click;
+                    ((UCTreeViewItemArquivo)item.Header).btnRemover.Click += BtnRemover_Click;
                     item.MouseDoubleClick += TviArquivo_MouseDoubleClick;
 
                     tvi.Items.Add(item);

@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // returns an id, the value stays 0.
                 foreach (BpmnNodeViewModel node in diagram.Nodes as NodeCollection)
                 {
-                    idTarefaCasoFimDoluxo = GestorHelper.CriarItensDeSequenciaDoFluxo((BpmnNodeViewModel)node, SubFluxoCaso.IdCaso, entidadeModelo, tarefaUsuarios, listaIdSubFluxoEmPendencia, listaIdTarefasAnteriores, listaIdTarefasPosteriores);
+                    idTarefaCasoFimDoluxo = GestorHelper.CriarItensDeSequenciaDoFluxo(node, SubFluxoCaso.IdCaso, entidadeModelo, tarefaUsuarios, listaIdSubFluxoEmPendencia, listaIdTarefasAnteriores, listaIdTarefasPosteriores);
                     if (idTarefaCasoFimDoluxo != 0)
                         ultimoIdTarefaSubfluxo = idTarefaCasoFimDoluxo;
                 }
@@ -200,7 +200,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     foreach (var nodeSub in sfc.Nodes as NodeCollection)
                     {
-                        (sfatual.Nodes as NodeCollection).Add((NodeViewModel)nodeSub);
+                        (sfatual.Nodes as NodeCollection).Add(nodeSub);
                     }
                 }
 
@@ -211,7 +211,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (node.Key is TarefaWorkFlow)
                     {
-                        TarefaWorkFlow tarefa = (node as NodeViewModel).Key as TarefaWorkFlow;
+                        TarefaWorkFlow tarefa = node.Key as TarefaWorkFlow;
                         tarefa.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(tarefa.Id, tarefa.TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
 
 
@@ -237,7 +237,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else if (node.Key is SubFluxoWorkFlow)
                     {
-                        SubFluxoWorkFlow sub = (node as NodeViewModel).Key as SubFluxoWorkFlow;
+                        SubFluxoWorkFlow sub = node.Key as SubFluxoWorkFlow;
                         sub.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(sub.Id, sub.TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
                         if (sub.TarefaCaso.Status == StatusTarefa.EmDia)
                         {
@@ -256,7 +256,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // Gateways only get their case record refreshed. Their status is not
                         // recomputed from dates.
-                        GatewayWorkFlow gatewayWorkFlow = (node as NodeViewModel).Key as GatewayWorkFlow;
+                        GatewayWorkFlow gatewayWorkFlow = node.Key as GatewayWorkFlow;
                         gatewayWorkFlow.TarefaCaso = WorkFlowBO.GetTarefaDoCaso(gatewayWorkFlow.ID, gatewayWorkFlow.TarefaCaso.IdCaso, App.ConfiguracaoCaseboard.Conexao);
                         (diagram.Nodes as NodeCollection).Add(node);
                     }
@@ -273,19 +273,19 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (node.Key is TarefaWorkFlow)
                     {
-                        TarefaWorkFlow tarefaWorkFlow = (node as NodeViewModel).Key as TarefaWorkFlow;
+                        TarefaWorkFlow tarefaWorkFlow = node.Key as TarefaWorkFlow;
                         if (tarefaWorkFlow.TarefaCaso.IdBanco == 0)
                             GestorHelper.CriarTarefaNoBanco(tarefaWorkFlow, SubFluxoCaso.IdCaso);
                     }
                     else if (node.Key is GatewayWorkFlow)
                     {
-                        GatewayWorkFlow gatewayWorkFlow = (node as NodeViewModel).Key as GatewayWorkFlow;
+                        GatewayWorkFlow gatewayWorkFlow = node.Key as GatewayWorkFlow;
                         if (gatewayWorkFlow.TarefaCaso.IdBanco == 0)
                             GestorHelper.CriarGatewayNoBanco(gatewayWorkFlow.TarefaCaso);
                     }
                     else if (node.Key is SubFluxoWorkFlow)
                     {
-                        SubFluxoWorkFlow subFluxoWorkFlow = (node as NodeViewModel).Key as SubFluxoWorkFlow;
+                        SubFluxoWorkFlow subFluxoWorkFlow = node.Key as SubFluxoWorkFlow;
                         if (subFluxoWorkFlow.TarefaCaso.IdBanco == 0)
                             GestorHelper.CriarSubfluxoNoBanco(subFluxoWorkFlow.TarefaCaso);
                     }

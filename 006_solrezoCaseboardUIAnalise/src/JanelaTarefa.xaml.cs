@@ -316,7 +316,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     ResgatarArquivosDaTarefa(tviDocumento, documento);
 
-                    ((UCTreeViewItemDocumentacao)((TreeViewItem)tviDocumento).Header).btnAdicionar.Click += BtnAdicionar_Click;
+                    ((UCTreeViewItemDocumentacao)tviDocumento.Header).btnAdicionar.Click += BtnAdicionar_Click;
 
                     tvDocumentosTarefa.Items.Add(tviDocumento);
                 }
@@ -1564,7 +1564,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     else
                     {
                         TrocarUsuario janelaTrocarUsuario = new TrocarUsuario(TarefaCaso);
-                        ((Window)janelaTrocarUsuario).ShowDialog();
+                        janelaTrocarUsuario.ShowDialog();
 
                         if (janelaTrocarUsuario.Continuar)
                         {

@@ -101,8 +101,8 @@ namespace _solrezo.Caseboard.UI.Analise
 			{
 				// Finds the Gantt among the combo box's siblings in the same Grid, so both must
 				// stay in one Grid panel.
-				GanttControl gantt = (((sender as ComboBox)
-					.Parent as Grid).Children as System.Collections.IEnumerable).OfType<GanttControl>().FirstOrDefault() as GanttControl;
+				GanttControl gantt = ((sender as ComboBox)
+					.Parent as Grid).Children.OfType<GanttControl>().FirstOrDefault();
 
 				if ((sender as ComboBox).SelectedItem != null)
 				{
@@ -174,7 +174,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 			foreach (Syncfusion.UI.Xaml.Diagram.BpmnNodeViewModel node in diagrama.Nodes as Syncfusion.UI.Xaml.Diagram.NodeCollection)
 			{
-				int? idItem = node.Key is TarefaWorkFlow t ? t.Id : node.Key is GatewayWorkFlow g ? g.ID : node.Key is SubFluxoWorkFlow s ? s.Id : (int?)null;
+				int? idItem = node.Key is TarefaWorkFlow t ? t.Id : node.Key is GatewayWorkFlow g ? g.ID : node.Key is SubFluxoWorkFlow s ? s.Id : null;
 				if (idItem == null) continue;
 				TarefaCaso tarefaCaso = WorkFlowBO.GetTarefaDoCaso(idItem, idCaso, App.ConfiguracaoCaseboard.Conexao);
 				if (node.Key is TarefaWorkFlow tarefa) tarefa.TarefaCaso = tarefaCaso;

@@ -317,7 +317,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var usuariosSelecionados = stk.Children.OfType<CheckBox>().Where(x => x.IsChecked == true)
                         .ToDictionary(i => (int)i.Tag, b => b.IsChecked.Value);
                     // ToDictionary returns a Dictionary<int, bool>, so this cast always succeeds.
-                    this.UsuariosSelecionados = (Dictionary<int, bool>)usuariosSelecionados;
+                    this.UsuariosSelecionados = usuariosSelecionados;
                 }
                 else if (this.TipoSolicitacao == TipoSolicitacao.AlterarPrazo)
                 {
