@@ -85,7 +85,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // AtributoModelo on the first TextBox, and a file, photo or fingerprint grid
                     // keeps it on the Button, so the TextBox is checked first and the Button is
                     // the fallback.
-                    atributoModelo = (((Grid)(frameworkElement as Grid)).Children.OfType<TextBox>().FirstOrDefault()).Tag as AtributoModelo ?? (((Grid)(frameworkElement as Grid)).Children.OfType<Button>().FirstOrDefault()).Tag as AtributoModelo;
+                    atributoModelo = ((frameworkElement as Grid).Children.OfType<TextBox>().FirstOrDefault()).Tag as AtributoModelo ?? ((frameworkElement as Grid).Children.OfType<Button>().FirstOrDefault()).Tag as AtributoModelo;
                 }
 
                 // Each field fills the shared parameters with its own model before reading.
@@ -130,8 +130,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     // FotoIdentificacao and Digital: Border with Image at index 0, read-only
                     // TextBox at index 1. Reordering children in those builders breaks this
                     // lookup.
-                    Image image = (((Grid)grid).Children[0] as Border)?.Child as Image;
-                    TextBox txtArquivoCarregado = ((Grid)grid).Children[1] as TextBox;
+                    Image image = (grid.Children[0] as Border)?.Child as Image;
+                    TextBox txtArquivoCarregado = grid.Children[1] as TextBox;
                     // The stored value is needed as an Arquivo, FotoFace or Digital object rather
                     // than text for these types. getParametros is shared across the whole loop, so
                     // string mode is switched back on afterwards.
@@ -189,7 +189,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // Controls without an AtributoModelo Tag are not attribute fields and are
                         // skipped.
-                        setParametros.AtributoModelo = ((FrameworkElement)(TextBox)campo).Tag as AtributoModelo;
+                        setParametros.AtributoModelo = ((TextBox)campo).Tag as AtributoModelo;
                         setParametros.ValorAtributo = ((TextBox)campo).Text;
 
                         if (setParametros.AtributoModelo is null)
@@ -204,7 +204,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (validarCampos)
                             {
                                 CbMessageBox.Show(Lang.Message("Os_atributos_obrigatorios_precisam_ser_preenchidos_antes_de_continuar."), MessageBoxImagem.Erro);
-                                ((UIElement)(TextBox)campo).Focus();
+                                ((TextBox)campo).Focus();
                                 return false;
                             }
                         }
@@ -213,7 +213,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else if (campo is ComboBox)
                     {
-                        setParametros.AtributoModelo = ((FrameworkElement)(ComboBox)campo).Tag as AtributoModelo;
+                        setParametros.AtributoModelo = ((ComboBox)campo).Tag as AtributoModelo;
                         // Text is used rather than SelectedItem, so the displayed item text is
                         // what is stored.
                         setParametros.ValorAtributo = ((ComboBox)campo).Text;
@@ -229,7 +229,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             if (validarCampos)
                             {
                                 CbMessageBox.Show(Lang.Message("Os_atributos_obrigatorios_precisam_ser_preenchidos_antes_de_continuar."), MessageBoxImagem.Erro);
-                                ((UIElement)(ComboBox)campo).Focus();
+                                ((ComboBox)campo).Focus();
                                 return false;
                             }
                         }
@@ -242,7 +242,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         // for that attribute stays untouched in jAtributos.
                         if (((CheckBox)campo).IsChecked != null)
                         {
-                            setParametros.AtributoModelo = ((FrameworkElement)(CheckBox)campo).Tag as AtributoModelo;
+                            setParametros.AtributoModelo = ((CheckBox)campo).Tag as AtributoModelo;
                             setParametros.ValorAtributo = ((CheckBox)campo).IsChecked == null ? null : ((CheckBox)campo).IsChecked.ToString();
                             if (setParametros.AtributoModelo is null)
                             {
@@ -256,7 +256,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     if (validarCampos)
                                     {
                                         CbMessageBox.Show(Lang.Message("Os_atributos_obrigatorios_precisam_ser_preenchidos_antes_de_continuar."), MessageBoxImagem.Erro);
-                                        ((UIElement)(TextBox)campo).Focus();
+                                        ((TextBox)campo).Focus();
                                         return false;
                                     }
                                 }

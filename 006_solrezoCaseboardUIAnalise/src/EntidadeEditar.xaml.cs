@@ -150,9 +150,9 @@ namespace _solrezo.Caseboard.UI.Analise
             // This counts the visible attributes so the loop can tell when it reaches the last
             // one. quantAtributos is incremented before the comparison, so with 5 visible
             // attributes the fifth control gets the extra bottom margin.
-            int ultimoQueSeraVisivel = ((ObjetoModelo)EntidadeModelo).Atributos.Where(atr => atr.Visivel).Count();
+            int ultimoQueSeraVisivel = EntidadeModelo.Atributos.Where(atr => atr.Visivel).Count();
 
-            foreach (AtributoModelo atributoModelo in ((ObjetoModelo)EntidadeModelo).Atributos.Where(atr => atr.Visivel))
+            foreach (AtributoModelo atributoModelo in EntidadeModelo.Atributos.Where(atr => atr.Visivel))
             {
                 // Every visible specific attribute is forced editable, so all of them are counted
                 // as fillable and written back on confirm.
@@ -595,7 +595,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             Dictionary<string, string> retorno = new Dictionary<string, string>();
             
-            foreach (AtributoModelo item in ((ObjetoModelo)this.EntidadeModelo).Atributos.Where(atr => atr.Visivel))
+            foreach (AtributoModelo item in EntidadeModelo.Atributos.Where(atr => atr.Visivel))
             {
                 retorno.Add(item.Nome, item.NomeExibicao);
             }

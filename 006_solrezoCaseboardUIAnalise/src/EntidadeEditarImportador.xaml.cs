@@ -233,7 +233,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                foreach(AtributoModelo atributo in ((ObjetoModelo)((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo).Atributos)
+                foreach(AtributoModelo atributo in ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo.Atributos)
                 {
                     // Attributes are matched to binds by name only, so a bind with the same name
                     // from either tab satisfies the check.
@@ -603,7 +603,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             (BindObjetoImporter.ObjetoBoard as EntidadeVisual).Entidade.GetJAtributos();
 
-            foreach(var atributoModelo in ((ObjetoModelo)EntidadeModelo).Atributos.Where(atr => atr.Visivel).ToList())
+            foreach(var atributoModelo in EntidadeModelo.Atributos.Where(atr => atr.Visivel).ToList())
             {
                 atributoModelo.Editavel = true;
 
@@ -837,7 +837,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public Dictionary<string, string> ListarCamposVisiveis()
         {
             var camposVisiveis = new Dictionary<string, string>();
-            foreach(var atr in ((ObjetoModelo)EntidadeModelo).Atributos.Where(atr => atr.Visivel))
+            foreach(var atr in EntidadeModelo.Atributos.Where(atr => atr.Visivel))
             {
                 // Dictionary.Add throws if two visible attributes share the same name.
                 camposVisiveis.Add(atr.Nome, atr.NomeExibicao);
@@ -857,10 +857,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             }
 
-            if(!string.IsNullOrEmpty(((ObjetoModelo)EntidadeModelo).EtiquetaPadrao))
+            if(!string.IsNullOrEmpty(EntidadeModelo.EtiquetaPadrao))
             {
                 rtbComposicaoEtiqueta.SelectAll();
-                rtbComposicaoEtiqueta.Selection.Text = ((ObjetoModelo)EntidadeModelo).EtiquetaPadrao;
+                rtbComposicaoEtiqueta.Selection.Text = EntidadeModelo.EtiquetaPadrao;
             }
         }
 

@@ -78,7 +78,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ChkHabilitarData.IsChecked = varBind.PossuiData;
             // The stored index must follow the order of the items in the date format combo box,
             // because ConfigurarFormato and PrepararStringDeDataEHora switch on the same index.
-            cbConfigurarFormatoData.SelectedIndex = (int)varBind.FormatoDataSelecionada;
+            cbConfigurarFormatoData.SelectedIndex = varBind.FormatoDataSelecionada;
             txtConfigurarSeparadorData.Text = varBind.SeparadorData;
 
             if (varBind.Ano4Digitos)
@@ -91,14 +91,14 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             // The casts require these values to be non-null.
-            cbDiaComZero.IsChecked = (bool)varBind.DiaComZero;
-            cbMesComZero.IsChecked = (bool)varBind.MesComZero;
+            cbDiaComZero.IsChecked = varBind.DiaComZero;
+            cbMesComZero.IsChecked = varBind.MesComZero;
 
             ChkHabilitarHora.IsChecked = varBind.PossuiHora;
             // The stored index must follow the order of the items in the time format combo box.
-            cbConfigurarFormatoHora.SelectedIndex = (int)varBind.FormatoHoraSelecionada;
+            cbConfigurarFormatoHora.SelectedIndex = varBind.FormatoHoraSelecionada;
             txtConfigurarSeparadorHora.Text = varBind.SeparadorHora;
-            cbAMPM.IsChecked = (bool)varBind.AMPM;
+            cbAMPM.IsChecked = varBind.AMPM;
             if (varBind.Hora24)
             {
                 rbHoraH.IsChecked = true;
@@ -107,11 +107,11 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 rbHorah.IsChecked = true;
             }
-            cbHoraComZero.IsChecked = (bool)varBind.HoraComZero;
+            cbHoraComZero.IsChecked = varBind.HoraComZero;
 
             txtConfigurarSeparadorDataHora.Text = varBind.SeparadorDataHora;
             // Index 0 puts the date first and index 1 puts the time first.
-            cbConfigurarOrdemDataHora.SelectedIndex = (int)varBind.OrdemDataHora;
+            cbConfigurarOrdemDataHora.SelectedIndex = varBind.OrdemDataHora;
         }
 
         /// <summary>
@@ -127,7 +127,7 @@ namespace _solrezo.Caseboard.UI.Analise
             txtConfigurarSeparadorDataHora.Text = bindAtributoImporter.SeparadorDataHora;
 
             ChkHabilitarData.IsChecked = bindAtributoImporter.PossuiData;
-            cbConfigurarFormatoData.SelectedIndex = (int)bindAtributoImporter.FormatoDataSelecionada;
+            cbConfigurarFormatoData.SelectedIndex = bindAtributoImporter.FormatoDataSelecionada;
             txtConfigurarSeparadorData.Text = bindAtributoImporter.SeparadorData;
 
             if (bindAtributoImporter.Ano4Digitos)
@@ -143,9 +143,9 @@ namespace _solrezo.Caseboard.UI.Analise
             cbMesComZero.IsChecked = bindAtributoImporter.MesComZero;
 
             ChkHabilitarHora.IsChecked = bindAtributoImporter.PossuiHora;
-            cbConfigurarFormatoHora.SelectedIndex = (int)bindAtributoImporter.FormatoHoraSelecionada;
+            cbConfigurarFormatoHora.SelectedIndex = bindAtributoImporter.FormatoHoraSelecionada;
             txtConfigurarSeparadorHora.Text = bindAtributoImporter.SeparadorHora;
-            cbAMPM.IsChecked = (bool)bindAtributoImporter.AMPM;
+            cbAMPM.IsChecked = bindAtributoImporter.AMPM;
             if (bindAtributoImporter.Hora24)
             {
                 rbHoraH.IsChecked = true;
@@ -157,7 +157,7 @@ namespace _solrezo.Caseboard.UI.Analise
             cbHoraComZero.IsChecked = bindAtributoImporter.HoraComZero;
 
             txtConfigurarSeparadorDataHora.Text = bindAtributoImporter.SeparadorDataHora;
-            cbConfigurarOrdemDataHora.SelectedIndex = (int)bindAtributoImporter.OrdemDataHora;
+            cbConfigurarOrdemDataHora.SelectedIndex = bindAtributoImporter.OrdemDataHora;
         }
 
         /// <summary>

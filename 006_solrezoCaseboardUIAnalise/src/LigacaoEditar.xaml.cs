@@ -745,7 +745,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Uses the entity's model as looked up in App.Modelo, not the instance's own model
             // object. Every attribute is listed, visible or not.
-            foreach (AtributoModelo atributoModelo in ((EntidadeModelo)ModeloHelper.GetEntidade(App.Modelo, entidadeVisual.Entidade.EntidadeModelo.Nome)).Atributos)
+            foreach (AtributoModelo atributoModelo in ModeloHelper.GetEntidade(App.Modelo, entidadeVisual.Entidade.EntidadeModelo.Nome).Atributos)
             {
                 param.AtributoModelo = atributoModelo;
 

@@ -773,12 +773,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             foreach (StackPanel stackPanel in spEntidadeA.Children.OfType<StackPanel>())
             {
-                ((ComboBox)stackPanel.Children.OfType<ComboBox>().ToList()[1]).ItemsSource = valorCampo;
+                stackPanel.Children.OfType<ComboBox>().ToList()[1].ItemsSource = valorCampo;
             }
 
             foreach (StackPanel stackPanel in spEntidadeB.Children.OfType<StackPanel>())
             {
-                ((ComboBox)stackPanel.Children.OfType<ComboBox>().ToList()[0]).ItemsSource = valorCampo;
+                stackPanel.Children.OfType<ComboBox>().ToList()[0].ItemsSource = valorCampo;
             }
         }
 

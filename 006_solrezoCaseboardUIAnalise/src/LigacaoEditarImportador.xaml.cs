@@ -421,7 +421,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Cor
             (BindObjetoImporter.ObjetoBoard as LigacaoVisual).Ligacao.Cor = ((CorVisual)cbCores.cbCores.SelectedItem).Cor;
             // Espessura
-            (BindObjetoImporter.ObjetoBoard as LigacaoVisual).Ligacao.Espessura = (int)cbEspessura.SelectedIndex + 1;
+            (BindObjetoImporter.ObjetoBoard as LigacaoVisual).Ligacao.Espessura = cbEspessura.SelectedIndex + 1;
             // Direção
             (BindObjetoImporter.ObjetoBoard as LigacaoVisual).Ligacao.Direcao = ((System.Windows.Controls.ComboBoxItem)cbDirecao.SelectedItem).Tag.ToString();
             // Estilo da Linha

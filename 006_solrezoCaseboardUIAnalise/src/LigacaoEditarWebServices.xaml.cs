@@ -341,7 +341,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The configure button's Tag holds the BindAtributoImporter set while the
                     // fields were built. If the Tag is unset, null is passed and the date/time
                     // check is skipped.
-                    var resultado = PreencherBindAtributo(cbAtributo, false, (btnConfigurarDataHora as Button).Tag as BindAtributoImporter);
+                    var resultado = PreencherBindAtributo(cbAtributo, false, btnConfigurarDataHora.Tag as BindAtributoImporter);
 
                     if (resultado.importationStartDate == false)
                     {
@@ -363,7 +363,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     var cbAtributo = ((StackPanel)itemAtributo).Children.OfType<ComboBox>().FirstOrDefault();
                     var btnConfigurarDataHora = ((StackPanel)itemAtributo).Children.OfType<Button>().FirstOrDefault();
-                    var resultado = PreencherBindAtributo(cbAtributo, true, (btnConfigurarDataHora as Button).Tag as BindAtributoImporter);
+                    var resultado = PreencherBindAtributo(cbAtributo, true, btnConfigurarDataHora.Tag as BindAtributoImporter);
 
                     if (resultado.importationStartDate == false)
                     {

@@ -314,13 +314,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     CampoDataHora campoSelecionado = selecao.First();
                     // The objetos list and tiposEntidadesEncontradas are filled here but nothing
                     // later in this method reads them; the graph is built from the links alone.
-                    List<Entidade> entidades = _entidades.Where(ent => ((EntidadeModelo)ent.EntidadeModelo).NomeTabelaBanco == selecao.First().nomeObjeto).ToList();
+                    List<Entidade> entidades = _entidades.Where(ent => ent.EntidadeModelo.NomeTabelaBanco == selecao.First().nomeObjeto).ToList();
                     if (entidades.Count > 0)
                     {
                         objetos = objetos.Union(entidades).ToList();
                     }
                 
-                    List<Ligacao> ligacoes = _ligacoes.Where(lig => ((LigacaoModelo) lig.LigacaoModelo).NomeTabelaBanco == selecao.First().nomeObjeto).ToList();
+                    List<Ligacao> ligacoes = _ligacoes.Where(lig => lig.LigacaoModelo.NomeTabelaBanco == selecao.First().nomeObjeto).ToList();
                     tiposEntidadesEncontradas.Add(selecao.First().nomeObjeto);
                     if (ligacoes.Count > 0)
                     {
@@ -338,12 +338,12 @@ namespace _solrezo.Caseboard.UI.Analise
                             AtributoHelperGetParametros atributoHelperGetParametros = new AtributoHelperGetParametros();
                             atributoHelperGetParametros.AplicarMascara = false;
                             atributoHelperGetParametros.RetornarComoString = false;
-                            atributoHelperGetParametros.NomeObjeto = ((LigacaoModelo) ligacao.LigacaoModelo).NomeExibicao;
+                            atributoHelperGetParametros.NomeObjeto = ligacao.LigacaoModelo.NomeExibicao;
                             // The link's date is read straight from its JSON attributes under the
                             // first field chosen for the link type. With a Data and Hora pair,
                             // only one of the two is used here, unlike the detail grid, which
                             // combines date and time in RecuperaDataHoraLigacao.
-                            DateTime dataLigacao = ((Objeto)ligacao).GetJAtributos()["AtributosEspecificos"][campoSelecionado.nomeCampo]?.Value<DateTime>() ?? DateTime.MinValue;
+                            DateTime dataLigacao = ligacao.GetJAtributos()["AtributosEspecificos"][campoSelecionado.nomeCampo]?.Value<DateTime>() ?? DateTime.MinValue;
                             // Links with no usable date are left out of the graph entirely, so
                             // they cannot take part in any pattern.
                             if (dataLigacao == DateTime.MinValue) continue;
@@ -908,7 +908,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // keeps matching _camposUtilizados.
             foreach (var camposJaUtilizado in camposDestaUtilizados)
             {
-                TreeViewItem itemJaUtilizado = ((IEnumerable)itemPai.Items).OfType<TreeViewItem>()
+                TreeViewItem itemJaUtilizado = itemPai.Items.OfType<TreeViewItem>()
                     .FirstOrDefault(item => item.Name == camposJaUtilizado.nomeCampo);
                 if (itemJaUtilizado != null) itemJaUtilizado.FontWeight = FontWeights.Normal;
                 _camposUtilizados.Remove(camposJaUtilizado);
@@ -970,12 +970,12 @@ namespace _solrezo.Caseboard.UI.Analise
                     cam.tipoDataHora == "Hora" && cam.nomeObjeto == campoDataUtilizado.nomeObjeto);
                 if (campoHoraRelacionado == null)
                 {
-                    TreeViewItem itemPai = ((IEnumerable)tvObjetosDisponiveis.Items).OfType<TreeViewItem>()
+                    TreeViewItem itemPai = tvObjetosDisponiveis.Items.OfType<TreeViewItem>()
                         .FirstOrDefault(item => item.Name == campoDataUtilizado.nomeObjeto);
                     // If the tree no longer holds the item, for example after an import rebuilt
                     // it, validation fails without any message.
                     if (itemPai == null) return false;
-                    TreeViewItem itemDaLigacao = ((IEnumerable)itemPai.Items).OfType<TreeViewItem>()
+                    TreeViewItem itemDaLigacao = itemPai.Items.OfType<TreeViewItem>()
                         .FirstOrDefault(item => item.Name == campoDataUtilizado.nomeCampo);
                     if (itemDaLigacao == null) return false;
                     CbMessageBox.Show(Lang.Message("Nenhum_campo_hora_foi_associado_ao_campo_p0_no_objeto_p1", itemDaLigacao.Header, itemPai.Header));
@@ -988,10 +988,10 @@ namespace _solrezo.Caseboard.UI.Analise
                     cam.tipoDataHora == "Data" && cam.nomeObjeto == campoHoraUtilizado.nomeObjeto);
                 if (campoDataRelacionado == null)
                 {
-                    TreeViewItem itemPai = ((IEnumerable)tvObjetosDisponiveis.Items).OfType<TreeViewItem>()
+                    TreeViewItem itemPai = tvObjetosDisponiveis.Items.OfType<TreeViewItem>()
                         .FirstOrDefault(item => item.Name == campoHoraUtilizado.nomeObjeto);
                     if (itemPai == null) return false;
-                    TreeViewItem itemDaLigacao = ((IEnumerable)itemPai.Items).OfType<TreeViewItem>()
+                    TreeViewItem itemDaLigacao = itemPai.Items.OfType<TreeViewItem>()
                         .FirstOrDefault(item => item.Name == campoHoraUtilizado.nomeCampo);
                     if (itemDaLigacao == null) return false; 
                     CbMessageBox.Show(Lang.Message("Nenhum_padrao_foi_encontrado",MessageBoxBotao.OK, MessageBoxImagem.Informacao));
@@ -1087,7 +1087,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 contador = contador + 1;
                 foreach (var edge in path.Edges)
                 {
-                    Ligacao ligacao = edge.Value as Ligacao;
+                    Ligacao ligacao = edge.Value;
                     DataRow novaLinhaEntidade = listaItensDoPadrao.NewRow();
                     if(ligacao != null)
                     {
@@ -1223,13 +1223,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (campoData == campoHora && campoData != null)
             {
-                dataLigacao = ((Objeto)ligacao).GetJAtributos()["AtributosEspecificos"][campoData]?.Value<DateTime>() ?? DateTime.MinValue;
+                dataLigacao = ligacao.GetJAtributos()["AtributosEspecificos"][campoData]?.Value<DateTime>() ?? DateTime.MinValue;
             }
             else if (campoData != null && campoHora != null)
             {
                 // Reflection needs a public property named exactly as the attribute. If none
                 // exists, GetProperty returns null and this throws.
-                dataLigacao = DateTime.Parse(((Objeto)ligacao).GetType().GetProperty(campoData).GetValue((Objeto)ligacao).ToString()).Date + DateTime.Parse(((Objeto)ligacao).GetType().GetProperty(campoHora).GetValue((Objeto)ligacao).ToString()).TimeOfDay;
+                dataLigacao = DateTime.Parse(ligacao.GetType().GetProperty(campoData).GetValue(ligacao).ToString()).Date + DateTime.Parse(ligacao.GetType().GetProperty(campoHora).GetValue(ligacao).ToString()).TimeOfDay;
             }
             return dataLigacao;
         }

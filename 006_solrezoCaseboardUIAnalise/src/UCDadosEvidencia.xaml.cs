@@ -72,8 +72,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
                 else if (item is Grid)
                 {
-                    (((((item as Grid)
-                            .Children[0] as TextBox)) as TextBox)).Text = string.Empty;
+                    ((item as Grid)
+                            .Children[0] as TextBox).Text = string.Empty;
                 }
                 else if (item is ComboBox)
                 {
@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The path field is the first Grid whose first child is a TextBox tagged with the path
             // attribute; any Grid in the panel without that layout makes this lambda throw.
             Grid grdCampoCaminho = stkCamposEvidencias.Children.OfType<Grid>().FirstOrDefault(x =>
-                ((((x.Children[0] as TextBox) as TextBox).Tag as AtributoModelo).Nome == atributoModelo.Nome));
+                (((x.Children[0] as TextBox).Tag as AtributoModelo).Nome == atributoModelo.Nome));
 
             if (grdCampoCaminho is null)
             {

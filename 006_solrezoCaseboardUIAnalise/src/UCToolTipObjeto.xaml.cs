@@ -57,7 +57,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
 
             List<AtributoModelo> AtributosVisiveisPreenchidos = new List<AtributoModelo>();
-            List<AtributoModelo> AtributosComuns = EntidadeModeloHelper.GetAtributos(App.Modelo, ((ObjetoModelo)EntidadeAssociada.EntidadeModelo).Nome);
+            List<AtributoModelo> AtributosComuns = EntidadeModeloHelper.GetAtributos(App.Modelo, EntidadeAssociada.EntidadeModelo.Nome);
 
             AtributosVisiveisPreenchidos = AtributoHelper.GetAtributosPadraoEntidade(false, false).Where(atr => { return atr.Visivel; }).ToList();
 
@@ -124,7 +124,7 @@ namespace _solrezo.Caseboard.UI.Analise
             if (EntidadeAssociada == null)
                 return;
 
-            tbNomeEntidade.Text = ((ObjetoModelo)EntidadeAssociada.EntidadeModelo).NomeExibicao;
+            tbNomeEntidade.Text = EntidadeAssociada.EntidadeModelo.NomeExibicao;
         }
 
         private void PreencherIcone()
