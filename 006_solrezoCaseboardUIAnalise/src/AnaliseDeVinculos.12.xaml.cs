@@ -102,7 +102,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
-                        eVisual.CorIcone = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)(object)e.Parameter).Brush;
+                        eVisual.CorIcone = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         eVisual.IniciarVisual();
                         eVisual.Desenhar();
                     }
@@ -188,7 +188,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
-                        eVisual.CorIcone = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)(object)e.Parameter).Brush;
+                        eVisual.CorIcone = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         eVisual.IniciarVisual();
                         eVisual.Desenhar();
                     }
@@ -422,7 +422,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
-                        eVisual.CorDestaque = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)(object)e.Parameter).Brush;
+                        eVisual.CorDestaque = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         eVisual.IniciarVisual();
                         eVisual.Desenhar();
                     }
@@ -586,7 +586,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
-                        eVisual.CorLinhaDeTema = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)(object)e.Parameter).Brush;
+                        eVisual.CorLinhaDeTema = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         eVisual.IniciarVisual();
                         eVisual.Desenhar();
                     }
@@ -942,7 +942,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     foreach (var eVisual in entidadesDestacadas)
                     {
-                        eVisual.CorLinhaCaixaDeEvento = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)(object)e.Parameter).Brush;
+                        eVisual.CorLinhaCaixaDeEvento = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         eVisual.IniciarVisual();
                         eVisual.Desenhar();
                     }

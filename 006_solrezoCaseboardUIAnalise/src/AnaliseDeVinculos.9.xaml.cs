@@ -30,12 +30,12 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Invoke blocks until the label is set, so the label names the source about to be
                 // searched before its expansion starts.
-                App.Current.Dispatcher.Invoke((Action)(() =>
+                App.Current.Dispatcher.Invoke(() =>
                 {
                     ucProgressBar.SetLabel(Lang.Label("Expandindo_informacoes_na_base_de_inteligencia_TP"));
 
 
-                }));
+                });
 
                 // Empty table strings and Multiplicidade.Todas mean no filtering for this source.
                 ItensRelacionados.ExplodirSelecionados(Board, "", "", Multiplicidade.Todas);
@@ -43,12 +43,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if ((basesIntegradas))
             {
-                App.Current.Dispatcher.Invoke((Action)(() =>
+                App.Current.Dispatcher.Invoke(() =>
                 {
                     ucProgressBar.SetLabel(Lang.Label("Expandindo_informacoes_nas_bases_integradas_TP"));
 
 
-                }));
+                });
 
                 // Integrated bases take lists instead of strings; empty lists play the role of no
                 // filter.
@@ -58,23 +58,23 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if ((bancoTemporario))
             {
-                App.Current.Dispatcher.Invoke((Action)(() =>
+                App.Current.Dispatcher.Invoke(() =>
                 {
                     ucProgressBar.SetLabel(Lang.Label("Expandindo_informacoes_nos_bancos_temporarios_TP"));
 
 
-                }));
+                });
 
                 ItensRelacionados.ExplodirSelecionadosBancoTemporario(Board, "", "", Multiplicidade.Todas);
             }
 
             if ((enriquecimentoDeDados))
             {
-                App.Current.Dispatcher.Invoke((Action)(() =>
+                App.Current.Dispatcher.Invoke(() =>
                 {
                     ucProgressBar.SetLabel(Lang.Label("Expandindo_informacoes_em_Enriquecimento_de_Dados_TP"));
 
-                }));
+                });
 
                 // Enrichment takes no multiplicity argument.
                 ItensRelacionados.ExplodirSelecionadosEnriquecimentoDeDados(Board, "", "");
@@ -82,11 +82,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Refreshes the item collection on the UI thread after the expansions so new board
             // items are picked up.
-            App.Current.Dispatcher.Invoke((Action)(() =>
+            App.Current.Dispatcher.Invoke(() =>
             {
                 ColecaoDeItensAlterada();
 
-            }));
+            });
 
         }
         /// <summary>
@@ -100,12 +100,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (pesquisarBaseCaseboard)
             {
-                App.Current.Dispatcher.Invoke((Action)(() =>
+                App.Current.Dispatcher.Invoke(() =>
                 {
                     ucProgressBar.SetLabel(Lang.Label("Expandindo_informacoes_na_base_de_inteligencia_TP"));
 
 
-                }));
+                });
 
                 // When every entity and every link type of the model is ticked, the filter adds
                 // nothing, so the unfiltered call is used unless a selected explode condition
@@ -131,12 +131,12 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             if (pesquisarBasesIntegradas)
             {
-                App.Current.Dispatcher.Invoke((Action)(() =>
+                App.Current.Dispatcher.Invoke(() =>
                 {
                     ucProgressBar.SetLabel(Lang.Label("Expandindo_informacoes_nas_bases_integradas_TP"));
 
 
-                }));
+                });
 
 
 
@@ -150,12 +150,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (pesquisarBaseTemporaria)
             {
-                App.Current.Dispatcher.Invoke((Action)(() =>
+                App.Current.Dispatcher.Invoke(() =>
                 {
                     ucProgressBar.SetLabel(Lang.Label("Expandindo_informacoes_nos_bancos_temporarios_TP"));
 
 
-                }));
+                });
 
                 // Same rule as the intelligence base: the unfiltered call only when all types are
                 // ticked and no explode condition is selected.
@@ -178,11 +178,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Runs once after all chosen sources have been expanded, so the item collection is
             // refreshed a single time even when several sources added items.
-            App.Current.Dispatcher.Invoke((Action)(() =>
+            App.Current.Dispatcher.Invoke(() =>
             {
                 ColecaoDeItensAlterada();
 
-            }));
+            });
 
         }
         #region [ Selecionar ]

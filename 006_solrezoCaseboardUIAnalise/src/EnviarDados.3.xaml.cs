@@ -161,7 +161,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // dereferencing it then throws. OfType skips any child that is not a TreeViewItem.
             foreach (var item in (tvItensParaEnviar.Items[indexPai] as TreeViewItem).Items.OfType<TreeViewItem>())
             {
-                var itemAtual = item as TreeViewItem;
+                var itemAtual = item;
 
                 // Each child Header is cast directly to UCTreeViewItemDadosCheckBox, so a child
                 // with any other header type throws InvalidCastException.

@@ -325,12 +325,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // The filter controls are read through the dispatcher so this method can also
                     // run off the UI thread. Only the copied values are used after this point.
-                    Application.Current.Dispatcher.Invoke((Action)(() =>
+                    Application.Current.Dispatcher.Invoke(() =>
                     {
                         dataIni = filtroGravacoes.dpDataDe.SelectedDate;
                         dataFim = filtroGravacoes.dpDataAte.SelectedDate;
                         duracao = filtroGravacoes.txtDuracao.Text;
-                    }));
+                    });
 
 
                     if (dataIni != null && dataFim != null)
@@ -339,13 +339,13 @@ namespace _solrezo.Caseboard.UI.Analise
                         // returned unfiltered. The send itself is not cancelled.
                         if (dataIni > dataFim)
                         {
-                            Application.Current.Dispatcher.Invoke((Action)(() =>
+                            Application.Current.Dispatcher.Invoke(() =>
                             {
                                 CbMessageBox.Show(Lang.Message("A_Data_Inicial_nao_pode_ser_maior_que_a_Data_Final_P0"),
                                     Lang.Label("Explorador_de_Celulares"),
                                     MessageBoxBotao.OK,
                                     MessageBoxImagem.Aviso);
-                            }));
+                            });
                             return gravacoesDispositivo;
                         }
                         // Both bounds are inclusive; the end date covers the whole chosen day. Each recording's

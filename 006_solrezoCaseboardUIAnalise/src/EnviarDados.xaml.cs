@@ -467,14 +467,14 @@ namespace _solrezo.Caseboard.UI.Analise
                     // chosen devices stay disabled and keep their own state.
                     tvi.Items.OfType<TreeViewItem>().Where(x => x.IsEnabled == true).ToList().ForEach(x =>
                   {
-                      ((x.Header as UCTreeViewItemDadosCheckBox).ckItem as CheckBox).IsChecked = true;
+                      (x.Header as UCTreeViewItemDadosCheckBox).ckItem.IsChecked = true;
                   });
                 }
                 else
                 {
                     tvi.Items.OfType<TreeViewItem>().Where(x => x.IsEnabled == true).ToList().ForEach(x =>
                     {
-                        ((x.Header as UCTreeViewItemDadosCheckBox).ckItem as CheckBox).IsChecked = false;
+                        (x.Header as UCTreeViewItemDadosCheckBox).ckItem.IsChecked = false;
                     });
                     // Unchecking the group leaves no child selected, so any filter panel shown for
                     // one of them is removed.
@@ -514,7 +514,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (!tvi.IsEnabled)
                     {
-                        ((((TreeViewItem)tvi).Header as UCTreeViewItemDadosCheckBox).ckItem as CheckBox).IsChecked = false;
+                        (tvi.Header as UCTreeViewItemDadosCheckBox).ckItem.IsChecked = false;
                     }
                 }
                 else
@@ -522,7 +522,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         if (!tvi2.IsEnabled)
                         {
-                            ((((TreeViewItem)tvi2).Header as UCTreeViewItemDadosCheckBox).ckItem as CheckBox).IsChecked = false;
+                            (tvi2.Header as UCTreeViewItemDadosCheckBox).ckItem.IsChecked = false;
                         }
                     }
 
@@ -537,13 +537,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 // are disabled, so the group header stays usable.
                 if (((dynamic)tvi.Items).Count.Equals(0))
                 {
-                    ((TreeViewItem)tvi).IsEnabled = false;
+                    tvi.IsEnabled = false;
                 }
                 else
                 {
                     tvi.Items.OfType<TreeViewItem>().ToList().ForEach(x =>
                     {
-                        ((TreeViewItem)x).IsEnabled = false;
+                        x.IsEnabled = false;
                     });
                 }
             }
@@ -559,8 +559,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     return;
                 }
-                ((((sender as TreeViewItem).Header as UCTreeViewItemDadosCheckBox).ckItem as CheckBox)).IsChecked =
-                    !(((sender as TreeViewItem).Header as UCTreeViewItemDadosCheckBox).ckItem as CheckBox).IsChecked;
+                ((sender as TreeViewItem).Header as UCTreeViewItemDadosCheckBox).ckItem.IsChecked =
+                    !((sender as TreeViewItem).Header as UCTreeViewItemDadosCheckBox).ckItem.IsChecked;
             }
             catch (Exception err)
             {

@@ -550,11 +550,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (CancelToken != null && CancelToken.Token.IsCancellationRequested)
                 {
                     ucProgressBarColecao.FinalizarProgresso();
-                    ucProgressBarColecao.InicializarProgressBar(Lang.Label("Liberando_recursos"), (int)0, true);
+                    ucProgressBarColecao.InicializarProgressBar(Lang.Label("Liberando_recursos"), 0, true);
                     Ambiente.Colecoes.Remove(Colecao);
                     btnConfirmar.IsEnabled = true;
 
-                    ((DispatcherObject)System.Windows.Application.Current).Dispatcher.Invoke(
+                    System.Windows.Application.Current.Dispatcher.Invoke(
                         new Action(() =>
                         {
                             this.ucProgressBarColecao.FinalizarProgresso();
