@@ -471,7 +471,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 
             var imagemClonada = ((UCPin)marcador.Shape).pinImageIn.Source.Clone() as DrawingImage;
-            var drawingImagemClonada = ((DrawingGroup)imagemClonada.Drawing).Children as DrawingCollection;
+            var drawingImagemClonada = ((DrawingGroup)imagemClonada.Drawing).Children;
             for (int i = 0; i < drawingImagemClonada.Count; i++)
             {
                 var corNegativa = ImagemHelper.GetCorNegativa(((GeometryDrawing)drawingImagemClonada[i]).Brush);

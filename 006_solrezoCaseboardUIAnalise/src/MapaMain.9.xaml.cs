@@ -520,8 +520,8 @@ namespace _solrezo.Caseboard.UI.Analise
             Bitmap bitmapImagemMarcaDagua = ImagemHelper.BitmapImageToBitmap(ImagemHelper.imagemBitmapDeUriString("pack://application:,,,/Caseboard8.1;component/Icones/Caseboard.ico"));
             bitmapImagemMarcaDagua.MakeTransparent();
             bitmapImagemMarcaDagua = ImagemHelper.SetOpacityBitmap(bitmapImagemMarcaDagua, 0.4f);
-            int width = (int)bitmapImagemMarcaDagua.Width / 5;
-            int height = (int)bitmapImagemMarcaDagua.Height / 5;
+            int width = bitmapImagemMarcaDagua.Width / 5;
+            int height = bitmapImagemMarcaDagua.Height / 5;
             Bitmap bitmapImagemMarcaDaguaNova = new Bitmap(width, height);
             using (Graphics gra = Graphics.FromImage(bitmapImagemMarcaDaguaNova))
             {

@@ -59,7 +59,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         TreeViewItem novoItem = new TreeViewItem
                         {
                             Header = ucEntidade,
-                            Tag = itemPesquisado.Tag != null ? (object)alvo : itemAlvo
+                            Tag = itemPesquisado.Tag != null ? alvo : itemAlvo
                         };
 
                         // The tree node, the in-memory list and the database row are added
@@ -129,7 +129,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         TreeViewItem novoItem = new TreeViewItem
                         {
                             Header = ucEntidade,
-                            Tag = itemPesquisado.Tag != null ? (object)envolvido : itemEnvolvido
+                            Tag = itemPesquisado.Tag != null ? envolvido : itemEnvolvido
                         };
 
                         if (itemPesquisado.Tag == null)
@@ -196,7 +196,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // This is null when the selected node is a group header or a child whose Tag is a
                 // bare Entidade.
-                Entidade entidadePai = ((itemPesquisado as TreeViewItem).Tag as ItemAlvoEnvolvido)?.Entidade;
+                Entidade entidadePai = (itemPesquisado.Tag as ItemAlvoEnvolvido)?.Entidade;
 
                 List<string> listDescriminadoresDosAlvosEnvolvidos = this.CarregarListaDeDescriminadoresDosAlvosEnvolvidos();
 
@@ -210,7 +210,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // A group header's Header is a StackPanel, and its first TextBlock holds the
                     // group's caption. That caption becomes the type of the person being added.
-                    string tipoAlvo = (((itemPesquisado as TreeViewItem).Header as StackPanel).Children.OfType<TextBlock>()).FirstOrDefault().Text;
+                    string tipoAlvo = ((itemPesquisado.Header as StackPanel).Children.OfType<TextBlock>()).FirstOrDefault().Text;
 
                     popupDetalhesEntidade = new AdicionarAlvo(listDescriminadoresDosAlvosEnvolvidos, tipoAlvo, entidadeModelo, true);
                 }
@@ -233,9 +233,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     // children can be seen.
                     novoItem.MouseRightButtonUp += TviAlvos_MouseRightButtonUp;
                     novoItem.IsExpanded = true;
-                    if ((itemPesquisado as TreeViewItem).Header is UCTreeViewItemEntidadeLigacao)
+                    if (itemPesquisado.Header is UCTreeViewItemEntidadeLigacao)
                     {
-                        ItemAlvoEnvolvido itemPesquisadoTag = (itemPesquisado as TreeViewItem).Tag as ItemAlvoEnvolvido;
+                        ItemAlvoEnvolvido itemPesquisadoTag = itemPesquisado.Tag as ItemAlvoEnvolvido;
                         // Links are recorded whenever the parent node carries an ItemAlvoEnvolvido
                         // Tag. Otherwise the new node is only added to the tree with its
                         // ItemAlvoEnvolvido Tag.
@@ -275,7 +275,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                             LigacaoHelper.AdicionarLigacaoNaListaDeLigacoes(itemPesquisadoTag.LigacoesImportadas, novaLigacao);
                         }
-                        (itemPesquisado as TreeViewItem).Items.Add(novoItem);
+                        itemPesquisado.Items.Add(novoItem);
                     }
                     else
                     {

@@ -130,7 +130,7 @@ namespace _solrezo.Caseboard.UI.Analise
 					ItemAlvoEnvolvido itemAlvo = tviSelecionado.Tag != null ? tviSelecionado.Tag as ItemAlvoEnvolvido : new ItemAlvoEnvolvido() { Entidade = alvo };
 
 					UCTreeViewItemEntidadeLigacao UCTVI = new UCTreeViewItemEntidadeLigacao(alvo, true);
-					TreeViewItem novoTVItem = new TreeViewItem() { Header = UCTVI, Tag = tviSelecionado.Tag != null ? (object)alvo : (object)itemAlvo };
+					TreeViewItem novoTVItem = new TreeViewItem() { Header = UCTVI, Tag = tviSelecionado.Tag != null ? alvo : itemAlvo };
 
 					if (tviSelecionado.Tag == null)
 					{
@@ -194,7 +194,7 @@ namespace _solrezo.Caseboard.UI.Analise
 					ItemAlvoEnvolvido itemEnvolvido = tviSelecionado.Tag != null ? tviSelecionado.Tag as ItemAlvoEnvolvido : new ItemAlvoEnvolvido() { Entidade = envolvido };
 
 					UCTreeViewItemEntidadeLigacao UCTVI = new UCTreeViewItemEntidadeLigacao(envolvido, true);
-					TreeViewItem novoTVItem = new TreeViewItem() { Header = UCTVI, Tag = tviSelecionado.Tag != null ? (object)envolvido : (object)itemEnvolvido };
+					TreeViewItem novoTVItem = new TreeViewItem() { Header = UCTVI, Tag = tviSelecionado.Tag != null ? envolvido : itemEnvolvido };
 
 					if (tviSelecionado.Tag == null)
 					{

@@ -100,20 +100,20 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     (item as MenuItem).Tag = (sender as UCCamada);
                 }
-                ((MenuItem)(cm.Items as CollectionView).GetItemAt(2)).Visibility = Visibility.Hidden;
-                ((MenuItem)(cm.Items as CollectionView).GetItemAt(3)).Visibility = Visibility.Hidden;
+                ((MenuItem)cm.Items.GetItemAt(2)).Visibility = Visibility.Hidden;
+                ((MenuItem)cm.Items.GetItemAt(3)).Visibility = Visibility.Hidden;
                 if (CamadaRecebida.TipoCamada == Lang.Label("Marcador"))
                 {
-                    (((cm.Items as CollectionView).GetItemAt(2) as MenuItem)).Visibility = Visibility.Visible;
+                    ((cm.Items.GetItemAt(2) as MenuItem)).Visibility = Visibility.Visible;
                 }
                 if (CamadaRecebida.TipoCamada == Lang.Label("Caminho"))
                 {
-                    (((cm.Items as CollectionView).GetItemAt(3) as MenuItem)).Visibility = Visibility.Visible;
+                    ((cm.Items.GetItemAt(3) as MenuItem)).Visibility = Visibility.Visible;
                 }
 
                 if (CamadaRecebida.TipoCamada == Lang.Label("Cidade"))
                 {
-                    (((cm.Items as CollectionView).GetItemAt(1) as MenuItem)).Visibility = Visibility.Hidden;
+                    ((cm.Items.GetItemAt(1) as MenuItem)).Visibility = Visibility.Hidden;
                 }
             }
             catch
@@ -257,7 +257,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     // skipped; every other child is assumed to be a pin row.
                                     if (!(itemChild.Header is UCDistanciaTempoTotal))
                                     {
-                                        ((itemChild.Header as UCPinTreeView).cbTreeview as CheckBox).IsChecked = true;
+                                        (itemChild.Header as UCPinTreeView).cbTreeview.IsChecked = true;
                                     }
                                 }
                             }
@@ -268,8 +268,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         if (camada.Poligono != null)
                         {
-                            if ((camada.Poligono as GMapMarker).Shape != null)
-                                (camada.Poligono as GMapMarker).Shape.Visibility = Visibility.Visible;
+                            if (camada.Poligono.Shape != null)
+                                camada.Poligono.Shape.Visibility = Visibility.Visible;
                         }
                     }
                     else if (camada.TipoCamada == Lang.Label("Cidade"))
@@ -278,11 +278,11 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             // Only the first city polygon is checked for a shape before all of
                             // them are shown.
-                            if ((camada.PoligonosCidade[0] as GMapMarker).Shape != null)
+                            if (camada.PoligonosCidade[0].Shape != null)
                             {
                                 foreach (var poli in camada.PoligonosCidade)
                                 {
-                                    (poli as GMapMarker).Shape.Visibility = Visibility.Visible;
+                                    poli.Shape.Visibility = Visibility.Visible;
                                 }
                             }
                         }
@@ -293,7 +293,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             if (camada.Caminho != null)
                             {
-                                (camada.Caminho as GMapMarker).Shape.Visibility = Visibility.Visible;
+                                camada.Caminho.Shape.Visibility = Visibility.Visible;
 
                                 foreach (var manobra in camada.MarcadoresManobra)
                                 {
@@ -351,7 +351,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 {
                                     if (!(itemChild.Header is UCDistanciaTempoTotal))
                                     {
-                                        ((itemChild.Header as UCPinTreeView).cbTreeview as CheckBox).IsChecked = false;
+                                        (itemChild.Header as UCPinTreeView).cbTreeview.IsChecked = false;
                                     }
                                 }
                             }
@@ -362,8 +362,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         if (camada.Poligono != null)
                         {
-                            if ((camada.Poligono as GMapMarker).Shape != null)
-                                (camada.Poligono as GMapMarker).Shape.Visibility = Visibility.Hidden;
+                            if (camada.Poligono.Shape != null)
+                                camada.Poligono.Shape.Visibility = Visibility.Hidden;
                         }
                     }
                     else if (camada.TipoCamada == Lang.Label("Caminho"))
@@ -372,7 +372,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             if (camada.Caminho != null)
                             {
-                                (camada.Caminho as GMapMarker).Shape.Visibility = Visibility.Hidden;
+                                camada.Caminho.Shape.Visibility = Visibility.Hidden;
 
                                 foreach (var manobra in camada.MarcadoresManobra)
                                 {
@@ -391,7 +391,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         foreach (var poli in camada.PoligonosCidade)
                         {
-                            (poli as GMapMarker).Shape.Visibility = Visibility.Hidden;
+                            poli.Shape.Visibility = Visibility.Hidden;
                         }
                     }
 
@@ -738,8 +738,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             if (camada.Poligono != null)
                             {
-                                if ((camada.Poligono as GMapMarker).Shape != null)
-                                    (camada.Poligono as GMapMarker).Shape.Visibility = Visibility.Hidden;
+                                if (camada.Poligono.Shape != null)
+                                    camada.Poligono.Shape.Visibility = Visibility.Hidden;
                             }
                             // Pins lose their plain marker shape and get their entity or link pin
                             // shapes back.
@@ -754,8 +754,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             camada.MarcadoresManobra.Clear();
                             if (camada.Caminho != null)
                             {
-                                if ((camada.Caminho as GMapMarker).Shape != null)
-                                    (camada.Caminho as GMapMarker).Shape.Visibility = Visibility.Hidden;
+                                if (camada.Caminho.Shape != null)
+                                    camada.Caminho.Shape.Visibility = Visibility.Hidden;
                             }
                             RemoverTviUCDistanciaETempoTotalDaCamada(camada);
                             RecriarCamadaDeMarcador(camada);
@@ -781,8 +781,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             if (camada.Poligono != null)
                             {
-                                if ((camada.Poligono as GMapMarker).Shape != null)
-                                    (camada.Poligono as GMapMarker).Shape.Visibility = Visibility.Hidden;
+                                if (camada.Poligono.Shape != null)
+                                    camada.Poligono.Shape.Visibility = Visibility.Hidden;
                             }
                             AtualizarTreeviewItemCamada(camada);
                             InserirTviUCDistanciaETempoTotalNaCamadaDeCaminho(camada);
@@ -808,7 +808,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                 MainWindow.mapView.Markers.Remove(itemCaminhoManobra);
                             }
                             camada.MarcadoresManobra.Clear();
-                            (camada.Caminho as GMapMarker).Shape.Visibility = Visibility.Hidden;
+                            camada.Caminho.Shape.Visibility = Visibility.Hidden;
                             RemoverTviUCDistanciaETempoTotalDaCamada(camada);
                             AtualizarTreeviewItemCamada(camada);
                             MainWindow.CriarPoligono(camada);
@@ -1119,9 +1119,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         continue;
                     
                     if (marker.Shape as UCRealcarCaminho != null)
-                        (marker.Shape as UCRealcarCaminho).Scale = scaleTransform as ScaleTransform;
+                        (marker.Shape as UCRealcarCaminho).Scale = scaleTransform;
                     else if ((marker.Shape as UCRealcarCaminho) != null)
-                        (marker.Shape as UCRealcarCaminho).Scale = scaleTransform as ScaleTransform;
+                        (marker.Shape as UCRealcarCaminho).Scale = scaleTransform;
                 }
             }
             catch (Exception)
@@ -1283,7 +1283,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             AplicarMascara = true,
                             RetornarComoString = false,
-                            AtributoModelo = atributo as AtributoModelo
+                            AtributoModelo = atributo
                         };
 
                         string atributoValor = LigacaoHelper.GetValorAtributo(lig, parametros)?.ToString();

@@ -79,7 +79,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 (sender as UCCamadaERB).txtTreeviewLabel.Text = win.erbParametro.Nome;
                 if (win.erbParametro.ERBPolygon != null)
                 {
-                    polyERB = (win.erbParametro.ERBPolygon as GMapMarker).Shape as Path;
+                    polyERB = win.erbParametro.ERBPolygon.Shape as Path;
                     if (polyERB != null)
                     {
                         polyERB.Stroke = ImagemHelper.GetBrushFromHex(Convert.ToString(win.erbParametro.Cor.Cor));
@@ -165,7 +165,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ((((MenuItem)sender).Tag as UCCamadaERB)).txtTreeviewLabel.Text = win.erbParametro.Nome;
                 if (win.erbParametro.ERBPolygon != null)
                 {
-                    polyERB = (win.erbParametro.ERBPolygon as GMapMarker).Shape as Path;
+                    polyERB = win.erbParametro.ERBPolygon.Shape as Path;
                     if (polyERB != null)
                     {
                         polyERB.Stroke = ImagemHelper.GetBrushFromHex(Convert.ToString(win.erbParametro.Cor.Cor));

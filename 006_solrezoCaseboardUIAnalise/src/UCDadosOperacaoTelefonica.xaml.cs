@@ -265,7 +265,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             AtributoPadrao atributoPadraoModelo = GestorHelper.ItemPadrao.Entidades.FirstOrDefault(x => x.NomeNaInterface == "Caso").Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Modelo");
             AtributoModelo atributoModelo = ModeloHelper.GetAtributoModelo(_entidadeModelo, atributoPadraoModelo.NomeNoCaseboard);
-            ComboBox cmbModeloFluxo = (ComboBox)ObjetoVisualHelper.FindChild(this.grdAlvosEnvolvidos, atributoModelo.Nome, typeof(ComboBox)) as ComboBox;
+            ComboBox cmbModeloFluxo = (ComboBox)ObjetoVisualHelper.FindChild(this.grdAlvosEnvolvidos, atributoModelo.Nome, typeof(ComboBox));
 
             if (cmbModeloFluxo == null)
             {
@@ -281,7 +281,7 @@ namespace _solrezo.Caseboard.UI.Analise
             AtributoPadrao atributoPadraoCaminhoArquivos = GestorHelper.ItemPadrao.Entidades.FirstOrDefault(x => x.NomeNaInterface == "Caso").Atributos.FirstOrDefault(atr => atr.NomeNaInterface == "Pasta do Caso");
             atributoModelo = ModeloHelper.GetAtributoModelo(_entidadeModelo, atributoPadraoCaminhoArquivos.NomeNoCaseboard);
             // The folder TextBox is found by the attribute's Descricao, not its Nome.
-            TextBox txtCaminhoArquivos = (TextBox)ObjetoVisualHelper.FindChild(this.stkCamposTelefone.Children[1] as Grid, atributoModelo.Descricao, typeof(TextBox)) as TextBox;
+            TextBox txtCaminhoArquivos = (TextBox)ObjetoVisualHelper.FindChild(this.stkCamposTelefone.Children[1] as Grid, atributoModelo.Descricao, typeof(TextBox));
 
             if (txtCaminhoArquivos == null)
             {
@@ -1402,7 +1402,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         if (btn != null)
                         {
-                            parametrosSetValor.AtributoModelo = (btn as Button).Tag as AtributoModelo;
+                            parametrosSetValor.AtributoModelo = btn.Tag as AtributoModelo;
 
                             if (parametrosSetValor.AtributoModelo == null)
                             {

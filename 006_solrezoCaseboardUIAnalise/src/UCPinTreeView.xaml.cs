@@ -85,8 +85,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The visual is rebuilt before the label is measured, so the image takes the
                     // size of the new formatted text.
                     this.EntidadeVisual.IniciarVisual();
-                    ((Marcador.Shape as UCPin).imgEtiqueta as Image).Height = this.EntidadeVisual.EtiquetaVisual.TextoFormatado.Height;
-                    ((Marcador.Shape as UCPin).imgEtiqueta as Image).Width = this.EntidadeVisual.EtiquetaVisual.TextoFormatado.Width;
+                    (Marcador.Shape as UCPin).imgEtiqueta.Height = this.EntidadeVisual.EtiquetaVisual.TextoFormatado.Height;
+                    (Marcador.Shape as UCPin).imgEtiqueta.Width = this.EntidadeVisual.EtiquetaVisual.TextoFormatado.Width;
                     // Centres the label vertically on the pin: for a 40-high pin and 14-high text
                     // the text starts at y = 13.
                     var posicao = new Point(0, ((Marcador.Shape as UCPin).grdPin.Height - this.EntidadeVisual.EtiquetaVisual.TextoFormatado.Height) / 2);

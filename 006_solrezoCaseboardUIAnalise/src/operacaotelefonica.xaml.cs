@@ -73,7 +73,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
             // Select is deferred, so each Where below enumerates the dictionary values again. The
             // grids hold these lazy queries and re-evaluate them whenever they enumerate.
-            var lstEntidade = entidades.Select(x => x.Value) as IEnumerable<Entidade>;
+            var lstEntidade = entidades.Select(x => x.Value);
 
             dtERB.ItemsSource = lstEntidade.Where(ent => ent.EntidadeModelo.Nome == OperacoesTelefonicasHelper.ModeloERB.Nome);
             dtIMEI.ItemsSource = lstEntidade.Where(ent => ent.EntidadeModelo.Nome == OperacoesTelefonicasHelper.ModeloIMEI.Nome);
