@@ -51,7 +51,7 @@ namespace _solrezo.Caseboard.UI.Analise
             try
             {
                 WebClient c = new WebClient();
-                c.Proxy = (IWebProxy)App.ConfiguracaoCaseboard.ProxyDeRede.GetWebProxy();
+                c.Proxy = App.ConfiguracaoCaseboard.ProxyDeRede.GetWebProxy();
                 return c.DownloadData(url);
             }
             catch (Exception)

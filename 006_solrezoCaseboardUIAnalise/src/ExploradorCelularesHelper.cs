@@ -172,7 +172,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The date part uses colons ("2020:05:01 10:20:30"), which are turned into
                     // slashes ("2020/05/01 10:20:30") so DateTime.Parse accepts it. A value
                     // without a space, or one the current culture can't parse, throws.
-                    gps.Data = metadadoJson["Date/Time"] == null ? (DateTime?)null : DateTime.Parse(metadadoJson["Date/Time"].ToString().Split(" ")[0].Replace(':', '/') + " " + metadadoJson["Date/Time"].ToString().Split(" ")[1]);
+                    gps.Data = metadadoJson["Date/Time"] == null ? null : DateTime.Parse(metadadoJson["Date/Time"].ToString().Split(" ")[0].Replace(':', '/') + " " + metadadoJson["Date/Time"].ToString().Split(" ")[1]);
                     gps.ArquivoOrigem = item.Key.ToString();
 
                     // id only grows for added entries, so ids stay consecutive after skipped

@@ -301,7 +301,7 @@ namespace _solrezo.Caseboard.UI.Analise
                             // The header text matches here because the network nodes are titled
                             // with tipo.ToString() when the tree is built. Renaming either the
                             // enum members or these labels breaks the mapping.
-                            switch (((UCTreeviewItemHeader)((TreeViewItem)tipoRedeSocial).Header).txtHeader.Text)
+                            switch (((UCTreeviewItemHeader)tipoRedeSocial.Header).txtHeader.Text)
                             {
                                 case "Facebook":
                                     // Entity names and link names go into the same per-network
@@ -325,7 +325,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             LigacaoPadrao ligacaoSelecionada = ((UCTreeViewItemCheckBox)itemFilho.Header).ckSelecionar.Tag as LigacaoPadrao;
 
-                            switch (((UCTreeviewItemHeader)((TreeViewItem)tipoRedeSocial).Header).txtHeader.Text)
+                            switch (((UCTreeviewItemHeader)tipoRedeSocial.Header).txtHeader.Text)
                             {
                                 case "Facebook":
                                     this.checkboxFacebook.Add(ligacaoSelecionada.NomeNaInterface);

@@ -489,12 +489,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Category and image are optional in a news item. Both are reset for each item
                     // so that a value from the previous item never carries over.
-                    if ((bool)item.ContainsKey("category"))
+                    if (item.ContainsKey("category"))
                     {
                         clusterNotices = ((JValue)item["category"])?.ToString();
                     }
 
-                    if ((bool)item.ContainsKey("image"))
+                    if (item.ContainsKey("image"))
                     {
                         // This assumes an item with "image" also has image.thumbnail.contentUrl.
                         // If either is missing, the indexer throws.

@@ -741,7 +741,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         Window explSimba = new SimbaExplorador(item);
                         // With the owner set, the explorer windows stay above this window and
                         // close together with it.
-                        explSimba.Owner = (Window)this;
+                        explSimba.Owner = this;
                         explSimba.Show();
 
                         //Grava a ação de abertura do caso no log de auditoria
@@ -820,7 +820,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // must already be laid out. A collapsed grid gives a zero size.
                     var rtb = new RenderTargetBitmap(Convert.ToInt32(grdDashboard.ActualWidth), Convert.ToInt32(grdDashboard.ActualHeight), 0, 0, PixelFormats.Pbgra32);
 
-                    rtb.Render((Visual)grdDashboard);
+                    rtb.Render(grdDashboard);
 
                     Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog
                     {
@@ -871,7 +871,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // The width is 200 pixels larger than the grid's laid-out width, while the
                     // height is exactly the grid's ActualHeight.
                     var rtb = new RenderTargetBitmap(Convert.ToInt32(grdDashBoardCaso.ActualWidth) + 200, Convert.ToInt32(grdDashBoardCaso.ActualHeight), 0, 0, PixelFormats.Pbgra32);
-                    rtb.Render((Visual)grdDashBoardCaso);
+                    rtb.Render(grdDashBoardCaso);
 
                     Microsoft.Win32.SaveFileDialog saveFileDialog = new Microsoft.Win32.SaveFileDialog
                     {
@@ -942,7 +942,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     // Cria um bitmap com a renderização do Dashboard geral
                     var rtb = new RenderTargetBitmap(Convert.ToInt32(grdDashboard.ActualWidth), Convert.ToInt32(grdDashboard.ActualHeight), 0, 0, PixelFormats.Pbgra32);
-                    rtb.Render((Visual)grdDashboard);
+                    rtb.Render(grdDashboard);
 
                     // envia pro Clipboard
                     Clipboard.SetImage(rtb);
@@ -956,7 +956,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // RenderSize is used here, while the file export uses ActualWidth plus 200
                     // pixels. The two exports can therefore differ in width.
                     var rtb = new RenderTargetBitmap(Convert.ToInt32(grdDashBoardCaso.RenderSize.Width), Convert.ToInt32(grdDashBoardCaso.RenderSize.Height), 0, 0, PixelFormats.Pbgra32);
-                    rtb.Render((Visual)grdDashBoardCaso);
+                    rtb.Render(grdDashBoardCaso);
 
                     // envia pro Clipboard
                     Clipboard.SetImage(rtb);

@@ -576,12 +576,12 @@ namespace _solrezo.Caseboard.UI.Analise
             // A null row and an empty column name go with the last argument true, so these
             // attributes are filled without reading data. This copy keeps only the six descriptive
             // account attributes and leaves out the opening and closing dates.
-            atributosCriados += this.CriarAtributoEntidade(jattr, (DataRow)null, entidadePadrao, entidadeModel, "", "Tipo de Conta", true);
-            atributosCriados += this.CriarAtributoEntidade(jattr, (DataRow)null, entidadePadrao, entidadeModel, "", "Número da Conta", true);
-            atributosCriados += this.CriarAtributoEntidade(jattr, (DataRow)null, entidadePadrao, entidadeModel, "", "Código do Banco", true);
-            atributosCriados += this.CriarAtributoEntidade(jattr, (DataRow)null, entidadePadrao, entidadeModel, "", "Nome do Banco", true);
-            atributosCriados += this.CriarAtributoEntidade(jattr, (DataRow)null, entidadePadrao, entidadeModel, "", "Código da Agência", true);
-            atributosCriados += this.CriarAtributoEntidade(jattr, (DataRow)null, entidadePadrao, entidadeModel, "", "Nome da Agência", true);
+            atributosCriados += this.CriarAtributoEntidade(jattr, null, entidadePadrao, entidadeModel, "", "Tipo de Conta", true);
+            atributosCriados += this.CriarAtributoEntidade(jattr, null, entidadePadrao, entidadeModel, "", "Número da Conta", true);
+            atributosCriados += this.CriarAtributoEntidade(jattr, null, entidadePadrao, entidadeModel, "", "Código do Banco", true);
+            atributosCriados += this.CriarAtributoEntidade(jattr, null, entidadePadrao, entidadeModel, "", "Nome do Banco", true);
+            atributosCriados += this.CriarAtributoEntidade(jattr, null, entidadePadrao, entidadeModel, "", "Código da Agência", true);
+            atributosCriados += this.CriarAtributoEntidade(jattr, null, entidadePadrao, entidadeModel, "", "Nome da Agência", true);
 
             if (atributosCriados > 0)
             {

@@ -204,7 +204,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Both grids take their rows from the same Bancos collection, so copying the selected
             // BancoSimba objects selects the same banks in the other grid. SelectedItem is cleared
             // first so that no stale current row remains.
-            dataGridFiltrado.SelectedItems = new ObservableCollection<object>((IEnumerable<object>)bancosSelecionados);
+            dataGridFiltrado.SelectedItems = new ObservableCollection<object>(bancosSelecionados);
             CarregarDadosEmCards(bancosSelecionados);
             MontarGraficoContasPorBanco(bancosSelecionados);
             MontarGraficoContasPorTipo(bancosSelecionados);

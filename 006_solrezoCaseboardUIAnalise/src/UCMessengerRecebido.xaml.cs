@@ -39,7 +39,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!string.IsNullOrEmpty(this.Messenger.Texto))
                 {
                     var paragraph = new Paragraph();
-                    paragraph.Foreground = (SolidColorBrush)Brushes.White;
+                    paragraph.Foreground = Brushes.White;
                     paragraph.LineHeight = 7;
                     paragraph.Inlines.Add(this.Messenger.Texto);
                     this.rtbDados.Document.Blocks.Add(paragraph);

@@ -101,7 +101,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Entities.ConversaWhatsApp conversa = (dgDados.SelectedItem as Entities.ConversaWhatsApp);
                     // Looks up the enclosing control from the grid, and the header boxes are
                     // filled through it.
-                    var parent = ObjetoVisualHelper.LocalizarParent<UCWhatsappIphone>((DependencyObject)(sender as DataGrid));
+                    var parent = ObjetoVisualHelper.LocalizarParent<UCWhatsappIphone>(sender as DataGrid);
 
                     var _primeiraAtividade = parent.tbPrimeiraAtividade;
                     var _ultimaAtividade = parent.tbUltimaAtividade;

@@ -1356,7 +1356,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = ligacaoModelo.Nome,
-                AtributosDiscriminadores = ((ObjetoModelo)ligacaoModelo).Atributos.Where(atr => atr.Discriminador).ToList(),
+                AtributosDiscriminadores = ligacaoModelo.Atributos.Where(atr => atr.Discriminador).ToList(),
             };
 
             AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosDeHash);
@@ -1390,7 +1390,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = ligacaoModelo.Nome,
-                AtributosDiscriminadores = ((ObjetoModelo)ligacaoModelo).Atributos.Where(atr => atr.Discriminador).ToList(),
+                AtributosDiscriminadores = ligacaoModelo.Atributos.Where(atr => atr.Discriminador).ToList(),
             };
 
             AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosDeHash);
@@ -1418,7 +1418,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 RetornarComoString = true,
                 NomeObjeto = ligacaoModelo.Nome,
-                AtributosDiscriminadores = ((ObjetoModelo)ligacaoModelo).Atributos.Where(atr => atr.Discriminador).ToList(),
+                AtributosDiscriminadores = ligacaoModelo.Atributos.Where(atr => atr.Discriminador).ToList(),
             };
 
             AtributoHelper.SetHashDiscriminadores(jAtributos, parametrosDeHash);
@@ -1439,7 +1439,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static int CriarAtributoEntidade(JObject jAtributos, XElement xDados, EntidadePadrao entidadePadrao, EntidadeModelo entidadeModelo, string nomeJson, string nomeInterface)
         {
             AtributoPadrao atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == nomeInterface);
-            AtributoModelo atributoModelo = ((ObjetoModelo)entidadeModelo).Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
+            AtributoModelo atributoModelo = entidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
             // An attribute that already has a value is never overwritten. The first value written
             // wins, including one set earlier on the same entity.
             if (jAtributos["AtributosEspecificos"][atributoModelo.Nome] == null)
@@ -1472,7 +1472,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static int CriarAtributoEntidade(JObject jAtributos, string xDados, EntidadePadrao entidadePadrao, EntidadeModelo entidadeModelo, string nomeInterface)
         {
             AtributoPadrao atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == nomeInterface);
-            AtributoModelo atributoModelo = ((ObjetoModelo)entidadeModelo).Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
+            AtributoModelo atributoModelo = entidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
 
             // An empty or null value, such as a CPF element that is absent, adds nothing to the
             // count.
@@ -1527,7 +1527,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static int CriarAtributoLigacao(JObject jAtributos, XElement xDados, LigacaoPadrao ligacaoPadrao, LigacaoModelo ligacaoModelo, string nomeXML, string nomeInterface)
         {
             AtributoPadrao atributoPadrao = ligacaoPadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == nomeInterface);
-            AtributoModelo atributoModelo = ((ObjetoModelo)ligacaoModelo).Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
+            AtributoModelo atributoModelo = ligacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
 
             if (jAtributos["AtributosEspecificos"][atributoModelo.Nome] == null)
             {
@@ -1556,7 +1556,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static int CriarAtributoLigacao(JObject jAtributos, string xDados, LigacaoPadrao ligacaoPadrao, LigacaoModelo ligacaoModelo, string nomeInterface)
         {
             AtributoPadrao atributoPadrao = ligacaoPadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == nomeInterface);
-            AtributoModelo atributoModelo = ((ObjetoModelo)ligacaoModelo).Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
+            AtributoModelo atributoModelo = ligacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
 
             if (jAtributos["AtributosEspecificos"][atributoModelo.Nome] == null && !String.IsNullOrEmpty(xDados))
             {

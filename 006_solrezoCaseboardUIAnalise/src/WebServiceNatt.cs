@@ -110,7 +110,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 HttpWebRequest request;
 
                 byte[] encodedDataAsBytes = System.Text.Encoding.UTF8.GetBytes(postData);
-                request = (HttpWebRequest)System.Net.WebRequest.CreateHttp(urlBase);
+                request = System.Net.WebRequest.CreateHttp(urlBase);
 
                 request.Method = "POST";
                 request.ContentType = "application/x-www-form-urlencoded";
@@ -1254,7 +1254,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static int CriarAtributoEntidade(JObject jAtributos, JToken jDados, EntidadePadrao entidadePadrao, EntidadeModelo entidadeModelo, string nomeJson, string nomeInterface)
         {
             var atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == nomeInterface);
-            var atributoModelo = ((ObjetoModelo)entidadeModelo).Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
+            var atributoModelo = entidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
 
             // Se o attr ainda não tiver sido preenchido
             if (jAtributos["AtributosEspecificos"][atributoModelo.Nome] == null)
@@ -1284,7 +1284,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public static int CriarAtributoEntidade(JObject jAtributos, string jDados, EntidadePadrao entidadePadrao, EntidadeModelo entidadeModelo, string nomeInterface)
         {
             var atributoPadrao = entidadePadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == nomeInterface);
-            var atributoModelo = ((ObjetoModelo)entidadeModelo).Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
+            var atributoModelo = entidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
 
             // Se o attr ainda não tiver sido preenchido
             if (jAtributos["AtributosEspecificos"][atributoModelo.Nome] == null && !String.IsNullOrEmpty(jDados))
@@ -1332,7 +1332,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             var atributoPadrao = ligacaoPadrao.Atributos.FirstOrDefault(atr => atr.NomeNaInterface == nomeInterface);
 
-            var atributoModelo = ((ObjetoModelo)ligacaoModelo).Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
+            var atributoModelo = ligacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == atributoPadrao.NomeNoCaseboard);
 
             // Se o attr ainda não tiver sido preenchido
             if (jAtributos["AtributosEspecificos"][atributoModelo.Nome] == null)

@@ -883,7 +883,7 @@ namespace _solrezo.Caseboard.UI.Analise
             EntidadeModelo EntidadeModelo = ModeloHelper.GetEntidade(App.Modelo, EntidadePadrao.NomeNoCaseboard);
             if (eEntidade == null)
             {
-                eEntidade = new Entidade(EntidadeModelo, (int?)App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
+                eEntidade = new Entidade(EntidadeModelo, App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
             }
 
             JObject jAtributos = eEntidade.GetJAtributos();
@@ -928,7 +928,7 @@ namespace _solrezo.Caseboard.UI.Analise
             EntidadeModelo EntidadeModelo = ModeloHelper.GetEntidade(App.Modelo, EntidadePadrao.NomeNoCaseboard);
             if (eEntidade == null)
             {
-                eEntidade = new Entidade(EntidadeModelo, (int?)App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
+                eEntidade = new Entidade(EntidadeModelo, App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
             }
 
             JObject jAtributos = eEntidade.GetJAtributos();
@@ -1006,7 +1006,7 @@ namespace _solrezo.Caseboard.UI.Analise
             EntidadeModelo EntidadeModelo = ModeloHelper.GetEntidade(App.Modelo, EntidadePadrao.NomeNoCaseboard);
             if (eEntidade == null)
             {
-                eEntidade = new Entidade(EntidadeModelo, (int?)App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
+                eEntidade = new Entidade(EntidadeModelo, App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
             }
 
             JObject jAtributos = eEntidade.GetJAtributos();
@@ -1050,7 +1050,7 @@ namespace _solrezo.Caseboard.UI.Analise
             EntidadeModelo EntidadeModelo = ModeloHelper.GetEntidade(App.Modelo, EntidadePadrao.NomeNoCaseboard);
             if (eEntidade == null)
             {
-                eEntidade = new Entidade(EntidadeModelo, (int?)App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
+                eEntidade = new Entidade(EntidadeModelo, App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
             }
 
             JObject jAtributos = eEntidade.GetJAtributos();
@@ -1086,7 +1086,7 @@ namespace _solrezo.Caseboard.UI.Analise
             EntidadeModelo EntidadeModelo = ModeloHelper.GetEntidade(App.Modelo, EntidadePadrao.NomeNoCaseboard);
             if (eEntidade == null)
             {
-                eEntidade = new Entidade(EntidadeModelo, (int?)App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
+                eEntidade = new Entidade(EntidadeModelo, App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
             }
 
 
@@ -1127,7 +1127,7 @@ namespace _solrezo.Caseboard.UI.Analise
             EntidadeModelo EntidadeModelo = ModeloHelper.GetEntidade(App.Modelo, EntidadePadrao.NomeNoCaseboard);
             if (eEntidade == null)
             {
-                eEntidade = new Entidade(EntidadeModelo, (int?)App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
+                eEntidade = new Entidade(EntidadeModelo, App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
             }
 
             JObject jAtributos = eEntidade.GetJAtributos();
@@ -1160,7 +1160,7 @@ namespace _solrezo.Caseboard.UI.Analise
             EntidadeModelo EntidadeModelo = ModeloHelper.GetEntidade(App.Modelo, EntidadePadrao.NomeNoCaseboard);
             if (eEntidade == null)
             {
-                eEntidade = new Entidade(EntidadeModelo, (int?)App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
+                eEntidade = new Entidade(EntidadeModelo, App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
             }
 
             JObject jAtributos = eEntidade.GetJAtributos();
@@ -1193,7 +1193,7 @@ namespace _solrezo.Caseboard.UI.Analise
             EntidadeModelo EntidadeModelo = ModeloHelper.GetEntidade(App.Modelo, EntidadePadrao.NomeNoCaseboard);
             if (eEntidade == null)
             {
-                eEntidade = new Entidade(EntidadeModelo, (int?)App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
+                eEntidade = new Entidade(EntidadeModelo, App.UsuarioLogado.UsuarioID, EntidadeModelo.Icones.First());
             }
 
             JObject jAtributos = eEntidade.GetJAtributos();
@@ -1226,7 +1226,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             LigacaoPadrao LigacaoPadrao = itemPadrao.Ligacoes.FirstOrDefault(ent => ent.NomeNaInterface == nome);
             LigacaoModelo LigacaoModelo = ModeloHelper.GetLigacao(App.Modelo, LigacaoPadrao.NomeNoCaseboard);
-            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, (int?)App.UsuarioLogado.UsuarioID);
+            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, App.UsuarioLogado.UsuarioID);
 
             JObject jAtributos = ligacao.GetJAtributos();
 
@@ -1252,7 +1252,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             LigacaoPadrao LigacaoPadrao = itemPadrao.Ligacoes.FirstOrDefault(ent => ent.NomeNaInterface == nome);
             LigacaoModelo LigacaoModelo = ModeloHelper.GetLigacao(App.Modelo, LigacaoPadrao.NomeNoCaseboard);
-            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, (int?)App.UsuarioLogado.UsuarioID);
+            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, App.UsuarioLogado.UsuarioID);
 
             JObject jAtributos = ligacao.GetJAtributos();
 
@@ -1282,7 +1282,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             LigacaoPadrao LigacaoPadrao = itemPadrao.Ligacoes.FirstOrDefault(ent => ent.NomeNaInterface == nome);
             LigacaoModelo LigacaoModelo = ModeloHelper.GetLigacao(App.Modelo, LigacaoPadrao.NomeNoCaseboard);
-            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, (int?)App.UsuarioLogado.UsuarioID);
+            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, App.UsuarioLogado.UsuarioID);
 
             JObject jAtributos = ligacao.GetJAtributos();
 
@@ -1310,7 +1310,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             LigacaoPadrao LigacaoPadrao = itemPadrao.Ligacoes.FirstOrDefault(ent => ent.NomeNaInterface == "Parentesco");
             LigacaoModelo LigacaoModelo = ModeloHelper.GetLigacao(App.Modelo, LigacaoPadrao.NomeNoCaseboard);
-            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, (int?)App.UsuarioLogado.UsuarioID);
+            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, App.UsuarioLogado.UsuarioID);
 
             JObject jAtributos = ligacao.GetJAtributos();
 
@@ -1338,7 +1338,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             LigacaoPadrao LigacaoPadrao = itemPadrao.Ligacoes.FirstOrDefault(ent => ent.NomeNaInterface == nome);
             LigacaoModelo LigacaoModelo = ModeloHelper.GetLigacao(App.Modelo, LigacaoPadrao.NomeNoCaseboard);
-            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, (int?)App.UsuarioLogado.UsuarioID);
+            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, App.UsuarioLogado.UsuarioID);
 
             JObject jAtributos = ligacao.GetJAtributos();
 
@@ -1366,7 +1366,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             LigacaoPadrao LigacaoPadrao = itemPadrao.Ligacoes.FirstOrDefault(ent => ent.NomeNaInterface == nome);
             LigacaoModelo LigacaoModelo = ModeloHelper.GetLigacao(App.Modelo, LigacaoPadrao.NomeNoCaseboard);
-            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, (int?)App.UsuarioLogado.UsuarioID);
+            Ligacao ligacao = new Ligacao(LigacaoModelo, entidadeA, entidadeB, App.UsuarioLogado.UsuarioID);
 
             JObject jAtributos = ligacao.GetJAtributos();
 

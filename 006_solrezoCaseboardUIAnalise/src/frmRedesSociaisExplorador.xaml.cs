@@ -500,7 +500,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // The new node takes its header text from the dragged node's header. It is given
             // DataContext "Perfil", which the delete menu uses to tell profiles apart from
             // folders.
-            tvi.Header = new UCTreeviewItemHeader(((UCTreeviewItemHeader)((TreeViewItem)tviItemDropado).Header).txtHeader.Text, "Ico_ContasDoUsuario");
+            tvi.Header = new UCTreeviewItemHeader(((UCTreeviewItemHeader)tviItemDropado.Header).txtHeader.Text, "Ico_ContasDoUsuario");
             tvi.Tag = tviItemDropado.Tag;
             tvi.Margin = new Thickness(4, 0, 0, 0);
             tvi.Padding = new Thickness(2);
@@ -1573,8 +1573,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // When a subfolder name exists under both Pessoas and Operacoes, only the
                         // Pessoas one is cleaned, because the else-if never reaches tvPastaPai2.
-                        TreeViewItem tvPastaPai = tvPessoa.Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == (string)dt.Rows[i]["pasta_pai"].ToString()).FirstOrDefault();
-                        TreeViewItem tvPastaPai2 = tvOperacao.Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == (string)dt.Rows[i]["pasta_pai"].ToString()).FirstOrDefault();
+                        TreeViewItem tvPastaPai = tvPessoa.Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == dt.Rows[i]["pasta_pai"].ToString()).FirstOrDefault();
+                        TreeViewItem tvPastaPai2 = tvOperacao.Items.Cast<TreeViewItem>().Where(item => (string)item.DataContext == dt.Rows[i]["pasta_pai"].ToString()).FirstOrDefault();
                         if (tvPastaPai != null)
                         {
                             TreeViewItem tvPerfilFilho = null;
