@@ -488,7 +488,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             //caso seja um conjunto de outro usuario, esse conjunto eh duplicado na pasta de conjuntos
                             //Busca a pasta do conjunto original                            
-                            PastaUsuario pastaConjuntoOrigem = PastaUsuarioBO.GetPastasUsuario(usuarioConjunto, App.DBHelpers[TipoConexao.Analise]).FirstOrDefault(p => p.ID == conjuntoSelecionado.PastaUsuarioID) as PastaUsuario;
+                            PastaUsuario pastaConjuntoOrigem = PastaUsuarioBO.GetPastasUsuario(usuarioConjunto, App.DBHelpers[TipoConexao.Analise]).FirstOrDefault(p => p.ID == conjuntoSelecionado.PastaUsuarioID);
 
                             //Busca a pasta com o mesmo nome se ela esta disponivel para o usuario que esta duplicando.
                             List<PastaUsuario> pastasUsuarioLogado = PastaUsuarioBO.GetPastasUsuario(App.UsuarioLogado, App.DBHelpers[TipoConexao.Analise]);

@@ -376,7 +376,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     //Ajustando os campos da interface
                     tvItemSelecionado.Tag = null;
-                    ((UCTreeviewItemHeader)tvItemSelecionado.Header).txtHeader.Foreground = (Brush)Brushes.Black;
+                    ((UCTreeviewItemHeader)tvItemSelecionado.Header).txtHeader.Foreground = Brushes.Black;
                     ((UCTreeviewItemHeader)tvItemSelecionado.Header).txtHeader.FontWeight = FontWeights.Normal;
 
                     // Runs after the Tag is cleared, so the item shows as having no credential

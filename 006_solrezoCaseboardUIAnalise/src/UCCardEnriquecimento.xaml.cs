@@ -93,7 +93,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Unlike the other branches, this uses a direct cast. A helper result that is not
                 // an ImageSource throws here instead of quietly leaving the icon blank.
                 case TipoValorEnriquecimento.ItemMaisConsultado:
-                    imgIcone.Source = (ImageSource)IconeHelper.GetIcone(EnriquecimentoHelper.GetStringIconeItemPesquisa(valor));
+                    imgIcone.Source = IconeHelper.GetIcone(EnriquecimentoHelper.GetStringIconeItemPesquisa(valor));
                     break;
             }
         }

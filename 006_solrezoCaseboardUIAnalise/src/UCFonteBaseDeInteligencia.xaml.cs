@@ -228,7 +228,7 @@ namespace _solrezo.Caseboard.UI.Analise
 		{
 			try
 			{
-				OpcaoFonteDeFacesCaseboard opcaoFonteDeFacesCaseboard = ((FrameworkElement)(sender as CheckBox)).DataContext as OpcaoFonteDeFacesCaseboard;
+				OpcaoFonteDeFacesCaseboard opcaoFonteDeFacesCaseboard = (sender as CheckBox).DataContext as OpcaoFonteDeFacesCaseboard;
 				CarregarSelecaoDeItensDoMenu(opcaoFonteDeFacesCaseboard);
 				// Height animation runs 0 to 40 when the source is turned on and 40 to 0 when
 				// turned off, revealing or hiding the per-source counter row, which starts at
@@ -270,7 +270,7 @@ namespace _solrezo.Caseboard.UI.Analise
 		{
 			try
 			{
-				OpcaoFonteDeFacesCaseboard opcaoFonteDeFacesCaseboard = ((FrameworkElement)(sender as Border)).DataContext as OpcaoFonteDeFacesCaseboard;
+				OpcaoFonteDeFacesCaseboard opcaoFonteDeFacesCaseboard = (sender as Border).DataContext as OpcaoFonteDeFacesCaseboard;
 				CarregarSelecaoDeItensDoMenu(opcaoFonteDeFacesCaseboard, selecaoNaBorda: true);
 			}
 			catch (Exception ex)
@@ -309,7 +309,7 @@ namespace _solrezo.Caseboard.UI.Analise
 		{
 			try
 			{
-				ItemBaseDeInteligenca itemBaseDeInteligenca = ((FrameworkElement)(sender as CheckBox)).DataContext as ItemBaseDeInteligenca;
+				ItemBaseDeInteligenca itemBaseDeInteligenca = (sender as CheckBox).DataContext as ItemBaseDeInteligenca;
 				AtualizarQuantidadeDeFacesSelecionadas(itemBaseDeInteligenca.FacesEncontradas, itemBaseDeInteligenca.Selecionado, itemBaseDeInteligenca is ItemConjunto);
 			}
 			catch (Exception ex)
@@ -401,7 +401,7 @@ namespace _solrezo.Caseboard.UI.Analise
 		{
 			// An empty object means nothing was saved, and the defaults from
 			// CarregarDadosDoControle stay in place.
-			if (!((JToken)jConfiguracoes).HasValues)
+			if (!jConfiguracoes.HasValues)
 			{
 				return;
 			}

@@ -162,7 +162,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     // The third argument is 1 here instead of 7 as in the details box. The key is
                     // cast to string, so a metadata key of another type throws.
-                    RichTextBoxHelper.InserirParagrafo(rtbMetadados, (string)id.Key, id.Value.ToString(), 1);
+                    RichTextBoxHelper.InserirParagrafo(rtbMetadados, id.Key, id.Value.ToString(), 1);
                 }
 
                 EscreverSelecaoNoTituloDaUserControl();

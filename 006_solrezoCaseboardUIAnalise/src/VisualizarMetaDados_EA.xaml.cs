@@ -258,7 +258,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     dtMetadadosArquivos.ItemsSource = null;
                     //remove os arquivos da coleção que foi removida
-                    foreach (ArquivoEvidencia arq in (((chk.Parent as UCCheckBoxColecoes).Colecao as Colecao).Evidencias).SelectMany(x => x.ArquivosDaEvidencia.Where(y => y.Categoria == Categoria.Imagem)).ToList())
+                    foreach (ArquivoEvidencia arq in ((chk.Parent as UCCheckBoxColecoes).Colecao.Evidencias).SelectMany(x => x.ArquivosDaEvidencia.Where(y => y.Categoria == Categoria.Imagem)).ToList())
                     {
                         ArquivoDeEvidencias.Remove(arq);
                     }
@@ -272,7 +272,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Ticking appends the collection's image files again and does not check for
                 // duplicates. Ticking a collection that is already present leaves each of its
                 // files in the list twice.
-                foreach (ArquivoEvidencia arq in ((chk.Parent as UCCheckBoxColecoes).Colecao as Colecao).Evidencias.SelectMany(x => x.ArquivosDaEvidencia.Where(y => y.Categoria == Categoria.Imagem)).ToList())
+                foreach (ArquivoEvidencia arq in (chk.Parent as UCCheckBoxColecoes).Colecao.Evidencias.SelectMany(x => x.ArquivosDaEvidencia.Where(y => y.Categoria == Categoria.Imagem)).ToList())
                 {
                     ArquivoDeEvidencias.Add(arq);
                 }

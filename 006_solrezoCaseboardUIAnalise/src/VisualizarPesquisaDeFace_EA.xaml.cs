@@ -95,7 +95,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (var fotoFace in FacesParaPesquisa)
             {
                 string guid = ShortID.Generate(10, false, false);
-                UCFotofaceIdentificado foto = new UCFotofaceIdentificado((FotoFace)fotoFace);
+                UCFotofaceIdentificado foto = new UCFotofaceIdentificado(fotoFace);
                 foto.Tag = guid;
 
                 StackPanel stkFacesSimilaresFoto = new StackPanel();

@@ -386,9 +386,9 @@ namespace _solrezo.Caseboard.UI.Analise
             btnArrastarComMouse.IsChecked = false;
             // Fresh icons are built on every call, so no icon instance is ever reused as content.
             PackIcon btnClicarComMouseContent = 
-                new PackIcon() { Foreground = (System.Windows.Media.Brush)(System.Windows.Application.Current.Resources["AzulEscuroCaseboard"] as System.Windows.Media.SolidColorBrush) };
+                new PackIcon() { Foreground = System.Windows.Application.Current.Resources["AzulEscuroCaseboard"] as System.Windows.Media.SolidColorBrush };
             PackIcon btnArrastarComMouseContent =
-                new PackIcon() { Foreground = (System.Windows.Media.Brush)(System.Windows.Application.Current.Resources["AzulEscuroCaseboard"] as System.Windows.Media.SolidColorBrush) };
+                new PackIcon() { Foreground = System.Windows.Application.Current.Resources["AzulEscuroCaseboard"] as System.Windows.Media.SolidColorBrush };
             #endregion
 
             switch (mode)

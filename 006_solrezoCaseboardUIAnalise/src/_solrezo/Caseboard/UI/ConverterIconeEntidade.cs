@@ -16,7 +16,7 @@ namespace _solrezo.Caseboard.UI
             try
             {
                 // A null value throws on ToString; the catch shows a message and binds no icon.
-                return IconeHelper.GetIcone((string)value.ToString());
+                return IconeHelper.GetIcone(value.ToString());
             }
             catch (Exception ex)
             {
