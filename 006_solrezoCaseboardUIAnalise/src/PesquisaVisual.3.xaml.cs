@@ -61,15 +61,15 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             if (condicao.Objeto is Entidade)
             {
-                var valor = ((Entidade)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
-                if (valor != null)
+                var atributoDoModelo = ((Entidade)condicao.Objeto).EntidadeModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                if (atributoDoModelo != null)
                 {
                     return "Schema";
                 }
                 else
                 {
-                    var valor1 = AtributoHelper.GetAtributosPadraoEntidade(true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
-                    if (valor1 != null)
+                    var atributoPadrao = AtributoHelper.GetAtributosPadraoEntidade(true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                    if (atributoPadrao != null)
                     {
                         return "Padrão";
                     }
@@ -81,15 +81,15 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else if (condicao.Objeto is Ligacao)
             {
-                var valor = ((Ligacao)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
-                if (valor != null)
+                var atributoDoModelo = ((Ligacao)condicao.Objeto).LigacaoModelo.Atributos.FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                if (atributoDoModelo != null)
                 {
                     return "Schema";
                 }
                 else
                 {
-                    var valor1 = AtributoHelper.GetAtributosPadraoLigacao(true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
-                    if (valor1 != null)
+                    var atributoPadrao = AtributoHelper.GetAtributosPadraoLigacao(true).FirstOrDefault(atr => atr.Nome == condicao.Atributo.Nome);
+                    if (atributoPadrao != null)
                     {
                         return "Padrão";
                     }
