@@ -160,13 +160,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private TreeViewItem RetornaTreeViewPai(TreeViewItem tviGrupo, Grupo grupoPai)
         {
-            foreach (TreeViewItem item1 in tviGrupo.Items)
+            foreach (TreeViewItem tviFilho in tviGrupo.Items)
             {
-                if (item1.Uid == grupoPai.GrupoID.ToString())
-                    return item1;
+                if (tviFilho.Uid == grupoPai.GrupoID.ToString())
+                    return tviFilho;
                 else
                 {
-                    TreeViewItem itemPai = RetornaTreeViewPai(item1, grupoPai);
+                    TreeViewItem itemPai = RetornaTreeViewPai(tviFilho, grupoPai);
                     if (itemPai != null)
                         return itemPai;
                 }
