@@ -483,12 +483,12 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
 
                 string selectedItemText = lvObjetos.SelectedItem.ToString();
-                var item1 = dtDados.SelectedItem as ArquivoEvidencia;
+                var arquivoSelecionado = dtDados.SelectedItem as ArquivoEvidencia;
 
                 // Passing the selected label limits the boxes drawn to that object type.
-                var imagemDetalhe1 = DeteccaoDeObjetosHelper.DrawBoundingBoxes(item1.IdentificaçãoDeObjetos, item1.Caminho, selectedItemText);
+                var imagemDetalheDoObjeto = DeteccaoDeObjetosHelper.DrawBoundingBoxes(arquivoSelecionado.IdentificaçãoDeObjetos, arquivoSelecionado.Caminho, selectedItemText);
 
-                imgFotoOriginal.Source = ImagemHelper.ConvertBitmapParaImageSource(new Bitmap(imagemDetalhe1));
+                imgFotoOriginal.Source = ImagemHelper.ConvertBitmapParaImageSource(new Bitmap(imagemDetalheDoObjeto));
 
                 // The selection is remembered so the next click on the same item acts as a toggle.
                 ultimoObjetoSelecionado = lvObjetos.SelectedItem;
@@ -525,8 +525,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 btnAbrir.Visibility = Visibility.Visible;
                 txtNomeArquivo.Text = nomeArquivo;
 
-                BitmapImage img2 = ImagemHelper.imagemBitmapDeUriString(nomeArquivo);
-                imgFotoOriginal.Source = img2;
+                BitmapImage imagemOriginal = ImagemHelper.imagemBitmapDeUriString(nomeArquivo);
+                imgFotoOriginal.Source = imagemOriginal;
             }
             catch (Exception exc)
             {
