@@ -141,13 +141,13 @@ namespace _solrezo.Caseboard.UI.Analise
             // The sign is read from the first character only. An empty string throws here.
             bool isNegative = valor[0] == '-';
 
-            var val1 = Convert.ToDouble(valor.Split('°')[0]);
-            var val2 = Convert.ToDouble(valor.Split('°')[1].Split('\'')[0]);
-            var val3 = Convert.ToDouble(valor.Split('°')[1].Split('\'')[1].Replace("\"", ""));
+            var graus = Convert.ToDouble(valor.Split('°')[0]);
+            var minutos = Convert.ToDouble(valor.Split('°')[1].Split('\'')[0]);
+            var segundos = Convert.ToDouble(valor.Split('°')[1].Split('\'')[1].Replace("\"", ""));
 
             // Only the degrees part takes the sign. Minutes and seconds are always added as
             // positive values.
-            retorno = ((isNegative ? val1 * -1 : val1) + (val2 / 60) + (val3 / 3600)).ToString("N6");
+            retorno = ((isNegative ? graus * -1 : graus) + (minutos / 60) + (segundos / 3600)).ToString("N6");
 
             if (isNegative)
             {
