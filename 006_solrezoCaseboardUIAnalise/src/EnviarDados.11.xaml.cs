@@ -94,7 +94,7 @@ namespace _solrezo.Caseboard.UI.Analise
             
             AtributoHelper.SetValorAtributo(jAtributos, oParametrosSet);
 
-            Arquivo file2 = new Arquivo();
+            Arquivo arquivo = new Arquivo();
 
             // The file is read into memory whole. A single Read call is trusted to fill the
             // buffer, and the cast to int limits this to files under 2 GB.
@@ -103,10 +103,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 data = new byte[file.Length];
                 fs.Read(data, 0, (int)file.Length);
 
-                file2.Binario = data;
-                file2.NomeArquivoCompleto = file.FullName;
-                file2.NomeArquivo = file.Name;
-                file2.Extensao = file.Extension;
+                arquivo.Binario = data;
+                arquivo.NomeArquivoCompleto = file.FullName;
+                arquivo.NomeArquivo = file.Name;
+                arquivo.Extensao = file.Extension;
             }
 
             int i = 0;
@@ -114,7 +114,7 @@ namespace _solrezo.Caseboard.UI.Analise
             i += CriarAtributoEntidade(jAtributos, file.Name, entidadePadrao, entidadeModelo, "Nome");
             i += CriarAtributoEntidade(jAtributos, file.FullName, entidadePadrao, entidadeModelo, "Caminho");
             // The file, including its bytes, is stored as the JSON text of the Arquivo object.
-            i += CriarAtributoEntidade(jAtributos, file2.ToJObject(true).ToString(), entidadePadrao, entidadeModelo, "Arquivo");
+            i += CriarAtributoEntidade(jAtributos, arquivo.ToJObject(true).ToString(), entidadePadrao, entidadeModelo, "Arquivo");
             
             if (i <= 0)
                 return null;
@@ -130,7 +130,7 @@ namespace _solrezo.Caseboard.UI.Analise
             
             entFile.SetJAtributos(jAtributos);
             // The same Arquivo is also used as the display image.
-            entFile.ImagemExibicao = file2;
+            entFile.ImagemExibicao = arquivo;
             return entFile;
         }
 
