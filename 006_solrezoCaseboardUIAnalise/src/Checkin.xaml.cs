@@ -1541,15 +1541,13 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // Outside the temporary mode, step 2 (sets) is skipped when set options are off.
                 // For example, 1 goes to 3.
-                var temp2 = ((_index + 1) == 2 && !PermitirOpcoesConjuntos) ? 3 : _index + 1;
-                _index = temp2;
+                _index = ((_index + 1) == 2 && !PermitirOpcoesConjuntos) ? 3 : _index + 1;
             }
             else
             {
                 // In temporary mode, steps 2 and 3 are both skipped. For example, 1 goes straight
                 // to 4, the run step.
-                var temp = ((_index + 1) == 2) ? 4 : _index + 1;
-                _index = temp;
+                _index = ((_index + 1) == 2) ? 4 : _index + 1;
             }
         }
         /// <summary>Indica qual é o próximo item importante que será selecionado, no caso de ser para checkin de banco temporario, o próximo item selecionado ser o item de configuração do filtro de registros duplicados.</summary>
@@ -1559,14 +1557,12 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 // This mirrors the forward skip over the disabled sets step. For example, 3 goes
                 // back to 1.
-                var temp2 = ((_index - 1) == 2 && !PermitirOpcoesConjuntos) ? 1 : _index - 1;
-                _index = temp2;
+                _index = ((_index - 1) == 2 && !PermitirOpcoesConjuntos) ? 1 : _index - 1;
             }
             else
             {
                 // This mirrors the forward jump, so 4 goes back to 1 in temporary mode.
-                var temp = ((_index - 1) == 3) ? 1 : _index - 1;
-                _index = temp;
+                _index = ((_index - 1) == 3) ? 1 : _index - 1;
             }
         }
 
