@@ -1701,16 +1701,16 @@ namespace _solrezo.Caseboard.UI.Analise
         /// </summary>
         private void CarregarDadosPastasBanco()
         {
-            DataTable dt = RedesSociaisBO.GetPastas(App.ConfiguracaoCaseboard.BancoTemporarioRedesSociais);
-            if (dt != null)
+            DataTable dtPastas = RedesSociaisBO.GetPastas(App.ConfiguracaoCaseboard.BancoTemporarioRedesSociais);
+            if (dtPastas != null)
             {
-                CriarPastaNaTreeview(dt);
+                CriarPastaNaTreeview(dtPastas);
             }
 
-            DataTable dt2 = RedesSociaisBO.GetPerfisPasta(App.ConfiguracaoCaseboard.BancoTemporarioRedesSociais);
-            if (dt2 != null)
+            DataTable dtPerfis = RedesSociaisBO.GetPerfisPasta(App.ConfiguracaoCaseboard.BancoTemporarioRedesSociais);
+            if (dtPerfis != null)
             {
-                InserirPerfilNaPasta(dt2);
+                InserirPerfilNaPasta(dtPerfis);
             }
         }
 
