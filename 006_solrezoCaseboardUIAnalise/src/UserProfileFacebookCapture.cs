@@ -1311,10 +1311,10 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         if (node == null)
                         {
-                            var node2 = page.QuerySelector("title");
-                            if (node2 != null)
+                            var nodeTitulo = page.QuerySelector("title");
+                            if (nodeTitulo != null)
                             {
-                                if (node2.InnerText.Contains("capa") || node2.InnerText.Contains("perfil"))
+                                if (nodeTitulo.InnerText.Contains("capa") || nodeTitulo.InnerText.Contains("perfil"))
                                 {
                                     comentarios = page.SelectNodes("//div[@class='_55wr']").SelectMany(x => x.QuerySelectorAll("h3"));
                                 }
