@@ -991,9 +991,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         // Only a Grid source is handled. FirstOrDefault returns null when the
                         // chart has not been added yet, and the resulting exception is shown in
                         // the message box below.
-                        var item1 = ((Grid)e.Source).Children.OfType<UCItemGraficoBarraCategoriaDashboard>().FirstOrDefault();
-                        item1.chtGrafico.Focus();
-                        item1.crtBehavior.EnableMouseWheelZooming = true;
+                        var itemGrafico = ((Grid)e.Source).Children.OfType<UCItemGraficoBarraCategoriaDashboard>().FirstOrDefault();
+                        itemGrafico.chtGrafico.Focus();
+                        itemGrafico.crtBehavior.EnableMouseWheelZooming = true;
 
                         scvScrollViewer.InvalidateScrollInfo();
                         scvScrollViewer.ScrollToLeftEnd();
