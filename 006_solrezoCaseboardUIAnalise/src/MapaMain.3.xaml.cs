@@ -253,9 +253,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 var result = img as BitmapSource;
                 // The exported picture is the map view with a watermark added. The frame is added
                 // only when watermarking returns an image.
-                var img2 = InserirMarcaDagua(result);
-                if (img2 != null)
-                    encoder.Frames.Add(BitmapFrame.Create(img2));
+                var imagemComMarcaDagua = InserirMarcaDagua(result);
+                if (imagemComMarcaDagua != null)
+                    encoder.Frames.Add(BitmapFrame.Create(imagemComMarcaDagua));
 
                 var saveFileDialog = new SaveFileDialog
                 {
