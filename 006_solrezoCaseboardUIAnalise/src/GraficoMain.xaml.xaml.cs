@@ -139,11 +139,11 @@ namespace _solrezo.Caseboard.UI.Analise
                 // AdornmentSufix in the chart's visual tree is updated directly.
                 var eList = _solrezo.UTILS.ObjetoVisualHelper.FindVisualChildren<TextBlock>(grafico);
 
-                foreach (TextBlock e1 in eList)
+                foreach (TextBlock textBlock in eList)
                 {
-                    if (e1.Name.ToString() == "AdornmentSufix")
+                    if (textBlock.Name.ToString() == "AdornmentSufix")
                     {
-                        e1.Text = conf.EixoYEtiquetaSufixo;
+                        textBlock.Text = conf.EixoYEtiquetaSufixo;
                     }
                 }
 
