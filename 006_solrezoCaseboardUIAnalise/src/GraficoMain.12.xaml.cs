@@ -577,14 +577,14 @@ public partial class GraficoMain : ChromelessWindow
             var sfChart = _solrezo.UTILS.ObjetoVisualHelper.LocalizaChild<SfChart>(ucGrafico.grdPrincipal);
             var ddwAdmSeries = ucGrafico.ddwAdministrarSeries.Content as UCDropDownAdministrarSeries;
             var ddwOpcoesAgrupamentoSeries = ucGrafico.ddwOpcoesAgrupamento.Content as UCDropDownAgrupamentoSerie;
-            var temp = ddwAdmSeries.tbPrimeiraSerieEixoX.Text;
-            var temp2 = ddwAdmSeries.tbSegundaSerieEixoX.Text;
-            ddwAdmSeries.tbPrimeiraSerieEixoX.Text = temp2;
+            var rotuloPrimeiraSerie = ddwAdmSeries.tbPrimeiraSerieEixoX.Text;
+            var rotuloSegundaSerie = ddwAdmSeries.tbSegundaSerieEixoX.Text;
+            ddwAdmSeries.tbPrimeiraSerieEixoX.Text = rotuloSegundaSerie;
             // The labels are swapped in both the series drop-down and the grouping drop-down so
             // the two stay consistent. InverterSerie then swaps the series in the chart.
-            ddwOpcoesAgrupamentoSeries.tbPrimeiraSerieEixoX.Text = temp2;
-            ddwAdmSeries.tbSegundaSerieEixoX.Text = temp;
-            ddwOpcoesAgrupamentoSeries.tbSegundaSerieEixoX.Text = temp;
+            ddwOpcoesAgrupamentoSeries.tbPrimeiraSerieEixoX.Text = rotuloSegundaSerie;
+            ddwAdmSeries.tbSegundaSerieEixoX.Text = rotuloPrimeiraSerie;
+            ddwOpcoesAgrupamentoSeries.tbSegundaSerieEixoX.Text = rotuloPrimeiraSerie;
             InverterSerie(sfChart);
             e.Handled = true;
         }
