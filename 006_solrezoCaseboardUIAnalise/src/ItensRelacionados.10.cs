@@ -180,12 +180,12 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
                         }
 
-                        var aux = entidadesSelecionadas[i].Entidade.GetIdsBasesIntegradas();
+                        var idsBasesA = entidadesSelecionadas[i].Entidade.GetIdsBasesIntegradas();
 
-                        foreach (var proxyA in aux.Where(ids => ids.IdConfiguracaoProxy == configuracaoBaseIntegrada.ID))
+                        foreach (var proxyA in idsBasesA.Where(ids => ids.IdConfiguracaoProxy == configuracaoBaseIntegrada.ID))
                         {
-                            var aux2 = entidadesSelecionadas[j].Entidade.GetIdsBasesIntegradas();
-                            foreach (var proxyB in aux2.Where(ids => ids.IdConfiguracaoProxy == configuracaoBaseIntegrada.ID))
+                            var idsBasesB = entidadesSelecionadas[j].Entidade.GetIdsBasesIntegradas();
+                            foreach (var proxyB in idsBasesB.Where(ids => ids.IdConfiguracaoProxy == configuracaoBaseIntegrada.ID))
                             {
 
                                 #region Composição da string de consulta
