@@ -410,8 +410,8 @@ public partial class GraficoMain : ChromelessWindow
             double ScaleHeight = (e.NewSize.Height * 100) / e.PreviousSize.Height;
             // The children are copied into a list before the loop, so setting Top, Left, Height
             // and Width never touches the live collection while it is being read.
-            var temp = cnvAreaGraficos.Children.OfType<UCGrafico>().ToList();
-            foreach (UCGrafico chart in temp)
+            var graficos = cnvAreaGraficos.Children.OfType<UCGrafico>().ToList();
+            foreach (UCGrafico chart in graficos)
             {
                 chart.SetValue(Canvas.TopProperty, Convert.ToDouble(chart.GetValue(Canvas.TopProperty)) * ScaleHeight / 100);
                 chart.SetValue(Canvas.LeftProperty, Convert.ToDouble(chart.GetValue(Canvas.LeftProperty)) * ScaleWidth / 100);
