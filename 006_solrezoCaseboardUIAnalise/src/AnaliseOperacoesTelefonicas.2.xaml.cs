@@ -520,8 +520,8 @@ namespace _solrezo.Caseboard.UI.Analise
       switch (ferramenta)
       {
         case Ferramenta.AnaliseDeVinculos:
-          var window1 = new AnaliseDeVinculos(entidades, ligacoes);
-          window1.Show();
+          var janelaAnaliseDeVinculos = new AnaliseDeVinculos(entidades, ligacoes);
+          janelaAnaliseDeVinculos.Show();
           break;
 
         case Ferramenta.Conjuntos:
@@ -601,18 +601,18 @@ namespace _solrezo.Caseboard.UI.Analise
           break;
 
         case Ferramenta.Mapa:
-          var window2 = new MapaMain(null, entidades, ligacoes);
-          window2.Show();
+          var janelaMapa = new MapaMain(null, entidades, ligacoes);
+          janelaMapa.Show();
           break;
 
         case Ferramenta.Grafico:
-          var window3 = new GraficoMain(entidades, ligacoes);
-          window3.Show();
+          var janelaGrafico = new GraficoMain(entidades, ligacoes);
+          janelaGrafico.Show();
           break;
 
         case Ferramenta.PadroesTemporais:
-          var window4 = new PadroesTemporais(entidades, ligacoes);
-          window4.Show();
+          var janelaPadroesTemporais = new PadroesTemporais(entidades, ligacoes);
+          janelaPadroesTemporais.Show();
           break;
       }
     }
