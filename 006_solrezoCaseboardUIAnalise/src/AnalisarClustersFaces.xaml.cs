@@ -100,12 +100,12 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             // Features is read as a 1×128 row; each face's vector must hold 128
                             // values for the subtraction to match.
-                            Matrix<float> mat1 = new Matrix<float>(this.ArquivosFaces[(int)i].Face.Features, 1, 128);
-                            Matrix<float> mat2 = new Matrix<float>(this.ArquivosFaces[(int)j].Face.Features, 1, 128);
+                            Matrix<float> descritorI = new Matrix<float>(this.ArquivosFaces[(int)i].Face.Features, 1, 128);
+                            Matrix<float> descritorJ = new Matrix<float>(this.ArquivosFaces[(int)j].Face.Features, 1, 128);
 
                             // Euclidean distance between descriptors; pairs under 0.5 become edges
                             // of the similarity graph.
-                            float diff = Dlib.Length(mat1 - mat2);
+                            float diff = Dlib.Length(descritorI - descritorJ);
                             if (diff < 0.5)
                             {
                                 pares.Add(new SamplePair(i, j));
