@@ -401,7 +401,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Only attributes whose semantic type also appears in the target model are copied;
             // attributes with an empty or null semantic type never match, because they were
             // filtered out of listaSemanticos.
-            foreach (var atributoModelo in ((EntidadeModelo)entidade.EntidadeModelo).Atributos.Where(atr => listaSemanticos.Contains(atr.TipoSemantico)))
+            foreach (var atributoModelo in entidade.EntidadeModelo.Atributos.Where(atr => listaSemanticos.Contains(atr.TipoSemantico)))
 			{
 				AtributoHelperSetParametros parametrosSet = new AtributoHelperSetParametros
 				{
@@ -454,18 +454,18 @@ namespace _solrezo.Caseboard.UI.Analise
 			// that name.
 			AtributoHelper.SetValorAtributo(mem, param);
 
-			AtributoHelperGetParametros parametrosGet2 = new AtributoHelperGetParametros
+			AtributoHelperGetParametros parametrosHash = new AtributoHelperGetParametros
 			{
 				RetornarComoString = true,
 
-				NomeObjeto = ((EntidadeModelo)novaEntidade.EntidadeModelo).Nome,
+				NomeObjeto = novaEntidade.EntidadeModelo.Nome,
 
 				AtributosDiscriminadores = EntidadeHelper.GetAtributosDiscriminadores(novaEntidade)
 			};
 
 			// The discriminator hash is computed after all semantic values are copied, so it
 			// reflects the final copied attributes of the new entity.
-			AtributoHelper.SetHashDiscriminadores(mem, parametrosGet2);
+			AtributoHelper.SetHashDiscriminadores(mem, parametrosHash);
 
 			// Changes made to mem reach the new entity only through this call.
 			novaEntidade.SetJAtributos(mem, true);
@@ -497,7 +497,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
 			// Same semantic-type mapping as for entities: only shared, non-empty semantic types
 			// are copied, and only between attributes of equal data type.
-			foreach (var atributoModelo in ((LigacaoModelo)ligacao.LigacaoModelo).Atributos.Where(atr => listaSemanticos.Contains(atr.TipoSemantico)))
+			foreach (var atributoModelo in ligacao.LigacaoModelo.Atributos.Where(atr => listaSemanticos.Contains(atr.TipoSemantico)))
 			{
 				AtributoHelperSetParametros parametrosSet = new AtributoHelperSetParametros
 				{
@@ -543,7 +543,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			// version.
 			AtributoHelper.SetValorAtributo(mem, param);
 
-			AtributoHelperGetParametros parametrosGet2 = new AtributoHelperGetParametros
+			AtributoHelperGetParametros parametrosHash = new AtributoHelperGetParametros
 			{
 				RetornarComoString = true,
 
@@ -553,7 +553,7 @@ namespace _solrezo.Caseboard.UI.Analise
 			};
 
 			// The hash must follow the copy loop so the discriminators include the copied values.
-			AtributoHelper.SetHashDiscriminadores(mem, parametrosGet2);
+			AtributoHelper.SetHashDiscriminadores(mem, parametrosHash);
 
 			novaLigacao.SetJAtributos(mem, true);
 

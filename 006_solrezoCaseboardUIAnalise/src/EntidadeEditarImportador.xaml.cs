@@ -233,7 +233,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     return;
                 }
 
-                foreach(AtributoModelo atributo in ((ObjetoModelo)((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo).Atributos)
+                foreach(AtributoModelo atributo in ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo.Atributos)
                 {
                     // Attributes are matched to binds by name only, so a bind with the same name
                     // from either tab satisfies the check.
@@ -603,7 +603,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             (BindObjetoImporter.ObjetoBoard as EntidadeVisual).Entidade.GetJAtributos();
 
-            foreach(var atributoModelo in ((ObjetoModelo)EntidadeModelo).Atributos.Where(atr => atr.Visivel).ToList())
+            foreach(var atributoModelo in EntidadeModelo.Atributos.Where(atr => atr.Visivel).ToList())
             {
                 atributoModelo.Editavel = true;
 
@@ -837,7 +837,7 @@ namespace _solrezo.Caseboard.UI.Analise
         public Dictionary<string, string> ListarCamposVisiveis()
         {
             var camposVisiveis = new Dictionary<string, string>();
-            foreach(var atr in ((ObjetoModelo)EntidadeModelo).Atributos.Where(atr => atr.Visivel))
+            foreach(var atr in EntidadeModelo.Atributos.Where(atr => atr.Visivel))
             {
                 // Dictionary.Add throws if two visible attributes share the same name.
                 camposVisiveis.Add(atr.Nome, atr.NomeExibicao);
@@ -857,10 +857,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             }
 
-            if(!string.IsNullOrEmpty(((ObjetoModelo)EntidadeModelo).EtiquetaPadrao))
+            if(!string.IsNullOrEmpty(EntidadeModelo.EtiquetaPadrao))
             {
                 rtbComposicaoEtiqueta.SelectAll();
-                rtbComposicaoEtiqueta.Selection.Text = ((ObjetoModelo)EntidadeModelo).EtiquetaPadrao;
+                rtbComposicaoEtiqueta.Selection.Text = EntidadeModelo.EtiquetaPadrao;
             }
         }
 
@@ -878,11 +878,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if(bindConfigDataHora != null && !bindConfigDataHora.DataHoraConfiguradaPeloUsuario)
             {
-                return (false, ((AtributoModelo)((FrameworkElement)cbAtributo).Tag).NomeExibicao);
+                return (false, ((AtributoModelo)cbAtributo.Tag).NomeExibicao);
             }
 
             this.BindAtributoImporter = new BindAtributoImporter();
-            this.BindAtributoImporter.NomeAtributo = ((AtributoModelo)((FrameworkElement)cbAtributo).Tag).Nome;
+            this.BindAtributoImporter.NomeAtributo = ((AtributoModelo)cbAtributo.Tag).Nome;
             this.BindAtributoImporter.Padrao = atributoPadrao;
             // The bind is added to the list before its source is set, so the list always holds the
             // same object that the following lines fill in.
@@ -1011,7 +1011,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 this.BindObjetoImporter.EtiquetaPersonalizada = null;
             }
 
-            ((Objeto)((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade).EtiquetaPersonalizada = ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo.NomeExibicao;
+            ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EtiquetaPersonalizada = ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.EntidadeModelo.NomeExibicao;
 
             // Index 0 is the empty entry added first by CarregaVisuais, so any index above 0 means
             // a highlight shape was chosen.
@@ -1075,7 +1075,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             //salvar no bind
-            ((Objeto)((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade).SetJAtributos(jAtributosEntidade, true);
+            ((EntidadeVisual)BindObjetoImporter.ObjetoBoard).Entidade.SetJAtributos(jAtributosEntidade, true);
 
             return true;
         }

@@ -94,7 +94,7 @@ namespace _solrezo.Caseboard.UI.Analise
             
             AtributoHelper.SetValorAtributo(jAtributos, oParametrosSet);
 
-            Arquivo file2 = new Arquivo();
+            Arquivo arquivo = new Arquivo();
 
             // The file is read into memory whole. A single Read call is trusted to fill the
             // buffer, and the cast to int limits this to files under 2 GB.
@@ -103,10 +103,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 data = new byte[file.Length];
                 fs.Read(data, 0, (int)file.Length);
 
-                file2.Binario = data;
-                file2.NomeArquivoCompleto = file.FullName;
-                file2.NomeArquivo = file.Name;
-                file2.Extensao = file.Extension;
+                arquivo.Binario = data;
+                arquivo.NomeArquivoCompleto = file.FullName;
+                arquivo.NomeArquivo = file.Name;
+                arquivo.Extensao = file.Extension;
             }
 
             int i = 0;
@@ -114,7 +114,7 @@ namespace _solrezo.Caseboard.UI.Analise
             i += CriarAtributoEntidade(jAtributos, file.Name, entidadePadrao, entidadeModelo, "Nome");
             i += CriarAtributoEntidade(jAtributos, file.FullName, entidadePadrao, entidadeModelo, "Caminho");
             // The file, including its bytes, is stored as the JSON text of the Arquivo object.
-            i += CriarAtributoEntidade(jAtributos, file2.ToJObject(true).ToString(), entidadePadrao, entidadeModelo, "Arquivo");
+            i += CriarAtributoEntidade(jAtributos, arquivo.ToJObject(true).ToString(), entidadePadrao, entidadeModelo, "Arquivo");
             
             if (i <= 0)
                 return null;
@@ -130,7 +130,7 @@ namespace _solrezo.Caseboard.UI.Analise
             
             entFile.SetJAtributos(jAtributos);
             // The same Arquivo is also used as the display image.
-            entFile.ImagemExibicao = file2;
+            entFile.ImagemExibicao = arquivo;
             return entFile;
         }
 
@@ -141,13 +141,13 @@ namespace _solrezo.Caseboard.UI.Analise
             // The sign is read from the first character only. An empty string throws here.
             bool isNegative = valor[0] == '-';
 
-            var val1 = Convert.ToDouble(valor.Split('°')[0]);
-            var val2 = Convert.ToDouble(valor.Split('°')[1].Split('\'')[0]);
-            var val3 = Convert.ToDouble(valor.Split('°')[1].Split('\'')[1].Replace("\"", ""));
+            var graus = Convert.ToDouble(valor.Split('°')[0]);
+            var minutos = Convert.ToDouble(valor.Split('°')[1].Split('\'')[0]);
+            var segundos = Convert.ToDouble(valor.Split('°')[1].Split('\'')[1].Replace("\"", ""));
 
             // Only the degrees part takes the sign. Minutes and seconds are always added as
             // positive values.
-            retorno = ((isNegative ? val1 * -1 : val1) + (val2 / 60) + (val3 / 3600)).ToString("N6");
+            retorno = ((isNegative ? graus * -1 : graus) + (minutos / 60) + (segundos / 3600)).ToString("N6");
 
             if (isNegative)
             {

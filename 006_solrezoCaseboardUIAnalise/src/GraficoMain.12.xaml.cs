@@ -410,8 +410,8 @@ public partial class GraficoMain : ChromelessWindow
             double ScaleHeight = (e.NewSize.Height * 100) / e.PreviousSize.Height;
             // The children are copied into a list before the loop, so setting Top, Left, Height
             // and Width never touches the live collection while it is being read.
-            var temp = cnvAreaGraficos.Children.OfType<UCGrafico>().ToList();
-            foreach (UCGrafico chart in temp)
+            var graficos = cnvAreaGraficos.Children.OfType<UCGrafico>().ToList();
+            foreach (UCGrafico chart in graficos)
             {
                 chart.SetValue(Canvas.TopProperty, Convert.ToDouble(chart.GetValue(Canvas.TopProperty)) * ScaleHeight / 100);
                 chart.SetValue(Canvas.LeftProperty, Convert.ToDouble(chart.GetValue(Canvas.LeftProperty)) * ScaleWidth / 100);
@@ -577,14 +577,14 @@ public partial class GraficoMain : ChromelessWindow
             var sfChart = _solrezo.UTILS.ObjetoVisualHelper.LocalizaChild<SfChart>(ucGrafico.grdPrincipal);
             var ddwAdmSeries = ucGrafico.ddwAdministrarSeries.Content as UCDropDownAdministrarSeries;
             var ddwOpcoesAgrupamentoSeries = ucGrafico.ddwOpcoesAgrupamento.Content as UCDropDownAgrupamentoSerie;
-            var temp = ddwAdmSeries.tbPrimeiraSerieEixoX.Text;
-            var temp2 = ddwAdmSeries.tbSegundaSerieEixoX.Text;
-            ddwAdmSeries.tbPrimeiraSerieEixoX.Text = temp2;
+            var rotuloPrimeiraSerie = ddwAdmSeries.tbPrimeiraSerieEixoX.Text;
+            var rotuloSegundaSerie = ddwAdmSeries.tbSegundaSerieEixoX.Text;
+            ddwAdmSeries.tbPrimeiraSerieEixoX.Text = rotuloSegundaSerie;
             // The labels are swapped in both the series drop-down and the grouping drop-down so
             // the two stay consistent. InverterSerie then swaps the series in the chart.
-            ddwOpcoesAgrupamentoSeries.tbPrimeiraSerieEixoX.Text = temp2;
-            ddwAdmSeries.tbSegundaSerieEixoX.Text = temp;
-            ddwOpcoesAgrupamentoSeries.tbSegundaSerieEixoX.Text = temp;
+            ddwOpcoesAgrupamentoSeries.tbPrimeiraSerieEixoX.Text = rotuloSegundaSerie;
+            ddwAdmSeries.tbSegundaSerieEixoX.Text = rotuloPrimeiraSerie;
+            ddwOpcoesAgrupamentoSeries.tbSegundaSerieEixoX.Text = rotuloPrimeiraSerie;
             InverterSerie(sfChart);
             e.Handled = true;
         }
