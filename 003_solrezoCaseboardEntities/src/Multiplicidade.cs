@@ -15,7 +15,7 @@ namespace _solrezo.Caseboard.Entities
         DirecionadaComSoma,
         // Any multiplicity: the explode's "no filter" (ItensRelacionados, ExplodirHelper).
         Todas,
-        // The integrated-base explode's link filters (ExplodirHelper.2): links searchable in their base, links
+        // The integrated-base explode's link filters (ExplodirHelper.BasesIntegradas): links searchable in their base, links
         // with either end searchable (to or from the case board), and links with exactly one end searchable.
         BaseToBase,
         BaseToCaseboard,

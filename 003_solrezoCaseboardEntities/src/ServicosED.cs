@@ -34,7 +34,7 @@ namespace _solrezo.Caseboard.Entities
         DataValid,
         INFOCARD,
         Analise,
-        // Appended: the services of the enrichment explode's credentials (ExplodirHelper, ItensRelacionados.9).
+        // Appended: the services of the enrichment explode's credentials (ExplodirHelper, ItensRelacionados.EnriquecimentoDeDados).
         ConsultaPlenaHubPessoaFisica,
         ConsultaPlenaHubPessoaJuridica,
         ReceitaFederalAutonomaConsultarCnpj,

@@ -14,7 +14,7 @@ namespace _solrezo.Caseboard.Entities
         FormaGeometrica,
         // A label with an upper and a lower line besides the main one (EtiquetaVisual.FormatarTexto).
         EtiquetaEntreEntidades,
-        // An XOR aggregate node; the map leaves its label as it is (MapaMain.4).
+        // An XOR aggregate node; the map leaves its label as it is (MapaMain.RibbonFonteEPesquisa).
         AgregacaoXor
     }
 }

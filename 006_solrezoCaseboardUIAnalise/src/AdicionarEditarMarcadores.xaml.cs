@@ -12,7 +12,7 @@ using _solrezo.UTILS;
 namespace _solrezo.Caseboard.UI.Analise
 {
     /// <summary>
-    /// Lógica interna para AdicionarMarcadores.xaml
+    /// Lógica interna para AdicionarEditarMarcadores.xaml
     /// </summary>
     public partial class AdicionarEditarMarcadores : ChromelessWindow
     {

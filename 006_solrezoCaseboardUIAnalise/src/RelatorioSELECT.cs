@@ -3,7 +3,7 @@ using _solrezo.Caseboard.Entities;
 namespace _solrezo.Caseboard.UI.Analise
 {
     /// <summary>
-    /// Escapes the key values that the integrated-base explode (ItensRelacionados.3) concatenates
+    /// Escapes the key values that the integrated-base explode (ItensRelacionados.SqlExplodirBasesIntegradas) concatenates
     /// inside quotes in its SELECT.
     /// </summary>
     public static class RelatorioSELECT

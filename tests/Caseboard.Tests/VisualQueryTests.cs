@@ -12,7 +12,7 @@ namespace Caseboard.Tests
     /// The visual query, the scored visual query and the quick search, through the BOs the windows call, with
     /// the arguments they pass, on a PostgreSQL base the test makes (the scored query on MariaDB too). The two
     /// visual-query windows build their SQL in the UI (from the board and the condition grid, through App), which the
-    /// tests cannot load; the tests hand the BO the SQL in the form those builders write it (PesquisaVisual.2/.3, PesquisaVisualPontuada.GerarColunaDePontuacaoParaObjetos).
+    /// tests cannot load; the tests hand the BO the SQL in the form those builders write it (PesquisaVisual.PesquisaBancoCaseboard/.CondicoesParaObjetos, PesquisaVisualPontuada.GerarColunaDePontuacaoParaObjetos).
     /// </summary>
     public class VisualQueryTests
     {
@@ -72,7 +72,7 @@ namespace Caseboard.Tests
             using (banco)
             {
                 // One entity on the board, aliased by its Guid; its conditions (nome starts with 'a' OR, closing the
-                // parenthesis, nome contains 'z') AND cidade equals 'Rio', as PesquisaVisual.2/.3 write them on PostgreSQL.
+                // parenthesis, nome contains 'z') AND cidade equals 'Rio', as PesquisaVisual.PesquisaBancoCaseboard/.CondicoesParaObjetos write them on PostgreSQL.
                 string g = new Entidade(pessoa, 1, "pessoa").Guid;
                 string sql = $"SELECT DISTINCT \"{g}\".ID FROM pessoa \"{g}\" WHERE  ( (\"{g}\".nome ILIKE 'a%' OR \"{g}\".nome ILIKE '%z%') AND \"{g}\".cidade = 'Rio' ) ";
 
