@@ -25,7 +25,7 @@ namespace Caseboard.Tests
             Lang.SetLocale("pt-BR");
             // The operator lists of the visual query's condition editor and of the phone-call filter, whose
             // code compares the chosen text with the same labels GetEnumOperadorPesquisa reads.
-            string ui = Path.Combine(LangChavesTests.Raiz(), "006_solrezoCaseboardUIAnalise", "src");
+            string ui = Path.Combine(LangChavesTests.Raiz(), "solrezoCaseboardUIAnalise", "src");
             var listas = new[] { "PesquisaVisualParametros.xaml", "FiltroOperacaoTelefonica.xaml" }
                 .SelectMany(f => XDocument.Load(Path.Combine(ui, f)).Descendants().Where(e => e.Name.LocalName == "ComboBox"))
                 .Select(c => c.Elements().Select(i => (string)i.Attribute("Content") ?? i.Value).ToList())

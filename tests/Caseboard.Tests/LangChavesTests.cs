@@ -23,13 +23,13 @@ namespace Caseboard.Tests
         {
             string raiz = Raiz();
             var recursos = new[] { "Labels", "Messages", "Icons" }.ToDictionary(r => r, r =>
-                XDocument.Load(Path.Combine(raiz, "005_solrezoLanguages", "src", r + ".resx")).Root.Elements("data").Select(d => (string)d.Attribute("name")).ToHashSet());
+                XDocument.Load(Path.Combine(raiz, "solrezoLanguages", "src", r + ".resx")).Root.Elements("data").Select(d => (string)d.Attribute("name")).ToHashSet());
             // C#: Lang.Label("key"…), Lang.Message("key"…), Lang.Icons("key"); XAML: {custom:Label Label=key}, {custom:BindingLang key}.
             // An empty literal names no key and is not counted.
             var cs = new Regex(@"Lang\.(Label|Message|Icons)\s*\(\s*""((?:[^""\\]|\\.)+)""");
             var xaml = new Regex(@"\{custom:(?:Label Label=|BindingLang )([^}\s]+)\}");
             var faltando = Directory.EnumerateDirectories(raiz)
-                .Where(d => Regex.IsMatch(Path.GetFileName(d), @"^00[1-6]_|^solrezoCaseboardSEC$"))
+                .Where(d => Regex.IsMatch(Path.GetFileName(d), @"^solrezo"))
                 .SelectMany(d => Directory.EnumerateFiles(d, "*.*", SearchOption.AllDirectories))
                 .Where(f => !Regex.IsMatch(f, @"[\\/](obj|bin)[\\/]"))
                 .SelectMany(f => f.EndsWith(".cs")

@@ -18,8 +18,8 @@ namespace Caseboard.Tests
         public void ChavesEUrisDaInterfaceExistem()
         {
             var raiz = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(raiz.FullName, "006_solrezoCaseboardUIAnalise"))) raiz = raiz.Parent;
-            var ui = Path.Combine(raiz.FullName, "006_solrezoCaseboardUIAnalise");
+            while (!Directory.Exists(Path.Combine(raiz.FullName, "solrezoCaseboardUIAnalise"))) raiz = raiz.Parent;
+            var ui = Path.Combine(raiz.FullName, "solrezoCaseboardUIAnalise");
             string[] Arquivos(string pasta, string padrao) => Directory.GetFiles(pasta, padrao, SearchOption.AllDirectories)
                 .Where(f => !Path.GetRelativePath(pasta, f).Split(Path.DirectorySeparatorChar).Any(p => p == "bin" || p == "obj")).ToArray();
             var xamlUi = Arquivos(ui, "*.xaml");
