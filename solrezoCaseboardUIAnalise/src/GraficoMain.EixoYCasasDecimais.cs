@@ -17,7 +17,7 @@ namespace _solrezo.Caseboard.UI.Analise
     public partial class GraficoMain : ChromelessWindow
     {
         // *********************************************************************************************
-        // GRAFICO - CONFIGURACOES - PARTE WYSIWYG - HORA 51
+        // GRAFICO - CONFIGURACOES - PARTE WYSIWYG
         // *********************************************************************************************
         private void BtnRemoverMarcaDagua_Click(object sender, RoutedEventArgs e, Syncfusion.UI.Xaml.Charts.SfChart grafico, UCGraficoConfiguracoes ucConfiguracoes)
         {
