@@ -492,13 +492,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         // The cast to Brush is needed because the value is assigned as a WPF
                         // Brush.
-                        lig.Ligacao.Cor = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                        lig.Ligacao.Cor = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         if (ucFormatarLigacao.cbCorUnica.IsChecked == true)
                         {
-                            lig.Ligacao.CorContornoSetas = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
-                            lig.Ligacao.CorPreenchimentoSetas = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
-                            ucFormatarLigacao.cppCorLinhaSeta.SelectedBrush = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
-                            ucFormatarLigacao.cppCorPreenchimentoSeta.SelectedBrush = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                            lig.Ligacao.CorContornoSetas = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                            lig.Ligacao.CorPreenchimentoSetas = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                            ucFormatarLigacao.cppCorLinhaSeta.SelectedBrush = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                            ucFormatarLigacao.cppCorPreenchimentoSeta.SelectedBrush = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         }
                         lig.Desenhar(false);
                     }
@@ -583,11 +583,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorContornoSetaLigacao);
                     foreach (var lig in LigacoesVisuaisSelecionadas)
                     {
-                        lig.Ligacao.CorContornoSetas = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                        lig.Ligacao.CorContornoSetas = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         if (ucFormatarLigacao.cbSetaSolida.IsChecked == true)
                         {
-                            lig.Ligacao.CorPreenchimentoSetas = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
-                            ucFormatarLigacao.cppCorPreenchimentoSeta.SelectedBrush = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                            lig.Ligacao.CorPreenchimentoSetas = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                            ucFormatarLigacao.cppCorPreenchimentoSeta.SelectedBrush = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         }
                         lig.Desenhar(false);
                     }
@@ -664,7 +664,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     Board.DesfazerRefazer.AddAcaoVisual(null, LigacoesVisuaisSelecionadas, AtributoVisual.CorFundoSetaLigacao);
                     foreach (var lig in LigacoesVisuaisSelecionadas)
                     {
-                        lig.Ligacao.CorPreenchimentoSetas = ((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
+                        lig.Ligacao.CorPreenchimentoSetas = (Brush)((Syncfusion.Windows.Tools.Controls.ColorSelectedCommandArgs)e.Parameter).Brush;
                         lig.Desenhar(false);
                     }
                 }

@@ -296,7 +296,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 var entidadeSelecionada = objetoSelecionado.Entidade;
 
-                IEnumerable<Entidade> entidadesSelecionadas = dtInterlocutoresAlvos.SelectedItems.Cast<Entidade>();
+                IEnumerable<Entidade> entidadesSelecionadas = ((ObservableCollection<Object>)dtInterlocutoresAlvos.SelectedItems).Cast<Entidade>();
 
                 IEnumerable<Ligacao> ligacoesChamada = Enumerable.Empty<Ligacao>();
 

@@ -494,7 +494,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         novoStory.DataPublicacao = storyItem.TakenAt;
                         novoStory.TipoDePublicacao = TipoPublicacao.Story.ToString();
                         // LikeCount is narrowed to int.
-                        novoStory.NumeroLikes = storyItem.LikeCount;
+                        novoStory.NumeroLikes = (int)storyItem.LikeCount;
 
                         MidiaInstagram novaMidia = new MidiaInstagram();
                         novaMidia.IDMidia = storyItem.Id;

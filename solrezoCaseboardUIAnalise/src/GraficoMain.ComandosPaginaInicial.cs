@@ -46,7 +46,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // Position and size are copied from the canvas into each chart's settings
                     // object held in the SfChart Tag. Without this step the saved file would keep
                     // the layout from the last load or save, not what is on screen now.
-                    var graficoUc = ObjetoVisualHelper.FindVisualChildren<SfChart>(itemCanvas).FirstOrDefault();
+                    var graficoUc = (SfChart)ObjetoVisualHelper.FindVisualChildren<SfChart>(itemCanvas).FirstOrDefault();
                     // Every UCGrafico is assumed to contain an SfChart whose Tag is a
                     // ConfiguracoesGrafico. If no SfChart is found, the next line throws and the
                     // outer catch reports the error.
@@ -158,7 +158,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var itemCanvas in cnvAreaGraficos.Children.OfType<UCGrafico>())
                 {
-                    var graficoUc = ObjetoVisualHelper.FindVisualChildren<SfChart>(itemCanvas).FirstOrDefault();
+                    var graficoUc = (SfChart)ObjetoVisualHelper.FindVisualChildren<SfChart>(itemCanvas).FirstOrDefault();
                     var configuracaoGrafico = (ConfiguracoesGrafico)graficoUc.Tag;
 
                     configuracaoGrafico.PosicaoX = Canvas.GetLeft(itemCanvas);
@@ -257,7 +257,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var itemCanvas in cnvAreaGraficos.Children.OfType<UCGrafico>())
                 {
-                    var graficoUc = ObjetoVisualHelper.FindVisualChildren<SfChart>(itemCanvas).FirstOrDefault();
+                    var graficoUc = (SfChart)ObjetoVisualHelper.FindVisualChildren<SfChart>(itemCanvas).FirstOrDefault();
                     var configuracaoGrafico = (ConfiguracoesGrafico)graficoUc.Tag;
 
                     configuracaoGrafico.PosicaoX = Canvas.GetLeft(itemCanvas);
@@ -455,7 +455,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 foreach (var item in cnvAreaGraficos.Children.OfType<UCGrafico>())
                 {
-                    var graficoUc = ObjetoVisualHelper.FindVisualChildren<SfChart>(item).FirstOrDefault();
+                    var graficoUc = (SfChart)ObjetoVisualHelper.FindVisualChildren<SfChart>(item).FirstOrDefault();
 
                     listaUcGraficos.Add(graficoUc);
                 }
@@ -626,7 +626,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 //atualiza as posições dos graficos
                 foreach (var itemCanvas in cnvAreaGraficos.Children.OfType<UCGrafico>())
                 {
-                    var graficoUc = ObjetoVisualHelper.FindVisualChildren<SfChart>(itemCanvas).FirstOrDefault();
+                    var graficoUc = (SfChart)ObjetoVisualHelper.FindVisualChildren<SfChart>(itemCanvas).FirstOrDefault();
                     var configuracaoGrafico = (ConfiguracoesGrafico)graficoUc.Tag;
 
                     configuracaoGrafico.PosicaoX = Canvas.GetLeft(itemCanvas);

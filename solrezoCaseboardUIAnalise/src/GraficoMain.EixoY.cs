@@ -33,7 +33,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // fails, the text is already kept in the settings.
                 conf.EixoXCategoria = ((TextBox)sender).Text;
 
-                ((TextBlock)grafico.PrimaryAxis.Header).Text = conf.EixoXCategoria;
+                ((TextBlock)((ChartAxis)(grafico.PrimaryAxis)).Header).Text = conf.EixoXCategoria;
             }
             catch (Exception ex)
             {
@@ -65,7 +65,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 else
                     conf.EixoYExibirLinhas = false;
 
-                grafico.SecondaryAxis.ShowGridLines = conf.EixoYExibirLinhas;
+                ((ChartAxis)(grafico.SecondaryAxis)).ShowGridLines = conf.EixoYExibirLinhas;
             }
             catch (Exception ex)
             {
@@ -98,7 +98,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // that same value.
                 ucConfiguracoes.tbEixoYRotuloExtensao.Text = conf.EixoYRotuloExtensao.ToString();
 
-                grafico.SecondaryAxis.LabelExtent = conf.EixoYRotuloExtensao;
+                ((ChartAxis)(grafico.SecondaryAxis)).LabelExtent = conf.EixoYRotuloExtensao;
             }
             catch (Exception ex)
             {
@@ -132,7 +132,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         conf.EixoYRotuloExtensao = 360;
                 }
 
-                grafico.SecondaryAxis.LabelExtent = conf.EixoYRotuloExtensao;
+                ((ChartAxis)(grafico.SecondaryAxis)).LabelExtent = conf.EixoYRotuloExtensao;
             }
             catch (Exception ex)
             {
@@ -159,7 +159,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ucConfiguracoes.tbEixoYRotuloExtensao.Text = conf.EixoYRotuloExtensao.ToString();
 
-                grafico.SecondaryAxis.LabelExtent = conf.EixoYRotuloExtensao;
+                ((ChartAxis)(grafico.SecondaryAxis)).LabelExtent = conf.EixoYRotuloExtensao;
             }
             catch (Exception ex)
             {
@@ -190,7 +190,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ucConfiguracoes.tbEixoYRotuloAngulo.Text = conf.EixoYRotuloRotacao.ToString();
 
-                grafico.SecondaryAxis.LabelRotationAngle = conf.EixoYRotuloRotacao;
+                ((ChartAxis)(grafico.SecondaryAxis)).LabelRotationAngle = conf.EixoYRotuloRotacao;
             }
             catch (Exception ex)
             {
@@ -217,7 +217,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 ucConfiguracoes.tbEixoYRotuloAngulo.Text = conf.EixoYRotuloRotacao.ToString();
 
-                grafico.SecondaryAxis.LabelRotationAngle = conf.EixoYRotuloRotacao;
+                ((ChartAxis)(grafico.SecondaryAxis)).LabelRotationAngle = conf.EixoYRotuloRotacao;
             }
             catch (Exception ex)
             {
@@ -255,7 +255,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // receives.
                 ucConfiguracoes.tbEixoYRotuloAngulo.Text = conf.EixoYRotuloRotacao.ToString();
 
-                grafico.SecondaryAxis.LabelRotationAngle = conf.EixoYRotuloRotacao;
+                ((ChartAxis)(grafico.SecondaryAxis)).LabelRotationAngle = conf.EixoYRotuloRotacao;
             }
             catch (Exception ex)
             {
@@ -280,8 +280,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Touch mode is always turned off here, whatever the scroll setting is.
                 conf.EixoYRolagem = !conf.EixoYRolagem;
-                grafico.SecondaryAxis.EnableScrollBar = conf.EixoYRolagem;
-                grafico.SecondaryAxis.EnableTouchMode = false;
+                ((ChartAxisBase2D)(grafico.SecondaryAxis)).EnableScrollBar = conf.EixoYRolagem;
+                ((ChartAxisBase2D)(grafico.SecondaryAxis)).EnableTouchMode = false;
             }
             catch (Exception ex)
             {
@@ -308,7 +308,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // in its default place.
                 conf.EixoYRotuloPosicao = (GraficoPosicaoHorizontal)itemSelecionado.Tag;
 
-                grafico.SecondaryAxis.OpposedPosition = (uint)conf.EixoYRotuloPosicao != 0;
+                ((ChartAxis)(grafico.SecondaryAxis)).OpposedPosition = (uint)conf.EixoYRotuloPosicao != 0;
             }
             catch (Exception ex)
             {
@@ -332,7 +332,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 conf.EixoYRotuloInvertido = !conf.EixoYRotuloInvertido;
 
-                grafico.SecondaryAxis.IsInversed = conf.EixoYRotuloInvertido;
+                ((ChartAxis)(grafico.SecondaryAxis)).IsInversed = conf.EixoYRotuloInvertido;
             }
             catch (Exception ex)
             {
@@ -358,7 +358,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // The sender must be a ColorPickerPalette. SelectedBrush is stored as given.
                 var cpp = (ColorPickerPalette)sender;
                 conf.EixoYCategoriaCor = cpp.SelectedBrush;
-                ((TextBlock)grafico.SecondaryAxis.Header).Foreground = conf.EixoYCategoriaCor;
+                ((TextBlock)((ChartAxis)(grafico.SecondaryAxis)).Header).Foreground = conf.EixoYCategoriaCor;
             }
             catch (Exception ex)
             {
@@ -385,13 +385,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     conf.EixoYCategoriaItalico = false;
                     ucConfiguracoes.btnEixoYCategoriaItalico.Background = Brushes.Transparent;
-                    ((TextBlock)grafico.SecondaryAxis.Header).FontStyle = FontStyles.Normal;
+                    ((TextBlock)((ChartAxis)(grafico.SecondaryAxis)).Header).FontStyle = FontStyles.Normal;
                 }
                 else
                 {
                     conf.EixoYCategoriaItalico = true;
                     ucConfiguracoes.btnEixoYCategoriaItalico.Background = Brushes.LightGray;
-                    ((TextBlock)grafico.SecondaryAxis.Header).FontStyle = FontStyles.Italic;
+                    ((TextBlock)((ChartAxis)(grafico.SecondaryAxis)).Header).FontStyle = FontStyles.Italic;
                 }
             }
             catch (Exception ex)
@@ -416,13 +416,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     conf.EixoYCategoriaNegrito = false;
                     ucConfiguracoes.btnEixoYCategoriaNegrito.Background = Brushes.Transparent;
-                    ((TextBlock)grafico.SecondaryAxis.Header).FontWeight = FontWeights.Normal;
+                    ((TextBlock)((ChartAxis)(grafico.SecondaryAxis)).Header).FontWeight = FontWeights.Normal;
                 }
                 else
                 {
                     conf.EixoYCategoriaNegrito = true;
                     ucConfiguracoes.btnEixoYCategoriaNegrito.Background = Brushes.LightGray;
-                    ((TextBlock)grafico.SecondaryAxis.Header).FontWeight = FontWeights.Bold;
+                    ((TextBlock)((ChartAxis)(grafico.SecondaryAxis)).Header).FontWeight = FontWeights.Bold;
                 }
             }
             catch (Exception ex)
@@ -443,7 +443,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 var conf = (ConfiguracoesGrafico)grafico.Tag;
                 conf.EixoYCategoriaTamanho = (int)((ComboBox)sender).SelectedItem;
-                ((TextBlock)grafico.SecondaryAxis.Header).FontSize = conf.EixoYCategoriaTamanho;
+                ((TextBlock)((ChartAxis)(grafico.SecondaryAxis)).Header).FontSize = conf.EixoYCategoriaTamanho;
             }
             catch (Exception ex)
             {
@@ -462,7 +462,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 var conf = (ConfiguracoesGrafico)grafico.Tag;
                 conf.EixoXCategoriaFonte = new FontFamily(((ComboBoxItem)((ComboBox)sender).SelectedItem).Content.ToString());
-                ((TextBlock)grafico.SecondaryAxis.Header).FontFamily = conf.EixoXCategoriaFonte;
+                ((TextBlock)((ChartAxis)(grafico.SecondaryAxis)).Header).FontFamily = conf.EixoXCategoriaFonte;
             }
             catch (Exception ex)
             {
@@ -495,7 +495,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 txtCategoria.FontFamily = conf.EixoXCategoriaFonte;
 
                 txtCategoria.FontFamily = conf.EixoXCategoriaFonte;
-                grafico.SecondaryAxis.Header = txtCategoria;
+                ((ChartAxis)(grafico.SecondaryAxis)).Header = txtCategoria;
             }
             catch (Exception ex)
             {

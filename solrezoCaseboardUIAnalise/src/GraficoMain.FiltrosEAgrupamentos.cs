@@ -47,7 +47,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ucFiltros.stkSeries.Children.Clear();
             // Labels come from the primary axis as currently drawn, so a series already removed by
             // a filter no longer appears among them.
-            List<string> series = grafico.PrimaryAxis.VisibleLabels.ToList().OrderBy(x => x.LabelContent.ToString()).Select(x => x.LabelContent.ToString()).ToList();
+            List<string> series = ((ChartAxis)grafico.PrimaryAxis).VisibleLabels.ToList().OrderBy(x => x.LabelContent.ToString()).Select(x => x.LabelContent.ToString()).ToList();
             // Adds back the removed labels that are not on the axis, so a hidden series still gets
             // an unchecked box and can be shown again.
             series.AddRange(config.FiltrosRemocao.Where(x => !series.Contains(x)));

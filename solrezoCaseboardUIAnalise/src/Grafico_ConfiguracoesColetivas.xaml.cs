@@ -655,7 +655,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (SfChart Grafico in ListaGraficos)
             {
                 ((ConfiguracoesGrafico)Grafico.Tag).EixoYRotuloInvertido = marcado;
-                Grafico.SecondaryAxis.IsInversed = marcado;
+                ((ChartAxis)Grafico.SecondaryAxis).IsInversed = marcado;
             }
         }
 
@@ -665,8 +665,8 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (SfChart Grafico in ListaGraficos)
             {
                 ((ConfiguracoesGrafico)Grafico.Tag).EixoYRolagem = marcado;
-                Grafico.SecondaryAxis.EnableScrollBar = marcado;
-                Grafico.SecondaryAxis.EnableTouchMode = false;
+                ((ChartAxisBase2D)Grafico.SecondaryAxis).EnableScrollBar = marcado;
+                ((ChartAxisBase2D)Grafico.SecondaryAxis).EnableTouchMode = false;
             }
         }
 
@@ -676,7 +676,7 @@ namespace _solrezo.Caseboard.UI.Analise
             foreach (SfChart Grafico in ListaGraficos)
             {
                 ((ConfiguracoesGrafico)Grafico.Tag).EixoYExibirLinhas = marcado;
-                Grafico.SecondaryAxis.ShowGridLines = marcado;
+                ((ChartAxis)Grafico.SecondaryAxis).ShowGridLines = marcado;
             }
         }
 
@@ -801,23 +801,23 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch (cfgGrafico.EixoXRotuloPosicao)
                 {
                     case GraficoPosicaoVertical.AcimaInterno:
-                        Grafico.PrimaryAxis.OpposedPosition = true;
-                        Grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
+                        ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = true;
+                        ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Inside;
                         break;
 
                     case GraficoPosicaoVertical.AcimaExterno:
-                        Grafico.PrimaryAxis.OpposedPosition = true;
-                        Grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
+                        ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = true;
+                        ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Outside;
                         break;
 
                     case GraficoPosicaoVertical.AbaixoInterno:
-                        Grafico.PrimaryAxis.OpposedPosition = false;
-                        Grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Inside;
+                        ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = false;
+                        ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Inside;
                         break;
 
                     case GraficoPosicaoVertical.AbaixoExterno:
-                        Grafico.PrimaryAxis.OpposedPosition = false;
-                        Grafico.PrimaryAxis.LabelsPosition = AxisElementPosition.Outside;
+                        ((ChartAxis)Grafico.PrimaryAxis).OpposedPosition = false;
+                        ((ChartAxis)Grafico.PrimaryAxis).LabelsPosition = AxisElementPosition.Outside;
                         break;
                 }
             }
@@ -963,7 +963,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // replaced by a plain string.
                     cfgGrafico.EixoYCategoria = Texto;
                      
-                    Grafico.SecondaryAxis.Header = Texto;
+                    ((ChartAxis)Grafico.SecondaryAxis).Header = Texto;
                 }
             }
         }
@@ -1154,7 +1154,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 ConfiguracoesGrafico cfgGrafico = (ConfiguracoesGrafico)Grafico.Tag;
                 cfgGrafico.EixoYRotuloPosicao = posicao;
 
-                Grafico.SecondaryAxis.OpposedPosition = (posicao == GraficoPosicaoHorizontal.Direita ? true : false);
+                ((ChartAxis)Grafico.SecondaryAxis).OpposedPosition = (posicao == GraficoPosicaoHorizontal.Direita ? true : false);
             }
         }
 
@@ -1182,7 +1182,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 ConfiguracoesGrafico cfgGrafico = (ConfiguracoesGrafico)Grafico.Tag;
                 cfgGrafico.EixoYRotuloRotacao = rotacao;
-                Grafico.SecondaryAxis.LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
+                ((ChartAxis)Grafico.SecondaryAxis).LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
             }
         }
 
@@ -1204,7 +1204,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cfgGrafico.EixoYRotuloRotacao = rotacao;
 
-                Grafico.SecondaryAxis.LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
+                ((ChartAxis)Grafico.SecondaryAxis).LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
             }
         }
 
@@ -1226,7 +1226,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cfgGrafico.EixoYRotuloRotacao = rotacao;
 
-                Grafico.SecondaryAxis.LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
+                ((ChartAxis)Grafico.SecondaryAxis).LabelRotationAngle = cfgGrafico.EixoYRotuloRotacao;
             }
         }
 
@@ -1252,7 +1252,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 ConfiguracoesGrafico cfgGrafico = (ConfiguracoesGrafico)Grafico.Tag;
                 cfgGrafico.EixoYRotuloExtensao = extensao;
-                Grafico.SecondaryAxis.LabelExtent = cfgGrafico.EixoYRotuloExtensao;
+                ((ChartAxis)Grafico.SecondaryAxis).LabelExtent = cfgGrafico.EixoYRotuloExtensao;
             }
         }
 
@@ -1273,7 +1273,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cfgGrafico.EixoYRotuloExtensao = extensao;
 
-                Grafico.SecondaryAxis.LabelExtent = cfgGrafico.EixoYRotuloExtensao;
+                ((ChartAxis)Grafico.SecondaryAxis).LabelExtent = cfgGrafico.EixoYRotuloExtensao;
             }
         }
 
@@ -1291,7 +1291,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 cfgGrafico.EixoYRotuloExtensao = extensao;
 
-                Grafico.SecondaryAxis.LabelExtent = cfgGrafico.EixoYRotuloExtensao;
+                ((ChartAxis)Grafico.SecondaryAxis).LabelExtent = cfgGrafico.EixoYRotuloExtensao;
             }
         }
 

@@ -184,7 +184,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // returns an id, the value stays 0.
                 foreach (BpmnNodeViewModel node in diagram.Nodes as NodeCollection)
                 {
-                    idTarefaCasoFimDoluxo = GestorHelper.CriarItensDeSequenciaDoFluxo(node, SubFluxoCaso.IdCaso, entidadeModelo, tarefaUsuarios, listaIdSubFluxoEmPendencia, listaIdTarefasAnteriores, listaIdTarefasPosteriores);
+                    idTarefaCasoFimDoluxo = GestorHelper.CriarItensDeSequenciaDoFluxo((BpmnNodeViewModel)node, SubFluxoCaso.IdCaso, entidadeModelo, tarefaUsuarios, listaIdSubFluxoEmPendencia, listaIdTarefasAnteriores, listaIdTarefasPosteriores);
                     if (idTarefaCasoFimDoluxo != 0)
                         ultimoIdTarefaSubfluxo = idTarefaCasoFimDoluxo;
                 }
@@ -200,7 +200,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     foreach (var nodeSub in sfc.Nodes as NodeCollection)
                     {
-                        (sfatual.Nodes as NodeCollection).Add(nodeSub);
+                        (sfatual.Nodes as NodeCollection).Add((NodeViewModel)nodeSub);
                     }
                 }
 

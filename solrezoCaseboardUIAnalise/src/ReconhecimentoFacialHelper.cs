@@ -246,8 +246,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     points[1] = new DPoint(face.TopRight.X, face.TopRight.Y);
                     points[2] = new DPoint(face.BottomLeft.X, face.BottomLeft.Y);
                     points[3] = new DPoint(face.BottomRight.X, face.BottomRight.Y);
-                    int resizeWidth = face.Width;
-                    int resizeHeight = face.Height;
+                    int resizeWidth = (int)face.Width;
+                    int resizeHeight = (int)face.Height;
                     // The red-blue swap here undoes the BGR order of the buffer, so the saved JPEG
                     // crop shows true colours. The 150-pixel chips sent to the network are not
                     // swapped back.
@@ -358,8 +358,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     points[1] = new DPoint(face.TopRight.X, face.TopRight.Y);
                     points[2] = new DPoint(face.BottomLeft.X, face.BottomLeft.Y);
                     points[3] = new DPoint(face.BottomRight.X, face.BottomRight.Y);
-                    int resizeWidth = face.Width;
-                    int resizeHeight = face.Height;
+                    int resizeWidth = (int)face.Width;
+                    int resizeHeight = (int)face.Height;
                     novaFace.ImagemFace = ToByteArray(SwapRedAndBlueChannels(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap()), ImageFormat.Jpeg);
 
                     if (novaFace.ImagemFace is not null)
@@ -475,8 +475,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     points[1] = new DPoint(face.TopRight.X, face.TopRight.Y);
                     points[2] = new DPoint(face.BottomLeft.X, face.BottomLeft.Y);
                     points[3] = new DPoint(face.BottomRight.X, face.BottomRight.Y);
-                    int resizeWidth = face.Width;
-                    int resizeHeight = face.Height;
+                    int resizeWidth = (int)face.Width;
+                    int resizeHeight = (int)face.Height;
                     novaFace.ImagemFace = ToByteArray(SwapRedAndBlueChannels(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap()), ImageFormat.Jpeg);
 
                     if (novaFace.ImagemFace is not null)
@@ -570,8 +570,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         points[1] = new DPoint(face.TopRight.X, face.TopRight.Y);
                         points[2] = new DPoint(face.BottomLeft.X, face.BottomLeft.Y);
                         points[3] = new DPoint(face.BottomRight.X, face.BottomRight.Y);
-                        int resizeWidth = face.Width;
-                        int resizeHeight = face.Height;
+                        int resizeWidth = (int)face.Width;
+                        int resizeHeight = (int)face.Height;
 
                         novaFace.ImagemFace = ToByteArray(SwapRedAndBlueChannels(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap()), ImageFormat.Jpeg);
 

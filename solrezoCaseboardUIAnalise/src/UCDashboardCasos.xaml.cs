@@ -226,16 +226,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
         private void RedimensionarDiagrama(Syncfusion.UI.Xaml.Diagram.SfDiagram diagrama)
         {
-            (diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault().OffsetX = (diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault().UnitWidth / 2;
-            (diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault().OffsetY = (diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault().UnitHeight / 2;
+            ((Syncfusion.UI.Xaml.Diagram.NodeViewModel)(diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault()).OffsetX = ((Syncfusion.UI.Xaml.Diagram.NodeViewModel)(diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault()).UnitWidth / 2;
+            ((Syncfusion.UI.Xaml.Diagram.NodeViewModel)(diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault()).OffsetY = ((Syncfusion.UI.Xaml.Diagram.NodeViewModel)(diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault()).UnitHeight / 2;
             // A single page sized exactly to the first swimlane keeps the diagram from tiling
             // extra pages around the lane.
             diagrama.PageSettings.MultiplePage = false;
-            diagrama.PageSettings.PageHeight = (diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault().UnitHeight;
-            diagrama.PageSettings.PageWidth = (diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault().UnitWidth;
+            diagrama.PageSettings.PageHeight = ((Syncfusion.UI.Xaml.Diagram.NodeViewModel)(diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault()).UnitHeight;
+            diagrama.PageSettings.PageWidth = ((Syncfusion.UI.Xaml.Diagram.NodeViewModel)(diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault()).UnitWidth;
             // The extra 30 gives room below the lane's height, so a lane of 500 gives a diagram
             // 530 high.
-            diagrama.Height = (diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault().UnitHeight + 30;
+            diagrama.Height = ((Syncfusion.UI.Xaml.Diagram.NodeViewModel)(diagrama.Swimlanes as Syncfusion.UI.Xaml.Diagram.SwimlaneCollection).FirstOrDefault()).UnitHeight + 30;
         }
         private EntidadeModelo _entidadeModelo { get; set; }
         private void btnPesquisar_Click(object sender, RoutedEventArgs e)

@@ -70,7 +70,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 double left = Marcador.LocalPositionX;
                 double top = Marcador.LocalPositionY;
 
-                Point p = e.GetPosition(MainWindow != null ? MainWindow.mapView : OperacoesTelefonicas.mapView);
+                Point p = e.GetPosition(MainWindow != null ? (IInputElement)MainWindow.mapView : (IInputElement)OperacoesTelefonicas.mapView);
                 // The grab offset inside the shape is subtracted, so the icon does not jump under
                 // the cursor. Note this line reads MainWindow.mapView even when the analysis
                 // window supplied the point.

@@ -27,14 +27,14 @@ namespace _solrezo.Caseboard.UI.Analise
 
             tbTituloGrafico.Text = titulo;
 
-            chtBarra_1.ItemsSource = listaDados_1;
+            ((ColumnSeries)chtBarra_1).ItemsSource = listaDados_1;
 
-            chtBarra_2.ItemsSource = listaDados_1;
+            ((ColumnSeries)chtBarra_2).ItemsSource = listaDados_1;
 
-            chtBarra_1.XBindingPath = eixoX;
-            chtBarra_1.ShowTooltip = true;
+            ((ColumnSeries)chtBarra_1).XBindingPath = eixoX;
+            ((ColumnSeries)chtBarra_1).ShowTooltip = true;
 
-            chtBarra_2.ShowTooltip = true;
+            ((ColumnSeries)chtBarra_2).ShowTooltip = true;
 
             // With an empty list the series keep their unsorted source and no Y binding, legend or
             // tooltip template, so the card shows only the title.
@@ -45,9 +45,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (valorMonetario)
             {
-                chtBarra_1.ItemsSource = listaDados_1.OrderByDescending(item => item.Credito);
+                ((ColumnSeries)chtBarra_1).ItemsSource = listaDados_1.OrderByDescending(item => item.Credito);
 
-                chtBarra_2.ItemsSource = listaDados_1.OrderByDescending(item => item.Credito);
+                ((ColumnSeries)chtBarra_2).ItemsSource = listaDados_1.OrderByDescending(item => item.Credito);
 
                 // The scale is taken from the largest debit only, so a credit far above every
                 // debit can still show unscaled or under-scaled axis labels.
@@ -58,13 +58,13 @@ namespace _solrezo.Caseboard.UI.Analise
                 // every tooltip to the field that item chose.
                 if (!string.IsNullOrEmpty(listaDados_1.FirstOrDefault().Nome))
                 {
-                    chtBarra_1.TooltipTemplate = FormatarToolTipDoGrafico("Nome", "debito");
-                    chtBarra_2.TooltipTemplate = FormatarToolTipDoGrafico("Nome", "credito");
+                    ((ColumnSeries)chtBarra_1).TooltipTemplate = FormatarToolTipDoGrafico("Nome", "debito");
+                    ((ColumnSeries)chtBarra_2).TooltipTemplate = FormatarToolTipDoGrafico("Nome", "credito");
                 }
                 else
                 {
-                    chtBarra_1.TooltipTemplate = FormatarToolTipDoGrafico("Conta", "debito");
-                    chtBarra_2.TooltipTemplate = FormatarToolTipDoGrafico("Conta", "credito");
+                    ((ColumnSeries)chtBarra_1).TooltipTemplate = FormatarToolTipDoGrafico("Conta", "debito");
+                    ((ColumnSeries)chtBarra_2).TooltipTemplate = FormatarToolTipDoGrafico("Conta", "credito");
                 }
 
                 // The divisions are strictly greater than one, so a maximum of exactly
@@ -100,8 +100,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // back to the chart's default tooltip.
                 if (!string.IsNullOrEmpty(listaDados_1.FirstOrDefault().Nome))
                 {
-                    chtBarra_1.TooltipTemplate = FormatarToolTipDoGrafico("Nome", "Origem");
-                    chtBarra_2.TooltipTemplate = FormatarToolTipDoGrafico("Nome", "Destino");
+                    ((ColumnSeries)chtBarra_1).TooltipTemplate = FormatarToolTipDoGrafico("Nome", "Origem");
+                    ((ColumnSeries)chtBarra_2).TooltipTemplate = FormatarToolTipDoGrafico("Nome", "Destino");
 
                 }
                 // An empty label format leaves count axes unscaled, since counts are not expected
@@ -110,15 +110,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
             }
 
-            chtBarra_1.YBindingPath = valor_1;
+            ((ColumnSeries)chtBarra_1).YBindingPath = valor_1;
 
-            chtBarra_2.XBindingPath = eixoX;
+            ((ColumnSeries)chtBarra_2).XBindingPath = eixoX;
 
-            chtBarra_2.YBindingPath = valor_2;
+            ((ColumnSeries)chtBarra_2).YBindingPath = valor_2;
 
-            chtBarra_1.Label = legenda_1;
+            ((ColumnSeries)chtBarra_1).Label = legenda_1;
 
-            chtBarra_2.Label = legenda_2;
+            ((ColumnSeries)chtBarra_2).Label = legenda_2;
 
             // The same segment label format is used on both series so credit and debit labels read
             // alike.
@@ -146,15 +146,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
             tbTituloGrafico.Text = titulo;
 
-            chtBarra_1.ItemsSource = listaDados_1;
+            ((ColumnSeries)chtBarra_1).ItemsSource = listaDados_1;
 
-            chtBarra_2.ItemsSource = listaDados_1;
+            ((ColumnSeries)chtBarra_2).ItemsSource = listaDados_1;
 
-            chtBarra_1.XBindingPath = eixoX;
+            ((ColumnSeries)chtBarra_1).XBindingPath = eixoX;
 
-            chtBarra_1.ShowTooltip = true;
+            ((ColumnSeries)chtBarra_1).ShowTooltip = true;
 
-            chtBarra_2.ShowTooltip = true;
+            ((ColumnSeries)chtBarra_2).ShowTooltip = true;
 
             if (listaDados_1.Count == 0)
             {
@@ -163,16 +163,16 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (valorMonetario)
             {
-                chtBarra_1.ItemsSource = listaDados_1.OrderByDescending(item => item.Credito);
+                ((ColumnSeries)chtBarra_1).ItemsSource = listaDados_1.OrderByDescending(item => item.Credito);
 
-                chtBarra_2.ItemsSource = listaDados_1.OrderByDescending(item => item.Credito);
+                ((ColumnSeries)chtBarra_2).ItemsSource = listaDados_1.OrderByDescending(item => item.Credito);
 
                 // As in the other case overload, only debits set the axis scale while the bars are
                 // sorted by credit.
                 double max = listaDados_1.Max(x => x.Debito);
 
-                chtBarra_1.TooltipTemplate = FormatarToolTipDoGrafico("NomeBanco", "debito");
-                chtBarra_2.TooltipTemplate = FormatarToolTipDoGrafico("NomeBanco", "credito");
+                ((ColumnSeries)chtBarra_1).TooltipTemplate = FormatarToolTipDoGrafico("NomeBanco", "debito");
+                ((ColumnSeries)chtBarra_2).TooltipTemplate = FormatarToolTipDoGrafico("NomeBanco", "credito");
 
                 if (max / 1000000000 > 1)
                 {
@@ -200,15 +200,15 @@ namespace _solrezo.Caseboard.UI.Analise
                 lbEixoY.Header = labelEixoY;
             }
 
-            chtBarra_1.YBindingPath = valor_1;
+            ((ColumnSeries)chtBarra_1).YBindingPath = valor_1;
 
-            chtBarra_2.XBindingPath = eixoX;
+            ((ColumnSeries)chtBarra_2).XBindingPath = eixoX;
 
-            chtBarra_2.YBindingPath = valor_2;
+            ((ColumnSeries)chtBarra_2).YBindingPath = valor_2;
 
-            chtBarra_1.Label = legenda_1;
+            ((ColumnSeries)chtBarra_1).Label = legenda_1;
 
-            chtBarra_2.Label = legenda_2;
+            ((ColumnSeries)chtBarra_2).Label = legenda_2;
 
             adtLabel_1.SegmentLabelFormat = formato;
 
@@ -233,15 +233,15 @@ namespace _solrezo.Caseboard.UI.Analise
             tbTituloGrafico.Text = titulo;
 
 
-            chtBarra_1.ItemsSource = listaPessoas;
+            ((ColumnSeries)chtBarra_1).ItemsSource = listaPessoas;
 
-            chtBarra_2.ItemsSource = listaPessoas;
+            ((ColumnSeries)chtBarra_2).ItemsSource = listaPessoas;
 
-            chtBarra_1.XBindingPath = bindingLabelX;
+            ((ColumnSeries)chtBarra_1).XBindingPath = bindingLabelX;
 
-            chtBarra_1.ShowTooltip = true;
+            ((ColumnSeries)chtBarra_1).ShowTooltip = true;
 
-            chtBarra_2.ShowTooltip = true;
+            ((ColumnSeries)chtBarra_2).ShowTooltip = true;
 
             if (listaPessoas.Count == 0)
             {
@@ -250,15 +250,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (valorMonetario)
             {
-                chtBarra_1.ItemsSource = listaPessoas.OrderByDescending(item => item.ResumoTransacoes.MontanteTotalTransacoesCredito);
+                ((ColumnSeries)chtBarra_1).ItemsSource = listaPessoas.OrderByDescending(item => item.ResumoTransacoes.MontanteTotalTransacoesCredito);
 
-                chtBarra_2.ItemsSource = listaPessoas.OrderByDescending(item => item.ResumoTransacoes.MontanteTotalTransacoesCredito);
+                ((ColumnSeries)chtBarra_2).ItemsSource = listaPessoas.OrderByDescending(item => item.ResumoTransacoes.MontanteTotalTransacoesCredito);
 
                 // Here the scale follows the largest credit total, which is also the sort key.
                 double max = listaPessoas.Max(x => x.ResumoTransacoes.MontanteTotalTransacoesCredito);
 
-                chtBarra_1.TooltipTemplate = FormatarToolTipDoGrafico("Nome", "ResumoTransacoes._montanteTotalTransacoesCredito");
-                chtBarra_2.TooltipTemplate = FormatarToolTipDoGrafico("Nome", "ResumoTransacoes._montanteTotalTransacoesDebito");
+                ((ColumnSeries)chtBarra_1).TooltipTemplate = FormatarToolTipDoGrafico("Nome", "ResumoTransacoes._montanteTotalTransacoesCredito");
+                ((ColumnSeries)chtBarra_2).TooltipTemplate = FormatarToolTipDoGrafico("Nome", "ResumoTransacoes._montanteTotalTransacoesDebito");
 
 
 
@@ -284,24 +284,24 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
-                chtBarra_1.TooltipTemplate = FormatarToolTipDoGrafico("Nome", "ResumoTransacoes.ContagemTotalCreditoIdentificado");
-                chtBarra_2.TooltipTemplate = FormatarToolTipDoGrafico("Nome", "ResumoTransacoes.ContagemTotalDebitoIdentificado");
+                ((ColumnSeries)chtBarra_1).TooltipTemplate = FormatarToolTipDoGrafico("Nome", "ResumoTransacoes.ContagemTotalCreditoIdentificado");
+                ((ColumnSeries)chtBarra_2).TooltipTemplate = FormatarToolTipDoGrafico("Nome", "ResumoTransacoes.ContagemTotalDebitoIdentificado");
 
                 lbEixoY.LabelFormat = "";
                 lbEixoY.Header = labelY;
             }
 
-            chtBarra_1.XBindingPath = "DocumentoFormatado";
+            ((ColumnSeries)chtBarra_1).XBindingPath = "DocumentoFormatado";
 
-            chtBarra_1.YBindingPath = bindingLabelX;
+            ((ColumnSeries)chtBarra_1).YBindingPath = bindingLabelX;
             
-            chtBarra_2.XBindingPath = "DocumentoFormatado";
+            ((ColumnSeries)chtBarra_2).XBindingPath = "DocumentoFormatado";
 
-            chtBarra_2.YBindingPath = bindingLabelY;
+            ((ColumnSeries)chtBarra_2).YBindingPath = bindingLabelY;
 
-            chtBarra_1.Label = legenda_1;
+            ((ColumnSeries)chtBarra_1).Label = legenda_1;
 
-            chtBarra_2.Label = legenda_2;
+            ((ColumnSeries)chtBarra_2).Label = legenda_2;
 
 
             chtBarra_1.UpdateLayout();
@@ -323,15 +323,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
             tbTituloGrafico.Text = titulo;
 
-            chtBarra_1.ItemsSource = listaContas;
+            ((ColumnSeries)chtBarra_1).ItemsSource = listaContas;
 
-            chtBarra_2.ItemsSource = listaContas;
+            ((ColumnSeries)chtBarra_2).ItemsSource = listaContas;
 
-            chtBarra_1.XBindingPath = bindingLabelX;
+            ((ColumnSeries)chtBarra_1).XBindingPath = bindingLabelX;
 
-            chtBarra_1.ShowTooltip = true;
+            ((ColumnSeries)chtBarra_1).ShowTooltip = true;
 
-            chtBarra_2.ShowTooltip = true;
+            ((ColumnSeries)chtBarra_2).ShowTooltip = true;
 
             if (listaContas.Count == 0)
             {
@@ -340,15 +340,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
             if (valorMonetario)
             {
-                chtBarra_1.ItemsSource = listaContas.OrderByDescending(item => item.ResumoTransacoes.MontanteTotalTransacoesCredito);
+                ((ColumnSeries)chtBarra_1).ItemsSource = listaContas.OrderByDescending(item => item.ResumoTransacoes.MontanteTotalTransacoesCredito);
 
-                chtBarra_2.ItemsSource = listaContas.OrderByDescending(item => item.ResumoTransacoes.MontanteTotalTransacoesCredito);
+                ((ColumnSeries)chtBarra_2).ItemsSource = listaContas.OrderByDescending(item => item.ResumoTransacoes.MontanteTotalTransacoesCredito);
 
                 // The scale follows the largest credit total, matching the sort key.
                 double max = listaContas.Max(x => x.ResumoTransacoes.MontanteTotalTransacoesCredito);
 
-                chtBarra_1.TooltipTemplate = FormatarToolTipDoGrafico("Numero", "ResumoTransacoes._montanteTotalTransacoesCredito");
-                chtBarra_2.TooltipTemplate = FormatarToolTipDoGrafico("Numero", "ResumoTransacoes._montanteTotalTransacoesDebito");
+                ((ColumnSeries)chtBarra_1).TooltipTemplate = FormatarToolTipDoGrafico("Numero", "ResumoTransacoes._montanteTotalTransacoesCredito");
+                ((ColumnSeries)chtBarra_2).TooltipTemplate = FormatarToolTipDoGrafico("Numero", "ResumoTransacoes._montanteTotalTransacoesDebito");
 
 
 
@@ -378,17 +378,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 lbEixoY.Header = labelY;
             }
 
-            chtBarra_1.XBindingPath = "Numero";
+            ((ColumnSeries)chtBarra_1).XBindingPath = "Numero";
 
-            chtBarra_1.YBindingPath = bindingLabelX;
+            ((ColumnSeries)chtBarra_1).YBindingPath = bindingLabelX;
 
-            chtBarra_2.XBindingPath = "Numero";
+            ((ColumnSeries)chtBarra_2).XBindingPath = "Numero";
 
-            chtBarra_2.YBindingPath = bindingLabelY;
+            ((ColumnSeries)chtBarra_2).YBindingPath = bindingLabelY;
 
-            chtBarra_1.Label = legenda_1;
+            ((ColumnSeries)chtBarra_1).Label = legenda_1;
 
-            chtBarra_2.Label = legenda_2;
+            ((ColumnSeries)chtBarra_2).Label = legenda_2;
 
 
         }

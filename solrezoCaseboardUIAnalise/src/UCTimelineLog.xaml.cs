@@ -425,7 +425,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ChartTooltip.SetVerticalOffset(linhaDoTempoDoUsuario, -50);
 
             //Parametrizando a linha filha do eixo y
-            (linhaDoTempoDoUsuario.YAxis as NumericalAxis).StripLines.Add(new ChartStripLine()
+            (((CartesianSeries)linhaDoTempoDoUsuario).YAxis as NumericalAxis).StripLines.Add(new ChartStripLine()
             {
                 Background = _coresGrafico.CustomBrushes[index],
                 Width = 1,
@@ -437,8 +437,8 @@ namespace _solrezo.Caseboard.UI.Analise
             //Alterando os limites do eixo X para o periodo dos registros
             if (registros.Count > 0)
             {
-                (linhaDoTempoDoUsuario.XAxis as DateTimeAxis).Maximum = registros.Max(x => x.Data);
-                (linhaDoTempoDoUsuario.XAxis as DateTimeAxis).Minimum = registros.Min(x => x.Data);
+                (((CartesianSeries)linhaDoTempoDoUsuario).XAxis as DateTimeAxis).Maximum = registros.Max(x => x.Data);
+                (((CartesianSeries)linhaDoTempoDoUsuario).XAxis as DateTimeAxis).Minimum = registros.Min(x => x.Data);
             }
 
 
@@ -470,7 +470,7 @@ namespace _solrezo.Caseboard.UI.Analise
             else
             {
                 serieDoUsuario.Visibility = selecionado ? Visibility.Visible : Visibility.Collapsed;
-                (serieDoUsuario.YAxis as NumericalAxis).StripLines.FirstOrDefault(x => Convert.ToInt32(x.Tag) == usuarioID).Visibility = selecionado ? Visibility.Visible : Visibility.Collapsed;
+                (((CartesianSeries)serieDoUsuario).YAxis as NumericalAxis).StripLines.FirstOrDefault(x => Convert.ToInt32(x.Tag) == usuarioID).Visibility = selecionado ? Visibility.Visible : Visibility.Collapsed;
             }
         }
 
