@@ -42,8 +42,6 @@ namespace _solrezo.Caseboard.BLL
 
             int inseriuFoto = 0;
 
-            // The cast assumes that EntidadeModelo is an ObjetoModelo. Any other type throws
-            // InvalidCastException.
             foreach (AtributoModelo am in entidade.EntidadeModelo.Atributos.Where(X => X.Tipo == TipoDeDado.FotoIdentificacao))
             {
                 if (am != null)

@@ -90,7 +90,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 rbConfigurarAno2.IsChecked = true;
             }
 
-            // The casts require these values to be non-null.
             cbDiaComZero.IsChecked = varBind.DiaComZero;
             cbMesComZero.IsChecked = varBind.MesComZero;
 

@@ -316,7 +316,6 @@ namespace _solrezo.Caseboard.UI.Analise
                     // int relies on the ids set when the boxes were built.
                     var usuariosSelecionados = stk.Children.OfType<CheckBox>().Where(x => x.IsChecked == true)
                         .ToDictionary(i => (int)i.Tag, b => b.IsChecked.Value);
-                    // ToDictionary returns a Dictionary<int, bool>, so this cast always succeeds.
                     this.UsuariosSelecionados = usuariosSelecionados;
                 }
                 else if (this.TipoSolicitacao == TipoSolicitacao.AlterarPrazo)

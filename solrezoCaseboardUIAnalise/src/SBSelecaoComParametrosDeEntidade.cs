@@ -316,9 +316,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (cbEntidadeOrigem.IsChecked != true)
                     {
-                        // Names are matched on the display name of the entity's model. This cast
-                        // requires EntidadeModelo to be an ObjetoModelo, and every entity with
-                        // that display name is removed.
+                        // Names are matched on the display name of the entity's model, and every
+                        // entity with that display name is removed.
                         entidadesVisuaisDisponiveis = entidadesVisuaisDisponiveis.Where(ent => ent.Entidade.EntidadeModelo.NomeExibicao != cbEntidadeOrigem.Content.ToString()).ToList();
                     }
                 }

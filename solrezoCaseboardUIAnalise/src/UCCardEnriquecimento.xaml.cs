@@ -90,8 +90,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 case TipoValorEnriquecimento.ServicoMaisUsado:
                     imgIcone.Source = System.Windows.Application.Current.Resources[$"Ico_{valor}"] as ImageSource;
                     break;
-                // Unlike the other branches, this uses a direct cast. A helper result that is not
-                // an ImageSource throws here instead of quietly leaving the icon blank.
                 case TipoValorEnriquecimento.ItemMaisConsultado:
                     imgIcone.Source = IconeHelper.GetIcone(EnriquecimentoHelper.GetStringIconeItemPesquisa(valor));
                     break;

@@ -160,8 +160,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 RichTextBoxHelper.LimparTexto(rtbMetadados);
                 foreach (var id in ForenseHelper.GetMetadados(arq_info))
                 {
-                    // The third argument is 1 here instead of 7 as in the details box. The key is
-                    // cast to string, so a metadata key of another type throws.
+                    // The third argument is 1 here instead of 7 as in the details box.
                     RichTextBoxHelper.InserirParagrafo(rtbMetadados, id.Key, id.Value.ToString(), 1);
                 }
 
