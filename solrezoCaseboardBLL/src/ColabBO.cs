@@ -1558,7 +1558,7 @@ namespace _solrezo.Caseboard.BLL
                 var dr = dal.RecuperaLigacaoPelosIDs(ligacaoModelo, idsLigacao, usuarioLogado);
 
                 // When the DAL returns null, the result is null rather than an empty list.
-                return dr == null ? null : LigacaoHelper.CriarLigacoes(ligacaoModelo, entidades, (int?)usuarioLogado?.UsuarioID, dr);
+                return dr == null ? null : LigacaoHelper.CriarLigacoes(ligacaoModelo, entidades, usuarioLogado?.UsuarioID, dr);
             }
             catch (Exception ex)
             {

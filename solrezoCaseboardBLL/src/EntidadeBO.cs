@@ -1035,15 +1035,15 @@ namespace _solrezo.Caseboard.BLL
                 string tabela = string.Empty;
                 string aliasTabela = string.Empty;
 
-                if (((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto is Entidade)
+                if (grupoCondicoes.First().Objeto is Entidade)
                 {
-                    tabela = ((Entidade)((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto).EntidadeModelo.NomeTabelaBanco;
-                    aliasTabela = "\"" + ((Entidade)((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto).Guid + "\"";
+                    tabela = ((Entidade)grupoCondicoes.First().Objeto).EntidadeModelo.NomeTabelaBanco;
+                    aliasTabela = "\"" + ((Entidade)grupoCondicoes.First().Objeto).Guid + "\"";
                 }
                 else
                 {
-                    tabela = ((Ligacao)((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto).LigacaoModelo.NomeTabelaBanco;
-                    aliasTabela = "\"" + ((Ligacao)((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto).Guid + "lig\"";
+                    tabela = ((Ligacao)grupoCondicoes.First().Objeto).LigacaoModelo.NomeTabelaBanco;
+                    aliasTabela = "\"" + ((Ligacao)grupoCondicoes.First().Objeto).Guid + "lig\"";
                 }
 
                 List<long> idsTabela = tabelasDosObjetosLigados.Where(tab => tab.Item1 == tabela).Select(tab => tab.Item2).ToList();
@@ -1388,13 +1388,13 @@ namespace _solrezo.Caseboard.BLL
                             {
                                 tabela = string.Empty;
 
-                                if (((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto is Entidade)
+                                if (grupoCondicoes.First().Objeto is Entidade)
                                 {
-                                    tabela = ((Entidade)((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto).EntidadeModelo.NomeTabelaBanco;
+                                    tabela = ((Entidade)grupoCondicoes.First().Objeto).EntidadeModelo.NomeTabelaBanco;
                                 }
                                 else
                                 {
-                                    tabela = ((Ligacao)((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto).LigacaoModelo.NomeTabelaBanco;
+                                    tabela = ((Ligacao)grupoCondicoes.First().Objeto).LigacaoModelo.NomeTabelaBanco;
                                 }
 
 
@@ -1504,13 +1504,13 @@ namespace _solrezo.Caseboard.BLL
                             {
                                 tabela = string.Empty;
 
-                                if (((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto is Entidade)
+                                if (grupoCondicoes.First().Objeto is Entidade)
                                 {
-                                    tabela = ((Entidade)((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto).EntidadeModelo.NomeTabelaBanco;
+                                    tabela = ((Entidade)grupoCondicoes.First().Objeto).EntidadeModelo.NomeTabelaBanco;
                                 }
                                 else
                                 {
-                                    tabela = ((Ligacao)((PesquisaVisualCondicao)grupoCondicoes.First()).Objeto).LigacaoModelo.NomeTabelaBanco;
+                                    tabela = ((Ligacao)grupoCondicoes.First().Objeto).LigacaoModelo.NomeTabelaBanco;
                                 }
 
 

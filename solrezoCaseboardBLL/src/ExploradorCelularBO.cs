@@ -242,7 +242,7 @@ namespace _solrezo.Caseboard.BLL
                         mensagem.IsFromMe = !string.IsNullOrEmpty(Convert.ToString(row["zisfromme"])) ? Convert.ToString(row["zisfromme"]) : string.Empty;
                         // message_date counts seconds from 2001-01-01, the Apple reference date,
                         // not from 1970. An empty value gives a null date.
-                        mensagem.DataMensagem = !string.IsNullOrEmpty(row["message_date"].ToString()) ? IphoneBO.DataFromUnixEpoch(Convert.ToDouble(row["message_date"]), 2001, 1) : (DateTime?)null;
+                        mensagem.DataMensagem = !string.IsNullOrEmpty(row["message_date"].ToString()) ? IphoneBO.DataFromUnixEpoch(Convert.ToDouble(row["message_date"]), 2001, 1) : null;
 
                         Mensagens.Add(mensagem);
 

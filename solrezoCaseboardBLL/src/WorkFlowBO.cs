@@ -150,7 +150,7 @@ namespace _solrezo.Caseboard.BLL
         public static List<TarefaCaso> GetProximasTarefasDoCaso(int idTarefa, int idCaso, ConexaoCaseboard conexao)
         {
             var dal = Dal(conexao);
-            return Ids(dal.GetIDProximasTarefasDoCaso(idTarefa, idCaso)).Select(id => LerTarefa(dal.GetTarefaDoCaso((int?)id, idCaso), dal)).ToList();
+            return Ids(dal.GetIDProximasTarefasDoCaso(idTarefa, idCaso)).Select(id => LerTarefa(dal.GetTarefaDoCaso(id, idCaso), dal)).ToList();
         }
 
         public static int GetProximoIDDeTarefaNoCaso(int idCaso, ConexaoCaseboard conexao) => Dal(conexao).GetProximoIDDeTarefaNoCaso(idCaso);

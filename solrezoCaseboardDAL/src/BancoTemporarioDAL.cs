@@ -420,7 +420,7 @@ namespace _solrezo.Caseboard.DAL
                 }
                 string nome = prefixo + nomes.Count.ToString();
                 nomes.Add(":" + nome);
-                parametros.Add(new DBHelper.Parametro(nome, numerico ? (object)long.Parse(valor, System.Globalization.CultureInfo.InvariantCulture) : valor));
+                parametros.Add(new DBHelper.Parametro(nome, numerico ? long.Parse(valor, System.Globalization.CultureInfo.InvariantCulture) : valor));
             }
             return nomes.Count > 0 ? string.Join(", ", nomes) : "NULL";
         }

@@ -79,7 +79,7 @@ namespace _solrezo.Caseboard.DAL
                         Helper.ExecuteNonQuery(script.ToUpper(), parametros, fecharConexao);
                         // The Oracle path uses the overload that disposes the command, and the
                         // output value is then read from the disposed command.
-                        resultadoLastInsertId = Convert.ToInt32(((System.Data.Common.DbParameter)Helper.cmd.Parameters["pIDRetorno"]).Value);
+                        resultadoLastInsertId = Convert.ToInt32(Helper.cmd.Parameters["pIDRetorno"].Value);
                         Helper.cmd.Dispose();
 
                         break;
@@ -116,7 +116,7 @@ namespace _solrezo.Caseboard.DAL
                         parametros.Add(new DBHelper.Parametro("pIDRetorno", 0, System.Data.ParameterDirection.Output));
                         script += $" RETURNING ID INTO :pIDRetorno";
                         Helper.ExecuteNonQuery(script.ToUpper(), parametros, fecharConexao);
-                        digital.ID = Convert.ToInt32(((System.Data.Common.DbParameter)Helper.cmd.Parameters["pIDRetorno"]).Value);
+                        digital.ID = Convert.ToInt32(Helper.cmd.Parameters["pIDRetorno"].Value);
                         Helper.cmd.Dispose();
                         break;
                     case BancoDeDados.Postgre:

@@ -106,7 +106,7 @@ namespace _solrezo.Caseboard.DAL
                 new DBHelper.Parametro("pNome", nomePasta)
             };
 
-            DBHelper helper = new DBHelper(_conexao.ConnectionString, (_solrezo.Caseboard.Entities.BancoDeDados)_conexao.Tipo);
+            DBHelper helper = new DBHelper(_conexao.ConnectionString, _conexao.Tipo);
 
             switch (helper.Provider)
             {
