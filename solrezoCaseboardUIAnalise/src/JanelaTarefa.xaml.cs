@@ -1564,7 +1564,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     else
                     {
                         TrocarUsuario janelaTrocarUsuario = new TrocarUsuario(TarefaCaso);
-                        janelaTrocarUsuario.ShowDialog();
+                        ((Window)janelaTrocarUsuario).ShowDialog();
 
                         if (janelaTrocarUsuario.Continuar)
                         {
