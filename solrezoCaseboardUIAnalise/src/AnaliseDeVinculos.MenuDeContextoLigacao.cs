@@ -32,7 +32,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var cm = ContextMenuHelper.CriarMenuDeContexto();
             ContextMenuHelper.CriarItem(_solrezo.Languages.Lang.Label("Recortar"), cm, "Recortar", MiRecortar_Click);
             ContextMenuHelper.CriarItem(_solrezo.Languages.Lang.Label("Copiar"), cm, "Copiar", MiCopiar_Click);
-            ContextMenuHelper.CriarItem(_solrezo.Languages.Lang.Label("Colar"), cm, "Arquivo_Colar", MiCopiar_Click);
+            ContextMenuHelper.CriarItem(_solrezo.Languages.Lang.Label("Colar"), cm, "Arquivo_Colar", MiColar_Click);
             ContextMenuHelper.CriarSeparador(cm);
 
             // The clicked link is passed as the item's Tag. The edit and bend-point handlers read
