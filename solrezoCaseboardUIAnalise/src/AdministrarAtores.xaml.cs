@@ -291,8 +291,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     if (tvUsuariosGrupo.Items.Count > 0)
                     {
                         // Members are deduplicated by Nome, and the first one with a given name
-                        // wins. When the tree has no items, Integrantes is not reassigned, so it
-                        // keeps its previous value.
+                        // wins.
                         foreach (TreeViewItem item in tvUsuariosGrupo.Items)
                         {
                             Integrante integrante = item.Tag as Integrante;
@@ -303,9 +302,11 @@ namespace _solrezo.Caseboard.UI.Analise
                             }
 
                         }
-
-                        linhaAtor.Integrantes = _integrantes;
                     }
+
+                    // Assigned even when the tree has no items, so removing every member empties
+                    // the team.
+                    linhaAtor.Integrantes = _integrantes;
                 }
             }
 
