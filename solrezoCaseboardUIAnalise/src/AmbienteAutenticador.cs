@@ -11,6 +11,7 @@ namespace _solrezo.Caseboard.UI.Analise
     {
         private string _codigo;
         private byte[] _qrCode;
+        private string _login;
 
         public string Codigo
         {
@@ -34,10 +35,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Stores the QR image bytes for this login; the OnPropertyChanged call in the setter
-        /// updates the bound view.
+        /// updates the bound view. The login is kept for ValidarCodigo.
         /// </summary>
         public void Carregar(string login)
         {
+            _login = login;
             QRCode = Authenticator.GerarQRCode(login);
         }
 
@@ -52,7 +54,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 throw new Exception(Lang.Message("Insira_o_codigo_de_confirmacao_para_continuar"));
             }
 
-            if (!Authenticator.ValidarCodigo(Codigo))
+            if (!Authenticator.ValidarCodigo(_login, Codigo))
             {
                 throw new Exception(Lang.Message("Codigo_invalido"));
             }

@@ -2,6 +2,8 @@ using _solrezo.Caseboard.SEC;
 using Google.Authenticator;
 using System;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -13,7 +15,7 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             // The account name and secret passed here must match the ones used in ValidarCodigo,
             // or codes from the scanned QR will not validate.
-            var result = new TwoFactorAuthenticator(HashType.SHA1).GenerateSetupCode(login, _aplicacao, App.GetCodigoAplicacao(), false, 3);
+            var result = new TwoFactorAuthenticator(HashType.SHA1).GenerateSetupCode(login, _aplicacao, Segredo(login), false, 3);
 
             // Converte a base64 string em array de byte e grava no memory stream
             using (var ms = new MemoryStream(Convert.FromBase64String(result.QrCodeSetupImageUrl.Replace("data:image/png;base64,", ""))))
@@ -22,11 +24,16 @@ namespace _solrezo.Caseboard.UI.Analise
             }
         }
 
-        public static bool ValidarCodigo(string codigo)
+        public static bool ValidarCodigo(string login, string codigo)
         {
-            var result = new TwoFactorAuthenticator(HashType.SHA1).ValidateTwoFactorPIN(App.GetCodigoAplicacao(), codigo, false);
+            var result = new TwoFactorAuthenticator(HashType.SHA1).ValidateTwoFactorPIN(Segredo(login), codigo, false);
             return result;
         }
+
+        // Each login gets its own secret, derived from this installation's code, so the codes of one
+        // user's authenticator do not pass for another account.
+        private static string Segredo(string login) =>
+            Convert.ToBase64String(HMACSHA256.HashData(Encoding.UTF8.GetBytes(App.GetCodigoAplicacao()), Encoding.UTF8.GetBytes(login)));
 
     }
 }
