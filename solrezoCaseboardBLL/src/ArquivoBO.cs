@@ -372,8 +372,9 @@ namespace _solrezo.Caseboard.BLL
                 // call replaces the rules rather than merging them. If the insert below fails, the
                 // old rules are already gone.
                 arquivoDAL.ExcluirSegmentacoesDoArquivo(arquivoCaseboard.ID);
-                // An empty list leaves the file with no segmentation rows at all. Note that the
-                // list itself is never passed on; only the file and its own Tipo reach the insert.
+                // The list becomes the file's segmentation, which the insert writes under the
+                // file's own Tipo. An empty list leaves the file with no segmentation rows at all.
+                arquivoCaseboard.SegementacoesArquivo = segmentacoesArquivo;
                 if (segmentacoesArquivo.Any())
                 {
                     arquivoDAL.InserirSegmantacaoDoArquivo(arquivoCaseboard, arquivoCaseboard.Tipo);

@@ -33,6 +33,23 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void FileSharingIsReplacedByTheGivenRulesOnPostgreSQL()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            // A board shared with group 3, as it was saved; its sharing is then changed to user 5 alone.
+            var arquivo = new ArquivoCaseboard { ID = 7, Tipo = Ferramenta.AnaliseDeVinculos, SegementacoesArquivo = new List<SegmentacaoArquivo>
+            {
+                new SegmentacaoArquivo { Tipo = TipoSegmentacao.Grupo, UsuarioGrupoID = 3 }
+            } };
+            ArquivoBO.InserirSegmantacaoDoArquivo(arquivo, Ferramenta.AnaliseDeVinculos, banco.Conexao);
+
+            ArquivoBO.AlterarSegmentacaoDoArquivo(arquivo, new List<SegmentacaoArquivo> { new SegmentacaoArquivo { Tipo = TipoSegmentacao.Usuario, UsuarioGrupoID = 5 } }, banco.Conexao);
+
+            Assert.Equal(new[] { (TipoSegmentacao.Usuario, 5) },
+                ArquivoBO.GetSegmentacoesDoArquivo(7, Ferramenta.AnaliseDeVinculos, banco.Conexoes).Select(s => (s.Tipo, s.UsuarioGrupoID)));
+        }
+
+        [Fact]
         public void BoardAndLinksAreSavedOnMariaDB()
         {
             using var banco = new DalBanco(BancoDeDados.MySQL);
