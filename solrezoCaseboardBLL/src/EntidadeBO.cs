@@ -1856,7 +1856,7 @@ namespace _solrezo.Caseboard.BLL
                 condicao += "SELECT DISTINCT \"objeto\".ID ";
                 condicao += "FROM " + schema + "cbConjunto \"conjunto\" ";
                 condicao += "INNER JOIN " + schema + "cbconjunto_ligacao \"objConjunto\" ON \"conjunto\".ID = \"objConjunto\".ConjuntoID ";
-                condicao += "INNER JOIN " + schema + "entidadeid \"objeto\" ON \"objeto\".ID = \"objConjunto\".EntidadeID ";
+                condicao += "INNER JOIN " + schema + "cbLigacoes \"objeto\" ON \"objeto\".ID = \"objConjunto\".LigacaoID ";
                 condicao += "WHERE \"objeto\".NomeTabela = '" + ((Ligacao)condicaoDeConjunto.Objeto).LigacaoModelo.NomeTabelaBanco + "' ";
                 condicao += "AND \"conjunto\".id = " + condicaoDeConjunto.IdCondicao + ") ";
             }

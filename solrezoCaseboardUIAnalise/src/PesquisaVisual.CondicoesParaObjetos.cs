@@ -449,7 +449,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicao += "SELECT DISTINCT \"objeto\".ID ";
                 condicao += "FROM cbConjunto \"conjunto\" ";
                 condicao += "INNER JOIN cbconjunto_ligacao \"objConjunto\" ON \"conjunto\".ID = \"objConjunto\".ConjuntoID ";
-                condicao += "INNER JOIN entidadeid \"objeto\" ON \"objeto\".ID = \"objConjunto\".EntidadeID ";
+                condicao += "INNER JOIN cbLigacoes \"objeto\" ON \"objeto\".ID = \"objConjunto\".LigacaoID ";
                 condicao += "WHERE \"objeto\".NomeTabela = '" + ((Ligacao)condicaoDeConjunto.Objeto).LigacaoModelo.NomeTabelaBanco + "' ";
                 condicao += "AND \"conjunto\".Nome = '" + EscaparValorSql(condicaoDeConjunto.Valor1) + "') ";
             }

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using _solrezo.Caseboard.BLL;
+using _solrezo.Caseboard.DAL;
 using _solrezo.Caseboard.Entities;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -123,6 +125,45 @@ namespace Caseboard.Tests
 
             Assert.Equal(new byte[] { 1, 2, 3 }, PesquisaVisualPontuadaBO.GetPesquisa(id, banco.Conexoes));
             Assert.Contains(LogBO.RecuperarTodosOsRegistros(usuario, Ferramenta.Log, Ip, banco.Conexao), l => l.ObjetoID == id);
+        }
+
+        /// <summary>
+        /// A set condition on a link, as the expansion's filter builds it (EntidadeBO on the Caseboard base,
+        /// BancoTemporarioBO on a temporary one) and runs it (AplicarCondicoes' query, EntidadeDAL.Buscar) on the base
+        /// that holds the sets: of the links in the model's table, only those the set holds stay.
+        /// </summary>
+        [Fact]
+        public void SetConditionOnALink_KeepsOnlyTheLinksTheSetHolds()
+        {
+            var (banco, pessoa, usuario) = Base();
+            using (banco)
+            {
+                var conhece = new LigacaoModelo { NomeTabelaBanco = "conhece" };
+                conhece.SetNome("Conhece");
+                banco.CriarTabelaDoModelo(conhece, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
+                Entidade ana = Preencher(pessoa, "Ana", "Recife"), bia = Preencher(pessoa, "Bia", "Natal");
+                foreach (Entidade entidade in new[] { ana, bia })
+                    EntidadeBO.Inserir(entidade, entidade.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, Ip, banco.Conexoes);
+                Ligacao primeira = DalBanco.NovaLigacao(conhece, ana, bia, 1), segunda = DalBanco.NovaLigacao(conhece, bia, ana, 1);
+                foreach (Ligacao ligacao in new[] { primeira, segunda })
+                    LigacaoBO.Inserir(ligacao, usuario, Ferramenta.AnaliseDeVinculos, Ip, new DBHelper(banco.Conexao));
+                var modelo = new Modelo { Entidades = { pessoa }, Ligacoes = { conhece } };
+                int conjunto = ConjuntoBO.Inserir(modelo, new Conjunto { Nome = "Contatos", DataCriacao = System.DateTime.Now }, new List<Entidade>(), new List<Ligacao> { primeira }, usuario, Ferramenta.Conjuntos, Ip, banco.Conexoes);
+
+                // The link drawn on the search board, aliased by its Guid plus "lig".
+                Ligacao desenhada = DalBanco.NovaLigacao(conhece, ana, bia, 1);
+                desenhada.Guid = "l1";
+                var condicao = new PesquisaVisualCondicao(new List<AtributoModelo>(), new List<AtributoModelo>()) { Objeto = desenhada, Tipo = TipoCondicaoPesquisa.CondicaoConjunto, IdCondicao = conjunto, Selecionado = true };
+                const BindingFlags privado = BindingFlags.NonPublic | BindingFlags.Static;
+                foreach (object fragmento in new[] {
+                    typeof(EntidadeBO).GetMethod("GerarCondicaoDeConjuntoParaObjetos", privado).Invoke(null, new object[] { condicao, "" }),
+                    typeof(BancoTemporarioBO).GetMethod("GerarCondicaoDeConjuntoParaObjetos", privado).Invoke(null, new object[] { condicao }) })
+                {
+                    string query = string.Format("SELECT id FROM {0} {1} WHERE id IN ({2}) " + fragmento, "conhece", "\"l1lig\"", primeira.IdBanco + "," + segunda.IdBanco);
+                    DataTable linhas = new EntidadeDAL(new DBHelper(banco.Conexao), usuario) { Conexoes = banco.Conexoes }.Buscar(query);
+                    Assert.Equal(new[] { (long)primeira.IdBanco }, linhas.Rows.Cast<DataRow>().Select(r => System.Convert.ToInt64(r["id"])));
+                }
+            }
         }
 
         [Fact]
