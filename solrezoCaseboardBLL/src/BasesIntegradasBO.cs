@@ -611,7 +611,7 @@ namespace _solrezo.Caseboard.BLL
 
                 // Names are read from the "table_name" column of this result; the per-table lookup
                 // below depends on that column.
-                foreach (DataRow item in dal.GetTabelasOracle().Rows)
+                foreach (DataRow item in dal.GetTabelasSybase().Rows)
                 {
                     lstTabelas.Add(item["table_name"].ToString());
                 }
@@ -653,9 +653,9 @@ namespace _solrezo.Caseboard.BLL
 
                 List<string> lstViews = new();
 
-                // Same list and per-name column lookup as the tables method, giving at most one
-                // entry per name.
-                foreach (DataRow item in dal.GetTabelasOracle().Rows)
+                // The views' list, under the same "table_name" column, and the same per-name
+                // column lookup as the tables method, giving at most one entry per name.
+                foreach (DataRow item in dal.GetViewsSybase().Rows)
                 {
                     lstViews.Add(item["table_name"].ToString());
                 }
