@@ -60,6 +60,7 @@ namespace _solrezo.Caseboard.BLL
                 }
                 else
                 {
+                    conjunto.ID = GetConjuntosSemObjetos(modelo, usuario, conexao).First(x => x.Nome == conjunto.Nome && x.PastaUsuarioID == conjunto.PastaUsuarioID).ID;
                     return AdicionarItensAoConjunto(conjunto, entidades, ligacoes, usuario, ipMaquina, conexao);
                 }
             }
@@ -126,6 +127,7 @@ namespace _solrezo.Caseboard.BLL
                 }
                 else
                 {
+                    conjunto.ID = GetConjuntosSemObjetos(modelo, usuario, conexao).First(x => x.Nome == conjunto.Nome && x.PastaUsuarioID == conjunto.PastaUsuarioID).ID;
                     return AdicionarItensAoConjunto(conjunto, entidades, ligacoes, usuario, ipMaquina, conexao);
                     
                 }
@@ -152,6 +154,7 @@ namespace _solrezo.Caseboard.BLL
                 }
                 else
                 {
+                    conjunto.ID = GetConjuntosSemObjetos(modelo, usuario, conexao).First(x => x.Nome == conjunto.Nome && x.PastaUsuarioID == conjunto.PastaUsuarioID).ID;
                     return AdicionarItensAoConjunto(conjunto, entidades, ligacoes, usuario, ipMaquina, conexao);
 
                 }

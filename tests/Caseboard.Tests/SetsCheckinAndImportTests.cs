@@ -104,6 +104,34 @@ namespace Caseboard.Tests
             Assert.Equal(("Ana", apelido, cidade, profissao), (Valor(lida, "nome"), Valor(lida, "apelido"), Valor(lida, "cidade"), Valor(lida, "profissao")));
         }
 
+        // A new set (no id yet) named as a set already in that folder: the check-in (InserirCheckin), the "add to a
+        // new set" window (Inserir) and InserirConjuntoMesmaPastaPai add their items to that set and give back its id.
+        [Fact]
+        public void NewSetNamedAsAnExistingOneInItsFolder_AddsTheItemsToThatSet()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            CriarTabela(banco, pessoa);
+            var modelo = new Modelo { Entidades = { pessoa } };
+            List<Entidade> Membro(string nome)
+            {
+                Entidade entidade = Nova(pessoa, usuario, nome);
+                EntidadeBO.Inserir(entidade, entidade.GetJAtributos(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+                return new List<Entidade> { entidade };
+            }
+            Conjunto Novo(int pasta) => new Conjunto { Nome = "Checkin", PastaUsuarioID = pasta, DataCriacao = DateTime.Now, UsuarioIDCriacao = usuario.UsuarioID, Tipo = ConjuntoTipo.Tudo };
+
+            int id = ConjuntoBO.InserirCheckin(modelo, Novo(-1), Membro("Ana"), new List<Ligacao>(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+            Conjunto salvo = ConjuntoBO.GetConjuntosSemObjetos(modelo, usuario, banco.Conexoes).Single();
+
+            Assert.Equal(id, ConjuntoBO.InserirCheckin(modelo, Novo(salvo.PastaUsuarioID), Membro("Bia"), new List<Ligacao>(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes));
+            Assert.Equal(id, ConjuntoBO.Inserir(modelo, Novo(salvo.PastaUsuarioID), Membro("Caio"), new List<Ligacao>(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes));
+            Assert.Equal(id, ConjuntoBO.InserirConjuntoMesmaPastaPai(modelo, Novo(salvo.PastaUsuarioID), Membro("Davi"), new List<Ligacao>(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes));
+            Assert.Single(ConjuntoBO.GetConjuntosSemObjetos(modelo, usuario, banco.Conexoes));
+            Assert.Equal(new[] { "Ana", "Bia", "Caio", "Davi" }, ConjuntoBO.GetEntidadesConjunto(modelo, salvo, usuario, banco.Conexoes).Select(e => Valor(e, "nome")).OrderBy(n => n));
+        }
+
         // The same check-in into a temporary base (Checkin.AlterarEntidadeBancoTemporario, BancoTemporarioBO), the item
         // (made by another user) also bringing a standard attribute (Origem) that the stored record lacks: Mesclar fills
         // that gap too, Substituir writes it with the rest of the item; the record keeps who created it.
