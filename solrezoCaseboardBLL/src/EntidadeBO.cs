@@ -639,7 +639,7 @@ namespace _solrezo.Caseboard.BLL
 
                 JToken jAtributosEspecificosOrigem = jAtributosOrigem["AtributosEspecificos"];
                 JToken jaDestino = jAtributosDestino["AtributosEspecificos"];
-                JToken jPadraoBetter = jAtributosDestino["AtributosPadrao"];
+                JToken jPadraoBetter = jAtributosOrigem["AtributosPadrao"];
                 JToken jPadraoDestino = jAtributosDestino["AtributosPadrao"];
 
                 AtributoHelperSetParametros atributoHelperSetParametros = new AtributoHelperSetParametros

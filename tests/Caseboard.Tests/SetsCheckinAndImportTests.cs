@@ -143,6 +143,35 @@ namespace Caseboard.Tests
             }
         }
 
+        // CheckinHelper/CadastroRapido check in through the overload that takes the connection object: the item's
+        // standard attribute (Origem), which the stored record lacks, is merged (Mesclar) or written (Substituir).
+        [Theory]
+        [InlineData(OpcoesCheckin.checkinMesclar)]
+        [InlineData(OpcoesCheckin.checkinSubstituir)]
+        public void Checkin_ThroughTheConnectionObject_WritesTheItemsStandardAttributes(OpcoesCheckin opcao)
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            using var historico = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            CriarTabela(banco, pessoa);
+            CriarTabela(historico, pessoa);
+            new DBHelper(historico.Conexao).ExecuteNonQuery("ALTER TABLE pessoa DROP CONSTRAINT pessoa_pkey");
+            Entidade guardada = Nova(pessoa, usuario, "Ana", "A");
+            EntidadeBO.Inserir(guardada, guardada.GetJAtributos(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+
+            Entidade item = Nova(pessoa, usuario, "Ana", "B", "Rio");
+            JObject j = item.GetJAtributos();
+            AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(item) { AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade().First(a => a.Nome == "Origem"), ValorAtributo = "Delegacia" });
+            item.SetJAtributos(j, true);
+            Entidade doBanco = EntidadeBO.RecuperaPrimeiraPelosDiscriminadores(item, usuario, new DBHelper(banco.Conexao));
+            item.IdBanco = doBanco.IdBanco;
+            var conexoes = new ConexaoCaseboard { ConexaoServidorAnalise = banco.Conexao, ConexaoServidorHistorico = historico.Conexao };
+            Assert.True(EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(opcao, item, doBanco, usuario, Ferramenta.Conjuntos, "127.0.0.1", conexoes));
+
+            Assert.Equal("Delegacia", new DBHelper(banco.Conexao).ExecuteScalar($"SELECT origem FROM pessoa WHERE id = {guardada.IdBanco}", false)?.ToString());
+        }
+
         // Checkin.Executar on a link with Substituir: the item's standard attributes are written over the stored link's.
         [Fact]
         public void Checkin_SubstituirOnALink_WritesTheItemsStandardAttributes()
