@@ -29,7 +29,7 @@ namespace _solrezo.Caseboard.BLL
 
         public static ObservableCollection<Proxy> GetBuscasVisuaisProxysWSPublicas(Int32 usuarioID, Conexao conexao)
         {
-            return new ProxyWSDAL(conexao).GetConfiguracoesProxysWSPublicas(usuarioID);
+            return new ProxyWSDAL(conexao).GetBuscasVisuaisProxysWSPublicas(usuarioID);
         }
 
         public static int Inserir(int usuarioID, byte[] configuracao, String nome, Boolean configuracaoPublica, Boolean buscaVisualPublica, Conexao conexao)

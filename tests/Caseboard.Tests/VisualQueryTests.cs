@@ -141,5 +141,17 @@ namespace Caseboard.Tests
                 Assert.Equal(new[] { "Alice", "Ana", "Bia", "Liz" }, Nomes(semCondicao));
             }
         }
+
+        // Another user's proxies: one shares its configuration, the other its visual search; each public list holds its own one.
+        [Fact]
+        public void ProxyWS_PublicVisualSearchesAndPublicConfigurations_AreListedApart()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            ProxyWSBO.Inserir(2, new byte[] { 1 }, "Configuracao", true, false, banco.Conexao);
+            ProxyWSBO.Inserir(2, new byte[] { 2 }, "Busca", false, true, banco.Conexao);
+
+            Assert.Equal(new[] { "Busca" }, ProxyWSBO.GetBuscasVisuaisProxysWSPublicas(1, banco.Conexao).Select(p => p.Nome));
+            Assert.Equal(new[] { "Configuracao" }, ProxyWSBO.GetConfiguracoesProxysWSPublicas(1, banco.Conexao).Select(p => p.Nome));
+        }
     }
 }
