@@ -624,8 +624,8 @@ namespace _solrezo.Caseboard.BLL
                 // The connection is opened once so both summary queries run on the same helper.
                 // The finally block closes it if an exception skips the close call.
                 helperNovoCaso.ConexaoAbrir();
-                dataLayer.GetResumoDeAlvosDosCasosSelecionados(helperNovoCaso, casosSelecionados);
-                dataLayer.GetResumoDeContasDosCasosSelecionados(helperNovoCaso, casosSelecionados);
+                simbaResumo.Envolvidos = MontarResumoDeAlvosDosCasos(dataLayer.GetResumoDeAlvosDosCasosSelecionados(helperNovoCaso, casosSelecionados));
+                simbaResumo.Contas = MontarResumoDeContasDosCasos(dataLayer.GetResumoDeContasDosCasosSelecionados(helperNovoCaso, casosSelecionados));
                 helperNovoCaso.ConexaoFechar();
                 return simbaResumo;
             }

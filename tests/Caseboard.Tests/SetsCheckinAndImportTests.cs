@@ -250,6 +250,33 @@ namespace Caseboard.Tests
             Assert.Equal(new[] { ("2023", 1), ("2024", 2) }, SimbaBO.GetCasosPorAno(db, simba).Select(c => (c.Ano, c.Casos)));
         }
 
+        // Simba's case dashboard (Simba.xaml.cs): the summary of the selected cases counts their people and accounts.
+        [Fact]
+        public void Simba_TheSummaryOfTheSelectedCases_CountsTheirPeopleAndAccounts()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            // One case, one bank reply, a current account of an investigated person and a savings account of a company.
+            new DBHelper(banco.Conexao).ExecuteNonQuery(@"CREATE SCHEMA simba;
+                CREATE TABLE simba.atendimento (id INTEGER, id_caso INTEGER, numero_banco TEXT);
+                CREATE TABLE simba.agencia (id INTEGER, id_atendimento INTEGER, numero TEXT);
+                CREATE TABLE simba.conta (id INTEGER, id_atendimento INTEGER, id_agencia INTEGER, numero TEXT, tipo INTEGER, movimentacao_conta INTEGER);
+                CREATE TABLE simba.pessoa (id INTEGER, id_atendimento INTEGER, cpf_cnpj TEXT, nome TEXT, tipo INTEGER);
+                CREATE TABLE simba.titularidade (id_pessoa INTEGER, id_atendimento INTEGER, id_conta INTEGER);
+                CREATE TABLE simba.investigado (cpf_cnpj TEXT, nome TEXT);
+                INSERT INTO simba.atendimento VALUES (10, 1, '001');
+                INSERT INTO simba.agencia VALUES (20, 10, '1234');
+                INSERT INTO simba.conta VALUES (30, 10, 20, '5678', 1, 1), (31, 10, 20, '9999', 2, 2);
+                INSERT INTO simba.pessoa VALUES (50, 10, '123', 'Ana', 1), (51, 10, '456', 'Lastro SA', 2);
+                INSERT INTO simba.titularidade VALUES (50, 10, 30), (51, 10, 31);
+                INSERT INTO simba.investigado VALUES ('123', 'Ana');");
+            var simba = new Conexao { Tipo = BancoDeDados.Postgre, Servidor = banco.Conexao.Servidor, Porta = banco.Conexao.Porta, BancoDeDados = banco.Conexao.BancoDeDados, Usuario = "caseboard", Senha = "caseboard", Schema = "simba" };
+
+            SimbaResumoCaso resumo = SimbaBO.GetResumoDosCasosSelecionados(new List<CasoSimba> { new CasoSimba { IdCaso = 1 } }, simba);
+
+            Assert.Equal((2, 1, 0, 1, 1), (resumo.Envolvidos.Total, resumo.Envolvidos.Investigados.PessoaFisica, resumo.Envolvidos.Investigados.PessoaJuridica, resumo.Envolvidos.NaoInvestigados.Total, resumo.Envolvidos.NaoInvestigados.PessoaJuridica));
+            Assert.Equal((1, 1, 1, 1, 1, 0), (resumo.Contas.Bancos, resumo.Contas.Agencias, resumo.Contas.Corrente.Total, resumo.Contas.Corrente.Ativa, resumo.Contas.Poupanca.Total, resumo.Contas.Poupanca.Ativa));
+        }
+
         /// <summary>
         /// Importador/ImportarEmLote read a file through ImportadorHelper (GenericParsing for text, ExcelDataReader's
         /// AsDataSet for sheets, with these settings) and map each row as ImportadorHelper.CriarEntidade does: each bound
