@@ -171,6 +171,35 @@ namespace Caseboard.Tests
             }
         }
 
+        // CheckinHelper/CadastroRapido check in through the overload that takes the connection object: the item's
+        // standard attribute (Origem), which the stored record lacks, is merged (Mesclar) or written (Substituir).
+        [Theory]
+        [InlineData(OpcoesCheckin.checkinMesclar)]
+        [InlineData(OpcoesCheckin.checkinSubstituir)]
+        public void Checkin_ThroughTheConnectionObject_WritesTheItemsStandardAttributes(OpcoesCheckin opcao)
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            using var historico = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Pessoa();
+            CriarTabela(banco, pessoa);
+            CriarTabela(historico, pessoa);
+            new DBHelper(historico.Conexao).ExecuteNonQuery("ALTER TABLE pessoa DROP CONSTRAINT pessoa_pkey");
+            Entidade guardada = Nova(pessoa, usuario, "Ana", "A");
+            EntidadeBO.Inserir(guardada, guardada.GetJAtributos(), usuario, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
+
+            Entidade item = Nova(pessoa, usuario, "Ana", "B", "Rio");
+            JObject j = item.GetJAtributos();
+            AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(item) { AtributoModelo = AtributoHelper.GetAtributosPadraoEntidade().First(a => a.Nome == "Origem"), ValorAtributo = "Delegacia" });
+            item.SetJAtributos(j, true);
+            Entidade doBanco = EntidadeBO.RecuperaPrimeiraPelosDiscriminadores(item, usuario, new DBHelper(banco.Conexao));
+            item.IdBanco = doBanco.IdBanco;
+            var conexoes = new ConexaoCaseboard { ConexaoServidorAnalise = banco.Conexao, ConexaoServidorHistorico = historico.Conexao };
+            Assert.True(EntidadeBO.AlteraComAcoesParaRegistrosDuplicados(opcao, item, doBanco, usuario, Ferramenta.Conjuntos, "127.0.0.1", conexoes));
+
+            Assert.Equal("Delegacia", new DBHelper(banco.Conexao).ExecuteScalar($"SELECT origem FROM pessoa WHERE id = {guardada.IdBanco}", false)?.ToString());
+        }
+
         // Checkin.Executar on a link with Substituir: the item's standard attributes are written over the stored link's.
         [Fact]
         public void Checkin_SubstituirOnALink_WritesTheItemsStandardAttributes()
@@ -247,6 +276,33 @@ namespace Caseboard.Tests
             SimbaResumo resumo = SimbaBO.GetResumoDeExtrato(db, simba);
             Assert.Equal((250d, 50d, 300d), (resumo.TotalEntradas, resumo.TotalSaidas, resumo.TotalExtrato));
             Assert.Equal(new[] { ("2023", 1), ("2024", 2) }, SimbaBO.GetCasosPorAno(db, simba).Select(c => (c.Ano, c.Casos)));
+        }
+
+        // Simba's case dashboard (Simba.xaml.cs): the summary of the selected cases counts their people and accounts.
+        [Fact]
+        public void Simba_TheSummaryOfTheSelectedCases_CountsTheirPeopleAndAccounts()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            // One case, one bank reply, a current account of an investigated person and a savings account of a company.
+            new DBHelper(banco.Conexao).ExecuteNonQuery(@"CREATE SCHEMA simba;
+                CREATE TABLE simba.atendimento (id INTEGER, id_caso INTEGER, numero_banco TEXT);
+                CREATE TABLE simba.agencia (id INTEGER, id_atendimento INTEGER, numero TEXT);
+                CREATE TABLE simba.conta (id INTEGER, id_atendimento INTEGER, id_agencia INTEGER, numero TEXT, tipo INTEGER, movimentacao_conta INTEGER);
+                CREATE TABLE simba.pessoa (id INTEGER, id_atendimento INTEGER, cpf_cnpj TEXT, nome TEXT, tipo INTEGER);
+                CREATE TABLE simba.titularidade (id_pessoa INTEGER, id_atendimento INTEGER, id_conta INTEGER);
+                CREATE TABLE simba.investigado (cpf_cnpj TEXT, nome TEXT);
+                INSERT INTO simba.atendimento VALUES (10, 1, '001');
+                INSERT INTO simba.agencia VALUES (20, 10, '1234');
+                INSERT INTO simba.conta VALUES (30, 10, 20, '5678', 1, 1), (31, 10, 20, '9999', 2, 2);
+                INSERT INTO simba.pessoa VALUES (50, 10, '123', 'Ana', 1), (51, 10, '456', 'Lastro SA', 2);
+                INSERT INTO simba.titularidade VALUES (50, 10, 30), (51, 10, 31);
+                INSERT INTO simba.investigado VALUES ('123', 'Ana');");
+            var simba = new Conexao { Tipo = BancoDeDados.Postgre, Servidor = banco.Conexao.Servidor, Porta = banco.Conexao.Porta, BancoDeDados = banco.Conexao.BancoDeDados, Usuario = "caseboard", Senha = "caseboard", Schema = "simba" };
+
+            SimbaResumoCaso resumo = SimbaBO.GetResumoDosCasosSelecionados(new List<CasoSimba> { new CasoSimba { IdCaso = 1 } }, simba);
+
+            Assert.Equal((2, 1, 0, 1, 1), (resumo.Envolvidos.Total, resumo.Envolvidos.Investigados.PessoaFisica, resumo.Envolvidos.Investigados.PessoaJuridica, resumo.Envolvidos.NaoInvestigados.Total, resumo.Envolvidos.NaoInvestigados.PessoaJuridica));
+            Assert.Equal((1, 1, 1, 1, 1, 0), (resumo.Contas.Bancos, resumo.Contas.Agencias, resumo.Contas.Corrente.Total, resumo.Contas.Corrente.Ativa, resumo.Contas.Poupanca.Total, resumo.Contas.Poupanca.Ativa));
         }
 
         /// <summary>
