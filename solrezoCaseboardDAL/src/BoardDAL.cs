@@ -258,7 +258,6 @@ namespace _solrezo.Caseboard.DAL
                                     DATAALTERACAO = @pDataAlteracao, 
                                     USUARIOIDALTERACAO = @pUsuarioIDAlteracao, 
                                     CANVAS = @pCanvas,
-                                    NOME = @pNome, 
                                     PASTAID = @pPastaId
                                 WHERE ID = @pID";
                         break;
@@ -269,7 +268,6 @@ namespace _solrezo.Caseboard.DAL
                                     DATAALTERACAO = :pDataAlteracao, 
                                     USUARIOIDALTERACAO = :pUsuarioIDAlteracao, 
                                     CANVAS = :pCanvas,
-                                    NOME = :pNome, 
                                     PASTAID = :pPastaId
                                 WHERE ID = :pID", this.Schema);
                         break;

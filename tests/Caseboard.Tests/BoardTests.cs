@@ -88,6 +88,24 @@ namespace Caseboard.Tests
             Assert.Equal("Operacao", BoardBO.GetBoardsDoUsuario(usuario.UsuarioID, banco.Conexoes).Single().NomeArquivo);
         }
 
+        [Fact]
+        public void Board_UpdatedWithoutAName_SavesTheCanvasAndKeepsTheName()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            var arquivo = new ArquivoCaseboard { NomeArquivo = "Operacao", IDUsuarioCriacao = 1, DataCriacao = DateTime.Now, ArquivoBinario = new byte[] { 1 } };
+            arquivo.ID = BoardBO.InserirBoard(arquivo, usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
+
+            arquivo.NomeArquivo = null;
+            arquivo.ArquivoBinario = new byte[] { 2 };
+            arquivo.DataUltimaAlteracao = DateTime.Now;
+            BoardBO.AlterarBoard(arquivo, usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
+
+            ArquivoCaseboard lido = BoardBO.GetBoard(arquivo.ID, banco.Conexoes);
+            Assert.Equal("Operacao", lido.NomeArquivo);
+            Assert.Equal(new byte[] { 2 }, lido.ArquivoBinario);
+        }
+
         static JObject Json(Entidade entidade)
         {
             JObject j = entidade.GetJAtributos();
