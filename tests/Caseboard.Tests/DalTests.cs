@@ -166,6 +166,18 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void BuscaVisualProxyDAL_ListsTheUsersAndThePublicSearchesWithTheirCreator()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            int id = new BuscaVisualProxyDAL(banco.Conexao).InserirBuscaVisual(1, new byte[] { 1 }, "Placas", true);
+
+            ArquivoCaseboard doUsuario = new BuscaVisualProxyDAL(banco.Conexao).GetBuscasVisuaisDoUsuario(1).Single();
+            ArquivoCaseboard publica = new BuscaVisualProxyDAL(banco.Conexao).GetBuscasVisuaisPublicas(2).Single();
+            Assert.Equal((id, "Placas", 1), (doUsuario.ID, doUsuario.NomeArquivo, doUsuario.IDUsuarioCriacao));
+            Assert.Equal((id, 1, true), (publica.ID, publica.IDUsuarioCriacao, publica.Publico));
+        }
+
+        [Fact]
         public void WorkFlowDAL_SavesCaseFlowStatusAndTask()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
