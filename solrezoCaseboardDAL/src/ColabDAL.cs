@@ -336,10 +336,10 @@ namespace _solrezo.Caseboard.DAL
                 switch (Helper.Provider)
                 {
                     case BancoDeDados.Oracle:
-                        sql = "SELECT * FROM cbmodelo ORDER BY versao DESC LIMIT 1";
+                        sql = "SELECT * FROM cbmodelo ORDER BY versao DESC FETCH FIRST 1 ROWS ONLY";
                         break;
                     case BancoDeDados.MySQL:
-                        sql = "SELECT top 1 * FROM cbmodelo ORDER BY versao DESC";
+                        sql = "SELECT * FROM cbmodelo ORDER BY versao DESC LIMIT 1";
                         break;
                     case BancoDeDados.Postgre:
                         sql = "SELECT * FROM cbmodelo ORDER BY versao DESC LIMIT 1";

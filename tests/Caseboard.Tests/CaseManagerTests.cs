@@ -67,6 +67,15 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void Colab_TheNewestModelIsReadOnMariaDB()
+        {
+            using var banco = new DalBanco(BancoDeDados.MySQL);
+            new DBHelper(banco.Conexao).ExecuteNonQuery("INSERT INTO cbmodelo (versao, nome) VALUES (2, 'antigo'), (3, 'atual')");
+
+            Assert.Equal("atual", ColabBO.GetModeloColab(banco.Conexao).Rows.Cast<System.Data.DataRow>().Single()["nome"]);
+        }
+
+        [Fact]
         public void Colab_RequestCreatedAndAnswered_NotifiesTheListener()
         {
             using var banco = new DalBanco(BancoDeDados.Postgre, "colab");
