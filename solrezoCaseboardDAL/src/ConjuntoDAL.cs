@@ -573,11 +573,14 @@ namespace _solrezo.Caseboard.DAL
 
                 string script = $"SELECT * FROM {Schema}cbconjunto_entidade " +
                                 $"WHERE conjuntoid = {conjuntoOrigem.ID} and entidadeid not in ({ScriptSegmentacaoEntidade})";
-                // This insert always uses ':' placeholders, whatever the engine, and is never
-                // rewritten to '@'.
+                // The ':' placeholders are rewritten to '@' by DBHelper for SQL Server, PostgreSQL
+                // and MySQL. On Oracle the row ID comes from SEQUENCE_CBCONJUNTO, as in
+                // AdicionarEntidadesAoConjunto.
+                string idOracle = Helper.Provider == BancoDeDados.Oracle ? "ID, " : "";
+                string sequenciaOracle = Helper.Provider == BancoDeDados.Oracle ? $"{Schema}SEQUENCE_CBCONJUNTO.NEXTVAL, " : "";
                 string insert = $"INSERT INTO {Schema}cbconjunto_entidade" +
-                                $"(conjuntoid, entidadeid, datadefinicao, nometabela) " +
-                                $"VALUES (:conjuntoid, :entidadeid, :datadefinicao, :nometabela)";
+                                $"({idOracle}conjuntoid, entidadeid, datadefinicao, nometabela) " +
+                                $"VALUES ({sequenciaOracle}:conjuntoid, :entidadeid, :datadefinicao, :nometabela)";
                 tipoObjeto = Lang.Label("Entidade");
                 foreach (DataRow dtr in Helper.DataAdapter(script, false).Tables[0].Rows)
                 {
@@ -606,8 +609,8 @@ namespace _solrezo.Caseboard.DAL
                     $"and b.entidadebid NOT IN({ScriptSegmentacaoEntidade})";
 
                 insert = $"INSERT INTO {Schema}cbconjunto_ligacao" +
-                                $"(conjuntoid, ligacaoid, datadefinicao, nometabela) " +
-                                $"VALUES (:conjuntoid, :ligacaoid, :datadefinicao, :nometabela)";
+                                $"({idOracle}conjuntoid, ligacaoid, datadefinicao, nometabela) " +
+                                $"VALUES ({sequenciaOracle}:conjuntoid, :ligacaoid, :datadefinicao, :nometabela)";
                 tipoObjeto = Lang.Label("Ligacao");
                 foreach (DataRow dtr in Helper.DataAdapter(script, false).Tables[0].Rows)
                 {
