@@ -256,6 +256,10 @@ namespace _solrezo.Caseboard.DAL
                     // The SET placeholder names carry no 'p' prefix, and they match the parameter
                     // names added below.
                     set = "dataalteracao=:dataalteracao, usuarioidalteracao=:usuarioidalteracao, naovisualizar=:naovisualizar, naoalterar=:naoalterar, naoremover=:naoremover";
+                    if (helper.Provider == BancoDeDados.Firebird || helper.Provider == BancoDeDados.SqlServer)
+                    {
+                        set = set.Replace(':', '@');
+                    }
 
                     parametros.Add(new DBHelper.Parametro("ojetoid", objeto.IdBanco));
                     parametros.Add(new DBHelper.Parametro("dataalteracao", DateTime.Now));
