@@ -530,7 +530,7 @@ namespace _solrezo.Caseboard.DAL
                 DBHelper conexao = new DBHelper(Conexoes.ConexaoServidorAnalise);
                 var schema = !string.IsNullOrEmpty(Conexoes.ConexaoServidorAnalise.Schema) ? Conexoes.ConexaoServidorAnalise.Schema + "." : "";
 
-                String query = String.Format("SELECT * FROM {0}{1} WHERE latitude >= {2} And latitude <= {3} And longitude <= {4} And longitude >= {5} ", schema, ligacaoModelo.NomeTabelaBanco, maxLong, minLong, maxLat, minLat);
+                String query = String.Format("SELECT a.*, b.entidadeaid, b.tabelaentidadea, b.entidadebid, b.tabelaentidadeb FROM {0}{1} a LEFT JOIN {0}vwligacoes b ON a.id = b.id WHERE latitude >= {2} And latitude <= {3} And longitude <= {4} And longitude >= {5} ", schema, ligacaoModelo.NomeTabelaBanco, maxLong, minLong, maxLat, minLat);
 
                 return conexao.DataAdapter(query, true).Tables[0];
             }
