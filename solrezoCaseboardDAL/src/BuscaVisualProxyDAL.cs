@@ -208,7 +208,6 @@ namespace _solrezo.Caseboard.DAL
             List<ArquivoCaseboard> lstPesquisas = new List<ArquivoCaseboard>();
             string query = string.Empty;
 
-            // No MySql case appears here, so for that provider the query stays empty.
             switch (_conexao.Tipo)
             {
                 case BancoDeDados.Oracle:
@@ -221,6 +220,7 @@ namespace _solrezo.Caseboard.DAL
                     ";
                     break;
                 case BancoDeDados.SqlServer:
+                case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     query = @"
                         SELECT A.ID AS ID, A.PASTAID AS PASTAID, A.NOME AS NOME, A.DATACRIACAO AS DATACRIACAO, A.USUARIOIDCRIACAO AS USUARIOIDCRIACAO, C.LOGIN AS USUARIOCRIACAO, A.DATAALTERACAO AS DATAALTERACAO, A.USUARIOIDALTERACAO AS USUARIOIDALTERACAO, B.LOGIN AS USUARIOALTERACAO, A.PUBLICO AS PUBLICO, A.EDITAVEL AS EDITAVEL
@@ -323,21 +323,15 @@ namespace _solrezo.Caseboard.DAL
                 case BancoDeDados.MySQL:
                 case BancoDeDados.Teradata:
                     query = @"
-                        SELECT A.ID AS ID, A.PASTAID AS PASTAID, A.NOME AS NOME, A.DATACRIACAO AS DATACRIACAO, C.LOGIN AS USUARIOCRIACAO, A.DATAALTERACAO AS DATAALTERACAO, B.LOGIN AS USUARIOALTERACAO, A.PUBLICO AS PUBLICO, A.EDITAVEL AS EDITAVEL
-                        FROM CBBUSCAVISUALPROXY A 
-                        LEFT JOIN CBUSUARIO B ON A.USUARIOIDALTERACAO = B.ID 
-                        LEFT JOIN CBUSUARIO C ON A.USUARIOIDCRIACAO = C.ID 
-                        WHERE A.USUARIOIDCRIACAO = @pUsuarioIDCriacao ORDER BY A.NOME
+                        DELETE FROM CBBUSCAVISUALPROXY 
+                        WHERE ID = @pID AND USUARIOIDCRIACAO = @pUsuarioIDCriacao
                     ";
                     break;
                 case BancoDeDados.Oracle:
                 case BancoDeDados.Postgre:
                     query = $@"
-                        SELECT A.ID AS ID, A.PASTAID AS PASTAID, A.NOME AS NOME, A.DATACRIACAO AS DATACRIACAO, C.LOGIN AS USUARIOCRIACAO, A.DATAALTERACAO AS DATAALTERACAO, B.LOGIN AS USUARIOALTERACAO, A.PUBLICO AS PUBLICO, A.EDITAVEL AS EDITAVEL
-                        FROM {Schema}CBBUSCAVISUALPROXY A 
-                        LEFT JOIN {Schema}CBUSUARIO B ON A.USUARIOIDALTERACAO = B.ID 
-                        LEFT JOIN {Schema}CBUSUARIO C ON A.USUARIOIDCRIACAO = C.ID 
-                        WHERE A.USUARIOIDCRIACAO = :pUsuarioIDCriacao ORDER BY A.NOME
+                        DELETE FROM {Schema}CBBUSCAVISUALPROXY 
+                        WHERE ID = :pID AND USUARIOIDCRIACAO = :pUsuarioIDCriacao
                     ";
                     break;
             }
@@ -423,7 +417,7 @@ namespace _solrezo.Caseboard.DAL
                     @pNome, 
                     @pBuscaVisual,
                     @pPublico
-               )
+               );
                SELECT @@IDENTITY 
             ";
 
@@ -535,10 +529,12 @@ namespace _solrezo.Caseboard.DAL
                 {
                     case BancoDeDados.SqlServer:
                     case BancoDeDados.MySQL:
+                    case BancoDeDados.Teradata:
                         query = @"
                             UPDATE CBBUSCAVISUALPROXY SET 
                                 DATAALTERACAO = @pDataAlteracao, 
                                 USUARIOIDALTERACAO = @pUsuarioIDAlteracao, 
+                                NOME = @pNome, 
                                 BUSCAVISUAL = @pBuscaVisual
                             WHERE ID = @pID
                         ";

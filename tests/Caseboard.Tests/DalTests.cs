@@ -177,6 +177,21 @@ namespace Caseboard.Tests
             Assert.Equal((id, 1, true), (publica.ID, publica.IDUsuarioCriacao, publica.Publico));
         }
 
+        [Theory]
+        [InlineData(BancoDeDados.Postgre)]
+        [InlineData(BancoDeDados.MySQL)]
+        public void BuscaVisualProxyDAL_SavesRenamesListsAndDeletesASearch(BancoDeDados tipo)
+        {
+            using var banco = new DalBanco(tipo);
+            var dal = new BuscaVisualProxyDAL(banco.Conexao);
+            int id = dal.InserirBuscaVisual(1, new byte[] { 1 }, "Placas", true);
+            dal.AlterarBuscaVisual(new byte[] { 2 }, "Veiculos", 1, id);
+
+            Assert.Equal((id, "Veiculos"), dal.GetBuscasVisuaisPublicas(2).Select(b => (b.ID, b.NomeArquivo)).Single());
+            dal.Excluir(1, id);
+            Assert.Null(dal.GetBuscaVisual(id));
+        }
+
         [Fact]
         public void WorkFlowDAL_SavesCaseFlowStatusAndTask()
         {
