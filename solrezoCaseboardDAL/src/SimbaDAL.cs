@@ -823,9 +823,10 @@ namespace _solrezo.Caseboard.DAL
                 string creditoEntreInvestigadosCount = MontaScriptDeSomaContagemDoExtratoDosCasos(false, true, "C", true, true);
                 string debitoEntreInvestigadosCount = MontaScriptDeSomaContagemDoExtratoDosCasos(false, true, "D", true, true);
 
-                // Every subquery reads the EXTRATOX CTE and gives one scalar, so SELECT DISTINCT
-                // returns a single row. When no rows match, the sums come back NULL and the counts
-                // come back 0.
+                // Every subquery reads the EXTRATOX CTE and gives one scalar. The FROM is a COUNT
+                // over EXTRATOX, which gives exactly one row even when the CTE is empty, so there
+                // is always a single row. When no rows match, the sums come back NULL and the
+                // counts come back 0.
                 string SQL = $@"WITH EXTRATOX AS ({extratoPorCaso}) " +
                     $@"SELECT DISTINCT ({totalCount}) AS TOTAL, " +
                     $@"({creditoCount}) AS TOTAL_COUNT, " +
@@ -841,7 +842,7 @@ namespace _solrezo.Caseboard.DAL
                     $@"({debitoEntreInvestigados}) AS DEBITO_ENTREINV, " +
                     $@"({creditoEntreInvestigadosCount}) AS CREDITO_ENTREINV_COUNT, " +
                     $@"({debitoEntreInvestigadosCount}) AS DEBITO_ENTREINV_COUNT " +
-                    $"FROM EXTRATOX";
+                    $"FROM (SELECT COUNT(*) AS LINHAS FROM EXTRATOX) RESUMO";
                 var query = helper.DataAdapter(SQL, false);
                 return query.Tables[0].Rows[0];
             }
