@@ -522,21 +522,19 @@ namespace _solrezo.Caseboard.DAL
             switch (dataBase.Provider)
             {
                 case BancoDeDados.Oracle:
-                    query = string.Format("SELECT count(id_tarefa) FROM {0}CBWORKFLOW_TAREFAUSUARIO WHERE usuarioid = {1} GROUP BY id_tarefa ", schema, usuarioID);
+                    query = string.Format("SELECT equipeid FROM {0}CBWORKFLOW_TAREFAUSUARIO WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
                     break;
                 case BancoDeDados.Teradata:
                 case BancoDeDados.MySQL:
-                    query = string.Format("SELECT count(id_tarefa) FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} GROUP BY id_tarefa ", schema, usuarioID);
+                    query = string.Format("SELECT equipeid FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
                     break;
                 case BancoDeDados.Postgre:
-                    query = string.Format("SELECT count(id_tarefa) FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} GROUP BY id_tarefa ", schema, usuarioID);
+                    query = string.Format("SELECT equipeid FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
                     break;
             }
 
-            // ExecuteScalar reads only the first group's count, so the result is the number of
-            // rows for whichever task the engine returns first. The idTarefa and idCaso arguments
-            // do not enter the query. With no rows, the scalar is null, and Convert.ToInt32(null)
-            // returns 0.
+            // The team the user holds the task of the case for. With no rows, the scalar is null,
+            // and Convert.ToInt32(null) returns 0.
             return Convert.ToInt32(dataBase.ExecuteScalar(query));
         }
 

@@ -195,5 +195,24 @@ namespace Caseboard.Tests
             Assert.Equal("<fluxo caso=\"6\"/>", Encoding.UTF8.GetString(dal.GetFluxoPrincipalDoCaso(6)));
             Assert.Equal(1, dal.GetProximoIDDeTarefaNoCaso(6));
         }
+
+        // The user's panel: user 7 holds task 1 of case 5 for team 3 (in progress) and task 2 for team 4 (finished).
+        [Fact]
+        public void WorkFlowDAL_GivesTheUsersTeamForTheTaskOfTheCase()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            WorkFlowDAL dal = TarefasDoUsuario7(banco);
+            Assert.Equal((3, 4), (dal.GetEquipeUsuario(7, 1, 5), dal.GetEquipeUsuario(7, 2, 5)));
+        }
+
+        static WorkFlowDAL TarefasDoUsuario7(DalBanco banco)
+        {
+            var dal = new WorkFlowDAL(banco.Conexoes);
+            dal.InserirTarefaDoCaso(new TarefaCaso { IdCaso = 5, IdTarefa = 1, Nome = "Ouvir testemunha", Status = StatusTarefa.EmDia, DataInicio = DateTime.Today }, 1);
+            dal.InserirTarefaDoCaso(new TarefaCaso { IdCaso = 5, IdTarefa = 2, Nome = "Laudo", Status = StatusTarefa.Finalizada, DataInicio = DateTime.Today }, 1);
+            dal.InserirUsuarioPorTarefa(new TarefaUsuarios { TarefaID = 1, UsuarioID = 7, EquipeID = 3 }, 5);
+            dal.InserirUsuarioPorTarefa(new TarefaUsuarios { TarefaID = 2, UsuarioID = 7, EquipeID = 4 }, 5);
+            return dal;
+        }
     }
 }
