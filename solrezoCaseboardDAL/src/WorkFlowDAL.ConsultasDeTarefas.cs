@@ -36,27 +36,25 @@ namespace _solrezo.Caseboard.DAL
                 switch (helper.Provider)
                 {
                     case BancoDeDados.Oracle:
-                        // The fragment ending "{1}" is joined to "AND" with no space between them,
-                        // so the SQL reads, for example, "usuarioid = 7AND a.status = 2". Whether
-                        // that parses depends on the database.
-                        cmdText = string.Format("SELECT COUNT(a.*) " +
+                        // COUNT(*): Oracle, MySQL and SQL Server take no "a.*" inside COUNT.
+                        cmdText = string.Format("SELECT COUNT(*) " +
                             "FROM {0}CBWORKFLOW_PROCESSOS a " +
                             "INNER JOIN {0}CBWORKFLOW_TAREFAUSUARIO b " +
                             "ON b.id_tarefa = a.idtarefa " +
                             "AND b.id_caso = a.idcaso " +
-                            "WHERE b.usuarioid = {1}" +
+                            "WHERE b.usuarioid = {1} " +
                             "AND a.status = {2}", schema,
                             usuarioID, status);
                         break;
 
                     case BancoDeDados.SqlServer:
                     case BancoDeDados.MySQL:
-                        cmdText = string.Format("SELECT COUNT(a.*) " +
+                        cmdText = string.Format("SELECT COUNT(*) " +
                             "FROM {0}cbworkflow_processos a " +
                             "INNER JOIN {0}cbworkflow_tarefausuario b " +
                             "ON b.id_tarefa = a.idtarefa " +
                             "AND b.id_caso = a.idcaso " +
-                            "WHERE b.usuarioid = {1}" +
+                            "WHERE b.usuarioid = {1} " +
                             "AND a.status = {2}", schema,
                             usuarioID, status);
                         break;
@@ -67,7 +65,7 @@ namespace _solrezo.Caseboard.DAL
                             "INNER JOIN {0}cbworkflow_tarefausuario b " +
                             "ON b.id_tarefa = a.idtarefa " +
                             "AND b.id_caso = a.idcaso " +
-                            "WHERE b.usuarioid = {1}" +
+                            "WHERE b.usuarioid = {1} " +
                             "AND a.status = {2}", schema,
                             usuarioID, status);
                         break;

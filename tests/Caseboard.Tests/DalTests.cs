@@ -197,6 +197,17 @@ namespace Caseboard.Tests
         }
 
         // The user's panel: user 7 holds task 1 of case 5 for team 3 (in progress) and task 2 for team 4 (finished).
+        [Theory]
+        [InlineData(BancoDeDados.Postgre)]
+        [InlineData(BancoDeDados.MySQL)]
+        public void WorkFlowDAL_CountsAUsersTasksByStatus(BancoDeDados tipo)
+        {
+            using var banco = new DalBanco(tipo);
+            WorkFlowDAL dal = TarefasDoUsuario7(banco);
+            Assert.Equal(1, dal.GetTarefasPorStatusDoUsuario(7, (int)StatusTarefa.EmDia));
+            Assert.Equal(0, dal.GetTarefasPorStatusDoUsuario(7, (int)StatusTarefa.Atrasada));
+        }
+
         [Fact]
         public void WorkFlowDAL_GivesTheUsersTeamForTheTaskOfTheCase()
         {
