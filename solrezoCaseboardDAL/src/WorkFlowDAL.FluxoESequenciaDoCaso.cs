@@ -174,7 +174,7 @@ namespace _solrezo.Caseboard.DAL
 
         /// <summary>
         /// Inserts one row per member, and every row carries the team's IdBanco as id_ator. If
-        /// Integrantes is empty, no statement runs and commit is never called.
+        /// Integrantes is empty, no statement runs and the commit has nothing to write.
         /// </summary>
         public void InserirIntegrantes(EquipeWorkFlow ator)
         {
@@ -247,10 +247,9 @@ namespace _solrezo.Caseboard.DAL
                             break;
                     }
                     helper.ExecuteNonQuery(sql, lista, true);
-                    // Commit is called once per member, inside the loop, not once after all
-                    // inserts.
-                    helper.TransacaoCommit();
                 }
+                // One commit after all members, so a failed insert rolls back the earlier ones.
+                helper.TransacaoCommit();
             }
             catch
             {

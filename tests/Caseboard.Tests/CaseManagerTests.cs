@@ -172,6 +172,22 @@ namespace Caseboard.Tests
         }
 
         [Fact]
+        public void AdministrarAtores_TeamWhoseSecondMemberCannotBeSaved_KeepsNoneOfItsMembers()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            ConexaoCaseboard conexao = banco.Conexoes;
+
+            // The second member's phone field holds more than its column takes, so that member's insert fails.
+            var ator = new EquipeWorkFlow { Nome = "Equipe de campo", Tipo = TipoAtor.Externo, Integrantes = new List<Integrante>
+            {
+                new Integrante { UsuarioId = 7, Lider = true, Nome = "Ana", Tipo = TipoIntegrante.UsuarioCaseboard },
+                new Integrante { Nome = "Bruno", Telefone = "(61) 99999-0000 / (61) 3333-0000 / (61) 98888-7777 ramal 12", Tipo = TipoIntegrante.Externo }
+            } };
+            Assert.ThrowsAny<Exception>(() => WorkFlowBO.InserirAtorWorkFlow(ator, conexao));
+            Assert.Empty(WorkFlowBO.GetListaDeAtoresWorkFLow(conexao).Single().Integrantes);
+        }
+
+        [Fact]
         public void AdministrarAtores_TipoDeDocumento_ArquivoCaso_SavedOnMariaDBGetTheirIds()
         {
             using var banco = new DalBanco(BancoDeDados.MySQL);
