@@ -131,15 +131,12 @@ namespace _solrezo.Caseboard.DAL
                         // The output parameter is seeded with 0 only to give it a type; Oracle
                         // fills it from RETURNING ID INTO after the insert runs.
                         parametros.Add(new DBHelper.Parametro("pIDRetorno", 0, ParameterDirection.Output));
-                        Helper.ExecuteNonQuery(sql, parametros, false);
-                        // The Oracle branch runs on the shared Helper, not on the local helper
-                        // that opened the transaction, so the insert is not enlisted in that
-                        // transaction and the commit below does not cover it. The generated key is
-                        // read back from the output parameter, looked up as "pIDRETORNO" against
-                        // the declared "pIDRetorno", so the lookup relies on the parameter
-                        // collection matching names without regard to case.
-                        arquivoModelo.ID = Convert.ToInt32(Helper.cmd.Parameters["pIDRETORNO"].Value);
-                        Helper.cmd.Dispose();
+                        helper.ExecuteNonQuery(sql, parametros, false);
+                        // The generated key is read back from the output parameter, looked up as
+                        // "pIDRETORNO" against the declared "pIDRetorno", so the lookup relies on
+                        // the parameter collection matching names without regard to case.
+                        arquivoModelo.ID = Convert.ToInt32(helper.cmd.Parameters["pIDRETORNO"].Value);
+                        helper.cmd.Dispose();
                         break;
                     case BancoDeDados.SqlServer:
                         // SQL Server takes @-prefixed parameter names, so every ':' in the
