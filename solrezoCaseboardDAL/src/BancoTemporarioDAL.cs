@@ -1326,7 +1326,7 @@ namespace _solrezo.Caseboard.DAL
 
                 DBHelper dbHelperCriarTabelas = new DBHelper(ConexaoDB);
 
-                string stSQL = String.Format("SELECT * FROM {0} WHERE latitude >= {1} And latitude <= {2} And longitude <= {3} And longitude >= {4} ", ligacaoModelo.NomeTabelaBanco, maxLongitude, minLongitude, maxLatitude, minLatitude);
+                string stSQL = String.Format("SELECT a.*, b.entidadeaid, b.tabelaentidadea, b.entidadebid, b.tabelaentidadeb FROM {0} a LEFT JOIN vwligacoes b ON a.id = b.id WHERE latitude >= {1} And latitude <= {2} And longitude <= {3} And longitude >= {4} ", ligacaoModelo.NomeTabelaBanco, maxLongitude, minLongitude, maxLatitude, minLatitude);
                 return dbHelperCriarTabelas.DataAdapter(stSQL).Tables[0];
             }
             catch (Exception)
