@@ -1023,10 +1023,10 @@ namespace _solrezo.Caseboard.BLL
 
             foreach (DataRow row in dtOriginal.Rows)
             {
-                if (!idsPesquisados.Contains((long)row["entidadeaid"]))
-                    tabelasDosObjetosLigados.Add((row["tabelaentidadea"].ToString(), (long)row["entidadeaid"]));
-                if (!idsPesquisados.Contains((long)row["entidadebid"]))
-                    tabelasDosObjetosLigados.Add((row["tabelaentidadeb"].ToString(), (long)row["entidadebid"]));
+                if (!idsPesquisados.Contains(Convert.ToInt64(row["entidadeaid"])))
+                    tabelasDosObjetosLigados.Add((row["tabelaentidadea"].ToString(), Convert.ToInt64(row["entidadeaid"])));
+                if (!idsPesquisados.Contains(Convert.ToInt64(row["entidadebid"])))
+                    tabelasDosObjetosLigados.Add((row["tabelaentidadeb"].ToString(), Convert.ToInt64(row["entidadebid"])));
                 tabelasDosObjetosLigados.Add((row["nometabela"].ToString(), Convert.ToInt32(row["id"])));
             }
 
@@ -1099,19 +1099,19 @@ namespace _solrezo.Caseboard.BLL
 
                         foreach (DataRow rowQuery in dtQuery.Rows)
                         {
-                            idUtilizadosDaTabelaQueAtendemAsCondicoes.Add((long)rowQuery["id"]);
+                            idUtilizadosDaTabelaQueAtendemAsCondicoes.Add(Convert.ToInt64(rowQuery["id"]));
                         }
 
                         List<long> idsNaoAtendemAsCondicoes = idUtilizadosDaTabela.Except(idUtilizadosDaTabelaQueAtendemAsCondicoes).ToList();
 
                         for (int i = 0; i < dtOriginal.Rows.Count; i++)
                         {
-                            if (dtOriginal.Rows[i]["tabelaentidadea"].ToString() == tabela && !idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadeaid"]) && idsNaoAtendemAsCondicoes.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
+                            if (dtOriginal.Rows[i]["tabelaentidadea"].ToString() == tabela && !idsPesquisados.Contains(Convert.ToInt64(dtOriginal.Rows[i]["entidadeaid"])) && idsNaoAtendemAsCondicoes.Contains(Convert.ToInt64(dtOriginal.Rows[i]["entidadeaid"])))
                             {
                                 dtOriginal.Rows.RemoveAt(i);
                                 i--;
                             }
-                            else if (dtOriginal.Rows[i]["tabelaentidadeb"].ToString() == tabela && !idsPesquisados.Contains((long)dtOriginal.Rows[i]["entidadebid"]) && idsNaoAtendemAsCondicoes.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
+                            else if (dtOriginal.Rows[i]["tabelaentidadeb"].ToString() == tabela && !idsPesquisados.Contains(Convert.ToInt64(dtOriginal.Rows[i]["entidadebid"])) && idsNaoAtendemAsCondicoes.Contains(Convert.ToInt64(dtOriginal.Rows[i]["entidadebid"])))
                             {
                                 dtOriginal.Rows.RemoveAt(i);
                                 i--;
@@ -1145,7 +1145,7 @@ namespace _solrezo.Caseboard.BLL
                         {
                             // Verifica se o id entidadeaid pertence aos ids que foram inicialmente pesquisados.
                             // Esta condição serve para não fazer alterações em ids que foram procurados, apenas nos que foram encontrados após a expansão.
-                            if (idsPesquisados.Contains((long)row["entidadeaid"]))
+                            if (idsPesquisados.Contains(Convert.ToInt64(row["entidadeaid"])))
                             {
                                 // Verifica se o campo da linha nomeada "tabelaentidadeb" é igual ao nome da tabela da condição do somatorio.
                                 // Já que como a linha esta verificando os vizinhos da entidade pesquisada, se a tabela for igual a nome da tabela da condição de somatorio
@@ -1154,24 +1154,24 @@ namespace _solrezo.Caseboard.BLL
                                 {
                                     //Verifica se o objeto ainda não foi adicionado ao armazenamento de entidades para soma.
                                     //A verificação é realizada em pares de identificadores de segmento, para possibilitar que o mesmo objeto possa estar em mais de uma soma.
-                                    if (!listaEntidadesVerificadas.Any(ent => ent.idEntidade == (long)row["entidadeaid"] && ent.idLigacao == (long)row["entidadebid"]))
+                                    if (!listaEntidadesVerificadas.Any(ent => ent.idEntidade == Convert.ToInt64(row["entidadeaid"]) && ent.idLigacao == Convert.ToInt64(row["entidadebid"])))
                                     {
                                         //Aqui é armazenada a entidade apenas uma vez.
-                                        listaEntidadesVerificadas.Add(((long)row["entidadeaid"], row["tabelaentidadeb"].ToString(), (long)row["entidadebid"]));
+                                        listaEntidadesVerificadas.Add((Convert.ToInt64(row["entidadeaid"]), row["tabelaentidadeb"].ToString(), Convert.ToInt64(row["entidadebid"])));
                                         //Aqui será armazenado a linha que é utilizada para remover caso não atinja todos os requisitos.
-                                        listaLinhas.Add(((long)row["entidadeaid"], row));
+                                        listaLinhas.Add((Convert.ToInt64(row["entidadeaid"]), row));
                                     }
                                     else
                                     {
                                         //Preenche apenas os dados da linha para o array de linhas.
-                                        listaLinhas.Add(((long)row["entidadeaid"], row));
+                                        listaLinhas.Add((Convert.ToInt64(row["entidadeaid"]), row));
                                     }
                                 }
                             }
 
                             // Verifica se o id entidadeb pertence aos ids que foram inicialmente pesquisados.
                             // Esta condição serve para não fazer alterações em ids que foram procurados, apenas nos que foram encontrados após a expansão.
-                            if (idsPesquisados.Contains((long)row["entidadebid"]))
+                            if (idsPesquisados.Contains(Convert.ToInt64(row["entidadebid"])))
                             {
                                 // Verifica se o campo da linha nomeada "tabelaentidadea" é igual ao nome da tabela da condição de somatório.
                                 // Já que como a linha esta verificando os vizinhos da entidade pesquisada, se a tabela for igual a nome da tabela da condição de somatorio
@@ -1180,17 +1180,17 @@ namespace _solrezo.Caseboard.BLL
                                 {
                                     // Verifica se o objeto ainda não foi adicionado ao armazenamento de entidades para soma.
                                     // A verificação é realizada em pares de identificadores de segmento, para possibilitar que o mesmo objeto possa estar em mais de uma soma.
-                                    if (!listaEntidadesVerificadas.Any(ent => ent.idEntidade == (long)row["entidadebid"] && ent.idLigacao == (long)row["entidadeaid"]))
+                                    if (!listaEntidadesVerificadas.Any(ent => ent.idEntidade == Convert.ToInt64(row["entidadebid"]) && ent.idLigacao == Convert.ToInt64(row["entidadeaid"])))
                                     {
                                         // Faz o armazenamento da entidade. Ela só vai ser armazenada apenas 1 vez nesse array pois o mesmo já faz a verificação acima.
-                                        listaEntidadesVerificadas.Add(((long)row["entidadebid"], row["tabelaentidadea"].ToString(), (long)row["entidadeaid"]));
+                                        listaEntidadesVerificadas.Add((Convert.ToInt64(row["entidadebid"]), row["tabelaentidadea"].ToString(), Convert.ToInt64(row["entidadeaid"])));
                                         //Aqui será armazenado a linha que é utilizada para remover caso não atinja todos os requisitos.
-                                        listaLinhas.Add(((long)row["entidadebid"], row));
+                                        listaLinhas.Add((Convert.ToInt64(row["entidadebid"]), row));
                                     }
                                     else
                                     {
                                         //Preenche apenas os dados da linha para o array de linhas.
-                                        listaLinhas.Add(((long)row["entidadebid"], row));
+                                        listaLinhas.Add((Convert.ToInt64(row["entidadebid"]), row));
                                     }
                                 }
                             }
@@ -1253,7 +1253,7 @@ namespace _solrezo.Caseboard.BLL
                         {
                             // Verifica se o id entidadeaid pertence aos ids que foram inicialmente pesquisados.
                             // Esta condição serve para não fazer alterações em ids que foram procurados, apenas nos que foram encontrados após a expansão.
-                            if (idsPesquisados.Contains((long)row["entidadeaid"]))
+                            if (idsPesquisados.Contains(Convert.ToInt64(row["entidadeaid"])))
                             {
                                 // Verifica se o campo da linha nomeada "nometabela" é igual ao nome da tabela da condição do somatorio.
                                 // Já que como a linha esta verificando os vizinhos da entidade pesquisada, se a tabela for igual a nome da tabela da condição de somatorio
@@ -1262,25 +1262,25 @@ namespace _solrezo.Caseboard.BLL
                                 {
                                     //Verifica se o objeto ainda não foi adicionado ao armazenamento de entidades para soma.
                                     //A verificação é realizada em pares de identificadores de segmento, para possibilitar que o mesmo objeto possa estar em mais de uma soma.
-                                    if (!listaLigacoesVerificadas.Any(ent => ent.idEntidadeA == (long)row["entidadeaid"] && ent.idEntidadeB == (long)row["entidadebid"] && ent.idLigacao == Convert.ToInt64(row["id"])))
+                                    if (!listaLigacoesVerificadas.Any(ent => ent.idEntidadeA == Convert.ToInt64(row["entidadeaid"]) && ent.idEntidadeB == Convert.ToInt64(row["entidadebid"]) && ent.idLigacao == Convert.ToInt64(row["id"])))
                                     {
                                         //Aqui é armazenada a entidade apenas uma vez.
-                                        listaLigacoesVerificadas.Add(((long)row["entidadeaid"], (long)row["entidadebid"], Convert.ToInt64(row["id"])));
+                                        listaLigacoesVerificadas.Add((Convert.ToInt64(row["entidadeaid"]), Convert.ToInt64(row["entidadebid"]), Convert.ToInt64(row["id"])));
                                         //Aqui será armazenado a linha que é utilizada para remover caso não atinja todos os requisitos.
                                         //Necessário o armazenamento de ambos os ids, pois uma ligação está no mesmo conjunto de uma ida e volta das mesmas entidades.
-                                        listaLinhas.Add(((long)row["entidadeaid"], (long)row["entidadebid"], row));
+                                        listaLinhas.Add((Convert.ToInt64(row["entidadeaid"]), Convert.ToInt64(row["entidadebid"]), row));
                                     }
                                     else
                                     {
                                         //Preenche apenas os dados da linha para o array de linhas.
-                                        listaLinhas.Add(((long)row["entidadeaid"], (long)row["entidadebid"], row));
+                                        listaLinhas.Add((Convert.ToInt64(row["entidadeaid"]), Convert.ToInt64(row["entidadebid"]), row));
                                     }
                                 }
                             }
 
                             // Verifica se o id entidadeb pertence aos ids que foram inicialmente pesquisados.
                             // Esta condição serve para não fazer alterações em ids que foram procurados, apenas nos que foram encontrados após a expansão.
-                            if (idsPesquisados.Contains((long)row["entidadebid"]))
+                            if (idsPesquisados.Contains(Convert.ToInt64(row["entidadebid"])))
                             {
                                 // Verifica se o campo da linha nomeada "nometabela" é igual ao nome da tabela da condição de somatório.
                                 // Já que como a linha esta verificando os vizinhos da entidade pesquisada, se a tabela for igual a nome da tabela da condição de somatorio
@@ -1289,18 +1289,18 @@ namespace _solrezo.Caseboard.BLL
                                 {
                                     //Verifica se o objeto ainda não foi adicionado ao armazenamento de entidades para soma.                                              
                                     //A verificação é realizada em pares de identificadores de segmento, para possibilitar que o mesmo objeto possa estar em mais de uma soma.
-                                    if (!listaLigacoesVerificadas.Any(ent => ent.idEntidadeA == (long)row["entidadebid"] && ent.idEntidadeB == (long)row["entidadeaid"] && ent.idLigacao == Convert.ToInt64(row["id"])))
+                                    if (!listaLigacoesVerificadas.Any(ent => ent.idEntidadeA == Convert.ToInt64(row["entidadebid"]) && ent.idEntidadeB == Convert.ToInt64(row["entidadeaid"]) && ent.idLigacao == Convert.ToInt64(row["id"])))
                                     {
                                         //Faz o armazenamento da entidade. Ela só vai ser armazenada apenas 1 vez nesse array pois o mesmo já faz a verificação acima.
-                                        listaLigacoesVerificadas.Add(((long)row["entidadebid"], (long)row["entidadeaid"], Convert.ToInt64(row["id"])));
+                                        listaLigacoesVerificadas.Add((Convert.ToInt64(row["entidadebid"]), Convert.ToInt64(row["entidadeaid"]), Convert.ToInt64(row["id"])));
                                         //Aqui será armazenado a linha que é utilizada para remover caso não atinja todos os requisitos.
                                         //Necessário o armazenamento de ambos os ids, pois uma ligação está no mesmo conjunto de uma ida e volta das mesmas entidades.
-                                        listaLinhas.Add(((long)row["entidadebid"], (long)row["entidadeaid"], row));
+                                        listaLinhas.Add((Convert.ToInt64(row["entidadebid"]), Convert.ToInt64(row["entidadeaid"]), row));
                                     }
                                     else
                                     {
                                         //Preenche apenas os dados da linha para o array de linhas.
-                                        listaLinhas.Add(((long)row["entidadebid"], (long)row["entidadeaid"], row));
+                                        listaLinhas.Add((Convert.ToInt64(row["entidadebid"]), Convert.ToInt64(row["entidadeaid"]), row));
                                     }
                                 }
                             }
@@ -1361,15 +1361,15 @@ namespace _solrezo.Caseboard.BLL
 
                     foreach (System.Data.DataRow row in dtOriginal.Rows)
                     {
-                        if (idsPesquisados.Contains((long)row["entidadeaid"]))
+                        if (idsPesquisados.Contains(Convert.ToInt64(row["entidadeaid"])))
                         {
-                            listaEntidadesLigadas.Add(((long)row["entidadeaid"], row["tabelaentidadeb"].ToString(), (long)row["entidadebid"]));
-                            listaLigacoesLigadas.Add(((long)row["entidadeaid"], (long)row["entidadebid"], row["nometabela"].ToString(), Convert.ToInt32(row["id"])));
+                            listaEntidadesLigadas.Add((Convert.ToInt64(row["entidadeaid"]), row["tabelaentidadeb"].ToString(), Convert.ToInt64(row["entidadebid"])));
+                            listaLigacoesLigadas.Add((Convert.ToInt64(row["entidadeaid"]), Convert.ToInt64(row["entidadebid"]), row["nometabela"].ToString(), Convert.ToInt32(row["id"])));
                         }
-                        if (idsPesquisados.Contains((long)row["entidadebid"]))
+                        if (idsPesquisados.Contains(Convert.ToInt64(row["entidadebid"])))
                         {
-                            listaEntidadesLigadas.Add(((long)row["entidadebid"], row["tabelaentidadea"].ToString(), (long)row["entidadeaid"]));
-                            listaLigacoesLigadas.Add(((long)row["entidadebid"], (long)row["entidadeaid"], row["nometabela"].ToString(), Convert.ToInt32(row["id"])));
+                            listaEntidadesLigadas.Add((Convert.ToInt64(row["entidadebid"]), row["tabelaentidadea"].ToString(), Convert.ToInt64(row["entidadeaid"])));
+                            listaLigacoesLigadas.Add((Convert.ToInt64(row["entidadebid"]), Convert.ToInt64(row["entidadeaid"]), row["nometabela"].ToString(), Convert.ToInt32(row["id"])));
                         }
                     }
 
@@ -1469,13 +1469,13 @@ namespace _solrezo.Caseboard.BLL
                             {
                                 for (int i = 0; i < dtOriginal.Rows.Count; i++)
                                 {
-                                    if ((long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key && dtOriginal.Rows[i]["tabelaentidadea"].ToString() == tabela && idUtilizadosDaTabela.Contains((long)dtOriginal.Rows[i]["entidadeaid"]))
+                                    if (Convert.ToInt64(dtOriginal.Rows[i]["entidadebid"]) == grupoentidadesLigadasPorTipo.Key && dtOriginal.Rows[i]["tabelaentidadea"].ToString() == tabela && idUtilizadosDaTabela.Contains(Convert.ToInt64(dtOriginal.Rows[i]["entidadeaid"])))
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
                                         continue;
                                     }
-                                    if ((long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key && dtOriginal.Rows[i]["tabelaentidadeb"].ToString() == tabela && idUtilizadosDaTabela.Contains((long)dtOriginal.Rows[i]["entidadebid"]))
+                                    if (Convert.ToInt64(dtOriginal.Rows[i]["entidadeaid"]) == grupoentidadesLigadasPorTipo.Key && dtOriginal.Rows[i]["tabelaentidadeb"].ToString() == tabela && idUtilizadosDaTabela.Contains(Convert.ToInt64(dtOriginal.Rows[i]["entidadebid"])))
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
@@ -1585,13 +1585,13 @@ namespace _solrezo.Caseboard.BLL
                             {
                                 for (int i = 0; i < dtOriginal.Rows.Count; i++)
                                 {
-                                    if ((long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key.idEntidadeA && (long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key.idEntidadeB && dtOriginal.Rows[i]["nometabela"].ToString() == tabela)
+                                    if (Convert.ToInt64(dtOriginal.Rows[i]["entidadeaid"]) == grupoentidadesLigadasPorTipo.Key.idEntidadeA && Convert.ToInt64(dtOriginal.Rows[i]["entidadebid"]) == grupoentidadesLigadasPorTipo.Key.idEntidadeB && dtOriginal.Rows[i]["nometabela"].ToString() == tabela)
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;
                                         continue;
                                     }
-                                    if ((long)dtOriginal.Rows[i]["entidadebid"] == grupoentidadesLigadasPorTipo.Key.idEntidadeA && (long)dtOriginal.Rows[i]["entidadeaid"] == grupoentidadesLigadasPorTipo.Key.idEntidadeB && dtOriginal.Rows[i]["nometabela"].ToString() == tabela)
+                                    if (Convert.ToInt64(dtOriginal.Rows[i]["entidadebid"]) == grupoentidadesLigadasPorTipo.Key.idEntidadeA && Convert.ToInt64(dtOriginal.Rows[i]["entidadeaid"]) == grupoentidadesLigadasPorTipo.Key.idEntidadeB && dtOriginal.Rows[i]["nometabela"].ToString() == tabela)
                                     {
                                         dtOriginal.Rows.RemoveAt(i);
                                         i--;

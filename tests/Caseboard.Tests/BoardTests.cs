@@ -227,6 +227,35 @@ namespace Caseboard.Tests
             }
         }
 
+        /// <summary>
+        /// Expandir with conditions on the Caseboard base (EntidadeBO.Expandir): as above, the filter it runs
+        /// (AplicarCondicoes) is called on the rows of its search, whose ids the shipped schema holds as integers.
+        /// </summary>
+        [Fact]
+        public void Expandir_WithConditionsOnTheCaseboardBase_DropsOnlyTheRowsThatFailThem()
+        {
+            using var banco = new DalBanco(BancoDeDados.Postgre);
+            Usuario usuario = DalBanco.Usuario();
+            EntidadeModelo pessoa = Modelo("Pessoa", "pessoa");
+            LigacaoModelo conhece = ModeloLigacao("Conhece", "conhece");
+            banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
+            banco.CriarTabelaDoModelo(conhece, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
+            Entidade ana = Nova(pessoa, "Ana"), bia = Nova(pessoa, "Bia"), caio = Nova(pessoa, "Caio");
+            foreach (Entidade entidade in new[] { ana, bia, caio })
+                EntidadeBO.Inserir(entidade, entidade.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
+            Ligacao comBia = DalBanco.NovaLigacao(conhece, ana, bia, 1), comCaio = DalBanco.NovaLigacao(conhece, ana, caio, 1);
+            foreach (Ligacao ligacao in new[] { comBia, comCaio })
+                LigacaoBO.Inserir(ligacao, usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", new DBHelper(banco.Conexao));
+
+            // People named Bia only: of Ana's links, the one to Caio goes.
+            var helper = new DBHelper(banco.Conexao);
+            DataTable linhas = new EntidadeDAL(helper, usuario) { Conexoes = banco.Conexoes }.BuscarEntidadesLigadas(ana.IdBanco.ToString(), "pessoa", "conhece", usuario);
+            var nomeBia = new PesquisaVisualCondicao(pessoa.Atributos, new List<AtributoModelo>()) { Objeto = Nova(pessoa, ""), Tipo = TipoCondicaoPesquisa.CondicaoCampo, Atributo = pessoa.Atributos[0], Operador = _solrezo.Languages.Lang.Label("Igual_a"), Valor1 = "Bia", Selecionado = true };
+            var filtradas = (DataTable)typeof(EntidadeBO).GetMethod("AplicarCondicoes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { linhas, new List<long> { ana.IdBanco }, new List<PesquisaVisualCondicao> { nomeBia }, usuario, banco.Conexoes, helper });
+            Assert.Equal(new long[] { comBia.IdBanco }, filtradas.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["id"])));
+        }
+
         [Fact]
         public void PageRank_OfASmallGraph_AsTheCentralitySidebarAsksForIt()
         {
