@@ -165,18 +165,6 @@ namespace Caseboard.Tests
             Assert.Empty(new ConjuntoDAL(banco.Conexoes, DalBanco.Usuario(2)).GetConjuntos(DalBanco.Usuario(2)).Rows);
         }
 
-        [Fact]
-        public void BuscaVisualProxyDAL_ListsTheUsersAndThePublicSearchesWithTheirCreator()
-        {
-            using var banco = new DalBanco(BancoDeDados.Postgre);
-            int id = new BuscaVisualProxyDAL(banco.Conexao).InserirBuscaVisual(1, new byte[] { 1 }, "Placas", true);
-
-            ArquivoCaseboard doUsuario = new BuscaVisualProxyDAL(banco.Conexao).GetBuscasVisuaisDoUsuario(1).Single();
-            ArquivoCaseboard publica = new BuscaVisualProxyDAL(banco.Conexao).GetBuscasVisuaisPublicas(2).Single();
-            Assert.Equal((id, "Placas", 1), (doUsuario.ID, doUsuario.NomeArquivo, doUsuario.IDUsuarioCriacao));
-            Assert.Equal((id, 1, true), (publica.ID, publica.IDUsuarioCriacao, publica.Publico));
-        }
-
         [Theory]
         [InlineData(BancoDeDados.Postgre)]
         [InlineData(BancoDeDados.MySQL)]
@@ -185,9 +173,10 @@ namespace Caseboard.Tests
             using var banco = new DalBanco(tipo);
             var dal = new BuscaVisualProxyDAL(banco.Conexao);
             int id = dal.InserirBuscaVisual(1, new byte[] { 1 }, "Placas", true);
+            Assert.Equal((id, "Placas", 1), dal.GetBuscasVisuaisDoUsuario(1).Select(b => (b.ID, b.NomeArquivo, b.IDUsuarioCriacao)).Single());
             dal.AlterarBuscaVisual(new byte[] { 2 }, "Veiculos", 1, id);
 
-            Assert.Equal((id, "Veiculos"), dal.GetBuscasVisuaisPublicas(2).Select(b => (b.ID, b.NomeArquivo)).Single());
+            Assert.Equal((id, "Veiculos", 1, true), dal.GetBuscasVisuaisPublicas(2).Select(b => (b.ID, b.NomeArquivo, b.IDUsuarioCriacao, b.Publico)).Single());
             dal.Excluir(1, id);
             Assert.Null(dal.GetBuscaVisual(id));
         }

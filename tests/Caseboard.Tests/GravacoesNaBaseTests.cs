@@ -20,7 +20,7 @@ namespace Caseboard.Tests
         {
             using var banco = new DalBanco(BancoDeDados.Postgre);
             // A board shared with group 3 and user 5, as ExploradorCaseboard hands it to the tool that saves it.
-            var arquivo = new ArquivoCaseboard { ID = 7, SegementacoesArquivo = new List<SegmentacaoArquivo>
+            var arquivo = new ArquivoCaseboard { ID = 7, Tipo = Ferramenta.AnaliseDeVinculos, SegementacoesArquivo = new List<SegmentacaoArquivo>
             {
                 new SegmentacaoArquivo { Tipo = TipoSegmentacao.Grupo, UsuarioGrupoID = 3 },
                 new SegmentacaoArquivo { Tipo = TipoSegmentacao.Usuario, UsuarioGrupoID = 5 }
@@ -30,21 +30,9 @@ namespace Caseboard.Tests
 
             Assert.Equal(new[] { (TipoSegmentacao.Grupo, 3), (TipoSegmentacao.Usuario, 5) },
                 ArquivoBO.GetSegmentacoesDoArquivo(7, Ferramenta.AnaliseDeVinculos, banco.Conexoes).Select(s => (s.Tipo, s.UsuarioGrupoID)).OrderBy(s => s.Item2));
-        }
 
-        [Fact]
-        public void FileSharingIsReplacedByTheGivenRulesOnPostgreSQL()
-        {
-            using var banco = new DalBanco(BancoDeDados.Postgre);
-            // A board shared with group 3, as it was saved; its sharing is then changed to user 5 alone.
-            var arquivo = new ArquivoCaseboard { ID = 7, Tipo = Ferramenta.AnaliseDeVinculos, SegementacoesArquivo = new List<SegmentacaoArquivo>
-            {
-                new SegmentacaoArquivo { Tipo = TipoSegmentacao.Grupo, UsuarioGrupoID = 3 }
-            } };
-            ArquivoBO.InserirSegmantacaoDoArquivo(arquivo, Ferramenta.AnaliseDeVinculos, banco.Conexao);
-
+            // Its sharing changed to user 5 alone: the given rules replace the stored ones.
             ArquivoBO.AlterarSegmentacaoDoArquivo(arquivo, new List<SegmentacaoArquivo> { new SegmentacaoArquivo { Tipo = TipoSegmentacao.Usuario, UsuarioGrupoID = 5 } }, banco.Conexao);
-
             Assert.Equal(new[] { (TipoSegmentacao.Usuario, 5) },
                 ArquivoBO.GetSegmentacoesDoArquivo(7, Ferramenta.AnaliseDeVinculos, banco.Conexoes).Select(s => (s.Tipo, s.UsuarioGrupoID)));
         }
