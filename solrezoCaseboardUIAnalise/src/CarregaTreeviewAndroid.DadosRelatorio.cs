@@ -768,6 +768,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                 tviCalendariosGoogle.MouseDoubleClick += (s, e) => TviCalendarioGoogle_MouseDoubleClick(s, e, eventoRequest, dispositivo);
                                 tviCalendariosGoogle.Header = new UCTreeViewItemEXC($"{Lang.Label("Google")} ({countCalendariosGoogle})", "Ico_Calendario");
                                 tviCalendarios.Items.Add(tviCalendariosGoogle);
+                                tviCalendarios.Header = new UCTreeViewItemEXC($"{Lang.Label("Calendario")} ({countCalendariosGoogle})", "Ico_Calendario");
+                                tviDadosAnalisados.Items.Add(tviCalendarios);
 
                                 // The flag is recorded as soon as there is at least one entry.
                                 if (!dispositivo.ItensDisponiveis.Any(d => d == DadosCelular.Calendario))
