@@ -98,6 +98,14 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             SalvarMapaComo();
                         }
+
+                        // A cancelled or failed save leaves the map changed, so the window stays
+                        // open instead of dropping the edits.
+                        if (MapaAlterado)
+                        {
+                            e.Cancel = true;
+                            return;
+                        }
                     }
 
                     // Owner is cleared before the window goes away, once the save question has

@@ -224,17 +224,13 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // With no database record loaded, this is a first save. Either way the map is
-                // marked as unchanged afterwards, including when the save dialog is cancelled
-                // inside the called method.
+                // With no database record loaded, this is a first save. Either way the called
+                // method marks the map as unchanged only when it saved, so a cancelled dialog
+                // leaves the edits pending for ValidarAlteracoesPendentes.
                 if (ArquivoMapa == null)
                     SalvarMapaNoBanco();
                 else
                     SalvarComoBanco();
-
-                // This flag is checked by ValidarAlteracoesPendentes before new, open and load
-                // actions.
-                MapaAlterado = false;
             }
             catch (Exception ex)
             {
