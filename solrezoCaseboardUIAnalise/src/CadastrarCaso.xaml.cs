@@ -23,11 +23,13 @@ namespace _solrezo.Caseboard.UI.Analise
         public bool Continuar = false;
         public Entidade EntidadeCaso { get; set; }
         private ItemPadrao ItemPadrao { get; set; }
-        public ParametrosCheckin Parametros { get; private set; }
+        public ParametrosCheckin Parametros { get; private set; } = new ParametrosCheckin();
         public SfDiagram DiagramaCaso { get; set; }
         public DateTime DataFimPrevisto { get; set; }
         public List<TarefaUsuarios> ListaTarefasPorUsuario { get; set; } = new List<TarefaUsuarios>();
         public Dictionary<int, (int, SfDiagram)> ListaSubFluxos { get; set; } = new Dictionary<int, (int, SfDiagram)>();
+        // Only a case this dialog inserted is deleted when the confirmation is undone; a stored case it was merged into stays.
+        private bool CasoInserido { get; set; }
 
         public CadastrarCaso()
         {
@@ -229,6 +231,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (entidade.IdBanco == 0)
                 {
+                    CasoInserido = entidadesBuscaeComHash.Count == 0;
                     if (entidadesBuscaeComHash.Count == 0)
                     {
                         var atributos = entidade.GetJAtributos();
@@ -237,6 +240,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
+                        // The stored record found is this case's: its id goes with the case, which
+                        // the merge saves under it and the tasks, folders and sequences are written against.
+                        entidade.IdBanco = entidadesBuscaeComHash.First().IdBanco;
                         AlterarEntidade(entidade, entidadesBuscaeComHash.First());
                     }
                 }
@@ -318,7 +324,7 @@ namespace _solrezo.Caseboard.UI.Analise
             var tarefasPorUsuarioDialog = new SelecionarUsuarios(tarefasPorUsuario);
             tarefasPorUsuarioDialog.ShowDialog();
             // Only the assignments confirmed in the dialog are added to ListaTarefasPorUsuario. If
-            // the dialog is cancelled, the caller deletes the case that was just saved.
+            // the dialog is cancelled, the caller deletes the case it has just inserted.
             if (tarefasPorUsuarioDialog.Continuar)
             {
                 ListaTarefasPorUsuario.AddRange(tarefasPorUsuarioDialog.ListaTarefas);
@@ -1099,10 +1105,11 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
-                        // If user assignment is cancelled, the case already saved in the database
-                        // is deleted. A fresh entity is then created so that the user can confirm
+                        // If user assignment is cancelled, the case this confirmation inserted in the
+                        // database is deleted. A fresh entity is then created so that the user can confirm
                         // again.
-                        EntidadeBO.Excluir(new List<Entidade> { EntidadeCaso }, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                        if (CasoInserido)
+                            EntidadeBO.Excluir(new List<Entidade> { EntidadeCaso }, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                         EntidadeCaso = new Entidade(GestorHelper.GetEntidadeModeloGestorDeCasos(), App.UsuarioLogado?.UsuarioID, GestorHelper.GetEntidadeModeloGestorDeCasos().Icones[0]);
                         ListaSubFluxos.Clear();
                     }
@@ -1115,7 +1122,8 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                EntidadeBO.Excluir(new List<Entidade> { EntidadeCaso }, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
+                if (CasoInserido)
+                    EntidadeBO.Excluir(new List<Entidade> { EntidadeCaso }, App.UsuarioLogado, Ferramenta.Workflow, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                 EntidadeCaso = new Entidade(GestorHelper.GetEntidadeModeloGestorDeCasos(), App.UsuarioLogado?.UsuarioID, GestorHelper.GetEntidadeModeloGestorDeCasos().Icones[0]);
                 ListaSubFluxos.Clear();
                 CbMessageBox.Show(ex.Message, Lang.Label("Gestor_de_Casos"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
