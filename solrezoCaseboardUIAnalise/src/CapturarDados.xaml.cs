@@ -236,9 +236,9 @@ namespace _solrezo.Caseboard.UI.Analise
                 // empty, the filter is off.
                 if (!string.IsNullOrEmpty(txtDataInicial.Text) && !string.IsNullOrEmpty(txtDataFinal.Text))
                 {
-                    if (Convert.ToDateTime(txtDataFinal.Text) > Convert.ToDateTime(txtDataInicial.Text))
+                    if (Convert.ToDateTime(txtDataFinal.Text) < Convert.ToDateTime(txtDataInicial.Text))
                     {
-                        CbMessageBox.Show(Lang.Message("A_Data_final_não_pode_ser_maior_que_a_Data_inicial."), MessageBoxImagem.Informacao);
+                        CbMessageBox.Show(Lang.Message("Data_final_nao_pode_ser_menor_que_a_data_inicial"), MessageBoxImagem.Informacao);
                         return;
                     }
                     filtroPorData = true;

@@ -793,11 +793,10 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 string novoTempo = getNode["node"]["taken_at_timestamp"];
                 // The value is Unix seconds added to 1970-01-01 marked as Local, with no time-zone
-                // conversion. Both range ends are inclusive. If txtDataFinal holds only a date, it
-                // parses as midnight, so posts later on that final day fall outside the range.
+                // conversion. Both range ends are inclusive: the final date's whole day is taken.
                 // Text that does not parse as a date throws here.
                 DateTime Date = new DateTime(1970, 01, 01, 00, 00, 00, DateTimeKind.Local).AddSeconds(Convert.ToInt32(novoTempo));
-                if (Date >= Convert.ToDateTime(dataInicial) && Date <= Convert.ToDateTime(dataFinal))
+                if (Date >= Convert.ToDateTime(dataInicial) && Date < Convert.ToDateTime(dataFinal).Date.AddDays(1))
                 {
                     string novoID = getNode["node"]["id"];
                     novaLista.Add(novoID);
