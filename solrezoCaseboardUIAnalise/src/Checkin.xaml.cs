@@ -339,6 +339,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 });
 
                 FinalizarCheckin();
+                _callback?.Invoke(_entidadesCheckin, _ligacaoCheckin);
 
                 if (Erros == 0)
                     CbMessageBox.Show(Lang.Message("Checkin_finalizado_com_sucesso"));
