@@ -697,7 +697,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 Modelo modelo;
 
-                foreach (ItemCheckinColab entidadeCheckin in this.dgEntidades.ItemsSource)
+                foreach (ItemCheckinColab entidadeCheckin in Application.Current.Dispatcher.Invoke(() => this.dgEntidades.ItemsSource))
                 {
                     if (Worker.CancellationPending == true)
                     {
@@ -751,7 +751,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 this.Worker.ReportProgress(2);
 
-                foreach (ItemCheckinColab ligacaoCheckin in this.dgLigacoes.ItemsSource)
+                foreach (ItemCheckinColab ligacaoCheckin in Application.Current.Dispatcher.Invoke(() => this.dgLigacoes.ItemsSource))
                 {
                     if (Worker.CancellationPending == true)
                     {
