@@ -150,8 +150,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 return;
             }
 
-            // Create mode keeps only groups with at least one flag set and never overwrites an
-            // entry already present for that group.
+            // Create mode keeps only groups with at least one flag set. The rows were loaded with
+            // the listed groups' saved flags, so those groups' entries are replaced by the rows;
+            // entries of groups not in the list stay.
+            Parametros.Segmentacoes.RemoveAll(item => GruposSegmentacao.Any(gr => gr.GrupoID == item.GrupoID));
             foreach (GrupoSegmentacao grupoSegmentacao in GruposSegmentacao.Where(seg=>seg.NaoAlterar || seg.NaoRemover ||seg.NaoVisualizar))
             {
                 Segmentacao newSegmentacao = new Segmentacao()
