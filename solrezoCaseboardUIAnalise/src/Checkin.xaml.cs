@@ -764,6 +764,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                     }
                                     else
                                     {
+                                        // As for entities: the stored link found is this item's, so its id goes with the item.
+                                        ligacaoCheckin.Ligacao.IdBanco = ligacaoBanco.IdBanco;
                                         AlterarLigacao(ligacaoCheckin, ligacaoBanco);
                                     }
                                 }

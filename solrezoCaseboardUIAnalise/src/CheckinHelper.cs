@@ -55,6 +55,8 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
+                // The stored record found is this item's: its id goes with the item, which the merge saves under it.
+                entidade.IdBanco = entidadeDoBanco.IdBanco;
                 AlterarEntidade(entidade, entidadeDoBanco, parametros);
             }
         }
@@ -126,6 +128,7 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else
             {
+                ligacao.IdBanco = ligacaoDoBanco.IdBanco;
                 AlterarLigacao(ligacao, ligacaoDoBanco, parametros, fecharConexao);
             }
         }

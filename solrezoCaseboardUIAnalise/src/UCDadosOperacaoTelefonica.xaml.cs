@@ -320,6 +320,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else
                     {
+                        // The stored record found is this item's: its id goes with the item, which the merge saves under it.
+                        entidade.IdBanco = entidadesBanco.First().IdBanco;
                         AlterarEntidade(entidade, entidadesBanco.First());
                     }
                 }
