@@ -1665,6 +1665,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 // A cancelled run also reaches this line after the loop returns, so
                 // FinalizarCheckin can run twice.
                 FinalizarCheckin();
+                _callback?.Invoke(_entidadesCheckin, _ligacaoCheckin);
 
                 // Erros is never reset, so errors from an earlier run in the same window still
                 // count here.
