@@ -624,9 +624,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         //Verifica se a entidade está pronta para checkin pois ele pode ter confirmado os itens e fechado a janela antes de terminar algum dos checkins.
                         if (entidadeCheckin.Status == Lang.Label("Pronto_para_checkin"))
                         {
-                            // The status is set to success in advance. Only the catch below turns
-                            // it into an error, so failures handled inside InserirEntidade keep
-                            // the success flag.
+                            // The status is set to success in advance. The catch below, or a
+                            // failure handled inside InserirEntidade, turns it into an error.
                             entidadeCheckin.CheckinStatus = CheckinStatus.OK;
 
                             try
@@ -1179,14 +1178,17 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     entidadeCheckin.Status = Lang.Message("Inserido_Erro_na_segmentação_Erro_P0", ex.Message);
                     entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
+                    Erros++;
                 }
                 
             }
             catch (Exception ex)
             {
-                // An insert error only changes the status text. CheckinStatus stays at success,
-                // and the error list and the count are not updated.
+                // An insert error marks the item failed and is counted; the error list is not
+                // updated.
                 entidadeCheckin.Status = Lang.Message("Erro:_P0", ex.Message);
+                entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
+                Erros++;
             }
         }
 
@@ -1305,11 +1307,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     ligacaoCheckin.Status = Lang.Message("Inserido_Erro_na_segmentação_Erro_P0", ex.Message);
                     ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
+                    Erros++;
                 }
             }
             catch (Exception ex)
             {
                 ligacaoCheckin.Status = Lang.Message("Erro:_P0", ex.Message);
+                ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
+                Erros++;
             }
         }
 
@@ -1432,6 +1437,8 @@ namespace _solrezo.Caseboard.UI.Analise
             catch (Exception ex)
             {
                 entidadeCheckin.Status = Lang.Message("Erro:_P0", ex.Message);
+                entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
+                Erros++;
             }
         }
         /// <summary>Realiza o chekin de Alteração de entidades em um banco temporario</summary>
@@ -1490,6 +1497,8 @@ namespace _solrezo.Caseboard.UI.Analise
             catch (Exception ex)
             {
                 ligacaoCheckin.Status = Lang.Message("Erro:_P0", ex.Message);
+                ligacaoCheckin.CheckinStatus = CheckinStatus.Falhou;
+                Erros++;
             }
         }
 
