@@ -582,7 +582,8 @@ namespace _solrezo.Caseboard.UI.Analise
             // entered again.
             idsPercorridos.Add(tarefaCaso.IdTarefa);
 
-            if(dataAnterior == DateTime.Now && tarefaWorkFlow.TarefaCaso.Automatico)
+            // A start date that is not later than the current clock means the case starts now.
+            if(dataAnterior <= DateTime.Now && tarefaWorkFlow?.TarefaCaso.Automatico == true)
             {
                 tarefaCaso.Status = StatusTarefa.EmDia;
             }
