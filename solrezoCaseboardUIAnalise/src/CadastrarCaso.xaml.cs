@@ -666,7 +666,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         {
                             foreach (var idSaida in idsSaida)
                             {
-                                itensSequencia.Add(new ItemSequencia { IdItem = tarefa.Id, IdAnterior = idSaida });
+                                itensSequencia.Add(new ItemSequencia { IdItem = tarefa.Id, IdPosterior = idSaida });
                             }
                         }
 
