@@ -82,23 +82,18 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 case OrdenarPor.NomeDeUsuarioCrescente:
                     {
-                        // Sorts by Usuario descending under the NomeCrescente option; see the
-                        // NomeDecrescente case below, which holds the opposite direction.
-                        grdDashboardUsuarios.grfTarefasEmAndamentoPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
-                        grdDashboardUsuarios.grfTarefasVencendoPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
-                        grdDashboardUsuarios.grfTarefasAtrasadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
-                        grdDashboardUsuarios.grfTarefasPausadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
-                        return;
-                    }
-                case OrdenarPor.NomeDeUsuarioDecrescente:
-                    {
-                        // Sorts by Usuario ascending under the NomeDecrescente option, while the
-                        // NomeCrescente case above sorts descending; the option label and the
-                        // resulting order are swapped between these two cases.
                         grdDashboardUsuarios.grfTarefasEmAndamentoPorUsuario.ItemsSource = source.OrderBy(x => x.Usuario);
                         grdDashboardUsuarios.grfTarefasVencendoPorUsuario.ItemsSource = source.OrderBy(x => x.Usuario);
                         grdDashboardUsuarios.grfTarefasAtrasadasPorUsuario.ItemsSource = source.OrderBy(x => x.Usuario);
                         grdDashboardUsuarios.grfTarefasPausadasPorUsuario.ItemsSource = source.OrderBy(x => x.Usuario);
+                        return;
+                    }
+                case OrdenarPor.NomeDeUsuarioDecrescente:
+                    {
+                        grdDashboardUsuarios.grfTarefasEmAndamentoPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
+                        grdDashboardUsuarios.grfTarefasVencendoPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
+                        grdDashboardUsuarios.grfTarefasAtrasadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
+                        grdDashboardUsuarios.grfTarefasPausadasPorUsuario.ItemsSource = source.OrderByDescending(x => x.Usuario);
                         return;
                     }
             }
