@@ -181,8 +181,9 @@ namespace _solrezo.Caseboard.UI.Analise
         }
 
         /// <summary>
-        /// Groups without a parent get 0 as IDGrupoPai. When the server returns no groups, the user
-        /// is told and the loop is skipped.
+        /// Groups without a parent get 0 as IDGrupoPai, and the groups are then handed to the
+        /// segmentation list. When the server returns no groups, the user is told and the list
+        /// stays empty.
         /// </summary>
         private void CarregarListaDeSegmentacao()
         {
@@ -199,6 +200,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (!item.IDGrupoPai.HasValue)
                     item.IDGrupoPai = 0;
             }
+            ucDados.ucSegmentacao.CarregarListaDeSegmentacao(ucDados.ucSegmentacao.Parametros, SegmentacaoHelper.GetGruposDeSegmentacao(source));
         }
 
         #endregion
