@@ -1202,8 +1202,9 @@ namespace _solrezo.Caseboard.UI.Analise
         #region Métodos Rotina
 
         /// <summary>
-        /// Creates an empty set among the siblings of the current selection. With no selection, it
-        /// is created under the first root, "Meus_Conjuntos".
+        /// Creates an empty set in the folder that holds the current selection. With no selection, it
+        /// is created under the first root, "Meus_Conjuntos", where Inserir gives it a new folder of
+        /// its own.
         /// </summary>
         private void btnCriarNovoConjunto_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -1233,7 +1234,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 Conjunto conjunto = new Conjunto
                 {
                     DataCriacao = DateTime.Now,
-                    Nome = valor
+                    Nome = valor,
+                    PastaUsuarioID = (pai.Tag as PastaUsuario)?.ID ?? -1
                 };
                 ConjuntoBO.Inserir(App.Modelo, conjunto, dadosEntidadeSelecionado, dadosLigacaoSelecionado, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                 RecarregarTreeView(conjunto, false);
