@@ -615,15 +615,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Updates only the children of the parent of the item currently selected in the tree, so
-        /// the selection must be on a sibling of the affected set when this runs. With exclusao set
-        /// to true it removes the first child whose set name equals the given name, then selects
-        /// the new first child, or the parent if none is left. With exclusao set to false it adds
-        /// the set to listaConjuntos, builds its tree item, inserts it in alphabetical position and
-        /// selects it.
+        /// the selection must be on a sibling of the affected set when this runs; a selected root
+        /// stands for the parent itself. With exclusao set to true it removes the first child whose
+        /// set name equals the given name, then selects the new first child, or the parent if none
+        /// is left. With exclusao set to false it adds the set to listaConjuntos, builds its tree
+        /// item, inserts it in alphabetical position and selects it.
         /// </summary>
         private void RecarregarTreeView(Conjunto conjunto, bool exclusao)
         {
-            TreeViewItem pai = ((TreeViewItem)this.tvConjuntos.SelectedItem).Parent as TreeViewItem;
+            TreeViewItem pai = ((TreeViewItem)this.tvConjuntos.SelectedItem).Parent as TreeViewItem ?? (TreeViewItem)this.tvConjuntos.SelectedItem;
             int index = 0;
             if (exclusao)
             {
@@ -672,6 +672,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
                     }
                 }
+                // The loop above adds nothing to a parent with no children yet.
+                if (pai.Items.Count == 0)
+                    pai.Items.Add(novo);
                 novo.IsSelected = true;
 
             }
