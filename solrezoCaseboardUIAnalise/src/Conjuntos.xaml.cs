@@ -514,9 +514,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     Publico = false,
                                     UsuarioID = App.UsuarioLogado.UsuarioID
                                 };
-                                // The new folder is inserted, but its ID is not assigned to
-                                // conjuntoNovo. The copy keeps its default PastaUsuarioID.
-                                PastaUsuarioBO.Inserir(pastaNova, App.DBHelpers[TipoConexao.Analise]);
+                                conjuntoNovo.PastaUsuarioID = PastaUsuarioBO.Inserir(pastaNova, App.DBHelpers[TipoConexao.Analise]);
                             }
                         }
                         ConjuntoBO.Inserir(App.Modelo, conjuntoNovo, conjuntoSelecionado.Entidades, conjuntoSelecionado.Ligacoes, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
