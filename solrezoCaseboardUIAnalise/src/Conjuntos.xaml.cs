@@ -514,9 +514,7 @@ namespace _solrezo.Caseboard.UI.Analise
                                     Publico = false,
                                     UsuarioID = App.UsuarioLogado.UsuarioID
                                 };
-                                // The new folder is inserted, but its ID is not assigned to
-                                // conjuntoNovo. The copy keeps its default PastaUsuarioID.
-                                PastaUsuarioBO.Inserir(pastaNova, App.DBHelpers[TipoConexao.Analise]);
+                                conjuntoNovo.PastaUsuarioID = PastaUsuarioBO.Inserir(pastaNova, App.DBHelpers[TipoConexao.Analise]);
                             }
                         }
                         ConjuntoBO.Inserir(App.Modelo, conjuntoNovo, conjuntoSelecionado.Entidades, conjuntoSelecionado.Ligacoes, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
@@ -615,15 +613,15 @@ namespace _solrezo.Caseboard.UI.Analise
 
         /// <summary>
         /// Updates only the children of the parent of the item currently selected in the tree, so
-        /// the selection must be on a sibling of the affected set when this runs. With exclusao set
-        /// to true it removes the first child whose set name equals the given name, then selects
-        /// the new first child, or the parent if none is left. With exclusao set to false it adds
-        /// the set to listaConjuntos, builds its tree item, inserts it in alphabetical position and
-        /// selects it.
+        /// the selection must be on a sibling of the affected set when this runs; a selected root
+        /// stands for the parent itself. With exclusao set to true it removes the first child whose
+        /// set name equals the given name, then selects the new first child, or the parent if none
+        /// is left. With exclusao set to false it adds the set to listaConjuntos, builds its tree
+        /// item, inserts it in alphabetical position and selects it.
         /// </summary>
         private void RecarregarTreeView(Conjunto conjunto, bool exclusao)
         {
-            TreeViewItem pai = ((TreeViewItem)this.tvConjuntos.SelectedItem).Parent as TreeViewItem;
+            TreeViewItem pai = ((TreeViewItem)this.tvConjuntos.SelectedItem).Parent as TreeViewItem ?? (TreeViewItem)this.tvConjuntos.SelectedItem;
             int index = 0;
             if (exclusao)
             {
@@ -672,6 +670,9 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
                     }
                 }
+                // The loop above adds nothing to a parent with no children yet.
+                if (pai.Items.Count == 0)
+                    pai.Items.Add(novo);
                 novo.IsSelected = true;
 
             }
@@ -1202,8 +1203,9 @@ namespace _solrezo.Caseboard.UI.Analise
         #region Métodos Rotina
 
         /// <summary>
-        /// Creates an empty set among the siblings of the current selection. With no selection, it
-        /// is created under the first root, "Meus_Conjuntos".
+        /// Creates an empty set in the folder that holds the current selection. With no selection, it
+        /// is created under the first root, "Meus_Conjuntos", where Inserir gives it a new folder of
+        /// its own.
         /// </summary>
         private void btnCriarNovoConjunto_Executed(object sender, ExecutedRoutedEventArgs e)
         {
@@ -1233,7 +1235,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 Conjunto conjunto = new Conjunto
                 {
                     DataCriacao = DateTime.Now,
-                    Nome = valor
+                    Nome = valor,
+                    PastaUsuarioID = (pai.Tag as PastaUsuario)?.ID ?? -1
                 };
                 ConjuntoBO.Inserir(App.Modelo, conjunto, dadosEntidadeSelecionado, dadosLigacaoSelecionado, App.UsuarioLogado, Ferramenta.AnaliseDeVinculos, App.IPMaquina, App.ConfiguracaoCaseboard.Conexao);
                 RecarregarTreeView(conjunto, false);
