@@ -57,8 +57,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         // The "*" marks that no result is selected yet; the count is filled by
                         // DestacarPalavraNoTextoIndexado.
                         tbOcorrencias.Text = $"*/{indicesOcorrencias.Count}";
-                        btnResultadoAnterior.IsEnabled = true;
-                        btnResultadoPosterior.IsEnabled = true;
+                        btnResultadoAnterior.IsEnabled = indicesOcorrencias.Count > 0;
+                        btnResultadoPosterior.IsEnabled = indicesOcorrencias.Count > 0;
                     }
                     btnBuscar.IsEnabled = true;
                 }

@@ -207,11 +207,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            btnResultadoAnterior.IsEnabled = true;
-            btnResultadoPosterior.IsEnabled = true;
+            // Every start of the term in the plain text is stored, as the step buttons read them.
+            string textoIndexado = range.Text.ToLower();
+            for (int indice = textoIndexado.IndexOf(palavraChave); indice != -1; indice = textoIndexado.IndexOf(palavraChave, indice + 1))
+                indicesOcorrencias.Add(indice);
+
+            btnResultadoAnterior.IsEnabled = indicesOcorrencias.Count > 0;
+            btnResultadoPosterior.IsEnabled = indicesOcorrencias.Count > 0;
             tbOcorrencias.Visibility = Visibility.Visible;
-            // Nothing in this method fills indicesOcorrencias, so the count shown is whatever the
-            // list holds after the reset.
             tbOcorrencias.Text = $"*/{indicesOcorrencias.Count}";
         }
 
