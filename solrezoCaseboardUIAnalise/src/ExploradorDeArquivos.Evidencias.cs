@@ -152,7 +152,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 var archives = Directory.GetFiles(evidencia.CaminhoEvidencia);
                 AdicionarListaDeArquivosNaEvidenciaEProcessar(colecaoSelecionadaObjeto, evidencia, Ambiente, arquivos, ucProgressBar, manipuladorDeProcessamento, token, false);
 
-                MontarDiretoriosFilhos(dirs, tviDiretorios, colecaoSelecionadaObjeto.EntidadeColecao.Guid, evidencia.EntidadeEvidencia.Guid);
                 IndexarTexto(ucProgressBar, colecaoSelecionadaObjeto, false);
 
                 Application.Current.Dispatcher.Invoke(delegate
@@ -190,6 +189,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     evidenciaTviItem.Items.Add(tviDiretorios);
                     colecaoSelecionadaTvi.Items.Add(evidenciaTviItem);
                 });
+
+                // The subfolders go under the folder node created just above.
+                MontarDiretoriosFilhos(dirs, tviDiretorios, colecaoSelecionadaObjeto.EntidadeColecao.Guid, evidencia.EntidadeEvidencia.Guid);
             }
         }
 
