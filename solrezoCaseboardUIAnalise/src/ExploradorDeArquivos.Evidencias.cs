@@ -90,7 +90,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviAmbiente.Header = new UCTreeViewItem(Lang.Label("Novo_Ambiente") + "*", "ExploradorArquivos_Cor");
                     }
                 });
-                colecaoSelecionadaObjeto.Evidencias.AddRange(novaEvidencia.NovasEvidencias);
+                // The dialog already added its evidences to this collection
+                // (AdicionarEvidenciaEmOutraTela) before it closed with true.
 
                 // Identifying letters are given again by position after every add, so they always
                 // follow the list order. ArrayDeLetras is indexed by position, so a collection can
