@@ -114,12 +114,12 @@ namespace _solrezo.Caseboard.UI.Analise
 
             switch (EnumsTransform.GetEnumOperadorPesquisa(condicao.Operador))
             {
-                case OperadorPesquisa.Contem:
-                    // "Contem" matches a prefix only (value then %), while "Contido" below matches
+                case OperadorPesquisa.ComecaCom:
+                    // "ComecaCom" matches a prefix only (value then %), while "Contem" below matches
                     // anywhere (% on both sides).
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha+"."+qualificadorAbre + campo + qualificadorFecha + " LIKE " + aspas + valor1 + "%" + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.ComecaCom:
+                case OperadorPesquisa.Contem:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " LIKE " + aspas + "%" + valor1 + "%" + aspas + condicao.FechaParenteses;
 
                 case OperadorPesquisa.DiferenteDe:
@@ -149,10 +149,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OperadorPesquisa.MenorOuIgualA:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " <= " + aspas + valor1 + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.NaoContem:
+                case OperadorPesquisa.NaoComecaCom:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " NOT LIKE " + aspas + valor1 + "%" + aspas + condicao.FechaParenteses;
 
-                case OperadorPesquisa.NaoComecaCom:
+                case OperadorPesquisa.NaoContem:
                     return condicao.AbreParenteses + qualificadorAbre + tabelaID + qualificadorFecha + "." + qualificadorAbre + campo + qualificadorFecha + " NOT LIKE " + aspas + "%" + valor1 + "%" + aspas + condicao.FechaParenteses;
 
                 case OperadorPesquisa.NaoEstaVazio:
