@@ -1672,11 +1672,11 @@ namespace _solrezo.Caseboard.BLL
                 case OperadorPesquisa.EstaVazio:
                     return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " IS NULL";
                 case OperadorPesquisa.IgualA:
-                    //Adequa a busca existente dentro do PostgreSQL. Há campos de texto e de data que precisam ser considerados como um ILIKE.
+                    //Adequa a busca existente dentro do PostgreSQL. Os campos de texto precisam ser considerados como um ILIKE; os de data (timestamp) não aceitam ILIKE.
                     if (tipoBanco == BancoDeDados.Postgre)
                     {
-                        //Verifica caso o tipo for texto, data, dataHora ou tempo, utiliza o ILIKE, para ignorar os caracteres maiúsculos e minusculos.
-                        if (atributoModelo.Tipo == TipoDeDado.Texto || atributoModelo.Tipo == TipoDeDado.Data || atributoModelo.Tipo == TipoDeDado.DataHora || atributoModelo.Tipo == TipoDeDado.Hora)
+                        //Verifica caso o tipo for texto, utiliza o ILIKE, para ignorar os caracteres maiúsculos e minusculos.
+                        if (atributoModelo.Tipo == TipoDeDado.Texto)
                         {
                             return abreParenteses + "\"" + aliasNomeTabela + "\"" + "." + nomeCampoCondicao + " ILIKE '" + condicao1 + "'" + fechaParenteses;
                         }

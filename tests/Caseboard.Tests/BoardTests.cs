@@ -237,10 +237,19 @@ namespace Caseboard.Tests
             using var banco = new DalBanco(BancoDeDados.Postgre);
             Usuario usuario = DalBanco.Usuario();
             EntidadeModelo pessoa = Modelo("Pessoa", "pessoa");
+            var nascimento = new AtributoModelo { Tipo = TipoDeDado.Data, Visivel = true };
+            nascimento.SetNome("nascimento");
+            pessoa.Atributos.Add(nascimento);
             LigacaoModelo conhece = ModeloLigacao("Conhece", "conhece");
             banco.CriarTabelaDoModelo(pessoa, AtributoHelper.GetAtributosPadraoEntidade(), "chavesbasesintegradas");
             banco.CriarTabelaDoModelo(conhece, AtributoHelper.GetAtributosPadraoLigacao(), "direcao");
             Entidade ana = Nova(pessoa, "Ana"), bia = Nova(pessoa, "Bia"), caio = Nova(pessoa, "Caio");
+            foreach (Entidade entidade in new[] { ana, bia, caio })
+            {
+                JObject j = entidade.GetJAtributos();
+                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros(entidade) { AtributoModelo = nascimento, ValorAtributo = entidade == bia ? "2000-01-02" : "1990-05-06" });
+                entidade.SetJAtributos(j, true);
+            }
             foreach (Entidade entidade in new[] { ana, bia, caio })
                 EntidadeBO.Inserir(entidade, entidade.GetJAtributos(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1", banco.Conexoes);
             Ligacao comBia = DalBanco.NovaLigacao(conhece, ana, bia, 1), comCaio = DalBanco.NovaLigacao(conhece, ana, caio, 1);
@@ -254,6 +263,13 @@ namespace Caseboard.Tests
             var filtradas = (DataTable)typeof(EntidadeBO).GetMethod("AplicarCondicoes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
                 .Invoke(null, new object[] { linhas, new List<long> { ana.IdBanco }, new List<PesquisaVisualCondicao> { nomeBia }, usuario, banco.Conexoes, helper });
             Assert.Equal(new long[] { comBia.IdBanco }, filtradas.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["id"])));
+
+            // People born on 2000-01-02 only: "equals" on a date column compares dates, as it does on text.
+            DataTable linhasData = new EntidadeDAL(helper, usuario) { Conexoes = banco.Conexoes }.BuscarEntidadesLigadas(ana.IdBanco.ToString(), "pessoa", "conhece", usuario);
+            var nascidaEm = new PesquisaVisualCondicao(pessoa.Atributos, new List<AtributoModelo>()) { Objeto = Nova(pessoa, ""), Tipo = TipoCondicaoPesquisa.CondicaoCampo, Atributo = nascimento, Operador = _solrezo.Languages.Lang.Label("Igual_a"), Valor1 = "2000-01-02", Selecionado = true };
+            var filtradasData = (DataTable)typeof(EntidadeBO).GetMethod("AplicarCondicoes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { linhasData, new List<long> { ana.IdBanco }, new List<PesquisaVisualCondicao> { nascidaEm }, usuario, banco.Conexoes, helper });
+            Assert.Equal(new long[] { comBia.IdBanco }, filtradasData.Rows.Cast<DataRow>().Select(r => Convert.ToInt64(r["id"])));
         }
 
         [Fact]
