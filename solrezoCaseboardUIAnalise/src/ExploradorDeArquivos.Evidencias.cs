@@ -90,7 +90,8 @@ namespace _solrezo.Caseboard.UI.Analise
                         tviAmbiente.Header = new UCTreeViewItem(Lang.Label("Novo_Ambiente") + "*", "ExploradorArquivos_Cor");
                     }
                 });
-                colecaoSelecionadaObjeto.Evidencias.AddRange(novaEvidencia.NovasEvidencias);
+                // The dialog already added its evidences to this collection
+                // (AdicionarEvidenciaEmOutraTela) before it closed with true.
 
                 // Identifying letters are given again by position after every add, so they always
                 // follow the list order. ArrayDeLetras is indexed by position, so a collection can
@@ -152,7 +153,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 var archives = Directory.GetFiles(evidencia.CaminhoEvidencia);
                 AdicionarListaDeArquivosNaEvidenciaEProcessar(colecaoSelecionadaObjeto, evidencia, Ambiente, arquivos, ucProgressBar, manipuladorDeProcessamento, token, false);
 
-                MontarDiretoriosFilhos(dirs, tviDiretorios, colecaoSelecionadaObjeto.EntidadeColecao.Guid, evidencia.EntidadeEvidencia.Guid);
                 IndexarTexto(ucProgressBar, colecaoSelecionadaObjeto, false);
 
                 Application.Current.Dispatcher.Invoke(delegate
@@ -190,6 +190,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     evidenciaTviItem.Items.Add(tviDiretorios);
                     colecaoSelecionadaTvi.Items.Add(evidenciaTviItem);
                 });
+
+                // The subfolders go under the folder node created just above.
+                MontarDiretoriosFilhos(dirs, tviDiretorios, colecaoSelecionadaObjeto.EntidadeColecao.Guid, evidencia.EntidadeEvidencia.Guid);
             }
         }
 
