@@ -134,14 +134,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (configuracoesGrafico.TituloNegrito)
                 {
                     configuracoesGrafico.TituloNegrito = false;
-                    (grafico.Header as TextBlock).FontWeight = FontWeights.Bold;
-                    (sender as System.Windows.Controls.Button).Background = Brushes.Gray;
+                    (grafico.Header as TextBlock).FontWeight = FontWeights.Normal;
+                    (sender as System.Windows.Controls.Button).Background = Brushes.Transparent;
                 }
                 else
                 {
                     configuracoesGrafico.TituloNegrito = true;
-                    (grafico.Header as TextBlock).FontWeight = FontWeights.Normal;
-                    (sender as System.Windows.Controls.Button).Background = Brushes.Transparent;
+                    (grafico.Header as TextBlock).FontWeight = FontWeights.Bold;
+                    (sender as System.Windows.Controls.Button).Background = Brushes.Gray;
                 }
             }
             catch (Exception ex)
@@ -162,14 +162,14 @@ namespace _solrezo.Caseboard.UI.Analise
                 if (configuracoesGrafico.TituloItalico)
                 {
                     configuracoesGrafico.TituloItalico = false;
-                    (grafico.Header as TextBlock).FontStyle = FontStyles.Italic;
-                    (sender as System.Windows.Controls.Button).Background = Brushes.Gray;
+                    (grafico.Header as TextBlock).FontStyle = FontStyles.Normal;
+                    (sender as System.Windows.Controls.Button).Background = Brushes.Transparent;
                 }
                 else
                 {
                     configuracoesGrafico.TituloItalico = true;
-                    (grafico.Header as TextBlock).FontStyle = FontStyles.Normal;
-                    (sender as System.Windows.Controls.Button).Background = Brushes.Transparent;
+                    (grafico.Header as TextBlock).FontStyle = FontStyles.Italic;
+                    (sender as System.Windows.Controls.Button).Background = Brushes.Gray;
                 }
             }
             catch (Exception ex)
