@@ -148,13 +148,13 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
 
                         // The second-series attribute is read from the link's entity of the
-                        // first-series type, not from a different entity type. This means both
-                        // series describe the same entity.
+                        // second-series type; when both series share one type, both describe the
+                        // same entity.
                         object chaveGrupo = new object();
                         double ordenGroupKeyBy = 0;
 
-                        // Verifica se tipo de entidade na ligação corresponde ao tipo escolhido na primeira serie do eixo X
-                        if (ligacaoXb.Ligacao.EntidadeA.EntidadeModelo.Nome == entidadeModeloX.Nome)
+                        // Verifica se tipo de entidade na ligação corresponde ao tipo escolhido na segunda serie do eixo X
+                        if (ligacaoXb.Ligacao.EntidadeA.EntidadeModelo.Nome == entidadeModeloDel.Nome)
                         {
                             // Captura valor do atributo da lista de atributos desserializados daquela entidade
                             object? valorAtributoDesXb = EntidadesDesserializadas.FirstOrDefault(ent => ent.Entidade.Guid == ligacaoXb.Ligacao.EntidadeA.Guid)
@@ -197,8 +197,8 @@ namespace _solrezo.Caseboard.UI.Analise
 
                         }
 
-                        // Verifica se tipo de entidade na ligação corresponde ao tipo escolhido na primeira serie do eixo X
-                        if (ligacaoXb.Ligacao.EntidadeB.EntidadeModelo.Nome == entidadeModeloX.Nome)
+                        // Verifica se tipo de entidade na ligação corresponde ao tipo escolhido na segunda serie do eixo X
+                        if (ligacaoXb.Ligacao.EntidadeB.EntidadeModelo.Nome == entidadeModeloDel.Nome)
                         {
                             // Captura valor do atributo da lista de atributos desserializados daquela entidade
                             object? valorAtributoDesXb = EntidadesDesserializadas.FirstOrDefault(ent => ent.Entidade.Guid == ligacaoXb.Ligacao.EntidadeB.Guid)
