@@ -330,7 +330,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 switch (posicao)
                 {
                     case GraficoPosicaoMarcaDaguaHorizontal.Direita:
-                        grafico.Watermark.HorizontalAlignment = HorizontalAlignment.Left;
+                        grafico.Watermark.HorizontalAlignment = HorizontalAlignment.Right;
                         break;
 
                     case GraficoPosicaoMarcaDaguaHorizontal.Centro:
@@ -338,7 +338,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         break;
 
                     case GraficoPosicaoMarcaDaguaHorizontal.Esquerda:
-                        grafico.Watermark.HorizontalAlignment = HorizontalAlignment.Right;
+                        grafico.Watermark.HorizontalAlignment = HorizontalAlignment.Left;
                         break;
                 }
             }
