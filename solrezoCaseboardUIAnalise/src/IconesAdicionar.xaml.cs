@@ -107,6 +107,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     var ucIcone = new UCIcones();
                     ucIcone.imgIcone.Source = bi3;
                     ucIcone.txbNomeIcone.Text = Lang.Icons(file.Name);
+                    ucIcone.Tag = new Icone() { Caminho = item, TipoIcone = TipoIcone.Arquivo };
                     lstUCIcone.Add(ucIcone);
                 }
             }
@@ -131,7 +132,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     // without raising an error.
                     var image = Application.Current.Resources[newNomeIcone] as ImageSource;
                     ucIcone.imgIcone.Source = image;
-                    ucIcone.Tag = newNomeIcone;
+                    ucIcone.Tag = new Icone() { Caminho = newNomeIcone, TipoIcone = TipoIcone.Recurso };
                     ucIcone.txbNomeIcone.Text = Lang.Icons(newNomeIcone + ".png");
                     lstUCIcone.Add(ucIcone);
                 }
@@ -150,7 +151,8 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Only the first selected item is used, matching SelectionMode Single in the XAML.
                 if (lstIcones.SelectedItems.Count > 0)
                 {
-                    var icone = (Icone)lstIcones.SelectedItems[0];
+                    // The folder tree fills the list with UCIcones whose Tag holds the Icone.
+                    var icone = lstIcones.SelectedItems[0] as Icone ?? (Icone)((UCIcones)lstIcones.SelectedItems[0]).Tag;
                     // PNG icons return their Key, while resource icons return their path plus
                     // ".png".
                     IconeSelecionado = icone.TipoIcone == TipoIcone.Arquivo ? icone.Key : icone.Caminho + ".png";
