@@ -441,14 +441,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
             List<EntidadeVisual> entidades = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == tipoEntidade).ToList();
 
-            do
+            while (entidades.Count > 0)
             {
                 List<EntidadeVisual> entidadesDoGrupo = new List<EntidadeVisual>();
 
                 entidadesDoGrupo = ListarGrupo(entidades);
                 entidadesAgrupadasPorGrupo.Add(entidadesDoGrupo);
             }
-            while (entidades.Count > 0);
 
             return entidadesAgrupadasPorGrupo;
         }

@@ -658,7 +658,7 @@ namespace _solrezo.Caseboard.UI.Analise
             // Copia a lista de entidade do BoardVirtual.
             List<EntidadeVisual> entidadesBoard = board.GetEntidadesVisuais().Where(ent => ent.TipoDeEntidade == tipoEntidade).ToList();
 
-            do
+            while (entidadesBoard.Count > 0)
             {
                 // Cria uma lista para adicionar entidades para formar um grupo
                 var lstGrupo = new List<EntidadeVisual>();
@@ -670,7 +670,6 @@ namespace _solrezo.Caseboard.UI.Analise
                 // Adiciona o grupo a lista de grupos.
                 listaDeGrupos.Add(lstGrupo);
             }
-            while (entidadesBoard.Count > 0);
                 return listaDeGrupos;
         }
 
