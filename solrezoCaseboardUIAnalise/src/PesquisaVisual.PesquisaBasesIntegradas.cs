@@ -60,7 +60,7 @@ public partial class PesquisaVisual: ChromelessWindow
                 // is run for them.
                 if (ValidarBuscaVisualComConfiguracaoProxy(configuracaoBaseIntegrada))
                 {
-                    var entidadesBuscaMescladas = new List<EntidadeVisual>();
+                    var entidadesBuscaMescladas = BuscarEntidadesMescladasNaBusca();
                     if (entidadesBuscaMescladas.Count == 0)
                     {
                         PesquisarBaseIntegrada(configuracaoBaseIntegrada, configuracaoBaseIntegradaBindsCopy, entidadesResultadoBusca,
