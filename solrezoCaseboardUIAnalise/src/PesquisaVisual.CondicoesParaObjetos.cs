@@ -195,10 +195,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 case OperadorPesquisa.IgualA:
                     if (banco == BancoDeDados.Postgre)
                     {
-                        // On PostgreSQL, numeric attribute types go through ILIKE rather than "=",
+                        // On PostgreSQL, text attribute types go through ILIKE rather than "=",
                         // while every other type uses "=" against a quoted literal. On other
                         // databases every type uses "=".
-                        if (atributoModelo.Tipo == TipoDeDado.NumeroInteiro || atributoModelo.Tipo == TipoDeDado.Valor || atributoModelo.Tipo == TipoDeDado.Identificador || atributoModelo.Tipo == TipoDeDado.NumeroDecimal)
+                        if (atributoModelo.Tipo == TipoDeDado.Texto || atributoModelo.Tipo == TipoDeDado.Memorando || atributoModelo.Tipo == TipoDeDado.Hiperlink || atributoModelo.Tipo == TipoDeDado.Pasta)
                             return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " ILIKE '" + valor1 + "'" + fechaParenteses;
                         else
                             return abreParenteses + "\"" + nomeTabela + "\"" + "." + NomeCampo + " = '" + valor1 + "'" + fechaParenteses;
