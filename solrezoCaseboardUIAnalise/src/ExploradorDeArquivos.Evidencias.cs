@@ -91,7 +91,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                 });
                 // The dialog already added its evidences to this collection
-                // (AdicionarEvidenciaEmOutraTela) before it closed with true.
+                // (AdicionarEvidenciaEmOutraTela) before it closed with true, so only those
+                // not there yet are added.
+                colecaoSelecionadaObjeto.Evidencias.AddRange(novaEvidencia.NovasEvidencias.Except(colecaoSelecionadaObjeto.Evidencias).ToList());
 
                 // Identifying letters are given again by position after every add, so they always
                 // follow the list order. ArrayDeLetras is indexed by position, so a collection can
