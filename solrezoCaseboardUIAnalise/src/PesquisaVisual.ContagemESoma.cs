@@ -220,6 +220,8 @@ namespace _solrezo.Caseboard.UI.Analise
                                                                                                     || lig.Ligacao.EntidadeB.Guid == entidadeComSoma.Guid).Select(lig => lig.Ligacao).ToList();
 
             string aliasEntidadeComSoma = entidadeComSoma.Guid;
+            // Each link on the board gives its own IN subquery; they are kept here and joined by AND below.
+            List<string> subconsultasPorLigacao = new List<string>();
 
             foreach (Ligacao ligacaoDaEntidadeComSoma in listaLigacoesDaEntidadeComContagem)
             {
@@ -297,7 +299,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // A agregação de funções é feita em uma entidade, neste caso aqui, não é necessário realizar agregação nod dados, então o GROUP BY é apenas no ID no ID da entidade ligada, a primeira coluna do resultado da instrução.
                 condicaoRetornada += "GROUP BY \"" + entidadeLigada.Guid + "\".ID ";
+                subconsultasPorLigacao.Add(condicaoRetornada);
             }
+            condicaoRetornada = "";
 
             // Adicionar as condições de soma (HAVING).
 
@@ -356,6 +360,9 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 condicaoRetornada += condDeSoma.FechaParenteses + " ";
             }
+
+            // The same HAVING closes every link's subquery; the subqueries are joined by AND, and the last one is closed below.
+            condicaoRetornada = String.Join(") AND ", subconsultasPorLigacao.Select(subconsulta => subconsulta + condicaoRetornada));
 
             // Verificar adicionalmente se o banco de dados é Oracle ou MySQL, pois eles precisam de um select externo para combinar os resultados de ligações apropriadamente.
             if (tipoBanco == BancoDeDados.Oracle || tipoBanco == BancoDeDados.MySQL)
