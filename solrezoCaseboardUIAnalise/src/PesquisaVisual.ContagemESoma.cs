@@ -369,7 +369,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 condicaoRetornada += "); ";
             else if (tipoBanco == BancoDeDados.SQLite)
                 condicaoRetornada += ") ";
-            else if (tipoBanco == BancoDeDados.SqlServer || tipoBanco == BancoDeDados.SqlServer)
+            else // SQL Server, PostgreSQL, MariaDB and the others only close the "ID IN (" subquery.
             {
                 condicaoRetornada += ") ";
             }
