@@ -318,11 +318,12 @@ namespace _solrezo.Caseboard.UI.Analise
             }
 
             // Every link drawn on the board that touches the summed entity gives one candidate
-            // subquery. Each pass reassigns sqlFiltro, so only the last usable link survives in
-            // the result.
+            // subquery. Each pass starts sqlFiltro anew and keeps the usable link's subquery in
+            // subconsultasPorLigacao, so every usable link is in the result.
             var qtdLigacoesEntidade = Board.GetLigacoesVisuais().Where(lig => lig.Ligacao.EntidadeA.Guid == entidadeComSoma.Guid || lig.Ligacao.EntidadeB.Guid == entidadeComSoma.Guid).Select(lig => lig.Ligacao).ToList();
 
             var guid = entidadeComSoma.Guid;
+            var subconsultasPorLigacao = new List<string>();
             foreach (var ligacaoEntidadeComSoma in qtdLigacoesEntidade)
             {
                 var ligacaoModelo = modeloColab.Ligacoes.FirstOrDefault(lig => lig.TipoSemantico == ligacaoEntidadeComSoma.LigacaoModelo.TipoSemantico);
@@ -414,11 +415,13 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 // Agrupar por entidade vinculada para que a soma seja aplicada corretamente
                 sqlFiltro += $"GROUP BY \"{guidEntidade}\".ID ";
+                subconsultasPorLigacao.Add(sqlFiltro);
             }
+            sqlFiltro = "";
 
 
-            // HAVING is appended after the loop and so attaches only to the last subquery. If no
-            // board link qualified, the text starts with HAVING and has no SELECT.
+            // HAVING is built once after the loop and then closes every kept subquery. If no
+            // board link qualified, no subquery is written and only the closing parenthesis is left.
             bool havingEscrito = false;
             foreach (var condicao in condicoesDeSoma)
             {
@@ -465,7 +468,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 }
             }
 
-            // This closes the "ID IN (" subquery; the trailing semicolon is only added for
+            // The subqueries are joined by AND, each one closed before the next.
+            sqlFiltro = string.Join(") AND ", subconsultasPorLigacao.Select(subconsulta => subconsulta + sqlFiltro));
+
+            // This closes the last "ID IN (" subquery; the trailing semicolon is only added for
             // SqlServer and Sqlite.
             if (banco == BancoDeDados.SqlServer || banco == BancoDeDados.SQLite)
             {
