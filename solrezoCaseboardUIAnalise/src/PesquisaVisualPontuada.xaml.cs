@@ -1202,7 +1202,8 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                CbMessageBox.Show(ex.Message, Lang.Label("Pesquisa_Visual_Pontuada"), MessageBoxBotao.OK, MessageBoxImagem.Erro);
+                // The search runs on the worker thread, so the message box is shown on the UI thread.
+                Application.Current.Dispatcher.Invoke(new Action(() => CbMessageBox.Show(ex.Message, Lang.Label("Pesquisa_Visual_Pontuada"), MessageBoxBotao.OK, MessageBoxImagem.Erro)));
             }
 
             return (lstRetornoEntidades, lstRetornoLigacoes);
