@@ -329,15 +329,16 @@ namespace _solrezo.Caseboard.UI.Analise
                 Condicoes.Add(condicao);
             }
 
-            // The chosen set is stored as its SelectedValue text in Valor1, while the constructor
-            // looks it up by IdCondicao. Both sides have to agree on this format.
+            // The chosen set is stored by its name in Valor1, which the search matches, and by its
+            // ID in IdCondicao, which the constructor looks it up by when the dialog is reopened.
             if (cbConjuntos.SelectedIndex > 0)
             {
                 CondicaoDeConjunto = new PesquisaVisualCondicao(Atributos, AtributosNumericos)
                 {
                     Objeto = ObjetoAtual,
                     Tipo = TipoCondicaoPesquisa.CondicaoConjunto,
-                    Valor1 = cbConjuntos.SelectedValue.ToString()
+                    Valor1 = ((Entities.Conjunto)cbConjuntos.SelectedItem).Nome,
+                    IdCondicao = ((Entities.Conjunto)cbConjuntos.SelectedItem).ID
                 };
                 Condicoes.Add(CondicaoDeConjunto);
             }
