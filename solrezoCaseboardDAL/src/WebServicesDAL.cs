@@ -195,8 +195,8 @@ namespace _solrezo.Caseboard.DAL
 
             List<DBHelper.Parametro> parms = new List<DBHelper.Parametro>
             {
-                new DBHelper.Parametro("pPublico", publico),
-                new DBHelper.Parametro("pEditavel", editavel),
+                new DBHelper.Parametro("pPublico", BancoDeDadosHelper.RetornaValorBooleanoParaInsert(this.ConexaoAnalise.Tipo, publico)),
+                new DBHelper.Parametro("pEditavel", BancoDeDadosHelper.RetornaValorBooleanoParaInsert(this.ConexaoAnalise.Tipo, editavel)),
                 new DBHelper.Parametro("pDataAlteracao", DateTime.Now),
                 new DBHelper.Parametro("pUsuarioIDAlteracao",usuarioID ),
                 new DBHelper.Parametro("pID", graficoID),
