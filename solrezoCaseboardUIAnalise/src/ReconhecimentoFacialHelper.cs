@@ -200,9 +200,10 @@ namespace _solrezo.Caseboard.UI.Analise
                         return;
                     }
                     // Cloning to Format24bppRgb gives dlib a single three-bytes-per-pixel layout.
-                    // GDI+ stores these bytes as B,G,R, so the chips and crops are built with red
-                    // and blue swapped.
-                    using (Bitmap clone = bmp.Clone(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb))
+                    // GDI+ stores these bytes as B,G,R, so red and blue are swapped first and dlib
+                    // reads them as R,G,B, as it does for a file it loads itself.
+                    using (Bitmap trocado = SwapRedAndBlueChannels(bmp))
+                    using (Bitmap clone = trocado.Clone(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb))
                     {
                         System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, clone.Width, clone.Height);
                         BitmapData bmpData = clone.LockBits(rect, ImageLockMode.ReadWrite, clone.PixelFormat);
@@ -248,10 +249,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     points[3] = new DPoint(face.BottomRight.X, face.BottomRight.Y);
                     int resizeWidth = (int)face.Width;
                     int resizeHeight = (int)face.Height;
-                    // The red-blue swap here undoes the BGR order of the buffer, so the saved JPEG
-                    // crop shows true colours. The 150-pixel chips sent to the network are not
-                    // swapped back.
-                    novaFace.ImagemFace = ToByteArray(SwapRedAndBlueChannels(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap()), ImageFormat.Jpeg);
+                    // The buffer was swapped to R,G,B before loading, so both the saved JPEG crop
+                    // and the 150-pixel chips sent to the network have true colours.
+                    novaFace.ImagemFace = ToByteArray(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap(), ImageFormat.Jpeg);
 
                     // Only faces with a crop are added. If one were ever dropped, fotoFaces would
                     // have fewer entries than faces, and the index-based descriptor assignment
@@ -310,7 +310,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return;
                     }
-                    using (Bitmap clone = bmp.Clone(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb))
+                    using (Bitmap trocado = SwapRedAndBlueChannels(bmp))
+                    using (Bitmap clone = trocado.Clone(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb))
                     {
                         System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, clone.Width, clone.Height);
                         BitmapData bmpData = clone.LockBits(rect, ImageLockMode.ReadWrite, clone.PixelFormat);
@@ -360,7 +361,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     points[3] = new DPoint(face.BottomRight.X, face.BottomRight.Y);
                     int resizeWidth = (int)face.Width;
                     int resizeHeight = (int)face.Height;
-                    novaFace.ImagemFace = ToByteArray(SwapRedAndBlueChannels(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap()), ImageFormat.Jpeg);
+                    novaFace.ImagemFace = ToByteArray(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap(), ImageFormat.Jpeg);
 
                     if (novaFace.ImagemFace is not null)
                     {
@@ -419,7 +420,8 @@ namespace _solrezo.Caseboard.UI.Analise
                     {
                         return;
                     }
-                    using (Bitmap clone = bmp.Clone(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb))
+                    using (Bitmap trocado = SwapRedAndBlueChannels(bmp))
+                    using (Bitmap clone = trocado.Clone(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb))
                     {
                         token.ThrowIfCancellationRequested();
 
@@ -477,7 +479,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     points[3] = new DPoint(face.BottomRight.X, face.BottomRight.Y);
                     int resizeWidth = (int)face.Width;
                     int resizeHeight = (int)face.Height;
-                    novaFace.ImagemFace = ToByteArray(SwapRedAndBlueChannels(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap()), ImageFormat.Jpeg);
+                    novaFace.ImagemFace = ToByteArray(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap(), ImageFormat.Jpeg);
 
                     if (novaFace.ImagemFace is not null)
                     {
@@ -532,7 +534,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     return new List<FotoFace>();
                 }
-                Bitmap clone = bmp.Clone(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb);
+                Bitmap clone = SwapRedAndBlueChannels(bmp).Clone(new System.Drawing.Rectangle(0, 0, bmp.Width, bmp.Height), PixelFormat.Format24bppRgb);
                 System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, clone.Width, clone.Height);
                 BitmapData bmpData = clone.LockBits(rect, ImageLockMode.ReadWrite, clone.PixelFormat);
                 byte[] img_bytes = new byte[bmpData.Stride * bmpData.Height];
@@ -573,7 +575,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         int resizeWidth = (int)face.Width;
                         int resizeHeight = (int)face.Height;
 
-                        novaFace.ImagemFace = ToByteArray(SwapRedAndBlueChannels(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap()), ImageFormat.Jpeg);
+                        novaFace.ImagemFace = ToByteArray(Dlib.ExtractImage4Points(img, points, resizeWidth, resizeHeight).ToBitmap(), ImageFormat.Jpeg);
 
                         // Unlike the byte-array overloads, this one adds a face without checking
                         // the crop.
