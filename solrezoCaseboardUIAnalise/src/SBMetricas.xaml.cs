@@ -76,7 +76,11 @@ namespace _solrezo.Caseboard.UI.Analise
             // possible pairs is 0.
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Densidade"), Valor = Math.Round(entidadesVisuais.Sum(ent => ent.QuantidadeDeEntidadesLigadas) / 2 / Convert.ToDouble(possiveisPares), 2) });
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Grau_medio_ligacoes_por_entidade"), Valor = Math.Round(Convert.ToDouble(entidadesVisuais.Sum(ent => ent.LigacoesVisuais.Count)) / Convert.ToDouble(entidadesVisuais.Count), 2) });
-            Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Coeficiente_de_aglomeracao_medio"), Valor = Math.Round(entidadesVisuais.Sum(ent => ent.QuantidadeDeEntidadesLigadas) / Convert.ToDouble(numeroEntidades), 2) });
+            // Each entity's clustering coefficient is the share of the pairs of its linked entities
+            // that are linked to each other (0 with fewer than two linked entities); the row shows
+            // their mean. Each linked pair among the neighbours is counted from both ends, so the
+            // count is divided by k * (k - 1).
+            Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Coeficiente_de_aglomeracao_medio"), Valor = Math.Round(entidadesVisuais.Sum(ent => ent.QuantidadeDeEntidadesLigadas < 2 ? 0 : ent.EntidadesLigadas.Sum(vizinho => vizinho.EntidadesLigadas.Count(ent.EntidadesLigadas.Contains)) / (ent.QuantidadeDeEntidadesLigadas * (ent.QuantidadeDeEntidadesLigadas - 1.0))) / Convert.ToDouble(numeroEntidades), 2) });
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Diametro_da_rede"), Valor = diametro });
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Grupos_conectados"), Valor = grupos.Count() });
             // Unreachable pairs (infinite distance) are left out of the sum but still count in the
