@@ -83,9 +83,9 @@ namespace _solrezo.Caseboard.UI.Analise
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Coeficiente_de_aglomeracao_medio"), Valor = Math.Round(entidadesVisuais.Sum(ent => ent.QuantidadeDeEntidadesLigadas < 2 ? 0 : ent.EntidadesLigadas.Sum(vizinho => vizinho.EntidadesLigadas.Count(ent.EntidadesLigadas.Contains)) / (ent.QuantidadeDeEntidadesLigadas * (ent.QuantidadeDeEntidadesLigadas - 1.0))) / Convert.ToDouble(numeroEntidades), 2) });
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Diametro_da_rede"), Valor = diametro });
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Grupos_conectados"), Valor = grupos.Count() });
-            // Unreachable pairs (infinite distance) are left out of the sum but still count in the
-            // divisor.
-            Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Caminho_minimo_medio"), Valor = Math.Round(caminhos.Values.Where(val => val != double.PositiveInfinity).Sum() / Convert.ToDouble(caminhos.Count), 2) });
+            // Unreachable pairs (infinite distance) are left out of the mean; with no reachable
+            // pair the mean is 0.
+            Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Caminho_minimo_medio"), Valor = Math.Round(caminhos.Values.Where(val => val != double.PositiveInfinity).DefaultIfEmpty().Average(), 2) });
             // Max and Min throw when the board has no entities.
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Maximo_de_entidades_ligadas"), Valor = entidadesVisuais.Max(ent => ent.QuantidadeDeEntidadesLigadas) });
             Metricas.Add(new MetricaDiagrama { Metrica = Lang.Label("Maximo_de_ligacoes"), Valor = entidadesVisuais.Max(ent => ent.LigacoesVisuais.Count) });
