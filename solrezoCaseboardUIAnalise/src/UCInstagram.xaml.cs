@@ -67,7 +67,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 Paragraph para = new Paragraph();
                 para.LineHeight = 5;
-                para.Inlines.Add(new Bold(new Run(Lang.Label("ID_Instagram") + ": ")));
+                para.Inlines.Add(new Bold(new Run(Lang.Label("Telefone") + ": ")));
 
                 para.Inlines.Add(new Run(registro.FoneContato));
                 rtbDados.Document.Blocks.Add(para);
