@@ -58,7 +58,7 @@ namespace _solrezo.Caseboard.UI.Analise
 					config_json["ObjetoEixoXSegundaSerie"] = (config.ObjetoEixoXSegundaSerie is EntidadeModelo) ? ((EntidadeModelo)config.ObjetoEixoXSegundaSerie).Nome : ((LigacaoModelo)config.ObjetoEixoXSegundaSerie).Nome;
 
 					config_json["AtributoModeloEixoXSegundaSerie"] = config.AtributoModeloEixoXSegundaSerie.Nome;
-					config_json["OrdenacaoEixoXSegundaSerie"] = config.AtributoModeloEixoXSegundaSerie.Nome;
+					config_json["OrdenacaoEixoXSegundaSerie"] = (int)config.Ordenacao;
 					config_json["AgrupamentoEixoXSegundaSerie"] = (int)config.AgrupamentoEixoXSegundaSerie;
 				}
 				else
