@@ -653,9 +653,9 @@ namespace _solrezo.Caseboard.DAL
                 DBHelper helper = new(conexao);
                 // EXTRATO counts joined rows, so a statement with two ORIGEM_DESTINO rows counts
                 // twice. ORIGEM_DESTINO_IDENTIFICADOS counts distinct identifiable counterparty
-                // rows. There is one row per case, and only the first one is returned. The method
-                // returns null when none of the cases has an identified transaction.
-                string SQL = $@"SELECT COUNT(A.ID) EXTRATO, COUNT(DISTINCT B.ID) ORIGEM_DESTINO_IDENTIFICADOS, D.ID CASO FROM {Schema}.EXTRATO A INNER JOIN {Schema}.ORIGEM_DESTINO B ON B.ID_EXTRATO = A.ID INNER JOIN {Schema}.ATENDIMENTO C ON A.ID_ATENDIMENTO = C.ID INNER JOIN {Schema}.CASO D ON D.ID = C.ID_CASO WHERE D.ID IN ({string.Join(",", casoSimba.Select(x => x.IdCaso))}) AND (A.NATUREZA = 'D' OR A.NATUREZA = 'C') AND (LENGTH(LTRIM(B.NOME_PESSOA, '0 ')) > 0 OR LENGTH(LTRIM(B.CPF_CNPJ_PESSOA, '0 ')) > 0 OR (LENGTH(LTRIM(B.NUMERO_BANCO, '0 ')) > 0 AND LENGTH(LTRIM(B.NUMERO_AGENCIA, '0 ')) > 0 AND LENGTH(LTRIM(B.NUMERO_CONTA, '0 ')) > 0)) GROUP BY D.ID";
+                // rows. The counts cover all the given cases together in one row, which holds 0
+                // when none of the cases has an identified transaction.
+                string SQL = $@"SELECT COUNT(A.ID) EXTRATO, COUNT(DISTINCT B.ID) ORIGEM_DESTINO_IDENTIFICADOS FROM {Schema}.EXTRATO A INNER JOIN {Schema}.ORIGEM_DESTINO B ON B.ID_EXTRATO = A.ID INNER JOIN {Schema}.ATENDIMENTO C ON A.ID_ATENDIMENTO = C.ID INNER JOIN {Schema}.CASO D ON D.ID = C.ID_CASO WHERE D.ID IN ({string.Join(",", casoSimba.Select(x => x.IdCaso))}) AND (A.NATUREZA = 'D' OR A.NATUREZA = 'C') AND (LENGTH(LTRIM(B.NOME_PESSOA, '0 ')) > 0 OR LENGTH(LTRIM(B.CPF_CNPJ_PESSOA, '0 ')) > 0 OR (LENGTH(LTRIM(B.NUMERO_BANCO, '0 ')) > 0 AND LENGTH(LTRIM(B.NUMERO_AGENCIA, '0 ')) > 0 AND LENGTH(LTRIM(B.NUMERO_CONTA, '0 ')) > 0))";
 
                 var query = helper.DataAdapter(SQL, true);
                 if (query.Tables[0].Rows.Count != 0)
@@ -675,9 +675,9 @@ namespace _solrezo.Caseboard.DAL
             {
                 DBHelper helper = new(conexao);
                 // Same count as GetTransacoesOrigemDestinoDoCaso without the identifiability
-                // filter. Rows[0] throws when none of the cases has a 'C' or 'D' statement with an
-                // ORIGEM_DESTINO row.
-                string SQL = $"SELECT COUNT(A.ID) EXTRATO, COUNT(DISTINCT B.ID) ORIGEM_DESTINO, D.ID CASO FROM {Schema}.EXTRATO A INNER JOIN {Schema}.ORIGEM_DESTINO B ON B.ID_EXTRATO = A.ID INNER JOIN {Schema}.ATENDIMENTO C ON A.ID_ATENDIMENTO = C.ID INNER JOIN {Schema}.CASO D ON D.ID = C.ID_CASO WHERE D.ID IN ({string.Join(",", casoSimba.Select(x => x.IdCaso))}) AND(A.NATUREZA = 'D' OR A.NATUREZA = 'C') GROUP BY D.ID";
+                // filter: one row for all the given cases, with 0 when none of them has a 'C' or
+                // 'D' statement with an ORIGEM_DESTINO row.
+                string SQL = $"SELECT COUNT(A.ID) EXTRATO, COUNT(DISTINCT B.ID) ORIGEM_DESTINO FROM {Schema}.EXTRATO A INNER JOIN {Schema}.ORIGEM_DESTINO B ON B.ID_EXTRATO = A.ID INNER JOIN {Schema}.ATENDIMENTO C ON A.ID_ATENDIMENTO = C.ID INNER JOIN {Schema}.CASO D ON D.ID = C.ID_CASO WHERE D.ID IN ({string.Join(",", casoSimba.Select(x => x.IdCaso))}) AND(A.NATUREZA = 'D' OR A.NATUREZA = 'C')";
                 var query = helper.DataAdapter(SQL, true);
                 return query.Tables[0].Rows[0];
             }

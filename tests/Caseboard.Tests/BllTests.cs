@@ -159,6 +159,7 @@ namespace Caseboard.Tests
                 CREATE TABLE simba.conta (id INTEGER, id_agencia INTEGER, numero TEXT, tipo INTEGER, data_abertura TIMESTAMP, data_encerramento TIMESTAMP);
                 CREATE TABLE simba.tipo_lancamento (codigo INTEGER, descricao TEXT);
                 CREATE TABLE simba.extrato (id INTEGER, id_conta INTEGER, id_atendimento INTEGER, natureza TEXT, data TIMESTAMP, descricao TEXT, valor NUMERIC, local_transacao TEXT, numero_documento TEXT, valor_saldo NUMERIC, natureza_saldo TEXT, linha_arquivo INTEGER, id_extrato_arq INTEGER, tipo_lancamento INTEGER);
+                CREATE TABLE simba.origem_destino (id INTEGER, id_extrato INTEGER, id_atendimento INTEGER, cpf_cnpj_pessoa TEXT, nome_pessoa TEXT, numero_banco TEXT, numero_agencia TEXT, numero_conta TEXT);
                 INSERT INTO simba.caso VALUES (1, 2024001, 'Operacao Lastro', '0001', 'Relator', 'Vara 1', '2024-03-01', 'Ativo', '', '2023-01-01', '2023-12-31');
                 INSERT INTO simba.atendimento VALUES (10, 1, '001', 'Banco A');
                 INSERT INTO simba.agencia VALUES (20, '1234', 'Centro');
@@ -173,6 +174,19 @@ namespace Caseboard.Tests
             // A line whose type code is not in TIPO_LANCAMENTO is left out; the balance is kept in cents.
             DataRow linha = SimbaBO.GetExtrato(new List<long> { 30 }, caso.IdCaso, simba).Rows.Cast<DataRow>().Single();
             Assert.Equal(("PIX", 1000m, "CONTA CORRENTE"), (linha["tipo_lancamento"].ToString(), Convert.ToDecimal(linha["valor_saldo"]), linha["tipo_conta"].ToString()));
+
+            // The counterparty counts of the selected cases: 0 while no statement has one, then both cases counted together.
+            var dal = new SimbaDAL(simba);
+            var casos = new List<CasoSimba> { caso, new CasoSimba { IdCaso = 2 } };
+            (int, int) Contagem(DataRow contagem, string coluna) => (Convert.ToInt32(contagem["extrato"]), Convert.ToInt32(contagem[coluna]));
+            Assert.Equal((0, 0), Contagem(dal.GetTotalOrigemDestinoNoCaso(casos, simba), "origem_destino"));
+            Assert.Equal((0, 0), Contagem(dal.GetTransacoesOrigemDestinoDoCaso(casos, simba), "origem_destino_identificados"));
+            db.ExecuteNonQuery(@"INSERT INTO simba.caso (id, numero) VALUES (2, 2024002);
+                INSERT INTO simba.atendimento VALUES (11, 2, '001', 'Banco A');
+                INSERT INTO simba.extrato (id, id_conta, id_atendimento, natureza, valor) VALUES (42, 30, 11, 'D', 5.00);
+                INSERT INTO simba.origem_destino (id, id_extrato, id_atendimento, nome_pessoa) VALUES (60, 40, 10, 'Bia'), (61, 42, 11, 'Caio');");
+            Assert.Equal((2, 2), Contagem(dal.GetTotalOrigemDestinoNoCaso(casos, simba), "origem_destino"));
+            Assert.Equal((2, 2), Contagem(dal.GetTransacoesOrigemDestinoDoCaso(casos, simba), "origem_destino_identificados"));
         }
 
         [Fact]
