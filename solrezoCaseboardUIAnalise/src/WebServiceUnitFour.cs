@@ -231,8 +231,8 @@ public  class WebServiceUnitFour
                 if (doc.Element("ERRO") != null && doc.Element("ERRO").Value == "Limite de IPs diários excedidos!")
                 {
                     CbMessageBox.Show(doc.Element("ERRO").Value);
-                    // This exception is caught by the handler below, so after the message box the
-                    // caller simply receives null.
+                    // This exception passes through the handler below, so after the message box the
+                    // caller receives it too.
                     throw new Exception(doc.Element("ERRO").Value);
                 }
 
@@ -241,9 +241,9 @@ public  class WebServiceUnitFour
         }
         catch (Exception)
         {
-            // Any failure while sending or parsing comes back as null instead of an exception.
-            // That includes an unknown consulta key, which leaves urlAction empty.
-            return null;
+            // Any failure while sending or parsing reaches the caller as its exception, never as
+            // a null reply. That includes an unknown consulta key, which leaves urlAction empty.
+            throw;
         }          
     }
 
