@@ -284,35 +284,45 @@ namespace _solrezo.Caseboard.UI.Analise
 			// One open connection serves all four queries below.
 			helper.ConexaoAbrir();
 
-			Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Carregando_dados_de_Bancos_e_Atendimentos")); }));
-			// Banks and services come from a single query, so if either list is empty both are
-			// fetched again.
-			if (ListaBancos.Count == 0 || ListaAtendimentos.Count == 0)
+			try
 			{
-				(List<BancoSimba> bancos, List<AtendimentoSimba> atendimentos) = SimbaBO.GetBancosSimba(ListaCasos.Select(x => { return x.IdCaso; }), helper);
+				Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Carregando_dados_de_Bancos_e_Atendimentos")); }));
+				// Banks and services come from a single query, so if either list is empty both are
+				// fetched again.
+				if (ListaBancos.Count == 0 || ListaAtendimentos.Count == 0)
+				{
+					(List<BancoSimba> bancos, List<AtendimentoSimba> atendimentos) = SimbaBO.GetBancosSimba(ListaCasos.Select(x => { return x.IdCaso; }), helper);
 
-				ListaBancos = bancos;
-				ListaAtendimentos = atendimentos;
+					ListaBancos = bancos;
+					ListaAtendimentos = atendimentos;
+				}
+
+				Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Carregando_relacoes_de_Titularidade_de_Contas")); }));
+				if (ListaTitularidades.Count == 0)
+				{
+					ListaTitularidades = SimbaBO.GetTitularidadesSimba(ListaCasos.Select(x => { return x.IdCaso; }), helper);
+				}
+
+				Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Carregando_dados_de_Contas")); }));
+				if (ListaContas.Count == 0)
+				{
+					// Accounts are keyed by service ID, not case ID, so this step depends on
+					// ListaAtendimentos being filled above.
+					ListaContas = SimbaBO.GetContasSimba(ListaAtendimentos.Select(x => { return x.ID.ToString(); }).ToList(), helper);
+				}
+
+				Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Carregando_dados_de_Pessoas")); }));
+				if (ListaPessoas.Count == 0)
+				{
+					ListaPessoas = SimbaBO.GetPessoasSimba(ListaCasos.Select(x => { return x.IdCaso; }).ToList(), ListaAtendimentos.Select(x => { return x.ID.ToString(); }).ToList(), ListaContas.Select(x => { return x.ID.ToString(); }).ToList(), helper);
+				}
 			}
-
-			Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Carregando_relacoes_de_Titularidade_de_Contas")); }));
-			if (ListaTitularidades.Count == 0)
+			finally
 			{
-				ListaTitularidades = SimbaBO.GetTitularidadesSimba(ListaCasos.Select(x => { return x.IdCaso; }), helper);
-			}
-
-			Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Carregando_dados_de_Contas")); }));
-			if (ListaContas.Count == 0)
-			{
-				// Accounts are keyed by service ID, not case ID, so this step depends on
-				// ListaAtendimentos being filled above.
-				ListaContas = SimbaBO.GetContasSimba(ListaAtendimentos.Select(x => { return x.ID.ToString(); }).ToList(), helper);
-			}
-
-			Application.Current.Dispatcher.Invoke(new Action(() => { ucProgressBar.AtualizarProgresso(Lang.Label("Carregando_dados_de_Pessoas")); }));
-			if (ListaPessoas.Count == 0)
-			{
-				ListaPessoas = SimbaBO.GetPessoasSimba(ListaCasos.Select(x => { return x.IdCaso; }).ToList(), ListaAtendimentos.Select(x => { return x.ID.ToString(); }).ToList(), ListaContas.Select(x => { return x.ID.ToString(); }).ToList(), helper);
+				// The connection is closed after the queries, also when one of them throws, so each
+				// filter run leaves no connection open behind it.
+				if (helper.ConexaoStatus == ConnectionState.Open)
+					helper.ConexaoFechar();
 			}
 
 			// These two steps run on every call, even when nothing was refetched. They rebuild the
