@@ -26,79 +26,85 @@ namespace _solrezo.Caseboard.BLL
             // filter, so kept items are numbered without gaps.
             var id = 1;
             // Any failure here is swallowed, so the messages already added are kept and the call
-            // records are still read. A bad row stops the rest of this loop but does not abort the
-            // chat.
+            // records are still read. A bad row is skipped alone, so the later messages of the chat
+            // are still read.
             try
             {
                 foreach (DataRow row in dal.GetMensagensWhatsApp(jid).Rows)
                 {
-                    var mensagem = new ChatMensagens();
-                    mensagem.Id = id;
-                    mensagem.Tipo = row["Tipo"].ToString();
-                    mensagem.Texto = !String.IsNullOrEmpty(Convert.ToString(row["mensagem"])) ? Convert.ToString(row["mensagem"]) : String.Empty;
-                    mensagem.Url = !String.IsNullOrEmpty(Convert.ToString(row["media_url"])) ? Convert.ToString(row["media_url"]) : String.Empty;
-                    mensagem.Data = String.IsNullOrEmpty(Convert.ToString(row["data"])) ? null : Convert.ToDateTime(row["data"]);
-                    mensagem.IsFromMe = !String.IsNullOrEmpty(Convert.ToString(row["key_from_me"])) ? Convert.ToString(row["key_from_me"]) : String.Empty;
-                    mensagem.Card = !String.IsNullOrEmpty(Convert.ToString(row["media_mime_type"])) ? Convert.ToString(row["media_mime_type"]) : String.Empty;
-                    mensagem.key = !String.IsNullOrEmpty(Convert.ToString(row["key_id"])) ? Convert.ToString(row["key_id"]) : String.Empty;
-                    string thumbImage = row["thumb_image"].ToString();
-
-                    mensagem.byteThumb = !(row["thumbnail"] is DBNull) ? (byte[])row["thumbnail"] : null;
-                    switch (mensagem.Tipo)
+                    try
                     {
-                        case "Imagem":
-                        case "Audio":
-                        case "Video":
-                        case "Audio/Chamada de Video":
-                            // Media is only linked when a thumbnail path exists. Without one,
-                            // Midia keeps its default even for image, audio or video rows.
-                            if (!string.IsNullOrEmpty(thumbImage))
-                            {
-                                mensagem.Midia = !String.IsNullOrEmpty(row["media_name"].ToString()) ? row["media_name"].ToString() : String.Empty;
+                        var mensagem = new ChatMensagens();
+                        mensagem.Id = id;
+                        mensagem.Tipo = row["Tipo"].ToString();
+                        mensagem.Texto = !String.IsNullOrEmpty(Convert.ToString(row["mensagem"])) ? Convert.ToString(row["mensagem"]) : String.Empty;
+                        mensagem.Url = !String.IsNullOrEmpty(Convert.ToString(row["media_url"])) ? Convert.ToString(row["media_url"]) : String.Empty;
+                        mensagem.Data = String.IsNullOrEmpty(Convert.ToString(row["data"])) ? null : Convert.ToDateTime(row["data"]);
+                        mensagem.IsFromMe = !String.IsNullOrEmpty(Convert.ToString(row["key_from_me"])) ? Convert.ToString(row["key_from_me"]) : String.Empty;
+                        mensagem.Card = !String.IsNullOrEmpty(Convert.ToString(row["media_mime_type"])) ? Convert.ToString(row["media_mime_type"]) : String.Empty;
+                        mensagem.key = !String.IsNullOrEmpty(Convert.ToString(row["key_id"])) ? Convert.ToString(row["key_id"]) : String.Empty;
+                        string thumbImage = row["thumb_image"].ToString();
 
-                                var arquivoMidia = GetArquivoMidia(thumbImage, mensagem.Card, mensagem.Midia);
-                                if (!string.IsNullOrEmpty(arquivoMidia))
+                        mensagem.byteThumb = !(row["thumbnail"] is DBNull) ? (byte[])row["thumbnail"] : null;
+                        switch (mensagem.Tipo)
+                        {
+                            case "Imagem":
+                            case "Audio":
+                            case "Video":
+                            case "Audio/Chamada de Video":
+                                // Media is only linked when a thumbnail path exists. Without one,
+                                // Midia keeps its default even for image, audio or video rows.
+                                if (!string.IsNullOrEmpty(thumbImage))
                                 {
-                                    // If no extracted file has this name, Midia becomes null and
-                                    // the media_name set above is lost. If the name is not
-                                    // resolved at all, media_name stays.
-                                    mensagem.Midia = listaArquivos.FirstOrDefault(p => p.Name == arquivoMidia)?.FullName;
+                                    mensagem.Midia = !String.IsNullOrEmpty(row["media_name"].ToString()) ? row["media_name"].ToString() : String.Empty;
+
+                                    var arquivoMidia = GetArquivoMidia(thumbImage, mensagem.Card, mensagem.Midia);
+                                    if (!string.IsNullOrEmpty(arquivoMidia))
+                                    {
+                                        // If no extracted file has this name, Midia becomes null and
+                                        // the media_name set above is lost. If the name is not
+                                        // resolved at all, media_name stays.
+                                        mensagem.Midia = listaArquivos.FirstOrDefault(p => p.Name == arquivoMidia)?.FullName;
+                                    }
+
+
                                 }
-
-
+                                break;
+                            default:
+                                break;
+                        }
+                        // The sender is only resolved for received messages ("0"). Sent messages keep
+                        // no ContatoId or Participante.
+                        if (mensagem.IsFromMe == "0")
+                        {
+                            // In a one-to-one chat remote_resource is empty, so the chat jid itself
+                            // stands in as the sender.
+                            mensagem.ContatoId = !String.IsNullOrEmpty(Convert.ToString(row["remote_resource"])) ? Convert.ToString(row["remote_resource"]) : jid;
+                            // A sender missing from the participant list is looked up by group contact
+                            // name instead, so senders who are not listed still get a name.
+                            if (participantes.Where(p => p.Identificador == mensagem.ContatoId).FirstOrDefault() == null)
+                            {
+                                mensagem.Participante = GetNomeContatoGrupoWhatsApp(listaArquivos, mensagem.ContatoId);
                             }
-                            break;
-                        default:
-                            break;
+                            else
+                            {
+                                mensagem.Participante = participantes.FirstOrDefault(p => p.Identificador == mensagem.ContatoId)?.Nome;
+                            }
+                        }
+                        mensagem.Enviada = mensagem.IsFromMe == "1" ? true : false;
+
+                        // A row without a date has a null Data, and comparisons with null are false,
+                        // so undated rows pass both filters and are always kept.
+                        if (dataInicio != null && mensagem.Data < dataInicio) continue;
+
+                        if (dataFinal != null && mensagem.Data > dataFinal) continue;
+
+                        listaMensagens.Add(mensagem);
+                        id++;
                     }
-                    // The sender is only resolved for received messages ("0"). Sent messages keep
-                    // no ContatoId or Participante.
-                    if (mensagem.IsFromMe == "0")
+                    catch
                     {
-                        // In a one-to-one chat remote_resource is empty, so the chat jid itself
-                        // stands in as the sender.
-                        mensagem.ContatoId = !String.IsNullOrEmpty(Convert.ToString(row["remote_resource"])) ? Convert.ToString(row["remote_resource"]) : jid;
-                        // A sender missing from the participant list is looked up by group contact
-                        // name instead, so senders who are not listed still get a name.
-                        if (participantes.Where(p => p.Identificador == mensagem.ContatoId).FirstOrDefault() == null)
-                        {
-                            mensagem.Participante = GetNomeContatoGrupoWhatsApp(listaArquivos, mensagem.ContatoId);
-                        }
-                        else
-                        {
-                            mensagem.Participante = participantes.FirstOrDefault(p => p.Identificador == mensagem.ContatoId)?.Nome;
-                        }
                     }
-                    mensagem.Enviada = mensagem.IsFromMe == "1" ? true : false;
-
-                    // A row without a date has a null Data, and comparisons with null are false,
-                    // so undated rows pass both filters and are always kept.
-                    if (dataInicio != null && mensagem.Data < dataInicio) continue;
-
-                    if (dataFinal != null && mensagem.Data > dataFinal) continue;
-
-                    listaMensagens.Add(mensagem);
-                    id++;
                 }
             }
             catch
@@ -114,42 +120,48 @@ namespace _solrezo.Caseboard.BLL
             {
                 foreach (DataRow row in dal.GetMensagensLigacoesWhatsApp(jid).Rows)
                 {
-                    var mensagem = new ChatMensagens();
-                    mensagem.Id = id;
-                    mensagem.Tipo = Lang.Label(row["Tipo"].ToString());
-                    mensagem.Texto = Lang.Label(row["Tipo"].ToString());
-                    if (Convert.ToInt32(row["duration"]) == 0)
-                        mensagem.Texto = "\n" + Lang.Label("Perdida");
-                    // The duration is in whole seconds. For example, 125 shows as 00:02:05.
-                    mensagem.Texto += "\n " + Lang.Label("Duracao") + ": " + (new TimeSpan(0, 0, Convert.ToInt32(row["duration"]))).ToString();
-                    // The timestamp is in milliseconds since 1970, hence the divisor of 1000.
-                    mensagem.Data = row["timestamp"] is DBNull ? null : IphoneBO.DataFromUnixEpoch(Convert.ToDouble(row["timestamp"]), 1970, 1000);
-                    mensagem.IsFromMe = !String.IsNullOrEmpty(Convert.ToString(row["from_me"])) ? Convert.ToString(row["from_me"]) : String.Empty;
-                    mensagem.key = !String.IsNullOrEmpty(row["call_id"]?.ToString()) ? row["call_id"].ToString() : String.Empty;
-
-                    if (mensagem.IsFromMe == "0")
+                    try
                     {
-                        // raw_string plays the same role here that remote_resource plays for
-                        // messages. When it is empty, the sender falls back to the chat jid.
-                        mensagem.ContatoId = !String.IsNullOrEmpty(Convert.ToString(row["raw_string"])) ? Convert.ToString(row["raw_string"]) : jid;
-                        if (participantes.Where(p => p.Identificador == mensagem.ContatoId).FirstOrDefault() == null)
-                        {
-                            mensagem.Participante = GetNomeContatoGrupoWhatsApp(listaArquivos, mensagem.ContatoId);
-                        }
-                        else
-                        {
-                            mensagem.Participante = participantes.FirstOrDefault(p => p.Identificador == mensagem.ContatoId)?.Nome;
-                        }
+                        var mensagem = new ChatMensagens();
+                        mensagem.Id = id;
+                        mensagem.Tipo = Lang.Label(row["Tipo"].ToString());
+                        mensagem.Texto = Lang.Label(row["Tipo"].ToString());
+                        if (Convert.ToInt32(row["duration"]) == 0)
+                            mensagem.Texto = "\n" + Lang.Label("Perdida");
+                        // The duration is in whole seconds. For example, 125 shows as 00:02:05.
+                        mensagem.Texto += "\n " + Lang.Label("Duracao") + ": " + (new TimeSpan(0, 0, Convert.ToInt32(row["duration"]))).ToString();
+                        // The timestamp is in milliseconds since 1970, hence the divisor of 1000.
+                        mensagem.Data = row["timestamp"] is DBNull ? null : IphoneBO.DataFromUnixEpoch(Convert.ToDouble(row["timestamp"]), 1970, 1000);
+                        mensagem.IsFromMe = !String.IsNullOrEmpty(Convert.ToString(row["from_me"])) ? Convert.ToString(row["from_me"]) : String.Empty;
+                        mensagem.key = !String.IsNullOrEmpty(row["call_id"]?.ToString()) ? row["call_id"].ToString() : String.Empty;
 
+                        if (mensagem.IsFromMe == "0")
+                        {
+                            // raw_string plays the same role here that remote_resource plays for
+                            // messages. When it is empty, the sender falls back to the chat jid.
+                            mensagem.ContatoId = !String.IsNullOrEmpty(Convert.ToString(row["raw_string"])) ? Convert.ToString(row["raw_string"]) : jid;
+                            if (participantes.Where(p => p.Identificador == mensagem.ContatoId).FirstOrDefault() == null)
+                            {
+                                mensagem.Participante = GetNomeContatoGrupoWhatsApp(listaArquivos, mensagem.ContatoId);
+                            }
+                            else
+                            {
+                                mensagem.Participante = participantes.FirstOrDefault(p => p.Identificador == mensagem.ContatoId)?.Nome;
+                            }
+
+                        }
+                        mensagem.Enviada = mensagem.IsFromMe == "1" ? true : false;
+
+                        if (dataInicio != null && mensagem.Data < dataInicio) continue;
+
+                        if (dataFinal != null && mensagem.Data > dataFinal) continue;
+
+                        listaMensagens.Add(mensagem);
+                        id++;
                     }
-                    mensagem.Enviada = mensagem.IsFromMe == "1" ? true : false;
-
-                    if (dataInicio != null && mensagem.Data < dataInicio) continue;
-
-                    if (dataFinal != null && mensagem.Data > dataFinal) continue;
-
-                    listaMensagens.Add(mensagem);
-                    id++;
+                    catch
+                    {
+                    }
                 }
             }
             catch
@@ -209,9 +221,9 @@ namespace _solrezo.Caseboard.BLL
             else if (!string.IsNullOrEmpty(mediaName))
             {
                 // Without a mime type, the extension is whatever follows the first dot in
-                // media_name. For "a.b.mp4" that gives ".b". A name with no dot makes index 1
-                // throw.
-                localFileType = $".{mediaName.Split(".")[1]}";
+                // media_name. For "a.b.mp4" that gives ".b". A name with no dot gives no
+                // extension, so media_name stays.
+                localFileType = mediaName.Contains('.') ? $".{mediaName.Split(".")[1]}" : string.Empty;
             }
             // A jpeg mime type does not fix the extension on disk. ".jpeg" is kept only when it
             // occurs after position 0 of thumbImage; otherwise the search uses ".jpg".

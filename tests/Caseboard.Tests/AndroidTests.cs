@@ -195,6 +195,9 @@ namespace Caseboard.Tests
                 $"INSERT INTO messages(key_remote_jid, key_from_me, key_id, data, timestamp, media_wa_type, remote_resource) VALUES " +
                 $"('5511987654321@s.whatsapp.net', 0, 'k1', 'oi', {T0}, '0', NULL), ('5511987654321@s.whatsapp.net', 1, 'k2', 'ola', {T0 + 2000}, '0', NULL), " +
                 $"('g1@g.us', 0, 'k3', 'bom dia', {T0 + 3000}, '0', '5521912345678@s.whatsapp.net')",
+                // An audio whose media_name has no dot, then a later message of the same chat.
+                $"INSERT INTO messages(key_remote_jid, key_from_me, key_id, data, timestamp, media_wa_type, media_name, thumb_image) VALUES " +
+                $"('g1@g.us', 1, 'k4', NULL, {T0 + 4000}, '2', 'voz', 'Media/voz'), ('g1@g.us', 1, 'k5', 'tchau', {T0 + 5000}, '0', NULL, NULL)",
                 "INSERT INTO group_participants(gjid, jid) VALUES ('g1@g.us', '5511987654321@s.whatsapp.net')",
                 "INSERT INTO jid VALUES (1, '5511987654321', '5511987654321@s.whatsapp.net')",
                 $"INSERT INTO call_log(jid_row_id, from_me, call_id, timestamp, video_call, duration) VALUES (1, 1, 'c1', {T0 + 9000}, 0, 30)");
@@ -212,12 +215,13 @@ namespace Caseboard.Tests
             Assert.Equal(("Familia", ana), (grupo.Nome, grupo.ListaParticipantes.Single()));
             // A sender who is no longer a participant is named from wa.db.
             Assert.Equal(("bom dia", "Bia", D0.AddSeconds(3)), (grupo.ListaMensagens[0].Texto, grupo.ListaMensagens[0].Participante, grupo.ListaMensagens[0].Data));
+            Assert.Equal(new[] { "bom dia", "voz", "tchau" }, grupo.ListaMensagens.Select(m => m.Midia ?? m.Texto));
             var individual = chats.Single(c => c.Identificador == "5511987654321@s.whatsapp.net");
             Assert.Equal("Ana", individual.Nome);
             Assert.Equal(new[] { "oi", "ola" }, individual.ListaMensagens.Take(2).Select(m => m.Texto));
             Assert.Equal(new[] { false, true, true }, individual.ListaMensagens.Select(m => m.Enviada));
             Assert.Equal((D0, D0.AddSeconds(9)), (individual.DataPrimeiraMensagem, individual.DataUltimaMensagem));
-            Assert.Equal(3, AndroidBO.GetWhatsAppMensagensContador(msgstore));
+            Assert.Equal(5, AndroidBO.GetWhatsAppMensagensContador(msgstore));
         }
 
         [Fact]
