@@ -447,15 +447,15 @@ namespace _solrezo.Caseboard.DAL
                     switch (_conexao.Tipo)
                     {
                         case BancoDeDados.Oracle:
-                            sql = String.Format("UPDATE {0}CBBASESINTEGRADAS SET dataalteracao = :pDataAlteracao, nome = :pNome, usuarioidalteracao = :pUsuarioIDAlteracao, confbasesintegradas = :pConfBasesIntegradas, pastaid = :ppastaid WHERE id = :pID", Schema);
+                            sql = String.Format("UPDATE {0}CBBASESINTEGRADAS SET dataalteracao = :pDataAlteracao, usuarioidalteracao = :pUsuarioIDAlteracao, confbasesintegradas = :pConfBasesIntegradas, pastaid = :ppastaid WHERE id = :pID", Schema);
                             break;
                         case BancoDeDados.SqlServer:
                         case BancoDeDados.OpenEdge:
-                            sql = "UPDATE cbbasesintegradas SET dataalteracao = @pDataAlteracao, nome = @pNome, usuarioidalteracao = @pUsuarioIDAlteracao, confbasesintegradas = @pConfBasesIntegradas, pastaid = @ppastaid WHERE id = @pID";
+                            sql = "UPDATE cbbasesintegradas SET dataalteracao = @pDataAlteracao, usuarioidalteracao = @pUsuarioIDAlteracao, confbasesintegradas = @pConfBasesIntegradas, pastaid = @ppastaid WHERE id = @pID";
                             break;
                         case BancoDeDados.Access:
                         case BancoDeDados.Postgre:
-                            sql = String.Format("UPDATE {0}cbbasesintegradas SET dataalteracao = :pDataAlteracao, nome = :pNome, usuarioidalteracao = :pUsuarioIDAlteracao, confbasesintegradas = :pConfBasesIntegradas, pastaid = :ppastaid WHERE id = :pID", Schema);
+                            sql = String.Format("UPDATE {0}cbbasesintegradas SET dataalteracao = :pDataAlteracao, usuarioidalteracao = :pUsuarioIDAlteracao, confbasesintegradas = :pConfBasesIntegradas, pastaid = :ppastaid WHERE id = :pID", Schema);
                             break;
                     }
                 }

@@ -121,6 +121,10 @@ namespace Caseboard.Tests
                 salvo.NomeArquivo = "Cadastro 2";
                 BasesIntegradasBO.Alterar(salvo, DalBanco.Usuario(), Ferramenta.BasesIntegradas, "127.0.0.1", banco.Conexao);
                 Assert.Equal("Cadastro 2", BasesIntegradasBO.GetBasesIntegradasDoUsuario(1, banco.Conexao).Single().NomeArquivo);
+                // Saved again without a name: the stored name stays.
+                salvo.NomeArquivo = string.Empty;
+                BasesIntegradasBO.Alterar(salvo, DalBanco.Usuario(), Ferramenta.BasesIntegradas, "127.0.0.1", banco.Conexao);
+                Assert.Equal("Cadastro 2", BasesIntegradasBO.GetBasesIntegradasDoUsuario(1, banco.Conexao).Single().NomeArquivo);
                 salvo.Publico = true;
                 BasesIntegradasBO.AlteraAcessibilidade(salvo, banco.Conexao);
                 Assert.Equal(id, BasesIntegradasBO.GetConfiguracoesBasesIntegradasPublicas(2, banco.Conexao).Single().ID);
