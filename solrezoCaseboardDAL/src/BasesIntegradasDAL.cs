@@ -462,7 +462,7 @@ namespace _solrezo.Caseboard.DAL
 
                 var parametros = new List<DBHelper.Parametro>();
                 parametros.Add(new DBHelper.Parametro("pDataAlteracao", DateTime.Now));
-                parametros.Add(new DBHelper.Parametro("pUsuarioIDAlteracao", arquivoBaseIntegrada.IDUsuarioCriacao));
+                parametros.Add(new DBHelper.Parametro("pUsuarioIDAlteracao", arquivoBaseIntegrada.IDUsuarioAlteracao));
 
                 if (!String.IsNullOrEmpty(arquivoBaseIntegrada.NomeArquivo))
                 {

@@ -116,11 +116,13 @@ namespace Caseboard.Tests
                 int id = BasesIntegradasBO.Inserir(salvo, DalBanco.Usuario(), Ferramenta.BasesIntegradas, "127.0.0.1", banco.Conexao);
                 Assert.True(id > 0);
 
-                // Saved again, listed for its creator (the explorer) and, once public, among the others' configurations.
+                // Saved again by another user, listed for its creator (the explorer) and, once public, among the others' configurations.
                 salvo.ID = id;
                 salvo.NomeArquivo = "Cadastro 2";
+                salvo.IDUsuarioAlteracao = 2;
                 BasesIntegradasBO.Alterar(salvo, DalBanco.Usuario(), Ferramenta.BasesIntegradas, "127.0.0.1", banco.Conexao);
                 Assert.Equal("Cadastro 2", BasesIntegradasBO.GetBasesIntegradasDoUsuario(1, banco.Conexao).Single().NomeArquivo);
+                Assert.Equal(2, BasesIntegradasBO.GetBasesIntegradasDoUsuario(1, banco.Conexao).Single().IDUsuarioAlteracao);
                 // Saved again without a name: the stored name stays.
                 salvo.NomeArquivo = string.Empty;
                 BasesIntegradasBO.Alterar(salvo, DalBanco.Usuario(), Ferramenta.BasesIntegradas, "127.0.0.1", banco.Conexao);
