@@ -474,7 +474,7 @@ namespace _solrezo.Caseboard.DAL
                     // RetornaAgregadorStrings builds the comma list per provider.
                     var sql = $"SELECT {BancoDeDadosHelper.RetornaAgregadorStrings(Helper.Provider, "id", 10)} as ids, nometabela " +
                                $"FROM {Schema}cbligacoes WHERE id IN ({ListaDeIds(ligacoesIDS)}) " +
-                               $"AND id NOT IN ({ScriptSegmentacaoEntidade}) GROUP BY nometabela";
+                               $"AND id NOT IN ({ScriptSegmentacaoLigacao}) GROUP BY nometabela";
                     // This query closes the connection once it finishes, whatever fecharConexao
                     // is.
                     var dataLigacoes = Helper.DataAdapter(sql, true)
@@ -494,7 +494,9 @@ namespace _solrezo.Caseboard.DAL
 
                         //Log Auditoria
                         LogDAL logDAL = new LogDAL(Helper);
-                        logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, Convert.ToInt32(row["ids"]), Lang.Label("Ligacao"), Lang.Label("Excluir"), Lang.Message("Excluir_Ligacao"), Convert.ToInt32(ferramenta), Lang.Label("Sucesso"), ipMaquina, "", fecharConexao);
+                        // The row holds every ID of its table ("3,5,9"): one audit entry each.
+                        foreach (string id in row["ids"].ToString().Split(','))
+                            logDAL.AdicionarLogAuditoria(usuario.UsuarioID, usuario.Login, Convert.ToInt32(id), Lang.Label("Ligacao"), Lang.Label("Excluir"), Lang.Message("Excluir_Ligacao"), Convert.ToInt32(ferramenta), Lang.Label("Sucesso"), ipMaquina, "", fecharConexao);
                     }
                 }
             }

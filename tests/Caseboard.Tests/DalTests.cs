@@ -145,6 +145,17 @@ namespace Caseboard.Tests
             Usuario outroGrupo = DalBanco.Usuario(2);
             outroGrupo.GruposUsuarioPertence[0] = 2;
             Assert.Single(new LigacaoDAL(banco.Conexoes, outroGrupo).RecuperaPeloID(conhece, ligacao.IdBanco, outroGrupo).Rows);
+
+            // Deleting: the link hidden from the user stays; the other group's user deletes it with a second link of that table.
+            new LigacaoDAL(banco.Conexoes, usuario).Excluir(ligacao.IdBanco.ToString(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1");
+            Assert.Single(new LigacaoDAL(banco.Conexoes, outroGrupo).RecuperaPeloID(conhece, ligacao.IdBanco, outroGrupo).Rows);
+            Ligacao outra = DalBanco.NovaLigacao(conhece, bia, ana, usuario.UsuarioID);
+            helper.TransacaoIniciar();
+            new LigacaoDAL(helper, usuario).InserirNaCBLigacoes(outra, usuario);
+            new LigacaoDAL(helper, usuario).InserirLigacaoNasTabelasEspecificas(outra, Ferramenta.AnaliseDeVinculos, "127.0.0.1", usuario);
+            helper.TransacaoCommit();
+            new LigacaoDAL(banco.Conexoes, outroGrupo).Excluir($"{ligacao.IdBanco},{outra.IdBanco}", outroGrupo, Ferramenta.AnaliseDeVinculos, "127.0.0.1");
+            Assert.Equal(0L, new DBHelper(banco.Conexao).ExecuteScalar("SELECT COUNT(*) FROM cbligacoes"));
         }
 
         [Fact]
