@@ -586,7 +586,7 @@ namespace _solrezo.Caseboard.DAL
                 // link model.
                 sql = $"SELECT a.*, b.entidadeaid, b.tabelaentidadea, b.entidadebid, b.tabelaentidadeb, b.nometabela " +
                       $"FROM {Schema}{drLigacao["nometabela"]} a LEFT JOIN {Schema}vwligacoes b ON a.id = b.id " +
-                      $"WHERE a.id = {idLigacao} and a.id NOT IN ({ScriptSegmentacaoEntidade})";
+                      $"WHERE a.id = {idLigacao} and a.id NOT IN ({ScriptSegmentacaoLigacao})";
 
                 return Helper.DataAdapter(sql, fecharConexao).Tables[0].Rows[0];
             }

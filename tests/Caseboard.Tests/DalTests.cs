@@ -145,6 +145,7 @@ namespace Caseboard.Tests
             Usuario outroGrupo = DalBanco.Usuario(2);
             outroGrupo.GruposUsuarioPertence[0] = 2;
             Assert.Single(new LigacaoDAL(banco.Conexoes, outroGrupo).RecuperaPeloID(conhece, ligacao.IdBanco, outroGrupo).Rows);
+            Assert.ThrowsAny<Exception>(() => new LigacaoDAL(banco.Conexoes, usuario).RecuperaPeloID(ligacao.IdBanco, usuario));
 
             // Deleting: the link hidden from the user stays; the other group's user deletes it with a second link of that table.
             new LigacaoDAL(banco.Conexoes, usuario).Excluir(ligacao.IdBanco.ToString(), usuario, Ferramenta.AnaliseDeVinculos, "127.0.0.1");
