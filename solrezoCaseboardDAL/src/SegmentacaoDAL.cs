@@ -281,7 +281,7 @@ namespace _solrezo.Caseboard.DAL
                     var coluna = objeto is Entities.Entidade ? "entidadeid" : "ligacaoid";
                     // A row is matched by object id plus grupoid, so each item touches only that
                     // group's row for this object.
-                    var updateEntidadesSGP = $"UPDATE {table} SET {set} WHERE {coluna} = {objeto.IdBanco} AND grupoid = {item.GrupoID}";
+                    var updateEntidadesSGP = $"UPDATE {Schema}{table} SET {set} WHERE {coluna} = {objeto.IdBanco} AND grupoid = {item.GrupoID}";
                     helper.ExecuteNonQuery(updateEntidadesSGP, parametros, true);
 
                 }
