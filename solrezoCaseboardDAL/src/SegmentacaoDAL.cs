@@ -130,6 +130,8 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Postgre:
                     case BancoDeDados.Firebird:
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Oracle:
                         sql = $"SELECT * FROM {schema}cbsegmentacaoligacao WHERE grupoid = {grupoID}";
                         break;
                     case BancoDeDados.SQLite:
@@ -222,6 +224,8 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Postgre:
                     case BancoDeDados.Firebird:
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Oracle:
                         sql = $"SELECT * FROM {schema}cbsegmentacaoentidade WHERE grupoid = {grupoID}";
                         break;
                     case BancoDeDados.SQLite:

@@ -261,10 +261,12 @@ namespace Caseboard.Tests
         {
             using var banco = new DalBanco(BancoDeDados.MySQL);
             new DBHelper(banco.Conexao).ExecuteNonQuery("INSERT INTO cbligacoes (id, nometabela, entidadeaid, entidadebid) VALUES (4, 'usa', 1, 2); " +
-                "INSERT INTO cbsegmentacaoligacao (ligacaoid, grupoid, naoalterar) VALUES (4, 2, 1)");
+                "INSERT INTO cbsegmentacaoligacao (ligacaoid, grupoid, naoalterar, datacriacao, usuarioidcriacao) VALUES (4, 2, 1, NOW(), 1)");
 
             Segmentacao guardada = SegmentacaoBO.GetPermissoesLigacao(new List<int> { 4 }, banco.Conexoes).Single();
             Assert.Equal((4, 2, true, false, false), (guardada.ObjetoID, guardada.GrupoID, guardada.NaoAlterar, guardada.NaoRemover, guardada.NaoVisualizar));
+            // A subgroup of group 2 copies its restrictions (AdministrarUsuariosEGrupos).
+            Assert.Equal(("Ligacao", 4, true), SegmentacaoBO.GetSegmentacoesDoGrupo(2, "Pai", banco.Conexoes).Select(s => (s.tipo, s.segmentacao.ObjetoID, s.segmentacao.NaoAlterar)).Single());
         }
 
         [Fact]
