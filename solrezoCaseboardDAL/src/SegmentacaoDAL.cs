@@ -130,6 +130,8 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Postgre:
                     case BancoDeDados.Firebird:
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Oracle:
                         sql = $"SELECT * FROM {schema}cbsegmentacaoligacao WHERE grupoid = {grupoID}";
                         break;
                     case BancoDeDados.SQLite:
@@ -222,6 +224,8 @@ namespace _solrezo.Caseboard.DAL
                     case BancoDeDados.Postgre:
                     case BancoDeDados.Firebird:
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
+                    case BancoDeDados.Oracle:
                         sql = $"SELECT * FROM {schema}cbsegmentacaoentidade WHERE grupoid = {grupoID}";
                         break;
                     case BancoDeDados.SQLite:
@@ -281,7 +285,7 @@ namespace _solrezo.Caseboard.DAL
                     var coluna = objeto is Entities.Entidade ? "entidadeid" : "ligacaoid";
                     // A row is matched by object id plus grupoid, so each item touches only that
                     // group's row for this object.
-                    var updateEntidadesSGP = $"UPDATE {table} SET {set} WHERE {coluna} = {objeto.IdBanco} AND grupoid = {item.GrupoID}";
+                    var updateEntidadesSGP = $"UPDATE {Schema}{table} SET {set} WHERE {coluna} = {objeto.IdBanco} AND grupoid = {item.GrupoID}";
                     helper.ExecuteNonQuery(updateEntidadesSGP, parametros, true);
 
                 }
