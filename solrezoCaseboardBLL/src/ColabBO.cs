@@ -1171,6 +1171,7 @@ namespace _solrezo.Caseboard.BLL
             catch (Exception)
             {
                 helper.TransacaoRollback(false);
+                throw;
             }
             finally
             {
@@ -1270,8 +1271,6 @@ namespace _solrezo.Caseboard.BLL
                         AtributoHelper.SetHashDiscriminadores(jChavesColab, paramsGetAtributo);
                         ligacaoColab.SetJAtributos(jChavesColab);
 
-                        // AlterarLigacao swallows its own exceptions, so a failed save still
-                        // returns true here.
                         AlterarLigacao(ligacaoColab, usuario, ipMaquina, conexaoColab);
                         return true;
                     }

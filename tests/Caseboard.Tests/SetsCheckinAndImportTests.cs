@@ -253,6 +253,32 @@ namespace Caseboard.Tests
 
             DataRow linha = new DBHelper(banco.Conexao).DataAdapter("SELECT id, apelido, cidade FROM pessoa").Tables[0].Rows.Cast<DataRow>().Single();
             Assert.Equal((compartilhada.IdBanco, "B", "Rio"), (Convert.ToInt32(linha["id"]), linha["apelido"].ToString(), linha["cidade"].ToString()));
+
+            // The same for a link: its shared row takes the local item's value; a save that fails (the shared base has
+            // no table for the link's type) is reported to CheckinColab, not counted as updated.
+            var usa = new LigacaoModelo { NomeTabelaBanco = "usa", Atributos = { Atributo("meio") } };
+            usa.SetNome("Usa");
+            banco.CriarTabelaDoModelo(usa, AtributoHelper.GetAtributosPadraoLigacao(), "direcao", "etiquetapersonalizada");
+            Entidade bia = Nova(pessoa, usuario, "Bia");
+            ColabBO.InserirEntidade(bia, usuario, "127.0.0.1", banco.Conexao);
+            Ligacao ligacaoColab = DalBanco.NovaLigacao(usa, compartilhada, bia, usuario.UsuarioID);
+            ColabBO.InserirLigacao(ligacaoColab, usuario, "127.0.0.1", banco.Conexao);
+            Ligacao LigacaoLocal(LigacaoModelo modelo)
+            {
+                Ligacao ligacao = DalBanco.NovaLigacao(modelo, compartilhada, bia, usuario.UsuarioID);
+                JObject j = ligacao.GetJAtributos();
+                AtributoHelper.SetValorAtributo(j, new AtributoHelperSetParametros { AtributoModelo = usa.Atributos[0], ValorAtributo = "Telefone" });
+                ligacao.SetJAtributos(j, true);
+                return ligacao;
+            }
+            Assert.True(ColabBO.AlteraComAcoesParaRegistrosDuplicadosLigacao(opcao, LigacaoLocal(usa), ligacaoColab, 1, usuario, "127.0.0.1", banco.Conexao));
+            Assert.Equal("Telefone", new DBHelper(banco.Conexao).ExecuteScalar("SELECT meio FROM usa", false)?.ToString());
+
+            var conhece = new LigacaoModelo { NomeTabelaBanco = "conhece", Atributos = { usa.Atributos[0] } };
+            conhece.SetNome("Conhece");
+            Ligacao semTabela = DalBanco.NovaLigacao(conhece, compartilhada, bia, usuario.UsuarioID);
+            semTabela.IdBanco = ligacaoColab.IdBanco;
+            Assert.ThrowsAny<Exception>(() => ColabBO.AlteraComAcoesParaRegistrosDuplicadosLigacao(opcao, LigacaoLocal(conhece), semTabela, 1, usuario, "127.0.0.1", banco.Conexao));
         }
 
         [Fact]
