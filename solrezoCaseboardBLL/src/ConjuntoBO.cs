@@ -91,9 +91,10 @@ namespace _solrezo.Caseboard.BLL
                     // that the folder exists.
                     if(conjunto.PastaUsuarioID <= 0)
                     {
-                        // Looks up a folder whose ID is the "no folder" value, so in practice this
-                        // usually finds nothing and a new folder is created.
-                        PastaUsuario pastaUsuario = pastasUsuario.Where(x => x.ID == conjunto.PastaUsuarioID).FirstOrDefault();
+                        // Report-tool sets reuse the user's root "Conjuntos" folder once it exists. For
+                        // other tools this looks up a folder whose ID is the "no folder" value, so in
+                        // practice it usually finds nothing and a new folder is created.
+                        PastaUsuario pastaUsuario = pastasUsuario.Where(x => ferramenta == Ferramenta.Relatorio ? x.PastaPaiID == 0 && x.Nome == Lang.Label("Conjuntos") : x.ID == conjunto.PastaUsuarioID).FirstOrDefault();
                         if (pastaUsuario == null)
                         {
                             // Report-tool sets get a shared root folder named by the localized

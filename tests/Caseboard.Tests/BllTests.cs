@@ -212,6 +212,13 @@ namespace Caseboard.Tests
             ConjuntoBO.Inserir(modelo, outro, Membros(11, 12), new List<Ligacao>(), dono, Ferramenta.Conjuntos, "127.0.0.1", banco.Conexoes);
             Assert.Single(ConjuntoBO.GetConjuntosSemObjetos(modelo, dono, banco.Conexoes));
             Assert.Equal(new[] { 10, 11, 12 }, ConjuntoBO.GetTodosIDSEntidadesDoConjunto(salvo, new DBHelper(banco.Conexao), dono).OrderBy(x => x));
+
+            // Sets the report tool saves with no folder chosen share one root "Conjuntos" folder.
+            Conjunto relatorio1 = new Conjunto { Nome = "Relatorio 1", DataCriacao = DateTime.Now }, relatorio2 = new Conjunto { Nome = "Relatorio 2", DataCriacao = DateTime.Now };
+            ConjuntoBO.Inserir(modelo, relatorio1, Membros(10), new List<Ligacao>(), dono, Ferramenta.Relatorio, "127.0.0.1", banco.Conexoes);
+            ConjuntoBO.Inserir(modelo, relatorio2, Membros(11), new List<Ligacao>(), dono, Ferramenta.Relatorio, "127.0.0.1", banco.Conexoes);
+            Assert.Equal(relatorio1.PastaUsuarioID, relatorio2.PastaUsuarioID);
+            Assert.Single(PastaUsuarioBO.GetPastasUsuario(dono, banco.Conexoes), p => p.PastaPaiID == 0 && p.Nome == _solrezo.Languages.Lang.Label("Conjuntos"));
         }
 
         [Fact]
