@@ -147,6 +147,11 @@ namespace _solrezo.Caseboard.DAL
                                                             "SELECT @@IDENTITY", schema, coluna.ToString(), param.ToString().Replace(':', '@'));
                         arquivoModelo.ID = Convert.ToInt32(helper.ExecuteScalar(sql, parametros));
                         break;
+                    case BancoDeDados.MySQL:
+                        sql += string.Format("INSERT INTO {0}cbworkflow ({1}) VALUES ({2}); " +
+                                                            "SELECT LAST_INSERT_ID()", schema, coluna.ToString(), param.ToString());
+                        arquivoModelo.ID = Convert.ToInt32(helper.ExecuteScalar(sql, parametros));
+                        break;
                     case BancoDeDados.Postgre:
                         // PostgreSQL returns the generated id straight from the INSERT, so
                         // ExecuteScalar yields it with no second query.
@@ -235,7 +240,7 @@ namespace _solrezo.Caseboard.DAL
                 string schema = ConexaoAnalise.GetSchema();
                 string sql = string.Empty;
 
-                // Only Oracle, SQL Server and PostgreSQL produce SQL here. Any other provider
+                // Only Oracle, SQL Server, MySQL and PostgreSQL produce SQL here. Any other provider
                 // leaves sql empty, and the data adapter is then handed an empty command.
                 switch (helper.Provider)
                 {
@@ -244,6 +249,7 @@ namespace _solrezo.Caseboard.DAL
                                             "WHERE casoid = {1} AND gatewayid = {2} AND tarefaid = {3}", schema, idCaso, idGateway, idTarefa);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Postgre:
                         sql += string.Format("SELECT * FROM {0}cbworkflow_selecao_gateway " +
                                             "WHERE casoid = {1} AND gatewayid = {2} AND tarefaid = {3}", schema, idCaso, idGateway, idTarefa);
@@ -273,6 +279,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT entidadeid FROM {0}CBWORKFLOW_ENVOLVIMENTO WHERE idcaso = {1} AND tipo = {2}", schema, idCaso, Convert.ToInt32(tipo));
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Postgre:
                         sql += string.Format("SELECT entidadeid FROM {0}cbworkflow_envolvimento WHERE idcaso = {1} AND tipo = {2}", schema, idCaso, Convert.ToInt32(tipo));
                         break;
@@ -340,6 +347,7 @@ namespace _solrezo.Caseboard.DAL
                                             "WHERE usuarioid IN ({1}, {2}) AND usuarioiddestinatario IN ({1}, {2})", schema, usuarioID, usuarioDestinatario);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Postgre:
                         sql += string.Format("SELECT * FROM {0}cbworkflow_mensagem " +
                                             "WHERE usuarioid IN ({1}, {2}) AND usuarioiddestinatario IN ({1}, {2})", schema, usuarioID, usuarioDestinatario);
@@ -375,8 +383,8 @@ namespace _solrezo.Caseboard.DAL
 
                 CommaDelimitedStringCollection coluna = new CommaDelimitedStringCollection();
 
-                // Parameters here carry no 'p' prefix. For SQL Server every ':' in the SET list is
-                // changed to '@'.
+                // Parameters here carry no 'p' prefix. For SQL Server and MySQL every ':' in the SET
+                // list is changed to '@'.
                 coluna.Add("nome=:nome");
                 parametros.Add(new DBHelper.Parametro("nome", arquivoModelo.NomeArquivo));
 
@@ -412,6 +420,7 @@ namespace _solrezo.Caseboard.DAL
                         sql += string.Format("UPDATE {0}CBWORKFLOW SET {1} WHERE id = {2}", schema, coluna.ToString(), arquivoModelo.ID);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                         sql += string.Format("UPDATE {0}cbworkflow SET {1} WHERE id = {2}", schema, coluna.ToString().Replace(':', '@'), arquivoModelo.ID);
                         break;
                     case BancoDeDados.Postgre:
@@ -451,6 +460,7 @@ namespace _solrezo.Caseboard.DAL
                         sql += string.Format("SELECT * FROM {0}CBWORKFLOW_TAREFAUSUARIO", schema);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Postgre:
                         sql += string.Format("SELECT * FROM {0}cbworkflow_tarefausuario", schema);
                         break;
@@ -482,6 +492,7 @@ namespace _solrezo.Caseboard.DAL
                     // the lowercase table name. Most other methods do not list these providers.
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Oracle_Client:
                         sql += string.Format(@"SELECT * FROM {0}cbworkflow ORDER BY nome", schema);
                         break;
@@ -509,6 +520,7 @@ namespace _solrezo.Caseboard.DAL
                         sql += string.Format("SELECT * FROM {0}CBWORKFLOW WHERE id = {1}", schema, idModelo);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.Postgre:
                         sql += string.Format("SELECT * FROM {0}cbworkflow WHERE id = {1}", schema, idModelo);
                         break;
@@ -538,6 +550,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_PROCESSOS WHERE idtarefa = {1} AND idcaso = {2}", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_processos WHERE idtarefa = {1} AND idcaso = {2}", schema, idTarefa, idCaso);
@@ -570,6 +583,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_NOTIFICACAO WHERE usuarioid = {1} AND tipo = {2} ORDER BY datahora DESC", schema, usuarioID, Convert.ToInt32(tipo));
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_notificacao WHERE usuarioid = {1} AND tipo = {2} ORDER BY datahora DESC", schema, usuarioID, Convert.ToInt32(tipo));
@@ -600,6 +614,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT COUNT(*) FROM {0}CBWORKFLOW_MENSAGEM WHERE usuarioiddestinatario = {1} AND datahoraleitura IS NULL", schema, usuarioID);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT COUNT(*) FROM {0}cbworkflow_mensagem WHERE usuarioiddestinatario = {1} AND datahoraleitura IS NULL", schema, usuarioID);
@@ -631,6 +646,7 @@ namespace _solrezo.Caseboard.DAL
                                             "GROUP BY idnodesucessor", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT idnodesucessor FROM {0}cbworkflow_node_sequencia WHERE idtarefa = {1} AND idcaso = {2} AND idnodesucessor IS NOT NULL " +
@@ -660,6 +676,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_SOLICITACOES WHERE executado = 0 ", schema);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_solicitacoes WHERE executado = 0 ", schema);
                         break;
@@ -697,6 +714,7 @@ namespace _solrezo.Caseboard.DAL
                                             "WHERE b.idtarefa = {1} AND b.idcaso = {2} ", schema, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT a.* FROM {0}cbworkflow_processos a INNER JOIN {0}cbworkflow_node_sequencia b ON b.idnodeantecessor = a.idtarefa AND b.idcaso = a.idcaso " +
@@ -729,6 +747,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBWORKFLOW_TAREFAUSUARIO WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbworkflow_tarefausuario WHERE usuarioid = {1} AND id_tarefa = {2} AND id_caso = {3}", schema, usuarioID, idTarefa, idCaso);
@@ -758,6 +777,7 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("SELECT * FROM {0}CBINTEGRANTES_WORKFLOW WHERE id_ator = {1} ", schema, equipeID);
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         sql = string.Format("SELECT * FROM {0}cbintegrantes_workflow WHERE id_ator = {1} ", schema, equipeID);
@@ -814,10 +834,12 @@ namespace _solrezo.Caseboard.DAL
                         sql = string.Format("INSERT INTO {0}CBWORKFLOW_SELECAO_GATEWAY (ID, {1}) VALUES ({0}SEQUENCE_CBWORKFLOW_SELECAO_GATEWAY.Nextval, {2})", schema, coluna.ToString(), param.ToString());
                         break;
                     case BancoDeDados.SqlServer:
+                    case BancoDeDados.MySQL:
                     case BancoDeDados.SqlServer_Client:
                     case BancoDeDados.Postgre:
                         // The ':' placeholders are not switched to '@' here, unlike the other SQL
-                        // Server inserts in this class.
+                        // Server inserts in this class: ExecuteNonQuery switches them for SQL Server
+                        // and MySQL.
                         sql = string.Format("INSERT INTO {0}cbworkflow_selecao_gateway ({1}) VALUES ({2})", schema, coluna.ToString(), param.ToString());
                         break;
                     default:

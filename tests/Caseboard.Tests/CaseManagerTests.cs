@@ -20,10 +20,12 @@ namespace Caseboard.Tests
     /// </summary>
     public class CaseManagerTests
     {
-        [Fact]
-        public void WorkFlow_ModelSaved_CaseStarted_TaskAssignedAndCompleted()
+        [Theory]
+        [InlineData(BancoDeDados.Postgre)]
+        [InlineData(BancoDeDados.MySQL)]
+        public void WorkFlow_ModelSaved_CaseStarted_TaskAssignedAndCompleted(BancoDeDados tipo)
         {
-            using var banco = new DalBanco(BancoDeDados.Postgre);
+            using var banco = new DalBanco(tipo);
             ConexaoCaseboard conexao = banco.Conexoes;
             Usuario usuario = DalBanco.Usuario();
 
@@ -64,6 +66,11 @@ namespace Caseboard.Tests
             Assert.Equal(new[] { 2 }, WorkFlowBO.GetIdTarefaPosterior(1, caso, conexao));
             Assert.Equal(TipoGateway.Exclusivo, WorkFlowBO.GetTipoDeGateway(2, caso, conexao));
             Assert.True(WorkFlowBO.GetStatusDoGatewayParalelo(2, caso, conexao));
+
+            // JanelaGateway: the task chosen at the gateway is recorded and shows checked when the gateway is opened again.
+            Assert.False(WorkFlowBO.GetTarefaSelecionada(1, 2, caso, conexao));
+            WorkFlowBO.InserirTarefaSelecionada(tarefa, 2, caso, conexao);
+            Assert.True(WorkFlowBO.GetTarefaSelecionada(1, 2, caso, conexao));
         }
 
         [Fact]
