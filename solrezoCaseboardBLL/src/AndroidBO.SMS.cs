@@ -210,9 +210,10 @@ namespace _solrezo.Caseboard.BLL
                     mensagem.TextoMensagem = linha["text"].ToString();
                     // The match is a substring test: a contact is found when any of its numbers
                     // contains this value, and the first such contact wins. A null recipients
-                    // value makes Contains throw, which aborts this file.
+                    // column reads as an empty value, which is found in every number, so it is
+                    // matched to no contact.
                     string numero = linha["recipients"]?.ToString();
-                    var contato = dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
+                    var contato = string.IsNullOrEmpty(numero) ? null : dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
                     if (contato != null)
                     {
                         mensagem.Contato = contato;
@@ -255,7 +256,7 @@ namespace _solrezo.Caseboard.BLL
                     // The address goes unchanged into the substring match, so formatting
                     // differences between it and the address book can cause misses.
                     string numero = linha["address"]?.ToString();
-                    var contato = dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
+                    var contato = string.IsNullOrEmpty(numero) ? null : dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
                     if (contato != null)
                     {
                         mensagem.Contato = contato;
@@ -296,9 +297,9 @@ namespace _solrezo.Caseboard.BLL
                     mensagem.MensagemLida = linha["read"]?.ToString() == "1" ? Lang.Label("Sim") : Lang.Label("Nao");
                     mensagem.TextoMensagem = linha["text"].ToString();
                     // The destination is normalized before the substring match. A null column
-                    // gives a null number, and Contains then throws.
+                    // gives an empty number, which is matched to no contact.
                     string numero = StringHelper.SomenteNumeros(linha["participant_normalized_destination"]?.ToString());
-                    var contato = dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
+                    var contato = string.IsNullOrEmpty(numero) ? null : dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
                     if (contato != null)
                     {
                         mensagem.Contato = contato;
@@ -372,7 +373,7 @@ namespace _solrezo.Caseboard.BLL
                         mensagem.MensagemLida = linha["is_read"]?.ToString() == "1" ? Lang.Label("Sim") : Lang.Label("Nao");
                         mensagem.TextoMensagem = linha["m_content"].ToString();
                         string numero = StringHelper.SomenteNumeros(linha["number"]?.ToString());
-                        var contato = dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
+                        var contato = string.IsNullOrEmpty(numero) ? null : dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
                         if (contato != null)
                         {
                             mensagem.Contato = contato;
@@ -447,7 +448,7 @@ namespace _solrezo.Caseboard.BLL
                         // The remote URI goes unchanged into the substring match, so any prefix
                         // around the number is matched as part of the text.
                         string numero = linha["remote_uri"]?.ToString();
-                        var contato = dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
+                        var contato = string.IsNullOrEmpty(numero) ? null : dispositivo.Contatos.FirstOrDefault(x => x.Numeros.Any(y => y.Numero.Contains(numero)));
                         if (contato != null)
                         {
                             smsIms.Contato = contato;
@@ -596,7 +597,7 @@ namespace _solrezo.Caseboard.BLL
                     SMSMensagens mensagemSMS = new SMSMensagens();
                     mensagemSMS.Id = cont;
                     mensagemSMS.TelefoneContato = Convert.ToString(linha["address"]);
-                    var contatoExplorador = dispositivo.Contatos
+                    var contatoExplorador = string.IsNullOrEmpty(mensagemSMS.TelefoneContato) ? null : dispositivo.Contatos
                         .FirstOrDefault(c => c.Numeros.Any(x => x.Numero.Contains(mensagemSMS.TelefoneContato)))?.Nome;
                     mensagemSMS.NomeContato = contatoExplorador ?? mensagemSMS.TelefoneContato;
                     mensagemSMS.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["data"]), 1970, 1000);
@@ -634,7 +635,7 @@ namespace _solrezo.Caseboard.BLL
                     SMSMensagens mensagemSMS = new SMSMensagens();
                     mensagemSMS.Id = cont;
                     mensagemSMS.TelefoneContato = Convert.ToString(linha["address"]);
-                    var contatoExplorador = dispositivo.Contatos
+                    var contatoExplorador = string.IsNullOrEmpty(mensagemSMS.TelefoneContato) ? null : dispositivo.Contatos
                         .FirstOrDefault(c => c.Numeros.Any(x => x.Numero.Contains(mensagemSMS.TelefoneContato)))?.Nome;
                     mensagemSMS.NomeContato = contatoExplorador ?? mensagemSMS.TelefoneContato;
                     mensagemSMS.DataMensagem = IphoneBO.DataFromUnixEpoch(Convert.ToDouble(linha["data"]), 1970, 1000);

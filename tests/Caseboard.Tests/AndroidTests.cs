@@ -49,6 +49,13 @@ namespace Caseboard.Tests
             Assert.Equal(D0.AddMinutes(1), conversas[0].DataUltimaMensagem);
             Assert.Equal(3, AndroidBO.GetMensagensTodasContador(sms));
             Assert.Equal(1, AndroidBO.GetMensagensEnviadasContador(sms));
+
+            // A native message whose recipients column is null belongs to no contact of the book.
+            var semNumero = Banco("message_content.db",
+                "CREATE TABLE message_content(created_timestamp INTEGER, is_read INTEGER, text TEXT, recipients TEXT)",
+                $"INSERT INTO message_content VALUES ({T0}, 1, 'rascunho', NULL)");
+            var nativa = Assert.Single(AndroidBO.GetSMSNativo(new[] { semNumero }, dispositivo));
+            Assert.Equal(("rascunho", (ContatoExplorador)null, ""), (nativa.TextoMensagem, nativa.Contato, nativa.NomeContato));
         }
 
         [Fact]
