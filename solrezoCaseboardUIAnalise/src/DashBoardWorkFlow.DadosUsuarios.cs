@@ -105,13 +105,14 @@ namespace _solrezo.Caseboard.UI.Analise {
 				};
 				foreach (var dr in item) {
 					// Unlike the grid, the Gantt keeps tasks of every status, including Aguardando
-					// and Iniciando.
+					// and Iniciando, as long as they have a start date.
 					var tarefaSelecionada = ListaTarefas.Where(x => x.Tipo == TipoNode.Tarefa)
 							.FirstOrDefault(t => t.IdCaso == Convert.ToInt32(dr["id_caso"]) && t.IdTarefa == Convert.ToInt32(dr["id_tarefa"]));
 
-					// A task with no DataFim is drawn up to DataFimPrevisto. Both DataInicio and
-					// that fallback must have a value, or .Value throws.
-					if (tarefaSelecionada != null)
+					// A task with no DataFim is drawn up to DataFimPrevisto. A waiting task the
+					// date walk never reached has no DataInicio, and so no DataFimPrevisto either:
+					// it has no bar to draw and is left out.
+					if (tarefaSelecionada != null && tarefaSelecionada.DataInicio.HasValue)
 						usuarioSelecionado.SubItems.Add(new ObjetoGantt {
 							Nome = tarefaSelecionada.Nome,
 							Caso = WorkFlowBO.GetNomeDoCaso(tarefaSelecionada.IdCaso, atrmodNome.Nome, entidadeModelo.NomeTabelaBanco, App.ConfiguracaoCaseboard.Conexao),
