@@ -708,10 +708,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else if (noAnterior.Type == BpmnShapeType.Event)
                     {
-                        // idsEntrada, when given, must hold at least one id here: First() throws
-                        // on an empty list. This differs from the task branch, which falls back to
-                        // 0.
-                        int idAnteriorTarefa = idsEntrada == null ? 0 : idsEntrada.First();
+                        // As in the task branch, an empty idsEntrada (a sub-flow right after the
+                        // case's start event) falls back to 0, the case's entry marker.
+                        int idAnteriorTarefa = idsEntrada == null ? 0 : idsEntrada.Count > 0 ? idsEntrada.First() : 0;
                         sequenciaGateway.Add(new ItemSequencia()
                         {
                             IdItem = gateway.ID,
@@ -766,8 +765,9 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else if (noPosterior.Type == BpmnShapeType.Event)
                     {
-                        // idsSaida, when given, must be non-empty for the same reason.
-                        int idPosteriorTarefa = idsSaida == null ? 0 : idsSaida.First();
+                        // An empty idsSaida (a sub-flow right before the end event) falls back to
+                        // 0, the end-of-case marker.
+                        int idPosteriorTarefa = idsSaida == null ? 0 : idsSaida.Count > 0 ? idsSaida.First() : 0;
                         sequenciaGateway.Add(new ItemSequencia()
                         {
                             IdItem = gateway.ID,
@@ -833,7 +833,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else if (noAnterior.Type == BpmnShapeType.Event)
                     {
-                        int idAnteriorTarefa = idsEntrada == null ? 0 : idsEntrada.First();
+                        int idAnteriorTarefa = idsEntrada == null ? 0 : idsEntrada.Count > 0 ? idsEntrada.First() : 0;
                         sequenciaSubfluxo.Add(new ItemSequencia()
                         {
                             IdItem = subfluxo.Id,
@@ -878,7 +878,7 @@ namespace _solrezo.Caseboard.UI.Analise
                     }
                     else if (noPosterior.Type == BpmnShapeType.Event)
                     {
-                        int idPosteriorTarefa = idsSaida == null ? 0 : idsSaida.First();
+                        int idPosteriorTarefa = idsSaida == null ? 0 : idsSaida.Count > 0 ? idsSaida.First() : 0;
                         sequenciaSubfluxo.Add(new ItemSequencia()
                         {
                             IdItem = subfluxo.Id,
