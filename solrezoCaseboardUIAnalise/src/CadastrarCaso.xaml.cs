@@ -221,9 +221,10 @@ namespace _solrezo.Caseboard.UI.Analise
         /// <summary>
         /// Duplicates are found through the discriminator hash. A new entity with no match is
         /// inserted. A new or existing entity with a match is merged according to the checkin
-        /// option. An existing entity with no match is left unchanged.
+        /// option. An existing entity with no match is left unchanged. Returns false when the save
+        /// failed, after reporting the error.
         /// </summary>
-        private void GravarEntidadeNoBanco(Entidade entidade)
+        private bool GravarEntidadeNoBanco(Entidade entidade)
         {
             try
             {
@@ -250,7 +251,7 @@ namespace _solrezo.Caseboard.UI.Analise
                 {
                     if (entidadesBuscaeComHash.Count == 0)
                     {
-                        return;
+                        return true;
                     }
                     AlterarEntidade(entidade, entidadesBuscaeComHash.First());
                 }
@@ -258,7 +259,10 @@ namespace _solrezo.Caseboard.UI.Analise
             catch (Exception ex)
             {
                 CbMessageBox.Show(ex.Message);
+                return false;
             }
+
+            return true;
         }
 
         private void CarregarListaDeModelosWorkFlow(EntidadeModelo entidadeModelo)
@@ -1019,9 +1023,10 @@ namespace _solrezo.Caseboard.UI.Analise
                 ListaSubFluxos.Clear();
                 if (InserirAtributosNaEntidade(EntidadeCaso, stkCampos))
                 {
-                    // GravarEntidadeNoBanco reports its own errors and does not rethrow them, so
-                    // the steps below run even if the save failed.
-                    GravarEntidadeNoBanco(EntidadeCaso);
+                    // GravarEntidadeNoBanco reports its own errors and does not rethrow them. When
+                    // the save failed, nothing below runs and the dialog stays open.
+                    if (!GravarEntidadeNoBanco(EntidadeCaso))
+                        return;
 
                     if (AbrirDefinicaoDeUsuariosPorTarefa())
                     {
