@@ -76,13 +76,13 @@ namespace _solrezo.Caseboard.UI.Analise
             else if (bancoTipo == BancoDeDados.MySQL || bancoTipo == BancoDeDados.MariaDB)
             {
                 condicao = "\"" + guid + "\".ID IN " +
-                           "(SELECT DISTINCT idLigacao FROM #TempTable" + guid + " " +
+                           "(SELECT DISTINCT idLigacao FROM TempTable" + guid + " " +
                            "WHERE idsEntidades IN (";
 
                 condicao = condicao + "SELECT idAgrupado FROM (";
 
-                condicao += $"SELECT CASE WHEN {schema}cbLigacoes.EntidadeAID < {schema}cbLigacoes.EntidadeBID THEN (CAST({schema}cbLigacoes.EntidadeAID AS VARCHAR) + CAST({schema}cbLigacoes.EntidadeBID AS VARCHAR)) ";
-                condicao += $"ELSE (CAST({schema}cbLigacoes.EntidadeBID AS VARCHAR) + CAST({schema}cbLigacoes.EntidadeAID AS VARCHAR)) ";
+                condicao += $"SELECT CASE WHEN {schema}cbLigacoes.EntidadeAID < {schema}cbLigacoes.EntidadeBID THEN CONCAT(CAST({schema}cbLigacoes.EntidadeAID AS CHAR), CAST({schema}cbLigacoes.EntidadeBID AS CHAR)) ";
+                condicao += $"ELSE CONCAT(CAST({schema}cbLigacoes.EntidadeBID AS CHAR), CAST({schema}cbLigacoes.EntidadeAID AS CHAR)) ";
                 condicao += "END AS \"IdAgrupado\" ";
 
                 condicao = condicao + "FROM " + schema + "cbLigacoes ";
