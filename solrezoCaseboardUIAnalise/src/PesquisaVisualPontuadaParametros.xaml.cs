@@ -93,7 +93,7 @@ namespace _solrezo.Caseboard.UI.Analise
 
                 if (CondicaoDeConjunto != null)
                 {
-                    cbConjuntos.SelectedItem = CondicaoDeConjunto.Valor1;
+                    cbConjuntos.SelectedItem = Conjuntos.FirstOrDefault(con => con?.ID == CondicaoDeConjunto.IdCondicao);
                 }
             }
             else
