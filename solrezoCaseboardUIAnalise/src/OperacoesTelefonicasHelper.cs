@@ -304,8 +304,17 @@ namespace _solrezo.Caseboard.UI.Analise
                     retorno = new Ligacao(ligacaoModelo, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
                 }
             }
-            // When entidadeA is not a person, company, phone or IMEI, retorno stays null and is
-            // still passed here for saving.
+            else
+            {
+                // Any other first entity, such as an ERB, uses the first possible link, or the
+                // generic one when there is none.
+                var ligacaoModelo = LigacaoHelper.GetLigacoesPossiveisEntreDuasEntidades(App.Modelo.Ligacoes, entidadeA, entidadeB).FirstOrDefault();
+                if (ligacaoModelo == null)
+                {
+                    ligacaoModelo = App.Modelo.LigacaoGenerica;
+                }
+                retorno = new Ligacao(ligacaoModelo, entidadeA, entidadeB, App.UsuarioLogado?.UsuarioID);
+            }
             CheckinHelper.GravarLigacaoNoBanco(retorno, null, true);
             return retorno;
         }
