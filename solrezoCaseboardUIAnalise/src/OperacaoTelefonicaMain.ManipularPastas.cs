@@ -84,6 +84,16 @@ namespace _solrezo.Caseboard.UI.Analise
                         idBancoEntidade = (tviEntidadeRecortada.Tag as Entidade).IdBanco;
                     }
 
+                    // A related entity moved into either group leaves its parent's related list and
+                    // its child link, and is saved as a target or person involved of its own.
+                    if (tviEntidadeRecortada.Tag is Entidade entidadeFilha && (headerTreeViewAlvo == Lang.Label("Alvos") || headerTreeViewAlvo == Lang.Label("Envolvidos")))
+                    {
+                        (entidadeRelacionada.Tag as ItemAlvoEnvolvido).EntidadesRelacionadas.Remove(entidadeFilha);
+                        OperacaoTelefonicaBO.ExcluirEntidadeRelacionada(idBancoEntidade, OperacaoSelecionada.ID, App.ConfiguracaoCaseboard.Conexao);
+                        OperacaoTelefonicaBO.InserirEnvolvimentoDoCaso(OperacaoSelecionada.ID, idBancoEntidade, headerTreeViewAlvo == Lang.Label("Alvos") ? TipoEnvolvimento.Alvo : TipoEnvolvimento.Envolvido, App.ConfiguracaoCaseboard.Conexao);
+                        tviEntidadeRecortada.Tag = new ItemAlvoEnvolvido() { Entidade = entidadeFilha };
+                    }
+
                     // The destination is matched against the localized labels, so these checks
                     // depend on the same Lang.Label text that the headers were built with.
                     if (headerTreeViewAlvo == Lang.Label("Alvos"))
