@@ -1038,7 +1038,7 @@ public partial class AnaliseDeVinculos : ChromelessWindow, INotifyPropertyChange
         btnAlinharADireita.InputGestures.Add(new KeyGesture(Key.Right, ModifierKeys.Control | ModifierKeys.Shift));
         btnAlinharAcima.InputGestures.Add(new KeyGesture(Key.Up, ModifierKeys.Control | ModifierKeys.Shift));
 
-        btnAlinharAoMeio.InputGestures.Add(new KeyGesture(Key.M, ModifierKeys.Control | ModifierKeys.Shift));
+        btnAlinharAoMeio.InputGestures.Add(new KeyGesture(Key.V, ModifierKeys.Control | ModifierKeys.Shift));
 
         btnAlinharAbaixo.InputGestures.Add(new KeyGesture(Key.Down, ModifierKeys.Control | ModifierKeys.Shift));
 
