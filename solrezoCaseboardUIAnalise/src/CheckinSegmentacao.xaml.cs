@@ -54,8 +54,7 @@ namespace _solrezo.Caseboard.UI.Analise
             RegistroServidorLicencaHelper registroServidorLicencaHelper = new RegistroServidorLicencaHelper();
 
             GruposdeUsuarios = guposUsuarios;
-            // Returns null when the group list is null or empty; the later loops over
-            // GruposSegmentacao then throw.
+            // Returns an empty list when the group list is null or empty.
             GruposSegmentacao = getGruposSegmentacao();
          
             if (Parametros.Segmentacoes?.Count()>0)
@@ -279,7 +278,7 @@ namespace _solrezo.Caseboard.UI.Analise
             ObservableCollection<GrupoSegmentacao> listaGrupos = new ObservableCollection<GrupoSegmentacao>();
             
             if (GruposdeUsuarios == null || GruposdeUsuarios?.Count==0)
-                return null;
+                return listaGrupos;
 
             var grupos  =GruposdeUsuarios.OrderBy(gr=>gr.IDGrupoPai).ThenBy(gr=>gr.GrupoID);            
             foreach (var group in grupos)
