@@ -1184,10 +1184,10 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception ex)
             {
-                // An insert error marks the item failed and is counted; the error list is not
-                // updated.
+                // An insert error marks the item failed, lists it among the errors and is counted.
                 entidadeCheckin.Status = Lang.Message("Erro:_P0", ex.Message);
                 entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
+                Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = entidadeCheckin.Tipo, Etiqueta = entidadeCheckin.Etiqueta, Erro = ex.Message }));
                 Erros++;
             }
         }
@@ -1438,6 +1438,7 @@ namespace _solrezo.Caseboard.UI.Analise
             {
                 entidadeCheckin.Status = Lang.Message("Erro:_P0", ex.Message);
                 entidadeCheckin.CheckinStatus = CheckinStatus.Falhou;
+                Dispatcher.Invoke(() => ListaErros.Add(new ErroCheckin { Objeto = entidadeCheckin.Tipo, Etiqueta = entidadeCheckin.Etiqueta, Erro = ex.Message }));
                 Erros++;
             }
         }
