@@ -1,11 +1,13 @@
 using _solrezo.Caseboard.Entities;
 using _solrezo.Caseboard.UI.Analise;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Net;
+using System.Xml.Linq;
 
 namespace _solrezo.Caseboard.UI.Analise
 {
@@ -109,15 +111,17 @@ namespace _solrezo.Caseboard.UI.Analise
                         stream.Close();
                         response.Close();
 
-                        JObject json = JObject.Parse(retorno);
+                        // The service answers in XML, which is turned into a JObject: elements
+                        // become keys and attributes "@"-prefixed keys.
+                        JObject json = JObject.Parse(JsonConvert.SerializeXNode(XDocument.Parse(retorno)));
 
                         return (json == null) ? null : json;
                     }
                 }
                 catch (WebException)
                 {
-                    // Only network failures give null. A reply that is not valid JSON makes
-                    // JObject.Parse throw, and that exception reaches the caller.
+                    // Only network failures give null. A reply that is not valid XML makes
+                    // XDocument.Parse throw, and that exception reaches the caller.
                     return null;
                 }
             }
