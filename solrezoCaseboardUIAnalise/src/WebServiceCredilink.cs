@@ -153,11 +153,11 @@ namespace _solrezo.Caseboard.UI.Analise
 
                     if (jRetorno["code"].ToString() != "200")
                     {
-                        // Code "003" throws an exception whose message is the service's
-                        // code_message. It is rethrown below only if that text equals the expected
-                        // credential error; otherwise the catch turns it into null.
+                        // Code "003" is the credential error. It throws an exception whose
+                        // message is the service's code_message, and the catch below rethrows it
+                        // whatever that text is.
                         if (jRetorno["code"].ToString() == "003")
-                            throw new Exception(jRetorno["code_message"].ToString());
+                            throw new UnauthorizedAccessException(jRetorno["code_message"].ToString());
                         else if(jRetorno["code"].ToString() != "003")
                         {
                             // In test mode the message box is suppressed, so ValidaChave can run
@@ -177,10 +177,10 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             catch (Exception e)
             {
-                // Every failure returns null, including network errors, JSON parse errors, a
-                // missing "code" and unexpected codes. The only exception is an exception whose
-                // message is exactly this text, which propagates.
-                if (e.Message == "Usuario ou Senha Incorreta")
+                // Failures return null, including network errors, JSON parse errors and a
+                // missing "code". The credential error raised above always propagates, and in
+                // test mode (ValidaChave) every failure does.
+                if (teste || e is UnauthorizedAccessException)
                     throw e;
                 else
                     return null;
@@ -816,8 +816,9 @@ namespace _solrezo.Caseboard.UI.Analise
         {
             try
             {
-                // The result is true whenever Consultas returns, including when it returns null.
-                // It is false only when the credential exception propagates.
+                // In test mode Consultas lets every failure propagate (network error, unreadable
+                // reply, credential error), which gives false. It returns null for a code other
+                // than "200" and "003", and that still counts as a valid key.
                 Consultas("CPF/CNPJ", "04", true);
                 return true;
             }
