@@ -65,7 +65,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         var CasoDataGrid = new HistoricoExecucaoTarefaDataGrid
                         {
                             TarefaCaso = c,
-                            DataInicio = c.DataInicio.Value,
+                            DataInicio = c.DataInicio ?? default,
                             DataFim = c.DataFim,
                             TempoExecucao = !c.DataFim.HasValue ? Lang.Label("Em_Execucao") : CalcularTempoDeExecucao(c),
                             Conclusao = !c.DataFim.HasValue ? "" : CalcularConclusaoDaTarefa(c),
@@ -128,7 +128,7 @@ namespace _solrezo.Caseboard.UI.Analise
                         var CasoDataGrid = new HistoricoExecucaoTarefaDataGrid
                         {
                             TarefaCaso = c,
-                            DataInicio = c.DataInicio.Value,
+                            DataInicio = c.DataInicio ?? default,
                             TempoExecucao = $"{c.Prazo} {c.Periodo}",
                             Caso = WorkFlowBO.GetNomeDoCaso(c.IdCaso, atributoModelo.Nome, entidadeModelo.NomeTabelaBanco, App.ConfiguracaoCaseboard.Conexao)
                         };

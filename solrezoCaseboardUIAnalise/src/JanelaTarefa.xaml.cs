@@ -1506,8 +1506,8 @@ namespace _solrezo.Caseboard.UI.Analise
                             TarefaCaso.Prazo = janelaAlterarPrazo.Prazo;
                             TarefaCaso.Periodo = janelaAlterarPrazo.Periodo;
 
-                            // The old DataFimPrevisto is passed along, and AlterarStatusDaTarefa
-                            // then re-rates lateness from the task's dates.
+                            // DataFimPrevisto is worked out from the new Prazo and Periodo, so the new end is
+                            // passed along, and AlterarStatusDaTarefa then re-rates lateness from the task's dates.
                             WorkFlowBO.AlterarPrazoDaTarefa(TarefaCaso.IdBanco, TarefaCaso.Prazo, TarefaCaso.Periodo, TarefaCaso.DataFimPrevisto, App.ConfiguracaoCaseboard.Conexao);
 
                             String periodoDoPrazo = String.Empty;

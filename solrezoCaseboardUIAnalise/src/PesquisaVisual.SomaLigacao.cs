@@ -69,12 +69,12 @@ namespace _solrezo.Caseboard.UI.Analise
             else if (bancoAnalise.Tipo == BancoDeDados.MySQL || bancoAnalise.Tipo == BancoDeDados.MariaDB)
             {
                 condicoes = "\"" + guidLigacao + "\".ID IN (";
-                condicoes += "SELECT DISTINCT idLigacao FROM #TempTable" + guidLigacao + " ";
+                condicoes += "SELECT DISTINCT idLigacao FROM TempTable" + guidLigacao + " ";
                 condicoes += "WHERE idsEntidades IN (";
                 condicoes += "SELECT idAgrupado FROM (";
                 condicoes += "SELECT CASE WHEN " + schema + "cbLigacoes.EntidadeAID < " + schema + "cbLigacoes.EntidadeBID " +
-                    "THEN (CAST(" + schema + "cbLigacoes.EntidadeAID AS VARCHAR) + CAST(" + schema + "cbLigacoes.EntidadeBID AS VARCHAR)) ";
-                condicoes += "ELSE (CAST(" + schema + "cbLigacoes.EntidadeBID AS VARCHAR) + CAST(" + schema + "cbLigacoes.EntidadeAID AS VARCHAR)) ";
+                    "THEN CONCAT(CAST(" + schema + "cbLigacoes.EntidadeAID AS CHAR), CAST(" + schema + "cbLigacoes.EntidadeBID AS CHAR)) ";
+                condicoes += "ELSE CONCAT(CAST(" + schema + "cbLigacoes.EntidadeBID AS CHAR), CAST(" + schema + "cbLigacoes.EntidadeAID AS CHAR)) ";
                 condicoes += "END AS \"IdAgrupado\", ";
             }
             // Each property is added to the SELECT only once, even if several sum conditions use
@@ -307,14 +307,14 @@ namespace _solrezo.Caseboard.UI.Analise
             }
             else if (bancoAnalise == BancoDeDados.MySQL || bancoAnalise == BancoDeDados.MariaDB)
             {
-                condicoesTempTable = "CREATE TABLE " + "#TempTable" + idLigacao + " (idLigacao INT, idsEntidades VARCHAR(18)) ";
+                condicoesTempTable = "CREATE TEMPORARY TABLE " + "TempTable" + idLigacao + " (idLigacao INT, idsEntidades VARCHAR(18)); ";
 
-                condicoesTempTable = condicoesTempTable + "INSERT INTO " + "#TempTable" + idLigacao + "(idLigacao, idsEntidades) ";
+                condicoesTempTable = condicoesTempTable + "INSERT INTO " + "TempTable" + idLigacao + "(idLigacao, idsEntidades) ";
 
                 condicoesTempTable = condicoesTempTable + "SELECT \"" + idLigacao + "\".ID, ";
                 condicoesTempTable = condicoesTempTable + "CASE WHEN \"" + idLigacao + "\".EntidadeAID < \"" + idLigacao + "\".EntidadeBID " +
-                    "THEN (CAST(\"" + idLigacao + "\".EntidadeAID AS VARCHAR) + CAST(\"" + idLigacao + "\".EntidadeBID AS VARCHAR)) ";
-                condicoesTempTable = condicoesTempTable + "ELSE (CAST(\"" + idLigacao + "\".EntidadeBID AS VARCHAR) + CAST(\"" + idLigacao + "\".EntidadeAID AS VARCHAR)) END ";
+                    "THEN CONCAT(CAST(\"" + idLigacao + "\".EntidadeAID AS CHAR), CAST(\"" + idLigacao + "\".EntidadeBID AS CHAR)) ";
+                condicoesTempTable = condicoesTempTable + "ELSE CONCAT(CAST(\"" + idLigacao + "\".EntidadeBID AS CHAR), CAST(\"" + idLigacao + "\".EntidadeAID AS CHAR)) END ";
 
                 condicoesTempTable = condicoesTempTable + "FROM " + schema + "cbLigacoes \"" + idLigacao + "\" ";
 
